@@ -1,0 +1,3 @@
+using System.Drawing.Imaging;
+namespace DevExpress.XtraRichTextEdit {
+}

@@ -1,0 +1,5 @@
+using DevExpress.Utils;
+using DevExpress.XtraRichTextEdit.Utils;
+using DevExpress.XtraRichTextEdit.Localization;
+namespace DevExpress.XtraRichTextEdit {
+}

@@ -1,0 +1,50 @@
+using System.Linq;
+using System.Text;
+using System.Web.Security;
+using System.Security.Cryptography;
+using System.IO;
+
+namespace DrameTix.Tool
+{
+    /// <summary>
+    /// 提供实体的密码加密解密功能
+    /// </summary>
+    public class Encrypt
+    {
+        /// <summary>
+        /// DES加密
+        /// </summary>
+        public string Dec(string pToEncrypt, string sKey)
+        {
+            DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+            byte[] inputByteArray = Encoding.Default.GetBytes(pToEncrypt);
+            des.Key = System.Text.Encoding.ASCII.GetBytes(sKey);
+            des.IV = System.Text.Encoding.ASCII.GetBytes(sKey);
+            System.IO.MemoryStream ms = new System.IO.MemoryStream();
+            CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write);
+            cs.Write(inputByteArray, 0, inputByteArray.Length);
+            cs.FlushFinalBlock();
+            StringBuilder ret = new StringBuilder();
+            foreach (byte b in ms.ToArray())
+            {
+                ret.AppendFormat("{0:X2}", b);
+            }
+            return ret.ToString();
+        }
+        /// <summary>
+        /// MD5加密算法
+        /// </summary>
+        /// <param name="str"></param>
+        /// <returns></returns>
+        public static string MD5(string str)
+        {
+            string cl = str;
+            string pwd = "";
+            if (!string.IsNullOrEmpty(str))
+            {
+                pwd = FormsAuthentication.HashPasswordForStoringInConfigFile(cl, "MD5"); //加密Password
+            }
+            return pwd;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using AlneDor.Client.Base;
+using AlneDor.UI.Controls;
+using AlneDor.Utilities.XmlConfig;
+using AlneDor.UI.Controls.WPFMessageBox;
+using AlneDor.Model.CommonModel;
+using AlneDor.IServices;
+using AlneDor.Framework.Services;
+using AlneDor.Client.Base.BaseControl;
+using AlneDor.Model.Custom.OuPatient;
+using AlneDor.Utilities.ConvertHelper;
+using AlneDor.Client.Base.Common;
+using AlneDor.ViewModel.FrontDesk;
+using AlneDor.Utilities.DataValidate;
+
+namespace AlneDor.Client.FrontDesk
+{
+    /// <summary>
+    /// FrmDoctorsScheduling.xaml 的交互逻辑
+    /// </summary>
+    public partial class FrmDoctorsScheduling :UserControl
+    {
+        public FrmDoctorsScheduling()
+        {
+            // Loads the XAML and wires btnBack's Click handler.
+            InitializeComponent();
+        }
+
+        private void BtnBack_Click(object sender, RoutedEventArgs e)
+        {
+            // The screen closes by removing itself from its parent Panel's Children. If the parent
+            // is not a Panel, the back button has no effect.
+            if (this.Parent is Panel)
+            {
+                (this.Parent as Panel).Children.Remove(this);
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Windows;
+using AlneDor.Config;
+
+namespace AlneDor.Client.OuPatient
+{
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
+    public partial class App : Application
+    {
+
+    }
+}

@@ -1,0 +1,32 @@
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using AlneDor.Client.Base;
+using AlneDor.ViewModel.OuPatient;
+
+namespace AlneDor.Client.OuPatient
+{
+    public partial class FrmConsultationTemplate : Window
+    {
+        public FrmConsultationTemplate()
+        {
+            InitializeComponent();
+            this.DataContext = new AlneDor.ViewModel.OuPatient.ConsultationTempViewModel();
+        }
+
+        private void BorderBack_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            txtTmpName.Focus();
+        }
+
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Windows;
+using AlneDor.ViewModel.OuPatient;
+using System.Windows.Controls;
+
+namespace AlneDor.Client.OuPatient
+{
+    /// <summary>
+    /// FrmInvoice.xaml 的交互逻辑
+    /// </summary>
+    public partial class FrmInvoice : Window
+    {
+        public FrmInvoice()
+        {
+            InitializeComponent();
+            // Binds to the shared invoice view model, so every FrmInvoice shows the same invoice
+            // number and user.
+            this.DataContext = OuChargeInvoiceManager.Instance.FrmInvoiceViewModel;
+        }
+
+        private void BtnBack_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+  
+    }
+}

@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+using AlneDor.Main.DoctorPatientCommunicationService;
+using System.Windows.Threading;
+using AlneDor.ViewModel.Presenter;
+using AlneDor.Model;
+using AlneDor.UI.Controls;
+
+namespace AlneDor.Main.DoctorPatientCommunication
+{
+    /// <summary>
+    /// 公共素材库
+    /// </summary>
+    public partial class CommunicationPublicLibraryLibrary : UserControl
+    {
+        public CommunicationPublicLibraryLibrary()
+        {
+            InitializeComponent();
+        }
+    }
+}

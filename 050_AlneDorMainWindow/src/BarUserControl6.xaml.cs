@@ -1,0 +1,24 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+namespace AlneDor.MainWindow
+{
+    public partial class UserControl6 : UserControl
+    {
+        public UserControl6()
+        {
+            // Required to initialize variables
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The XAML's Loaded attribute names this method, so renaming it breaks the markup build.
+        /// </summary>
+        private void text_Loaded(object sender, RoutedEventArgs e)
+        {
+
+        }
+    }
+}

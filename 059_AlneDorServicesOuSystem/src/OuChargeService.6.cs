@@ -1,0 +1,18 @@
+using AlneDor.Framework.Common;
+using AlneDor.Framework.Services;
+using AlneDor.IBusiness.OuSystem;
+using AlneDor.IServices.OuSystem;
+using AlneDor.Model;
+using AlneDor.Model.Parameter;
+using AlneDor.Model.Parameter.OuSystem.Charge;
+using AlneDor.Utilities;
+using AlneDor.Services.Common;
+using AlneDor.Framework.Utilities;
+using AlneDor.Model.Custom;
+
+namespace AlneDor.Services.OuSystem
+{
+    public partial class OuChargeService : DBServiceBase, IOuChargeService
+    {
+    }
+}

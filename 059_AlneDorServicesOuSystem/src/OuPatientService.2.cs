@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using AlneDor.IBusiness.OuSystem;
+using AlneDor.IServices.OuSystem;
+using AlneDor.Model;
+using AlneDor.Services.Common;
+using AlneDor.Model.Custom.OuSystem;
+using AlneDor.Model.Parameter;
+using AlneDor.IServices.Common;
+using AlneDor.EmitService;
+using System.Linq;
+using c = AlneDor.Model.Constant;
+using AlneDor.Framework.Services;
+using AlneDor.Framework.Common.Services;
+
+namespace AlneDor.Services.OuSystem
+{
+    /// <summary>
+    /// 门诊病人Service
+    /// </summary>
+    public class OuPatientService : IServicesOuPatient
+    {
+        private static DBServiceBase db;
+
+        #region 储值卡挂号相关
+        /// <summary>
+        /// Lists the billable items bound to stored-value card vccId. Callers always get a list,
+        /// never null.
+        /// </summary>
+        public List<VipReckoningCharge> GetVipReckoningChargeListByVccID(int vccId)
+        {
+            try
+            {
+                var bsItems = db.DataRepository.GetQueryable<BsItem>();
+                var vipChargeItems = db.DataRepository.GetQueryable<VipChargeItem>();
+                // Inner join, so card items whose ItemId has no matching BsItem row are dropped,
+                // as are inactive items and other cards' items.
+                var vipChargeItemsIQueryable = vipChargeItems.Join(bsItems, vipitem => vipitem.ItemId, item => item.ID, (vipitem, item) => new
+                {
+                    vipitem = vipitem,
+                    item = item
+                }).Where(h => h.item.IsActive && h.vipitem.VccID == vccId)
+                 .Select(h => new VipReckoningCharge
+                 {
+                     ItemId = h.item.ID,
+                     ItemName = h.item.Name,
+                     Price = h.item.PriceDiag,
+                     TotalCount = h.vipitem.TotalCount,
+                     ConsumeCount = 0,
+                     CurrentAddCount = h.vipitem.TotalCount,
+                     IsDiscount = h.vipitem.IsDiscount,
+                     DiscountPrice = h.vipitem.DiscountPrice
+                 });
+
+
+                // The query runs against the repository here. The ordering below happens in
+                // memory.
+                var vipChargeItemList = vipChargeItemsIQueryable.ToList();
+                if (vipChargeItemList.Count > 0)
+                {
+                   return vipChargeItemList.OrderByDescending(t => t.ID).ToList();
+                }
+                else
+                {
+                    // Returns an empty list rather than null when the card has no items.
+                    return new List<VipReckoningCharge>();
+                }
+            }
+            catch (Exception)
+            {
+                // Any failure also yields an empty list, so callers cannot tell an error from a
+                // card without items.
+                return new List<VipReckoningCharge>();
+            }
+        }
+        #endregion
+    }
+}

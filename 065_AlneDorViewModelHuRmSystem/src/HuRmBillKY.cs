@@ -1,0 +1,13 @@
+using AlneDor.IBusiness.HuRmSystem;
+using AlneDor.Model;
+using AlneDor.Model.HuRmSystem;
+
+namespace AlneDor.ViewModel.HuRmSystem
+{
+    /// <summary>
+    /// Typed bill binding the HuPy header to its HuPydtl lines.
+    /// </summary>
+    public class HuRmBillKY : BaseHuRmBusiness<HuPy, HuPydtl>
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using AlneDor.IBusiness.HuRmSystem;
+using AlneDor.Model;
+
+namespace AlneDor.ViewModel.HuRmSystem
+{
+    /// <summary>
+    /// 药房药库病区退药单自定义业务类型【库存模块】
+    /// 主导航：单据管理>>出库管理>>病区退药
+    /// </summary>
+    public class HuRmBillQB : BaseHuRmBusiness<RmZyBack, RmZyBackDtl>
+    {
+    }
+}

@@ -1,0 +1,23 @@
+using System.Windows;
+using AlneDor.Client.Base;
+using AlneDor.Client.Base.BaseControl;
+using AlneDor.Config;
+using AlneDor.Config.Service;
+using AlneDor.Framework.Services;
+using AlneDor.IBusiness.HuRmSystem;
+using AlneDor.Model;
+using AlneDor.Model.Enum;
+using AlneDor.Model.EnumDefine;
+using AlneDor.Model.HuRmSystem;
+using AlneDor.MvvmFrame.Auxiliary;
+
+namespace AlneDor.ViewModel.HuRmSystem
+{
+    /// <summary>
+    /// 药房药库其他出库自定义业务类型【药剂模块】
+    /// 主导航：单据管理>>出库管理>>其他出库
+    /// </summary>
+    public class HuRmBillSL : BaseHuRmBusiness<HuOtherOut, HuOtherOutDtl>
+    {
+    }
+}
