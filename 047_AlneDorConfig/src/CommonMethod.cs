@@ -11,13 +11,11 @@ namespace AlneDor.Config
         /// <returns></returns>
         public static int GetAgeMonth(DateTime dt)
         {
-            // Only month numbers are subtracted, ignoring day and year. For example, born in
-            // November last year and read in March gives 3 - 11 = -8.
             DateTime now = DateTime.Now;
             if (!IsBaby(dt))
                 return 0;
             else
-                return now.Month - dt.Month;
+                return (now.Year - dt.Year) * 12 + now.Month - dt.Month;
         }
 
         /// <summary>

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace AlneDor.Framework.Services
+{
+    /// <summary>
+    /// 服务获取：按接口找到程序目录中实现它的类并创建实例。
+    /// 带 key 时调用实现类的 (string key) 构造函数，例如按数据库连接键取 IDataPersist。
+    /// </summary>
+    public static class ServiceTaker
+    {
+        static readonly ConcurrentDictionary<Type, Type> implementations = new ConcurrentDictionary<Type, Type>();
+
+        public static T GetService<T>()
+        {
+            return (T)Activator.CreateInstance(FindImplementation(typeof(T)));
+        }
+
+        public static T GetService<T>(string key)
+        {
+            Type type = FindImplementation(typeof(T));
+            ConstructorInfo keyed = type.GetConstructor(new[] { typeof(string) });
+            return keyed != null ? (T)keyed.Invoke(new object[] { key }) : (T)Activator.CreateInstance(type);
+        }
+
+        static Type FindImplementation(Type contract)
+        {
+            return implementations.GetOrAdd(contract, c =>
+                Search(c, AppDomain.CurrentDomain.GetAssemblies()) ?? Search(c, LoadProgramAssemblies())
+                ?? throw new InvalidOperationException("没有找到实现 " + c.FullName + " 的服务"));
+        }
+
+        static Type Search(Type contract, Assembly[] assemblies)
+        {
+            foreach (Assembly asm in assemblies.Where(a => !a.IsDynamic))
+            {
+                Type[] types;
+                try { types = asm.GetTypes(); }
+                catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
+                Type found = types.FirstOrDefault(t => contract.IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        static Assembly[] LoadProgramAssemblies()
+        {
+            var loaded = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).Select(a => a.GetName().Name).ToList();
+            return Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll")
+                .Where(f => !loaded.Contains(Path.GetFileNameWithoutExtension(f)))
+                .Select(f => { try { return Assembly.LoadFrom(f); } catch { return null; } })
+                .Where(a => a != null).ToArray();
+        }
+    }
+}
