@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using AlneDor.Framework.Services;
+
+namespace WebBridgeEndpoint
+{
+    /// <summary>
+    /// 桥的服务端：接收 TheReQuseter 发来的调用，找到实现该接口的服务，按顺序传参调用方法，返回结果
+    /// </summary>
+    public class BridgeHost : IDisposable
+    {
+        readonly HttpListener listener = new HttpListener();
+
+        public BridgeHost(string prefix)
+        {
+            listener.Prefixes.Add(prefix.EndsWith("/") ? prefix : prefix + "/");
+        }
+
+        public void Start()
+        {
+            listener.Start();
+            new Thread(Listen) { IsBackground = true, Name = "WebBridgeHost" }.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+
+        void Listen()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = listener.GetContext(); }
+                catch (HttpListenerException) { return; }
+                catch (ObjectDisposedException) { return; }
+                ThreadPool.QueueUserWorkItem(_ => Reply(context));
+            }
+        }
+
+        void Reply(HttpListenerContext context)
+        {
+            var response = new BridgeResponse();
+            try
+            {
+                response.Result = Invoke(BridgeFormatter.Read<BridgeRequest>(context.Request.InputStream));
+            }
+            catch (Exception ex)
+            {
+                Exception inner = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
+                response.Error = inner.GetType().Name + ": " + inner.Message;
+                Console.Error.WriteLine("WebBridge " + inner);
+            }
+            try
+            {
+                context.Response.ContentType = "application/octet-stream";
+                BridgeFormatter.Write(context.Response.OutputStream, response);
+            }
+            catch (Exception ex)
+            {
+                context.Response.StatusCode = 500;
+                Console.Error.WriteLine("WebBridge reply " + ex);
+            }
+            context.Response.Close();
+        }
+
+        /// <summary>
+        /// 执行一次调用
+        /// </summary>
+        public static object Invoke(BridgeRequest request)
+        {
+            Type contract = FindType(request.InterfaceName) ?? throw new InvalidOperationException("未知接口 " + request.InterfaceName);
+            object service = typeof(ServiceTaker).GetMethod("GetService", Type.EmptyTypes).MakeGenericMethod(contract).Invoke(null, null);
+
+            string name = request.MethodName;
+            int generic = name.IndexOf('<');
+            if (generic >= 0)
+                name = name.Substring(0, generic);
+            int genericCount = request.GenericArgs == null ? 0 : request.GenericArgs.Count;
+            MethodInfo method = new[] { contract }.Concat(contract.GetInterfaces())
+                .SelectMany(i => i.GetMethods())
+                .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == request.Args.Count
+                    && (m.IsGenericMethodDefinition ? m.GetGenericArguments().Length : 0) == genericCount)
+                ?? throw new MissingMethodException(request.InterfaceName, request.MethodName);
+            if (genericCount > 0)
+                method = method.MakeGenericMethod(request.GenericArgs.Select(t => Type.GetType(t, true)).ToArray());
+            return method.Invoke(service, request.Args.ToArray());
+        }
+
+        static Type FindType(string fullName)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
+                .Select(a => a.GetType(fullName, false)).FirstOrDefault(t => t != null);
+        }
+    }
+}
