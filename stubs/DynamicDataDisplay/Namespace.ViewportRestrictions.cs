@@ -1,0 +1,10 @@
+// 代替外部图表库 DynamicDataDisplay：程序只以 using 引用 Microsoft.Research.DynamicDataDisplay.ViewportRestrictions，不调用其中成员。
+namespace Microsoft.Research.DynamicDataDisplay.ViewportRestrictions
+{
+    /// <summary>
+    /// 命名空间占位
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}

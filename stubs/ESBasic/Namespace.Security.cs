@@ -1,0 +1,10 @@
+// 代替外部库 ESBasic：程序只以 using 引用 ESBasic.Security，不调用其中成员。
+namespace ESBasic.Security
+{
+    /// <summary>
+    /// 命名空间占位
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}

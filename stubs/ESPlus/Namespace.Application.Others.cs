@@ -1,0 +1,10 @@
+// 代替外部库 ESPlus：程序只以 using 引用 ESPlus.Application.Others，不调用其中成员。
+namespace ESPlus.Application.Others
+{
+    /// <summary>
+    /// 命名空间占位
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// 代替外部库 Oraycn.MCapture：程序只以 using 引用 Oraycn.MCapture.Core，不调用其中成员。
+namespace Oraycn.MCapture.Core
+{
+    /// <summary>
+    /// 命名空间占位
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
