@@ -12,6 +12,8 @@ namespace WebBridgeEndpoint
 
         public ApiTypeMap ApiTypeMap { get; } = new ApiTypeMap();
 
+        public ReQuseter TheReQuseter { get; } = new ReQuseter();
+
         public string GetOneUrl()
         {
             string urls = ConfigurationManager.AppSettings[ApiTypeMap.MapConfigKey];

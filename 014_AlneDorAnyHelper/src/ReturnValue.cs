@@ -1,6 +1,6 @@
 using System;
 
-namespace AlneDor.AnyHelper
+namespace AlneDor.Model.Parameter
 {
     /// <summary>
     /// Serializing this object also serializes whatever Returns holds, so that must be serializable

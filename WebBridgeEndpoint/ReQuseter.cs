@@ -8,9 +8,9 @@ namespace WebBridgeEndpoint
     /// <summary>
     /// 把一次接口调用发送到桥的服务端，并取回返回值；服务端的异常在这里以 WebBridgeException 抛出
     /// </summary>
-    public static class TheReQuseter
+    public class ReQuseter
     {
-        public static object RequseteWeb(string mapKey, string interfaceName, string methodName, IList<object> args, IList<string> genericArgs, string url)
+        public object RequseteWeb(string mapKey, string interfaceName, string methodName, IList<object> args, IList<string> genericArgs, string url)
         {
             var request = new BridgeRequest
             {
