@@ -4,14 +4,10 @@ using AlneDor.IServices.GblSystem;
 using System.Collections.ObjectModel;
 using AlneDor.Model.Custom;
 using AlneDor.Model;
-using AlneDor.Model.Common;
-using AlneDor.Model.Datafilters;
 using AlneDor.Model.Parameter;
 using AlneDor.Framework.Model;
 using AlneDor.Model.EnumDefine;
-using AlneDor.Framework.Filtration.Models;
 using AlneDor.Model.Framework;
-using AlneDor.Model.Custom.Medicine;
 using WebBridgeEndpoint;
 
 
@@ -119,15 +115,15 @@ namespace Proxy_AlneDor.IServices.GblSystem
 			 return (List<AlneDor.Model.Custom.uspTemplateNodes>)_result;
         }
         /// <summary>
-        /// Four values are sent in this exact order: the item, the result rows, the item list and
+        /// Four values are sent in this exact order: the item, the result rows, the group list and
         /// the flag. The remote side matches them by position.
         /// </summary>
-        public AlneDor.Model.Parameter.ReturnValue SaveLstBsTjItem(AlneDor.Model.BsTjItem bsTjItem,List<AlneDor.Model.TjItemResultTmp> tjItemResultTmp,List<AlneDor.Model.BsTjItem> BsTjItemList,Boolean isModiResult)
+        public AlneDor.Model.Parameter.ReturnValue SaveLstBsTjItem(AlneDor.Model.BsTjItem bsTjItem,List<AlneDor.Model.TjItemResultTmp> tjItemResultTmp,List<AlneDor.Model.BsTjGroup> BsTjItemList,Boolean isModiResult)
         {
             List<object> _paramValue_ = new List<object>();
 			_paramValue_.Add((AlneDor.Model.BsTjItem)(bsTjItem));
 			_paramValue_.Add((List<AlneDor.Model.TjItemResultTmp>)(tjItemResultTmp));
-			_paramValue_.Add((List<AlneDor.Model.BsTjItem>)(BsTjItemList));
+			_paramValue_.Add((List<AlneDor.Model.BsTjGroup>)(BsTjItemList));
 			_paramValue_.Add((Boolean)(isModiResult));
 			object _result = TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.GblSystem.ISystemMaintenance","SaveLstBsTjItem",_paramValue_,null,this.GetOneUrl());
 			 return (AlneDor.Model.Parameter.ReturnValue)_result;
@@ -253,14 +249,13 @@ namespace Proxy_AlneDor.IServices.GblSystem
 			 return (List<AlneDor.Model.Custom.uspTjItemRecordResult>)_result;
         }
         /// <summary>
-        /// The save list goes first and the delete list second. Passing them in reverse compiles,
-        /// because both are List&lt;BsUsageItem&gt;.
+        /// The save list goes first and the list of IDs to delete second.
         /// </summary>
-        public AlneDor.Model.Parameter.ReturnValue DealUsageItem(List<AlneDor.Model.BsUsageItem> saveList,List<AlneDor.Model.BsUsageItem> deleteList)
+        public AlneDor.Model.Parameter.ReturnValue DealUsageItem(List<AlneDor.Model.BsUsageItem> saveList,List<int> deleteList)
         {
             List<object> _paramValue_ = new List<object>();
 			_paramValue_.Add((List<AlneDor.Model.BsUsageItem>)(saveList));
-			_paramValue_.Add((List<AlneDor.Model.BsUsageItem>)(deleteList));
+			_paramValue_.Add((List<int>)(deleteList));
 			object _result = TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.GblSystem.ISystemMaintenance","DealUsageItem",_paramValue_,null,this.GetOneUrl());
 			 return (AlneDor.Model.Parameter.ReturnValue)_result;
         }

@@ -149,7 +149,7 @@ namespace AlneDor.Business.HuRmSystem
                                 // pointing at a deleted BillId.
                                 _db.Delete(detailList, false);
 
-                                _db.DataRepository().Delete(mainInfo);
+                                _db.DataRepository.Delete(mainInfo);
                                 break;
                             default:
                                 break;

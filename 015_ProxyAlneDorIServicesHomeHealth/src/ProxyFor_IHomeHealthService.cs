@@ -6,7 +6,7 @@ using AlneDor.Model.Parameter;
 
 namespace Proxy_AlneDor.IServices.HomeHealth
 {
-    public class ProxyFor_IHomeHealthService : WebBridgeEndpoint.ProxyBase, IServicesHomeHealth
+    public class ProxyFor_IHomeHealthService : WebBridgeEndpoint.ProxyBase, IHomeHealthService
     {
         public List<UspReferralHistoryInquiry> GetpReferralHistory(uspHisOuPatientQry currentPatient)
         {

@@ -142,7 +142,7 @@ namespace Proxy_AlneDor.IServices.Common
 		/// Argument order is invoice type, initial invoice type, then user id. Both enum arguments
 		/// have the same type, so swapping them still compiles.
 		/// </summary>
-		public string GetPersonMaxInvoNo(AlneDor.Model.EnumDefine.GblInvTypeEnum invoiceType,AlneDor.Model.EnumDefine.GblInvTypeEnum invoiceTypeInit,int userId)
+		public string GetPersonMaxInvoNo(AlneDor.Model.EnumDefine.EnumGblInvType invoiceType,AlneDor.Model.EnumDefine.EnumGblInvType invoiceTypeInit,int userId)
 		{
 			List<Object> lst=new List<Object>();
 			lst.Add(invoiceType);

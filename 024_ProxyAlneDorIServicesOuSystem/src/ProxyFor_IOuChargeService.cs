@@ -4,16 +4,7 @@ using WebBridgeEndpoint;
 using AlneDor.IServices.OuSystem;
 using System.ServiceModel;
 using AlneDor.Model;
-using AlneDor.Model.OuSystem;
-using AlneDor.Model.BsSystem;
 using AlneDor.Model.Custom;
-using AlneDor.Model.OuSystem.Custom;
-using AlneDor.Model.Common;
-using AlneDor.Model.Custom.BsSystem;
-using AlneDor.Model.IpSystem;
-using AlneDor.Model.Custom.OuSystem;
-using AlneDor.Model.InSystem.BaBy;
-using AlneDor.Model.Custom.OpSys;
 using AlneDor.Model.Parameter;
 using AlneDor.Model.EnumDefine;
 // ReSharper disable InconsistentNaming

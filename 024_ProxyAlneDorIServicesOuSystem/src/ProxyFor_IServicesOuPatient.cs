@@ -420,12 +420,11 @@ throw;
         /// <summary>
         /// 保存会员收费与使用配置
         /// </summary>
-        public AlneDor.Model.Parameter.ReturnValue SaveVipChargeConfig(System.Collections.Generic.List<AlneDor.Model.VipChargeConfig> lstVipChargeConfig, System.Collections.Generic.List<AlneDor.Model.VipChargeItem> lstVipChargeItem) {
+        public AlneDor.Model.Parameter.ReturnValue SaveVipChargeConfig(AlneDor.Model.VipChargeConfig vipChargeConfig, System.Collections.Generic.List<AlneDor.Model.VipChargeItem> lstVipChargeItem) {
             #region Params
 System.Collections.Generic.List<object> _parameters = new System.Collections.Generic.List<object>();
-// lstVipChargeConfig comes before lstVipChargeItem. Both are lists of different model types, sent
-// in one request.
-_parameters.Add( lstVipChargeConfig);
+// vipChargeConfig comes before lstVipChargeItem; both are sent in one request.
+_parameters.Add( vipChargeConfig);
 _parameters.Add( lstVipChargeItem);
 
 string[] paramsName = null;

@@ -5,7 +5,6 @@ namespace Proxy_AlneDor.IServices.Login
     using System;
     using System.ServiceModel;
     using WebBridgeEndpoint;
-    using AlneDor.IServices.Login.Helper;
     using AlneDor.Model;
     using AlneDor.Model.Custom;
 	

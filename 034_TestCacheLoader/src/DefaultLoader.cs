@@ -274,7 +274,7 @@ namespace TestCacheLoader
                     }
                 case "bslabsource":
                     {
-                        return dal.GetQueryable<BsLabSource>().ToList<BsLabSource>();
+                        return dal.GetQueryable<BsLabsource>().ToList<BsLabsource>();
                     }
                 case "bsregspansub":
                     {

@@ -65,7 +65,7 @@ namespace AlneDor.Services.HuRmSystem
         /// 获取所有收费项目
         /// </summary>
         /// <param name="feeMzId">门/急诊挂号费项目,0时,查全部.如需过滤掉挂号费用，传入门/急诊挂号费项目</param>
-        public List<BsItem> GetItems(int feeMzId)
+        public List<BsItem> GetItems(int feeMzId, int locationId)
         {
             // Only active items flagged IsOnlyForSys are listed, copied into new BsItem objects
             // holding just these fields.

@@ -871,7 +871,7 @@ namespace AlneDor.Services.OuSystem
         /// <param name="hosid"></param>
         /// <param name="patid"></param>
         /// <returns></returns>
-        public AdEmr LoadAllDocPatient(int hosid, int patid)
+        public AdEmr LoadAllDocPatient(int hosid, int patid, bool isGetIllName = true)
         {
             IQueryable<BsPatient> q1 = this.DataRepository.GetQueryable<BsPatient>();
 

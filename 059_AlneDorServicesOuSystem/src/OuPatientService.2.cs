@@ -20,7 +20,7 @@ namespace AlneDor.Services.OuSystem
     /// </summary>
     public class OuPatientService : IServicesOuPatient
     {
-        private static DBServiceBase db;
+        private static DBServiceBase db = new DBServiceBase();
 
         #region 储值卡挂号相关
         /// <summary>

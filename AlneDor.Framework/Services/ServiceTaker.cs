@@ -8,7 +8,7 @@ namespace AlneDor.Framework.Services
 {
     /// <summary>
     /// 服务获取：按接口找到程序目录中实现它的类并创建实例。
-    /// 带 key 时调用实现类的 (string key) 构造函数，例如按数据库连接键取 IDataPersist。
+    /// 带 key 时调用实现类的 (string key) 构造函数，例如按数据库连接键取 IDataPersist；带其他参数时调用接受它的构造函数。
     /// </summary>
     public static class ServiceTaker
     {
@@ -24,6 +24,16 @@ namespace AlneDor.Framework.Services
             Type type = FindImplementation(typeof(T));
             ConstructorInfo keyed = type.GetConstructor(new[] { typeof(string) });
             return keyed != null ? (T)keyed.Invoke(new object[] { key }) : (T)Activator.CreateInstance(type);
+        }
+
+        /// <summary>
+        /// 以一个参数创建服务：调用实现类中参数类型可接受 arg 的单参数构造函数，例如按连接信息取 IDataPersist
+        /// </summary>
+        public static T GetService<T>(object arg)
+        {
+            Type type = FindImplementation(typeof(T));
+            ConstructorInfo constructor = type.GetConstructors().First(c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType.IsInstanceOfType(arg));
+            return (T)constructor.Invoke(new[] { arg });
         }
 
         static Type FindImplementation(Type contract)

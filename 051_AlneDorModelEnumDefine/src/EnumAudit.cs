@@ -1,0 +1,29 @@
+namespace AlneDor.Model.EnumDefine
+{
+    /// <summary>
+    /// 审核权限
+    /// </summary>
+    public enum EnumAudit
+    {
+        /// <summary>
+        /// 医生修改
+        /// </summary>
+        DocModify = 1,
+        /// <summary>
+        /// 医生
+        /// </summary>
+        Doctor = 2,
+        /// <summary>
+        /// 治疗
+        /// </summary>
+        Treatment = 3,
+        /// <summary>
+        /// 批准维护
+        /// </summary>
+        批准维护 = 4,
+        /// <summary>
+        /// 未签发
+        /// </summary>
+        未签发 = 5
+    }
+}

@@ -1,0 +1,10 @@
+namespace AlneDor.Model.EnumDefine
+{
+    /// <summary>
+    /// 自煎类型
+    /// </summary>
+    public enum EnumCookSelfType
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace AlneDor.Model.EnumDefine
+{
+    /// <summary>
+    /// 煎法
+    /// </summary>
+    public enum EnumCookType
+    {
+
+    }
+}

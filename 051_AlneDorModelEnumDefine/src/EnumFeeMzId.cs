@@ -1,0 +1,41 @@
+namespace AlneDor.Model.EnumDefine
+{
+    /// <summary>
+    /// 门诊费用类别
+    /// </summary>
+    public enum EnumFeeMzId
+    {
+        /// <summary>
+        /// 中药药品
+        /// </summary>
+        ChineseMedicine = 1,
+        /// <summary>
+        /// 空
+        /// </summary>
+        Empty = 2,
+        /// <summary>
+        /// Examination
+        /// </summary>
+        Examination = 3,
+        /// <summary>
+        /// 其他
+        /// </summary>
+        Other = 4,
+        /// <summary>
+        /// Threatment
+        /// </summary>
+        Threatment = 5,
+        /// <summary>
+        /// 西药药品
+        /// </summary>
+        WesternMedicine = 6,
+        /// <summary>
+        /// 中药
+        /// </summary>
+        中药 = 7,
+        /// <summary>
+        /// 诊
+        /// </summary>
+        诊 = 8
+    }
+}

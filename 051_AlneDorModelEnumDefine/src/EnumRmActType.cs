@@ -1,0 +1,10 @@
+namespace AlneDor.Model.EnumDefine
+{
+    /// <summary>
+    /// 药房业务类型
+    /// </summary>
+    public enum EnumRmActType
+    {
+
+    }
+}

@@ -1,0 +1,61 @@
+namespace AlneDor.Model.EnumDefine
+{
+    /// <summary>
+    /// 序号类型
+    /// </summary>
+    public enum EnumSequenceNumType
+    {
+        /// <summary>
+        /// 条形编码检验
+        /// </summary>
+        BarCodeLis = 1,
+        /// <summary>
+        /// BsXdRp编码
+        /// </summary>
+        BsXdRp_Code = 2,
+        /// <summary>
+        /// 卡号
+        /// </summary>
+        CardNo = 3,
+        /// <summary>
+        /// Clinics号
+        /// </summary>
+        ClinicsNo = 4,
+        /// <summary>
+        /// Combo
+        /// </summary>
+        Combo = 5,
+        /// <summary>
+        /// 会诊编号
+        /// </summary>
+        ConsultationID = 6,
+        /// <summary>
+        /// 检验
+        /// </summary>
+        LIS = 7,
+        /// <summary>
+        /// 门诊处方号
+        /// </summary>
+        MZRecipeNum = 8,
+        /// <summary>
+        /// 门诊挂号号
+        /// </summary>
+        MzRegNo = 9,
+        /// <summary>
+        /// 门诊处方
+        /// </summary>
+        OuRecipe = 10,
+        /// <summary>
+        /// 单价Specime号
+        /// </summary>
+        PriceSpecimeNum = 11,
+        /// <summary>
+        /// 处方号
+        /// </summary>
+        RecipeNO = 12,
+        /// <summary>
+        /// 门诊挂号
+        /// </summary>
+        门诊挂号 = 13
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+
+namespace AlneDor.Model.EnumDefine
+{
+    /// <summary>
+    /// 枚举项
+    /// </summary>
+    [Serializable]
+    public class EnumStruct
+    {
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string Code { get; set; }
+
+        /// <summary>
+        /// 编号
+        /// </summary>
+        public int ID { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace AlneDor.Model.EnumDefine
+{
+    /// <summary>
+    /// 星期
+    /// </summary>
+    public enum EnumWeekDay
+    {
+
+    }
+}

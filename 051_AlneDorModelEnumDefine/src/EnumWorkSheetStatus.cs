@@ -1,0 +1,10 @@
+namespace AlneDor.Model.EnumDefine
+{
+    /// <summary>
+    /// 工作单状态
+    /// </summary>
+    public enum EnumWorkSheetStatus
+    {
+
+    }
+}

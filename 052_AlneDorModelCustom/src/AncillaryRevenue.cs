@@ -1,0 +1,13 @@
+using System;
+using AlneDor.Model;
+
+namespace AlneDor.Model.Custom
+{
+    /// <summary>
+    /// 辅助收入
+    /// </summary>
+    [Serializable]
+    public class AncillaryRevenue : BaseModel
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace AlneDor.Model.Custom
+{
+    /// <summary>
+    /// 日报支付方式统计
+    /// </summary>
+    [Serializable]
+    public class PayWayAccountOfDaliyReport : BaseModel
+    {
+    }
+}

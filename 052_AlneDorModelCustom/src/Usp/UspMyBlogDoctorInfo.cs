@@ -1,0 +1,17 @@
+using System;
+
+namespace AlneDor.Model.Custom
+{
+    /// <summary>
+    /// 我的博客医生信息
+    /// </summary>
+    [Serializable]
+    public class UspMyBlogDoctorInfo : BaseModel
+    {
+        public int DocLevelID { get; set; }
+        public string DoctorName { get; set; }
+        public string Introduce { get; set; }
+        public int LocationID { get; set; }
+        public string PictureSource { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace AlneDor.Model.Custom
+{
+    /// <summary>
+    /// 考勤记录查询结果
+    /// </summary>
+    [Serializable]
+    public class uspAttendanceRecordQry : BaseModel
+    {
+        public int EmployeeId { get; set; }
+        public string EmployeeName { get; set; }
+    }
+}

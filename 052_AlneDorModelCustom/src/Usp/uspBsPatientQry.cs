@@ -1,0 +1,12 @@
+using System;
+
+namespace AlneDor.Model.Custom
+{
+    /// <summary>
+    /// 病人查询结果
+    /// </summary>
+    [Serializable]
+    public class uspBsPatientQry : BaseModel
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace AlneDor.Model.Custom
+{
+    /// <summary>
+    /// 库存汇总查询结果
+    /// </summary>
+    [Serializable]
+    public class uspHustoresTotalQry : BaseModel
+    {
+        public double StockNumSum { get; set; }
+        public double TotalPrice { get; set; }
+        public double TotalRetail { get; set; }
+        public double UnderLineKc { get; set; }
+        public double UperLineKc { get; set; }
+    }
+}

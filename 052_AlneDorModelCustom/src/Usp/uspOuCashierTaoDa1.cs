@@ -1,0 +1,20 @@
+using System;
+
+namespace AlneDor.Model.Custom
+{
+    /// <summary>
+    /// 套打票据一
+    /// </summary>
+    [Serializable]
+    public class uspOuCashierTaoDa1 : BaseModel
+    {
+        public string Doctor { get; set; }
+        public string InvoceNo { get; set; }
+        public string MzRegNo { get; set; }
+        public string OperMan { get; set; }
+        public string PatientName { get; set; }
+        public string Payment { get; set; }
+        public DateTime RegTime { get; set; }
+        public double ZongJi { get; set; }
+    }
+}

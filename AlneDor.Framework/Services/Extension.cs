@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
+
+namespace AlneDor.Framework.Services
+{
+    /// <summary>
+    /// 扩展方法
+    /// </summary>
+    public static class Extension
+    {
+        /// <summary>
+        /// 深拷贝（二进制序列化，对象须可序列化）
+        /// </summary>
+        public static object DeepClone(this object obj)
+        {
+            if (obj == null)
+                return null;
+            var formatter = new BinaryFormatter();
+            using (var stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, obj);
+                stream.Position = 0;
+                return formatter.Deserialize(stream);
+            }
+        }
+
+        /// <summary>
+        /// 给列表中每个对象的同名属性赋同一个值
+        /// </summary>
+        public static void Fill<T>(this IEnumerable<T> list, string propertyName, object value)
+        {
+            foreach (T item in list)
+                item.SetPropertyValue(propertyName, value);
+        }
+
+        /// <summary>
+        /// 按属性名取值，没有此属性时为 null
+        /// </summary>
+        public static object GetPropertyValue(this object obj, string propertyName)
+        {
+            PropertyInfo property = obj.GetType().GetProperty(propertyName);
+            return property == null ? null : property.GetValue(obj, null);
+        }
+
+        /// <summary>
+        /// 按属性名赋值（值按属性类型转换）
+        /// </summary>
+        public static void SetPropertyValue(this object obj, string propertyName, object value)
+        {
+            AlneDor.Framework.Common.Common.SetPropertyValue(obj, propertyName, value);
+        }
+
+        /// <summary>
+        /// 数据表转为对象列表：列名与属性名相同（不分大小写）的列赋给属性
+        /// </summary>
+        public static List<T> TableToList<T>(this DataTable table) where T : new()
+        {
+            var list = new List<T>();
+            if (table == null)
+                return list;
+            var properties = new List<KeyValuePair<DataColumn, PropertyInfo>>();
+            foreach (DataColumn column in table.Columns)
+            {
+                PropertyInfo property = typeof(T).GetProperty(column.ColumnName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                if (property != null && property.CanWrite)
+                    properties.Add(new KeyValuePair<DataColumn, PropertyInfo>(column, property));
+            }
+            foreach (DataRow row in table.Rows)
+            {
+                T item = new T();
+                foreach (var pair in properties)
+                {
+                    object value = row[pair.Key];
+                    if (value == DBNull.Value)
+                        continue;
+                    Type type = Nullable.GetUnderlyingType(pair.Value.PropertyType) ?? pair.Value.PropertyType;
+                    pair.Value.SetValue(item, type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type), null);
+                }
+                list.Add(item);
+            }
+            return list;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 国家
+    /// </summary>
+    [Serializable]
+    public class BsCountry : BaseModel
+    {
+        /// <summary>
+        /// 是否有效
+        /// </summary>
+        public bool IsActive { get; set; }
+
+        /// <summary>
+        /// 排序
+        /// </summary>
+        public int OrderBy { get; set; }
+    }
+}

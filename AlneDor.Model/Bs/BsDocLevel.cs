@@ -1,0 +1,26 @@
+using System;
+
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 医生级别
+    /// </summary>
+    [Serializable]
+    public class BsDocLevel : BaseModel
+    {
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string Code { get; set; }
+
+        /// <summary>
+        /// 是否有效
+        /// </summary>
+        public bool IsActive { get; set; }
+
+        /// <summary>
+        /// 排序
+        /// </summary>
+        public int OrderBy { get; set; }
+    }
+}

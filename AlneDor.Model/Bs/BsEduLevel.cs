@@ -1,0 +1,21 @@
+using System;
+
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 学历
+    /// </summary>
+    [Serializable]
+    public class BsEduLevel : BaseModel
+    {
+        /// <summary>
+        /// 是否有效
+        /// </summary>
+        public bool IsActive { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
+    }
+}

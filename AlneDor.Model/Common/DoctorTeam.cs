@@ -1,0 +1,16 @@
+using System;
+
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 医生团队
+    /// </summary>
+    [Serializable]
+    public class DoctorTeam : BaseModel
+    {
+        /// <summary>
+        /// 医生团队IIS
+        /// </summary>
+        public string DoctorTeamIIS { get; set; }
+    }
+}

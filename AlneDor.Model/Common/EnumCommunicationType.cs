@@ -1,0 +1,13 @@
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 沟通方式
+    /// </summary>
+    public enum EnumCommunicationType
+    {
+        /// <summary>
+        /// 短信
+        /// </summary>
+        短信 = 1
+    }
+}

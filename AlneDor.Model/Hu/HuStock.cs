@@ -1,0 +1,61 @@
+using System;
+
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 库房入库单
+    /// </summary>
+    [Serializable]
+    public class HuStock : BaseModel
+    {
+        /// <summary>
+        /// 单据Man
+        /// </summary>
+        public string BillMan { get; set; }
+
+        /// <summary>
+        /// 单据号
+        /// </summary>
+        public string BillNo { get; set; }
+
+        /// <summary>
+        /// 供应商编号
+        /// </summary>
+        public int CompId { get; set; }
+
+        /// <summary>
+        /// 库房编号
+        /// </summary>
+        public int HouseId { get; set; }
+
+        /// <summary>
+        /// 是否签名
+        /// </summary>
+        public bool IsSign { get; set; }
+
+        /// <summary>
+        /// 备注
+        /// </summary>
+        public string Memo { get; set; }
+
+        /// <summary>
+        /// 操作员编号
+        /// </summary>
+        public int OperId { get; set; }
+
+        /// <summary>
+        /// 操作员时间
+        /// </summary>
+        public DateTime OperTime { get; set; }
+
+        /// <summary>
+        /// 签名操作员编号
+        /// </summary>
+        public int SignOperId { get; set; }
+
+        /// <summary>
+        /// 签名时间
+        /// </summary>
+        public DateTime SignTime { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 就诊目的
+    /// </summary>
+    [Serializable]
+    public class OuHosPurpose : BaseModel
+    {
+        /// <summary>
+        /// 目的
+        /// </summary>
+        public string Purpose { get; set; }
+    }
+}

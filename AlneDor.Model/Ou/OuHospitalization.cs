@@ -1,0 +1,16 @@
+using System;
+
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 门诊住院登记
+    /// </summary>
+    [Serializable]
+    public class OuHospitalization : BaseModel
+    {
+        /// <summary>
+        /// Hospitalization类型
+        /// </summary>
+        public int HospitalizationType { get; set; }
+    }
+}

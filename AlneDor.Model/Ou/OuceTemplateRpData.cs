@@ -1,0 +1,13 @@
+using System;
+
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 处方模板数据
+    /// </summary>
+    [Serializable]
+    public class OuceTemplateRpData : BaseModel
+    {
+
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 序号配置
+    /// </summary>
+    [Serializable]
+    public class SysSequenceConfig : BaseModel
+    {
+        public int CurrentValue { get; set; }
+
+        public string DateFormat { get; set; }
+
+        public string Prefix { get; set; }
+
+        public int ResetType { get; set; }
+
+        public int SequenceLen { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 体检结果图片
+    /// </summary>
+    [Serializable]
+    public class TjResultImage : BaseModel
+    {
+        public byte[] Image { get; set; }
+
+        public string ImgName { get; set; }
+
+        public int OuRecipeDtlID { get; set; }
+
+        public int PatID { get; set; }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+
+namespace AlneDor.Model
+{
+    /// <summary>
+    /// 牙科检查
+    /// </summary>
+    [Serializable]
+    public class ToothCheck : BaseModel
+    {
+        public string CheckCT { get; set; }
+
+        public int DiagnoseID { get; set; }
+
+        public int Id { get; set; }
+
+        public string P1 { get; set; }
+
+        public string P2 { get; set; }
+
+        public string P3 { get; set; }
+
+        public string P4 { get; set; }
+
+        public int PatId { get; set; }
+
+        public int QueueId { get; set; }
+
+        public int RecordId { get; set; }
+
+        public int TreatmentId { get; set; }
+
+        public int CaseID { get; set; }
+
+        public string Symptom { get; set; }
+    }
+}
