@@ -11,9 +11,7 @@ if ! mariadb-admin -uroot ping >/dev/null 2>&1; then
     for i in $(seq 1 30); do mariadb-admin -uroot ping >/dev/null 2>&1 && break; sleep 1; done
 fi
 mariadb -uroot -e "DROP DATABASE IF EXISTS alnedor; DROP DATABASE IF EXISTS ORM;"
-mariadb -uroot < 00_database.sql
-mariadb -uroot < 05_orm.sql
-mariadb -uroot < 10_schema.sql
-mariadb -uroot < 20_procedures.sql
-mariadb -uroot < 30_seed.sql
+for f in [0-9][0-9]_*.sql; do
+    mariadb -uroot < "$f"
+done
 echo "MariaDB ready: alnedor, ORM"
