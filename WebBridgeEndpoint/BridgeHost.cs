@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
@@ -8,7 +9,7 @@ using AlneDor.Framework.Services;
 namespace WebBridgeEndpoint
 {
     /// <summary>
-    /// 桥的服务端：接收 TheReQuseter 发来的调用，找到实现该接口的服务，按顺序传参调用方法，返回结果
+    /// 桥的服务端：载入程序目录中的服务，接收 TheReQuseter 发来的调用，找到实现该接口的服务，按顺序传参调用方法，返回结果
     /// </summary>
     public class BridgeHost : IDisposable
     {
@@ -21,6 +22,11 @@ namespace WebBridgeEndpoint
 
         public void Start()
         {
+            foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+            {
+                try { Assembly.LoadFrom(dll); }
+                catch (BadImageFormatException) { }
+            }
             listener.Start();
             new Thread(Listen) { IsBackground = true, Name = "WebBridgeHost" }.Start();
         }
