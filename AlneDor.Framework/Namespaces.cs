@@ -59,3 +59,13 @@ namespace AlneDor.Framework.Utilities
     {
     }
 }
+
+namespace AlneDor.Model.COMMON
+{
+    /// <summary>
+    /// 通用模型
+    /// </summary>
+    static class CommonNamespace
+    {
+    }
+}

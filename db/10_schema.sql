@@ -4,6 +4,13 @@ CREATE TABLE IF NOT EXISTS `AFApparatusRepair` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `LocationId` int NOT NULL DEFAULT 0,
   `SequenceNo` int NOT NULL DEFAULT 0,
+  `AuthorizeTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `Description` mediumtext NULL,
+  `LsImportanceType` int NOT NULL DEFAULT 0,
+  `RepairTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `Title` mediumtext NULL,
+  `OperId` int NOT NULL DEFAULT 0,
+  `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `AFAttendanceRecord` (
@@ -30,12 +37,24 @@ CREATE TABLE IF NOT EXISTS `AFDailyExpenses` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `LocationId` int NOT NULL DEFAULT 0,
   `SequenceNo` int NOT NULL DEFAULT 0,
+  `Amount` double NOT NULL DEFAULT 0,
+  `ExpensesTypeId` int NOT NULL DEFAULT 0,
+  `HappenTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `ItemName` mediumtext NULL,
+  `OperId` int NOT NULL DEFAULT 0,
+  `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `AFDisinfectRecord` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `LocationId` int NOT NULL DEFAULT 0,
   `SequenceNo` int NOT NULL DEFAULT 0,
+  `DisinfectContent` mediumtext NULL,
+  `DisinfectMethodId` int NOT NULL DEFAULT 0,
+  `DisinfectTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `DisinfectTypeId` int NOT NULL DEFAULT 0,
+  `OperId` int NOT NULL DEFAULT 0,
+  `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `AFEmployeeWage` (
@@ -44,7 +63,7 @@ CREATE TABLE IF NOT EXISTS `AFEmployeeWage` (
   `Memo` mediumtext NULL,
   `OperId` int NOT NULL DEFAULT 0,
   `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
-  `SequenceNo` mediumtext NULL,
+  `SequenceNo` int NOT NULL DEFAULT 0,
   `WageAmount` double NOT NULL DEFAULT 0,
   `WageDetailId` int NOT NULL DEFAULT 0,
   `WageMonth` int NOT NULL DEFAULT 0,
@@ -57,7 +76,7 @@ CREATE TABLE IF NOT EXISTS `AccountInfo` (
   `LastDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `PatID` int NOT NULL DEFAULT 0,
   `PatYibaoType` int NOT NULL DEFAULT 0,
-  `PayBalance` mediumtext NULL,
+  `PayBalance` double NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `AdEmr` (
@@ -158,8 +177,14 @@ CREATE TABLE IF NOT EXISTS `BSItemTally` (
 );
 CREATE TABLE IF NOT EXISTS `BSWageDetailType` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `IsDeduct` tinyint(1) NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
+  PRIMARY KEY (`ID`)
+);
+CREATE TABLE IF NOT EXISTS `BasInjectItemPlan` (
+  `ID` int NOT NULL AUTO_INCREMENT,
+  `IsInject` tinyint(1) NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsAppealHistory` (
@@ -211,6 +236,7 @@ CREATE TABLE IF NOT EXISTS `BsCertificate` (
 CREATE TABLE IF NOT EXISTS `BsCheckTestList` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `GroupType` mediumtext NULL,
+  `illname` mediumtext NULL,
   `ItemDesc` mediumtext NULL,
   `ItemId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
@@ -222,11 +248,14 @@ CREATE TABLE IF NOT EXISTS `BsCommonName` (
 );
 CREATE TABLE IF NOT EXISTS `BsCompany` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `CompType` int NOT NULL DEFAULT 0,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsConfig` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `Type` mediumtext NULL,
   `Value` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
@@ -263,6 +292,7 @@ CREATE TABLE IF NOT EXISTS `BsDiagnoseDtl` (
   `CheckType` mediumtext NULL,
   `CommonName` mediumtext NULL,
   `CommonNameId` int NOT NULL DEFAULT 0,
+  `DiagnoseId` int NOT NULL DEFAULT 0,
   `Relust` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
@@ -277,7 +307,6 @@ CREATE TABLE IF NOT EXISTS `BsDictionary` (
 CREATE TABLE IF NOT EXISTS `BsDis` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `Code` mediumtext NULL,
-  `DeepClone` mediumtext NULL,
   `Name` mediumtext NULL,
   `PyCode` mediumtext NULL,
   `WbCode` mediumtext NULL,
@@ -291,15 +320,18 @@ CREATE TABLE IF NOT EXISTS `BsDiseaseHistory` (
 );
 CREATE TABLE IF NOT EXISTS `BsDisinfectMethod` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsDisinfectType` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsDocLevel` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `Code` mediumtext NULL,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `OrderBy` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
@@ -342,6 +374,8 @@ CREATE TABLE IF NOT EXISTS `BsEduLevel` (
 CREATE TABLE IF NOT EXISTS `BsExamGrpReg` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `ExamGroup` mediumtext NULL,
+  `hosId` int NOT NULL DEFAULT 0,
+  `isUse` tinyint(1) NOT NULL DEFAULT 0,
   `ItemRequired` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
@@ -355,11 +389,13 @@ CREATE TABLE IF NOT EXISTS `BsExecutiveorder` (
 );
 CREATE TABLE IF NOT EXISTS `BsExpensesType` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsFamily` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `AddressHome` mediumtext NULL,
+  `Code` mediumtext NULL,
   `IconIndex` int NOT NULL DEFAULT 0,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `ModiTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
@@ -463,7 +499,9 @@ CREATE TABLE IF NOT EXISTS `BsIllness` (
 CREATE TABLE IF NOT EXISTS `BsInformationTmp` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `Content` mediumtext NULL,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `IsDefault` tinyint(1) NOT NULL DEFAULT 0,
+  `Type` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsInvInItem` (
@@ -512,7 +550,7 @@ CREATE TABLE IF NOT EXISTS `BsItem` (
   `ItemNumber` int NOT NULL DEFAULT 0,
   `LocationId` int NOT NULL DEFAULT 0,
   `LongDesc` mediumtext NULL,
-  `LsGfType` mediumtext NULL,
+  `LsGfType` int NOT NULL DEFAULT 0,
   `LsGroupType` int NOT NULL DEFAULT 0,
   `LsRpType` int NOT NULL DEFAULT 0,
   `ManuId` int NOT NULL DEFAULT 0,
@@ -521,7 +559,7 @@ CREATE TABLE IF NOT EXISTS `BsItem` (
   `ModiOperId` int NOT NULL DEFAULT 0,
   `ModiTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `Name` mediumtext NULL,
-  `OrderBy` mediumtext NULL,
+  `OrderBy` int NOT NULL DEFAULT 0,
   `OtherCode` mediumtext NULL,
   `PriceDiag` double NOT NULL DEFAULT 0,
   `PriceOut` double NOT NULL DEFAULT 0,
@@ -561,7 +599,7 @@ CREATE TABLE IF NOT EXISTS `BsItemDrug` (
   `ItemId` int NOT NULL DEFAULT 0,
   `NormalLineKc` mediumtext NULL,
   `RetailPriceKc` double NOT NULL DEFAULT 0,
-  `StockPriceKc` int NOT NULL DEFAULT 0,
+  `StockPriceKc` double NOT NULL DEFAULT 0,
   `UnderlineKc` double NOT NULL DEFAULT 0,
   `UnitKc` mediumtext NULL,
   `UperlineKc` mediumtext NULL,
@@ -601,8 +639,11 @@ CREATE TABLE IF NOT EXISTS `BsItemYb` (
 );
 CREATE TABLE IF NOT EXISTS `BsLabSourceItem` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `ItemId` int NOT NULL DEFAULT 0,
+  `SourceId` int NOT NULL DEFAULT 0,
   `Totality` double NOT NULL DEFAULT 0,
+  `TubeTypeId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsLabsource` (
@@ -616,6 +657,8 @@ CREATE TABLE IF NOT EXISTS `BsLimitGroup` (
 );
 CREATE TABLE IF NOT EXISTS `BsLinkUp` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `IsActive` int NOT NULL DEFAULT 0,
+  `LsOperType` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsLocation` (
@@ -653,8 +696,13 @@ CREATE TABLE IF NOT EXISTS `BsLock` (
   `Version` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
+CREATE TABLE IF NOT EXISTS `BsLog` (
+  `ID` int NOT NULL AUTO_INCREMENT,
+  PRIMARY KEY (`ID`)
+);
 CREATE TABLE IF NOT EXISTS `BsManufacturer` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
   `PyCode` mediumtext NULL,
   `WbCode` mediumtext NULL,
@@ -696,8 +744,10 @@ CREATE TABLE IF NOT EXISTS `BsNation` (
 CREATE TABLE IF NOT EXISTS `BsObjective` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `Code` mediumtext NULL,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `IsConfirm` tinyint(1) NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
+  `Type` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsPatDisease` (
@@ -793,6 +843,7 @@ CREATE TABLE IF NOT EXISTS `BsPayWay` (
 );
 CREATE TABLE IF NOT EXISTS `BsRecipeLimit` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `ItemId` int NOT NULL DEFAULT 0,
   `LimitContent` mediumtext NULL,
   `LimitName` mediumtext NULL,
   `LimitType` int NOT NULL DEFAULT 0,
@@ -829,6 +880,7 @@ CREATE TABLE IF NOT EXISTS `BsRegType` (
 CREATE TABLE IF NOT EXISTS `BsReportTemplate` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `FileName` mediumtext NULL,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
   `TemplateType` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
@@ -843,6 +895,7 @@ CREATE TABLE IF NOT EXISTS `BsRestorationPrice` (
 );
 CREATE TABLE IF NOT EXISTS `BsRoom` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
@@ -852,6 +905,7 @@ CREATE TABLE IF NOT EXISTS `BsRoomWindow` (
 );
 CREATE TABLE IF NOT EXISTS `BsScaleDiscount` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
   `ScaleType` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
@@ -859,6 +913,7 @@ CREATE TABLE IF NOT EXISTS `BsScaleDiscount` (
 CREATE TABLE IF NOT EXISTS `BsSelectedLocItemLog` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `ItemId` int NOT NULL DEFAULT 0,
+  `LocationID` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsSex` (
@@ -890,6 +945,7 @@ CREATE TABLE IF NOT EXISTS `BsSpecialist` (
 );
 CREATE TABLE IF NOT EXISTS `BsSymptom` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `IsChecked` tinyint(1) NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
@@ -911,11 +967,13 @@ CREATE TABLE IF NOT EXISTS `BsTjGroup` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `GroupCode` mediumtext NULL,
   `GroupItemCode` mediumtext NULL,
+  `GroupItemGender` mediumtext NULL,
   `GroupItemName` mediumtext NULL,
   `ItemName` mediumtext NULL,
   `OverlayPrice` double NOT NULL DEFAULT 0,
   `Price` double NOT NULL DEFAULT 0,
-  `TitleItemCode` mediumtext NULL,
+  `sex` mediumtext NULL,
+  `TitleItemCode` int NOT NULL DEFAULT 0,
   `TitleItemName` mediumtext NULL,
   `TjItemCode` mediumtext NULL,
   `TjLocationID` int NOT NULL DEFAULT 0,
@@ -1108,7 +1166,7 @@ CREATE TABLE IF NOT EXISTS `BsUserLocation` (
 CREATE TABLE IF NOT EXISTS `BsUserPhoto` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `Introduce` mediumtext NULL,
-  `PictureSource` mediumtext NULL,
+  `PictureSource` longblob NULL,
   `Specialty` mediumtext NULL,
   `UserID` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
@@ -1183,6 +1241,7 @@ CREATE TABLE IF NOT EXISTS `BsXdRpDtl` (
   `Memo` mediumtext NULL,
   `ModiOperId` int NOT NULL DEFAULT 0,
   `ModiTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `RecipeId` int NOT NULL DEFAULT 0,
   `UnitId` int NOT NULL DEFAULT 0,
   `UnitTakeId` int NOT NULL DEFAULT 0,
   `XdRpId` int NOT NULL DEFAULT 0,
@@ -1190,6 +1249,7 @@ CREATE TABLE IF NOT EXISTS `BsXdRpDtl` (
 );
 CREATE TABLE IF NOT EXISTS `BsYBRoute` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `LocationID` int NOT NULL DEFAULT 0,
   `YBInterfaceName` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
@@ -1258,10 +1318,10 @@ CREATE TABLE IF NOT EXISTS `CustomClient` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `Customer` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `Code` mediumtext NULL,
   `CustomerGuid` mediumtext NULL,
   `DbVersionNum` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IisFilePath` mediumtext NULL,
   `IisServerLwIp` mediumtext NULL,
   `IisUrl` mediumtext NULL,
@@ -1284,21 +1344,42 @@ CREATE TABLE IF NOT EXISTS `DiagnosisTempate` (
   `Opinion` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
+CREATE TABLE IF NOT EXISTS `DiseProcess` (
+  `ID` int NOT NULL AUTO_INCREMENT,
+  `DoctordvsId` int NOT NULL DEFAULT 0,
+  `ItemType` int NOT NULL DEFAULT 0,
+  `ProcessId` int NOT NULL DEFAULT 0,
+  `ProcessName` mediumtext NULL,
+  `RecipeId` int NOT NULL DEFAULT 0,
+  PRIMARY KEY (`ID`)
+);
+CREATE TABLE IF NOT EXISTS `DiseProcessProject` (
+  `ID` int NOT NULL AUTO_INCREMENT,
+  `IsPay` tinyint(1) NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `ItemType` int NOT NULL DEFAULT 0,
+  `ProcessId` int NOT NULL DEFAULT 0,
+  `ProjectCount` double NOT NULL DEFAULT 0,
+  `TotalCost` double NOT NULL DEFAULT 0,
+  `UnitPrice` double NOT NULL DEFAULT 0,
+  PRIMARY KEY (`ID`)
+);
 CREATE TABLE IF NOT EXISTS `DoctorTeam` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `DoctorTeamIIS` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `EmrTemplate` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `Code` mediumtext NULL,
   `FileName` mediumtext NULL,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `Number` int NOT NULL DEFAULT 0,
   `ParentId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `FollowPatient` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `AppraiseType` int NOT NULL DEFAULT 0,
   `FeedBackContent` mediumtext NULL,
   `FollowContent` mediumtext NULL,
@@ -1306,7 +1387,6 @@ CREATE TABLE IF NOT EXISTS `FollowPatient` (
   `FollowTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `FollowType` int NOT NULL DEFAULT 0,
   `FollowWay` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IsAutoCreate` tinyint(1) NOT NULL DEFAULT 0,
   `IsDeleted` tinyint(1) NOT NULL DEFAULT 0,
   `IsFeedBack` tinyint(1) NOT NULL DEFAULT 0,
@@ -1332,6 +1412,8 @@ CREATE TABLE IF NOT EXISTS `GblAnalysisQuerySetting` (
 CREATE TABLE IF NOT EXISTS `GblAnalysisSetting` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `FileName` mediumtext NULL,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
+  `LocationID` int NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
   `ParentID` int NOT NULL DEFAULT 0,
   `ProcName` mediumtext NULL,
@@ -1340,6 +1422,7 @@ CREATE TABLE IF NOT EXISTS `GblAnalysisSetting` (
 CREATE TABLE IF NOT EXISTS `GblBaseTableItem` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `BaseTable` mediumtext NULL,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
   `ParentID` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
@@ -1348,8 +1431,11 @@ CREATE TABLE IF NOT EXISTS `GblInvReg` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `EndInvoNo` mediumtext NULL,
   `InvType` mediumtext NULL,
+  `IsEnd` tinyint(1) NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
   `StartInvoNo` mediumtext NULL,
+  `OperId` int NOT NULL DEFAULT 0,
+  `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `GblRole` (
@@ -1410,25 +1496,36 @@ CREATE TABLE IF NOT EXISTS `HuAdjustPlanDtl` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuBack` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `BillNo` mediumtext NULL,
   `HouseId` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IsSign` tinyint(1) NOT NULL DEFAULT 0,
   `OperId` int NOT NULL DEFAULT 0,
   `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `SignOperId` int NOT NULL DEFAULT 0,
   `SignTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `CompId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuBackDtl` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `BillId` int NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `UnitId` int NOT NULL DEFAULT 0,
+  `InBatchId` int NOT NULL DEFAULT 0,
+  `DrugNum` double NOT NULL DEFAULT 0,
+  `StockPrice` double NOT NULL DEFAULT 0,
+  `RetailPrice` double NOT NULL DEFAULT 0,
+  `Memo` mediumtext NULL,
+  `IsMargin` tinyint(1) NOT NULL DEFAULT 0,
+  `VoucherNo` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuCheck` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `BillNo` mediumtext NULL,
   `CheckTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `HouseId` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IsCheck` tinyint(1) NOT NULL DEFAULT 0,
   `OperId` int NOT NULL DEFAULT 0,
   `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
@@ -1436,22 +1533,22 @@ CREATE TABLE IF NOT EXISTS `HuCheck` (
 );
 CREATE TABLE IF NOT EXISTS `HuCheckDtl` (
   `ID` int NOT NULL AUTO_INCREMENT,
-  `BackIn` mediumtext NULL,
-  `BackOut` mediumtext NULL,
+  `BackIn` double NOT NULL DEFAULT 0,
+  `BackOut` double NOT NULL DEFAULT 0,
   `BillId` int NOT NULL DEFAULT 0,
-  `BuyIn` mediumtext NULL,
+  `BuyIn` double NOT NULL DEFAULT 0,
   `CheckNum` double NOT NULL DEFAULT 0,
   `CompId` int NOT NULL DEFAULT 0,
   `Compare` mediumtext NULL,
-  `DeptOut` mediumtext NULL,
+  `DeptOut` double NOT NULL DEFAULT 0,
   `InBatchId` int NOT NULL DEFAULT 0,
   `InstoreNum` double NOT NULL DEFAULT 0,
   `IsBalance` tinyint(1) NOT NULL DEFAULT 0,
   `ItemId` int NOT NULL DEFAULT 0,
-  `LoseOut` mediumtext NULL,
-  `OtherIn` mediumtext NULL,
+  `LoseOut` double NOT NULL DEFAULT 0,
+  `OtherIn` double NOT NULL DEFAULT 0,
   `RetailPrice` double NOT NULL DEFAULT 0,
-  `SaleOut` mediumtext NULL,
+  `SaleOut` double NOT NULL DEFAULT 0,
   `StcokNum` double NOT NULL DEFAULT 0,
   `StockPrice` double NOT NULL DEFAULT 0,
   `UnitId` int NOT NULL DEFAULT 0,
@@ -1462,14 +1559,27 @@ CREATE TABLE IF NOT EXISTS `HuCheckSum` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuLose` (
-  `HouseId` int NOT NULL DEFAULT 0,
   `ID` int NOT NULL AUTO_INCREMENT,
+  `HouseId` int NOT NULL DEFAULT 0,
   `OperId` int NOT NULL DEFAULT 0,
   `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `BillNo` mediumtext NULL,
+  `IsSign` tinyint(1) NOT NULL DEFAULT 0,
+  `SignOperId` int NOT NULL DEFAULT 0,
+  `SignTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `Memo` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuLoseDtl` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `BillId` int NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `UnitId` int NOT NULL DEFAULT 0,
+  `InBatchId` int NOT NULL DEFAULT 0,
+  `DrugNum` double NOT NULL DEFAULT 0,
+  `StockPrice` double NOT NULL DEFAULT 0,
+  `RetailPrice` double NOT NULL DEFAULT 0,
+  `Reason` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuOtherIn` (
@@ -1478,6 +1588,7 @@ CREATE TABLE IF NOT EXISTS `HuOtherIn` (
 );
 CREATE TABLE IF NOT EXISTS `HuOtherInDtl` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `BillId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuOtherOut` (
@@ -1486,15 +1597,16 @@ CREATE TABLE IF NOT EXISTS `HuOtherOut` (
 );
 CREATE TABLE IF NOT EXISTS `HuOtherOutDtl` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `BillId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuOut` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `ApplyId` int NOT NULL DEFAULT 0,
   `BillNO2` mediumtext NULL,
   `BillNo` mediumtext NULL,
   `DepotId` int NOT NULL DEFAULT 0,
   `HouseId` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IsSign` tinyint(1) NOT NULL DEFAULT 0,
   `OperId` int NOT NULL DEFAULT 0,
   `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
@@ -1510,6 +1622,12 @@ CREATE TABLE IF NOT EXISTS `HuOut` (
 CREATE TABLE IF NOT EXISTS `HuOutDtl` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `InBatchId` int NOT NULL DEFAULT 0,
+  `BillId` int NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `UnitId` int NOT NULL DEFAULT 0,
+  `DrugNum` double NOT NULL DEFAULT 0,
+  `StockPrice` double NOT NULL DEFAULT 0,
+  `RetailPrice` double NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuPk` (
@@ -1567,11 +1685,11 @@ CREATE TABLE IF NOT EXISTS `HuSplitOut` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuStock` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `BillMan` mediumtext NULL,
   `BillNo` mediumtext NULL,
   `CompId` int NOT NULL DEFAULT 0,
   `HouseId` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IsSign` tinyint(1) NOT NULL DEFAULT 0,
   `Memo` mediumtext NULL,
   `OperId` int NOT NULL DEFAULT 0,
@@ -1583,15 +1701,26 @@ CREATE TABLE IF NOT EXISTS `HuStock` (
 CREATE TABLE IF NOT EXISTS `HuStockDtl` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `InBatchNo` mediumtext NULL,
+  `BillId` int NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `UnitId` int NOT NULL DEFAULT 0,
+  `DrugNum` double NOT NULL DEFAULT 0,
+  `StockPrice` double NOT NULL DEFAULT 0,
+  `RetailPrice` double NOT NULL DEFAULT 0,
+  `BarCode` mediumtext NULL,
+  `ProduceDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `LimitDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `ManuId` int NOT NULL DEFAULT 0,
+  `PNo` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuStockReq` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `ApplyHander` mediumtext NULL,
   `ApplyIdea` mediumtext NULL,
   `ApplyTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `BillNo` mediumtext NULL,
   `HouseId` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `MzRegId` int NOT NULL DEFAULT 0,
   `MzRegNo` mediumtext NULL,
   `OperId` int NOT NULL DEFAULT 0,
@@ -1601,6 +1730,13 @@ CREATE TABLE IF NOT EXISTS `HuStockReq` (
 );
 CREATE TABLE IF NOT EXISTS `HuStockReqdtl` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `BillId` int NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `UnitId` int NOT NULL DEFAULT 0,
+  `DrugNum` double NOT NULL DEFAULT 0,
+  `StockPrice` double NOT NULL DEFAULT 0,
+  `RetailPrice` double NOT NULL DEFAULT 0,
+  `ManuId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuStoreLog` (
@@ -1635,6 +1771,7 @@ CREATE TABLE IF NOT EXISTS `HuStoreLog` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuStores` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `ActionStatus` int NOT NULL DEFAULT 0,
   `BarCode` mediumtext NULL,
   `CompId` int NOT NULL DEFAULT 0,
@@ -1642,7 +1779,6 @@ CREATE TABLE IF NOT EXISTS `HuStores` (
   `DispenseName` mediumtext NULL,
   `FlagStop` tinyint(1) NOT NULL DEFAULT 0,
   `HouseId` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `InBatchId` int NOT NULL DEFAULT 0,
   `InBatchNo` mediumtext NULL,
   `InstoreNum` double NOT NULL DEFAULT 0,
@@ -1663,7 +1799,7 @@ CREATE TABLE IF NOT EXISTS `HuStores` (
   `StopDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `StoreDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `StoreName` mediumtext NULL,
-  `StoreQty` int NOT NULL DEFAULT 0,
+  `StoreQty` double NULL,
   `TypeId` int NOT NULL DEFAULT 0,
   `UnitId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
@@ -1677,12 +1813,12 @@ CREATE TABLE IF NOT EXISTS `HuVoucherDtl` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `InEMR` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `AuthOperId` int NOT NULL DEFAULT 0,
   `AuthOperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `CatalogId` int NOT NULL DEFAULT 0,
   `Content` longblob NULL,
   `HospId` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IsAuth` tinyint(1) NOT NULL DEFAULT 0,
   `LocationId` int NOT NULL DEFAULT 0,
   `OperId` int NOT NULL DEFAULT 0,
@@ -1751,7 +1887,7 @@ CREATE TABLE IF NOT EXISTS `MedicineChineseRecipe` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `AfterWater` mediumtext NULL,
   `BeforeWater` mediumtext NULL,
-  `CookMinute` int NOT NULL DEFAULT 0,
+  `CookMinute` mediumtext NULL,
   `DecoctNum` int NOT NULL DEFAULT 0,
   `FrequencyId` int NOT NULL DEFAULT 0,
   `LsCookSelf` int NOT NULL DEFAULT 0,
@@ -1760,9 +1896,9 @@ CREATE TABLE IF NOT EXISTS `MedicineChineseRecipe` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `MyAffairs` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `AffairTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `Content` mediumtext NULL,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `LastUpdateTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `LsState` tinyint(1) NOT NULL DEFAULT 0,
   `OperID` int NOT NULL DEFAULT 0,
@@ -1784,10 +1920,10 @@ CREATE TABLE IF NOT EXISTS `OuAdvancecharge` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuAdviserSchedule` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `AdviserId` int NOT NULL DEFAULT 0,
   `BookLastTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `BookTotal` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IsStop` tinyint(1) NOT NULL DEFAULT 0,
   `OperId` int NOT NULL DEFAULT 0,
   `ScheduleDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
@@ -1797,6 +1933,7 @@ CREATE TABLE IF NOT EXISTS `OuAdviserSchedule` (
 );
 CREATE TABLE IF NOT EXISTS `OuAntiHistory` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `HealthCheckUseId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuAuxiliaryCheck` (
@@ -1809,8 +1946,8 @@ CREATE TABLE IF NOT EXISTS `OuAuxiliaryCheck` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuCommunicateLog` (
-  `Comments` mediumtext NULL,
   `ID` int NOT NULL AUTO_INCREMENT,
+  `Comments` mediumtext NULL,
   `Name` mediumtext NULL,
   `NotifyType` int NOT NULL DEFAULT 0,
   `OperId` int NOT NULL DEFAULT 0,
@@ -1821,6 +1958,7 @@ CREATE TABLE IF NOT EXISTS `OuCommunicateLog` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuConsultation` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `AttachePath` mediumtext NULL,
   `CaseHistory` mediumtext NULL,
   `ConsultationAdvice` mediumtext NULL,
@@ -1829,7 +1967,6 @@ CREATE TABLE IF NOT EXISTS `OuConsultation` (
   `CreateTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `EndTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `GroupId` mediumtext NULL,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `PatientCode` mediumtext NULL,
   `PatientId` int NOT NULL DEFAULT 0,
   `PatientName` mediumtext NULL,
@@ -1838,11 +1975,11 @@ CREATE TABLE IF NOT EXISTS `OuConsultation` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuDaySchedule` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `DeleteTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `DeletedOperID` int NOT NULL DEFAULT 0,
   `DiagRoomID` int NOT NULL DEFAULT 0,
   `DoctorId` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `IsStop` tinyint(1) NOT NULL DEFAULT 0,
   `LocationId` int NOT NULL DEFAULT 0,
@@ -1856,17 +1993,17 @@ CREATE TABLE IF NOT EXISTS `OuDaySchedule` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuDayScheduleDtl` (
-  `BooklimitNum` int NOT NULL DEFAULT 0,
   `ID` int NOT NULL AUTO_INCREMENT,
+  `BooklimitNum` int NOT NULL DEFAULT 0,
   `ScheduleID` int NOT NULL DEFAULT 0,
   `TimeSpanSubID` int NOT NULL DEFAULT 0,
   `TotalNum` double NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuDiagnosis` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `DiseaseCode` mediumtext NULL,
   `DiseaseName` mediumtext NULL,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `TJSuggestionId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
@@ -1875,6 +2012,7 @@ CREATE TABLE IF NOT EXISTS `OuDocRegType` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuDrugDistribute` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `CancelOpId` int NOT NULL DEFAULT 0,
   `CancelTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `ChargeTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
@@ -1883,7 +2021,6 @@ CREATE TABLE IF NOT EXISTS `OuDrugDistribute` (
   `DistributetTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `ExeQty` int NOT NULL DEFAULT 0,
   `ExecDeptId` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `InvoId` int NOT NULL DEFAULT 0,
   `InvoNo` mediumtext NULL,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
@@ -1901,8 +2038,8 @@ CREATE TABLE IF NOT EXISTS `OuDrugDistribute` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuExecute` (
-  `ExecDate` mediumtext NULL,
   `ID` int NOT NULL AUTO_INCREMENT,
+  `ExecDate` mediumtext NULL,
   `InjectItemPlanID` int NOT NULL DEFAULT 0,
   `IsSkinTest` tinyint(1) NOT NULL DEFAULT 0,
   `ItemId` int NOT NULL DEFAULT 0,
@@ -1951,6 +2088,7 @@ CREATE TABLE IF NOT EXISTS `OuHosFollowPaitent` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuHosInfo` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `AdviserID` int NOT NULL DEFAULT 0,
   `AdviserStatus` int NOT NULL DEFAULT 0,
   `Age` int NOT NULL DEFAULT 0,
@@ -1978,7 +2116,6 @@ CREATE TABLE IF NOT EXISTS `OuHosInfo` (
   `Height` double NOT NULL DEFAULT 0,
   `HideOperID` int NOT NULL DEFAULT 0,
   `HideOperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
-  `ID` int NOT NULL AUTO_INCREMENT,
   `InvoIds` mediumtext NULL,
   `InvstatusNo` mediumtext NULL,
   `IsBaby` tinyint(1) NOT NULL DEFAULT 0,
@@ -2043,11 +2180,13 @@ CREATE TABLE IF NOT EXISTS `OuHosPurpose` (
 CREATE TABLE IF NOT EXISTS `OuHospitalization` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `HospitalizationType` int NOT NULL DEFAULT 0,
+  `HealthCheckHitId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuInvoice` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `AccountAmount` double NOT NULL DEFAULT 0,
-  `AccountRenDone` mediumtext NULL,
+  `AccountRenDone` double NOT NULL DEFAULT 0,
   `AddFee` double NOT NULL DEFAULT 0,
   `AmountPay` double NOT NULL DEFAULT 0,
   `ArrearsTypeId` int NOT NULL DEFAULT 0,
@@ -2066,7 +2205,6 @@ CREATE TABLE IF NOT EXISTS `OuInvoice` (
   `HideOperID` int NOT NULL DEFAULT 0,
   `HideOperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `HospitalId` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `Insurance` int NOT NULL DEFAULT 0,
   `InvoDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `InvoId` int NOT NULL DEFAULT 0,
@@ -2102,6 +2240,7 @@ CREATE TABLE IF NOT EXISTS `OuInvoice` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuInvoiceDtl` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `Amount` double NOT NULL DEFAULT 0,
   `AmountPay` double NOT NULL DEFAULT 0,
   `ChargeId` int NOT NULL DEFAULT 0,
@@ -2111,14 +2250,14 @@ CREATE TABLE IF NOT EXISTS `OuInvoiceDtl` (
   `DoctorId` int NOT NULL DEFAULT 0,
   `ExeQty` int NOT NULL DEFAULT 0,
   `ExecLocId` int NOT NULL DEFAULT 0,
-  `HowMany` double NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
+  `HowMany` int NOT NULL DEFAULT 0,
   `InputTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `InvItemCode` mediumtext NULL,
   `InvItemId` int NOT NULL DEFAULT 0,
   `InvoId` int NOT NULL DEFAULT 0,
   `InvoiceClass` int NOT NULL DEFAULT 0,
   `IsExchange` tinyint(1) NOT NULL DEFAULT 0,
+  `IsFinal` tinyint(1) NOT NULL DEFAULT 0,
   `IsVipDeduction` tinyint(1) NOT NULL DEFAULT 0,
   `ItemId` int NOT NULL DEFAULT 0,
   `LocationId` int NOT NULL DEFAULT 0,
@@ -2126,11 +2265,13 @@ CREATE TABLE IF NOT EXISTS `OuInvoiceDtl` (
   `Memo` mediumtext NULL,
   `Otherdept` int NOT NULL DEFAULT 0,
   `PackSize` int NOT NULL DEFAULT 0,
-  `Price` int NOT NULL DEFAULT 0,
+  `PayCost` double NOT NULL DEFAULT 0,
+  `PayCounts` double NOT NULL DEFAULT 0,
+  `Price` double NOT NULL DEFAULT 0,
   `RecipeItemId` int NOT NULL DEFAULT 0,
   `SaleDeptId` int NOT NULL DEFAULT 0,
   `TjLocationID` int NOT NULL DEFAULT 0,
-  `Totality` int NOT NULL DEFAULT 0,
+  `Totality` double NOT NULL DEFAULT 0,
   `VipDeductionCount` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
@@ -2140,13 +2281,16 @@ CREATE TABLE IF NOT EXISTS `OuInvoiceInvItemSum` (
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `ItemCatCnt` mediumtext NULL,
   `ItemCatId` int NOT NULL DEFAULT 0,
+  `InvItemId` int NOT NULL DEFAULT 0,
+  `Amount` double NOT NULL DEFAULT 0,
+  `AmountPay` double NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuInvoicePay` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `Amount` double NOT NULL DEFAULT 0,
   `BackPayWAYID` int NOT NULL DEFAULT 0,
   `Code` mediumtext NULL,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `InvoId` int NOT NULL DEFAULT 0,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `Money` int NOT NULL DEFAULT 0,
@@ -2168,9 +2312,9 @@ CREATE TABLE IF NOT EXISTS `OuMedicalRecord` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuOrderInfo` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `AreaId` int NOT NULL DEFAULT 0,
   `BillNo` mediumtext NULL,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `Mobile` mediumtext NULL,
   `OperId` int NOT NULL DEFAULT 0,
@@ -2195,13 +2339,13 @@ CREATE TABLE IF NOT EXISTS `OuPatientGroup` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuRecharge` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `Amount` double NOT NULL DEFAULT 0,
   `Balance` double NOT NULL DEFAULT 0,
   `CardNo` mediumtext NULL,
   `Comments` mediumtext NULL,
   `Givenamount` double NOT NULL DEFAULT 0,
   `Givenamounthis` double NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `Income` double NOT NULL DEFAULT 0,
   `IndividualPay` double NOT NULL DEFAULT 0,
   `IndividualPayhis` double NOT NULL DEFAULT 0,
@@ -2224,12 +2368,12 @@ CREATE TABLE IF NOT EXISTS `OuRecharge` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuRecipe` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `Comments` mediumtext NULL,
   `DoctorId` int NOT NULL DEFAULT 0,
   `ExecDeptID` mediumtext NULL,
   `HospitalID` int NOT NULL DEFAULT 0,
   `HowMany` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `IsExecuted` tinyint(1) NOT NULL DEFAULT 0,
   `IsPend` tinyint(1) NOT NULL DEFAULT 0,
   `IsPriority` tinyint(1) NOT NULL DEFAULT 0,
@@ -2245,12 +2389,12 @@ CREATE TABLE IF NOT EXISTS `OuRecipe` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuRecipeChin` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `AfterWater` mediumtext NULL,
   `BeforeWater` mediumtext NULL,
-  `CookMinute` int NOT NULL DEFAULT 0,
+  `CookMinute` mediumtext NULL,
   `DecoctNum` int NOT NULL DEFAULT 0,
   `FrequencyId` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `LsCookSelf` int NOT NULL DEFAULT 0,
   `LsFire` int NOT NULL DEFAULT 0,
   `RecipeId` int NOT NULL DEFAULT 0,
@@ -2259,6 +2403,7 @@ CREATE TABLE IF NOT EXISTS `OuRecipeChin` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuRecipeDtl` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `AcquisitionTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `ActualPrice` double NOT NULL DEFAULT 0,
   `AddMemo` mediumtext NULL,
@@ -2301,7 +2446,6 @@ CREATE TABLE IF NOT EXISTS `OuRecipeDtl` (
   `GroupNum` int NOT NULL DEFAULT 0,
   `HerbCount` int NOT NULL DEFAULT 0,
   `HowMany` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `INVONO` mediumtext NULL,
   `InputTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `IsAcquisition` tinyint(1) NOT NULL DEFAULT 0,
@@ -2394,8 +2538,8 @@ CREATE TABLE IF NOT EXISTS `OuRecipeIssue` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuService` (
-  `CreateDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `ID` int NOT NULL AUTO_INCREMENT,
+  `CreateDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `LocationId` int NOT NULL DEFAULT 0,
   `OuHosInfoId` int NOT NULL DEFAULT 0,
   `PatientId` int NOT NULL DEFAULT 0,
@@ -2411,9 +2555,9 @@ CREATE TABLE IF NOT EXISTS `OuServiceDtl` (
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuTreatmentRecord` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `Diagnosis` mediumtext NULL,
   `DocLevType` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `LocationId` int NOT NULL DEFAULT 0,
   `MzRegId` int NOT NULL DEFAULT 0,
   `OperId` int NOT NULL DEFAULT 0,
@@ -2424,12 +2568,13 @@ CREATE TABLE IF NOT EXISTS `OuTreatmentRecord` (
 );
 CREATE TABLE IF NOT EXISTS `OuUseDrug` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `HealthCheckUseId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuVitalSigns` (
+  `ID` int NOT NULL AUTO_INCREMENT,
   `BMI` double NOT NULL DEFAULT 0,
   `Height` int NOT NULL DEFAULT 0,
-  `ID` int NOT NULL AUTO_INCREMENT,
   `ModifiedOperId` int NOT NULL DEFAULT 0,
   `ModifiedTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `MzRegId` int NOT NULL DEFAULT 0,
@@ -2448,10 +2593,37 @@ CREATE TABLE IF NOT EXISTS `OuceTemplateRpData` (
   `ID` int NOT NULL AUTO_INCREMENT,
   PRIMARY KEY (`ID`)
 );
+CREATE TABLE IF NOT EXISTS `OulInstDetails` (
+  `ID` int NOT NULL AUTO_INCREMENT,
+  `HouId` int NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `Quantity` double NOT NULL DEFAULT 0,
+  `RetailPrice` double NOT NULL DEFAULT 0,
+  `RgRtDisFlag` tinyint(1) NOT NULL DEFAULT 0,
+  `Sequence` mediumtext NULL,
+  `StockPrice` double NOT NULL DEFAULT 0,
+  `UnitID` int NOT NULL DEFAULT 0,
+  PRIMARY KEY (`ID`)
+);
+CREATE TABLE IF NOT EXISTS `OulInstInvoice` (
+  `ID` int NOT NULL AUTO_INCREMENT,
+  `HouId` int NOT NULL DEFAULT 0,
+  `IsDistributed` tinyint(1) NOT NULL DEFAULT 0,
+  `OpRate` mediumtext NULL,
+  `RgRtPresTag` mediumtext NULL,
+  PRIMARY KEY (`ID`)
+);
 CREATE TABLE IF NOT EXISTS `OulInvoiceReg` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `InvoNo` mediumtext NULL,
   `OperId` int NOT NULL DEFAULT 0,
+  PRIMARY KEY (`ID`)
+);
+CREATE TABLE IF NOT EXISTS `ProcessSlipRecord` (
+  `ID` int NOT NULL AUTO_INCREMENT,
+  `IsPay` tinyint(1) NOT NULL DEFAULT 0,
+  `PayCost` double NOT NULL DEFAULT 0,
+  `PayCounts` double NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `PurchaseOrder` (
@@ -2533,6 +2705,11 @@ CREATE TABLE IF NOT EXISTS `RmAppDrug` (
 );
 CREATE TABLE IF NOT EXISTS `RmAppDrugDtl` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `BillId` int NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `UnitId` int NOT NULL DEFAULT 0,
+  `DrugNum` double NOT NULL DEFAULT 0,
+  `RetailPrice` double NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `RmApplback` (
@@ -2541,10 +2718,21 @@ CREATE TABLE IF NOT EXISTS `RmApplback` (
   `OperId` int NOT NULL DEFAULT 0,
   `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `RoomId` int NOT NULL DEFAULT 0,
+  `BillNo` mediumtext NULL,
+  `IsSign` tinyint(1) NOT NULL DEFAULT 0,
+  `SignOperId` int NOT NULL DEFAULT 0,
+  `SignTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `RmApplbackDtl` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `BillId` int NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `UnitId` int NOT NULL DEFAULT 0,
+  `InBatchId` int NOT NULL DEFAULT 0,
+  `DrugNum` double NOT NULL DEFAULT 0,
+  `StockPrice` double NOT NULL DEFAULT 0,
+  `RetailPrice` double NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `RmBack` (
@@ -2726,9 +2914,7 @@ CREATE TABLE IF NOT EXISTS `StoreHouOutLog` (
   `DetailTableName` mediumtext NULL,
   `DoseFormNum` int NOT NULL DEFAULT 0,
   `EvidenceInfo` mediumtext NULL,
-  `HappenNum` double NOT NULL DEFAULT 0,
   `HappenTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
-  `InBatchID` int NULL,
   `ItemDetailsID` int NOT NULL DEFAULT 0,
   `ItemID` int NOT NULL DEFAULT 0,
   `Memo` mediumtext NULL,
@@ -2738,10 +2924,12 @@ CREATE TABLE IF NOT EXISTS `StoreHouOutLog` (
   `OperType` mediumtext NULL,
   `RetailPrice` double NOT NULL DEFAULT 0,
   `StockPrice` double NOT NULL DEFAULT 0,
+  `UnitID` int NOT NULL DEFAULT 0,
+  `HappenNum` double NOT NULL DEFAULT 0,
+  `InBatchID` int NULL,
   `StockPriceIn` double NOT NULL DEFAULT 0,
   `StoreHouOutID1` int NOT NULL DEFAULT 0,
   `StoreHouOutNumID2` int NULL,
-  `UnitID` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `SysSequenceConfig` (
@@ -2995,11 +3183,11 @@ CREATE TABLE IF NOT EXISTS `TmpRecipeEmr` (
   `GroupSub` mediumtext NULL,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `LsOpenType` int NOT NULL DEFAULT 0,
-  `LsRepType` int NOT NULL DEFAULT 0,
   `RecipeName` mediumtext NULL,
   `TMPName` mediumtext NULL,
   `Type` mediumtext NULL,
   `XdRpGroupSubName` mediumtext NULL,
+  `LsRepType` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `TmpRecipeEmrDtl` (
@@ -3213,26 +3401,26 @@ CREATE TABLE IF NOT EXISTS `UpdateServiceLog` (
 CREATE TABLE IF NOT EXISTS `UpdateVersionSqlScript` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `SQLScript` mediumtext NULL,
-  `UpdateOrderBy` mediumtext NULL,
+  `UpdateOrderBy` int NOT NULL DEFAULT 0,
   `UpVersionId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `UserEnterMemory` (
   `ID` int NOT NULL AUTO_INCREMENT,
-  `AllPYCode` int NOT NULL DEFAULT 0,
+  `AllPYCode` mediumtext NULL,
   `Content` mediumtext NULL,
-  `FirstPYCode` int NOT NULL DEFAULT 0,
+  `FirstPYCode` mediumtext NULL,
   `OwnerID` int NOT NULL DEFAULT 0,
   `Source` mediumtext NULL,
-  `WBCode` int NOT NULL DEFAULT 0,
+  `WBCode` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `VersionFile` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `DownLoadLocation` mediumtext NULL,
-  `FileContent` longblob NULL,
   `IsZip` tinyint(1) NOT NULL DEFAULT 0,
   `UpVersionId` int NOT NULL DEFAULT 0,
+  `FileContent` longblob NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `VipBinding` (
@@ -3250,7 +3438,7 @@ CREATE TABLE IF NOT EXISTS `VipBinding` (
 CREATE TABLE IF NOT EXISTS `VipCard` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `BeginTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
-  `CardNo` int NOT NULL DEFAULT 0,
+  `CardNo` mediumtext NULL,
   `CardNumber` mediumtext NULL,
   `CardStatus` int NOT NULL DEFAULT 0,
   `DeleteID` int NOT NULL DEFAULT 0,
@@ -3279,11 +3467,11 @@ CREATE TABLE IF NOT EXISTS `VipCard` (
 );
 CREATE TABLE IF NOT EXISTS `VipCardLog` (
   `ID` int NOT NULL AUTO_INCREMENT,
-  `CancelID` int NULL,
   `CancelReason` mediumtext NULL,
-  `CancelTime` datetime NULL,
   `CreateID` int NOT NULL DEFAULT 0,
   `CreateTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `CancelID` int NULL,
+  `CancelTime` datetime NULL,
   `ModifyID` int NULL,
   `ModifyTime` datetime NULL,
   PRIMARY KEY (`ID`)

@@ -7,6 +7,7 @@ namespace Config
     {
         public string ConfigKey { get; set; }
         public string Owner { get; set; }
+        public string GropName { get; set; }
         public string ConfigName { get; set; }
         public string TypeName { get; set; }
         public string ConfigData { get; set; }

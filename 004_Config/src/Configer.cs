@@ -16,7 +16,7 @@ namespace Config
         /// <summary>
         /// 持续化服务
         /// </summary>
-        IDataPersist Persist;
+        IDataPersist Persist = ServiceTaker.GetService<IDataPersist>(AppSettings.ConfigDB_Key);
 
         /// <summary>
         /// 序列化服务

@@ -59,7 +59,7 @@ namespace AlneDor.SharedMemoryCache
             Validate(key);
             bool isLocked = false;
             String mapping = GetMappingName(key);
-            Mutex mutex = new Mutex(true, GetMutexHandleName(key), out isLocked);
+            Mutex mutex = new Mutex(false, GetMutexHandleName(key), out isLocked);
             mutex.WaitOne();
             if (_caches.ContainsKey(mapping))
             {

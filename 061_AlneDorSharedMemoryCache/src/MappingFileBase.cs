@@ -45,7 +45,7 @@ namespace AlneDor.SharedMemoryCache
             bf.Serialize(stream, data);
             stream.Seek(0, SeekOrigin.Begin);
             String mappingfile = GetMappingName(key);
-            Mutex mutex = new Mutex(true, GetMutexHandleName(key), out createdNew);
+            Mutex mutex = new Mutex(false, GetMutexHandleName(key), out createdNew);
             mutex.WaitOne();
             MemoryMappedFile map = null;
             CheckExists(map, stream.Length, mappingfile, key);
@@ -102,7 +102,7 @@ namespace AlneDor.SharedMemoryCache
             var buffer = new byte[9192];
             String mappingfile = GetMappingName(key);
             object result = null;
-            Mutex mutex = new Mutex(true, GetMutexHandleName(key), out createdNew);
+            Mutex mutex = new Mutex(false, GetMutexHandleName(key), out createdNew);
             mutex.WaitOne();
             try
             {
@@ -197,6 +197,6 @@ namespace AlneDor.SharedMemoryCache
         /// <summary>
         /// 服务端存储共享内存映象文件的散列表，注意这是服务端的
         /// </summary>
-        protected static Dictionary<string, MemoryMappedFile> _caches = null;
+        protected Dictionary<string, MemoryMappedFile> _caches = null;
     }
 }

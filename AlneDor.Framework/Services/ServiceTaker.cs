@@ -39,7 +39,7 @@ namespace AlneDor.Framework.Services
         static Type FindImplementation(Type contract)
         {
             return implementations.GetOrAdd(contract, c =>
-                Search(c, AppDomain.CurrentDomain.GetAssemblies()) ?? Search(c, LoadProgramAssemblies())
+                Search(c, AppDomain.CurrentDomain.GetAssemblies()) ?? Search(c, LoadProgramAssemblies()) ?? Search(c, AppDomain.CurrentDomain.GetAssemblies())
                 ?? throw new InvalidOperationException("没有找到实现 " + c.FullName + " 的服务"));
         }
 
@@ -50,7 +50,8 @@ namespace AlneDor.Framework.Services
                 Type[] types;
                 try { types = asm.GetTypes(); }
                 catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
-                Type found = types.FirstOrDefault(t => contract.IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition);
+                // 字段类型在本机载入不了的类（如 Mono 下引用 WPF 的类）不是候选
+                Type found = types.FirstOrDefault(t => { try { return contract.IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition; } catch (TypeLoadException) { return false; } });
                 if (found != null)
                     return found;
             }

@@ -55,7 +55,7 @@ namespace ELinq.Mapping.Fluent
 
         internal void Apply(FluentMappingBuilder builder)
         {
-            builder.HasAttribute(typeof(T), new TableAttribute(tableName ?? typeof(T).Name) { Database = schema });
+            builder.HasAttribute(typeof(T), new TableAttribute(tableName ?? typeof(T).Name) { Database = schema, IsColumnAttributeRequired = false });
             foreach (MemberMap map in members)
             {
                 builder.HasAttribute(map.Member, new ColumnAttribute(map.Name ?? map.Member.Name));

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using AlneDor.Framework.Services;
+using AlneDor.Model.Custom;
+using Xunit;
+
+namespace AlneDor.Tests.Caching
+{
+    public class EmitRow
+    {
+        public string Name { get; set; }
+        public int Count { get; set; }
+        public string Code { get; set; }
+        public string Note { get; set; } = "默认";
+    }
+
+    public class EmitData
+    {
+        public string Name { get; set; }
+        public string Count { get; set; }
+        public string code { get; set; }
+        public string Note { get; set; }
+        public double Price { get; set; }
+    }
+
+    /// <summary>
+    /// 对象转换服务（048 EmitService）：按同名属性转换，合并时生成带别名属性的新类型
+    /// </summary>
+    public class EmitServiceTests
+    {
+        readonly IEmitService emit = new AlneDor.EmitService.EmitService();
+
+        [Fact]
+        public void ConvertsQueryRowsToBillDetails()
+        {
+            var rows = new List<CKBillInfoQry>
+            {
+                new CKBillInfoQry { ID = 7, ItemId = 12, PNo = "P01", DrugNum = 3, RetailPrice = 2.5, TotalRetail = 7.5, ItemName = "阿莫西林" },
+                new CKBillInfoQry { ItemId = 13, PNo = "P02" }
+            };
+
+            List<AuditBillDetailInfo> details = emit.ConvertTo<CKBillInfoQry, AuditBillDetailInfo>(rows);
+
+            Assert.Equal(2, details.Count);
+            Assert.Equal(7, details[0].ID);
+            Assert.Equal(12, details[0].ItemId);
+            Assert.Equal("P01", details[0].PNo);
+            Assert.Equal(7.5, details[0].TotalRetail);
+            Assert.Equal("P02", details[1].PNo);
+        }
+
+        [Fact]
+        public void OnlySameNamedValuesThatFitAreCopied()
+        {
+            EmitRow row = emit.ConvertTo<EmitData, EmitRow>(new EmitData { Name = "甲", Count = "3", code = "x", Note = null });
+
+            Assert.Equal("甲", row.Name);
+            Assert.Equal(0, row.Count);
+            Assert.Null(row.Code);
+            Assert.Equal("默认", row.Note);
+        }
+
+        [Fact]
+        public void MergeAddsAliasedPropertiesByKey()
+        {
+            var rows = new List<EmitRow> { new EmitRow { Name = "甲" }, new EmitRow { Name = "乙" } };
+            var prices = new List<EmitData> { new EmitData { Name = "甲", Price = 2.5 } };
+
+            List<object> merged = emit.Merge(rows, prices, new[] { "Price" }, new[] { "UnitPrice" }, r => r.Name, p => p.Name, true);
+
+            Assert.Equal(2.5, emit.GetPropertyValue(merged[0], "UnitPrice"));
+            Assert.Equal("甲", emit.GetPropertyValue(merged[0], "Name"));
+            Assert.Equal(0.0, emit.GetPropertyValue(merged[1], "UnitPrice"));
+            Assert.True(emit.HasProperty(merged[1], "UnitPrice"));
+            Assert.IsNotType<EmitRow>(merged[0]);
+        }
+    }
+}

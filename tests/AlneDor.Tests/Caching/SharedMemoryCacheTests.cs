@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using AlneDor.Framework.Services;
+using AlneDor.Framework.Services.SharedMemory;
+using AlneDor.Model;
+using AlneDor.SharedMemoryCache;
+using Xunit;
+
+namespace AlneDor.Tests.Caching
+{
+    /// <summary>
+    /// 共享内存缓存（061）：服务端按 loaders.xml 登记 034 的 DefaultLoader，从库加载基础数据放入命名内存映射，客户端按 key 读取；
+    /// 刷新按通知目录的文件或指定的 key 重读。Mono 下命名映射只在本进程内可见，所以服务端与客户端在同一进程。
+    /// </summary>
+    public class SharedMemoryCacheTests
+    {
+        static readonly DBServiceBase db = new DBServiceBase(AppSettings.ConfigDB_Key);
+
+        static CacheServer StartServer()
+        {
+            Directory.CreateDirectory(AppSettings.ConfigPath);
+            File.WriteAllText(Path.Combine(AppSettings.ConfigPath, "loaders.xml"),
+                "<ArrayOfTypeMap><TypeMap><MapToType>TestCacheLoader.DefaultLoader, TestCacheLoader</MapToType></TypeMap></ArrayOfTypeMap>");
+            CacheServer server = CacheServer.Instance;
+            server.Register();
+            server.Load();
+            return server;
+        }
+
+        static BsUnit AddUnit()
+        {
+            var unit = new BsUnit { Name = "盒" + Guid.NewGuid().ToString("N"), IsActive = true };
+            db.Add(unit);
+            return unit;
+        }
+
+        static void Rename(BsUnit unit)
+        {
+            unit.Name = "瓶" + Guid.NewGuid().ToString("N");
+            db.DataRepository.Update(unit);
+        }
+
+        static bool Cached(string name)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                List<BsUnit> units = new CacheClient().Get<List<BsUnit>>("model_bsunit");
+                if (units != null && units.Any(u => u.Name == name))
+                    return true;
+                Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        [Fact]
+        public void ServerLoadsBaseDataForClientsAndRefreshFollowsNotifications()
+        {
+            BsUnit unit = AddUnit();
+            CacheServer server = StartServer();
+
+            Assert.Contains(new CacheClient().Get<List<BsUnit>>("model_bsunit"), u => u.Name == unit.Name);
+
+            Rename(unit);
+            File.WriteAllText(Path.Combine(CacheHelper.NotifyPath, Guid.NewGuid().ToString("N") + ".txt"), "BsUnit");
+            server.Refresh();
+            Assert.True(Cached(unit.Name));
+            Assert.Contains(new CacheClient().Get<List<RefreshEntity>>("SYS_REFRESH"), r => r.Key == "model_bsunit");
+        }
+
+        [Fact]
+        public void OneKeyIsReloadedOnRequest()
+        {
+            BsUnit unit = AddUnit();
+            CacheServer server = StartServer();
+
+            server.Refresh("model_bsunit");
+            server.Refresh("model_nosuch");
+
+            Assert.Contains(new CacheClient().Get<List<BsUnit>>("model_bsunit"), u => u.Name == unit.Name);
+            Assert.Null(new CacheClient().Get("model_nosuch"));
+        }
+
+        [Fact]
+        public void KeysAndDataAreChecked()
+        {
+            var client = new CacheClient();
+            Assert.Null(client.Get<List<BsUnit>>("never_set"));
+            Assert.Throws<ArgumentException>(() => client.Get(" "));
+            Assert.Throws<ArgumentException>(() => client.Get(new string('k', 101)));
+            Assert.Throws<ArgumentNullException>(() => CacheServer.Instance.Set("empty", null));
+        }
+    }
+}
