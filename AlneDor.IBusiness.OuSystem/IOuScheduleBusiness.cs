@@ -8,12 +8,9 @@ namespace AlneDor.IBusiness.OuSystem
     {
         AlneDor.Model.Parameter.ReturnValue SaveNewSchedule(AlneDor.Model.BsDocRegType bsDocRegType, System.Collections.Generic.List<AlneDor.Model.OuDocSpanSub> lstOuDocSpanSub);
         bool DeleteScheduleByID(int bsDocRegTypeID);
-        System.Collections.Generic.List<AlneDor.Model.OuDocRegType> GetOuDocRegTypeData(AlneDor.Model.Parameter.PMOuDocRegType para);
-        AlneDor.Model.Parameter.ReturnValue SaveOuDocRegType(System.Collections.Generic.List<AlneDor.Model.OuDocRegType> lstSpecialReg);
         AlneDor.Model.Parameter.ReturnValue SaveOuDayScheduleAndDtl(AlneDor.Model.OuDaySchedule ouDayScheduleInfo, System.Collections.Generic.List<AlneDor.Model.OuDayScheduleDtl> lstOuDayScheduleDtl);
         System.Collections.Generic.List<AlneDor.Model.Custom.uspOuDayScheduleQry> SearchOuDayScheduleQry(System.DateTime startTime, System.DateTime endTime, int locationId, int doctorId);
         System.Collections.Generic.List<AlneDor.Model.Custom.uspBsDocRegTypeQry> SearchBsDocRegTypeQry(int locationId, int doctorId, int weekday);
-        System.Collections.Generic.List<AlneDor.Model.Custom.uspNursesScheduleQry> SearchNursesDayScheduleQry(System.DateTime scheduleDate, int locationId);
         AlneDor.Model.Parameter.ReturnValue SaveNursesSchedule(System.Collections.Generic.List<AlneDor.Model.OuDaySchedule> lstNursesOuDaySchedule);
         System.Collections.Generic.List<AlneDor.Model.OuDaySchedule> GetOuDayScheduleByDate(System.DateTime startTime, System.DateTime endTime, int locationId, int doctorId, int timeSpanId, int isDoctor);
         System.Collections.Generic.List<AlneDor.Model.OuDaySchedule> GetOuScheduleByDate(System.DateTime scheduleDate, int locationId, int doctorId, int timeSpanId, int isDoctor, bool isStop);

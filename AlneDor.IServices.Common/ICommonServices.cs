@@ -24,6 +24,7 @@ namespace AlneDor.IServices.Common
         System.Collections.Generic.List<T> Find<T>(string procName,string[] paras,string[] values)
             where T : class, new();
         string GetPersonMaxInvoNo(AlneDor.Model.EnumDefine.EnumGblInvType invoiceType,AlneDor.Model.EnumDefine.EnumGblInvType invoiceTypeInit,int userId);
+        string GetPersonMaxInvoNo(AlneDor.Model.EnumDefine.GblInvTypeEnum invoiceType,AlneDor.Model.EnumDefine.GblInvTypeEnum invoiceTypeInit,int userId);
         byte[] GetFileStream(string path);
         string SaveFileStream(string name,byte[] fillBitmap);
         string SaveImageToLoc(string name,byte[] imgBitmap);
@@ -36,7 +37,6 @@ namespace AlneDor.IServices.Common
         AlneDor.Model.Parameter.ReturnDownloadResponse DownFileToStream(string Url,long seekBytes,int readBytes);
         byte[] DownFileToStream(string Url);
         System.Collections.Generic.List<AlneDor.Model.Custom.uspWindowOperFunctionQry> GetUspWindowOperFunction(int menuId,int operId);
-        System.Collections.Generic.List<AlneDor.Model.Custom.BsPatientCache> GetPatientListByDate(System.DateTime beginDate,System.DateTime endDate,int LocationId);
         string GenernateSequenceNo(string sequenceName,string dynamicContent);
         string GenernateSequenceNoLoactionID(string sequenceName,string dynamicContent,int locationID);
         string GenernateBillSequenceNo(string sequenceName,string dynamicContent);
@@ -48,5 +48,9 @@ namespace AlneDor.IServices.Common
         bool UpdateConfig();
         System.Collections.Generic.List<AlneDor.Model.Custom.OuHosInfoCache> SearchOuHosInfoByDate(System.DateTime beginDate,System.DateTime endDate);
         AlneDor.Model.Parameter.ReturnValue AppPost(string url,string jsonData);
+        System.Collections.Generic.List<AlneDor.Model.Custom.BsPatientCache> GetAllPatientListCache(int ID,System.DateTime beginDate,System.DateTime endDate,int locationId);
+        AlneDor.Model.Parameter.ReturnValue GetServerFileSystemList(int patId,string path);
+        AlneDor.Model.BsHouse GetHousInfoByDeptByDiagn(int diagnDept);
+        void UpdateStoreNum(int? storeId,int itemId,int houseId,double quantity,string inBatchNo,System.DateTime? limitDate,ref double stockPrice,out int station);
     }
 }

@@ -14,5 +14,12 @@ namespace AlneDor.IServices.GblSystem
     {
         List<uspAttendanceRecordQry> GetAttendanceRecordInfo(int month, int loc);
         ReturnValue SaveAttendanceRecord(List<AFAttendanceRecord> lstInfo);
+        List<AFEmployeeWage> GetAFEmployeeWageCount(int beginYearMonth, int endYearMonth);
+        List<uspDailyExpensesQry> GetuspDailyExpensesInfo(PMAssistFunction condition);
+        ReturnValue SaveDailyExpensesQry(AFDailyExpenses info);
+        List<uspDisinfectRecordQry> GetDisinfectRecordInfo(PMAssistFunction condition);
+        ReturnValue SaveDisinfectRecord(AFDisinfectRecord info);
+        List<uspApparatusRepairQry> GetApparatusRepairInfo(PMAssistFunction condition);
+        ReturnValue SaveApparatusRepair(AFApparatusRepair info);
     }
 }

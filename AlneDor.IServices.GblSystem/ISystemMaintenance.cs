@@ -15,38 +15,26 @@ namespace AlneDor.IServices.GblSystem
     public interface ISystemMaintenance
     {
         List<AlneDor.Model.BsItemDrug> GetBsItemDrugQry(Int32 itemId);
-        List<AlneDor.Model.Custom.uspBsItemDtlStockQry> GetBsItemDtlStockQry(Int32 LocationId);
         List<AlneDor.Model.BsItem> GetBsItemPriceQry(Int32 locid);
         PMInitBsItemComboBox InitBsItemComboBox();
-        List<AlneDor.Model.BsLocation> GetBsLocationWithoutPicture();
         List<AlneDor.Model.BsUser> GetLstBsUser();
         List<AlneDor.Model.BsSpecialist> GetSpecialist(String bsSpecialistIDs);
         AlneDor.Model.BsUserPhoto GetBsUserPhoto(Int32 userId);
         void UpdateUserPassword(Int32 userId,String passWord);
         AlneDor.Model.Parameter.ReturnValue DeleteRole(Int32 roleId);
-        List<AlneDor.Model.BsTjItem> GetBsTjItemDtlStockQry(Int32 locationId);
         List<AlneDor.Model.Custom.uspTemplateNodes> GetPackageTreeView();
         AlneDor.Model.Parameter.ReturnValue SaveLstBsTjItem(AlneDor.Model.BsTjItem bsTjItem,List<AlneDor.Model.TjItemResultTmp> tjItemResultTmp,List<AlneDor.Model.BsTjGroup> BsTjItemList,Boolean isModiResult);
         AlneDor.Model.Parameter.ReturnValue SaveLstBsTjItemMaintenance(AlneDor.Model.BsTjItem bsTjItem,List<AlneDor.Model.BsTjItemMaintenance> tjBsTjItemMaintenance,List<AlneDor.Model.BsTjItemMaintenance> delBsTjItemMaintenance);
-        AlneDor.Model.Parameter.ReturnValue SaveAllItemBase(AlneDor.Model.BsItem bsItemInfo,List<AlneDor.Model.BsRecipeLimit> recipeRomeList,ObservableCollection<AlneDor.Model.BsRecipeLimit> recipeLimitList,AlneDor.Model.BsUnitRatio bsUnitRatio,AlneDor.Model.BsItemDrug bsItemDrug,AlneDor.Model.LogFieldChanged logFieldChanged);
         List<AlneDor.Model.BsTjItem> GetBsTjGroupByCode(String bsTjItemCode);
-        AlneDor.Model.Parameter.ReturnValue SaveItemList(Int32 selectIndex,AlneDor.Model.BsTjItem bsitem,AlneDor.Model.BsTjItem bsTjItemInfo,List<AlneDor.Model.BsTjItem> detailBsTjItemList,List<AlneDor.Model.BsTjItemMaintenance> tjBsTjItemMaintenance,List<AlneDor.Model.BsTjItemMaintenance> delBsTjItemMaintenance);
         List<AlneDor.Model.BsTjItem> GetBsTjGroupByCodetj(String bsTjItemCode);
-        List<AlneDor.Model.BsXdRpDtl> GetXdRpDtlByLsOpenType(Int32 lsOpenType);
         List<AlneDor.Model.OuRecipeDtl> GetXdRpDtlByXdRpID(Int32 xdRpID);
         AlneDor.Model.Parameter.ReturnValue DeleteXdRpByID(Int32 id);
         AlneDor.Model.Parameter.ReturnValue SaveXdRpAndXdRpDtl(AlneDor.Model.BsXdRp xdRpInfo,List<AlneDor.Model.BsXdRpDtl> xdRpDtlList);
         List<String> GetTableDescList();
-        List<AlneDor.Model.LogFieldChanged> SearchChangedLogListByCondition(uspChangedLogSearchCondition changedLogSearchCondition);
         List<AlneDor.Model.Custom.uspTjItemRecordResult> GetTjItemQuery(DateTime startTime,DateTime endTime,String sgroupCode,String sitemCode,Boolean isGroup);
         AlneDor.Model.Parameter.ReturnValue DealUsageItem(List<AlneDor.Model.BsUsageItem> saveList,List<int> deleteList);
-        List<AlneDor.Model.BsHospitalUnion> GetHospitalUnionList(Int32 uid);
         AlneDor.Model.Parameter.ReturnValue SaveSelectedLocationItem(List<AlneDor.Model.BsItem> selectedItemPriceQry,Int32 userID,Int32 locationID);
         List<AlneDor.Model.BsLocation> GetAllLocation();
-        List<AlneDor.Model.BsItem> GetBsItemDtl(Int32 LocationId);
-        AlneDor.Model.Parameter.ReturnValue SaveRecipeTemplate(AlneDor.Model.TmpRecipeEmr currentTmpRecipeEmr,List<AlneDor.Model.TmpRecipeEmrDtl> tepRecipeEmrDtl,List<AlneDor.Model.TmpRecipeEmrDtl> g_removeDtl);
-        AlneDor.Model.Parameter.ReturnValue SaveChineseRecipeTemplate(AlneDor.Model.TmpRecipeEmr currentTmpRecipeEmr,AlneDor.Model.MedicineChineseRecipe ChineseHerbChin,List<AlneDor.Model.ChineseRecipeDtl> tepChineseRecipeEmrDtl,List<AlneDor.Model.ChineseRecipeDtl> g_removeDtl);
-        AlneDor.Model.Parameter.ReturnValue DeleteRecipeTemplate(AlneDor.Model.TmpRecipeEmr tre);
         AlneDor.Model.Parameter.ReturnValue DeleteTjPackById(Int32 tjID);
         List<AlneDor.Model.BsTjItem> GetBsTjGroupByCode();
         AlneDor.Model.TjPackage GetTjPackageByCode(String code);
@@ -56,23 +44,17 @@ namespace AlneDor.IServices.GblSystem
         List<AlneDor.Model.BsTjItem> GetBsTjLocationItemtl(Int32 locationItemID);
         AlneDor.Model.Parameter.ReturnValue SaveInvoiceInfo(List<AlneDor.Model.GblInvReg> saveGblInvRegList,Int32 operID,String invType);
         List<TreeNodeTempate> SetTreeViewNode(Int32 lsOpenType,Int32 operid,Int32 treeNodeId);
-        ReturnResult SaveItemInfo(AlneDor.Model.BsItem compareItemInfo,AlneDor.Model.BsItem bsItemInfo,string selectIndex,List<AlneDor.Model.BsRecipeLimit> recipeRomeList,List<AlneDor.Model.BsMzFeety> bsMzFeetyList,AlneDor.Model.BsItemDrug bsItemDrug,Int32 unit1,Int32 unit2,AlneDor.Model.BsUnitRatio unitRatio,Int32 operID,string userName);
-        List<TreePropertyNodeItem> LoadTreeView(List<AlneDor.Model.EnumDefine.EnumStruct> enumStructList,List<AlneDor.Model.TmpRecipeEmr> tmpRecipeEmrList,Int32 locationID,String aMeunId = "",String bMeunId = "",String cMeunId = "",String expandedId = "");
-        List<TreePropertyNodeItem> LoadTreeView(List<AlneDor.Model.TmpOuEmr> lstEmr,Int32 userId,Int32 locationId);
         OuDaySchedule GetTimeSpanIdByOuDaySchedule(Int32 docId, DateTime startDate);
-        uspTreePropertyNodeItem GetRecordTemplateTreeView(List<AlneDor.Model.TmpOuEmr> tmpOuEmrList,AlneDor.Model.TmpOuEmr tmpOuEmr,Int32 operId,Int32 locationId);
         AlneDor.Model.Parameter.ReturnValue DeleteTmpOuEmrTemplateNodes(AlneDor.Model.Custom.uspTemplateNodes uspTemplateNodes,AlneDor.Model.TmpOuEmr tmpOuEmr);
         AlneDor.Model.Parameter.ReturnValue SaveBsTjPackage(List<AlneDor.Model.BsTjItem> LstDetailBsTjItem,AlneDor.Model.TjPackage TjPackage);
         List<String> GetListuspRoleModuleQry(Collection<AlneDor.Model.Custom.TreeClass<AlneDor.Model.Custom.uspRoleModuleQry>> roleModuleList,GblRole SelectGblRole,List<uspGblRoleModule> _addGblRoleModuleList,List<uspGblRoleModule> _deleteGblRoleModuleList);
         void ForeachRoleModule(Collection<AlneDor.Model.Custom.TreeClass<AlneDor.Model.Custom.uspRoleModuleQry>> TreeClassList);
-        void ForeachTjItemResultTmp(List<AlneDor.Model.TjItemResultTmp> LstTjItemResultTmp,AlneDor.Model.BsTjItem BsTjItemInfo);
-        void ForeachBsTjGroup(List<AlneDor.Model.BsTjGroup> lstBsTjGroup,List<AlneDor.Model.BsTjItem> LstDetailBsTjItem,AlneDor.Model.BsTjItem BsTjItemInfo);
         List<AlneDor.Model.Custom.uspTemplateNodes> GetTemplateNodes();
         AlneDor.Model.Parameter.ReturnValue SaveTemplateNodes(AlneDor.Model.TmpOuEmr tmpouemr,List<AlneDor.Model.ToothCaseContent> lstContent);
-        List<AlneDor.Model.Custom.uspBsItemDtlStockQry> GetBsItemDtlStockQry();
         List<AlneDor.Model.BsTjItem> GetBsTjItemDtlStockQry();
-        AlneDor.Model.Parameter.ReturnValue SaveRestoration(AlneDor.Model.BsRestoration bsRestoration,AlneDor.Model.BsRestorationPrice price);
-        List<AlneDor.Model.BsRestoration> GetBsRestorationPrice(Int32 itemId);
-        List<AlneDor.Model.BsItemYb> GetItemYb(Int32 itemid);
+        AlneDor.Model.Parameter.ReturnValue SaveCurrentHospital(AlneDor.Model.Custom.uspBsHospitalQry CurrentHospital);
+        AlneDor.Model.Parameter.ReturnValue ModifyBsXdrp(AlneDor.Model.BsXdRp xdrpInfo,List<AlneDor.Model.BsXdRpDtl> lstXdrp);
+        List<AlneDor.Model.Custom.UspToothChargeRecipeDtl> GetBsXdRpRecipeDtl(Int32 xdRpID);
+        List<AlneDor.Model.Custom.uspTjItemRecordResult> GetTjItemQuery(DateTime startTime,DateTime endTime,String sgroupCode,String sitemCode,Boolean isGroup,Int32 locationId);
     }
 }

@@ -22,9 +22,6 @@ namespace AlneDor.IServices.HuRmSystem
         List<THBillInfoQry> GetTHBillInfoQry(int ID);
         List<BSBillInfoQry> GetBSBillInfoQry(int ID);
         List<uspHouseItemInfo> GetHouseItemStockInfo(int HouseId);
-        List<HuPropertyItemNode> GetHuTreeView(HuRmBillTypeCodeEnum huRmBillTypeCodeEnum, int locationID, int houeseID);
-        List<KKBillInfoQry> GetKYBillInfoQry(int ID);
-        List<KKBillInfoQry> GetKKBillInfoQry(int ID);
         List<SLBillInfoQry> GetSLBillInfoQry(int ID);
         List<RptHuInventoriesDeatilQry> GetRptHuInventoriesDeatil(int CheckId);
         List<uspHuInventoriesDeatilQry> GetuspHuInventoriesDeatil(int BillId);
@@ -35,5 +32,16 @@ namespace AlneDor.IServices.HuRmSystem
         List<BillInfoBase> SearchBillList(KeyValuePair<int,int> TypeToId, DateTime BeginTime, DateTime EndTime, int TypeId);
         HuStockReq GetHuStockReqByBillNo(string BillNo);
         HuStockReq GetHuStockReqByID(int id);
+        List<OTBillInfoQry> GetOTBillInfoQry(int ID);
+        List<TKBillInfoQry> GetTKBillInfoQry(int billId);
+        List<RptTKBillInfoQry> GetRptTKBillInfo(int billId);
+        List<RptTHBillInfoQry> GetRptTHBillInfoQry(int billId);
+        List<RptBSBillInfoQry> GetRptBSBillInfoQry(int billId);
+        List<HuOUTStoresInfoQry> GetHuOUTStoresInfoQry(int houseId, int itemId);
+        List<uspInOutDtl> GetOutDtlQry(int houseId, DateTime beginTime, DateTime endTime);
+        List<uspInOutDtl> GetOutDtlQry(int houseId, DateTime beginTime, DateTime endTime, int compId);
+        List<uspInOutDtl> GetInDtlQry(int houseId, DateTime beginTime, DateTime endTime);
+        List<uspInOutDtl> GetInDtlQry(int houseId, DateTime beginTime, DateTime endTime, int compId);
+        List<uspApplyRecord> GetApplyRecord(DateTime beginTime, DateTime endTime, int operId, int houseId, int locationId, int itemId);
     }
 }

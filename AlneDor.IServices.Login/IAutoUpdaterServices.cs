@@ -18,7 +18,6 @@ namespace AlneDor.IServices.Login
         System.Int32 AddCustomClient(AlneDor.Model.CustomClient client);
         System.Boolean IsRunUpdate();
         System.Collections.Generic.List<AlneDor.Model.VersionFile> GetUpdateVersionFileIds(System.Int32[] versionIds);
-        System.Collections.Generic.List<AlneDor.Model.VersionFile> GetUpdateVersionFileIds(System.Int32 customerId, System.Int32 versionNum);
         System.Collections.Generic.List<AlneDor.Model.ViewVersionFileConent> GetUpdateVersionFileIds(System.Int32 customerId, System.Int32 versionNum, System.Collections.Generic.List<AlneDor.Model.ViewFileVersionInfo> lstVersion);
         AlneDor.Model.Customer GetCustomerInfo();
         AlneDor.Model.Customer GetCustomer(System.String customerGuid);

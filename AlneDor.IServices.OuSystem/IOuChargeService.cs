@@ -12,29 +12,22 @@ namespace AlneDor.IServices.OuSystem
     /// </summary>
     public interface IOuChargeService
     {
-        List<FollowPatientQuery> GetFollowPatientQuery(DateTime beginTime, DateTime endTime, int loc, int doctorId, int operId, int staId);
-        List<uspOuInvoiceDtlQry> GetUspOuInvoiceDtl(int invoId);
         List<BsItem> GetChargeItems(int feeMzId, int LocationId);
         uspHisOuPatientQry LoaduspHisOuPatientByInvoice(String InvoNo);
         List<uspHisOuPatientQry> LoadChargePatientInvoce();
         List<uspOuInvoiceDtlQry> LoadRecipeByInvoceId(int ouHosInfoID);
-        List<uspOuInvoiceDtlQry> GetRecipeChargeInfo(int ouHosInfoID);
         ReturnValue SaveOuBalance(PMSaveBalanceInfo BalanceInfo);
         Double GetRechargeIntegral(int patID);
         PMFindInvoiceByInvoNo FindInvoiceByInvoNo(String invoNo);
-        ReturnValue CancelInvoice(List<uspOuInvoiceDtlQry> lstOuInvoiceDtlQry, OuInvoice ouInvoiceInfo, int userID, int hospitalID, int LocationID, String cancelMemo);
         ReturnValue SaveToothCase(PMSaveRecordInfo parameter);
         OuInvoice GetOuInvoiceMax(int patId, int locationid);
-        List<uspOuInvoiceInvItemGoupSumQry> GetOuInvoiceInvItemGoupSum(int invoID);
         List<UspPatInvoiceInfo> GetPatInvoiceInfoByPatId(int PatId, int LocationId);
-        List<UspPatInvoiceInfo> GetPatInvoiceInfoByPatId(int PatId, DateTime BeginTime, DateTime EndTime, String InvoNo);
         List<uspHisOuPatientQry> GetChargeInvoiceOfArrearage(PMArrearageInvoice param);
         Boolean UpdateOuInvoice(int invoceId, int userId);
         List<uspOuInvoiceQry> GetOuInvoiceList(PMDocumentQuery pmDocumentQuery, Boolean canSeeIllness, Boolean isObsolete, Boolean isVerify, Boolean isNoVerify);
         List<uspOuInvoiceDtlQry> LoadOuInvoiceDtl(PMDocumentQuery pmDocumentQuery);
         uspHisOuPatientQry GetHisOuPatientByMzRegID(int mzregId);
         List<uspHisOuPatientQry> GetPatientByName(String name);
-        List<BsPayWay> GetPayWayByInvoId(String invoNo);
         List<OuCommunicateLog> GetPatientCommunicateLog(int PatId);
         Double GetAmountByInvoIDPayWayName(int invoId, String payWay);
         List<BsItem> GetTreatmentItems(int feeMzId, int locationId);
@@ -48,24 +41,22 @@ namespace AlneDor.IServices.OuSystem
         ReturnValue CancelChargeNew(PMCancelCharge pMCancelCharge);
         List<TjItemRecord> GetLstTjItemRecordByMzRegId(int mzregID);
         List<TjItemRecord> GetLstTjItemRecordByZuHeId(String zuHeId, String sex);
-        List<BsSpecialist> GetLstBsSpecialist();
         ReturnValue SaveLstTjItemRecord(List<TjItemRecord> lstTjRecord, List<ToothImage> lstImages, int mzregid, int code);
         List<BsXdRp> GetlstBsXdRpItems(int locaId);
         Double GetOuInvoiceAccount(int patId, EnumGetArrearsType type = 0);
         List<UspMedicalRecord> GetMyMedicalRecord(int patid);
         List<ToothEmr> GetBeforeHistory(int PatId);
         List<ToothCaseHistory> GetBeforePatHistory(int PatId);
-        FollowPatient SaveFollowPatient(FollowPatient followPatient, List<ToothImage> lstVoice);
-        List<BsItem> GetChargeItems(int feeMzId, int houseId, int kcUp, int kcDown);
-        List<uspWorkSheetQry> GetUspWorkSheetQryList(int PatId);
         ReturnValue SaveToothCase(Boolean isAdd, ToothCaseHistory toothCaseHistoryInfo, List<ToothImage> lstToothImage, FollowPatient followPlan, Boolean IsfollowPlan, OuHosInfo hosinfo);
         List<uspSettlementBill> GetSettlementBill(int invoID, Boolean IsVip, int patID);
         ReturnValue CancelInvoice(List<uspOuInvoiceDtlQry> lstOuInvoiceDtlQry, OuInvoice ouInvoiceInfo, int userID, int hospitalID, String cancelMemo);
         List<uspOuInvoiceDtlQry> LoadRecipeChargeInfo2(int ouHosInfoID);
         List<OuInvoiceDtl> GetSaveLstOuInvoiceDtl(int mzregid, int vipCardID);
-        List<BsItem> GetTJItems(String sex);
-        List<BsItem> GetTreatmentItems(int feeMzId);
         List<BsItem> GetTjPackageDtlToBsItem();
         List<BsItem> GetXdRpDtlToBsItem();
+        List<BsItem> GetTjPackageDtlToBsItem(int locationId);
+        List<TjItemRecord> GetLstTjItemRecordByCode(String tjCode);
+        List<OuInvoice> LoadChargePatientPrintInvoce(int patId);
+        List<uspSettlementBill> GetSettlementBill(int invoID, Boolean IsVip, int patID, int locationId);
     }
 }

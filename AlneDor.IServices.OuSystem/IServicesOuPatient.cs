@@ -15,7 +15,6 @@ namespace AlneDor.IServices.OuSystem
         System.Collections.Generic.List<AlneDor.Model.Custom.UspRecycleItem> GetUspRecycleItem(System.DateTime begingTime, System.DateTime endTime, string patientName, int doctorId, string category);
         AlneDor.Model.Parameter.ReturnValue DelectOuHosInfo(int ouHosID, int userID);
         AlneDor.Model.Parameter.ReturnValue DelectBsPatient(int bstID, int userID);
-        System.Collections.Generic.List<AlneDor.Model.Custom.UspVIPCardQry> GetuspOuRechargeQryListByPatID(int patID);
         System.Collections.Generic.List<AlneDor.Model.VipIntegral> GetLstVipIntegralListByCardID(int cardId);
         AlneDor.Model.Parameter.ReturnValue SaveVipInfo(AlneDor.Model.VipCard vipCard, System.Collections.Generic.List<AlneDor.Model.VipReckoningCharge> lstVipReckoningCharge, AlneDor.Model.OuRecharge ouRecharge, AlneDor.Model.VipIntegral myVipIntegral, AlneDor.Model.VipIntegral introVipIntegral, AlneDor.Model.BsPatient bsPatient, AlneDor.Model.BsPatient currentPatient, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<int, string>> delBindingList, System.Collections.Generic.List<AlneDor.Model.VipBinding> saveBindingList, System.Collections.Generic.List<AlneDor.Model.VipCard> lstSaveVipCard, int userID, string userName, string hostName, string ip);
         System.Collections.Generic.List<AlneDor.Model.VipReckoningCharge> GetVipReckoningChargeListByVccID(int vccId);
@@ -34,13 +33,17 @@ namespace AlneDor.IServices.OuSystem
         System.Collections.Generic.List<AlneDor.Model.Custom.UspDistributeMedicine> GetMedicineDetailsByRecipeIdlist(int hosid, int InvoId);
         System.Collections.Generic.List<AlneDor.Model.OuRecipeDtl> GetByRecipeId(int recipeId, int InvoId);
         AlneDor.Model.Parameter.ReturnValue DealOuDrugDistribute(bool isDistributed, System.Collections.Generic.List<AlneDor.Model.OuDrugDistribute> lstOuDrugDistribute, int userID, int DiagnDept);
-        System.Collections.Generic.List<AlneDor.Model.Custom.QSBillInfoQry> GetStockReqdtlByBillId(int BillId);
         System.Collections.Generic.List<AlneDor.Model.Custom.UspOuExecute> GetExecuteDtlList(int mzRegId);
         AlneDor.Model.Parameter.ReturnValue DealOuExecute(AlneDor.Model.OuExecute info, string memo);
         AlneDor.Model.Parameter.ReturnValue SaveOrderStatus(int id, int status, int userId);
         System.Collections.Generic.List<AlneDor.Model.DiagnosisTempate> GetDiagnosisList(int mzRegId);
         string SaveOuRecipeDtl(System.Collections.Generic.List<AlneDor.Model.OuRecipeDtl> recipeExecuteDtl, int operID);
-        AlneDor.Model.Custom.uspBsPatient GetUspBsPatient(int patID, int locationID, int mzregid);
-        AlneDor.Model.Parameter.ReturnValue AddDoubleOuRecharge(AlneDor.Model.OuRecharge fromOuRecharge, AlneDor.Model.OuRecharge toOuRecharge);
+        AlneDor.Model.Parameter.ReturnValue DelectRecycle(System.Collections.Generic.List<AlneDor.Model.Custom.UspRecycleItem> LstUspRecycleItem);
+        AlneDor.Model.Parameter.ReturnValue ReductionRecycle(System.Collections.Generic.List<AlneDor.Model.Custom.UspRecycleItem> LstReductionRecycle);
+        System.Collections.Generic.List<AlneDor.Model.Custom.uspOuDoctorQry> GetBsUserWitnGroup(int locationID);
+        System.Collections.Generic.List<AlneDor.Model.OuRecharge> GetOuRechargeListByPatID(int patID);
+        System.Collections.Generic.List<AlneDor.Model.Custom.uspBsRegPatAmountQry> GetBsRegPatAmount();
+        System.Collections.Generic.List<AlneDor.Model.Custom.UspDistributeMedicine> GetMedicineDetailsByRecipeIdlist(int hosid);
+        System.Collections.Generic.List<AlneDor.Model.Custom.UspOuRecipeDtl> GetByRecipeId(int mzRegId);
     }
 }

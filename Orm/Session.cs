@@ -6,7 +6,7 @@ using LinqToDB.Data;
 namespace Orm
 {
     /// <summary>
-    /// 一个线程对一个上下文的会话：平时查询用自动开关连接的 DbContext，
+    /// 一个线程对一个上下文的会话：平时每次操作用一个自动开关连接的 DbContext（一个查询未读完时另一个查询用自己的连接），
     /// 事务期间所有操作用事务所在的连接（同一线程同一连接键的服务共用）。
     /// </summary>
     class Session
@@ -15,7 +15,6 @@ namespace Orm
         static Dictionary<BaseDbContext, Session> sessions;
 
         readonly BaseDbContext context;
-        ELinq.DbContext db;
 
         Session(BaseDbContext context)
         {
@@ -49,7 +48,7 @@ namespace Orm
             {
                 if (Transaction != null)
                     return Transaction;
-                return db ?? (db = context.Configuration.CreateDbContext());
+                return context.Configuration.CreateDbContext();
             }
         }
 

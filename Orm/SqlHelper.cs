@@ -170,6 +170,27 @@ namespace Orm
                     sb.Append(names.Contains(name) ? "@" : ":").Append(name);
                     i = end;
                 }
+                else if ((char.IsLetter(c) || c == '_') && (i == 0 || !(char.IsLetterOrDigit(sql[i - 1]) || sql[i - 1] == '_' || sql[i - 1] == '@')))
+                {
+                    // 命名实参 "name => 值" 去掉 "name =>"，按写出的次序作位置实参（MariaDB 无命名实参）
+                    int end = i + 1;
+                    while (end < sql.Length && (char.IsLetterOrDigit(sql[end]) || sql[end] == '_'))
+                        end++;
+                    int next = end;
+                    while (next < sql.Length && char.IsWhiteSpace(sql[next]))
+                        next++;
+                    if (next + 1 < sql.Length && sql[next] == '=' && sql[next + 1] == '>')
+                    {
+                        i = next + 2;
+                        while (i < sql.Length && char.IsWhiteSpace(sql[i]))
+                            i++;
+                    }
+                    else
+                    {
+                        sb.Append(sql, i, end - i);
+                        i = end;
+                    }
+                }
                 else
                 {
                     sb.Append(c);

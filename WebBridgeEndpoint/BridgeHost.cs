@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -87,14 +88,38 @@ namespace WebBridgeEndpoint
             if (generic >= 0)
                 name = name.Substring(0, generic);
             int genericCount = request.GenericArgs == null ? 0 : request.GenericArgs.Count;
+            Type[] genericTypes = genericCount == 0 ? Type.EmptyTypes : request.GenericArgs.Select(t => Type.GetType(t, true)).ToArray();
             MethodInfo method = new[] { contract }.Concat(contract.GetInterfaces())
                 .SelectMany(i => i.GetMethods())
-                .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == request.Args.Count
+                .Where(m => m.Name == name && m.GetParameters().Length == request.Args.Count
                     && (m.IsGenericMethodDefinition ? m.GetGenericArguments().Length : 0) == genericCount)
+                .Select(m => Close(m, genericTypes))
+                .FirstOrDefault(m => m != null && Fits(m, request.Args))
                 ?? throw new MissingMethodException(request.InterfaceName, request.MethodName);
-            if (genericCount > 0)
-                method = method.MakeGenericMethod(request.GenericArgs.Select(t => Type.GetType(t, true)).ToArray());
             return method.Invoke(service, request.Args.ToArray());
+        }
+
+        static MethodInfo Close(MethodInfo method, Type[] genericTypes)
+        {
+            if (genericTypes.Length == 0)
+                return method;
+            try { return method.MakeGenericMethod(genericTypes); }
+            catch (ArgumentException) { return null; }
+        }
+
+        /// <summary>
+        /// 同名同参数个数的重载按实参的类型选择
+        /// </summary>
+        static bool Fits(MethodInfo method, IList<object> args)
+        {
+            ParameterInfo[] parameters = method.GetParameters();
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                Type type = parameters[i].ParameterType;
+                if (args[i] == null ? type.IsValueType && Nullable.GetUnderlyingType(type) == null : !type.IsInstanceOfType(args[i]))
+                    return false;
+            }
+            return true;
         }
 
         static Type FindType(string fullName)

@@ -1649,6 +1649,7 @@ CREATE TABLE IF NOT EXISTS `HuPkDtl` (
   `RetailPrice` double NOT NULL DEFAULT 0,
   `StockPrice` double NOT NULL DEFAULT 0,
   `UnitId` int NOT NULL DEFAULT 0,
+  `BillId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuPy` (
@@ -1670,6 +1671,7 @@ CREATE TABLE IF NOT EXISTS `HuPydtl` (
   `RetailPrice` double NOT NULL DEFAULT 0,
   `StockPrice` double NOT NULL DEFAULT 0,
   `UnitId` int NOT NULL DEFAULT 0,
+  `BillId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuSplit` (
@@ -1846,8 +1848,8 @@ CREATE TABLE IF NOT EXISTS `LogFieldChanged` (
   `OldValue` mediumtext NULL,
   `OperContent` mediumtext NULL,
   `OperDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
-  `OperID` int NOT NULL DEFAULT 0,
   `OperIP` mediumtext NULL,
+  `OperId` int NOT NULL DEFAULT 0,
   `OperMac` mediumtext NULL,
   `OperName` mediumtext NULL,
   `OperTableName` mediumtext NULL,
@@ -2005,10 +2007,19 @@ CREATE TABLE IF NOT EXISTS `OuDiagnosis` (
   `DiseaseCode` mediumtext NULL,
   `DiseaseName` mediumtext NULL,
   `TJSuggestionId` int NOT NULL DEFAULT 0,
+  `MedicalRecordId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuDocRegType` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  PRIMARY KEY (`ID`)
+);
+CREATE TABLE IF NOT EXISTS `OuDocSpanSub` (
+  `ID` int NOT NULL AUTO_INCREMENT,
+  `SPANLimitNum` double NOT NULL DEFAULT 0,
+  `SubLimitNum` int NOT NULL DEFAULT 0,
+  `TimeSPANSubID` int NOT NULL DEFAULT 0,
+  `WEEKPlanID` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuDrugDistribute` (
@@ -2122,6 +2133,7 @@ CREATE TABLE IF NOT EXISTS `OuHosInfo` (
   `IsCancel` int NOT NULL DEFAULT 0,
   `IsCharge` tinyint(1) NOT NULL DEFAULT 0,
   `IsHide` tinyint(1) NOT NULL DEFAULT 0,
+  `IsHideIllness` tinyint(1) NOT NULL DEFAULT 0,
   `IsLL` tinyint(1) NOT NULL DEFAULT 0,
   `IsPreReg` tinyint(1) NOT NULL DEFAULT 0,
   `IsReturnVisit` tinyint(1) NOT NULL DEFAULT 0,
@@ -2426,7 +2438,7 @@ CREATE TABLE IF NOT EXISTS `OuRecipeDtl` (
   `CookType` mediumtext NULL,
   `Days` int NOT NULL DEFAULT 0,
   `DiscDiag` double NOT NULL DEFAULT 0,
-  `DoctorID` int NOT NULL DEFAULT 0,
+  `DoctorId` int NOT NULL DEFAULT 0,
   `DoctorName` mediumtext NULL,
   `Dosage` double NOT NULL DEFAULT 0,
   `DosesCnt` mediumtext NULL,
@@ -2472,7 +2484,7 @@ CREATE TABLE IF NOT EXISTS `OuRecipeDtl` (
   `IsVoid` tinyint(1) NOT NULL DEFAULT 0,
   `IsWestern` tinyint(1) NOT NULL DEFAULT 0,
   `ItemHIPId` int NOT NULL DEFAULT 0,
-  `ItemID` int NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
   `ItemName` mediumtext NULL,
   `ItemTypeName` mediumtext NULL,
   `ListNum` int NOT NULL DEFAULT 0,

@@ -7,34 +7,34 @@ CREATE OR REPLACE PROCEDURE uspRS_UpdateSharedStoreQty(
     IN ItemID INT, IN ExecQty DOUBLE, IN WarehouseID INT, IN StoreTypeID INT, IN ExecDeptID INT)
 BEGIN
     UPDATE HuStores SET StoreQty = StoreQty + ExecQty
-     WHERE ID = (SELECT s.ID FROM (SELECT ID FROM HuStores
-                  WHERE ItemId = ItemID AND StoreLocId = ExecDeptID AND HouseId = WarehouseID
-                    AND StoreTypeId = StoreTypeID AND IsActive = 1
-                  ORDER BY ID DESC LIMIT 1) s);
+     WHERE ID = (SELECT s.ID FROM (SELECT h.ID FROM HuStores h
+                  WHERE h.ItemId = ItemID AND h.StoreLocId = ExecDeptID AND h.HouseId = WarehouseID
+                    AND h.StoreTypeId = StoreTypeID AND h.IsActive = 1
+                  ORDER BY h.ID DESC LIMIT 1) s);
 END //
 
 -- 收费发药时从执行科室的库存扣减数量：依次扣有效期最早的可用批次（数量大于 0、未停用、未报损）
 CREATE OR REPLACE PROCEDURE uspRS_UpdateBillingStoreQty(
     IN temChargeItemID INT, IN ItemID INT, IN ExecQty DOUBLE, IN ExecLocID INT, IN CateID INT)
 BEGIN
-    DECLARE remain DOUBLE DEFAULT ExecQty;
-    DECLARE batchId INT;
-    DECLARE qty DOUBLE;
-    DECLARE done INT DEFAULT 0;
+    DECLARE vRemain DOUBLE DEFAULT ExecQty;
+    DECLARE vBatchId INT;
+    DECLARE vQty DOUBLE;
+    DECLARE vDone INT DEFAULT 0;
     DECLARE batches CURSOR FOR
-        SELECT ID, StoreQty FROM HuStores
-         WHERE ItemId = ItemID AND StoreLocId = ExecLocID AND StoreQty > 0
-           AND FlagStop <> 1 AND FlagDestory <> 1 AND IsActive = 1
-         ORDER BY CASE WHEN ValidTime IS NULL THEN '9999-12-31' ELSE ValidTime END, StoreQty;
-    DECLARE CONTINUE HANDLER FOR NOT FOUND SET done = 1;
+        SELECT h.ID, h.StoreQty FROM HuStores h
+         WHERE h.ItemId = ItemID AND h.StoreLocId = ExecLocID AND h.StoreQty > 0
+           AND h.FlagStop <> 1 AND h.FlagDestory <> 1 AND h.IsActive = 1
+         ORDER BY CASE WHEN h.ValidTime IS NULL THEN '9999-12-31' ELSE h.ValidTime END, h.StoreQty;
+    DECLARE CONTINUE HANDLER FOR NOT FOUND SET vDone = 1;
     OPEN batches;
     take: LOOP
-        FETCH batches INTO batchId, qty;
-        IF done = 1 OR remain <= 0 THEN
+        FETCH batches INTO vBatchId, vQty;
+        IF vDone = 1 OR vRemain <= 0 THEN
             LEAVE take;
         END IF;
-        UPDATE HuStores SET StoreQty = StoreQty - LEAST(qty, remain) WHERE ID = batchId;
-        SET remain = remain - LEAST(qty, remain);
+        UPDATE HuStores SET StoreQty = StoreQty - LEAST(vQty, vRemain) WHERE ID = vBatchId;
+        SET vRemain = vRemain - LEAST(vQty, vRemain);
     END LOOP;
     CLOSE batches;
 END //

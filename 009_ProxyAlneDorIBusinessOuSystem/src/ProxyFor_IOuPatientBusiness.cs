@@ -10,7 +10,7 @@ namespace Proxy_AlneDor.IBusiness.OuSystem
     /// the contract with the remote end. Reordering, adding or dropping an Add changes which value
     /// lands in which remote parameter, and the compiler cannot catch it.
     /// </summary>
-    public class ProxyFor_IOuPatientBusiness : WebBridgeEndpoint.ProxyBase, global::AlneDor.IBusiness.OuSystem.IOuPatientBusiness
+    public partial class ProxyFor_IOuPatientBusiness : WebBridgeEndpoint.ProxyBase, global::AlneDor.IBusiness.OuSystem.IOuPatientBusiness
     {
         public global::AlneDor.Model.Parameter.ReturnValue SavePatientEx(global::AlneDor.Model.BsPatient infoBsPatient, System.Collections.Generic.List<global::AlneDor.Model.BsPatDisease> list)
         {
@@ -185,16 +185,15 @@ namespace Proxy_AlneDor.IBusiness.OuSystem
         /// amount travels as a double. Money values pass through binary floating point on the way
         /// out, so cents may not round-trip exactly.
         /// </summary>
-        public global::AlneDor.Model.Parameter.ReturnValue PayByRecharge(int patID, string cardNo, double amount, int operID, int LocationID)
+        public global::AlneDor.Model.Parameter.ReturnValue PayByRecharge(int patID, string cardNo, double amount, int operID)
         {
             List<object> _Param = new List<object>();
             _Param.Add(patID);
             _Param.Add(cardNo);
-            // The order is patient id, card number, amount, operator, location. The card number is
+            // The order is patient id, card number, amount, operator. The card number is
             // a string and the rest are numbers, apart from the double amount.
             _Param.Add(amount);
             _Param.Add(operID);
-            _Param.Add(LocationID);
             string[] specifiedUrl = null;
             return (AlneDor.Model.Parameter.ReturnValue) TheReQuseter.RequseteWeb(this.ApiTypeMap.MapConfigKey, "AlneDor.IBusiness.OuSystem.IOuPatientBusiness", "PayByRecharge", _Param, specifiedUrl, this.GetOneUrl());
         }

@@ -18,7 +18,7 @@ namespace Proxy_AlneDor.IServices.GblSystem
     /// with the interface name and method name to TheReQuseter.RequseteWeb, using the URL from
     /// GetOneUrl. The returned object is then cast to the member's declared type.
     /// </summary>
-    public class ProxyFor_ISystemMaintenance : ProxyBase, ISystemMaintenance
+    public partial class ProxyFor_ISystemMaintenance : ProxyBase, ISystemMaintenance
     {
 		/// <summary>
 		/// The argument list is positional. Adding, removing or reordering an Add call changes what

@@ -14,7 +14,7 @@ namespace Proxy_AlneDor.IServices.GblSystem
   /// forwards them, with the interface name and the operation name, to the remote endpoint chosen
   /// by GetOneUrl.
   /// </summary>
-  public class ProxyFor_IAssistFunction:ProxyBase,IAssistFunction
+  public partial class ProxyFor_IAssistFunction:ProxyBase,IAssistFunction
   {
     /// <summary>
     /// The remote side reads arguments by position, so month must stay before loc.
@@ -46,7 +46,7 @@ namespace Proxy_AlneDor.IServices.GblSystem
   /// Client proxy for IDataAnalysis. Argument order in each objectList must match the remote
   /// method's parameter order, because the arguments are matched by position, not by name.
   /// </summary>
-  public class ProxyFor_IDataAnalysis : ProxyBase, IDataAnalysis
+  public partial class ProxyFor_IDataAnalysis : ProxyBase, IDataAnalysis
   {
     /// <summary>
     /// Same operation name as the DataTable overload below. This call differs only in sending a

@@ -10,6 +10,8 @@ using AlneDor.IBusiness.HuRmSystem;
 using AlneDor.Services.Common;
 using AlneDor.Framework.Services;
 using AlneDor.Framework.Common;
+using AlneDor.Services.HuRmSystem;
+using Common = AlneDor.Utilities.Common;
 
 namespace AlneDor.Business.HuRmSystem
 {
@@ -270,6 +272,7 @@ namespace AlneDor.Business.HuRmSystem
                                     modelStoreLog.LsActType = (int)huActType;
                                     huStore.StockNum = huStore.StockNum - drugNum;
                                     huStore.IsBalance = false;
+                                    huStore.IsModify = true;
 
                                     //计算总库存
                                     int itemId = Convert.ToInt32(item.GetPropertyValue("ItemId"));
@@ -407,9 +410,11 @@ namespace AlneDor.Business.HuRmSystem
 
                                     }
                                     huStore.IsBalance = false;
+                                    huStore.IsModify = true;
                                     // The log row is copied from the batch as updated, and then
                                     // its bill, action, quantity and time are overwritten.
                                     modelStoreLog = huStore.ConvertTo<HuStoreLog>();
+                                    modelStoreLog.ID = 0;
                                     modelStoreLog.BillNo = mainInfo.GetPropertyValue("BillNo").ToString();
                                     modelStoreLog.LsActType = (int)huActType;
 
@@ -1046,14 +1051,14 @@ namespace AlneDor.Business.HuRmSystem
             // store id. The counter therefore runs per bill type, not per store.
             string strNewBillNo = GetMaxBillNo<Tmain>(billTypeCode, houseRoomId);
 
-            // The number is taken to be a three-character prefix, a four-digit year at positions 3
-            // to 6 and a running counter from position 7. If the latest number carries the current
+            // The number is taken to be a prefix (bill type name and house code), a four-digit year
+            // and a five-digit running counter at the end. If the latest number carries the current
             // server year, the counter is raised by one and padded to five digits, e.g. a tail of
             // 00041 becomes 00042.
-            if (strNewBillNo.Trim() != string.Empty && int.Parse(strNewBillNo.Substring(3, 4)) == _db.GetServerTime().Year)
+            if (strNewBillNo.Trim() != string.Empty && int.Parse(strNewBillNo.Substring(strNewBillNo.Length - 9, 4)) == _db.GetServerTime().Year)
             {
-                int iNum = int.Parse(strNewBillNo.Substring(7)) + 1;
-                strNewBillNo = strNewBillNo.Substring(0, 7) + Common.NumberFormatToString(iNum, 5);
+                int iNum = int.Parse(strNewBillNo.Substring(strNewBillNo.Length - 5)) + 1;
+                strNewBillNo = strNewBillNo.Substring(0, strNewBillNo.Length - 5) + Common.NumberFormatToString(iNum, 5);
             }
             else
             {

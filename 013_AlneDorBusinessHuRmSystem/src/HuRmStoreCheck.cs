@@ -5,14 +5,12 @@ using AlneDor.IBusiness.HuRmSystem;
 using AlneDor.Services.HuRmSystem;
 using AlneDor.Model.Custom;
 using AlneDor.Model;
-using AlneDor.Model.SystemModel;
 using AlneDor.Framework.Common;
 using AlneDor.Utilities;
 using AlneDor.Framework.Mapping;
 using AlneDor.Framework.Services;
 using AlneDor.Services.Common;
 using AlneDor.Model.Parameter;
-using AlneDor.Services.CommonServices;
 
 namespace AlneDor.Business.HuRmSystem
 {
@@ -216,6 +214,7 @@ namespace AlneDor.Business.HuRmSystem
                 _db.Update(huCheckDtl);
             }
             huStoreLogList.Add(huStoreLog);
+            huStoreModel.IsModify = true;
             int n = _db.SaveChild<HuStores, HuStoreLog>(huStoreModel, huStoreLogList, "InBatchId", false);
         }
 
@@ -246,6 +245,7 @@ namespace AlneDor.Business.HuRmSystem
             // A gain never settles a batch, since stock only rises here.
             huStoreModel.StockNum = huStoreModel.StockNum + Math.Abs(huInventoriesDtl.PkNum);
             huStoreLogList.Add(huStoreLog);
+            huStoreModel.IsModify = true;
             int n = _db.SaveChild<HuStores, HuStoreLog>(huStoreModel, huStoreLogList, "InBatchId", false);
            
         }

@@ -16,7 +16,7 @@ namespace Proxy_AlneDor.IServices.HuRmSystem
     /// positions, so renaming a method or reordering parameters without changing the service breaks
     /// the call.
     /// </summary>
-    public class ProxyFor_IHuRmBillQueryService:ProxyBase,IHuRmBillQueryService
+    public partial class ProxyFor_IHuRmBillQueryService:ProxyBase,IHuRmBillQueryService
     {
 		/// <summary>
 		/// Arguments go in the order locationId, then HouseId; swapping them would send each value

@@ -28,7 +28,7 @@ namespace Proxy_AlneDor.IServices.Common
 	/// Every method follows one pattern: box the arguments in order, send the interface and method
 	/// names, and cast the reply to the declared return type.
 	/// </summary>
-	public class ProxyFor_ICommonServices : ProxyBase,AlneDor.IServices.Common.ICommonServices
+	public partial class ProxyFor_ICommonServices : ProxyBase,AlneDor.IServices.Common.ICommonServices
 	{
 		/// <summary>
 		/// Three ints are sent in this order: drug, first unit, second unit. Swapping the two unit

@@ -19,7 +19,7 @@ namespace Proxy_AlneDor.IServices.OuSystem
     /// method, or a reorder of its parameters, must be made in the literal and in the Add calls as
     /// well, or the call will not line up with the remote side.
     /// </summary>
-    public class ProxyFor_IOuChargeService : ProxyBase, AlneDor.IServices.OuSystem.IOuChargeService
+    public partial class ProxyFor_IOuChargeService : ProxyBase, AlneDor.IServices.OuSystem.IOuChargeService
     {
 		/// <summary>
 		/// This is the first of the calls that pass several positional values. The order of the Add

@@ -18,7 +18,7 @@ namespace Proxy_AlneDor.IServices.OuSystem
 	/// then cast to the declared return type. Renaming a method or reordering its parameters here
 	/// does not change what is sent, so the string and the Add order must be kept in step by hand.
 	/// </summary>
-	public class ProxyFor_IOuClinicDiagnosisService : WebBridgeEndpoint.ProxyBase ,IOuClinicDiagnosisService
+	public partial class ProxyFor_IOuClinicDiagnosisService : WebBridgeEndpoint.ProxyBase ,IOuClinicDiagnosisService
 	{
 
         /// <summary>
@@ -259,12 +259,12 @@ return (List<AlneDor.Model.Custom.uspHisOuPatientQry>)TheReQuseter.RequseteWeb(A
 		}
 
 
-        public List<AlneDor.Model.OuRecipeDtl>GetTreatmentPlanByHosID(int ouHosInfoID)
+        public List<AlneDor.Model.Custom.UspOuRecipeDtl>GetTreatmentPlanByHosID(int ouHosInfoID)
 		{
 var parameters = new List<object>();
 parameters.Add(ouHosInfoID);
 string[] typeParameterNames = null;
-return (List<AlneDor.Model.OuRecipeDtl>)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.OuSystem.IOuClinicDiagnosisService", "GetTreatmentPlanByHosID", parameters, typeParameterNames, GetOneUrl());
+return (List<AlneDor.Model.Custom.UspOuRecipeDtl>)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.OuSystem.IOuClinicDiagnosisService", "GetTreatmentPlanByHosID", parameters, typeParameterNames, GetOneUrl());
 		}
 
 
@@ -295,12 +295,12 @@ return (List<AlneDor.Model.OuRecipeDtl>)TheReQuseter.RequseteWeb(ApiTypeMap.MapC
 		}
 
 
-        public List<AlneDor.Model.OuRecipeDtl>GetExecuteOuRecipeDtl(int mzregID)
+        public List<AlneDor.Model.Custom.UspOuRecipeDtl>GetExecuteOuRecipeDtl(int mzregID)
 		{
 var parameters = new List<object>();
 parameters.Add(mzregID);
 string[] typeParameterNames = null;
-return (List<AlneDor.Model.OuRecipeDtl>)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.OuSystem.IOuClinicDiagnosisService", "GetExecuteOuRecipeDtl", parameters, typeParameterNames, GetOneUrl());
+return (List<AlneDor.Model.Custom.UspOuRecipeDtl>)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.OuSystem.IOuClinicDiagnosisService", "GetExecuteOuRecipeDtl", parameters, typeParameterNames, GetOneUrl());
 		}
 
 
@@ -344,21 +344,21 @@ return (string)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServi
 		}
 
 
-        public List<AlneDor.Model.OuRecipeDtl>GetTreatmentPlanByHosIDForCashier(int ouHosInfoID)
+        public List<AlneDor.Model.Custom.UspOuRecipeDtl>GetTreatmentPlanByHosIDForCashier(int ouHosInfoID)
 		{
 var parameters = new List<object>();
 parameters.Add(ouHosInfoID);
 string[] typeParameterNames = null;
-return (List<AlneDor.Model.OuRecipeDtl>)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.OuSystem.IOuClinicDiagnosisService", "GetTreatmentPlanByHosIDForCashier", parameters, typeParameterNames, GetOneUrl());
+return (List<AlneDor.Model.Custom.UspOuRecipeDtl>)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.OuSystem.IOuClinicDiagnosisService", "GetTreatmentPlanByHosIDForCashier", parameters, typeParameterNames, GetOneUrl());
 		}
 
 
-        public List<AlneDor.Model.OuRecipeDtl>SearchLLOuRecipeDtl(AlneDor.Model.Parameter.PMPatientQuery pMPQ)
+        public List<AlneDor.Model.Custom.UspOuRecipeDtl>SearchLLOuRecipeDtl(AlneDor.Model.Parameter.PMPatientQuery pMPQ)
 		{
 var parameters = new List<object>();
 parameters.Add(pMPQ);
 string[] typeParameterNames = null;
-return (List<AlneDor.Model.OuRecipeDtl>)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.OuSystem.IOuClinicDiagnosisService", "SearchLLOuRecipeDtl", parameters, typeParameterNames, GetOneUrl());
+return (List<AlneDor.Model.Custom.UspOuRecipeDtl>)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.OuSystem.IOuClinicDiagnosisService", "SearchLLOuRecipeDtl", parameters, typeParameterNames, GetOneUrl());
 		}
 
 

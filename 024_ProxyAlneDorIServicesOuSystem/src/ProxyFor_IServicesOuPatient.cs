@@ -4,7 +4,7 @@ namespace Proxy_AlneDor.IServices.OuSystem {
     /// <summary>
     /// 门诊系统服务接口
     /// </summary>
-    public class ProxyFor_IServicesOuPatient : WebBridgeEndpoint.ProxyBase, AlneDor.IServices.OuSystem.IServicesOuPatient {
+    public partial class ProxyFor_IServicesOuPatient : WebBridgeEndpoint.ProxyBase, AlneDor.IServices.OuSystem.IServicesOuPatient {
         
         /// <summary>
         /// 根据卡类型的卡号，查询对应用户的信息

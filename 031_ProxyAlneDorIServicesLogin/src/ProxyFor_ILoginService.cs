@@ -12,7 +12,7 @@ namespace Proxy_AlneDor.IServices.Login
 	/// Every call targets the remote "ILoginService" operation with the same name as the method,
 	/// forwarding arguments in declaration order.
 	/// </summary>
-	public class ProxyFor_ILoginService : ProxyBase , AlneDor.IServices.Login.ILoginService
+	public partial class ProxyFor_ILoginService : ProxyBase , AlneDor.IServices.Login.ILoginService
   	{
     	public System.Collections.Generic.List<AlneDor.Model.ViewName> GetLocHouseRoomName(System.Int32 operId)
     	{
@@ -22,17 +22,13 @@ namespace Proxy_AlneDor.IServices.Login
     	  string[] methodNames = null;
     	  return (System.Collections.Generic.List<AlneDor.Model.ViewName>)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.Login.ILoginService", "GetLocHouseRoomName",  paramList, methodNames,GetOneUrl());
     	}
-    	/// <summary>
-    	/// Returns IList rather than List, so the cast accepts any IList implementation the
-    	/// requester hands back.
-    	/// </summary>
-    	public System.Collections.Generic.IList<AlneDor.Model.Custom.uspHuStoreExpireDateWarningQry> GetHuStoreExpireDateWarning(System.Int32 houseID)
+    	public System.Collections.Generic.List<AlneDor.Model.Custom.uspHuStoreExpireDateWarningQry> GetHuStoreExpireDateWarning(System.Int32 houseID)
     	{
     	  var paramList = new List<object>();
     	  paramList.Add( houseID);
 
     	  string[] methodNames = null;
-    	  return (System.Collections.Generic.IList<AlneDor.Model.Custom.uspHuStoreExpireDateWarningQry>)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.Login.ILoginService", "GetHuStoreExpireDateWarning",  paramList, methodNames,GetOneUrl());
+    	  return (System.Collections.Generic.List<AlneDor.Model.Custom.uspHuStoreExpireDateWarningQry>)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.Login.ILoginService", "GetHuStoreExpireDateWarning",  paramList, methodNames,GetOneUrl());
     	}
     	public System.Collections.Generic.List<AlneDor.Model.Custom.uspRoleModuleQry> GetRoleModule(System.Int32 roleID)
     	{
@@ -108,11 +104,12 @@ namespace Proxy_AlneDor.IServices.Login
     	/// The additions list is packed before the deletions list; the remote operation reads them
     	/// by position.
     	/// </summary>
-    	public System.Boolean SaveGblRoleModule(System.Collections.Generic.List<AlneDor.Model.Custom.uspGblRoleModule> addLst, System.Collections.Generic.List<AlneDor.Model.Custom.uspGblRoleModule> deleteLst)
+    	public System.Boolean SaveGblRoleModule(System.Collections.Generic.List<AlneDor.Model.Custom.uspGblRoleModule> addLst, System.Collections.Generic.List<AlneDor.Model.Custom.uspGblRoleModule> deleteLst, System.Collections.Generic.List<AlneDor.Model.LogFieldChanged> logFieldChangedList)
     	{
     	  var paramList = new List<object>();
     	  paramList.Add( addLst);
     	  paramList.Add( deleteLst);
+    	  paramList.Add( logFieldChangedList);
 
     	  string[] methodNames = null;
     	  // The reply is unboxed to bool, so a null reply throws NullReferenceException.

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Net.Ftp;
 using System.Net;
-using AlneDor.MvvmFrame.Auxiliary.Log;
 using AlneDor.Client.Base.BaseForm;
 
 namespace AlneDor.Client.Base

@@ -792,7 +792,7 @@ namespace AlneDor.Client.CommonActive
                         : "",
                     BeforeWater = chineseList.ChineseHerbChin.BeforeWater.ToString(),
                     AfterWater = chineseList.ChineseHerbChin.AfterWater.ToString(),
-                    Days = chineseList.ChineseHerbChin.CookMinute,
+                    Days = Convert.ToInt32(chineseList.ChineseHerbChin.CookMinute),
                     LsRepType = chineseList.ChineseHerbChin.LsFire,
                     SamlingType = chineseList.ChineseHerbChin.LsCookSelf,
                     SourceId = chineseList.ChineseHerbChin.DecoctNum

@@ -35,6 +35,7 @@ using Oraycn.MFile;
 using Oraycn.MCapture;
 
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Config.Common;
 using AlneDor.Client.Base;
 using AlneDor.Model;

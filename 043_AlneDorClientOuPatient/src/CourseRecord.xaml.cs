@@ -7,6 +7,7 @@ using ESPlus.Serialization;
 using Telemedicine;
 using AlneDor.Client.Base;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Model.Custom;
 using System.Windows;
 using System.Windows.Input;

@@ -11,7 +11,6 @@ using Telemedicine;
 using AlneDor.Client.Base;
 using AlneDor.Config;
 using AlneDor.Config.Common;
-using AlneDor.Config.ChatEngine;
 using AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Model.EnumDefine;

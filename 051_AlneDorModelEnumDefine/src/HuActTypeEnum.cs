@@ -1,7 +1,7 @@
 namespace AlneDor.Model.EnumDefine
 {
     /// <summary>
-    /// 库房业务类型
+    /// 库房业务类型（管理性支出、调拨入库与服务端退回时查找的类型取同一值）
     /// </summary>
     public enum HuActTypeEnum
     {
@@ -36,11 +36,11 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 管理性支出
         /// </summary>
-        管理性支出 = 8,
+        管理性支出 = HuActTypeWzToRm,
         /// <summary>
         /// 调拨入库
         /// </summary>
-        调拨入库 = 9,
+        调拨入库 = HuActTypeRETURNogInto,
         /// <summary>
         /// 调拨出库
         /// </summary>

@@ -1,14 +1,14 @@
 namespace AlneDor.Model.EnumDefine
 {
     /// <summary>
-    /// 库房单据类型编码
+    /// 库房单据类型编码（界面用的中文名与服务端判断用的同类单据取同一值）
     /// </summary>
     public enum HuRmBillTypeCodeEnum
     {
         /// <summary>
         /// 进货P
         /// </summary>
-        BuyP = 1,
+        BuyP = HuStockReq,
         /// <summary>
         /// 库房调价
         /// </summary>
@@ -28,7 +28,7 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 库房CH
         /// </summary>
-        HuCH = 6,
+        HuCH = HuCheck,
         /// <summary>
         /// 库房检查
         /// </summary>
@@ -124,7 +124,7 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 入库
         /// </summary>
-        入库 = 30,
+        入库 = HuYue,
         /// <summary>
         /// 入库超时次成本分摊
         /// </summary>
@@ -132,11 +132,11 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 出库
         /// </summary>
-        出库 = 32,
+        出库 = HuKK,
         /// <summary>
         /// 出库单
         /// </summary>
-        出库单 = 33,
+        出库单 = HuOut,
         /// <summary>
         /// 报损单
         /// </summary>
@@ -144,11 +144,11 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 报损报溢单
         /// </summary>
-        报损报溢单 = 35,
+        报损报溢单 = HuBS,
         /// <summary>
         /// 指定库房入库
         /// </summary>
-        指定库房入库 = 36,
+        指定库房入库 = HuStock,
         /// <summary>
         /// 物品入库单
         /// </summary>
@@ -156,7 +156,7 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 物品出库单
         /// </summary>
-        物品出库单 = 38,
+        物品出库单 = HuOut,
         /// <summary>
         /// 物品出库申请单
         /// </summary>
@@ -168,7 +168,7 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 申请单
         /// </summary>
-        申请单 = 41,
+        申请单 = RmAppyDrug,
         /// <summary>
         /// 盘点入库
         /// </summary>
@@ -176,18 +176,18 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 调拨单
         /// </summary>
-        调拨单 = 43,
+        调拨单 = HuWZContraryHouse,
         /// <summary>
         /// 购入入库单
         /// </summary>
-        购入入库单 = 44,
+        购入入库单 = HuStock,
         /// <summary>
         /// 退库单
         /// </summary>
-        退库单 = 45,
+        退库单 = HuBack,
         /// <summary>
         /// 院内退药单
         /// </summary>
-        院内退药单 = 46
+        院内退药单 = RmApplyBackDrug
     }
 }

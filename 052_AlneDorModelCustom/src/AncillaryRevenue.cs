@@ -9,5 +9,7 @@ namespace AlneDor.Model.Custom
     [Serializable]
     public class AncillaryRevenue : BaseModel
     {
+        public int PayWay { get; set; }
+        public double Amount { get; set; }
     }
 }

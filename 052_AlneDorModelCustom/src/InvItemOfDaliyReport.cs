@@ -8,6 +8,7 @@ namespace AlneDor.Model.Custom
     [Serializable]
     public class InvItemOfDaliyReport : BaseModel
     {
-
+        public string InvItemName { get; set; }
+        public double Amount { get; set; }
     }
 }

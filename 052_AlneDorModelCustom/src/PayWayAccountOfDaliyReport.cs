@@ -8,5 +8,8 @@ namespace AlneDor.Model.Custom
     [Serializable]
     public class PayWayAccountOfDaliyReport : BaseModel
     {
+        public int InvoiceCount { get; set; }
+        public double TotalAmount { get; set; }
+        public string PayWayAccount { get; set; }
     }
 }

@@ -43,5 +43,10 @@ namespace AlneDor.Model.Custom
         public double TotalPrice { get; set; }
 
         public double TotalRetail { get; set; }
+
+        /// <summary>
+        /// 入批次号
+        /// </summary>
+        public string InBatchNo { get; set; }
     }
 }

@@ -9,5 +9,7 @@ namespace AlneDor.Model.Custom
     public class ReceptionReport : BaseModel
     {
         public int DoctorId { get; set; }
+        public string DoctorName { get; set; }
+        public int ReceptionCount { get; set; }
     }
 }

@@ -36,7 +36,7 @@ namespace AlneDor.Model.Parameter
         /// <summary>
         /// 长度
         /// </summary>
-        public int Length { get; set; }
+        public long Length { get; set; }
 
         /// <summary>
         /// 名称

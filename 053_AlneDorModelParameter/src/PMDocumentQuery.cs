@@ -32,6 +32,7 @@ namespace AlneDor.Model.Parameter
 
         public int VisitId { get; set; }
 
+        [field: NonSerialized]
         public Expression<Func<UspOuInvoiceList, bool>> expressions { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace AlneDor.Model.Parameter
 {
@@ -8,5 +9,9 @@ namespace AlneDor.Model.Parameter
     [Serializable]
     public class PMTjItemRecords
     {
+        /// <summary>
+        /// 一次就诊的体检项目记录
+        /// </summary>
+        public List<TjItemRecord> TjItemRecords { get; set; }
     }
 }

@@ -30,9 +30,9 @@ namespace AlneDor.Model.Parameter
 
         public List<TjSummary> TjSummaryList { get; set; }
 
-        public List<int> DelRecipeIDs { get; set; }
+        public List<int> DelRecipeIDs { get; set; } = new List<int>();
 
-        public List<int> DelRecipeDtlIDs { get; set; }
+        public List<int> DelRecipeDtlIDs { get; set; } = new List<int>();
 
         public List<KeyValuePair<int, int>> DelRecipeDtlIDAndItemID { get; set; }
 
@@ -40,7 +40,7 @@ namespace AlneDor.Model.Parameter
 
         public List<int> DelExecuteIDs { get; set; }
 
-        public List<int> DelTjSummaryIDs { get; set; }
+        public List<int> DelTjSummaryIDs { get; set; } = new List<int>();
 
         public int Count { get; set; }
     }

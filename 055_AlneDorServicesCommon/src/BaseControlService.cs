@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Linq.Dynamic.Core;
 using                                                                                                                                                                                                                                                                                                                                                                                      AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.Utilities;

@@ -19,7 +19,7 @@ namespace AlneDor.Services.Common
     /// <summary>
     /// Service层：CommonService   函数层
     /// </summary>
-    public class CommonService : DBServiceBase, ICommonServices
+    public partial class CommonService : DBServiceBase, ICommonServices
     {
         #region 获取单位系数
         /// <summary>

@@ -13,7 +13,7 @@ namespace AlneDor.Services.Common
     /// <summary>
     /// 锁定记录设置service
     /// </summary>
-    public class KeyLockSettingService : DBServiceBase, IKeyLockSettingServices
+    public partial class KeyLockSettingService : DBServiceBase, IKeyLockSettingServices
     {
         /// <summary>
         /// 锁定医嘱信息

@@ -12,7 +12,7 @@ namespace AlneDor.Services.Common
     /// <summary>
     /// 远程培训服务
     /// </summary>
-    public class RemoteTrainService : IRemoteTrainService
+    public partial class RemoteTrainService : IRemoteTrainService
     {
         private DBServiceBase _db = new DBServiceBase(AppSettings.ConfigUpdateDB_Key);
 
@@ -242,7 +242,7 @@ namespace AlneDor.Services.Common
         /// <returns></returns>
         public bool Update<T>(T entity) where T : BaseModel, new()
         {
-            return _db.Update(entity);
+            return _db.Update(entity) > 0;
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Linq.Expressions;
-using BelbeNex.Framework;
 using AlneDor.Framework.Services;
 using AlneDor.IServices.GblSystem;
 using AlneDor.Model;
@@ -12,7 +11,7 @@ using AlneDor.Model.Custom;
 
 namespace AlneDor.Services.GblSystem
 {
-    public class AssistFunction : IAssistFunction
+    public partial class AssistFunction : IAssistFunction
     {
         /// <summary>
         /// One static instance is shared by every call of every instance of this class.
@@ -73,10 +72,9 @@ namespace AlneDor.Services.GblSystem
                     // with Returns left null.
                     if (info != null)
                     {
-                        // Next number is one above the current maximum, read inside the same
-                        // Commit as the insert. On an empty table Max over a non-nullable column
-                        // throws, which lands in the catch and returns -1.
-                        info.SequenceNo = _db.DataRepository.GetQueryable<AFDailyExpenses>().Max(t => t.SequenceNo) + 1;
+                        // Next number is one above the current maximum (1 on an empty table),
+                        // read inside the same Commit as the insert.
+                        info.SequenceNo = (_db.DataRepository.GetQueryable<AFDailyExpenses>().Max(t => (int?)t.SequenceNo) ?? 0) + 1;
                         info.ID = _db.Add(info);
                     }
                 });
@@ -110,7 +108,7 @@ namespace AlneDor.Services.GblSystem
                     {
                         // Numbering is per table: repairs count separately from expenses and
                         // disinfection records.
-                        info.SequenceNo = _db.DataRepository.GetQueryable<AFApparatusRepair>().Max(t => t.SequenceNo) + 1;
+                        info.SequenceNo = (_db.DataRepository.GetQueryable<AFApparatusRepair>().Max(t => (int?)t.SequenceNo) ?? 0) + 1;
                         info.ID = _db.Add(info);
                     }
                 });
@@ -141,7 +139,7 @@ namespace AlneDor.Services.GblSystem
                     // One maximum is read for the whole batch and then incremented per record, so
                     // a list of three after a maximum of 10 gets 11, 12 and 13. This read runs
                     // even when the list is null.
-                    int seqNo = _db.DataRepository.GetQueryable<AFAttendanceRecord>().Max(t => t.SequenceNo) + 1;
+                    int seqNo = (_db.DataRepository.GetQueryable<AFAttendanceRecord>().Max(t => (int?)t.SequenceNo) ?? 0) + 1;
                     if (lstInfo != null)
                     {
                         foreach (AFAttendanceRecord record in lstInfo)
@@ -180,7 +178,7 @@ namespace AlneDor.Services.GblSystem
                 {
                     if (info != null)
                     {
-                        info.SequenceNo = _db.DataRepository.GetQueryable<AFDisinfectRecord>().Max(t => t.SequenceNo) + 1;
+                        info.SequenceNo = (_db.DataRepository.GetQueryable<AFDisinfectRecord>().Max(t => (int?)t.SequenceNo) ?? 0) + 1;
                         info.ID = _db.Add(info);
                     }
                 });

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using AlneDor.Framework.Services;
 using AlneDor.Framework.Services.Utility;
+using System.Linq.Dynamic.Core;
 
 namespace AlneDor.Services.GblSystem
 {
@@ -36,9 +37,9 @@ namespace AlneDor.Services.GblSystem
             // The filter is a Dynamic LINQ string; arr supplies the values for its @0, @1
             // placeholders.
             if (string.IsNullOrEmpty(where))
-                q = DataRepository().GetQueryable<T>().SkipT(startIndex).TakeT(stopIndex).OrderBy("ID");
+                q = DataRepository.GetQueryable<T>().Skip<T>(startIndex).Take<T>(stopIndex).OrderBy("ID");
             else
-                q = DataRepository().GetQueryable<T>().Where(where, arr).SkipT(startIndex).TakeT(stopIndex).OrderBy("ID");
+                q = DataRepository.GetQueryable<T>().Where(where, arr).Skip<T>(startIndex).Take<T>(stopIndex).OrderBy("ID");
             StringBuilder str = new StringBuilder();
             // Each chunk is "Full.Type.Name:" followed by the serialized list, so a reader can
             // tell which entity type the text holds. An empty page still gives the type name with
@@ -78,14 +79,14 @@ namespace AlneDor.Services.GblSystem
             // progress callbacks.
             if (IsStopBackup) return;
             // The row count is read once, so rows added during the export may not be paged.
-            var count = DataRepository().GetQueryable<T>().Count();
+            var count = DataRepository.GetQueryable<T>().Count();
             if (ICallBackUI != null) ICallBackUI(info, count);
             for (int i = 0; i < count; i = i + intIndex)
             {
                 // A stop mid-table returns without the -1 callback, so the UI does not get a
                 // finish signal for this table.
                 if (IsStopBackup) return;
-                var sb = GetModelList<T>(i, i + intIndex, string.Empty);
+                var sb = GetModelList<T>(i, intIndex, string.Empty);
                 if (CallBackUIIncremental != null) CallBackUIIncremental(i, sb);
             }
             // -1 marks the end of this table for the progress UI.

@@ -12,7 +12,7 @@ namespace AlneDor.Services.GblSystem
     /// <summary>
     /// 数据分析服务类
     /// </summary>
-    public class DataAnalysis : IDataAnalysis
+    public partial class DataAnalysis : IDataAnalysis
     {
         /// <summary>
         /// This is static, so every DataAnalysis instance uses the same service object.

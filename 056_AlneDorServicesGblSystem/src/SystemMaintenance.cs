@@ -9,10 +9,11 @@ using AlneDor.Framework.Services;
 using AlneDor.Model.Custom;
 using AlneDor.Model;
 using AlneDor.Model.Parameter;
+using System.Linq.Dynamic.Core;
 
 namespace AlneDor.Services.GblSystem
 {
-    public class SystemMaintenance : DBServiceBase, ISystemMaintenance
+    public partial class SystemMaintenance : DBServiceBase, ISystemMaintenance
     {
         #region 公共调用查询接口
         /// <summary>
@@ -274,7 +275,7 @@ namespace AlneDor.Services.GblSystem
                 ParentId = "go",
                 GroupSubID = "0",
             };
-            foreach (var firstItem in groupTemp.Where(t => t.tooth.ParentId == 0).Distinct())
+            foreach (var firstItem in groupTemp.Where(t => t.tooth.ParentId == 0).Distinct().ToList())
             {
                 uspTemplateNodes itemNode = new uspTemplateNodes()
                 {
@@ -287,7 +288,7 @@ namespace AlneDor.Services.GblSystem
                     IsTemplate = false,
                 };
 
-                foreach (var secondItem in groupTemp.Where(t => t.tooth.ParentId == firstItem.tooth.ID).Select(t => t.tooth).Distinct())
+                foreach (var secondItem in groupTemp.Where(t => t.tooth.ParentId == firstItem.tooth.ID).Select(t => t.tooth).Distinct().ToList())
                 {
                     uspTemplateNodes groupSubNode = new uspTemplateNodes()
                     {
@@ -628,7 +629,7 @@ namespace AlneDor.Services.GblSystem
             rv.ErrorCode = -1;
             Action ac = () =>
             {
-                Delete<TjPackageDtl>("TjPackageID=@0", tjPackageId.ToString());
+                Delete<TjPackageDtl>(t => t.TjPackageID == tjPackageId);
                 SaveChild(tjPackage, lstTjPackageDtl, "TjPackageID", true); //保存部门套餐记录 
             };
             try
@@ -766,7 +767,7 @@ namespace AlneDor.Services.GblSystem
                 List<BsTjLocationItem> lstLoction = GetList<BsTjLocationItem>("TjLocationID=@0", bsTjLocation.ID);
                 if (lstLoction.Count > 0)
                 {
-                    Delete<BsTjLocationItem>("t => t.TjLocationID ==" + bsTjLocation.ID);
+                    Delete<BsTjLocationItem>("t => t.TjLocationID ==" + bsTjLocation.ID, null);
                 }
                 Save(lst);
             };
@@ -801,7 +802,7 @@ namespace AlneDor.Services.GblSystem
         /// 删除体检套餐设置中的体检套餐记录
         /// </summary>
         /// <param name="tjID">体检套餐ID</param>
-        public ReturnValue DeleteTjPackByID(int tjID)
+        public ReturnValue DeleteTjPackById(int tjID)
         {
             ReturnValue rv = new ReturnValue();
             Action ac = () =>
@@ -839,7 +840,7 @@ namespace AlneDor.Services.GblSystem
             saveList.ForEach(t => t.ModiTime = time);
             Action ac = () =>
             {
-                if (Save(saveList, true))
+                if (Save(saveList, true) >= 0)
                 {
                     foreach (int ID in deleteList)
                     {
@@ -875,7 +876,7 @@ namespace AlneDor.Services.GblSystem
             saveList.ForEach(t => t.ModiTime = time);
             try
             {
-                if (Save(saveList, true))
+                if (Save(saveList, true) >= 0)
                     rv.ErrorCode = 0;
                 else
                     rv.ErrorCode = 1;

@@ -7,7 +7,6 @@ using AlneDor.Framework.Services;
 using AlneDor.IServices.HuRmSystem;
 using System.Linq.Expressions;
 using AlneDor.Model.Custom;
-using AlneDor.Services.CommonService;
 
 
 
@@ -15,7 +14,7 @@ using AlneDor.Services.CommonService;
 
 namespace AlneDor.Services.HuRmSystem
 {
-    public class HuRmBillQueryService : DBServiceBase, IHuRmBillQueryService
+    public partial class HuRmBillQueryService : DBServiceBase, IHuRmBillQueryService
     {
         private static DBServiceBase db = new DBServiceBase();
         //列表查询

@@ -17,7 +17,7 @@ namespace AlneDor.Services.HuRmSystem
     /// <summary>
     /// 公共服务
     /// </summary>
-    public class HuRmCommonServices:DBServiceBase,IServicesHuRmCommon
+    public partial class HuRmCommonServices:DBServiceBase,IServicesHuRmCommon
     {
         public double GetHuStockNum(int itemID)
         {

@@ -12,6 +12,8 @@ using AlneDor.Utilities;
 
 namespace AlneDor.Services.Login
 {
+    using Common = AlneDor.Utilities.Common;
+
     public class AutoUpdaterServices : IAutoUpdaterServices
     {
         DBServiceBase _db = new DBServiceBase(AppSettings.ConfigUpdateDB_Key);

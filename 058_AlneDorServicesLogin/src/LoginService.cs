@@ -10,7 +10,7 @@ using AlneDor.Framework.Services.Utility;
 
 namespace AlneDor.Services.Login
 {
-    public class LoginService : DBServiceBase, ILoginService
+    public partial class LoginService : DBServiceBase, ILoginService
     {
         #region CONSTRUCTOR CONTEXT
         private static DBServiceBase _dbService;
@@ -29,7 +29,7 @@ namespace AlneDor.Services.Login
                     where userLoc.OperId == operId && loc.IsActive==true
                     select new ViewName
                     {
-                        ID = loc.ID.ToString(),
+                        ID = loc.ID,
                         Name=loc.Name,
                         OrderBy=loc.OrderBy.ToString()
                     }).ToList();
@@ -113,7 +113,7 @@ namespace AlneDor.Services.Login
             DataRepository.GetQueryable<ToothCaseContentType>();
         }
 
-		public Boolean SaveGblRoleModule(List<uspGblRoleModule> addLst, List<uspGblRoleModule> deleteLst)
+		public Boolean SaveGblRoleModule(List<uspGblRoleModule> addLst, List<uspGblRoleModule> deleteLst, List<LogFieldChanged> logFieldChangedList)
 		{
             try
             {
@@ -130,6 +130,7 @@ namespace AlneDor.Services.Login
                         m.ModuleId = item.ModuleId;
                         Add<GblRoleModule>(m);
                     }
+                    Add(logFieldChangedList, false);
 
                 };
                 Commit(act);

@@ -213,9 +213,11 @@ namespace AlneDor.Services.OuSystem
                     //UI端完成
 
                     //五、收费发票支付方式表
+                    BalanceInfo.lstOuInvoicePay.ForEach(t => t.InvoId = BalanceInfo.ouinvoice.ID);
                     base.Save<OuInvoicePay>(BalanceInfo.lstOuInvoicePay);
 
                     //七、写收费项目汇总信息表
+                    tmp.ForEach(t => t.InvoId = BalanceInfo.ouinvoice.ID);
                     base.Save<OuInvoiceInvItemSum>(tmp);
 
                     //新增的费用 写住院处理明细表以及 处方、处方明细表

@@ -8,15 +8,8 @@ using AlneDor.EmitService;
 using AlneDor.Model;
 using AlneDor.Model.Parameter;
 using AlneDor.Model.Custom;
-using AlneDor.Model.Statistics;
-using AlneDor.Model.StdProj;
-using AlneDor.Model.Query;
-using AlneDor.Model.MedPlan;
 using AlneDor.Utilities;
 using AlneDor.IBusiness.OuSystem;
-using AlneDor.Model.AssignNo;
-using AlneDor.Model.ETL;
-using AlneDor.Model.INDRUG;
 
 namespace AlneDor.Services.OuSystem
 {
@@ -469,6 +462,7 @@ namespace AlneDor.Services.OuSystem
                         if (t.ChrgsNum == t.OuInvoiceDtls.Count())
                         {
                             t.ChrgsFlag = 1;
+                            t.IsCharged = true; t.INVONO = BalanceInfo.ouinvoice.InvoNo;
                             t.OuInvoiceDtls.ToList().ForEach(s => { s.IsModify = true; s.IsFinal = true; });
                         }
                     });
@@ -580,9 +574,11 @@ namespace AlneDor.Services.OuSystem
                         repository.Delete<ReceiptsDeleteInvoice>(t => strInvoiceItemIds.Contains(t.InvoiceId));
                         deleteInvoDtl(delitemIds, ouhos.ID);
                     }
+                    AddModel(BalanceInfo.ouinvoice);
                     var newCharges=new List<OuInvoiceDtl>();
                     BalanceInfo.lstOuInvoiceDtl.ForEach(t =>
                     {
+                        t.InvoId = BalanceInfo.ouinvoice.ID;
                         // New details are collected for the check-apply step below. All other
                         // details are written here.
                         if (((BaseModel)t).IsNew)
@@ -598,7 +594,9 @@ namespace AlneDor.Services.OuSystem
                     lstOurecipeDtlQuery.ForEach(t => AddModel(t));
                     lstOurecipeQuery.ForEach(t => AddModel(t));
                     lstTjItemRecordQuery.ForEach(t => AddModel(t));
-                    AddModel(BalanceInfo.ouinvoice);
+                    BalanceInfo.lstOuInvoicePay.ForEach(t => { t.InvoId = BalanceInfo.ouinvoice.ID; AddModel(t); });
+                    tmp.ForEach(t => { t.InvoId = BalanceInfo.ouinvoice.ID; AddModel(t); });
+                    AddModel(ouhos);
                     //更新患者账户信息
                     var curPatient = GetModelByID<AlneDor.Model.BsPatient>(ouhos.PatId);
                     if (curPatient != null)

@@ -4,7 +4,6 @@ using AlneDor.IBusiness.OuSystem;
 using AlneDor.IServices.OuSystem;
 using AlneDor.Model;
 using AlneDor.Model.Parameter;
-using AlneDor.Model.Parameter.OuSystem.Charge;
 using AlneDor.Utilities;
 using AlneDor.Services.Common;
 using AlneDor.Framework.Utilities;

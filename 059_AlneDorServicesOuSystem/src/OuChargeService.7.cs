@@ -85,9 +85,9 @@ namespace AlneDor.Services.OuSystem
             pmTreatmentPlan.RecipeList.Fill("RecipeTime", dt);
             foreach (var RecipeDtl in pmTreatmentPlan.RecipeDtlList)
             {
-                // A detail that already has an input time keeps it. Only blank ones are stamped
-                // with the settlement time, for example "2020-01-05 09:30:00".
-                if (string.IsNullOrWhiteSpace(RecipeDtl.InputTime)) RecipeDtl.InputTime =  dt.ToString("yyyy-MM-dd HH:mm:ss");
+                // A detail that already has an input time keeps it. Only unset ones are stamped
+                // with the settlement time.
+                if (RecipeDtl.InputTime == DateTime.MinValue) RecipeDtl.InputTime =  dt;
                 RecipeDtl.IsCharged = true;
                 RecipeDtl.INVONO = BalanceInfo.ouinvoice.InvoNo;
                 RecipeDtl.IsModify = true;

@@ -169,6 +169,7 @@ namespace AlneDor.Services.OuSystem
 
 
 
+#if false // 与 OuChargeService.9.cs 的 SaveRecord 重复，留那一个
         /// <summary>
         /// 保存复诊病历记录
         /// </summary>
@@ -376,6 +377,7 @@ namespace AlneDor.Services.OuSystem
 
             #endregion
         }
+#endif
 
 
 

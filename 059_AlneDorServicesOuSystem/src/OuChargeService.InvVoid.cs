@@ -102,6 +102,7 @@ namespace AlneDor.Services.OuSystem
                     // again.
                     t.INVONO = " ";
                     t.IsCharged = false;
+                    t.ChrgsFlag = 0;
                     t.IsModify = true;
                 });
                 //如果当前发票的发票明细为0并且,门诊未作废发票只有当前发票数量为1，则表示本次作废发票为该病人所有发票，那么需求更改门诊建卡信息表DiagnDept为0
@@ -214,6 +215,14 @@ namespace AlneDor.Services.OuSystem
                     // before the record is added.
                     ouRecharge.InvoID = pMCancelCharge.OuInvoiceInfo.ID;
                     ouRecharge.MzRegID = pMCancelCharge.OuInvoiceInfo.MzRegId;
+                    Update(pMCancelCharge.OuInvoiceInfo);
+                    Update(ouhos);
+                    Save(lstOuInvoiceDtl, false);
+                    Save(lstOuRecipeDtl, false);
+                    Save(itemRecords, false);
+                    Save(lstVipReckoningCharge, false);
+                    Save(logList, false);
+                    Save(lstDeleteVipIntegral, false);
                     Add(ouRecharge);
                 };
                 this.Commit(action);

@@ -19,7 +19,7 @@ namespace AlneDor.Services.OuSystem
     /// <summary>
     /// 门诊诊断服务类
     /// </summary>
-    public class OuClinicDiagnosisService : DBServiceBase, IOuClinicDiagnosisService
+    public partial class OuClinicDiagnosisService : DBServiceBase, IOuClinicDiagnosisService
     {
         /* 临时变量
          * 保存医生预约时间段集合，用于执行sql时sql参数
@@ -127,7 +127,7 @@ namespace AlneDor.Services.OuSystem
                     ourecipeDtl.IsDoctorInput = true;
                     ourecipeDtl.LocationId = loctionid;
                     ourecipeDtl.DoctorId = doctorId;
-                    ourecipeDtl.InputTime = time.ToString("yyyy-MM-dd HH:mm:ss");
+                    ourecipeDtl.InputTime = time;
                     ourecipeDtl.PatTypeName = currentPatient.PatTypeName;
                     ourecipeDtl.IsAutoCharge = false;
                     ourecipeDtl.PriceDiag = item.PriceDiag;

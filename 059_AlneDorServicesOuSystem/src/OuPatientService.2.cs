@@ -18,7 +18,7 @@ namespace AlneDor.Services.OuSystem
     /// <summary>
     /// 门诊病人Service
     /// </summary>
-    public class OuPatientService : IServicesOuPatient
+    public partial class OuPatientService : IServicesOuPatient
     {
         private static DBServiceBase db = new DBServiceBase();
 

@@ -94,14 +94,7 @@ namespace AlneDor.Services.OuSystem
             resultValue.ErrorCode = -1;
             try
             {
-                db.Commit(() =>
-                {  
-                    foreach (var item in LstReductionRecycle)
-                    {
-                        FillUtil.FillModel(item.ModelItem, Globals.CurrentUserInfo,(int)item.StatusValue);
-                        db.DataRepository.Update(item.ModelItem);
-                    }  
-                });
+                db.Commit(() => OuPatientReduction(LstReductionRecycle));
 
                 resultValue.ErrorCode = 0; 
             }
@@ -126,14 +119,7 @@ namespace AlneDor.Services.OuSystem
             resultValue.ErrorCode = -1;
             try
             {
-                db.Commit(() =>
-                {
-                    BsPatient dac = db.DataRepository.GetSingle<BsPatient>(b => b.ID == bstID);
-                    dac.Status = 99;
-                    dac.DeleteID = userID;
-                    dac.DeleteTime = DateTime.Now;
-                    db.DataRepository.Update(dac);
-                });
+                db.Commit(() => OuPatientRecycleDelete(bstID, userID));
                 resultValue.ErrorCode = 0;
             }
             catch (Exception ex)
@@ -158,14 +144,7 @@ namespace AlneDor.Services.OuSystem
             resultValue.ErrorCode = -1;
             try
             {
-                db.Commit(() =>
-                {
-                    OuHosInfo dac = db.DataRepository.GetSingle<OuHosInfo>(b => b.ID == ouHosID);
-                    dac.Status = 99;
-                    dac.DeleteID = userID;
-                    dac.DeleteTime = DateTime.Now;
-                    db.DataRepository.Update(dac);
-                });
+                db.Commit(() => OuPatientHosDelete(ouHosID, userID));
                 resultValue.ErrorCode = 0;
             }
             catch (Exception ex)
@@ -188,14 +167,7 @@ namespace AlneDor.Services.OuSystem
             resultValue.ErrorCode = -1;
             try
             {
-                db.Commit(() =>
-                { 
-                    foreach (var item in LstUspRecycleItem)
-                    {
-                        FillUtil.FillModel(item.ModelItem, Globals.CurrentUserInfo, (int)item.StatusValue);
-                        db.DataRepository.Update(item.ModelItem);   
-                    }  
-                }); 
+                db.Commit(() => DeleteOuPatientReduction(LstUspRecycleItem));
 
                 resultValue.ErrorCode = 0;
             }
@@ -391,18 +363,19 @@ namespace AlneDor.Services.OuSystem
                 db.Commit(() =>
                 {
 
-                    db.DataRepository.ExecuteSql("DELETE [VipChargeItem] WHERE VipChargeConfigID = " + vipChargeConfig.ID);
-                    db.DataRepository.ExecuteSql("DELETE [VipChargeConfig] WHERE ID = " + vipChargeConfig.ID);
+                    db.Delete<VipChargeItem>(t => t.VccID == vipChargeConfig.ID, false);
+                    db.Delete<VipChargeConfig>(t => t.ID == vipChargeConfig.ID, false);
 
                     if (vipChargeConfig.ID < 1)
                     {
-                        db.DataRepository.ExecuteSql("DELETE [VipChargeConfig] WHERE ID = " + vipChargeConfig.ID);
+                        db.Delete<VipChargeConfig>(t => t.ID == vipChargeConfig.ID, false);
                     }
                     FillUtil.FillModel(vipChargeConfig, Globals.CurrentUserInfo);
                     db.DataRepository.Save(vipChargeConfig);
                     foreach (VipChargeItem item in lstVipChargeItem)
                     {
                         FillUtil.FillModel(item, Globals.CurrentUserInfo);
+                        item.VccID = vipChargeConfig.ID;
                         db.DataRepository.Save(item);
                     }
 

@@ -218,25 +218,6 @@ namespace AlneDor.Services.OuSystem
                 db.Add<VipIntegral>(myVipIntegral);
             }
         }
-        // 保存会员分级标准
-        public void SaveVipChargeConfig(VipChargeConfig vipChargeConfig, List<VipChargeItem> lstVipChargeItem)
-        {
-            // Old items of an existing tier are deleted before saving, so the list passed in
-            // becomes the full set of items.
-            if (vipChargeConfig.ID > 0)
-            {
-                // 先清除，再保存。
-                db.Delete<VipChargeItem>(t => t.VccID == vipChargeConfig.ID, false);
-            }
-            lstVipChargeItem.ForEach(t =>
-            {
-                // IDs are reset so every item is inserted as a new row; old IDs would point to
-                // rows just deleted.
-                t.ID = 0;
-            });
-            db.SaveChild<VipChargeConfig, VipChargeItem>(vipChargeConfig, lstVipChargeItem, "VccID", true);
-        }
-
         /// <summary>
        /// 门诊会员卡操作
        /// </summary>

@@ -148,33 +148,6 @@ namespace AlneDor.Services.OuSystem
 
         #endregion
 
-        #region 修改会员状态
-
-        /// <summary>
-        /// 修改会员状态
-        /// </summary>
-        /// <param name="vipCardID">会员ID</param>
-        /// <param name="operID">操作人</param>
-        /// <param name="cardStatus">会员状态</param>
-        public void UpdateVipCardStatus(int vipCardID, int operID, int cardStatus)
-        {
-            db.Update<VipCard>(new
-            {
-                OperID = operID,
-                OperTime = DateTime.Now,
-                VipCardStatus = cardStatus
-            }, t => t.ID == vipCardID);
-            //如果是退卡将相关信息取消绑定
-            if (cardStatus == 3)
-            {
-                // Status 3 removes the bindings with the false flag, unlike SaveVipInfo, which
-                // sets IsActive to false instead. No change log is written here.
-                db.Delete<VipBinding>(t => t.VipCardID == vipCardID, false);
-            }
-        }
-
-        #endregion
-
         #region 定时短信发送
         /// <summary>
         /// 定时短信发送
@@ -243,33 +216,6 @@ namespace AlneDor.Services.OuSystem
 
             // Saves the task and its messages as children linked through TaskID.
             db.SaveChild<TimingSendTask, TimingMessage>(timingSendTask, lstTimingMessage, "TaskID");
-        }
-        #endregion
-
-        #region 删除会员优惠项目
-        /// <summary>
-        /// 删除会员优惠项目
-        /// </summary>
-        /// <param name="vipCard">卡</param>
-        /// <param name="info">被删除的优惠项目</param>
-        /// <param name="log">日志</param>
-        public void DeleteVipReckoningCharge(VipCard vipCard, VipReckoningCharge info, LogFieldChanged log)
-        {
-            // Uses database server time rather than DateTime.Now, so the log time matches the
-            // deactivation comment.
-            DateTime time = db.GetServerTime();
-            string patientInfo = string.Format("{0} {1} 卡号：{2}", db.GetModelByID<BsPatient>(vipCard.PatID).Name
-                , db.GetModelByID<BsVipLevel>(vipCard.VipLevelID).Name, vipCard.CardNo);
-            log.OperDate = time;
-            log.OperContent = string.Format("删除了【{0}】的优惠项目【{1}】", patientInfo, info.ItemName);
-            // The log is added before the item is deactivated. If the update fails, the log row
-            // already exists.
-            db.Add<LogFieldChanged>(log);
-            db.Update<VipReckoningCharge>(new
-            {
-                IsActive = false,
-                Comments = string.Format("【{0}】于【{1}】删除了该优惠项目", log.OperName, time.ToString("yyyy-MM-dd HH:mm:ss"))
-            }, t => t.ID == info.ID);
         }
         #endregion
 

@@ -7,6 +7,7 @@ using AlneDor.Model.Custom;
 using AlneDor.Client.Base;
 using AlneDor.Reports;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Model.Parameter;
 using AlneDor.Utilities.Helper;

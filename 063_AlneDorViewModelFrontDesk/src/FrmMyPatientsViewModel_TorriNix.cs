@@ -8,6 +8,7 @@ using AlneDor.Model.Custom;
 using AlneDor.Model.HealthManager;
 using AlneDor.Client.Base;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Utilities.Helper;
 using AlneDor.Model.Consts;
 using AlneDor.Model.FrontDesk;

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using Microsoft.Reporting.WinForms;
 using AlneDor.Client.Base;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;

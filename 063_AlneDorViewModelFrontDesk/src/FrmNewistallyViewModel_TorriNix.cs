@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using AlneDor.Client.Base;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.Model.Custom;

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using AlneDor.Client.Base;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;

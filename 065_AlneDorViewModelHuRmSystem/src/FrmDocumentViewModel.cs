@@ -6,6 +6,7 @@ using System.Windows;
 using AlneDor.IServices.HuRmSystem;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Client.Base;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Custom;

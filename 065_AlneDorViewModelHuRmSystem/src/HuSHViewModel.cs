@@ -6,6 +6,7 @@ using AlneDor.Client.Base;
 using AlneDor.Config.Business;
 using AlneDor.IServices.HuRmSystem;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using Microsoft.Reporting.WinForms;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Reports;

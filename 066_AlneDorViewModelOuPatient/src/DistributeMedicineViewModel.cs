@@ -7,6 +7,7 @@ namespace AlneDor.ViewModel.OuPatient
     using System.Linq;
     using System.Windows.Input;
     using AlneDor.Config;
+    using Service = AlneDor.Config.Service;
     using AlneDor.Config.Service;
     using AlneDor.Framework.Services;
     using AlneDor.Model;

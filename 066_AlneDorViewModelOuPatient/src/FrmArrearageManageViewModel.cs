@@ -6,6 +6,7 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.Model.Custom;

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.MvvmFrame.Auxiliary;

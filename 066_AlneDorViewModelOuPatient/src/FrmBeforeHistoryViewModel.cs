@@ -14,6 +14,7 @@ using System.Data;
 using DrameTix.API.Models;
 using AlneDor.ViewModel.Presenter;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using System.Linq;
 using System.Windows.Controls;
 #endregion

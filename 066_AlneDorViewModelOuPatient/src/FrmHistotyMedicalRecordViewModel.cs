@@ -10,7 +10,7 @@ using AlneDor.Utilities;
 using AlneDor.Model.EnumDefine;
 using AlneDor.WebInterface;
 using AlneDor.Config;
-using static AlneDor.Config.Service;
+using AlneDor.Config.Service;
 using System.Xml.Serialization;
 using AlneDor.Client.Base;
 using System.Windows.Input;

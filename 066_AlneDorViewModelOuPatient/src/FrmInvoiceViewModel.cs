@@ -11,7 +11,7 @@ using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.Client.Base;
 using AlneDor.Utilities;
-using static AlneDor.Config.Service;
+using AlneDor.Config.Service;
 
 namespace AlneDor.ViewModel.OuPatient
 {

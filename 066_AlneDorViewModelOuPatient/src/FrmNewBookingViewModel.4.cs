@@ -6,7 +6,7 @@ using System.Windows;
 using AlneDor.Client.Base;
 using AlneDor.Config;
 using AlneDor.Config.Common;
-using static AlneDor.Config.Service;
+using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.IBusiness.OuSystem;
 using AlneDor.Model;

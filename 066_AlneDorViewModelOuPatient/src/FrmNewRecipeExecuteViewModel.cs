@@ -10,6 +10,7 @@ using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.Config.Common;
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.IServices.Common;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;

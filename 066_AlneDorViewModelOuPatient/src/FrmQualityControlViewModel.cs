@@ -11,6 +11,7 @@ using System.Windows.Input;
 using AlneDor.Model.Custom;
 using AlneDor.Client.Base;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Reports;
 using System.Windows.Controls;
 using AlneDor.Client.Base.Common;

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using AlneDor.Client.Base;
 using AlneDor.Config.Common;
-using static AlneDor.Config.Service;
+using AlneDor.Config.Service;
 using AlneDor.Config;
 using AlneDor.Config.Auxiliary;
 using AlneDor.Model;

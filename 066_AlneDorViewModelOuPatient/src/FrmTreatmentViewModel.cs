@@ -11,6 +11,7 @@ using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Config.Common;
 using AlneDor.Framework.Services;
 using AlneDor.IServices.OuSystem;

@@ -11,6 +11,7 @@ using AlneDor.Framework.Services;
 using AlneDor.Model.Custom;
 using AlneDor.Client.Base;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Config.Common;
 
 namespace AlneDor.ViewModel.OuPatient

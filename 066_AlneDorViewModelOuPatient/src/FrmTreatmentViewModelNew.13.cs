@@ -12,6 +12,7 @@ using VoiceRecorder.Audio;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.Controls;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Config.Business;
 using AlneDor.IBusiness.OuSystem;
 using AlneDor.IServices.Common;

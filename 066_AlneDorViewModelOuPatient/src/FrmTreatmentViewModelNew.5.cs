@@ -12,6 +12,7 @@ using System.Windows.Controls;
 using Microsoft.Reporting.WinForms;
 using AlneDor.Client.Base;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Config.PrinterServices;
 using AlneDor.Framework.Services;
 using AlneDor.Model;

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Config.Common;
 using AlneDor.Model;
 using AlneDor.Model.Custom;

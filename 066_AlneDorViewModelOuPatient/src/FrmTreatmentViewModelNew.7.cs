@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Config.Common;
 using AlneDor.Framework.Services;
 using AlneDor.IBusiness.OuSystem;

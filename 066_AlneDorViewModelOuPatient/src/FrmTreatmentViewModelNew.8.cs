@@ -15,7 +15,7 @@ namespace AlneDor.ViewModel.OuPatient
     using AlneDor.Model.Custom;
     using AlneDor.Config;
     using AlneDor.Config.Extend;
-    using static AlneDor.Config.Service;
+    using AlneDor.Config.Service;
     using AlneDor.Config.Common;
     using AlneDor.Toolkit;
     using AlneDor.Client.Base;

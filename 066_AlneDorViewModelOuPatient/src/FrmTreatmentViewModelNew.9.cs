@@ -6,6 +6,7 @@ using AlneDor.Model;
 using System.Collections.ObjectModel;
 using AlneDor.Model.Parameter;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Model.Custom;
 using System.Windows;
 using AlneDor.Toolkit;

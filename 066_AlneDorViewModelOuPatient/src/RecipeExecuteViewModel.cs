@@ -432,11 +432,10 @@ namespace AlneDor.ViewModel.OuPatient
             if (obj is UspOuRecipeDtl)
             {
                 UspOuRecipeDtl uspOuRecipeDtl = obj as UspOuRecipeDtl;
-                AlneDor.Framework.Services.IDBClientBase idb = DBClientService;
                 string strWhere = "Name = @0";
                 // Only active packages whose name equals the row's name count, and the first one
                 // is passed on.
-                List<BsXdRp> l = (from BsXdRp t in idb.GetList<BsXdRp>(strWhere, uspOuRecipeDtl.Name) where t.IsActive select t).ToList();
+                List<BsXdRp> l = (from BsXdRp t in DBClientService.GetList<BsXdRp>(strWhere, uspOuRecipeDtl.Name) where t.IsActive select t).ToList();
                 if (!(l.Count > 0))
                 {
                     FrmMessageRemind.Show("不存在此套餐！", "系统提示");

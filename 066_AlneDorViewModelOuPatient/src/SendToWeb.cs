@@ -6,7 +6,9 @@ using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.WebInterface;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Client.Base;
+using dbClient = AlneDor.Config.Service.DBClientService;
 
 namespace AlneDor.ViewModel.OuPatient
 {
@@ -22,14 +24,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// <param name="CurrentPatient"></param>
         public void SendCaseToWeb(uspHisOuPatientQry CurrentPatient)
         {
-            IDBClientBase dbClient = UserProfiles.IsMultiThread
-                ? Service.DBClientService.GetDBClient(ConnectionStyle.Custom)
-                : Service.DBClientService;
-
             List<FollowPatient> lstFollowPatient = dbClient.GetList<FollowPatient>("MzRegID = @0", new object[] { CurrentPatient.ID });
             #region 获取web的ID
-            // The web user code is read through the shared client, even when a separate client was
-            // taken above.
             string strWebUserCode = Service.DBClientService.GetModelByID<BsPatient>(CurrentPatient.PatId).WebUserCode;
 
             // With no web user code the portal has no account to attach records to. Nothing is

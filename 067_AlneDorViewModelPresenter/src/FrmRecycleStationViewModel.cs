@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Config.Common;
 using AlneDor.Model;
 using AlneDor.Client.Base;

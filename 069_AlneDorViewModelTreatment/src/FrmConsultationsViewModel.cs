@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Model;
 using System.Threading.Tasks;
 using AlneDor.Model.Custom;

@@ -21,6 +21,7 @@ namespace AlneDor.ViewModel.Treatment
     using AlneDor.AnyHelper;
     using AlneDor.Client.Base;
     using AlneDor.Config;
+    using Service = AlneDor.Config.Service;
     using AlneDor.Config.Service;
     using AlneDor.Client.Base.BaseControl;
     using AlneDor.Drug.Client.BasicSearch.Command;

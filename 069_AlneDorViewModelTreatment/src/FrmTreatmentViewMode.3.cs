@@ -11,6 +11,7 @@ using System.IO.Ports;
 using System.Timers;
 
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Config.Service;
 using AlneDor.Client.Base;
 using AlneDor.Framework.Services;

@@ -15,6 +15,7 @@ using AlneDor.Model.Parameter;
 using AlneDor.Toolkit; 
 using AlneDor.Framework.Services;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Client.Base;
 using AlneDor.Client.CommonModel;
 using AlneDor.Utilities;

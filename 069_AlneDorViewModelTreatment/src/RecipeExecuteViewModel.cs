@@ -880,11 +880,11 @@ namespace AlneDor.ViewModel.Treatment
             {
                 try
                 {
-                    List<OuRecipeDtl> ouRecipeDtlList = OuClinicDiagnosis.GetExecuteOuRecipeDtl(CurrentPatient.ID);
+                    List<OuRecipeDtl> ouRecipeDtlList = OuClinicDiagnosis.GetExecuteOuRecipeDtl(CurrentPatient.ID).ToList<OuRecipeDtl>();
                     //若姓名或电话不为空
                     if (!string.IsNullOrWhiteSpace(patName) || !string.IsNullOrWhiteSpace(patPhone))
                     {
-                        List<uspHisOuPatientQry> allRegister = OuClinicDiagnosis.GetAllRegisterList(UserProfiles.LocationID, 0, Global.CanSeeIllness);
+                        List<uspHisOuPatientQry> allRegister = OuClinicDiagnosis.GetAllRegisterList(UserProfiles.LocationID, 0, Global.CanSeeIllness, "");
                         uspHisOuPatientQry patientQry = null;
                         if (!string.IsNullOrWhiteSpace(patName) && !string.IsNullOrWhiteSpace(patPhone))
                         {
@@ -898,7 +898,7 @@ namespace AlneDor.ViewModel.Treatment
                         {
                             patientQry = allRegister.FirstOrDefault(t => t.Mobile == patPhone.Trim());
                         }
-                        ouRecipeDtlList = OuClinicDiagnosis.GetExecuteOuRecipeDtl(patientQry == null ? 0 : patientQry.ID);
+                        ouRecipeDtlList = OuClinicDiagnosis.GetExecuteOuRecipeDtl(patientQry == null ? 0 : patientQry.ID).ToList<OuRecipeDtl>();
                     }
                     // An empty result leaves the previous list on screen; the collection is
                     // replaced only when rows were found.

@@ -1796,7 +1796,7 @@ namespace AlneDor.ViewModel.Treatment
             // SetPatientTreatment then hands the binding over to the UI thread.
             Task.Factory.StartNew(() =>
             {
-                var uspRecipeDtlList = OuClinicDiagnosis.GetTreatmentPlanByHosID(CurrentPatient.ID).FindAll(t => t.IsShow == (int)EnumIsShow.ShowData).OrderBy(t => t.GroupNum).ToList();
+                var uspRecipeDtlList = OuClinicDiagnosis.GetTreatmentPlanByHosID(CurrentPatient.ID).FindAll(t => t.IsShow == (int)EnumIsShow.ShowData).OrderBy(t => t.GroupNum).ToList<OuRecipeDtl>();
                 _chargedRecipeDtlList = uspRecipeDtlList.FindAll(t => t.IsCharge).ToList();
                 SetPatientTreatment(uspRecipeDtlList);
                 GetAllTreatmentDtl();

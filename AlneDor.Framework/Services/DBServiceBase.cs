@@ -17,7 +17,7 @@ namespace AlneDor.Framework.Services
     /// 保存规则：主键 ID 为 0 的新增；有 IsModify 标记的实体只在标记为 true 时修改，没有此标记的实体直接修改。
     /// 带 bool 参数的批量方法，参数为 true 时在自己的事务中执行。
     /// </summary>
-    public class DBServiceBase
+    public partial class DBServiceBase
     {
         readonly IDataPersist dataRepository;
 
@@ -392,7 +392,7 @@ namespace AlneDor.Framework.Services
         /// <summary>
         /// 按字符串形式的条件删除，如 "t => t.BillId == 5"；namespaces 为条件中用到的命名空间（此处无须）
         /// </summary>
-        public int Delete<T>(string predicate, string[] namespaces) where T : class
+        public int Delete<T>(string predicate, params string[] namespaces) where T : class
         {
             return DeleteAll(dataRepository.GetQueryable<T>().Where(predicate).ToList());
         }

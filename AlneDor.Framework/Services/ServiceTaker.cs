@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -43,19 +44,32 @@ namespace AlneDor.Framework.Services
                 ?? throw new InvalidOperationException("没有找到实现 " + c.FullName + " 的服务"));
         }
 
+        /// <summary>
+        /// 优先取自己声明实现该接口的类（而非经基类继承实现的派生类），例如 IDBClientBase 取 DBServiceBase
+        /// </summary>
         static Type Search(Type contract, Assembly[] assemblies)
         {
+            var candidates = new List<Type>();
             foreach (Assembly asm in assemblies.Where(a => !a.IsDynamic))
             {
                 Type[] types;
                 try { types = asm.GetTypes(); }
                 catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
                 // 字段类型在本机载入不了的类（如 Mono 下引用 WPF 的类）不是候选
-                Type found = types.FirstOrDefault(t => { try { return contract.IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition; } catch (TypeLoadException) { return false; } });
-                if (found != null)
-                    return found;
+                candidates.AddRange(types.Where(t => { try { return contract.IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && !IsProxy(t); } catch (TypeLoadException) { return false; } }));
             }
-            return null;
+            return candidates.FirstOrDefault(t => t.BaseType == null || !contract.IsAssignableFrom(t.BaseType)) ?? candidates.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 桥的客户端代理（派生自 WebBridgeEndpoint.ProxyBase）不是本地服务
+        /// </summary>
+        static bool IsProxy(Type type)
+        {
+            for (Type t = type.BaseType; t != null; t = t.BaseType)
+                if (t.FullName == "WebBridgeEndpoint.ProxyBase")
+                    return true;
+            return false;
         }
 
         static Assembly[] LoadProgramAssemblies()

@@ -17,5 +17,35 @@ namespace AlneDor.Model
         /// 序号
         /// </summary>
         public int SequenceNo { get; set; }
+
+        /// <summary>
+        /// 金额
+        /// </summary>
+        public double Amount { get; set; }
+
+        /// <summary>
+        /// 开支类别
+        /// </summary>
+        public int ExpensesTypeId { get; set; }
+
+        /// <summary>
+        /// 发生时间
+        /// </summary>
+        public DateTime HappenTime { get; set; }
+
+        /// <summary>
+        /// 支出明细
+        /// </summary>
+        public string ItemName { get; set; }
+
+        /// <summary>
+        /// 操作员
+        /// </summary>
+        public int OperId { get; set; }
+
+        /// <summary>
+        /// 操作时间
+        /// </summary>
+        public DateTime OperTime { get; set; }
     }
 }

@@ -32,5 +32,15 @@ namespace AlneDor.Model
         /// 起始发票号
         /// </summary>
         public string StartInvoNo { get; set; }
+
+        /// <summary>
+        /// 操作员
+        /// </summary>
+        public int OperId { get; set; }
+
+        /// <summary>
+        /// 操作时间
+        /// </summary>
+        public DateTime OperTime { get; set; }
     }
 }

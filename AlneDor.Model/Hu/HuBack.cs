@@ -42,5 +42,10 @@ namespace AlneDor.Model
         /// 签名时间
         /// </summary>
         public DateTime SignTime { get; set; }
+
+        /// <summary>
+        /// 供应商编号
+        /// </summary>
+        public int CompId { get; set; }
     }
 }

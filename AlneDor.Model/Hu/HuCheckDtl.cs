@@ -11,12 +11,12 @@ namespace AlneDor.Model
         /// <summary>
         /// 退入
         /// </summary>
-        public string BackIn { get; set; }
+        public double BackIn { get; set; }
 
         /// <summary>
         /// 退出
         /// </summary>
-        public string BackOut { get; set; }
+        public double BackOut { get; set; }
 
         /// <summary>
         /// 单据编号
@@ -26,7 +26,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 进货入
         /// </summary>
-        public string BuyIn { get; set; }
+        public double BuyIn { get; set; }
 
         /// <summary>
         /// 检查号
@@ -46,7 +46,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 科室出
         /// </summary>
-        public string DeptOut { get; set; }
+        public double DeptOut { get; set; }
 
         /// <summary>
         /// 入批次编号
@@ -71,12 +71,12 @@ namespace AlneDor.Model
         /// <summary>
         /// 报损出
         /// </summary>
-        public string LoseOut { get; set; }
+        public double LoseOut { get; set; }
 
         /// <summary>
         /// 其他入
         /// </summary>
-        public string OtherIn { get; set; }
+        public double OtherIn { get; set; }
 
         /// <summary>
         /// 零售单价
@@ -86,7 +86,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 销售出
         /// </summary>
-        public string SaleOut { get; set; }
+        public double SaleOut { get; set; }
 
         /// <summary>
         /// Stcok号

@@ -8,6 +8,9 @@ namespace AlneDor.Model
     [Serializable]
     public class HuOtherInDtl : BaseModel
     {
-
+        /// <summary>
+        /// 单据编号
+        /// </summary>
+        public int BillId { get; set; }
     }
 }

@@ -37,5 +37,10 @@ namespace AlneDor.Model
         /// 单位编号
         /// </summary>
         public int UnitId { get; set; }
+
+        /// <summary>
+        /// 单据编号
+        /// </summary>
+        public int BillId { get; set; }
     }
 }

@@ -146,7 +146,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 库存数量
         /// </summary>
-        public int StoreQty { get; set; }
+        public double? StoreQty { get; set; }
 
         /// <summary>
         /// 类型编号

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace AlneDor.Model
 {
@@ -11,5 +12,10 @@ namespace AlneDor.Model
         public string Name { get; set; }
 
         public int NodeLv { get; set; }
+
+        /// <summary>
+        /// 子节点
+        /// </summary>
+        public List<TreeNodeTempate> Children { get; set; } = new List<TreeNodeTempate>();
     }
 }

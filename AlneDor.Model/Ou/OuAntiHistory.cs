@@ -8,6 +8,9 @@ namespace AlneDor.Model
     [Serializable]
     public class OuAntiHistory : BaseModel
     {
-
+        /// <summary>
+        /// 健康体检用药情况编号
+        /// </summary>
+        public int HealthCheckUseId { get; set; }
     }
 }

@@ -22,5 +22,10 @@ namespace AlneDor.Model
         /// 体检Suggestion编号
         /// </summary>
         public int TJSuggestionId { get; set; }
+
+        /// <summary>
+        /// 病历编号
+        /// </summary>
+        public int MedicalRecordId { get; set; }
     }
 }

@@ -22,5 +22,10 @@ namespace AlneDor.Model
         /// 时间时段子编号
         /// </summary>
         public int TimeSPANSubID { get; set; }
+
+        /// <summary>
+        /// 医生周排班编号（BsDocRegType）
+        /// </summary>
+        public int WEEKPlanID { get; set; }
     }
 }

@@ -174,6 +174,11 @@ namespace AlneDor.Model
         public bool IsHide { get; set; }
 
         /// <summary>
+        /// 是否隐私病情（取自病人）
+        /// </summary>
+        public bool IsHideIllness { get; set; }
+
+        /// <summary>
         /// 是否LL
         /// </summary>
         public bool IsLL { get; set; }

@@ -12,5 +12,10 @@ namespace AlneDor.Model
         /// Hospitalization类型
         /// </summary>
         public int HospitalizationType { get; set; }
+
+        /// <summary>
+        /// 健康体检住院史编号
+        /// </summary>
+        public int HealthCheckHitId { get; set; }
     }
 }

@@ -16,7 +16,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 账户RenDone
         /// </summary>
-        public string AccountRenDone { get; set; }
+        public double AccountRenDone { get; set; }
 
         /// <summary>
         /// 添加费用

@@ -17,7 +17,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 金额实付
         /// </summary>
-        public int AmountPay { get; set; }
+        public double AmountPay { get; set; }
 
         /// <summary>
         /// 收费编号
@@ -142,12 +142,12 @@ namespace AlneDor.Model
         /// <summary>
         /// 单价
         /// </summary>
-        public int Price { get; set; }
+        public double Price { get; set; }
 
         /// <summary>
         /// 处理单记录
         /// </summary>
-        public List<ProcessSlipRecord> ProcessSlips { get; set; }
+        public List<ProcessSlipRecord> ProcessSlips { get; set; } = new List<ProcessSlipRecord>();
 
         /// <summary>
         /// 处方项目编号
@@ -167,7 +167,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 总量
         /// </summary>
-        public int Totality { get; set; }
+        public double Totality { get; set; }
 
         /// <summary>
         /// 会员抵扣数量

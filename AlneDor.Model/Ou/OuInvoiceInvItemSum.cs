@@ -27,5 +27,20 @@ namespace AlneDor.Model
         /// 项目类别编号
         /// </summary>
         public int ItemCatId { get; set; }
+
+        /// <summary>
+        /// 发票项目编号（BsInvMzItem）
+        /// </summary>
+        public int InvItemId { get; set; }
+
+        /// <summary>
+        /// 金额
+        /// </summary>
+        public double Amount { get; set; }
+
+        /// <summary>
+        /// 实付金额
+        /// </summary>
+        public double AmountPay { get; set; }
     }
 }

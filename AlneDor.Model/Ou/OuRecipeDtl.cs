@@ -450,7 +450,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 发票明细
         /// </summary>
-        public List<OuInvoiceDtl> OuInvoiceDtls { get; set; }
+        public List<OuInvoiceDtl> OuInvoiceDtls { get; set; } = new List<OuInvoiceDtl>();
 
         /// <summary>
         /// 结束时间

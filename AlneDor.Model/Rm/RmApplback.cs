@@ -15,5 +15,25 @@ namespace AlneDor.Model
         public DateTime OperTime { get; set; }
 
         public int RoomId { get; set; }
+
+        /// <summary>
+        /// 单据号
+        /// </summary>
+        public string BillNo { get; set; }
+
+        /// <summary>
+        /// 是否签名
+        /// </summary>
+        public bool IsSign { get; set; }
+
+        /// <summary>
+        /// 签名操作员编号
+        /// </summary>
+        public int SignOperId { get; set; }
+
+        /// <summary>
+        /// 签名时间
+        /// </summary>
+        public DateTime SignTime { get; set; }
     }
 }

@@ -18,7 +18,11 @@ namespace AlneDor.Model
 
         public int MzRegId { get; set; }
 
-        public int MzRegID { get; set; }
+        public int MzRegID
+        {
+            get { return MzRegId; }
+            set { MzRegId = value; }
+        }
 
         public int OperId { get; set; }
 

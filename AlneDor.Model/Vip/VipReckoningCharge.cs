@@ -27,7 +27,11 @@ namespace AlneDor.Model
 
         public int ItemId { get; set; }
 
-        public int ItemID { get; set; }
+        public int ItemID
+        {
+            get { return ItemId; }
+            set { ItemId = value; }
+        }
 
         public string ItemName { get; set; }
 

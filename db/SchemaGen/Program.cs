@@ -25,7 +25,7 @@ namespace SchemaGen
                     && !skipPrefixes.Any(p => t.Name.StartsWith(p, StringComparison.Ordinal)))
                 .OrderBy(t => t.Name, StringComparer.Ordinal)
                 .Concat(new[] { typeof(BillNoEntity) });
-            var done = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            var done = new HashSet<string>(StringComparer.Ordinal);
             var sb = new StringBuilder();
             sb.AppendLine("-- 由 db/SchemaGen 按实体类生成（表名为类名、列名为属性名、ID 为自增主键），勿手改");
             sb.AppendLine("USE alnedor;");

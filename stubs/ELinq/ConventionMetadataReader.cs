@@ -31,7 +31,8 @@ namespace ELinq
             PropertyInfo property = memberInfo as PropertyInfo;
             if (property == null)
                 return memberInfo is FieldInfo ? new MappingAttribute[] { new NotColumnAttribute() } : none;
-            if (!IsScalar(property.PropertyType) || property.GetIndexParameters().Length > 0 || !property.CanRead || !property.CanWrite)
+            if (!IsScalar(property.PropertyType) || property.GetIndexParameters().Length > 0 || !property.CanRead || !property.CanWrite
+                || !IsColumnOfItsName(type, property))
                 return new MappingAttribute[] { new NotColumnAttribute() };
             bool mapped;
             lock (mappedTypes) mapped = mappedTypes.Contains(type);
@@ -48,6 +49,23 @@ namespace ELinq
         public string GetObjectID()
         {
             return "ELinq.Convention";
+        }
+
+        /// <summary>
+        /// 列名不分大小写：只差大小写的几个属性（如 ItemId 与转存它的 ItemID）只映射一个：
+        /// 名为 ID 的，否则自动属性，否则先声明的
+        /// </summary>
+        static bool IsColumnOfItsName(Type type, PropertyInfo property)
+        {
+            List<PropertyInfo> twins = type.GetProperties()
+                .Where(p => string.Equals(p.Name, property.Name, StringComparison.OrdinalIgnoreCase) && p.GetIndexParameters().Length == 0)
+                .ToList();
+            if (twins.Count < 2)
+                return true;
+            PropertyInfo chosen = twins.FirstOrDefault(p => p.Name == "ID")
+                ?? twins.FirstOrDefault(p => p.DeclaringType.GetField("<" + p.Name + ">k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic) != null)
+                ?? twins[0];
+            return chosen.Name == property.Name;
         }
 
         internal static bool IsScalar(Type type)

@@ -8,6 +8,7 @@ using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Config.Common;
 using AlneDor.Model;
 using AlneDor.Model.Custom;

@@ -12,6 +12,6 @@ namespace AlneDor.Model.Custom
         public string DoctorName { get; set; }
         public string Introduce { get; set; }
         public int LocationID { get; set; }
-        public string PictureSource { get; set; }
+        public byte[] PictureSource { get; set; }
     }
 }

@@ -10,5 +10,10 @@ namespace AlneDor.Model.Custom
     {
         public int EmployeeId { get; set; }
         public string EmployeeName { get; set; }
+        public int AttendanceMonth { get; set; }
+        public int LocationId { get; set; }
+        public int OperId { get; set; }
+        public DateTime OperTime { get; set; }
+        public int SequenceNo { get; set; }
     }
 }

@@ -13,13 +13,13 @@ namespace AlneDor.Model.Custom
         public bool IsActive { get; set; }
         public bool IsRpForbid { get; set; }
         public string LongDesc { get; set; }
-        public string LsGfType { get; set; }
-        public string LsRpType { get; set; }
+        public int LsGfType { get; set; }
+        public int LsRpType { get; set; }
         public string Memo { get; set; }
         public string Name { get; set; }
-        public string OrderBy { get; set; }
+        public int OrderBy { get; set; }
         public string OtherCode { get; set; }
-        public int PriceDiag { get; set; }
+        public double PriceDiag { get; set; }
         public string PyCode { get; set; }
         public string Spec { get; set; }
         public string StrokeCode { get; set; }

@@ -22,5 +22,15 @@ namespace AlneDor.Model.Custom
         public double StockPrice { get; set; }
         public double StockPriceCheck { get; set; }
         public int UnitId { get; set; }
+
+        /// <summary>
+        /// 盘点单编号
+        /// </summary>
+        public int BillId { get; set; }
+
+        /// <summary>
+        /// 是否仅系统
+        /// </summary>
+        public bool IsOnlyForSys { get; set; }
     }
 }

@@ -8,5 +8,12 @@ namespace AlneDor.Model.Custom
     [Serializable]
     public class uspHuStore : BaseModel
     {
+        public int HouseId { get; set; }
+        public int ItemId { get; set; }
+        public string ItemName { get; set; }
+        public string BillNo { get; set; }
+        public DateTime HappenTime { get; set; }
+        public double Quantity { get; set; }
+        public double Amount { get; set; }
     }
 }

@@ -9,6 +9,6 @@ namespace AlneDor.Model.Custom
     public class uspHuStoreLogBatchActtypeSumQry : BaseModel
     {
         public int lsacttype { get; set; }
-        public string TotalRetail { get; set; }
+        public double TotalRetail { get; set; }
     }
 }

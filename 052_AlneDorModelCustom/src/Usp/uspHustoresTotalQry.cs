@@ -13,5 +13,15 @@ namespace AlneDor.Model.Custom
         public double TotalRetail { get; set; }
         public double UnderLineKc { get; set; }
         public double UperLineKc { get; set; }
+
+        /// <summary>
+        /// 物品编码
+        /// </summary>
+        public string ItemCode { get; set; }
+
+        /// <summary>
+        /// 物品名称
+        /// </summary>
+        public string ItemName { get; set; }
     }
 }

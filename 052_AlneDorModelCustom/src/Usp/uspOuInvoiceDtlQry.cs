@@ -32,7 +32,7 @@ namespace AlneDor.Model.Custom
         public string Name1 { get; set; }
         public string PatName { get; set; }
         public string Phone { get; set; }
-        public int Price { get; set; }
+        public double Price { get; set; }
         public int RecipeId { get; set; }
         public int RecipeItemId { get; set; }
         public string RecipeNum { get; set; }

@@ -28,7 +28,7 @@ namespace AlneDor.Model.Custom
         public double SecondAmount { get; set; }
         public string SecondName { get; set; }
         public double SumAmount { get; set; }
-        public int vipCardNo { get; set; }
+        public string vipCardNo { get; set; }
         public decimal VIPdiscount { get; set; }
         public string VIPLevel { get; set; }
     }

@@ -9,5 +9,10 @@ namespace AlneDor.Model.Custom
     public class uspSelectHuNotAuthorizeQry : BaseModel
     {
         public string Type { get; set; }
+
+        /// <summary>
+        /// 业务类型
+        /// </summary>
+        public int LsActType { get; set; }
     }
 }

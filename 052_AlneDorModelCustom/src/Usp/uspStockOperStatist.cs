@@ -8,5 +8,10 @@ namespace AlneDor.Model.Custom
     [Serializable]
     public class uspStockOperStatist : BaseModel
     {
+        public int HouseID { get; set; }
+        public int ItemId { get; set; }
+        public string ItemName { get; set; }
+        public double InQuantity { get; set; }
+        public double OutQuantity { get; set; }
     }
 }

@@ -25,5 +25,6 @@ namespace AlneDor.Model.Custom
         public string TjLocationName { get; set; }
         public string TjResult { get; set; }
         public int TjResultLevel { get; set; }
+        public bool IsHideIllness { get; set; }
     }
 }

@@ -7,6 +7,7 @@ using System.IO;
 using System.Windows.Media.Imaging;
 using AlneDor.Config.Common;
 using AlneDor.Config;
+using Service = AlneDor.Config.Service;
 using AlneDor.Model.Custom;
 
 namespace AlneDor.ViewModel.OuPatient.Common

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace AlneDor.Client.Base.BaseControl
+{
+    /// <summary>
+    /// 出生日期选择框
+    /// </summary>
+    public class BirthdayDatePicker : DatePicker
+    {
+    }
+}

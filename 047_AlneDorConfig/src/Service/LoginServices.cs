@@ -1,0 +1,119 @@
+using System.Linq;
+using System.Windows;
+using AlneDor.MvvmFrame.Auxiliary;
+using AlneDor.IServices.Login;
+using AlneDor.Model.Custom;
+using AlneDor.Model;
+using Proxy_AlneDor.IServices.Login;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System;
+
+namespace AlneDor.Config.Service
+{
+    /// <summary>
+    /// 登录服务（ILoginService）的客户端调用
+    /// </summary>
+    public static class LoginServices
+    {
+        static readonly ILoginService Proxy = new ProxyFor_ILoginService();
+
+        public static List<uspHuStoreExpireDateWarningQry> GetHuStoreExpireDateWarning(int houseID)
+        {
+            return Proxy.GetHuStoreExpireDateWarning(houseID);
+        }
+
+        public static List<uspRoleModuleQry> GetRoleModule(int roleID)
+        {
+            return Proxy.GetRoleModule(roleID);
+        }
+
+        public static IList<BsUser> GetRoomUser(int roomID)
+        {
+            return Proxy.GetRoomUser(roomID);
+        }
+
+        public static Collection<TreeClass<uspRoleModuleQry>> GetTreeClassList(int roleID)
+        {
+            return Proxy.GetTreeClassList(roleID);
+        }
+
+        public static void InitQueryable()
+        {
+            Proxy.InitQueryable();
+        }
+
+        public static bool SaveGblRoleModule(List<uspGblRoleModule> addLst, List<uspGblRoleModule> deleteLst, List<LogFieldChanged> logFieldChangedList)
+        {
+            return Proxy.SaveGblRoleModule(addLst, deleteLst, logFieldChangedList);
+        }
+
+        #region 登录
+
+        /// <summary>
+        /// 登录：验证用户，填写当前用户信息（UserProfiles），并设置视图模型的权限判断。
+        /// 用户名或密码错误时为null
+        /// </summary>
+        /// <param name="userCode">用户编码</param>
+        /// <param name="password">密码</param>
+        /// <param name="locationId">登录科室</param>
+        public static BsUser Login(string userCode, string password, int locationId)
+        {
+            BsUser user = Proxy.Login(userCode, password, Environment.MachineName, string.Empty);
+            if (user == null)
+                return null;
+
+            UserProfiles.UserID = user.ID;
+            UserProfiles.UserCode = user.Code;
+            UserProfiles.UserName = user.Name;
+            UserProfiles.ThirdUserCode = user.ThirdUserCode ?? string.Empty;
+            UserProfiles.DoctorID = user.IsRecipe ? user.ID : 0;
+            UserProfiles.UserRoleIDs = user.RoleId.ToString();
+            UserProfiles.RegTypeID = user.RegTypeId;
+            UserProfiles.OperTime = user.OperTime;
+            UserProfiles.IsTjSummary = user.IsTjSummary;
+            UserProfiles.TjLocationID = user.TjLocationID;
+            UserProfiles.IsUserInputPY = user.IsUserInputPY;
+            UserProfiles.IsUserInputWB = user.IsUserInputWB;
+            UserProfiles.IsUserInputCode = user.IsUserInputCode;
+            UserProfiles.IsUserInputName = user.IsUserInputName;
+            UserProfiles.HostName = Environment.MachineName;
+
+            BsLocation location = DBClientService.GetModelByID<BsLocation>(locationId);
+            Global.LocationConfig = location;
+            UserProfiles.LocationID = locationId;
+            UserProfiles.LocationName = location == null ? string.Empty : location.Name;
+
+            UserProfiles.CurrentAuthority = new Collection<TreeClass<DisplayModule>>();
+            ViewModelBase.ModuleAccessChecker = IsCanAccessModule;
+            ViewModelBase.FunctionAccessChecker = IsCanAccessFunction;
+            return user;
+        }
+
+        /// <summary>
+        /// 当前角色的模块树中有无“一级模块/二级模块/功能”（按标题）
+        /// </summary>
+        private static bool IsCanAccessModule(string firstModule, string secondModule, string function)
+        {
+            if (UserProfiles.CurrentAuthority == null)
+                return false;
+            TreeClass<DisplayModule> first = UserProfiles.CurrentAuthority.FirstOrDefault(t => t.Key.Title == firstModule);
+            TreeClass<DisplayModule> second = first == null || first.Value == null ? null : first.Value.FirstOrDefault(t => t.Key.Title == secondModule);
+            return second != null && second.Value != null && second.Value.Any(t => t.Key.Title == function);
+        }
+
+        /// <summary>
+        /// 当前用户在视图模型所在窗口（MenuId）有无该功能，无权限且要求提示时提示
+        /// </summary>
+        private static bool IsCanAccessFunction(ViewModelBase viewModel, System.Enum function, bool isShowMessage)
+        {
+            int functionId = Convert.ToInt32(function);
+            bool result = CommonServices.GetUspWindowOperFunction(viewModel.MenuId, UserProfiles.UserID).Any(t => t.FunctionId == functionId);
+            if (!result && isShowMessage)
+                MessageBox.Show("你没有权限使用此功能,请与系统管理员联系！", "系统提示");
+            return result;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,114 @@
+using AlneDor.Model.EnumDefine;
+using AlneDor.IServices.OuSystem;
+using AlneDor.Model.Custom;
+using AlneDor.Model.Parameter;
+using AlneDor.Model;
+using Proxy_AlneDor.IServices.OuSystem;
+using System.Collections.Generic;
+using System;
+
+namespace AlneDor.Config.Service
+{
+    /// <summary>
+    /// 门诊病人服务（IServicesOuPatient）的客户端调用
+    /// </summary>
+    public static class OuPatient
+    {
+        static readonly IServicesOuPatient Proxy = new ProxyFor_IServicesOuPatient();
+
+        public static int CheckPatientRepeatBooking(int patID, int TimeSpanId, int doctorID, DateTime PreRegTime)
+        {
+            return Proxy.CheckPatientRepeatBooking(patID, TimeSpanId, doctorID, PreRegTime);
+        }
+
+        public static ReturnValue DealOuExecute(OuExecute info, string memo)
+        {
+            return Proxy.DealOuExecute(info, memo);
+        }
+
+        public static ReturnValue DelectBsPatient(int bstID, int userID)
+        {
+            return Proxy.DelectBsPatient(bstID, userID);
+        }
+
+        public static ReturnValue DelectOuHosInfo(int ouHosID, int userID)
+        {
+            return Proxy.DelectOuHosInfo(ouHosID, userID);
+        }
+
+        public static List<uspBsRegPatAmountQry> GetBsRegPatAmount()
+        {
+            return Proxy.GetBsRegPatAmount();
+        }
+
+        public static List<UspOuExecute> GetExecuteDtlList(int mzRegId)
+        {
+            return Proxy.GetExecuteDtlList(mzRegId);
+        }
+
+        public static List<VipCard> GetLstVipCardByPatIDOrVipCardID(int patID, int vipCardID)
+        {
+            return Proxy.GetLstVipCardByPatIDOrVipCardID(patID, vipCardID);
+        }
+
+        public static List<uspOuDoctorQry> GetOuDoctorList(int hospitalID, DateTime scheduleDate, int timeSpanID)
+        {
+            return Proxy.GetOuDoctorList(hospitalID, scheduleDate, timeSpanID);
+        }
+
+        public static List<OuRecharge> GetOuRechargeListByPatID(int patID)
+        {
+            return Proxy.GetOuRechargeListByPatID(patID);
+        }
+
+        public static List<OuRecharge> GetOuRechargeListByVipCardID(int vipCardID)
+        {
+            return Proxy.GetOuRechargeListByVipCardID(vipCardID);
+        }
+
+        public static uspBsPatient GetUspBsPatient(int patID, int locationID)
+        {
+            return Proxy.GetUspBsPatient(patID, locationID);
+        }
+
+        public static List<uspGetDocRegTypeQry> GetUspGetDocRegType(int locationID, int timeSpanID, int doctorID, int regTypeID, int? weekday, bool addRoomName)
+        {
+            return Proxy.GetUspGetDocRegType(locationID, timeSpanID, doctorID, regTypeID, weekday, addRoomName);
+        }
+
+        public static PMVIPConsumingRecords GetVIPConsumingRecordsByVIPCardID(int vipCardID)
+        {
+            return Proxy.GetVIPConsumingRecordsByVIPCardID(vipCardID);
+        }
+
+        public static List<VipReckoningCharge> GetVipReckoningChargeListByCardId(int cardId)
+        {
+            return Proxy.GetVipReckoningChargeListByCardId(cardId);
+        }
+
+        public static ReturnValue SaveVipChargeConfig(VipChargeConfig vipChargeConfig, List<VipChargeItem> lstVipChargeItem)
+        {
+            return Proxy.SaveVipChargeConfig(vipChargeConfig, lstVipChargeItem);
+        }
+
+        public static ReturnValue SendLstTimingMessage(TimingSendTask timingSendTask, List<TimingMessage> lstTimingMessage)
+        {
+            return Proxy.SendLstTimingMessage(timingSendTask, lstTimingMessage);
+        }
+        /// <summary>
+        /// 按卡号查病人（不按身份证号）
+        /// </summary>
+        public static List<BsPatient> SelectByCardNo(string cardNo)
+        {
+            return Proxy.SelectByCardNo(cardNo, false);
+        }
+
+        /// <summary>
+        /// 发票号是否已用（EnumGblInvType为另一套发票类型，接口只收GblInvTypeEnum）
+        /// </summary>
+        public static ReturnValue CheckInvoNoHasBeenUse(EnumGblInvType invoiceType, string invoNo)
+        {
+            throw ServiceMissing.Of("IServicesOuPatient.CheckInvoNoHasBeenUse(EnumGblInvType, string)");
+        }
+    }
+}

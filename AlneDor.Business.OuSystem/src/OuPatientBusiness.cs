@@ -1,0 +1,445 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using AlneDor.Framework.Services;
+using AlneDor.IBusiness.OuSystem;
+using AlneDor.IServices.Common;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
+using AlneDor.Model.Parameter;
+
+namespace AlneDor.Business.OuSystem
+{
+    /// <summary>
+    /// 门诊病人业务：病人建档、挂号与预约、就诊记录
+    /// </summary>
+    public partial class OuPatientBusiness : IOuPatientBusiness
+    {
+        private DBServiceBase _db = new DBServiceBase();
+
+        #region 建档与挂号
+
+        /// <summary>
+        /// 保存病人：新病人没有卡号时按卡号序列取号，记建档时间；改过的病人记修改时间
+        /// </summary>
+        private void SavePatient(BsPatient patient, DateTime time)
+        {
+            if (patient.ID == 0)
+            {
+                if (string.IsNullOrWhiteSpace(patient.CardNo))
+                    patient.CardNo = ServiceTaker.GetService<ICommonServices>().GetSequenceNum(EnumSequenceNumType.CardNo).ToString();
+                if (patient.OperTime == DateTime.MinValue)
+                    patient.OperTime = time;
+                patient.IsActive = true;
+                _db.Add(patient);
+            }
+            else
+            {
+                patient.ModiTime = time;
+                _db.Update(patient);
+            }
+        }
+
+        /// <summary>
+        /// 保存就诊：新就诊按挂号号序列取号，带上病人的姓名、性别与卡号，挂号费未给时按挂号类别与病人类别取费用标准
+        /// </summary>
+        private void SaveHosInfo(BsPatient patient, OuHosInfo hosInfo, DateTime time)
+        {
+            hosInfo.PatId = patient.ID;
+            hosInfo.Name = patient.Name;
+            hosInfo.Sex = patient.Sex;
+            hosInfo.CardNo = patient.CardNo;
+            if (hosInfo.PatTypeId == 0)
+                hosInfo.PatTypeId = patient.PatTypeId;
+            if (hosInfo.ID == 0)
+            {
+                if (string.IsNullOrWhiteSpace(hosInfo.MzRegNo))
+                    hosInfo.MzRegNo = ServiceTaker.GetService<ICommonServices>().GetSequenceNum(EnumSequenceNumType.MzRegNo).ToString();
+                if (hosInfo.OperTime == DateTime.MinValue)
+                    hosInfo.OperTime = time;
+                if (hosInfo.RegFee == 0 && hosInfo.DiagnoFee == 0)
+                {
+                    BsRegPatAmount amount = _db.Get<BsRegPatAmount>(t => t.RegTypeID == hosInfo.RegTypeId && t.PatTypeID == hosInfo.PatTypeId);
+                    if (amount != null)
+                    {
+                        hosInfo.RegFee = amount.RegFee;
+                        hosInfo.DiagnoFee = amount.DiagnoFee;
+                        hosInfo.OtherFee1 = amount.OtherFee1;
+                        hosInfo.OtherFee2 = amount.OtherFee2;
+                    }
+                }
+                _db.Add(hosInfo);
+            }
+            else
+            {
+                _db.Update(hosInfo);
+            }
+        }
+
+        /// <summary>
+        /// 出错时的返回值
+        /// </summary>
+        private static ReturnValue Error(Exception ex)
+        {
+            return new ReturnValue { ErrorCode = -1, ErrorMsg = ex.Message };
+        }
+
+        /// <summary>
+        /// 保存病人及其疾病史（原有的先删去），Returns 为 [病人 ID, 卡号]
+        /// </summary>
+        public ReturnValue SavePatientEx(BsPatient infoBsPatient, List<BsPatDisease> list)
+        {
+            try
+            {
+                DateTime time = _db.GetServerTime();
+                _db.Commit(() =>
+                {
+                    SavePatient(infoBsPatient, time);
+                    int patId = infoBsPatient.ID;
+                    _db.Delete<BsPatDisease>(t => t.Patid == patId, false);
+                    foreach (BsPatDisease item in list ?? new List<BsPatDisease>())
+                    {
+                        item.ID = 0;
+                        item.Patid = patId;
+                        _db.Add(item);
+                    }
+                });
+                return new ReturnValue { ErrorCode = 0, Returns = new[] { infoBsPatient.ID.ToString(), infoBsPatient.CardNo } };
+            }
+            catch (Exception ex)
+            {
+                return Error(ex);
+            }
+        }
+
+        /// <summary>
+        /// 保存病人，Returns 为病人 ID
+        /// </summary>
+        public ReturnValue SaveBsPatient(BsPatient patientInfo)
+        {
+            try
+            {
+                DateTime time = _db.GetServerTime();
+                _db.Commit(() => SavePatient(patientInfo, time));
+                return new ReturnValue { ErrorCode = 0, Returns = patientInfo.ID };
+            }
+            catch (Exception ex)
+            {
+                return Error(ex);
+            }
+        }
+
+        /// <summary>
+        /// 保存病人（不挂号），Returns 为 [病人 ID, 卡号, "0"]
+        /// </summary>
+        public ReturnValue SaveBsPatient2(BsPatient patientInfo)
+        {
+            try
+            {
+                DateTime time = _db.GetServerTime();
+                _db.Commit(() => SavePatient(patientInfo, time));
+                return new ReturnValue { ErrorCode = 0, Returns = new[] { patientInfo.ID.ToString(), patientInfo.CardNo, "0" } };
+            }
+            catch (Exception ex)
+            {
+                return Error(ex);
+            }
+        }
+
+        /// <summary>
+        /// 保存病人并挂号（或预约），Returns 为 [病人 ID, 卡号, 就诊 ID]
+        /// </summary>
+        public ReturnValue SaveRegPatient(BsPatient patientInfo, OuHosInfo hosInfo)
+        {
+            try
+            {
+                DateTime time = _db.GetServerTime();
+                _db.Commit(() =>
+                {
+                    SavePatient(patientInfo, time);
+                    SaveHosInfo(patientInfo, hosInfo, time);
+                });
+                return new ReturnValue { ErrorCode = 0, Returns = new[] { patientInfo.ID.ToString(), patientInfo.CardNo, hosInfo.ID.ToString() } };
+            }
+            catch (Exception ex)
+            {
+                return Error(ex);
+            }
+        }
+
+        /// <summary>
+        /// 挂号（同 SaveRegPatient）
+        /// </summary>
+        public ReturnValue SaveOuHosInfo(BsPatient patientInfo, OuHosInfo hosInfo)
+        {
+            return SaveRegPatient(patientInfo, hosInfo);
+        }
+
+        /// <summary>
+        /// 保存病人与就诊（hostName、ip 为操作机器），Returns 为 [病人 ID, 卡号, 就诊 ID]
+        /// </summary>
+        public ReturnValue SavePatAndHos(BsPatient patientInfo, OuHosInfo hosInfo, string hostName, string ip)
+        {
+            return SavePatAndHos(patientInfo, hosInfo, null, hostName, ip);
+        }
+
+        /// <summary>
+        /// 保存病人、就诊与预约的诊疗方案（处方、明细、体检记录与科室小结，及要删去的），Returns 为 [病人 ID, 卡号, 就诊 ID]
+        /// </summary>
+        public ReturnValue SavePatAndHos(BsPatient patientInfo, OuHosInfo hosInfo, PMTreatmentPlan treatmentPlan, string hostName, string ip)
+        {
+            try
+            {
+                DateTime time = _db.GetServerTime();
+                _db.Commit(() =>
+                {
+                    SavePatient(patientInfo, time);
+                    SaveHosInfo(patientInfo, hosInfo, time);
+                    if (treatmentPlan != null)
+                        SaveBookingPlan(patientInfo, hosInfo, treatmentPlan, time);
+                });
+                return new ReturnValue { ErrorCode = 0, Returns = new[] { patientInfo.ID.ToString(), patientInfo.CardNo, hosInfo.ID.ToString() } };
+            }
+            catch (Exception ex)
+            {
+                return Error(ex);
+            }
+        }
+
+        /// <summary>
+        /// 预约的诊疗方案：先删去要删的处方、明细（连同其体检记录）与小结，再按类别保存处方及其明细，体检记录按项目对上明细
+        /// </summary>
+        private void SaveBookingPlan(BsPatient patient, OuHosInfo hosInfo, PMTreatmentPlan plan, DateTime time)
+        {
+            foreach (int id in plan.DelRecipeIDs ?? new List<int>())
+            {
+                _db.Delete<OuRecipeDtl>(t => t.RecipeId == id, false);
+                _db.Delete<OuRecipe>(t => t.ID == id, false);
+            }
+            foreach (KeyValuePair<int, int> pair in plan.DelRecipeDtlIDAndItemID ?? new List<KeyValuePair<int, int>>())
+            {
+                int dtlId = pair.Key;
+                _db.Delete<OuRecipeDtl>(t => t.ID == dtlId, false);
+                _db.Delete<TjItemRecord>(t => t.OuRecipeDtlID == dtlId, false);
+            }
+            foreach (int id in plan.DelTjSummaryIDs ?? new List<int>())
+                _db.Delete<TjSummary>(t => t.ID == id, false);
+
+            List<OuRecipeDtl> details = plan.RecipeDtlList ?? new List<OuRecipeDtl>();
+            List<TjItemRecord> records = plan.TjRecordList ?? new List<TjItemRecord>();
+            foreach (OuRecipe recipe in plan.RecipeList ?? new List<OuRecipe>())
+            {
+                recipe.MzRegId = hosInfo.ID;
+                recipe.PatId = patient.ID;
+                if (recipe.RecipeTime == DateTime.MinValue)
+                    recipe.RecipeTime = time;
+                if (string.IsNullOrWhiteSpace(recipe.RecipeNum))
+                    recipe.RecipeNum = ServiceTaker.GetService<ICommonServices>().GetSequenceNum(EnumSequenceNumType.OuRecipe).ToString();
+                List<OuRecipeDtl> recipeDetails = details.FindAll(t => t.LsRepType == recipe.LsRepType);
+                recipeDetails.ForEach(t =>
+                {
+                    t.RecipeNum = recipe.RecipeNum;
+                    t.IsModify = true;
+                    if (t.InputTime == DateTime.MinValue)
+                        t.InputTime = time;
+                });
+                _db.SaveChild(recipe, recipeDetails, "RecipeId", false);
+                foreach (TjItemRecord record in records)
+                {
+                    OuRecipeDtl dtl = recipeDetails.Find(t => t.ItemId == record.ItemId);
+                    if (dtl != null)
+                        record.OuRecipeDtlID = dtl.ID;
+                }
+            }
+            foreach (TjItemRecord record in records)
+            {
+                record.MzRegId = hosInfo.ID;
+                record.PatID = patient.ID;
+                record.IsModify = true;
+            }
+            _db.Save(records, false);
+            List<TjSummary> summaries = plan.TjSummaryList ?? new List<TjSummary>();
+            foreach (TjSummary summary in summaries)
+            {
+                summary.MzRegId = hosInfo.ID;
+                summary.PatID = patient.ID;
+                summary.IsModify = true;
+            }
+            _db.Save(summaries, false);
+        }
+
+        #endregion
+
+        #region 就诊查询
+
+        /// <summary>
+        /// 就诊记录带上病人的隐私病情标记
+        /// </summary>
+        private List<OuHosInfo> QueryHosInfo(Expression<Func<OuHosInfo, bool>> filter)
+        {
+            var rows = (from h in _db.DataRepository.GetQueryable<OuHosInfo>().Where(filter)
+                        join p in _db.DataRepository.GetQueryable<BsPatient>() on h.PatId equals p.ID
+                        where !h.IsHide && h.IsCancel == 0
+                        select new { h, p.IsHideIllness, p.Name, p.Sex }).ToList();
+            return rows.Select(t =>
+            {
+                t.h.IsHideIllness = t.IsHideIllness;
+                if (string.IsNullOrEmpty(t.h.Name))
+                    t.h.Name = t.Name;
+                if (string.IsNullOrEmpty(t.h.Sex))
+                    t.h.Sex = t.Sex;
+                return t.h;
+            }).ToList();
+        }
+
+        /// <summary>
+        /// 卡号为 cardNo 的病人在 time 当天还未到诊的预约
+        /// </summary>
+        public List<OuHosInfo> GetPreOuHosInfoList(DateTime time, string cardNo)
+        {
+            DateTime begin = time.Date;
+            DateTime end = begin.AddDays(1);
+            return QueryHosInfo(t => t.CardNo == cardNo && t.IsPreReg && t.RegTime == DateTime.MinValue && t.PRERegTime >= begin && t.PRERegTime < end)
+                .OrderBy(t => t.PRERegTime).ToList();
+        }
+
+        /// <summary>
+        /// 病人在 regTime 当天的挂号与预约
+        /// </summary>
+        public List<OuHosInfo> GetOuHosInfoLstByPatID(int patID, DateTime regTime)
+        {
+            DateTime begin = regTime.Date;
+            DateTime end = begin.AddDays(1);
+            return QueryHosInfo(t => t.PatId == patID && ((t.RegTime >= begin && t.RegTime < end) || (t.IsPreReg && t.PRERegTime >= begin && t.PRERegTime < end)))
+                .OrderBy(t => t.ID).ToList();
+        }
+
+        /// <summary>
+        /// 病人在诊室最近的一次就诊，没有时为 null
+        /// </summary>
+        public OuHosInfo GetOuHosInfoByID(int patID, int locationID)
+        {
+            return QueryHosInfo(t => t.PatId == patID && (locationID == 0 || t.RegDept == locationID)).OrderByDescending(t => t.ID).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// regTime 当天的挂号
+        /// </summary>
+        public List<OuHosInfo> GetOuHosInfo(DateTime regTime)
+        {
+            DateTime begin = regTime.Date;
+            DateTime end = begin.AddDays(1);
+            return QueryHosInfo(t => t.RegTime >= begin && t.RegTime < end).OrderBy(t => t.RegTime).ToList();
+        }
+
+        /// <summary>
+        /// 医生某时段某星期几（0 为星期日）的限号设置
+        /// </summary>
+        public List<BsDocRegType> GetDocLimitNum(int doctorID, int timeSpanID, int weekDay)
+        {
+            return _db.GetList<BsDocRegType>(t => t.DoctorId == doctorID && t.TimeSpanId == timeSpanID && t.WeekDay == weekDay && t.IsActive);
+        }
+
+        /// <summary>
+        /// 医生在诊室某天某时段已挂的号
+        /// </summary>
+        public List<OuHosInfo> GetRegOuHosInfoLst(DateTime regTime, int timeSpanID, int regDept, int doctorID)
+        {
+            DateTime begin = regTime.Date;
+            DateTime end = begin.AddDays(1);
+            return _db.GetList<OuHosInfo>(t => t.DoctorId == doctorID && t.TimeSpanId == timeSpanID && t.RegDept == regDept && !t.IsHide && t.IsCancel == 0
+                && ((t.RegTime >= begin && t.RegTime < end) || (t.IsPreReg && t.RegTime == DateTime.MinValue && t.PRERegTime >= begin && t.PRERegTime < end)));
+        }
+
+        /// <summary>
+        /// 一次就诊（病人与挂号时间），没有时为 null
+        /// </summary>
+        public UspOuHosInfoQry GetUspOuHosInfoByID(int ouHosInfoID)
+        {
+            OuHosInfo info = _db.GetModelByID<OuHosInfo>(ouHosInfoID);
+            return info == null ? null : new UspOuHosInfoQry { ID = info.ID, PatID = info.PatId, RegTime = info.RegTime };
+        }
+
+        /// <summary>
+        /// 就诊记录查询：挂号时间在条件时段内，按姓名、电话、卡号、医生与诊室；不能查看隐私病情的去掉隐私病人
+        /// </summary>
+        public List<UspOuHosInfoQry> GetVisitRecordList(PMPatientQuery pmPatientQuery, bool canSeeIllness)
+        {
+            DateTime start = pmPatientQuery.StartTime;
+            DateTime end = pmPatientQuery.EndTime == DateTime.MinValue ? DateTime.MaxValue : pmPatientQuery.EndTime;
+            string name = (pmPatientQuery.Name ?? "").Trim();
+            string phone = (pmPatientQuery.Phone ?? "").Trim();
+            string cardNo = (pmPatientQuery.CardNo ?? "").Trim();
+            int doctorId = pmPatientQuery.DoctorId;
+            int locationId = pmPatientQuery.LocationId;
+            var rows = (from h in _db.DataRepository.GetQueryable<OuHosInfo>()
+                        join p in _db.DataRepository.GetQueryable<BsPatient>() on h.PatId equals p.ID
+                        where !h.IsHide && h.IsCancel == 0 && h.RegTime >= start && h.RegTime <= end
+                            && (name == "" || p.Name.Contains(name)) && (phone == "" || p.Mobile == phone) && (cardNo == "" || p.CardNo == cardNo)
+                            && (doctorId == 0 || h.DoctorId == doctorId) && (locationId == 0 || h.RegDept == locationId)
+                            && (canSeeIllness || !p.IsHideIllness)
+                        select new { h.ID, h.PatId, h.RegTime }).ToList();
+            return rows.OrderByDescending(t => t.RegTime).Select(t => new UspOuHosInfoQry { ID = t.ID, PatID = t.PatId, RegTime = t.RegTime }).ToList();
+        }
+
+        /// <summary>
+        /// 病人的到诊记录，新的在前
+        /// </summary>
+        public List<uspPatVisitRecord> GetLstVistRecordByPatID(int patID)
+        {
+            return _db.GetList<OuHosInfo>(t => t.PatId == patID && !t.IsHide && t.IsCancel == 0 && t.RegTime > DateTime.MinValue)
+                .OrderByDescending(t => t.RegTime)
+                .Select(t => new uspPatVisitRecord { ID = t.ID, PatOuHosInfo = new UspOuHosInfoQry { ID = t.ID, PatID = t.PatId, RegTime = t.RegTime } })
+                .ToList();
+        }
+
+        /// <summary>
+        /// 健康顾问的病人：顾问为 adviserID 的就诊，adviserStatus 非 0 时只要该顾问状态的
+        /// </summary>
+        public List<uspHisOuPatientQry> GetAdviserList(int adviserID, int locationID, int adviserStatus)
+        {
+            var rows = (from h in _db.DataRepository.GetQueryable<OuHosInfo>()
+                        join p in _db.DataRepository.GetQueryable<BsPatient>() on h.PatId equals p.ID
+                        where h.AdviserID == adviserID && !h.IsHide && h.IsCancel == 0
+                            && (locationID == 0 || h.RegDept == locationID) && (adviserStatus == 0 || h.AdviserStatus == adviserStatus)
+                        select new { h, p }).ToList();
+            return rows.OrderByDescending(t => t.h.ID).Select(t => new uspHisOuPatientQry
+            {
+                ID = t.h.ID,
+                PatId = t.p.ID,
+                PatientName = t.p.Name,
+                Sex = t.p.Sex,
+                Age = t.p.Age,
+                AgeString = t.p.AgeString,
+                CardNo = t.p.CardNo,
+                Mobile = t.p.Mobile,
+                IsHideIllness = t.p.IsHideIllness,
+                DoctorId = t.h.DoctorId,
+                RegDept = t.h.RegDept,
+                RegTime = t.h.RegTime,
+                PreRegTime = t.h.PRERegTime,
+                IsPreReg = t.h.IsPreReg,
+                IsCharge = t.h.IsCharge,
+                AdviserStatus = t.h.AdviserStatus,
+                MainInform = t.h.MainInform,
+                TreatmentAdvise = t.h.TreatmentAdvise
+            }).ToList();
+        }
+
+        /// <summary>
+        /// 体检项目处方明细：一次就诊的体检（特检）明细
+        /// </summary>
+        public List<OuRecipeDtl> GetTjOuRecipeDtl(int mzRegID)
+        {
+            int tj = (int)EnumOuPatType.TeJin;
+            return (from r in _db.DataRepository.GetQueryable<OuRecipe>()
+                    join d in _db.DataRepository.GetQueryable<OuRecipeDtl>() on r.ID equals d.RecipeId
+                    where r.MzRegId == mzRegID && r.LsRepType == tj
+                    select d).ToList();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Framework.Services;
+using AlneDor.Framework.Services.Utility;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.Parameter;
+using Proxy_AlneDor.IServices.Common;
+using Xunit;
+
+namespace AlneDor.Tests.Common
+{
+    /// <summary>
+    /// 界面常用的公共服务：经代理与桥调用 CommonService、KeyLockSettingService、BaseControlService 与本机 MariaDB
+    /// </summary>
+    [Collection("Bridge")]
+    public class CommonProxyTests
+    {
+        readonly DBServiceBase db = new DBServiceBase(AppSettings.ConfigDB_Key);
+        readonly ProxyFor_ICommonServices common = new ProxyFor_ICommonServices();
+        readonly ProxyFor_IKeyLockSettingServices locks = new ProxyFor_IKeyLockSettingServices();
+
+        int NewUser(string name, int roleId)
+        {
+            return db.Add(new BsUser { Code = "t" + Guid.NewGuid().ToString("N").Substring(0, 10), Name = name, Password = Security.MD5_Encrypt("x"), IsActive = true, RoleId = roleId });
+        }
+
+        [Fact]
+        public void GetModelByIdReadsTheRowAndDeleteModelByIdRemovesIt()
+        {
+            int id = NewUser("甲", 1);
+
+            Assert.Equal("甲", common.GetModelByID<BsUser>(id).Name);
+            Assert.Equal(1, common.DeleteModelByID<BsUser>(id));
+            Assert.Null(common.GetModelByID<BsUser>(id));
+        }
+
+        [Fact]
+        public void ALockedKeyIsHeldUntilUnlocked()
+        {
+            string key = Guid.NewGuid().ToString("N");
+
+            locks.Lock(key, "7");
+            Assert.True(locks.CheckIsInLockDict(key));
+            Assert.Equal("7", locks.GetLockDictValue(key));
+
+            locks.UnLock(key);
+            Assert.False(locks.CheckIsInLockDict(key));
+            Assert.Equal("", locks.GetLockDictValue(key));
+        }
+
+        [Fact]
+        public void ClearingAUsersLocksLeavesOtherUsersLocks()
+        {
+            string mine = Guid.NewGuid().ToString("N"), theirs = Guid.NewGuid().ToString("N");
+            locks.Lock(mine, "-71");
+            locks.Lock(theirs, "-72");
+
+            locks.ClearLockByUserId("-71");
+
+            Assert.False(locks.CheckIsInLockDict(mine));
+            Assert.True(locks.CheckIsInLockDict(theirs));
+        }
+
+        [Fact]
+        public void APatientLockedByAnotherUserIsReadOnlyUntilThatUserUnlocks()
+        {
+            int patId = -new Random().Next(1000, int.MaxValue);
+            int owner = NewUser("乙", 1), other = NewUser("丙", 1);
+
+            Assert.True(locks.AutoLockValue(patId, owner).CanModify);
+            LockInfoReturnResult blocked = locks.AutoLockValue(patId, other);
+            Assert.False(blocked.CanModify);
+            Assert.Contains("乙", blocked.Message);
+
+            locks.AutoUnLock(patId, other);
+            Assert.False(locks.AutoLockValue(patId, other).CanModify);
+            locks.AutoUnLock(patId, owner);
+            Assert.True(locks.AutoLockValue(patId, other).CanModify);
+            locks.AutoUnLock(patId, other);
+        }
+
+        [Fact]
+        public void LockingAnotherPatientReleasesTheUsersPreviousPatient()
+        {
+            int first = -new Random().Next(1000, int.MaxValue), second = first - 1;
+            int user = NewUser("丁", 1);
+
+            locks.AutoLockValue(first, user);
+            locks.AutoLockValue(second, user);
+
+            Assert.False(locks.CheckIsInLockDict(first.ToString()));
+            Assert.True(locks.CheckIsInLockDict(second.ToString()));
+            locks.AutoUnLock(second, user);
+        }
+
+        [Fact]
+        public void ASavedFileStreamReadsBack()
+        {
+            string name = Guid.NewGuid().ToString("N") + ".emr";
+            byte[] content = { 1, 2, 3, 4 };
+
+            Assert.Equal(@"Emr\" + name, common.SaveFileStream(name, content));
+            Assert.Equal(content, common.GetFileStream(name));
+        }
+
+        [Fact]
+        public void AFileOutsideTheFolderIsNotRead()
+        {
+            Assert.Null(common.GetFileStream(@"..\AlneDor.Tests.dll"));
+        }
+
+        [Fact]
+        public void WithoutAnSmsGatewayAMessageIsReportedNotSent()
+        {
+            ReturnValue result = common.SendMessage("13800000000", "复诊提醒", "诊所");
+
+            Assert.Equal(-1, result.ErrorCode);
+            Assert.Equal("短信发送失败！", result.ErrorMsg);
+        }
+
+        [Fact]
+        public void WindowFunctionsFollowTheOperatorsRole()
+        {
+            int admin = NewUser("戊", 1), stranger = NewUser("己", -1);
+
+            Assert.Contains(common.GetUspWindowOperFunction(41, admin), f => f.FunctionId == 1);
+            Assert.Empty(common.GetUspWindowOperFunction(41, stranger));
+        }
+
+        [Fact]
+        public void PatientCacheHoldsTheLocationsPatientsFiledInThePeriod()
+        {
+            int locationId = db.Add(new BsLocation { Code = "t", Name = "测试科室", IsActive = true });
+            int recent = db.Add(new BsPatient { Name = "张三", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddDays(-10), IsHideIllness = true });
+            db.Add(new BsPatient { Name = "李四", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddYears(-2) });
+            db.Add(new BsPatient { Name = "王五", IsActive = true, IsHide = true, LocationId = locationId, OperTime = DateTime.Today });
+
+            List<BsPatientCache> cache = common.GetAllPatientListCache(0, DateTime.Today.AddMonths(-3), DateTime.Today, locationId);
+
+            BsPatientCache patient = cache.Single();
+            Assert.Equal(recent, patient.ID);
+            Assert.True(patient.IsHideIllness);
+            Assert.False(string.IsNullOrEmpty(patient.PyCode));
+        }
+
+        [Fact]
+        public void DispensingFromAnotherPharmacyTakesTheEarliestExpiringStockFirst()
+        {
+            int locationId = db.Add(new BsLocation { Code = "t", Name = "测试科室", IsActive = true });
+            int houseId = db.Add(new BsHouse { Code = "t", Name = "测试药房", LocationID = locationId, IsActive = true });
+            int itemId = db.Add(new BsItem { Code = "t", Name = "测试药", IsActive = true });
+            int late = db.Add(new HuStores { HouseId = houseId, ItemId = itemId, LimitDate = DateTime.Today.AddDays(90), StockNum = 10, StockPrice = 2 });
+            int soon = db.Add(new HuStores { HouseId = houseId, ItemId = itemId, LimitDate = DateTime.Today.AddDays(30), StockNum = 3, StockPrice = 1 });
+            // 门诊发药（OuPatientService）在服务端经 ServiceTaker 取公共服务
+            var service = ServiceTaker.GetService<AlneDor.IServices.Common.ICommonServices>();
+            double stockPrice = 0;
+            int station;
+
+            Assert.Equal(houseId, service.GetHousInfoByDeptByDiagn(locationId).ID);
+            service.UpdateStoreNum(null, itemId, houseId, 5, null, null, ref stockPrice, out station);
+
+            Assert.Equal(0, station);
+            Assert.Equal(1, stockPrice);
+            Assert.Equal(0, db.GetModelByID<HuStores>(soon).StockNum);
+            Assert.Equal(8, db.GetModelByID<HuStores>(late).StockNum);
+            service.UpdateStoreNum(null, itemId, houseId, 20, null, null, ref stockPrice, out station);
+            Assert.Equal(-1, station);
+        }
+
+        [Fact]
+        public void ItemSelectReadsTheItemWithItsManufacturerAndUnit()
+        {
+            int manuId = db.Add(new BsManufacturer { Name = "测试厂家", IsActive = true });
+            int unitId = db.Add(new BsUnit { Name = "盒", IsActive = true });
+            int itemId = db.Add(new BsItem { Code = "t1", Name = "测试项目", ManuId = manuId, UnitDiagId = unitId, IsActive = true });
+
+            uspBsItemSelectQry item = new ProxyFor_IBaseControlService().GetUspBsItemSelect(itemId).Single();
+
+            Assert.Equal("测试项目", item.Name);
+            Assert.Equal("测试厂家", item.ManufacturerName);
+            Assert.Equal("盒", item.UnitDiagName);
+        }
+    }
+}

@@ -1,0 +1,179 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using AlneDor.Framework.Services;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
+using Proxy_AlneDor.IServices.GblSystem;
+using WebBridgeEndpoint;
+using Xunit;
+
+namespace AlneDor.Tests.GblSystem
+{
+    /// <summary>
+    /// 数据分析：按诊所与期间运行的存储过程、日结、工作量、回访、库存报表，经代理与桥调用 DataAnalysis 与本机 MariaDB
+    /// </summary>
+    [Collection("Bridge")]
+    public class DataAnalysisProxyTests
+    {
+        readonly DBServiceBase db = new DBServiceBase(AppSettings.ConfigDB_Key);
+        readonly ProxyFor_IDataAnalysis proxy = new ProxyFor_IDataAnalysis();
+        readonly string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+        readonly int locationId = new Random().Next(100000, int.MaxValue);
+
+        int NewInvoice(DateTime time, bool isCancel = false, int location = 0)
+        {
+            return db.Add(new OuInvoice { LocationId = location == 0 ? locationId : location, InvoTime = time, IsCancel = isCancel, AmountPay = 10, FactGet = 10 });
+        }
+
+        int NewRegistration(int doctorId, DateTime time, bool isReturnVisit = false, int isCancel = 0)
+        {
+            return db.Add(new OuHosInfo { DoctorId = doctorId, RegDept = locationId, RegTime = time, IsReturnVisit = isReturnVisit, IsCancel = isCancel, PatTypeId = 1, PatTypeName = "普通" });
+        }
+
+        int NewDoctor(string name)
+        {
+            return db.Add(new BsUser { Code = "t", Name = name + tag, IsActive = true, LocationId = locationId });
+        }
+
+        [Fact]
+        public void ChargeStatisticsOfTheClinicAndPeriodSumValidInvoiceLinesByFeeCategory()
+        {
+            int feeId = db.Add(new BsMzFeety { Code = tag, Name = "治疗" + tag, IsActive = true });
+            int itemId = db.Add(new BsItem { Code = tag, Name = "洁牙", FeeMzId = feeId, IsActive = true });
+            foreach (int invoId in new[] { NewInvoice(new DateTime(2032, 1, 1, 9, 0, 0)), NewInvoice(new DateTime(2032, 1, 31, 20, 0, 0)),
+                                           NewInvoice(new DateTime(2032, 2, 1)), NewInvoice(new DateTime(2032, 1, 5), true), NewInvoice(new DateTime(2032, 1, 5), false, locationId + 1) })
+                db.Add(new OuInvoiceDtl { InvoId = invoId, ItemId = itemId, Amount = 100, AmountPay = 90 });
+            var condition = new Hashtable { { "LocationId", locationId.ToString() }, { "EndTime", new DateTime(2032, 1, 31).ToString() }, { "BeginTime", new DateTime(2032, 1, 1).ToString() } };
+
+            DataTable table = proxy.GetDataAnalysisInfoByProc("uspChargeStatistics", condition);
+
+            DataRow row = Assert.Single(table.Rows.Cast<DataRow>());
+            Assert.Equal("治疗" + tag, row["FeeName"]);
+            Assert.Equal(2L, Convert.ToInt64(row["InvoiceCount"]));
+            Assert.Equal(200.0, Convert.ToDouble(row["Amount"]));
+        }
+
+        [Fact]
+        public void ValuesGivenInOrderGoToTheProcedureParametersInOrderAndFillTheRowType()
+        {
+            int doctor = NewDoctor("医生");
+            NewRegistration(doctor, new DateTime(2032, 3, 2));
+            NewRegistration(doctor, new DateTime(2032, 3, 3), true);
+            NewRegistration(doctor, new DateTime(2032, 3, 4), true);
+            NewRegistration(doctor, new DateTime(2032, 3, 4), true, 1);
+
+            List<ReceptionReport> rows = proxy.GetDataAnalysisInfoByProc<ReceptionReport>("uspCNewReturnPat", new DateTime(2032, 3, 1), new DateTime(2032, 3, 31), locationId);
+            DataRow counts = proxy.GetDataAnalysisInfoByProc("uspCNewReturnPat", new DateTime(2032, 3, 1), new DateTime(2032, 3, 31), locationId).Rows[0];
+
+            ReceptionReport row = Assert.Single(rows);
+            Assert.Equal(doctor, row.DoctorId);
+            Assert.Equal("医生" + tag, row.DoctorName);
+            Assert.Equal(new[] { 1L, 2L }, new[] { Convert.ToInt64(counts["NewCount"]), Convert.ToInt64(counts["ReturnCount"]) });
+        }
+
+        [Fact]
+        public void ChargeSummaryGivesOneRowADayAndPatientCategoriesCountRegistrations()
+        {
+            NewInvoice(new DateTime(2032, 4, 1, 8, 0, 0));
+            NewInvoice(new DateTime(2032, 4, 1, 18, 0, 0));
+            NewInvoice(new DateTime(2032, 4, 2));
+            NewRegistration(NewDoctor("医生"), new DateTime(2032, 4, 1));
+            var condition = new Hashtable { { "BeginTime", "2032-04-01" }, { "EndTime", "2032-04-02" }, { "LocationId", locationId } };
+
+            DataTable summary = proxy.GetDataAnalysisInfoByProc("uspChargeSummary", condition);
+            DataTable categories = proxy.GetDataAnalysisInfoByProc("uspPatCategory", condition);
+
+            Assert.Equal(new[] { 2L, 1L }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["InvoiceCount"])).ToArray());
+            Assert.Equal(1L, Convert.ToInt64(Assert.Single(categories.Rows.Cast<DataRow>())["RegCount"]));
+        }
+
+        [Fact]
+        public void AnUnknownProcedureFailsOnTheServer()
+        {
+            Assert.Throws<WebBridgeException>(() => proxy.GetDataAnalysisInfoByProc("uspNoSuch" + tag, new Hashtable()));
+        }
+
+        [Fact]
+        public void DailyReportTotalsTheClinicsValidInvoicesOfTheDayByPayWayAndFeeCategory()
+        {
+            int feeId = db.Add(new BsMzFeety { Code = tag, Name = "检查" + tag, IsActive = true });
+            int itemId = db.Add(new BsItem { Code = tag, Name = "拍片", FeeMzId = feeId, IsActive = true });
+            int a = NewInvoice(new DateTime(2032, 5, 6, 9, 0, 0)), b = NewInvoice(new DateTime(2032, 5, 6, 16, 0, 0)), cancelled = NewInvoice(new DateTime(2032, 5, 6), true);
+            db.Add(new OuInvoicePay { InvoId = a, PayWayName = "现金", Amount = 50 });
+            db.Add(new OuInvoicePay { InvoId = b, PayWayName = "微信", Amount = 30 });
+            db.Add(new OuInvoicePay { InvoId = cancelled, PayWayName = "现金", Amount = 999 });
+            db.Add(new OuInvoiceDtl { InvoId = a, ItemId = itemId, Amount = 50 });
+            db.Add(new OuInvoiceDtl { InvoId = b, ItemId = itemId, Amount = 30 });
+            db.Add(new OuRecharge { LocationId = locationId, OperTime = new DateTime(2032, 5, 6, 10, 0, 0), PayWay = 1, Amount = 500 });
+
+            PayWayAccountOfDaliyReport payWays = proxy.GetPayWayCountOfDaliyReport(locationId, new DateTime(2032, 5, 6, 23, 0, 0));
+            List<InvItemOfDaliyReport> items = proxy.GetInvItemOfDaliyReport(locationId, new DateTime(2032, 5, 6));
+            List<AncillaryRevenue> recharges = proxy.GetAncillaryRevenue(locationId, new DateTime(2032, 5, 6));
+
+            Assert.Equal(2, payWays.InvoiceCount);
+            Assert.Equal(80, payWays.TotalAmount);
+            Assert.Equal("微信：30.00  现金：50.00", payWays.PayWayAccount);
+            Assert.Equal(80, Assert.Single(items).Amount);
+            Assert.Equal(500, Assert.Single(recharges).Amount);
+        }
+
+        [Fact]
+        public void ReceptionWorkloadCountsEachDoctorsValidRegistrationsOfTheClinic()
+        {
+            int a = NewDoctor("甲"), b = NewDoctor("乙");
+            NewRegistration(a, new DateTime(2032, 6, 1));
+            NewRegistration(a, new DateTime(2032, 6, 30, 23, 0, 0));
+            NewRegistration(b, new DateTime(2032, 6, 2));
+            NewRegistration(b, new DateTime(2032, 6, 2), false, 1);
+
+            List<ReceptionReport> rows = proxy.GetReceptionReport(locationId, new DateTime(2032, 6, 1), new DateTime(2032, 6, 30));
+
+            Assert.Equal(new[] { 2, 1 }, rows.Select(t => t.ReceptionCount).ToArray());
+            Assert.Equal("甲" + tag, rows[0].DoctorName);
+        }
+
+        [Fact]
+        public void FollowUpsOfThePeriodCarryTheirRegistrationsClinicAndDoctor()
+        {
+            int doctor = NewDoctor("医生");
+            int regId = NewRegistration(doctor, new DateTime(2032, 7, 1));
+            db.Add(new FollowPatient { MzRegID = regId, PatientName = "随访" + tag, FollowTime = new DateTime(2032, 7, 2), IsHideIllness = true });
+            db.Add(new FollowPatient { MzRegID = regId, PatientName = "已删" + tag, FollowTime = new DateTime(2032, 7, 2), IsDeleted = true });
+            db.Add(new FollowPatient { MzRegID = regId, PatientName = "期外" + tag, FollowTime = new DateTime(2032, 7, 3) });
+
+            List<uspFollowPatient> rows = proxy.GetFollowPatient(new DateTime(2032, 7, 1), new DateTime(2032, 7, 3), locationId);
+
+            uspFollowPatient row = Assert.Single(rows);
+            Assert.Equal("随访" + tag, row.PatientName);
+            Assert.Equal(doctor, row.DoctorID);
+            Assert.Equal(locationId, row.LocationID);
+            Assert.True(row.IsHideIllness);
+        }
+
+        [Fact]
+        public void StockReportsSumOrListTheStockInAndOutOfThePeriodPerHouseAndItem()
+        {
+            int itemId = db.Add(new BsItem { Code = tag, Name = "麻药" + tag, IsActive = true });
+            int houseId = locationId;
+            foreach (var log in new[] { Tuple.Create(EnumHuActType.HuIn, 10.0), Tuple.Create(EnumHuActType.HuIn, 5.0), Tuple.Create(EnumHuActType.HuOut, 4.0) })
+                db.Add(new HuStoreLog { HouseId = houseId, ItemId = itemId, LsActType = (int)log.Item1, HappenNum = log.Item2, StockPrice = 2, HappenTime = new DateTime(2032, 8, 8), BillNo = tag });
+            DateTime begin = new DateTime(2032, 8, 1), end = new DateTime(2032, 8, 8);
+
+            uspHuStore storeIn = proxy.GetHuStore(begin, end).Single(t => t.HouseId == houseId);
+            uspHuOut storeOut = proxy.GetHuOut(begin, end).Single(t => t.HouseID == houseId);
+            List<uspHuStore> inLines = proxy.GetHuStoreDetailed(begin, end).FindAll(t => t.HouseId == houseId);
+            List<uspHuOut> outLines = proxy.GetHuOutDetailed(begin, end).FindAll(t => t.HouseID == houseId);
+            uspStockOperStatist statist = proxy.GetStockOperStatist(begin, end).Single(t => t.HouseID == houseId);
+
+            Assert.Equal(new[] { 15.0, 30.0 }, new[] { storeIn.Quantity, storeIn.Amount });
+            Assert.Equal(4.0, storeOut.Quantity);
+            Assert.Equal(new[] { 10.0, 5.0 }, inLines.Select(t => t.Quantity).ToArray());
+            Assert.Equal(tag, Assert.Single(outLines).BillNo);
+            Assert.Equal(new[] { 15.0, 4.0 }, new[] { statist.InQuantity, statist.OutQuantity });
+        }
+    }
+}

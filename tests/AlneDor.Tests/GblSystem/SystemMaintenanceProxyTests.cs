@@ -1,0 +1,314 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using AlneDor.Framework.Services;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.Parameter;
+using Proxy_AlneDor.IServices.GblSystem;
+using Xunit;
+
+namespace AlneDor.Tests.GblSystem
+{
+    /// <summary>
+    /// 系统维护：操作员、诊所、医院、发票、价格、字典、套餐、体检套餐、模板、专家、角色，经代理与桥调用 SystemMaintenance 与本机 MariaDB
+    /// </summary>
+    [Collection("Bridge")]
+    public class SystemMaintenanceProxyTests
+    {
+        readonly DBServiceBase db = new DBServiceBase(AppSettings.ConfigDB_Key);
+        readonly ProxyFor_ISystemMaintenance proxy = new ProxyFor_ISystemMaintenance();
+        readonly string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+        readonly int locationId = new Random().Next(100000, int.MaxValue);
+
+        int NewUser(bool isActive = true, int roleId = 0)
+        {
+            return db.Add(new BsUser { Code = "t", Name = "员" + tag, IsActive = isActive, LocationId = locationId, RoleId = roleId });
+        }
+
+        int NewItem(string name, double price, int location = 0)
+        {
+            return db.Add(new BsItem { Code = tag, Name = name, PriceDiag = price, UnitDiag = "次", IsActive = true, LocationId = location });
+        }
+
+        [Fact]
+        public void StaffListHoldsInactiveUsersTooAndEachUsersPhotoComesSeparately()
+        {
+            int inactive = NewUser(false);
+            int withPhoto = NewUser();
+            db.Add(new BsUserPhoto { UserID = withPhoto, PictureSource = new byte[] { 1, 2 }, Specialty = "正畸" });
+
+            List<BsUser> users = proxy.GetLstBsUser();
+
+            Assert.Contains(users, t => t.ID == inactive);
+            Assert.Equal("正畸", proxy.GetBsUserPhoto(withPhoto).Specialty);
+            Assert.Equal(0, proxy.GetBsUserPhoto(inactive).ID);
+        }
+
+        [Fact]
+        public void LocationListHoldsInactiveLocationsToo()
+        {
+            int id = db.Add(new BsLocation { Code = tag, Name = "停用诊所", IsActive = false });
+
+            Assert.Contains(proxy.GetAllLocation(), t => t.ID == id && !t.IsActive);
+        }
+
+        [Fact]
+        public void CurrentHospitalIsSavedWithItsMapPosition()
+        {
+            int id = db.Add(new BsHospital { Name = "旧名" });
+
+            ReturnValue rv = proxy.SaveCurrentHospital(new uspBsHospitalQry { ID = id, Name = "新名" + tag, ClinicLat = "31.2", ClinicLng = "121.5" });
+
+            BsHospital saved = db.GetModelByID<BsHospital>(id);
+            Assert.Equal(0, rv.ErrorCode);
+            Assert.Equal("新名" + tag, saved.Name);
+            Assert.Equal("121.5", saved.ClinicLng);
+        }
+
+        [Fact]
+        public void InvoiceRegistrationsAreAddedOrChangedUnderTheScreensInvoiceType()
+        {
+            int operId = NewUser();
+            int existing = db.Add(new GblInvReg { Name = tag, StartInvoNo = "1", EndInvoNo = "100", InvType = "1" });
+            var changed = db.GetModelByID<GblInvReg>(existing);
+            changed.EndInvoNo = "200";
+
+            ReturnValue rv = proxy.SaveInvoiceInfo(new List<GblInvReg> { changed, new GblInvReg { Name = tag, StartInvoNo = "201", EndInvoNo = "300" } }, operId, "2");
+
+            List<GblInvReg> rows = db.GetList<GblInvReg>(t => t.Name == tag).OrderBy(t => t.ID).ToList();
+            Assert.Equal(0, rv.ErrorCode);
+            Assert.Equal(new[] { "200", "300" }, rows.Select(t => t.EndInvoNo).ToArray());
+            Assert.All(rows, t => { Assert.Equal("2", t.InvType); Assert.Equal(operId, t.OperId); });
+        }
+
+        [Fact]
+        public void ChosenItemsAreCopiedIntoTheClinicAndLoggedAsChosen()
+        {
+            int source = new Random().Next(100000, int.MaxValue);
+            int itemId = NewItem("洁牙" + tag, 80, source);
+            db.Add(new BsItem { Code = tag, Name = "停用", IsActive = false, LocationId = source });
+
+            List<BsItem> offered = proxy.GetBsItemPriceQry(source);
+            ReturnValue rv = proxy.SaveSelectedLocationItem(offered, 1, locationId);
+
+            Assert.Equal(new[] { itemId }, offered.Select(t => t.ID).ToArray());
+            Assert.Equal(1, rv.ErrorCode);
+            BsItem copy = Assert.Single(db.GetList<BsItem>(t => t.LocationId == locationId));
+            Assert.Equal("洁牙" + tag, copy.Name);
+            Assert.Equal(itemId, Assert.Single(db.GetList<BsSelectedLocItemLog>(t => t.LocationID == locationId)).ItemId);
+        }
+
+        [Fact]
+        public void DictionaryComboListsHoldOnlyActiveEntriesInTheirOrderAndADrugItemHasItsStockSettings()
+        {
+            db.Add(new BsUnit { Name = "停" + tag, IsActive = false, OrderBy = 1 });
+            db.Add(new BsUnit { Name = "乙" + tag, IsActive = true, OrderBy = 99999 });
+            db.Add(new BsUnit { Name = "甲" + tag, IsActive = true, OrderBy = 99998 });
+            int itemId = NewItem("麻药" + tag, 5);
+            db.Add(new BsItemDrug { ItemId = itemId, ChemName = "利多卡因", UnitKc = "支" });
+
+            PMInitBsItemComboBox combos = proxy.InitBsItemComboBox();
+            List<BsItemDrug> drug = proxy.GetBsItemDrugQry(itemId);
+
+            Assert.Equal(new[] { "甲" + tag, "乙" + tag }, combos.LstBsUnit.Where(t => t.Name.EndsWith(tag)).Select(t => t.Name).ToArray());
+            Assert.Equal("利多卡因", Assert.Single(drug).ChemName);
+        }
+
+        [Fact]
+        public void ComboTreeShowsThePersonalPackagesOfTheOperatorUnderTheirCategory()
+        {
+            int feeId = db.Add(new BsMzFeety { Code = tag, Name = "治疗" + tag, IsActive = true });
+            int me = NewUser(), other = NewUser();
+            int mine = db.Add(new BsXdRp { Name = "我的" + tag, FeeMzId = feeId, LsOpenType = 1, UserID = me });
+            db.Add(new BsXdRp { Name = "别人的" + tag, FeeMzId = feeId, LsOpenType = 1, UserID = other });
+            db.Add(new BsXdRp { Name = "全院的" + tag, FeeMzId = feeId, LsOpenType = 3 });
+
+            TreeNodeTempate node = proxy.SetTreeViewNode(1, me, 0).Single(t => t.ID == feeId);
+
+            Assert.Equal(1, node.NodeLv);
+            TreeNodeTempate package = Assert.Single(node.Children);
+            Assert.Equal(mine, package.ID);
+            Assert.Equal(2, package.NodeLv);
+        }
+
+        [Fact]
+        public void ComboIsSavedWithItsItemsAndReadBackPricedAsRecipeLines()
+        {
+            int itemId = NewItem("补牙" + tag, 150);
+            var xdRp = new BsXdRp { Name = "套餐" + tag, LsOpenType = 3 };
+
+            ReturnValue saved = proxy.SaveXdRpAndXdRpDtl(xdRp, new List<BsXdRpDtl> { new BsXdRpDtl { ItemId = itemId, Dosage = 2, Memo = "先" } });
+            int xdRpId = db.GetList<BsXdRp>(t => t.Name == "套餐" + tag).Single().ID;
+            List<OuRecipeDtl> lines = proxy.GetXdRpDtlByXdRpID(xdRpId);
+
+            Assert.Equal(0, saved.ErrorCode);
+            OuRecipeDtl line = Assert.Single(lines);
+            Assert.Equal("补牙" + tag, line.ItemName);
+            Assert.Equal(2, line.Totality);
+            Assert.Equal(300, line.Amount);
+            Assert.Equal("补牙" + tag, Assert.IsType<UspOuRecipeDtl>(line).Name);
+        }
+
+        [Fact]
+        public void ResavingAComboReplacesItsItemsAndDeletingRemovesItWhole()
+        {
+            int a = NewItem("甲" + tag, 10), b = NewItem("乙" + tag, 20);
+            var xdRp = new BsXdRp { Name = "套餐" + tag, LsOpenType = 3 };
+            proxy.SaveXdRpAndXdRpDtl(xdRp, new List<BsXdRpDtl> { new BsXdRpDtl { ItemId = a, Dosage = 1 } });
+            xdRp = db.GetList<BsXdRp>(t => t.Name == "套餐" + tag).Single();
+
+            proxy.SaveXdRpAndXdRpDtl(xdRp, new List<BsXdRpDtl> { new BsXdRpDtl { ItemId = b, Dosage = 1 } });
+            List<int> afterResave = db.GetList<BsXdRpDtl>(t => t.XdRpId == xdRp.ID).Select(t => t.ItemId).ToList();
+            ReturnValue deleted = proxy.DeleteXdRpByID(xdRp.ID);
+
+            Assert.Equal(new[] { b }, afterResave.ToArray());
+            Assert.Equal("删除成功！", deleted.ErrorMsg);
+            Assert.Null(db.GetModelByID<BsXdRp>(xdRp.ID));
+            Assert.Empty(db.GetList<BsXdRpDtl>(t => t.XdRpId == xdRp.ID));
+            Assert.Equal("删除失败！", proxy.DeleteXdRpByID(xdRp.ID).ErrorMsg);
+        }
+
+        [Fact]
+        public void GroupPackageChangesReplaceItsItemsWhichComeBackWithTheQuantityAsAmount()
+        {
+            int itemId = NewItem("拔牙" + tag, 60);
+            int xdRpId = db.Add(new BsXdRp { Name = "组" + tag, LsOpenType = 3 });
+            db.Add(new BsXdRpDtl { XdRpId = xdRpId, ItemId = itemId, Dosage = 9 });
+            BsXdRp xdRp = db.GetModelByID<BsXdRp>(xdRpId);
+
+            ReturnValue rv = proxy.ModifyBsXdrp(xdRp, new List<BsXdRpDtl> { new BsXdRpDtl { XdRpId = xdRpId, ItemId = itemId, Dosage = 3, Memo = "用法" } });
+            List<UspToothChargeRecipeDtl> lines = proxy.GetBsXdRpRecipeDtl(xdRpId);
+
+            Assert.Equal(0, rv.ErrorCode);
+            UspToothChargeRecipeDtl line = Assert.Single(lines);
+            Assert.Equal(3, line.Amount);
+            Assert.Equal(60, line.PriceDiag);
+            Assert.Equal("用法", line.Usage);
+        }
+
+        [Fact]
+        public void PhysicalPackageIsSavedWithItsItemsResavedWithNewOnesAndDeletedWhole()
+        {
+            int tjLocation = db.Add(new BsTjLocation { Name = "检验" + tag, IsActive = true });
+            var a = new BsTjItem { Code = "A" + tag, Name = "血常规", ItemPrice = 30, IsActive = true, TjLocationID = tjLocation };
+            var b = new BsTjItem { Code = "B" + tag, Name = "尿常规", ItemPrice = 20, IsActive = true, TjLocationID = tjLocation };
+            a.ID = db.Add(a);
+            b.ID = db.Add(b);
+            var package = new TjPackage { Code = "P" + tag, Name = "入职体检", ModiOperId = NewUser() };
+
+            Assert.Equal(0, proxy.SaveBsTjPackage(new List<BsTjItem> { a }, package).ErrorCode);
+            package = proxy.GetTjPackageByCode("P" + tag);
+            package.Name = "入职体检二";
+            proxy.SaveBsTjPackage(new List<BsTjItem> { b }, package);
+            List<BsTjItem> items = proxy.GetTjpackagedtl(package.ID);
+            uspTemplateNodes locationNode = proxy.GetPackageTreeView().Single().Children.Single(t => t.ID == tjLocation.ToString());
+
+            Assert.Equal("入职体检二", db.GetModelByID<TjPackage>(package.ID).Name);
+            Assert.Equal(new[] { "B" + tag }, items.Select(t => t.Code).ToArray());
+            Assert.Equal(new[] { a.ID.ToString(), b.ID.ToString() }, locationNode.Children.Select(t => t.ID).ToArray());
+            Assert.Equal(0, proxy.DeleteTjPackById(package.ID).ErrorCode);
+            Assert.Null(db.GetModelByID<TjPackage>(package.ID));
+            Assert.Empty(db.GetList<TjPackageDtl>(t => t.TjPackageID == package.ID));
+        }
+
+        [Fact]
+        public void TemplateIsSavedUnderItsTypeAndDeletingATypeRemovesItsSubtypesAndTemplates()
+        {
+            int main = db.Add(new ToothCaseHistoryType { Name = "主" + tag, ParentId = 0 });
+            int sub = db.Add(new ToothCaseHistoryType { Name = "子" + tag, ParentId = main });
+
+            ReturnValue saved = proxy.SaveTemplateNodes(new TmpOuEmr { Name = "模板" + tag, ToothCaseContId = sub, IsActive = true }, new List<ToothCaseContent>());
+            uspTemplateNodes mainNode = proxy.GetTemplateNodes().Single().Children.Single(t => t.ID == main.ToString());
+            ReturnValue deleted = proxy.DeleteTmpOuEmrTemplateNodes(mainNode, null);
+
+            Assert.Equal(0, saved.ErrorCode);
+            Assert.Equal("模板" + tag, mainNode.Children.Single().Children.Single(t => t.IsTemplate).Name);
+            Assert.Equal(0, deleted.ErrorCode);
+            Assert.Empty(db.GetList<ToothCaseHistoryType>(t => t.ID == main || t.ID == sub));
+            Assert.Empty(db.GetList<TmpOuEmr>(t => t.ToothCaseContId == sub));
+        }
+
+        [Fact]
+        public void SpecialistsAreAllActiveOnesOrOnlyTheListedOnes()
+        {
+            int a = db.Add(new BsSpecialist { Name = "甲" + tag, IsActive = true });
+            int b = db.Add(new BsSpecialist { Name = "乙" + tag, IsActive = true });
+            int gone = db.Add(new BsSpecialist { Name = "丙" + tag, IsActive = false });
+
+            List<int> all = proxy.GetSpecialist(string.Empty).Select(t => t.ID).ToList();
+            List<int> listed = proxy.GetSpecialist(b + "," + gone).Select(t => t.ID).ToList();
+
+            Assert.Contains(a, all);
+            Assert.DoesNotContain(gone, all);
+            Assert.Equal(new[] { b }, listed.ToArray());
+        }
+
+        [Fact]
+        public void DeletingARoleTakesItFromItsUsers()
+        {
+            int roleId = db.Add(new GblRole { Code = "t", Name = "角色" + tag, IsActive = true });
+            int userId = NewUser(true, roleId);
+            db.Add(new BsUserRole { OperId = userId, RoleId = roleId });
+
+            ReturnValue rv = proxy.DeleteRole(roleId);
+
+            Assert.Equal(0, rv.ErrorCode);
+            Assert.Equal(0, db.GetModelByID<BsUser>(userId).RoleId);
+            Assert.Empty(db.GetList<BsUserRole>(t => t.RoleId == roleId));
+            Assert.Null(db.GetModelByID<GblRole>(roleId));
+        }
+
+        [Fact]
+        public void RoleModuleChangesAreTheCheckedModulesTheRoleLacksAndTheUncheckedOnesItHas()
+        {
+            var role = new GblRole { Code = "t", Name = "角色" + tag, IsActive = true };
+            role.ID = db.Add(role);
+            db.Add(new GblRoleModule { RoleId = role.ID, ModuleId = 2 });
+            var tree = new Collection<TreeClass<uspRoleModuleQry>>
+            {
+                new TreeClass<uspRoleModuleQry>
+                {
+                    Key = new uspRoleModuleQry { ID = 1, Name = "门诊", IsChecked = true },
+                    Value = new Collection<TreeClass<uspRoleModuleQry>>
+                    {
+                        new TreeClass<uspRoleModuleQry> { Key = new uspRoleModuleQry { ID = 2, Name = "挂号", IsChecked = false } },
+                        new TreeClass<uspRoleModuleQry> { Key = new uspRoleModuleQry { ID = 3, Name = "收费", IsChecked = true } }
+                    }
+                }
+            };
+
+            List<string> log = proxy.GetListuspRoleModuleQry(tree, role, new List<uspGblRoleModule>(), new List<uspGblRoleModule>());
+
+            Assert.Equal(new[] { "角色【角色" + tag + "】增加模块【门诊】", "角色【角色" + tag + "】删除模块【挂号】", "角色【角色" + tag + "】增加模块【收费】" }, log.ToArray());
+        }
+
+        [Fact]
+        public void ExamItemQueryInGroupModeGivesTheGroupAndItsItemsOfTheClinicsPatients()
+        {
+            int patId = db.Add(new BsPatient { Name = "病人", LocationId = locationId, IsHideIllness = true, IsActive = true });
+            int otherPat = db.Add(new BsPatient { Name = "别处", LocationId = locationId + 1, IsActive = true });
+            var time = new DateTime(2031, 1, 10, 9, 0, 0);
+            db.Add(new TjItemRecord { PatID = patId, MzRegId = 1, IsGroup = true, TjItemCode = "G" + tag, OperTime = time });
+            db.Add(new TjItemRecord { PatID = patId, MzRegId = 1, IsGroup = false, TjItemCode = "I" + tag, GroupItemCode = "G" + tag, OperTime = time });
+            db.Add(new TjItemRecord { PatID = otherPat, MzRegId = 2, IsGroup = true, TjItemCode = "G" + tag, OperTime = time });
+
+            List<uspTjItemRecordResult> rows = proxy.GetTjItemQuery(time.Date, time.Date.AddDays(1), "G" + tag, "", true, locationId);
+
+            Assert.Equal(new[] { true, false }, rows.OrderBy(t => t.ID).Select(t => t.IsGroup).ToArray());
+            Assert.All(rows, t => Assert.True(t.IsHideIllness));
+            Assert.Equal(3, proxy.GetTjItemQuery(time.Date, time.Date.AddDays(1), "G" + tag, "", true).Count(t => t.OperTime == time));
+        }
+
+        [Fact]
+        public void DoctorsScheduleOfTheDayGivesItsRoomAndNoScheduleGivesRoomZero()
+        {
+            int doctor = NewUser();
+            db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 3), DiagRoomID = 7, IsActive = true });
+
+            Assert.Equal(7, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 3, 15, 30, 0)).DiagRoomID);
+            Assert.Equal(0, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 4)).DiagRoomID);
+        }
+    }
+}

@@ -1,0 +1,364 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
+using Proxy_AlneDor.IBusiness.HuRmSystem;
+using Proxy_AlneDor.IServices.Common;
+using Proxy_AlneDor.IServices.HuRmSystem;
+using Xunit;
+
+namespace AlneDor.Tests.HuRm
+{
+    /// <summary>
+    /// 药库各项工作：经代理与桥，按界面的调用方式调用单据查询、公共服务与单据业务（本机 MariaDB）
+    /// </summary>
+    [Collection("Bridge")]
+    public class HuRmJobTests
+    {
+        readonly ProxyFor_IHuRmBillQueryService query = new ProxyFor_IHuRmBillQueryService();
+        readonly ProxyFor_IServicesHuRmCommon common = new ProxyFor_IServicesHuRmCommon();
+        readonly ProxyFor_IHuRmBillHelper helper = new ProxyFor_IHuRmBillHelper();
+        readonly ProxyFor_IHuRmStoreCheck storeCheck = new ProxyFor_IHuRmStoreCheck();
+        readonly ProxyFor_IHuDataBusiness dataBusiness = new ProxyFor_IHuDataBusiness();
+        readonly AlneDor.EmitService.EmitService emit = new AlneDor.EmitService.EmitService();
+        readonly HuRmScene s = new HuRmScene();
+
+        [Fact]
+        public void StorageInIsSavedAuditedAndPutIntoStock()
+        {
+            var stock = new HuStock { HouseId = s.House.ID, CompId = s.Company.ID, OperId = 1, OperTime = DateTime.Now, BillMan = "测试员" };
+            var lines = new List<HuStockDtl>
+            {
+                new HuStockDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 10, StockPrice = 2, RetailPrice = 3, BarCode = "6901",
+                                 ProduceDate = DateTime.Today, LimitDate = DateTime.Today.AddYears(2), PNo = "P01" }
+            };
+
+            Assert.Equal(1, helper.SaveBill(stock, lines, HuRmBillTypeCodeEnum.指定库房入库, s.House.ID));
+            int billId = helper.GetMaxBillID<HuStock>(HuRmBillTypeCodeEnum.指定库房入库, s.House.ID);
+            HuStock saved = HuRmScene.Reload<HuStock>(billId);
+            List<RKBillInfoQry> rows = query.GetRKBillInfoQry(billId);
+            Assert.Equal(s.Item.Name, rows.Single().ItemName);
+            Assert.Equal(20, rows[0].TotalPrice);
+
+            int audit = helper.HuAuthorizeBill(saved, emit.ConvertTo<RKBillInfoQry, HuStockDtl>(rows), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
+
+            Assert.Equal(1, audit);
+            Assert.True(helper.IsAudit<HuStock>(billId));
+            HuStores batch = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID).Single();
+            Assert.Equal(10, batch.StockNum);
+            Assert.Equal(saved.BillNo + "01", batch.InBatchNo);
+            Assert.Equal(s.Company.ID, batch.CompId);
+            HuStoreLog log = HuRmScene.Logs(saved.BillNo).Single();
+            Assert.Equal(10, log.HappenNum);
+            Assert.Equal(batch.ID, log.InBatchId);
+            Assert.Single(query.GetRptRKBillInfoQry(billId));
+        }
+
+        [Fact]
+        public void OutboundAuditTakesTheQuantityOffItsBatch()
+        {
+            HuStores batch = s.Store(20);
+            var bill = new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
+            var lines = new List<HuOutDtl> { new HuOutDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 8, StockPrice = 2, RetailPrice = 3 } };
+
+            Assert.Equal(1, helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.物品出库单, s.House.ID));
+            int billId = helper.GetMaxBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, s.House.ID);
+            HuOut saved = HuRmScene.Reload<HuOut>(billId);
+            List<CKBillInfoQry> rows = query.GetCKBillInfoQry(billId);
+            Assert.Equal(batch.InBatchNo, rows.Single().InBatchNo);
+            Assert.Equal(20, rows[0].StockNum);
+
+            int audit = helper.HuAuthorizeBill(saved, emit.ConvertTo<CKBillInfoQry, HuOutDtl>(rows), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false);
+
+            Assert.Equal(1, audit);
+            Assert.Equal(12, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            HuStoreLog log = HuRmScene.Logs(saved.BillNo).Single();
+            Assert.Equal(-8, log.HappenNum);
+            Assert.Equal(20, log.BeforeStockNum);
+            Assert.Equal(12, log.AfterStockNum);
+            Assert.Single(query.GetRptCKBillInfoQry(billId));
+        }
+
+        [Fact]
+        public void LossAuditTakesTheQuantityOffItsBatch()
+        {
+            HuStores batch = s.Store(6);
+            var bill = new HuLose { HouseId = s.House.ID, OperId = 1, OperTime = DateTime.Now, Memo = "破损" };
+            var lines = new List<HuLoseDtl> { new HuLoseDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 2, StockPrice = 2, RetailPrice = 3, Reason = "破损" } };
+
+            Assert.Equal(1, helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.报损报溢单, s.House.ID));
+            int billId = helper.GetMaxBillID<HuLose>(HuRmBillTypeCodeEnum.报损报溢单, s.House.ID);
+            List<BSBillInfoQry> rows = query.GetBSBillInfoQry(billId);
+            Assert.Equal("破损", rows.Single().Reason);
+            Assert.Equal("P01", rows[0].PNo);
+
+            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuLose>(billId), emit.ConvertTo<BSBillInfoQry, HuLoseDtl>(rows), HuRmBillTypeCodeEnum.报损报溢单, HuActTypeEnum.报损报溢, true, string.Empty, false);
+
+            Assert.Equal(1, audit);
+            Assert.Equal(4, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.Single(query.GetRptBSBillInfoQry(billId));
+        }
+
+        [Fact]
+        public void ReturnToTheManufacturerTakesTheQuantityOffTheChosenBatch()
+        {
+            s.Store(9);
+            HuOUTStoresInfoQry chosen = query.GetHuOUTStoresInfoQry(s.House.ID, s.Item.ID).Single();
+            var bill = new HuBack { HouseId = s.House.ID, CompId = s.Company.ID, OperId = 1, OperTime = DateTime.Now };
+            var lines = new List<HuBackDtl>
+            {
+                new HuBackDtl { ItemId = chosen.ItemId, UnitId = chosen.UnitId, InBatchId = chosen.ID, DrugNum = 3, StockPrice = chosen.StockPrice, RetailPrice = chosen.RetailPrice, VoucherNo = "V01", Memo = "质量问题" }
+            };
+
+            Assert.Equal(1, helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.退库单, s.House.ID));
+            int billId = helper.GetMaxBillID<HuBack>(HuRmBillTypeCodeEnum.退库单, s.House.ID);
+            List<THBillInfoQry> rows = query.GetTHBillInfoQry(billId);
+            Assert.Equal("V01", rows.Single().VoucherNo);
+            Assert.Equal(9, rows[0].StockNum);
+
+            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuBack>(billId), emit.ConvertTo<THBillInfoQry, HuBackDtl>(rows), HuRmBillTypeCodeEnum.退库单, HuActTypeEnum.退库单, true, string.Empty, false);
+
+            Assert.Equal(1, audit);
+            Assert.Equal(6, HuRmScene.Reload<HuStores>(chosen.ID).StockNum);
+            Assert.Single(query.GetRptTHBillInfoQry(billId));
+        }
+
+        [Fact]
+        public void RefundPutsTheQuantityBackIntoItsBatch()
+        {
+            HuStores batch = s.Store(5);
+            var bill = new RmApplback { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
+            var lines = new List<RmApplbackDtl> { new RmApplbackDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 3, StockPrice = 2, RetailPrice = 3 } };
+
+            Assert.Equal(1, helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.院内退药单, s.House.ID));
+            int billId = helper.GetMaxBillID<RmApplback>(HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
+            List<TKBillInfoQry> rows = query.GetTKBillInfoQry(billId);
+            Assert.Equal(batch.ID, rows.Single().InBatchId);
+
+            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(rows), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
+
+            Assert.Equal(1, audit);
+            Assert.Equal(8, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.Equal(3, HuRmScene.Logs(HuRmScene.Reload<RmApplback>(billId).BillNo).Single().HappenNum);
+            Assert.Single(query.GetRptTKBillInfo(billId));
+        }
+
+        [Fact]
+        public void OtherInAndOtherOutBillsListTheirLines()
+        {
+            int billId = new Random().Next(1000000, int.MaxValue);
+            HuRmScene.Add(new HuOtherInDtl { BillId = billId });
+            HuRmScene.Add(new HuOtherInDtl { BillId = billId });
+            int outId = billId - 1;
+            HuRmScene.Add(new HuOtherOutDtl { BillId = outId });
+
+            Assert.Equal(2, query.GetOTBillInfoQry(billId).Count);
+            Assert.Single(query.GetSLBillInfoQry(outId));
+        }
+
+        [Fact]
+        public void ApplyIsSavedAndFoundInTheBillList()
+        {
+            var bill = new RmAppDrug { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
+            var lines = new List<RmAppDrugDtl> { new RmAppDrugDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 4, RetailPrice = 3 } };
+
+            Assert.Equal(1, helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.申请单, s.House.ID));
+            BillInfoBase found = query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-7), DateTime.Now.AddMinutes(1), 5).Single();
+            RmAppDrug saved = HuRmScene.Db.Get<RmAppDrug>(t => t.BillNo == found.BillId);
+
+            FQBillInfoQry row = query.GetFQBillInfoQry(saved.ID).Single();
+            Assert.Equal(4, row.DrugNum);
+            Assert.Equal(s.Item.Code, row.ItemCode);
+            Assert.Single(query.GetRptFQBillInfo(saved.ID));
+        }
+
+        [Fact]
+        public void ApplyRecordListsTheRequisitionLinesOfTheHouse()
+        {
+            int billId = HuRmScene.Add(new RmAppDrug { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now, BillNo = HuRmScene.OldBillNo() }).ID;
+            HuRmScene.Add(new RmAppDrugDtl { BillId = billId, ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 4, RetailPrice = 3 });
+            HuRmScene.Add(new BsItemDrug { ItemId = s.Item.ID, StockPriceKc = 2 });
+
+            uspApplyRecord row = query.GetApplyRecord(DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), 0, s.House.ID, 0, 0).Single();
+
+            Assert.Equal(4, row.ApplyNum);
+            Assert.Equal(2, row.BuyInPrice);
+            Assert.Equal(3, row.RetailPrice);
+        }
+
+        [Fact]
+        public void BuyPlanIsSavedAndReadBackByItsNumber()
+        {
+            var plan = new HuStockReq { HouseId = s.House.ID, OperId = 1, OperTime = DateTime.Now, ApplyIdea = "补货" };
+            var lines = new List<HuStockReqdtl> { new HuStockReqdtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 6, StockPrice = 2, RetailPrice = 3 } };
+
+            Assert.Equal(1, helper.SaveBill(plan, lines, HuRmBillTypeCodeEnum.BuyP, s.House.ID));
+            BillInfoBase found = query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-7), DateTime.Now.AddMinutes(1), 4).Single();
+            HuStockReq saved = query.GetHuStockReqByBillNo(found.BillId);
+
+            Assert.Equal("补货", saved.ApplyIdea);
+            QSBillInfoQry row = query.GetQSBillInfoQry(saved.ID).Single();
+            Assert.Equal(6, row.DrugNum);
+            Assert.Equal(12, row.TotalPrice);
+            Assert.Single(query.GetRptQSBillInfoQry(saved.ID));
+        }
+
+        [Fact]
+        public void InventoryCountIsListedAndCanBeDeleted()
+        {
+            HuStores batch = s.Store(10);
+            string billNo = helper.BuildNewBillNo<HuCheck>(HuRmBillTypeCodeEnum.HuCH, s.House.ID);
+            Assert.EndsWith(DateTime.Now.Year.ToString(), billNo.Substring(0, billNo.Length - 5));
+            int checkId = HuRmScene.Add(new HuCheck { HouseId = s.House.ID, OperId = 1, OperTime = DateTime.Now, BillNo = billNo }).ID;
+            HuRmScene.Add(new HuCheckDtl { BillId = checkId, InBatchId = batch.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StcokNum = 10, CheckNum = 7, StockPrice = 2, RetailPrice = 3 });
+
+            uspHuInventoriesDeatilQry row = query.GetuspHuInventoriesDeatil(checkId).Single();
+            Assert.Equal(-3, row.PkNum);
+            Assert.Equal("盘亏", row.State);
+            Assert.True(row.IsOnlyForSys);
+            Assert.Single(query.GetRptHuInventoriesDeatil(checkId));
+
+            dataBusiness.DeleteHuCheck(checkId);
+
+            Assert.Null(HuRmScene.Reload<HuCheck>(checkId));
+            Assert.Empty(query.GetuspHuInventoriesDeatil(checkId));
+        }
+
+        [Fact]
+        public void StockCheckBooksShortagesAndSurplusesOnSignedBills()
+        {
+            HuStores short3 = s.Store(10);
+            HuStores over2 = s.Store(4);
+            var check = HuRmScene.Add(new HuCheck { HouseId = s.House.ID, OperId = 1, OperTime = DateTime.Now, BillNo = HuRmScene.OldBillNo() });
+            HuRmScene.Add(new HuCheckDtl { BillId = check.ID, InBatchId = short3.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StcokNum = 10, CheckNum = 7, StockPrice = 2, RetailPrice = 3 });
+            HuRmScene.Add(new HuCheckDtl { BillId = check.ID, InBatchId = over2.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StcokNum = 4, CheckNum = 6, StockPrice = 2, RetailPrice = 3 });
+
+            int result = storeCheck.HuAccountInventory(query.GetuspHuInventoriesDeatil(check.ID), check, 1, s.House.ID);
+
+            Assert.Equal(1, result);
+            Assert.Equal(7, HuRmScene.Reload<HuStores>(short3.ID).StockNum);
+            Assert.Equal(6, HuRmScene.Reload<HuStores>(over2.ID).StockNum);
+            Assert.True(HuRmScene.Reload<HuCheck>(check.ID).IsCheck);
+            HuPk loss = HuRmScene.Db.GetList<HuPk>(t => t.HouseId == s.House.ID).Single();
+            HuPy gain = HuRmScene.Db.GetList<HuPy>(t => t.HouseId == s.House.ID).Single();
+            Assert.True(loss.IsSign && gain.IsSign);
+            Assert.Equal(3, HuRmScene.Db.GetList<HuPkDtl>(t => t.BillId == loss.ID).Single().DrugNum);
+            Assert.Equal(2, HuRmScene.Db.GetList<HuPydtl>(t => t.BillId == gain.ID).Single().DrugNum);
+        }
+
+        [Fact]
+        public void StockAlarmListsItemsBelowTheirMinimum()
+        {
+            BsItem plenty = s.NewItem();
+            HuRmScene.Add(new BsItemDrug { ItemId = s.Item.ID, UnderlineKc = 10, UperlineKc = "50" });
+            HuRmScene.Add(new BsItemDrug { ItemId = plenty.ID, UnderlineKc = 2, UperlineKc = "50" });
+            s.Store(4);
+            s.Store(s.House.ID, plenty.ID, 5, DateTime.Today.AddYears(1));
+
+            List<uspHuStoreUnderLineWarningQry> alarmed = common.GetuspHuStoreUnderLineWarning(s.House.ID);
+            List<uspHuStoreUnderLineWarningQry> all = common.GetuspAllItemStoreUnderLineWarning(s.House.ID, common.GetQSBillDtlQry(s.House.ID));
+
+            uspHuStoreUnderLineWarningQry low = alarmed.Single(t => t.ItemId == s.Item.ID);
+            Assert.Equal(4, low.StockNum);
+            Assert.Equal(50, low.UperLineKc);
+            Assert.DoesNotContain(alarmed, t => t.ItemId == plenty.ID);
+            Assert.Equal(0, all.Single(t => t.ItemId == plenty.ID).Status);
+            Assert.Equal(1, all.Single(t => t.ItemId == s.Item.ID).Status);
+        }
+
+        [Fact]
+        public void BillDocumentListsUnauditedBillsAndAuditsOne()
+        {
+            HuStores batch = s.Store(20);
+            var bill = new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
+            var lines = new List<HuOutDtl> { new HuOutDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 5, StockPrice = 2, RetailPrice = 3 } };
+            helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.物品出库单, s.House.ID);
+
+            uspSelectHuNotAuthorizeQry pending = query.GetUspSelectHuNotAuthorize(s.Location.ID, s.House.ID).Single();
+            Assert.Equal((int)HuActTypeEnum.出库单, pending.LsActType);
+            List<AuditBillDetailInfo> detail = emit.ConvertTo<CKBillInfoQry, AuditBillDetailInfo>(query.GetCKBillInfoQry(pending.ID));
+
+            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuOut>(pending.ID), emit.ConvertTo<AuditBillDetailInfo, HuOutDtl>(detail), HuRmBillTypeCodeEnum.出库单, HuActTypeEnum.出库单, true, string.Empty, false);
+
+            Assert.Equal(1, audit);
+            Assert.Equal(15, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.Empty(query.GetUspSelectHuNotAuthorize(s.Location.ID, s.House.ID));
+        }
+
+        [Fact]
+        public void BillSearchListsTheHouseBillsWithTheirAuditState()
+        {
+            HuStock signed = HuRmScene.Add(new HuStock { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now, IsSign = true });
+            HuStock open = HuRmScene.Add(new HuStock { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
+
+            List<BillInfoBase> bills = query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), 1);
+
+            Assert.Equal(2, bills.Count);
+            Assert.Equal("已审核", bills.Single(t => t.BillId == signed.BillNo).Stauts);
+            Assert.Equal("未审核", bills.Single(t => t.BillId == open.BillNo).Stauts);
+        }
+
+        [Fact]
+        public void InAndOutDetailsListTheHouseStockMovements()
+        {
+            HuStores batch = s.Store(10);
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 10, StockPrice = 2, RetailPrice = 3, HappenTime = DateTime.Now, BillNo = HuRmScene.OldBillNo() });
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = -4, StockPrice = 2, RetailPrice = 3, HappenTime = DateTime.Now, BillNo = HuRmScene.OldBillNo() });
+
+            uspInOutDtl inRow = query.GetInDtlQry(s.House.ID, DateTime.Today, DateTime.Today.AddDays(1)).Single();
+            uspInOutDtl outRow = query.GetOutDtlQry(s.House.ID, DateTime.Today, DateTime.Today.AddDays(1), s.Company.ID).Single();
+
+            Assert.Equal(20, inRow.TotalPrice);
+            Assert.Equal(12, outRow.TotalRetail);
+            Assert.Empty(query.GetOutDtlQry(s.House.ID, DateTime.Today, DateTime.Today.AddDays(1), s.Company.ID + 1));
+        }
+
+        [Fact]
+        public void StoreLogSumsPerBatchAndActionForTheCount()
+        {
+            HuStores batch = s.Store(10);
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 2, RetailPrice = 3, LsActType = 3, HappenTime = DateTime.Now });
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 4, RetailPrice = 3, LsActType = 3, HappenTime = DateTime.Now });
+
+            uspHuStoreLogBatchActtypeSumQry sum = query.GetuspHuStoreLogBatchActtypeSum(s.House.ID, DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1)).Single();
+
+            Assert.Equal(batch.ID, sum.ID);
+            Assert.Equal(3, sum.lsacttype);
+            Assert.Equal(18, sum.TotalRetail);
+        }
+
+        [Fact]
+        public void StockAndLogQueriesRunThroughTheCommonFind()
+        {
+            HuStores batch = s.Store(10);
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 10, LsActType = 3, HappenTime = DateTime.Now });
+            var find = new ProxyFor_ICommonServices();
+            string house = string.Format("HouseId = {0} AND IsOnlyForSys = 1", s.House.ID);
+            string logs = string.Format("HouseId = {0} AND HappenTime >= to_date('{1}','YYYY-MM-DD HH24:MI:SS')", s.House.ID, DateTime.Today);
+
+            uspHustoresTotalQry total = find.Find<uspHustoresTotalQry>("uspHustoresTotal", house, "").Single();
+            uspHustoresDtailQry detail = find.Find<uspHustoresDtailQry>("uspHustoresDtail", house + " and ItemId=" + s.Item.ID + " and StockNum>0", "ID").Single();
+            uspHuStoreLogQry log = find.Find<uspHuStoreLogQry>("usphustorelogdynamic", logs, "").Single();
+
+            Assert.Equal(s.Item.Code, total.ItemCode);
+            Assert.Equal(10, total.StockNumSum);
+            Assert.Equal(20, detail.PriceTotal);
+            Assert.True(log.HappenTime > DateTime.Today);
+        }
+
+        [Fact]
+        public void HouseStockListsTheBatchesThatStillHoldStock()
+        {
+            HuStores held = s.Store(5);
+            HuStores empty = s.Store(0);
+
+            uspHouseItemInfo row = query.GetHouseItemStockInfo(s.House.ID).Single();
+
+            Assert.Equal(held.ID, row.InBatchId);
+            Assert.Equal(held.LimitDate, row.Date);
+            Assert.Equal(s.Unit.Name, row.UnitName);
+        }
+    }
+}

@@ -1,0 +1,310 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
+using Proxy_AlneDor.IBusiness.HuRmSystem;
+using Proxy_AlneDor.IServices.HuRmSystem;
+using Xunit;
+
+namespace AlneDor.Tests.HuRm
+{
+    /// <summary>
+    /// 药库单据规则：出库数量检查、单号与批号、取消审核、调拨与退库、盘点、批次次序与查询条件
+    /// </summary>
+    [Collection("Bridge")]
+    public class HuRmRuleTests
+    {
+        readonly ProxyFor_IHuRmBillQueryService query = new ProxyFor_IHuRmBillQueryService();
+        readonly ProxyFor_IServicesHuRmCommon common = new ProxyFor_IServicesHuRmCommon();
+        readonly ProxyFor_IHuRmBillHelper helper = new ProxyFor_IHuRmBillHelper();
+        readonly ProxyFor_IHuRmStoreCheck storeCheck = new ProxyFor_IHuRmStoreCheck();
+        readonly AlneDor.EmitService.EmitService emit = new AlneDor.EmitService.EmitService();
+        readonly HuRmScene s = new HuRmScene();
+
+        HuOut SaveOutbound(HuStores batch, double drugNum, int depotId)
+        {
+            var bill = new HuOut { HouseId = batch.HouseId, RoomId = s.Location.ID, DepotId = depotId, OperId = 1, OperTime = DateTime.Now };
+            var lines = new List<HuOutDtl> { new HuOutDtl { ItemId = batch.ItemId, UnitId = batch.UnitId, InBatchId = batch.ID, DrugNum = drugNum, StockPrice = 2, RetailPrice = 3 } };
+            Assert.Equal(1, helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.物品出库单, batch.HouseId));
+            return HuRmScene.Reload<HuOut>(helper.GetMaxBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, batch.HouseId));
+        }
+
+        List<HuOutDtl> OutLines(int billId)
+        {
+            return emit.ConvertTo<CKBillInfoQry, HuOutDtl>(query.GetCKBillInfoQry(billId));
+        }
+
+        int AuditOutbound(HuOut bill)
+        {
+            return helper.HuAuthorizeBill(bill, OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false);
+        }
+
+        HuStock SaveStockIn(params double[] drugNums)
+        {
+            var stock = new HuStock { HouseId = s.House.ID, CompId = s.Company.ID, OperId = 1, OperTime = DateTime.Now };
+            var lines = drugNums.Select(n => new HuStockDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = n, StockPrice = 2, RetailPrice = 3, BarCode = "6901", LimitDate = DateTime.Today.AddYears(1) }).ToList();
+            Assert.Equal(1, helper.SaveBill(stock, lines, HuRmBillTypeCodeEnum.指定库房入库, s.House.ID));
+            return HuRmScene.Reload<HuStock>(helper.GetMaxBillID<HuStock>(HuRmBillTypeCodeEnum.指定库房入库, s.House.ID));
+        }
+
+        List<HuStockDtl> StockInLines(int billId)
+        {
+            return emit.ConvertTo<RKBillInfoQry, HuStockDtl>(query.GetRKBillInfoQry(billId));
+        }
+
+        HuCheck NewCheck(params HuCheckDtl[] lines)
+        {
+            HuCheck check = HuRmScene.Add(new HuCheck { HouseId = s.House.ID, OperId = 1, OperTime = DateTime.Now, BillNo = HuRmScene.OldBillNo() });
+            foreach (HuCheckDtl line in lines)
+            {
+                line.BillId = check.ID;
+                HuRmScene.Add(line);
+            }
+            return check;
+        }
+
+        #region 出库审核的库存检查
+
+        [Fact]
+        public void OutboundAuditRefusesMoreThanTheBatchHolds()
+        {
+            HuStores batch = s.Store(20);
+            HuOut bill = SaveOutbound(batch, 30, 0);
+
+            Assert.Equal(-1000, AuditOutbound(bill));
+            Assert.Equal(20, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.False(helper.IsAudit<HuOut>(bill.ID));
+            Assert.Empty(HuRmScene.Logs(bill.BillNo));
+        }
+
+        [Fact]
+        public void OutboundAuditRefusesALineWhoseBatchIsGone()
+        {
+            HuStores batch = s.Store(20);
+            HuOut bill = SaveOutbound(batch, 5, 0);
+            List<HuOutDtl> lines = OutLines(bill.ID);
+            lines[0].InBatchId = batch.ID + 1000000;
+
+            Assert.Equal(-1000, helper.HuAuthorizeBill(bill, lines, HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false));
+            Assert.False(helper.IsAudit<HuOut>(bill.ID));
+        }
+
+        #endregion
+
+        #region 保存、单号与批号
+
+        [Fact]
+        public void SavingWithoutALineListSavesNothing()
+        {
+            var bill = new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, OperTime = DateTime.Now };
+
+            Assert.Equal(-200, helper.SaveBill<HuOut, HuOutDtl>(bill, null, HuRmBillTypeCodeEnum.物品出库单, s.House.ID));
+            Assert.Empty(HuRmScene.Db.GetList<HuOut>(t => t.HouseId == s.House.ID));
+        }
+
+        [Fact]
+        public void ReceiptLinesGetBatchNumbersInLineOrder()
+        {
+            HuStock stock = SaveStockIn(1, 2);
+
+            Assert.Equal(new[] { stock.BillNo + "01", stock.BillNo + "02" }, query.GetRKBillInfoQry(stock.ID).Select(t => t.InBatchNo).ToArray());
+        }
+
+        [Fact]
+        public void BillNumbersCountUpWithinTheYear()
+        {
+            HuStores batch = s.Store(20);
+            string first = SaveOutbound(batch, 1, 0).BillNo;
+            string second = SaveOutbound(batch, 1, 0).BillNo;
+
+            Assert.Equal(DateTime.Now.Year.ToString(), second.Substring(second.Length - 9, 4));
+            Assert.Equal(first.Substring(0, first.Length - 5), second.Substring(0, second.Length - 5));
+            Assert.Equal(int.Parse(first.Substring(first.Length - 5)) + 1, int.Parse(second.Substring(second.Length - 5)));
+        }
+
+        [Fact]
+        public void ABillIsFoundByItsNumberAndTheHouseFirstBillByTheLowestNumber()
+        {
+            HuStores batch = s.Store(20);
+            HuOut first = SaveOutbound(batch, 1, 0);
+            HuOut second = SaveOutbound(batch, 1, 0);
+
+            Assert.Equal(second.ID, helper.GetBillIDForBillNo(second.BillNo, HuRmBillTypeCodeEnum.物品出库单));
+            Assert.Equal(first.ID, helper.GetMinBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, s.House.ID));
+            Assert.Equal(second.ID, helper.GetNextBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, new KeyValuePair<int, int>(0, s.House.ID), first.ID));
+            Assert.Equal(first.ID, helper.GetPreviousBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, new KeyValuePair<int, int>(0, s.House.ID), second.ID));
+        }
+
+        #endregion
+
+        #region 取消审核
+
+        [Fact]
+        public void CancellingAStockInRemovesItsBatchAndLogs()
+        {
+            HuStock stock = SaveStockIn(10);
+            helper.HuAuthorizeBill(stock, StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
+
+            int result = helper.HuCancelAuthorizeBill(HuRmScene.Reload<HuStock>(stock.ID), StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
+
+            Assert.Equal(1, result);
+            Assert.False(helper.IsAudit<HuStock>(stock.ID));
+            Assert.Empty(HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID));
+            Assert.Empty(HuRmScene.Logs(stock.BillNo));
+        }
+
+        [Fact]
+        public void CancellingAStockInIsRefusedOnceItsBatchIsDrawn()
+        {
+            HuStock stock = SaveStockIn(10);
+            helper.HuAuthorizeBill(stock, StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
+            HuStores batch = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID).Single();
+            AuditOutbound(SaveOutbound(batch, 4, 0));
+
+            int result = helper.HuCancelAuthorizeBill(HuRmScene.Reload<HuStock>(stock.ID), StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
+
+            Assert.Equal(-1, result);
+            Assert.True(helper.IsAudit<HuStock>(stock.ID));
+            Assert.Equal(6, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+        }
+
+        [Fact]
+        public void CancellingAnOutboundPutsTheQuantityBack()
+        {
+            HuStores batch = s.Store(20);
+            HuOut bill = SaveOutbound(batch, 8, 0);
+            AuditOutbound(bill);
+
+            int result = helper.HuCancelAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false);
+
+            Assert.Equal(1, result);
+            Assert.Equal(20, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.False(helper.IsAudit<HuOut>(bill.ID));
+        }
+
+        #endregion
+
+        #region 调拨与退库
+
+        [Fact]
+        public void TransferInOpensANewBatchInTheReceivingHouse()
+        {
+            BsHouse receiver = s.NewHouse(s.Location.ID);
+            HuStores batch = s.Store(20);
+            HuOut bill = SaveOutbound(batch, 5, receiver.ID);
+            AuditOutbound(bill);
+            uspSelectHuNotAuthorizeQry pending = query.GetUspSelectHuNotAuthorize(s.Location.ID, receiver.ID).Single();
+            Assert.Equal((int)HuActTypeEnum.调拨入库, pending.LsActType);
+
+            int result = helper.HuAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.调拨单, HuActTypeEnum.调拨入库, false, "调拨入库", false);
+
+            Assert.Equal(1, result);
+            HuStores received = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == receiver.ID).Single();
+            Assert.Equal(5, received.StockNum);
+            Assert.StartsWith("DB", received.InBatchNo);
+            Assert.Equal(15, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.True(HuRmScene.Reload<HuOut>(bill.ID).YFSign);
+            Assert.Empty(query.GetUspSelectHuNotAuthorize(s.Location.ID, receiver.ID));
+        }
+
+        [Fact]
+        public void RefundConvertsTheQuantityWithTheItemUnitRatio()
+        {
+            HuStores batch = s.Store(5);
+            BsUnit box = HuRmScene.Add(new BsUnit { Name = "箱", IsActive = true });
+            HuRmScene.Add(new BsUnitRatio { ItemId = s.Item.ID, UnitId1 = box.ID, UnitId2 = s.Unit.ID, DrugRatio = 10 });
+            var bill = new RmApplback { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
+            var lines = new List<RmApplbackDtl> { new RmApplbackDtl { ItemId = s.Item.ID, UnitId = box.ID, InBatchId = batch.ID, DrugNum = 2 } };
+            helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
+            int billId = helper.GetMaxBillID<RmApplback>(HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
+
+            helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(billId)), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
+
+            Assert.Equal(25, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+        }
+
+        #endregion
+
+        #region 盘点
+
+        [Fact]
+        public void StockCheckWithoutLinesChangesNothing()
+        {
+            HuCheck check = NewCheck();
+
+            Assert.Equal(222, storeCheck.HuAccountInventory(new List<uspHuInventoriesDeatilQry>(), check, 1, s.House.ID));
+            Assert.False(HuRmScene.Reload<HuCheck>(check.ID).IsCheck);
+        }
+
+        [Fact]
+        public void StockCheckSettlesABatchCountedToZero()
+        {
+            HuStores batch = s.Store(3);
+            HuCheck check = NewCheck(new HuCheckDtl { InBatchId = batch.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StcokNum = 3, CheckNum = 0, StockPrice = 2, RetailPrice = 3 });
+
+            storeCheck.HuAccountInventory(query.GetuspHuInventoriesDeatil(check.ID), check, 1, s.House.ID);
+
+            HuStores settled = HuRmScene.Reload<HuStores>(batch.ID);
+            Assert.Equal(0, settled.StockNum);
+            Assert.True(settled.IsBalance);
+            Assert.Empty(query.GetHouseItemStockInfo(s.House.ID));
+        }
+
+        #endregion
+
+        #region 批次次序与查询条件
+
+        [Fact]
+        public void OutboundBatchesComeEarliestExpiryFirst()
+        {
+            HuStores later = s.Store(s.House.ID, s.Item.ID, 5, DateTime.Today.AddYears(2));
+            HuStores sooner = s.Store(s.House.ID, s.Item.ID, 5, DateTime.Today.AddYears(1));
+            s.Store(s.House.ID, s.Item.ID, 0, DateTime.Today.AddMonths(1));
+            HuStores settled = s.Store(s.House.ID, s.Item.ID, 5, DateTime.Today.AddMonths(2));
+            settled.IsBalance = true;
+            HuRmScene.Db.Update(settled);
+
+            Assert.Equal(new[] { sooner.ID, later.ID }, query.GetHuOUTStoresInfoQry(s.House.ID, s.Item.ID).Select(t => t.ID).ToArray());
+        }
+
+        [Fact]
+        public void BillSearchLeavesOutTheEndTimeAndAnUnknownType()
+        {
+            DateTime at = DateTime.Today.AddHours(10);
+            HuRmScene.Add(new HuOut { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = at });
+            var house = new KeyValuePair<int, int>(0, s.House.ID);
+
+            Assert.Empty(query.SearchBillList(house, DateTime.Today, at, 2));
+            Assert.Single(query.SearchBillList(house, at, at.AddSeconds(1), 2));
+            Assert.Null(query.SearchBillList(house, DateTime.Today, at.AddSeconds(1), 9));
+        }
+
+        [Fact]
+        public void StockAlarmPreselectsOnlyLowItemsNotYetPlanned()
+        {
+            BsItem planned = s.NewItem();
+            HuRmScene.Add(new BsItemDrug { ItemId = s.Item.ID, UnderlineKc = 10 });
+            HuRmScene.Add(new BsItemDrug { ItemId = planned.ID, UnderlineKc = 10 });
+            int planId = HuRmScene.Add(new HuStockReq { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now }).ID;
+            HuRmScene.Add(new HuStockReqdtl { BillId = planId, ItemId = planned.ID, DrugNum = 10 });
+
+            List<uspHuStoreUnderLineWarningQry> all = common.GetuspAllItemStoreUnderLineWarning(s.House.ID, common.GetQSBillDtlQry(s.House.ID));
+
+            Assert.True(all.Single(t => t.ItemId == s.Item.ID).Selected);
+            Assert.False(all.Single(t => t.ItemId == planned.ID).Selected);
+        }
+
+        [Fact]
+        public void AnUnknownBuyPlanNumberGivesAnEmptyPlan()
+        {
+            HuStockReq plan = query.GetHuStockReqByBillNo(HuRmScene.Tag("none"));
+
+            Assert.NotNull(plan);
+            Assert.Equal(0, plan.ID);
+        }
+
+        #endregion
+    }
+}

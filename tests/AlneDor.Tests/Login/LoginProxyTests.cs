@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Framework.Services;
+using AlneDor.Framework.Services.Utility;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using Proxy_AlneDor.IServices.Login;
+using Xunit;
+
+namespace AlneDor.Tests.Login
+{
+    /// <summary>
+    /// 登录、改密码与角色模块：经代理与桥调用登录服务（LoginService）与本机 MariaDB
+    /// </summary>
+    [Collection("Bridge")]
+    public class LoginProxyTests
+    {
+        readonly DBServiceBase db = new DBServiceBase(AppSettings.ConfigDB_Key);
+        readonly ProxyFor_ILoginService proxy = new ProxyFor_ILoginService();
+
+        BsUser NewUser(string password, bool isActive, int roleId)
+        {
+            var user = new BsUser
+            {
+                Code = "t" + Guid.NewGuid().ToString("N").Substring(0, 10),
+                Name = "测试员",
+                Password = Security.MD5_Encrypt(password),
+                IsActive = isActive,
+                LocationId = 1,
+                RoleId = roleId
+            };
+            user.ID = db.Add(user);
+            return user;
+        }
+
+        int NewRole()
+        {
+            return db.Add(new GblRole { Code = "t", Name = "测试角色", IsActive = true });
+        }
+
+        [Fact]
+        public void LoginWithTheRightPasswordHandsBackUserLocationAndRole()
+        {
+            BsUser user = NewUser("secret", true, 1);
+
+            BsUser login = proxy.Login(user.Code, "secret", Environment.MachineName, "0");
+
+            Assert.NotNull(login);
+            Assert.Equal(user.ID, login.ID);
+            Assert.Equal(1, login.LocationId);
+            Assert.Equal(1, login.RoleId);
+        }
+
+        [Fact]
+        public void LoginWithAWrongPasswordHandsBackNothing()
+        {
+            BsUser user = NewUser("secret", true, 1);
+
+            Assert.Null(proxy.Login(user.Code, "wrong", Environment.MachineName, "0"));
+        }
+
+        [Fact]
+        public void AnInactiveUserCannotLogIn()
+        {
+            BsUser user = NewUser("secret", false, 1);
+
+            Assert.Null(proxy.Login(user.Code, "secret", Environment.MachineName, "0"));
+        }
+
+        [Fact]
+        public void ANewlySetPasswordLogsInAndTheOldOneNoLonger()
+        {
+            BsUser user = NewUser("old", true, 1);
+            // 修改密码窗口：验证码通过后以 MD5 存入新密码
+            user.Password = Security.MD5_Encrypt("new");
+            db.Update(user);
+
+            Assert.NotNull(proxy.Login(user.Code, "new", Environment.MachineName, "0"));
+            Assert.Null(proxy.Login(user.Code, "old", Environment.MachineName, "0"));
+        }
+
+        [Fact]
+        public void LoginViewListsTheUsersActiveLocations()
+        {
+            BsUser user = NewUser("secret", true, 1);
+            db.Add(new BsUserLocation { OperId = user.ID, LocationId = 1 });
+
+            List<ViewName> views = proxy.GetLocHouseRoomName(user.ID);
+
+            Assert.Equal(new[] { 1 }, views.Select(v => v.ID).ToArray());
+        }
+
+        [Fact]
+        public void RoleModulesListEveryModuleAndMarkTheRolesOwn()
+        {
+            int roleId = NewRole();
+            db.Add(new GblRoleModule { RoleId = roleId, ModuleId = 100 });
+
+            List<uspRoleModuleQry> all = proxy.GetRoleModule(roleId);
+            List<uspRoleModuleQry> own = proxy.GetRoleChildModule(roleId);
+
+            Assert.Contains(all, m => m.Code == "A2" && m.ParentId == 0 && !m.IsChecked);
+            Assert.Contains(all, m => m.ID == 100 && m.Code == "B10" && m.IsChecked);
+            Assert.Equal(new[] { 100 }, own.Select(m => m.ID).ToArray());
+        }
+
+        [Fact]
+        public void ModuleTreeHangsEachModuleUnderItsParent()
+        {
+            var tree = proxy.GetTreeClassList(1);
+
+            var outpatient = tree.Single(t => t.Key.Code == "A2");
+            Assert.True(tree.All(t => t.Key.ParentId == 0));
+            var clinic = outpatient.Value.Single(t => t.Key.Code == "B10");
+            Assert.Equal("AlneDor.Client.Treatment.FrmTreatment", clinic.Key.EntityName);
+            Assert.Contains(clinic.Value, t => t.Key.Name == "编辑" && t.Key.IsChecked);
+        }
+
+        [Fact]
+        public void SavingRoleModulesAddsAndDeletesRowsAndKeepsTheLog()
+        {
+            int roleId = NewRole();
+            db.Add(new GblRoleModule { RoleId = roleId, ModuleId = 101 });
+            string mark = Guid.NewGuid().ToString("N");
+
+            bool saved = proxy.SaveGblRoleModule(
+                new List<uspGblRoleModule> { new uspGblRoleModule { RoleId = roleId, ModuleId = 100 } },
+                new List<uspGblRoleModule> { new uspGblRoleModule { RoleId = roleId, ModuleId = 101 } },
+                new List<LogFieldChanged> { new LogFieldChanged { TableName = "GblRoleModule", Remark = mark, OperTime = DateTime.Now, OperDate = DateTime.Now } });
+
+            Assert.True(saved);
+            Assert.Equal(new[] { 100 }, db.GetList<GblRoleModule>(t => t.RoleId == roleId).Select(t => t.ModuleId).ToArray());
+            Assert.NotNull(db.Get<LogFieldChanged>(t => t.Remark == mark));
+        }
+
+        [Fact]
+        public void ExpiryWarningListsStockRunningOutOfDateOnly()
+        {
+            int houseId = db.Add(new BsHouse { Code = "t", Name = "测试药房", IsActive = true });
+            int itemId = db.Add(new BsItem { Code = "t", Name = "测试药", IsActive = true });
+            db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "soon", LimitDate = DateTime.Today.AddDays(10), StockNum = 5 });
+            db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "late", LimitDate = DateTime.Today.AddDays(200), StockNum = 5 });
+            db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "empty", LimitDate = DateTime.Today.AddDays(10), StockNum = 0 });
+
+            List<uspHuStoreExpireDateWarningQry> warnings = proxy.GetHuStoreExpireDateWarning(houseId);
+
+            Assert.Equal(new[] { "soon" }, warnings.Select(w => w.InBatchNo).ToArray());
+            Assert.Equal("测试药", warnings[0].Name);
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
+using AlneDor.Model.Parameter;
+using Proxy_AlneDor.IServices.OuSystem;
+using Xunit;
+using static AlneDor.Tests.OuCharge.OuChargeData;
+
+namespace AlneDor.Tests.OuCharge
+{
+    /// <summary>
+    /// 欠费与记账：欠费病人按最近一张收费单的本次欠费，还款写新收费单；记账单结账
+    /// </summary>
+    [Collection("Bridge")]
+    public class ArrearsTests
+    {
+        readonly ProxyFor_IOuChargeService proxy = new ProxyFor_IOuChargeService();
+
+        /// <summary>
+        /// 一张已存的收费单
+        /// </summary>
+        static OuInvoice SavedInvoice(OuHosInfo visit, int locationId, double currentArrears, double accountAmount)
+        {
+            OuInvoice invoice = NewInvoice(visit, locationId);
+            invoice.CurrentArrears = currentArrears;
+            invoice.AccountAmount = accountAmount;
+            invoice.ID = Db.Add(invoice);
+            return invoice;
+        }
+
+        static PMArrearageInvoice Today(int locationId)
+        {
+            return new PMArrearageInvoice { LocationId = locationId, StartTime = DateTime.Today, EndTime = DateTime.Today };
+        }
+
+        [Fact]
+        public void PayingOffADebtWritesAnInvoiceThatClearsIt()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            OuHosInfo visit = NewVisit(NewPatient(), locationId);
+            SavedInvoice(visit, locationId, 80, 0);
+            uspHisOuPatientQry debtor = proxy.GetChargeInvoiceOfArrearage(Today(locationId)).Single();
+            Assert.Equal(80, debtor.CurrentArrears);
+            Assert.Equal(80, proxy.GetOuInvoiceAccount(visit.PatId, EnumGetArrearsType.AccountBalanceAmounts));
+
+            OuInvoice repay = NewInvoice(visit, locationId);
+            repay.PreviousArrears = 80;
+            repay.CurrentPay = 80;
+            repay.CurrentArrears = 0;
+            ReturnValue rv = proxy.SaveOuBalance(NewBalance(repay, debtor, new List<OuInvoiceDtl>(), NewPayWay(), 80));
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            Assert.Equal(repay.InvoNo, rv.Returns);
+            Assert.Empty(proxy.GetChargeInvoiceOfArrearage(Today(locationId)));
+            Assert.Equal(0, proxy.GetOuInvoiceAccount(visit.PatId, EnumGetArrearsType.AccountBalanceAmounts));
+        }
+
+        [Fact]
+        public void ARepaymentWithAnInvoiceNumberAlreadyUsedIsRefused()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            OuInvoice used = SavedInvoice(visit, 1, 50, 0);
+            OuInvoice repay = NewInvoice(visit, 1);
+            repay.InvoNo = used.InvoNo;
+
+            ReturnValue rv = proxy.SaveOuBalance(NewBalance(repay, proxy.GetHisOuPatientByMzRegID(visit.ID), new List<OuInvoiceDtl>(), NewPayWay(), 50));
+
+            Assert.Equal(-1, rv.ErrorCode);
+            Assert.Equal("发票号已经存在！", rv.ErrorMsg);
+        }
+
+        [Fact]
+        public void ACancelledInvoiceNeitherOwesNorCounts()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            OuHosInfo visit = NewVisit(NewPatient(), locationId);
+            SavedInvoice(visit, locationId, 30, 0);
+            OuInvoice later = SavedInvoice(visit, locationId, 60, 0);
+            Db.Update<OuInvoice>(new { IsCancel = true }, t => t.ID == later.ID);
+
+            Assert.Equal(30, proxy.GetChargeInvoiceOfArrearage(Today(locationId)).Single().CurrentArrears);
+            Assert.Equal(30, proxy.GetOuInvoiceAccount(visit.PatId, EnumGetArrearsType.AccountBalanceAmounts));
+        }
+
+        [Fact]
+        public void SettlingATallyMovesItToTheSettledListOnce()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            OuHosInfo visit = NewVisit(NewPatient(), locationId);
+            OuInvoice tally = SavedInvoice(visit, locationId, 0, 45);
+            SavedInvoice(visit, locationId, 0, 0);
+
+            uspHisOuPatientQry open = proxy.GetChargeInvoiceOftally(Today(locationId), false).Single();
+            Assert.Equal(tally.ID, open.InvoceID);
+            Assert.Equal(45, open.AccountAmount);
+
+            Assert.True(proxy.UpdateOuInvoice(tally.ID, 1));
+            Assert.False(proxy.UpdateOuInvoice(tally.ID, 1));
+            Assert.Empty(proxy.GetChargeInvoiceOftally(Today(locationId), false));
+            Assert.Equal(tally.ID, proxy.GetChargeInvoiceOftally(Today(locationId), true).Single().InvoceID);
+            Assert.Equal(1, Db.GetModelByID<OuInvoice>(tally.ID).TallyCancelOperId);
+        }
+    }
+}

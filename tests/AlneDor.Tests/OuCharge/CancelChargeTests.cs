@@ -1,0 +1,81 @@
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Parameter;
+using Proxy_AlneDor.IServices.OuSystem;
+using Xunit;
+using static AlneDor.Tests.OuCharge.OuChargeData;
+
+namespace AlneDor.Tests.OuCharge
+{
+    /// <summary>
+    /// 作废收费单（退费）：单据记为作废，收取的处方明细回到未收费；有记账的旧单须先作废最新的单
+    /// </summary>
+    [Collection("Bridge")]
+    public class CancelChargeTests
+    {
+        readonly ProxyFor_IOuChargeService proxy = new ProxyFor_IOuChargeService();
+
+        OuInvoice Charge(OuHosInfo visit)
+        {
+            NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 6), 1);
+            OuInvoice invoice = NewInvoice(visit, visit.RegDept);
+            ReturnValue rv = proxy.SaveCharge(NewBalance(invoice, proxy.GetHisOuPatientByMzRegID(visit.ID), proxy.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 6));
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            return Db.GetModelByID<OuInvoice>((int)rv.Returns);
+        }
+
+        static PMCancelCharge Cancel(OuInvoice invoice)
+        {
+            return new PMCancelCharge { OuInvoiceInfo = invoice, CancelOperID = 1, CancelMemo = "退费", HospitalID = 1, LocationID = invoice.LocationId };
+        }
+
+        [Fact]
+        public void CancellingAnInvoiceVoidsItAndFreesItsRecipeLines()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            OuInvoice invoice = Charge(visit);
+            Assert.Empty(proxy.GetSaveLstOuInvoiceDtl(visit.ID));
+
+            ReturnValue rv = proxy.CancelChargeNew(Cancel(invoice));
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            OuInvoice saved = Db.GetModelByID<OuInvoice>(invoice.ID);
+            Assert.True(saved.IsCancel);
+            Assert.Equal("退费", saved.CancelMemo);
+            Assert.Equal(2, Db.GetList<OuInvoiceDtl>(t => t.InvoId == invoice.ID).Single().LsPerform);
+            Assert.Single(proxy.GetSaveLstOuInvoiceDtl(visit.ID));
+            Assert.Null(proxy.GetOuInvoiceMax(visit.PatId, visit.RegDept));
+        }
+
+        [Fact]
+        public void AnOlderInvoiceWithATallyIsRefusedWhileANewerOneStands()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            OuHosInfo visit = NewVisit(NewPatient(), locationId);
+            OuInvoice older = Charge(visit);
+            Db.Update<OuInvoice>(new { AccountAmount = 6.0 }, t => t.ID == older.ID);
+            older.AccountAmount = 6;
+            OuInvoice newer = Charge(visit);
+            Assert.Equal(newer.ID, proxy.GetOuInvoiceMax(visit.PatId, locationId).ID);
+
+            ReturnValue rv = proxy.CancelChargeNew(Cancel(older));
+
+            Assert.Equal(-1, rv.ErrorCode);
+            Assert.Equal("该单据有记账记录，请先作废最新收费单据", rv.ErrorMsg);
+            Assert.False(Db.GetModelByID<OuInvoice>(older.ID).IsCancel);
+        }
+
+        [Fact]
+        public void AnOlderInvoiceWithoutTallyMayBeCancelled()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            OuHosInfo visit = NewVisit(NewPatient(), locationId);
+            OuInvoice older = Charge(visit);
+            OuInvoice newer = Charge(visit);
+
+            Assert.Equal(0, proxy.CancelChargeNew(Cancel(older)).ErrorCode);
+            Assert.True(Db.GetModelByID<OuInvoice>(older.ID).IsCancel);
+            Assert.Equal(newer.ID, proxy.GetOuInvoiceMax(visit.PatId, locationId).ID);
+        }
+    }
+}

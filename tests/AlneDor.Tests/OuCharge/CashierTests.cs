@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.Parameter;
+using Proxy_AlneDor.IServices.OuSystem;
+using Xunit;
+using static AlneDor.Tests.OuCharge.OuChargeData;
+
+namespace AlneDor.Tests.OuCharge
+{
+    /// <summary>
+    /// 收银台收费：取就诊未收费的处方明细，收费后写发票、明细、支付与项目汇总，处方明细记为已收
+    /// </summary>
+    [Collection("Bridge")]
+    public class CashierTests
+    {
+        readonly ProxyFor_IOuChargeService proxy = new ProxyFor_IOuChargeService();
+
+        [Fact]
+        public void ChargingAVisitWritesTheInvoiceAndMarksItsRecipeLinesCharged()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            BsItem item = NewItem(1, 12.5);
+            int dtlId = NewRecipeDtl(NewRecipe(visit, 1), item, 2);
+            BsPayWay payWay = NewPayWay();
+
+            List<OuInvoiceDtl> lstDtl = proxy.GetSaveLstOuInvoiceDtl(visit.ID);
+            uspHisOuPatientQry patient = proxy.GetHisOuPatientByMzRegID(visit.ID);
+            OuInvoice invoice = NewInvoice(visit, 1);
+            ReturnValue rv = proxy.SaveCharge(NewBalance(invoice, patient, lstDtl, payWay, 25));
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            int invoId = (int)rv.Returns;
+            OuInvoiceDtl saved = Db.GetList<OuInvoiceDtl>(t => t.InvoId == invoId).Single();
+            Assert.Equal(dtlId, saved.RecipeItemId);
+            Assert.Equal(25, saved.AmountPay);
+            Assert.Equal(25, Db.GetList<OuInvoicePay>(t => t.InvoId == invoId).Single().Amount);
+            Assert.Equal(invoice.InvoNo, Db.ExSqlScalar<string>("select INVONO from OuRecipeDtl where ID = :ID", new { ID = dtlId }));
+            Assert.Empty(proxy.GetSaveLstOuInvoiceDtl(visit.ID));
+        }
+
+        [Fact]
+        public void AnInvoiceNumberAlreadyUsedIsRefused()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            uspHisOuPatientQry patient = proxy.GetHisOuPatientByMzRegID(visit.ID);
+            OuInvoice first = NewInvoice(visit, 1);
+            Assert.Equal(0, proxy.SaveCharge(NewBalance(first, patient, new List<OuInvoiceDtl>(), NewPayWay(), 10)).ErrorCode);
+
+            OuInvoice second = NewInvoice(visit, 1);
+            second.InvoNo = first.InvoNo;
+            ReturnValue rv = proxy.SaveCharge(NewBalance(second, patient, new List<OuInvoiceDtl>(), NewPayWay(), 10));
+
+            Assert.Equal(-1, rv.ErrorCode);
+            Assert.Equal("发票号已经存在！", rv.ErrorMsg);
+            Assert.Single(Db.GetList<OuInvoice>(t => t.InvoNo == first.InvoNo));
+        }
+
+        [Fact]
+        public void TheLinesToChargeLeaveOutVoidedAndChargedLinesAndPriceByRecipe()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            OuRecipe recipe = NewRecipe(visit, 3);
+            BsItem item = NewItem(3, 8);
+            int open = NewRecipeDtl(recipe, item, 3);
+            int charged = NewRecipeDtl(recipe, item, 1);
+            int voided = NewRecipeDtl(recipe, item, 1);
+            Db.Update<OuRecipeDtl>(new { IsCharged = true }, t => t.ID == charged);
+            Db.Update<OuRecipeDtl>(new { IsVoid = true }, t => t.ID == voided);
+
+            OuInvoiceDtl dtl = proxy.GetSaveLstOuInvoiceDtl(visit.ID, 0).Single();
+
+            Assert.Equal(open, dtl.RecipeItemId);
+            Assert.Equal(item.ID, dtl.ItemId);
+            Assert.Equal(24, dtl.Amount);
+            Assert.Equal(3, dtl.ChargeType);
+            // 体检处方（类型 3）的收费明细为发票类别 5
+            Assert.Equal(5, dtl.InvoiceClass);
+        }
+
+        [Fact]
+        public void ChargedAndUnchargedVisitsAreListedApart()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            OuHosInfo open = NewVisit(NewPatient(), locationId);
+            OuHosInfo done = NewVisit(NewPatient(), locationId);
+            Db.Update<OuHosInfo>(new { IsCharge = true }, t => t.ID == done.ID);
+            System.DateTime today = System.DateTime.Today;
+
+            List<uspHisOuPatientQry> uncharged = proxy.LoadAllChargePatient(locationId, false, today, today.AddDays(1));
+            List<uspHisOuPatientQry> charged = proxy.LoadAllChargePatient(locationId, true, today, today.AddDays(1));
+
+            Assert.Equal(new[] { open.ID }, uncharged.Select(t => t.ID));
+            Assert.Equal(new[] { done.ID }, charged.Select(t => t.ID));
+            Assert.Equal(open.Name, uncharged[0].PatientName);
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.Parameter;
+using Proxy_AlneDor.IServices.OuSystem;
+using Xunit;
+using static AlneDor.Tests.OuCharge.OuChargeData;
+
+namespace AlneDor.Tests.OuCharge
+{
+    /// <summary>
+    /// 诊疗计划与收费信息：收费项目、组合与体检套餐、处方打印、体检记录
+    /// </summary>
+    [Collection("Bridge")]
+    public class ChargeInfoTests
+    {
+        readonly ProxyFor_IOuChargeService proxy = new ProxyFor_IOuChargeService();
+
+        [Fact]
+        public void ChargeItemsAreTheActiveItemsOfTheFeeTypeForTheLocation()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            BsItem mine = NewItem(2, 5);
+            Db.Update<BsItem>(new { LocationId = locationId }, t => t.ID == mine.ID);
+            BsItem elsewhere = NewItem(2, 5);
+            Db.Update<BsItem>(new { LocationId = locationId + 1000 }, t => t.ID == elsewhere.ID);
+            BsItem inactive = NewItem(2, 5);
+            Db.Update<BsItem>(new { IsActive = false }, t => t.ID == inactive.ID);
+            BsItem tj = NewItem(3, 5);
+
+            List<int> charge = proxy.GetChargeItems(2, locationId).Select(t => t.ID).ToList();
+            List<int> treatment = proxy.GetTreatmentItems(0, locationId).Select(t => t.ID).ToList();
+
+            Assert.Contains(mine.ID, charge);
+            Assert.DoesNotContain(elsewhere.ID, charge);
+            Assert.DoesNotContain(inactive.ID, charge);
+            Assert.DoesNotContain(tj.ID, charge);
+            Assert.Contains(mine.ID, treatment);
+            Assert.DoesNotContain(tj.ID, treatment);
+            Assert.Contains(tj.ID, proxy.GetTJItems("F", locationId).Select(t => t.ID));
+        }
+
+        [Fact]
+        public void PackageLinesComeBackAsItemsOfTheirPackage()
+        {
+            BsItem item = NewItem(1, 9);
+            int xdRpId = Db.Add(new BsXdRp { Name = NewNo(), IsActive = true, LsOpenType = 3 });
+            Db.Add(new BsXdRpDtl { XdRpId = xdRpId, ItemId = item.ID, Dosage = 2 });
+            int packageId = Db.Add(new TjPackage { Name = NewNo(), IsActive = true });
+            Db.Add(new TjPackageDtl { TjPackageID = packageId, TjItemCode = item.Code });
+
+            BsItem xdRpLine = proxy.GetXdRpDtlToBsItem().Single(t => t.XdRpID == xdRpId);
+            BsItem packageLine = proxy.GetTjPackageDtlToBsItem(1).Single(t => t.TpId == packageId);
+
+            Assert.Equal(item.ID, xdRpLine.ID);
+            Assert.Equal(2, xdRpLine.Totality);
+            Assert.Equal(xdRpId, xdRpLine.BsXdRpID);
+            Assert.Equal(item.ID, packageLine.ID);
+            Assert.Equal(packageId, proxy.GetTjPackageDtlToBsItem().Single(t => t.TpId == packageId).BsXdRpID);
+            Assert.Contains(xdRpId, proxy.GetlstBsXdRpItems(1).Select(t => t.ID));
+        }
+
+        [Fact]
+        public void APrescriptionPrintsItsOwnTypeOnly()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            BsItem item = NewItem(1, 3);
+            NewRecipeDtl(NewRecipe(visit, 1), item, 4);
+            NewRecipeDtl(NewRecipe(visit, 2), NewItem(2, 3), 1);
+
+            uspOuInvoiceDtlQry line = proxy.GetRecipe(visit.ID, 1).Single();
+
+            Assert.Equal(item.Name, line.Name);
+            Assert.Equal(4, line.Totality);
+            Assert.Equal(visit.Name, line.PatName);
+        }
+
+        [Fact]
+        public void SavingCheckUpRecordsReplacesTheItemsEarlierRecords()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            string code = NewNo();
+            int tjItemId = Db.Add(new BsTjItem { Code = code, Name = NewNo(), DefaultResult = "正常", IsActive = true });
+            List<TjItemRecord> blank = proxy.GetLstTjItemRecordByCode(code);
+            Assert.Equal("正常", blank.Single().TjResult);
+
+            blank[0].PatID = visit.PatId;
+            blank[0].TjResult = "第一次";
+            Assert.Equal(0, proxy.SaveLstTjItemRecord(blank, new List<ToothImage>(), visit.ID, tjItemId).ErrorCode);
+            blank[0].TjResult = "第二次";
+            ReturnValue rv = proxy.SaveLstTjItemRecord(blank, new List<ToothImage>(), visit.ID, tjItemId);
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            TjItemRecord saved = proxy.GetLstTjItemRecordByMzRegId(visit.ID).Single();
+            Assert.Equal("第二次", saved.TjResult);
+            Assert.Equal(code, saved.TjCode);
+        }
+
+        [Fact]
+        public void AGroupTemplateLeavesOutItemsForTheOtherSex()
+        {
+            string group = NewNo();
+            string both = NewNo();
+            string female = NewNo();
+            Db.Add(new BsTjItem { Code = both, Name = NewNo(), IsActive = true });
+            Db.Add(new BsTjItem { Code = female, Name = NewNo(), IsActive = true });
+            Db.Add(new BsTjGroup { GroupItemCode = group, TjItemCode = both, sex = "" });
+            Db.Add(new BsTjGroup { GroupItemCode = group, TjItemCode = female, sex = "F" });
+
+            List<TjItemRecord> male = proxy.GetLstTjItemRecordByZuHeId(group, "M");
+
+            Assert.Equal(new[] { both }, male.Select(t => t.TjItemCode));
+            Assert.Equal(group, male[0].ZuHeCode);
+            Assert.Equal(2, proxy.GetLstTjItemRecordByZuHeId(group, "F").Count);
+        }
+    }
+}

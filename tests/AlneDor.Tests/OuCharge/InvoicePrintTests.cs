@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.Parameter;
+using Proxy_AlneDor.IServices.OuSystem;
+using Xunit;
+using static AlneDor.Tests.OuCharge.OuChargeData;
+
+namespace AlneDor.Tests.OuCharge
+{
+    /// <summary>
+    /// 发票打印与单据查询：按发票号取明细与发票项目汇总、结算单、按支付方式的金额
+    /// </summary>
+    [Collection("Bridge")]
+    public class InvoicePrintTests
+    {
+        readonly ProxyFor_IOuChargeService proxy = new ProxyFor_IOuChargeService();
+
+        /// <summary>
+        /// 收费一张单：一个项目、两种支付方式各付一部分
+        /// </summary>
+        OuInvoice Charge(OuHosInfo visit, BsItem item, BsPayWay cash, BsPayWay card, int invItemId)
+        {
+            int dtlId = NewRecipeDtl(NewRecipe(visit, 1), item, 2);
+            OuInvoice invoice = NewInvoice(visit, visit.RegDept);
+            PMSaveBalanceInfo info = NewBalance(invoice, proxy.GetHisOuPatientByMzRegID(visit.ID), proxy.GetSaveLstOuInvoiceDtl(visit.ID), cash, 15);
+            info.lstOuInvoicePay.Add(new OuInvoicePay { PaywayId = card.ID, Amount = 5 });
+            info.lstAssortmentSum[0].InvItemId = invItemId;
+            info.lstAssortmentSum[0].Amount = 20;
+            info.lstAssortmentSum[0].AmountPay = 20;
+            ReturnValue rv = proxy.SaveCharge(info);
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            invoice.ID = (int)rv.Returns;
+            return invoice;
+        }
+
+        [Fact]
+        public void AChargedInvoiceIsFoundByNumberWithItsLinesAndItemSums()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            BsItem item = NewItem(1, 10);
+            int invItemId = Db.Add(new BsInvMzItem { Name = NewNo(), IsActive = true });
+            OuInvoice invoice = Charge(visit, item, NewPayWay(), NewPayWay(), invItemId);
+
+            PMFindInvoiceByInvoNo found = proxy.FindInvoiceByInvoNo(invoice.InvoNo);
+
+            uspOuInvoiceDtlQry line = found.LstUspOuInvoiceDtl.Single();
+            Assert.Equal(item.Name, line.Name);
+            Assert.Equal(2, line.Totality);
+            Assert.Equal(20, line.AmountPay);
+            uspOuInvoiceInvItemGoupSumQry sum = found.LstInvItemGoupSum.Single();
+            Assert.Equal(invItemId, sum.InvItemId);
+            Assert.Equal(20, sum.AmountPay);
+            Assert.Equal(visit.ID, proxy.LoaduspHisOuPatientByInvoice(invoice.InvoNo).ID);
+            Assert.Equal(item.ID, proxy.LoadRecipeChargeInfo2(invoice.ID).Single().ItemId);
+            Assert.Equal(item.ID, proxy.LoadRecipeByInvoceId(invoice.ID).Single().ItemId);
+        }
+
+        [Fact]
+        public void TheSettlementBillHasOneRowPerPayWayAndTheCashAmountIsThatWaysOnly()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            BsPayWay cash = NewPayWay();
+            BsPayWay card = NewPayWay();
+            OuInvoice invoice = Charge(visit, NewItem(1, 10), cash, card, 1);
+
+            List<uspSettlementBill> bill = proxy.GetSettlementBill(invoice.ID);
+
+            Assert.Equal(new[] { card.Name, cash.Name }.OrderBy(t => t), bill.Select(t => t.PayWayName).OrderBy(t => t));
+            Assert.Equal(15, double.Parse(bill.Single(t => t.PayWayName == cash.Name).PayWayAmount));
+            Assert.Equal(bill.Count, proxy.GetSettlementBill(invoice.ID, true, visit.PatId, 1).Count);
+            Assert.Equal(15, proxy.GetAmountByInvoIDPayWayName(invoice.ID, cash.Name));
+            Assert.Equal(0, proxy.GetAmountByInvoIDPayWayName(invoice.ID, NewNo()));
+        }
+
+        [Fact]
+        public void AnInvoiceWithoutPaymentsStillHasAnAccountRow()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            OuInvoice invoice = NewInvoice(visit, 1);
+            invoice.AccountAmount = 70;
+            invoice.ID = Db.Add(invoice);
+
+            uspSettlementBill row = proxy.GetSettlementBill(invoice.ID, false, visit.PatId).Single();
+
+            Assert.Equal(invoice.ID, row.InvoID);
+            Assert.Equal(70, row.AccountAmount);
+            Assert.Equal(0, double.Parse(row.PayWayAmount));
+        }
+
+        [Fact]
+        public void TheDocumentQueryKeepsCancelledInvoicesApart()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            OuHosInfo visit = NewVisit(NewPatient(), locationId);
+            OuInvoice live = NewInvoice(visit, locationId);
+            live.ID = Db.Add(live);
+            OuInvoice cancelled = NewInvoice(visit, locationId);
+            cancelled.IsCancel = true;
+            cancelled.ID = Db.Add(cancelled);
+            var query = new PMDocumentQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationID = locationId, InvoNo = "", PatName = "" };
+
+            Assert.Equal(live.ID, proxy.GetOuInvoiceList(query, true, false, false, false).Single().ID);
+            Assert.Equal(cancelled.ID, proxy.GetOuInvoiceList(query, true, true, false, false).Single().ID);
+            Assert.Equal(visit.Name, proxy.GetOuInvoiceList(query, true, false, false, false).Single().PatientName);
+        }
+    }
+}

@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.Parameter;
+using Proxy_AlneDor.IBusiness.OuSystem;
+using Xunit;
+using static AlneDor.Tests.OuCharge.OuChargeData;
+
+namespace AlneDor.Tests.OuCharge
+{
+    /// <summary>
+    /// 排班：医生日排班与号源明细、护士排班、医生周排班、咨询师排班（经 IOuScheduleBusiness 的代理）
+    /// </summary>
+    [Collection("Bridge")]
+    public class ScheduleTests
+    {
+        readonly ProxyFor_IOuScheduleBusiness proxy = new ProxyFor_IOuScheduleBusiness();
+        readonly DateTime day = DateTime.Today.AddDays(30 + new Random().Next(3000));
+
+        static int NewUser(bool isRecipe)
+        {
+            return Db.Add(new BsUser { Code = NewNo(), Name = NewNo(), IsActive = true, IsRecipe = isRecipe });
+        }
+
+        [Fact]
+        public void ADoctorsDayScheduleIsSavedWithItsLinesAndListed()
+        {
+            int doctor = NewUser(true);
+            int span = Db.Add(new BsRegTimeSpan { Name = "上午", IsActive = true });
+            var schedule = new OuDaySchedule { DoctorId = doctor, LocationId = 1, ScheduleDate = day, TimeSpanId = span, OperId = 1, OperTime = DateTime.Now };
+            var lines = new List<OuDayScheduleDtl> { new OuDayScheduleDtl { TimeSpanSubID = 1, TotalNum = 10, BooklimitNum = 6 } };
+
+            ReturnValue rv = proxy.SaveOuDayScheduleAndDtl(schedule, lines);
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            UspSchedule saved = (UspSchedule)rv.Returns;
+            Assert.True(saved.Schedule.ID > 0);
+            Assert.Equal(saved.Schedule.ID, Db.GetList<OuDayScheduleDtl>(t => t.ID == saved.ScheduleDtl[0].ID).Single().ScheduleID);
+            Assert.Equal(saved.Schedule.ID, proxy.GetOuDayScheduleByDate(day, day, 0, doctor, span, 1).Single().ID);
+            uspOuDayScheduleQry row = proxy.SearchOuDayScheduleQry(day, day, 1, doctor).Single();
+            Assert.Equal("上午", row.TimeSpanName);
+            Assert.Equal(0, row.BookedNum);
+        }
+
+        [Fact]
+        public void SavingAgainReplacesTheLinesLeftOut()
+        {
+            int doctor = NewUser(true);
+            var schedule = new OuDaySchedule { DoctorId = doctor, LocationId = 1, ScheduleDate = day, TimeSpanId = 1 };
+            var lines = new List<OuDayScheduleDtl> { new OuDayScheduleDtl { TimeSpanSubID = 1, TotalNum = 4 }, new OuDayScheduleDtl { TimeSpanSubID = 2, TotalNum = 4 } };
+            UspSchedule first = (UspSchedule)proxy.SaveOuDayScheduleAndDtl(schedule, lines).Returns;
+
+            UspSchedule second = (UspSchedule)proxy.SaveOuDayScheduleAndDtl(first.Schedule, first.ScheduleDtl.Take(1).ToList()).Returns;
+
+            Assert.Equal(first.Schedule.ID, second.Schedule.ID);
+            Assert.Equal(new[] { first.ScheduleDtl[0].ID }, Db.GetList<OuDayScheduleDtl>(t => t.ScheduleID == first.Schedule.ID).Select(t => t.ID));
+        }
+
+        [Fact]
+        public void DoctorAndNurseSchedulesAreKeptApartAndStopsFiltered()
+        {
+            int doctor = NewUser(true);
+            int nurse = NewUser(false);
+            proxy.SaveOuDayScheduleAndDtl(new OuDaySchedule { DoctorId = doctor, LocationId = 1, ScheduleDate = day, TimeSpanId = 1 }, new List<OuDayScheduleDtl>());
+            Assert.Equal(0, proxy.SaveNursesSchedule(new List<OuDaySchedule> { new OuDaySchedule { DoctorId = nurse, LocationId = 1, ScheduleDate = day, TimeSpanId = 1, IsStop = true } }).ErrorCode);
+
+            List<int> doctors = proxy.GetOuDayScheduleByDate(day, day, 0, 0, 0, 1).Select(t => t.DoctorId).ToList();
+            List<int> nurses = proxy.GetOuDayScheduleByDate(day, day, 0, 0, 0, 0).Select(t => t.DoctorId).ToList();
+
+            Assert.Contains(doctor, doctors);
+            Assert.DoesNotContain(nurse, doctors);
+            Assert.Contains(nurse, nurses);
+            Assert.DoesNotContain(doctor, nurses);
+            Assert.Contains(nurse, proxy.GetOuScheduleByDate(day, 1, 0, 0, 0, true).Select(t => t.DoctorId));
+            Assert.DoesNotContain(nurse, proxy.GetOuScheduleByDate(day, 1, 0, 0, 0, false).Select(t => t.DoctorId));
+        }
+
+        [Fact]
+        public void ABookingOnTheDoctorsSpanCountsAsBooked()
+        {
+            int doctor = NewUser(true);
+            Assert.False(proxy.CheckBookedOfDoctor(day, 1, doctor, 2));
+            Db.Add(new OuHosInfo { PatId = NewPatient().ID, DoctorId = doctor, TimeSpanId = 2, RegDept = 1, IsPreReg = true, PRERegTime = day.AddHours(9), OperTime = DateTime.Now });
+
+            Assert.True(proxy.CheckBookedOfDoctor(day, 1, doctor, 2));
+            Assert.False(proxy.CheckBookedOfDoctor(day.AddDays(1), 1, doctor, 2));
+        }
+
+        [Fact]
+        public void AWeekScheduleIsSavedListedByWeekDayAndStopped()
+        {
+            int doctor = NewUser(true);
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            var week = new BsDocRegType { DoctorId = doctor, LocationId = locationId, WeekDay = 0, TimeSpanId = 1, LimitNum = 8 };
+            var spans = new List<OuDocSpanSub> { new OuDocSpanSub { TimeSPANSubID = 1, SPANLimitNum = 8, SubLimitNum = 5 } };
+
+            ReturnValue rv = proxy.SaveNewSchedule(week, spans);
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            int id = Convert.ToInt32(rv.Returns);
+            Assert.Equal(8, Db.GetList<OuDocSpanSub>(t => t.WEEKPlanID == id).Single().SPANLimitNum);
+            Assert.Equal(id, proxy.SearchBsDocRegTypeQry(locationId, 0, 0).Single().ID);
+            Assert.Empty(proxy.SearchBsDocRegTypeQry(locationId, 0, 1));
+            Assert.True(proxy.DeleteScheduleByID(id));
+            Assert.Empty(proxy.SearchBsDocRegTypeQry(locationId, 0, 0));
+            Assert.False(proxy.DeleteScheduleByID(-1));
+        }
+
+        [Fact]
+        public void AnAdvisersDayIsStoppedResumedAndClearedExceptBookedRows()
+        {
+            int adviser = NewUser(true);
+            var booked = new OuAdviserSchedule { AdviserId = adviser, ScheduleDate = day, SortNO = 1, BookTotal = 2 };
+            var free = new OuAdviserSchedule { AdviserId = adviser, ScheduleDate = day, SortNO = 2 };
+            Assert.Equal(0, proxy.SaveAdviserSchedule(new List<OuAdviserSchedule> { booked, free }, new List<int>()).ErrorCode);
+            Assert.Equal(2, proxy.SearchAdviserScheduleQry(day, day, adviser).Count);
+
+            Assert.Equal("停班成功！", proxy.DealAdviserSchedule(day, 1, 2).ErrorMsg);
+            Assert.True(proxy.SearchAdviserScheduleQry(day, day, adviser).All(t => t.IsStop));
+            proxy.DealAdviserSchedule(day, 1, 3);
+            Assert.True(proxy.SearchAdviserScheduleQry(day, day, adviser).All(t => !t.IsStop));
+            proxy.DealAdviserSchedule(day, 1, 1);
+
+            Assert.Equal(new[] { 2 }, proxy.SearchAdviserScheduleQry(day, day, adviser).Select(t => t.BookTotal));
+        }
+    }
+}

@@ -1,0 +1,319 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
+using AlneDor.Model.Parameter;
+using Proxy_AlneDor.IBusiness.OuSystem;
+using Proxy_AlneDor.IServices.OuSystem;
+using Xunit;
+
+namespace AlneDor.Tests.OuClinic
+{
+    /// <summary>
+    /// 门诊诊疗各项工作：经代理与桥，按界面的调用方式调用门诊诊疗、门诊病人服务与门诊病人业务（本机 MariaDB）
+    /// </summary>
+    [Collection("Bridge")]
+    public class OuClinicJobTests
+    {
+        readonly ProxyFor_IOuClinicDiagnosisService clinic = new ProxyFor_IOuClinicDiagnosisService();
+        readonly ProxyFor_IServicesOuPatient patient = new ProxyFor_IServicesOuPatient();
+        readonly ProxyFor_IOuPatientBusiness business = new ProxyFor_IOuPatientBusiness();
+        readonly OuClinicScene s = new OuClinicScene();
+
+        static PMTreatmentPlan NewPlan(uspHisOuPatientQry current)
+        {
+            return new PMTreatmentPlan
+            {
+                CurrentPatient = current,
+                ademr = new AdEmr(),
+                RecipeList = new List<OuRecipe>(),
+                RecipeDtlList = new List<OuRecipeDtl>(),
+                RecipeChinList = new List<OuRecipeChin>(),
+                ExecuteList = new List<OuExecute>(),
+                TjRecordList = new List<TjItemRecord>(),
+                TjSummaryList = new List<TjSummary>(),
+                DelRecipeChinIDs = new List<int>(),
+                DelExecuteIDs = new List<int>()
+            };
+        }
+
+        [Fact]
+        public void PatientArchiveIsSavedWithANewCardNumberAndFoundByIt()
+        {
+            var result = business.SaveBsPatient2(new BsPatient { Name = OuClinicScene.Tag("建档"), Sex = "M", Mobile = "13900000000" });
+
+            Assert.Equal(0, result.ErrorCode);
+            string[] values = (string[])result.Returns;
+            Assert.False(string.IsNullOrEmpty(values[1]));
+            BsPatient found = patient.SelectByCardNo(values[1], false).Single(t => t.ID == int.Parse(values[0]));
+            Assert.True(found.IsActive);
+        }
+
+        [Fact]
+        public void RegistrationSavesPatientAndVisitForTheDoctorsList()
+        {
+            BsPatient newPatient = new BsPatient { Name = OuClinicScene.Tag("挂号"), Sex = "F" };
+            OuHosInfo visit = new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Now };
+
+            var result = business.SaveRegPatient(newPatient, visit);
+
+            Assert.Equal(0, result.ErrorCode);
+            string[] values = (string[])result.Returns;
+            uspHisOuPatientQry qry = clinic.GetOuPatientQry(int.Parse(values[2]));
+            Assert.Equal(newPatient.Name, qry.PatientName);
+            Assert.Equal(s.Doctor.Name, qry.DoctorName);
+            Assert.Equal(s.Location.Name, qry.LocationName);
+            Assert.Equal(int.Parse(values[0]), qry.PatId);
+            Assert.Equal(2, qry.PatientStatus);
+            Assert.False(string.IsNullOrEmpty(OuClinicScene.Reload<OuHosInfo>(qry.ID).MzRegNo));
+        }
+
+        [Fact]
+        public void BookingShowsInTheCalendarAndIsFoundAsARepeat()
+        {
+            DateTime tomorrow = DateTime.Today.AddDays(1).AddHours(9);
+            OuHosInfo booking = s.NewBooking(s.Patient, tomorrow, 3);
+
+            UspPreRegInfoQry info = clinic.GetPreRegInfoByDoctorIDTime(s.Doctor.ID, tomorrow.Date, tomorrow.Date.AddDays(1)).Single();
+
+            Assert.Equal(booking.ID, info.ID);
+            Assert.Equal(s.Patient.Name, info.PatName);
+            Assert.Equal("09:00-09:30", info.PreRegTimeSpan);
+            Assert.False(info.IsReg);
+            Assert.Equal(booking.ID, patient.CheckPatientRepeatBooking(s.Patient.ID, 3, s.Doctor.ID, tomorrow));
+        }
+
+        [Fact]
+        public void TodaysPatientListAndAllInformationWindowShowTheVisit()
+        {
+            uspHisOuPatientQry today = clinic.GetAllRegisterList(s.Location.ID, 0, true, "").Single();
+            Assert.Equal(s.Visit.ID, today.ID);
+            Assert.False(today.IsCharge);
+
+            Assert.Equal(s.Patient.ID, patient.GetUspBsPatient(s.Patient.ID, s.Location.ID).ID);
+            Assert.Equal(s.Visit.ID, business.GetOuHosInfoByID(s.Patient.ID, s.Location.ID).ID);
+            Assert.Equal(s.Visit.ID, clinic.GetAllRegisterListByPatID(s.Patient.ID).Single().ID);
+            Assert.Single(business.GetLstVistRecordByPatID(s.Patient.ID));
+        }
+
+        [Fact]
+        public void MedicalRecordIsSavedWithItsDiagnosesAndTemplateAdvice()
+        {
+            TjSuggestion template = OuClinicScene.Add(new TjSuggestion { Name = "龋齿", DiseaseCode = "K02", Suggestion = "定期复查", IsActive = true });
+            uspHisOuPatientQry current = clinic.GetOuPatientQry(s.Visit.ID);
+            var record = new OuMedicalRecord { MzRegId = s.Visit.ID, MainInform = "牙痛三天", OnsetDate = DateTime.Today };
+            var diagnoses = new List<OuDiagnosis>
+            {
+                new OuDiagnosis { TJSuggestionId = template.ID, DiseaseCode = "K02", DiseaseName = "龋齿" },
+                new OuDiagnosis { DiseaseName = "牙龈炎" }
+            };
+            var vitals = new OuVitalSigns { PatId = s.Patient.ID, MzRegId = s.Visit.ID, Height = 170, Weight = 60 };
+
+            var result = clinic.SaveTreatmentPlanForClinic(NewPlan(current), record, diagnoses, new List<int>(), vitals);
+
+            Assert.Equal(0, result.ErrorCode);
+            OuMedicalRecord saved = OuClinicScene.Db.Get<OuMedicalRecord>(t => t.MzRegId == s.Visit.ID);
+            List<DiagnosisTempate> list = patient.GetDiagnosisList(saved.ID);
+            Assert.Equal(2, list.Count);
+            Assert.Equal("定期复查", list[0].Opinion);
+            Assert.Equal(template.ID, list[0].Id);
+            Assert.Equal("牙龈炎", list[1].Name);
+            Assert.Equal("牙痛三天", OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).MainInform);
+        }
+
+        [Fact]
+        public void PrescriptionIsSavedAndListedForTheCashierUntilCharged()
+        {
+            uspHisOuPatientQry current = clinic.GetOuPatientQry(s.Visit.ID);
+            var lines = new List<UspToothChargeRecipeDtl>
+            {
+                new UspToothChargeRecipeDtl { Name = "补牙", ItemID = 1, Amount = 2, PriceDiag = 50 },
+                new UspToothChargeRecipeDtl()
+            };
+
+            var result = clinic.SaveOuClinicDiagnosis(lines, current, s.Location.ID, 0, s.Doctor.ID, false);
+
+            Assert.Equal(0, result.ErrorCode);
+            UspOuRecipeDtl dtl = clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single();
+            Assert.Equal("补牙", dtl.ItemName);
+            Assert.Equal((int)EnumOuPatType.MedicalFee, dtl.LsRepType);
+            Assert.Single(clinic.GetTreatmentPlanByHosIDForCashier(s.Visit.ID));
+            OuClinicScene.Db.Update<OuRecipeDtl>(new { IsCharged = true }, t => t.ID == dtl.ID);
+            Assert.Empty(clinic.GetTreatmentPlanByHosIDForCashier(s.Visit.ID));
+            Assert.Equal(s.Location.ID, OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).DiagnDept);
+        }
+
+        [Fact]
+        public void TreatmentPlanIsSavedAndMarksThePhysiotherapyVisit()
+        {
+            uspHisOuPatientQry current = clinic.GetOuPatientQry(s.Visit.ID);
+            PMTreatmentPlan plan = NewPlan(current);
+            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.BCTreatment, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
+            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.BCTreatment, ItemName = "理疗", ItemId = 2, Totality = 1 });
+
+            var result = clinic.SaveTreatmentPlan(plan);
+
+            Assert.Equal(0, result.ErrorCode);
+            Assert.Equal("理疗", clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single().ItemName);
+            Assert.Equal("理疗", clinic.GetLLOuRecipeDtl(s.Visit.ID, s.Doctor.ID).Single().ItemName);
+            OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
+            Assert.True(visit.IsLL);
+            Assert.Equal(s.Location.ID, visit.DiagnDept);
+        }
+
+        [Fact]
+        public void HealthCheckResultsSummaryAndTotalCheckAreSaved()
+        {
+            BsTjLocation tjLocation = OuClinicScene.Add(new BsTjLocation { Name = OuClinicScene.Tag("内科"), IsActive = true });
+            TjSuggestion disease = OuClinicScene.Add(new TjSuggestion { Name = "高血压", Suggestion = "低盐饮食", IsActive = true });
+            TjItemRecord record = OuClinicScene.Add(new TjItemRecord { MzRegId = s.Visit.ID, PatID = s.Patient.ID, TjLocationID = tjLocation.ID, ItemName = "血压", OperTime = DateTime.Now });
+            record.TjResult = "150/95";
+            var summary = new TjSummary { Summary = "血压偏高", Suggestion = "复查", DoctorId = s.Doctor.ID, IsOver = true };
+
+            var saved = business.SaveTjItemResult(s.Visit.ID, tjLocation.ID, s.Patient.ID, new List<TjDisease>(), new List<TjItemRecord> { record }, summary, new List<TjResultImage>());
+
+            Assert.Equal(0, saved.ErrorCode);
+            uspTjItemRecordResult result = business.GetTjItemRecordResult(s.Visit.ID).Single();
+            Assert.Equal("150/95", result.TjResult);
+            Assert.Equal("血压偏高", result.Summary);
+            Assert.Equal(tjLocation.Name, result.TjLocationName);
+            Assert.Equal(s.Doctor.Name, result.DoctorName);
+
+            OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
+            visit.IsTjOver = true;
+            visit.ZjSummary = "注意血压";
+            Assert.Equal(0, business.SaveTjTotalResult(visit, new List<TjDisease> { new TjDisease { SID = disease.ID } }).ErrorCode);
+            uspTjTotalSummary total = business.GetTjTotalSummary(s.Visit.ID);
+            Assert.True(total.IsTjOver);
+            Assert.Equal("高血压", total.TotalDiagnosis);
+            Assert.Equal("低盐饮食", total.PreventingSuggestion);
+        }
+
+        [Fact]
+        public void HealthCheckFormIsSavedWithHospitalStaysAndDrugs()
+        {
+            var plan = new PMHealthCheckPlan
+            {
+                HealthCheckBase = new OuHealthCheckBase { PatId = s.Patient.ID, MzRegId = s.Visit.ID },
+                AuxiliaryCheck = new OuAuxiliaryCheck { PatId = s.Patient.ID, MzRegId = s.Visit.ID },
+                HealthCheckHit = new OuHealthCheckHit { PatId = s.Patient.ID, MzRegId = s.Visit.ID },
+                HealthCheckUse = new OuHealthCheckUse { PatId = s.Patient.ID, MzRegId = s.Visit.ID },
+                Hospitalizations = new List<OuHospitalization> { new OuHospitalization { HospitalizationType = 1 } },
+                UseDrugs = new List<OuUseDrug> { new OuUseDrug() },
+                AntiHistories = new List<OuAntiHistory>()
+            };
+
+            var result = clinic.SaveHealthCheckData(plan);
+
+            Assert.Equal(0, result.ErrorCode);
+            OuHealthCheckHit hit = OuClinicScene.Db.Get<OuHealthCheckHit>(t => t.MzRegId == s.Visit.ID);
+            OuHealthCheckUse use = OuClinicScene.Db.Get<OuHealthCheckUse>(t => t.MzRegId == s.Visit.ID);
+            Assert.Single(OuClinicScene.Db.GetList<OuHospitalization>(t => t.HealthCheckHitId == hit.ID));
+            Assert.Single(OuClinicScene.Db.GetList<OuUseDrug>(t => t.HealthCheckUseId == use.ID));
+        }
+
+        [Fact]
+        public void ConsultationAppointmentIsSavedAndShownForTheAdviser()
+        {
+            DateTime about = DateTime.Today.AddHours(10);
+            var counselor = new OuHealthCounselor { CardNo = s.Patient.CardNo, Content = "饮食咨询", AdviserId = s.Doctor.ID, LocationId = s.Location.ID, AboutTime = about, AboutStartTime = about, AboutEndTime = about.AddMinutes(30) };
+
+            var result = business.SaveHealthCounselor(counselor);
+
+            Assert.Equal(0, result.ErrorCode);
+            int id = Convert.ToInt32(result.Returns);
+            Assert.Equal("饮食咨询", business.GetHealthCounselorById(id).Content);
+            uspOuHosInfoEx shown = business.GetLstOuHosInfoExOfHealth(s.Location.ID, s.Doctor.ID, about, about).Single();
+            Assert.Equal(s.Patient.Name, shown.PatientName);
+            Assert.Equal("10:00", shown.TimeBegin);
+        }
+
+        [Fact]
+        public void FollowUpIsListedUntilDone()
+        {
+            FollowPatient follow = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other, FollowContent = "术后回访" });
+
+            Assert.Equal(follow.ID, clinic.GetNoFollowPatientList(s.Doctor.ID).Single().ID);
+            uspFollowPatient listed = business.GetFollowPatientList(DateTime.Today, DateTime.Today, (int)EnumFollowStatus.所有回访, (int)EnumFollowType.所有回访, "", s.Location.ID).Single(t => t.ID == follow.ID);
+            Assert.Equal(s.Patient.Name, listed.PatientName);
+            Assert.Equal(s.Doctor.ID, listed.DoctorID);
+            Assert.Single(business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID));
+
+            OuClinicScene.Db.Update<FollowPatient>(new { FollowStatus = (int)EnumFollowStatus.Backfeed }, t => t.ID == follow.ID);
+            Assert.Empty(clinic.GetNoFollowPatientList(s.Doctor.ID));
+        }
+
+        [Fact]
+        public void NurseStationCallsThePatientAndCancelsTheCall()
+        {
+            Assert.Equal(s.Visit.ID, business.GetLstQueueSystem(s.Location.ID, DateTime.Today, DateTime.Today, s.Doctor.ID).Single().MzRegID);
+            OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
+            visit.IsVoice = true;
+            visit.ZjOperTime = DateTime.Now.AddSeconds(60);
+            var call = new QuerySystem { MzregId = visit.ID, Name = s.Patient.Name, DoctorId = s.Doctor.ID, DoctorName = s.Doctor.Name };
+
+            Assert.Equal(0, business.VoiceQueueSystem(visit, call).ErrorCode);
+            QuerySystem saved = business.GetLstQueueSystemx(0, s.Doctor.ID).Single();
+            Assert.False(business.GetIsCanAddQuerySystem());
+
+            Assert.Equal(0, business.DeleteQueueSystem(saved).ErrorCode);
+            Assert.Empty(business.GetLstQueueSystemx(0, s.Doctor.ID));
+            Assert.False(OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).IsVoice);
+        }
+
+        [Fact]
+        public void TreatmentRecordsAreListedPerOrderAndSaved()
+        {
+            OuRecipe recipe = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = (int)EnumOuPatType.BCTreatment, RecipeTime = DateTime.Now });
+            OuRecipeDtl dtl = OuClinicScene.Add(new OuRecipeDtl { RecipeId = recipe.ID, ItemName = "针灸", LsRepType = recipe.LsRepType, Totality = 2, InputTime = DateTime.Now });
+            BsExecutiveorder order = OuClinicScene.Add(new BsExecutiveorder { Ourecipedtlid = dtl.ID });
+
+            OuRecipeDtl row = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Single();
+
+            Assert.Equal(order.ID.ToString(), row.TypeTokenCode);
+            Assert.Equal(dtl.ID, row.RecipeDtlId);
+            row.Memo = "加做一次";
+            Assert.Equal((int)EReturnValue.Success, clinic.SaveRecipeExecute(new List<OuRecipeDtl> { row }, false, s.Doctor.ID).resultCode);
+            OuRecipeDtl saved = OuClinicScene.Reload<OuRecipeDtl>(dtl.ID);
+            Assert.Equal("加做一次", saved.Memo);
+            Assert.Equal(s.Doctor.ID, saved.MemoOperID);
+            row.ClinicNo = 5;
+            Assert.Equal("保存成功！", patient.SaveOuRecipeDtl(new List<OuRecipeDtl> { row }, s.Doctor.ID));
+            Assert.Equal(5, OuClinicScene.Reload<OuRecipeDtl>(dtl.ID).ClinicNo);
+        }
+
+        [Fact]
+        public void VipChargeConfigIsReplacedAndRechargeBalancePaysACharge()
+        {
+            BsItem item = OuClinicScene.Add(new BsItem { Code = OuClinicScene.Tag("I"), Name = OuClinicScene.Tag("洁牙"), IsActive = true, PriceDiag = 200 });
+            VipChargeConfig config = OuClinicScene.Add(new VipChargeConfig { VipLevelID = 1 });
+            var items = new List<VipChargeItem> { new VipChargeItem { ItemId = item.ID, TotalCount = 3, IsDiscount = true, DiscountPrice = 150 } };
+
+            Assert.Equal(0, patient.SaveVipChargeConfig(config, items).ErrorCode);
+            VipReckoningCharge charge = patient.GetVipReckoningChargeListByVccID(config.ID).Single();
+            Assert.Equal(item.Name, charge.ItemName);
+            Assert.Equal(150, charge.DiscountPrice);
+
+            OuClinicScene.Add(new OuRecharge { PatID = s.Patient.ID, Amount = 100, Balance = 100, OperTime = DateTime.Now });
+            Assert.Equal(100, business.GetRechargeBalance(s.Patient.ID));
+            Assert.Equal(0, business.PayByRecharge(s.Patient.ID, s.Patient.CardNo, 30, s.Doctor.ID).ErrorCode);
+            Assert.Equal(70, business.GetRechargeBalance(s.Patient.ID));
+            Assert.Equal(-30, patient.GetOuRechargeListByPatID(s.Patient.ID).First().Amount);
+        }
+
+        [Fact]
+        public void DeletedVisitGoesToTheRecycleBinAndIsRestored()
+        {
+            Assert.Equal(0, patient.DelectOuHosInfo(s.Visit.ID, s.Doctor.ID).ErrorCode);
+            Assert.Empty(clinic.GetAllRegisterList(s.Location.ID, 0, true, ""));
+
+            UspRecycleItem item = patient.GetUspRecycleItem(DateTime.Today, DateTime.Now.AddMinutes(1), s.Patient.Name, 0, "病人就诊信息").Single();
+            Assert.Equal(s.Visit.ID, item.ID);
+
+            Assert.Equal(0, patient.ReductionRecycle(new List<UspRecycleItem> { item }).ErrorCode);
+            Assert.Single(clinic.GetAllRegisterList(s.Location.ID, 0, true, ""));
+        }
+    }
+}

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
+using AlneDor.Model.Parameter;
+using Proxy_AlneDor.IBusiness.OuSystem;
+using Proxy_AlneDor.IServices.OuSystem;
+using Xunit;
+
+namespace AlneDor.Tests.OuClinic
+{
+    /// <summary>
+    /// 门诊诊疗各项工作所依的规则与出错的情形（经代理与桥）
+    /// </summary>
+    [Collection("Bridge")]
+    public class OuClinicRuleTests
+    {
+        readonly ProxyFor_IOuClinicDiagnosisService clinic = new ProxyFor_IOuClinicDiagnosisService();
+        readonly ProxyFor_IServicesOuPatient patient = new ProxyFor_IServicesOuPatient();
+        readonly ProxyFor_IOuPatientBusiness business = new ProxyFor_IOuPatientBusiness();
+        readonly OuClinicScene s = new OuClinicScene();
+
+        [Fact]
+        public void RechargePaymentIsRefusedWhenTheBalanceIsShort()
+        {
+            OuClinicScene.Add(new OuRecharge { PatID = s.Patient.ID, Amount = 20, Balance = 20, OperTime = DateTime.Now });
+
+            var result = business.PayByRecharge(s.Patient.ID, s.Patient.CardNo, 30, s.Doctor.ID);
+
+            Assert.Equal(-1, result.ErrorCode);
+            Assert.Equal(20, business.GetRechargeBalance(s.Patient.ID));
+            Assert.Single(patient.GetOuRechargeListByPatID(s.Patient.ID));
+        }
+
+        [Fact]
+        public void PatientsWithHiddenIllnessAreLeftOutWithoutThePermission()
+        {
+            BsPatient hidden = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("隐私"), IsActive = true, IsHideIllness = true });
+            OuHosInfo visit = s.NewVisit(hidden, DateTime.Now);
+
+            Assert.Contains(clinic.GetAllRegisterList(s.Location.ID, 0, true, ""), t => t.ID == visit.ID);
+            Assert.DoesNotContain(clinic.GetAllRegisterList(s.Location.ID, 0, false, ""), t => t.ID == visit.ID);
+            Assert.True(business.GetOuHosInfoLstByPatID(hidden.ID, DateTime.Today).Single().IsHideIllness);
+        }
+
+        [Fact]
+        public void AnotherDoctorTakingTheVisitGetsTheFeesOfHisRegistrationType()
+        {
+            BsUser other = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = "接诊医生", IsActive = true, IsRecipe = true, RegTypeId = 7 });
+            OuClinicScene.Add(new BsRegPatAmount { RegTypeID = 7, PatTypeID = 0, RegFee = 5, DiagnoFee = 10 });
+            var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "拍片", ItemID = 3, Amount = 1 } };
+
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, other.ID, false).ErrorCode);
+
+            OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
+            Assert.Equal(other.ID, visit.DoctorId);
+            Assert.Equal(7, visit.RegTypeId);
+            Assert.Equal(5, visit.RegFee);
+            Assert.Equal(10, visit.DiagnoFee);
+        }
+
+        [Fact]
+        public void AnUsedInvoiceNumberIsReported()
+        {
+            string invoNo = OuClinicScene.Tag("F");
+            OuClinicScene.Add(new OuInvoice { InvoNo = invoNo, PatId = s.Patient.ID, MzRegId = s.Visit.ID });
+
+            Assert.Equal(-1, patient.CheckInvoNoHasBeenUse(GblInvTypeEnum.Fee, invoNo).ErrorCode);
+            Assert.Equal(0, patient.CheckInvoNoHasBeenUse(GblInvTypeEnum.Fee, OuClinicScene.Tag("F")).ErrorCode);
+        }
+
+        [Fact]
+        public void LifestyleRegistrationIsKeptOnePerPatient()
+        {
+            Assert.Equal(1, business.SaveFirstHmdDeng(new HmDeng { PatId = s.Patient.ID, OperName = "甲" }).ErrorCode);
+            Assert.Equal(1, business.SaveFirstHmdDeng(new HmDeng { PatId = s.Patient.ID, OperName = "乙" }).ErrorCode);
+
+            HmDeng saved = OuClinicScene.Db.GetList<HmDeng>(t => t.PatId == s.Patient.ID).Single();
+            Assert.Equal("乙", saved.OperName);
+        }
+
+        [Fact]
+        public void DoctorLimitAndTheNumbersAlreadyTakenAreCountedPerSlot()
+        {
+            OuClinicScene.Add(new BsDocRegType { DoctorId = s.Doctor.ID, TimeSpanId = 4, WeekDay = 2, LimitNum = 10, IsActive = true });
+            OuHosInfo first = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
+            first.TimeSpanId = 4;
+            OuClinicScene.Db.Update(first);
+            OuHosInfo cancelled = s.NewVisit(s.Patient, DateTime.Now);
+            cancelled.TimeSpanId = 4;
+            cancelled.IsCancel = 1;
+            OuClinicScene.Db.Update(cancelled);
+
+            Assert.Equal(10, business.GetDocLimitNum(s.Doctor.ID, 4, 2).Single().LimitNum);
+            Assert.Empty(business.GetDocLimitNum(s.Doctor.ID, 4, 3));
+            Assert.Single(business.GetRegOuHosInfoLst(DateTime.Now, 4, s.Location.ID, s.Doctor.ID));
+        }
+
+        [Fact]
+        public void ClearingTheBookingBinCancelsOnlyTheUsersHiddenBookings()
+        {
+            DateTime yesterday = DateTime.Today.AddDays(-1).AddHours(9);
+            OuHosInfo mine = s.NewBooking(s.Patient, yesterday, 1);
+            OuHosInfo others = s.NewBooking(s.Patient, yesterday, 2);
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperID = s.Doctor.ID, HideOperTime = DateTime.Now }, t => t.ID == mine.ID);
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperID = s.Doctor.ID + 100000, HideOperTime = DateTime.Now }, t => t.ID == others.ID);
+            Assert.Equal(2, clinic.GetOutPreRegInfoByDoctorIDTime(s.Doctor.ID, DateTime.MinValue, DateTime.Today).Count);
+
+            Assert.True(clinic.ClearOutPreRegInfo(s.Doctor.ID));
+
+            Assert.Equal(others.ID, clinic.GetOutPreRegInfoByDoctorIDTime(s.Doctor.ID, DateTime.MinValue, DateTime.Today).Single().ID);
+            Assert.Equal(1, OuClinicScene.Reload<OuHosInfo>(mine.ID).IsCancel);
+        }
+
+        [Fact]
+        public void PatientExecutionOfAnUnknownDetailFails()
+        {
+            var result = clinic.DealPatExecute(-1, true, DateTime.Now);
+
+            Assert.Equal(-1, result.ErrorCode);
+            Assert.Equal("修改失败！", result.ErrorMsg);
+        }
+
+        [Fact]
+        public void BookingPastItsTimeIsMarkedOutOfTimeAndDiagnosedVisitAsSeen()
+        {
+            OuHosInfo late = s.NewBooking(s.NewPatient(), DateTime.Today, 1);
+            OuClinicScene.Db.Update<OuHosInfo>(new { TimeEnd = "00:01" }, t => t.ID == late.ID);
+            OuClinicScene.Db.Update<OuHosInfo>(new { DiagnDept = s.Location.ID }, t => t.ID == s.Visit.ID);
+
+            List<uspHisOuPatientQry> list = clinic.GetAllRegisterList(s.Location.ID, s.Doctor.ID, true, "");
+
+            Assert.Equal((int)BookedPatientStatusEnum.OutOfTime, list.Single(t => t.ID == late.ID).BookedPatientStatus);
+            Assert.Equal(4, list.Single(t => t.ID == s.Visit.ID).PatientStatus);
+            Assert.Equal(s.Visit.ID, clinic.GetRegisterList(s.Location.ID, s.Doctor.ID, true, false, DateTime.Today, DateTime.Today.AddDays(1)).Single().ID);
+            Assert.Empty(clinic.GetRegisterList(s.Location.ID, s.Doctor.ID, false, false, DateTime.Today, DateTime.Today.AddDays(1)));
+        }
+
+        [Fact]
+        public void DeletingAPatientHidesHisVisitsAndDeletingFromTheBinRemovesThem()
+        {
+            Assert.Equal(0, patient.DelectBsPatient(s.Patient.ID, s.Doctor.ID).ErrorCode);
+            Assert.True(OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).IsHide);
+            UspRecycleItem item = patient.GetUspRecycleItem(DateTime.Today, DateTime.Now.AddMinutes(1), s.Patient.Name, 0, "病人基本信息").Single();
+
+            Assert.Equal(0, patient.DelectRecycle(new List<UspRecycleItem> { item }).ErrorCode);
+
+            Assert.Null(OuClinicScene.Reload<BsPatient>(s.Patient.ID));
+            Assert.Null(OuClinicScene.Reload<OuHosInfo>(s.Visit.ID));
+        }
+    }
+}
