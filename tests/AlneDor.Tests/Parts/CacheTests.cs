@@ -6,8 +6,9 @@ using Xunit;
 namespace AlneDor.Tests.Parts
 {
     /// <summary>
-    /// 对本机 memcached（config/Config.Cache.xml）
+    /// 对本机 memcached（config/Config.Cache.xml）。缓存的收发超时只有 500 毫秒，所以不与其他测试并行
     /// </summary>
+    [Collection("Memcached")]
     public class CacheTests
     {
         [Fact]
@@ -34,5 +35,10 @@ namespace AlneDor.Tests.Parts
         {
             Assert.Throws<Exception>(() => new CachedProxy().Delete(" "));
         }
+    }
+
+    [CollectionDefinition("Memcached", DisableParallelization = true)]
+    public class MemcachedCollection
+    {
     }
 }
