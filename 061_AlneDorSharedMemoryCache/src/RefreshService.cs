@@ -31,9 +31,9 @@ namespace AlneDor.SharedMemoryCache
         {
             if (started) return;
             if (Loaders == null) return;
+            started = true;
             Thread thread = new Thread(new ParameterizedThreadStart(DoRefresh)) { IsBackground = true };
             thread.Start(this.Loaders);
-            started = true;
         }
         public void Load()
         {
