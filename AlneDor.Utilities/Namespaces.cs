@@ -10,16 +10,6 @@ namespace AlneDor.Utilities.Cache
     }
 }
 
-namespace AlneDor.Utilities.Command
-{
-    /// <summary>
-    /// 命令
-    /// </summary>
-    static class CommandNamespace
-    {
-    }
-}
-
 namespace AlneDor.Utilities.CommonClass
 {
     /// <summary>

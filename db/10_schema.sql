@@ -460,6 +460,7 @@ CREATE TABLE IF NOT EXISTS `BsHospital` (
   `LogoIcon` mediumtext NULL,
   `Name` mediumtext NULL,
   `Phone` mediumtext NULL,
+  `ThresholdToRemindSurplusClinic` int NOT NULL DEFAULT 0,
   `UserId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
@@ -717,6 +718,7 @@ CREATE TABLE IF NOT EXISTS `BsMedicineRecommend` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `BsManufacturerID` int NOT NULL DEFAULT 0,
   `IsMaintain` tinyint(1) NOT NULL DEFAULT 0,
+  `IsSelect` tinyint(1) NOT NULL DEFAULT 0,
   `ItemName` mediumtext NULL,
   `Spec` mediumtext NULL,
   PRIMARY KEY (`ID`)
@@ -1201,7 +1203,7 @@ CREATE TABLE IF NOT EXISTS `BsVipLevel` (
 CREATE TABLE IF NOT EXISTS `BsWeChatMoney` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `DoctorId` int NOT NULL DEFAULT 0,
-  `Loctionid` mediumtext NULL,
+  `Loctionid` int NOT NULL DEFAULT 0,
   `Money` double NOT NULL DEFAULT 0,
   `Opertime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   PRIMARY KEY (`ID`)
@@ -1261,6 +1263,7 @@ CREATE TABLE IF NOT EXISTS `CKMachine` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
+  `OrderBy` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `CKMachineSample` (
@@ -1728,6 +1731,8 @@ CREATE TABLE IF NOT EXISTS `HuStockReq` (
   `OperId` int NOT NULL DEFAULT 0,
   `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `PatId` int NOT NULL DEFAULT 0,
+  `CompId` int NOT NULL DEFAULT 0,
+  `Status` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuStockReqdtl` (
@@ -2865,6 +2870,19 @@ CREATE TABLE IF NOT EXISTS `RmSplitOut` (
 );
 CREATE TABLE IF NOT EXISTS `RmStoreLog` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `RoomId` int NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `InBatchId` int NOT NULL DEFAULT 0,
+  `LsActType` int NOT NULL DEFAULT 0,
+  `HappenTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `HappenNum` double NOT NULL DEFAULT 0,
+  `BeforeStockNum` double NOT NULL DEFAULT 0,
+  `AfterStockNum` double NOT NULL DEFAULT 0,
+  `StockPrice` double NOT NULL DEFAULT 0,
+  `RetailPrice` double NOT NULL DEFAULT 0,
+  `BillNo` mediumtext NULL,
+  `Memo` mediumtext NULL,
+  `UnitId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `RmUnderline` (
@@ -2889,6 +2907,16 @@ CREATE TABLE IF NOT EXISTS `RmZyOutDtl` (
 );
 CREATE TABLE IF NOT EXISTS `Rmstores` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `RoomId` int NOT NULL DEFAULT 0,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `InBatchId` int NOT NULL DEFAULT 0,
+  `CompId` int NOT NULL DEFAULT 0,
+  `ProduceDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `LimitDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `StockNum` double NOT NULL DEFAULT 0,
+  `StockPrice` double NOT NULL DEFAULT 0,
+  `RetailPrice` double NOT NULL DEFAULT 0,
+  `UnitId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `RtCoursePerson` (
@@ -3560,6 +3588,11 @@ CREATE TABLE IF NOT EXISTS `VipReckoningCharge` (
   `HandleAmount1` double NOT NULL DEFAULT 0,
   `HandleAmount2` double NOT NULL DEFAULT 0,
   `Price` double NOT NULL DEFAULT 0,
+  PRIMARY KEY (`ID`)
+);
+CREATE TABLE IF NOT EXISTS `WestHerb` (
+  `ID` int NOT NULL AUTO_INCREMENT,
+  `CanCancel` tinyint(1) NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `YlReferralRecord` (

@@ -7,7 +7,6 @@ using AlneDor.Model.Custom;
 using AlneDor.Model;
 using AlneDor.Framework.Common;
 using AlneDor.Utilities;
-using AlneDor.Framework.Mapping;
 using AlneDor.Framework.Services;
 using AlneDor.Services.Common;
 using AlneDor.Model.Parameter;

@@ -350,16 +350,6 @@ namespace AlneDor.Client.Base.ItemsCategory
     }
 }
 
-namespace AlneDor.Client.Base.Message
-{
-    /// <summary>
-    /// 消息
-    /// </summary>
-    static class MessageNamespace
-    {
-    }
-}
-
 namespace AlneDor.Client.Base.Models
 {
     /// <summary>
@@ -436,16 +426,6 @@ namespace AlneDor.Client.Base.Reports
     /// 报表
     /// </summary>
     static class ReportsNamespace
-    {
-    }
-}
-
-namespace AlneDor.Client.Base.Request
-{
-    /// <summary>
-    /// 请求
-    /// </summary>
-    static class RequestNamespace
     {
     }
 }
@@ -626,26 +606,6 @@ namespace AlneDor.Client.CommonModel.Util.BaseClient
     /// 客户端基础工具
     /// </summary>
     static class BaseClientNamespace
-    {
-    }
-}
-
-namespace AlneDor.Client.Auxiliary
-{
-    /// <summary>
-    /// 客户端辅助
-    /// </summary>
-    static class AuxiliaryNamespace
-    {
-    }
-}
-
-namespace AlneDor.Client.Auxiliary.TempVar
-{
-    /// <summary>
-    /// 临时变量
-    /// </summary>
-    static class TempVarNamespace
     {
     }
 }

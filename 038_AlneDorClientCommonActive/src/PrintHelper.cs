@@ -11,7 +11,6 @@ using AlneDor.Reports;
 using AlneDor.Config.Common;
 using AlneDor.Config.Business;
 using AlneDor.Utilities;
-using AlneDor.Client.CommonModel;
 using AlneDor.Model.Custom.UspModel.Ou;
 using AlneDor.Model.Parameter;
 using AlneDor.Config.Service;

@@ -15,7 +15,6 @@ using AlneDor.Client.Base;
 
 using AlneDor.Model;
 using AlneDor.Utilities;
-using AlneDor.Client.CommonModel;
 
 using AlneDor.Config.Service;
 using AlneDor.Model.Custom;

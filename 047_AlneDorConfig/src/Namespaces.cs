@@ -200,16 +200,6 @@ namespace AlneDor.Config.Enum
     }
 }
 
-namespace AlneDor.Config.Enums
-{
-    /// <summary>
-    /// 枚举
-    /// </summary>
-    static class EnumsNamespace
-    {
-    }
-}
-
 namespace AlneDor.Config.Extend
 {
     /// <summary>

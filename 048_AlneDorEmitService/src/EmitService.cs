@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AlneDor.Framework.Services;
-using AlneDor.Model.COMMON;
 
 namespace AlneDor.EmitService
 {

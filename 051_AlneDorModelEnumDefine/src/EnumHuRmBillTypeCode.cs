@@ -40,6 +40,14 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 报损单
         /// </summary>
-        报损单 = 9
+        报损单 = 9,
+        /// <summary>
+        /// 其他入库
+        /// </summary>
+        OT = 10,
+        /// <summary>
+        /// 盘点
+        /// </summary>
+        YK = 11
     }
 }

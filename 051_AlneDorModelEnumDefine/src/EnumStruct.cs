@@ -22,5 +22,16 @@ namespace AlneDor.Model.EnumDefine
         /// 名称
         /// </summary>
         public string Name { get; set; }
+
+        private string _desc;
+
+        /// <summary>
+        /// 说明，未给出时为名称
+        /// </summary>
+        public string Desc
+        {
+            get { return _desc ?? Name; }
+            set { _desc = value; }
+        }
     }
 }

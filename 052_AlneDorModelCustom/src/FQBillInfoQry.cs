@@ -47,5 +47,10 @@ namespace AlneDor.Model.Custom
         /// 单位名称
         /// </summary>
         public string UnitName { get; set; }
+
+        /// <summary>
+        /// 零售金额
+        /// </summary>
+        public double TotalRetail { get; set; }
     }
 }

@@ -51,7 +51,7 @@ namespace AlneDor.Model.Custom
         /// <summary>
         /// 库存号
         /// </summary>
-        public int StockNum { get; set; }
+        public double StockNum { get; set; }
 
         /// <summary>
         /// 进价

@@ -14,7 +14,7 @@ namespace AlneDor.Model.Custom
 
         public string CardNo { get; set; }
 
-        public int GiveAmount { get; set; }
+        public double GiveAmount { get; set; }
 
         public string HospitalName { get; set; }
 

@@ -41,5 +41,15 @@ namespace AlneDor.Model.Custom
         public double TotalPrice { get; set; }
 
         public double TotalRetail { get; set; }
+
+        /// <summary>
+        /// 批号
+        /// </summary>
+        public string PNo { get; set; }
+
+        /// <summary>
+        /// 生产厂家
+        /// </summary>
+        public string ManufactureryName { get; set; }
     }
 }

@@ -18,7 +18,7 @@ namespace AlneDor.Model.Parameter
 
         public int InvoiceId { get; set; }
 
-        public int VipScoreToMoney { get; set; }
+        public double VipScoreToMoney { get; set; }
 
         public OuInvoice ouinvoice { get; set; }
 

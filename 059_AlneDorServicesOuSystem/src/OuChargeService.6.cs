@@ -6,7 +6,6 @@ using AlneDor.Model;
 using AlneDor.Model.Parameter;
 using AlneDor.Utilities;
 using AlneDor.Services.Common;
-using AlneDor.Framework.Utilities;
 using AlneDor.Model.Custom;
 
 namespace AlneDor.Services.OuSystem

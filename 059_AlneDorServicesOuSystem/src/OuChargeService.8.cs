@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
 using AlneDor.Framework.Common;
-using AlneDor.Framework.Common.Interfaces;
 using AlneDor.Framework.Exceptions;
 using AlneDor.Framework.Services;
 using AlneDor.IServices.OuSystem;

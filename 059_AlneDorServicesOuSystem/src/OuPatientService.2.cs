@@ -4,14 +4,11 @@ using AlneDor.IBusiness.OuSystem;
 using AlneDor.IServices.OuSystem;
 using AlneDor.Model;
 using AlneDor.Services.Common;
-using AlneDor.Model.Custom.OuSystem;
 using AlneDor.Model.Parameter;
 using AlneDor.IServices.Common;
 using AlneDor.EmitService;
 using System.Linq;
-using c = AlneDor.Model.Constant;
 using AlneDor.Framework.Services;
-using AlneDor.Framework.Common.Services;
 
 namespace AlneDor.Services.OuSystem
 {

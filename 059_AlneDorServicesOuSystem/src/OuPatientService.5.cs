@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using AlneDor.Framework.Services;
 using AlneDor.IServices;
 using AlneDor.Model;
-using AlneDor.Utilities.Helper;
 using AlneDor.EmitService;
 using AlneDor.IServices.Common;
 using AlneDor.Model.Custom;

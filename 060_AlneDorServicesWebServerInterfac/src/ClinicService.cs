@@ -14,7 +14,7 @@ namespace AlneDor.Services.WebServerInterface
     /// <summary>
     /// 诊所服务类
     /// </summary>
-    public class ClinicService : DBServiceBase, IClinicService
+    public partial class ClinicService : DBServiceBase, IClinicService
     {
         /// <summary>
         /// 添加诊所申请

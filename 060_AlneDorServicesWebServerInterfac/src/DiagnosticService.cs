@@ -18,7 +18,7 @@ using AlneDor.Utilities;
 
 namespace AlneDor.Services.WebServerInterface
 {
-    public class DiagnosticService : DBServiceBase, IDiagnosticService
+    public partial class DiagnosticService : DBServiceBase, IDiagnosticService
     {
         /// <summary>
         /// 根据身份证判断是否已经建立患者
@@ -335,33 +335,33 @@ namespace AlneDor.Services.WebServerInterface
 
                     foreach (int item in pmTreatmentPlan.DelRecipeIDs)
                     {
-                        _db.Delete<OuRecipe>(t => t.ID == item);
+                        Delete<OuRecipe>(t => t.ID == item);
                     }
                     #endregion
                     #region //删除中药处方
                     foreach (int item in pmTreatmentPlan.DelRecipeChinIDs)
                     {
-                        _db.Delete<OuRecipeChin>(t => t.ID == item);
+                        Delete<OuRecipeChin>(t => t.ID == item);
                     }
                     #endregion
                     #region //删除处方明细
                     foreach (int item in pmTreatmentPlan.DelRecipeDtlIDs)
                     {
-                        _db.Delete<OuRecipeDtl>(t => t.ID == item);
-                        _db.Delete<BsExecutiveorder>(t=>t.Ourecipedtlid ==item);
-                        _db.Delete<TjItemRecord>(t=>t.OuRecipeDtlID==item);
+                        Delete<OuRecipeDtl>(t => t.ID == item);
+                        Delete<BsExecutiveorder>(t=>t.Ourecipedtlid ==item);
+                        Delete<TjItemRecord>(t=>t.OuRecipeDtlID==item);
                     }
                     #endregion
                     #region//删除执行
                     foreach (int item in pmTreatmentPlan.DelExecuteIDs)
                     {
-                        _db.Delete<OuExecute>(t => t.ID == item);
+                        Delete<OuExecute>(t => t.ID == item);
                     }
                     #endregion
                     #region //删除体检汇总表
                     foreach (int item in pmTreatmentPlan.DelTjSummaryIDs)
                     {
-                        _db.Delete<TjSummary>(t => t.ID == item);
+                        Delete<TjSummary>(t => t.ID == item);
                     }
                     #endregion
                     #region //保存处方
@@ -620,7 +620,7 @@ namespace AlneDor.Services.WebServerInterface
                         }
                         hosInfo.IsTj = oldHosInfo.IsTj;
                         hosInfo.IsCharge = oldHosInfo.IsCharge;
-                        if (Update(hosInfo))
+                        if (Update(hosInfo) > 0)
                         {
                             //更新科室医生预约排班表的已预约数量
 

@@ -413,12 +413,12 @@ namespace AlneDor.WebInterface
                 _hr.Params["Mess"] = Mess;
                 _hr.Params["Name"] = Name;
                 _hr.Params["MsgType"] = MsgType;                
-                // The content parameter is added only for non-"text" message types, and only when
+                // The content bytes are added only for non-"text" message types, and only when
                 // chatContent is not null. Text messages rely on Mess alone.
                 if (MsgType!= "text")
                 {
                     if(chatContent!=null)
-                    _hr.Params["chatContent"] = chatContent.ToString();
+                    _hr.FileStream["chatContent"] = chatContent;
                 }
                 string json = _hr.Response();
                 // Only a leading "failure" makes this false.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Data;
 using System.IO;
 using System.Reflection;
@@ -29,6 +30,36 @@ namespace AlneDor.Framework.Services
         }
 
         /// <summary>
+        /// 深拷贝为指定类型（拷贝与目标类型不同时，用拷贝构造目标，如可通知集合转为列表）
+        /// </summary>
+        public static T DeepClone<T>(this object obj)
+        {
+            object clone = obj.DeepClone();
+            if (clone == null || clone is T)
+                return (T)clone;
+            return (T)Activator.CreateInstance(typeof(T), clone);
+        }
+
+        /// <summary>
+        /// 向可通知集合追加多项
+        /// </summary>
+        public static void AddRange<T>(this ObservableCollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (T item in items)
+                collection.Add(item);
+        }
+
+        /// <summary>
+        /// 带序号遍历
+        /// </summary>
+        public static void Foreach<T>(this IEnumerable<T> list, Action<T, int> action)
+        {
+            int index = 0;
+            foreach (T item in list)
+                action(item, index++);
+        }
+
+        /// <summary>
         /// 给列表中每个对象的同名属性赋同一个值
         /// </summary>
         public static void Fill<T>(this IEnumerable<T> list, string propertyName, object value)
@@ -52,6 +83,35 @@ namespace AlneDor.Framework.Services
         public static void SetPropertyValue(this object obj, string propertyName, object value)
         {
             AlneDor.Framework.Common.Common.SetPropertyValue(obj, propertyName, value);
+        }
+
+        /// <summary>
+        /// 取列表中每一项 propertyName 属性的值（字符串）
+        /// </summary>
+        public static string[] CopyTo<T>(this IEnumerable<T> list, string propertyName)
+        {
+            PropertyInfo property = typeof(T).GetProperty(propertyName);
+            var values = new List<string>();
+            foreach (T item in list)
+                values.Add(Convert.ToString(property.GetValue(item, null)));
+            return values.ToArray();
+        }
+
+        /// <summary>
+        /// 删除 propertyName 属性的值（字符串）等于 value 的项
+        /// </summary>
+        public static void Remove<T>(this List<T> list, string propertyName, string value)
+        {
+            PropertyInfo property = typeof(T).GetProperty(propertyName);
+            list.RemoveAll(t => Convert.ToString(property.GetValue(t, null)) == value);
+        }
+
+        /// <summary>
+        /// 转为可通知集合
+        /// </summary>
+        public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> list)
+        {
+            return new ObservableCollection<T>(list);
         }
 
         /// <summary>

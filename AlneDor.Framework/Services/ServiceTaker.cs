@@ -37,11 +37,18 @@ namespace AlneDor.Framework.Services
             return (T)constructor.Invoke(new[] { arg });
         }
 
+        /// <summary>
+        /// 查找与载入程序集一次只由一个线程做（Mono 下并发的 Assembly.LoadFrom 会出错）
+        /// </summary>
         static Type FindImplementation(Type contract)
         {
-            return implementations.GetOrAdd(contract, c =>
-                Search(c, AppDomain.CurrentDomain.GetAssemblies()) ?? Search(c, LoadProgramAssemblies()) ?? Search(c, AppDomain.CurrentDomain.GetAssemblies())
-                ?? throw new InvalidOperationException("没有找到实现 " + c.FullName + " 的服务"));
+            Type found;
+            if (implementations.TryGetValue(contract, out found))
+                return found;
+            lock (implementations)
+                return implementations.GetOrAdd(contract, c =>
+                    Search(c, AppDomain.CurrentDomain.GetAssemblies()) ?? Search(c, LoadProgramAssemblies()) ?? Search(c, AppDomain.CurrentDomain.GetAssemblies())
+                    ?? throw new InvalidOperationException("没有找到实现 " + c.FullName + " 的服务"));
         }
 
         /// <summary>

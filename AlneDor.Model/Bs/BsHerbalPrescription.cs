@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace AlneDor.Model
 {
@@ -8,5 +9,9 @@ namespace AlneDor.Model
     [Serializable]
     public class BsHerbalPrescription : BaseModel
     {
+        /// <summary>
+        /// 方剂的基础药
+        /// </summary>
+        public List<BsItemList> LstBase { get; set; }
     }
 }

@@ -44,6 +44,11 @@ namespace AlneDor.Model
         public string Phone { get; set; }
 
         /// <summary>
+        /// 剩余可预约次数少于此数时提醒
+        /// </summary>
+        public int ThresholdToRemindSurplusClinic { get; set; }
+
+        /// <summary>
         /// 用户
         /// </summary>
         public int UserId { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 
 namespace AlneDor.Model
 {
@@ -8,6 +9,16 @@ namespace AlneDor.Model
     [Serializable]
     public class BsItemYb : BaseModel
     {
+        public BsItemYb() { }
+
+        /// <summary>
+        /// 从数据行读取
+        /// </summary>
+        public BsItemYb(IDataReader reader)
+        {
+            Fill(reader);
+        }
+
         /// <summary>
         /// 医保编码
         /// </summary>

@@ -19,6 +19,11 @@ namespace AlneDor.Model
         public bool IsMaintain { get; set; }
 
         /// <summary>
+        /// 是否选中
+        /// </summary>
+        public bool IsSelect { get; set; }
+
+        /// <summary>
         /// 项目
         /// </summary>
         public BsItem Item { get; set; }

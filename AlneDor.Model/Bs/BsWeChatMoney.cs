@@ -16,7 +16,7 @@ namespace AlneDor.Model
         /// <summary>
         /// Loctionid
         /// </summary>
-        public string Loctionid { get; set; }
+        public int Loctionid { get; set; }
 
         /// <summary>
         /// 金额

@@ -17,5 +17,10 @@ namespace AlneDor.Model
         /// 名称
         /// </summary>
         public string Name { get; set; }
+
+        /// <summary>
+        /// 排序
+        /// </summary>
+        public int OrderBy { get; set; }
     }
 }

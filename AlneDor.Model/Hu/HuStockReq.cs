@@ -57,5 +57,15 @@ namespace AlneDor.Model
         /// 患者编号
         /// </summary>
         public int PatId { get; set; }
+
+        /// <summary>
+        /// 供应商
+        /// </summary>
+        public int CompId { get; set; }
+
+        /// <summary>
+        /// 状态（病人采购计划领用后大于0）
+        /// </summary>
+        public int Status { get; set; }
     }
 }

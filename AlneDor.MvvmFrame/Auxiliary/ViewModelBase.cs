@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Input;
 using AlneDor.Config;
+using AlneDor.Model.Custom;
 
 namespace AlneDor.MvvmFrame.Auxiliary
 {
@@ -42,6 +44,8 @@ namespace AlneDor.MvvmFrame.Auxiliary
             set
             {
                 _menuId = value;
+                if (WindowOperFunctionLoader != null)
+                    _lstUspWindowOperFunction = WindowOperFunctionLoader(value);
                 HasThisModule();
             }
         }
@@ -403,6 +407,16 @@ namespace AlneDor.MvvmFrame.Auxiliary
         public static Func<ViewModelBase, Enum, bool, bool> FunctionAccessChecker { get; set; }
 
         /// <summary>
+        /// 取当前用户在窗口（MenuId）上可用的功能，由登录后的客户端提供
+        /// </summary>
+        public static Func<int, List<uspWindowOperFunctionQry>> WindowOperFunctionLoader { get; set; }
+
+        /// <summary>
+        /// 当前用户在本模块窗口上可用的功能（设置MenuId时取得）
+        /// </summary>
+        protected List<uspWindowOperFunctionQry> _lstUspWindowOperFunction = new List<uspWindowOperFunctionQry>();
+
+        /// <summary>
         /// 当前用户能否使用模块的功能
         /// </summary>
         /// <param name="firstModule">一级模块</param>
@@ -433,6 +447,14 @@ namespace AlneDor.MvvmFrame.Auxiliary
         protected bool IsCanAccessThisModule(Enum function, bool isShowMessage)
         {
             return FunctionAccessChecker != null && FunctionAccessChecker(this, function, isShowMessage);
+        }
+
+        /// <summary>
+        /// 当前用户能否使用“一级模块/二级模块/功能”（按枚举项名称）
+        /// </summary>
+        public virtual bool GetIsCanAccessThisModuleReturn(AlneDor.Model.EnumDefine.EnumCanAccessFirstModul firstModul, AlneDor.Model.EnumDefine.EnumCanAccesTwoModul twoModul, AlneDor.Model.EnumDefine.EnumAudit audit)
+        {
+            return IsCanAccessThisModule(firstModul.ToString(), twoModul.ToString(), audit.ToString());
         }
 
         /// <summary>

@@ -1597,7 +1597,7 @@ namespace AlneDor.Client.Base.BaseControl
                     }
 
                     #region
-                    ICommonServices commonServices = Service.CommonServices;
+                    ICommonServices commonServices = Service.CommonServices.Instance;
 
                     // The loop ends only on cancel, on completion or on an exception; a null chunk
                     // or a pause goes straight back round without sleeping, so those two cases

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using AlneDor.Client.Auxiliary;
-using AlneDor.Client.Auxiliary.TempVar;
 
 namespace AlneDor.Client.Base.BaseControl
 {

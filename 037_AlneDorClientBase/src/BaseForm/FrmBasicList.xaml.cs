@@ -5,11 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using AlneDor.Client.Base.BaseForm.ViewModel;
 using AlneDor.Client.Base.BaseControl;
-using AlneDor.Config.Enums;
 using AlneDor.Model;
-using AlneDor.Client.Base.Request;
 using AlneDor.Config.Common;
-using AlneDor.Client.Base.Message;
 using AlneDor.Toolkit;
 namespace AlneDor.Client.Base.BaseForm
 {

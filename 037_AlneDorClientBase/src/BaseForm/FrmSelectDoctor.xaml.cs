@@ -9,7 +9,6 @@ using AlneDor.Config.Business;
 using AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Utilities;
-using AlneDor.Utilities.Command;
 using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.Client.Base;

@@ -59,34 +59,34 @@ namespace AlneDor.Config.Business
             return Proxy.SaveBill<Tmain, Tdetail>(mainInfo, detailList, billTypeCode, houseRoomId);
         }
 
-        #region 以EnumHuRmBillTypeCode为单据类型的调用：接口只收HuRmBillTypeCodeEnum，两套单据类型没有对应关系
+        #region 以EnumHuRmBillTypeCode为单据类型的调用：换成接口的HuRmBillTypeCodeEnum、HuActTypeEnum后调用
 
         public static int SaveBill<Tmain, Tdetail>(Tmain mainInfo, List<Tdetail> detailList, EnumHuRmBillTypeCode billTypeCode, int houseRoomId)
             where Tmain : BaseModel, new()
             where Tdetail : BaseModel, new()
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("IHuRmBillHelper.SaveBill(EnumHuRmBillTypeCode)");
+            return Proxy.SaveBill<Tmain, Tdetail>(mainInfo, detailList, ToBillTypeCode(billTypeCode), houseRoomId);
         }
 
         public static int ModifyBill<Tmain, Tdetail>(Tmain mainInfo, List<Tdetail> detailList, EnumHuRmBillTypeCode billTypeCode)
             where Tmain : BaseModel, new()
             where Tdetail : BaseModel, new()
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("IHuRmBillHelper.ModifyBill(EnumHuRmBillTypeCode)");
+            return Proxy.ModifyBill<Tmain, Tdetail>(mainInfo, detailList, ToBillTypeCode(billTypeCode));
         }
 
         public static int RemoveBill<Tmain, Tdetail>(Tmain mainInfo, List<Tdetail> detailList, EnumHuRmBillTypeCode billTypeCode)
             where Tmain : BaseModel, new()
             where Tdetail : BaseModel, new()
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("IHuRmBillHelper.RemoveBill(EnumHuRmBillTypeCode)");
+            return Proxy.RemoveBill<Tmain, Tdetail>(mainInfo, detailList, ToBillTypeCode(billTypeCode));
         }
 
         public static int HuAuthorizeBill<Tmain, Tdetail>(Tmain mainInfo, List<Tdetail> detailList, EnumHuRmBillTypeCode billTypeCode, EnumHuActType huActType, bool isOutHu, string Memo, bool IsWzHouse)
             where Tmain : BaseModel, new()
             where Tdetail : BaseModel, new()
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("IHuRmBillHelper.HuAuthorizeBill(EnumHuRmBillTypeCode, EnumHuActType)");
+            return Proxy.HuAuthorizeBill<Tmain, Tdetail>(mainInfo, detailList, ToBillTypeCode(billTypeCode), ToActType(huActType), isOutHu, Memo, IsWzHouse);
         }
 
         public static int RmAuthorizeBill<Tmain, Tdetail>(Tmain mainInfo, List<Tdetail> detailList, EnumHuRmBillTypeCode billTypeCode, EnumRmActType rmActType, bool isOutRm, string Memo)
@@ -99,36 +99,76 @@ namespace AlneDor.Config.Business
         public static int GetNextBillID<Tmain>(EnumHuRmBillTypeCode billTypeCode, KeyValuePair<int, int> TypeToId, int billID)
             where Tmain : BaseModel, new()
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("IHuRmBillHelper.GetNextBillID(EnumHuRmBillTypeCode)");
+            return Proxy.GetNextBillID<Tmain>(ToBillTypeCode(billTypeCode), TypeToId, billID);
         }
 
         public static int GetPreviousBillID<Tmain>(EnumHuRmBillTypeCode billTypeCode, KeyValuePair<int, int> TypeToId, int billID)
             where Tmain : BaseModel, new()
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("IHuRmBillHelper.GetPreviousBillID(EnumHuRmBillTypeCode)");
+            return Proxy.GetPreviousBillID<Tmain>(ToBillTypeCode(billTypeCode), TypeToId, billID);
         }
 
         public static int GetMaxBillID<Tmain>(EnumHuRmBillTypeCode billTypeCode, int houseRoomID)
             where Tmain : BaseModel, new()
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("IHuRmBillHelper.GetMaxBillID(EnumHuRmBillTypeCode)");
+            return Proxy.GetMaxBillID<Tmain>(ToBillTypeCode(billTypeCode), houseRoomID);
         }
 
         public static int GetMinBillID<Tmain>(EnumHuRmBillTypeCode billTypeCode, int houseRoomID)
             where Tmain : BaseModel, new()
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("IHuRmBillHelper.GetMinBillID(EnumHuRmBillTypeCode)");
+            return Proxy.GetMinBillID<Tmain>(ToBillTypeCode(billTypeCode), houseRoomID);
         }
 
         public static int GetBillIDForBillNo(string billNo, EnumHuRmBillTypeCode billTypeCode)
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("IHuRmBillHelper.GetBillIDForBillNo(EnumHuRmBillTypeCode)");
+            return Proxy.GetBillIDForBillNo(billNo, ToBillTypeCode(billTypeCode));
         }
 
         public static string BuildNewBillNo<Tmain>(EnumHuRmBillTypeCode billTypeCode, int houseRoomId)
             where Tmain : BaseModel, new()
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("IHuRmBillHelper.BuildNewBillNo(EnumHuRmBillTypeCode)");
+            return Proxy.BuildNewBillNo<Tmain>(ToBillTypeCode(billTypeCode), houseRoomId);
+        }
+
+        /// <summary>
+        /// 单据类型：入库、出库、退货、退库、报损、申领、采购计划、调拨
+        /// </summary>
+        private static HuRmBillTypeCodeEnum ToBillTypeCode(EnumHuRmBillTypeCode billTypeCode)
+        {
+            switch (billTypeCode)
+            {
+                case EnumHuRmBillTypeCode.RK: return HuRmBillTypeCodeEnum.HuStock;
+                case EnumHuRmBillTypeCode.CK: return HuRmBillTypeCodeEnum.HuOut;
+                case EnumHuRmBillTypeCode.TH: return HuRmBillTypeCodeEnum.HuBack;
+                case EnumHuRmBillTypeCode.TK: return HuRmBillTypeCodeEnum.RmApplyBackDrug;
+                case EnumHuRmBillTypeCode.BS:
+                case EnumHuRmBillTypeCode.报损单: return HuRmBillTypeCodeEnum.HuBS;
+                case EnumHuRmBillTypeCode.FQ: return HuRmBillTypeCodeEnum.RmAppyDrug;
+                case EnumHuRmBillTypeCode.CGJH: return HuRmBillTypeCodeEnum.HuStockReq;
+                case EnumHuRmBillTypeCode.QC: return HuRmBillTypeCodeEnum.调拨单;
+                default: throw new ArgumentOutOfRangeException("billTypeCode", billTypeCode, null);
+            }
+        }
+
+        /// <summary>
+        /// 库存操作类型（记入库存流水）
+        /// </summary>
+        private static HuActTypeEnum ToActType(EnumHuActType huActType)
+        {
+            switch (huActType)
+            {
+                case EnumHuActType.HuIn:
+                case EnumHuActType.In: return HuActTypeEnum.入库单;
+                case EnumHuActType.HuOut:
+                case EnumHuActType.Out:
+                case EnumHuActType.出库: return HuActTypeEnum.出库单;
+                case EnumHuActType.HuBackOut: return HuActTypeEnum.退库单;
+                case EnumHuActType.RmApplbackOut: return HuActTypeEnum.院内退药单;
+                case EnumHuActType.HuLoseOut: return HuActTypeEnum.报损报溢;
+                case EnumHuActType.HuCHOut: return HuActTypeEnum.调拨入库;
+                default: throw new ArgumentOutOfRangeException("huActType", huActType, null);
+            }
         }
 
         #endregion

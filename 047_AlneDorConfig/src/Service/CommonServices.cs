@@ -16,6 +16,14 @@ namespace AlneDor.Config.Service
     {
         static readonly ICommonServices Proxy = new ProxyFor_ICommonServices();
 
+        /// <summary>
+        /// 公共服务的代理（按接口直接调用时用）
+        /// </summary>
+        public static ICommonServices Instance
+        {
+            get { return Proxy; }
+        }
+
         public static ReturnValue DelectTask(TimingSendTask timingSendTask)
         {
             return Proxy.DelectTask(timingSendTask);
@@ -101,11 +109,37 @@ namespace AlneDor.Config.Service
             return Proxy.UpdateConfig();
         }
         /// <summary>
-        /// 个人最大发票号（GblInvTypeEnum为另一套发票类型，接口只收EnumGblInvType）
+        /// 个人最大发票号
         /// </summary>
         public static string GetPersonMaxInvoNo(GblInvTypeEnum invoiceType, GblInvTypeEnum invoiceTypeInit, int userId)
         {
-            throw ServiceMissing.Of("ICommonServices.GetPersonMaxInvoNo(GblInvTypeEnum, GblInvTypeEnum, int)");
+            return Proxy.GetPersonMaxInvoNo(invoiceType, invoiceTypeInit, userId);
+        }
+
+        /// <summary>
+        /// 个人最大发票号
+        /// </summary>
+        public static string GetPersonMaxInvoNo(EnumGblInvType invoiceType, EnumGblInvType invoiceTypeInit, int userId)
+        {
+            return Proxy.GetPersonMaxInvoNo(invoiceType, invoiceTypeInit, userId);
+        }
+
+        public static string GenernateBillSequenceNo(string sequenceName, string dynamicContent)
+        {
+            return Proxy.GenernateBillSequenceNo(sequenceName, dynamicContent);
+        }
+
+        public static T GetModelByID<T>(int id) where T : BaseModel, new()
+        {
+            return Proxy.GetModelByID<T>(id);
+        }
+
+        /// <summary>
+        /// 服务器上病人的文件列表（Returns为List&lt;FileSystemTempate&gt;）
+        /// </summary>
+        public static ReturnValue GetServerFileSystemList(int patId, string path)
+        {
+            return Proxy.GetServerFileSystemList(patId, path);
         }
     }
 }

@@ -10,6 +10,14 @@ namespace AlneDor.Config.Service
         static readonly AlneDor.EmitService.EmitService emit = new AlneDor.EmitService.EmitService();
 
         /// <summary>
+        /// 实体转换服务（按接口直接调用时用）
+        /// </summary>
+        public static AlneDor.Framework.Services.IEmitService Instance
+        {
+            get { return emit; }
+        }
+
+        /// <summary>
         /// 按同名属性把列表转换为另一类型
         /// </summary>
         public static List<M> ConvertTo<N, M>(List<N> list) where N : class where M : class

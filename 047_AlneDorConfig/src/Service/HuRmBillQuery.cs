@@ -14,6 +14,14 @@ namespace AlneDor.Config.Service
     {
         static readonly IHuRmBillQueryService Proxy = new ProxyFor_IHuRmBillQueryService();
 
+        /// <summary>
+        /// 医材单据查询服务的代理（按接口直接调用时用）
+        /// </summary>
+        public static IHuRmBillQueryService Instance
+        {
+            get { return Proxy; }
+        }
+
         public static List<uspApplyRecord> GetApplyRecord(DateTime beginTime, DateTime endTime, int operId, int houseId, int locationId, int itemId)
         {
             return Proxy.GetApplyRecord(beginTime, endTime, operId, houseId, locationId, itemId);
@@ -87,6 +95,11 @@ namespace AlneDor.Config.Service
         public static List<RptCKBillInfoQry> GetRptCKBillInfoQry(int Billid)
         {
             return Proxy.GetRptCKBillInfoQry(Billid);
+        }
+
+        public static List<RptCKBillInfoQry> GetRptDBBillInfoQry(int Billid)
+        {
+            return Proxy.GetRptDBBillInfoQry(Billid);
         }
 
         public static List<RptFQBillInfoQry> GetRptFQBillInfo(int Billid)

@@ -84,10 +84,30 @@ namespace AlneDor.Config.Service
             UserProfiles.LocationID = locationId;
             UserProfiles.LocationName = location == null ? string.Empty : location.Name;
 
-            UserProfiles.CurrentAuthority = new Collection<TreeClass<DisplayModule>>();
+            UserProfiles.CurrentAuthority = ToDisplayTree(Proxy.GetTreeClassList(user.RoleId));
             ViewModelBase.ModuleAccessChecker = IsCanAccessModule;
             ViewModelBase.FunctionAccessChecker = IsCanAccessFunction;
+            ViewModelBase.WindowOperFunctionLoader = menuId => CommonServices.GetUspWindowOperFunction(menuId, UserProfiles.UserID);
             return user;
+        }
+
+        /// <summary>
+        /// 角色拥有的模块（一级模块、界面、功能）转为界面模块树：编号为模块编号，标题为模块名称
+        /// </summary>
+        private static Collection<TreeClass<DisplayModule>> ToDisplayTree(Collection<TreeClass<uspRoleModuleQry>> tree)
+        {
+            Collection<TreeClass<DisplayModule>> result = new Collection<TreeClass<DisplayModule>>();
+            if (tree == null)
+                return result;
+            foreach (TreeClass<uspRoleModuleQry> node in tree.Where(t => t.Key.IsChecked))
+            {
+                result.Add(new TreeClass<DisplayModule>
+                {
+                    Key = new DisplayModule { ID = node.Key.Code, Title = node.Key.Name, EntityName = node.Key.EntityName, MenuId = node.Key.MenuId },
+                    Value = ToDisplayTree(node.Value)
+                });
+            }
+            return result;
         }
 
         /// <summary>

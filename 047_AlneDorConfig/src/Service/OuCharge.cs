@@ -165,5 +165,60 @@ namespace AlneDor.Config.Service
         {
             return Proxy.SaveLstTjItemRecord(lstTjRecord, lstImages, mzregid, code);
         }
+
+        public static List<ToothEmr> GetBeforeHistory(int PatId)
+        {
+            return Proxy.GetBeforeHistory(PatId);
+        }
+
+        public static List<ToothCaseHistory> GetBeforePatHistory(int PatId)
+        {
+            return Proxy.GetBeforePatHistory(PatId);
+        }
+
+        public static List<uspHisOuPatientQry> GetChargeInvoiceOfArrearage(PMArrearageInvoice param)
+        {
+            return Proxy.GetChargeInvoiceOfArrearage(param);
+        }
+
+        public static List<TjItemRecord> GetLstTjItemRecordByCode(string tjCode)
+        {
+            return Proxy.GetLstTjItemRecordByCode(tjCode);
+        }
+
+        public static List<TjItemRecord> GetLstTjItemRecordByMzRegId(int mzregID)
+        {
+            return Proxy.GetLstTjItemRecordByMzRegId(mzregID);
+        }
+
+        public static List<TjItemRecord> GetLstTjItemRecordByZuHeId(string zuHeId, string sex)
+        {
+            return Proxy.GetLstTjItemRecordByZuHeId(zuHeId, sex);
+        }
+
+        public static List<BsItem> GetTJItems(string sex, int locid)
+        {
+            return Proxy.GetTJItems(sex, locid);
+        }
+
+        public static List<uspHisOuPatientQry> LoadAllChargePatient(int locationID, bool isCharge, DateTime beginDate, DateTime endDate)
+        {
+            return Proxy.LoadAllChargePatient(locationID, isCharge, beginDate, endDate);
+        }
+
+        public static List<uspHisOuPatientQry> LoadChargePatientInvoce()
+        {
+            return Proxy.LoadChargePatientInvoce();
+        }
+
+        public static ReturnValue SaveOuBalance(PMSaveBalanceInfo BalanceInfo)
+        {
+            return Proxy.SaveOuBalance(BalanceInfo);
+        }
+
+        public static bool UpdateOuInvoice(int invoceId, int userId)
+        {
+            return Proxy.UpdateOuInvoice(invoceId, userId);
+        }
     }
 }

@@ -197,5 +197,40 @@ namespace AlneDor.Config.Service
         {
             return Proxy.GetAllRegisterList(locationId, doctorId, CanSeeIllness, string.Empty);
         }
+
+        public static List<AdEmr> GetAdEmr(int mzRegId)
+        {
+            return Proxy.GetAdEmr(mzRegId);
+        }
+
+        public static List<BsTjItem> GetListbstjitem(int ckmid, int classid)
+        {
+            return Proxy.GetListbstjitem(ckmid, classid);
+        }
+
+        public static List<RptToothPosition> GetToothCaseHistoryFromToothEmr(int mzRegid)
+        {
+            return Proxy.GetToothCaseHistoryFromToothEmr(mzRegid);
+        }
+
+        public static List<UspOuRecipeDtl> GetTreatmentPlanByHosIDForCashier(int ouHosInfoID)
+        {
+            return Proxy.GetTreatmentPlanByHosIDForCashier(ouHosInfoID);
+        }
+
+        public static ReturnValue SaveHealthCheckData(PMHealthCheckPlan plan)
+        {
+            return Proxy.SaveHealthCheckData(plan);
+        }
+
+        public static ReturnValue SaveQC(List<uspQCDetection> lstuspQCDetection)
+        {
+            return Proxy.SaveQC(lstuspQCDetection);
+        }
+
+        public static List<uspQCDetection> SearchQualityControl(DateTime startTime, DateTime endTime, int patid, int itemid, int CKMId, int QCstandId, string QCReagentlot)
+        {
+            return Proxy.SearchQualityControl(startTime, endTime, patid, itemid, CKMId, QCstandId, QCReagentlot);
+        }
     }
 }

@@ -104,11 +104,98 @@ namespace AlneDor.Config.Service
         }
 
         /// <summary>
-        /// 发票号是否已用（EnumGblInvType为另一套发票类型，接口只收GblInvTypeEnum）
+        /// 发票号是否已用
+        /// </summary>
+        public static ReturnValue CheckInvoNoHasBeenUse(GblInvTypeEnum invoiceType, string invoNo)
+        {
+            return Proxy.CheckInvoNoHasBeenUse(invoiceType, invoNo);
+        }
+
+        /// <summary>
+        /// 发票号是否已用（门诊收费类发票为收费发票，挂号类为挂号发票）
         /// </summary>
         public static ReturnValue CheckInvoNoHasBeenUse(EnumGblInvType invoiceType, string invoNo)
         {
-            throw ServiceMissing.Of("IServicesOuPatient.CheckInvoNoHasBeenUse(EnumGblInvType, string)");
+            return Proxy.CheckInvoNoHasBeenUse(ToGblInvType(invoiceType), invoNo);
+        }
+
+        private static GblInvTypeEnum ToGblInvType(EnumGblInvType invoiceType)
+        {
+            if (invoiceType == EnumGblInvType.chargeOutPatient || invoiceType == EnumGblInvType.outp || invoiceType == EnumGblInvType.inp)
+                return GblInvTypeEnum.Fee;
+            if (invoiceType == EnumGblInvType.seezOutPatient || invoiceType == EnumGblInvType.reg)
+                return GblInvTypeEnum.RegFee;
+            return GblInvTypeEnum.UnKnown;
+        }
+
+        public static List<VipIntegral> GetLstVipIntegralListByCardID(int cardId)
+        {
+            return Proxy.GetLstVipIntegralListByCardID(cardId);
+        }
+
+        public static DrugDistributeAll GetDrugDistributeAll(DateTime startDate, DateTime endDate, int locationId)
+        {
+            return Proxy.GetDrugDistributeAll(startDate, endDate, locationId);
+        }
+
+        public static List<OuDrugDistribute> GetOuDrugDistributeListByDate(DateTime startDate, DateTime endDate, int locationid)
+        {
+            return Proxy.GetOuDrugDistributeListByDate(startDate, endDate, locationid);
+        }
+
+        public static List<UspDistributeMedicine> GetMedicineDetailsByRecipeIdlist(int hosid, int InvoId)
+        {
+            return Proxy.GetMedicineDetailsByRecipeIdlist(hosid, InvoId);
+        }
+
+        public static List<UspDistributeMedicine> GetMedicineDetailsByRecipeIdlist(int hosid)
+        {
+            return Proxy.GetMedicineDetailsByRecipeIdlist(hosid);
+        }
+
+        public static List<OuRecipeDtl> GetByRecipeId(int recipeId, int InvoId)
+        {
+            return Proxy.GetByRecipeId(recipeId, InvoId);
+        }
+
+        public static List<UspOuRecipeDtl> GetByRecipeId(int mzRegId)
+        {
+            return Proxy.GetByRecipeId(mzRegId);
+        }
+
+        public static ReturnValue DealOuDrugDistribute(bool isDistributed, List<OuDrugDistribute> lstOuDrugDistribute, int userID, int DiagnDept)
+        {
+            return Proxy.DealOuDrugDistribute(isDistributed, lstOuDrugDistribute, userID, DiagnDept);
+        }
+
+        public static List<uspOuDoctorQry> GetBsUserWitnGroup(int locationID)
+        {
+            return Proxy.GetBsUserWitnGroup(locationID);
+        }
+
+        public static List<DiagnosisTempate> GetDiagnosisList(int mzRegId)
+        {
+            return Proxy.GetDiagnosisList(mzRegId);
+        }
+
+        public static string SaveOuRecipeDtl(List<OuRecipeDtl> recipeExecuteDtl, int operID)
+        {
+            return Proxy.SaveOuRecipeDtl(recipeExecuteDtl, operID);
+        }
+
+        public static List<UspRecycleItem> GetUspRecycleItem(DateTime begingTime, DateTime endTime, string patientName, int doctorId, string category)
+        {
+            return Proxy.GetUspRecycleItem(begingTime, endTime, patientName, doctorId, category);
+        }
+
+        public static ReturnValue DelectRecycle(List<UspRecycleItem> LstUspRecycleItem)
+        {
+            return Proxy.DelectRecycle(LstUspRecycleItem);
+        }
+
+        public static ReturnValue ReductionRecycle(List<UspRecycleItem> LstReductionRecycle)
+        {
+            return Proxy.ReductionRecycle(LstReductionRecycle);
         }
     }
 }

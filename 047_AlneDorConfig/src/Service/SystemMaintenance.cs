@@ -5,6 +5,7 @@ using AlneDor.Model;
 using Proxy_AlneDor.IServices.GblSystem;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System;
 
 namespace AlneDor.Config.Service
@@ -36,9 +37,19 @@ namespace AlneDor.Config.Service
             return Proxy.DeleteXdRpByID(id);
         }
 
+        /// <summary>
+        /// 遍历模块树：有选中子模块的模块也设为选中（在传入的树上修改，本机执行）
+        /// </summary>
         public static void ForeachRoleModule(Collection<TreeClass<uspRoleModuleQry>> TreeClassList)
         {
-            Proxy.ForeachRoleModule(TreeClassList);
+            if (TreeClassList == null)
+                return;
+            foreach (TreeClass<uspRoleModuleQry> node in TreeClassList)
+            {
+                ForeachRoleModule(node.Value);
+                if (node.Value != null && node.Value.Any(t => t.Key.IsChecked))
+                    node.Key.IsChecked = true;
+            }
         }
 
         public static List<BsLocation> GetAllLocation()
@@ -51,9 +62,39 @@ namespace AlneDor.Config.Service
             return Proxy.GetBsUserPhoto(userId);
         }
 
+        /// <summary>
+        /// 比较模块树与角色已有的模块（取自登录服务），把要增加、要删除的角色模块填入传入的两个列表，返回每项变更的日志内容
+        /// </summary>
         public static List<string> GetListuspRoleModuleQry(Collection<TreeClass<uspRoleModuleQry>> roleModuleList, GblRole SelectGblRole, List<uspGblRoleModule> _addGblRoleModuleList, List<uspGblRoleModule> _deleteGblRoleModuleList)
         {
-            return Proxy.GetListuspRoleModuleQry(roleModuleList, SelectGblRole, _addGblRoleModuleList, _deleteGblRoleModuleList);
+            List<string> lstLog = new List<string>();
+            List<int> owned = LoginServices.GetRoleModule(SelectGblRole.ID).Where(t => t.IsChecked).Select(t => t.ID).ToList();
+            foreach (uspRoleModuleQry module in GetModules(roleModuleList))
+            {
+                if (module.IsChecked && !owned.Contains(module.ID))
+                {
+                    _addGblRoleModuleList.Add(new uspGblRoleModule { RoleId = SelectGblRole.ID, ModuleId = module.ID });
+                    lstLog.Add("角色【" + SelectGblRole.Name + "】增加模块【" + module.Name + "】");
+                }
+                else if (!module.IsChecked && owned.Contains(module.ID))
+                {
+                    _deleteGblRoleModuleList.Add(new uspGblRoleModule { RoleId = SelectGblRole.ID, ModuleId = module.ID });
+                    lstLog.Add("角色【" + SelectGblRole.Name + "】删除模块【" + module.Name + "】");
+                }
+            }
+            return lstLog;
+        }
+
+        private static IEnumerable<uspRoleModuleQry> GetModules(Collection<TreeClass<uspRoleModuleQry>> tree)
+        {
+            if (tree == null)
+                yield break;
+            foreach (TreeClass<uspRoleModuleQry> node in tree)
+            {
+                yield return node.Key;
+                foreach (uspRoleModuleQry child in GetModules(node.Value))
+                    yield return child;
+            }
         }
 
         public static List<BsUser> GetLstBsUser()
@@ -114,6 +155,56 @@ namespace AlneDor.Config.Service
         public static List<TreeNodeTempate> SetTreeViewNode(int lsOpenType, int operid, int treeNodeId)
         {
             return Proxy.SetTreeViewNode(lsOpenType, operid, treeNodeId);
+        }
+
+        public static List<BsItem> GetBsItemPriceQry(int locid)
+        {
+            return Proxy.GetBsItemPriceQry(locid);
+        }
+
+        public static ReturnValue SaveSelectedLocationItem(List<BsItem> selectedItemPriceQry, int userID, int locationID)
+        {
+            return Proxy.SaveSelectedLocationItem(selectedItemPriceQry, userID, locationID);
+        }
+
+        public static List<BsTjItem> GetBsTjGroupByCode(string bsTjItemCode)
+        {
+            return Proxy.GetBsTjGroupByCode(bsTjItemCode);
+        }
+
+        public static List<BsTjItem> GetBsTjGroupByCode()
+        {
+            return Proxy.GetBsTjGroupByCode();
+        }
+
+        public static List<BsTjItem> GetBsTjGroupByCodetj(string bsTjItemCode)
+        {
+            return Proxy.GetBsTjGroupByCodetj(bsTjItemCode);
+        }
+
+        public static List<UspToothChargeRecipeDtl> GetBsXdRpRecipeDtl(int xdRpID)
+        {
+            return Proxy.GetBsXdRpRecipeDtl(xdRpID);
+        }
+
+        public static ReturnValue ModifyBsXdrp(BsXdRp xdrpInfo, List<BsXdRpDtl> lstXdrp)
+        {
+            return Proxy.ModifyBsXdrp(xdrpInfo, lstXdrp);
+        }
+
+        public static OuDaySchedule GetTimeSpanIdByOuDaySchedule(int docId, DateTime startDate)
+        {
+            return Proxy.GetTimeSpanIdByOuDaySchedule(docId, startDate);
+        }
+
+        public static List<uspTjItemRecordResult> GetTjItemQuery(DateTime startTime, DateTime endTime, string sgroupCode, string sitemCode, bool isGroup)
+        {
+            return Proxy.GetTjItemQuery(startTime, endTime, sgroupCode, sitemCode, isGroup);
+        }
+
+        public static List<uspTjItemRecordResult> GetTjItemQuery(DateTime startTime, DateTime endTime, string sgroupCode, string sitemCode, bool isGroup, int locationId)
+        {
+            return Proxy.GetTjItemQuery(startTime, endTime, sgroupCode, sitemCode, isGroup, locationId);
         }
     }
 }

@@ -20,6 +20,7 @@ namespace AlneDor.Model.Custom
         public string ExecLoc { get; set; }
         public bool IsChecked { get; set; }
         public bool IsDiscounts { get; set; }
+        public int ItemInstructionId { get; set; }
         public string Name { get; set; }
         public double OverlayAmount { get; set; }
         public string Phone { get; set; }

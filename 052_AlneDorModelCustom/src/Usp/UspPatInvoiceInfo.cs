@@ -8,8 +8,10 @@ namespace AlneDor.Model.Custom
     [Serializable]
     public class UspPatInvoiceInfo : BaseModel
     {
+        public DateTime InvoiceOperTime { get; set; }
         public int InvoId { get; set; }
         public string InvoNo { get; set; }
         public bool IsCancel { get; set; }
+        public string ItemName { get; set; }
     }
 }

@@ -20,7 +20,7 @@ namespace AlneDor.Model.Custom
         public string P2 { get; set; }
         public string P3 { get; set; }
         public string P4 { get; set; }
-        public int PriceDiag { get; set; }
+        public double PriceDiag { get; set; }
         public int RecipeDtlId { get; set; }
         public int RecipeId { get; set; }
         public double Totality { get; set; }

@@ -8,7 +8,7 @@ namespace AlneDor.Model.Custom
     [Serializable]
     public class uspBsPatient : BaseModel
     {
-        public string PatientPhoto { get; set; }
+        public byte[] PatientPhoto { get; set; }
         public string WebUserCode { get; set; }
     }
 }

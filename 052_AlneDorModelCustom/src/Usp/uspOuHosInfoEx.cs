@@ -12,6 +12,7 @@ namespace AlneDor.Model.Custom
         public string DiagRoomName { get; set; }
         public int DoctorID { get; set; }
         public string DoctorName { get; set; }
+        public bool IsHideIllness { get; set; }
         public bool IsVoice { get; set; }
         public string LongTime { get; set; }
         public int MzRegID { get; set; }

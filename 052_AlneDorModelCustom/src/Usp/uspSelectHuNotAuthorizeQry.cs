@@ -14,5 +14,15 @@ namespace AlneDor.Model.Custom
         /// 业务类型
         /// </summary>
         public int LsActType { get; set; }
+
+        /// <summary>
+        /// 进价金额
+        /// </summary>
+        public double StockTotle { get; set; }
+
+        /// <summary>
+        /// 零售金额
+        /// </summary>
+        public double RetailTotle { get; set; }
     }
 }

@@ -14,7 +14,6 @@ using AlneDor.Framework.App;
 using System.Threading;
 using AlneDor.Model.Custom;
 using AlneDor.YBInterface;
-using YBInterface.Model;
 
 namespace YBInterface
 {

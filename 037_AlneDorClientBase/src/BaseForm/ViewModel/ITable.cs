@@ -5,7 +5,6 @@ using AlneDor.Model;
 using AlneDor.Config.Common;
 using System.Windows.Documents;
 using AlneDor.Config.Service;
-using AlneDor.Config.Enum;
 using System.Windows;
 
 namespace AlneDor.Client.Base.BaseForm.ViewModel

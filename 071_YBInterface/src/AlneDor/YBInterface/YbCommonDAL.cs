@@ -18,7 +18,7 @@ namespace AlneDor.YBInterface
             get
             {
                 // Each get asks DataRepository for a helper, separate from the _sqlHelper field.
-                ISqlHelper sqlHelper = DataRepository().SqlHelper;
+                ISqlHelper sqlHelper = DataRepository.SqlHelper;
                 return sqlHelper;
             }
         }

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="src/GarriVikWebService.asmx.cs" Class="AlneDor.ApiServiceWeb.GarriVikWebService" %>

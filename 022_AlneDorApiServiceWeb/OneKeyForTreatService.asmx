@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="src/OneKeyForTreatService.asmx.cs" Class="AlneDor.ApiServiceWeb.OneKeyForTreatService" %>

@@ -1,0 +1,17 @@
+-- 门诊就诊（一级模块 1，门诊首页 TreatmentIndex 列出其下界面）：诊疗界面中没有入口的界面在此补上，管理员角色拥有这些模块。
+-- 会诊建议由门诊医生部分（043）的 FrmConsultations 提供（046 的同名界面不编入）。
+USE alnedor;
+UPDATE GblModule SET EntityName = 'AlneDor.Client.OuPatient.FrmConsultations' WHERE ID IN (104, 136);
+INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
+  (620, 'B620', '知情同意', 1, 'AlneDor.Client.Treatment.FrmConsent', 620),
+  (621, 'B621', '门诊诊疗(VeldaLix)', 1, 'AlneDor.Client.Treatment.FrmVeldaLixTreatment', 621),
+  (622, 'B622', '门诊诊疗(TorriNix)', 1, 'AlneDor.Client.Treatment.FrmTorriNixTreatment', 622),
+  (623, 'B623', '门诊诊疗(Quametor)', 1, 'AlneDor.Client.Treatment.FrmQuametorTreatment', 623),
+  (624, 'B624', '排队叫号', 1, 'AlneDor.Client.Treatment.FrmQueueSystemY', 624),
+  (625, 'B625', '检验标本', 1, 'AlneDor.Client.Treatment.FrmTheSpecimen', 625),
+  (626, 'B626', 'QC质控', 1, 'AlneDor.Client.Treatment.FrmQualityControl', 626)
+  ON DUPLICATE KEY UPDATE Name = VALUES(Name), ParentId = VALUES(ParentId), EntityName = VALUES(EntityName);
+INSERT INTO GblRoleModule (RoleId, ModuleId)
+  SELECT 1, m.ID FROM GblModule m
+   WHERE m.ID BETWEEN 620 AND 626
+     AND NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = m.ID);

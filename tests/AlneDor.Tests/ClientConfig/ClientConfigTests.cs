@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using AlneDor.Config.Business;
+using AlneDor.Config.Service;
+using AlneDor.Framework.Services;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
+using AlneDor.Tests.HuRm;
+using Proxy_AlneDor.IBusiness.HuRmSystem;
+using Xunit;
+
+namespace AlneDor.Tests.ClientConfig
+{
+    /// <summary>
+    /// 客户端服务（AlneDor.Config.Service、AlneDor.Config.Business）：权限设置的保存、单据审核，经代理与桥，按界面的调用方式（本机 MariaDB）
+    /// </summary>
+    [Collection("Bridge")]
+    public class ClientConfigTests
+    {
+        readonly DBServiceBase db = new DBServiceBase(AppSettings.ConfigDB_Key);
+
+        int NewRole()
+        {
+            return db.Add(new GblRole { Code = "t", Name = "测试角色", IsActive = true });
+        }
+
+        [Fact]
+        public void SavingRolePermissionsStoresTheTickedChanges()
+        {
+            int roleId = NewRole();
+            db.Add(new GblRoleModule { RoleId = roleId, ModuleId = 1 });
+            db.Add(new GblRoleModule { RoleId = roleId, ModuleId = 100 });
+            GblRole role = db.GetModelByID<GblRole>(roleId);
+            Collection<TreeClass<uspRoleModuleQry>> tree = LoginServices.GetTreeClassList(roleId);
+            // 权限设置界面：取消“门诊就诊”，勾选“诊疗业务”下的“QC质控”
+            TreeClass<uspRoleModuleQry> clinic = tree.Single(t => t.Key.ID == 1).Value.Single(t => t.Key.ID == 100);
+            clinic.Key.IsChecked = false;
+            TreeClass<uspRoleModuleQry> qc = tree.Single(t => t.Key.ID == 6).Value.Single(t => t.Key.ID == 134);
+            qc.Key.IsChecked = true;
+            var add = new List<uspGblRoleModule>();
+            var delete = new List<uspGblRoleModule>();
+
+            List<string> log = AlneDor.Config.Service.SystemMaintenance.GetListuspRoleModuleQry(tree, role, add, delete);
+            bool saved = LoginServices.SaveGblRoleModule(add, delete, new List<LogFieldChanged>());
+            AlneDor.Config.Service.SystemMaintenance.ForeachRoleModule(tree);
+
+            Assert.True(saved);
+            Assert.Equal(new[] { "角色【测试角色】删除模块【门诊就诊】", "角色【测试角色】增加模块【QC质控】" }, log.ToArray());
+            Assert.Equal(new[] { 1, 134 }, db.GetList<GblRoleModule>(t => t.RoleId == roleId).Select(t => t.ModuleId).OrderBy(t => t).ToArray());
+            Assert.True(tree.Single(t => t.Key.ID == 6).Key.IsChecked);
+        }
+
+        [Fact]
+        public void BillAuditScreenAuditsAnOutboundBillByItsOwnBillAndActCodes()
+        {
+            var s = new HuRmScene();
+            HuStores batch = s.Store(20);
+            var helper = new ProxyFor_IHuRmBillHelper();
+            var bill = new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
+            var lines = new List<HuOutDtl> { new HuOutDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 8, StockPrice = 2, RetailPrice = 3 } };
+            helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.物品出库单, s.House.ID);
+            HuOut saved = HuRmScene.Reload<HuOut>(helper.GetMaxBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, s.House.ID));
+            List<HuOutDtl> detail = db.GetList<HuOutDtl>(t => t.BillId == saved.ID);
+
+            // 单据审核界面（EnumHuRmBillTypeCode.CK、EnumHuActType.HuOut）
+            int audit = HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(saved, detail, EnumHuRmBillTypeCode.CK, EnumHuActType.HuOut, true, "", false);
+
+            Assert.Equal(1, audit);
+            Assert.Equal(12, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.Equal((int)HuActTypeEnum.出库单, HuRmScene.Logs(saved.BillNo).Single().LsActType);
+        }
+    }
+}

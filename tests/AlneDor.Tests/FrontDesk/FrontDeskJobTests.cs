@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using AlneDor.Config.Service;
+using AlneDor.Model;
+using AlneDor.Model.Parameter;
+using AlneDor.Tests.OuClinic;
+using Proxy_AlneDor.IBusiness.OuSystem;
+using Xunit;
+
+namespace AlneDor.Tests.FrontDesk
+{
+    /// <summary>
+    /// 前台各项工作中尚无服务端测试的：客户服务表、短信关怀的发送记录。经代理与桥，按界面的调用方式调用（本机 MariaDB）
+    /// </summary>
+    [Collection("Bridge")]
+    public class FrontDeskJobTests
+    {
+        /// <summary>
+        /// 客户服务表在病历文书中的目录
+        /// </summary>
+        const int VisitServiceCatalog = 4;
+
+        readonly ProxyFor_IOuPatientBusiness business = new ProxyFor_IOuPatientBusiness();
+        readonly OuClinicScene s = new OuClinicScene();
+
+        [Fact]
+        public void TheVisitServiceTableIsStoredWithTheVisitAndSavedAgainInPlace()
+        {
+            OuHosInfo visit = s.NewVisit(s.Patient, DateTime.Now);
+            Assert.Empty(DBClientService.GetList<InEMR>("HospId = @0 && CatalogId = @1", visit.ID, VisitServiceCatalog));
+
+            int id = DBClientService.Add(new InEMR
+            {
+                CatalogId = VisitServiceCatalog,
+                HospId = visit.ID,
+                OperId = s.Doctor.ID,
+                OperTime = DBClientService.GetServerTime(),
+                Content = new byte[] { 1, 2, 3 },
+                LocationId = s.Location.ID,
+                IsAuth = false
+            });
+
+            InEMR stored = DBClientService.GetList<InEMR>("HospId = @0 && CatalogId = @1", visit.ID, VisitServiceCatalog).Single();
+            Assert.Equal(id, stored.ID);
+            Assert.Equal(new byte[] { 1, 2, 3 }, stored.Content);
+
+            InEMR again = DBClientService.GetModelByID<InEMR>(id);
+            again.Content = new byte[] { 4, 5 };
+            again.OperTime = DBClientService.GetServerTime();
+            Assert.True(DBClientService.Update(again));
+
+            InEMR saved = DBClientService.GetList<InEMR>("HospId = @0 && CatalogId = @1", visit.ID, VisitServiceCatalog).Single();
+            Assert.Equal(id, saved.ID);
+            Assert.Equal(new byte[] { 4, 5 }, saved.Content);
+        }
+
+        [Fact]
+        public void ASentSmsIsLoggedForThePatientAtTheServerTime()
+        {
+            OuCommunicateLog log = new OuCommunicateLog
+            {
+                PatID = s.Patient.ID,
+                Name = s.Patient.Name,
+                Phone = s.Patient.Mobile,
+                Comments = OuClinicScene.Tag("复诊提醒"),
+                NotifyType = 1,
+                OperId = s.Doctor.ID
+            };
+
+            ReturnValue rv = business.SaveSmsOuCommunicateLogToDatabase(log);
+
+            Assert.Equal(0, rv.ErrorCode);
+            OuCommunicateLog saved = OuClinicScene.Reload<OuCommunicateLog>(Convert.ToInt32(rv.Returns));
+            Assert.Equal(log.Comments, saved.Comments);
+            Assert.Equal(s.Patient.ID, saved.PatID);
+            Assert.True(Math.Abs((saved.OperTime - DBClientService.GetServerTime()).TotalMinutes) < 5);
+        }
+
+        [Fact]
+        public void AMessageLogKeepsTheTimeItWasGiven()
+        {
+            DateTime sent = new DateTime(2020, 5, 6, 7, 8, 9);
+            OuCommunicateLog log = new OuCommunicateLog { PatID = s.Patient.ID, Phone = s.Patient.Mobile, Comments = OuClinicScene.Tag("微信"), NotifyType = 2, OperTime = sent };
+
+            ReturnValue rv = business.SaveSmsOuCommunicateLogToDatabase(log);
+
+            Assert.Equal(0, rv.ErrorCode);
+            Assert.Equal(sent, OuClinicScene.Reload<OuCommunicateLog>(Convert.ToInt32(rv.Returns)).OperTime);
+        }
+    }
+}

@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using AlneDor.Model.Parameter;
+using AlneDor.WebInterface;
+using DrameTix.API.Models;
+using Xunit;
+
+namespace AlneDor.Tests.Interfaces
+{
+    /// <summary>
+    /// 网站平台接口（070）：经其自身调用访问本机的平台替代服务，地址取系统参数 WebIntfHost/WebIntfPort
+    /// </summary>
+    [Collection("Bridge")]
+    public class WebInterfaceTests : IClassFixture<WebApiFixture>
+    {
+        readonly WebApiFixture api;
+        readonly UserInterface users = new UserInterface();
+
+        public WebInterfaceTests(WebApiFixture api)
+        {
+            this.api = api;
+        }
+
+        string NewPatient(string name)
+        {
+            ReturnValue rv = users.UserRegister(name, "F", "1990-01-02", "139" + new Random().Next(10000000, 99999999));
+            Assert.Equal(0, rv.ErrorCode);
+            return rv.Returns.ToString();
+        }
+
+        [Fact]
+        public void ARegisteredPatientIsReadBackAndRegisteringAgainKeepsTheCode()
+        {
+            string phone = "137" + new Random().Next(10000000, 99999999);
+            string code = users.UserRegister("张三", "F", "1990-01-02", phone).Returns.ToString();
+
+            ReturnUserIntf info = users.GetUserInfo(code);
+            Assert.Equal(0, info.ErrorCode);
+            Assert.Equal("张三", info.UserInfo.Name);
+            Assert.Equal(phone, info.UserInfo.Phone);
+            Assert.Equal(new DateTime(1990, 1, 2), info.UserInfo.BirthDate.Date);
+            Assert.Equal(code, users.UserRegister("张三", "F", "1990-01-02", phone).Returns.ToString());
+        }
+
+        [Fact]
+        public void AnUnknownUserIsAnError()
+        {
+            ReturnUserIntf info = users.GetUserInfo("nobody");
+            Assert.Equal(-1, info.ErrorCode);
+            Assert.Equal("用户不存在", info.ErrorMsg);
+        }
+
+        [Fact]
+        public void ThePatientsTemporaryQRCodeFindsThePatient()
+        {
+            ReturnValue qr = users.TempQRcode("P001", 60);
+            Assert.Equal(0, qr.ErrorCode);
+            string serial = qr.Returns.ToString().Split('/').Last();
+
+            Assert.Equal("李四", users.GetUserInfoByQR(serial).UserInfo.Name);
+            Assert.Equal(-1, users.GetUserInfoByQR("unknown").ErrorCode);
+        }
+
+        [Fact]
+        public void APlatformBookingIsFoundAndCancelledOnce()
+        {
+            string day = api.BookingDay.ToShortDateString();
+            OuHosAllInfo booking = users.GetRegInfoByCondition(day, day, "D001", "").Single(b => b.Id == 501);
+            Assert.Equal("李四", booking.PatName);
+            Assert.Equal(api.BookingDay.AddHours(9), booking.RegTime);
+            var slots = (List<OuHosInfo>)users.GetOuRegHosInfo("P001", day).Returns;
+            Assert.Equal(3, slots.Single().TimeSpanId);
+
+            Assert.Equal(0, users.CancelReservation(501).ErrorCode);
+            Assert.Empty(users.GetRegInfoByCondition(day, day, "D001", ""));
+            Assert.Equal(-1, users.CancelReservation(501).ErrorCode);
+        }
+
+        [Fact]
+        public void ABlogIsPostedModifiedRepliedToAndDeleted()
+        {
+            var blogs = new BlogInterface();
+            Assert.Equal(0, blogs.SaveBlogContent("D002", "拔牙后注意", "24小时内不要漱口").ErrorCode);
+            BlogInfo blog = ((List<BlogInfo>)blogs.GetBlogList("D002", "1", "20").Returns).Single();
+            Assert.Equal(0, blogs.ModifyBlog(blog.ID, "24小时内不要刷牙漱口", "拔牙后须知").ErrorCode);
+            Assert.Equal("拔牙后须知", ((List<BlogInfo>)blogs.GetBlogList("D002", "1", "20").Returns).Single().Title);
+
+            Assert.Equal(0, blogs.ReplyComments(0, blog.ID, "P001", "谢谢医生").ErrorCode);
+            BlogThread first = ((List<BlogThread>)blogs.GetBlogThread(blog.ID.ToString()).Returns).Single();
+            Assert.Equal("李四", first.Name);
+            Assert.Equal(0, blogs.ReplyComments(first.Id, blog.ID, "D001", "不客气").ErrorCode);
+            Assert.Equal(first.Id, ((List<BlogThread>)blogs.GetBlogThread(blog.ID.ToString()).Returns).Last().SeedId);
+
+            Assert.Equal(0, blogs.DelBlog(blog.ID).ErrorCode);
+            Assert.Empty((List<BlogInfo>)blogs.GetBlogList("D002", "1", "20").Returns);
+            Assert.Equal(-1, blogs.DelBlog(blog.ID).ErrorCode);
+        }
+
+        [Fact]
+        public void ABlogListIsPagedNewestFirst()
+        {
+            var blogs = new BlogInterface();
+            for (int i = 1; i <= 3; i++)
+                blogs.SaveBlogContent("D003", "第" + i + "篇", "内容");
+
+            var page = (List<BlogInfo>)blogs.GetBlogList("D003", "2", "2").Returns;
+            Assert.Equal("第1篇", page.Single().Title);
+        }
+
+        [Fact]
+        public void AFollowUpPlanIsUploadedAndDeleted()
+        {
+            var cases = new CaseInterface();
+            string patient = NewPatient("随访甲");
+            Assert.Equal(0, cases.AddFollow("D001", DateTime.Today.AddDays(7), "复查", 1, patient, 0, 9001, 1).ErrorCode);
+            Assert.Equal(-1, cases.AddFollow("D001", DateTime.Today, "复查", 1, "nobody", 0, 9002, 1).ErrorCode);
+
+            Assert.Equal(0, cases.DeleteFollow(9001).ErrorCode);
+            Assert.Equal(-1, cases.DeleteFollow(9001).ErrorCode);
+        }
+
+        [Fact]
+        public void ACaseHistoryIsUploadedWithItsImage()
+        {
+            string image = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
+            File.WriteAllBytes(image, new byte[] { 1, 2, 3 });
+            string patient = NewPatient("病历甲");
+
+            ReturnValue rv = new CaseInterface().UploadEmr("[{\"主诉\":\"牙痛\"}]", "D001", patient, 2, "2024-05-06", "E1",
+                new Dictionary<string, string> { { "img1", image } }, "img1.jpg");
+            File.Delete(image);
+
+            Assert.Equal(0, rv.ErrorCode);
+            Assert.Contains("\"img1\"", File.ReadAllText(api.DataFile));
+        }
+
+        [Fact]
+        public void AnOfflineMessageReachesItsReceiverUntilRead()
+        {
+            string receiver = NewPatient("消息甲");
+            Assert.True(users.SendOffMess(receiver, "pat", "D001", "doc", "[图片]", "王医生", "image", new byte[] { 7, 8 }));
+
+            OfflineMess mess = users.GetOfflinemess(receiver).Single();
+            Assert.Equal("D001", mess.UserCode);
+            Assert.Equal(new byte[] { 7, 8 }, mess.OtherMess);
+            Assert.Single(users.GetChats(receiver, "D001", DateTime.Today.ToShortDateString(), DateTime.Now.AddMinutes(1).ToString(), "pat", "doc"));
+            Assert.Equal("[图片]", users.GetChatlist(receiver, DateTime.Today.ToShortDateString()).Single().Content);
+
+            Assert.True(users.ReadOffmess(mess.MID.ToString()));
+            Assert.Empty(users.GetOfflinemess(receiver));
+        }
+
+        [Fact]
+        public void EachTextMessageUsesOneOfTheRemainingMessages()
+        {
+            int left = Convert.ToInt32(users.EnableSmgNum().Returns);
+            Assert.True(users.SendSms("13800000009", "验证码 1234"));
+            Assert.Equal(left - 1, Convert.ToInt32(users.EnableSmgNum().Returns));
+        }
+
+        [Fact]
+        public void OnlyABoundPatientGetsWeChatNotices()
+        {
+            string unbound = NewPatient("微信甲");
+            Assert.Equal("0", users.WxIsBinding("P001").Returns.ToString());
+            Assert.Equal("1", users.WxIsBinding(unbound).Returns.ToString());
+
+            Assert.Equal(0, users.NoticeToWx("P001", "明天复诊").ErrorCode);
+            Assert.Equal(-1, users.NoticeToWx(unbound, "明天复诊").ErrorCode);
+        }
+
+        [Fact]
+        public void ADoctorsSlotsAreManagedByWeChatBookingOnlyWhereSet()
+        {
+            Assert.Equal(1, new ClinicInterface().WeiXinPreSubscribAdministrate(5, 1));
+            Assert.Equal(0, new ClinicInterface().WeiXinPreSubscribAdministrate(5, 2));
+        }
+    }
+}

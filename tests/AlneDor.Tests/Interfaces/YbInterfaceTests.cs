@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using AlneDor.Framework.Services;
+using AlneDor.Model;
+using Xunit;
+using YBInterface;
+using YBInterface.SellaVio;
+
+namespace AlneDor.Tests.Interfaces
+{
+    /// <summary>
+    /// 医保接口（071 YBFuntion）：经医保中心的客户端库（替代品 stubs/HG_Interface）读卡、结算、撤销；
+    /// 中心地址取系统参数 Ybhospitalserver，指向本机一个文件夹，中心按功能号答复其中的 F.txt
+    /// </summary>
+    [Collection("Bridge")]
+    public class YbInterfaceTests : IDisposable
+    {
+        readonly DBServiceBase db = new DBServiceBase(AppSettings.ConfigDB_Key);
+        readonly string centre = Path.Combine(Path.GetTempPath(), "yb-centre-" + Guid.NewGuid().ToString("N"));
+
+        public YbInterfaceTests()
+        {
+            // 中心的客户端库须在接口程序集旁（测试运行器可能把程序集复制到别处）
+            string lib = Path.Combine(Path.GetDirectoryName(typeof(YBFuntion).Assembly.Location), "libHG_Interface.so");
+            if (!File.Exists(lib))
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libHG_Interface.so"), lib);
+            Directory.CreateDirectory(centre);
+            SetSetting("Ybhospitalserver", centre);
+            SetSetting("YbCenterCode", "430100");
+            SetSetting("YbHosptailCode", "H0001");
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(centre))
+                Directory.Delete(centre, true);
+        }
+
+        void SetSetting(string key, string value)
+        {
+            GblSetting setting = db.Get<GblSetting>("KeyNum = @0", key);
+            if (setting == null)
+                db.Add(new GblSetting { KeyNum = key, SetValue = value });
+            else
+            {
+                setting.SetValue = value;
+                setting.IsModify = true;
+                db.Update(setting);
+            }
+        }
+
+        void Answer(string function, params string[] lines)
+        {
+            File.WriteAllLines(Path.Combine(centre, function + ".txt"), lines);
+        }
+
+        string Received(string function)
+        {
+            return File.ReadAllText(Path.Combine(centre, function + ".in"));
+        }
+
+        [Fact]
+        public void ACardIsReadFromTheCentre()
+        {
+            Answer("BIZC200900", "[icinfo]", "card_no=A1001|indi_id=880012|name=李四|idcard=430102198005060011|last_balance=120.5");
+
+            ICInfoInformation card;
+            Assert.Equal("", new YBFuntion().ReadCard(out card));
+            Assert.Equal("A1001", card.card_no);
+            Assert.Equal("李四", card.name);
+            Assert.Contains("|1|biz_type=11", Received("BIZC200900"));
+            Assert.Contains("|1|oper_centerid=430100", Received("BIZC200900"));
+        }
+
+        [Fact]
+        public void ARefusedCardReadGivesTheCentresReason()
+        {
+            Answer("BIZC200900", "refuse=卡已挂失");
+
+            ICInfoInformation card;
+            Assert.Equal("Run出错：卡已挂失", new YBFuntion().ReadCard(out card));
+        }
+
+        [Fact]
+        public void NothingIsReadWhenTheCentreCannotBeReached()
+        {
+            Directory.Delete(centre, true);
+
+            ICInfoInformation card;
+            Assert.Equal("Run出错：未连接医保中心", new YBFuntion().ReadCard(out card));
+        }
+
+        [Fact]
+        public void AnOutpatientFeeIsSettledWithItsLines()
+        {
+            Answer("BIZH131104", "[BizInfo]", "serial_no=S900|fee_batch=1|insur_no=I77", "[payinfo]", "serial_no=S900|zyzje=86.00|zhzfe=30.00|sbzfje=50.00");
+            var invoice = new YbOuInvoicedtl { Indi_id = "880012", Biz_type = "11", Name = "李四" };
+            var lines = new List<YbouinvoiceXx>
+            {
+                new YbouinvoiceXx { His_item_code = "X1", His_item_name = "拔牙", Price = "50", Dosage = "1", Money = "50" },
+                new YbouinvoiceXx { His_item_code = "X2", His_item_name = "麻醉", Price = "36", Dosage = "1", Money = "36" }
+            };
+
+            List<YbOuBizinfo> biz;
+            List<YbOuPayinfo2> pay;
+            List<YbOuDetailpay> detail;
+            Assert.Equal("结算成功", new YBFuntion().UpOuFee(invoice, lines, out biz, out pay, out detail));
+            Assert.Equal("S900", biz[0].Serial_no);
+            Assert.Equal("86.00", pay[0].Zyzje);
+            string received = Received("BIZH131104");
+            Assert.Contains("|1|indi_id=880012", received);
+            Assert.Contains("feeinfo|2|his_item_code=X2", received);
+        }
+
+        [Fact]
+        public void ARefusedSettlementGivesTheCentresReason()
+        {
+            Answer("BIZH131104", "refuse=项目X2未对照");
+
+            List<YbOuBizinfo> biz;
+            List<YbOuPayinfo2> pay;
+            List<YbOuDetailpay> detail;
+            Assert.Equal("项目X2未对照", new YBFuntion().UpOuFee(new YbOuInvoicedtl { Indi_id = "880012" }, new List<YbouinvoiceXx>(), out biz, out pay, out detail));
+            Assert.Empty(biz);
+        }
+
+        [Fact]
+        public void ASettledOutpatientFeeIsCancelled()
+        {
+            Assert.Equal("取消成功", new YBFuntion().CancelUpLoadOuFee("S900", "001", "张三", "880012"));
+            Assert.Contains("|1|serial_no=S900", Received("BIZH131105"));
+
+            Answer("BIZH131105", "refuse=已结账，不能撤销");
+            Assert.Equal("已结账，不能撤销", new YBFuntion().CancelUpLoadOuFee("S900", "001", "张三", "880012"));
+        }
+    }
+}

@@ -1,0 +1,105 @@
+using System;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+using AlneDor.Framework.Services;
+using AlneDor.Model;
+using Xunit;
+
+namespace AlneDor.Tests.WebService
+{
+    /// <summary>
+    /// 网络服务（022）经 HTTP：启动网站的宿主进程（022_AlneDorApiServiceWeb/bin/AlneDor.ApiServiceWeb.Host.exe，
+    /// 地址取其配置 ApiServiceWebUrl），以 SOAP 调用一个网络方法。
+    /// 宿主代替 xsp4：本机 Debian 的 mono-xsp4 4.2 在 Mono 6.8 上启动即失败（缺 Mono.Security.Protocol.Tls 的类型）。
+    /// 放在 Bridge 集合中与其它服务测试依次运行（见 ClinicServiceTests）。
+    /// </summary>
+    [Collection("Bridge")]
+    public class ApiServiceWebTests
+    {
+        static readonly DBServiceBase Db = new DBServiceBase(AppSettings.ConfigDB_Key);
+
+        static string SiteRoot()
+        {
+            for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string root = Path.Combine(dir.FullName, "022_AlneDorApiServiceWeb");
+                if (Directory.Exists(root))
+                    return root;
+            }
+            throw new DirectoryNotFoundException("022_AlneDorApiServiceWeb");
+        }
+
+        static string Soap(string url, string method, string arguments)
+        {
+            string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
+                + "<" + method + " xmlns=\"http://his-service.example/\">" + arguments + "</" + method + "></soap:Body></soap:Envelope>";
+            using (WebClient client = new WebClient())
+            {
+                client.Encoding = Encoding.UTF8;
+                client.Headers[HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
+                client.Headers["SOAPAction"] = "\"http://his-service.example/" + method + "\"";
+                return client.UploadString(url, envelope);
+            }
+        }
+
+        [Fact]
+        public void MobileCheckWebMethodFindsTheClinicsPatientOverHttp()
+        {
+            string mobile = ClinicServiceTests.NewPhone();
+            BsPatient patient = new BsPatient { Name = "网络病人", Mobile = mobile, IsActive = true, LocationId = 1, OperTime = DateTime.Now };
+            patient.ID = Db.Add(patient);
+
+            string hostExe = Path.Combine(SiteRoot(), "bin", "AlneDor.ApiServiceWeb.Host.exe");
+            Assert.True(File.Exists(hostExe), "网站宿主未生成：" + hostExe);
+            Uri url = new Uri(ConfigurationManager.OpenExeConfiguration(hostExe).AppSettings.Settings["ApiServiceWebUrl"].Value);
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + hostExe + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process host = Process.Start(start))
+            {
+                try
+                {
+                    for (int i = 0; i < 100 && !Listening(url); i++)
+                    {
+                        if (host.HasExited)
+                            Assert.Fail("网站宿主退出了：" + host.StandardOutput.ReadToEnd());
+                        Thread.Sleep(300);
+                    }
+
+                    string answer = Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "IsExistMobile", "<Mobile>" + mobile + "</Mobile><LocationID>1</LocationID>");
+
+                    XElement result = XDocument.Parse(answer).Descendants().Single(e => e.Name.LocalName == "IsExistMobileResult");
+                    Assert.Equal("0", result.Elements().Single(e => e.Name.LocalName == "ErrorCode").Value);
+                    Assert.Equal("true", result.Elements().Single(e => e.Name.LocalName == "Returns").Value);
+                }
+                finally
+                {
+                    host.Kill();
+                    host.WaitForExit();
+                }
+            }
+        }
+
+        static bool Listening(Uri url)
+        {
+            try
+            {
+                using (TcpClient client = new TcpClient())
+                {
+                    client.Connect(url.Host, url.Port);
+                    return true;
+                }
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using System.Text;
+using AlneDor.Framework.Services;
+using AlneDor.Model;
+using AlneDor.Model.Parameter;
+using AlneDor.Services.WebServerInterface;
+using Xunit;
+
+namespace AlneDor.Tests.WebService
+{
+    /// <summary>
+    /// 诊所入驻申请（ClinicService，网络服务 GarriVikWebService 直接创建并调用它）：本机 MariaDB
+    /// 放在 Bridge 集合中与其它服务测试依次运行：Mono 上几个线程同时首次经 ServiceTaker 载入程序集会出错
+    /// </summary>
+    [Collection("Bridge")]
+    public class ClinicServiceTests
+    {
+        static readonly DBServiceBase Db = new DBServiceBase(AppSettings.ConfigDB_Key);
+        readonly ClinicService clinic = new ClinicService();
+
+        static string Tag(string head)
+        {
+            return head + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        /// <summary>
+        /// 未用过的手机号
+        /// </summary>
+        public static string NewPhone()
+        {
+            return "19" + (Math.Abs(Guid.NewGuid().GetHashCode()) % 1000000000).ToString("D9");
+        }
+
+        ReturnValue Request(string name, string phone)
+        {
+            byte[] paper = Encoding.Unicode.GetBytes("证");
+            return clinic.AddClinicRequest(paper, "clinic@example.com", paper, "张医生", phone, name, 1, 2, 3, "中山路1号");
+        }
+
+        [Fact]
+        public void ClinicRequestCreatesTheClinicItsAdminAndWarehouse()
+        {
+            string name = Tag("诊所");
+            string phone = NewPhone();
+
+            ReturnValue result = Request(name, phone);
+
+            Assert.Equal(0, result.ErrorCode);
+            Assert.Equal("已发送诊所申请", result.ErrorMsg);
+            int locationId = (int)result.Returns;
+            Assert.Equal(name, Db.GetModelByID<BsLocation>(locationId).Name);
+            BsUser admin = Db.Get<BsUser>(t => t.Mobile == phone);
+            Assert.Equal(phone, admin.Code);
+            Assert.Equal(locationId, admin.LocationId);
+            Assert.Equal(clinic.GetClinicAdminRoleId(), admin.RoleId);
+            Assert.Single(Db.GetList<BsUserRole>(t => t.OperId == admin.ID && t.RoleId == admin.RoleId));
+            Assert.Single(Db.GetList<BsUserLocation>(t => t.OperId == admin.ID && t.LocationId == locationId));
+            Assert.Equal(name + "仓库", Db.Get<BsHouse>(t => t.LocationID == locationId).Name);
+        }
+
+        [Fact]
+        public void ClinicRequestIsTurnedAwayForATakenNameOrAdminPhone()
+        {
+            string name = Tag("诊所");
+            string phone = NewPhone();
+            Request(name, phone);
+
+            ReturnValue sameName = Request(name, NewPhone());
+            ReturnValue samePhone = Request(Tag("诊所"), phone);
+
+            Assert.Equal("诊所名称已存在", sameName.ErrorMsg);
+            Assert.Null(sameName.Returns);
+            Assert.Equal("诊所管理员手机号码已经存在", samePhone.ErrorMsg);
+            Assert.Null(samePhone.Returns);
+            Assert.Single(Db.GetList<BsLocation>(t => t.Name == name));
+            Assert.Single(Db.GetList<BsUser>(t => t.Mobile == phone));
+        }
+    }
+}
