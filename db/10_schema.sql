@@ -1996,6 +1996,8 @@ CREATE TABLE IF NOT EXISTS `OuDaySchedule` (
   `ScheduleDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `StopOperID` int NOT NULL DEFAULT 0,
   `TimeSpanId` int NOT NULL DEFAULT 0,
+  `TotalNum` int NOT NULL DEFAULT 0,
+  `BookLimitNum` int NOT NULL DEFAULT 0,
   `WeekPlanID` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );

@@ -56,6 +56,20 @@ namespace AlneDor.Client.Base
             isClosed = frmMessageBox.IsClosed;
             return dynamic;
         }
+        /// <summary>
+        /// 显示方法，是、否按钮用给定的文字
+        /// </summary>
+        public static bool? ShowDialog(string messageBoxText, string caption, string yesText, string noText)
+        {
+            if (UserProfiles.IsProcessTestMode)
+            {
+                return true;
+            }
+            var frmMessageBox = new FrmMessageBox { MessageBoxText = messageBoxText, Caption = caption };
+            frmMessageBox.btnYes.Content = yesText;
+            frmMessageBox.btnNo.Content = noText;
+            return frmMessageBox.ShowDialog();
+        }
         #region 属性
 
         /// <summary>

@@ -2,16 +2,11 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using AlneDor.Client.Base;
-using AlneDor.UI.Controls;
 using AlneDor.Utilities.XmlConfig;
-using AlneDor.UI.Controls.WPFMessageBox;
-using AlneDor.Model.CommonModel;
 using AlneDor.IServices;
 using AlneDor.Framework.Services;
 using AlneDor.Client.Base.BaseControl;
-using AlneDor.Model.Custom.OuPatient;
 using AlneDor.Utilities.ConvertHelper;
-using AlneDor.Client.Base.Common;
 using AlneDor.ViewModel.FrontDesk;
 using AlneDor.Utilities.DataValidate;
 

@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Toolkit;
 using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
-using AlneDor.IServices.OuSystem.Parameter;
 
 namespace AlneDor.Client.FrontDesk
 {

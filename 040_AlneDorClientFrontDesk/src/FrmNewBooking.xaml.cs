@@ -8,6 +8,7 @@ using System.Windows.Media.Animation;
 using System.Text.RegularExpressions;
 using System.Text;
 using AlneDor.ViewModel.FrontDesk;
+using AlneDor.ViewModel.OuPatient;
 using AlneDor.Framework.Services;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Toolkit.Telerik.Windows.Controls;

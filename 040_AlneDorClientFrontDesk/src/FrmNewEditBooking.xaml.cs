@@ -4,6 +4,7 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using AlneDor.ViewModel.FrontDesk;
+using AlneDor.ViewModel.OuPatient;
 
 namespace AlneDor.Client.FrontDesk
 {

@@ -26,7 +26,7 @@ namespace AlneDor.Client.FrontDesk
             this.Height = 475;
             // The view model comes from ViewModelManager rather than being created by this window,
             // so btnClose_Click puts its flags back before closing.
-            _vm = ViewModelManager.Instance.FrmSendMessageAndAegisViewModel;
+            _vm = AlneDor.ViewModel.FrontDesk.ViewModelManager.Instance.FrmSendMessageAndAegisViewModel;
             this.DataContext = _vm;
 
             _vm.IsBatchSendMsm = IsSendMs;

@@ -9,13 +9,14 @@ using System.Windows.Media.Imaging;
 using AlneDor.Utilities;
 using AlneDor.ViewModel.FrontDesk;
 using AlneDor.Config.Common;
-using AlneDor.Client.OuPatient;
+using AlneDor.ViewModel.OuPatient;
 using AlneDor.Client.Base;
 using AlneDor.Framework.Services;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Model;
 using AlneDor.Config;
 using System.Text;
+using FileHelper = AlneDor.Config.Common.FileHelper;
 
 namespace AlneDor.Client.FrontDesk
 {

@@ -6,8 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using AlneDor.Client.Base;
-using AlneDor.Client.PrintFrm;
-using AlneDor.Client.SystemMaintenance;
 using AlneDor.Model.Custom;
 using AlneDor.ViewModel.FrontDesk;
 using EG = AlneDor.Client.Base.BaseControl.EntGrid;
@@ -22,7 +20,7 @@ namespace AlneDor.Client.FrontDesk
 {
     public partial class Nurseindex : UserControl
     {
-        private AlneDor.ViewModel.FrontDesk.BookingViewModel _ViewModel;
+        private AlneDor.ViewModel.OuPatient.BookingViewModel _ViewModel;
         public Nurseindex()
         {
             InitializeComponent();
@@ -72,7 +70,7 @@ namespace AlneDor.Client.FrontDesk
                     // closes the module that was open.
                     this.LayoutRootContent.Children.Clear();
                     //处理如果是打开预约排班，又没有启用排班功能，则提示
-                    if(item.EntityName == "Scheduling" && Common.Utils.GetSystemSettingEx("IsEnableSchedule") != "1")
+                    if(item.EntityName == "Scheduling" && Utils.GetSystemSettingEx("IsEnableSchedule") != "1")
                     {
                         FrmMessageRemind.Show("门诊排班没有启用。请进入【系统维护】的【本地参数配置】进行设置！");
                         return;

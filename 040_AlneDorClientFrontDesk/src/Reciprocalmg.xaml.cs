@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Input;
 using AlneDor.ViewModel.FrontDesk;
+using AlneDor.ViewModel.OuPatient;
 using System.ComponentModel;
 using System.Drawing.Printing;
 using AlneDor.MvvmFrame.Auxiliary;
@@ -76,6 +77,21 @@ namespace AlneDor.Client.FrontDesk
         }
 
         /// <summary>
+        /// 打开当前病人的客户服务表
+        /// </summary>
+        private void BtnVisitService_Click(object sender, RoutedEventArgs e)
+        {
+            if (_ViewModel.CurrentPatient == null)
+            {
+                Client.Base.FrmMessageRemind.Show("请先选择病人！");
+                return;
+            }
+            LayoutRootContent.Children.Clear();
+            FrmVisitServiceTable frmVT = new FrmVisitServiceTable(_ViewModel.CurrentPatient.ID);
+            LayoutRootContent.Children.Add(frmVT);
+        }
+
+        /// <summary>
         /// Runs before a tab closes. Setting e.Cancel keeps the tab open.
         /// </summary>
         private void tabControl_TabItemClosing(object sender, TabItemCancelEventArgs e)
@@ -117,7 +133,7 @@ namespace AlneDor.Client.FrontDesk
         {
             // SelectionChanged bubbles up from the inner lists, so only the tab control's own
             // change is handled here.
-            if (e.Source is TabControl)
+            if (e.Source is System.Windows.Controls.TabControl)
             {
                 // Clears the selection of the list on the tab just shown, so no stale item stays
                 // highlighted.

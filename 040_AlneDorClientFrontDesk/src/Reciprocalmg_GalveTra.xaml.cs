@@ -101,7 +101,7 @@ namespace AlneDor.Client.FrontDesk
         private void tabPage_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Ignores SelectionChanged events that bubble up from the inner lists.
-            if (e.Source is TabControl)
+            if (e.Source is System.Windows.Controls.TabControl)
             {
                 if (tabPage.SelectedIndex == 0)
                 {

@@ -72,7 +72,7 @@ namespace AlneDor.Client.FrontDesk
         {
             // Reacts only to the tab control itself, not to selection changes bubbling up from the
             // lists.
-            if (e.Source is TabControl)
+            if (e.Source is System.Windows.Controls.TabControl)
             {
                 if (tabPage.SelectedIndex == 0)
                 {

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using AlneDor.ViewModel.FrontDesk;
+using AlneDor.ViewModel.OuPatient;
 using AlneDor.Model;
 using AlneDor.Client.Base;
 using AlneDor.MvvmFrame.Auxiliary;

@@ -7,6 +7,7 @@ using System.Windows.Media.Animation;
 using AlneDor.Toolkit;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.FrontDesk;
+using AlneDor.ViewModel.OuPatient;
 
 namespace AlneDor.Client.FrontDesk
 {
@@ -30,7 +31,7 @@ namespace AlneDor.Client.FrontDesk
             if (!(ViewModelBase.IsCanAccessThisModule("前台咨询", "门诊排班", "编辑")))
                 return;
             OpenScheduleOudayControl();
-            _schedulingViewModel.BtnAddNewScheduleClickCommand.Execute(null);
+            _schedulingViewModel.AddNewScheduleCommand.Execute(null);
         }
 
         private void BtnBack_Click(object sender, RoutedEventArgs e)
@@ -86,7 +87,7 @@ namespace AlneDor.Client.FrontDesk
         private void MIDele_Click(object sender, RoutedEventArgs e)
         {
             MenuItem sdr = sender as MenuItem;
-            _schedulingViewModel.MenuDeleteScheduleClickCommand.Execute(sdr.Tag);
+            _schedulingViewModel.DeleteScheduleCommand.Execute(sdr.Tag);
         }
 
         private void MIStopDay_Click(object sender, RoutedEventArgs e)
@@ -104,7 +105,7 @@ namespace AlneDor.Client.FrontDesk
         private void MIModSch_Click(object sender, RoutedEventArgs e)
         {
             MenuItem sdr = sender as MenuItem;
-            _schedulingViewModel.ModifyScheduleMouseDoubleClickCommand.Execute(sdr.Tag);
+            _schedulingViewModel.ModifyScheduleCommand.Execute(sdr.Tag);
         }
 
         private void MIAdd_Click(object sender, RoutedEventArgs e)
@@ -113,7 +114,7 @@ namespace AlneDor.Client.FrontDesk
                 return;
             MenuItem sdr = sender as MenuItem;
             OpenScheduleOudayControl();
-            _schedulingViewModel.BtnAddNewScheduleClickCommand.Execute(sdr.Tag); 
+            _schedulingViewModel.AddNewScheduleCommand.Execute(sdr.Tag); 
         }
 
         private void MIDeleWeekDay_Click(object sender, RoutedEventArgs e)
@@ -125,13 +126,13 @@ namespace AlneDor.Client.FrontDesk
         private void MICopy_Click(object sender, RoutedEventArgs e)
         {
             MenuItem sdr = sender as MenuItem;
-            _schedulingViewModel.MenuCopyScheduleClickCommand.Execute(sdr.Tag);
+            _schedulingViewModel.CopyScheduleCommand.Execute(sdr.Tag);
         }
 
         private void MICopyDay_Click(object sender, RoutedEventArgs e)
         {
             MenuItem sdr = sender as MenuItem;
-            _schedulingViewModel.MenuCopyScheduleClickCommand.Execute(sdr.Tag);
+            _schedulingViewModel.CopyScheduleCommand.Execute(sdr.Tag);
         }
 
         private void lbWeekDaySchedule_PreviewMouseDown(object sender, MouseButtonEventArgs e)
@@ -143,22 +144,22 @@ namespace AlneDor.Client.FrontDesk
         private void wcSchedule_AddClick(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             OpenScheduleOudayControl();
-            _schedulingViewModel.BtnAddNewScheduleClickCommand.Execute(Convert.ToDateTime(e.NewValue)); 
+            _schedulingViewModel.AddNewScheduleCommand.Execute(Convert.ToDateTime(e.NewValue)); 
         }
 
         private void wcSchedule_CopyAllClick(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            _schedulingViewModel.MenuCopyScheduleClickCommand.Execute(Convert.ToDateTime(e.NewValue));
+            _schedulingViewModel.CopyScheduleCommand.Execute(Convert.ToDateTime(e.NewValue));
         }
 
         private void wcSchedule_DeleteAllClick(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            _schedulingViewModel.MenuDeleteScheduleClickCommand.Execute(Convert.ToDateTime(e.NewValue));
+            _schedulingViewModel.DeleteScheduleCommand.Execute(Convert.ToDateTime(e.NewValue));
         }
 
         private void wcSchedule_PasteClick(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            _schedulingViewModel.MenuPasteScheduleClickCommand.Execute(Convert.ToDateTime(e.NewValue));
+            _schedulingViewModel.PasteScheduleCommand.Execute(Convert.ToDateTime(e.NewValue));
         }
 
         private void wcSchedule_MouseMove(object sender, MouseEventArgs e)
@@ -175,27 +176,27 @@ namespace AlneDor.Client.FrontDesk
 
         private void wcDoctorSchedule_ContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
-            _schedulingViewModel.SchedulePasteClickCommand.Execute(null);
+            _schedulingViewModel.CanPasteCommand.Execute(null);
         }
 
         private void wcAdviserSchedule_AddClick(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            _schedulingViewModel.MenuAddOrModAdvScheduleClickCommand.Execute(Convert.ToDateTime(e.NewValue));
+            _schedulingViewModel.AddOrModAdvScheduleCommand.Execute(Convert.ToDateTime(e.NewValue));
         }
 
         private void wcAdviserSchedule_CopyAllClick(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            _schedulingViewModel.MenuCopyAdviserScheduleClickCommand.Execute(Convert.ToDateTime(e.NewValue));
+            _schedulingViewModel.CopyAdviserScheduleCommand.Execute(Convert.ToDateTime(e.NewValue));
         }
 
         private void wcAdviserSchedule_PasteClick(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            _schedulingViewModel.BtnPasteAdviserScheduleClickCommand.Execute(Convert.ToDateTime(e.NewValue));
+            _schedulingViewModel.PasteAdviserScheduleCommand.Execute(Convert.ToDateTime(e.NewValue));
         }
 
         private void wcAdviserSchedule_DeleteAllClick(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            _schedulingViewModel.MenuDeleteAdviserScheduleClickCommand.Execute(Convert.ToDateTime(e.NewValue));
+            _schedulingViewModel.DeleteAdviserScheduleCommand.Execute(Convert.ToDateTime(e.NewValue));
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Windows.Media.Animation;
 using System.Collections.Generic;
 
 using AlneDor.ViewModel.FrontDesk;
+using AlneDor.ViewModel.OuPatient;
 using AlneDor.Client.Base;
 using AlneDor.Config.Common;
 

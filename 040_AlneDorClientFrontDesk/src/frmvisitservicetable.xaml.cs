@@ -6,7 +6,6 @@ using System.Windows.Media.Animation;
 using System.Collections.Generic;
 using AlneDor.Config.Common;
 using AlneDor.Client.Base;
-using AlneDor.Client.OuPatient;
 using AlneDor.Config.Service;
 using AlneDor.IServices.Common;
 using AlneDor.Model;
@@ -51,7 +50,7 @@ namespace AlneDor.Client.FrontDesk
             {
                  // Only the first match of this catalog for the registration is used; any further
                  // records are ignored, so save keeps updating that one.
-                 List<InEMR>list=AlneDor.Config.Service.DBClientService.GetList<InEMR>("HospId = @0 && CatalogId = @1",this.selectOuHosInfo.ID,(int)Common.VispatientCatalogIdEMR.WEEK_EMR);
+                 List<InEMR>list=AlneDor.Config.Service.DBClientService.GetList<InEMR>("HospId = @0 && CatalogId = @1",this.selectOuHosInfo.ID,(int)VispatientCatalogIdEMR.WEEK_EMR);
                 emrEditor.UniversalBoolFunction("YOUR-EDITOR-LICENSE-KEY", "", 98, 2010100958);
                 if (this.emrEditor.UniversalBoolFunction("", "", (int)EFTOOLBARS.EFTOOLBARS_TOTAL, (int)EFTOOLBARSSUB.EFTOOLBARSSUB_STAND))
                 {

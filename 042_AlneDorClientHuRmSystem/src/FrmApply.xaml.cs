@@ -20,8 +20,7 @@ namespace AlneDor.Client.HuRmSystem
     public partial class FrmApply : UserControl
     {
         /// <summary>
-        /// View model comes from the shared FQToCKManager instance, so every FrmApply created
-        /// shares one view model and its callbacks.
+        /// Each FrmApply builds its own view model and wires its callbacks to this control.
         /// </summary>
         private FrmApplyViewModel frmApplyViewModel;
 
@@ -29,9 +28,7 @@ namespace AlneDor.Client.HuRmSystem
         {
             this.InitializeComponent();
 
-            // Each constructor rewires the shared view model's callbacks to this control, so the
-            // most recently built screen receives them.
-            this.frmApplyViewModel = FQToCKManager.Instance.FQViewModel;
+            this.frmApplyViewModel = new FrmApplyViewModel();
             this.frmApplyViewModel.ReturnPrewWindow = this.ReturnParentWindow;
             this.frmApplyViewModel.AddSetFocus = this.AddFocus;
             this.frmApplyViewModel.BsitemControlRefresh = this.BsitemControlRefresh;
@@ -53,7 +50,7 @@ namespace AlneDor.Client.HuRmSystem
         {
             this.InitializeComponent();
 
-            this.frmApplyViewModel = FQToCKManager.Instance.FQViewModel;
+            this.frmApplyViewModel = new FrmApplyViewModel();
             this.frmApplyViewModel.ReturnPrewWindow = this.ReturnParentWindow;
             this.frmApplyViewModel.AddSetFocus = this.AddFocus;
             this.frmApplyViewModel.BsitemControlRefresh = this.BsitemControlRefresh;
@@ -166,7 +163,7 @@ namespace AlneDor.Client.HuRmSystem
         /// <param name="e"></param>
         private void del(object sender, RoutedEventArgs e)
         {
-            FQToCKManager.Instance.FQViewModel.DelCommand.Execute(gridDetail);
+            this.frmApplyViewModel.DelCommand.Execute(gridDetail);
         }
 
         /// <summary>

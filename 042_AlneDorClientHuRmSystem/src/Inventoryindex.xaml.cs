@@ -3,13 +3,10 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using AlneDor.Client.Base.BaseControl;
-using AlneDor.Client.SystemMaintenance.Html;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.HuRmSystem;
-using AlneDor.Client.SystemMaintenance.SystemSetupForms;
 using AlneDor.Model.Custom;
 using AlneDor.Config;
-using AlneDor.MvvmFrame.Log;
 using System.Windows.Interop;
 
 namespace AlneDor.Client.HuRmSystem

@@ -11,7 +11,6 @@ using AlneDor.ViewModel;
 using AlneDor.ViewModel.HuRmSystem;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.Model.S00;
 using AlneDor.Client.Base.Util;
 using AlneDor.Model.Custom;
 using AlneDor.Client.SystemMaintenance;

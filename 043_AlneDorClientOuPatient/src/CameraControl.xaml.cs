@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using ObneNix.Windows.Presentation.Common;
 using ObneNix.Windows.Presentation.WebcamPlayer;
 using AlneDor.Client.Base;
 

@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using ESBasic.ObjectManagement;
 using ESBasic;
 using ESBasic.Helpers;
-using AlneDor.Client.OuPatient.Common;
 using AlneDor.Client.OuPatient;
 
 namespace AlneDor.Client.OuPatient

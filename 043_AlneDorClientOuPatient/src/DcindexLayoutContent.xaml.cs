@@ -11,14 +11,11 @@ using AlneDor.Client.Base;
 using AlneDor.Config;
 using AlneDor.ViewModel.OuPatient;
 using AlneDor.Model.Custom;
-using AlneDor.Model.MedicalExamination;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.IServices.OuSystem;
-using AlneDor.Model.OuMedicalRecords;
-using AlneDor.Model.Outpatient;
-using AlneDor.MvvmFrame.WPF;
 using AlneDor.Model;
 using System.Windows.Threading;
+using AlneDor.ViewModel.FrontDesk;
 namespace AlneDor.Client.OuPatient
 {
     public partial class DcindexLayoutContent : UserControl
@@ -35,7 +32,7 @@ namespace AlneDor.Client.OuPatient
             // Built once against LayoutRootContent. This replaces the container's RenderTransform,
             // so nothing else may set a RenderTransform on LayoutRootContent.
             layoutRootContentStoryboard = FrameworkElementOpenAnimation(LayoutRootContent);
-            _ViewModel = ViewModelManager.Instance.DcindexViewModel;
+            _ViewModel = AlneDor.ViewModel.FrontDesk.ViewModelManager.Instance.DcindexViewModel;
             this.DataContext = _ViewModel;
         }
         /// <summary>

@@ -11,6 +11,8 @@ using AlneDor.Config;
 using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.OuPatient;
+using AlneDor.Client.FrontDesk;
+using AlneDor.ViewModel.FrontDesk;
 
 namespace AlneDor.Client.OuPatient
 {
@@ -37,7 +39,7 @@ namespace AlneDor.Client.OuPatient
         public Dcindex()
         {
             InitializeComponent();
-            _viewmodel = ViewModelManager.Instance.DcindexViewModel;
+            _viewmodel = AlneDor.ViewModel.FrontDesk.ViewModelManager.Instance.DcindexViewModel;
             this.DataContext = _viewmodel;
 
         }

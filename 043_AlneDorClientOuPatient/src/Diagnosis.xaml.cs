@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using AlneDor.ViewModel.Nursing;
 using AlneDor.Utilities.WebHelper;
 using AlneDor.Utilities.Helpers;
 using System.Windows.Threading;

@@ -5,7 +5,6 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Client.Base;
 using AlneDor.ViewModel.OuPatient;
-using AlneDor.Client.OuPatient.HospitalWorkstation;
 
 namespace AlneDor.Client.OuPatient
 {

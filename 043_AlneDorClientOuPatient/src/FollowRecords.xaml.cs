@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using AlneDor.ViewModel.OuPatient;
-using AlneDor.Client.OuPatient.HospitalWorkstation;
 using AlneDor.Model.Custom;
 using AlneDor.Client.Base;
 using AlneDor.Reports;

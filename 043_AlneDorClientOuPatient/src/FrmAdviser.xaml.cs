@@ -9,7 +9,6 @@ using AlneDor.Model;
 using AlneDor.ViewModel.OuPatient;
 using AlneDor.Toolkit;
 using AlneDor.Model.Custom;
-using AlneDor.Client.OuPatient.OuPatients;
 #endregion
 
 namespace AlneDor.Client.OuPatient

@@ -16,6 +16,7 @@ using AlneDor.Model;
 using AlneDor.Model.EnumDefine;
 using AlneDor.ViewModel.OuPatient;
 using AlneDor.WebInterface;
+using AlneDor.Client.SystemMaintenance;
 
 namespace AlneDor.Client.OuPatient
 {

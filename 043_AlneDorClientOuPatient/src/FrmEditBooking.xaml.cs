@@ -9,14 +9,12 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Telerik.Windows.Controls;
 using AlneDor.Client.Base.BaseForm;
-using AlneDor.Model.OuPatient.DataView;
 using AlneDor.ViewModel.OuPatient;
 using System.Windows.Input;
 using AlneDor.Utilities.Extensions;
 using AlneDor.Client.Base;
-using AlneDor.ViewModel.OuPatient.Event;
-using AlneDor.Model.Enum;
 using System.Text.RegularExpressions;
+using AlneDor.Client.FrontDesk;
 
 namespace AlneDor.Client.OuPatient
 {

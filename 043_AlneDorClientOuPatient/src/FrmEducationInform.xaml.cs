@@ -7,20 +7,12 @@ using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.IServices.Common;
 using AlneDor.Model;
-using AlneDor.Model.Common;
 using AlneDor.Model.Custom;
-using AlneDor.Model.CustomDb;
-using AlneDor.Model.Nursing;
-using AlneDor.Model.OuMedicalRecords;
-using AlneDor.Model.Wards;
-using AlneDor.Model.WebReference;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel;
 using AlneDor.ViewModel.OuPatient;
 using AlneDor.Config;
-using AlneDor.IServices.OuPatient;
 using AlneDor.WebInterface;
-using AlneDor.Model.Outpatient;
 
 namespace AlneDor.Client.OuPatient
 {

@@ -13,6 +13,7 @@ using System.Windows.Threading;
 using AlneDor.ViewModel.OuPatient;
 
 using AlneDor.Model;
+using AlneDor.Model.Custom;
 using AlneDor.Utilities;
 using AlneDor.Client.SystemMaintenance;
 using AlneDor.Client.Base;
@@ -22,6 +23,7 @@ using AlneDor.Model.Parameter;
 using Telemedicine.Core;
 using System.Drawing.Imaging;
 using System.Windows.Markup;
+using AlneDor.Client.Treatment;
 
 namespace AlneDor.Client.OuPatient
 {

@@ -6,6 +6,8 @@ using System.Windows.Media.Animation;
 using AlneDor.ViewModel.OuPatient;
 using AlneDor.Client.SystemMaintenance;
 using AlneDor.Client.HuRmSystem;
+using AlneDor.Client.FrontDesk;
+using AlneDor.Client.Treatment;
 
 namespace AlneDor.Client.OuPatient
 {

@@ -14,7 +14,6 @@ using AlneDor.ViewModel.OuPatient;
 using AlneDor.Model;
 using AlneDor.WebInterface;
 using AlneDor.Config.Common;
-using AlneDor.Client.Reports;
 using AlneDor.Config;
 using AlneDor.Config.Service;
 using RisCaptureServer;
@@ -25,6 +24,8 @@ using System.Printing;
 using Microsoft.Reporting.WinForms;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;
+using AlneDor.Client.FrontDesk;
+using AlneDor.Client.Treatment;
 
 namespace AlneDor.Client.OuPatient
 {

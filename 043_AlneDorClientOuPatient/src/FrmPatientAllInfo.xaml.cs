@@ -8,6 +8,8 @@ using AlneDor.Client.Base;
 using AlneDor.Model;
 using AlneDor.Reports;
 using AlneDor.ViewModel.OuPatient;
+using AlneDor.Client.FrontDesk;
+using AlneDor.Model.Parameter;
 
 namespace AlneDor.Client.OuPatient
 {

@@ -5,13 +5,14 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using Microsoft.Reporting.WinForms;
-using AlneDor.Client.Common;
 using AlneDor.IServices.Common;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Reports;
 using AlneDor.Toolkit;
 using AlneDor.ViewModel.OuPatient;
+using AlneDor.Client.FrontDesk;
+using AlneDor.Model.Parameter;
 
 
 namespace AlneDor.Client.OuPatient

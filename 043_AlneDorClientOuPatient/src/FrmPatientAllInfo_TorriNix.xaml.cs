@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using AlneDor.ViewModel.OuPatient;
-using AlneDor.Client.OuPatient.HospitalWorkstation;
 using AlneDor.Model.Custom;
 using AlneDor.Client.Base;
 using AlneDor.Model;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using AlneDor.Config;
-using AlneDor.Model.OuPatient;
 using AlneDor.Model.Parameter;
 using AlneDor.ViewModel.OuPatient;
 using System;

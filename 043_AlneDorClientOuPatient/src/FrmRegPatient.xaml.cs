@@ -4,7 +4,6 @@ using System.Windows.Input;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Config;
-using AlneDor.ViewModel.BaseFrm;
 using AlneDor.ViewModel.OuPatient;
 
 namespace AlneDor.Client.OuPatient

@@ -14,6 +14,7 @@ using AlneDor.ViewModel.OuPatient;
 using AlneDor.Client.SystemMaintenance;
 using AlneDor.IServices.Common;
 using Newtonsoft.Json.Linq;
+using AlneDor.Client.FrontDesk;
 
 namespace AlneDor.Client.OuPatient
 {

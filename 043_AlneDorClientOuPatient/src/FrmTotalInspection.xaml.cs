@@ -17,7 +17,7 @@ namespace AlneDor.Client.OuPatient
         public FrmTotalInspection()
         {
             InitializeComponent();
-            this.DataContext = ViewModelManager.Instance.FrmTotalInspectionViewModel;
+            this.DataContext = AlneDor.ViewModel.Treatment.ViewModelManager.Instance.FrmTotalInspectionViewModel;
         }
 
 

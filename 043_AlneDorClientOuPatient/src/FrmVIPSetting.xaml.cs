@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using AlneDor.Client.Base;
 using ESBasic;
 using ESFramework.Client.Service;
-using AlneDor.Client.StaticData;
 using AlneDor.Client.Base.Windows;
 
 namespace AlneDor.Client.OuPatient

@@ -17,6 +17,7 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Framework.Services;
 using System.Data.SqlClient;
+using AlneDor.Client.FrontDesk;
 
 namespace AlneDor.Client.OuPatient
 {

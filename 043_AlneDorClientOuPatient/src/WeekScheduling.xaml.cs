@@ -6,12 +6,12 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using AlneDor.ViewModel.OuPatient;
 using AlneDor.Client.Base;
-using AlneDor.Client.Common;
 using Microsoft.Reporting.WinForms;
 using AlneDor.Model;
 using AlneDor.Reports;
 using AlneDor.IServices.Common;
 using ESBasic.Security;
+using AlneDor.ViewModel.FrontDesk;
 
 namespace AlneDor.Client.OuPatient
 {

@@ -6,6 +6,8 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using AlneDor.ViewModel.OuPatient;
 using AlneDor.Model.Custom;
+using AlneDor.Client.Treatment;
+using AlneDor.ViewModel.Treatment;
 
 namespace AlneDor.Client.OuPatient
 {
@@ -27,7 +29,7 @@ namespace AlneDor.Client.OuPatient
             InitializeComponent();
             // The view model is shared through ViewModelManager, so its state outlives this
             // control; the back button resets it.
-            this.vm = ViewModelManager.Instance.FrmChargeinfoViewModel;
+            this.vm = AlneDor.ViewModel.Treatment.ViewModelManager.Instance.FrmChargeinfoViewModel;
             // The view model calls back here to host GroupSelect in this control's overlay grid.
             vm.ShowGroupSelect=ShowGroupSelect;
             this.DataContext = this.vm;

@@ -4,9 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using AlneDor.Client.Base;
-using AlneDor.Client.Config;
-using AlneDor.Interfaces;
-using AlneDor.ViewModel;
 using AlneDor.Model;
 using AlneDor.Config;
 

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Application = System.Windows.Application;
 using AlneDor.ViewModel.SystemMaintenance;
+using AlneDor.ViewModel.OuPatient;
 
 namespace AlneDor.Client.SystemMaintenance
 {

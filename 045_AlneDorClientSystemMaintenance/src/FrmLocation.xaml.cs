@@ -41,7 +41,7 @@ namespace AlneDor.Client.SystemMaintenance
 			DBClientService.Update(vm.SelectBsLocation);
 			// Assigning a new collection holding the same items makes the grid rebind, so the
 			// changed audit box is redrawn.
-			vm.LocationList = new System.Collections.ObjectModel.ObservableCollection<BsLocation>(vm.LocationList);
+			vm.BsLocationObservableCollection = new System.Collections.ObjectModel.ObservableCollection<BsLocation>(vm.BsLocationObservableCollection);
 
 		}
 
@@ -49,24 +49,24 @@ namespace AlneDor.Client.SystemMaintenance
 		{
 			vm.SelectBsLocation.IsAudit = false;
 			DBClientService.Update(vm.SelectBsLocation);
-			vm.LocationList = new System.Collections.ObjectModel.ObservableCollection<BsLocation>(vm.LocationList);
+			vm.BsLocationObservableCollection = new System.Collections.ObjectModel.ObservableCollection<BsLocation>(vm.BsLocationObservableCollection);
 		}
 
 		private void Button_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
-			vm.LocationList = vm.AllLocation.Where(t => t.IsActive == vm.SearchIsActive).Where
+			vm.BsLocationObservableCollection = vm.BsLocationList.Where(t => t.IsActive == vm.IsActive).Where
 				(t => t.Name.Contains(vm.SearchString)).ToObservableCollection();
 			// A blank search text lists every clinic with the chosen active state, replacing the
 			// name-filtered result above.
 			if (string.IsNullOrWhiteSpace(vm.SearchString))
 			{
-				vm.LocationList = vm.AllLocation.Where(t => t.IsActive == vm.SearchIsActive).ToObservableCollection();
+				vm.BsLocationObservableCollection = vm.BsLocationList.Where(t => t.IsActive == vm.IsActive).ToObservableCollection();
 			}
 			// With no clinic listed, the photo is cleared so it does not show a clinic that is no
 			// longer in the list.
-			if (vm.LocationList.Count == 0)
+			if (vm.BsLocationObservableCollection.Count == 0)
 			{
-				this.vm.Photo = null;
+				this.vm.LicensePhoto = null;
 			}
 
 		}
@@ -87,7 +87,7 @@ namespace AlneDor.Client.SystemMaintenance
 				vm.SelectBsLocation.BsSpecialistNames = "";
 				vm.SelectBsLocation.BsSpecialistIDs = "";
 				// Each DeepClone hands the view model a new object so bindings see a change;
-				// afterwards the selection is a copy, not the item held in LocationList.
+				// afterwards the selection is a copy, not the item held in BsLocationObservableCollection.
 				vm.SelectBsLocation = vm.SelectBsLocation.DeepClone() as BsLocation;
 				// Chosen specialist IDs are joined with "|"; IDs 3 and 7 give "3|7", and an empty
 				// choice gives "".

@@ -12,7 +12,7 @@ namespace AlneDor.Client.SystemMaintenance
         {
             InitializeComponent();
             // This window always builds its view model with the argument 0.
-            DataContext = new AlneDor.ViewModel.SystemMaintenance.FrmQCDetectionViewModel(0);
+            DataContext = new AlneDor.ViewModel.OuPatient.FrmQCDetectionViewModel(0);
         }
     }
 }

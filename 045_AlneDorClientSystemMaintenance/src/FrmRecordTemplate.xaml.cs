@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using AlneDor.ViewModel.SystemMaintenance;
 using AlneDor.ViewModel.OuPatient;
+using ViewModelManager = AlneDor.ViewModel.OuPatient.ViewModelManager;
 
 namespace AlneDor.Client.SystemMaintenance
 {

@@ -100,7 +100,7 @@ namespace AlneDor.Client.SystemMaintenance
 
         private void SelectLogin_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            SelectLogin rt = new SelectLogin(_FrmStaffMaintainViewModel.LocationIDs);
+            SelectLogin rt = new SelectLogin("选择可登录", _FrmStaffMaintainViewModel.LocationIDs, _FrmStaffMaintainViewModel.BsLocationList);
             if (rt.ShowDialog() == true)
             {
                 List<BsLocation> a = rt.Tag as List<Model.BsLocation>;

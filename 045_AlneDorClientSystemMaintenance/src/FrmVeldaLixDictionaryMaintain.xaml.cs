@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using AlneDor.ViewModel.SystemMaintenance;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Client.Base.Control;
-using AlneDor.MvvmFrame.Auxiliary.Messages;
 
 using AlneDor.Client.Base.ViewModel;
 using AlneDor.Toolkit;

@@ -26,7 +26,7 @@ namespace AlneDor.Client.SystemMaintenance
         {
             this.DialogResult = true;
             // Taken from the full list, so selections outside the current search are kept.
-            this.Tag = vm.AllAdminList.Where(t => t.IsSelect).ToList();
+            this.Tag = vm.BsUserList.Where(t => t.IsSelect).ToList();
             this.Close();
         }
         private void BtnBack_Click(object sender, RoutedEventArgs e)
@@ -48,8 +48,8 @@ namespace AlneDor.Client.SystemMaintenance
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            var ByIn = vm.AllAdminList.Where(t => t.ID != ((sender as CheckBox).DataContext as BsUser).ID);
-            vm.SelectAd.IsSelect = true;
+            var ByIn = vm.BsUserList.Where(t => t.ID != ((sender as CheckBox).DataContext as BsUser).ID);
+            vm.SelectBsUser.IsSelect = true;
             foreach (var item in ByIn)
             {
                 item.IsSelect = false;

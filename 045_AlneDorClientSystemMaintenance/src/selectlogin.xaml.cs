@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -13,10 +14,10 @@ namespace AlneDor.Client.SystemMaintenance
     public partial class SelectLogin : Window
     {
         private FrmSelectLoginViewModel vm;
-        public SelectLogin(string bsSpecialistIDs)
+        public SelectLogin(string strTitle, object bsSpecialistIDs, List<BsLocation> bsLocationList)
         {
             InitializeComponent();
-            this.DataContext = vm = new FrmSelectLoginViewModel(bsSpecialistIDs);
+            this.DataContext = vm = new FrmSelectLoginViewModel(strTitle, bsSpecialistIDs, bsLocationList);
         }
 
         private void BtnOk_Click(object sender, RoutedEventArgs e)

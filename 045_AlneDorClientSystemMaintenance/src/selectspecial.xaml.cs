@@ -25,7 +25,7 @@ namespace AlneDor.Client.SystemMaintenance
             this.DialogResult = true;
             // Tag holds every selected entry of SpecialList, or an empty list when none is ticked.
             // Read it only after a true dialog result.
-            this.Tag = vm.SpecialList.Where(t => t.IsSelect).ToList();
+            this.Tag = vm.BsSpecialistList.Where(t => t.IsSelect).ToList();
             this.Close();
         }
         private void BtnBack_Click(object sender, RoutedEventArgs e)

@@ -13,6 +13,9 @@ using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.ViewModel.Treatment;
+using FrmAssistViewModel = AlneDor.ViewModel.OuPatient.FrmAssistViewModel;
+using Antidiastole = AlneDor.ViewModel.OuPatient.Antidiastole;
+using FrmBP = AlneDor.Client.OuPatient.FrmBP;
 
 namespace AlneDor.Client.Treatment
 {

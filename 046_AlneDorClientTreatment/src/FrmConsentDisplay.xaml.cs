@@ -13,6 +13,7 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Toolkit;
+using ConsentFileNameWindow = AlneDor.Client.OuPatient.ConsentFileNameWindow;
 
 namespace AlneDor.Client.Treatment
 {

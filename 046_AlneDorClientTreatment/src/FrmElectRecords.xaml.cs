@@ -23,6 +23,7 @@ using AlneDor.IServices.Common;
 using System.Linq.Expressions;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
+using FrmHistotyMedicalRecord = AlneDor.Client.OuPatient.ElereCordes.FrmHistotyMedicalRecord;
 
 namespace AlneDor.Client.Treatment
 {

@@ -1,6 +1,7 @@
 using AlneDor.MvvmFrame.Auxiliary;
 using System.Windows;
 using AlneDor.ViewModel.Treatment;
+using FrmQCDetectionViewModel = AlneDor.ViewModel.OuPatient.FrmQCDetectionViewModel;
 
 namespace AlneDor.Client.Treatment
 {

@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using  AlneDor.About.Services;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Client.Base;
 using ESFramework.App;
@@ -18,9 +17,7 @@ using Microsoft.Reporting.WinForms;
 using AlneDor.Model.Custom;
 using Microsoft.Practices.Unity;
 using AlneDor.Client.Base.Helper;
-using AlneDor.Toolkit.Properties;
 using AlneDor.Reports;
-using AlneDor.Client.Base.Common;
 using AlneDor.Model;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
 using Microsoft.Research.DynamicDataDisplay;
@@ -29,6 +26,7 @@ using Microsoft.Research.DynamicDataDisplay.Charts;
 using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 using Microsoft.Research.DynamicDataDisplay.Common;
 using Microsoft.Research.DynamicDataDisplay.Charts.Axes;
+using FrmQualityControlViewModel = AlneDor.ViewModel.OuPatient.FrmQualityControlViewModel;
 
 namespace AlneDor.Client.Treatment
 {
@@ -127,9 +125,9 @@ namespace AlneDor.Client.Treatment
             {
                 // An empty list here would make the [0] lookups below throw, so this case only
                 // clears the chart.
-                if (LstQCDetection.Count > 0 && vm.UspQCDetectionList.Count > 0)
+                if (LstQCDetection.Count > 0 && vm.ListuspQCDetection.Count > 0)
                 {
-                    if (LstQCDetection[0].TjItemId == vm.UspQCDetectionList[0].TjItemId)
+                    if (LstQCDetection[0].TjItemId == vm.ListuspQCDetection[0].TjItemId)
                     {
                         // The four branches below differ only in colour and in the linese step.
                         // Each overlay uses its own run count as x, 1..n, so runs are matched by
@@ -139,7 +137,7 @@ namespace AlneDor.Client.Treatment
                             // Runs are sorted by OpenTime so that point 1 is the earliest run.
                             // TjResult must parse as an int, or int.Parse throws a
                             // FormatException.
-                            List<uspQCDetection> lstQCDetections = vm.UspQCDetectionList.OrderBy(t => t.OpenTime).ToList();
+                            List<uspQCDetection> lstQCDetections = vm.ListuspQCDetection.OrderBy(t => t.OpenTime).ToList();
                             int[] x = new int[lstQCDetections.Count];
                             int[] y = new int[lstQCDetections.Count];
                             for (int i = 0; i < lstQCDetections.Count; i++)
@@ -168,7 +166,7 @@ namespace AlneDor.Client.Treatment
                             EnddateTime = vm.SearchEndSendTime;
                         }else if(linese == 1 && !Num.Contains(vm.QCstandId) && StrdateTime.Date == vm.SearchSendTime.Date && EnddateTime.Date == vm.SearchEndSendTime.Date)
                         {
-                            LstQCDetection = vm.UspQCDetectionList.OrderBy(t => t.OpenTime).ToList();
+                            LstQCDetection = vm.ListuspQCDetection.OrderBy(t => t.OpenTime).ToList();
                             int[] x = new int[LstQCDetection.Count];
                             int[] y = new int[LstQCDetection.Count];
                             for (int i = 0; i < LstQCDetection.Count; i++)
@@ -195,7 +193,7 @@ namespace AlneDor.Client.Treatment
                             EnddateTime = vm.SearchEndSendTime;
                         }else if(linese == 2 && !Num.Contains(vm.QCstandId) && StrdateTime.Date == vm.SearchSendTime.Date && EnddateTime.Date == vm.SearchEndSendTime.Date)
                         {
-                            LstQCDetection = vm.UspQCDetectionList.OrderBy(t => t.OpenTime).ToList();
+                            LstQCDetection = vm.ListuspQCDetection.OrderBy(t => t.OpenTime).ToList();
                             int[] x = new int[LstQCDetection.Count];
                             int[] y = new int[LstQCDetection.Count];
                             for (int i = 0; i < LstQCDetection.Count; i++)
@@ -222,7 +220,7 @@ namespace AlneDor.Client.Treatment
                             EnddateTime = vm.SearchEndSendTime;
                         }else if(linese == 3 && !Num.Contains(vm.QCstandId) && StrdateTime.Date == vm.SearchSendTime.Date && EnddateTime.Date == vm.SearchEndSendTime.Date)
                         {
-                            LstQCDetection = vm.UspQCDetectionList.OrderBy(t => t.OpenTime).ToList();
+                            LstQCDetection = vm.ListuspQCDetection.OrderBy(t => t.OpenTime).ToList();
                             int[] x = new int[LstQCDetection.Count];
                             int[] y = new int[LstQCDetection.Count];
                             for (int i = 0; i < LstQCDetection.Count; i++)
@@ -335,7 +333,7 @@ namespace AlneDor.Client.Treatment
         /// </summary>
         private void NewCurve()
         {
-            LstQCDetection = vm.UspQCDetectionList.OrderBy(t => t.OpenTime).ToList();
+            LstQCDetection = vm.ListuspQCDetection.OrderBy(t => t.OpenTime).ToList();
             int[] x = new int[LstQCDetection.Count];
             int[] y = new int[LstQCDetection.Count];
             // Each reference line repeats one value once per run so it spans the same x points as

@@ -6,6 +6,7 @@ using AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.ViewModel.Treatment;
+using FrmShowDetailViewModel = AlneDor.ViewModel.OuPatient.FrmShowDetailViewModel;
 
 namespace AlneDor.Client.Treatment
 {

@@ -11,12 +11,10 @@ using Label = System.Windows.Controls.Label;
 using AlneDor.Client.Base;
 using System.Windows.Controls.Primitives;
 using Microsoft.Reporting.WinForms;
-using System.Framework.Utility;
 using System.Runtime.Remoting.Messaging;
 using AlneDor.Model.Custom;
 using System.Windows.Markup;
 using ESFramework.Source.Client;
-using System.Entity;
 
 namespace AlneDor.Client.Treatment
 {

@@ -20,6 +20,7 @@ using AlneDor.Client.Base;
 using AlneDor.Framework.Services;
 using System.Threading.Tasks;
 using System.Collections;
+using BaseForm = AlneDor.Client.Base.BaseForm;
 namespace AlneDor.ViewModel.DataAnalysis
 {
     /// <summary>

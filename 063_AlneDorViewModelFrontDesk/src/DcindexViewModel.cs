@@ -21,6 +21,8 @@ using System.ComponentModel;
 using System.Collections.ObjectModel;
 using AlneDor.Model.Parameter;
 using DrameTix.API.Models;
+using OuHosInfo = AlneDor.Model.OuHosInfo;
+using AlneDor.ViewModel.OuPatient;
 namespace AlneDor.ViewModel.FrontDesk
 {
     /// <summary>
@@ -1823,7 +1825,7 @@ namespace AlneDor.ViewModel.FrontDesk
                     // answers are checked one after the other against the same return value.
                     if (FrmDelectMessage.ReturnMessage == "1")
                     {
-                        ReturnValue retVal = OuPatient.DelectOuHosInfo(ohi.ID, UserProfiles.UserID);
+                        ReturnValue retVal = AlneDor.Config.Service.OuPatient.DelectOuHosInfo(ohi.ID, UserProfiles.UserID);
                         if (retVal.ErrorCode == 0)
                         {
                             FrmMessageRemind.Show("删除成功！");
@@ -1911,7 +1913,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 {
                     if (FrmDelectMessage.ReturnMessage == "1")
                     {
-                        ReturnValue retVal = OuPatient.DelectOuHosInfo(ohi.ID, UserProfiles.UserID);
+                        ReturnValue retVal = AlneDor.Config.Service.OuPatient.DelectOuHosInfo(ohi.ID, UserProfiles.UserID);
                         if (retVal.ErrorCode == 0)
                         {
                             FrmMessageRemind.Show("删除成功！");

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.Model.FrontDesk;
 using System.Windows.Input;
 using AlneDor.Model.Custom;
 using AlneDor.Client.Base;
@@ -11,8 +10,6 @@ using Service = AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Model.Parameter;
 using AlneDor.Utilities.Helper;
-using AlneDor.Model.Enum;
-using AlneDor.Model.Consts;
 using System.Windows.Controls;
 using DrameTix.API.Models;
 using Microsoft.Reporting.WinForms;

@@ -207,7 +207,7 @@ namespace AlneDor.ViewModel.FrontDesk
                     {
                         return;
                     }
-                    List<UspOuExecute> uspOuExecuteList = OuPatient.GetExecuteDtlList(ouHosInfoCache.ID);
+                    List<UspOuExecute> uspOuExecuteList = AlneDor.Config.Service.OuPatient.GetExecuteDtlList(ouHosInfoCache.ID);
                     if ((uspOuExecuteList == null) || (uspOuExecuteList.Count == 0))
                     {
                         return;
@@ -441,7 +441,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 memo = string.Empty;
             }
 
-            var result = OuPatient.DealOuExecute(ouExecute, memo);
+            var result = AlneDor.Config.Service.OuPatient.DealOuExecute(ouExecute, memo);
             FrmMessageRemind.Show(result.ErrorMsg);
 
             //重新加载门诊医嘱数据

@@ -12,6 +12,7 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
+using AlneDor.ViewModel.OuPatient;
 
 namespace AlneDor.ViewModel.FrontDesk
 {

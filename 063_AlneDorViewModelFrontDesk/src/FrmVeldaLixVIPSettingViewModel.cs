@@ -231,7 +231,7 @@ namespace AlneDor.ViewModel.FrontDesk
         {
             // Saving sends every configuration and the items of all levels together, not only the
             // selected one. On success, Init reloads everything from the database.
-            ReturnValue returnValue = OuPatient.SaveVipChargeConfig(LstVipChargeConfig, LstVipChargeItemAll);
+            ReturnValue returnValue = AlneDor.Config.Service.OuPatient.SaveVipChargeConfig(LstVipChargeConfig, LstVipChargeItemAll);
             if (returnValue.ErrorCode == 0)
             {
                 FrmMessageRemind.Show("保存成功！");

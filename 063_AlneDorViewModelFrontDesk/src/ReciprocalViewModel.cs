@@ -14,6 +14,7 @@ using AlneDor.Framework.Services;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
+using AlneDor.ViewModel.OuPatient;
 
 namespace AlneDor.ViewModel.FrontDesk
 {

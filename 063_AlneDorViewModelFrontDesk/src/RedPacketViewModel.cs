@@ -18,11 +18,10 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.Toolkit.Common;
-using AlneDor.ViewIndexViewModel;
 using AlneDor.WebInterface;
 using AlneDor.YBInterface;
 using YBInterface;
+using YbProvider = YBInterface.YbProvider;
 using System.IO;
 using System.Collections;
 
@@ -93,7 +92,7 @@ namespace AlneDor.ViewModel.FrontDesk
             _ybInfo.InfoOuInvoice = new OuInvoice { OperTime = balanceInfo.OuInvoice.OperTime };
             _ybInfo.LstOuInvoiceDtl = OuInvoiceDtlList;
             _ybInfo.LstAssortmentSum = AssortmentSumList;
-            _ybInfo.SetRequestStep(ERequestStep.OuBalance);
+            _ybInfo.SetRequestStep(ERequestStep.mzsf);
             _ybInfo.UpLoadOuFee();
             balanceInfo.OuInvoice.DJRegid = _ybInfo.InfoOuHosInfo.DJRegid;
             balanceInfo.OuInvoice.MedicalAmount = _ybInfo.InfoOuInvoice.MedicalAmount;
@@ -115,7 +114,7 @@ namespace AlneDor.ViewModel.FrontDesk
             }
             if ((ybProvider == null)) return false;
             //3 门诊结算
-            ybProvider.SetRequestStep(ERequestStep.OuSettlement);
+            ybProvider.SetRequestStep(ERequestStep.mzsfsk);
             if (!(bool)ybProvider.UpLoadOuFee())
             {
                 return false;
@@ -165,7 +164,7 @@ namespace AlneDor.ViewModel.FrontDesk
             YbProvider items = YbFactory.Create(UserProfiles.LocationID);
             if (items != null)
             {
-                items.SetRequestStep(ERequestStep.Mzghsk);
+                items.SetRequestStep(ERequestStep.mzghsk);
                 if (!(bool) items.UpLoadOuFee())
                 {
                     return false;
@@ -187,7 +186,7 @@ namespace AlneDor.ViewModel.FrontDesk
                     RegTime = CurrentPatient.RegTime
                 };
                 items.DepartmentInfo = DBClientService.GetModelByID<BsDepartment>(CurrentPatient.DepartmentID);
-                items.SetRequestStep(ERequestStep.OuRegister);
+                items.SetRequestStep(ERequestStep.mzgh);
                 if (!(bool) items.UpLoadOuFee())
                 {
                     return false;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using AlneDor.UI.Outpatient;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Client.Base;
 using AlneDor.Config;
@@ -10,12 +9,9 @@ using AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Config.Common;
 using AlneDor.Model.Custom;
-using AlneDor.Toolkit.Common;
 using AlneDor.Config.Printer;
 using AlneDor.Reports;
 using AlneDor.Model.Parameter;
-using AlneDor.Model.VisitModel;
-using AlneDor.Client.Reports;
 using System.Drawing.Printing;
 using AlneDor.Reports.Model;
 using Microsoft.Reporting.WinForms;
@@ -23,9 +19,9 @@ using Newtonsoft.Json;
 using AlneDor.Toolkit;
 using AlneDor.Client.Base.UserControls;
 using AlneDor.Client.Base.Automatic;
-using AlneDor.ViewIndexViewModel;
 using AlneDor.Framework.Services;
 using AlneDor.ViewModel.FrontDesk;
+using AlneDor.ViewModel.OuPatient;
 
 namespace AlneDor.ViewModel.FrontDesk
 {

@@ -1,4 +1,5 @@
 using AlneDor.MvvmFrame.Auxiliary;
+using AlneDor.ViewModel.OuPatient;
 
 namespace AlneDor.ViewModel.FrontDesk
 {

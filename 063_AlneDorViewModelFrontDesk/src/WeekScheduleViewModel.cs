@@ -285,7 +285,7 @@ namespace AlneDor.ViewModel.FrontDesk
         /// <summary>
         /// 星期枚举
         /// </summary>
-        public List<WeekDayClass> WeekDayList { get; set; }
+        public List<EnumStruct> WeekDayList { get; set; }
         #endregion
 
         public WeekScheduleViewModel()
@@ -501,7 +501,7 @@ namespace AlneDor.ViewModel.FrontDesk
             }
             catch (Exception mesg)
             {
-                BaseForm.FrmShowError.Show("保存过程中出现错误！", mesg.Message + "\r\n" + mesg.StackTrace, "系统信息");
+                Client.Base.BaseForm.FrmShowError.Show("保存过程中出现错误！", mesg.Message + "\r\n" + mesg.StackTrace, "系统信息");
                 return false;
             }
         }

@@ -13,7 +13,6 @@ using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
-using AlneDor.Model.Dto;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Reports;

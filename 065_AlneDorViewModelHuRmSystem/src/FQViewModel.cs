@@ -7,13 +7,10 @@ using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
-using AlneDor.IBusiness.Common;
 using AlneDor.IBusiness.HuRmSystem;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
-using AlneDor.Model.Enum;
 using AlneDor.Model.EnumDefine;
-using AlneDor.Model.HuRmSystem;
 using AlneDor.MvvmFrame.Auxiliary;
 namespace AlneDor.ViewModel.HuRmSystem
 {
@@ -365,7 +362,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// 设置选择的物品
         /// </summary>
         /// <param name="sender"></param>
-        protected override void SetBillQueryInfo(BaseControl.BsItemControl sender)
+        protected override void SetBillQueryInfo(Client.Base.BaseControl.BsItemControl sender)
         {
             // Unlike LstBillInfoQueryAdd, this takes the unit name and retail price straight from
             // the picked item, with no cache or database lookup.

@@ -400,7 +400,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             }
         }
 
-        protected override void SetBillQueryInfo(BaseControl.BsItemControl sender)
+        protected override void SetBillQueryInfo(Client.Base.BaseControl.BsItemControl sender)
         {
             // Same duplicate rule as the item-add path, but unit name and price are taken straight
             // from the selected control item.

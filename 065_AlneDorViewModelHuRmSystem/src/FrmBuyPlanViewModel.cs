@@ -14,7 +14,6 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Reports;
 using AlneDor.Toolkit;
 using System.Windows;
-using AlneDor.Model.BillDetail;
 using Microsoft.Reporting.WinForms;
 using AlneDor.Config.Service;
 using AlneDor.Config.Common;
@@ -454,8 +453,8 @@ namespace AlneDor.ViewModel.HuRmSystem
                     BillQueryInfo.UnitId = huStoreUnderLineWarningQry.UnitId;
                     BillQueryInfo.UnitName = huStoreUnderLineWarningQry.UnitName;
                     BillQueryInfo.Spec = huStoreUnderLineWarningQry.Spec;
-                    BillQueryInfo.UnderLineKc = huStoreUnderLineWarningQry.UnderLineKc;
-                    BillQueryInfo.UperLineKc = huStoreUnderLineWarningQry.UperLineKc;
+                    BillQueryInfo.UnderLineKc = huStoreUnderLineWarningQry.UnderLineKc.ToString();
+                    BillQueryInfo.UperLineKc = huStoreUnderLineWarningQry.UperLineKc.ToString();
                     TBillQueryList.Add(BillQueryInfo);
                 }
             }
@@ -644,7 +643,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 BillQueryInfo.StockPrice = bsItemDrug.StockPriceKc;
                 BillQueryInfo.RetailPrice = bsItemDrug.RetailPriceKc;
                 BillQueryInfo.UperLineKc = bsItemDrug.UperlineKc;
-                BillQueryInfo.UnderLineKc = bsItemDrug.UnderlineKc;
+                BillQueryInfo.UnderLineKc = bsItemDrug.UnderlineKc.ToString();
             }
 
             BillQueryInfo.ManuId = bsItem.ManuId;

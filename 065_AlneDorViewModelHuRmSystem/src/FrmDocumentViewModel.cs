@@ -7,6 +7,7 @@ using AlneDor.IServices.HuRmSystem;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config;
 using Service = AlneDor.Config.Service;
+using Business = AlneDor.Config.Business;
 using AlneDor.Client.Base;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Custom;
@@ -16,13 +17,10 @@ using AlneDor.Utilities.Dictionary.HuRmSystem;
 using AlneDor.Framework.Services;
 using AlneDor.Client.Base.Converter;
 using AlneDor.Client.Base.BaseForm.ViewModel;
-using AlneDor.Client.P2P.ViewModel.Administration.Recipe;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Reports;
 using Microsoft.Reporting.WinForms;
 using AlneDor.Model.Parameter;
-using AlneDor.Client.P2P.ViewModel.Common;
-using AlneDor.Client.P2P.ViewModel.Administration;
 
 
 //===================================
@@ -228,7 +226,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             // leaves the previous detail list in place.
             HuActTypeEnum hno = (HuActTypeEnum)NotAuditBillInfo.LsActType;
             int billID = NotAuditBillInfo.ID;
-            IHuRmBillQueryService huRmBillQueryService = Service.HuRmBillQuery;
+            IHuRmBillQueryService huRmBillQueryService = Service.HuRmBillQuery.Instance;
             switch (hno)
             {
                 case HuActTypeEnum.出库单://5出库单
@@ -381,7 +379,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             HuOut houtBillInfo = new HuOut();
             List<HuOutDtl> houtBillDetailList = new List<HuOutDtl>();
             houtBillInfo = Service.DBClientService.GetModelByID<HuOut>(billId);
-            IEmitService emitService = Service.EmitService;
+            IEmitService emitService = Service.EmitService.Instance;
             houtBillDetailList = emitService.ConvertTo<AuditBillDetailInfo, HuOutDtl>(TBillDetailList);
             int intReturn = INT_ONE;
 
@@ -456,7 +454,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             RmApplback rmApplbackBillInfo = new RmApplback();
             List<RmApplbackDtl> rmApplbackBillDetailList = new List<RmApplbackDtl>();
             rmApplbackBillInfo = Service.DBClientService.GetModelByID<RmApplback>(billId);
-            IEmitService emitService = Service.EmitService;
+            IEmitService emitService = Service.EmitService.Instance;
             rmApplbackBillDetailList = emitService.ConvertTo<AuditBillDetailInfo, RmApplbackDtl>(TBillDetailList);
             int intReturn = INT_ONE;
             // Ward drug returns and goods-in have no try block, so a failure in the approval call
@@ -478,7 +476,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             HuBack huBackBillInfo = new HuBack();
             List<HuBackDtl> huBackBillDetailList = new List<HuBackDtl>();
             huBackBillInfo = Service.DBClientService.GetModelByID<HuBack>(billId);
-            IEmitService emitService = Service.EmitService;
+            IEmitService emitService = Service.EmitService.Instance;
             huBackBillDetailList = emitService.ConvertTo<AuditBillDetailInfo, HuBackDtl>(TBillDetailList);
             int intReturn = INT_ONE;
             try
@@ -504,7 +502,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             HuLose huLoseOutBillInfo = new HuLose();
             List<HuLoseDtl> huLoseOutBillDetailList = new List<HuLoseDtl>();
             huLoseOutBillInfo = Service.DBClientService.GetModelByID<HuLose>(billId);
-            IEmitService emitService = Service.EmitService;
+            IEmitService emitService = Service.EmitService.Instance;
             huLoseOutBillDetailList = emitService.ConvertTo<AuditBillDetailInfo, HuLoseDtl>(TBillDetailList);
             int intReturn = INT_ONE;
             try
@@ -530,7 +528,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             HuStock huStockBillInfo = new HuStock();
             List<HuStockDtl> huStockBillDetailList = new List<HuStockDtl>();
             huStockBillInfo = Service.DBClientService.GetModelByID<HuStock>(billId);
-            IEmitService emitService = Service.EmitService;
+            IEmitService emitService = Service.EmitService.Instance;
             huStockBillDetailList = emitService.ConvertTo<AuditBillDetailInfo, HuStockDtl>(TBillDetailList);
             int intReturn = INT_ONE;
             intReturn = Business.HuRmBillHelper.HuAuthorizeBill<HuStock, HuStockDtl>(huStockBillInfo, huStockBillDetailList, HuRmBillTypeCodeEnum.购入入库单, HuActTypeEnum.入库单, false, string.Empty, this.IsWzHouse);
@@ -552,7 +550,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             HuOut outCk = new HuOut();
             List<HuOutDtl> outCkDtlList = new List<HuOutDtl>();
             outCk = Service.DBClientService.GetModelByID<HuOut>(billId);
-            IEmitService emitService = Service.EmitService;
+            IEmitService emitService = Service.EmitService.Instance;
             outCkDtlList = emitService.ConvertTo<AuditBillDetailInfo, HuOutDtl>(TBillDetailList);
             BsHouse fromHouse = Service.DBClientService.GetModelByID<BsHouse>(outCk.HouseId);
             // The remark names both stores, for example transferred from store A into the store

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using Microsoft.Reporting.WinForms;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseControl;
-using AlneDor.Client.P2P;
 using AlneDor.Config;
 using AlneDor.Config.Business;
 using AlneDor.Config.Communication.Implement;
@@ -18,17 +17,13 @@ using AlneDor.Framework.Services;
 using AlneDor.IServices.Common;
 using AlneDor.IServices.HuRmSystem;
 using AlneDor.Model;
-using AlneDor.Model.BaseInfo;
 using AlneDor.Model.Custom;
 using AlneDor.Model.EnumDefine;
-using AlneDor.Model.Expand;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Reports;
 using AlneDor.Utilities.Constant;
 using AlneDor.Utilities.Helper;
-using AlneDor.ViewModel.BaseFrm;
-using AlneDor.ViewModel.Interface;
 
 namespace AlneDor.ViewModel.HuRmSystem
 {
@@ -330,7 +325,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             HuCheck.OperId = UserID;
             HuCheck.HouseId = HouseId;
             HuRmBillYK HuRmBill = new HuRmBillYK();
-            HuCheck.BillNo = HuRmBill.BuildNewBillNo(HuRmBillTypeCodeEnum.HuCH, HouseId);
+            HuCheck.BillNo = HuRmBill.BuildNewBillNo(EnumHuRmBillTypeCode.YK, HouseId);
         }
 
         /// <summary>

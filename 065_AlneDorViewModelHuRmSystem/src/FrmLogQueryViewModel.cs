@@ -7,7 +7,7 @@ namespace AlneDor.ViewModel.HuRmSystem
     {   
         public FrmLogQueryViewModel()
         {
-             LogTypeEnum = HuRmViewModelBase.LogTypeEnum.HuLog;
+             LogType = EnumLogType.HuLog;
         }
         protected override void SetBaseTable()
         {
@@ -20,7 +20,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         {
             // OrderBy is a stable sort, so entries sharing the same HappenTime stay in their
             // returned order; earliest entry comes first.
-            TStoresLogList = TStoresLogList.OrderBy(m => m.HappenTime).ToList();
+            LstStoresLog = LstStoresLog.OrderBy(m => m.HappenTime).ToList();
         }
     }
 }

@@ -562,13 +562,13 @@ namespace AlneDor.ViewModel.HuRmSystem
             }
             int result = 1;
 
-            if (FrmMessageBox.ShowDialog("您确定要删除当前单据吗？") == false)
+            if (FrmMessageBox.ShowDialog("您确定要删除当前单据吗？", "系统提示") == false)
             {
                 return;
             }
             // The detail lines are converted to HuOutDtl rows so removal sees the same lines shown
             // in the grid.
-            BillDetailList = EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);
+            BillDetailList = Config.Service.EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);
 
             result = HuRmBillHelper.RemoveBill<HuOut, HuOutDtl>(_billMainInfo, BillDetailList, _huRmBillTypeCodeEnum);
             // 1 reloads the newest bill and -200 reports empty data. Other codes return without a
@@ -735,7 +735,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         {
             int result = 1;
             // Converted again on each audit, so the audit uses the lines currently in the grid.
-            BillDetailList = EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);//将查询明细类型转换为单据明细类型
+            BillDetailList = Config.Service.EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);//将查询明细类型转换为单据明细类型
             if (BillDetailList == null || BillDetailList.Count == 0)
             {
                 // 222 means there are no lines to audit. Audit does not show a message for this
@@ -790,7 +790,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         private int SaveModifyBill()
         {
             int result = 1;
-            BillDetailList = EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);
+            BillDetailList = Config.Service.EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);
             if (_billMainInfo != null)
             {
                 result = HuRmBillHelper.ModifyBill<HuOut, HuOutDtl>(_billMainInfo, BillDetailList, _huRmBillTypeCodeEnum);
@@ -809,7 +809,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         private int SaveNewBill()
         {
             int result = -1;
-            BillDetailList = EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);
+            BillDetailList = Config.Service.EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);
             if (BillMainInfo != null)
             {
                 if (_huRmBillTypeCodeEnum == HuRmBillTypeCodeEnum.物品出库申请单 && QSType == 1)
@@ -1379,7 +1379,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         private int CancelAuditBill()
         {
             int result = 1;
-            BillDetailList = EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);
+            BillDetailList = Config.Service.EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);
 
             if (_billMainInfo != null)
             {
@@ -1441,7 +1441,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 if (_houseItemStockInfo == null || _houseItemStockInfo.ItemId == 0)
                 {
                     string tip = string.Format("物品【{0}】没有库存！", cKBillInfo.ItemName);
-                    FrmMessageBox.ShowDialog(tip);
+                    FrmMessageBox.ShowDialog(tip, "系统提示");
                     return false;
                 }
 
@@ -1452,7 +1452,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                     //出库单的库存数量大于指定的批次库存数量
                     RefreshTreeView((int)_houseItemStockInfo.GroupId, cKBillInfo.ItemId, cKBillInfo.InBatchId);  //刷新树形图
                     string tip = string.Format("物品【{0}】的对应批次库存不足！", cKBillInfo.ItemName);
-                    FrmMessageBox.ShowDialog(tip);
+                    FrmMessageBox.ShowDialog(tip, "系统提示");
                     return false;
                 }
             }
@@ -1603,7 +1603,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         {
             if (_houseItemStockInfoList == null || BsGroupList == null)
             {
-                FrmMessageBox.ShowDialog("获取基础数据失败！");
+                FrmMessageBox.ShowDialog("获取基础数据失败！", "系统提示");
                 return;
             }
 
@@ -1687,7 +1687,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         {
             if (_houseItemStockInfoList == null || BsGroupList == null)
             {
-                FrmMessageBox.ShowDialog("获取基础数据失败！");
+                FrmMessageBox.ShowDialog("获取基础数据失败！", "系统提示");
                 return;
             }
             List<HuPropertyItemNode> propertyItemNodeList = new List<HuPropertyItemNode>();
@@ -1908,7 +1908,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             BsGroupList = DBClientService.GetList<BsGroup>("IsActive"); //获取物品类型
             if (BsGroupList == null)
             {
-                FrmMessageBox.ShowDialog("获取一级分组失败！");
+                FrmMessageBox.ShowDialog("获取一级分组失败！", "系统提示");
                 return null;
             }
             List<HuPropertyItemNode> treeItemInfoList = new List<HuPropertyItemNode>(); //传输节点的列表
@@ -1919,7 +1919,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 _houseItemStockInfoList = HuRmBillQuery.GetHouseItemStockInfo(HoueseID);
                 if (_houseItemStockInfoList == null)
                 {
-                    FrmMessageBox.ShowDialog("获取仓库库存信息失败！");
+                    FrmMessageBox.ShowDialog("获取仓库库存信息失败！", "系统提示");
                     return null;
                 }
 

@@ -1,6 +1,5 @@
 using AlneDor.IBusiness.HuRmSystem;
 using AlneDor.Model;
-using AlneDor.Model.HuRmSystem;
 
 namespace AlneDor.ViewModel.HuRmSystem
 {

@@ -6,9 +6,7 @@ using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.IBusiness.HuRmSystem;
 using AlneDor.Model;
-using AlneDor.Model.Enum;
 using AlneDor.Model.EnumDefine;
-using AlneDor.Model.HuRmSystem;
 using AlneDor.MvvmFrame.Auxiliary;
 
 namespace AlneDor.ViewModel.HuRmSystem

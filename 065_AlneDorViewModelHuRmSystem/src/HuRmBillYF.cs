@@ -2,7 +2,6 @@ using AlneDor.Client.Base;
 using AlneDor.Config.Service;
 using AlneDor.IBusiness.HuRmSystem;
 using AlneDor.Model;
-using AlneDor.Model.HuRmSystem;
 using AlneDor.MvvmFrame.Auxiliary;
 
 namespace AlneDor.ViewModel.HuRmSystem

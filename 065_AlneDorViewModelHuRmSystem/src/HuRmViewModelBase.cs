@@ -14,7 +14,7 @@ namespace AlneDor.ViewModel.HuRmSystem
     /// Base view model for warehouse screens. The constructor loads site-scoped reference lists and
     /// keeps the default storeroom in sync with storeroom change notices.
     /// </summary>
-    public class HuRmViewModelBase: ViewModelBase 
+    public partial class HuRmViewModelBase: ViewModelBase 
     {
 
         #region 属性

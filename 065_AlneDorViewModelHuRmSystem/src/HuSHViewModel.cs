@@ -207,7 +207,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 return;
             EnumHuActType ActType = (EnumHuActType)NotAuditBillInfo.LsActType;
             int BillId = NotAuditBillInfo.ID;
-            IHuRmBillQueryService ser = Service.HuRmBillQuery;
+            IHuRmBillQueryService ser = Service.HuRmBillQuery.Instance;
             //出库单
             if (ActType == EnumHuActType.HuOut)
             {

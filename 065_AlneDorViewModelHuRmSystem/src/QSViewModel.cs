@@ -360,8 +360,8 @@ namespace AlneDor.ViewModel.HuRmSystem
                     BillQueryInfo.UnitId = lst.UnitId;
                     BillQueryInfo.UnitName = lst.UnitName;
                     BillQueryInfo.Spec = lst.Spec;
-                    BillQueryInfo.UnderLineKc = lst.UnderLineKc;
-                    BillQueryInfo.UperLineKc = lst.UperLineKc;
+                    BillQueryInfo.UnderLineKc = lst.UnderLineKc.ToString();
+                    BillQueryInfo.UperLineKc = lst.UperLineKc.ToString();
                     LstBillInfoQueryTemp.Add(BillQueryInfo);
                 }
             }
@@ -559,7 +559,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 BillQueryInfo.StockPrice = bsItemDrug.StockPriceKc;
                 BillQueryInfo.RetailPrice = bsItemDrug.RetailPriceKc;
                 BillQueryInfo.UperLineKc = bsItemDrug.UperlineKc;
-                BillQueryInfo.UnderLineKc = bsItemDrug.UnderlineKc;
+                BillQueryInfo.UnderLineKc = bsItemDrug.UnderlineKc.ToString();
             }
             BillQueryInfo.ManuId = info.ManuId;
             LstBillInfoQueryTemp = LstBillInfoQuery.DeepClone() as List<QSBillInfoQry>;            

@@ -4,7 +4,6 @@ using System.Windows;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Model.Custom;
 using AlneDor.Model;
-using AlneDor.Model.Pagination;
 
 namespace AlneDor.ViewModel.HuRmSystem
 {

@@ -20,7 +20,7 @@ namespace AlneDor.ViewModel.HuRmSystem
     /// <summary>
     /// 库存查询ViewModel
     /// </summary>
-    public class SearchViewModel<TStoresTotal,TStroesDetail> : HuRmViewModelBase
+    public partial class SearchViewModel<TStoresTotal,TStroesDetail> : HuRmViewModelBase
         where TStoresTotal : class, new()
         where TStroesDetail : class, new()
 

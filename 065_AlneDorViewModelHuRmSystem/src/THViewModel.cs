@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Media;
 using AlneDor.Config.Service;
 using AlneDor.Model;
-using AlneDor.MvvmFrame.ViewModel;
 using AlneDor.Model.Custom;
 using AlneDor.Config;
 using AlneDor.Toolkit;

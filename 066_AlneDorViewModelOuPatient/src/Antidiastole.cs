@@ -4,7 +4,7 @@ namespace AlneDor.ViewModel.OuPatient
     /// A differential diagnosis entry holds a title with its symptom and check text, in plain
     /// properties that do not notify the view of changes.
     /// </summary>
-    public class Antidiastole
+    public partial class Antidiastole
     {
         /// <summary>
         /// 标题

@@ -641,7 +641,7 @@ namespace AlneDor.ViewModel.OuPatient
         public void SendToDaySelectCurrentPatMethod(AlneDor.Model.Custom.uspHisOuPatientQry patient)
         {
             //发送当前挂挂号病人的实体类
-            SelfEventAggregator.Publish<KeyValuePair<bool, uspHisOuPatientQry>>(new KeyValuePair<bool, uspHisOuPatientQry>(true, patient), typeof(FrmSimplifiedChargeViewModel));
+            SelfEventAggregator.Publish<KeyValuePair<bool, uspHisOuPatientQry>>(new KeyValuePair<bool, uspHisOuPatientQry>(true, patient), Type.GetType("AlneDor.ViewModel.FrontDesk.FrmSimplifiedChargeViewModel, AlneDor.ViewModel.FrontDesk"));
         }
 
         #endregion

@@ -122,8 +122,8 @@ namespace AlneDor.ViewModel.OuPatient
         private string _bookingPurpose = string.Empty;
 
         public Action OpenFollowPatientControl { get; set; }
-        private List<OuHosFollowPaitent> _lstFollowPatient = new List<OuHosFollowPaitent>();//复诊信息
-        private List<NewAddBspatient> _lstNewAddBspatient = new List<NewAddBspatient>();//初诊信息
+        private List<FollowPatient> _lstFollowPatient = new List<FollowPatient>();//复诊信息
+        private List<BsPatient> _lstNewAddBspatient = new List<BsPatient>();//初诊信息
         private List<DisplayModule> _lstDisplayModule;
         private DateTime _regTime = DateTime.Now;
 

@@ -8,7 +8,6 @@ using AlneDor.Utilities;
 using AlneDor.Client.Base;
 using AlneDor.Config.Service;
 using AlneDor.Config;
-using AlneDor.MvvmFrame.Auxiliary.UI;
 using AlneDor.ViewModel.Presenter;
 using System.ComponentModel;
 

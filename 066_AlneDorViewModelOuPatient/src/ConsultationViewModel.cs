@@ -16,7 +16,6 @@ using AlneDor.Config.Service;
 using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Model.EnumDefine;
-using AlneDor.Model.Parameter.Custom;
 using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using System.Windows;

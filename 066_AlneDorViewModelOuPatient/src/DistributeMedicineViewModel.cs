@@ -16,12 +16,11 @@ namespace AlneDor.ViewModel.OuPatient
     using AlneDor.MvvmFrame.Auxiliary;
     using AlneDor.Toolkit;
     using System.Threading.Tasks;
-    using AlneDor.Toolkit.EnumHelper;
-    using AlneDor.ViewModel.Models;
     using System.Data;
     using AlneDor.Reports.Helper;
     using System.Windows;
     using AlneDor.Client.Base;
+    using BaseForm = AlneDor.Client.Base.BaseForm;
 
     #endregion
 

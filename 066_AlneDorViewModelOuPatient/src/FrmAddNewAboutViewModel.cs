@@ -12,7 +12,7 @@ using AlneDor.Model.Custom;
 using System.Windows.Input;
 using AlneDor.Config.Business;
 using AlneDor.Client.Base.BaseForm;
-using AlneDor.Model.OU;
+using BaseForm = AlneDor.Client.Base.BaseForm;
 
 namespace AlneDor.ViewModel.OuPatient
 {
@@ -100,8 +100,8 @@ namespace AlneDor.ViewModel.OuPatient
             // The stored time is whatever slot the empty appointment currently marks in the
             // scheduler.
             item.AboutTime = CurrentClinicAppointmentCollection.EmptyClinicAppointment.Start;
-            item.AboutStartTime = CurrentClinicAppointmentCollection.EmptyClinicAppointment.StartShortTime;
-            item.AboutEndTime = CurrentClinicAppointmentCollection.EmptyClinicAppointment.EndShortTime;
+            item.AboutStartTime = CurrentClinicAppointmentCollection.EmptyClinicAppointment.Start;
+            item.AboutEndTime = CurrentClinicAppointmentCollection.EmptyClinicAppointment.End;
             item.OperatorId = UserProfiles.UserID;
             item.Operator = UserProfiles.UserName;
             item.OperionTime = DateTime.Now;

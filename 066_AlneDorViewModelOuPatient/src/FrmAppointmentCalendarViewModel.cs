@@ -19,6 +19,7 @@ using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.WebInterface;
 using DrameTix.API.Models;
+using OuHosInfo = AlneDor.Model.OuHosInfo;
 
 namespace AlneDor.ViewModel.OuPatient
 {

@@ -22,17 +22,13 @@ using System.Net;
 using System.Windows;
 using System.Windows.Input;
 using DrameTix.API.Models;
+using OuHosInfo = AlneDor.Model.OuHosInfo;
 using AlneDor.Config.Common;
 using Microsoft.Reporting.WinForms;
 using System.IO;
 using AlneDor.ViewModel.OuPatient.Common;
-using AlneDor.Model.Common;
-using AlneDor.IServices.OuCharge;
-using AlneDor.Framework.Services.Remoting.OuCharge;
 using AlneDor.IServices.GblSystem;
-using AlneDor.Framework.Services.Remoting.GblSystem;
 using AlneDor.IServices.OuSystem;
-using AlneDor.Framework.Services.Remoting.OuSystem;
 
 namespace AlneDor.ViewModel.OuPatient
 {

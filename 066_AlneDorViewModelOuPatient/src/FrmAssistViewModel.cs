@@ -13,7 +13,7 @@ using MessageBox = System.Windows.MessageBox;
 
 namespace AlneDor.ViewModel.OuPatient
 {
-    public class FrmAssistViewModel : ViewModelBase
+    public partial class FrmAssistViewModel : ViewModelBase
     {
         #region Fields －
 

@@ -171,7 +171,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 this.SelectCollectPat = pat;
             });
-            IEventAggregator aggregator1 = AggregateMediator.Instance.GetEventAggregator(typeof(FrmPatientQueryViewModel));
+            IEventAggregator aggregator1 = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.FrmPatientQueryViewModel");
             aggregator1.Subscribe<CollectPat>(this, (pat) =>
             {
                 this.SelectCollectPat = pat;

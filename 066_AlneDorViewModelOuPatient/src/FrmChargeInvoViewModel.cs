@@ -676,7 +676,7 @@ namespace AlneDor.ViewModel.OuPatient
                         // arrears management screen. The window closes only after publishing.
                         if (this.IsSendSubscribe)
                             //发送收费信息到订阅者
-                            this.SelfEventAggregator.Publish(sendData, typeof(FrmSimplifiedChargeViewModel));
+                            this.SelfEventAggregator.Publish(sendData, Type.GetType("AlneDor.ViewModel.FrontDesk.FrmSimplifiedChargeViewModel, AlneDor.ViewModel.FrontDesk"));
                         else
                             this.SelfEventAggregator.Publish(sendData, typeof(FrmArrearageManageViewModel));
                         window.Close();
@@ -706,7 +706,7 @@ namespace AlneDor.ViewModel.OuPatient
 
                 if (this.IsSendSubscribe)
                     //发送收费信息到订阅者
-                    this.SelfEventAggregator.Publish(sendData, typeof(FrmSimplifiedChargeViewModel));
+                    this.SelfEventAggregator.Publish(sendData, Type.GetType("AlneDor.ViewModel.FrontDesk.FrmSimplifiedChargeViewModel, AlneDor.ViewModel.FrontDesk"));
                 else
                     this.SelfEventAggregator.Publish(sendData, typeof(FrmArrearageManageViewModel));
                 window.Close();
@@ -898,7 +898,7 @@ namespace AlneDor.ViewModel.OuPatient
         private void SubscribeInit()
         {
             //收费界面设置此界面数据
-            IEventAggregator eventAggregator = AggregateMediator.Instance.GetEventAggregator(typeof(FrmCashierViewModel));
+            IEventAggregator eventAggregator = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.FrmCashierViewModel");
             // Both the cashier screen and the arrears screen push the charge data this dialog
             // edits.
             eventAggregator.Subscribe<uspPayWayQry>(this, usp => { this.UspPayWayQryInfo = usp; });

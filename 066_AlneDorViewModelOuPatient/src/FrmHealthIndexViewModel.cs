@@ -6,7 +6,6 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.IBusiness.OuSystem;
 using AlneDor.Config;
 using AlneDor.Config.Service;
-using AlneDor.Model.Cache;
 using System.Windows.Input;
 using System.ComponentModel;
 using AlneDor.Model.Custom;
@@ -16,11 +15,8 @@ using AlneDor.Config.VM;
 using AlneDor.WebInterface;
 using AlneDor.Model;
 using System.Windows;
-using AlneDor.Model.OutHosRegister;
 using System.IO;
-using AlneDor.Model.HealthModule;
 using AlneDor.Model.Parameter;
-using AlneDor.IBusiness.System;
 
 
 namespace AlneDor.ViewModel.OuPatient

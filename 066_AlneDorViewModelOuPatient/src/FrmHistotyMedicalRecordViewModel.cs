@@ -50,7 +50,7 @@ namespace AlneDor.ViewModel.OuPatient
                 _doctorName = pub.Value;
                 CurrentPatient = OuCharge.GetHisOuPatientByMzRegID(_SelectMzRegID);
             });
-            IEventAggregator ElectRecords = AggregateMediator.Instance.GetEventAggregator(typeof(FrmElectRecordsViewModel));
+            IEventAggregator ElectRecords = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.Treatment.FrmElectRecordsViewModel");
             ElectRecords.Subscribe<KeyValuePair<int, string>>(this, pub =>
             {
                 _SelectMzRegID = pub.Key;

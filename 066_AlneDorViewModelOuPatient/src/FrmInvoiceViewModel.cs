@@ -73,7 +73,7 @@ namespace AlneDor.ViewModel.OuPatient
         }
         private void SubscribeInit()
         {
-            IEventAggregator chargeEvent = AggregateMediator.Instance.GetEventAggregator(typeof(FrmCashierViewModel));
+            IEventAggregator chargeEvent = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.FrmCashierViewModel");
             // Handles a request for the next number from the cashier window. If IsSetInvoiceNum is
             // missing or unparsable, TryParse leaves it false and the system sequence is used.
             // Otherwise the number is advanced and persisted before it is returned.
@@ -89,7 +89,7 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 else
                 {
-                    return  CommonServices.GenernateSequenceNo(((int)SequenceId.SYS).ToString(), "").ToString();
+                    return  CommonServices.GenernateSequenceNo(((int)SysSequenceEnum.InvoiceId).ToString(), "").ToString();
                 }
                 
             });
@@ -114,7 +114,7 @@ namespace AlneDor.ViewModel.OuPatient
                     return "";
                 }
             });
-            IEventAggregator chargeEvent2 = AggregateMediator.Instance.GetEventAggregator(typeof(FrmSimplifiedChargeViewModel));
+            IEventAggregator chargeEvent2 = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.FrmSimplifiedChargeViewModel");
             chargeEvent2.Subscribe<EnumGblInvType, string>(this, et =>
             {
                 bool IsSetInvoiceNum = false;
@@ -127,7 +127,7 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 else
                 {
-                    return CommonServices.GenernateBillSequenceNo(((int)SequenceId.SYS).ToString(), "").ToString();
+                    return CommonServices.GenernateBillSequenceNo(((int)SysSequenceEnum.InvoiceId).ToString(), "").ToString();
                 }
             });
             IEventAggregator arrearageManageEvent = AggregateMediator.Instance.GetEventAggregator(typeof(FrmArrearageManageViewModel));
@@ -143,11 +143,11 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 else
                 {
-                    return CommonServices.GenernateSequenceNo(((int)SequenceId.SYS).ToString(), "").ToString();
+                    return CommonServices.GenernateSequenceNo(((int)SysSequenceEnum.InvoiceId).ToString(), "").ToString();
                 }
             });
 
-            IEventAggregator chargeEvent3 = AggregateMediator.Instance.GetEventAggregator(typeof(FrmDocumentQueryViewModel));
+            IEventAggregator chargeEvent3 = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.FrmDocumentQueryViewModel");
             chargeEvent3.Subscribe<EnumGblInvType, string>(this, et =>
             {
                 bool IsSetInvoiceNum = false;
@@ -160,7 +160,7 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 else
                 {
-                    return CommonServices.GenernateSequenceNo(((int)SequenceId.SYS).ToString(), "").ToString();
+                    return CommonServices.GenernateSequenceNo(((int)SysSequenceEnum.InvoiceId).ToString(), "").ToString();
                 }
             });
         }
@@ -224,7 +224,7 @@ namespace AlneDor.ViewModel.OuPatient
             }
             else
             {
-                return CommonServices.GenernateSequenceNo(((int)SequenceId.SYS).ToString(), "").ToString();
+                return CommonServices.GenernateSequenceNo(((int)SysSequenceEnum.InvoiceId).ToString(), "").ToString();
             }
         }
 
@@ -299,7 +299,7 @@ namespace AlneDor.ViewModel.OuPatient
             if (_currentInvoInfo.CurrInvoNo.StartsWith("X") && (_currentInvoInfo.CurrInvoNo.Substring(2, 1).IsChar()))
                 return;
             //改变字段中的值
-            ConfigurationList<CurrInvoInfo> list = ConfigManager<CurrInvoInfo>.GetList("GLOBAL.CurrInvoInfo");
+            ConfigurationList<CurrInvoInfo> list = ConfigManager<CurrInvoInfo>.GetList("GLOBAL.CurrInvoInfo") ?? new ConfigurationList<CurrInvoInfo>();
             list[InvoiceType.ToString()].CurrInvoNo = _currentInvoInfo.CurrInvoNo;
             list[InvoiceType.ToString()].Name = _currentInvoInfo.Name;
             ConfigManager<CurrInvoInfo>.SaveList("GLOBAL.CurrInvoInfo", list);

@@ -13,6 +13,7 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Config.Service;
 using AxEHREDITORLib;
+using Business = AlneDor.Config.Business;
 
 namespace AlneDor.ViewModel.OuPatient
 {
@@ -266,11 +267,10 @@ namespace AlneDor.ViewModel.OuPatient
             }
             else
             {
-                IOuPatientBusiness olproxy = Business.OuPatientBusiness;
                 // The end date moves one day forward and is truncated, so the whole end day is
                 // included. For example, 3 Mar to 5 Mar queries from 3 Mar 00:00 up to 6 Mar
                 // 00:00.
-                LstWeekly = olproxy.GetWeeklyList(BeginDate.Date, EndDate.AddDays(1).Date,this.OperId);
+                LstWeekly = Business.OuPatientBusiness.GetWeeklyList(BeginDate.Date, EndDate.AddDays(1).Date,this.OperId);
             }
         }
 

@@ -12,22 +12,13 @@ using System.Windows.Controls;
 using AlneDor.Config;
 using AlneDor.Toolkit.Telerik.Windows.Controls;
 using Telerik.Windows.Data;
-using AlneDor.ListPopsup.ViewModel;
 using AlneDor.Model.Parameter;
 using AlneDor.Config.Common;
-using AlneDor.Toolkit.Telerik.Windows.Controls.Scheduler;
 using AlneDor.WebInterface;
 using AlneDor.ViewModel.Presenter;
 using System.Windows;
-using AlneDor.MvvmFrame.Command;
-using AlneDor.MvvmFrame.Auxiliary.Util;
 using System.Windows.Forms;
-using AlneDor.ClientCommon;
-using AlneDor.BllService.Interface;
-using AlneDor.BllService;
-using AlneDor.Model.PublicModel;
 using AlneDor.Framework.Services;
-using AlneDor.Framework.Paymode.Interface;
 namespace AlneDor.ViewModel.OuPatient
 {
     public partial class FrmNewBookingViewModel : ViewModelBase

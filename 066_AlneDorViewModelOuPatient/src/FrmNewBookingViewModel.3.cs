@@ -13,9 +13,6 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
-using AlneDor.Telemedicine.Core;
-using AlneDor.ViewModel.Presenter.OuPatient;
-using AlneDor.ViewModel.Presenter.OuSystem;
 using Global = AlneDor.Config.Global;
 using MessageBox = AlneDor.Toolkit.MessageBox;
 
@@ -643,7 +640,7 @@ namespace AlneDor.ViewModel.OuPatient
                     {
                         // Separators are added before every name but the first, giving e.g. "3|7"
                         // and names joined with a full-width comma.
-                        if (objtiveStrNames.IsNotNullOrEmpty())
+                        if (!string.IsNullOrEmpty(objtiveStrNames))
                         {
                             objtiveIds += "|";
                             objtiveStrNames += "，";
@@ -651,7 +648,7 @@ namespace AlneDor.ViewModel.OuPatient
 
                         objtiveIds += item.Purpose;
                         // Each stored purpose must be a number, or int.Parse throws.
-                        objtiveStrNames += DBClientService.Get<BsObjective>(int.Parse(item.Purpose)).Name;
+                        objtiveStrNames += DBClientService.GetModelByID<BsObjective>(int.Parse(item.Purpose)).Name;
 
                     }
                 }

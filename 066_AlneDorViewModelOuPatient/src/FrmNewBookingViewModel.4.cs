@@ -14,6 +14,7 @@ using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Toolkit.Telerik.Windows.Controls;
 using AlneDor.Utilities;
+using Business = AlneDor.Config.Business;
 
 namespace AlneDor.ViewModel.OuPatient
 {
@@ -36,7 +37,7 @@ namespace AlneDor.ViewModel.OuPatient
                 var cacheBsUserLocation = UtilsLocCache.GetCache<BsUserLocation>(t => t.LocationId == locationID);
                 var IDs = cacheBsUserLocation.CopyTo("OperId");
                 LstUsers =UtilsLocCache.GetCacheAll<BsUser>().OrderBy(t=>t.Name).ToList();
-                LstUsers=LstUsers.Where(doctor => IDs.Contains(doctor.ID)).ToList();
+                LstUsers=LstUsers.Where(doctor => IDs.Contains(doctor.ID.ToString())).ToList();
             }
             else
                 LstUsers =UtilsLocCache.GetCacheAll<BsUser>().Where(t => t.IsRecipe && t.IsActive).OrderBy(t => t.Name).ToList();
@@ -104,7 +105,7 @@ namespace AlneDor.ViewModel.OuPatient
                 var cacheBsUserLocation = UtilsLocCache.GetCache<BsUserLocation>(t => t.LocationId == locationId);
                 var IDs = cacheBsUserLocation.CopyTo("OperId");
 
-                LstUsers = UtilsLocCache.GetCacheAll<BsUser>().FindAll(doctor => IDs.Contains(doctor.ID)).OrderBy(t => t.Name).ToList();
+                LstUsers = UtilsLocCache.GetCacheAll<BsUser>().FindAll(doctor => IDs.Contains(doctor.ID.ToString())).OrderBy(t => t.Name).ToList();
             }
             else
                 LstUsers = UtilsLocCache.GetCacheAll<BsUser>().Where(t => !t.IsRecipe && t.IsActive).OrderBy(t => t.Name).ToList();
@@ -281,7 +282,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// <summary>
         /// 根据PatID新建预约
         /// </summary>
-        private void AddNewBookingByPatID(int patID, DateTime regTime, int doctorID)
+        private void AddNewBookingByPatID(int patID, DateTime regTime, int doctorID = 0)
         {
             BsPatient tempInfo = DBClientService.GetModelByID<BsPatient>(patID);
             if (!tempInfo.IsActive || tempInfo.IsHide)

@@ -12,9 +12,7 @@ using AlneDor.Config.Business;
 using AlneDor.Model.Custom;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Client.Base;
-using AlneDor.Client.RoleBaseForm;
 using AlneDor.Config;
-using AlneDor.Model.Enumeration;
 using AlneDor.Config.Common;
 using AlneDor.Utilities;
 using DrameTix.Tool;
@@ -26,9 +24,7 @@ using AlneDor.Config.Parameter;
 using AlneDor.Client.Base.ExtensionTools;
 using AlneDor.Config.Parameter.Business;
 using System.Windows.Controls;
-using AlneDor.ReportInterface;
 using AlneDor.Config.ReportInterface;
-using AlneDor.Model.Reports;
 
 namespace AlneDor.ViewModel.OuPatient
 {

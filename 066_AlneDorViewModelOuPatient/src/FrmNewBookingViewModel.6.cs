@@ -122,7 +122,7 @@ namespace AlneDor.ViewModel.OuPatient
             CurrOuRecipeDtl.IsReceive = item.IsReceive;
             CurrOuRecipeDtl.DoctorId = item.DoctorID;
             CurrOuRecipeDtl.DoctorName = item.DoctorName;
-            CurrOuRecipeDtl.InputTime = item.InputTime.ToString();
+            CurrOuRecipeDtl.InputTime = item.InputTime;
             CurrOuRecipeDtl.TjLocationID = item.TjLocationID;
             CurrOuRecipeDtl.AddMemo = item.AddMemo;
             CurrOuRecipeDtl.AcquisitionTime = item.AcquisitionTime;

@@ -15,9 +15,7 @@ using AlneDor.IServices.OuSystem;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
-using AlneDor.Model.ViewParameter;
 using AlneDor.Toolkit.Telerik.Windows.Controls;
-using AlneDor.Toolkit.Telerik.Windows.Controls.Scheduler;
 using AlneDor.ViewModel.Presenter;
 using AlneDor.WebInterface;
 

@@ -379,7 +379,7 @@ namespace AlneDor.ViewModel.OuPatient
                 OldUspOuRecipeDtl = Service.OuClinicDiagnosis.GetTreatmentPlanByHosID(_mzRegId);
 
                 BsXdRp item = obj[0] as BsXdRp;
-                List<UspOuRecipeDtl>  newUCtr = Service.SystemMaintenance.GetXdRpDtlByXdRpID(item.ID);
+                List<UspOuRecipeDtl>  newUCtr = Service.SystemMaintenance.GetXdRpDtlByXdRpID(item.ID).Cast<UspOuRecipeDtl>().ToList();
                 //新起的集合，防止出现新增的已经选择的医嘱出现在列表的问题
                 ObservableCollection<UspOuRecipeDtl> RecipExecuteInfotwo=new ObservableCollection<UspOuRecipeDtl>();
                 // Template items saved earlier are pre-ticked. A fresh collection is built so rows

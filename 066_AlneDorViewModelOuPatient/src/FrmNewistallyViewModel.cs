@@ -11,6 +11,7 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
+using BaseForm = AlneDor.Client.Base.BaseForm;
 
 namespace AlneDor.ViewModel.OuPatient
 {

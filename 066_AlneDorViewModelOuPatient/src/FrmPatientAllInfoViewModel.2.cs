@@ -12,13 +12,11 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Model;
 using AlneDor.Config;
 using AlneDor.Client.Base;
-using AlneDor.Framework.BaseUI;
 using AlneDor.Reports;
 
 using AlneDor.Config.Business;
 using AlneDor.Model.Custom;
 using AlneDor.Utilities.CommonHelper;
-using AlneDor.ViewModel.Presenter.Common;
 using AlneDor.ViewModel.OuPatient.Common;
 using AlneDor.Model.Parameter;
 

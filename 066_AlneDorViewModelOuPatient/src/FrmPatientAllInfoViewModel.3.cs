@@ -332,13 +332,10 @@ namespace AlneDor.ViewModel.OuPatient
                     {
                         //下载文件
                         string serverPath;
-                        // The server path is built from the current patient and selected
-                        // parameter, so it is identical for every file in the loop.
-                        serverPath = _CurPatientReportsPath + @"\" + _SelectedParam.Param + @"\" +
-                                      _CurrentPatient.PatId;
+                        serverPath = item.FileLink + @"\" + item.Name;
                         // Files already marked as existing are not queued again.
                         if (item.Exist) continue;
-                        string localPath = _PatientFile + @"\" + PatId;
+                        string localPath = _PatientFile + @"\" + PatId + @"\ReportFile\" + item.Name;
                         serverPathTolocalPath.Add(new KeyValuePair<string, string>(serverPath, localPath));
                     }
                     Task.Factory.StartNew(() =>

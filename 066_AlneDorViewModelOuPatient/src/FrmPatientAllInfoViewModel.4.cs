@@ -60,7 +60,7 @@ namespace AlneDor.ViewModel.OuPatient
                     startPosition = srcBytes.Length;
                 }
 
-                ICommonServices cmbsync = Service.CommonServices;
+                ICommonServices cmbsync = Service.CommonServices.Instance;
                 while (true)
                 {
                     if (CancelAction != null)

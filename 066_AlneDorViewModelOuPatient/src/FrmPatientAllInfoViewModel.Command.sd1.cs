@@ -515,7 +515,7 @@ namespace AlneDor.ViewModel.OuPatient
             #endregion
 
             #region --简化入口模块--
-            IEventAggregator simplifedStreamLineEventAggregator = AggregateMediator.Instance.GetEventAggregator(typeof(SimplifedStreamLineIndexViewModel));
+            IEventAggregator simplifedStreamLineEventAggregator = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.SimplifedStreamLineIndexViewModel");
             simplifedStreamLineEventAggregator.Subscribe<uspHisOuPatientQry>(this, usp =>
             {
                 if (IsWindow == false)
@@ -530,7 +530,7 @@ namespace AlneDor.ViewModel.OuPatient
 
             #region --门诊病人查询--
 
-            IEventAggregator patQueryEventAggregator = AggregateMediator.Instance.GetEventAggregator(typeof(FrmPatientQueryViewModel));
+            IEventAggregator patQueryEventAggregator = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.FrmPatientQueryViewModel");
             patQueryEventAggregator.Subscribe<uspHisOuPatientQry>(this, usp =>
             {
                 if (IsWindow == false)

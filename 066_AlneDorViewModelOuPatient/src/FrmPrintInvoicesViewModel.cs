@@ -131,7 +131,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             // Listens on the aggregator keyed by FrmCashierViewModel; a patient id sent there sets
             // the patient this screen prints for.
-            IEventAggregator aggregator = AggregateMediator.Instance.GetEventAggregator(typeof(FrmCashierViewModel));
+            IEventAggregator aggregator = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.FrmCashierViewModel");
             aggregator.Subscribe<int>(this, delegate(int keyValue)
             {
                 this.PatId = keyValue;

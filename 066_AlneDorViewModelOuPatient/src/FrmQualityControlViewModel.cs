@@ -14,8 +14,6 @@ using AlneDor.Config;
 using Service = AlneDor.Config.Service;
 using AlneDor.Reports;
 using System.Windows.Controls;
-using AlneDor.Client.Base.Common;
-using AlneDor.Model.Common;
 using AlneDor.Framework.Services;
 using System.Data;
 using AlneDor.Model.Parameter;

@@ -17,14 +17,12 @@ using AlneDor.Config.Business;
 using AlneDor.Config.Common;
 using AlneDor.Config.Service;
 using AlneDor.Model;
-using AlneDor.Model.Base;
 using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.Presenter;
 using AlneDor.Toolkit.Telerik.Windows.Controls;
 using AlneDor.Utilities.Isolator;
-using AlneDor.Model.Dto;
 
 namespace AlneDor.ViewModel.OuPatient
 {

@@ -6,10 +6,7 @@ using System.Windows.Media.Imaging;
 using AlneDor.Client.Base;
 using AlneDor.Config;
 using AlneDor.Config.Common;
-using AlneDor.Model.Common;
 using AlneDor.Model.Custom;
-using AlneDor.Model.Enum;
-using AlneDor.Model.OuSystem;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 

@@ -30,32 +30,13 @@ namespace AlneDor.ViewModel.OuPatient
     /// </summary>
     public partial class FrmSendMessageAndAegisViewModel : ViewModelBase
     {
-        #region 字段
 
-        /// <summary>
-        /// 当前门诊病人通讯日志
-        /// </summary>
-        private OuCommunicateLog _currentOuCommunicateLog;
-        /// <summary>
-        /// 当前批量发送门诊病人通讯日志
-        /// </summary>
-        private OuCommunicateLog _batchCurrentOuCommunicateLog;
-        /// <summary>
-        /// 当前门诊病人的历史短信
-        /// </summary>
-        private System.Collections.Generic.List<OuCommunicateLog> _lstHistorySMS;
-        /// <summary>
-        /// 当前短信模板
-        /// </summary>
-        private System.Collections.Generic.List<BsInformationTmp> _lstInfoTemplate;
+        #region 字段
         /// <summary>
         /// 科室医生列表
         /// </summary>
         private System.Collections.Generic.List<BsUser> _lstBsDoctor;
-        /// <summary>
-        /// 微信号码
-        /// </summary>
-        private string _phoneWX;
+
         /// <summary>
         /// 性别
         /// </summary>
@@ -68,85 +49,12 @@ namespace AlneDor.ViewModel.OuPatient
         /// 病人手机号
         /// </summary>
         private string _patientPhone;
-        private int _textLegth;
-        /// <summary>
-        /// 发送短信信息模板
-        /// </summary>
-        private BsInformationTmp _informationTmp;
-        /// <summary>
-        /// 默认短信信息模板
-        /// </summary>
-        private BsInformationTmp _defaultInformationTmp;
-        private bool _isProcessBusy;
+
         /// <summary>
         /// 外呼管理设置短信模板
         /// </summary>
         private List<TempateBsInformation> _lstInformationTmp;
-        /// <summary>
-        /// 列表模板数据
-        /// </summary>
-        private List<BsInformationTmp> _dataGridLstInformationTmp;
-        /// <summary>
-        /// 临时要保存数据
-        /// </summary>
-        private BsInformationTmp _tempLstInformationTmp;
-        /// <summary>
-        /// 是否设置短信模板新建工具栏启用状态
-        /// </summary>
-        private bool _isToolEnabledByNewData;
-        /// <summary>
-        /// 是否设置短信模板修改工具栏启用状态
-        /// </summary>
-        private bool _isToolEnabledByUpData;
-        /// <summary>
-        /// 是否设置短信模板保存工具栏启用状态
-        /// </summary>
-        private bool _isToolEnabledBySaveData;
-        private bool _isTempTextEnabled;
-        /// <summary>
-        /// 预约病人批量全选发送
-        /// </summary>
-        private bool? _isAllSelectSendIsBook;
-        /// <summary>
-        /// 复诊病人批量全选发送
-        /// </summary>
-        private bool? _isAllSelectSendIsFollow;
-        /// <summary>
-        /// 其他病人批量全选发送
-        /// </summary>
-        private bool? _isAllSelectSendIsOther;
-        /// <summary>
-        /// VIP病人批量全选发送
-        /// </summary>
-        private bool? _isAllSelectSendIsVip;
-        /// <summary>
-        /// 定时发送批量任务全选发送
-        /// </summary>
-        private bool? _isAllSelectSendTask;
-        /// <summary>
-        /// 预约短信群发选中病人
-        /// </summary>
-        private List<TempateUspPreRegInfoQry> _selectBookBatchSendPatient;
-        /// <summary>
-        /// 预约短信群发选中病人
-        /// </summary>
-        private List<TempateFollowPatient> _selectFollowBatchSendPatient;
-        /// <summary>
-        /// 预约短信群发选中病人
-        /// </summary>
-        private List<TempateBsPatient> _selectOtherBatchSendPatient;
-        /// <summary>
-        /// VIP短信群发选中病人
-        /// </summary>
-        private ObservableCollection<PatientTempate> _selectVipBatchSendPatient;
-        /// <summary>
-        /// 预约短信群发短信发送失败病人
-        /// </summary>
-        private List<TempateUspPreRegInfoQry> _bookBatchSendFailurePatientToMsm;
-        /// <summary>
-        /// 预约短信群发微信发送失败病人
-        /// </summary>
-        private List<TempateUspPreRegInfoQry> _bookBatchSendFailurePatientToWx;
+
         #endregion
 
         #region 属性
@@ -504,7 +412,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private void SubscribeInit()
         {
-            IEventAggregator eventAggregator = AggregateMediator.Instance.GetEventAggregator(typeof(ReciprocalViewModel));
+            IEventAggregator eventAggregator = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.ReciprocalViewModel");
             eventAggregator.Subscribe<FollowPatient>(this, (followPatient) =>
             {
                 _followPatient = followPatient;
@@ -556,7 +464,7 @@ namespace AlneDor.ViewModel.OuPatient
                     MessageTypeChangedCommand = new ViewModelCommand((param) => { MessageTypeChanged(param); });
                 }
             });
-            IEventAggregator eventAggregator002 = AggregateMediator.Instance.GetEventAggregator(typeof(NewReciprocalViewModel));
+            IEventAggregator eventAggregator002 = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.NewReciprocalViewModel");
             // Same handling as the handler above, for follow-up patients published by
             // NewReciprocalViewModel.
             eventAggregator002.Subscribe<FollowPatient>(this, (followPatient) =>
@@ -691,7 +599,7 @@ namespace AlneDor.ViewModel.OuPatient
 
             });
             //普通患者查询订阅
-            IEventAggregator eventAggregator009 = AggregateMediator.Instance.GetEventAggregator(typeof(SimplifedStreamLineIndexViewModel));
+            IEventAggregator eventAggregator009 = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.SimplifedStreamLineIndexViewModel");
             // Subscription for the simplified patient query screen. Only uspHisOuPatientQry
             // objects are handled.
             eventAggregator009.Subscribe<object>(this, (obj) =>

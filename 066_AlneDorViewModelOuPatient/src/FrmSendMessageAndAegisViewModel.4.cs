@@ -18,8 +18,6 @@ using AlneDor.IServices.OuSystem;
 using AlneDor.Client.Base;
 using AlneDor.IBusiness.OuSystem;
 using AlneDor.WebInterface;
-using AlneDor.WebClient;
-using AlneDor.Model.URF;
 using DrameTix.Tool;
 
 namespace AlneDor.ViewModel.OuPatient

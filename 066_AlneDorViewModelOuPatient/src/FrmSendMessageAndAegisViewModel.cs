@@ -18,20 +18,14 @@ using AlneDor.Model.Custom;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.MvvmFrame.Managers;
-using AlneDor.Toolkit.Converter;
 using AlneDor.Toolkit.Extension;
-using AlneDor.Toolkit.Validation;
-using AlneDor.Toolkit.WpfControl;
 using AlneDor.Utilities.Helper;
 using DrameTix.API.Models;
-using AlneDor.Model.EMR;
 using System.Collections.Concurrent;
 using AlneDor.Reports.Common;
 using AlneDor.Reports.Print;
 using AlneDor.Client.Base.OuSystem;
 using AlneDor.WebInterface;
-using AlneDor.Annotations;
 namespace AlneDor.ViewModel.OuPatient
 {
     /// <remarks>

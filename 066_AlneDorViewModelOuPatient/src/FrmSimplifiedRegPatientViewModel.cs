@@ -14,7 +14,6 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Framework.Services;
 using AlneDor.Config.Business;
-using AlneDor.Model.Custom.Para;
 using System.Linq.Expressions;
 using System.Xml;
 using System.IO;
@@ -447,7 +446,7 @@ namespace AlneDor.ViewModel.OuPatient
                      }
                  }
              });
-            IEventAggregator hisEventAggregator = AggregateMediator.Instance.GetEventAggregator(typeof(SimplifedStreamLineIndexViewModel));
+            IEventAggregator hisEventAggregator = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.SimplifedStreamLineIndexViewModel");
             // 过号病人挂号通知，调阅信息
             hisEventAggregator.Subscribe<uspHisOuPatientQry>(this, currentPatient =>
             {
@@ -967,7 +966,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     result = DBClientService.Update(bsPatient);
                     UtilsLocCache.RemoveCacheEntityByID<BsPatientCache>(bsPatient.ID);
-                    SelfEventAggregator.Publish<int>(bsPatient.ID, typeof(SimplifedStreamLineIndexViewModel));
+                    SelfEventAggregator.Publish<int>(bsPatient.ID, Type.GetType("AlneDor.ViewModel.FrontDesk.SimplifedStreamLineIndexViewModel, AlneDor.ViewModel.FrontDesk"));
                 }
                 else
                 {
@@ -977,7 +976,7 @@ namespace AlneDor.ViewModel.OuPatient
                     oldOuHosInfo.CancelOperId = UserProfiles.UserID;
                     _ReturnValue = AlneDor.Config.Business.OuPatientBusiness.SaveRegPatient(bsPatient, oldOuHosInfo);
                     UtilsLocCache.RemoveCacheEntityByID<BsPatientCache>(bsPatient.ID);
-                    SelfEventAggregator.Publish<int>(bsPatient.ID, typeof(SimplifedStreamLineIndexViewModel));
+                    SelfEventAggregator.Publish<int>(bsPatient.ID, Type.GetType("AlneDor.ViewModel.FrontDesk.SimplifedStreamLineIndexViewModel, AlneDor.ViewModel.FrontDesk"));
                 }
                 // In the visit branch result stays false, so success there depends on
                 // _ReturnValue.
@@ -1009,7 +1008,7 @@ namespace AlneDor.ViewModel.OuPatient
                 oldOuHosInfo.CancelOperId = UserProfiles.UserID;
                 if (DBClientService.Update(oldOuHosInfo))
                 {
-                    SelfEventAggregator.Publish<int>(BsPatientInfo.ID, typeof(SimplifedStreamLineIndexViewModel));
+                    SelfEventAggregator.Publish<int>(BsPatientInfo.ID, Type.GetType("AlneDor.ViewModel.FrontDesk.SimplifedStreamLineIndexViewModel, AlneDor.ViewModel.FrontDesk"));
                     FrmMessageRemind.Show("取消成功！");
                 }
                 else
@@ -1604,7 +1603,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // Only same-day visits are published to the queue view. Future bookings are saved
                 // without notifying it.
                 if (RegTime.Date == now_date)
-                    SelfEventAggregator.Publish<int>(patid, typeof(SimplifedStreamLineIndexViewModel));
+                    SelfEventAggregator.Publish<int>(patid, Type.GetType("AlneDor.ViewModel.FrontDesk.SimplifedStreamLineIndexViewModel, AlneDor.ViewModel.FrontDesk"));
                 // The form is reset only on success, so a failed save keeps what was typed.
                 ResetCommandClick(null);
             }

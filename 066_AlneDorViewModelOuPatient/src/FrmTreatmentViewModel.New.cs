@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using System.Threading.Tasks;
 using System.Threading;
-using System.ServiceModel;
 using System.Xml.Linq;
 using System.Windows;
 using System.Runtime.Serialization.Json;
@@ -24,7 +23,6 @@ using System.Data.SqlClient;
 using Telemedicine.Core;
 using AxEHREDITORLib;
 using System.IO;
-using AlneDor.IBusiness.Common;
 using AlneDor.Utilities.OuSystem;
 
 

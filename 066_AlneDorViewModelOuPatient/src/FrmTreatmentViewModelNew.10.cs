@@ -8,9 +8,6 @@ using ESFramework.Client.FilterUI;
 using AlneDor.Client.Base.ItemCha;
 using AlneDor.Client.Base.ItemXueW;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.Model.Common;
-using AlneDor.Model.Interface;
-using AlneDor.Telemedicine.Core;
 using AlneDor.Model.Custom;
 using AlneDor.Config.Service;
 using System.Windows.Controls;
@@ -21,21 +18,18 @@ using AlneDor.Client.Base;
 using System.Linq;
 using System;
 using Microsoft.Reporting.WinForms;
-using AlneDor.Model.DomainModel;
 using AlneDor.Model.Parameter;
 using DrameTix.API.Models;
 using Oraycn.MFile;
 using AlneDor.Config;
 using AlneDor.Framework.Services;
-using AlneDor.Model.Section.OuPatient;
 using AlneDor.Config.Common.Events;
 using VoiceRecorder.Audio;
 using VoiceRecorder.Audio.CloudVooice;
 using System.Collections.ObjectModel;
 using AlneDor.Utilities;
-using AlneDor.Model.OuSystem;
-using ApplicationSetting = AlneDor.Config.Common.ApplicationSetting;
 using Timer = System.Timers.Timer;
+using BaseForm = AlneDor.Client.Base.BaseForm;
 
 namespace AlneDor.ViewModel.OuPatient
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AlneDor.Model;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.Model.BusinessModel;
 using AlneDor.Model.Parameter;
 using System.Collections.ObjectModel;
 using AlneDor.ViewModel.Presenter;

@@ -14,7 +14,6 @@ using AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;
-using static AlneDor.ViewModel.OuPatient.FrmDoctorTreatmentViewModel;
 
 namespace AlneDor.ViewModel.OuPatient
 {

@@ -19,17 +19,11 @@ using AlneDor.IServices.Common;
 using AlneDor.IServices.GblSystem;
 using AlneDor.IServices.OuSystem;
 using AlneDor.Model;
-using AlneDor.Model.Bs;
 using AlneDor.Model.Custom;
-using AlneDor.Model.Gbl;
-using AlneDor.Model.InternalMedicalInformation;
-using AlneDor.Model.MedicineInformationAlert;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Reports;
-using AlneDor.ViewModel.Presenter.Common;
 using AlneDor.WebInterface;
-using DrameTix.API.Models.Common;
 using DrameTix.Tool;
 using ZXRL;
 
@@ -103,7 +97,7 @@ namespace AlneDor.ViewModel.OuPatient
                                 var symptom = Service.DBClientService.GetList<BsSymptom>("IsActive");
                                 DispatcherHelper.CheckBeginInvokeOnUI(() =>
                                 {
-                                    LstSymptomQry = symptom;
+                                    LstSymptomQry = new ObservableCollection<BsSymptom>(symptom);
                                 });
 
                             }

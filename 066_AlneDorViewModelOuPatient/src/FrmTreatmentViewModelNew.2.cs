@@ -11,7 +11,6 @@ using System.Windows.Input;
 using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Model.Custom;
-using AlneDor.Toolkit.Common;
 using System.Data;
 using AlneDor.Model.Parameter;
 using AlneDor.Framework.Services;
@@ -163,7 +162,7 @@ namespace AlneDor.ViewModel.OuPatient
         #region 字段属性
 
         /// <summary>标记（0病历复诊 1问诊登记）</summary>
-        private int Flag;
+        private int ajl;
         /// <summary>复诊等待线程</summary>
         private BackgroundWorker bw = new BackgroundWorker { WorkerReportsProgress = false, WorkerSupportsCancellation = true };
         /// <summary>忙碌提示信息</summary>
@@ -187,11 +186,9 @@ namespace AlneDor.ViewModel.OuPatient
         private ObservableCollection<DownloadItem> _downloadItems = new ObservableCollection<DownloadItem>();
         /// <summary>是否下载项集合有显示</summary>
         private bool _isShowDownloads = false;
-        /// <summary>复制文件回调方法</summary>
-        CancelDownloadHandler _copyFileCancelAction = null;
 
         /// <summary>病人信息（用于修改）</summary>
-        public BPInfo OldInfoClone = null;
+        public uspHisOuPatientQry OldInfoClone = null;
         /// <summary>病历信息OldPAdemr</summary>
         public AdEmr OldPAdemr = null;
         /// <summary>病历信息oldCurrentAdEmrvisits</summary>
@@ -248,7 +245,7 @@ namespace AlneDor.ViewModel.OuPatient
         private ObservableCollection<BsTjItem> _changTjitem = new ObservableCollection<BsTjItem>();
 
         /// <summary>界面呈现区控件显示</summary>
-        private CommandValue _layoutDisplayContent = null;
+        private object _layoutDisplayContent = null;
         /// <summary>处方标签切换默认位置</summary>
         private int _conTabIndex = 0;
         /// <summary>历史处方</summary>

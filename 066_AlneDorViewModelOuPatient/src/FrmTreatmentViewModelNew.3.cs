@@ -12,17 +12,13 @@ using AlneDor.Client.Base.BaseForm;
 
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config;
-using MvvmTest.ViewModel;
 
 
 using System.Windows.Threading;
-using AlneDor.Services.Order;
 using AlneDor.Model.Custom;
 using AlneDor.Model;
-using AlneDor.Scimes.MCaptureHelp;
 using System.Threading.Tasks;
 using System.Net.NetworkInformation;
-using AlneDor.Framework.Services.Client;
 using System.Windows.Input;
 using System.Data;
 using System.Text.RegularExpressions;
@@ -36,8 +32,6 @@ using AlneDor.Config.Common;
 using DrameTix.API.Models;
 using AlneDor.Utilities;
 using System.Xml.Linq;
-using WelvaTra.XYEmr.Client.Services;
-using AlneDor.ServicesProxy.OuPatient;
 
 
 namespace AlneDor.ViewModel.OuPatient
@@ -923,11 +917,11 @@ namespace AlneDor.ViewModel.OuPatient
                     // progress, overwrite and cancel callbacks and the same token.
                     if (Directory.Exists(path))
                     {
-                        CopyDirectory(path, destDirectory + "\\" + name, action, canCoverAction, canCancelAction, cancelTokenSource.Token);
+                        CopyDirectory(path, destDirectory + "\\" + name, action, canCoverAction, canCancelAction);
                     }
                     else
                     {
-                        CopyFile(path, destDirectory + "\\" + name, action, canCoverAction, canCancelAction, cancelTokenSource.Token);
+                        CopyFile(path, destDirectory + "\\" + name, action, canCoverAction, canCancelAction);
                     }
                 }
             },

@@ -275,7 +275,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // Runs off the UI thread, and every change to FileList and BusyMessagePair below
                 // goes through DispatcherHelper.Invoke. The server folder is keyed by patient ID
                 // and then by Global.TemplatePath.
-                List<FileInfo> ftpFileList = FTP.GetFtpFileList(string.Format("bin/PatientFile/{0}/ReportFile/{1}", patID, AlneDor.Config.Global.TemplatePath));
+                List<AlneDor.Model.Parameter.FileInfoEx> ftpFileList = FTP.GetFtpFileList(string.Format("bin/PatientFile/{0}/ReportFile/{1}", patID, AlneDor.Config.Global.TemplatePath));
                 if (ftpFileList.Count > 0)
                 {
                     //获取警告信息 

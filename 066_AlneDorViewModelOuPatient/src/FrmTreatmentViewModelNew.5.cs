@@ -16,10 +16,6 @@ using Service = AlneDor.Config.Service;
 using AlneDor.Config.PrinterServices;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
-using AlneDor.Model.Common;
-using AlneDor.Model.Common.InspectionSystem;
-using AlneDor.Model.Common.Report;
-using AlneDor.Model.Common.System;
 using AlneDor.Model.Parameter;
 using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;
@@ -30,17 +26,13 @@ using AlneDor.WebInterface.Entity.VoiceCard;
 using AlneDor.Reports;
 using AlneDor.Utilities.Web;
 using AlneDor.Utilities.UserControls.Others;
-using AlneDor.Model.Parameter.OuSystem;
-using AlneDor.Model.VoiceCard;
 using DrameTix.API.Models;
-using DrameTix.API.Enum;
-using DrameTix.API.Service;
+using OuHosInfo = AlneDor.Model.OuHosInfo;
 using Oraycn.MCapture;
 using Oraycn.MFile;
 using System.Windows.Threading;
 using AlneDor.Utilities.UserControls;
 using AlneDor.Utilities;
-using AlneDor.Toolkit.Utils;
 
 #endregion
 

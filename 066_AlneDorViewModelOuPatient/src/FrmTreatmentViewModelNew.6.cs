@@ -23,7 +23,6 @@ using AlneDor.WebInterface.Config;
 using System.Windows;
 using System.Windows.Controls;
 using AlneDor.Framework.Services;
-using AlneDor.Toolkit.UserControl;
 
 namespace AlneDor.ViewModel.OuPatient
 {

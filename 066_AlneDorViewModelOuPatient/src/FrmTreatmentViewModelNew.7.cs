@@ -19,7 +19,6 @@ using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Reports;
-using AlneDor.Toolkit.ExceptionReport;
 using AlneDor.ViewModel.Presenter;
 using DrameTix.Tool;
 using AlneDor.Utilities;
@@ -120,7 +119,7 @@ namespace AlneDor.ViewModel.OuPatient
                 ItemId = item.ItemID,
                 UnitDiagId = item.UnitDiagID,
                 UsageId = item.UsageId,
-                InputTime = item.InputTime.ToString(),
+                InputTime = item.InputTime,
                 PriceDiag = item.PriceDiag,
                 Totality = item.Totality,
                 DiscDiag = item.DiscDiag,

@@ -22,7 +22,6 @@ namespace AlneDor.ViewModel.OuPatient
     using AlneDor.WebInterface.Common;
     using AlneDor.WebInterface.Models.Common;
     using AlneDor.WebInterface.Models.Interface;
-    using AlneDor.Model.Interface;
     using AlneDor.ViewModel.Presenter;
     using AlneDor.WebInterface.Models.Interface.MedicareInterface;
     using AlneDor.Framework.Services;

@@ -14,15 +14,12 @@ using AlneDor.ViewModel.Presenter;
 using AlneDor.WebInterface;
 using System.Windows.Input;
 using AlneDor.Client.Base;
-using AlneDor.Framework.Services.Remote;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Framework.Services;
 using DrameTix.Tool;
 using AlneDor.Reports;
 using System.Data;
 using Microsoft.Reporting.WinForms;
-using AlneDor.IServices.OuSystem.ChargeProj;
-using AlneDor.IServices.OuSystem.CIS;
 using MessageBox = AlneDor.Toolkit.MessageBox;
 
 

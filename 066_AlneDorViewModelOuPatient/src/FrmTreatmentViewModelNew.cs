@@ -14,7 +14,6 @@ using System.Windows.Input;
 using DrameTix.API.Models;
 using AlneDor.Client.Base;
 using AlneDor.Config;
-using AlneDor.IBusiness.IDGenerator;
 using AlneDor.IBusiness.OuSystem;
 using AlneDor.IServices.Common;
 using AlneDor.IServices.GblSystem;
@@ -23,50 +22,28 @@ using AlneDor.IServices.OuSystem;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.ViewModel.OuSystem.Common;
 using AlneDor.WebInterface;
 using AlneDor.Toolkit;
-using AlneDor.ViewModel.OuSystem.Common.Services;
 using AlneDor.ViewModel.Presenter;
 using AlneDor.Framework.Services;
 using AlneDor.Model.Parameter;
-using AlneDor.Client.Control;
 using AlneDor.Utilities;
 using System.Windows.Threading;
-using AlneDor.ViewModel.OuSystem.Common.DataAccess;
 using System.Windows.Controls.Primitives;
-using AlneDor.Client.Core.DocumentViewer;
 using AlneDor.Utilities.Converters;
-using AlneDor.Toolkit.ZlConHelper2;
 using System.Windows.Media.Effects;
-using AlneDor.Client.Core.Control;
-using AlneDor.ViewModel.OuPatient.OuTreatment.TreatmentTemplate;
-using AlneDor.IServices.Client.Common.DataAccess;
 using Telemedicine.Core;
-using AlneDor.ViewModel.OuSystem.OuPatient.HealthCheck.BaseTemplate;
-using AlneDor.ViewModel.OuSystem.OuPatient.HealthCheck.AuxiliaryCheckTemplate;
-using AlneDor.ViewModel.OuSystem.OuPatient.HealthCheck.HealthCheckHitTemplate;
-using AlneDor.ViewModel.OuPatient.OuTreatment.HospitalizationTemplate;
-using AlneDor.ViewModel.OuSystem.OuPatient.HealthCheck.UseDrugTemplate;
-using AlneDor.ViewModel.OuSystem.OuPatient.HealthCheck.AntiHistoryTemplate;
-using AlneDor.ViewModel.OuClinTreat;
-using AlneDor.ViewModel.OuPatient.OuAdvice.ItemAdviceTemplate;
-using AlneDor.ViewModel.OuPatient.OuAdvice.RxAdviceTemplate;
 using AlneDor.WebInterface.EfwExtension;
 using VoiceRecorder.Audio;
 using Oraycn.MCapture.MCaptureShard;
 using System.Security.Policy;
-using AlneDor.Toolkit.ZlRtfHelper;
-using AlneDor.ViewModel.OuPatient.OuTreatment.PreInheritIntoTemplate;
 
 namespace AlneDor.ViewModel.OuPatient
 {
     public partial class FrmTreatmentViewModelNew : ViewModelBase
     {
+
         #region 重患光标定位
-
-
-        private string _selectIll;
 
         public string selectIll
         {
@@ -81,7 +58,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private List<string> _lstIll;
 
         public List<string> lstIll
         {
@@ -95,23 +71,8 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        
-        /// <summary>
-        /// The worker is public and starts out null, so any user must create it first and check it
-        /// for null.
-        /// </summary>
-        public BackgroundWorker bw = null;
         #endregion
-
-        /// <summary>
-        /// The string and bool pair holds a busy message and its flag together, so both values are
-        /// always replaced at the same time.
-        /// </summary>
-        private KeyValuePair<string, bool> _busyMessagePair;
-
         #region 病例文件
-
-        private string _PatientFile;
         public string PatientFile
         {
             get { return _PatientFile; }
@@ -124,11 +85,9 @@ namespace AlneDor.ViewModel.OuPatient
                 RaisePropertyChanged("PatientFile");
             }
         }
+
         #endregion
-
         #region PACS 下载相关定义
-
-        private ObservableCollection<FileTempate> _fileList;
         public ObservableCollection<FileTempate> FileList
         {
             get { return _fileList; }
@@ -140,13 +99,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        /// <summary>
-        /// Tracks whether the download form is already open, so a second request does not open
-        /// another copy.
-        /// </summary>
-        bool IsOpenForm = false;
-
-        private ObservableCollection<DownloadItem> _downloadItems;
         public ObservableCollection<DownloadItem> DownloadItems
         {
             get { return _downloadItems; }
@@ -158,7 +110,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private bool _isShowDownloads;
 
         public bool IsShowDownloads
         {
@@ -204,35 +155,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         bool isnoset = false;
 
-        /// <summary>
-        /// Holds a snapshot of the patient query row taken when a historical prescription is
-        /// loaded, so the current row can be compared with it or restored from it.
-        /// </summary>
-        uspHisOuPatientQry OldInfoClone;
-
-        /// <summary>
-        /// 现病史和病诊断数据
-        /// </summary>
-        AdEmr OldPAdemr;
-
-        /// <summary>
-        /// 当前修改的主就诊记录
-        /// </summary>
-        AdEmrVisits oldCurrentAdEmrvisits;
-
         #endregion
         #region 西药中草药处方
-
-        /// <summary>
-        /// 交费项目是否发生更改
-        /// </summary>
-        bool WestHerbIsChange = false;
-
-        /// <summary>
-        /// Marks that an item was added to the fee list, separate from the general change flag
-        /// above, so later totals know a new line exists.
-        /// </summary>
-        bool addChangeitem = false;
 
         /// <summary>
         /// 费用类别比重库存总金额
@@ -250,21 +174,8 @@ namespace AlneDor.ViewModel.OuPatient
 
         private string _evaluateUri;
 
-
         #endregion
-
-
         #region 体检数据
-
-        /// <summary>
-        /// The full unfiltered list of exam items. The bound lstBsTjItem list below is the filtered
-        /// view of it.
-        /// </summary>
-        List<BsTjItem> LstBsTjItemAll;
-
-
-
-        List<BsTjItem> _lstBsTjItem;
         public List<BsTjItem> lstBsTjItem
         {
             get { return _lstBsTjItem; }
@@ -276,47 +187,6 @@ namespace AlneDor.ViewModel.OuPatient
 
         }
 
-        private BsCmmonData _selectedType;
-
-        /// <summary>
-        /// 选择类型
-        /// </summary>
-        public BsCmmonData SelectedType
-        {
-            get { return _selectedType; }
-            set
-            {
-                _selectedType = value;
-                RaisePropertyChanged("SelectedType");
-            }
-        }
-
-
-        private BsTjItem _selectedBsTjItem;
-
-        /// <summary>
-        /// 选择类型
-        /// </summary>
-        public BsTjItem SelectedBsTjItem
-        {
-            get { return _selectedBsTjItem; }
-            set
-            {
-                _selectedBsTjItem = value;
-                RaisePropertyChanged("SelectedBsTjItem");
-            }
-        }
-       
-
-        /// <summary>
-        /// The image table is created when the object is built, so code that reads it never sees
-        /// null, though it may have no columns yet.
-        /// </summary>
-        DataTable dtImg = new DataTable();
-
-
-
-        private ObservableCollection<TjItemRecord> _tjItemRecordlist;
         public ObservableCollection<TjItemRecord> tjItemRecordlist
         {
             get { return _tjItemRecordlist; }
@@ -347,10 +217,7 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _lstCheckType; }
             set { _lstCheckType = value; RaisePropertyChanged("lstCheckType"); }
         }
-        /// <summary>
-        /// 本次体检项目结果
-        /// </summary>
-        private ObservableCollection<TjItemRecordCollection> _lstTjItemRecordCollection;
+
         public ObservableCollection<TjItemRecordCollection> lstTjItemRecordCollection
         {
             get { return _lstTjItemRecordCollection; }
@@ -369,77 +236,20 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _vIPCardID; }
             set { _vIPCardID = value; RaisePropertyChanged("VIPCardID"); }
         }
+
         #endregion
-
         #region 诊疗记录
-
-        private bool _isCanModify;
-
-        /// <summary>
-        /// 是否可保存病历
-        /// </summary>
-        public bool IsCanModify
-        {
-            get { return _isCanModify; }
-            set
-            {
-                _isCanModify = value;
-                RaisePropertyChanged("IsCanModify");
-            }
-        }
-
-        /// <summary>
-        /// Starts as true, so the return-visit print button shows until something hides it.
-        /// </summary>
-        private bool _pritnBtnShow = true;
-       /// <summary>
-       ///　是否显示回诊病历打印
-       /// </summary>
-        public bool PritnBtnShow
-        {
-            set
-            {
-                _pritnBtnShow = value;
-                RaisePropertyChanged("PritnBtnShow");
-            }
-            get
-            {
-                return _pritnBtnShow;
-            }
-        }
         /// <summary>
         /// 现病史是否显示打印图标
         /// </summary>
         private bool _isPrintEmr = false;
-        public bool IsPrintEmr
-        {
-            get
-            {
-                return _isPrintEmr;
-            }
-            set
-            {
-                _isPrintEmr = value;
-                RaisePropertyChanged("IsPrintEmr");
-            }
-        }
+
 
         /// <summary>
         /// 既往史是否显示打印图标
         /// </summary>
         private bool _isPrintEmr1 = false;
-        public bool IsPrintEmr1
-        {
-            get
-            {
-                return _isPrintEmr1;
-            }
-            set
-            {
-                _isPrintEmr1 = value;
-                RaisePropertyChanged("IsPrintEmr1");
-            }
-        }
+
         #endregion
         #region 收费员处理模块
         #region 会员卡充值信息
@@ -520,20 +330,7 @@ namespace AlneDor.ViewModel.OuPatient
             }
             get { return _lstChargepatientAll; }
         }
-        private bool _isOpened = false;
-        /// <summary>
-        /// 是否已经打开收费界面
-        /// </summary>
-        public bool IsOpened
-        {
-            // This setter raises no change notification, so the view does not update when the flag
-            // changes. It works only as an internal guard against opening twice.
-            set { _isOpened = value; }
-            get
-            {
-                return _isOpened;
-            }
-        }
+
         /// <summary>
         /// 待收费/已收费病历
         /// </summary>
@@ -553,51 +350,18 @@ namespace AlneDor.ViewModel.OuPatient
                 RaisePropertyChanged("currentPatient");
             }
         }
-        /// <summary>
-        /// The value -1 means no saved position, so scroll restore must skip negative values. The
-        /// setter does not notify, so setting it does not move the list.
-        /// </summary>
-        private int _index = -1;
-        /// <summary>
-        /// 用来切换待收费病历滚动条的偏移位置（切换回上一个病历之后）
-        /// </summary>
-        public int Index
-        {
-            get
-            {
-                return _index;
-            }
-            set
-            {
-                _index = value;
-            }
-        }
+
         #endregion
         #region 处方信息
         /// <summary>
         /// 当前发票，包括：现病史等门诊病历信息
         /// </summary>
         private List<uspOuInvoiceDtlQry> _lstUspOuInvoiceDtl = null;
+
         #endregion
         #region 及项目详细统计信息
-
-        /// <summary>
-        /// 处方明细表统计的字符串，当选中处方明细统计的时候用此变量填充DataGird二
-        /// </summary>
-        public string _itemDtlSummary;
-
         #endregion
         #region 交费debug 
-        /// <summary>
-        /// 当前门诊病历对象
-        /// </summary>
-        private AdEmr _currentAdEmr;
-        /// <summary>
-        /// （是否待收费切换已收费）查询所有费用类别
-        /// </summary>
-        private bool _isSearchAll = false;
-
-        private Visibility _isVisibility;
         /// <summary>
         /// 看到和操作在已收费病历中没项目
         /// </summary>
@@ -614,30 +378,6 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         List<BsItem> _chargeItem;
 
-        /// <summary>
-        /// 费用金额变化前的总和
-        /// </summary>
-        double _beforeAmount = 0;
-
-        /// <summary>
-        /// 非医保金额总额
-        /// </summary>
-        double _actualAmount = 0;
-
-        /// <summary>
-        /// 自费金额
-        /// </summary>
-        double _defaultCost = 0;
-
-        /// <summary>
-        /// 医保金额总额
-        /// </summary>
-        double _afterAmount = 0;
-
-        /// <summary>
-        /// 设置处方明细的数据表格禁用一些设置
-        /// </summary>
-        private bool _dgInvoiceDtlIsReadOnly = false;
 
 
         #endregion
@@ -655,39 +395,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         List<BsTjItemClass> _lstTjItemClass = null;
 
-        ObservableCollection<BsTjItem> _changTjitem;
-
-        /// <summary>
-        /// 更改体检的记录集合
-        /// </summary>
-        public ObservableCollection<BsTjItem> ChangTjitem
-        {
-            set { _changTjitem = value; RaisePropertyChanged("ChangTjitem"); }
-            get { return _changTjitem; }
-        }
         #endregion
-
         #region 基础信息
-        /// <summary>
-        /// 最终右边切换显示的内容
-        /// </summary>
-        private object _layoutDisplayContent;
-        ///<summary>
-        ///  最终右边切换显示的内容
-        ///</summary>
-        public object LayoutDisplayContent
-        {
-            set
-            {
-                _layoutDisplayContent = value;
-                RaisePropertyChanged("LayoutDisplayContent");
-            }
-            get
-            {
-                return _layoutDisplayContent;
-            }
-        }
-        private int _conTabIndex;
         /// <summary>
         /// 门诊操作区域选项卡切换标识
         /// </summary>
@@ -706,22 +415,9 @@ namespace AlneDor.ViewModel.OuPatient
         #endregion
         #region 体检记录
         private int _tjLocationID;
-        /// <summary>
-        /// 体检记录接收人员
-        /// </summary>
-        public int TjLocationID
-        {
-            set { _tjLocationID = value; RaisePropertyChanged("TjLocationID"); }
-            get { return _tjLocationID; }
-        }
+
         #endregion
         #region 诊疗记录
-        /// <summary>
-        /// 诊疗记录集合
-        /// </summary>
-        List<OuTreatmentRecord> _lstTreatmentRecord = null;
-        // 追加项目列表
-        private ObservableCollection<UspOuRecipeDtl> _additionalTreatmentDtl;
 
         public ObservableCollection<UspOuRecipeDtl> additionalTreatmentDtl
         {
@@ -733,7 +429,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private ObservableCollection<UspOuRecipeDtl> _allTreatmentDtl;
 
         public ObservableCollection<UspOuRecipeDtl> allTreatmentDtl
         {
@@ -745,7 +440,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private ObservableCollection<UspOuRecipeDtl> _treatmentDtl;
         /// <summary>
         /// 诊疗
         /// </summary>
@@ -755,29 +449,24 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _treatmentDtl; }
         }
 
-        private ObservableCollection<UspOuRecipeDtl> _fujiaTreatmentDtl;
         public ObservableCollection<UspOuRecipeDtl> fujiaTreatmentDtl
         {
             set { _fujiaTreatmentDtl = value; RaisePropertyChanged("fujiaTreatmentDtl"); }
             get { return _fujiaTreatmentDtl; }
         }
 
-
-        private ObservableCollection<UspOuRecipeDtl> _physiotherapyDtl;
         public ObservableCollection<UspOuRecipeDtl> physiotherapyDtl
         {
             set { _physiotherapyDtl = value; RaisePropertyChanged("physiotherapyDtl"); }
             get { return _physiotherapyDtl; }
         }
 
-        private ObservableCollection<UspOuRecipeDtl> _checkDtl;
         public ObservableCollection<UspOuRecipeDtl> checkDtl
         {
             set { _checkDtl = value; RaisePropertyChanged("checkDtl"); }
             get { return _checkDtl; }
         }
 
-        private ObservableCollection<ChineseHerb> _chineseHerbList;//中草药
         /// <summary>
         /// 中药集合
         /// </summary>
@@ -787,7 +476,6 @@ namespace AlneDor.ViewModel.OuPatient
             set { _chineseHerbList = value; RaisePropertyChanged("chineseHerbList"); }
         }
 
-        private ObservableCollection<WestHerb> _westernHerbList;//西药
         public ObservableCollection<WestHerb> westernHerbList
         {
             get { return _westernHerbList; }
@@ -798,7 +486,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private ObservableCollection<WestHerb> _nutrientHerbList;//肠内营养
         public ObservableCollection<WestHerb> nutrientHerbList
         {
             get
@@ -812,7 +499,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private ObservableCollection<UspOuRecipeDtl> _otherItemDtl;
         /// <summary>
         /// 非药品项目
         /// </summary>
@@ -822,7 +508,6 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _otherItemDtl; }
         }
 
-        private ObservableCollection<UspOuRecipeDtl> _nutrientItemDtl;
         /// <summary>
         /// 肠内营养
         /// </summary>
@@ -839,7 +524,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private int _herbIndex = 0;
         /// <summary>
         /// 方剂总数
         /// </summary>
@@ -849,7 +533,6 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _herbIndex; }
         }
 
-        private int _nutrientIndex = 0;
         /// <summary>
         /// 肠内营养方剂
         /// </summary>
@@ -866,7 +549,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private int _westernHerbIndex = 0;
         /// <summary>
         /// 西药
         /// </summary>
@@ -876,7 +558,6 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _westernHerbIndex; }
         }
 
-        private double _otherItemAmount;
         /// <summary>
         /// 其他项目总金额
         /// </summary>
@@ -893,7 +574,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private double _otherAfterAmount;
         /// <summary>
         /// 其他项目医保金额
         /// </summary>
@@ -910,7 +590,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private double _nutrientItemAmount;
         /// <summary>
         /// 肠内营养总金额
         /// </summary>
@@ -927,7 +606,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private double _nutrientAfterAmount;
         /// <summary>
         /// 肠内营养医保总金额
         /// </summary>
@@ -944,8 +622,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-
-        private double _fujAmount;
         /// <summary>
         /// 附加项目总金额
         /// </summary>
@@ -959,7 +635,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private double _fujAfterAmount;
         /// <summary>
         /// 附加项目医保总金额
         /// </summary>
@@ -976,7 +651,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private double _treAmount;
         /// <summary>
         /// 诊疗项目总金额
         /// </summary>
@@ -993,7 +667,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private double _treAfterAmount;
         /// <summary>
         /// 诊疗项目医保总金额
         /// </summary>
@@ -1007,7 +680,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private double _phyAmount;
         /// <summary>
         /// 理疗项目总金额
         /// </summary>
@@ -1021,7 +693,6 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _phyAmount; }
         }
 
-        private double _phyAfterAmount;
         /// <summary>
         /// 理疗项目医保金额
         /// </summary>
@@ -1035,7 +706,6 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _phyAfterAmount; }
         }
 
-        private double _ckAmount;
         /// <summary>
         /// 检查费用总金额
         /// </summary>
@@ -1049,7 +719,6 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _ckAmount; }
         }
 
-        private double _ckAfterAmount;
         /// <summary>
         /// 检查费用医保金额
         /// </summary>
@@ -1063,7 +732,6 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _ckAfterAmount; }
         }
 
-        private double _herAmount;
         /// <summary>
         /// 中草药总金额
         /// </summary>
@@ -1077,7 +745,6 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _herAmount; }
         }
 
-        private double _herAfterAmount;
         /// <summary>
         /// 中草药医保总金额
         /// </summary>
@@ -1149,7 +816,6 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _westernAfterAmount; }
         }
 
-        private bool _isTabEnabled;
         /// <summary>
         /// 是否能点诊疗的选项卡
         /// </summary>
@@ -1160,13 +826,7 @@ namespace AlneDor.ViewModel.OuPatient
         }
 
         #endregion
-
         #region 加载相关标识
-
-        /// <summary>
-        /// Starts as true, so fee information is loaded by default until something turns it off.
-        /// </summary>
-        private bool _loadingChargeInfo = true;
         /// <summary>
         /// 是否加载费用信息
         /// </summary>
@@ -1177,13 +837,7 @@ namespace AlneDor.ViewModel.OuPatient
         }
 
         #endregion
-
         #region 床位医嘱模块
-
-        /// <summary>
-        /// The value -1 means no item type is chosen yet. The documented values are 0 and 1.
-        /// </summary>
-        private int _itemsType = -1;
         /// <summary>
         /// 0：治疗项目  1：处置项目
         /// </summary>
@@ -1199,10 +853,9 @@ namespace AlneDor.ViewModel.OuPatient
                 RaisePropertyChanged("itemsType");
             }
         }
+
         #endregion
         #region 诊疗记录
-
-        private int _docLevel;
         /// <summary>
         /// 医生级别
         /// </summary>
@@ -1235,7 +888,7 @@ namespace AlneDor.ViewModel.OuPatient
                 RaisePropertyChanged("verifyTabIndex");
             }
         }
-        private List<ItemsTreeNodeTempate> _curItemsTreeNode;
+
 
         /// <summary>
         /// 当前收费项目
@@ -1252,7 +905,7 @@ namespace AlneDor.ViewModel.OuPatient
                 RaisePropertyChanged("curItemsTreeNode");
             }
         }
-        private List<VipReckoningCharge> _vipItemList;
+
 
         /// <summary>
         /// 会员 医嘱类型——医嘱对象
@@ -1269,63 +922,9 @@ namespace AlneDor.ViewModel.OuPatient
                 return _vipItemList;
             }
         }
-        private string _pathographyText;
-        /// <summary>
-        /// 社会及疫情相关史
-        /// </summary>
-        public string PathographyText
-        {
-            get
-            {
-                return this._pathographyText;
-            }
-            set
-            {
-                this._pathographyText = value;
-                base.RaisePropertyChanged("PathographyText");
-            }
-        }
-        private string _treatmentAdviseText;
-
-        /// <summary>
-        /// 处理意见（回车审核）
-        /// </summary>
-        public string TreatmentAdviseText
-        {
-            get
-            {
-                return _treatmentAdviseText;
-            }
-            set
-            {
-                this._treatmentAdviseText = value;
-                base.RaisePropertyChanged("TreatmentAdviseText");
-            }
-        }
-
-        private string _mainInformText;
-        /// <summary>
-        /// 病史陈述者（代诉人）
-        /// </summary>
-        public string MainInformText
-        {
-            get
-            {
-                return _mainInformText;
-            }
-            set
-            {
-                _mainInformText = value;
-                base.RaisePropertyChanged("MainInformText");
-            }
-        }
 
         #endregion
         #region 诊疗记录
-        /// <summary>
-        /// 取暖设备
-        /// </summary>
-        private List<KeyValuePair<int, string>> _fireList;
         public List<KeyValuePair<int, string>> fireList
         {
             set
@@ -1339,11 +938,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-
-        /// <summary>
-        /// 做饭方式
-        /// </summary>
-        private List<KeyValuePair<int, string>> _cookSelfList;
         public List<KeyValuePair<int, string>> cookSelfList
         {
             set
@@ -1357,11 +951,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-
-        /// <summary>
-        /// 燃料类型
-        /// </summary>
-        private List<KeyValuePair<int, string>> _cookTypeList;
         public List<KeyValuePair<int, string>> cookTypeList
         {
             set
@@ -1378,10 +967,6 @@ namespace AlneDor.ViewModel.OuPatient
         /// <summary>
         /// 取样方式
         /// </summary>
-        private List<KeyValuePair<int, string>> _lstSamlingType;
-        /// <summary>
-        /// 取样方式
-        /// </summary>
         public List<KeyValuePair<int, string>> lstSamlingType
         {
             get { return _lstSamlingType; }
@@ -1392,11 +977,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-
-        /// <summary>
-        /// 用药方式
-        /// </summary>
-        private List<BsUsage> _lstBsUsage;
         /// <summary>
         /// 用药方式
         /// </summary>
@@ -1409,20 +989,12 @@ namespace AlneDor.ViewModel.OuPatient
         /// <summary>
         /// 医嘱计量单位
         /// </summary>
-        private List<BsUnit> _lstBsUnit;
-        /// <summary>
-        /// 医嘱计量单位
-        /// </summary>
         public List<BsUnit> lstBsUnit
         {
             get { return _lstBsUnit; }
             set { _lstBsUnit = value; RaisePropertyChanged("lstBsUnit"); }
         }
 
-        /// <summary>
-        /// 用药频次
-        /// </summary>
-        private List<BsFrequency> _lstBsFrequency;
 
 
         /// <summary>
@@ -1477,10 +1049,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        /// <summary>
-        /// 从不
-        /// </summary>
-        private bool _never;
 
         /// <summary>
         /// 从不
@@ -1498,8 +1066,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-
-        private List<TjSuggestion> _lstTjSuggestion = null;
         /// <summary>
         /// 所有体检建议
         /// </summary>
@@ -1512,10 +1078,7 @@ namespace AlneDor.ViewModel.OuPatient
             }
             get { return _lstTjSuggestion; }
         }
-        /// <summary>
-        /// 子宫
-        /// </summary>
-        private string _txtUterus;
+
 
         /// <summary>
         /// 子宫
@@ -1533,12 +1096,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        List<TjSuggestion> _lstAllTjSuggestion = null;
-
-        /// <summary>
-        /// 宫颈输入框的值
-        /// </summary>
-        private string _strCervical1 = null;
         /// <summary>
         /// 宫颈输入框的值
         /// </summary>
@@ -1551,10 +1108,7 @@ namespace AlneDor.ViewModel.OuPatient
                 RaisePropertyChanged("strCervical1");
             }
         }
-        /// <summary>
-        /// 宫颈输入框的值
-        /// </summary>
-        private string _strCervical2;
+
         /// <summary>
         /// 宫颈输入框的值
         /// </summary>
@@ -1568,10 +1122,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        /// <summary>
-        /// 宫颈输入框的值
-        /// </summary>
-        private string _strCervical3 = null;
 
         /// <summary>
         /// 宫颈输入框的值
@@ -1586,11 +1136,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-
-        /// <summary>
-        /// 子宫颈输入框的值
-        /// </summary>
-        private string _strUterus1;
         /// <summary>
         /// 子宫颈输入框的值
         /// </summary>
@@ -1606,10 +1151,7 @@ namespace AlneDor.ViewModel.OuPatient
                 RaisePropertyChanged("strUterus1");
             }
         }
-        /// <summary>
-        /// 子宫颈输入框的值
-        /// </summary>
-        private string _strUterus2;
+
 
         /// <summary>
         /// 子宫颈输入框的值
@@ -1626,10 +1168,7 @@ namespace AlneDor.ViewModel.OuPatient
                 RaisePropertyChanged("strUterus2");
             }
         }
-        /// <summary>
-        /// 子宫颈输入框的值
-        /// </summary>
-        private string _strUterus3;
+
         /// <summary>
         /// 子宫颈输入框的值
         /// </summary>
@@ -1646,10 +1185,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        /// <summary>
-        /// 当前的项目（判断正常还是异常的）
-        /// </summary>
-        private bool _isRun = true;
 
         /// <summary>
         /// 当前的项目（判断正常还是异常的）
@@ -1686,10 +1221,7 @@ namespace AlneDor.ViewModel.OuPatient
                 RaisePropertyChanged("clinicformTabIndex");
             }
         }
-        /// <summary>
-        /// 临床模式窗口，切换选项卡的标识
-        /// </summary>
-        private int _clinicTabIndex;
+
         public int clinicTabIndex
         {
             set
@@ -1703,7 +1235,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private ObservableCollection<DiagnosisTempate> _diagnosisList;
         /// <summary>
         /// 临床模式选择的诊断列表
         /// </summary>
@@ -1720,7 +1251,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private OuMedicalRecord _medicalRecord;
         public OuMedicalRecord medicalRecord
         {
             set
@@ -1733,7 +1263,7 @@ namespace AlneDor.ViewModel.OuPatient
                 return _medicalRecord;
             }
         }
-        private string _clinicMainInformText;
+
 
         public string clinicMainInformText
         {
@@ -1746,7 +1276,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        private string _clinicPathographyText;
 
         public string clinicPathographyText
         {
@@ -1758,8 +1287,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-
-        private string _clinicPhysicalExamText;
 
         public string clinicPhysicalExamText
         {
@@ -1794,7 +1321,7 @@ namespace AlneDor.ViewModel.OuPatient
                 RaisePropertyChanged("vitalSignsRecords");
             }
         }
-        private bool _isVSRecordsLoading;
+
 
         /// <summary>
         /// 标识生命体征记录列表是否正在加载
@@ -1804,22 +1331,9 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _isVSRecordsLoading; }
             set { _isVSRecordsLoading = value; RaisePropertyChanged("isVSRecordsLoading"); }
         }
-        /// <summary>
-        /// Guards against opening a second vital signs form while one is already shown.
-        /// </summary>
-        bool IsOpenVitalSignsForm = false;
+
         #endregion
         #region 助手
-        /// <summary>
-        /// 记录当前项目的数据集合
-        /// </summary>
-        /// 1:治疗项目
-        /// 2:处置项目
-        /// 3:检验项目
-        /// 4:辅助检查项目
-        /// 5:长期医嘱
-        /// 6:临时医嘱
-        private int _itemsGenre = 0;
         public int itemsGenre
         {
             get
@@ -1832,13 +1346,9 @@ namespace AlneDor.ViewModel.OuPatient
                 RaisePropertyChanged("itemsGenre");
             }
         }
-        #endregion
 
+        #endregion
         #region 切换页面
-        /// <summary>
-        ///治疗记录tab
-        /// </summary>
-        private int _treatmentTabIndex;
         public int treatmentTabIndex
         {
             get
@@ -1852,10 +1362,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        /// <summary>
-        /// 诊疗新页面tab
-        /// </summary>
-        private int _newTreatmentTabIndex;
         public int newTreatmentTabIndex
         {
             get
@@ -1897,10 +1403,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        /// <summary>
-        /// 收费界面的结算按钮块编辑页面
-        /// </summary>
-        private int _cashierIndex;
 
         /// <summary>
         /// 收费界面的结算按钮块编辑页面
@@ -1917,16 +1419,9 @@ namespace AlneDor.ViewModel.OuPatient
                 return _cashierIndex;
             }
         }
-        /// <summary>
-        /// 需要删除会员积分记录
-        /// </summary>
-        List<VipIntegral> _deleteVipIntegralList = new List<VipIntegral>();
+
         #endregion
         #region 处方模块
-        /// <summary>
-        /// 现病史（首诊病史）
-        /// </summary>
-        ObservableCollection<MedicalHistory> _lstMedicalHistory;
 
         /// <summary>
         /// 现病史（首诊病史）
@@ -1936,38 +1431,9 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _lstMedicalHistory; }
             set { _lstMedicalHistory = value; RaisePropertyChanged("lstMedicalHistory"); }
         }
-        /// <summary>
-        /// 主就诊记录
-        /// </summary>
-        AdEmrVisits _currentAdEmrvisits;
 
-        /// <summary>
-        /// 常用备注的数据集合
-        /// </summary>
-        ObservableCollection<KeyValuePair<int, string>> _addMemoList;
-        /// <summary>
-        /// 常用备注
-        /// </summary>
-        public ObservableCollection<KeyValuePair<int, string>> AddMemoList
-        {
-            get { return _addMemoList; }
-            set
-            {
-                _addMemoList = value;
-                RaisePropertyChanged("AddMemoList");
-            }
-        }
-
-        /// <summary>
-        /// 页签切换标记
-        /// </summary>
-        int ChangeIndex = 0;
         #endregion
         #region 烧单信息
-        /// <summary>
-        /// 烧单信息
-        /// </summary>
-        bool _isSave = false;
         List<BsItem> chargeItemAll;
         /// <summary>
         /// 烧单列表
@@ -1999,17 +1465,6 @@ namespace AlneDor.ViewModel.OuPatient
 
 
 
-        /// <summary>
-        /// 治疗方案信息
-        /// </summary>
-        PMTreatmentPlan TreatmentPlanInfo;
-        /// <summary>
-        /// 收费项目列表信息
-        /// </summary>
-        List<BsInvMzItem> _lstBsInvMzItem;
-
-
-
 
         #endregion
         #region 中药处方信息
@@ -2034,27 +1489,11 @@ namespace AlneDor.ViewModel.OuPatient
         /// 中药频次
         /// </summary>
         List<BsFrequency> BsFrequencyList;
+
         #endregion
         #region 体检记录
-        BPInfo _myinfo;
-
-
-
-
-
-        List<TjItemRecord> _lstTjItemRecordAll;
-
-
-
-
-        TjItemRecord _tjItemRecord;
         #endregion
         #region 牙位检查
-        /// <summary>
-        /// The tooth image collection is created up front, so bindings always have a collection to
-        /// attach to.
-        /// </summary>
-        ObservableCollection<ToothImageSource> _lstToothImageSourceX = new ObservableCollection<ToothImageSource>();
 
         /// <summary>
         /// 根据牙位查询症状数据集合
@@ -2163,15 +1602,6 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
-        /// <summary>
-        /// 记录触发health ID赋值的操作员Id
-        /// </summary>
-        int _inputHealthOperId = -1;
-
-        /// <summary>
-        /// 记录触发health ID赋值的时间
-        /// </summary>
-        DateTime _inputHealthDate = DateTime.Now;
 
         #endregion
 
@@ -2183,13 +1613,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private bool _isLoading = false;
 
-
         #region 超声特检
-
-        /// <summary>
-        ///超声特检
-        /// </summary>
-        List<BsDiagnose> _usSymptom;
 
 
 
@@ -2382,11 +1806,11 @@ namespace AlneDor.ViewModel.OuPatient
                 reportParameterList = new List<ReportParameter>();
             }
 
-            reportParameterList.Add(new ReportParameter("HospitalName", HisParameters.Instance.hospital.hospitalName));
+            reportParameterList.Add(new ReportParameter("HospitalName", UserProfiles.HospitalName));
             // The logo path is the client download root joined directly to the relative image
             // path, with no separator added. The root value must therefore already end with a
             // slash.
-            reportParameterList.Add(new ReportParameter("logo", Application.Instance.result.data.ClientDownLoad + "Source/Images/logo.png"));
+            reportParameterList.Add(new ReportParameter("logo", Convert.ToBase64String(UserProfiles.HospitalLogo)));
 
             DeviceMatch dc = new DeviceMatch();
             PrintViewer pv = new PrintViewer(fileName, reportDataSourceList, reportParameterList, lst);

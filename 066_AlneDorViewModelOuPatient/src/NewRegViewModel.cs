@@ -953,7 +953,7 @@ namespace AlneDor.ViewModel.OuPatient
                     this.SetBsPatient(patID);
                 });
             //病人管理模块-修改病人
-            IEventAggregator SelfEventAggregator = AggregateMediator.Instance.GetEventAggregator(typeof(FrmPatientQueryViewModel));
+            IEventAggregator SelfEventAggregator = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.FrontDesk.FrmPatientQueryViewModel");
             SelfEventAggregator.Subscribe<int>(this, patID =>
             {
                 _EditState = true;
@@ -2097,13 +2097,13 @@ namespace AlneDor.ViewModel.OuPatient
                     // CanSeeIllness.
                     if (Global.CanSeeIllness)
                     {
-                        AlneDor.Config.Common.UtilsLocCache.RenewCacheEntity<BsPatientCache>(BsPatientInfo.BsPatientConvertToCache());
+                        AlneDor.Config.Common.UtilsLocCache.RenewCacheEntity<BsPatientCache>(Utils.BsPatientConvertToCache(BsPatientInfo));
                     }
                     else
                     {
                         if (!BsPatientInfo.IsHideIllness)
                         {
-                            AlneDor.Config.Common.UtilsLocCache.RenewCacheEntity<BsPatientCache>(BsPatientInfo.BsPatientConvertToCache());
+                            AlneDor.Config.Common.UtilsLocCache.RenewCacheEntity<BsPatientCache>(Utils.BsPatientConvertToCache(BsPatientInfo));
                         }
                         else
                         {

@@ -21,6 +21,7 @@ using AlneDor.Framework.Services;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using System.Windows.Controls;
+using BaseForm = AlneDor.Client.Base.BaseForm;
 
 
 namespace AlneDor.ViewModel.OuPatient
@@ -122,13 +123,13 @@ namespace AlneDor.ViewModel.OuPatient
             if (parameter is AlneDor.Model.Custom.UspOuRecipeDtl)
             {
                 AlneDor.Model.Custom.UspOuRecipeDtl uspOuRecipeDtl = parameter as AlneDor.Model.Custom.UspOuRecipeDtl;
-                if (uspOuRecipeDtl.IsStart)
+                if (uspOuRecipeDtl.IsStart == bool.TrueString)
                 {
-                    uspOuRecipeDtl.IsStart = false;
+                    uspOuRecipeDtl.IsStart = bool.FalseString;
                 }
                 else
                 {
-                    uspOuRecipeDtl.IsStart = true;
+                    uspOuRecipeDtl.IsStart = bool.TrueString;
                     // The dispatcher must be captured before the task starts so updates can be
                     // marshalled back to the UI.
                     DispatcherHelper.Initialize();
@@ -138,10 +139,10 @@ namespace AlneDor.ViewModel.OuPatient
                         DateTime startTime = DBClientService.GetServerTime();
                         // The end time is Duration times Amount, in minutes. For example, 25 × 3 =
                         // 75 gives 1 hour plus 15 minutes, so a 10:00:00 start ends at 11:15:00.
-                        double totalMinutes = uspOuRecipeDtl.Duration * uspOuRecipeDtl.Amount;
+                        double totalMinutes = Convert.ToDouble(uspOuRecipeDtl.Duration) * uspOuRecipeDtl.Amount;
                         double hours = Math.Floor(totalMinutes / 60d);
                         DateTime endTime = startTime.AddHours(hours).AddMinutes(totalMinutes % 60d);
-                        while (uspOuRecipeDtl.IsStart)
+                        while (uspOuRecipeDtl.IsStart == bool.TrueString)
                         {
                             try
                             {
@@ -189,9 +190,9 @@ namespace AlneDor.ViewModel.OuPatient
         private void Start(object parameter)
         {
             AlneDor.Model.Custom.UspOuRecipeDtl uspOuRecipeDtl = parameter as AlneDor.Model.Custom.UspOuRecipeDtl;
-            if (uspOuRecipeDtl.Duration == 0)
+            if (Convert.ToInt32(uspOuRecipeDtl.Duration) == 0)
                 return;
-            uspOuRecipeDtl.IsStart = true;
+            uspOuRecipeDtl.IsStart = bool.TrueString;
             // StartTime is reset on every start, so a restart counts the full Duration again
             // rather than resuming.
             uspOuRecipeDtl.StartTime = DateTime.Now;
@@ -225,7 +226,7 @@ namespace AlneDor.ViewModel.OuPatient
         private void Stop(object parameter)
         {
             AlneDor.Model.Custom.UspOuRecipeDtl uspOuRecipeDtl = parameter as AlneDor.Model.Custom.UspOuRecipeDtl;
-            uspOuRecipeDtl.IsStart = false;
+            uspOuRecipeDtl.IsStart = bool.FalseString;
             // CompleteTime is set even if no timer was ever started for this line.
             uspOuRecipeDtl.CompleteTime = DateTime.Now;
             if (DicTimer == null)
@@ -281,7 +282,7 @@ namespace AlneDor.ViewModel.OuPatient
             AlneDor.Model.Custom.UspOuRecipeDtl uspOuRecipeDtl = (sender as DispatcherTimer).Tag as AlneDor.Model.Custom.UspOuRecipeDtl;
             DateTime start = DateTime.Now;
             TimeSpan ts2 = start - uspOuRecipeDtl.StartTime;
-            TimeSpan ts3 = new TimeSpan(0, uspOuRecipeDtl.Duration, 0);
+            TimeSpan ts3 = new TimeSpan(0, Convert.ToInt32(uspOuRecipeDtl.Duration), 0);
             // The remaining time is Duration minus elapsed. For example, with Duration 20, a start
             // at 10:00:00 and a tick at 10:05:30, the remaining time is 00:14:30.
             TimeSpan ts4 = ts3.Add(-ts2);

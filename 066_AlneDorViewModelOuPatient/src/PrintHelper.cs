@@ -642,7 +642,7 @@ namespace AlneDor.ViewModel.OuPatient
                     UsageName = (chineseList.ChineseHerbChin.UsageId > 0) ? DBClientService.GetModelByID<BsUsage>(chineseList.ChineseHerbChin.UsageId).Name : "",
                     BeforeWater = chineseList.ChineseHerbChin.BeforeWater.ToString(),
                     AfterWater = chineseList.ChineseHerbChin.AfterWater.ToString(),
-                    Days = chineseList.ChineseHerbChin.CookMinute,
+                    Days = Convert.ToInt32(chineseList.ChineseHerbChin.CookMinute),
                     LsRepType = chineseList.ChineseHerbChin.LsFire,
                     SamlingType = chineseList.ChineseHerbChin.LsCookSelf,
                     SourceId = chineseList.ChineseHerbChin.DecoctNum
@@ -1011,7 +1011,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// <summary>
         /// 输液执行单打印
         /// </summary>
-        public static void FrmExecutePrint(string reportFileName, OuHosInfoCache hosInfo, List<FrmExecuteViewModel.UspOuExecuteQry> ouExecuteQryList, string index)
+        public static void FrmExecutePrint(string reportFileName, OuHosInfoCache hosInfo, List<UspOuExecuteQry> ouExecuteQryList, string index)
         {
             //当回车打印的时候输液执行单
             //hosInfo 一般是当前病人，strWindowName 传个参数，用来区分 哪四个窗口的回车打印  ouExecuteQryList 集合数量为0不需要打印

@@ -10,15 +10,12 @@ using AlneDor.Config.Service;
 using DrameTix.Tool;
 using AlneDor.Model.Parameter;
 using AlneDor.Model.Custom;
-using AlneDor.Extension;
 using AlneDor.Config.Business;
 using AlneDor.Reports.ReportUtil;
 using AlneDor.Reports;
 using Microsoft.Reporting.WinForms;
 using AlneDor.Config.Common;
 using AlneDor.Framework.Services;
-using AlneDor.Model.Custom.Report;
-using AlneDor.Model.Custom.OuPatient;
 using AlneDor.Client.Base;
 
 namespace AlneDor.ViewModel.OuPatient
@@ -102,7 +99,7 @@ namespace AlneDor.ViewModel.OuPatient
                         if (uspBsDocRegTypeQryInfo != null)
                         {
                             BsDocRegTypeInfo = DBClientService.GetModelByID<BsDocRegType>(uspBsDocRegTypeQryInfo.ID);
-                            LstOuDocSpanSub = DBClientService.GetList<OUDOCSPANSub>("WEEKPlanID=@0", BsDocRegTypeInfo.ID);
+                            LstOuDocSpanSub = DBClientService.GetList<OuDocSpanSub>("WEEKPlanID=@0", BsDocRegTypeInfo.ID);
                             //查询班次号
                             LstBsRegSpanSub = UtilsLocCache.GetCache<BsRegSpanSub>(t => t.TimeSpanId == BsDocRegTypeInfo.TimeSpanId && t.IsActive, true);
                             //加载科室医生
@@ -164,7 +161,7 @@ namespace AlneDor.ViewModel.OuPatient
             // A doctor is listed if they are active and either belong to the location or have
             // BoolOpenDoctor set to 2 and are linked to this location through BsUserLocation. The
             // list stays sorted by name.
-            lstBsDoctorInfo = lstBsDoctorInfo.Where(t => t.IsActive && (t.LocationId == LocationId || t.BoolOpenDoctor == 2 && IDs.Contains(t.ID))).ToList(); //如果是私设则开关打开操作ID 查询门诊医生列表，再结合科室
+            lstBsDoctorInfo = lstBsDoctorInfo.Where(t => t.IsActive && (t.LocationId == LocationId || t.BoolOpenDoctor == 2 && IDs.Contains(t.ID.ToString()))).ToList(); //如果是私设则开关打开操作ID 查询门诊医生列表，再结合科室
 
             return lstBsDoctorInfo;
         }
@@ -194,7 +191,7 @@ namespace AlneDor.ViewModel.OuPatient
             else if (TabSelectedIndex == 1)
             {
                 if (BsDocRegTypeInfo == null) return;
-                LstOuDocSpanSub = DBClientService.GetList<OUDOCSPANSub>("WEEKPlanID = @0 ", BsDocRegTypeInfo.ID);
+                LstOuDocSpanSub = DBClientService.GetList<OuDocSpanSub>("WEEKPlanID = @0 ", BsDocRegTypeInfo.ID);
                 //当限号数，班次，医生有一个为空则排班时段表清空
                 if (LstOuDocSpanSub.Count == 0 || BsDocRegTypeInfo.LimitNum != 0 || BsDocRegTypeInfo.TimeSpanId != 0 || BsDocRegTypeInfo.DoctorId != 0) SetOuDocSpanSub();
                 //重新给BsDocRegTypeInfo 赋值，使界面属性发生改变
@@ -255,11 +252,11 @@ namespace AlneDor.ViewModel.OuPatient
         {
             if (BsDocRegTypeInfo.LimitNum == 0 && BsDocRegTypeInfo.TimeSpanId == 0)
             {
-                LstOuDocSpanSub = new List<OUDOCSPANSub>();
+                LstOuDocSpanSub = new List<OuDocSpanSub>();
             }
             else
             {//内部平分限号数
-                LstOuDocSpanSub = new List<OUDOCSPANSub>();
+                LstOuDocSpanSub = new List<OuDocSpanSub>();
 
                 LstBsRegSpanSub = UtilsLocCache.GetCache<BsRegSpanSub>(t => t.TimeSpanId == BsDocRegTypeInfo.TimeSpanId && t.IsActive, true);
 
@@ -272,7 +269,7 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 for (int i = 0; i < LstBsRegSpanSub.Count; i++)
                 {
-                    OUDOCSPANSub ouDocSpanSub = new OUDOCSPANSub();
+                    OuDocSpanSub ouDocSpanSub = new OuDocSpanSub();
                     ouDocSpanSub.TimeSPANSubID = LstBsRegSpanSub[i].ID;
                     ouDocSpanSub.SPANLimitNum = PerNum;
                     //如果遍历完集合后，如果没有平分完
@@ -283,7 +280,7 @@ namespace AlneDor.ViewModel.OuPatient
                     LstOuDocSpanSub.Add(ouDocSpanSub);
                 }
 
-                LstOuDocSpanSub = LstOuDocSpanSub.DeepClone() as List<OUDOCSPANSub>;
+                LstOuDocSpanSub = LstOuDocSpanSub.DeepClone() as List<OuDocSpanSub>;
             }
         }
         /// <summary>

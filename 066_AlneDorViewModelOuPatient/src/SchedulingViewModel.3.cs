@@ -10,7 +10,6 @@ using AlneDor.Config;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Utilities.Extensions;
-using AlneDor.Preference;
 using System.Windows.Media;
 using System.Windows.Controls;
 using AlneDor.Model.Custom;
@@ -175,8 +174,8 @@ namespace AlneDor.ViewModel.OuPatient
                                         bsDocRegType.WeekDay = weekday;
                                         bsDocRegType.OperId = UserProfiles.UserID;
                                         bsDocRegType.OperTime = now;
-                                        List<OUDOCSPANSub> dtlModels = DBClientService.GetList<OUDOCSPANSub>("WEEKPlanID=@0", int.Parse(WEEKPlanID));
-                                        foreach (OUDOCSPANSub dtlModel in dtlModels)
+                                        List<OuDocSpanSub> dtlModels = DBClientService.GetList<OuDocSpanSub>("WEEKPlanID=@0", int.Parse(WEEKPlanID));
+                                        foreach (OuDocSpanSub dtlModel in dtlModels)
                                         {
                                             // The copied sub-rows are reset to ID 0 and WEEKPlanID
                                             // 0 so they are saved as new rows belonging to the
@@ -194,8 +193,8 @@ namespace AlneDor.ViewModel.OuPatient
                                     bsDocRegType.WeekDay = weekday;
                                     bsDocRegType.OperId = UserProfiles.UserID;
                                     bsDocRegType.OperTime = now;
-                                    List<OUDOCSPANSub> dtlModels = DBClientService.GetList<OUDOCSPANSub>("WEEKPlanID=@0", int.Parse(WEEKPlanID));
-                                    foreach (OUDOCSPANSub dtlModel in dtlModels)
+                                    List<OuDocSpanSub> dtlModels = DBClientService.GetList<OuDocSpanSub>("WEEKPlanID=@0", int.Parse(WEEKPlanID));
+                                    foreach (OuDocSpanSub dtlModel in dtlModels)
                                     {
                                         dtlModel.ID = 0;
                                         dtlModel.WEEKPlanID = 0;

@@ -13,7 +13,6 @@ using AlneDor.Config.Service;
 using AlneDor.ViewModel.Presenter;
 using AlneDor.Client.Base;
 using System.Windows.Controls;
-using AlneDor.Utility.Drawing;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config.Common;
 using AlneDor.Config.Views.SYS.Scheduling;

@@ -4,23 +4,11 @@ using AlneDor.Config.Common;
 using AlneDor.Config.DynamicCache;
 using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
-using AlneDor.IServices.Entity.GblSystem;
-using AlneDor.IServices.Entity.GblSystem.Business;
-using AlneDor.IServices.Entity.Ou;
-using AlneDor.IServices.Entity.Ou.Business;
 using AlneDor.Model;
-using AlneDor.Model.Common;
 using AlneDor.Model.Custom;
 using AlneDor.Model.EnumDefine;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.MvvmFrame.MvvmExpansion;
-using AlneDor.MvvmFrame.QueryEntity;
-using AlneDor.MvvmFrame.Service;
-using AlneDor.MvvmFrame.Service.Storage.Implementation;
-using AlneDor.MvvmFrame.Services;
-using AlneDor.MvvmFrame.WindowService.WindowInterface;
 using AlneDor.Toolkit;
-using AlneDor.Toolkit.Helpers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -568,8 +556,8 @@ namespace AlneDor.ViewModel.OuPatient
                     var IDs = userLocationList.CopyTo("OperId");
                     // IsRecipe true marks a doctor and false a nurse; the two lists are built from
                     // the same source and never overlap.
-                    LstBsDoctor = list.Where(t => t.IsRecipe == true && IDs.Contains(t.ID)).ToList();
-                    LstBsNurses = list.Where(t => t.IsRecipe == false && IDs.Contains(t.ID)).ToList();
+                    LstBsDoctor = list.Where(t => t.IsRecipe == true && IDs.Contains(t.ID.ToString())).ToList();
+                    LstBsNurses = list.Where(t => t.IsRecipe == false && IDs.Contains(t.ID.ToString())).ToList();
                 }
                 else
                 {
@@ -634,7 +622,7 @@ namespace AlneDor.ViewModel.OuPatient
                 var userLocationList = UtilsLocCache.GetCache<BsUserLocation>(t => t.LocationId == LocationId, true);
                 var IDs = userLocationList.CopyTo("OperId");
                 var list = UtilsLocCache.GetCacheAll<BsUser>(true).OrderBy(t => t.Name).ToList();
-                list = list.Where(t => IDs.Contains(t.ID)).ToList();
+                list = list.Where(t => IDs.Contains(t.ID.ToString())).ToList();
 
                 LstBsDoctor = list;
 
@@ -789,7 +777,7 @@ namespace AlneDor.ViewModel.OuPatient
                 if (param is uspBsDocRegTypeQry)
                 {
                     uspBsDocRegTypeQry sel = param as uspBsDocRegTypeQry;
-                    LstOuDocSpanSub = new List<OUDOCSPANSub>();//每次必须清空之前的信息
+                    LstOuDocSpanSub = new List<OuDocSpanSub>();//每次必须清空之前的信息
                     BsDocRegTypeInfo = new BsDocRegType() { LocationId = sel.LocationId, TimeSpanId = sel.TimeSpanId, WeekDay = sel.WeekDay };
                 }
                 else if (param == null)
@@ -800,12 +788,12 @@ namespace AlneDor.ViewModel.OuPatient
                     // Monday (1) becomes 3.
                     if (BsDocRegTypeInfo.WeekDay > Convert.ToInt32(curDate.DayOfWeek))
                     {
-                        LstOuDocSpanSub = new List<OUDOCSPANSub>();//每次必须清空之前的信息
+                        LstOuDocSpanSub = new List<OuDocSpanSub>();//每次必须清空之前的信息
                         BsDocRegTypeInfo = new BsDocRegType() { LocationId = LocationId, WeekDay = BsDocRegTypeInfo.WeekDay };
                     }
                     else
                     {
-                        LstOuDocSpanSub = new List<OUDOCSPANSub>();//每次必须清空之前的信息
+                        LstOuDocSpanSub = new List<OuDocSpanSub>();//每次必须清空之前的信息
                         BsDocRegTypeInfo = new BsDocRegType() { LocationId = LocationId, WeekDay = Convert.ToInt32(curDate.DayOfWeek) };
                     }
                 }
@@ -813,7 +801,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {//打开该诊区当天的排班
                     if (OpenScheduleOuDayControl != null)
                         OpenScheduleOuDayControl();
-                    LstOuDocSpanSub = new List<OUDOCSPANSub>();//每次必须清空之前的信息
+                    LstOuDocSpanSub = new List<OuDocSpanSub>();//每次必须清空之前的信息
                     LocationId = SelectedLocationSchedule.LocationID;
                     BsDocRegTypeInfo = new BsDocRegType() { LocationId = SelectedLocationSchedule.LocationID, WeekDay = Convert.ToInt32(param.ToString()) };
                 }

@@ -284,7 +284,7 @@ namespace AlneDor.ViewModel.OuPatient
                     // The selection is sent as a new, unsaved record (ID 0) holding only the
                     // joined tooth positions. Images are cleared because it has none.
                     AlneDor.Model.ToothCaseHistory tmpToothCaseHistory = new AlneDor.Model.ToothCaseHistory();
-                    tmpToothCaseHistory.ToothPosition = Common.FilterArrayToString((from t in dic select t.Value).ToArray());
+                    tmpToothCaseHistory.ToothPosition = AlneDor.Utilities.Common.FilterArrayToString((from t in dic select t.Value).ToArray());
                     ToothCaseHistoryInfo = tmpToothCaseHistory;
 
                     ImgBitmap = null;

@@ -11,7 +11,6 @@ using AlneDor.Client.Base.BaseForm;
 using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Model;
-using AlneDor.Model.OuPatient;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Toolkit;
 using AlneDor.Utilities;

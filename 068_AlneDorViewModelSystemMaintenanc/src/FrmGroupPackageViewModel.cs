@@ -9,6 +9,7 @@ using AlneDor.Config;
 using AlneDor.Utilities;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
+using AlneDor.Client.Base.BaseForm.ViewModel;
 using AlneDor.Model.Custom;
 using System.Collections.ObjectModel;
 using AlneDor.Model.Parameter;
@@ -192,7 +193,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         {
             CurrentXdrp = new BsXdRp();
             // New packages default to being visible only to their creator.
-            CurrentXdrp.LsOpenType = (long)LsOpenType.Self;
+            CurrentXdrp.LsOpenType = (int)LsOpenType.Self;
             CurrentXdrp.IsActive = true;
             LstOuRecipeDtl = new ObservableCollection<UspToothChargeRecipeDtl>();
             // Setting CanChange also sets IsEnable to its opposite.
@@ -540,7 +541,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                     FrmMessageRemind.Show("填写的名称不规范！");
                     return;
                 }
-                ReturnValue result = SystemMaintenance.ModifyBsXdrp(CurrentXdrp,list);
+                ReturnValue result = Config.Service.SystemMaintenance.ModifyBsXdrp(CurrentXdrp,list);
                 if (result.ErrorCode == 0)
                 {
                     FrmMessageRemind.Show("修改成功！");
@@ -561,7 +562,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         {
             // Editing is cancelled by reloading the current package's details from the server,
             // which drops unsaved row changes.
-            LstOuRecipeDtl = new ObservableCollection<UspToothChargeRecipeDtl>(SystemMaintenance.GetBsXdRpRecipeDtl(_currentXdrp.ID));
+            LstOuRecipeDtl = new ObservableCollection<UspToothChargeRecipeDtl>(Config.Service.SystemMaintenance.GetBsXdRpRecipeDtl(_currentXdrp.ID));
             CanChange = false;
         }
         protected override void Delete()
@@ -755,7 +756,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                         SelectedGroupSub = _currentXdrp.GroupSub;
                         // Details are loaded from the server only for saved packages (ID > 0). A
                         // new package leaves the grid as the caller set it.
-                        LstOuRecipeDtl = new ObservableCollection<UspToothChargeRecipeDtl>(SystemMaintenance.GetBsXdRpRecipeDtl(_currentXdrp.ID));
+                        LstOuRecipeDtl = new ObservableCollection<UspToothChargeRecipeDtl>(Config.Service.SystemMaintenance.GetBsXdRpRecipeDtl(_currentXdrp.ID));
                     }   
                 }
             }

@@ -20,11 +20,8 @@ using AlneDor.Client.CommonModel.CommonBase;
 using AlneDor.Client.Base;
 using AlneDor.Client.CommonModel.PersistProcess;
 using AlneDor.Client.Base.BaseForm;
-using AlneDor.Client.Reports;
 using AlneDor.Client.CommonModel.CommonBase.TreeViewItems;
-using AlneDor.Framework.BaseViewModel;
 using AlneDor.Config.Subscription;
-using DrameTix.Frame.CacheData.Subscription;
 using AlneDor.Client.CommonModel.Util.BaseClient;
 using AlneDor.Toolkit;
 

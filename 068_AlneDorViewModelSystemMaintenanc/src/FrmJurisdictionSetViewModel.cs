@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using AlneDor.Client.CommonModel.ControlCommon;
 using AlneDor.Config;
 using AlneDor.Model;
+using EnumDefine = AlneDor.Model.EnumDefine;
 using AlneDor.Model.Custom;
 using AlneDor.Client.Base;
 using AlneDor.Toolkit;

@@ -10,20 +10,18 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Model;
 using AlneDor.Config;
 using AlneDor.Client.Base;
+using BaseForm = AlneDor.Client.Base.BaseForm;
 using System.Text.RegularExpressions;
 using AlneDor.Framework.Services;
-using AlneDor.Model.GlobalVariable;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Config.Service;
 using AlneDor.Config.Common;
 
 using SystemCommon = AlneDor.Config.Common.SystemCommon;
-using DateTimeHelper = AlneDor.Config.Common.DateTimeHelper;
 using System.Windows.Controls;
 using AlneDor.Config.Business;
 using AlneDor.Reports;
 using AlneDor.Client.CommonModel;
-using AlneDor.Framework.Services.Log;
 using AlneDor.Framework.Services.Utility;
 using AlneDor.Model.Parameter;
 using AlneDor.Model.Custom;
@@ -1252,6 +1250,11 @@ namespace AlneDor.ViewModel.SystemMaintenance
             get { return _layoutDisplayContent; }
             set { SetProperty<object>(ref _layoutDisplayContent, value, true); }
         }
+
+        /// <summary>
+        /// 打开权限设置（由界面提供）
+        /// </summary>
+        public Action OpenFrmJurisdictionSet { get; set; }
         /// <summary>
         ///  员工管
         /// </summary>

@@ -1,11 +1,9 @@
 using System;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Model;
-using AlneDor.Model.Common;
 using System.Windows;
 using AlneDor.Client.Base;
 using AlneDor.Config.Service;
-using AlneDor.MvvmFrame.MessageHelper;
 using System.Windows.Input;
 using AlneDor.Config.Resources;
 using AlneDor.Model.Parameter;

@@ -43,6 +43,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         private FrmMaintenanceIndexViewModel _frmMaintenanceIndexViewModel = null;
         private FrmChangePasswordViewModel _frmChangePasswordViewModel = null;
         private FrmJurisdictionSetViewModel _frmJurisdictionSetViewModel = null;
+        private FrmGroupPackageViewModel _frmGroupPackageViewModel = null;
         #endregion
 
         #region Properties
@@ -106,6 +107,16 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 if (_frmJurisdictionSetViewModel == null)
                     _frmJurisdictionSetViewModel = new FrmJurisdictionSetViewModel();
                 return _frmJurisdictionSetViewModel;
+            }
+        }
+
+        public FrmGroupPackageViewModel FrmGroupPackageViewModel
+        {
+            get
+            {
+                if (_frmGroupPackageViewModel == null)
+                    _frmGroupPackageViewModel = new FrmGroupPackageViewModel();
+                return _frmGroupPackageViewModel;
             }
         }
 

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Config.Service;
-using AlneDor.Framework.Presentation.Framework;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
@@ -17,7 +16,7 @@ using AlneDor.MvvmFrame.Auxiliary;
 
 namespace AlneDor.ViewModel.Treatment
 {
-    public class FrmChargeinfoViewModel : ViewModelBase
+    public partial class FrmChargeinfoViewModel : ViewModelBase
     {
         #region 属性
         private uspHisOuPatientQry _currentPatient;

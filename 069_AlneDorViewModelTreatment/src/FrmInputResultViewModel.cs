@@ -27,7 +27,7 @@ using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Reports;
 using AlneDor.Utilities;
-using FileHelper = AlneDor.Utilities.FileHelper;
+using FileHelper = AlneDor.Config.Common.FileHelper;
 
 namespace AlneDor.ViewModel.Treatment
 {

@@ -29,6 +29,7 @@ using AlneDor.Config.Service;
 
 using System.Xml.Linq;
 using AlneDor.Config.Common;
+using Doctor = AlneDor.ViewModel.OuPatient.Doctor;
 
 namespace AlneDor.ViewModel.Treatment
 {
@@ -531,7 +532,7 @@ namespace AlneDor.ViewModel.Treatment
             string week = string.Empty;
             object weekObject = Enum.Parse(typeof(DayOfWeek), dateTime.DayOfWeek.ToString());
             int weekFlag = (int)weekObject;
-            week = EumConvertor.Convert(typeof(EnumWeekDay).FullName)[weekFlag - 1].Desc;
+            week = EumConvertor.Convert(typeof(EnumWeekDay).FullName)[(weekFlag + 6) % 7].Desc;
             return week;
         }
 

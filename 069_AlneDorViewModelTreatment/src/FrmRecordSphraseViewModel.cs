@@ -14,6 +14,7 @@ using AlneDor.Config.Common;
 using AlneDor.Model.Parameter;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
+using FrmElereCordViewModel = AlneDor.ViewModel.OuPatient.FrmElereCordViewModel;
 
 namespace AlneDor.ViewModel.Treatment
 {

@@ -26,7 +26,7 @@ namespace AlneDor.ViewModel.Treatment
     /// <summary>
     /// 后单问诊ViewModel
     /// </summary>
-    public class FrmTorriNixTreatmentViewModel : TreatmentBase
+    public partial class FrmTorriNixTreatmentViewModel : TreatmentBase
     {
         #region 常量
         /// <summary>
@@ -1385,7 +1385,7 @@ namespace AlneDor.ViewModel.Treatment
             if (tmMedicalRecord != null)
             {
                 medicalRecord = tmMedicalRecord;
-                diagnosisList = OuPatient.GetDiagnosisList(tmMedicalRecord.ID);
+                diagnosisList = AlneDor.Config.Service.OuPatient.GetDiagnosisList(tmMedicalRecord.ID);
             }
             else
             {

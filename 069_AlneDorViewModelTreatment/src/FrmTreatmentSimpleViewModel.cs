@@ -6,25 +6,21 @@ using System.Collections.ObjectModel;
 using AlneDor.Model;
 using System;
 using System.Windows;
-using AlneDor.Model.Enum;
 using AlneDor.Model.EnumDefine;
 using System.Linq;
 using System.Windows.Controls;
 using System.Text.RegularExpressions;
-using AlneDor.Client.CommonActive.ViewContext;
 using AlneDor.Model.Custom;
 using AlneDor.Framework.Services;
 using AlneDor.Client.Base;
 using System.Text;
 using AlneDor.Client.Base.BaseControl;
-using AlneDor.ViewModel.Common;
 using AlneDor.Client.CommonModel;
 using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Config.Service;
 using AlneDor.Utilities;
 using AlneDor.Model.Parameter;
-using AlneDor.Model.Enum.Completion;
 
 namespace AlneDor.ViewModel.Treatment
 {
@@ -132,7 +128,7 @@ namespace AlneDor.ViewModel.Treatment
             PatientInfo = null;
             PatientInfo = new uspHisOuPatientQry();
             IsTabEnabled = false;
-            WesternHerbList = new ObservableCollection<Client.CommonModel.WestHerb>();
+            WesternHerbList = new ObservableCollection<WestHerb>();
             ChineseHerbList = new ObservableCollection<ChineseHerb>();
         }
 
@@ -210,7 +206,7 @@ namespace AlneDor.ViewModel.Treatment
             bsPatient.AdviserID = ouHosInfo.AdviserID;
             bsPatient.ModiOperId = UserProfiles.UserID;
 
-            var saveResult = Business.OuPatientBusiness.SavePatAndHos(bsPatient, ouHosInfo, UserProfiles.HostName,
+            var saveResult = Config.Business.OuPatientBusiness.SavePatAndHos(bsPatient, ouHosInfo, UserProfiles.HostName,
                UserProfiles.ClientComputerGuid);
             // When the save fails, the form is cleared and 0 is returned, so callers go on to call
             // RefreshPat(0).
@@ -1294,9 +1290,9 @@ namespace AlneDor.ViewModel.Treatment
                 {
                     OuRecipeDtl.Totality = OuRecipeDtl.Totality;
                     double stores = HuStores(OuRecipeDtl.ItemID);
-                    if (stores != 0 && OuRecipeDtl.Totality > ConstData.CollectionStoheInvTotality)
+                    if (stores != 0 && OuRecipeDtl.Totality > _stockTotality)
                     {
-                        FrmMessageRemind.Show(string.Format("【{0}】处方总数【{1}】库存剩余数【{2}】，该项目库存不足？", OuRecipeDtl.ItemName, OuRecipeDtl.Totality, ConstData.CollectionStoheInvTotality), "系统提示");
+                        FrmMessageRemind.Show(string.Format("【{0}】处方总数【{1}】库存剩余数【{2}】，该项目库存不足？", OuRecipeDtl.ItemName, OuRecipeDtl.Totality, _stockTotality), "系统提示");
                     }
                 }
                 else
@@ -1306,17 +1302,17 @@ namespace AlneDor.ViewModel.Treatment
                     {
                         OuRecipeDtl.Totality = totlitychange;
                         double resualt = HuStores(OuRecipeDtl.ItemID);
-                        if (resualt != 0 && OuRecipeDtl.Totality > ConstData.CollectionStoheInvTotality)
+                        if (resualt != 0 && OuRecipeDtl.Totality > _stockTotality)
                         {
-                            FrmMessageRemind.Show(string.Format("【{0}】处方总数【{1}】库存剩余数【{2}】，该项目库存不足？", OuRecipeDtl.ItemName, OuRecipeDtl.Totality, ConstData.CollectionStoheInvTotality), "系统提示");
+                            FrmMessageRemind.Show(string.Format("【{0}】处方总数【{1}】库存剩余数【{2}】，该项目库存不足？", OuRecipeDtl.ItemName, OuRecipeDtl.Totality, _stockTotality), "系统提示");
                         }
                     }
                     else if (OuRecipeDtl.Days == 0)
                     {
                         double stores = HuStores(OuRecipeDtl.ItemID);
-                        if (stores != 0 && OuRecipeDtl.Totality > ConstData.CollectionStoheInvTotality)
+                        if (stores != 0 && OuRecipeDtl.Totality > _stockTotality)
                         {
-                            FrmMessageRemind.Show(string.Format("【{0}】处方总数【{1}】库存剩余数【{2}】，该项目库存不足？", OuRecipeDtl.ItemName, OuRecipeDtl.Totality, ConstData.CollectionStoheInvTotality), "系统提示");
+                            FrmMessageRemind.Show(string.Format("【{0}】处方总数【{1}】库存剩余数【{2}】，该项目库存不足？", OuRecipeDtl.ItemName, OuRecipeDtl.Totality, _stockTotality), "系统提示");
                         }
                     }
                 }

@@ -24,25 +24,21 @@ namespace AlneDor.ViewModel.Treatment
     using Service = AlneDor.Config.Service;
     using AlneDor.Config.Service;
     using AlneDor.Client.Base.BaseControl;
-    using AlneDor.Drug.Client.BasicSearch.Command;
     using AlneDor.IServices.Common;
     using AlneDor.MvvmFrame.Auxiliary;
     using AlneDor.Model;
     using AlneDor.Model.Custom;
     using AlneDor.Model.EnumDefine;
+    using EnumDefine = AlneDor.Model.EnumDefine;
     using AlneDor.Model.Parameter;
     using AlneDor.Utilities;
     using DrameTix.Tool;
     using AlneDor.Framework.Services;
+    using FrmAssistViewModel = AlneDor.ViewModel.OuPatient.FrmAssistViewModel;
 
     /// <summary>门诊病人视图模型</summary>
-    public class FrmTreatmentViewMode : TreatmentBase
+    public partial class FrmTreatmentViewMode : TreatmentBase
     {
-        #region 全局变量
-        private AdEmr OldPAdemr;
-        private bool IsHideShowDiag = false;
-        private bool _firstEntryJkjc;
-        #endregion 全局变量
 
         #region 属性
 
@@ -61,25 +57,6 @@ namespace AlneDor.ViewModel.Treatment
 
         public System.Windows.Controls.WebBrowser WbBrower { get; set; }
 
-        /// <summary>诊前费用</summary>
-        public double BeforeAmount { get; set; }
-
-        /// <summary>治疗费用</summary>
-        public double TreAmount { get; set; }
-
-        /// <summary>检查费用</summary>
-        public double CkAmount { get; set; }
-        /// <summary>中药费用</summary>
-        public double HerAmount { get; set; }
-        /// <summary>西药费用</summary>
-        public double WesternAmount { get; set; }
-
-        /// <summary>处方按钮显示属性</summary>
-        public Visibility IsVisibilityRecipeBtn { get; set; }
-
-        /// <summary>收费项目名称</summary>
-        public string ChargeItemName { get; set; }
-        new public List<PropertyNodeItem2> RecipePropertyNodeItemsList { get; set; }
         #endregion 属性
        
 
@@ -89,12 +66,12 @@ namespace AlneDor.ViewModel.Treatment
         /// <param name="ouPatientGroup">对象</param>
         private void OperFrmAssist(OuPatientGroup ouPatientGroup)
         {
-            Window window = RoleModuleTreeHelper.SelectWindow("AlneDor.Client.OuPatient.FrmAssist", ouPatientGroup);
+            Window window = RoleModuleTreeHelper.SelectWindow("AlneDor.Client.Treatment.FrmAssist", ouPatientGroup);
             if (window.ShowDialog() == true)
             {
                 // After the assist window is confirmed, the view switches to the treatment area.
                 // The sub-tab is 0 for Western items and the treatment tab otherwise.
-                ConTabIndexEnum = EnumConTabIndex.TreatmentTab;
+                ConTabIndexEnum = (int)EnumConTabIndex.TreatmentTab;
                 bool isWestern = false;
                 var dataContext = window.DataContext;
                 if (dataContext is FrmAssistViewModel)
@@ -108,7 +85,7 @@ namespace AlneDor.ViewModel.Treatment
                 }
                 else
                 {
-                    NewTreatmentTabIndex = EnumTreatmentTabIndex.TreatmentTab;
+                    NewTreatmentTabIndex = (int)EnumTreatmentTabIndex.TreatmentTab;
                 }
 
                 if (window.Tag is List<BsItem>)
@@ -200,8 +177,8 @@ namespace AlneDor.ViewModel.Treatment
             // After a delete the patient and all prescription, diagnosis and amount data are
             // replaced with empty values so nothing from the deleted visit stays on screen.
             CurrentPatient = null;
-            WesternHerbList = new ObservableCollection<AlneDor.Client.CommonModel.WestHerb>();
-            ChineseHerbList = new ObservableCollection<AlneDor.Client.CommonModel.ChineseHerb>();
+            WesternHerbList = new ObservableCollection<WestHerb>();
+            ChineseHerbList = new ObservableCollection<ChineseHerb>();
             CheckDtl = new ObservableCollection<OuRecipeDtl>();
             TreatmentDtl = new ObservableCollection<OuRecipeDtl>();
             PatientGroupList = new ObservableCollection<OuPatientGroup>();
@@ -426,7 +403,7 @@ namespace AlneDor.ViewModel.Treatment
                 return;
             }
             // Filtering applies only to tabs before MedicalTab. Later tabs show no template tree.
-            if (NewTreatmentTabIndex >= EnumTreatmentTabIndex.MedicalTab)
+            if (NewTreatmentTabIndex >= (int)EnumTreatmentTabIndex.MedicalTab)
             {
                 return;
             }
@@ -464,11 +441,11 @@ namespace AlneDor.ViewModel.Treatment
         }
         private void TreeRecipeItmeDoubleCheck(object obj)
         {
-            if (obj == null || !(obj is Client.CommonActive.PropertyNodeItem2))
+            if (obj == null || !(obj is PropertyNodeItem2))
             {
                 return;
             }
-            Client.CommonActive.PropertyNodeItem2 propertyNodeItem2 = obj as Client.CommonActive.PropertyNodeItem2;
+            PropertyNodeItem2 propertyNodeItem2 = obj as PropertyNodeItem2;
             // Group nodes have no ItemInfo, so double-clicking them does nothing.
             if (propertyNodeItem2.ItemInfo == null)
             {
@@ -491,7 +468,7 @@ namespace AlneDor.ViewModel.Treatment
             // The totals are recalculated after any template is applied.
             Collect();
         }
-        private void WestHerbDtlPropertyNodel2(Client.CommonActive.PropertyNodeItem2 propertyNodeItem2)
+        private void WestHerbDtlPropertyNodel2(PropertyNodeItem2 propertyNodeItem2)
         {
             // A Western template needs an existing prescription to attach to. With an empty list
             // the double-click is ignored.
@@ -562,20 +539,20 @@ namespace AlneDor.ViewModel.Treatment
                         WesternHerbList[WesternHerbIndex].WestHerbDtl.Insert(i, tempHerbDtl);
                         // The merged line is passed to AddOuRecipeDtl again so the plan holds the
                         // updated totals and not only the grid.
-                        AddOuRecipeDtl(tempHerbDtl, (EnumLsRepType)tempHerbDtl.LsRepType);
+                        AddOuRecipeDtl(tempHerbDtl, tempHerbDtl.LsRepType);
                         isNewOuRecipeDtl = false;
                     }
                 }
                 if (isNewOuRecipeDtl)
                 {
                     WesternHerbList[WesternHerbIndex].WestHerbDtl.Add(ouRecipeDtl);
-                    AddOuRecipeDtl(ouRecipeDtl, (EnumLsRepType)ouRecipeDtl.LsRepType);
+                    AddOuRecipeDtl(ouRecipeDtl, ouRecipeDtl.LsRepType);
                 }
 
             }
         }
 
-        private List<OuRecipeDtl> SetUspOuRecipeDtTemplatel(Client.CommonActive.PropertyNodeItem2 propertyNodeItem2)
+        private List<OuRecipeDtl> SetUspOuRecipeDtTemplatel(PropertyNodeItem2 propertyNodeItem2)
         {
             var uspTmpRecipeEmrDtls = Service.DBClientService.GetList<TmpRecipeEmrDtl>("TmpRecipeEmrId=@0", int.Parse(propertyNodeItem2.ID));
             List<OuRecipeDtl> ouRecipeDtlList = new List<OuRecipeDtl>();
@@ -623,7 +600,7 @@ namespace AlneDor.ViewModel.Treatment
             return ouRecipeDtlList;
         }
 
-        private void ChineseRecipeEmrDtlPropertyNodel2(Client.CommonActive.PropertyNodeItem2 propertyNodeItem2)
+        private void ChineseRecipeEmrDtlPropertyNodel2(PropertyNodeItem2 propertyNodeItem2)
         {
 
             // No herbal prescription tab exists yet, so there is nothing to apply the template to
@@ -648,7 +625,7 @@ namespace AlneDor.ViewModel.Treatment
             SetOuRecipeDtl(propertyNodeItem2);
         }
 
-        private void SetOuRecipeDtl(Client.CommonActive.PropertyNodeItem2 propertyNodeItem2)
+        private void SetOuRecipeDtl(PropertyNodeItem2 propertyNodeItem2)
         {
             // 设置中药模板信息
             List<OuRecipeDtl> ouRecipeDtls = SetChineseRecipeDtl(propertyNodeItem2);
@@ -676,14 +653,14 @@ namespace AlneDor.ViewModel.Treatment
                         tempHerbDtl.AmountDiscount = tempHerbDtl.Totality * ouRecipeDtl.PriceDiag;
                         tempHerbDtl.Amount = tempHerbDtl.Totality * tempHerbDtl.PriceDiag;
                         ChineseHerbList[HerbIndex].ChineseHerbDtl.Insert(i, tempHerbDtl);
-                        AddOuRecipeDtl(tempHerbDtl, (EnumLsRepType)tempHerbDtl.LsRepType);
+                        AddOuRecipeDtl(tempHerbDtl, tempHerbDtl.LsRepType);
                         isNewOuRecipeDtl = false;
                     }
                 }
                 if (isNewOuRecipeDtl)
                 {
                     ChineseHerbList[HerbIndex].ChineseHerbDtl.Add(ouRecipeDtl);
-                    AddOuRecipeDtl(ouRecipeDtl, (EnumLsRepType)ouRecipeDtl.LsRepType);
+                    AddOuRecipeDtl(ouRecipeDtl, ouRecipeDtl.LsRepType);
                 }
 
             }
@@ -709,7 +686,7 @@ namespace AlneDor.ViewModel.Treatment
                 ChineseHerbList[HerbIndex].ChineseHerbDtl.Clear();
             }
         }
-        private List<OuRecipeDtl> SetChineseRecipeDtl(Client.CommonActive.PropertyNodeItem2 propertyNodeItem2)
+        private List<OuRecipeDtl> SetChineseRecipeDtl(PropertyNodeItem2 propertyNodeItem2)
         {
             var uspChineseRecipeDtls = Service.DBClientService.GetList<ChineseRecipeDtl>("TmpRecipeEmrId=@0", int.Parse(propertyNodeItem2.ID));
             List<OuRecipeDtl> ouRecipeDtlList = new List<OuRecipeDtl>();

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Data;
 using System.Windows;
-using System.Drawing.Designer;
 using System.Windows.Forms;
 using System.IO.Ports;
 using System.Timers;

@@ -12,7 +12,6 @@ using AlneDor.Model.EnumDefine;
 using AlneDor.Client.Base;
 using MessageShows = AlneDor.Client.Base.FrmMessageRemind;
 using AlneDor.IServices.OuSystem;
-using Voice;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config;
 using DrameTix.Tool;
@@ -31,11 +30,9 @@ using AlneDor.Framework.Services;
 using AlneDor.Model.Parameter;
 using AlneDor.Client.Base.WebChromiumLib;
 
-using AlneDor.Client.Common;
 using AlneDor.Client.CommonModel;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
-using AlneDor.Model.Internet;
 
 namespace AlneDor.ViewModel.Treatment
 {
@@ -50,7 +47,7 @@ namespace AlneDor.ViewModel.Treatment
         #region 私有变量
 
         private List<AlneDor.Model.EnumDefine.EnumStruct> _repTypeList;
-        private List<AlneDor.Client.CommonModel.ItemsTreeNodeTempate> _curItemsTreeNodeList = new List<AlneDor.Client.CommonModel.ItemsTreeNodeTempate>();
+        private List<AlneDor.Model.Custom.ItemsTreeNodeTempate> _curItemsTreeNodeList = new List<AlneDor.Model.Custom.ItemsTreeNodeTempate>();
         private string _txtDisKeyword = string.Empty;
         private string _txtDis = string.Empty;
         private ObservableCollection<BsSymptom> _bsSymptomCollection;
@@ -121,7 +118,7 @@ namespace AlneDor.ViewModel.Treatment
         private TjItemRecord _tjItemRecord = new TjItemRecord();
         private ObservableCollection<ToothImageSource> _toothImageSourceXList = new ObservableCollection<ToothImageSource>();
 
-        private ObservableCollection<FileTempate> _fileCollection = new ObservableCollection<FileTempate>();
+        private ObservableCollection<FolderManagement.FileTempate> _fileCollection = new ObservableCollection<FolderManagement.FileTempate>();
 
         /// <summary>
         /// 下载项

@@ -19,6 +19,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using AlneDor.Toolkit;
+using FrmAssistViewModel = AlneDor.ViewModel.OuPatient.FrmAssistViewModel;
 
 
 namespace AlneDor.ViewModel.Treatment
@@ -145,7 +146,7 @@ namespace AlneDor.ViewModel.Treatment
         /// <param name="parameter"></param>
         private void FrmAssistOperate(object parameter)
         {
-            var win = RoleModuleTreeHelper.SelectWindow("AlneDor.Client.OuPatient.FrmAssist", (parameter as Button).DataContext);
+            var win = RoleModuleTreeHelper.SelectWindow("AlneDor.Client.Treatment.FrmAssist", (parameter as Button).DataContext);
 
             if (win.ShowDialog() == true)
             {
@@ -214,7 +215,7 @@ namespace AlneDor.ViewModel.Treatment
         /// <param name="parameter"></param>
         private void OpenFrmDisclaimerExecute(object parameter)
         {
-            var win = RoleModuleTreeHelper.SelectWindow("AlneDor.Client.OuPatient.FrmDisclaimer", 1);
+            var win = RoleModuleTreeHelper.SelectWindow("AlneDor.Client.Treatment.FrmDisclaimer", 1);
             if (win == null)
             {
                 return;

@@ -14,7 +14,6 @@ using AlneDor.Config;
 using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
-using AlneDor.Model.Account;
 using AlneDor.Model.Custom;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;

@@ -527,7 +527,7 @@ namespace AlneDor.ViewModel.Treatment
         private void PrintBtnVisibility()
         {
 
-            switch (ConTabIndexEnum)
+            switch ((EnumConTabIndex)ConTabIndexEnum)
             {
                 case EnumConTabIndex.DiagTypewritng: 
                     IsPrintEmr = false;
@@ -2156,7 +2156,7 @@ namespace AlneDor.ViewModel.Treatment
             }
             // Only approved results are reported, and group header rows are dropped next; with
             // nothing left no report opens.
-            List<uspTjItemRecordResult> lst = Business.OuPatientBusiness.GetTjItemRecordResultBY(CurrentPatient.ID, CurrentPatient.Age, CurrentPatient.Sex, TjLocationID).Where(t => t.IsApproval).ToList();
+            List<uspTjItemRecordResult> lst = Config.Business.OuPatientBusiness.GetTjItemRecordResultBY(CurrentPatient.ID, CurrentPatient.Age, CurrentPatient.Sex, TjLocationID).Where(t => t.IsApproval).ToList();
             List<uspTjItemRecordResult> resultList = lst.FindAll(t => t.IsGroup == false).ToList();
             if (resultList.Count == 0) return;
             List<ReportParameter> ReportParameterList = new List<ReportParameter>();

@@ -705,7 +705,7 @@ namespace AlneDor.ViewModel.Treatment
             //此病人信息作废
             if (FrmDelectMessage.ReturnMessage == "1")
             {
-                ReturnValue retVal = OuPatient.DelectOuHosInfo(ouHosInfo.ID, UserProfiles.UserID);
+                ReturnValue retVal = AlneDor.Config.Service.OuPatient.DelectOuHosInfo(ouHosInfo.ID, UserProfiles.UserID);
                 if (retVal.ErrorCode == 0)
                 {
                     FrmMessageRemind.Show("删除成功！");

@@ -176,9 +176,9 @@ namespace AlneDor.ViewModel.Treatment
             // Western prescriptions use the 中药 report type; GetRecipeReportName maps it to the
             // RxReport forms.
             var ReportName = GetRecipeReportName(printType, EnumRecipeType.中药);
-            // Each prescription type sends its own InvoiceStatus code: 5 western, 4 herbal, 3
+            // Each prescription type sends its own type code: 5 western, 4 herbal, 3
             // check, 1 treatment and other, 8 nutrient.
-            PrintHelper.ButtonPrintExecute(ReportName, HisOuPatient.ID, HisOuPatient, InvoiceStatus: 5, popReport: true, recipeNum: westHerb.HerbOuRecipe?.RecipeNum);
+            PrintHelper.ButtonPrintExecute(ReportName, HisOuPatient.ID, HisOuPatient, null, 5, RecipeNum: westHerb.HerbOuRecipe?.RecipeNum);
         } 
         /// <summary>
         /// 打印草药处方
@@ -188,7 +188,7 @@ namespace AlneDor.ViewModel.Treatment
             var ReportName = GetRecipeReportName(printType, EnumRecipeType.草药);
             // The herbal call tolerates a null prescription when reading the recipe number, unlike
             // the western call, which reads westHerb directly.
-            PrintHelper.ButtonPrintChineseRxExecute(ReportName, HisOuPatient.ID, HisOuPatient, chineseHerb, InvoiceStatus: 4, popReport: true, recipeNum: chineseHerb?.HerbOuRecipe?.RecipeNum);
+            PrintHelper.ButtonPrintChineseRxExecute(ReportName, HisOuPatient.ID, HisOuPatient, chineseHerb, null, 4, RecipeNum: chineseHerb?.HerbOuRecipe?.RecipeNum);
         }
         /// <summary>
         /// 打印检查处方
@@ -196,7 +196,7 @@ namespace AlneDor.ViewModel.Treatment
         internal virtual void PrintCheckRecipe(string printType, List<AlneDor.Model.OuRecipeDtl> recipeDtl)
         {
             var ReportName = GetRecipeReportName(printType, EnumRecipeType.检查);
-            PrintHelper.ButtonPrintCKExecute(ReportName, HisOuPatient, recipeDtl, InvoiceStatus: 3, popReport: true);
+            PrintHelper.ButtonPrintCKExecute(ReportName, HisOuPatient, recipeDtl, 3);
         }
         /// <summary>
         /// 打印治疗处方
@@ -204,7 +204,7 @@ namespace AlneDor.ViewModel.Treatment
         internal virtual void PrintTreatmentRectpe(string printType, List<AlneDor.Model.OuRecipeDtl> recipeDtl)
         {
             var ReportName = GetRecipeReportName(printType, EnumRecipeType.治疗);
-            PrintHelper.ButtonPrintEmrExecute(ReportName, HisOuPatient, recipeDtl, InvoiceStatus: 1, popReport: true);
+            PrintHelper.ButtonPrintEmrExecute(ReportName, HisOuPatient, recipeDtl, 1);
         }
         /// <summary>
         /// 打印 营养处方
@@ -212,7 +212,7 @@ namespace AlneDor.ViewModel.Treatment
         internal virtual void PrintNutrientHerbRectpe(string printType, List<AlneDor.Model.OuRecipeDtl> recipeDtl)
         {
             var ReportName = GetRecipeReportName(printType, EnumRecipeType.营养药);
-            PrintHelper.ButtonPrintEmrExecute(ReportName, HisOuPatient, recipeDtl, InvoiceStatus: 8, popReport: true);
+            PrintHelper.ButtonPrintEmrExecute(ReportName, HisOuPatient, recipeDtl, 8);
         }
 
         /// <summary>

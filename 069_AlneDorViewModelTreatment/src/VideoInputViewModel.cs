@@ -10,6 +10,7 @@ using AlneDor.Client.Base;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Toolkit;
 using AlneDor.Utilities.Helper;
+using FrmElereCordViewModel = AlneDor.ViewModel.OuPatient.FrmElereCordViewModel;
 
 namespace AlneDor.ViewModel.Treatment
 {

@@ -1,5 +1,8 @@
 using System;
 using AlneDor.ViewModel.Presenter;
+using FrmQualityControlViewModel = AlneDor.ViewModel.OuPatient.FrmQualityControlViewModel;
+using FrmQCstandardViewModel = AlneDor.ViewModel.OuPatient.FrmQCstandardViewModel;
+using FrmQCReagentBatchesViewModel = AlneDor.ViewModel.OuPatient.FrmQCReagentBatchesViewModel;
 
 namespace AlneDor.ViewModel.Treatment
 {

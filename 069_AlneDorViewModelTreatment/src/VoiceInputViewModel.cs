@@ -15,6 +15,7 @@ using System.Windows.Threading;
 using BaseForm = AlneDor.Client.Base.BaseForm;
 using AlneDor.Utilities.Helper;
 using System.IO.Compression;
+using FrmElereCordViewModel = AlneDor.ViewModel.OuPatient.FrmElereCordViewModel;
 
 namespace AlneDor.ViewModel.Treatment
 {

@@ -37,6 +37,43 @@ namespace AlneDor.Framework.Services
             return (T)constructor.Invoke(new[] { arg });
         }
 
+        static readonly ConcurrentDictionary<Type, Type> remoteProxies = new ConcurrentDictionary<Type, Type>();
+
+        /// <summary>
+        /// 远程服务：接口 T 的桥代理（ProxyFor_*）。settingName 为服务地址的配置项名，空时用代理默认的配置项（WebBridgeUrl）
+        /// </summary>
+        public static T GetRemoteService<T>(string settingName)
+        {
+            Type type;
+            if (!remoteProxies.TryGetValue(typeof(T), out type))
+                lock (implementations)
+                    type = remoteProxies.GetOrAdd(typeof(T), c =>
+                        SearchProxy(c, AppDomain.CurrentDomain.GetAssemblies()) ?? SearchProxy(c, LoadProgramAssemblies())
+                        ?? throw new InvalidOperationException("没有找到 " + c.FullName + " 的代理"));
+            object proxy = Activator.CreateInstance(type);
+            if (!string.IsNullOrEmpty(settingName))
+            {
+                // 代理的 ApiTypeMap.MapConfigKey 是服务地址的配置项名
+                object map = type.GetProperty("ApiTypeMap").GetValue(proxy, null);
+                map.GetType().GetProperty("MapConfigKey").SetValue(map, settingName, null);
+            }
+            return (T)proxy;
+        }
+
+        static Type SearchProxy(Type contract, Assembly[] assemblies)
+        {
+            foreach (Assembly asm in assemblies.Where(a => !a.IsDynamic))
+            {
+                Type[] types;
+                try { types = asm.GetTypes(); }
+                catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
+                Type found = types.FirstOrDefault(t => { try { return contract.IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && IsProxy(t); } catch (TypeLoadException) { return false; } });
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
         /// <summary>
         /// 查找与载入程序集一次只由一个线程做（Mono 下并发的 Assembly.LoadFrom 会出错）
         /// </summary>

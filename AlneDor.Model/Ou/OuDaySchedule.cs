@@ -74,6 +74,16 @@ namespace AlneDor.Model
         public int TimeSpanId { get; set; }
 
         /// <summary>
+        /// 限号数（挂号号源总数）
+        /// </summary>
+        public int TotalNum { get; set; }
+
+        /// <summary>
+        /// 预约限号数
+        /// </summary>
+        public int BookLimitNum { get; set; }
+
+        /// <summary>
         /// 星期计划编号
         /// </summary>
         public int WeekPlanID { get; set; }

@@ -238,6 +238,27 @@ namespace AlneDor.MvvmFrame.Auxiliary
         }
 
         /// <summary>
+        /// 控件上的快捷键（KeyUp）：Ctrl+N 新增、Ctrl+S 保存、Ctrl+D 删除、F5 刷新
+        /// </summary>
+        protected void ShortcutKeys(EventInformation<System.Windows.RoutedEventArgs> eventInfo)
+        {
+            KeyEventArgs e = eventInfo == null ? null : eventInfo.EventArgs as KeyEventArgs;
+            if (e == null)
+                return;
+            if (e.Key == Key.F5)
+                Refresh();
+            else if ((e.KeyboardDevice.Modifiers & ModifierKeys.Control) == ModifierKeys.Control)
+            {
+                if (e.Key == Key.N)
+                    AddNew();
+                else if (e.Key == Key.S)
+                    Save();
+                else if (e.Key == Key.D)
+                    Delete();
+            }
+        }
+
+        /// <summary>
         /// 初始化控件
         /// </summary>
         protected virtual void InitControl()

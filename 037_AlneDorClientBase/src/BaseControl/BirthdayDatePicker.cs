@@ -7,5 +7,13 @@ namespace AlneDor.Client.Base.BaseControl
     /// </summary>
     public class BirthdayDatePicker : DatePicker
     {
+        /// <summary>
+        /// 清空日期
+        /// </summary>
+        public void Clear()
+        {
+            SelectedDate = null;
+            Text = string.Empty;
+        }
     }
 }

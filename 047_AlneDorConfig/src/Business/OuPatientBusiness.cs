@@ -220,6 +220,11 @@ namespace AlneDor.Config.Business
             return Proxy.SaveOuHosInfo(patientInfo, hosInfo);
         }
 
+        public static ReturnValue SavePatAndHos(BsPatient patientInfo, OuHosInfo hosInfo, string hostName, string ip)
+        {
+            return Proxy.SavePatAndHos(patientInfo, hosInfo, hostName, ip);
+        }
+
         public static ReturnValue SavePatAndHos(BsPatient patientInfo, OuHosInfo hosInfo, PMTreatmentPlan treatmentPlan, string hostName, string ip)
         {
             return Proxy.SavePatAndHos(patientInfo, hosInfo, treatmentPlan, hostName, ip);
@@ -268,6 +273,11 @@ namespace AlneDor.Config.Business
         public static List<FollowPatient> SearchFollowPatientList(DateTime beginDate, DateTime endDate, int followStatus, int followType, int patID, string patName, int LocationID)
         {
             return Proxy.SearchFollowPatientList(beginDate, endDate, followStatus, followType, patID, patName, LocationID);
+        }
+
+        public static List<uspWeeklyEmrQry> GetWeeklyList(DateTime beginDate, DateTime endDate, int operID)
+        {
+            return Proxy.GetWeeklyList(beginDate, endDate, operID);
         }
 
         public static ReturnValue UpdateHealthCounselor(OuHealthCounselor healthCounselor)

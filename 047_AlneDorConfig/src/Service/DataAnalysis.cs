@@ -20,6 +20,14 @@ namespace AlneDor.Config.Service
         }
 
         /// <summary>
+        /// 按过程名运行数据分析过程，返回数据表
+        /// </summary>
+        public static System.Data.DataTable GetDataAnalysisInfoByProc(string procName, params object[] param)
+        {
+            return Proxy.GetDataAnalysisInfoByProc(procName, param);
+        }
+
+        /// <summary>
         /// 接诊统计
         /// </summary>
         public static List<ReceptionReport> GetReceptionReport(int loc, DateTime beginTime, DateTime endTime)

@@ -101,6 +101,11 @@ namespace AlneDor.Config.Service
             return Proxy.GetSaveLstOuInvoiceDtl(mzregid);
         }
 
+        public static List<OuInvoiceDtl> GetSaveLstOuInvoiceDtl(int mzregid, int vipCardID)
+        {
+            return Proxy.GetSaveLstOuInvoiceDtl(mzregid, vipCardID);
+        }
+
         public static List<uspSettlementBill> GetSettlementBill(int invoID)
         {
             return Proxy.GetSettlementBill(invoID);

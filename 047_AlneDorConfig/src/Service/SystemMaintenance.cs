@@ -62,6 +62,11 @@ namespace AlneDor.Config.Service
             return Proxy.GetBsUserPhoto(userId);
         }
 
+        public static void UpdateUserPassword(int userId, string passWord)
+        {
+            Proxy.UpdateUserPassword(userId, passWord);
+        }
+
         /// <summary>
         /// 比较模块树与角色已有的模块（取自登录服务），把要增加、要删除的角色模块填入传入的两个列表，返回每项变更的日志内容
         /// </summary>

@@ -256,7 +256,7 @@ namespace AlneDor.ViewModel.OuPatient.Nursestationes
                             // The result is published to the document query view model before the
                             // window closes, so it gets the data while this dialog still exists.
                             KeyValuePair<uspPayWayQry, List<OuInvoicePay>> kpUP = new KeyValuePair<uspPayWayQry, List<OuInvoicePay>>(UspPayWayQryInfo, ListIP);
-                            SelfEventAggregator.Publish(kpUP, typeof(FrmDocumentQueryViewModel));
+                            SelfEventAggregator.Publish(kpUP, Type.GetType("AlneDor.ViewModel.FrontDesk.FrmDocumentQueryViewModel, AlneDor.ViewModel.FrontDesk"));
                             Win.Close();
                         }
                     }
@@ -280,7 +280,7 @@ namespace AlneDor.ViewModel.OuPatient.Nursestationes
                 // a cancel from a save.
                 UspPayWayQryInfo.BackCharge = 0;
                 KeyValuePair<uspPayWayQry, List<OuInvoicePay>> kpUP = new KeyValuePair<uspPayWayQry, List<OuInvoicePay>>(UspPayWayQryInfo, PaymentWay);
-                SelfEventAggregator.Publish(kpUP, typeof(FrmDocumentQueryViewModel));
+                SelfEventAggregator.Publish(kpUP, Type.GetType("AlneDor.ViewModel.FrontDesk.FrmDocumentQueryViewModel, AlneDor.ViewModel.FrontDesk"));
                 Win.Close();
             }
         }

@@ -9,8 +9,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config;
-using AlneDor.Model.RequestModel;
-using AlneDor.Toolkit.WPFTools.GetWindowView;
 using AlneDor.Client.CommonModel;
 
 namespace AlneDor.ViewModel.SystemMaintenance.BasicList

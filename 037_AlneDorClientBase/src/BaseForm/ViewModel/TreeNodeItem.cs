@@ -38,6 +38,11 @@ namespace AlneDor.Client.Base.BaseForm.ViewModel
         public T ItemInfo { get; set; }
 
         /// <summary>
+        /// 是否展开
+        /// </summary>
+        public bool IsExpanded { get; set; }
+
+        /// <summary>
         /// 子节点
         /// </summary>
         public List<TreeNodeItem<T>> Children { get; set; }

@@ -1,5 +1,6 @@
 using System.Windows;
 using Application = System.Windows.Application;
+using AlneDor.ViewModel.OuPatient;
 
 namespace AlneDor.ViewModel.SystemMaintenance
 {

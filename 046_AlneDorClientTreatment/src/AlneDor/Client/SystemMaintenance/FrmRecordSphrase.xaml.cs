@@ -69,14 +69,14 @@ namespace AlneDor.Client.SystemMaintenance
             // MainToothEmr is read without a null check, so a record with child lists but no main
             // entry throws here.
             this.tempEmr.Impression = pMMedicalRecord.MainToothEmr.AdviceNotice;
-            this.tempEmr.IsActive = new bool?(true);
-            this.tempEmr.LocationId = new int?(UserProfiles.LocationID);
-            this.tempEmr.LsOpenType = new int?(1);
+            this.tempEmr.IsActive = true;
+            this.tempEmr.LocationId = UserProfiles.LocationID;
+            this.tempEmr.LsOpenType = 1;
             this.tempEmr.MainInform = pMMedicalRecord.MainToothEmr.MainInform;
-            this.tempEmr.OperId = new int?(UserProfiles.UserID);
+            this.tempEmr.OperId = UserProfiles.UserID;
             // The timestamp comes from the server clock, not the local machine, so operation times
             // stay consistent across clients.
-            this.tempEmr.OperTime = new DateTime?(DBClientService.GetServerTime());
+            this.tempEmr.OperTime = DBClientService.GetServerTime();
             this.tempEmr.SickHist = pMMedicalRecord.MainToothEmr.SickHist;
             this.vm.CurrentTmpOuEmr = this.tempEmr;
         }

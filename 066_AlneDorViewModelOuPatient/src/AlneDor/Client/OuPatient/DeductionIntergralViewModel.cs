@@ -8,7 +8,6 @@ using AlneDor.ViewModel.Presenter;
 using System.Windows.Input;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
-using AlneDor.Model.Enumerations;
 using AlneDor.IServices.OuSystem;
 using AlneDor.Config.Service;
 using AlneDor.Utilities.Helper;

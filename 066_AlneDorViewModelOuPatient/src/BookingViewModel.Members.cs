@@ -1,0 +1,362 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using AlneDor.Config;
+using AlneDor.Config.Service;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.MvvmFrame.Auxiliary;
+
+namespace AlneDor.ViewModel.OuPatient
+{
+    /// <summary>
+    /// 前台预约：属性、命令与列表加载
+    /// </summary>
+    public partial class BookingViewModel
+    {
+        #region 属性
+        /// <summary>
+        /// 当前病人档案
+        /// </summary>
+        public BsPatient BsPatientInfo
+        {
+            get { return _bsPatientInfo; }
+            set { SetProperty(ref _bsPatientInfo, value); }
+        }
+
+        /// <summary>
+        /// 是否启用新版预约（启用时隐藏旧版预约内容）
+        /// </summary>
+        public bool IsEnableNewBooking
+        {
+            get { return _isEnableNewBooking; }
+            set
+            {
+                SetProperty(ref _isEnableNewBooking, value);
+                BookedContentVisibility = value ? Visibility.Collapsed : Visibility.Visible;
+            }
+        }
+
+        /// <summary>
+        /// 旧版预约内容是否显示
+        /// </summary>
+        public Visibility BookedContentVisibility
+        {
+            get { return _bookedContentVisibility; }
+            set { SetProperty(ref _bookedContentVisibility, value); }
+        }
+
+        /// <summary>
+        /// 是否不取上次挂号的医生
+        /// </summary>
+        public bool IsNotGetlastOuHosInfoDoctorId
+        {
+            get { return _isNotGetlastOuHosInfoDoctorId; }
+            set { SetProperty(ref _isNotGetlastOuHosInfoDoctorId, value); }
+        }
+
+        /// <summary>
+        /// 电话是否必填
+        /// </summary>
+        public bool PhoneMustInput { get; set; }
+
+        /// <summary>
+        /// 模块权限信息集合
+        /// </summary>
+        public List<DisplayModule> LstDisplayModule
+        {
+            get { return _lstDisplayModule; }
+            set { SetProperty(ref _lstDisplayModule, value); }
+        }
+
+        /// <summary>
+        /// 布局显示内容
+        /// </summary>
+        public object LayoutDisplayContent
+        {
+            get { return _layoutDisplayContent; }
+            set { SetProperty(ref _layoutDisplayContent, value); }
+        }
+
+        /// <summary>
+        /// 今日患者列表
+        /// </summary>
+        public ObservableCollection<uspHisOuPatientQry> LstOuHosPatientQry
+        {
+            get { return _LstOuHosPatientQry; }
+            set { SetProperty(ref _LstOuHosPatientQry, value); }
+        }
+
+        /// <summary>
+        /// 旧患者列表
+        /// </summary>
+        public List<uspHisOuPatientQry> LstOldOuHosPatient
+        {
+            get { return _LstOldOuHosPatient; }
+            set { SetProperty(ref _LstOldOuHosPatient, value); }
+        }
+
+        /// <summary>
+        /// 旧患者加载中
+        /// </summary>
+        public bool GetPatientsProgressIsBusy
+        {
+            get { return _getPatientsProgressIsBusy; }
+            set { SetProperty(ref _getPatientsProgressIsBusy, value); }
+        }
+
+        /// <summary>
+        /// 旧患者搜索范围（0全部 1近一周 2近一月 3近三月 4近一年）
+        /// </summary>
+        public int SearchSelectedIndex
+        {
+            get { return _searchSelectedIndex; }
+            set { SetProperty(ref _searchSelectedIndex, value); }
+        }
+
+        /// <summary>
+        /// 患者展示类型（0全部 1未收费）
+        /// </summary>
+        public int PatShowTypeIndex
+        {
+            get { return _patShowTypeIndex; }
+            set { SetProperty(ref _patShowTypeIndex, value); }
+        }
+
+        /// <summary>
+        /// 查询到的病人挂号信息
+        /// </summary>
+        public List<uspHisOuPatientQry> LstSearchPatient
+        {
+            get { return _lstSearchPatient; }
+            set { SetProperty(ref _lstSearchPatient, value); }
+        }
+
+        /// <summary>
+        /// 预约时间
+        /// </summary>
+        public DateTime RegTime
+        {
+            get { return _regTime; }
+            set { SetProperty(ref _regTime, value); }
+        }
+
+        /// <summary>
+        /// 是否老病人挂号
+        /// </summary>
+        public bool OldReg
+        {
+            get { return _OldReg; }
+            set { SetProperty(ref _OldReg, value); }
+        }
+
+        /// <summary>
+        /// 年龄（岁）
+        /// </summary>
+        public int Age
+        {
+            get { return _age; }
+            set { SetProperty(ref _age, value); }
+        }
+
+        /// <summary>
+        /// 年龄（月）
+        /// </summary>
+        public int Months
+        {
+            get { return _months; }
+            set { SetProperty(ref _months, value); }
+        }
+
+        /// <summary>
+        /// 年龄（天）
+        /// </summary>
+        public int Days
+        {
+            get { return _days; }
+            set { SetProperty(ref _days, value); }
+        }
+
+        /// <summary>
+        /// 新建病人、回访病人列表右键查看档案
+        /// </summary>
+        public ICommand NewAddListAndFollowPatientListMenuClickCommand { get; private set; }
+        #endregion
+
+        #region 初始化
+        /// <summary>
+        /// 命令初始化
+        /// </summary>
+        protected override void InitCommand()
+        {
+            base.InitCommand();
+            ResetCommand = new ViewModelCommand(ResetCommandClick);
+            SearchFollowPatientCommand = new ViewModelCommand(p => SearchFollowPatient(p == null ? string.Empty : p.ToString()));
+            SearchNewAddPatientCommand = new ViewModelCommand(p => SearchNewAddPaitent(p == null ? string.Empty : p.ToString()));
+            NewAddListAndFollowPatientListMenuClickCommand = new ViewModelCommand(NewAddListAndFollowPatientListMenuClick);
+        }
+
+        /// <summary>
+        /// 初始化：定时刷新今日病人
+        /// </summary>
+        private void Init()
+        {
+            loadPatientInfoTimer.Interval = TimeSpan.FromMinutes(1);
+            loadPatientInfoTimer.Tick += loadPatientInfoTimer_Tick;
+            loadPatientInfoTimer.Start();
+            _isLoading = false;
+        }
+
+        /// <summary>
+        /// 订阅：删除病人、预约日历打开预约
+        /// </summary>
+        private void SubscribeInit()
+        {
+            EventAggregatorInstance.Subscribe<int>(this, "BookingViewModel-删除病人", id =>
+            {
+                if (LstOuHosPatientQry != null)
+                {
+                    foreach (uspHisOuPatientQry item in LstOuHosPatientQry.Where(t => t.ID == id || t.PatId == id).ToList())
+                        LstOuHosPatientQry.Remove(item);
+                }
+                if (LstOldOuHosPatient != null)
+                    LstOldOuHosPatient = LstOldOuHosPatient.FindAll(t => t.ID != id && t.PatId != id);
+            });
+
+            //预约日历：预约ID（0为新预约）或新预约日期
+            IEventAggregator calendarAggregator = AggregateMediator.Instance.GetEventAggregator(typeof(FrmAppointmentCalendarViewModel));
+            calendarAggregator.Subscribe<int>(this, id =>
+            {
+                ResetCommandClick(null);
+                if (id > 0)
+                {
+                    _ouHosInfo = DBClientService.GetModelByID<OuHosInfo>(id);
+                    BsPatientInfo = DBClientService.GetModelByID<BsPatient>(_ouHosInfo.PatId);
+                    SetNewPatient(_ouHosInfo.PatId);
+                    RegTime = _ouHosInfo.PRERegTime;
+                }
+            });
+            calendarAggregator.Subscribe<DateTime>(this, date =>
+            {
+                ResetCommandClick(null);
+                RegTime = date;
+            });
+        }
+        #endregion
+
+        #region 病人
+        /// <summary>
+        /// 清空当前病人及预约信息
+        /// </summary>
+        private void ResetCommandClick(object param)
+        {
+            BsPatientInfo = new BsPatient();
+            _ouHosInfo = new OuHosInfo();
+            _followPatient = null;
+            _bookingPurpose = string.Empty;
+            _male = false;
+            _female = false;
+            _other = true;
+            Age = 0;
+            Months = 0;
+            Days = 0;
+            RegTime = DBClientService.GetServerTime();
+            _CanLoadExistPatient = true;
+        }
+
+        /// <summary>
+        /// 载入病人：性别与年龄取自病人档案
+        /// </summary>
+        private void SetNewPatient(int patId)
+        {
+            if (BsPatientInfo == null || BsPatientInfo.ID != patId)
+                BsPatientInfo = DBClientService.GetModelByID<BsPatient>(patId);
+            if (BsPatientInfo == null)
+                return;
+            _male = BsPatientInfo.Sex == "M";
+            _female = BsPatientInfo.Sex == "F";
+            _other = !_male && !_female;
+            Age = BsPatientInfo.Age;
+        }
+
+        /// <summary>
+        /// 刷新回访病人列表
+        /// </summary>
+        private void SearchFollowPatient(string condition)
+        {
+            if (!bw.IsBusy)
+                bw.RunWorkerAsync();
+        }
+
+        /// <summary>
+        /// 刷新新建病人列表
+        /// </summary>
+        private void SearchNewAddPaitent(string condition)
+        {
+            if (!bw.IsBusy)
+                bw.RunWorkerAsync();
+        }
+
+        /// <summary>
+        /// 未回访病人
+        /// </summary>
+        private void GetLstFollowPatient()
+        {
+            List<FollowPatient> list = OuClinicDiagnosis.GetNoFollowPatientList(UserProfiles.DoctorID);
+            _lstFollowPatient = Global.CanSeeIllness ? list : list.Where(t => !t.IsHideIllness).ToList();
+        }
+
+        /// <summary>
+        /// 今日新建病人档案
+        /// </summary>
+        private void GetListNewAddBsPastient()
+        {
+            DateTime today = DBClientService.GetServerTime().Date;
+            _lstNewAddBspatient = DBClientService.GetList<BsPatient>("OperTime >= @0 and IsActive and LocationId = @1", today, UserProfiles.LocationID);
+        }
+        #endregion
+
+        #region 旧患者
+        /// <summary>
+        /// 旧患者快捷查询：空条件重新加载，否则在已加载的列表中过滤
+        /// </summary>
+        private void SearchOldRegisterPatientList(string condition)
+        {
+            condition = condition.Trim();
+            List<uspHisOuPatientQry> cache = SearchSelectedIndex == 1 ? _LstOneWeekOldHisOuPatientQry : _LstOneMonthOldHisOuPatientQry;
+            if (condition == string.Empty || cache.Count == 0)
+            {
+                if (!bwGetOldPatientList.IsBusy)
+                    bwGetOldPatientList.RunWorkerAsync(condition == string.Empty ? null : condition);
+            }
+            else
+            {
+                LstOldOuHosPatient = FilterOldPatientQry(cache, condition);
+            }
+        }
+
+        /// <summary>
+        /// 按拼音码、五笔码、卡号、姓名、手机号开头过滤
+        /// </summary>
+        private List<uspHisOuPatientQry> FilterOldPatientQry(List<uspHisOuPatientQry> list, string condition)
+        {
+            return list.FindAll(hos => (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower()))
+                || (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower()))
+                || (hos.CardNo != null && hos.CardNo.StartsWith(condition))
+                || (hos.PatientName != null && hos.PatientName.StartsWith(condition))
+                || (hos.Mobile != null && hos.Mobile.StartsWith(condition)));
+        }
+
+        /// <summary>
+        /// 今日病人排序
+        /// </summary>
+        private List<uspHisOuPatientQry> TodayPatientSort(List<uspHisOuPatientQry> list)
+        {
+            return list.OrderBy(t => t.SortNo).ThenBy(t => t.IsCharge).ThenBy(t => t.TimeSpanId).ThenByDescending(t => t.IsPreReg).ThenBy(t => t.BeginTime).ThenBy(t => t.OperTime).ToList();
+        }
+        #endregion
+    }
+}

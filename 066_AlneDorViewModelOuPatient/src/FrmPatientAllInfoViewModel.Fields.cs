@@ -1,0 +1,12 @@
+using System.Windows.Input;
+
+namespace AlneDor.ViewModel.OuPatient
+{
+    /// <summary>
+    /// 病人全部信息ViewModel：命令属性的存储字段
+    /// </summary>
+    public partial class FrmPatientAllInfoViewModel
+    {
+        private ICommand byt, byu, byv, byw, byx, byy, byz, bza;
+    }
+}

@@ -1,0 +1,9 @@
+namespace AlneDor.ViewModel.OuPatient
+{
+    /// <summary>
+    /// 症状选项
+    /// </summary>
+    public class OptionLeft
+    {
+    }
+}

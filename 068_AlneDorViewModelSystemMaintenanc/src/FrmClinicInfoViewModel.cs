@@ -1,0 +1,76 @@
+using System;
+using AlneDor.Config;
+using AlneDor.Config.Service;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.MvvmFrame.Auxiliary;
+
+namespace AlneDor.ViewModel.SystemMaintenance
+{
+    /// <summary>
+    /// 诊所信息：当前院区的信息与地图位置
+    /// </summary>
+    public class FrmClinicInfoViewModel : ViewModelBase
+    {
+        private uspBsHospitalQry _currentHospital;
+        private bool _emailValidation = true;
+        private bool _phoneValidation = true;
+
+        public FrmClinicInfoViewModel()
+        {
+            BsHospital hospital = DBClientService.GetModelByID<BsHospital>(UserProfiles.HospitalID);
+            if (hospital != null)
+            {
+                CurrentHospital = new uspBsHospitalQry
+                {
+                    ID = hospital.ID,
+                    Name = hospital.Name,
+                    Address = hospital.Address,
+                    Phone = hospital.Phone,
+                    Email = hospital.Email,
+                    UserId = hospital.UserId,
+                    ClinicLat = hospital.ClinicLat,
+                    ClinicLng = hospital.ClinicLng,
+                    LogoIcon = hospital.LogoIcon
+                };
+            }
+        }
+
+        /// <summary>
+        /// 当前院区
+        /// </summary>
+        public uspBsHospitalQry CurrentHospital
+        {
+            get { return _currentHospital; }
+            set { SetProperty(ref _currentHospital, value); }
+        }
+
+        /// <summary>
+        /// 邮箱格式是否正确
+        /// </summary>
+        public bool EmailValidation
+        {
+            get { return _emailValidation; }
+            set { SetProperty(ref _emailValidation, value); }
+        }
+
+        /// <summary>
+        /// 电话是否已填
+        /// </summary>
+        public bool PhoneValidation
+        {
+            get { return _phoneValidation; }
+            set { SetProperty(ref _phoneValidation, value); }
+        }
+
+        /// <summary>
+        /// 打开诊所照片页面（由界面提供）
+        /// </summary>
+        public Action TextBoxTextEnterGoToClinicPhotoWebUrl { get; set; }
+
+        /// <summary>
+        /// 打开诊所简介页面（由界面提供）
+        /// </summary>
+        public Action TextBoxTextEnterGoToClinicPresentWebUrl { get; set; }
+    }
+}
