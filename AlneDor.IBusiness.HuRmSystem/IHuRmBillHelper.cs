@@ -25,6 +25,9 @@ namespace AlneDor.IBusiness.HuRmSystem
         int HuCancelAuthorizeBill<Tmain, Tdetail>(Tmain mainInfo, List<Tdetail> detailList, AlneDor.Model.EnumDefine.HuRmBillTypeCodeEnum billTypeCode, HuActTypeEnum huActType, bool isOutHu, string Memo, bool IsWzHouse)
             where Tmain : AlneDor.Model.BaseModel, new()
             where Tdetail : AlneDor.Model.BaseModel, new();
+        int RmAuthorizeBill<Tmain, Tdetail>(Tmain mainInfo, List<Tdetail> detailList, AlneDor.Model.EnumDefine.HuRmBillTypeCodeEnum billTypeCode, EnumRmActType rmActType, bool isOutRm, string Memo)
+            where Tmain : AlneDor.Model.BaseModel, new()
+            where Tdetail : AlneDor.Model.BaseModel, new();
         int GetNextBillID<Tmain>(AlneDor.Model.EnumDefine.HuRmBillTypeCodeEnum billTypeCode, KeyValuePair<int, int> TypeToId, int billID)
             where Tmain : AlneDor.Model.BaseModel, new();
         int GetPreviousBillID<Tmain>(AlneDor.Model.EnumDefine.HuRmBillTypeCodeEnum billTypeCode, KeyValuePair<int, int> TypeToId, int billID)

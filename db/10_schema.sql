@@ -1961,6 +1961,7 @@ CREATE TABLE IF NOT EXISTS `OuCommunicateLog` (
   `OperTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `PatID` int NOT NULL DEFAULT 0,
   `Phone` mediumtext NULL,
+  `ServiceTime` mediumtext NULL,
   `Type` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
@@ -2606,6 +2607,14 @@ CREATE TABLE IF NOT EXISTS `OuVitalSigns` (
 CREATE TABLE IF NOT EXISTS `OuWebPreReg` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `Name` mediumtext NULL,
+  `Sex` mediumtext NULL,
+  `Phone` mediumtext NULL,
+  `WebUserCode` mediumtext NULL,
+  `PreRegTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `Comments` mediumtext NULL,
+  `Status` int NOT NULL DEFAULT 0,
+  `MzRegId` int NOT NULL DEFAULT 0,
+  `CancelReason` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuceTemplateRpData` (
@@ -3280,6 +3289,7 @@ CREATE TABLE IF NOT EXISTS `ToothCaseHistory` (
   `MainInform` mediumtext NULL,
   `SickHist` mediumtext NULL,
   `QueueId` int NOT NULL DEFAULT 0,
+  `MzRegId` int NOT NULL DEFAULT 0,
   `SearchMemo` mediumtext NULL,
   `CaseID` int NOT NULL DEFAULT 0,
   `ToothDescription` mediumtext NULL,

@@ -6,7 +6,7 @@ using AlneDor.Model.Parameter;
 
 namespace Proxy_AlneDor.IBusiness.HuRmSystem
 {
-    public class ProxyFor_IHuRmBillHelper : ProxyBase, AlneDor.IBusiness.HuRmSystem.IHuRmBillHelper
+    public partial class ProxyFor_IHuRmBillHelper : ProxyBase, AlneDor.IBusiness.HuRmSystem.IHuRmBillHelper
     {
         public int SaveBill<Tmain, Tdetail>(Tmain mainInfo, List<Tdetail> detailList, AlneDor.Model.EnumDefine.HuRmBillTypeCodeEnum billTypeCode, int houseRoomId)
             where Tmain : AlneDor.Model.BaseModel, new()

@@ -8,7 +8,6 @@ using AlneDor.Config;
 using AlneDor.Config.Business;
 using AlneDor.Config.Service;
 using AlneDor.IBusiness.HuRmSystem;
-using AlneDor.IServices.GblSystem.Custom;
 using AlneDor.Model;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;

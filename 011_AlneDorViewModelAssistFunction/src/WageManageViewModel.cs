@@ -9,7 +9,6 @@ using AlneDor.Model;
 using System.Data;
 using AlneDor.Client.Base;
 using AlneDor.Config;
-using AlneDor.IBusiness.Interface.HumanResource;
 using AlneDor.Config.Service;
 using AlneDor.IBusiness.HuRmSystem;
 using Microsoft.Reporting.WinForms;

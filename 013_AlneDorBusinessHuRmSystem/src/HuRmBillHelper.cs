@@ -15,7 +15,7 @@ using Common = AlneDor.Utilities.Common;
 
 namespace AlneDor.Business.HuRmSystem
 {
-    public class HuRmBillHelper: IHuRmBillHelper
+    public partial class HuRmBillHelper: IHuRmBillHelper
     {
         public void SetUserProfiles(UserProfilesService userProfiles)
         {

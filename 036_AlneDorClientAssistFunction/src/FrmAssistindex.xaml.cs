@@ -7,7 +7,6 @@ using AlneDor.Client.AssistFunction;
 using AlneDor.Config;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Model.Custom;
-using AlneDor.Client.OuPatient;
 
 namespace AlneDor.Client.AssistFunction
 {

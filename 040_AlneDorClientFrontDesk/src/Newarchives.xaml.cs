@@ -49,7 +49,7 @@ namespace AlneDor.Client.FrontDesk
 
             // The view model is a shared instance from ViewModelManager, so state left on it here
             // (edit flags, patient, birth date) is seen by the next screen that uses it.
-            this._newRegViewModel = ViewModelManager.Instance.RGViewModel;
+            this._newRegViewModel = AlneDor.ViewModel.FrontDesk.ViewModelManager.Instance.RGViewModel;
 
             // These callbacks let the view model drive this view; they are overwritten each time a
             // new form is built, so only the latest instance receives them.

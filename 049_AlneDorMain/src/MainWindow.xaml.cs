@@ -6,6 +6,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using AlneDor.Main.Controls;
+using AlneDor.MainWindow;
 using AlneDor.Client.OuPatient;
 using AlneDor.Toolkit;
 using AlneDor.Utilities.Extensions;
@@ -54,7 +55,7 @@ namespace AlneDor.Main
             bool? dr = FrmMessageBox.ShowDialog("您确定要退出吗？", "系统提示");
             if (dr == true && (bool)dr)
             {
-                Current.Shutdown(0);
+                Application.Current.Shutdown(0);
                 //整个系统退出，关闭所有窗体和线程
                 Environment.Exit(0);
             }
@@ -151,7 +152,7 @@ namespace AlneDor.Main
             bool? dr = FrmMessageBox.ShowDialog("您确定要退出吗？", "系统提示");
             if (dr == true && (bool)dr)
             {
-                Current.Shutdown(0);
+                Application.Current.Shutdown(0);
                 //整个系统退出，关闭所有窗体和线程
                 Environment.Exit(0);
                 return;
@@ -181,7 +182,7 @@ namespace AlneDor.Main
         {
             // The panel is looked up by name on Application.Current.MainWindow, not on this
             // instance. If that window has no such panel, nothing happens.
-            object control = Current.MainWindow.FindName("LayoutRootContent");
+            object control = Application.Current.MainWindow.FindName("LayoutRootContent");
             if (control != null && control is Panel)
             {
                 Panel panel = control as Panel;

@@ -21,7 +21,7 @@ namespace AlneDor.Main
             object parent = Application.Current.MainWindow.FindName("LayoutRootContent");
             if (parent != null && parent is Panel)
             {
-                (parent as Panel).Children.Add(new AlneDor.Client.OuPatient.Reciprocalmg());
+                (parent as Panel).Children.Add(new AlneDor.Client.FrontDesk.Reciprocalmg());
 
             }
         }

@@ -388,8 +388,12 @@ namespace AlneDor.Services.OuSystem
             IQueryable<OuInvoice> query = GetQueryable<OuInvoice>().Where(t => t.PatId == PatId);
             if (LocationId > 0)
                 query = query.Where(t => t.LocationId == LocationId);
-            return query.OrderByDescending(t => t.ID)
-                .Select(t => new UspPatInvoiceInfo { ID = t.ID, InvoId = t.ID, InvoNo = t.InvoNo, IsCancel = t.IsCancel }).ToList();
+            List<UspPatInvoiceInfo> list = query.OrderByDescending(t => t.ID)
+                .Select(t => new UspPatInvoiceInfo { ID = t.ID, InvoId = t.ID, InvoNo = t.InvoNo, IsCancel = t.IsCancel, InvoiceOperTime = t.OperTime }).ToList();
+            // 发票所收项目的名称（逗号分隔），供按项目名称筛选
+            ILookup<int, string> names = InvoiceDtlQuery(query).Select(t => new { t.InvoId, t.Name }).ToList().ToLookup(t => t.InvoId, t => t.Name);
+            list.ForEach(t => t.ItemName = string.Join(",", names[t.InvoId].Where(n => !string.IsNullOrEmpty(n)).Distinct()));
+            return list;
         }
 
         #endregion

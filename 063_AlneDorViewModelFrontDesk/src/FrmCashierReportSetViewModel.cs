@@ -1120,7 +1120,7 @@ namespace AlneDor.ViewModel.FrontDesk
             allPrintInfo.AmountTally = 0;
             allPrintInfo.AmountPay = 1000;
             allPrintInfo.Doctor = "刘一鸣";
-            allPrintInfo.CapitalAmout = Common.ConvertToCn(1000);
+            allPrintInfo.CapitalAmout = Utilities.Common.ConvertToCn(1000);
             allPrintInfo.Beneficiary = "赵文华";
             allPrintInfo.Nurse = "赵文华";
             allPrintInfo.PreviousArrears = 100;
@@ -1146,7 +1146,7 @@ namespace AlneDor.ViewModel.FrontDesk
             tmpPrintInfo.AmountTally = 0;
             tmpPrintInfo.AmountPay = 1000;
             tmpPrintInfo.Doctor = "刘一鸣";
-            tmpPrintInfo.CapitalAmout = Common.ConvertToCn(1000);
+            tmpPrintInfo.CapitalAmout = Utilities.Common.ConvertToCn(1000);
             tmpPrintInfo.Beneficiary = "赵文华";
             tmpPrintInfo.Nurse = "赵文华";
             tmpPrintInfo.PreviousArrears = 100;
@@ -1168,7 +1168,7 @@ namespace AlneDor.ViewModel.FrontDesk
             tmpPrintInfo.AmountTally = 0;
             tmpPrintInfo.AmountPay = 1000;
             tmpPrintInfo.Doctor = "刘一鸣";
-            tmpPrintInfo.CapitalAmout = Common.ConvertToCn(1000);
+            tmpPrintInfo.CapitalAmout = Utilities.Common.ConvertToCn(1000);
             tmpPrintInfo.Beneficiary = "赵文华";
             tmpPrintInfo.Nurse = "赵文华";
             tmpPrintInfo.PreviousArrears = 100;
@@ -1217,7 +1217,7 @@ namespace AlneDor.ViewModel.FrontDesk
         {
             // The capital amount is always built from the fixed sample value 1230, whatever
             // amounts are set on the record.
-            string chineseNumber = Common.ConvertToCn(Convert.ToDecimal(1230));
+            string chineseNumber = Utilities.Common.ConvertToCn(Convert.ToDecimal(1230));
 
             int subInt = 0;
 
@@ -1402,7 +1402,7 @@ namespace AlneDor.ViewModel.FrontDesk
             Temp.SerialNumber = "xiliehao0001";
             Temp.MedicineCost = 342;
             Temp.TollCollector = "管理员";
-            Temp.TotalMoney = Common.ConvertToCn(1000);
+            Temp.TotalMoney = Utilities.Common.ConvertToCn(1000);
             Temp.CheckCost = 342;
             // Year, month and day come from the server clock, each read separately.
             Temp.Year = DBClientService.GetServerTime().Year.ToString();

@@ -109,7 +109,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 {
                     // The window is looked up by its full type name through RoleModuleTreeHelper,
                     // with the selected row passed to it.
-                    FrameworkElement element = RoleModuleTreeHelper.SelectFrameworkElement("AlneDor.Client.FrontDesk.FrmPatientAllInfo_VeldaLix", model);
+                    FrameworkElement element = RoleModuleTreeHelper.SelectFrameworkElement("AlneDor.Client.OuPatient.FrmPatientAllInfo_VeldaLix", model);
                     (element as Window).ShowDialog();
                 }
             }

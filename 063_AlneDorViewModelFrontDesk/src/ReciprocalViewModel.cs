@@ -1118,7 +1118,7 @@ namespace AlneDor.ViewModel.FrontDesk
                             }
                         }
                     }
-                    var frmtt = RoleModuleTreeHelper.SelectFrameworkElement("AlneDor.Client.FrontDesk.FrmPatientAllInfo", new object[] { });
+                    var frmtt = RoleModuleTreeHelper.SelectFrameworkElement("AlneDor.Client.OuPatient.FrmPatientAllInfo", new object[] { });
                     if (frmtt != null)
                     {
                         foreach (var win in wind)

@@ -108,9 +108,9 @@ namespace AlneDor.ViewModel.HomeHealth
                 return;
             }
             CurrentOrderInfo.Mobile = pat.MobileOrPhone;
-            // FirstOrDefault yields null when pat.Sex matches no EnumSex key, and reading .Desc on
+            // FirstOrDefault yields null when pat.Sex matches no EnumSex name, and reading .Desc on
             // that throws.
-            CurrentOrderInfo.SexName = EumConvertor.Convert(typeof(EnumSex)).FirstOrDefault(t => t.Key == pat.Sex).Desc;
+            CurrentOrderInfo.SexName = EumConvertor.Convert(typeof(EnumSex).FullName).FirstOrDefault(t => t.Code == pat.Sex).Desc;
         }
 
         /// <summary>

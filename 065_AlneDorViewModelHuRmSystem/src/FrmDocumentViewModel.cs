@@ -7,7 +7,6 @@ using AlneDor.IServices.HuRmSystem;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config;
 using Service = AlneDor.Config.Service;
-using Business = AlneDor.Config.Business;
 using AlneDor.Client.Base;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Custom;
@@ -431,7 +430,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 }
                 // The detail lines come from TBillDetailList, so they belong to whichever document
                 // was last loaded into the detail grid.
-                intReturn = Business.HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(houtBillInfo, houtBillDetailList, HuRmBillTypeCodeEnum.出库单, HuActTypeEnum.出库单, true, string.Empty, this.IsWzHouse);
+                intReturn = Config.Business.HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(houtBillInfo, houtBillDetailList, HuRmBillTypeCodeEnum.出库单, HuActTypeEnum.出库单, true, string.Empty, this.IsWzHouse);
                 if (!isAuth(intReturn))
                 {
                     return false;
@@ -459,7 +458,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             int intReturn = INT_ONE;
             // Ward drug returns and goods-in have no try block, so a failure in the approval call
             // reaches the caller.
-            intReturn = Business.HuRmBillHelper.HuAuthorizeBill<RmApplback, RmApplbackDtl>(rmApplbackBillInfo, rmApplbackBillDetailList, HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, this.IsWzHouse);
+            intReturn = Config.Business.HuRmBillHelper.HuAuthorizeBill<RmApplback, RmApplbackDtl>(rmApplbackBillInfo, rmApplbackBillDetailList, HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, this.IsWzHouse);
             if (!isAuth(intReturn))
             {
                 return false;
@@ -481,7 +480,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             int intReturn = INT_ONE;
             try
             {
-                intReturn = Business.HuRmBillHelper.HuAuthorizeBill<HuBack, HuBackDtl>(huBackBillInfo, huBackBillDetailList, HuRmBillTypeCodeEnum.退库单, HuActTypeEnum.退库单, true, string.Empty, this.IsWzHouse);
+                intReturn = Config.Business.HuRmBillHelper.HuAuthorizeBill<HuBack, HuBackDtl>(huBackBillInfo, huBackBillDetailList, HuRmBillTypeCodeEnum.退库单, HuActTypeEnum.退库单, true, string.Empty, this.IsWzHouse);
                 if (!isAuth(intReturn))
                 {
                     return false;
@@ -507,7 +506,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             int intReturn = INT_ONE;
             try
             {
-                intReturn = Business.HuRmBillHelper.HuAuthorizeBill<HuLose, HuLoseDtl>(huLoseOutBillInfo, huLoseOutBillDetailList, HuRmBillTypeCodeEnum.报损报溢单, HuActTypeEnum.报损报溢, true, string.Empty, this.IsWzHouse);
+                intReturn = Config.Business.HuRmBillHelper.HuAuthorizeBill<HuLose, HuLoseDtl>(huLoseOutBillInfo, huLoseOutBillDetailList, HuRmBillTypeCodeEnum.报损报溢单, HuActTypeEnum.报损报溢, true, string.Empty, this.IsWzHouse);
                 if (!isAuth(intReturn))
                 {
                     return false;
@@ -531,7 +530,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             IEmitService emitService = Service.EmitService.Instance;
             huStockBillDetailList = emitService.ConvertTo<AuditBillDetailInfo, HuStockDtl>(TBillDetailList);
             int intReturn = INT_ONE;
-            intReturn = Business.HuRmBillHelper.HuAuthorizeBill<HuStock, HuStockDtl>(huStockBillInfo, huStockBillDetailList, HuRmBillTypeCodeEnum.购入入库单, HuActTypeEnum.入库单, false, string.Empty, this.IsWzHouse);
+            intReturn = Config.Business.HuRmBillHelper.HuAuthorizeBill<HuStock, HuStockDtl>(huStockBillInfo, huStockBillDetailList, HuRmBillTypeCodeEnum.购入入库单, HuActTypeEnum.入库单, false, string.Empty, this.IsWzHouse);
             if (!isAuth(intReturn))
             {
                 return false;
@@ -560,7 +559,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 this.BsHouseList.Find(m => m.ID == this.HoueseID).Name);
             int intReturn = INT_ONE;
 
-            intReturn = Business.HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(outCk, outCkDtlList, HuRmBillTypeCodeEnum.调拨单, HuActTypeEnum.调拨入库, false, remark, this.IsWzHouse);
+            intReturn = Config.Business.HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(outCk, outCkDtlList, HuRmBillTypeCodeEnum.调拨单, HuActTypeEnum.调拨入库, false, remark, this.IsWzHouse);
             if (!isAuth(intReturn))
             {
                 return false;

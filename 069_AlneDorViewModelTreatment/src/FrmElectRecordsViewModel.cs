@@ -26,6 +26,7 @@ namespace AlneDor.ViewModel.Treatment
 
         private uspHisOuPatientQry _currentPatient;
         private PMMedicalRecord _pMMedicalRecordInfo;
+        private List<uspTemplateNodes> _propertyNodeItems;
 
         /// <summary>
         /// 构造：接收门诊首页选中的病人
@@ -80,6 +81,23 @@ namespace AlneDor.ViewModel.Treatment
         {
             get { return _pMMedicalRecordInfo; }
             set { SetProperty(ref _pMMedicalRecordInfo, value); }
+        }
+
+        /// <summary>
+        /// 病历模板树
+        /// </summary>
+        public List<uspTemplateNodes> PropertyNodeItems
+        {
+            get { return _propertyNodeItems; }
+            set { SetProperty(ref _propertyNodeItems, value); }
+        }
+
+        /// <summary>
+        /// 载入病历模板树（模板保存后由模板界面再次调用）
+        /// </summary>
+        public void GetPropertyNodeItems()
+        {
+            PropertyNodeItems = SystemMaintenance.GetTemplateNodes();
         }
 
         /// <summary>

@@ -303,7 +303,7 @@ namespace AlneDor.Business.OuSystem
                         from u in _db.DataRepository.GetQueryable<BsUser>().Where(x => x.ID == c.AdviserId).DefaultIfEmpty()
                         where (locationID == 0 || c.LocationId == locationID) && (adviserID == 0 || c.AdviserId == adviserID)
                             && c.AboutTime >= begin && c.AboutTime < end
-                        select new { c, PatName = p.Name, PatNo = p.ID, DoctorName = u.Name }).ToList();
+                        select new { c, PatName = p.Name, PatNo = p.ID, DoctorName = u.Name, HideIllness = (bool?)p.IsHideIllness }).ToList();
             return rows.Select(t => new uspOuHosInfoEx
             {
                 ID = t.c.ID,
@@ -313,7 +313,8 @@ namespace AlneDor.Business.OuSystem
                 DoctorName = t.DoctorName,
                 RegTime = t.c.AboutTime,
                 TimeBegin = t.c.AboutStartTime.ToString("HH:mm"),
-                TimeEnd = t.c.AboutEndTime.ToString("HH:mm")
+                TimeEnd = t.c.AboutEndTime.ToString("HH:mm"),
+                IsHideIllness = t.HideIllness ?? false
             }).ToList();
         }
 

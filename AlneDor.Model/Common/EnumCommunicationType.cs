@@ -8,6 +8,11 @@ namespace AlneDor.Model
         /// <summary>
         /// 短信
         /// </summary>
-        短信 = 1
+        短信 = 1,
+
+        /// <summary>
+        /// 电话
+        /// </summary>
+        电话 = 2
     }
 }

@@ -44,6 +44,11 @@ namespace AlneDor.Model
         public string Phone { get; set; }
 
         /// <summary>
+        /// 通话时长（hh:mm:ss）
+        /// </summary>
+        public string ServiceTime { get; set; }
+
+        /// <summary>
         /// 类型
         /// </summary>
         public int Type { get; set; }

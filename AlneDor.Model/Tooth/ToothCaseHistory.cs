@@ -38,6 +38,11 @@ namespace AlneDor.Model
 
         public int QueueId { get; set; }
 
+        /// <summary>
+        /// 就诊（挂号）编号
+        /// </summary>
+        public int MzRegId { get; set; }
+
         public string SearchMemo { get; set; }
 
         public int CaseID { get; set; }

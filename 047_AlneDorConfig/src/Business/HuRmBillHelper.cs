@@ -93,7 +93,7 @@ namespace AlneDor.Config.Business
             where Tmain : BaseModel, new()
             where Tdetail : BaseModel, new()
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("IHuRmBillHelper.RmAuthorizeBill");
+            return Proxy.RmAuthorizeBill<Tmain, Tdetail>(mainInfo, detailList, ToBillTypeCode(billTypeCode), rmActType, isOutRm, Memo);
         }
 
         public static int GetNextBillID<Tmain>(EnumHuRmBillTypeCode billTypeCode, KeyValuePair<int, int> TypeToId, int billID)
@@ -132,7 +132,7 @@ namespace AlneDor.Config.Business
         }
 
         /// <summary>
-        /// 单据类型：入库、出库、退货、退库、报损、申领、采购计划、调拨
+        /// 单据类型：入库、出库、退货、退库、报损、申领、采购计划、调拨、其他入库、盘点
         /// </summary>
         private static HuRmBillTypeCodeEnum ToBillTypeCode(EnumHuRmBillTypeCode billTypeCode)
         {
@@ -147,6 +147,8 @@ namespace AlneDor.Config.Business
                 case EnumHuRmBillTypeCode.FQ: return HuRmBillTypeCodeEnum.RmAppyDrug;
                 case EnumHuRmBillTypeCode.CGJH: return HuRmBillTypeCodeEnum.HuStockReq;
                 case EnumHuRmBillTypeCode.QC: return HuRmBillTypeCodeEnum.调拨单;
+                case EnumHuRmBillTypeCode.OT: return HuRmBillTypeCodeEnum.HuQt;
+                case EnumHuRmBillTypeCode.YK: return HuRmBillTypeCodeEnum.HuCheck;
                 default: throw new ArgumentOutOfRangeException("billTypeCode", billTypeCode, null);
             }
         }
@@ -163,8 +165,10 @@ namespace AlneDor.Config.Business
                 case EnumHuActType.HuOut:
                 case EnumHuActType.Out:
                 case EnumHuActType.出库: return HuActTypeEnum.出库单;
-                case EnumHuActType.HuBackOut: return HuActTypeEnum.退库单;
-                case EnumHuActType.RmApplbackOut: return HuActTypeEnum.院内退药单;
+                case EnumHuActType.HuBackOut:
+                case EnumHuActType.BuildCheck: return HuActTypeEnum.退库单;
+                case EnumHuActType.RmApplbackOut:
+                case EnumHuActType.StoresBackout: return HuActTypeEnum.院内退药单;
                 case EnumHuActType.HuLoseOut: return HuActTypeEnum.报损报溢;
                 case EnumHuActType.HuCHOut: return HuActTypeEnum.调拨入库;
                 default: throw new ArgumentOutOfRangeException("huActType", huActType, null);

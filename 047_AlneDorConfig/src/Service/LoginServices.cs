@@ -38,6 +38,22 @@ namespace AlneDor.Config.Service
             return Proxy.GetTreeClassList(roleID);
         }
 
+        /// <summary>
+        /// 用户可登录的科室（登录窗口的视图列表）
+        /// </summary>
+        public static List<ViewName> GetLocHouseRoomName(int operId)
+        {
+            return Proxy.GetLocHouseRoomName(operId);
+        }
+
+        /// <summary>
+        /// 按编码取有效用户，没有时为空用户（ID为0）
+        /// </summary>
+        public static BsUser GetUserInfo(string userCode)
+        {
+            return Proxy.GetUserInfo(userCode);
+        }
+
         public static void InitQueryable()
         {
             Proxy.InitQueryable();

@@ -176,6 +176,11 @@ namespace AlneDor.Config.Service
             return Proxy.GetBeforeHistory(PatId);
         }
 
+        public static ReturnValue SaveToothCase(bool isAdd, ToothCaseHistory toothCaseHistoryInfo, List<ToothImage> lstToothImage, FollowPatient followPlan, bool IsfollowPlan, OuHosInfo hosinfo)
+        {
+            return Proxy.SaveToothCase(isAdd, toothCaseHistoryInfo, lstToothImage, followPlan, IsfollowPlan, hosinfo);
+        }
+
         public static List<ToothCaseHistory> GetBeforePatHistory(int PatId)
         {
             return Proxy.GetBeforePatHistory(PatId);

@@ -208,6 +208,11 @@ namespace AlneDor.Config.Service
             return Proxy.GetListbstjitem(ckmid, classid);
         }
 
+        public static List<UserEnterMemory> GetUserEnterMemory(int userID, string source)
+        {
+            return Proxy.GetUserEnterMemory(userID, source);
+        }
+
         public static List<RptToothPosition> GetToothCaseHistoryFromToothEmr(int mzRegid)
         {
             return Proxy.GetToothCaseHistoryFromToothEmr(mzRegid);

@@ -91,6 +91,21 @@ namespace AlneDor.Config.Service
             return Proxy.SaveVipChargeConfig(vipChargeConfig, lstVipChargeItem);
         }
 
+        /// <summary>
+        /// 逐个保存会员等级的充值配置，每个配置带上同一会员等级的项目；遇到保存失败即返回该结果
+        /// </summary>
+        public static ReturnValue SaveVipChargeConfig(List<VipChargeConfig> lstVipChargeConfig, List<VipChargeItem> lstVipChargeItem)
+        {
+            ReturnValue result = new ReturnValue();
+            foreach (VipChargeConfig config in lstVipChargeConfig)
+            {
+                result = Proxy.SaveVipChargeConfig(config, lstVipChargeItem.FindAll(t => t.VipLevelID == config.VipLevelID));
+                if (result.ErrorCode != 0)
+                    return result;
+            }
+            return result;
+        }
+
         public static ReturnValue SendLstTimingMessage(TimingSendTask timingSendTask, List<TimingMessage> lstTimingMessage)
         {
             return Proxy.SendLstTimingMessage(timingSendTask, lstTimingMessage);

@@ -22,7 +22,7 @@ namespace AlneDor.MainWindow.HomePage
 
             // Every HomePage binds to the one shared view model, so state set on it persists
             // across page instances.
-            this.DataContext = ViewModelManager.Instance.HomePageViewModel;
+            this.DataContext = AlneDor.ViewModel.Presenter.ViewModelManager.Instance.HomePageViewModel;
         }
 
         /// <summary>

@@ -3,18 +3,22 @@ using System.Collections.Generic;
 using System.Linq;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
+using Proxy_AlneDor.IBusiness.HuRmSystem;
 using Proxy_AlneDor.IServices.Common;
 using Xunit;
 
 namespace AlneDor.Tests.HuRm
 {
     /// <summary>
-    /// 药房库存（药房库存界面 DCWarehouses 与药房日志）：经代理与桥，按库存查询界面拼的条件调用公共查询
+    /// 药房库存（药房库存界面 DCWarehouses 与药房日志）：经代理与桥，按库存查询界面拼的条件调用公共查询；
+    /// 药房单据审核（RmAuthorizeBill）改动药房库存
     /// </summary>
     [Collection("Bridge")]
     public class HuRmPharmacyStockTests
     {
         readonly ProxyFor_ICommonServices find = new ProxyFor_ICommonServices();
+        readonly ProxyFor_IHuRmBillHelper helper = new ProxyFor_IHuRmBillHelper();
         readonly HuRmScene s = new HuRmScene();
 
         /// <summary>
@@ -79,6 +83,39 @@ namespace AlneDor.Tests.HuRm
             uspHuStoreLogQry log = find.Find<uspHuStoreLogQry>("usprmstorelogdynamic", where, "").Single();
 
             Assert.True(log.HappenTime > DateTime.Today);
+        }
+    
+
+        [Fact]
+        public void PharmacyAuditPutsTheIssuedBatchIntoTheRoomAndTakesItOut()
+        {
+            HuStores batch = s.Store(10);
+            HuOut bill = HuRmScene.Add(new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
+            List<HuOutDtl> issued = new List<HuOutDtl> { new HuOutDtl { BillId = bill.ID, InBatchId = batch.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 4, StockPrice = 2, RetailPrice = 3 } };
+
+            Assert.Equal(1, helper.RmAuthorizeBill(bill, issued, HuRmBillTypeCodeEnum.HuOut, default(EnumRmActType), false, string.Empty));
+            Rmstores room = HuRmScene.Db.GetList<Rmstores>(t => t.InBatchId == batch.ID).Single();
+            Assert.Equal(s.Location.ID, room.RoomId);
+            Assert.Equal(4, room.StockNum);
+            Assert.Equal(batch.LimitDate, room.LimitDate);
+            Assert.True(HuRmScene.Reload<HuOut>(bill.ID).IsSign);
+
+            List<HuOutDtl> used = new List<HuOutDtl> { new HuOutDtl { InBatchId = room.ID, ItemId = s.Item.ID, DrugNum = 3 } };
+            Assert.Equal(1, helper.RmAuthorizeBill(bill, used, HuRmBillTypeCodeEnum.HuOut, default(EnumRmActType), true, string.Empty));
+            Assert.Equal(1, HuRmScene.Reload<Rmstores>(room.ID).StockNum);
+            Assert.Equal(new[] { 4.0, -3.0 }, HuRmScene.Db.GetList<RmStoreLog>(t => t.InBatchId == room.ID).OrderBy(t => t.ID).Select(t => t.HappenNum).ToArray());
+        }
+
+        [Fact]
+        public void PharmacyAuditRefusesToTakeMoreThanTheRoomBatchHolds()
+        {
+            Rmstores room = RoomStore(s.Location.ID, s.Store(10), 4);
+            HuOut bill = HuRmScene.Add(new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
+            List<HuOutDtl> used = new List<HuOutDtl> { new HuOutDtl { InBatchId = room.ID, ItemId = s.Item.ID, DrugNum = 5 } };
+
+            Assert.Equal(-1000, helper.RmAuthorizeBill(bill, used, HuRmBillTypeCodeEnum.HuOut, default(EnumRmActType), true, string.Empty));
+            Assert.Equal(4, HuRmScene.Reload<Rmstores>(room.ID).StockNum);
+            Assert.False(HuRmScene.Reload<HuOut>(bill.ID).IsSign);
         }
     }
 }

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.Parameter;
+using AlneDor.Tests.OuClinic;
+using Proxy_AlneDor.IBusiness.OuSystem;
+using Proxy_AlneDor.IServices.OuSystem;
+using Xunit;
+
+namespace AlneDor.Tests.OuPatient
+{
+    /// <summary>
+    /// 门诊医生站（066 的视图模型所做的工作）：经代理与桥，按视图模型的调用方式调用服务（本机 MariaDB）
+    /// </summary>
+    [Collection("Bridge")]
+    public class OuPatientJobTests
+    {
+        readonly ProxyFor_IOuChargeService charge = new ProxyFor_IOuChargeService();
+        readonly ProxyFor_IOuClinicDiagnosisService clinic = new ProxyFor_IOuClinicDiagnosisService();
+        readonly ProxyFor_IOuPatientBusiness business = new ProxyFor_IOuPatientBusiness();
+        readonly ProxyFor_IOuScheduleBusiness schedule = new ProxyFor_IOuScheduleBusiness();
+        readonly OuClinicScene s = new OuClinicScene();
+
+        /// <summary>
+        /// 电子病历（FrmElereCordViewModel）：新病历连同影像存入，本次就诊写上医生护士；历次病历能按就诊取回；再存为修改
+        /// </summary>
+        [Fact]
+        public void AToothCaseHistoryIsSavedForTheVisitAndEditedAgain()
+        {
+            BsUser nurse = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("N"), Name = OuClinicScene.Tag("护士"), IsActive = true });
+            OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
+            visit.NurseID = nurse.ID;
+            visit.IsModify = true;
+            var history = new ToothCaseHistory { PatId = s.Patient.ID, MzRegId = s.Visit.ID, VisitDate = DateTime.Today, OperTime = DateTime.Now, MedicalHistory = "左下后牙疼痛三天", ToothPosition = "36,37" };
+            var images = new List<ToothImage> { new ToothImage { ImgName = "a.jpg", ImageTypePath = "a.jpg", BitmapImageSource = new byte[] { 1, 2, 3 }, PatId = s.Patient.ID, ImageDate = DateTime.Now, IsNew = true } };
+
+            ReturnValue rv = charge.SaveToothCase(true, history, images, null, false, visit);
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            int id = Convert.ToInt32(rv.Returns);
+            ToothCaseHistory saved = charge.GetBeforePatHistory(s.Patient.ID).Single();
+            Assert.Equal(id, saved.ID);
+            Assert.Equal(s.Visit.ID, saved.MzRegId);
+            Assert.Equal("36,37", saved.ToothPosition);
+            Assert.Equal(id, OuClinicScene.Db.GetList<ToothImage>(t => t.PatId == s.Patient.ID).Single().CaseID);
+            Assert.Equal(nurse.ID, OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).NurseID);
+
+            saved.SpecialistCheck = "36 叩痛（+）";
+            saved.IsModify = true;
+            Assert.Equal(0, charge.SaveToothCase(false, saved, new List<ToothImage>(), null, false, null).ErrorCode);
+            ToothCaseHistory edited = charge.GetBeforePatHistory(s.Patient.ID).Single();
+            Assert.Equal("36 叩痛（+）", edited.SpecialistCheck);
+            Assert.Equal("左下后牙疼痛三天", edited.MedicalHistory);
+        }
+
+        /// <summary>
+        /// 电子病历的录入提示：只给本人该栏目的录入记忆，并带拼音码
+        /// </summary>
+        [Fact]
+        public void EnterMemorysAreTheUsersOwnForTheSection()
+        {
+            string content = "牙痛" + OuClinicScene.Tag("");
+            OuClinicScene.Add(new UserEnterMemory { OwnerID = s.Doctor.ID, Source = "Info", Content = content });
+            OuClinicScene.Add(new UserEnterMemory { OwnerID = s.Doctor.ID, Source = "Advice", Content = "洁治" });
+
+            List<UserEnterMemory> memorys = clinic.GetUserEnterMemory(s.Doctor.ID, "Info");
+
+            Assert.Equal(content, memorys.Single().Content);
+            Assert.StartsWith("yt", memorys.Single().FirstPYCode);
+        }
+
+        /// <summary>
+        /// 我的周报（FrmMyWeekSummaryViewModel）：日期段内本人发布的周报类病历
+        /// </summary>
+        [Fact]
+        public void TheWeeklyListHoldsTheUsersWeekSummariesInTheRange()
+        {
+            DateTime day = DateTime.Today.AddDays(-3);
+            InEMR mine = OuClinicScene.Add(new InEMR { CatalogId = 3, OperId = s.Doctor.ID, RealeaseTime = day.AddHours(10), IsAuth = true });
+            OuClinicScene.Add(new InEMR { CatalogId = 3, OperId = s.Doctor.ID, RealeaseTime = day.AddDays(-10) });
+            OuClinicScene.Add(new InEMR { CatalogId = 1, OperId = s.Doctor.ID, RealeaseTime = day.AddHours(11) });
+
+            uspWeeklyEmrQry row = business.GetWeeklyList(day, day.AddDays(1), s.Doctor.ID).Single();
+
+            Assert.Equal(mine.ID, row.ID);
+            Assert.True(row.IsAuth);
+        }
+
+        /// <summary>
+        /// 健康顾问的预约（FrmAddNewAboutViewModel）：病人设了隐藏病情的，行上带 IsHideIllness
+        /// </summary>
+        [Fact]
+        public void HealthCounselorRowsCarryThePatientsHideIllnessFlag()
+        {
+            OuClinicScene.Db.Update<BsPatient>(new { IsHideIllness = true }, t => t.ID == s.Patient.ID);
+            DateTime about = DateTime.Today.AddDays(2);
+            OuClinicScene.Add(new OuHealthCounselor { CardNo = s.Patient.CardNo, AdviserId = s.Doctor.ID, LocationId = s.Location.ID, AboutTime = about, AboutStartTime = about.AddHours(9), AboutEndTime = about.AddHours(10) });
+
+            uspOuHosInfoEx row = business.GetLstOuHosInfoExOfHealth(s.Location.ID, s.Doctor.ID, about, about).Single();
+
+            Assert.Equal(s.Patient.ID, row.PatNo);
+            Assert.True(row.IsHideIllness);
+        }
+
+        /// <summary>
+        /// 病人全部信息的收费页（FrmPatientAllInfoViewModel）：发票带收费时间与所收项目名称
+        /// </summary>
+        [Fact]
+        public void ThePatientsInvoicesCarryTheirTimeAndItemNames()
+        {
+            BsItem tooth = OuClinicScene.Add(new BsItem { Code = OuClinicScene.Tag("I"), Name = "补牙" + OuClinicScene.Tag(""), IsActive = true });
+            BsItem clean = OuClinicScene.Add(new BsItem { Code = OuClinicScene.Tag("I"), Name = "洁牙" + OuClinicScene.Tag(""), IsActive = true });
+            DateTime charged = DateTime.Today.AddHours(15);
+            OuInvoice invoice = OuClinicScene.Add(new OuInvoice { InvoNo = OuClinicScene.Tag("F"), PatId = s.Patient.ID, MzRegId = s.Visit.ID, LocationId = s.Location.ID, OperTime = charged });
+            OuClinicScene.Add(new OuInvoiceDtl { InvoId = invoice.ID, ItemId = tooth.ID });
+            OuClinicScene.Add(new OuInvoiceDtl { InvoId = invoice.ID, ItemId = clean.ID });
+
+            UspPatInvoiceInfo row = charge.GetPatInvoiceInfoByPatId(s.Patient.ID, s.Location.ID).Single();
+
+            Assert.Equal(invoice.ID, row.InvoId);
+            Assert.Equal(charged, row.InvoiceOperTime);
+            Assert.Contains(tooth.Name, row.ItemName);
+            Assert.Contains(clean.Name, row.ItemName);
+        }
+
+        /// <summary>
+        /// 排班（SchedulingViewModel）：日排班的限号数与预约限号数随排班存取；护士排班按护士取（日历由它们组成）
+        /// </summary>
+        [Fact]
+        public void DaySchedulesKeepTheirQuotaAndNurseSchedulesAreListedApart()
+        {
+            DateTime day = DateTime.Today.AddDays(40 + new Random().Next(3000));
+            BsUser nurse = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("N"), Name = OuClinicScene.Tag("护士"), IsActive = true, IsRecipe = false });
+            var doctorDay = new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = day, TimeSpanId = 1, TotalNum = 10, BookLimitNum = 6 };
+            var lines = new List<OuDayScheduleDtl> { new OuDayScheduleDtl { TimeSpanSubID = 1, TotalNum = 10, BooklimitNum = 6 } };
+
+            Assert.Equal(0, schedule.SaveOuDayScheduleAndDtl(doctorDay, lines).ErrorCode);
+            Assert.Equal(0, schedule.SaveNursesSchedule(new List<OuDaySchedule> { new OuDaySchedule { DoctorId = nurse.ID, LocationId = s.Location.ID, ScheduleDate = day } }).ErrorCode);
+
+            OuDaySchedule saved = schedule.GetOuDayScheduleByDate(day, day, s.Location.ID, 0, 0, 1).Single();
+            Assert.Equal(10, saved.TotalNum);
+            Assert.Equal(6, saved.BookLimitNum);
+            Assert.Equal(nurse.ID, schedule.GetOuDayScheduleByDate(day, day, s.Location.ID, 0, 0, 0).Single().DoctorId);
+        }
+    }
+}
