@@ -42,7 +42,6 @@ namespace AlneDor.ViewModel.OuPatient
         #region 构造
         public FrmElereCordViewModel()
         {
-            InitCommand();
             List<BsUser> users = UtilsLocCache.GetCacheAll<BsUser>(true).FindAll(t => t.IsActive);
             DoctorList = users.FindAll(t => t.IsRecipe);
             NurseList = users.FindAll(t => !t.IsRecipe);
@@ -190,7 +189,7 @@ namespace AlneDor.ViewModel.OuPatient
             HistorySearchDentalCommand = new ViewModelCommand(p => OpenHistory(CurrentToothHistory != null ? CurrentToothHistory.History.MzRegId : 0));
             ShowHistoryMedicalRecordCommand = new ViewModelCommand(p => OpenHistory(0));
             ResetCommand = new ViewModelCommand(p => Reset());
-            SaveCommand = new ViewModelCommand(p => Save());
+            SaveCommand = new ViewModelCommand(p => SaveRecord());
         }
         #endregion
 
@@ -200,7 +199,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public void GetPropertyNodeItems()
         {
-            ElereCordWin_TreeViewList = SystemMaintenance.GetTemplateNodes();
+            ElereCordWin_TreeViewList = AlneDor.Config.Service.SystemMaintenance.GetTemplateNodes();
         }
 
         private void LoadPatient()
@@ -322,7 +321,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// <summary>
         /// 保存病历（连同影像），并把医生、护士写回该次就诊；各栏目新录入的文字记入本人的录入记忆
         /// </summary>
-        private void Save()
+        private void SaveRecord()
         {
             if (CurrentPatient == null)
             {

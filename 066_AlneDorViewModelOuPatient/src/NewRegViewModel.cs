@@ -33,7 +33,7 @@ using System.Drawing.Imaging;
 using Telemedicine.Core;
 namespace AlneDor.ViewModel.OuPatient
 {
-    public class NewRegViewModel : ViewModelBase
+    public partial class NewRegViewModel : ViewModelBase
     {
         private BsPatient _bsPatientInfo = null;
         private List<BsPatDisease> _lstPatDisease = null;
@@ -1223,6 +1223,7 @@ namespace AlneDor.ViewModel.OuPatient
             Age = csb.Age;
             Months = csb.Months;
             Days = csb.Days;
+            if (SetAgeYearMonth != null) SetAgeYearMonth(birdate);
         }
         /// <summary>
         /// 根据年龄生成出生年日

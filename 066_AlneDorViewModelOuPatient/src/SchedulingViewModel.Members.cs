@@ -403,7 +403,11 @@ namespace AlneDor.ViewModel.OuPatient
                 return;
             }
             object[] result = e.Result as object[];
-            if (result == null || result[1] == null) return;
+            if (result == null) return;
+            // 加载中换了页：这次的结果照样放下，再加载新页（加载中的调用被丢弃了）
+            if ((int)result[0] != TabSelectedIndex && (int)result[0] != 3)
+                GetSchedule();
+            if (result[1] == null) return;
             switch ((int)result[0])
             {
                 case 0: DictOuDaySchedule = result[1] as Dictionary<DateTime, IEnumerable>; break;

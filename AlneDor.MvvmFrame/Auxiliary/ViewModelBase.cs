@@ -11,6 +11,14 @@ namespace AlneDor.MvvmFrame.Auxiliary
     /// </summary>
     public class ViewModelBase : ObservableObject, ICleanup
     {
+        /// <summary>
+        /// 创建时初始化命令（派生类在 InitCommand 的重写中创建自己的命令）
+        /// </summary>
+        public ViewModelBase()
+        {
+            InitCommand();
+        }
+
         #region 事件聚合
 
         /// <summary>

@@ -215,7 +215,7 @@ namespace Obmetra.DataEngine7.DataMigration
         public IList<LogPlanEntity> GetPlanLog(string code)
         {
             IQuery<LogPlanEntity> q = LogDb.GetLogDbProvider().GetQuery<LogPlanEntity>();
-            List<LogPlanEntity> lst = q.Where(a => a.PlanCode == null).ToList();
+            List<LogPlanEntity> lst = q.Where(a => a.PlanCode == code).ToList();
             return lst;
         }
 

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
 using System.Xml;
-using Obmetra.DataEngine7.DataMigration.Mbs.BLL;
 using Obmetra.DataEngine7.Entity;
 using Obmetra.FrameWork7.Services.ORM;
 

@@ -43,6 +43,11 @@ namespace Obmetra.FrameWork7.Services.ORM
         void Add(IEnumerable<T> entities, bool cache = true);
 
         /// <summary>
+        /// 按主键更新一个实体
+        /// </summary>
+        void Update(T entity);
+
+        /// <summary>
         /// 按主键删除一个实体
         /// </summary>
         void Delete(T entity);
@@ -98,6 +103,11 @@ namespace Obmetra.FrameWork7.Services.ORM
         public void Add(IEnumerable<T> entities, bool cache = true)
         {
             provider.Run(db => entities.Sum(entity => db.Insert(entity)));
+        }
+
+        public void Update(T entity)
+        {
+            provider.Run(db => db.Update(entity));
         }
 
         public void Delete(T entity)

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using AlneDor.Config.Service;
+using AlneDor.Model;
+using AlneDor.Tests.OuClinic;
+using Xunit;
+
+namespace AlneDor.Tests.Main
+{
+    /// <summary>
+    /// 首页（HomePageViewModel）中尚无测试的查询：生日提醒。经代理与桥，按视图模型的调用方式（本机 MariaDB）
+    /// </summary>
+    [Collection("Bridge")]
+    public class HomePageTests
+    {
+        [Fact]
+        public void BirthdayReminderListsTheActivePatientsBornOnThisDay()
+        {
+            DateTime today = DBClientService.GetServerTime().Date;
+            BsPatient born = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("寿星"), IsActive = true, BirthDate = today.AddYears(-40), OperTime = today });
+            BsPatient other = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("非寿星"), IsActive = true, BirthDate = today.AddYears(-40).AddDays(1), OperTime = today });
+            BsPatient inactive = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("停用"), IsActive = false, BirthDate = today.AddYears(-20), OperTime = today });
+
+            List<BsPatient> list = DBClientService.GetList<BsPatient>("IsActive and BirthDate.Month == @0 and BirthDate.Day == @1", today.Month, today.Day);
+
+            Assert.Contains(list, t => t.ID == born.ID);
+            Assert.DoesNotContain(list, t => t.ID == other.ID);
+            Assert.DoesNotContain(list, t => t.ID == inactive.ID);
+        }
+    }
+}

@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Obmetra.DataMigration.Core.Architecture;
+using Obmetra.DataMigration.Core.Provider;
+using Obmetra.DataMigration.Core.Receiver;
+using Obmetra.DataMigration.Core.Util;
+using Xunit;
+
+namespace AlneDor.Tests.Migration
+{
+    /// <summary>
+    /// 数据迁移核心（028）：迁移计划把本机 MariaDB 的 dm_source 库迁入 dm_target 库，
+    /// 经 Oracle 供应商与接收者（其 PL/SQL 语句在 MariaDB 的 ORACLE 模式下执行）；计划与日志在 datamigration 库
+    /// </summary>
+    [Collection("Migration")]
+    public class MigrationCoreTests
+    {
+        public MigrationCoreTests()
+        {
+            MigrationDb.Execute("Obmetra.DataMigration", new[] { "DM_MigrationPlan", "DM_MigrationMapping", "DM_MigrationObject", "DM_Locker",
+                "DM_DataBaseProvider", "DM_DataBaseReceiver", "DM_TablesRelation", "DM_AssistantTable", "DM_DataBaseTable", "DM_Field",
+                "DM_TableMapping", "DM_FieldMapping", "DM_SqlScriptPolicy", "DM_Log" }.Select(t => "delete from " + t).ToArray());
+            MigrationDb.Execute("DmSource",
+                "drop table if exists Patient", "drop table if exists PatientTel", "delete from XT_ChangeRecord",
+                "create table Patient (ID int primary key, NAME varchar(50) not null, BIRTH datetime null)",
+                "create table PatientTel (ID int primary key, PATIENTID int not null, TEL varchar(30) null)",
+                "insert into Patient values (1, '张三', '1980-02-03'), (2, '李四', null)",
+                "insert into PatientTel values (11, 1, '13800000001'), (12, 1, '13800000002'), (21, 2, '13900000001')");
+            MigrationDb.Execute("DmTarget",
+                "drop table if exists HIS_PATIENT", "drop table if exists HIS_TEL", "delete from XT_VersionRecord",
+                "create table HIS_PATIENT (PID int primary key, PNAME varchar(50) not null, BIRTHDAY datetime null, ORIGIN varchar(10) not null)",
+                "create table HIS_TEL (TID int primary key, PID int not null, PHONE varchar(30) null)");
+        }
+
+        [Fact]
+        public void PlanCopiesMainRowsAndReplacesTheirChildren()
+        {
+            MigrationDb.Execute("DmTarget",
+                "insert into HIS_PATIENT values (1, '旧名', null, 'OLD')",
+                "insert into HIS_TEL values (99, 1, '01000000000')");
+            Save("PLAN1", NewMigration("OBJ1", false));
+
+            string result = new MigrationEngine().Run("PLAN1");
+
+            Assert.Equal("迁移项OBJ1迁移成功", result);
+            List<object[]> patients = MigrationDb.Rows("DmTarget", "select PID, PNAME, BIRTHDAY, ORIGIN from HIS_PATIENT order by PID");
+            Assert.Equal(2, patients.Count);
+            Assert.Equal(new object[] { 1, "张三", new DateTime(1980, 2, 3), "OLD" }, patients[0]);
+            Assert.Equal(new object[] { 2, "李四", DBNull.Value, "SRC" }, patients[1]);
+            Assert.Equal(new[] { "11:1", "12:1", "21:2" },
+                MigrationDb.Rows("DmTarget", "select TID, PID from HIS_TEL order by TID").Select(r => r[0] + ":" + r[1]));
+            Assert.Empty(MigrationDb.Rows("DmTarget", "select * from XT_VersionRecord"));
+            Assert.Empty(MigrationDb.Rows("Obmetra.DataMigration", "select * from DM_Locker"));
+            Assert.Equal(new object[] { "OBJ1", "PLAN1", (int)LogType.Message, "迁移项OBJ1迁移成功" },
+                MigrationDb.Rows("Obmetra.DataMigration", "select MigrObjCode, MigrPlanCode, LogType, Message from DM_Log").Single());
+        }
+
+        [Fact]
+        public void IncrementalItemAppliesOnlyChangesAfterTheReceivedVersion()
+        {
+            MigrationDb.Execute("DmSource",
+                "insert into XT_ChangeRecord (TABLENAME, KEYVALUE, STATUS) values ('Patient', '1', 0), ('Patient', '2', 0), ('Patient', '3', 2), ('Patient', '2', 1)");
+            MigrationDb.Execute("DmTarget",
+                "insert into XT_VersionRecord (KEYVALUE, SOURCE, VERSION, LOCKED) values ('OBJ2', 'OBJ2', 1, 0)",
+                "insert into HIS_PATIENT values (1, '已接收', null, 'OLD'), (3, '已删除', null, 'OLD')",
+                "insert into HIS_TEL values (31, 3, '01000000003')");
+            Save("PLAN2", NewMigration("OBJ2", true));
+
+            Assert.Equal("迁移项OBJ2迁移成功", new MigrationEngine().Run("PLAN2"));
+
+            Assert.Equal(new[] { "1:已接收", "2:李四" },
+                MigrationDb.Rows("DmTarget", "select PID, PNAME from HIS_PATIENT order by PID").Select(r => r[0] + ":" + r[1]));
+            Assert.Equal(new[] { "21:2" }, MigrationDb.Rows("DmTarget", "select TID, PID from HIS_TEL").Select(r => r[0] + ":" + r[1]));
+            Assert.Equal(4L, MigrationDb.Rows("DmTarget", "select VERSION from XT_VersionRecord where KEYVALUE = 'OBJ2'").Single()[0]);
+        }
+
+        [Fact]
+        public void FailingItemIsLoggedAndThePlanResultPointsToTheLog()
+        {
+            MigrationObject failing = NewMigration("OBJ_B", false);
+            SqlServerProvider sqlServer = new SqlServerProvider { DBKey = "DmSqlServer", Relation = failing.Provider.Relation, Tables = failing.Provider.Tables };
+            failing.Provider = sqlServer;
+            Save("PLAN3", NewMigration("OBJ_A", false), failing);
+
+            string result = new MigrationEngine().Run("PLAN3");
+
+            Assert.Equal("迁移项OBJ_A迁移成功 ,详细信息请看数据迁移日志", result);
+            object[] error = MigrationDb.Rows("Obmetra.DataMigration", "select MigrPlanCode, Message from DM_Log where MigrObjCode = 'OBJ_B'").Single();
+            Assert.Equal("PLAN3", error[0]);
+            Assert.StartsWith("迁移项OBJ_B迁移失败:", (string)error[1]);
+            Assert.Empty(MigrationDb.Rows("Obmetra.DataMigration", "select * from DM_Locker"));
+        }
+
+        [Fact]
+        public void LockedItemWaitsUntilItsLockIsStale()
+        {
+            Save("PLAN4", NewMigration("OBJ4", false));
+            new MigrationManage().LockMigrationObject("OBJ4");
+
+            Assert.Equal("迁移项OBJ4正在执行", new MigrationEngine().Run("PLAN4"));
+            Assert.Empty(MigrationDb.Rows("DmTarget", "select * from HIS_PATIENT"));
+
+            MigrationDb.Execute("Obmetra.DataMigration", "update DM_Locker set LockTime = now() - interval 31 minute");
+            Assert.Equal("迁移项OBJ4迁移成功", new MigrationEngine().Run("PLAN4"));
+            Assert.Equal(2, MigrationDb.Rows("DmTarget", "select * from HIS_PATIENT").Count);
+        }
+
+        [Fact]
+        public void UnknownPlanThrows()
+        {
+            Exception ex = Assert.Throws<Exception>(() => new MigrationEngine().Run("NOPLAN"));
+            Assert.Equal("迁移项NOPLAN不存在", ex.Message);
+        }
+
+        static void Save(string planCode, params MigrationObject[] migrations)
+        {
+            MigrationManage manage = new MigrationManage();
+            foreach (MigrationObject migration in migrations)
+                manage.SaveMigration(migration);
+            MigrationPlan plan = new MigrationPlan { migrPlanCode = planCode, planComment = "测试计划" };
+            plan.Objects.AddRange(migrations);
+            manage.SaveMigrationPlan(plan);
+        }
+
+        /// <summary>
+        /// Patient（主表）与 PatientTel（辅助表，外键 PATIENTID）迁入 HIS_PATIENT 与 HIS_TEL；ORIGIN 无供应字段，默认 SRC
+        /// </summary>
+        static MigrationObject NewMigration(string code, bool onlyNew)
+        {
+            TableInfo patient = Table("Patient", Field("ID", "NUMBER", false, true), Field("NAME", "VARCHAR2", false), Field("BIRTH", "DATE", true));
+            TableInfo tel = Table("PatientTel", Field("ID", "NUMBER", false, true), Field("PATIENTID", "NUMBER", false), Field("TEL", "VARCHAR2", true));
+            TableInfo hisPatient = Table("HIS_PATIENT", Field("PID", "NUMBER", false, true), Field("PNAME", "VARCHAR2", false),
+                Field("BIRTHDAY", "DATE", true), Field("ORIGIN", "VARCHAR2", false));
+            TableInfo hisTel = Table("HIS_TEL", Field("TID", "NUMBER", false, true), Field("PID", "NUMBER", false), Field("PHONE", "VARCHAR2", true));
+
+            OracleProvider provider = new OracleProvider { DBKey = "DmSource" };
+            provider.Relation.mainTableName = "Patient";
+            provider.Relation.relationPrimaryKey = "ID";
+            provider.Relation.assistantTables.Add(new AssistantTable { tableName = "PatientTel", foreignKey = "PATIENTID" });
+            provider.Tables.AddRange(new[] { patient, tel });
+            OracleReceiver receiver = new OracleReceiver { DBKey = "DmTarget" };
+            receiver.Tables.AddRange(new[] { hisPatient, hisTel });
+
+            MigrationObject migration = new MigrationObject { MigrObjCode = code, IsOnlyNew = onlyNew, Provider = provider, Receiver = receiver };
+            TableMapping main = new TableMapping { ProviderTable = patient, ReceiverTable = hisPatient };
+            main.FieldMappings.Add(Map(patient, "ID", hisPatient, "PID"));
+            main.FieldMappings.Add(Map(patient, "NAME", hisPatient, "PNAME"));
+            main.FieldMappings.Add(Map(patient, "BIRTH", hisPatient, "BIRTHDAY"));
+            main.FieldMappings.Add(new FieldMapping { ReceiverField = hisPatient.Fields[3], HasDefault = true, DefaultValue = "SRC" });
+            TableMapping child = new TableMapping { ProviderTable = tel, ReceiverTable = hisTel };
+            child.FieldMappings.Add(Map(tel, "ID", hisTel, "TID"));
+            child.FieldMappings.Add(Map(tel, "PATIENTID", hisTel, "PID"));
+            child.FieldMappings.Add(Map(tel, "TEL", hisTel, "PHONE"));
+            migration.Maps.Add(main);
+            migration.Maps.Add(child);
+            return migration;
+        }
+
+        static TableInfo Table(string name, params FieldInfo[] fields)
+        {
+            TableInfo table = new TableInfo { Name = name };
+            table.Fields.AddRange(fields);
+            return table;
+        }
+
+        static FieldInfo Field(string name, string type, bool canNull, bool key = false)
+        {
+            return new FieldInfo { FieldName = name, DataType = type, CanNull = canNull, IsPrimaryKey = key };
+        }
+
+        static FieldMapping Map(TableInfo from, string fromField, TableInfo to, string toField)
+        {
+            return new FieldMapping
+            {
+                ProviderField = from.Fields.First(f => f.FieldName == fromField),
+                ReceiverField = to.Fields.First(f => f.FieldName == toField)
+            };
+        }
+    }
+}
