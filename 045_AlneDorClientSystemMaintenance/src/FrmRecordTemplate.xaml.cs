@@ -97,9 +97,9 @@ namespace AlneDor.Client.SystemMaintenance
             {
                 Model.Parameter.PMMedicalRecord temp = null;
                 if (isSimple)
-                    temp = SimpleVersionManager.Instance.FrmElectRecordsViewModel.PMMedicalRecordInfo;
+                    temp = AlneDor.ViewModel.Treatment.SimpleVersionManager.Instance.FrmElectRecordsViewModel.PMMedicalRecordInfo;
                 else
-                    temp = ViewModelManager.Instance.FrmElectRecordsViewModel.PMMedicalRecordInfo;
+                    temp = AlneDor.ViewModel.Treatment.ViewModelManager.Instance.FrmElectRecordsViewModel.PMMedicalRecordInfo;
                 InitializeComponent();
                 vm = new FrmRecordTemplateViewModel();
                 this.DataContext = vm;
@@ -177,9 +177,9 @@ namespace AlneDor.Client.SystemMaintenance
                 else
                 {
                     if (_isSimple)
-                        SimpleVersionManager.Instance.FrmElectRecordsViewModel.GetPropertyNodeItems();
+                        AlneDor.ViewModel.Treatment.SimpleVersionManager.Instance.FrmElectRecordsViewModel.GetPropertyNodeItems();
                     else
-                        ViewModelManager.Instance.FrmElectRecordsViewModel.GetPropertyNodeItems();
+                        AlneDor.ViewModel.Treatment.ViewModelManager.Instance.FrmElectRecordsViewModel.GetPropertyNodeItems();
                 }
             }
         }

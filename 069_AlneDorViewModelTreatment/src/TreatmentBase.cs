@@ -29,7 +29,7 @@ namespace AlneDor.ViewModel.Treatment
     /// <summary>
     /// 门诊治疗基类
     /// </summary>
-    public partial class TreatmentBase : ViewModelBase
+    public class TreatmentBase : ViewModelBase
     {
         /// <summary>
         /// 是否显示选择客人页面

@@ -22,7 +22,7 @@ namespace AlneDor.Tests.Migration
                 "DM_DataBaseProvider", "DM_DataBaseReceiver", "DM_TablesRelation", "DM_AssistantTable", "DM_DataBaseTable", "DM_Field",
                 "DM_TableMapping", "DM_FieldMapping", "DM_SqlScriptPolicy", "DM_Log" }.Select(t => "delete from " + t).ToArray());
             MigrationDb.Execute("DmSource",
-                "drop table if exists Patient", "drop table if exists PatientTel", "delete from XT_ChangeRecord",
+                "drop table if exists Patient", "drop table if exists PatientTel", "truncate table XT_ChangeRecord",
                 "create table Patient (ID int primary key, NAME varchar(50) not null, BIRTH datetime null)",
                 "create table PatientTel (ID int primary key, PATIENTID int not null, TEL varchar(30) null)",
                 "insert into Patient values (1, '张三', '1980-02-03'), (2, '李四', null)",
@@ -76,6 +76,21 @@ namespace AlneDor.Tests.Migration
         }
 
         [Fact]
+        public void RowThatCannotBeWrittenIsLoggedWithItsStatementAndTheOthersGoIn()
+        {
+            MigrationDb.Execute("DmTarget", "alter table HIS_PATIENT modify BIRTHDAY datetime not null");
+            Save("PLAN5", NewMigration("OBJ5", false));
+
+            Assert.Equal("迁移项OBJ5迁移成功", new MigrationEngine().Run("PLAN5"));
+
+            Assert.Equal(new object[] { 1 }, MigrationDb.Rows("DmTarget", "select PID from HIS_PATIENT").Single());
+            Assert.Equal(new[] { "11:1", "12:1" }, MigrationDb.Rows("DmTarget", "select TID, PID from HIS_TEL order by TID").Select(r => r[0] + ":" + r[1]));
+            string error = (string)MigrationDb.Rows("Obmetra.DataMigration", "select Message from DM_Log where LogType = 3").Single()[0];
+            Assert.StartsWith("处理一行数据失败:", error);
+            Assert.Matches("补偿语句： BEGIN  UPDATE \"HIS_PATIENT\" SET .* INSERT INTO \"HIS_PATIENT\" \\(.*\\)  VALUES  \\(.*'李四'.*\\);  END IF;  END;$", error);
+        }
+
+        [Fact]
         public void FailingItemIsLoggedAndThePlanResultPointsToTheLog()
         {
             MigrationObject failing = NewMigration("OBJ_B", false);
@@ -104,6 +119,32 @@ namespace AlneDor.Tests.Migration
             MigrationDb.Execute("Obmetra.DataMigration", "update DM_Locker set LockTime = now() - interval 31 minute");
             Assert.Equal("迁移项OBJ4迁移成功", new MigrationEngine().Run("PLAN4"));
             Assert.Equal(2, MigrationDb.Rows("DmTarget", "select * from HIS_PATIENT").Count);
+        }
+
+        [Fact]
+        public void ModifiedItemReplacesItsDefinitionAndDeletedItemLeavesNothing()
+        {
+            Save("PLAN6", NewMigration("OBJ6", false));
+            MigrationManage manage = new MigrationManage();
+            MigrationObject changed = NewMigration("OBJ6", true);
+            changed.Maps.RemoveAt(1);
+
+            manage.ModifyMigration(manage.GetMigration("OBJ6"), changed);
+
+            MigrationObject stored = manage.GetMigration("OBJ6");
+            Assert.True(stored.IsOnlyNew);
+            Assert.Equal("HIS_PATIENT", stored.Maps.Single().ReceiverTable.Name);
+            Assert.IsType<OracleReceiver>(stored.Receiver);
+            Assert.Single(MigrationDb.Rows("Obmetra.DataMigration", "select * from DM_DataBaseProvider"));
+            Assert.Equal(4, MigrationDb.Rows("Obmetra.DataMigration", "select * from DM_DataBaseTable").Count);
+
+            manage.DeleteMigration("OBJ6");
+
+            Assert.Null(manage.GetMigration("OBJ6"));
+            Assert.False(manage.HadBindToPlan("OBJ6"));
+            foreach (string table in new[] { "DM_MigrationObject", "DM_MigrationMapping", "DM_DataBaseProvider", "DM_DataBaseReceiver", "DM_TablesRelation",
+                "DM_AssistantTable", "DM_DataBaseTable", "DM_Field", "DM_TableMapping", "DM_FieldMapping" })
+                Assert.Empty(MigrationDb.Rows("Obmetra.DataMigration", "select * from " + table));
         }
 
         [Fact]

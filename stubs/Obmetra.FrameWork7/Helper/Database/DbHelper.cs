@@ -13,7 +13,7 @@ using DbParameterCollection = Obmetra.FrameWork7.Services.ORM.DbParameterCollect
 namespace Obmetra.FrameWork7.Helper.Database
 {
     /// <summary>
-    /// 执行 SQL；所属访问入口在事务中时用事务的连接，否则每次开关一条连接
+    /// 执行 SQL；本线程在此连接串上有事务时用事务的连接（所属入口开始的事务中语句失败时回滚该事务），否则每次开关一条连接
     /// </summary>
     public class DbHelper
     {
@@ -59,20 +59,36 @@ namespace Obmetra.FrameWork7.Helper.Database
 
         T Execute<T>(string sql, DbParameterCollection parameters, Func<DbCommand, T> run)
         {
-            DbConnection connection = provider.Connection ?? Open(provider.ProviderName, provider.ConnectionString);
-            try
+            DbConnection current = provider.Connection;
+            if (current != null)
             {
-                using (DbCommand command = connection.CreateCommand())
+                try
                 {
-                    command.Transaction = provider.Transaction;
-                    command.CommandText = Bind(sql, parameters, command);
-                    return run(command);
+                    return Run(current, provider.Transaction, sql, parameters, run);
+                }
+                catch
+                {
+                    try
+                    {
+                        provider.Rollback();
+                    }
+                    catch (DbException)
+                    {
+                    }
+                    throw;
                 }
             }
-            finally
+            using (DbConnection connection = Open(provider.ProviderName, provider.ConnectionString))
+                return Run(connection, null, sql, parameters, run);
+        }
+
+        static T Run<T>(DbConnection connection, DbTransaction transaction, string sql, DbParameterCollection parameters, Func<DbCommand, T> run)
+        {
+            using (DbCommand command = connection.CreateCommand())
             {
-                if (provider.Connection == null)
-                    connection.Dispose();
+                command.Transaction = transaction;
+                command.CommandText = Bind(sql, parameters, command);
+                return run(command);
             }
         }
 

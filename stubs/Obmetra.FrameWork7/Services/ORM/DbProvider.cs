@@ -1,5 +1,8 @@
-// 代替外部框架 Obmetra.FrameWork7 的数据库访问入口：实体存取交给 linq2db（MariaDB，MySqlConnector），事务用一条打开的连接。
+// 代替外部框架 Obmetra.FrameWork7 的数据库访问入口：实体存取交给 linq2db（MariaDB，MySqlConnector）。
+// 事务在本线程内按连接串共用：一个入口开始事务后，同一连接串的其它入口（包括再次开始事务的）都在这个事务里执行，
+// 最外层提交时才提交；任一层回滚即回滚整个事务。
 using System;
+using System.Collections.Generic;
 using System.Data.Common;
 using LinqToDB;
 using LinqToDB.Data;
@@ -17,11 +20,15 @@ namespace Obmetra.FrameWork7.Services.ORM
     {
         static readonly MappingSchema schema = CreateSchema();
 
+        /// <summary>
+        /// 本线程各连接串上开着的事务
+        /// </summary>
+        [ThreadStatic]
+        static Dictionary<string, Scope> scopes;
+
         readonly string providerName;
         readonly string connectionString;
-        DbConnection connection;
-        DbTransaction transaction;
-        DataConnection transactionData;
+        Scope joined;
 
         public DbProvider(string providerName, string connectionString)
         {
@@ -46,21 +53,22 @@ namespace Obmetra.FrameWork7.Services.ORM
         }
 
         /// <summary>
-        /// 事务中的连接与事务，事务外为 null
+        /// 本线程在此连接串上开着的事务的连接与事务，没有时为 null
         /// </summary>
         internal DbConnection Connection
         {
-            get { return connection; }
+            get { return Current == null ? null : Current.Connection; }
         }
 
         internal DbTransaction Transaction
         {
-            get { return transaction; }
+            get { return Current == null ? null : Current.Transaction; }
         }
 
         public IQuery<T> GetQuery<T>() where T : class
         {
-            IDataContext db = transaction != null ? TransactionData : new DataContext(Options());
+            Scope scope = Current;
+            IDataContext db = scope != null ? scope.Data() : new DataContext(Options());
             return new Query<T>(db.GetTable<T>());
         }
 
@@ -74,24 +82,67 @@ namespace Obmetra.FrameWork7.Services.ORM
             return new DbHelper(this);
         }
 
+        /// <summary>
+        /// 开始事务：本线程在此连接串上已有事务时加入它；本入口上一个事务未结束时先回滚
+        /// </summary>
         public void Begin()
         {
-            connection = DbHelper.Open(providerName, connectionString);
-            transaction = connection.BeginTransaction();
+            if (joined != null)
+                Rollback();
+            Scope scope = Current;
+            if (scope == null)
+            {
+                scope = new Scope();
+                scope.Connection = DbHelper.Open(providerName, connectionString);
+                scope.Transaction = scope.Connection.BeginTransaction();
+                if (scopes == null)
+                    scopes = new Dictionary<string, Scope>();
+                scopes[connectionString] = scope;
+            }
+            scope.Depth++;
+            joined = scope;
         }
 
+        /// <summary>
+        /// 提交：最外层才真正提交；事务已被回滚时抛出
+        /// </summary>
         public void Commit()
         {
-            if (transaction != null)
-                transaction.Commit();
-            Close();
+            Scope scope = joined;
+            joined = null;
+            if (scope == null)
+                return;
+            if (Current != scope)
+                throw new InvalidOperationException("事务已回滚");
+            if (--scope.Depth > 0)
+                return;
+            try
+            {
+                scope.Transaction.Commit();
+            }
+            finally
+            {
+                End(scope);
+            }
         }
 
+        /// <summary>
+        /// 回滚整个事务
+        /// </summary>
         public void Rollback()
         {
-            if (transaction != null)
-                transaction.Rollback();
-            Close();
+            Scope scope = joined;
+            joined = null;
+            if (scope == null || Current != scope)
+                return;
+            try
+            {
+                scope.Transaction.Rollback();
+            }
+            finally
+            {
+                End(scope);
+            }
         }
 
         public void Dispose()
@@ -100,26 +151,23 @@ namespace Obmetra.FrameWork7.Services.ORM
         }
 
         /// <summary>
-        /// 在当前连接上执行一次实体操作
+        /// 执行一次实体操作
         /// </summary>
         internal TResult Run<TResult>(Func<IDataContext, TResult> action)
         {
-            if (transaction != null)
-                return action(TransactionData);
+            Scope scope = Current;
+            if (scope != null)
+                return action(scope.Data());
             using (DataContext db = new DataContext(Options()))
                 return action(db);
         }
 
-        DataConnection TransactionData
+        Scope Current
         {
             get
             {
-                if (transactionData == null)
-                {
-                    IDataProvider dataProvider = MySqlTools.GetDataProvider(MySqlVersion.MariaDB10, MySqlProvider.MySqlConnector);
-                    transactionData = new DataConnection(new DataOptions().UseTransaction(dataProvider, transaction).UseMappingSchema(schema));
-                }
-                return transactionData;
+                Scope scope;
+                return scopes != null && scopes.TryGetValue(connectionString, out scope) ? scope : null;
             }
         }
 
@@ -131,19 +179,12 @@ namespace Obmetra.FrameWork7.Services.ORM
                 .UseAfterConnectionOpened(DbHelper.SetSessionMode, null);
         }
 
-        void Close()
+        void End(Scope scope)
         {
-            transaction = null;
-            if (transactionData != null)
-            {
-                transactionData.Dispose();
-                transactionData = null;
-            }
-            if (connection != null)
-            {
-                connection.Dispose();
-                connection = null;
-            }
+            scopes.Remove(connectionString);
+            if (scope.DataConnection != null)
+                scope.DataConnection.Dispose();
+            scope.Connection.Dispose();
         }
 
         static MappingSchema CreateSchema()
@@ -151,6 +192,30 @@ namespace Obmetra.FrameWork7.Services.ORM
             MappingSchema mappingSchema = new MappingSchema();
             mappingSchema.AddMetadataReader(new EntityMetadataReader());
             return mappingSchema;
+        }
+
+        /// <summary>
+        /// 一个开着的事务
+        /// </summary>
+        class Scope
+        {
+            public DbConnection Connection;
+            public DbTransaction Transaction;
+            public DataConnection DataConnection;
+            public int Depth;
+
+            /// <summary>
+            /// 事务上的 linq2db 连接
+            /// </summary>
+            public DataConnection Data()
+            {
+                if (DataConnection == null)
+                {
+                    IDataProvider dataProvider = MySqlTools.GetDataProvider(MySqlVersion.MariaDB10, MySqlProvider.MySqlConnector);
+                    DataConnection = new DataConnection(new DataOptions().UseTransaction(dataProvider, Transaction).UseMappingSchema(schema));
+                }
+                return DataConnection;
+            }
         }
     }
 }
