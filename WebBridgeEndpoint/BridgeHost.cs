@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
@@ -23,11 +22,7 @@ namespace WebBridgeEndpoint
 
         public void Start()
         {
-            foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
-            {
-                try { Assembly.LoadFrom(dll); }
-                catch (BadImageFormatException) { }
-            }
+            ServiceTaker.LoadProgramAssemblies();
             listener.Start();
             new Thread(Listen) { IsBackground = true, Name = "WebBridgeHost" }.Start();
         }

@@ -116,13 +116,19 @@ namespace AlneDor.Framework.Services
             return false;
         }
 
-        static Assembly[] LoadProgramAssemblies()
+        /// <summary>
+        /// 载入程序目录中尚未载入的程序集（与服务查找共用一把锁），返回新载入的
+        /// </summary>
+        public static Assembly[] LoadProgramAssemblies()
         {
-            var loaded = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).Select(a => a.GetName().Name).ToList();
-            return Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll")
-                .Where(f => !loaded.Contains(Path.GetFileNameWithoutExtension(f)))
-                .Select(f => { try { return Assembly.LoadFrom(f); } catch { return null; } })
-                .Where(a => a != null).ToArray();
+            lock (implementations)
+            {
+                var loaded = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).Select(a => a.GetName().Name).ToList();
+                return Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll")
+                    .Where(f => !loaded.Contains(Path.GetFileNameWithoutExtension(f)))
+                    .Select(f => { try { return Assembly.LoadFrom(f); } catch { return null; } })
+                    .Where(a => a != null).ToArray();
+            }
         }
     }
 }
