@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using OMCS.Passive.Audio;
 using OMCS.Passive;
 using OMCS.Passive.MultiChat;
 using Oraycn.MFile;

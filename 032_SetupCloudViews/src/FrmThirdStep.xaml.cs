@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using SetupCloud.ViewModels;
 using System.Timers;
-using Demo;
 using CustomBootstrapperApplication.Model;
 
 namespace SetupCloud.Views

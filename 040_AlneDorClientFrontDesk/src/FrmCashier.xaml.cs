@@ -1,10 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using AlneDor.Client.Base.Constant;
 using AlneDor.ViewModel.FrontDesk;
 using AlneDor.Framework.Services;
-using AlneDor.Client.Base.ItemsCategory;
 using AlneDor.Model;
 using System;
 using AlneDor.ViewModel.OuPatient;

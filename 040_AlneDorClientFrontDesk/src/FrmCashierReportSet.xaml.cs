@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using AlneDor.Client.Base.Constant;
-using AlneDor.Client.Base.Constants;
 using AlneDor.Reports;
 using AlneDor.ViewModel.FrontDesk;
 using Microsoft.Reporting.WinForms;

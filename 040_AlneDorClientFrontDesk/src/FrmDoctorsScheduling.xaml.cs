@@ -2,13 +2,10 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using AlneDor.Client.Base;
-using AlneDor.Utilities.XmlConfig;
 using AlneDor.IServices;
 using AlneDor.Framework.Services;
 using AlneDor.Client.Base.BaseControl;
-using AlneDor.Utilities.ConvertHelper;
 using AlneDor.ViewModel.FrontDesk;
-using AlneDor.Utilities.DataValidate;
 
 namespace AlneDor.Client.FrontDesk
 {

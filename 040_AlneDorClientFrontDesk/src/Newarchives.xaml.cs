@@ -73,6 +73,17 @@ namespace AlneDor.Client.FrontDesk
                 txtQuickSearchPatient.IsOpen = false;
             };
         }
+
+        /// <param name="isSington">是否是单例模式: false gives the form its own NewRegViewModel</param>
+        public Newarchives(bool isSington) : this()
+        {
+            if (isSington || DesignerProperties.GetIsInDesignMode(this)) return;
+            this._newRegViewModel = new NewRegViewModel();
+            this._newRegViewModel.SetBabyClick = SetBabyClick;
+            this._newRegViewModel.CloseForm = CloseThisForm;
+            this._newRegViewModel.SetAgeYearMonth = SetAgeYearMonth;
+            this.DataContext = this._newRegViewModel;
+        }
         //加载字典数据
         private void DateLoad()
         {

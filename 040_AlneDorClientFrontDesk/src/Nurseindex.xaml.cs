@@ -8,7 +8,6 @@ using System.Windows.Media.Animation;
 using AlneDor.Client.Base;
 using AlneDor.Model.Custom;
 using AlneDor.ViewModel.FrontDesk;
-using EG = AlneDor.Client.Base.BaseControl.EntGrid;
 using System.Windows;
 using AlneDor.Model;
 using AlneDor.Config.Service;

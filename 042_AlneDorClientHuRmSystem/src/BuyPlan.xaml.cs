@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using AlneDor.Client.Base.ClientHelper;
-using AlneDor.Client.Base.ClientHelper.Win32;
 using AlneDor.Model.Custom;
 using AlneDor.ViewModel.HuRmSystem;
 

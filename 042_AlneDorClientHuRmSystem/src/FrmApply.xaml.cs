@@ -10,7 +10,6 @@ using AlneDor.Client.Base;
 using AlneDor.ViewModel.HuRmSystem;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Model.Custom;
-using AlneDor.Client.Base.ComConvert;
 
 namespace AlneDor.Client.HuRmSystem
 {

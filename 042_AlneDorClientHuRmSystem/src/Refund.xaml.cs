@@ -6,11 +6,9 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 
 using AlneDor.Client.Base;
-using AlneDor.Client.Base.BaseService;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Model;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.Client.Base.Util;
 using AlneDor.ViewModel.HuRmSystem;
 
 

@@ -5,13 +5,11 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using AlneDor.Client.Base;
-using AlneDor.Client.Base.BaseService;
 using AlneDor.Model;
 using AlneDor.ViewModel;
 using AlneDor.ViewModel.HuRmSystem;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.Client.Base.Util;
 using AlneDor.Model.Custom;
 using AlneDor.Client.SystemMaintenance;
 

@@ -6,9 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Collections.Generic;
 
-using AlneDor.Client.Base.Helper;
 using AlneDor.Client.Base.BaseControl;
-using AlneDor.Client.Base.BaseWindow;
 
 using AlneDor.Client.SystemMaintenance;
 using AlneDor.Client.Base;

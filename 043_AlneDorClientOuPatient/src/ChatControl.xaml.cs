@@ -14,7 +14,6 @@ using ESPlus.Application.CustomizeInfo.Passive;
 using ESPlus.Application.Group.Passive;
 using Telemedicine;
 using AlneDor.Config;
-using ESBasic.Collections;
 using ESBasic.Helpers;
 using ESPlus.Application;
 using AlneDor.Config.Common;

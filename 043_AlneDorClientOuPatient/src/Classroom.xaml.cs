@@ -14,7 +14,6 @@ using System.Diagnostics;
 
 using ESBasic;
 using ESBasic.Helpers;
-using ESBasic.Threading;
 
 using ESFrameworkWPF;
 

@@ -5,7 +5,6 @@ using System.Windows.Media.Effects;
 using System.Xaml;
 using Microsoft.Win32;
 using System.Windows.Threading;
-using ESBasic.ObjectManagement;
 using ESBasic;
 using ESBasic.Helpers;
 using AlneDor.Client.OuPatient;

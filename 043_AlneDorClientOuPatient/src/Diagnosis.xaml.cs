@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using AlneDor.Utilities.WebHelper;
-using AlneDor.Utilities.Helpers;
 using System.Windows.Threading;
 using Newtonsoft.Json;
 

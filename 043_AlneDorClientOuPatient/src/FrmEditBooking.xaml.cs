@@ -11,7 +11,6 @@ using Telerik.Windows.Controls;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.ViewModel.OuPatient;
 using System.Windows.Input;
-using AlneDor.Utilities.Extensions;
 using AlneDor.Client.Base;
 using System.Text.RegularExpressions;
 using AlneDor.Client.FrontDesk;

@@ -17,21 +17,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using AlneDor.Client.Base.BaseForm;
-using AlneDor.Client.Base.Commond;
 using AlneDor.Model.Parameter;
 using AlneDor.ViewModel.OuPatient;
-using AlneDor.WebInterface.Transmit;
-using AlneDor.WebInterface.Transmit.Out;
 using AlneDor.Client.Base.Service;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using EmrCommond;
-using AlneDor.Client.Base.Commond;
-using AlneDor.Client.Base.Commond.CommonCls;
-using AlneDor.Client.Base.Control;
 using AlneDor.ViewModel.OuPatient;
-using AlneDor.Client.Base.BaseWin;
 
 namespace AlneDor.Client.OuPatient
 {

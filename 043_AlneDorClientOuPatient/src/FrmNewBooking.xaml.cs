@@ -11,7 +11,6 @@ using AlneDor.Client.Base.BaseForm;
 using AlneDor.Model.OuPatient.DataView;
 using AlneDor.ViewModel.OuPatient;
 using System.Windows.Input;
-using AlneDor.Utilities.Extensions;
 using AlneDor.Client.Base;
 using AlneDor.ViewModel.OuPatient.Event;
 using AlneDor.Model.Enum;

@@ -16,7 +16,6 @@ using AlneDor.WebInterface;
 using AlneDor.Config.Common;
 using AlneDor.Config;
 using AlneDor.Config.Service;
-using RisCaptureServer;
 using System.Data;
 using AlneDor.Model.Custom;
 using System.Reflection;

@@ -16,7 +16,6 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Reports;
 using AlneDor.ViewModel.OuPatient;
-using AlneDor.WebInterface.Model;
 using System.Data;
 using AlneDor.WebInterface;
 

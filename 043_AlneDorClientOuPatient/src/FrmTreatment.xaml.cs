@@ -13,7 +13,6 @@ using AlneDor.Client.Reports;
 using AlneDor.Config;
 using AlneDor.Config.Service;
 using System.Windows;
-using RisCaptureServer;
 using System.Data;
 using AlneDor.Model.Custom;
 using System.Reflection;

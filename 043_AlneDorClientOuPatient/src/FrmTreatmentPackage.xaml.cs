@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using AlneDor.Client.Base;
 using AlneDor.ViewModel.OuPatient;
 using AlneDor.Model;
-using RisCaptureServer;
 using AlneDor.Client.OuPatient;
 using AlneDor.Client.Base.BaseControl;
 

@@ -4,8 +4,6 @@ using AlneDor.ViewModel.OuPatient;
 using System.Windows.Controls;
 using AlneDor.Client.Base;
 using ESBasic;
-using ESFramework.Client.Service;
-using AlneDor.Client.Base.Windows;
 
 namespace AlneDor.Client.OuPatient
 {

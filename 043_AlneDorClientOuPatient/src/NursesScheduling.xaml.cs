@@ -5,20 +5,14 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using AlneDor.Client.Base;
 using AlneDor.Model.Parameter;
-using AlneDor.Client.Base.Enums;
-using ESBasic.Security;
 using System.Windows.Automation.Peers;
 using ESBasic;
 using ESBasic.Helpers;
 using Microsoft.Reporting.WinForms;
-using AlneDor.Client.Base.FocusControler;
 using AlneDor.Client.Base.EventAggregator;
-using AlneDor.Client.Base.UI;
-using ESFramework.Client;
 using System.Windows.Threading;
 using AlneDor_Client_HuRmSystem;
 using System.Xml.Serialization;
-using AlneDor.Client.Base.Finalization;
 using AlneDor.Client.SystemMaintenance;
 
 namespace AlneDor.Client.OuPatient

@@ -10,7 +10,6 @@ using Microsoft.Reporting.WinForms;
 using AlneDor.Model;
 using AlneDor.Reports;
 using AlneDor.IServices.Common;
-using ESBasic.Security;
 using AlneDor.ViewModel.FrontDesk;
 
 namespace AlneDor.Client.OuPatient

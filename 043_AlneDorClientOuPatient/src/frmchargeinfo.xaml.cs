@@ -35,7 +35,7 @@ namespace AlneDor.Client.OuPatient
             this.DataContext = this.vm;
             vm.IsOpened = true;
             // The view model calls this to hide the unit-price column.
-            vm.action = IsVisibility;
+            vm.PriceVisibility = IsVisibility;
         }
 
         #endregion
@@ -56,7 +56,7 @@ namespace AlneDor.Client.OuPatient
                 vm.AfterAmount = null;
                 vm.ActualAmount = null;
                 vm.BeforeAmount = null;
-                vm.CurrentPatientInfo = null;
+                vm.CurrentPatient = null;
                 (this.Parent as Panel).Children.Remove(this);
             }
         }

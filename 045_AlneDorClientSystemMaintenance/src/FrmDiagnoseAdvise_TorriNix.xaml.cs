@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using AlneDor.ViewModel.SystemMaintenance;
 using AlneDor.Client.Base.BaseForm;
-using AlneDor.Client.Base.Control;
-using AlneDor.Client.Base.ViewModel;
 using AlneDor.Toolkit;
 namespace AlneDor.Client.SystemMaintenance
 {

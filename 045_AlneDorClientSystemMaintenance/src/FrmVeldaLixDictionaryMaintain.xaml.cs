@@ -5,9 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using AlneDor.ViewModel.SystemMaintenance;
 using AlneDor.Client.Base.BaseForm;
-using AlneDor.Client.Base.Control;
 
-using AlneDor.Client.Base.ViewModel;
 using AlneDor.Toolkit;
 
 

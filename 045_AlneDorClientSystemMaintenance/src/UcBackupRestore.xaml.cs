@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using AlneDor.ViewModel.SystemMaintenance;
-using Microsoft.Practices.Unity;
 using AlneDor.Client.Base;
 
 namespace AlneDor.Client.SystemMaintenance

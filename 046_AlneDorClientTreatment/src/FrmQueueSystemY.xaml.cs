@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using AlneDor.Client.Base;
-using AlneDor.Client.Base.CacheData;
 using AlneDor.Model;
 using AlneDor.Toolkit;
 using AlneDor.ViewModel.Treatment;

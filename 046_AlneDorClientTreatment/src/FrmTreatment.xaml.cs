@@ -1,5 +1,5 @@
 using System.Windows; using System.Windows.Controls; using System.Collections.Generic; using System.Linq; using AlneDor.ViewModel.Treatment; using AlneDor.Client.Base.BaseControl;
-using System.Windows.Input; using AlneDor.Client.Base.DataItemHelper;
+using System.Windows.Input;
 using System.Windows.Media; using System.Collections.ObjectModel;
 
 namespace AlneDor.Client.Treatment

@@ -14,7 +14,6 @@ using Microsoft.Reporting.WinForms;
 using System.Runtime.Remoting.Messaging;
 using AlneDor.Model.Custom;
 using System.Windows.Markup;
-using ESFramework.Source.Client;
 
 namespace AlneDor.Client.Treatment
 {

@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using AlneDor.Client.Base.Utilities;
 
 namespace AlneDor.Client.Treatment
 {

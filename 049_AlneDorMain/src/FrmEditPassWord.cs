@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using AlneDor.Client.Base.Service.OrganizationManage;
-using AlneDor.UI.Controls;
 using AlneDor.ViewModel.Presenter;
 using AlneDor.Framework.Services.Utility;
 using AlneDor.Model;

@@ -9,9 +9,7 @@ using AlneDor.Main.Controls;
 using AlneDor.MainWindow;
 using AlneDor.Client.OuPatient;
 using AlneDor.Toolkit;
-using AlneDor.Utilities.Extensions;
 using AlneDor.Client.Base;
-using ESPlus.Client;
 using ESPlus.Application.CustomizeInfo;
 using ESPlus.Rapid;
 using Telemedicine;
@@ -22,8 +20,6 @@ using AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Config.Common;
 using ESPlus.Serialization;
-using ESPlus.Rapid.MsgQ;
-using ESPlus.Application.Others;
 using System.Windows.Threading;
 
 namespace AlneDor.Main

@@ -5,7 +5,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using AlneDor.Model.Custom.Reports;
 using System.Data.Objects.DataClasses;
-using ESFramework.Mvvm;
 using AlneDor.Model.OuPatient;
 using AlneDor.Model.SystemMaintenance;
 using AlneDor.Model.Mq;

@@ -7,7 +7,6 @@ using System.Net.Sockets;
 using AlneDor.Config;
 using System.Windows;
 using System.Net;
-using ESFramework.Mvvm;
 using System.Linq.Expressions;
 
 namespace AlneDor.MainWindow

@@ -8,7 +8,6 @@ using AlneDor.ViewModel.Presenter;
 using System.Windows.Controls;
 using AlneDor.Client.Base.BaseControl;
 using MessageBox = AlneDor.Client.Base.FrmMessageRemind;
-using AlneDor.Client.Base.ControlBase;
 using AlneDor.Model.Custom;
 using AlneDor.Toolkit.Telerik.Windows.Controls;
 using AlneDor.Config;

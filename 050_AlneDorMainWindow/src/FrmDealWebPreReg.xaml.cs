@@ -7,7 +7,6 @@ using AlneDor.ViewModel.Presenter;
 using System.Windows.Controls;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseControl;
-using AlneDor.Client.Base.ControlBase;
 using System.Windows.Controls.Primitives;
 namespace AlneDor.MainWindow
 {

@@ -4,8 +4,6 @@ using System.Windows.Media.Animation;
 using AlneDor.IServices.Common;
 using AlneDor.ViewModel.Presenter;
 using System.Windows.Controls;
-using AlneDor.Client.Base.ControlBase;
-using AlneDor.Client.Base.Enums;
 
 namespace AlneDor.MainWindow
 {

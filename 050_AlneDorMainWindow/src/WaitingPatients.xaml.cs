@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Data;
 using System.Windows.Controls.Primitives;
-using ESFramework.Utilities;
 
 namespace AlneDor.MainWindow
 {

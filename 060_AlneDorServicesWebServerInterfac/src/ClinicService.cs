@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AlneDor.Model;
-using AlneDor.Framework.Common.Extensions;
 using AlneDor.IServices.WebServerInterface;
 using AlneDor.Framework.Services;
 using AlneDor.Model.Parameter;
-using AlneDor.Utilities.Extension;
 using AlneDor.Utilities;
 
 namespace AlneDor.Services.WebServerInterface

@@ -9,7 +9,6 @@ using AlneDor.Config;
 using Service = AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Model.Parameter;
-using AlneDor.Utilities.Helper;
 using System.Windows.Controls;
 using DrameTix.API.Models;
 using Microsoft.Reporting.WinForms;

@@ -8,7 +8,6 @@ using AlneDor.Model.Custom;
 using AlneDor.Client.Base;
 using AlneDor.Config;
 using Service = AlneDor.Config.Service;
-using AlneDor.Utilities.Helper;
 using AlneDor.Model;
 using AlneDor.Model.Parameter;
 using System.ComponentModel;

@@ -9,7 +9,6 @@ using AlneDor.Client.Base.BaseControl;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Config;
 using AlneDor.Config.Service;
-using AlneDor.Config.VM;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.Model.Custom;

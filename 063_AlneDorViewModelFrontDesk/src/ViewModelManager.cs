@@ -85,6 +85,18 @@ namespace AlneDor.ViewModel.FrontDesk
             private set { _FrmSendMessageAndAegisViewModel = value; }
         }
         private FrmSendMessageAndAegisViewModel _FrmSendMessageAndAegisViewModel;
+        public DcindexViewModel DcindexViewModel
+        {
+            get
+            {
+                if (_DcindexViewModel == null)
+                {
+                    _DcindexViewModel = new DcindexViewModel();
+                }
+                return _DcindexViewModel;
+            }
+        }
+        private DcindexViewModel _DcindexViewModel;
         /// <summary>
         /// 预约登记中，如果一个界面的回收，另一个高敏几乎同时出现此情况，则先打开一个，避免两个相互释放。
         /// </summary>
@@ -139,6 +151,10 @@ namespace AlneDor.ViewModel.FrontDesk
             if (_FrmSendMessageAndAegisViewModel != null)
                 _FrmSendMessageAndAegisViewModel.Cleanup();
             _FrmSendMessageAndAegisViewModel = null;
+
+            if (_DcindexViewModel != null)
+                _DcindexViewModel.Cleanup();
+            _DcindexViewModel = null;
             // Clearing the singleton makes the next Instance read build a new manager, while
             // callers holding the old reference keep a manager with empty fields.
             instance = null;

@@ -11,7 +11,6 @@ using AlneDor.Client.Base;
 using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Config.Service;
-using AlneDor.Config.RCService;
 using AlneDor.Framework.Services;
 using AlneDor.IServices.OuSystem;
 using AlneDor.Model;

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseControl;
-using AlneDor.Client.Base.BaseControl.Domain;
 using AlneDor.Config;
 using AlneDor.Config.Service;
 using AlneDor.Framework.Services;

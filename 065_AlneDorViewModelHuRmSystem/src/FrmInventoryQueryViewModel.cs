@@ -8,8 +8,6 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.EnumDefine;
-using AlneDor.Utilities.Dictionary.Common;
-using AlneDor.Utilities.Dictionary.HuRmSystem;
 
 namespace AlneDor.ViewModel.HuRmSystem
 {

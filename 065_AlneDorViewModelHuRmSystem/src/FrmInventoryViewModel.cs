@@ -11,7 +11,6 @@ using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Config;
 using AlneDor.Config.Business;
-using AlneDor.Config.Communication.Implement;
 using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.IServices.Common;
@@ -22,8 +21,6 @@ using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Reports;
-using AlneDor.Utilities.Constant;
-using AlneDor.Utilities.Helper;
 
 namespace AlneDor.ViewModel.HuRmSystem
 {

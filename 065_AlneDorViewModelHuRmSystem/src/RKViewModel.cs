@@ -12,7 +12,6 @@ using AlneDor.Model.Parameter;
 using Microsoft.Reporting.WinForms;
 using AlneDor.Reports;
 using AlneDor.Config.Common;
-using AlneDor.Config.EditManager;
 using System.Windows;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Model.EnumDefine;

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Input;
 using ESPlus.FileTransceiver;
-using ESPlus.Rapidly.PassiveMode;
 using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Model;

@@ -17,7 +17,6 @@ namespace AlneDor.ViewModel.OuPatient
     using AlneDor.Toolkit;
     using System.Threading.Tasks;
     using System.Data;
-    using AlneDor.Reports.Helper;
     using System.Windows;
     using AlneDor.Client.Base;
     using BaseForm = AlneDor.Client.Base.BaseForm;

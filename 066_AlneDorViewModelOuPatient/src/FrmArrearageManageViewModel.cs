@@ -1,6 +1,3 @@
-using AlneDor.Config.Common.Log;
-using AlneDor.Config.Common.LogOption;
-using AlneDor.Config.CommonServices;
 using AlneDor.Config.Service;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Client.Base;

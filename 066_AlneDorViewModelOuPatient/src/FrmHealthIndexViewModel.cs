@@ -11,7 +11,6 @@ using System.ComponentModel;
 using AlneDor.Model.Custom;
 using AlneDor.Client.Base;
 using AlneDor.Config.Common;
-using AlneDor.Config.VM;
 using AlneDor.WebInterface;
 using AlneDor.Model;
 using System.Windows;

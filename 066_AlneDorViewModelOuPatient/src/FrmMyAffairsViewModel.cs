@@ -6,7 +6,6 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Model;
 using AlneDor.Client.Base;
 using AlneDor.Config;
-using AlneDor.Config.Enum;
 using AlneDor.Model.Custom;
 
 namespace AlneDor.ViewModel.OuPatient

@@ -8,7 +8,6 @@ using AlneDor.Model.Custom;
 
 using AlneDor.Model;
 using AlneDor.Client.Base;
-using AlneDor.Config.Enum;
 using AlneDor.Config;
 using System.ComponentModel;
 using System.Data;

@@ -16,15 +16,8 @@ using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Utilities;
 using DrameTix.Tool;
-using AlneDor.WebInterface.ViewModel;
-using AlneDor.Config.WebInterface;
 using AlneDor.Model.Parameter;
-using AlneDor.Config.Interface;
-using AlneDor.Config.Parameter;
-using AlneDor.Client.Base.ExtensionTools;
-using AlneDor.Config.Parameter.Business;
 using System.Windows.Controls;
-using AlneDor.Config.ReportInterface;
 
 namespace AlneDor.ViewModel.OuPatient
 {

@@ -16,7 +16,6 @@ using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseControl;
 using System.Threading.Tasks;
 using AlneDor.Framework.Services;
-using AlneDor.Client.Base.ExceptionHandling;
 
 namespace AlneDor.ViewModel.OuPatient
 {

@@ -18,14 +18,11 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.Reports.View;
 using AlneDor.Toolkit.Telerik.Windows.Controls;
 using AlneDor.WebInterface;
 using System.Windows.Resources;
 using System.Windows.Media.Animation;
-using AlneDor.Config.Utils;
 using AlneDor.ViewModel.Presenter;
-using AlneDor.Config.Utility;
 using AxEHREDITORLib;
 
 namespace AlneDor.ViewModel.OuPatient

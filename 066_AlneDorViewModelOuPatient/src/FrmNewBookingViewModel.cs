@@ -8,8 +8,6 @@ using System.Windows.Controls;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Config;
-using AlneDor.Config.HisFramework;
-using AlneDor.Config.ModuleProxyService;
 using AlneDor.IServices.Common;
 using AlneDor.IServices.OuSystem;
 using AlneDor.Model;

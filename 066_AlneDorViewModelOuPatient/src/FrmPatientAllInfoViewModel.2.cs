@@ -16,7 +16,6 @@ using AlneDor.Reports;
 
 using AlneDor.Config.Business;
 using AlneDor.Model.Custom;
-using AlneDor.Utilities.CommonHelper;
 using AlneDor.ViewModel.OuPatient.Common;
 using AlneDor.Model.Parameter;
 

@@ -15,20 +15,17 @@ using AlneDor.Model.Parameter;
 using AlneDor.Reports;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
-using AlneDor.Utilities.WebInterface;
 using System.Windows.Documents;
 using System.Windows.Threading;
 using AlneDor.Config.Service;
 
 using Microsoft.Reporting.WinForms;
 
-using Oraycn.Device.Scan;
 using Oraycn.MFile;
 using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using System.Net.Ftp;
 using System.Threading.Tasks;
-using AlneDor.Config.Utilities.ZXQRCodePicture;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
 

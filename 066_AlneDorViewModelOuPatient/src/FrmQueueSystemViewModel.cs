@@ -9,7 +9,6 @@ using System.Windows.Input;
 
 using System.IO;
 
-using Oraycn.MFile.Client;
 
 using AlneDor.Client.Base;
 using AlneDor.Config;
@@ -22,7 +21,6 @@ using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.Presenter;
 using AlneDor.Toolkit.Telerik.Windows.Controls;
-using AlneDor.Utilities.Isolator;
 
 namespace AlneDor.ViewModel.OuPatient
 {

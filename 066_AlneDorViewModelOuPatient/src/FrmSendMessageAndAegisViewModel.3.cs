@@ -14,13 +14,7 @@ using AlneDor.Client.Base;
 using AlneDor.Reports;
 using AlneDor.Utilities;
 using AlneDor.Framework.Services;
-using Oraycn.MCapture.UI.WPF;
-using Oraycn.MFile.UI.WPF;
 using VoiceRecorder.Audio;
-using Oraycn.MFile.Model;
-using AlneDor.WebInterface.Alircm.Alermservice;
-using AlneDor.WebInterface.Alircm.SMS;
-using AlneDor.WebInterface.WeiXin.Wechat;
 using DBService = AlneDor.Config.Service;
 
 namespace AlneDor.ViewModel.OuPatient

@@ -19,12 +19,8 @@ using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Toolkit.Extension;
-using AlneDor.Utilities.Helper;
 using DrameTix.API.Models;
 using System.Collections.Concurrent;
-using AlneDor.Reports.Common;
-using AlneDor.Reports.Print;
-using AlneDor.Client.Base.OuSystem;
 using AlneDor.WebInterface;
 namespace AlneDor.ViewModel.OuPatient
 {

@@ -9,7 +9,6 @@ using AlneDor.Client.Base;
 using AlneDor.Config.Common;
 using AlneDor.Config.Service;
 using AlneDor.Config;
-using AlneDor.Config.Auxiliary;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Framework.Services;
@@ -26,7 +25,6 @@ using ESFramework;
 using AlneDor.Model.Custom;
 using System.Data;
 using DrameTix.Tool;
-using AlneDor.Client.Base.ViewModel;
 
 
 namespace AlneDor.ViewModel.OuPatient

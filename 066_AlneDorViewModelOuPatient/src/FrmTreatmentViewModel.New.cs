@@ -23,7 +23,6 @@ using System.Data.SqlClient;
 using Telemedicine.Core;
 using AxEHREDITORLib;
 using System.IO;
-using AlneDor.Utilities.OuSystem;
 
 
 namespace AlneDor.ViewModel.OuPatient

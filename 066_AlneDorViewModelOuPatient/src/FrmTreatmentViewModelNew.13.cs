@@ -10,7 +10,6 @@ using Oraycn.MFile;
 using Telemedicine.Core;
 using VoiceRecorder.Audio;
 using AlneDor.Client.Base;
-using AlneDor.Client.Base.Controls;
 using AlneDor.Config;
 using Service = AlneDor.Config.Service;
 using AlneDor.Config.Business;
@@ -25,7 +24,6 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Reports;
 using AlneDor.WebInterface;
 using DrameTix.Tool;
-using ZXRL;
 
 namespace AlneDor.ViewModel.OuPatient
 {

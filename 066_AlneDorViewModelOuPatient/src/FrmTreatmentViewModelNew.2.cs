@@ -14,14 +14,10 @@ using AlneDor.Model.Custom;
 using System.Data;
 using AlneDor.Model.Parameter;
 using AlneDor.Framework.Services;
-using AlneDor.Config.WebReference.WS_ZXApi;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using ESFramework;
 using Oraycn.MCapture;
-using AlneDor.Client.Base.Auxiliary;
-using AlneDor.Reports.Treatment;
-using AlneDor.WebInterface.Service;
 using Telemedicine.Core;
 
 namespace AlneDor.ViewModel.OuPatient

@@ -15,7 +15,6 @@ using System.Xml.Linq;
 using Microsoft.Win32;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
-using AlneDor.Client.Base.ClientBusiness;
 using AlneDor.Config;
 using AlneDor.Model;
 using AlneDor.Model.Custom;

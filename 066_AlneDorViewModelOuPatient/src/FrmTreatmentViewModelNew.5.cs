@@ -13,7 +13,6 @@ using Microsoft.Reporting.WinForms;
 using AlneDor.Client.Base;
 using AlneDor.Config;
 using Service = AlneDor.Config.Service;
-using AlneDor.Config.PrinterServices;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.Model.Parameter;
@@ -21,17 +20,12 @@ using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Toolkit;
 using VoiceRecorder.Audio;
-using AlneDor.WebInterface.Entity.DoctorServer;
-using AlneDor.WebInterface.Entity.VoiceCard;
 using AlneDor.Reports;
-using AlneDor.Utilities.Web;
-using AlneDor.Utilities.UserControls.Others;
 using DrameTix.API.Models;
 using OuHosInfo = AlneDor.Model.OuHosInfo;
 using Oraycn.MCapture;
 using Oraycn.MFile;
 using System.Windows.Threading;
-using AlneDor.Utilities.UserControls;
 using AlneDor.Utilities;
 
 #endregion

@@ -14,16 +14,11 @@ namespace AlneDor.ViewModel.OuPatient
     using AlneDor.Model.Parameter;
     using AlneDor.Model.Custom;
     using AlneDor.Config;
-    using AlneDor.Config.Extend;
     using AlneDor.Config.Service;
     using AlneDor.Config.Common;
     using AlneDor.Toolkit;
     using AlneDor.Client.Base;
-    using AlneDor.WebInterface.Common;
-    using AlneDor.WebInterface.Models.Common;
-    using AlneDor.WebInterface.Models.Interface;
     using AlneDor.ViewModel.Presenter;
-    using AlneDor.WebInterface.Models.Interface.MedicareInterface;
     using AlneDor.Framework.Services;
     using AlneDor.Utilities;
 

@@ -1,4 +1,3 @@
-using AlneDor.Utilities.CommonClass;
 using Microsoft.Reporting.WinForms;
 using Oraycn.MFile;
 using System;
@@ -30,12 +29,9 @@ using AlneDor.Model.Parameter;
 using AlneDor.Utilities;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
-using AlneDor.Utilities.Converters;
 using System.Windows.Media.Effects;
 using Telemedicine.Core;
-using AlneDor.WebInterface.EfwExtension;
 using VoiceRecorder.Audio;
-using Oraycn.MCapture.MCaptureShard;
 using System.Security.Policy;
 
 namespace AlneDor.ViewModel.OuPatient

@@ -15,8 +15,6 @@ using AlneDor.Client.Base.BaseControl;
 using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Config.Business;
-using AlneDor.Config.Services;
-using AlneDor.Config.Driver;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Utilities;
 using AlneDor.Framework.Services;
@@ -25,10 +23,7 @@ using System.ComponentModel;
 
 using System.Windows.Controls;
 using Oraycn.MCapture;
-using Oraycn.MCapture.Processor;
 using AlneDor.WebInterface;
-using AlneDor.WebInterface.Efficiency;
-using Oraycn.MCapture.Core;
 using System.Drawing.Imaging;
 using Telemedicine.Core;
 namespace AlneDor.ViewModel.OuPatient

@@ -11,7 +11,6 @@ using DrameTix.Tool;
 using AlneDor.Model.Parameter;
 using AlneDor.Model.Custom;
 using AlneDor.Config.Business;
-using AlneDor.Reports.ReportUtil;
 using AlneDor.Reports;
 using Microsoft.Reporting.WinForms;
 using AlneDor.Config.Common;

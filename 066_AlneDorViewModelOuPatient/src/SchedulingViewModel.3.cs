@@ -9,7 +9,6 @@ using AlneDor.Config.Business;
 using AlneDor.Config;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
-using AlneDor.Utilities.Extensions;
 using System.Windows.Media;
 using System.Windows.Controls;
 using AlneDor.Model.Custom;

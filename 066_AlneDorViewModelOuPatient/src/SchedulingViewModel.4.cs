@@ -15,7 +15,6 @@ using AlneDor.Client.Base;
 using System.Windows.Controls;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config.Common;
-using AlneDor.Config.Views.SYS.Scheduling;
 using AlneDor.Toolkit;
 #endregion
 

@@ -1,7 +1,6 @@
 using AlneDor.Config;
 using AlneDor.Config.Business;
 using AlneDor.Config.Common;
-using AlneDor.Config.DynamicCache;
 using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.Model;

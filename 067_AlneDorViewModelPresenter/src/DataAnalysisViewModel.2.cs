@@ -15,11 +15,9 @@ using AlneDor.Model.SystemManage;
 using AlneDor.Config;
 using AlneDor.Model.OuSystem;
 using AlneDor.Framework.Services;
-using AlneDor.Config.Enum;
 using AlneDor.Model.Parameter;
 using AlneDor.Config.Service;
 using System.Windows.Controls.Primitives;
-using AlneDor.Config.Common.Utilities;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;
 

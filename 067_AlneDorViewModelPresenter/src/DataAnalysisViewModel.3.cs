@@ -10,7 +10,6 @@ using System.Windows.Media;
 using Microsoft.Reporting.WinForms;
 using AlneDor.Client.Base;
 using AlneDor.Config;
-using AlneDor.Config.ClientConfigInfo;
 using AlneDor.Config.Common;
 using AlneDor.Config.Service;
 using AlneDor.Framework.Services;

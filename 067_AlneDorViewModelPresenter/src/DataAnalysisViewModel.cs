@@ -5,7 +5,6 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Client.Base;
 using System.Windows.Controls;
 using System.Windows.Input;
-using AlneDor.Utilities.Constant;
 using AlneDor.Model;
 using AlneDor.Config;
 using System.Windows;

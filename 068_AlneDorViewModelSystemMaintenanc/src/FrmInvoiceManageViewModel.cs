@@ -13,16 +13,9 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.Client.CommonModel;
-using AlneDor.Client.CommonModel.Util;
 using AlneDor.Utilities;
-using AlneDor.Client.CommonModel.CommonBase;
 using AlneDor.Client.Base;
-using AlneDor.Client.CommonModel.PersistProcess;
 using AlneDor.Client.Base.BaseForm;
-using AlneDor.Client.CommonModel.CommonBase.TreeViewItems;
-using AlneDor.Config.Subscription;
-using AlneDor.Client.CommonModel.Util.BaseClient;
 using AlneDor.Toolkit;
 
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Input;
 using AlneDor.MvvmFrame.Auxiliary;
 using System.Collections.Generic;
-using AlneDor.Client.CommonModel.ControlCommon;
 using AlneDor.Config;
 using AlneDor.Model;
 using EnumDefine = AlneDor.Model.EnumDefine;

@@ -9,7 +9,6 @@ using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Utilities;
-using AlneDor.Config.Service.Invoke.Service;
 using AlneDor.Framework.Services;
 using AlneDor.Toolkit;
 using System.ComponentModel;

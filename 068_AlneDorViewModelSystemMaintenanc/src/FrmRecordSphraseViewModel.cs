@@ -12,7 +12,6 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Framework.Services;
-using AlneDor.Config.Cache;
 using AlneDor.Model.Parameter;
 using System.Windows.Controls;
 

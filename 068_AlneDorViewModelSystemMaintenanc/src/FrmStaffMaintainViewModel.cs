@@ -21,7 +21,6 @@ using SystemCommon = AlneDor.Config.Common.SystemCommon;
 using System.Windows.Controls;
 using AlneDor.Config.Business;
 using AlneDor.Reports;
-using AlneDor.Client.CommonModel;
 using AlneDor.Framework.Services.Utility;
 using AlneDor.Model.Parameter;
 using AlneDor.Model.Custom;

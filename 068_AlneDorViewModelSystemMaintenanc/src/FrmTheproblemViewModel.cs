@@ -5,7 +5,6 @@ using System.Windows;
 using AlneDor.Client.Base;
 using AlneDor.Config.Service;
 using System.Windows.Input;
-using AlneDor.Config.Resources;
 using AlneDor.Model.Parameter;
 using AlneDor.Toolkit;
 using AlneDor.MvvmFrame.Auxiliary;

@@ -15,5 +15,10 @@ namespace AlneDor.ViewModel.Treatment
             get { return _isPrintModify; }
             set { SetProperty(ref _isPrintModify, value); }
         }
+
+        /// <summary>
+        /// 收费界面是否已打开
+        /// </summary>
+        public bool IsOpened { get; set; }
     }
 }

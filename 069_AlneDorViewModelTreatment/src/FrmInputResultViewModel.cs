@@ -14,7 +14,6 @@ using Microsoft.Reporting.WinForms;
 using Microsoft.Win32;
 using AlneDor.Client.Base;
 using AlneDor.Client.CommonActive;
-using AlneDor.Client.CommonModel;
 using AlneDor.Config;
 using AlneDor.Config.Business;
 using AlneDor.Config.Common;

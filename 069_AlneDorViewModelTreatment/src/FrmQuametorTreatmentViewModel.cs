@@ -10,7 +10,6 @@ using System.Windows.Input;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Client.CommonActive;
-using AlneDor.Client.CommonModel;
 using AlneDor.Config;
 using AlneDor.Framework.Services;
 using AlneDor.Model;

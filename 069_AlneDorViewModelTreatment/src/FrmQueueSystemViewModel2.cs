@@ -20,7 +20,6 @@ using AlneDor.Model.Parameter;
 using Newtonsoft.Json;
 
 using AlneDor.Model.Custom;
-using AlneDor.Client.CommonModel;
 using AlneDor.Config.Business;
 using AlneDor.Framework.Services;
 

@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using AlneDor.Client.Base;
 using AlneDor.Client.CommonActive;
-using AlneDor.Client.CommonModel;
 using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Config.Service;

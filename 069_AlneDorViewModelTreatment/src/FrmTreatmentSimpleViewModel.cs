@@ -15,7 +15,6 @@ using AlneDor.Framework.Services;
 using AlneDor.Client.Base;
 using System.Text;
 using AlneDor.Client.Base.BaseControl;
-using AlneDor.Client.CommonModel;
 using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Config.Service;

@@ -12,8 +12,6 @@ namespace AlneDor.ViewModel.Treatment
     using System.Xml.Linq;
     using System.Windows.Controls;
     using ESFramework;
-    using ESFramework.Client.Windows;
-    using ESFramework.Client;
     using VoiceRecorder.Audio;
     using Microsoft.Win32;
     using Newtonsoft.Json;

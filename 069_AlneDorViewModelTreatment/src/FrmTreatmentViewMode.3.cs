@@ -15,7 +15,6 @@ using AlneDor.Config.Service;
 using AlneDor.Client.Base;
 using AlneDor.Framework.Services;
 using AlneDor.Config.Common;
-using AlneDor.Client.CommonModel;
 using AlneDor.Client.CommonActive;
 using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;

@@ -11,7 +11,6 @@ using AlneDor.Client;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Client.CommonActive;
-using AlneDor.Client.CommonModel;
 using AlneDor.Config;
 using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
@@ -28,7 +27,6 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Reports;
 using AlneDor.Toolkit;
 using AlneDor.Utilities;
-using AlneDor.Utilities.Data;
 using AlneDor.ViewModel.Presenter;
 using DrameTix.Tool;
 

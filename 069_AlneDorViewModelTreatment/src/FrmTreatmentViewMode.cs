@@ -16,21 +16,16 @@ using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config;
 using DrameTix.Tool;
 using AlneDor.Config.Common;
-using AlneDor.Client.Base.Extra;
 using System.Windows.Controls;
-using AlneDor.Config.Configuration;
 using System.Collections.ObjectModel;
 using AlneDor.Client.Base.BaseControl;
 using System.Windows.Media.Imaging;
-using ESFramework.UTility.Encrypt;
 using System.Collections.Concurrent;
 using AlneDor.Model.Custom;
 using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.Model.Parameter;
-using AlneDor.Client.Base.WebChromiumLib;
 
-using AlneDor.Client.CommonModel;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 

@@ -19,7 +19,6 @@ using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using AlneDor.Toolkit;
 using AlneDor.Utilities;
-using AlneDor.Client.CommonModel;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 namespace AlneDor.ViewModel.Treatment

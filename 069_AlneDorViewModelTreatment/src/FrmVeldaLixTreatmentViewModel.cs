@@ -17,7 +17,6 @@ using AlneDor.Framework.Services;
 using AlneDor.Config;
 using Service = AlneDor.Config.Service;
 using AlneDor.Client.Base;
-using AlneDor.Client.CommonModel;
 using AlneDor.Utilities;
 
 namespace AlneDor.ViewModel.Treatment

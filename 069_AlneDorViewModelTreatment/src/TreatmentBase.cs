@@ -10,7 +10,6 @@ using System.Collections.ObjectModel;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Model.Custom;
 using AlneDor.Client.Base.BaseControl;
-using AlneDor.Client.CommonModel;
 using AlneDor.Client.CommonActive;
 using AlneDor.Config;
 using AlneDor.Config.Service;

@@ -18,17 +18,13 @@ using AlneDor.Model.Custom;
 using AlneDor.Config;
 using AlneDor.Model;
 
-using AlneDor.Config.Service.ConsultationService;
 using AlneDor.ViewModel.Presenter;
-using AlneDor.Client.Base.DialogEx;
-using AlneDor.Client.CommonModel;
 using AlneDor.Framework.Services;
 using System.Windows.Controls;
 using System.Timers;
 using AlneDor.Config.Service;
 using AlneDor.Config.Common;
 using AlneDor.Model.Parameter;
-using AlneDor.Config.Service.OuPatientSvr;
 
 namespace AlneDor.ViewModel.Treatment
 {

@@ -4,8 +4,6 @@ using AlneDor.Client.CommonActive;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.EnumDefine;
-using AlneDor.Client.CommonModel;
-using AlneDor.Utilities.Helper;
 
 namespace AlneDor.ViewModel.Treatment
 {

@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using AlneDor.Client.Base;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Toolkit;
-using AlneDor.Utilities.Helper;
 using FrmElereCordViewModel = AlneDor.ViewModel.OuPatient.FrmElereCordViewModel;
 
 namespace AlneDor.ViewModel.Treatment

@@ -13,7 +13,6 @@ using AlneDor.Client.Base;
 using System.Windows.Media;
 using System.Windows.Threading;
 using BaseForm = AlneDor.Client.Base.BaseForm;
-using AlneDor.Utilities.Helper;
 using System.IO.Compression;
 using FrmElereCordViewModel = AlneDor.ViewModel.OuPatient.FrmElereCordViewModel;
 

@@ -9,12 +9,9 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using AlneDor.Client.Base;
 using AlneDor.ViewModel.OuPatient.Nursestationes;
-using AlneDor.Client.Base.Printer.Rdlc;
 using AlneDor.ViewModel.OuPatient;
-using AlneDor.Client.Base.Printer;
 using AlneDor.Model;
 using AlneDor.Framework.Services;
-using AlneDor.Client.Base.NetPrinter;
 using AlneDor.Toolkit;
 
 namespace AlneDor.Client.OuPatient.Nursestationes

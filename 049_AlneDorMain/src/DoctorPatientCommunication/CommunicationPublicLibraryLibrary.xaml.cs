@@ -1,10 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using AlneDor.Main.DoctorPatientCommunicationService;
 using System.Windows.Threading;
 using AlneDor.ViewModel.Presenter;
 using AlneDor.Model;
-using AlneDor.UI.Controls;
 
 namespace AlneDor.Main.DoctorPatientCommunication
 {

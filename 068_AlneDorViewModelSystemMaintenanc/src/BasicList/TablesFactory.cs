@@ -9,7 +9,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.Config;
-using AlneDor.Client.CommonModel;
 
 namespace AlneDor.ViewModel.SystemMaintenance.BasicList
 {

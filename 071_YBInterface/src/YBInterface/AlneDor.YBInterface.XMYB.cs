@@ -9,7 +9,6 @@ using AlneDor.Config;
 using AlneDor.Config.Common;
 using AlneDor.Config.Service;
 using AlneDor.Model.Custom;
-using NLite;
 using System.Threading;
 
 namespace YBInterface

@@ -9,8 +9,6 @@ using AlneDor.Config.Service;
 using AlneDor.Framework.Services;
 using AlneDor.Client.Base;
 using Model;
-using Model.YbModel;
-using AlneDor.Framework.App;
 using System.Threading;
 using AlneDor.Model.Custom;
 using AlneDor.YBInterface;

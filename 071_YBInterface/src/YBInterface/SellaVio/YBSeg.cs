@@ -1,5 +1,4 @@
 using AlneDor.Model;
-using Common;
 
 namespace YBInterface.SellaVio
 {

@@ -1,11 +1,5 @@
 using System.Data;
 using AlneDor.Model;
-using NLite.Data;
-using NLite.Data.Common;
-using NLite.Data.DbSecurity;
-using AlneDor.Model.Exceptions;
-using NLite.Logging;
-using NLite.Data.Mapping;
 using YBInterface.SellaVio;
 namespace YBInterface.SellaVio 
 {

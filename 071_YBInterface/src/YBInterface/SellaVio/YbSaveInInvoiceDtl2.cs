@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using AlneDor.Model;
-using Common;
 
 namespace YBInterface.SellaVio
 {

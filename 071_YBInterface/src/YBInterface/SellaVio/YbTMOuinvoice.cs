@@ -1,6 +1,5 @@
 using System.Data;
 using AlneDor.Model;
-using Common;
 
 namespace YBInterface.SellaVio
 {

@@ -1,9 +1,6 @@
 using System; using System.Collections; using System.Collections.Generic; using System.Configuration; using System.Data; using System.Linq; using System.Windows; using System.Windows.Controls; using System.Windows.Input; using AlneDor.Toolkit.Security; using AlneDor.Client.Base.BaseControl;
 using System.Windows.Data; using System.Windows.Media;
-using AlneDor.Client.Base.WindowService;
 using AlneDor.Controller;
-using AlneDor.Client.Base.DataItemHelper;
-using AlneDor.Client.Base.Models;
 using AlneDor.Model.Custom;
 using AlneDor.Model.Response;
 using AlneDor.IServices.Security;
@@ -11,8 +8,6 @@ using AlneDor.Client.FrontDesk.Driver.STCard;
 using AlneDor.Client.FrontDesk.ToolHelper;
 using AlneDor.Config.Service;
 using AlneDor.Client.FrontDesk.Driver.OtherCards;
-using AlneDor.Client.Base.View;
-using AlneDor.Client.Base.DataItemHelper.DiagnosticData;
 
 namespace AlneDor.Client.HuRmSystem
 {

@@ -10,7 +10,6 @@ using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.IServices.OuSystem;
 using AlneDor.Config.Service;
-using AlneDor.Utilities.Helper;
 using AlneDor.Model.Parameter;
 using AlneDor.IServices.Common;
 

@@ -18,7 +18,6 @@ using AlneDor.Reports;
 using AlneDor.Toolkit;
 using AlneDor.Toolkit.Extension;
 using AlneDor.Utilities;
-using AlneDor.Utilities.Tools;
 using AlneDor.ViewModel;
 using AlneDor.ViewModel.OuPatient;
 
