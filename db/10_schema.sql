@@ -1290,6 +1290,7 @@ CREATE TABLE IF NOT EXISTS `ChineseRecipeDtl` (
   `PriceDiag` double NOT NULL DEFAULT 0,
   `UnitDiagID` int NOT NULL DEFAULT 0,
   `UnitTakeId` int NOT NULL DEFAULT 0,
+  `TmpRecipeEmrId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `CkItem` (
@@ -1900,6 +1901,7 @@ CREATE TABLE IF NOT EXISTS `MedicineChineseRecipe` (
   `LsCookSelf` int NOT NULL DEFAULT 0,
   `LsFire` int NOT NULL DEFAULT 0,
   `UsageId` int NOT NULL DEFAULT 0,
+  `TmpRecipeEmrID` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `MyAffairs` (
@@ -2195,6 +2197,7 @@ CREATE TABLE IF NOT EXISTS `OuHosInfo` (
 CREATE TABLE IF NOT EXISTS `OuHosPurpose` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `Purpose` mediumtext NULL,
+  `HosId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `OuHospitalization` (
@@ -2229,6 +2232,7 @@ CREATE TABLE IF NOT EXISTS `OuInvoice` (
   `InvoDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `InvoId` int NOT NULL DEFAULT 0,
   `InvoNo` mediumtext NULL,
+  `InvoLastId` int NOT NULL DEFAULT 0,
   `InvoStatus` int NOT NULL DEFAULT 0,
   `InvoTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `InvoiceId` mediumtext NULL,
@@ -2990,6 +2994,8 @@ CREATE TABLE IF NOT EXISTS `SysSequenceConfig` (
   `Prefix` mediumtext NULL,
   `ResetType` int NOT NULL DEFAULT 0,
   `SequenceLen` int NOT NULL DEFAULT 0,
+  `SequenceName` mediumtext NULL,
+  `LocationId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `TimingMessage` (
@@ -3239,6 +3245,8 @@ CREATE TABLE IF NOT EXISTS `TmpRecipeEmr` (
   `Type` mediumtext NULL,
   `XdRpGroupSubName` mediumtext NULL,
   `LsRepType` int NOT NULL DEFAULT 0,
+  `LocationId` int NOT NULL DEFAULT 0,
+  `MemoOperID` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `TmpRecipeEmrDtl` (
@@ -3255,6 +3263,7 @@ CREATE TABLE IF NOT EXISTS `TmpRecipeEmrDtl` (
   `UnitDiagID` int NOT NULL DEFAULT 0,
   `UnitTakeId` int NOT NULL DEFAULT 0,
   `UsageId` int NOT NULL DEFAULT 0,
+  `TmpRecipeEmrId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `ToothCaseContent` (
@@ -3270,6 +3279,7 @@ CREATE TABLE IF NOT EXISTS `ToothCaseContent` (
 CREATE TABLE IF NOT EXISTS `ToothCaseContentType` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `Name` mediumtext NULL,
+  `TypeName` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `ToothCaseHistory` (

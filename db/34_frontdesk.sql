@@ -22,3 +22,9 @@ INSERT INTO GblRoleModule (RoleId, ModuleId)
   SELECT 1, m.ID FROM GblModule m
    WHERE m.ID BETWEEN 200 AND 208
      AND NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = m.ID);
+-- 卡号与发票号的生成规则（卡号设置按 SequenceName '11' 与科室、发票号设置按 '14' 读取并修改）：
+-- 默认为年月日+4位流水号，按月重置
+INSERT INTO SysSequenceConfig (ID, SequenceName, LocationId, CurrentValue, ResetType, SequenceLen, DateFormat) VALUES
+  (1, '11', 1, 0, 2, 4, 'YYMMDD'),
+  (2, '14', 0, 0, 2, 4, 'YYMMDD')
+  ON DUPLICATE KEY UPDATE SequenceName = VALUES(SequenceName), LocationId = VALUES(LocationId);

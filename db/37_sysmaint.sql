@@ -18,9 +18,24 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   (593, 'B83', '体检方案', 5, 'AlneDor.Client.SystemMaintenance.FrmPlanMaintain', 83),
   (594, 'B84', '体检项目包', 5, 'AlneDor.Client.SystemMaintenance.FrmPhysicalPackage', 84),
   (595, 'B85', '数据备份', 5, 'AlneDor.Client.SystemMaintenance.UcBackupRestore', 85),
-  (596, 'B86', '变更日志', 5, 'AlneDor.Client.SystemMaintenance.ChangedLog', 86)
+  (596, 'B86', '变更日志', 5, 'AlneDor.Client.SystemMaintenance.ChangedLog', 86),
+  (597, 'B87', '会诊模板维护', 5, 'AlneDor.Client.SystemMaintenance.FrmConsultationTemplate', 87),
+  (598, 'B88', '项目字典(Galvetra)', 5, 'AlneDor.Client.SystemMaintenance.FrmGalvetraDictionary', 88),
+  (599, 'B89', '项目字典(VeldaLix)', 5, 'AlneDor.Client.SystemMaintenance.FrmVeldaLixDictionaryMaintain', 89),
+  (600, 'B90', '项目字典(TorriNix)', 5, 'AlneDor.Client.SystemMaintenance.FrmTorriNixDictionaryMaintain', 90),
+  (601, 'B91', '诊断建议', 5, 'AlneDor.Client.SystemMaintenance.FrmDiagnoseAdvise', 91),
+  (602, 'B92', '疾病健康建议', 5, 'AlneDor.Client.SystemMaintenance.FrmDiagnoseAdvise_GalveTra', 92),
+  (603, 'B93', '收费项目维护', 5, 'AlneDor.Client.SystemMaintenance.FrmChargeProjectMaintain', 93),
+  (604, 'B94', '调整收费价格', 5, 'AlneDor.Client.SystemMaintenance.FrmPriceMaintain', 94),
+  (605, 'B95', '病历模板维护', 5, 'AlneDor.Client.SystemMaintenance.FrmRecordTemplate', 95),
+  (606, 'B96', '科室设置', 5, 'AlneDor.Client.SystemMaintenance.FrmLocationSetting', 96),
+  (607, 'B97', '本机参数设置', 5, 'AlneDor.Client.SystemMaintenance.FrmLocalParSetting', 97),
+  (608, 'B98', '体检项目配置', 5, 'AlneDor.ViewModel.SystemMaintenance.FrmTjChannel', 98),
+  (609, 'B99', '质控检测项目', 5, 'AlneDor.Client.SystemMaintenance.FrmQCDetection', 99),
+  (610, 'B100', '血压计设置', 5, 'AlneDor.Client.SystemMaintenance.FrmBloodPressureMeter', 100),
+  (611, 'B101', '皮肤设置', 5, 'AlneDor.Client.SystemMaintenance.FrmSkinAdjustment', 101)
   ON DUPLICATE KEY UPDATE Name = VALUES(Name), ParentId = VALUES(ParentId), EntityName = VALUES(EntityName);
 INSERT INTO GblRoleModule (RoleId, ModuleId)
   SELECT 1, m.ID FROM GblModule m
-   WHERE m.ID BETWEEN 580 AND 596
+   WHERE m.ID BETWEEN 580 AND 611
      AND NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = m.ID);

@@ -9,9 +9,10 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   (623, 'B623', '门诊诊疗(Quametor)', 1, 'AlneDor.Client.Treatment.FrmQuametorTreatment', 623),
   (624, 'B624', '排队叫号', 1, 'AlneDor.Client.Treatment.FrmQueueSystemY', 624),
   (625, 'B625', '检验标本', 1, 'AlneDor.Client.Treatment.FrmTheSpecimen', 625),
-  (626, 'B626', 'QC质控', 1, 'AlneDor.Client.Treatment.FrmQualityControl', 626)
+  (626, 'B626', 'QC质控', 1, 'AlneDor.Client.Treatment.FrmQualityControl', 626),
+  (627, 'B627', '电子病历', 1, 'AlneDor.Client.Treatment.FrmElectRecords', 627)
   ON DUPLICATE KEY UPDATE Name = VALUES(Name), ParentId = VALUES(ParentId), EntityName = VALUES(EntityName);
 INSERT INTO GblRoleModule (RoleId, ModuleId)
   SELECT 1, m.ID FROM GblModule m
-   WHERE m.ID BETWEEN 620 AND 626
+   WHERE m.ID BETWEEN 620 AND 627
      AND NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = m.ID);

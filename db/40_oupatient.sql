@@ -4,7 +4,6 @@ USE alnedor;
 -- inspection.xaml 的类名为 Inspection
 UPDATE GblModule SET EntityName = 'AlneDor.Client.OuPatient.Inspection' WHERE ID = 106;
 INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
-  (430, 'B430', '门诊工作首页', 1, 'AlneDor.Client.OuPatient.Dcindex', 430),
   (431, 'B431', '体检工作首页', 1, 'AlneDor.Client.OuPatient.PEindex', 431),
   (432, 'B432', '患者队列', 1, 'AlneDor.Client.OuPatient.FrmAdviser', 432),
   (433, 'B433', '诊室', 1, 'AlneDor.Client.OuPatient.FrmClinic', 433),
@@ -22,11 +21,23 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   (445, 'B445', '周排班', 1, 'AlneDor.Client.OuPatient.Weekscheduling', 445),
   (446, 'B446', '随访记录', 1, 'AlneDor.Client.OuPatient.FollowRecords', 446),
   (447, 'B447', '饮食登记', 1, 'AlneDor.Client.OuPatient.FrmFoodDeng', 447),
-  (448, 'B448', '健康教育登记', 1, 'AlneDor.Client.OuPatient.FrmHmDeng', 448)
-  ON DUPLICATE KEY UPDATE Name = VALUES(Name), ParentId = VALUES(ParentId), EntityName = VALUES(EntityName);
+  (448, 'B448', '健康教育登记', 1, 'AlneDor.Client.OuPatient.FrmHmDeng', 448),
+  (449, 'B449', '门诊模块', 1, 'AlneDor.Client.OuPatient.DcindexLayoutContent', 449),
+  (450, 'B450', '收费信息(门诊医生)', 1, 'AlneDor.Client.OuPatient.FrmChargeInfo', 450),
+  (451, 'B451', '预约日历', 1, 'AlneDor.Client.OuPatient.FrmAppointmentCalendar', 451),
+  (452, 'B452', '患者登记', 1, 'AlneDor.Client.OuPatient.FrmRegPatient', 452),
+  (453, 'B453', '患者建档', 1, 'AlneDor.Client.OuPatient.Register', 453),
+  (454, 'B454', '文件上传', 1, 'AlneDor.Client.OuPatient.FileUploading', 454),
+  -- 门诊工作首页（Dcindex）与 TreatmentIndex 一样显示“门诊就诊”的模块，作为主窗口的一级模块；
+  -- 窗口类的模块只能由主窗口打开（主窗口单独显示窗口，门诊首页只放界面元素）
+  (430, 'A430', '门诊工作首页', 0, 'AlneDor.Client.OuPatient.Dcindex', 430),
+  (455, 'A455', '排队叫号', 0, 'AlneDor.Client.OuPatient.FrmQueueSystem', 455),
+  (456, 'A456', '待收费提醒', 0, 'AlneDor.Client.OuPatient.FrmWaitingChargeRemindShow', 456),
+  (457, 'A457', '当前发票号', 0, 'AlneDor.Client.OuPatient.FrmInvoice', 457)
+  ON DUPLICATE KEY UPDATE Code = VALUES(Code), Name = VALUES(Name), ParentId = VALUES(ParentId), EntityName = VALUES(EntityName);
 INSERT INTO GblRoleModule (RoleId, ModuleId)
   SELECT 1, m.ID FROM GblModule m
-   WHERE m.ID BETWEEN 430 AND 448
+   WHERE m.ID BETWEEN 430 AND 457
      AND NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = m.ID);
 -- 门诊首页（TreatmentIndex）的“客人详情”按启用的菜单的 Code（门诊医生程序集中的窗口类名）打开患者的全部信息；
 -- 其他版本的窗口留作可切换的菜单（不启用）。

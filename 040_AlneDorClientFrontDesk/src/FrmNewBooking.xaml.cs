@@ -22,6 +22,8 @@ namespace AlneDor.Client.FrontDesk
 		{
 			// Required to initialize variables
 			InitializeComponent();
+            // 预约登记的视图模型（与修改预约的 GetNewInstance 不同，为共用的一个）
+            this.DataContext = FrmNewBookingViewModel.GetInstance();
             this.Loaded += (sender, e) => 
             {
                 cboPatientSource.Where = "UseType = @0";

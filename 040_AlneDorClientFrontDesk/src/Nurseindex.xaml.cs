@@ -36,6 +36,8 @@ namespace AlneDor.Client.FrontDesk
             // The callback is set on Loaded rather than here, and again on each load, because the
             // view model is a shared instance.
             Loaded += delegate { _ViewModel.SetBabyClick = new Action(SetBabyClick); };
+            // 单击模块框中的模块与快捷键一样在内容区打开
+            this.ModuleBoxControl.PerformOperationCommand = new ViewModelCommand(p => OpenModule(p as DisplayModule));
 
         }
 
@@ -65,32 +67,41 @@ namespace AlneDor.Client.FrontDesk
                 // Key.ToString() gives it. Only the first match opens.
                 if (item.ShortcutKeyName == vKeyName)
                 {
-                    // Cleared before the settings check, so a blocked scheduling shortcut still
-                    // closes the module that was open.
-                    this.LayoutRootContent.Children.Clear();
-                    //处理如果是打开预约排班，又没有启用排班功能，则提示
-                    if(item.EntityName == "Scheduling" && Utils.GetSystemSettingEx("IsEnableSchedule") != "1")
-                    {
-                        FrmMessageRemind.Show("门诊排班没有启用。请进入【系统维护】的【本地参数配置】进行设置！");
-                        return;
-                    }
-                    FrameworkElement content = AlneDor.Config.RoleModuleTreeHelper.SelectFrameworkElement(item.EntityName);
-                    if (content != null)
-                    {
-                        // Menu and help data are passed only to views whose DataContext derives
-                        // from ViewModelBase.
-                        if (content.DataContext is ViewModelBase)
-                        {
-                            var vm = content.DataContext as ViewModelBase;
-                            vm.MenuId = item.MenuId;
-                            vm.HelpAddress = item.HelpAddress;
-                        }
-                        this.LayoutRootContent.Children.Add(content);
-                    }
+                    OpenModule(item);
                     break;
                 }
             }
            
+        }
+
+        /// <summary>
+        /// 在内容区打开模块（快捷键或单击模块框）
+        /// </summary>
+        private void OpenModule(DisplayModule item)
+        {
+            if (item == null) return;
+            // Cleared before the settings check, so a blocked scheduling module still
+            // closes the module that was open.
+            this.LayoutRootContent.Children.Clear();
+            //处理如果是打开预约排班，又没有启用排班功能，则提示
+            if(item.EntityName == "Scheduling" && Utils.GetSystemSettingEx("IsEnableSchedule") != "1")
+            {
+                FrmMessageRemind.Show("门诊排班没有启用。请进入【系统维护】的【本地参数配置】进行设置！");
+                return;
+            }
+            FrameworkElement content = AlneDor.Config.RoleModuleTreeHelper.SelectFrameworkElement(item.EntityName);
+            if (content != null)
+            {
+                // Menu and help data are passed only to views whose DataContext derives
+                // from ViewModelBase.
+                if (content.DataContext is ViewModelBase)
+                {
+                    var vm = content.DataContext as ViewModelBase;
+                    vm.MenuId = item.MenuId;
+                    vm.HelpAddress = item.HelpAddress;
+                }
+                this.LayoutRootContent.Children.Add(content);
+            }
         }
 
         /// <summary>

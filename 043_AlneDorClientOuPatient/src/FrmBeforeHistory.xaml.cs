@@ -16,6 +16,13 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
+        /// 界面加载后读取所选病人的既往病历
+        /// </summary>
+        private void uControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            ViewModelManager.Instance.FrmBeforeHistoryViewModel.UserControlLoadedCommand.Execute(null);
+        }
+        /// <summary>
         /// Only a Panel parent is handled; otherwise the control stays in place.
         /// </summary>
         private void BorderBack_Click(object sender, RoutedEventArgs e)

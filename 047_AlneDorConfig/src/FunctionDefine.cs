@@ -57,7 +57,10 @@ namespace AlneDor.Config
         /// </summary>
         public enum EnumChatEngineMsgType
         {
-            TelemedicineInvitation = 1
+            /// <summary>
+            /// 邀请会诊：主窗口按 Telemedicine.ECustomizeType.Consultation（2）接收
+            /// </summary>
+            TelemedicineInvitation = 2
         }
     }
 }

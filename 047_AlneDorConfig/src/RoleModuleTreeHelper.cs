@@ -78,7 +78,9 @@ namespace AlneDor.Config
                     }
                 })
                 .Where(t => !t.IsAbstract && baseType.IsAssignableFrom(t));
-            return types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name);
+            // 两部分都有的界面只编译一份：全名找不到时按类名找
+            string shortName = name.Substring(name.LastIndexOf('.') + 1);
+            return types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == shortName);
         }
     }
 }

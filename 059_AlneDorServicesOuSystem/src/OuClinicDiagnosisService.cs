@@ -42,7 +42,7 @@ namespace AlneDor.Services.OuSystem
             List<OuRecipeDtl> dtlList = q1.ToList();
             if (dtlList.Count > 0)
             {
-                for (int i = 1; i < dtlList.Count; i++)
+                for (int i = 0; i < dtlList.Count; i++)
                 {
                     if (i % 2 == 0)
                         strItemName = strItemName + dtlList[i].ItemName + "\n";

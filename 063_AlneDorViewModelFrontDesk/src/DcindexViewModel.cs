@@ -163,6 +163,9 @@ namespace AlneDor.ViewModel.FrontDesk
                 u => u.Key.ID == "A2" || u.Key.Title == "门诊就诊");
             DisplayModuleList = RoleModuleTreeHelper.GetListDisplayModule(outpatientModule == null ? null : outpatientModule.Value.ToList())
                 .OrderBy(t => t.MenuId).ToList();
+            // 功能菜单（DcindexLayoutContent）：与删除病人后重建的相同
+            DictDisplayModule = DisplayModuleList.Where(t => t.MenuId != 6842)
+                .ToDictionary(t => t, t => new ObservableCollection<DisplayImportInfo>());
             bwGetTodayPatientList.DoWork += new DoWorkEventHandler(bwGetTodayPatientList_DoWork);
             bwGetTodayPatientList.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bwGetTodayPatientList_RunWorkerCompleted);
             bwGetOldPatientList.DoWork += new DoWorkEventHandler(bwGetOldPatientList_DoWork);

@@ -372,8 +372,8 @@ namespace AlneDor.ViewModel.OuPatient
                     // CardID, and either way its Discount is overwritten with the discount of its
                     // VIP level.
                     if (CurrentVipCard == null)
-                        CurrentVipCard = AlneDor.Config.Service.DBClientService.GetList<VipCard>("ID =@CardID", new { CardID }).FirstOrDefault();
-                    CurrentVipCard.Discount = DBClientService.GetList<VipLevel>("ID =@LVID", new { LVID = CurrentVipCard.VipLevelID }).FirstOrDefault().Discount;
+                        CurrentVipCard = AlneDor.Config.Service.DBClientService.GetList<VipCard>("ID =@0", CardID).FirstOrDefault();
+                    CurrentVipCard.Discount = DBClientService.GetList<VipLevel>("ID =@0", CurrentVipCard.VipLevelID).FirstOrDefault().Discount;
                 }
 
                 // The bound collections and totals are changed on the UI thread, because WPF

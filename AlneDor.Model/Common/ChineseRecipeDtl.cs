@@ -42,5 +42,10 @@ namespace AlneDor.Model
         /// 单位取药编号
         /// </summary>
         public int UnitTakeId { get; set; }
+
+        /// <summary>
+        /// 所属处方模板
+        /// </summary>
+        public int TmpRecipeEmrId { get; set; }
     }
 }

@@ -47,5 +47,10 @@ namespace AlneDor.Model
         /// 用法编号
         /// </summary>
         public int UsageId { get; set; }
+
+        /// <summary>
+        /// 所属处方模板
+        /// </summary>
+        public int TmpRecipeEmrID { get; set; }
     }
 }

@@ -12,5 +12,10 @@ namespace AlneDor.Model
         /// 目的
         /// </summary>
         public string Purpose { get; set; }
+
+        /// <summary>
+        /// 挂号ID
+        /// </summary>
+        public int HosId { get; set; }
     }
 }

@@ -129,6 +129,11 @@ namespace AlneDor.Model
         public string InvoNo { get; set; }
 
         /// <summary>
+        /// 退费时所退的原收费单
+        /// </summary>
+        public int InvoLastId { get; set; }
+
+        /// <summary>
         /// 发票状态
         /// </summary>
         public int InvoStatus { get; set; }

@@ -17,5 +17,15 @@ namespace AlneDor.Model
         public int ResetType { get; set; }
 
         public int SequenceLen { get; set; }
+
+        /// <summary>
+        /// 序号类型（SequenceType 的值，如 11 病人卡号）
+        /// </summary>
+        public string SequenceName { get; set; }
+
+        /// <summary>
+        /// 科室
+        /// </summary>
+        public int LocationId { get; set; }
     }
 }

@@ -25,5 +25,15 @@ namespace AlneDor.Model
         public string XdRpGroupSubName { get; set; }
 
         public int LsRepType { get; set; }
+
+        /// <summary>
+        /// 科室（开嘱界面按科室列出处方模板）
+        /// </summary>
+        public int LocationId { get; set; }
+
+        /// <summary>
+        /// 建立人（个人模板）
+        /// </summary>
+        public int MemoOperID { get; set; }
     }
 }

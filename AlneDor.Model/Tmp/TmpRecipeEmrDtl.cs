@@ -31,5 +31,10 @@ namespace AlneDor.Model
         public int UnitTakeId { get; set; }
 
         public int UsageId { get; set; }
+
+        /// <summary>
+        /// 所属处方模板
+        /// </summary>
+        public int TmpRecipeEmrId { get; set; }
     }
 }

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
 using AlneDor.Model.Custom;
 
 namespace AlneDor.Config.Service
@@ -8,9 +11,15 @@ namespace AlneDor.Config.Service
     /// </summary>
     public static class ItemMaster
     {
+        /// <summary>
+        /// 取数据字典（BsDictionary）中某一类的项目，如 "0008" 检查类型；isAll 为 false 时只取有效的
+        /// </summary>
         public static List<BsCmmonData> GetItemContants(string code, bool isAll)
         {
-            throw ServiceMissing.Of("ItemMaster.GetItemContants");
+            return DBClientService.GetList<BsDictionary>("DictType = @0", Convert.ToInt32(code))
+                .Where(t => isAll || t.IsActive)
+                .Select(t => new BsCmmonData { ID = t.ID, Code = t.Code, Name = t.Code1 })
+                .ToList();
         }
     }
 }

@@ -108,7 +108,7 @@ namespace AlneDor.Config.Service
         }
 
         /// <summary>
-        /// 角色拥有的模块（一级模块、界面、功能）转为界面模块树：编号为模块编号，标题为模块名称
+        /// 角色拥有的模块（一级模块、界面、功能）转为界面模块树：编号为模块编号，标题为模块名称，实例为模块界面的类名（各首页只打开有实例的模块）
         /// </summary>
         private static Collection<TreeClass<DisplayModule>> ToDisplayTree(Collection<TreeClass<uspRoleModuleQry>> tree)
         {
@@ -119,7 +119,7 @@ namespace AlneDor.Config.Service
             {
                 result.Add(new TreeClass<DisplayModule>
                 {
-                    Key = new DisplayModule { ID = node.Key.Code, Title = node.Key.Name, EntityName = node.Key.EntityName, MenuId = node.Key.MenuId },
+                    Key = new DisplayModule { ID = node.Key.Code, Title = node.Key.Name, EntityName = node.Key.EntityName, Instance = node.Key.EntityName, MenuId = node.Key.MenuId },
                     Value = ToDisplayTree(node.Value)
                 });
             }

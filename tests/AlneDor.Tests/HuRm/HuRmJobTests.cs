@@ -57,6 +57,17 @@ namespace AlneDor.Tests.HuRm
         }
 
         [Fact]
+        public void BillEntryListsOnlyTheActiveStockItems()
+        {
+            BsItem clinical = HuRmScene.Add(new BsItem { Code = HuRmScene.Tag("I"), Name = HuRmScene.Tag("诊疗项目"), IsActive = true, IsOnlyForSys = false });
+
+            List<BsItem> items = common.GetItems(0, s.Location.ID);
+
+            Assert.Contains(items, t => t.ID == s.Item.ID);
+            Assert.DoesNotContain(items, t => t.ID == clinical.ID);
+        }
+
+        [Fact]
         public void OutboundAuditTakesTheQuantityOffItsBatch()
         {
             HuStores batch = s.Store(20);

@@ -139,6 +139,35 @@ namespace AlneDor.Tests.HuRm
 
         #endregion
 
+        #region 修改与删除未审核的单据
+
+        [Fact]
+        public void EditingAStockInReplacesItsLinesAndRenumbersTheBatches()
+        {
+            HuStock stock = SaveStockIn(1, 2);
+            List<HuStockDtl> lines = StockInLines(stock.ID).Skip(1).ToList();
+            lines[0].DrugNum = 5;
+
+            Assert.Equal(1, helper.ModifyBill(stock, lines, HuRmBillTypeCodeEnum.指定库房入库));
+
+            RKBillInfoQry line = query.GetRKBillInfoQry(stock.ID).Single();
+            Assert.Equal(5, line.DrugNum);
+            Assert.Equal(stock.BillNo + "01", line.InBatchNo);
+        }
+
+        [Fact]
+        public void RemovingABillDeletesItsLinesAndHeader()
+        {
+            HuOut bill = SaveOutbound(s.Store(20), 3, 0);
+
+            Assert.Equal(1, helper.RemoveBill(bill, OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单));
+
+            Assert.Null(HuRmScene.Reload<HuOut>(bill.ID));
+            Assert.Empty(HuRmScene.Db.GetList<HuOutDtl>(t => t.BillId == bill.ID));
+        }
+
+        #endregion
+
         #region 取消审核
 
         [Fact]

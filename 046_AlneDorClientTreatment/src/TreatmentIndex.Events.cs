@@ -1,0 +1,46 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using AlneDor.MvvmFrame.Auxiliary;
+
+namespace AlneDor.Client.Treatment
+{
+    /// <summary>
+    /// 门诊病人首页：界面事件转给视图模型的命令
+    /// </summary>
+    public partial class TreatmentIndex
+    {
+        /// <summary>
+        /// 界面加载后刷新病人列表并开始定时刷新
+        /// </summary>
+        private void uControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            _viewmodel.LoadCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// 界面卸载后停止定时刷新
+        /// </summary>
+        private void uControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            _viewmodel.UnloadedCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// 双击病人列表：选中的病人作为当前病人
+        /// </summary>
+        private void PatientList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            _viewmodel.TodayPatientListDoubleClickCommand.Execute((sender as ListBox).SelectedItem);
+        }
+
+        /// <summary>
+        /// 病人搜索框回车或双击：按病人ID查找就诊记录
+        /// </summary>
+        private void searchPatient_EnterOrDoubleClick(object sender, RoutedPropertyChangedEventArgs<int> e)
+        {
+            _viewmodel.SearchPatientCommand.Execute(new EventInformation<EventArgs> { Sender = sender, EventArgs = e });
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System.Linq;
+using AlneDor.Config.Service;
+using AlneDor.Model;
+using AlneDor.Tests.OuCharge;
+using Xunit;
+
+namespace AlneDor.Tests.FrontDesk
+{
+    /// <summary>
+    /// 卡号与发票号设置：按序号类型（与科室）读取生成规则，改后保存。经代理与桥，按设置窗口的调用方式调用（本机 MariaDB）
+    /// </summary>
+    [Collection("Bridge")]
+    public class NumberSettingTests
+    {
+        [Fact]
+        public void TheCardNumberRuleOfTheLocationIsReadAndSavedAsTheSettingWindowDoes()
+        {
+            int locationId = OuChargeData.Db.Add(new BsLocation { Name = OuChargeData.NewNo(), IsActive = true });
+            OuChargeData.Db.Add(new SysSequenceConfig { SequenceName = "11", LocationId = locationId, CurrentValue = 123456, ResetType = 1, SequenceLen = 8, DateFormat = "YY" });
+
+            SysSequenceConfig rule = DBClientService.GetList<SysSequenceConfig>("SequenceName = @0 and LocationId=@1", new object[] { "11", locationId }).Single();
+            rule.ResetType = 2;
+            rule.SequenceLen = 4;
+            rule.DateFormat = "YYMMDD";
+            rule.CurrentValue = 0;
+            Assert.True(DBClientService.Update(rule));
+
+            SysSequenceConfig saved = DBClientService.GetList<SysSequenceConfig>("SequenceName = @0 and LocationId=@1", new object[] { "11", locationId }).Single();
+            Assert.Equal(2, saved.ResetType);
+            Assert.Equal(4, saved.SequenceLen);
+            Assert.Equal("YYMMDD", saved.DateFormat);
+            Assert.Equal(0, saved.CurrentValue);
+        }
+
+        [Fact]
+        public void TheSeededClinicHasACardNumberRuleAndThereIsAnInvoiceNumberRule()
+        {
+            Assert.NotNull(DBClientService.GetList<SysSequenceConfig>("SequenceName = @0 and LocationId=@1", new object[] { "11", 1 }).FirstOrDefault());
+            Assert.NotNull(DBClientService.GetList<SysSequenceConfig>("SequenceName = @0", new object[] { "14" }).FirstOrDefault());
+        }
+    }
+}
