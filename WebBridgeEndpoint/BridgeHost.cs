@@ -49,7 +49,9 @@ namespace WebBridgeEndpoint
             var response = new BridgeResponse();
             try
             {
-                response.Result = Invoke(BridgeFormatter.Read<BridgeRequest>(context.Request.InputStream));
+                BridgeRequest request = BridgeFormatter.Read<BridgeRequest>(context.Request.InputStream);
+                response.Result = Invoke(request);
+                response.Args = request.Args;
             }
             catch (Exception ex)
             {

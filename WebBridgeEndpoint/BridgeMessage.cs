@@ -19,12 +19,13 @@ namespace WebBridgeEndpoint
     }
 
     /// <summary>
-    /// 调用结果：返回值，或服务端异常的信息
+    /// 调用结果：返回值、调用后的参数（带回服务端写入的新主键等），或服务端异常的信息
     /// </summary>
     [Serializable]
     public class BridgeResponse
     {
         public object Result { get; set; }
+        public List<object> Args { get; set; }
         public string Error { get; set; }
     }
 

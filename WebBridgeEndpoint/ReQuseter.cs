@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Reflection;
+using AlneDor.Model;
 
 namespace WebBridgeEndpoint
 {
@@ -31,7 +34,25 @@ namespace WebBridgeEndpoint
                 response = BridgeFormatter.Read<BridgeResponse>(stream);
             if (response.Error != null)
                 throw new WebBridgeException(response.Error);
+            for (int i = 0; args != null && response.Args != null && i < args.Count; i++)
+                CopyBack(args[i], response.Args[i]);
             return response.Result;
+        }
+
+        /// <summary>
+        /// 把服务端写入参数的值（如新增行的 ID）抄回调用方的模型对象，列表按序逐个抄回
+        /// </summary>
+        static void CopyBack(object target, object source)
+        {
+            if (target is IList list && source is IList sent && list.Count == sent.Count)
+                for (int i = 0; i < list.Count; i++)
+                    CopyBack(list[i], sent[i]);
+            else if (target is BaseModel && source != null && target.GetType() == source.GetType())
+                foreach (PropertyInfo property in target.GetType().GetProperties())
+                    if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0
+                        && (property.PropertyType.IsValueType || property.PropertyType == typeof(string))
+                        && !Equals(property.GetValue(target, null), property.GetValue(source, null)))
+                        property.SetValue(target, property.GetValue(source, null), null);
         }
     }
 

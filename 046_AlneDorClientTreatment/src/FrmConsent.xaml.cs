@@ -122,7 +122,10 @@ namespace AlneDor.Client.Treatment
         }
         private void uControl_Loaded(object sender, RoutedEventArgs e)
         {
-
+            //门诊首页中打开时，取首页选中的病人
+            AlneDor.ViewModel.Treatment.TreatmentIndexViewModel model = this.DataContext as AlneDor.ViewModel.Treatment.TreatmentIndexViewModel;
+            if (model != null)
+                CurrentPatient = model.CurrentPatient;
         }
         #endregion
     }

@@ -119,6 +119,7 @@ namespace AlneDor.Client.Treatment
         {
             MscSensitive.Where = "UseType = @0";
             MscSensitive.WhereArgs = new object[] { "过敏史" };
+            vm.LoadedCommand.Execute(null);
         }
         /// <summary>
         /// 诊断为空时填入首个序号

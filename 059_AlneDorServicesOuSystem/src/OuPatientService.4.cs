@@ -681,6 +681,7 @@ namespace AlneDor.Services.OuSystem
                     if (result != null)
                     {
                         var info2 = db.Get<BasInjectItemPlan>(t => t.ID == result.InjectItemPlanID);
+                        if (info2 != null)
                         db.Save<LogFieldChanged>("ID", info2.ID.ToString()
                                                    , "IsInject", "接种状态"
                                                    , "", ""
@@ -689,6 +690,7 @@ namespace AlneDor.Services.OuSystem
                     else
                     {
                         var info2 = db.Get<BasInjectItemPlan>(t => t.ID == info.InjectItemPlanID);
+                        if (info2 != null)
                         db.Save<LogFieldChanged>("ID", info2.ID.ToString()
                                                    , "IsInject", "接种状态"
                                                    , "", ""

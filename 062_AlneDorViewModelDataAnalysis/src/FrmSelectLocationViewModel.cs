@@ -13,7 +13,7 @@ namespace AlneDor.ViewModel.DataAnalysis
         /// <summary>
         /// 全部有效科室（IsSelect 表示选中）
         /// </summary>
-        public List<BsLocation> _allBsLocation;
+        public List<BsLocation> _allBsLocation { get; set; }
 
         /// <summary>
         /// 构造函数

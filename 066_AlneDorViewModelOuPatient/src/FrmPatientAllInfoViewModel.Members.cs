@@ -64,6 +64,18 @@ namespace AlneDor.ViewModel.OuPatient
             set { SetProperty(ref _canSeeIllness, value); }
         }
 
+        /// <summary>体检记录</summary>
+        public ObservableCollection<TJRecordsInfo> TJRecords
+        {
+            get { return _tjRecords; }
+        }
+
+        /// <summary>会员卡充值记录</summary>
+        public ObservableCollection<RechargeRecords> VIPCardList
+        {
+            get { return _vipCardList; }
+        }
+
         /// <summary>当前页签，切换即加载该页数据</summary>
         public int SelectedIndex
         {
@@ -270,6 +282,7 @@ namespace AlneDor.ViewModel.OuPatient
                 return;
             _tjRecords = new ObservableCollection<TJRecordsInfo>(OuPatientBusiness.GetTJRecordsByPatID(CurrentPatient.PatId)
                 .Select(t => new TJRecordsInfo { TJTotalSummaryInfo = t }));
+            RaisePropertyChanged("TJRecords");
         }
 
         /// <summary>预约记录</summary>
@@ -376,6 +389,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             _vipCardList = new ObservableCollection<RechargeRecords>(AlneDor.Config.Service.OuPatient.GetLstVipCardByPatIDOrVipCardID(CurrentPatient.PatId, 0)
                 .Select(t => new RechargeRecords { VIPCardInfo = t }));
+            RaisePropertyChanged("VIPCardList");
         }
 
         /// <summary>会员卡消费详情</summary>

@@ -484,11 +484,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 // IsModify marks the row for the save call.
                 _tjSuggestion.IsModify = true;
                 temp.Add(_tjSuggestion);
-                // 经代理保存时新行的ID不回写到本对象：新行用Add取回ID
-                if (_tjSuggestion.ID == 0)
-                    _tjSuggestion.ID = DBClientService.Add(_tjSuggestion);
-                else
-                    DBClientService.Save(temp, false);
+                DBClientService.Save(temp, false);
                 if (temp.Count > 0)
                 {
                     // Reloads the saved row by the ID carried on the saved object, so the lists

@@ -46,9 +46,9 @@ namespace AlneDor.ViewModel.Treatment
         public string TxtDis { get; set; }
 
         /// <summary>病人所有诊断List集合</summary>
-        public ObservableCollection<OuPatientGroup> PatientGroupList { get; set; }
+        public ObservableCollection<OuPatientGroup> PatientGroupList { get { return _ouPatientGroupList; } set { SetProperty(ref _ouPatientGroupList, value); } }
 
-        public uspHisOuPatientQry PatientInfo { get; set; }
+        public uspHisOuPatientQry PatientInfo { get { return _patientInfo; } set { SetProperty(ref _patientInfo, value); } }
 
         public string evaluateUri { get; set; }
         public ObservableCollection<TjItemRecord> TjItemRecordCollection { get; set; }

@@ -194,11 +194,15 @@ namespace AlneDor.Framework.Services
         }
 
         /// <summary>
-        /// 保存实体，返回 TResult 类型的结果（ErrorCode 为 0，Returns 为主键）
+        /// 保存实体（已有的行不看 IsModify，直接修改），返回 TResult 类型的结果（ErrorCode 为 0，Returns 为主键）
         /// </summary>
         public TResult Save<TResult>(object entity) where TResult : new()
         {
-            int id = SaveOne(entity);
+            int id = GetId(entity);
+            if (id == 0)
+                id = Convert.ToInt32(dataRepository.Add(entity));
+            else
+                dataRepository.Update(entity);
             TResult result = new TResult();
             SetValue(result, "ErrorCode", 0);
             SetValue(result, "Returns", id);

@@ -1,0 +1,30 @@
+using System.Windows.Controls;
+using AlneDor.ViewModel.OuPatient;
+
+namespace AlneDor.Client.FrontDesk
+{
+    /// <summary>
+    /// 周排班编辑：界面事件转给视图模型（门诊排班的视图模型）的命令
+    /// </summary>
+    public partial class DoctorsWeekDayScheduling
+    {
+        /// <summary>
+        /// 选择诊所：重新读取该诊所的医生与该星期几的排班
+        /// </summary>
+        private void cboLocation_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            SchedulingViewModel vm = DataContext as SchedulingViewModel;
+            if (vm != null) vm.SelectedLocationChangedCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// 选择班次：按班次生成时段限号（界面初次绑定时的选中不算；读取排班时视图模型摘掉该命令）
+        /// </summary>
+        private void cboTimeSpan_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            SchedulingViewModel vm = DataContext as SchedulingViewModel;
+            if (vm != null && vm.TimeSpanIdSelectChangeCommand != null && e.RemovedItems.Count > 0)
+                vm.TimeSpanIdSelectChangeCommand.Execute(null);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using AlneDor.MvvmFrame.Auxiliary;
+using AlneDor.ViewModel.OuPatient;
+
+namespace AlneDor.Client.FrontDesk
+{
+    /// <summary>
+    /// 预约登记：界面事件转给视图模型的命令
+    /// </summary>
+    public partial class FrmNewBooking
+    {
+        /// <summary>
+        /// 预约表加载：按所选日期与医生读取号源和已预约的病人
+        /// </summary>
+        private void scheduler_Loaded(object sender, RoutedEventArgs e)
+        {
+            FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
+            if (viewModel != null) viewModel.OnLoadCommand.Execute(sender);
+        }
+
+        /// <summary>
+        /// 卡号检索框回车或双击：调出老病人
+        /// </summary>
+        private void txtCardNo_EnterOrDoubleClick(object sender, RoutedPropertyChangedEventArgs<int> e)
+        {
+            FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
+            if (viewModel != null) viewModel.SearchPatientCommand.Execute(new EventInformation<EventArgs> { Sender = sender, EventArgs = e });
+        }
+
+        /// <summary>
+        /// 选择医生：重新读取该医生的号源
+        /// </summary>
+        private void cboDoctor_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
+            if (viewModel != null) viewModel.BsDoctorSelectionChangedCommand.Execute(null);
+        }
+    }
+}

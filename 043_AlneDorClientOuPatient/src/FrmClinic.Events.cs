@@ -1,0 +1,37 @@
+using System;
+using System.Windows;
+using AlneDor.ViewModel.OuPatient;
+
+namespace AlneDor.Client.OuPatient
+{
+    /// <summary>
+    /// 诊室：界面事件转给视图模型的命令
+    /// </summary>
+    public partial class FrmClinic
+    {
+        /// <summary>
+        /// 界面加载：病史选项，并加载视图模型的基础资料与项目树
+        /// </summary>
+        private void UserControl_LoadedJoin(object sender, RoutedEventArgs e)
+        {
+            UserControl_Loaded(sender, e);
+            (DataContext as FrmTreatmentViewModelNew).UserControlLoadedCommand.Execute(this);
+        }
+
+        /// <summary>
+        /// 保存（视图模型的命令在基础资料加载完成后才创建，点击时取用）
+        /// </summary>
+        private void BtnSave_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as FrmTreatmentViewModelNew).ButtonSaveModifyCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// 选中项目后加入处方
+        /// </summary>
+        private void ubsItemId_KeyDownUpEvent(object sender, EventArgs e)
+        {
+            (DataContext as FrmTreatmentViewModelNew).DataGridDoubleClickCommand.Execute(ubsItemId);
+        }
+    }
+}
