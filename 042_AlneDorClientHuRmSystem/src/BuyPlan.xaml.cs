@@ -224,7 +224,7 @@ namespace AlneDor.Client.HuRmSystem
 
         private void gridDetail_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
-            // Buy amount is DrugNum × RetailPrice to two decimals, so 3 × 12.5 shows "37.50". The
+            // Buy amount is DrugNum × StockPrice to two decimals, so 3 × 12.5 shows "37.50". The
             // value is written straight into the cell's TextBlock.
             QSBillInfoQry item = e.Row.Item as QSBillInfoQry;
             foreach (DataGridColumn col in gridDetail.Columns)
@@ -233,7 +233,7 @@ namespace AlneDor.Client.HuRmSystem
                 // this update.
                 if (col.Header.ToString() == "买入金额")
                 {
-                    (col.GetCellContent(e.Row) as TextBlock).Text = (item.DrugNum * item.RetailPrice).ToString("f2");
+                    (col.GetCellContent(e.Row) as TextBlock).Text = (item.DrugNum * item.StockPrice).ToString("f2");
                 }
             }
         }

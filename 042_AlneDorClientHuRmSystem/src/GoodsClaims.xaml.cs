@@ -138,8 +138,7 @@ namespace AlneDor.Client.HuRmSystem
                 {
                     TextBlock txtBlock = item.GetCellContent(e.Row) as TextBlock;
                     // Finds the amount cell by its header text and writes quantity × retail price
-                    // to two decimals, e.g. 3 × 12.5 gives "37.50". The column has no binding, so
-                    // this is the only place in this control that sets its text.
+                    // to two decimals, e.g. 3 × 12.5 gives "37.50".
                     txtBlock.Text = (currentQry.DrugNum * currentQry.RetailPrice).ToString("f2");
                 }
             }

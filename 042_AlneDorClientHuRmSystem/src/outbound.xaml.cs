@@ -188,7 +188,7 @@ namespace AlneDor.Client.HuRmSystem
         /// </summary>
         private void Del(object sender, RoutedEventArgs e)
         {
-            FQToCKManager.Instance.CKViewModel.DelCommand.Execute(gridDetail);
+            _ckViewModel.DelCommand.Execute(gridDetail);
         }
 
         /// <summary>
