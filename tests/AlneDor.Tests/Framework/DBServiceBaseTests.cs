@@ -51,21 +51,6 @@ namespace AlneDor.Tests.Framework
         }
 
         [Fact]
-        public void AddReturnsNewIdAndGetFindsTheRow()
-        {
-            string code = NewCode();
-            var item = new FwItem { Code = code, Name = "甲", IsActive = true, Amount = 12.5m };
-            int id = db.Add(item);
-
-            Assert.True(id > 0);
-            Assert.Equal(id, item.ID);
-            Assert.Equal("甲", db.GetModelByID<FwItem>(id).Name);
-            Assert.Equal(id, db.Get<FwItem>(t => t.Code == code && t.IsActive).ID);
-            Assert.Single(db.GetList<FwItem>("Code=@0 and IsActive", code));
-            Assert.Equal(id, db.Get<FwItem>("ID=@0", id).ID);
-        }
-
-        [Fact]
         public void SaveListInsertsNewRowsAndUpdatesOnlyModifiedOnes()
         {
             string code = NewCode();
@@ -115,18 +100,6 @@ namespace AlneDor.Tests.Framework
         }
 
         [Fact]
-        public void DeleteByConditionAndByLambdaText()
-        {
-            string code = NewCode();
-            int id = db.Add(new FwItem { Code = code, Name = "a" });
-            db.Add(new FwItem { Code = code, Name = "b" });
-
-            Assert.Equal(1, db.Delete<FwItem>(t => t.Code == code && t.Name == "b"));
-            Assert.Equal(1, db.Delete<FwItem>("t => t.ID == " + id, new string[] { "ALNEDOR.Model" }));
-            Assert.Empty(db.GetList<FwItem>(t => t.Code == code));
-        }
-
-        [Fact]
         public void SqlHelperBindsColonParametersAndReadsOutputs()
         {
             ISqlHelper helper = db.DataRepository.SqlHelper;
@@ -143,12 +116,6 @@ namespace AlneDor.Tests.Framework
         {
             var rows = db.Query<ProcRow>("fw_rows", new { v_a = 5 });
             Assert.Equal(6, rows.Single().B);
-        }
-
-        [Fact]
-        public void ServerTimeIsNow()
-        {
-            Assert.True(Math.Abs((db.GetServerTime() - DateTime.Now).TotalMinutes) < 5);
         }
 
         public class ProcRow

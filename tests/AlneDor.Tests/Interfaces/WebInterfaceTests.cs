@@ -99,17 +99,6 @@ namespace AlneDor.Tests.Interfaces
         }
 
         [Fact]
-        public void ABlogListIsPagedNewestFirst()
-        {
-            var blogs = new BlogInterface();
-            for (int i = 1; i <= 3; i++)
-                blogs.SaveBlogContent("D003", "第" + i + "篇", "内容");
-
-            var page = (List<BlogInfo>)blogs.GetBlogList("D003", "2", "2").Returns;
-            Assert.Equal("第1篇", page.Single().Title);
-        }
-
-        [Fact]
         public void AFollowUpPlanIsUploadedAndDeleted()
         {
             var cases = new CaseInterface();

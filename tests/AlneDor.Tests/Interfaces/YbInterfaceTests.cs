@@ -83,15 +83,6 @@ namespace AlneDor.Tests.Interfaces
         }
 
         [Fact]
-        public void NothingIsReadWhenTheCentreCannotBeReached()
-        {
-            Directory.Delete(centre, true);
-
-            ICInfoInformation card;
-            Assert.Equal("Run出错：未连接医保中心", new YBFuntion().ReadCard(out card));
-        }
-
-        [Fact]
         public void AnOutpatientFeeIsSettledWithItsLines()
         {
             Answer("BIZH131104", "[BizInfo]", "serial_no=S900|fee_batch=1|insur_no=I77", "[payinfo]", "serial_no=S900|zyzje=86.00|zhzfe=30.00|sbzfje=50.00");

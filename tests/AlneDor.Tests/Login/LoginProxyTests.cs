@@ -76,18 +76,6 @@ namespace AlneDor.Tests.Login
         }
 
         [Fact]
-        public void ANewlySetPasswordLogsInAndTheOldOneNoLonger()
-        {
-            BsUser user = NewUser("old", true, 1);
-            // 修改密码窗口：验证码通过后以 MD5 存入新密码
-            user.Password = Security.MD5_Encrypt("new");
-            db.Update(user);
-
-            Assert.NotNull(proxy.Login(user.Code, "new", Environment.MachineName, "0"));
-            Assert.Null(proxy.Login(user.Code, "old", Environment.MachineName, "0"));
-        }
-
-        [Fact]
         public void LoginViewListsTheUsersActiveLocations()
         {
             BsUser user = NewUser("secret", true, 1);

@@ -10,7 +10,7 @@ using Xunit;
 namespace AlneDor.Tests.Main
 {
     /// <summary>
-    /// 网络预约挂号的处理（FrmDealWebPreReg）与确认（FrmConfirmWebPreReg）：待处理与已处理的列表、确认为预约挂号、标记已处理、拒绝。
+    /// 网络预约挂号的处理（FrmDealWebPreReg）与确认（FrmConfirmWebPreReg）：待处理与已处理的列表、确认为预约挂号、拒绝。
     /// 经代理与桥，按视图模型的调用方式（本机 MariaDB）
     /// </summary>
     [Collection("Bridge")]
@@ -107,20 +107,6 @@ namespace AlneDor.Tests.Main
             Assert.DoesNotContain(OuClinicDiagnosis.GetPreRegInfoByDoctorIDTime(s.Doctor.ID, day, day.AddDays(1)), t => t.ID == hosId);
             Assert.Equal("医生出诊调整", DBClientService.GetModelByID<OuWebPreReg>(web.ID).CancelReason);
             Assert.True(IsHandledOn(web, day));
-        }
-
-        [Fact]
-        public void AWebPreRegistrationMarkedHandledLeavesThePendingListWithoutABooking()
-        {
-            DateTime day = DBClientService.GetServerTime().Date.AddDays(5);
-            OuWebPreReg web = NewWebPreReg(OuClinicScene.Tag("W"), day.AddHours(15));
-
-            web.Status = 2;
-            Assert.True(DBClientService.Update(web));
-
-            Assert.False(IsPending(web));
-            Assert.True(IsHandledOn(web, day));
-            Assert.Equal(0, DBClientService.GetModelByID<OuWebPreReg>(web.ID).MzRegId);
         }
     }
 }

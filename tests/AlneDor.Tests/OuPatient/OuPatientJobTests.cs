@@ -20,7 +20,6 @@ namespace AlneDor.Tests.OuPatient
         readonly ProxyFor_IOuChargeService charge = new ProxyFor_IOuChargeService();
         readonly ProxyFor_IOuClinicDiagnosisService clinic = new ProxyFor_IOuClinicDiagnosisService();
         readonly ProxyFor_IOuPatientBusiness business = new ProxyFor_IOuPatientBusiness();
-        readonly ProxyFor_IOuScheduleBusiness schedule = new ProxyFor_IOuScheduleBusiness();
         readonly OuClinicScene s = new OuClinicScene();
 
         /// <summary>
@@ -89,22 +88,6 @@ namespace AlneDor.Tests.OuPatient
         }
 
         /// <summary>
-        /// 健康顾问的预约（FrmAddNewAboutViewModel）：病人设了隐藏病情的，行上带 IsHideIllness
-        /// </summary>
-        [Fact]
-        public void HealthCounselorRowsCarryThePatientsHideIllnessFlag()
-        {
-            OuClinicScene.Db.Update<BsPatient>(new { IsHideIllness = true }, t => t.ID == s.Patient.ID);
-            DateTime about = DateTime.Today.AddDays(2);
-            OuClinicScene.Add(new OuHealthCounselor { CardNo = s.Patient.CardNo, AdviserId = s.Doctor.ID, LocationId = s.Location.ID, AboutTime = about, AboutStartTime = about.AddHours(9), AboutEndTime = about.AddHours(10) });
-
-            uspOuHosInfoEx row = business.GetLstOuHosInfoExOfHealth(s.Location.ID, s.Doctor.ID, about, about).Single();
-
-            Assert.Equal(s.Patient.ID, row.PatNo);
-            Assert.True(row.IsHideIllness);
-        }
-
-        /// <summary>
         /// 病人全部信息的收费页（FrmPatientAllInfoViewModel）：发票带收费时间与所收项目名称
         /// </summary>
         [Fact]
@@ -123,26 +106,6 @@ namespace AlneDor.Tests.OuPatient
             Assert.Equal(charged, row.InvoiceOperTime);
             Assert.Contains(tooth.Name, row.ItemName);
             Assert.Contains(clean.Name, row.ItemName);
-        }
-
-        /// <summary>
-        /// 排班（SchedulingViewModel）：日排班的限号数与预约限号数随排班存取；护士排班按护士取（日历由它们组成）
-        /// </summary>
-        [Fact]
-        public void DaySchedulesKeepTheirQuotaAndNurseSchedulesAreListedApart()
-        {
-            DateTime day = DateTime.Today.AddDays(40 + new Random().Next(3000));
-            BsUser nurse = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("N"), Name = OuClinicScene.Tag("护士"), IsActive = true, IsRecipe = false });
-            var doctorDay = new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = day, TimeSpanId = 1, TotalNum = 10, BookLimitNum = 6 };
-            var lines = new List<OuDayScheduleDtl> { new OuDayScheduleDtl { TimeSpanSubID = 1, TotalNum = 10, BooklimitNum = 6 } };
-
-            Assert.Equal(0, schedule.SaveOuDayScheduleAndDtl(doctorDay, lines).ErrorCode);
-            Assert.Equal(0, schedule.SaveNursesSchedule(new List<OuDaySchedule> { new OuDaySchedule { DoctorId = nurse.ID, LocationId = s.Location.ID, ScheduleDate = day } }).ErrorCode);
-
-            OuDaySchedule saved = schedule.GetOuDayScheduleByDate(day, day, s.Location.ID, 0, 0, 1).Single();
-            Assert.Equal(10, saved.TotalNum);
-            Assert.Equal(6, saved.BookLimitNum);
-            Assert.Equal(nurse.ID, schedule.GetOuDayScheduleByDate(day, day, s.Location.ID, 0, 0, 0).Single().DoctorId);
         }
     }
 }

@@ -87,5 +87,19 @@ namespace AlneDor.Tests.OuPatient
             Assert.Equal("牙痛三天", record.MainInform);
             Assert.Equal("龋齿", DBClientService.GetList<ToothDiagnose>("RecordId = @0", record.ID).Single().Diagnose);
         }
+
+        /// <summary>
+        /// 修改导检单（客人详情的体检情况，ModifyGuideTipsViewModel）：只列就诊的体检（特检）处方明细
+        /// </summary>
+        [Fact]
+        public void GuideTipsListOnlyTheVisitsCheckItems()
+        {
+            OuRecipe check = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = (int)AlneDor.Model.EnumDefine.EnumOuPatType.TeJin, RecipeTime = DateTime.Now });
+            OuRecipe western = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, RecipeTime = DateTime.Now });
+            OuClinicScene.Add(new OuRecipeDtl { RecipeId = check.ID, ItemName = "血常规" });
+            OuClinicScene.Add(new OuRecipeDtl { RecipeId = western.ID, ItemName = "阿莫西林" });
+
+            Assert.Equal("血常规", business.GetTjOuRecipeDtl(s.Visit.ID).Single().ItemName);
+        }
     }
 }
