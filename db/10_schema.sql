@@ -1371,6 +1371,7 @@ CREATE TABLE IF NOT EXISTS `DiseProcessProject` (
 CREATE TABLE IF NOT EXISTS `DoctorTeam` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `DoctorTeamIIS` mediumtext NULL,
+  `IsActive` tinyint(1) NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `EmrTemplate` (
@@ -3641,5 +3642,11 @@ CREATE TABLE IF NOT EXISTS `BillNoEntity` (
   `Rreq` int NOT NULL DEFAULT 0,
   `IsRnd` int NOT NULL DEFAULT 0,
   `LastNum` bigint NOT NULL DEFAULT 0,
+  PRIMARY KEY (`ID`)
+);
+CREATE TABLE IF NOT EXISTS `RtCourse` (
+  `ID` int NOT NULL AUTO_INCREMENT,
+  `IsOver` tinyint(1) NOT NULL DEFAULT 0,
+  `TeacherID` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );

@@ -370,7 +370,7 @@ namespace AlneDor.Services.OuSystem
             {
                 db.Commit(() =>
                 {
-                    if (isDistributed)
+                    if (!isDistributed)
                     {
                         #region 取消发药
                         foreach (var item in lstOuDrugDistribute)
@@ -503,7 +503,7 @@ namespace AlneDor.Services.OuSystem
                                 item.IsDistributed = true;
                                 item.DistributetOpId = userID;
                                 item.DistributetTime = dateTime;
-                                db.Save(item);
+                                db.Update(item);
 
                                 //是否发药通过触发器处理
                             }

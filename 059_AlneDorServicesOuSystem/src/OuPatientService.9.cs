@@ -16,11 +16,11 @@ namespace AlneDor.Services.OuSystem
         #region 门诊发药
 
         /// <summary>
-        /// 收费时间在 [startDate, endDate] 内的发药记录（有效的），locationid 为 0 时不限执行科室
+        /// 收费日期在 [startDate, endDate] 内的发药记录（有效的），locationid 为 0 时不限执行科室
         /// </summary>
         public List<OuDrugDistribute> GetOuDrugDistributeListByDate(DateTime startDate, DateTime endDate, int locationid)
         {
-            return db.GetList<OuDrugDistribute>(t => t.ChargeTime >= startDate && t.ChargeTime <= endDate && !t.DeleteFlag
+            return db.GetList<OuDrugDistribute>(t => t.ChargeTime >= startDate.Date && t.ChargeTime < endDate.Date.AddDays(1) && !t.DeleteFlag
                 && (locationid == 0 || t.ExecDeptId == locationid)).OrderBy(t => t.ChargeTime).ToList();
         }
 

@@ -33,7 +33,8 @@ namespace AlneDor.Services.OuSystem
                          WeekPlanID = ouday.WeekPlanID,
                          TimeSpanId = ouday.TimeSpanId,
                          RegTypeId = ouday.RegTypeId,
-                         LocationId = ouday.LocationId
+                         LocationId = ouday.LocationId,
+                         OuLocationId = ouday.LocationId
                      }).ToList().OrderByDescending( t=> t.ID).ThenBy(t => t.TimeSpanId).ToList();
 
             return listp;

@@ -12,5 +12,10 @@ namespace AlneDor.Model
         /// 医生团队IIS
         /// </summary>
         public string DoctorTeamIIS { get; set; }
+
+        /// <summary>
+        /// 是否启用
+        /// </summary>
+        public bool IsActive { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace SchemaGen
 {
     /// <summary>
     /// 生成建表语句：AlneDor.Model 程序集中的实体类（名称以 usp、Usp、View、PM、Pm 开头的查询与参数类除外）
-    /// 与单据号配置 BillNoEntity，表名、列名、主键按 ORM 的映射（类名、属性名、ID 为自增主键）。
+    /// 与单据号配置 BillNoEntity、远程培训课程 RtCourse（052 中服务保存的实体），表名、列名、主键按 ORM 的映射（类名、属性名、ID 为自增主键）。
     /// </summary>
     static class Program
     {
@@ -24,7 +24,7 @@ namespace SchemaGen
                 .Where(t => t.IsClass && t.IsPublic && !t.IsAbstract && !t.IsGenericTypeDefinition && t != typeof(BaseModel)
                     && !skipPrefixes.Any(p => t.Name.StartsWith(p, StringComparison.Ordinal)))
                 .OrderBy(t => t.Name, StringComparer.Ordinal)
-                .Concat(new[] { typeof(BillNoEntity) });
+                .Concat(new[] { typeof(BillNoEntity), typeof(AlneDor.Model.Custom.RtCourse) });
             var done = new HashSet<string>(StringComparer.Ordinal);
             var sb = new StringBuilder();
             sb.AppendLine("-- 由 db/SchemaGen 按实体类生成（表名为类名、列名为属性名、ID 为自增主键），勿手改");

@@ -3,6 +3,9 @@ using System.Configuration;
 using WebBridgeEndpoint;
 using Xunit;
 
+// Mono 的 ConfigurationManager 在多个线程同时首次读取时会出错：测试类依次运行
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace AlneDor.Tests.Bridge
 {
     /// <summary>

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Config.Service;
+using AlneDor.Framework.Services;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
+using AlneDor.Model.Parameter;
+using AlneDor.Tests.OuCharge;
+using AlneDor.Tests.OuClinic;
+using Proxy_AlneDor.IBusiness.OuSystem;
+using Proxy_AlneDor.IServices.OuSystem;
+using Xunit;
+
+namespace AlneDor.Tests.FrontDesk
+{
+    /// <summary>
+    /// 前台的药房发药与预约修改：经代理与桥，按视图模型的参数调用（本机 MariaDB）
+    /// </summary>
+    [Collection("Bridge")]
+    public class DispenseAndBookingTests
+    {
+        readonly ProxyFor_IServicesOuPatient ouPatient = new ProxyFor_IServicesOuPatient();
+        readonly ProxyFor_IOuPatientBusiness business = new ProxyFor_IOuPatientBusiness();
+        readonly OuClinicScene s = new OuClinicScene();
+
+        /// <summary>
+        /// 以语句执行（带参数）
+        /// </summary>
+        static void Exec(string sql, params object[] nameValues)
+        {
+            ISqlHelper helper = OuClinicScene.Db.DataRepository.SqlHelper;
+            for (int i = 0; i < nameValues.Length; i += 2)
+                helper.AddParameter((string)nameValues[i], nameValues[i + 1]);
+            helper.ExecuteNonQuery(sql, helper.Parameters);
+        }
+
+        [Fact]
+        public void APrescriptionChargedEarlierTodayIsListedDispensedAndThenListedAsDispensed()
+        {
+            // 界面的起止日期都是服务器当前时间；处方在今天早些时候收费
+            DateTime now = DBClientService.GetServerTime();
+            BsHouse house = OuClinicScene.Add(new BsHouse { Code = OuClinicScene.Tag("H"), Name = OuClinicScene.Tag("药房"), LocationID = s.Location.ID, IsActive = true });
+            OuRecipe recipe = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = (int)EnumOuPatType.WesternMedicine, LocationId = s.Location.ID, DoctorId = s.Doctor.ID, RecipeTime = DateTime.Now });
+            OuInvoice invoice = OuClinicScene.Add(new OuInvoice { InvoNo = OuClinicScene.Tag("I"), PatId = s.Patient.ID, MzRegId = s.Visit.ID, LocationId = s.Location.ID, OperId = s.Doctor.ID, OperTime = DateTime.Now, InvoTime = DateTime.Now });
+            int dtlId = OuChargeData.NewRecipeDtl(recipe, OuClinicScene.Add(new BsItem { Code = OuClinicScene.Tag("M"), Name = OuClinicScene.Tag("药"), IsActive = true }), 2);
+            Exec("update OuRecipeDtl set IsCharged = 1, INVONO = :InvoNo where ID = :ID", "InvoNo", invoice.InvoNo, "ID", dtlId);
+            // 发药按单据 ID 读单据与明细（在本药房，不需调拨兑换）
+            Exec("insert into OulInstInvoice (ID, HouId, IsDistributed, OpRate, RgRtPresTag) values (:ID, :HouId, 0, '0', '0')", "ID", invoice.ID, "HouId", house.ID);
+            Exec("insert into OulInstDetails (ID, HouId, ItemId, Quantity) values (:ID, :HouId, 0, 2)", "ID", invoice.ID, "HouId", house.ID);
+            OuClinicScene.Add(new OuDrugDistribute { PatID = s.Patient.ID, MzRegId = s.Visit.ID, PatName = s.Patient.Name, RecipeId = recipe.ID, InvoId = invoice.ID, InvoNo = invoice.InvoNo, ExecDeptId = s.Location.ID, ChargeTime = now.Date, IsActive = true });
+
+            DrugDistributeAll all = ouPatient.GetDrugDistributeAll(now, now, s.Location.ID);
+            OuDrugDistribute waiting = all.NoOuDrugDistribute.Single();
+            Assert.Empty(all.OuDrugDistribute);
+            Assert.Equal(dtlId, ouPatient.GetMedicineDetailsByRecipeIdlist(waiting.MzRegId, waiting.InvoId).Single().RecipeDtlList.Single().ID);
+            Assert.Equal(dtlId, ouPatient.GetByRecipeId(waiting.MzRegId, waiting.InvoId).Single().ID);
+
+            List<OuDrugDistribute> saveList = all.NoOuDrugDistribute.Union(all.OuDrugDistribute).Where(t => t.InvoNo == waiting.InvoNo).ToList();
+            ReturnValue rv = ouPatient.DealOuDrugDistribute(true, saveList, s.Doctor.ID, s.Location.ID);
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            all = ouPatient.GetDrugDistributeAll(now, now, s.Location.ID);
+            Assert.Empty(all.NoOuDrugDistribute);
+            OuDrugDistribute done = all.OuDrugDistribute.Single();
+            Assert.Equal(waiting.ID, done.ID);
+            Assert.Equal(s.Doctor.ID, done.DistributetOpId);
+        }
+
+        [Fact]
+        public void TodaysBookingIsFoundByCardWithItsScheduledDoctorAndShownOnItsDay()
+        {
+            DateTime now = DBClientService.GetServerTime();
+            const int timeSpanId = 2;
+            OuHosInfo booking = s.NewBooking(s.Patient, now.Date.AddHours(9), timeSpanId);
+            OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId, RegTypeId = 1, IsActive = true, OperTime = now });
+
+            OuHosInfo found = business.GetPreOuHosInfoList(now.Date, s.Patient.CardNo).Single();
+            Assert.Equal(booking.ID, found.ID);
+            Assert.Equal(s.Location.ID, found.RegDept);
+
+            // 预约窗口取当天全部排班，再按时段与诊室选出医生
+            List<uspOuDoctorQry> doctors = ouPatient.GetOuDoctorList(0, found.PRERegTime, 0);
+            Assert.Single(doctors.FindAll(t => t.TimeSpanId == timeSpanId && t.OuLocationId == found.RegDept && t.ID == found.DoctorId));
+
+            List<uspOuHosInfoEx> day = business.GetLstOuHosInfoEx(found.RegDept, found.DoctorId, found.PRERegTime.Date, found.PRERegTime.Date);
+            Assert.Contains(day, t => t.MzRegID == booking.ID);
+        }
+    }
+}
