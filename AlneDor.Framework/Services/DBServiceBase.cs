@@ -198,11 +198,7 @@ namespace AlneDor.Framework.Services
         /// </summary>
         public TResult Save<TResult>(object entity) where TResult : new()
         {
-            int id = GetId(entity);
-            if (id == 0)
-                id = Convert.ToInt32(dataRepository.Add(entity));
-            else
-                dataRepository.Update(entity);
+            int id = SaveOne(entity, true);
             TResult result = new TResult();
             SetValue(result, "ErrorCode", 0);
             SetValue(result, "Returns", id);
@@ -282,13 +278,16 @@ namespace AlneDor.Framework.Services
             return count;
         }
 
-        int SaveOne(object entity)
+        /// <summary>
+        /// ID 为 0 的新增；已有的行在 IsModify 为真（或 updateAlways）时修改
+        /// </summary>
+        int SaveOne(object entity, bool updateAlways = false)
         {
             int id = GetId(entity);
             if (id == 0)
                 return Convert.ToInt32(dataRepository.Add(entity));
             PropertyInfo modify = entity.GetType().GetProperty("IsModify");
-            if (modify == null || Convert.ToBoolean(modify.GetValue(entity, null)))
+            if (updateAlways || modify == null || Convert.ToBoolean(modify.GetValue(entity, null)))
                 dataRepository.Update(entity);
             return id;
         }
