@@ -28,3 +28,7 @@ INSERT INTO SysSequenceConfig (ID, SequenceName, LocationId, CurrentValue, Reset
   (1, '11', 1, 0, 2, 4, 'YYMMDD'),
   (2, '14', 0, 0, 2, 4, 'YYMMDD')
   ON DUPLICATE KEY UPDATE SequenceName = VALUES(SequenceName), LocationId = VALUES(LocationId);
+-- 系统参数：启用排班（前台的排班界面、预约与排队按医生排班）
+INSERT INTO GblSetting (KeyNum, SetValue, DescRIBTION)
+SELECT 'IsEnableSchedule', '1', '是否启用排班' FROM DUAL
+ WHERE NOT EXISTS (SELECT 1 FROM GblSetting g WHERE g.KeyNum = 'IsEnableSchedule');

@@ -33,9 +33,10 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   (608, 'B98', '体检项目配置', 5, 'AlneDor.ViewModel.SystemMaintenance.FrmTjChannel', 98),
   (609, 'B99', '质控检测项目', 5, 'AlneDor.Client.SystemMaintenance.FrmQCDetection', 99),
   (610, 'B100', '血压计设置', 5, 'AlneDor.Client.SystemMaintenance.FrmBloodPressureMeter', 100),
-  (611, 'B101', '皮肤设置', 5, 'AlneDor.Client.SystemMaintenance.FrmSkinAdjustment', 101)
+  (611, 'B101', '皮肤设置', 5, 'AlneDor.Client.SystemMaintenance.FrmSkinAdjustment', 101),
+  (612, 'B102', '体检项目接口', 5, 'AlneDor.Client.SystemMaintenance.FrmItemInterface', 102)
   ON DUPLICATE KEY UPDATE Name = VALUES(Name), ParentId = VALUES(ParentId), EntityName = VALUES(EntityName);
 INSERT INTO GblRoleModule (RoleId, ModuleId)
   SELECT 1, m.ID FROM GblModule m
-   WHERE m.ID BETWEEN 580 AND 611
+   WHERE m.ID BETWEEN 580 AND 612
      AND NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = m.ID);

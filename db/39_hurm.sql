@@ -24,3 +24,7 @@ INSERT INTO GblRoleModule (RoleId, ModuleId)
   SELECT 1, m.ID FROM GblModule m
    WHERE m.ID BETWEEN 300 AND 315
      AND NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = m.ID);
+-- 系统参数：库存单据是否自动审核（入库、出库、退货等界面打开时读取，值为 True/False）
+INSERT INTO GblSetting (KeyNum, SetValue, DescRIBTION)
+SELECT 'IsAutoAuditStockBill', 'False', '库存单据自动审核' FROM DUAL
+ WHERE NOT EXISTS (SELECT 1 FROM GblSetting g WHERE g.KeyNum = 'IsAutoAuditStockBill');

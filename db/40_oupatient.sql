@@ -28,16 +28,26 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   (452, 'B452', '患者登记', 1, 'AlneDor.Client.OuPatient.FrmRegPatient', 452),
   (453, 'B453', '患者建档', 1, 'AlneDor.Client.OuPatient.Register', 453),
   (454, 'B454', '文件上传', 1, 'AlneDor.Client.OuPatient.FileUploading', 454),
+  -- 只有布局、没有其他入口的门诊面板：放进门诊首页的内容区，“返回”把它从内容区移走
+  (458, 'B458', '西药', 1, 'AlneDor.Client.OuPatient.Western', 458),
+  (459, 'B459', '中药', 1, 'AlneDor.Client.OuPatient.Chinesemdc', 459),
+  (460, 'B460', '诊断', 1, 'AlneDor.Client.OuPatient.Diagnosis', 460),
+  (461, 'B461', '既往史详情', 1, 'AlneDor.Client.OuPatient.BeforeHistory.HistoryDetail', 461),
+  (462, 'B462', '西药组套', 1, 'AlneDor.Client.OuPatient.WesternSelectPackage', 462),
+  (463, 'B463', '西药分类查询', 1, 'AlneDor.Client.OuPatient.WesternSortSearch', 463),
+  (464, 'B464', '收费信息功能指导', 1, 'AlneDor.Client.OuPatient.FrmSimplifiedChargeInfo_shade', 464),
   -- 门诊工作首页（Dcindex）与 TreatmentIndex 一样显示“门诊就诊”的模块，作为主窗口的一级模块；
   -- 窗口类的模块只能由主窗口打开（主窗口单独显示窗口，门诊首页只放界面元素）
   (430, 'A430', '门诊工作首页', 0, 'AlneDor.Client.OuPatient.Dcindex', 430),
   (455, 'A455', '排队叫号', 0, 'AlneDor.Client.OuPatient.FrmQueueSystem', 455),
   (456, 'A456', '待收费提醒', 0, 'AlneDor.Client.OuPatient.FrmWaitingChargeRemindShow', 456),
-  (457, 'A457', '当前发票号', 0, 'AlneDor.Client.OuPatient.FrmInvoice', 457)
+  (457, 'A457', '当前发票号', 0, 'AlneDor.Client.OuPatient.FrmInvoice', 457),
+  (465, 'A465', '添加既往病史', 0, 'AlneDor.Client.OuPatient.FrmAddDisease', 465),
+  (466, 'A466', '云端', 0, 'clound.general', 466)
   ON DUPLICATE KEY UPDATE Code = VALUES(Code), Name = VALUES(Name), ParentId = VALUES(ParentId), EntityName = VALUES(EntityName);
 INSERT INTO GblRoleModule (RoleId, ModuleId)
   SELECT 1, m.ID FROM GblModule m
-   WHERE m.ID BETWEEN 430 AND 457
+   WHERE m.ID BETWEEN 430 AND 466
      AND NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = m.ID);
 -- 门诊首页（TreatmentIndex）的“客人详情”按启用的菜单的 Code（门诊医生程序集中的窗口类名）打开患者的全部信息；
 -- 其他版本的窗口留作可切换的菜单（不启用）。

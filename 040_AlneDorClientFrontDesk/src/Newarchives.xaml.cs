@@ -235,6 +235,23 @@ namespace AlneDor.Client.FrontDesk
         /// <param name="e"></param>
         private void btnTakePhoto_Click(object sender, RoutedEventArgs e)
         {
+            // 同一按钮先开摄像头，再拍下当前画面存为照片
+            if (!this.ctrlCamera.IsRunning)
+            {
+                this.imgPhoto.Visibility = Visibility.Hidden;
+                this.ctrlCamera.Visibility = Visibility.Visible;
+                this.btnTakePhoto.Content = "拍照";
+                this.ctrlCamera.OpenCamera();
+            }
+            else
+            {
+                imgPhoto.Source = this.ctrlCamera.CaptureImageReverse();
+                SaveImage((BitmapSource)imgPhoto.Source, _directory + "\\" + FILE_NAME);
+                this.imgPhoto.Visibility = Visibility.Visible;
+                this.ctrlCamera.Visibility = Visibility.Hidden;
+                this.btnTakePhoto.Content = "重拍";
+                this.ctrlCamera.CloseCamera();
+            }
         }
         /// <summary>
         /// 用于最后关闭界面

@@ -11,6 +11,25 @@ namespace AlneDor.Services.GblSystem
 {
     public partial class SystemMaintenance
     {
+        /// <summary>
+        /// 提交工作单元：成功时 ErrorCode 为 0，出错时为 -1 并带错误信息
+        /// </summary>
+        private ReturnValue CommitWork(Action ac)
+        {
+            ReturnValue rv = new ReturnValue();
+            try
+            {
+                Commit(ac);
+                rv.ErrorCode = 0;
+            }
+            catch (Exception ex)
+            {
+                rv.ErrorCode = -1;
+                rv.ErrorMsg = ex.Message;
+            }
+            return rv;
+        }
+
         #region 系统管理-操作员、诊所、专家
         /// <summary>
         /// 全部操作员
@@ -99,7 +118,6 @@ namespace AlneDor.Services.GblSystem
         /// </summary>
         public ReturnValue SaveInvoiceInfo(List<GblInvReg> saveGblInvRegList, int operID, string invType)
         {
-            ReturnValue rv = new ReturnValue();
             DateTime time = GetServerTime();
             Action ac = () =>
             {
@@ -112,17 +130,7 @@ namespace AlneDor.Services.GblSystem
                     Save(item);
                 }
             };
-            try
-            {
-                Commit(ac);
-                rv.ErrorCode = 0;
-            }
-            catch (Exception ex)
-            {
-                rv.ErrorCode = -1;
-                rv.ErrorMsg = ex.Message;
-            }
-            return rv;
+            return CommitWork(ac);
         }
         #endregion
 
@@ -391,7 +399,6 @@ namespace AlneDor.Services.GblSystem
         /// </summary>
         public ReturnValue DeleteTmpOuEmrTemplateNodes(uspTemplateNodes uspTemplateNodes, TmpOuEmr tmpOuEmr)
         {
-            ReturnValue rv = new ReturnValue();
             int id = int.Parse(uspTemplateNodes.ID);
             Action ac = () =>
             {
@@ -405,17 +412,7 @@ namespace AlneDor.Services.GblSystem
                 Delete<TmpOuEmr>(t => typeIds.Contains(t.ToothCaseContId), false);
                 Delete<ToothCaseHistoryType>(t => typeIds.Contains(t.ID), false);
             };
-            try
-            {
-                Commit(ac);
-                rv.ErrorCode = 0;
-            }
-            catch (Exception ex)
-            {
-                rv.ErrorCode = -1;
-                rv.ErrorMsg = ex.Message;
-            }
-            return rv;
+            return CommitWork(ac);
         }
         #endregion
 

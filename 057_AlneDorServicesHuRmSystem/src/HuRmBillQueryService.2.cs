@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 
@@ -248,8 +249,7 @@ namespace AlneDor.Services.HuRmSystem
         /// </summary>
         public List<SLBillInfoQry> GetSLBillInfoQry(int ID)
         {
-            return DataRepository.GetQueryable<HuOtherOutDtl>().Where(d => d.BillId == ID).OrderBy(d => d.ID)
-                .Select(d => new SLBillInfoQry { ID = d.ID }).ToList();
+            return GetDtlRowIds<HuOtherOutDtl, SLBillInfoQry>(d => d.BillId == ID);
         }
 
         /// <summary>
@@ -257,8 +257,7 @@ namespace AlneDor.Services.HuRmSystem
         /// </summary>
         public List<OTBillInfoQry> GetOTBillInfoQry(int ID)
         {
-            return DataRepository.GetQueryable<HuOtherInDtl>().Where(d => d.BillId == ID).OrderBy(d => d.ID)
-                .Select(d => new OTBillInfoQry { ID = d.ID }).ToList();
+            return GetDtlRowIds<HuOtherInDtl, OTBillInfoQry>(d => d.BillId == ID);
         }
 
         /// <summary>
@@ -308,8 +307,7 @@ namespace AlneDor.Services.HuRmSystem
         /// </summary>
         public List<RptQSBillInfoQry> GetRptQSBillInfoQry(int BillId)
         {
-            return DataRepository.GetQueryable<HuStockReqdtl>().Where(d => d.BillId == BillId).OrderBy(d => d.ID)
-                .Select(d => new RptQSBillInfoQry { ID = d.ID }).ToList();
+            return GetDtlRowIds<HuStockReqdtl, RptQSBillInfoQry>(d => d.BillId == BillId);
         }
 
         /// <summary>
@@ -317,8 +315,7 @@ namespace AlneDor.Services.HuRmSystem
         /// </summary>
         public List<RptRKBillInfoQry> GetRptRKBillInfoQry(int BillId)
         {
-            return DataRepository.GetQueryable<HuStockDtl>().Where(d => d.BillId == BillId).OrderBy(d => d.ID)
-                .Select(d => new RptRKBillInfoQry { ID = d.ID }).ToList();
+            return GetDtlRowIds<HuStockDtl, RptRKBillInfoQry>(d => d.BillId == BillId);
         }
 
         /// <summary>
@@ -326,8 +323,7 @@ namespace AlneDor.Services.HuRmSystem
         /// </summary>
         public List<RptCKBillInfoQry> GetRptCKBillInfoQry(int Billid)
         {
-            return DataRepository.GetQueryable<HuOutDtl>().Where(d => d.BillId == Billid).OrderBy(d => d.ID)
-                .Select(d => new RptCKBillInfoQry { ID = d.ID }).ToList();
+            return GetDtlRowIds<HuOutDtl, RptCKBillInfoQry>(d => d.BillId == Billid);
         }
 
         /// <summary>
@@ -343,8 +339,7 @@ namespace AlneDor.Services.HuRmSystem
         /// </summary>
         public List<RptFQBillInfoQry> GetRptFQBillInfo(int Billid)
         {
-            return DataRepository.GetQueryable<RmAppDrugDtl>().Where(d => d.BillId == Billid).OrderBy(d => d.ID)
-                .Select(d => new RptFQBillInfoQry { ID = d.ID }).ToList();
+            return GetDtlRowIds<RmAppDrugDtl, RptFQBillInfoQry>(d => d.BillId == Billid);
         }
 
         /// <summary>
@@ -352,8 +347,7 @@ namespace AlneDor.Services.HuRmSystem
         /// </summary>
         public List<RptTKBillInfoQry> GetRptTKBillInfo(int billId)
         {
-            return DataRepository.GetQueryable<RmApplbackDtl>().Where(d => d.BillId == billId).OrderBy(d => d.ID)
-                .Select(d => new RptTKBillInfoQry { ID = d.ID }).ToList();
+            return GetDtlRowIds<RmApplbackDtl, RptTKBillInfoQry>(d => d.BillId == billId);
         }
 
         /// <summary>
@@ -361,8 +355,7 @@ namespace AlneDor.Services.HuRmSystem
         /// </summary>
         public List<RptTHBillInfoQry> GetRptTHBillInfoQry(int billId)
         {
-            return DataRepository.GetQueryable<HuBackDtl>().Where(d => d.BillId == billId).OrderBy(d => d.ID)
-                .Select(d => new RptTHBillInfoQry { ID = d.ID }).ToList();
+            return GetDtlRowIds<HuBackDtl, RptTHBillInfoQry>(d => d.BillId == billId);
         }
 
         /// <summary>
@@ -370,8 +363,7 @@ namespace AlneDor.Services.HuRmSystem
         /// </summary>
         public List<RptBSBillInfoQry> GetRptBSBillInfoQry(int billId)
         {
-            return DataRepository.GetQueryable<HuLoseDtl>().Where(d => d.BillId == billId).OrderBy(d => d.ID)
-                .Select(d => new RptBSBillInfoQry { ID = d.ID }).ToList();
+            return GetDtlRowIds<HuLoseDtl, RptBSBillInfoQry>(d => d.BillId == billId);
         }
 
         /// <summary>
@@ -379,8 +371,17 @@ namespace AlneDor.Services.HuRmSystem
         /// </summary>
         public List<RptHuInventoriesDeatilQry> GetRptHuInventoriesDeatil(int CheckId)
         {
-            return DataRepository.GetQueryable<HuCheckDtl>().Where(d => d.BillId == CheckId).OrderBy(d => d.ID)
-                .Select(d => new RptHuInventoriesDeatilQry { ID = d.ID }).ToList();
+            return GetDtlRowIds<HuCheckDtl, RptHuInventoriesDeatilQry>(d => d.BillId == CheckId);
+        }
+
+        /// <summary>
+        /// 某单据的明细行（按 ID 排序），只带回行 ID
+        /// </summary>
+        private List<TRow> GetDtlRowIds<TDtl, TRow>(Expression<Func<TDtl, bool>> ofBill)
+            where TDtl : BaseModel where TRow : BaseModel, new()
+        {
+            return DataRepository.GetQueryable<TDtl>().Where(ofBill).OrderBy(d => d.ID)
+                .Select(d => new TRow { ID = d.ID }).ToList();
         }
 
         #endregion

@@ -1,7 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Input;
+using AlneDor.Client.Base;
+using AlneDor.Config;
 using AlneDor.Config.Service;
 using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 
@@ -14,6 +20,7 @@ namespace AlneDor.ViewModel.FrontDesk
     {
         private List<OuInvoicePay> _ouInvoicePayList = new List<OuInvoicePay>();
         private double _receivableAmount;
+        private PMSaveBalanceInfo _balanceInfo;
 
         /// <summary>
         /// 列出启用的支付方式；诊疗界面打开收费窗口前发布的收费明细（"FrmChargeInvoiceViewModel-收费"）计入应收金额
@@ -24,8 +31,10 @@ namespace AlneDor.ViewModel.FrontDesk
                 .OrderBy(t => t.OrderBy)
                 .Select(t => new OuInvoicePay { PaywayId = t.ID, PayWayName = t.Name, Code = t.Code })
                 .ToList();
+            ChargeCommand = new ViewModelCommand(parameter => ChargeExecute());
             EventAggregatorInstance.Subscribe<PMSaveBalanceInfo>(this, "FrmChargeInvoiceViewModel-收费", info =>
             {
+                _balanceInfo = info;
                 List<OuInvoiceDtl> dtlList = info.OuInvoiceDtlList ?? info.lstOuInvoiceDtl ?? new List<OuInvoiceDtl>();
                 ReceivableAmount = dtlList.Sum(t => t.AmountPay);
                 //应收金额默认全部为现金（第一行）
@@ -35,6 +44,16 @@ namespace AlneDor.ViewModel.FrontDesk
                 }
             });
         }
+
+        /// <summary>
+        /// 收费命令
+        /// </summary>
+        public ICommand ChargeCommand { get; private set; }
+
+        /// <summary>
+        /// 是否已收费（收费成功后窗口以确定关闭）
+        /// </summary>
+        public bool IsCharged { get; private set; }
 
         /// <summary>
         /// 各支付方式的金额
@@ -52,6 +71,53 @@ namespace AlneDor.ViewModel.FrontDesk
         {
             get { return _receivableAmount; }
             set { SetProperty(ref _receivableAmount, value); }
+        }
+
+        /// <summary>
+        /// 收费：按收银台取发票号，写发票与各支付方式的金额；成功后通知一键诊疗收费完成
+        /// </summary>
+        private void ChargeExecute()
+        {
+            if (_balanceInfo == null)
+                return;
+            uspHisOuPatientQry patient = _balanceInfo.currentPatient ?? _balanceInfo.CurrentPatient;
+            List<OuInvoicePay> payList = OuInvoicePayList.Where(t => t.Amount > 0).ToList();
+            string invoNo = null;
+            // 发票号由门诊收费的发票号视图模型按收银台的请求给出（手动发票号或系统序号）
+            OuPatient.FrmInvoiceViewModel invoiceViewModel = OuPatient.OuChargeInvoiceManager.Instance.FrmInvoiceViewModel;
+            AggregateMediator.Instance.GetEventAggregator(typeof(FrmCashierViewModel))
+                .Publish<EnumGblInvType, string>(EnumGblInvType.chargeOutPatient, invoiceViewModel.GetType(), no => invoNo = no);
+            DateTime now = DBClientService.GetServerTime();
+            _balanceInfo.ouinvoice = new OuInvoice
+            {
+                InvoNo = invoNo,
+                MzRegId = patient.ID,
+                PatId = patient.PatId,
+                InvoTime = now,
+                OperTime = now,
+                OperId = UserProfiles.UserID,
+                HospitalId = UserProfiles.HospitalID,
+                LocationId = patient.RegDept,
+                DoctorId = patient.DoctorId,
+                PatTypeId = patient.PatTypeId,
+                Beprice = ReceivableAmount,
+                AmountPay = payList.Sum(t => t.Amount),
+                FactGet = payList.Sum(t => t.Amount)
+            };
+            _balanceInfo.currentPatient = patient;
+            _balanceInfo.lstOuInvoiceDtl = _balanceInfo.lstOuInvoiceDtl ?? _balanceInfo.OuInvoiceDtlList ?? new List<OuInvoiceDtl>();
+            _balanceInfo.lstAssortmentSum = _balanceInfo.lstAssortmentSum ?? _balanceInfo.AssortmentSumList ?? new List<uspOuInvoiceInvItemGoupSumQry>();
+            _balanceInfo.lstOuInvoicePay = payList;
+            _balanceInfo.LocationId = UserProfiles.LocationID;
+            ReturnValue result = OuCharge.SaveCharge(_balanceInfo);
+            if (result.ErrorCode != 0)
+            {
+                FrmMessageRemind.Show(result.ErrorMsg);
+                return;
+            }
+            IsCharged = true;
+            FrmMessageRemind.Show("收费成功");
+            EventAggregatorInstance.Publish<bool>(true, "一键诊疗-收费完成");
         }
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace AlneDor.Model
 {
     /// <summary>
-    /// 病人
+    /// 病人（文字字段新建时为空串：登记、预约界面直接对新病人的姓名、电话等取 Trim()）
     /// </summary>
     [Serializable]
     public class BsPatient : BaseModel
@@ -11,7 +11,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 地址家庭
         /// </summary>
-        public string AddressHome { get; set; }
+        public string AddressHome { get; set; } = string.Empty;
 
         /// <summary>
         /// 顾问
@@ -36,7 +36,7 @@ namespace AlneDor.Model
         /// <summary>
         /// AgeString
         /// </summary>
-        public string AgeString { get; set; }
+        public string AgeString { get; set; } = string.Empty;
 
         /// <summary>
         /// 地区
@@ -51,7 +51,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 卡号
         /// </summary>
-        public string CardNo { get; set; }
+        public string CardNo { get; set; } = string.Empty;
 
         /// <summary>
         /// 证书
@@ -61,7 +61,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 说明
         /// </summary>
-        public string Comments { get; set; }
+        public string Comments { get; set; } = string.Empty;
 
         /// <summary>
         /// 删除
@@ -111,12 +111,12 @@ namespace AlneDor.Model
         /// <summary>
         /// 身份证号
         /// </summary>
-        public string IdCardNo { get; set; }
+        public string IdCardNo { get; set; } = string.Empty;
 
         /// <summary>
         /// 身份证号
         /// </summary>
-        public string IDNO { get; set; }
+        public string IDNO { get; set; } = string.Empty;
 
         /// <summary>
         /// 是否有效
@@ -161,17 +161,17 @@ namespace AlneDor.Model
         /// <summary>
         /// 医保号
         /// </summary>
-        public string MedicareNo { get; set; }
+        public string MedicareNo { get; set; } = string.Empty;
 
         /// <summary>
         /// 手机
         /// </summary>
-        public string Mobile { get; set; }
+        public string Mobile { get; set; } = string.Empty;
 
         /// <summary>
         /// MobileOrPhone
         /// </summary>
-        public string MobileOrPhone { get; set; }
+        public string MobileOrPhone { get; set; } = string.Empty;
 
         /// <summary>
         /// 修改人
@@ -186,7 +186,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 名称
         /// </summary>
-        public string Name { get; set; }
+        public string Name { get; set; } = string.Empty;
 
         /// <summary>
         /// 民族
@@ -206,12 +206,12 @@ namespace AlneDor.Model
         /// <summary>
         /// 病人号
         /// </summary>
-        public string PatientNo { get; set; }
+        public string PatientNo { get; set; } = string.Empty;
 
         /// <summary>
         /// 病人标本
         /// </summary>
-        public string PatientSource { get; set; }
+        public string PatientSource { get; set; } = string.Empty;
 
         /// <summary>
         /// 病人类型
@@ -221,12 +221,12 @@ namespace AlneDor.Model
         /// <summary>
         /// 个人史
         /// </summary>
-        public string PersonHistory { get; set; }
+        public string PersonHistory { get; set; } = string.Empty;
 
         /// <summary>
         /// 电话
         /// </summary>
-        public string Phone { get; set; }
+        public string Phone { get; set; } = string.Empty;
 
         /// <summary>
         /// 照片
@@ -236,7 +236,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 邮政编码工作
         /// </summary>
-        public string PostCodeWork { get; set; }
+        public string PostCodeWork { get; set; } = string.Empty;
 
         /// <summary>
         /// 省份
@@ -246,7 +246,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 拼音码
         /// </summary>
-        public string PyCode { get; set; }
+        public string PyCode { get; set; } = string.Empty;
 
         /// <summary>
         /// 城市
@@ -256,12 +256,12 @@ namespace AlneDor.Model
         /// <summary>
         /// 户籍
         /// </summary>
-        public string Residence { get; set; }
+        public string Residence { get; set; } = string.Empty;
 
         /// <summary>
         /// 性别
         /// </summary>
-        public string Sex { get; set; }
+        public string Sex { get; set; } = string.Empty;
 
         /// <summary>
         /// 状态
@@ -271,7 +271,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 治疗
         /// </summary>
-        public string Treatment { get; set; }
+        public string Treatment { get; set; } = string.Empty;
 
         /// <summary>
         /// 会员积分
@@ -281,16 +281,16 @@ namespace AlneDor.Model
         /// <summary>
         /// 五笔码
         /// </summary>
-        public string WbCode { get; set; }
+        public string WbCode { get; set; } = string.Empty;
 
         /// <summary>
         /// 网络用户编码
         /// </summary>
-        public string WebUserCode { get; set; }
+        public string WebUserCode { get; set; } = string.Empty;
 
         /// <summary>
         /// XNo
         /// </summary>
-        public string XNo { get; set; }
+        public string XNo { get; set; } = string.Empty;
     }
 }

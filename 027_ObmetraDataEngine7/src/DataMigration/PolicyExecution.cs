@@ -80,6 +80,27 @@ namespace Obmetra.DataEngine7.DataMigration
         }
 
         /// <summary>
+        /// 在迁移配置库的一个事务中执行；出错时回滚后抛出
+        /// </summary>
+        protected static void InTransaction(Action<IDbProvider> action)
+        {
+            using (IDbProvider db = MigrationCommon.GetDbProvider())
+            {
+                try
+                {
+                    db.Begin();
+                    action(db);
+                    db.Commit();
+                }
+                catch
+                {
+                    db.Rollback();
+                    throw;
+                }
+            }
+        }
+
+        /// <summary>
         /// 在事务中写入策略行并保存各策略的设置
         /// </summary>
         protected void SavePolicys(IDbProvider db, string code, IEnumerable<IPolicy> policies, MigrationModule module)

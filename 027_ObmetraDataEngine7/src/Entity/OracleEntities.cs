@@ -166,105 +166,24 @@ namespace Obmetra.DataEngine7.Entity
     /// Oracle单表目标源：TableName 为目标表，MappingKey 为源数据中的主键字段（DM_OracleOperator）
     /// </summary>
     [Entity("DM_OracleOperator")]
-    public class OracleOperatorEntity
+    public class OracleOperatorEntity : OperatorEntityBase<OracleFieldMappingEntity>
     {
-        [Field("Code", IsPrimaryKey = true)]
-        public string Code { get; set; }
-        [Field("DbKey")]
-        public string DbKey { get; set; }
-        [Field("MappingTable")]
-        public string MappingTable { get; set; }
-        [Field("TableName")]
-        public string TableName { get; set; }
-        [Field("MappingKey")]
-        public string MappingKey { get; set; }
-        [Field("TableContent")]
-        public string TableContent { get; set; }
-
-        private IList<OracleFieldMappingEntity> _fields;
-
-        /// <summary>
-        /// 首次读取时从库中取出
-        /// </summary>
-        public IList<OracleFieldMappingEntity> Fields
-        {
-            get
-            {
-                if (_fields == null)
-                    _fields = MigrationCommon.GetDbProvider().GetQuery<OracleFieldMappingEntity>().Where(a => a.ParentCode == this.Code).ToList();
-                return _fields;
-            }
-            set { _fields = value; }
-        }
     }
 
     /// <summary>
     /// Oracle多表目标源的表对应：MappingTable 为源表，TableName 为目标表（DM_OracleTableMapping）
     /// </summary>
     [Entity("DM_OracleTableMapping")]
-    public class OracleTableMappingEntity
+    public class OracleTableMappingEntity : TableMappingEntityBase<OracleFieldMappingEntity>
     {
-        [Field("KeyId", IsPrimaryKey = true)]
-        public string KeyId { get; set; }
-        [Field("OperatorCode")]
-        public string OperatorCode { get; set; }
-        [Field("MappingTable")]
-        public string MappingTable { get; set; }
-        [Field("TableName")]
-        public string TableName { get; set; }
-        [Field("MappingKey")]
-        public string MappingKey { get; set; }
-        [Field("TableContent")]
-        public string TableContent { get; set; }
-
-        private IList<OracleFieldMappingEntity> _fields;
-
-        /// <summary>
-        /// 首次读取时从库中取出
-        /// </summary>
-        public IList<OracleFieldMappingEntity> Fields
-        {
-            get
-            {
-                if (_fields == null)
-                    _fields = MigrationCommon.GetDbProvider().GetQuery<OracleFieldMappingEntity>().Where(a => a.ParentCode == this.KeyId).ToList();
-                return _fields;
-            }
-            set { _fields = value; }
-        }
     }
 
     /// <summary>
     /// Oracle字段对应：FieldName 为目标字段，MappingField 为源字段（DM_OracleFieldMapping）
     /// </summary>
     [Entity("DM_OracleFieldMapping")]
-    public class OracleFieldMappingEntity
+    public class OracleFieldMappingEntity : FieldMappingEntityBase
     {
-        [Field("KeyId", IsPrimaryKey = true)]
-        public string KeyId { get; set; }
-        /// <summary>
-        /// 所属目标源编号或表对应的 KeyId
-        /// </summary>
-        [Field("ParentCode")]
-        public string ParentCode { get; set; }
-        [Field("FieldName")]
-        public string FieldName { get; set; }
-        [Field("MappingField")]
-        public string MappingField { get; set; }
-        [Field("Comment")]
-        public string Comment { get; set; }
-        [Field("DataType")]
-        public string DataType { get; set; }
-        [Field("Length")]
-        public int Length { get; set; }
-        [Field("CanNull")]
-        public bool CanNull { get; set; }
-        [Field("IsAuto")]
-        public bool IsAuto { get; set; }
-        [Field("HasDefault")]
-        public bool HasDefault { get; set; }
-        [Field("DefaultValue")]
-        public string DefaultValue { get; set; }
     }
 
     /// <summary>

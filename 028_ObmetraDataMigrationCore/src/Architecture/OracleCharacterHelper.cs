@@ -1,43 +1,17 @@
 using System;
 using System.Globalization;
-using System.Linq;
-using System.Text.RegularExpressions;
-using Obmetra.FrameWork7.Services.ORM;
 
 namespace Obmetra.DataMigration.Core.Architecture
 {
     /// <summary>
     /// Oracle数据库特性工具
     /// </summary>
-    public class OracleCharacterHelper : IDataBaseCharacterHelper
+    public class OracleCharacterHelper : DataBaseCharacterHelper
     {
-        /// <summary>
-        /// 默认值按接收字段的类型转换
-        /// </summary>
-        public object DefaultValueTypeConvert(FieldMapping fieldMap)
-        {
-            return ParameterValueTyped(fieldMap.ReceiverField.DataType, fieldMap.DefaultValue);
-        }
-
-        /// <summary>
-        /// 把语句中的参数换成字面值（字符串加引号，日期用 TO_DATE）
-        /// </summary>
-        public string ConvertSqlTextToNonParameter(Util.DbCommand OracleCommand)
-        {
-            string sql = OracleCommand.strSql;
-            foreach (DbParameter parameter in OracleCommand.Parameters.OrderByDescending(p => p.Name.Length))
-            {
-                string pattern = Regex.Escape(parameter.Name) + (Regex.IsMatch(parameter.Name, @"\w$") ? @"(?!\w)" : "");
-                string literal = ToLiteral(parameter.Value);
-                sql = Regex.Replace(sql, pattern, m => literal);
-            }
-            return sql;
-        }
-
         /// <summary>
         /// 日期类型转为 DateTime，数值类型转为 decimal；空值为 DBNull
         /// </summary>
-        public object ParameterValueTyped(string objType, object value)
+        public override object ParameterValueTyped(string objType, object value)
         {
             if (value == null || value == DBNull.Value)
                 return DBNull.Value;
@@ -53,7 +27,10 @@ namespace Obmetra.DataMigration.Core.Architecture
             return value;
         }
 
-        static string ToLiteral(object value)
+        /// <summary>
+        /// 字面值：字符串加引号，日期用 TO_DATE
+        /// </summary>
+        protected override string ToLiteral(object value)
         {
             if (value == null || value == DBNull.Value)
                 return "NULL";

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Obmetra.DataMigration.Core.Util;
 using Obmetra.FrameWork7.Services.ORM;
 
@@ -34,12 +33,7 @@ namespace Obmetra.DataMigration.Core.Entity
         /// </summary>
         public TablesRelationEntity Relation
         {
-            get
-            {
-                if (_relation == null)
-                    _relation = MigrationCommon.GetDal<TablesRelationEntity>().Get(a => a.Id == this.RelationId, false);
-                return _relation;
-            }
+            get { return MigrationCommon.LazyGet(ref _relation, a => a.Id == this.RelationId); }
             set { _relation = value; }
         }
 
@@ -48,12 +42,7 @@ namespace Obmetra.DataMigration.Core.Entity
         /// </summary>
         public List<DataBaseTableEntity> Tables
         {
-            get
-            {
-                if (_tables == null)
-                    _tables = MigrationCommon.GetDbProvider().GetQuery<DataBaseTableEntity>().Where(a => a.EndPointId == this.Id).ToList();
-                return _tables;
-            }
+            get { return MigrationCommon.LazyList(ref _tables, a => a.EndPointId == this.Id); }
             set { _tables = value; }
         }
     }
@@ -83,12 +72,7 @@ namespace Obmetra.DataMigration.Core.Entity
         /// </summary>
         public List<DataBaseTableEntity> Tables
         {
-            get
-            {
-                if (_tables == null)
-                    _tables = MigrationCommon.GetDbProvider().GetQuery<DataBaseTableEntity>().Where(a => a.EndPointId == this.Id).ToList();
-                return _tables;
-            }
+            get { return MigrationCommon.LazyList(ref _tables, a => a.EndPointId == this.Id); }
             set { _tables = value; }
         }
     }
@@ -115,12 +99,7 @@ namespace Obmetra.DataMigration.Core.Entity
         /// </summary>
         public List<AssistantTableEntity> AssistantTables
         {
-            get
-            {
-                if (_assistantTables == null)
-                    _assistantTables = MigrationCommon.GetDbProvider().GetQuery<AssistantTableEntity>().Where(a => a.RelationId == this.Id).ToList();
-                return _assistantTables;
-            }
+            get { return MigrationCommon.LazyList(ref _assistantTables, a => a.RelationId == this.Id); }
             set { _assistantTables = value; }
         }
     }
@@ -169,12 +148,7 @@ namespace Obmetra.DataMigration.Core.Entity
         /// </summary>
         public List<FieldEntity> Fields
         {
-            get
-            {
-                if (_fields == null)
-                    _fields = MigrationCommon.GetDbProvider().GetQuery<FieldEntity>().Where(a => a.TableId == this.Id).ToList();
-                return _fields;
-            }
+            get { return MigrationCommon.LazyList(ref _fields, a => a.TableId == this.Id); }
             set { _fields = value; }
         }
     }
@@ -232,12 +206,7 @@ namespace Obmetra.DataMigration.Core.Entity
         /// </summary>
         public List<FieldMappingEntity> FieldMappings
         {
-            get
-            {
-                if (_fieldMappings == null)
-                    _fieldMappings = MigrationCommon.GetDbProvider().GetQuery<FieldMappingEntity>().Where(a => a.TableMappingId == this.Id).ToList();
-                return _fieldMappings;
-            }
+            get { return MigrationCommon.LazyList(ref _fieldMappings, a => a.TableMappingId == this.Id); }
             set { _fieldMappings = value; }
         }
     }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Obmetra.DataMigration.Core.Util;
 using Obmetra.FrameWork7.Services.ORM;
 
@@ -45,12 +44,7 @@ namespace Obmetra.DataMigration.Core.Entity
         /// </summary>
         public DataBaseProviderEntity Provider
         {
-            get
-            {
-                if (_provider == null)
-                    _provider = MigrationCommon.GetDal<DataBaseProviderEntity>().Get(a => a.Id == this.ProviderId, false);
-                return _provider;
-            }
+            get { return MigrationCommon.LazyGet(ref _provider, a => a.Id == this.ProviderId); }
             set { _provider = value; }
         }
 
@@ -59,12 +53,7 @@ namespace Obmetra.DataMigration.Core.Entity
         /// </summary>
         public DataBaseReceiverEntity Receiver
         {
-            get
-            {
-                if (_receiver == null)
-                    _receiver = MigrationCommon.GetDal<DataBaseReceiverEntity>().Get(a => a.Id == this.ReceiverId, false);
-                return _receiver;
-            }
+            get { return MigrationCommon.LazyGet(ref _receiver, a => a.Id == this.ReceiverId); }
             set { _receiver = value; }
         }
 
@@ -73,12 +62,7 @@ namespace Obmetra.DataMigration.Core.Entity
         /// </summary>
         public List<TableMappingEntity> Maps
         {
-            get
-            {
-                if (_maps == null)
-                    _maps = MigrationCommon.GetDbProvider().GetQuery<TableMappingEntity>().Where(a => a.MigrObjCode == this.MigrObjCode).ToList();
-                return _maps;
-            }
+            get { return MigrationCommon.LazyList(ref _maps, a => a.MigrObjCode == this.MigrObjCode); }
             set { _maps = value; }
         }
 
@@ -87,12 +71,7 @@ namespace Obmetra.DataMigration.Core.Entity
         /// </summary>
         public List<SqlScriptPolicyEntity> Policies
         {
-            get
-            {
-                if (_policies == null)
-                    _policies = MigrationCommon.GetDbProvider().GetQuery<SqlScriptPolicyEntity>().Where(a => a.MigrObjCode == this.MigrObjCode).ToList();
-                return _policies;
-            }
+            get { return MigrationCommon.LazyList(ref _policies, a => a.MigrObjCode == this.MigrObjCode); }
             set { _policies = value; }
         }
     }

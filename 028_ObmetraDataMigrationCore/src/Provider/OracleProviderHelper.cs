@@ -1,8 +1,6 @@
 using System;
-using System.Linq;
 using System.Text;
 using Obmetra.DataMigration.Core.Architecture;
-using Obmetra.DataMigration.Core.DatabaseAccess;
 using Obmetra.DataMigration.Core.Util;
 using Obmetra.FrameWork7.Services.ORM;
 
@@ -12,17 +10,12 @@ namespace Obmetra.DataMigration.Core.Provider
     /// Oracle数据库供应商助手。增量数据来自变更记录表 XT_ChangeRecord（TABLENAME 表名、KEYVALUE 主键值、
     /// STATUS 0 新增 1 修改 2 删除、VERSION 递增版本号），由供应库的触发器写入。
     /// </summary>
-    public class OracleProviderHelper : IProviderHelper
+    public class OracleProviderHelper : DataBaseProviderHelper
     {
-        /// <summary>
-        /// 依附的数据库供应商
-        /// </summary>
-        public DataBaseProvider TheProvider { get; set; }
-
         /// <summary>
         /// 取整表：映射到的供应商字段，另加主键值列 KeyId_
         /// </summary>
-        public string GetOneTableSql(TableMapping tableMap)
+        public override string GetOneTableSql(TableMapping tableMap)
         {
             return "SELECT " + FieldList(tableMap, "", "\"{0}\"") + ", \"" + tableMap.ProviderTable.SinglePrimaryKey + "\" \"KeyId_\" FROM \""
                 + tableMap.ProviderTable.Name + "\"";
@@ -31,7 +24,7 @@ namespace Obmetra.DataMigration.Core.Provider
         /// <summary>
         /// 取主表增量：每个主键取到供应商版本号为止的最后一次变更，列为 KeyId_、Status_ 与映射字段（删除的行只有主键有值）
         /// </summary>
-        public DbCommand GetMainTableNewDataSql(TableMapping tableMap, string receiverVN, string providerVN, string sourceName = "")
+        public override DbCommand GetMainTableNewDataSql(TableMapping tableMap, string receiverVN, string providerVN, string sourceName = "")
         {
             string table = tableMap.ProviderTable.Name;
             StringBuilder sql = new StringBuilder();
@@ -50,44 +43,27 @@ namespace Obmetra.DataMigration.Core.Provider
         }
 
         /// <summary>
-        /// 取辅助表中外键落在主表增量主键值中的行
-        /// </summary>
-        public DbCommand GetSubTableNewDataSql(DbCommand getMainTableCmd, TableMapping tableMap)
-        {
-            string foreignKey = TheProvider.Relation.assistantTables.First(a => a.tableName == tableMap.ProviderTable.Name).foreignKey;
-            DbCommand cmd = new DbCommand();
-            cmd.strSql = GetOneTableSql(tableMap) + " WHERE \"" + foreignKey + "\" IN (SELECT m.\"KeyId_\" FROM (" + getMainTableCmd.strSql + ") m)";
-            cmd.Parameters.AddRange(getMainTableCmd.Parameters);
-            return cmd;
-        }
-
-        /// <summary>
         /// 供应商当前版本号（没有变更时为 0）
         /// </summary>
-        public string GetProviderVersionNumberSql()
+        public override string GetProviderVersionNumberSql()
         {
             return "SELECT COALESCE(MAX(VERSION), 0) FROM XT_ChangeRecord";
         }
 
         /// <summary>
-        /// 数据库的可用连接；连接或查询失败时抛出
+        /// 试连用的查询语句
         /// </summary>
-        public bool IsUsable()
+        protected override string UsableSql
         {
-            DmDbProvider dbAdapter = new DmDbProvider().Init(TheProvider.DBAreaID, TheProvider.DBKey);
-            dbAdapter.GetDbHelper().ExcuteQuery(" select   sysdate   from   dual ", null);
-            return true;
+            get { return " select   sysdate   from   dual "; }
         }
 
         /// <summary>
-        /// 映射到的供应商字段；主键字段按 keyColumn 的格式写出
+        /// 名称的引用写法
         /// </summary>
-        static string FieldList(TableMapping tableMap, string alias, string keyColumn)
+        protected override string Quote(string name)
         {
-            string key = tableMap.ProviderTable.SinglePrimaryKey;
-            return string.Join(", ", tableMap.FieldMappings.Where(f => f.ProviderField != null)
-                .Select(f => f.ProviderField.FieldName).Distinct()
-                .Select(name => name == key ? string.Format(keyColumn, name) : alias + "\"" + name + "\""));
+            return "\"" + name + "\"";
         }
     }
 }

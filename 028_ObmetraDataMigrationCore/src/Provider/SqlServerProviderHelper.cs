@@ -1,8 +1,6 @@
 using System;
-using System.Linq;
 using System.Text;
 using Obmetra.DataMigration.Core.Architecture;
-using Obmetra.DataMigration.Core.DatabaseAccess;
 using Obmetra.DataMigration.Core.Util;
 using Obmetra.FrameWork7.Services.ORM;
 
@@ -12,17 +10,12 @@ namespace Obmetra.DataMigration.Core.Provider
     /// SqlServer数据库供应商助手。增量数据取自 SqlServer 的变更跟踪（CHANGETABLE），
     /// 版本号为 CHANGE_TRACKING_CURRENT_VERSION()；Status_ 0 新增 1 修改 2 删除。
     /// </summary>
-    public class SqlServerProviderHelper : IProviderHelper
+    public class SqlServerProviderHelper : DataBaseProviderHelper
     {
-        /// <summary>
-        /// 依附的数据库供应商
-        /// </summary>
-        public DataBaseProvider TheProvider { get; set; }
-
         /// <summary>
         /// 取整表：映射到的供应商字段，另加主键值列 KeyId_
         /// </summary>
-        public string GetOneTableSql(TableMapping tableMap)
+        public override string GetOneTableSql(TableMapping tableMap)
         {
             return "SELECT " + FieldList(tableMap, "", "[{0}]") + ", [" + tableMap.ProviderTable.SinglePrimaryKey + "] AS KeyId_ FROM ["
                 + tableMap.ProviderTable.Name + "]";
@@ -31,7 +24,7 @@ namespace Obmetra.DataMigration.Core.Provider
         /// <summary>
         /// 取主表增量：接收者版本号之后、供应商版本号为止的变更行，列为 KeyId_、Status_ 与映射字段（删除的行只有主键有值）
         /// </summary>
-        public DbCommand GetMainTableNewDataSql(TableMapping tableMap, string receiverVN, string providerVN, string sourceName = "")
+        public override DbCommand GetMainTableNewDataSql(TableMapping tableMap, string receiverVN, string providerVN, string sourceName = "")
         {
             string table = tableMap.ProviderTable.Name;
             string key = tableMap.ProviderTable.SinglePrimaryKey;
@@ -48,44 +41,27 @@ namespace Obmetra.DataMigration.Core.Provider
         }
 
         /// <summary>
-        /// 取辅助表中外键落在主表增量主键值中的行
-        /// </summary>
-        public DbCommand GetSubTableNewDataSql(DbCommand getMainTableCmd, TableMapping tableMap)
-        {
-            string foreignKey = TheProvider.Relation.assistantTables.First(a => a.tableName == tableMap.ProviderTable.Name).foreignKey;
-            DbCommand cmd = new DbCommand();
-            cmd.strSql = GetOneTableSql(tableMap) + " WHERE [" + foreignKey + "] IN (SELECT M.KeyId_ FROM (" + getMainTableCmd.strSql + ") M)";
-            cmd.Parameters.AddRange(getMainTableCmd.Parameters);
-            return cmd;
-        }
-
-        /// <summary>
         /// 供应商当前版本号
         /// </summary>
-        public string GetProviderVersionNumberSql()
+        public override string GetProviderVersionNumberSql()
         {
             return "SELECT CHANGE_TRACKING_CURRENT_VERSION()";
         }
 
         /// <summary>
-        /// 数据库的可用连接；连接或查询失败时抛出
+        /// 试连用的查询语句
         /// </summary>
-        public bool IsUsable()
+        protected override string UsableSql
         {
-            DmDbProvider dbAdapter = new DmDbProvider().Init(TheProvider.DBAreaID, TheProvider.DBKey);
-            dbAdapter.GetDbHelper().ExcuteQuery("select getdate()", null);
-            return true;
+            get { return "select getdate()"; }
         }
 
         /// <summary>
-        /// 映射到的供应商字段；主键字段按 keyColumn 的格式写出
+        /// 名称的引用写法
         /// </summary>
-        static string FieldList(TableMapping tableMap, string alias, string keyColumn)
+        protected override string Quote(string name)
         {
-            string key = tableMap.ProviderTable.SinglePrimaryKey;
-            return string.Join(", ", tableMap.FieldMappings.Where(f => f.ProviderField != null)
-                .Select(f => f.ProviderField.FieldName).Distinct()
-                .Select(name => name == key ? string.Format(keyColumn, name) : alias + "[" + name + "]"));
+            return "[" + name + "]";
         }
     }
 }

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
 using Obmetra.FrameWork7.Services;
 using Obmetra.FrameWork7.Services.ORM;
 
@@ -27,6 +31,26 @@ namespace Obmetra.DataMigration.Core.Util
         public static IDal<T> GetDal<T>() where T : class
         {
             return GetDbProvider().GetDal<T>();
+        }
+
+        /// <summary>
+        /// 首次读取时按条件取出一个实体（实体的关联属性用）
+        /// </summary>
+        public static T LazyGet<T>(ref T item, Expression<Func<T, bool>> where) where T : class
+        {
+            if (item == null)
+                item = GetDal<T>().Get(where, false);
+            return item;
+        }
+
+        /// <summary>
+        /// 首次读取时按条件取出实体列表（实体的关联属性用）
+        /// </summary>
+        public static List<T> LazyList<T>(ref List<T> list, Expression<Func<T, bool>> where) where T : class
+        {
+            if (list == null)
+                list = GetDbProvider().GetQuery<T>().Where(where).ToList();
+            return list;
         }
     }
 }

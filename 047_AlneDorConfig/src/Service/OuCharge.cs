@@ -226,6 +226,11 @@ namespace AlneDor.Config.Service
             return Proxy.SaveOuBalance(BalanceInfo);
         }
 
+        public static ReturnValue SaveCharge(PMSaveBalanceInfo BalanceInfo)
+        {
+            return Proxy.SaveCharge(BalanceInfo);
+        }
+
         public static bool UpdateOuInvoice(int invoceId, int userId)
         {
             return Proxy.UpdateOuInvoice(invoceId, userId);

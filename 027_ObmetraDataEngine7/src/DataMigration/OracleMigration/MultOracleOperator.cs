@@ -1,49 +1,27 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using Obmetra.DataEngine7.Entity;
-using Obmetra.FrameWork7.Services.ORM;
 
 namespace Obmetra.DataEngine7.DataMigration.OracleMigration
 {
     /// <summary>
     /// Oracle多表目标源：主表及其从表（按主从表关系）交给导数策略写入
     /// </summary>
-    public class MultOracleOperator : PolicyExecution, IDataOperator
+    public class MultOracleOperator : MultTableOperator<OracleTableMappingEntity, OracleFieldMappingEntity>, IDataOperator
     {
-        private string _code = "";
-        private OracleOperatorContext _operatorContext;
-
         /// <summary>
         /// 初始化，读入目标源的策略
         /// </summary>
         public IDataOperator Initialize(string code)
         {
-            _code = code;
-            _operatorContext = new OracleOperatorContext(this) { OperatorCode = _code };
-            Init(code, _operatorContext, MigrationModule.Operator);
+            Init(code, new OracleOperatorContext(this));
             return this;
         }
 
         /// <summary>
-        /// 目标源上下文
+        /// 目标源的连接键
         /// </summary>
-        public OperatorContext OperatorContext
+        protected override string GetDbKey()
         {
-            get { return _operatorContext; }
-        }
-
-        /// <summary>
-        /// 导数：按连接键取连接串，数据放入上下文后执行导数策略
-        /// </summary>
-        public void Excute(object data)
-        {
-            CheckInit();
-            MultOracleOperatorEntity entity = MigrationCommon.GetDal<MultOracleOperatorEntity>().Get(where => where.Code == _code);
-            _operatorContext.ConStr = MigrationCommon.GetConnString(entity.DbKey);
-            _operatorContext.dbKey = entity.DbKey;
-            _operatorContext.Data = data;
-            ExcutePolicys(PolicyType.Operating);
+            return MigrationCommon.GetDal<MultOracleOperatorEntity>().Get(where => where.Code == _code).DbKey;
         }
 
         /// <summary>
@@ -53,29 +31,8 @@ namespace Obmetra.DataEngine7.DataMigration.OracleMigration
         {
             CheckInit();
             MultOracleOperatorEntity entity = MigrationCommon.GetDal<MultOracleOperatorEntity>().Get(where => where.Code == _code, false);
-            TableOperatorArgs args = new TableOperatorArgs
-            {
-                Code = entity.Code,
-                Comment = MigrationCommon.GetDal<OperatorEntity>().Get(where => where.Code == entity.Code).Comment,
-                Type = MigrationType.MultipleOracle,
-                DbKey = entity.DbKey,
-                Policys = PolicyList,
-                Ralation = new Ralation { PrimaryTable = entity.PrimaryTable, PrimaryField = entity.PrimaryField, Details = entity.Ralations }
-            };
-            foreach (OracleTableMappingEntity tableEntity in entity.Tables)
-            {
-                TableMappingInfo table = new TableMappingInfo
-                {
-                    Name = tableEntity.MappingTable,
-                    Comment = tableEntity.TableContent,
-                    MappingTable = tableEntity.TableName,
-                    MappingKey = tableEntity.MappingKey
-                };
-                foreach (OracleFieldMappingEntity field in tableEntity.Fields)
-                    table.Fields.Add(ToInfo(field));
-                args.Tables.Add(table);
-            }
-            return args;
+            Ralation ralation = new Ralation { PrimaryTable = entity.PrimaryTable, PrimaryField = entity.PrimaryField, Details = entity.Ralations };
+            return NewArgs(entity.Code, entity.DbKey, MigrationType.MultipleOracle, ralation, entity.Tables);
         }
 
         /// <summary>
@@ -91,39 +48,11 @@ namespace Obmetra.DataEngine7.DataMigration.OracleMigration
                 PrimaryTable = tableArgs.Ralation.PrimaryTable,
                 PrimaryField = tableArgs.Ralation.PrimaryField
             };
-            List<OracleTableMappingEntity> tables = tableArgs.Tables.Select(table =>
+            InTransaction(db =>
             {
-                string key = Guid.NewGuid().ToString();
-                return new OracleTableMappingEntity
-                {
-                    KeyId = key,
-                    OperatorCode = tableArgs.Code,
-                    MappingTable = table.Name,
-                    TableName = table.MappingTable,
-                    MappingKey = table.MappingKey,
-                    TableContent = table.Comment,
-                    Fields = table.Fields.Select(field => ToEntity(field, key)).ToList()
-                };
-            }).ToList();
-            using (IDbProvider db = MigrationCommon.GetDbProvider())
-            {
-                try
-                {
-                    db.Begin();
-                    db.GetDal<MultOracleOperatorEntity>().Add(entity, false);
-                    db.GetDal<OracleTableMappingEntity>().Add(tables, false);
-                    foreach (OracleTableMappingEntity table in tables)
-                        db.GetDal<OracleFieldMappingEntity>().Add(table.Fields, false);
-                    db.GetDal<RalationDetailEntity>().Add(ToDetails(tableArgs.Ralation, tableArgs.Code), false);
-                    SavePolicys(db, tableArgs.Code, tableArgs.Policys, MigrationModule.Operator);
-                    db.Commit();
-                }
-                catch
-                {
-                    db.Rollback();
-                    throw;
-                }
-            }
+                db.GetDal<MultOracleOperatorEntity>().Add(entity, false);
+                AddTables(db, tableArgs);
+            });
         }
 
         /// <summary>
@@ -132,48 +61,11 @@ namespace Obmetra.DataEngine7.DataMigration.OracleMigration
         public void DeleteOperator()
         {
             CheckInit();
-            using (IDbProvider db = MigrationCommon.GetDbProvider())
+            InTransaction(db =>
             {
-                try
-                {
-                    db.Begin();
-                    foreach (OracleTableMappingEntity table in db.GetQuery<OracleTableMappingEntity>().Where(a => a.OperatorCode == _code))
-                        db.GetDal<OracleFieldMappingEntity>().Delete(where => where.ParentCode == table.KeyId);
-                    db.GetDal<OracleTableMappingEntity>().Delete(where => where.OperatorCode == _code);
-                    db.GetDal<RalationDetailEntity>().Delete(where => where.OperatorCode == _code);
-                    DeletePolicys(db, _code, MigrationModule.Operator);
-                    db.GetDal<MultOracleOperatorEntity>().Delete(where => where.Code == _code);
-                    db.Commit();
-                }
-                catch
-                {
-                    db.Rollback();
-                    throw;
-                }
-            }
-        }
-
-        /// <summary>
-        /// 以新策略替换原有策略
-        /// </summary>
-        public void UpdateOperatorPolicy(IList<IPolicy> policies)
-        {
-            CheckInit();
-            using (IDbProvider db = MigrationCommon.GetDbProvider())
-            {
-                try
-                {
-                    db.Begin();
-                    DeletePolicys(db, _code, MigrationModule.Operator);
-                    SavePolicys(db, _code, policies, MigrationModule.Operator);
-                    db.Commit();
-                }
-                catch
-                {
-                    db.Rollback();
-                    throw;
-                }
-            }
+                DeleteTables(db);
+                db.GetDal<MultOracleOperatorEntity>().Delete(where => where.Code == _code);
+            });
         }
 
         /// <summary>
@@ -182,70 +74,14 @@ namespace Obmetra.DataEngine7.DataMigration.OracleMigration
         public void UpdateOperatorRation(Ralation ralation)
         {
             CheckInit();
-            using (IDbProvider db = MigrationCommon.GetDbProvider())
+            InTransaction(db =>
             {
-                try
-                {
-                    db.Begin();
-                    MultOracleOperatorEntity entity = db.GetDal<MultOracleOperatorEntity>().Get(where => where.Code == _code, false);
-                    entity.PrimaryTable = ralation.PrimaryTable;
-                    entity.PrimaryField = ralation.PrimaryField;
-                    db.GetDal<MultOracleOperatorEntity>().Update(entity);
-                    db.GetDal<RalationDetailEntity>().Delete(where => where.OperatorCode == _code);
-                    db.GetDal<RalationDetailEntity>().Add(ToDetails(ralation, _code), false);
-                    db.Commit();
-                }
-                catch
-                {
-                    db.Rollback();
-                    throw;
-                }
-            }
-        }
-
-        static List<RalationDetailEntity> ToDetails(Ralation ralation, string code)
-        {
-            return ralation.Details.Select(detail => new RalationDetailEntity
-            {
-                KeyId = Guid.NewGuid().ToString(),
-                OperatorCode = code,
-                TableName = detail.TableName,
-                ForeignKey = detail.ForeignKey
-            }).ToList();
-        }
-
-        static FieldMappingInfo ToInfo(OracleFieldMappingEntity field)
-        {
-            return new FieldMappingInfo
-            {
-                FieldName = field.FieldName,
-                MappingField = field.MappingField,
-                Comment = field.Comment,
-                DataType = field.DataType,
-                Length = field.Length,
-                CanNull = field.CanNull,
-                IsAuto = field.IsAuto,
-                HasDefault = field.HasDefault,
-                DefaultValue = field.DefaultValue
-            };
-        }
-
-        static OracleFieldMappingEntity ToEntity(FieldMappingInfo field, string parentCode)
-        {
-            return new OracleFieldMappingEntity
-            {
-                KeyId = Guid.NewGuid().ToString(),
-                ParentCode = parentCode,
-                FieldName = field.FieldName,
-                MappingField = field.MappingField,
-                Comment = field.Comment,
-                DataType = field.DataType,
-                Length = field.Length,
-                CanNull = field.CanNull,
-                IsAuto = field.IsAuto,
-                HasDefault = field.HasDefault,
-                DefaultValue = field.DefaultValue
-            };
+                MultOracleOperatorEntity entity = db.GetDal<MultOracleOperatorEntity>().Get(where => where.Code == _code, false);
+                entity.PrimaryTable = ralation.PrimaryTable;
+                entity.PrimaryField = ralation.PrimaryField;
+                db.GetDal<MultOracleOperatorEntity>().Update(entity);
+                ReplaceDetails(db, ralation);
+            });
         }
     }
 }

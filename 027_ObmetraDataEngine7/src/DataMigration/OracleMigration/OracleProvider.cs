@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Obmetra.DataEngine7.Entity;
 using Obmetra.FrameWork7.Services.Context;
-using Obmetra.FrameWork7.Services.ORM;
 
 namespace Obmetra.DataEngine7.DataMigration.OracleMigration
 {
@@ -78,22 +77,12 @@ namespace Obmetra.DataEngine7.DataMigration.OracleMigration
                 TableContent = oracleArgs.TablePacks[0].Tables[0].Comment,
                 TableName = oracleArgs.TablePacks[0].Tables[0].Name
             };
-            using (IDbProvider db = MigrationCommon.GetDbProvider())
+            InTransaction(db =>
             {
-                try
-                {
-                    db.Begin();
-                    db.GetDal<OracleProviderEntity>().Add(entity, false);
-                    db.GetDal<OracleProviderFieldEntity>().Add(ToFields(oracleArgs), false);
-                    SavePolicys(db, oracleArgs.Code, oracleArgs.Policys, MigrationModule.Provider);
-                    db.Commit();
-                }
-                catch
-                {
-                    db.Rollback();
-                    throw;
-                }
-            }
+                db.GetDal<OracleProviderEntity>().Add(entity, false);
+                db.GetDal<OracleProviderFieldEntity>().Add(ToFields(oracleArgs), false);
+                SavePolicys(db, oracleArgs.Code, oracleArgs.Policys, MigrationModule.Provider);
+            });
         }
 
         /// <summary>
@@ -102,22 +91,12 @@ namespace Obmetra.DataEngine7.DataMigration.OracleMigration
         public void DeleteProvider()
         {
             CheckInit();
-            using (IDbProvider db = MigrationCommon.GetDbProvider())
+            InTransaction(db =>
             {
-                try
-                {
-                    db.Begin();
-                    db.GetDal<OracleProviderFieldEntity>().Delete(where => where.ParentCode == _code);
-                    DeletePolicys(db, _code, MigrationModule.Provider);
-                    db.GetDal<OracleProviderEntity>().Delete(where => where.Code == _code);
-                    db.Commit();
-                }
-                catch
-                {
-                    db.Rollback();
-                    throw;
-                }
-            }
+                db.GetDal<OracleProviderFieldEntity>().Delete(where => where.ParentCode == _code);
+                DeletePolicys(db, _code, MigrationModule.Provider);
+                db.GetDal<OracleProviderEntity>().Delete(where => where.Code == _code);
+            });
         }
 
         /// <summary>
@@ -144,21 +123,11 @@ namespace Obmetra.DataEngine7.DataMigration.OracleMigration
         public void UpdateProviderPolicy(IList<IPolicy> policies)
         {
             CheckInit();
-            using (IDbProvider db = MigrationCommon.GetDbProvider())
+            InTransaction(db =>
             {
-                try
-                {
-                    db.Begin();
-                    DeletePolicys(db, _code, MigrationModule.Provider);
-                    SavePolicys(db, _code, policies, MigrationModule.Provider);
-                    db.Commit();
-                }
-                catch
-                {
-                    db.Rollback();
-                    throw;
-                }
-            }
+                DeletePolicys(db, _code, MigrationModule.Provider);
+                SavePolicys(db, _code, policies, MigrationModule.Provider);
+            });
         }
 
         /// <summary>
@@ -168,21 +137,11 @@ namespace Obmetra.DataEngine7.DataMigration.OracleMigration
         {
             CheckInit();
             List<OracleProviderFieldEntity> fields = ToFields(args as OracleProviderArgs);
-            using (IDbProvider db = MigrationCommon.GetDbProvider())
+            InTransaction(db =>
             {
-                try
-                {
-                    db.Begin();
-                    db.GetDal<OracleProviderFieldEntity>().Delete(where => where.ParentCode == _code);
-                    db.GetDal<OracleProviderFieldEntity>().Add(fields, false);
-                    db.Commit();
-                }
-                catch
-                {
-                    db.Rollback();
-                    throw;
-                }
-            }
+                db.GetDal<OracleProviderFieldEntity>().Delete(where => where.ParentCode == _code);
+                db.GetDal<OracleProviderFieldEntity>().Add(fields, false);
+            });
         }
 
         static TableInfo ToTable(OracleProviderEntity entity)
