@@ -28,7 +28,12 @@ INSERT INTO SysSequenceConfig (ID, SequenceName, LocationId, CurrentValue, Reset
   (1, '11', 1, 0, 2, 4, 'YYMMDD'),
   (2, '14', 0, 0, 2, 4, 'YYMMDD')
   ON DUPLICATE KEY UPDATE SequenceName = VALUES(SequenceName), LocationId = VALUES(LocationId);
--- 系统参数：启用排班（前台的排班界面、预约与排队按医生排班）
+-- 系统参数：启用排班（前台的排班界面、预约与排队按医生排班）；预约日程的起止时间与时间刻度（分钟），
+-- 预约界面按它们画日程（须能解析）
 INSERT INTO GblSetting (KeyNum, SetValue, DescRIBTION)
-SELECT 'IsEnableSchedule', '1', '是否启用排班' FROM DUAL
- WHERE NOT EXISTS (SELECT 1 FROM GblSetting g WHERE g.KeyNum = 'IsEnableSchedule');
+SELECT k, v, d FROM (
+  SELECT 'IsEnableSchedule' AS k, '1' AS v, '是否启用排班' AS d UNION ALL
+  SELECT 'SchedulerBeginTime', '08:00', '预约开始时间' UNION ALL
+  SELECT 'SchedulerEndTime', '18:00', '预约结束时间' UNION ALL
+  SELECT 'SchedulerMinScale', '15', '预约时间刻度（分钟）'
+) s WHERE NOT EXISTS (SELECT 1 FROM GblSetting g WHERE g.KeyNum = s.k);

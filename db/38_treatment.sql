@@ -16,3 +16,10 @@ INSERT INTO GblRoleModule (RoleId, ModuleId)
   SELECT 1, m.ID FROM GblModule m
    WHERE m.ID BETWEEN 620 AND 627
      AND NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = m.ID);
+-- 科室分检的结果录入（FrmInputResult）按“门诊就诊/科室分检/批准维护/维护”判断权限
+INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
+  (1065, 'C1065', '批准维护/维护', 106, '', 2)
+  ON DUPLICATE KEY UPDATE Name = VALUES(Name), ParentId = VALUES(ParentId);
+INSERT INTO GblRoleModule (RoleId, ModuleId)
+  SELECT 1, 1065 FROM DUAL
+   WHERE NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = 1065);

@@ -19,11 +19,13 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
-        /// 保存（视图模型的命令在基础资料加载完成后才创建，点击时取用）
+        /// 保存（视图模型的命令在基础资料加载完成后才创建，未选病人时没有，点击时取用）
         /// </summary>
         private void BtnSave_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as FrmTreatmentViewModelNew).ButtonSaveModifyCommand.Execute(null);
+            FrmTreatmentViewModelNew vm = DataContext as FrmTreatmentViewModelNew;
+            if (vm.ButtonSaveModifyCommand != null)
+                vm.ButtonSaveModifyCommand.Execute(null);
         }
 
         /// <summary>
@@ -31,7 +33,9 @@ namespace AlneDor.Client.OuPatient
         /// </summary>
         private void ubsItemId_KeyDownUpEvent(object sender, EventArgs e)
         {
-            (DataContext as FrmTreatmentViewModelNew).DataGridDoubleClickCommand.Execute(ubsItemId);
+            FrmTreatmentViewModelNew vm = DataContext as FrmTreatmentViewModelNew;
+            if (vm.DataGridDoubleClickCommand != null)
+                vm.DataGridDoubleClickCommand.Execute(ubsItemId);
         }
     }
 }

@@ -19,11 +19,12 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
-        /// 保存（视图模型的命令在基础资料加载完成后才创建，点击时取用）
+        /// 保存（视图模型的命令在基础资料加载完成后才创建，未选病人时没有，点击时取用）
         /// </summary>
         private void BtnSave_Click(object sender, RoutedEventArgs e)
         {
-            vm.ButtonSaveModifyCommand.Execute(null);
+            if (vm.ButtonSaveModifyCommand != null)
+                vm.ButtonSaveModifyCommand.Execute(null);
         }
 
         /// <summary>
@@ -31,7 +32,8 @@ namespace AlneDor.Client.OuPatient
         /// </summary>
         private void BtnTreatmentPackage_Click(object sender, RoutedEventArgs e)
         {
-            vm.OpenTreatmentPaclageCommand.Execute(null);
+            if (vm.OpenTreatmentPaclageCommand != null)
+                vm.OpenTreatmentPaclageCommand.Execute(null);
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace AlneDor.Model.EnumDefine
 {
     /// <summary>
@@ -8,14 +10,17 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 医生修改
         /// </summary>
+        [Description("编辑")]
         DocModify = 1,
         /// <summary>
         /// 医生
         /// </summary>
+        [Description("编辑")]
         Doctor = 2,
         /// <summary>
         /// 治疗
         /// </summary>
+        [Description("编辑")]
         Treatment = 3,
         /// <summary>
         /// 批准维护
@@ -24,6 +29,7 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 未签发
         /// </summary>
+        [Description("编辑")]
         未签发 = 5
     }
 }

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace AlneDor.Model.EnumDefine
 {
     /// <summary>
@@ -8,18 +10,22 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// Accept
         /// </summary>
+        [Description("治疗方案")]
         Accept = 1,
         /// <summary>
         /// Basic
         /// </summary>
+        [Description("门诊就诊")]
         Basic = 2,
         /// <summary>
         /// ModulEdit
         /// </summary>
+        [Description("门诊就诊")]
         ModulEdit = 3,
         /// <summary>
         /// 病历
         /// </summary>
+        [Description("门诊就诊")]
         病历 = 4,
         /// <summary>
         /// 科室分检

@@ -8,7 +8,7 @@ namespace AlneDor.Model.Custom
     [Serializable]
     public class RKBillInfoQry : BaseModel
     {
-        public string BarCode { get; set; }
+        public string BarCode { get; set; } = string.Empty;
 
         public string ItemCode { get; set; }
 

@@ -2420,7 +2420,7 @@ namespace AlneDor.ViewModel.Treatment
         /// <param name="parameter">参数列表</param>
         private void BtnSaveVExecute(object parameter)
         {
-            if (GetIsCanAccessThisModuleReturn(EnumCanAccessFirstModul.Case, EnumCanAccesTwoModul.Basic, EnumAudit.Doctor))
+            if (!GetIsCanAccessThisModuleReturn(EnumCanAccessFirstModul.Case, EnumCanAccesTwoModul.Basic, EnumAudit.Doctor))
             {
                 return;
             }

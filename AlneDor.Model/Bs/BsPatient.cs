@@ -54,9 +54,9 @@ namespace AlneDor.Model
         public string CardNo { get; set; } = string.Empty;
 
         /// <summary>
-        /// 证书
+        /// 证件（默认 1：身份证，同登记界面新建病人）
         /// </summary>
-        public int CertificateId { get; set; }
+        public int CertificateId { get; set; } = 1;
 
         /// <summary>
         /// 说明

@@ -12,17 +12,17 @@ namespace AlneDor.Model
         /// <summary>
         /// Can作废
         /// </summary>
-        public bool CanCancel { get; set; }
+        public bool CanCancel { get; set; } = true;
 
         /// <summary>
         /// 中药处方附加信息
         /// </summary>
-        public OuRecipeChin ChineseHerbChin { get; set; }
+        public OuRecipeChin ChineseHerbChin { get; set; } = new OuRecipeChin();
 
         /// <summary>
         /// 中药明细
         /// </summary>
-        public ObservableCollection<OuRecipeDtl> ChineseHerbDtl { get; set; }
+        public ObservableCollection<OuRecipeDtl> ChineseHerbDtl { get; set; } = new ObservableCollection<OuRecipeDtl>();
 
         /// <summary>
         /// 中药处方

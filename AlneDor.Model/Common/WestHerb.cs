@@ -12,7 +12,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 可作废
         /// </summary>
-        public bool CanCancel { get; set; }
+        public bool CanCancel { get; set; } = true;
 
         /// <summary>
         /// 西药处方
@@ -22,6 +22,6 @@ namespace AlneDor.Model
         /// <summary>
         /// 西药明细
         /// </summary>
-        public ObservableCollection<OuRecipeDtl> WestHerbDtl { get; set; }
+        public ObservableCollection<OuRecipeDtl> WestHerbDtl { get; set; } = new ObservableCollection<OuRecipeDtl>();
     }
 }

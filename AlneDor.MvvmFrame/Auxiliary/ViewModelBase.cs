@@ -479,11 +479,22 @@ namespace AlneDor.MvvmFrame.Auxiliary
         }
 
         /// <summary>
-        /// 当前用户能否使用“一级模块/二级模块/功能”（按枚举项名称）
+        /// 当前用户能否使用“一级模块/二级模块/功能”（按枚举项的模块标题）
         /// </summary>
         public virtual bool GetIsCanAccessThisModuleReturn(AlneDor.Model.EnumDefine.EnumCanAccessFirstModul firstModul, AlneDor.Model.EnumDefine.EnumCanAccesTwoModul twoModul, AlneDor.Model.EnumDefine.EnumAudit audit)
         {
-            return IsCanAccessThisModule(firstModul.ToString(), twoModul.ToString(), audit.ToString());
+            return IsCanAccessThisModule(ModuleTitle(firstModul), ModuleTitle(twoModul), ModuleTitle(audit));
+        }
+
+        /// <summary>
+        /// 枚举项对应的模块标题：有 Description 的取其 Description，否则取项名
+        /// </summary>
+        private static string ModuleTitle(Enum value)
+        {
+            System.Reflection.FieldInfo field = value.GetType().GetField(value.ToString());
+            System.ComponentModel.DescriptionAttribute description = field == null ? null
+                : (System.ComponentModel.DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute));
+            return description == null ? value.ToString() : description.Description;
         }
 
         /// <summary>

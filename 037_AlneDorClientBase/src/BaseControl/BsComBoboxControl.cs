@@ -26,6 +26,8 @@ namespace AlneDor.Client.Base.BaseControl
         /// </summary>
         public event SetFocus SetFocusOn;
 
+        private bool _isLoadPending;
+
         public BsComBoboxControl()
         {
             DisplayMemberPath = "Name";
@@ -99,7 +101,16 @@ namespace AlneDor.Client.Base.BaseControl
         private static void OnQueryChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             BsComBoboxControl control = (BsComBoboxControl)d;
-            if (control.IsLoaded) control.LoadItems();
+            // 表名、条件与参数常先后设置：本次分派结束、都设好后再读取一次
+            if (control.IsLoaded && !control._isLoadPending)
+            {
+                control._isLoadPending = true;
+                control.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    control._isLoadPending = false;
+                    control.LoadItems();
+                }));
+            }
             control.SetGearMenu();
         }
 

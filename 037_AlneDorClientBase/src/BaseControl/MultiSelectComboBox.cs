@@ -22,6 +22,7 @@ namespace AlneDor.Client.Base.BaseControl
         /// 由勾选框改写Text时不再反向同步勾选状态
         /// </summary>
         private bool _isUpdatingText;
+        private bool _isLoadPending;
 
         public MultiSelectComboBox()
         {
@@ -105,7 +106,16 @@ namespace AlneDor.Client.Base.BaseControl
         private static void OnQueryChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             MultiSelectComboBox control = (MultiSelectComboBox)d;
-            if (control.IsLoaded) control.LoadItems();
+            // 条件与参数常先后设置：本次分派结束、两者都设好后再读取一次
+            if (control.IsLoaded && !control._isLoadPending)
+            {
+                control._isLoadPending = true;
+                control.Dispatcher.BeginInvoke(new System.Action(() =>
+                {
+                    control._isLoadPending = false;
+                    control.LoadItems();
+                }));
+            }
         }
 
         private static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

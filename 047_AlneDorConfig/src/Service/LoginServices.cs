@@ -99,6 +99,11 @@ namespace AlneDor.Config.Service
             Global.LocationConfig = location;
             UserProfiles.LocationID = locationId;
             UserProfiles.LocationName = location == null ? string.Empty : location.Name;
+            // 本库的诊所（医院）为医院表的第一行（医院联合体的其他医院在其后加入）
+            BsHospital hospital = DBClientService.GetAllList<BsHospital>().OrderBy(t => t.ID).FirstOrDefault();
+            UserProfiles.HospitalID = hospital == null ? 0 : hospital.ID;
+            UserProfiles.HospitalName = hospital == null ? string.Empty : hospital.Name;
+            UserProfiles.CurHospitalInfo = hospital;
 
             UserProfiles.CurrentAuthority = ToDisplayTree(Proxy.GetTreeClassList(user.RoleId));
             ViewModelBase.ModuleAccessChecker = IsCanAccessModule;

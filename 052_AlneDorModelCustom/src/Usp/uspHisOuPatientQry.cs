@@ -36,7 +36,7 @@ namespace AlneDor.Model.Custom
         public string Habit { get; set; }
         public double Height { get; set; }
         public int HospitalId { get; set; }
-        public string IdCardNo { get; set; }
+        public string IdCardNo { get; set; } = string.Empty;
         public int InvoceID { get; set; }
         public string InvoceNo { get; set; }
         public bool IsBaby { get; set; }
