@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace AlneDor.Client.FrontDesk
@@ -8,11 +9,27 @@ namespace AlneDor.Client.FrontDesk
     public partial class Reciprocalmg_GalveTra
     {
         /// <summary>
+        /// 界面加载：查询回访列表
+        /// </summary>
+        private void uControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            _ViewModel.BtnSearchFollowPatientClickCommand.Execute(null);
+        }
+
+        /// <summary>
         /// 选择回访病人：加载该病人本次就诊的回访记录
         /// </summary>
         private void lbFollowPatient_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             _ViewModel.FollowPatientSelectChangedCommand.Execute((sender as ListBox).SelectedItem);
+        }
+
+        /// <summary>
+        /// 选择就诊记录：加载该次就诊的回访记录
+        /// </summary>
+        private void lbMedicalRecord_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            _ViewModel.SetVisitRecordSelectionChangedCommand.Execute((sender as ListBox).SelectedIndex);
         }
     }
 }

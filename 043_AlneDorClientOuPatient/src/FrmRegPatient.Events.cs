@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using AlneDor.ViewModel.OuPatient;
 
@@ -9,11 +10,24 @@ namespace AlneDor.Client.OuPatient
     public partial class FrmRegPatient
     {
         /// <summary>
-        /// 界面加载：取共用的病人登记视图模型（出生日期失去焦点时按其年龄切换婴儿显示）
+        /// 界面加载：取共用的病人登记视图模型（出生日期失去焦点时按其年龄切换婴儿显示），
+        /// 作为数据上下文并运行其加载命令（没有病人时新建一个空病人）
         /// </summary>
         private void uControl_Loaded(object sender, RoutedEventArgs e)
         {
             _viewmodel = ViewModelManager.Instance.RGViewModel;
+            DataContext = _viewmodel;
+            _viewmodel.OnLoadCommand.Execute(this);
+        }
+
+        /// <summary>
+        /// 出生日期失去焦点：先由视图模型按所选日期算出年龄并写入病人（空病人的最小日期不算），再按年龄切换婴儿显示
+        /// </summary>
+        private void dpkBirthdate_LostFocusJoin(object sender, RoutedEventArgs e)
+        {
+            if (_viewmodel.BirthDate != DateTime.MinValue)
+                _viewmodel.BirthDateSelectionChangedCommand.Execute(null);
+            dpkBirthdate_LostFocus(sender, e);
         }
     }
 }

@@ -16,10 +16,9 @@ namespace AlneDor.Client.SystemMaintenance
     {
 
         /// <summary>
-        /// This screen creates its own FrmDictionaryMaintainViewModel instance and shares no state
-        /// with the one the dictionary screen creates.
+        /// 调整收费价格的视图模型（每次打开新建一个）
         /// </summary>
-        private FrmDictionaryMaintainViewModel _vm;
+        private FrmPriceMaintainViewModel _vm;
         #region 加载窗体
 
         /// <summary>
@@ -28,7 +27,7 @@ namespace AlneDor.Client.SystemMaintenance
         public FrmPriceMaintain()
         {
             InitializeComponent();
-            _vm = new FrmDictionaryMaintainViewModel();
+            _vm = new FrmPriceMaintainViewModel();
             this.DataContext = _vm;
         }
         #endregion

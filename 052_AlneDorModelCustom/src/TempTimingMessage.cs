@@ -10,6 +10,6 @@ namespace AlneDor.Model.Custom
     {
         public bool IsSelectSend { get; set; }
 
-        public TimingMessage TimingMessage { get; set; }
+        public TimingMessage TimingMessage { get; set; } = new TimingMessage();
     }
 }

@@ -25,8 +25,7 @@ namespace AlneDor.ViewModel.OuPatient
         #region 变量
 
         /// <summary>
-        /// These two loaders are never assigned in this class, so BeginInvoke on them throws
-        /// NullReferenceException unless they are set before LoadData or a refresh message runs.
+        /// 后台读取提醒人与事务的委托（Init 中设置）
         /// </summary>
         private Func<List<BsUser>> bsUserLoader;
         private Func<List<MyAffairs>> myAffairsLoader;
@@ -439,6 +438,9 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private void Init()
         {
+            // 事务：当前用户所选日期的事务；提醒人：启用的用户
+            myAffairsLoader = () => AlneDor.Config.Business.OuPatientBusiness.GetLstMyAffairsByDateAndOperID(UserProfiles.UserID, SelectedYMD, SelectedYMD);
+            bsUserLoader = () => AlneDor.Config.Service.DBClientService.GetList<BsUser>("IsActive", new object[0]);
             #region 命令绑定
             UserControlLoadedCommand = new ViewModelCommand((parameter) =>
             {

@@ -42,15 +42,16 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 回访列表：回访日期在 [beginDate, endDate] 当天内，followStatus 为“所有回访”（3）时不限状态，followType 为“所有回访”（2）时不限类型，
+        /// 回访列表：回访日期在 [beginDate, endDate] 当天内，followStatus 为“所有回访”（3）或界面的“全部”、空白项（-1、-2）时不限状态，
+        /// followType 为“所有回访”（2）或界面的“全部”（0）时不限类型，
         /// patName 为姓名的一部分，LocationID 非 0 时只要该诊室就诊的
         /// </summary>
         public List<uspFollowPatient> GetFollowPatientList(DateTime beginDate, DateTime endDate, int followStatus, int followType, string patName, int LocationID)
         {
             DateTime begin = beginDate.Date;
             DateTime end = endDate.Date.AddDays(1);
-            bool allStatus = followStatus == (int)EnumFollowStatus.所有回访;
-            bool allType = followType == (int)EnumFollowType.所有回访;
+            bool allStatus = followStatus == (int)EnumFollowStatus.所有回访 || followStatus < 0;
+            bool allType = followType == (int)EnumFollowType.所有回访 || followType == 0;
             patName = (patName ?? "").Trim();
             var follows = _db.DataRepository.GetQueryable<FollowPatient>()
                 .Where(t => t.FollowTime >= begin && t.FollowTime < end && (allStatus || t.FollowStatus == followStatus) && (allType || t.FollowType == followType));

@@ -236,7 +236,8 @@ namespace AlneDor.Tests.OuClinic
             FollowPatient follow = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other, FollowContent = "术后回访" });
 
             Assert.Equal(follow.ID, clinic.GetNoFollowPatientList(s.Doctor.ID).Single().ID);
-            uspFollowPatient listed = business.GetFollowPatientList(DateTime.Today, DateTime.Today, (int)EnumFollowStatus.所有回访, (int)EnumFollowType.所有回访, "", s.Location.ID).Single(t => t.ID == follow.ID);
+            // 回访管理界面的默认条件：状态与类型都为“--全部--”（-1、0）
+            uspFollowPatient listed = business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, "", s.Location.ID).Single(t => t.ID == follow.ID);
             Assert.Equal(s.Patient.Name, listed.PatientName);
             Assert.Equal(s.Doctor.ID, listed.DoctorID);
             Assert.Single(business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID));
