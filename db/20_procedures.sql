@@ -39,4 +39,28 @@ BEGIN
     CLOSE batches;
 END //
 
+-- 流水号（055/060 的 GenernateSequenceNo* 以 "begin 过程名(参数 => :参数, ..., cv_1 => :cv_1); end;" 调用）：
+-- 取序号类型的规则（SysSequenceConfig，科室的规则先于通用的 LocationId 0），当前值加一存回，
+-- 返回一行一列：前缀 + 动态内容 + 今天的日期（DateFormat 中 YYYY、YY、MM、DD） + 当前值（不足 SequenceLen 位左补 0）；
+-- 没有规则时返回空值
+CREATE OR REPLACE PROCEDURE GETSEQUENCEBYLoactionID(IN v_sequencename VARCHAR(50), IN v_dynamiccontent VARCHAR(200), IN v_locationid INT, OUT cv_1 INT)
+BEGIN
+    DECLARE v_id INT;
+    DECLARE v_value VARCHAR(20);
+    SET v_id = (SELECT ID FROM SysSequenceConfig
+                 WHERE SequenceName = v_sequencename AND LocationId IN (v_locationid, 0)
+                 ORDER BY LocationId DESC, ID LIMIT 1);
+    UPDATE SysSequenceConfig SET CurrentValue = CurrentValue + 1 WHERE ID = v_id;
+    SELECT CONCAT(IFNULL(Prefix, ''), IFNULL(v_dynamiccontent, ''),
+                  DATE_FORMAT(NOW(), REPLACE(REPLACE(REPLACE(REPLACE(IFNULL(DateFormat, ''), 'YYYY', '%Y'), 'YY', '%y'), 'MM', '%m'), 'DD', '%d')),
+                  IF(LENGTH(CurrentValue) >= SequenceLen, CurrentValue, LPAD(CurrentValue, SequenceLen, '0'))) AS SequenceNo
+      FROM (SELECT 1 AS k) one LEFT JOIN SysSequenceConfig c ON c.ID = v_id;
+END //
+
+CREATE OR REPLACE PROCEDURE getsequence(IN v_sequencename VARCHAR(50), IN v_dynamiccontent VARCHAR(200), OUT cv_1 INT)
+BEGIN CALL GETSEQUENCEBYLoactionID(v_sequencename, v_dynamiccontent, 0, cv_1); END //
+
+CREATE OR REPLACE PROCEDURE getbillsequence(IN v_sequencename VARCHAR(50), IN v_dynamiccontent VARCHAR(200), OUT cv_1 INT)
+BEGIN CALL GETSEQUENCEBYLoactionID(v_sequencename, v_dynamiccontent, 0, cv_1); END //
+
 DELIMITER ;

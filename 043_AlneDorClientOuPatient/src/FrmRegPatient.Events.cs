@@ -1,5 +1,7 @@
 using System;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
 using AlneDor.ViewModel.OuPatient;
 
 namespace AlneDor.Client.OuPatient
@@ -28,6 +30,22 @@ namespace AlneDor.Client.OuPatient
             if (_viewmodel.BirthDate != DateTime.MinValue)
                 _viewmodel.BirthDateSelectionChangedCommand.Execute(null);
             dpkBirthdate_LostFocus(sender, e);
+        }
+
+        /// <summary>
+        /// 出生日期改变（含输入身份证号后由视图模型带出的日期）：所选日期写回视图模型之后，由视图模型写入病人，
+        /// 保存时按病人的出生日期核对身份证号
+        /// </summary>
+        private void dpkBirthdate_SelectedDateChangedJoin(object sender, SelectionChangedEventArgs e)
+        {
+            dpkBirthdate_SelectedDateChanged(sender, e);
+            if (_viewmodel == null)
+                return;
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (_viewmodel.BirthDate != DateTime.MinValue)
+                    _viewmodel.BirthDateSelectionChangedCommand.Execute(null);
+            }), DispatcherPriority.Normal);
         }
     }
 }

@@ -629,7 +629,7 @@ namespace AlneDor.Services.OuSystem
 
                     if (lstOuDrugDistribute.Count > 0)
                     {
-                        lstOuDrugDistribute.ForEach(t=>AddModel(t));
+                        lstOuDrugDistribute.ForEach(t => { t.InvoId = BalanceInfo.ouinvoice.ID; t.InvoNo = BalanceInfo.ouinvoice.InvoNo; t.ExecDeptId = BalanceInfo.ouinvoice.LocationId; AddModel(t); });
                     }
 
                 };

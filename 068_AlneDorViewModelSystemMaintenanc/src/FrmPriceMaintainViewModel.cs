@@ -135,9 +135,9 @@ namespace AlneDor.ViewModel.SystemMaintenance
             bool hadFilterSelectedItem = false;
             foreach (var item in bsItemObservableCollection)
             {
-                // Only ticked items whose LocationId equals the current location are moved. Any
-                // other ticked item stays in the pickable list and triggers the notice below.
-                if (item.LocationId == UserProfiles.LocationID)
+                // Only ticked items from another location are moved (BtnSaveClickExecute sends
+                // those). An item of the current location stays and triggers the notice below.
+                if (item.LocationId != UserProfiles.LocationID)
                 {
 
 

@@ -363,12 +363,12 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 就诊记录查询：挂号时间在条件时段内，按姓名、电话、卡号、医生与诊室；不能查看隐私病情的去掉隐私病人
+        /// 就诊记录查询：挂号时间在条件时段内（截止日当天整天），按姓名、电话、卡号、医生与诊室；不能查看隐私病情的去掉隐私病人
         /// </summary>
         public List<UspOuHosInfoQry> GetVisitRecordList(PMPatientQuery pmPatientQuery, bool canSeeIllness)
         {
             DateTime start = pmPatientQuery.StartTime;
-            DateTime end = pmPatientQuery.EndTime == DateTime.MinValue ? DateTime.MaxValue : pmPatientQuery.EndTime;
+            DateTime end = pmPatientQuery.EndTime == DateTime.MinValue ? DateTime.MaxValue : pmPatientQuery.EndTime.Date.AddDays(1);
             string name = (pmPatientQuery.Name ?? "").Trim();
             string phone = (pmPatientQuery.Phone ?? "").Trim();
             string cardNo = (pmPatientQuery.CardNo ?? "").Trim();
@@ -376,7 +376,7 @@ namespace AlneDor.Business.OuSystem
             int locationId = pmPatientQuery.LocationId;
             var rows = (from h in _db.DataRepository.GetQueryable<OuHosInfo>()
                         join p in _db.DataRepository.GetQueryable<BsPatient>() on h.PatId equals p.ID
-                        where !h.IsHide && h.IsCancel == 0 && h.RegTime >= start && h.RegTime <= end
+                        where !h.IsHide && h.IsCancel == 0 && h.RegTime >= start && h.RegTime < end
                             && (name == "" || p.Name.Contains(name)) && (phone == "" || p.Mobile == phone) && (cardNo == "" || p.CardNo == cardNo)
                             && (doctorId == 0 || h.DoctorId == doctorId) && (locationId == 0 || h.RegDept == locationId)
                             && (canSeeIllness || !p.IsHideIllness)

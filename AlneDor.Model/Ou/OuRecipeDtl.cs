@@ -65,9 +65,9 @@ namespace AlneDor.Model
         public DateTime BirthDate { get; set; }
 
         /// <summary>
-        /// Can修改
+        /// 可修改（新开的明细可修改）
         /// </summary>
-        public bool CanModify { get; set; }
+        public bool CanModify { get; set; } = true;
 
         /// <summary>
         /// 卡号

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using AlneDor.Config.Service;
 using AlneDor.Model;
@@ -30,6 +31,20 @@ namespace AlneDor.Tests.FrontDesk
             Assert.Equal(4, saved.SequenceLen);
             Assert.Equal("YYMMDD", saved.DateFormat);
             Assert.Equal(0, saved.CurrentValue);
+        }
+
+        [Fact]
+        public void NumbersFollowTheirRuleAndDoNotRepeat()
+        {
+            string name = OuChargeData.NewNo();
+            OuChargeData.Db.Add(new SysSequenceConfig { SequenceName = name, LocationId = 0, CurrentValue = 0, SequenceLen = 4, DateFormat = "YYMMDD", Prefix = "F" });
+
+            // 收费取发票号的调用（发票号视图模型按系统序号生成）
+            string first = CommonServices.GenernateSequenceNo(name, "");
+            string second = CommonServices.GenernateSequenceNo(name, "");
+
+            Assert.Equal("F" + DateTime.Today.ToString("yyMMdd") + "0001", first);
+            Assert.Equal("F" + DateTime.Today.ToString("yyMMdd") + "0002", second);
         }
 
         [Fact]

@@ -41,6 +41,25 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void ChargingAChineseMedicineRecipeQueuesItForTheClinicsPharmacyWithItsInvoice()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            OuHosInfo visit = NewVisit(NewPatient(), locationId);
+            OuRecipe recipe = NewRecipe(visit, 4);
+            NewRecipeDtl(recipe, NewItem(1, 6), 1);
+            OuInvoice invoice = NewInvoice(visit, locationId);
+
+            ReturnValue rv = proxy.SaveCharge(NewBalance(invoice, proxy.GetHisOuPatientByMzRegID(visit.ID), proxy.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 6));
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            // 药房发药界面按本诊所列出待发药的处方，按单据发药
+            OuDrugDistribute queued = new ProxyFor_IServicesOuPatient().GetDrugDistributeAll(System.DateTime.Now, System.DateTime.Now, locationId).NoOuDrugDistribute.Single();
+            Assert.Equal(recipe.ID, queued.RecipeId);
+            Assert.Equal((int)rv.Returns, queued.InvoId);
+            Assert.Equal(invoice.InvoNo, queued.InvoNo);
+        }
+
+        [Fact]
         public void AnInvoiceNumberAlreadyUsedIsRefused()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);

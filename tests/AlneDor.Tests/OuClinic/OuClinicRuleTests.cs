@@ -46,6 +46,16 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void VisitRecordSearchOverTodayFindsTodaysVisits()
+        {
+            OuHosInfo visit = s.NewVisit(s.NewPatient(), DateTime.Now);
+            // 回访管理“病历记录”的默认条件：今天到今天
+            var query = new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID };
+
+            Assert.Contains(business.GetVisitRecordList(query, true), t => t.ID == visit.ID);
+        }
+
+        [Fact]
         public void AnotherDoctorTakingTheVisitGetsTheFeesOfHisRegistrationType()
         {
             BsUser other = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = "接诊医生", IsActive = true, IsRecipe = true, RegTypeId = 7 });
