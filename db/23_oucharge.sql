@@ -19,4 +19,16 @@ BEGIN
      ORDER BY w.OrderBy, w.ID;
 END //
 
+-- 收费生成待发药记录时，为其单据建药房的发药单据（单据与明细以发票 ID 为键，药房为执行科室的第一个启用的库房；
+-- 发药 DealOuDrugDistribute 按发票 ID 读二者，库房与诊室的药房相同时不做调拨兑换）
+CREATE OR REPLACE TRIGGER trgOuDrugDistributeInst AFTER INSERT ON OuDrugDistribute FOR EACH ROW
+BEGIN
+    DECLARE v_house INT;
+    IF NEW.InvoId > 0 AND NOT EXISTS (SELECT 1 FROM OulInstInvoice WHERE ID = NEW.InvoId) THEN
+        SET v_house = IFNULL((SELECT ID FROM BsHouse WHERE LocationID = NEW.ExecDeptId AND IsActive ORDER BY ID LIMIT 1), 0);
+        INSERT INTO OulInstInvoice (ID, HouId, IsDistributed, OpRate, RgRtPresTag) VALUES (NEW.InvoId, v_house, 0, '0', '0');
+        INSERT INTO OulInstDetails (ID, HouId) VALUES (NEW.InvoId, v_house);
+    END IF;
+END //
+
 DELIMITER ;

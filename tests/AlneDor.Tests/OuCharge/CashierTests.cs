@@ -41,9 +41,10 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
-        public void ChargingAChineseMedicineRecipeQueuesItForTheClinicsPharmacyWithItsInvoice()
+        public void AChargedChineseMedicineRecipeIsQueuedForTheClinicsPharmacyAndDispensed()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            Db.Add(new BsHouse { Code = NewNo(), Name = NewNo(), LocationID = locationId, IsActive = true });
             OuHosInfo visit = NewVisit(NewPatient(), locationId);
             OuRecipe recipe = NewRecipe(visit, 4);
             NewRecipeDtl(recipe, NewItem(1, 6), 1);
@@ -57,6 +58,10 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(recipe.ID, queued.RecipeId);
             Assert.Equal((int)rv.Returns, queued.InvoId);
             Assert.Equal(invoice.InvoNo, queued.InvoNo);
+
+            ProxyFor_IServicesOuPatient ouPatient = new ProxyFor_IServicesOuPatient();
+            Assert.Equal(0, ouPatient.DealOuDrugDistribute(true, new List<OuDrugDistribute> { queued }, 1, locationId).ErrorCode);
+            Assert.True(ouPatient.GetDrugDistributeAll(System.DateTime.Now, System.DateTime.Now, locationId).OuDrugDistribute.Single().IsDistributed);
         }
 
         [Fact]
