@@ -167,6 +167,16 @@ namespace AlneDor.Config.Service
             return Proxy.GetBsItemPriceQry(locid);
         }
 
+        public static PMInitBsItemComboBox InitBsItemComboBox()
+        {
+            return Proxy.InitBsItemComboBox();
+        }
+
+        public static List<BsItemDrug> GetBsItemDrugQry(int itemId)
+        {
+            return Proxy.GetBsItemDrugQry(itemId);
+        }
+
         public static ReturnValue SaveSelectedLocationItem(List<BsItem> selectedItemPriceQry, int userID, int locationID)
         {
             return Proxy.SaveSelectedLocationItem(selectedItemPriceQry, userID, locationID);
