@@ -10,10 +10,12 @@ namespace AlneDor.Client.FrontDesk
     /// </summary>
     public partial class DistributeMedicine : UserControl
     {
+        private readonly DistributeMedicineViewModel _vm;
+
         public DistributeMedicine()
         {
             InitializeComponent();
-            this.DataContext = new DistributeMedicineViewModel();
+            this.DataContext = _vm = new DistributeMedicineViewModel();
         }
 
         /// <summary>
@@ -21,7 +23,7 @@ namespace AlneDor.Client.FrontDesk
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            (this.DataContext as DistributeMedicineViewModel).SearchCommand.Execute(null);
+            _vm.SearchCommand.Execute(null);
         }
 
         /// <summary>
@@ -29,7 +31,7 @@ namespace AlneDor.Client.FrontDesk
         /// </summary>
         private void dpStartDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            (this.DataContext as DistributeMedicineViewModel).SelectedStartDateChangedCommand.Execute(null);
+            _vm.SelectedStartDateChangedCommand.Execute(null);
         }
 
         /// <summary>
@@ -37,7 +39,7 @@ namespace AlneDor.Client.FrontDesk
         /// </summary>
         private void dpEndDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            (this.DataContext as DistributeMedicineViewModel).SelectedEndDateChangedCommand.Execute(null);
+            _vm.SelectedEndDateChangedCommand.Execute(null);
         }
 
         /// <summary>
@@ -45,7 +47,7 @@ namespace AlneDor.Client.FrontDesk
         /// </summary>
         private void dgNoDistribute_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            (this.DataContext as DistributeMedicineViewModel).GetDetailsCommand.Execute(dgNoDistribute.SelectedItem);
+            _vm.GetDetailsCommand.Execute(dgNoDistribute.SelectedItem);
         }
 
         private void btnBack_Click(object sender, RoutedEventArgs e)

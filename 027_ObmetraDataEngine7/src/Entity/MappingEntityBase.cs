@@ -30,12 +30,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<TField> Fields
         {
-            get
-            {
-                if (_fields == null)
-                    _fields = MigrationCommon.GetDbProvider().GetQuery<TField>().Where(a => a.ParentCode == this.Code).ToList();
-                return _fields;
-            }
+            get { return _fields ??= MigrationCommon.GetDbProvider().GetQuery<TField>().Where(a => a.ParentCode == this.Code).ToList(); }
             set { _fields = value; }
         }
     }
@@ -65,12 +60,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<TField> Fields
         {
-            get
-            {
-                if (_fields == null)
-                    _fields = MigrationCommon.GetDbProvider().GetQuery<TField>().Where(a => a.ParentCode == this.KeyId).ToList();
-                return _fields;
-            }
+            get { return _fields ??= MigrationCommon.GetDbProvider().GetQuery<TField>().Where(a => a.ParentCode == this.KeyId).ToList(); }
             set { _fields = value; }
         }
     }

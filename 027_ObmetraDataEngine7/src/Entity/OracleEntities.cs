@@ -30,12 +30,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<OracleProviderFieldEntity> Fields
         {
-            get
-            {
-                if (_fields == null)
-                    _fields = MigrationCommon.GetDbProvider().GetQuery<OracleProviderFieldEntity>().Where(a => a.ParentCode == this.Code).ToList();
-                return _fields;
-            }
+            get { return _fields ??= MigrationCommon.GetDbProvider().GetQuery<OracleProviderFieldEntity>().Where(a => a.ParentCode == this.Code).ToList(); }
             set { _fields = value; }
         }
     }
@@ -85,12 +80,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<MultOracleProviderPackEntity> Packs
         {
-            get
-            {
-                if (_packs == null)
-                    _packs = MigrationCommon.GetDbProvider().GetQuery<MultOracleProviderPackEntity>().Where(a => a.Code == this.Code).ToList();
-                return _packs;
-            }
+            get { return _packs ??= MigrationCommon.GetDbProvider().GetQuery<MultOracleProviderPackEntity>().Where(a => a.Code == this.Code).ToList(); }
             set { _packs = value; }
         }
     }
@@ -115,12 +105,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<MultOracleProviderTableEntity> Tables
         {
-            get
-            {
-                if (_tables == null)
-                    _tables = MigrationCommon.GetDbProvider().GetQuery<MultOracleProviderTableEntity>().Where(a => a.PackId == this.PackId).OrderBy(a => a.Sequence).ToList();
-                return _tables;
-            }
+            get { return _tables ??= MigrationCommon.GetDbProvider().GetQuery<MultOracleProviderTableEntity>().Where(a => a.PackId == this.PackId).OrderBy(a => a.Sequence).ToList(); }
             set { _tables = value; }
         }
     }
@@ -152,12 +137,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<OracleProviderFieldEntity> Fields
         {
-            get
-            {
-                if (_fields == null)
-                    _fields = MigrationCommon.GetDbProvider().GetQuery<OracleProviderFieldEntity>().Where(a => a.ParentCode == this.KeyId).ToList();
-                return _fields;
-            }
+            get { return _fields ??= MigrationCommon.GetDbProvider().GetQuery<OracleProviderFieldEntity>().Where(a => a.ParentCode == this.KeyId).ToList(); }
             set { _fields = value; }
         }
     }
@@ -208,12 +188,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<OracleTableMappingEntity> Tables
         {
-            get
-            {
-                if (_tables == null)
-                    _tables = MigrationCommon.GetDbProvider().GetQuery<OracleTableMappingEntity>().Where(a => a.OperatorCode == this.Code).ToList();
-                return _tables;
-            }
+            get { return _tables ??= MigrationCommon.GetDbProvider().GetQuery<OracleTableMappingEntity>().Where(a => a.OperatorCode == this.Code).ToList(); }
             set { _tables = value; }
         }
 
@@ -224,12 +199,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<RalationDetailEntity> Ralations
         {
-            get
-            {
-                if (_ralations == null)
-                    _ralations = MigrationCommon.GetDbProvider().GetQuery<RalationDetailEntity>().Where(a => a.OperatorCode == this.Code).ToList();
-                return _ralations;
-            }
+            get { return _ralations ??= MigrationCommon.GetDbProvider().GetQuery<RalationDetailEntity>().Where(a => a.OperatorCode == this.Code).ToList(); }
             set { _ralations = value; }
         }
     }

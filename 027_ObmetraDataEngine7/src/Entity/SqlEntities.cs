@@ -30,12 +30,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<SqlProviderFieldEntity> Fields
         {
-            get
-            {
-                if (_fields == null)
-                    _fields = MigrationCommon.GetDbProvider().GetQuery<SqlProviderFieldEntity>().Where(a => a.ParentCode == this.Code).ToList();
-                return _fields;
-            }
+            get { return _fields ??= MigrationCommon.GetDbProvider().GetQuery<SqlProviderFieldEntity>().Where(a => a.ParentCode == this.Code).ToList(); }
             set { _fields = value; }
         }
     }
@@ -87,12 +82,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<MultSqlProviderPackEntity> Packs
         {
-            get
-            {
-                if (_packs == null)
-                    _packs = MigrationCommon.GetDbProvider().GetQuery<MultSqlProviderPackEntity>().Where(a => a.Code == this.Code).ToList();
-                return _packs;
-            }
+            get { return _packs ??= MigrationCommon.GetDbProvider().GetQuery<MultSqlProviderPackEntity>().Where(a => a.Code == this.Code).ToList(); }
             set { _packs = value; }
         }
     }
@@ -117,12 +107,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<MultSqlProviderTableEntity> Tables
         {
-            get
-            {
-                if (_tables == null)
-                    _tables = MigrationCommon.GetDbProvider().GetQuery<MultSqlProviderTableEntity>().Where(a => a.PackId == this.PackId).OrderBy(a => a.Sequence).ToList();
-                return _tables;
-            }
+            get { return _tables ??= MigrationCommon.GetDbProvider().GetQuery<MultSqlProviderTableEntity>().Where(a => a.PackId == this.PackId).OrderBy(a => a.Sequence).ToList(); }
             set { _tables = value; }
         }
     }
@@ -154,12 +139,7 @@ namespace Obmetra.DataEngine7.Entity
         /// </summary>
         public IList<SqlProviderFieldEntity> Fields
         {
-            get
-            {
-                if (_fields == null)
-                    _fields = MigrationCommon.GetDbProvider().GetQuery<SqlProviderFieldEntity>().Where(a => a.ParentCode == this.KeyId).ToList();
-                return _fields;
-            }
+            get { return _fields ??= MigrationCommon.GetDbProvider().GetQuery<SqlProviderFieldEntity>().Where(a => a.ParentCode == this.KeyId).ToList(); }
             set { _fields = value; }
         }
     }
