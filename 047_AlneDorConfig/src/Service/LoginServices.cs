@@ -97,6 +97,13 @@ namespace AlneDor.Config.Service
 
             BsLocation location = DBClientService.GetModelByID<BsLocation>(locationId);
             Global.LocationConfig = location;
+            // 代码表（数据字典，类型编码见 db/47_code_tables.sql）
+            Global.LstCheckType = ItemMaster.GetItemContants("0008", false);
+            Global.LstUserangeForTj = ItemMaster.GetItemContants("0009", false);
+            Global.LstSexForTj = ItemMaster.GetItemContants("0010", false);
+            Global.LstFlagType = ItemMaster.GetItemContants("0011", false);
+            Global.LstAttachType = ItemMaster.GetItemContants("0012", false);
+            Global.LstOverType = ItemMaster.GetItemContants("0013", false);
             UserProfiles.LocationID = locationId;
             UserProfiles.LocationName = location == null ? string.Empty : location.Name;
             // 本库的诊所（医院）为医院表的第一行（医院联合体的其他医院在其后加入）
