@@ -2997,6 +2997,7 @@ CREATE TABLE IF NOT EXISTS `SysSequenceConfig` (
   `SequenceLen` int NOT NULL DEFAULT 0,
   `SequenceName` mediumtext NULL,
   `LocationId` int NOT NULL DEFAULT 0,
+  `LastTime` datetime NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `TimingMessage` (

@@ -27,5 +27,10 @@ namespace AlneDor.Model
         /// 科室
         /// </summary>
         public int LocationId { get; set; }
+
+        /// <summary>
+        /// 最后取号时间（按 ResetType 重置序号用）
+        /// </summary>
+        public DateTime? LastTime { get; set; }
     }
 }

@@ -48,6 +48,16 @@ namespace AlneDor.Tests.FrontDesk
         }
 
         [Fact]
+        public void ADailyNumberRestartsAtOneWhenTheLastWasGivenOnAnEarlierDay()
+        {
+            string name = OuChargeData.NewNo();
+            OuChargeData.Db.Add(new SysSequenceConfig { SequenceName = name, LocationId = 0, CurrentValue = 41, ResetType = 3, SequenceLen = 4, LastTime = DateTime.Now.AddDays(-1) });
+
+            Assert.Equal("0001", CommonServices.GenernateSequenceNo(name, ""));
+            Assert.Equal("0002", CommonServices.GenernateSequenceNo(name, ""));
+        }
+
+        [Fact]
         public void TheSeededClinicHasACardNumberRuleAndThereIsAnInvoiceNumberRule()
         {
             Assert.NotNull(DBClientService.GetList<SysSequenceConfig>("SequenceName = @0 and LocationId=@1", new object[] { "11", 1 }).FirstOrDefault());
