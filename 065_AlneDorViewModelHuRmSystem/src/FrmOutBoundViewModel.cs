@@ -147,7 +147,7 @@ namespace AlneDor.ViewModel.HuRmSystem
 
 
 
-        private IEventAggregator SelfEventAggregator = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.HuRmSystem.HuRmBillViewModel<HuOut, HuOutDtl, CKBillInfoQry>");
+        private IEventAggregator SelfEventAggregator = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.HuRmSystem.HuRmBillViewModel<Tmain, Tdetail, TBillQuery>");
         /// <summary>
         /// 构造函数
         /// </summary>

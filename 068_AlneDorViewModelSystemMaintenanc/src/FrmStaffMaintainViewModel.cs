@@ -996,8 +996,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
         /// </summary>
         private void BtnSetClickExecute()
         {
-            this.SelfEventAggregator.Publish(GblRoleList.Find(t => t.ID == SelectedUser.RoleId), typeof(FrmJurisdictionSetViewModel));
             LayoutDisplayContent = RoleModuleTreeHelper.SelectFrameworkElement("AlneDor.Client.SystemMaintenance.FrmJurisdictionSet");
+            this.SelfEventAggregator.Publish(GblRoleList.Find(t => t.ID == SelectedUser.RoleId), typeof(FrmJurisdictionSetViewModel));
         }
 
         /// <summary>

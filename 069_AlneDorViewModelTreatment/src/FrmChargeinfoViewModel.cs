@@ -697,7 +697,7 @@ namespace AlneDor.ViewModel.Treatment
             //重新加载列表
             UserControlLoadedExecute(null);
 
-            EventAggregatorInstance.Publish<string>("", "DcindexViewModel-刷新患者");
+            EventAggregatorInstance.Publish<string>("", "DcindexViewModel-刷新病人");
             //通知刷新患者缓存
             EventAggregatorInstance.Publish<int>(CurrentPatient.ID, "P2P通知刷新--新建患者刷新缓存-Send");
             _isSave = true;

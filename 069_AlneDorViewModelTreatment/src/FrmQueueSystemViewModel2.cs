@@ -453,7 +453,7 @@ namespace AlneDor.ViewModel.Treatment
              
             });
 
-            EventAggregatorInstance.Subscribe<int>(this, "删除被叫号患者", mzregID =>
+            EventAggregatorInstance.Subscribe<int>(this, "删除被叫号病人", mzregID =>
             {
                 VoiceMzregID = mzregID;
                 DtlVoicePatient(mzregID);
