@@ -176,6 +176,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 this.SelectCollectPat = pat;
             });
+            AggregateMediator.Instance.GetEventAggregator(typeof(FrmPatientAllInfoViewModel)).Subscribe<CollectPat>(this, pat => this.SelectCollectPat = pat);//病人详情“历史病历”页
         }
         #endregion 命令
         #region 属性

@@ -358,6 +358,7 @@ namespace AlneDor.ViewModel.OuPatient
                 UseRangeList = Config.Global.LstUserangeForTj;
                 // GetItems is called last because it relies on the cached lists loaded above.
                 GetItems();
+                SetItems = GetItems;//此后切换新、复诊，项目类型或性别时重新加载项目
             }
             catch (Exception Ex)
             {
