@@ -3050,6 +3050,7 @@ CREATE TABLE IF NOT EXISTS `TjItemAssessment` (
 CREATE TABLE IF NOT EXISTS `TjItemInterface` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `ItemInterface` mediumtext NULL,
+  `Plan` int NOT NULL DEFAULT 0,
   `TjItemCode` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
@@ -3139,6 +3140,7 @@ CREATE TABLE IF NOT EXISTS `TjResultImage` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `Image` longblob NULL,
   `ImgName` mediumtext NULL,
+  `MzRegId` int NOT NULL DEFAULT 0,
   `OuRecipeDtlID` int NOT NULL DEFAULT 0,
   `PatID` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
@@ -3390,6 +3392,7 @@ CREATE TABLE IF NOT EXISTS `ToothImage` (
   `ImageDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `ImageTypePath` mediumtext NULL,
   `ImgName` mediumtext NULL,
+  `MzRegId` int NOT NULL DEFAULT 0,
   `PatId` int NOT NULL DEFAULT 0,
   `TjCode` mediumtext NULL,
   `TjLocationId` int NOT NULL DEFAULT 0,

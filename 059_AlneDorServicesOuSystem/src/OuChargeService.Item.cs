@@ -302,15 +302,17 @@ namespace AlneDor.Services.OuSystem
                 BsTjItem tjItem = GetModelByID<BsTjItem>(code);
                 string tjCode = tjItem == null ? null : tjItem.Code;
                 string imageCode = code.ToString();
-                int patId = lstTjRecord.Select(t => t.PatID).FirstOrDefault();
                 Commit(() =>
                 {
                     Delete<TjItemRecord>(t => t.MzRegId == mzregid && (t.TjCode == tjCode || t.ZuHeCode == tjCode), false);
-                    Delete<ToothImage>(t => t.PatId == patId && t.TjCode == imageCode, false);
+                    Delete<ToothImage>(t => t.MzRegId == mzregid && t.TjCode == imageCode, false);
                     lstTjRecord.ForEach(t => { t.MzRegId = mzregid; t.ID = 0; });
                     Save(lstTjRecord, false);
                     if (lstImages != null)
+                    {
+                        lstImages.ForEach(t => t.MzRegId = mzregid);
                         Save(lstImages, false);
+                    }
                 });
                 rv.ErrorCode = 0;
                 rv.ErrorMsg = "保存成功！";

@@ -401,6 +401,7 @@ namespace AlneDor.Business.OuSystem
                     foreach (TjResultImage image in (lstResultImage ?? new List<TjResultImage>()).Where(t => t.ID == 0))
                     {
                         image.PatID = patID;
+                        image.MzRegId = mzRegID;
                         _db.Add(image);
                     }
                 });

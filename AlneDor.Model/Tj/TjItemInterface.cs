@@ -10,6 +10,11 @@ namespace AlneDor.Model
     {
         public string ItemInterface { get; set; }
 
+        /// <summary>
+        /// 体检方案
+        /// </summary>
+        public int Plan { get; set; }
+
         public string TjItemCode { get; set; }
     }
 }

@@ -12,6 +12,11 @@ namespace AlneDor.Model
 
         public string ImgName { get; set; }
 
+        /// <summary>
+        /// 门诊挂号编号
+        /// </summary>
+        public int MzRegId { get; set; }
+
         public int OuRecipeDtlID { get; set; }
 
         public int PatID { get; set; }

@@ -18,6 +18,11 @@ namespace AlneDor.Model
 
         public string ImgName { get; set; }
 
+        /// <summary>
+        /// 门诊挂号编号
+        /// </summary>
+        public int MzRegId { get; set; }
+
         public int PatId { get; set; }
 
         public string TjCode { get; set; }

@@ -77,15 +77,19 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
-        public void SavingCheckUpRecordsReplacesTheItemsEarlierRecords()
+        public void SavingCheckUpRecordsReplacesTheItemsEarlierRecordsOfTheVisitOnly()
         {
-            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            BsPatient patient = NewPatient();
+            OuHosInfo visit = NewVisit(patient, 1);
+            OuHosInfo earlierVisit = NewVisit(patient, 1);
             string code = NewNo();
             int tjItemId = Db.Add(new BsTjItem { Code = code, Name = NewNo(), DefaultResult = "正常", IsActive = true });
             List<TjItemRecord> blank = proxy.GetLstTjItemRecordByCode(code);
             Assert.Equal("正常", blank.Single().TjResult);
 
             blank[0].PatID = visit.PatId;
+            List<ToothImage> earlierImage = new List<ToothImage> { new ToothImage { PatId = patient.ID, TjCode = tjItemId.ToString() } };
+            Assert.Equal(0, proxy.SaveLstTjItemRecord(blank, earlierImage, earlierVisit.ID, tjItemId).ErrorCode);
             blank[0].TjResult = "第一次";
             Assert.Equal(0, proxy.SaveLstTjItemRecord(blank, new List<ToothImage>(), visit.ID, tjItemId).ErrorCode);
             blank[0].TjResult = "第二次";
@@ -95,6 +99,7 @@ namespace AlneDor.Tests.OuCharge
             TjItemRecord saved = proxy.GetLstTjItemRecordByMzRegId(visit.ID).Single();
             Assert.Equal("第二次", saved.TjResult);
             Assert.Equal(code, saved.TjCode);
+            Assert.Single(Db.GetList<ToothImage>(t => t.MzRegId == earlierVisit.ID));
         }
 
         [Fact]

@@ -172,9 +172,10 @@ namespace AlneDor.Tests.OuClinic
             record.TjResult = "150/95";
             var summary = new TjSummary { Summary = "血压偏高", Suggestion = "复查", DoctorId = s.Doctor.ID, IsOver = true };
 
-            var saved = business.SaveTjItemResult(s.Visit.ID, tjLocation.ID, s.Patient.ID, new List<TjDisease>(), new List<TjItemRecord> { record }, summary, new List<TjResultImage>());
+            var saved = business.SaveTjItemResult(s.Visit.ID, tjLocation.ID, s.Patient.ID, new List<TjDisease>(), new List<TjItemRecord> { record }, summary, new List<TjResultImage> { new TjResultImage() });
 
             Assert.Equal(0, saved.ErrorCode);
+            Assert.NotNull(OuClinicScene.Db.Get<TjResultImage>(t => t.MzRegId == s.Visit.ID));
             uspTjItemRecordResult result = business.GetTjItemRecordResult(s.Visit.ID).Single();
             Assert.Equal("150/95", result.TjResult);
             Assert.Equal("血压偏高", result.Summary);
