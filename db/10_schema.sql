@@ -1589,11 +1589,28 @@ CREATE TABLE IF NOT EXISTS `HuLoseDtl` (
 );
 CREATE TABLE IF NOT EXISTS `HuOtherIn` (
   `ID` int NOT NULL AUTO_INCREMENT,
+  `BillNo` mediumtext NULL,
+  `HouseId` int NOT NULL DEFAULT 0,
+  `Reason` mediumtext NULL,
+  `IsSign` tinyint(1) NOT NULL DEFAULT 0,
+  `SignOperId` int NOT NULL DEFAULT 0,
+  `SignTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuOtherInDtl` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `BillId` int NOT NULL DEFAULT 0,
+  `InBatchNo` mediumtext NULL,
+  `ItemId` int NOT NULL DEFAULT 0,
+  `UnitId` int NOT NULL DEFAULT 0,
+  `DrugNum` double NOT NULL DEFAULT 0,
+  `StockPrice` double NOT NULL DEFAULT 0,
+  `RetailPrice` double NOT NULL DEFAULT 0,
+  `CompId` int NOT NULL DEFAULT 0,
+  `StoreDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `ProduceDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `LimitDate` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
+  `PNo` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `HuOtherOut` (

@@ -527,13 +527,13 @@ namespace AlneDor.ViewModel.HuRmSystem
             // across them.
             if (TemporaryList.Count == 1)
             {
-                DBClientService.Save(EditHuInventoriesList);
+                DBClientService.Save(EditHuInventoriesList.ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>());
             }
             else
             {
                 CheckNumAssigned();
                 EditHuInventoriesList.ForEach(m => m.IsModify = true);
-                DBClientService.Save(EditHuInventoriesList);
+                DBClientService.Save(EditHuInventoriesList.ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>());
             }
 
             return huCheckDtlList;

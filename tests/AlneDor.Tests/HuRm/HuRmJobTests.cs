@@ -157,6 +157,32 @@ namespace AlneDor.Tests.HuRm
         }
 
         [Fact]
+        public void OtherInIsSavedFoundByItsNumberAndAuditedIntoStock()
+        {
+            var bill = new HuOtherIn { HouseId = s.House.ID, Reason = "赠送" };
+            var lines = new List<HuOtherInDtl>
+            {
+                new HuOtherInDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 5, StockPrice = 2, RetailPrice = 3, CompId = s.Company.ID,
+                                   ProduceDate = DateTime.Today, LimitDate = DateTime.Today.AddYears(1), PNo = "P01" }
+            };
+
+            Assert.Equal(1, helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.HuQt, s.House.ID));
+            HuOtherIn saved = HuRmScene.Db.GetList<HuOtherIn>(t => t.HouseId == s.House.ID).Single();
+            Assert.Equal(saved.ID, helper.GetBillIDForBillNo(saved.BillNo, HuRmBillTypeCodeEnum.HuQt));
+            List<HuOtherInDtl> stored = HuRmScene.Db.GetList<HuOtherInDtl>(t => t.BillId == saved.ID);
+
+            int audit = helper.HuAuthorizeBill(saved, stored, HuRmBillTypeCodeEnum.HuQt, HuActTypeEnum.入库单, false, string.Empty, false);
+
+            Assert.Equal(1, audit);
+            Assert.True(helper.IsAudit<HuOtherIn>(saved.ID));
+            HuStores batch = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID).Single();
+            Assert.Equal(5, batch.StockNum);
+            Assert.Equal(saved.BillNo + "01", batch.InBatchNo);
+            Assert.Equal(s.Company.ID, batch.CompId);
+            Assert.Equal("赠送：其它入库", HuRmScene.Logs(saved.BillNo).Single().Memo);
+        }
+
+        [Fact]
         public void OtherInAndOtherOutBillsListTheirLines()
         {
             int billId = new Random().Next(1000000, int.MaxValue);
