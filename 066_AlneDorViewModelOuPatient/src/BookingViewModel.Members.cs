@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using AlneDor.Client.Base;
 using AlneDor.Config;
 using AlneDor.Config.Service;
 using AlneDor.Model;
@@ -197,6 +198,7 @@ namespace AlneDor.ViewModel.OuPatient
             SearchFollowPatientCommand = new ViewModelCommand(p => SearchFollowPatient(p == null ? string.Empty : p.ToString()));
             SearchNewAddPatientCommand = new ViewModelCommand(p => SearchNewAddPaitent(p == null ? string.Empty : p.ToString()));
             NewAddListAndFollowPatientListMenuClickCommand = new ViewModelCommand(NewAddListAndFollowPatientListMenuClick);
+            BookingCommand = new ViewModelCommand(p => SaveBooking());
         }
 
         /// <summary>
@@ -316,6 +318,56 @@ namespace AlneDor.ViewModel.OuPatient
         {
             DateTime today = DBClientService.GetServerTime().Date;
             _lstNewAddBspatient = DBClientService.GetList<BsPatient>("OperTime >= @0 and IsActive and LocationId = @1", today, UserProfiles.LocationID);
+        }
+        #endregion
+
+        #region 预约
+        /// <summary>
+        /// 保存病人与预约就诊，刷新今日病人列表后关闭预约界面
+        /// </summary>
+        private void SaveBooking()
+        {
+            if (!IsCanAccessThisModule("前台咨询", "挂号(预约)", "编辑"))
+            {
+                FrmMessageRemind.Show("你没有相关的权限,请与系统管理员联系！");
+                return;
+            }
+            DateTime serverTime = DBClientService.GetServerTime();
+            string error = string.IsNullOrWhiteSpace(BsPatientInfo.Name) ? "姓名不能为空！"
+                : PhoneMustInput && string.IsNullOrWhiteSpace(BsPatientInfo.Mobile) ? "电话不能为空！"
+                : BsPatientInfo.BirthDate.Date > serverTime.Date ? "出生日期不能大于或等于今天！"
+                : (_ouHosInfo.DiagnDept != 0 || _ouHosInfo.IsCharge) && _ouHosInfo.ID > 0 && RegTime.Date > serverTime.Date ? "此次挂号已就诊（或已收费），不允许更改为预约！" : null;
+            if (error != null)
+            {
+                FrmMessageRemind.Show(error);
+                return;
+            }
+            BsPatientInfo.Sex = _male ? "M" : _female ? "F" : "O";
+            BsPatientInfo.Age = Age;
+            if (BsPatientInfo.ID == 0)
+            {
+                BsPatientInfo.PatTypeId = (int)AdmissionType.FPATIENT;
+                BsPatientInfo.OperID = UserProfiles.UserID;
+                BsPatientInfo.LocationId = UserProfiles.LocationID;
+            }
+            BsPatientInfo.ModiOperId = UserProfiles.UserID;
+            _ouHosInfo.Age = Age;
+            _ouHosInfo.BookingTel = BsPatientInfo.Mobile;
+            _ouHosInfo.OperId = UserProfiles.UserID;
+            _ouHosInfo.RegDept = UserProfiles.LocationID;
+            _ouHosInfo.IsPreReg = true;
+            _ouHosInfo.PRERegTime = RegTime;
+            _ouHosInfo.RegTime = DateTime.MinValue;
+            _ouHosInfo.AdviserStatus = (int)AdviserStatus.Prebooking;
+            _returnValue = Config.Business.OuPatientBusiness.SavePatAndHos(BsPatientInfo, _ouHosInfo, UserProfiles.HostName, UserProfiles.ClientComputerGuid);
+            if (_returnValue.ErrorCode != 0)
+            {
+                FrmMessageRemind.Show(_returnValue.ErrorMsg);
+                return;
+            }
+            FrmMessageRemind.Show("保存成功！");
+            EventAggregatorInstance.Publish<string>(((string[])_returnValue.Returns)[0], "BookingViewModel-保存后刷新今日病人列表");
+            CloseFrmEditBooking();
         }
         #endregion
 
