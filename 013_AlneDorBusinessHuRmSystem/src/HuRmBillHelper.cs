@@ -892,6 +892,11 @@ namespace AlneDor.Business.HuRmSystem
                 var RmApplyback = db.DataRepository.GetQueryable<RmApplback>();
                 result = RmApplyback.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => m.ID);
             }
+            else if (billTypeCode == HuRmBillTypeCodeEnum.HuQt)
+            {
+                var qt = db.DataRepository.GetQueryable<HuOtherIn>();
+                result = qt.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => m.ID);
+            }
             // 0 means that no branch matched, so the caller stays on the current bill.
             if (result != 0)
             {
@@ -952,6 +957,11 @@ namespace AlneDor.Business.HuRmSystem
                 var RmApplyback = db.DataRepository.GetQueryable<RmApplback>();
                 result = RmApplyback.Where(m =>  m.HouseId == TypeToId.Value && m.ID < billID).Max(m => m.ID);
             }
+            else if (billTypeCode == HuRmBillTypeCodeEnum.HuQt)
+            {
+                var qt = db.DataRepository.GetQueryable<HuOtherIn>();
+                result = qt.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => m.ID);
+            }
             if (result != 0)
             {
                 return result;
@@ -1011,6 +1021,11 @@ namespace AlneDor.Business.HuRmSystem
             {
                 var RmApplyback = db.DataRepository.GetQueryable<RmApplback>();
                 result = RmApplyback.Where(m => m.HouseId == houseRoomID).Max(m => m.ID);
+            }
+            else if (billTypeCode == HuRmBillTypeCodeEnum.HuQt)
+            {
+                var qt = db.DataRepository.GetQueryable<HuOtherIn>();
+                result = qt.Where(m => m.HouseId == houseRoomID).Max(m => m.ID);
             }
             return result;
         }

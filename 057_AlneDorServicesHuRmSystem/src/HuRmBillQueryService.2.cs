@@ -257,7 +257,27 @@ namespace AlneDor.Services.HuRmSystem
         /// </summary>
         public List<OTBillInfoQry> GetOTBillInfoQry(int ID)
         {
-            return GetDtlRowIds<HuOtherInDtl, OTBillInfoQry>(d => d.BillId == ID);
+            var query = from d in DataRepository.GetQueryable<HuOtherInDtl>()
+                        join i in DataRepository.GetQueryable<BsItem>() on d.ItemId equals i.ID
+                        from u in DataRepository.GetQueryable<BsUnit>().Where(u => u.ID == d.UnitId).DefaultIfEmpty()
+                        where d.BillId == ID
+                        orderby d.ID
+                        select new OTBillInfoQry
+                        {
+                            ID = d.ID,
+                            InBatchNo = d.InBatchNo,
+                            ItemId = d.ItemId,
+                            ItemName = i.Name,
+                            Spec = i.Spec,
+                            UnitId = d.UnitId,
+                            UnitName = u.Name,
+                            DrugNum = d.DrugNum,
+                            StockPrice = d.StockPrice,
+                            RetailPrice = d.RetailPrice,
+                            ProduceDate = d.ProduceDate,
+                            LimitDate = d.LimitDate
+                        };
+            return query.ToList();
         }
 
         /// <summary>

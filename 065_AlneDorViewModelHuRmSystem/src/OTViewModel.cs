@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Reporting.WinForms;
+using AlneDor.Client.Base.BaseControl;
 using AlneDor.Config;
 using AlneDor.Config.Service;
 using AlneDor.Model;
@@ -37,8 +39,39 @@ namespace AlneDor.ViewModel.HuRmSystem
 
         protected override void InitialBillInfo()
         {
-            BillMainInfo = new HuOtherIn();
+            BillMainInfo = new HuOtherIn() { HouseId = HoueseID };
             LstBillInfoQuery = new List<OTBillInfoQry>();
+            GetDataGridSummary();
+        }
+
+        /// <summary>
+        /// 物品控件选中的物品加入明细
+        /// </summary>
+        protected override void SetBillQueryInfo(BsItemControl sender)
+        {
+            uspBsItemSelectQry item = sender.SelectBsItemInfo;
+            AddBillQueryInfo(new OTBillInfoQry() { ItemId = item.ID, ItemName = item.Name, Spec = item.Spec, UnitId = item.UnitDiagId, UnitName = item.UnitDiagName, StockPrice = item.StockPriceKc, RetailPrice = item.RetailPriceKc });
+        }
+
+        /// <summary>
+        /// 物品树的物品加入明细，单位与价格取自物品的单位与药品信息
+        /// </summary>
+        protected override void LstBillInfoQueryAdd(BsItem info)
+        {
+            BsUnit unit = DBClientService.GetModelByID<BsUnit>(info.UnitDiagId);
+            BsItemDrug drug = DBClientService.GetList<BsItemDrug>("ItemId=@0", new object[] { info.ID }).FirstOrDefault() ?? new BsItemDrug();
+            AddBillQueryInfo(new OTBillInfoQry() { ItemId = info.ID, ItemName = info.Name, Spec = info.Spec, UnitId = info.UnitDiagId, UnitName = unit?.Name, StockPrice = drug.StockPriceKc, RetailPrice = drug.RetailPriceKc });
+        }
+
+        /// <summary>
+        /// 加入明细行：生产日期为当天，有效期一年
+        /// </summary>
+        private void AddBillQueryInfo(OTBillInfoQry info)
+        {
+            info.ProduceDate = ServerTime.Date;
+            info.LimitDate = ServerTime.AddYears(1).Date;
+            BillQueryInfo = info;
+            LstBillInfoQuery = new List<OTBillInfoQry>(LstBillInfoQuery) { info };
             GetDataGridSummary();
         }
 

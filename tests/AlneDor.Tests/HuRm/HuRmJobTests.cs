@@ -167,8 +167,14 @@ namespace AlneDor.Tests.HuRm
             };
 
             Assert.Equal(1, helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.HuQt, s.House.ID));
-            HuOtherIn saved = HuRmScene.Db.GetList<HuOtherIn>(t => t.HouseId == s.House.ID).Single();
+            HuOtherIn saved = HuRmScene.Reload<HuOtherIn>(helper.GetMaxBillID<HuOtherIn>(HuRmBillTypeCodeEnum.HuQt, s.House.ID));
             Assert.Equal(saved.ID, helper.GetBillIDForBillNo(saved.BillNo, HuRmBillTypeCodeEnum.HuQt));
+            OTBillInfoQry row = query.GetOTBillInfoQry(saved.ID).Single();
+            Assert.Equal(new object[] { s.Item.Name, 5d, 2d, 10d, 15d, saved.BillNo + "01" }, new object[] { row.ItemName, row.DrugNum, row.StockPrice, row.TotalPrice, row.TotalRetail, row.InBatchNo });
+            helper.SaveBill(new HuOtherIn { HouseId = s.House.ID }, new List<HuOtherInDtl>(), HuRmBillTypeCodeEnum.HuQt, s.House.ID);
+            int next = helper.GetNextBillID<HuOtherIn>(HuRmBillTypeCodeEnum.HuQt, new KeyValuePair<int, int>(0, s.House.ID), saved.ID);
+            Assert.Equal(helper.GetMaxBillID<HuOtherIn>(HuRmBillTypeCodeEnum.HuQt, s.House.ID), next);
+            Assert.Equal(saved.ID, helper.GetPreviousBillID<HuOtherIn>(HuRmBillTypeCodeEnum.HuQt, new KeyValuePair<int, int>(0, s.House.ID), next));
             List<HuOtherInDtl> stored = HuRmScene.Db.GetList<HuOtherInDtl>(t => t.BillId == saved.ID);
 
             int audit = helper.HuAuthorizeBill(saved, stored, HuRmBillTypeCodeEnum.HuQt, HuActTypeEnum.入库单, false, string.Empty, false);
@@ -183,15 +189,11 @@ namespace AlneDor.Tests.HuRm
         }
 
         [Fact]
-        public void OtherInAndOtherOutBillsListTheirLines()
+        public void OtherOutBillListsItsLines()
         {
-            int billId = new Random().Next(1000000, int.MaxValue);
-            HuRmScene.Add(new HuOtherInDtl { BillId = billId });
-            HuRmScene.Add(new HuOtherInDtl { BillId = billId });
-            int outId = billId - 1;
+            int outId = new Random().Next(1000000, int.MaxValue);
             HuRmScene.Add(new HuOtherOutDtl { BillId = outId });
 
-            Assert.Equal(2, query.GetOTBillInfoQry(billId).Count);
             Assert.Single(query.GetSLBillInfoQry(outId));
         }
 
