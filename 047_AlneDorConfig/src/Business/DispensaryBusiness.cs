@@ -8,9 +8,12 @@ namespace AlneDor.Config.Business
     /// </summary>
     public static class DispensaryBusiness
     {
+        /// <summary>
+        /// 所给协定处方（套餐）的明细项目
+        /// </summary>
         public static List<BsItem> GetListAvailabItemByPackages(List<int> xdRpIds)
         {
-            throw AlneDor.Config.Service.ServiceMissing.Of("DispensaryBusiness.GetListAvailabItemByPackages");
+            return AlneDor.Config.Service.OuCharge.GetXdRpDtlToBsItem().FindAll(t => xdRpIds.Contains(t.XdRpID));
         }
     }
 }

@@ -8,9 +8,12 @@ namespace AlneDor.Config.Service
     /// </summary>
     public static class OuOrder
     {
+        /// <summary>
+        /// 有效的体检套餐，去掉适用性别为 sex 的（sex 为病人的异性）
+        /// </summary>
         public static List<TjPackage> GetTjPackageListBySex(string sex)
         {
-            throw ServiceMissing.Of("OuOrder.GetTjPackageListBySex");
+            return Common.UtilsLocCache.GetCache<TjPackage>(t => t.IsActive && t.Sex != sex, false);
         }
     }
 }

@@ -28,6 +28,28 @@ namespace AlneDor.Tests.ClientConfig
         }
 
         [Fact]
+        public void TreatmentScreensListTheCheckUpPackagesAndTheItemsOfTheChosenPackages()
+        {
+            int male = db.Add(new TjPackage { Name = "男", Sex = "M", IsActive = true });
+            int female = db.Add(new TjPackage { Name = "女", Sex = "F", IsActive = true });
+            int inactive = db.Add(new TjPackage { Name = "停用", Sex = "M", IsActive = false });
+            int item = db.Add(new BsItem { Name = "套餐项目", IsActive = true });
+            int chosen = db.Add(new BsXdRp { Name = "选中", IsActive = true });
+            int other = db.Add(new BsXdRp { Name = "未选", IsActive = true });
+            db.Add(new BsXdRpDtl { XdRpId = chosen, ItemId = item });
+            db.Add(new BsXdRpDtl { XdRpId = other, ItemId = item });
+
+            // 男病人：去掉女性套餐
+            List<int> packages = OuOrder.GetTjPackageListBySex("F").Select(t => t.ID).ToList();
+            List<BsItem> items = DispensaryBusiness.GetListAvailabItemByPackages(new List<int> { chosen });
+
+            Assert.Contains(male, packages);
+            Assert.DoesNotContain(female, packages);
+            Assert.DoesNotContain(inactive, packages);
+            Assert.Equal(new[] { chosen }, items.Select(t => t.XdRpID).Distinct());
+        }
+
+        [Fact]
         public void SavingRolePermissionsStoresTheTickedChanges()
         {
             int roleId = NewRole();
