@@ -19,26 +19,33 @@ BEGIN
 END //
 
 -- 库房待审核单据：本库房未审核的入库、出库、退库、报损、院内退药单，及他库调入本库房、已出库未接收的调拨单。
--- LsActType 为 HuActTypeEnum 的值：入库单 3，出库单 4，报损报溢 5，退库单 11，院内退药单 12，调拨入库 1
+-- LsActType 为 HuActTypeEnum 的值：入库单 3，出库单 4，报损报溢 5，退库单 11，院内退药单 12，调拨入库 1；
+-- Type 为单据审核界面所列的入库审核单、出库审核单（EnumHuActTypeName），金额为明细的进价、零售合计
 CREATE OR REPLACE PROCEDURE uspSelectHuNotAuthorize(IN v_HouseId INT, OUT cv_1 INT)
 BEGIN
-    SELECT t.ID, t.Type, t.LsActType, t.BillNo, t.OperTime
-      FROM (SELECT s.ID, '入库单' AS Type, 3 AS LsActType, s.BillNo, s.OperTime
+    SELECT t.ID, t.Type, t.LsActType, t.BillNo, t.OperTime, t.StockTotle, t.RetailTotle
+      FROM (SELECT s.ID, '入库审核单' AS Type, 3 AS LsActType, s.BillNo, s.OperTime,
+                   (SELECT SUM(d.DrugNum * d.StockPrice) FROM HuStockDtl d WHERE d.BillId = s.ID) AS StockTotle, (SELECT SUM(d.DrugNum * d.RetailPrice) FROM HuStockDtl d WHERE d.BillId = s.ID) AS RetailTotle
               FROM HuStock s WHERE s.HouseId = v_HouseId AND s.IsSign = 0
             UNION ALL
-            SELECT o.ID, '出库单', 4, o.BillNo, o.OperTime
+            SELECT o.ID, '出库审核单', 4, o.BillNo, o.OperTime,
+                   (SELECT SUM(d.DrugNum * d.StockPrice) FROM HuOutDtl d WHERE d.BillId = o.ID), (SELECT SUM(d.DrugNum * d.RetailPrice) FROM HuOutDtl d WHERE d.BillId = o.ID)
               FROM HuOut o WHERE o.HouseId = v_HouseId AND o.IsSign = 0
             UNION ALL
-            SELECT b.ID, '退库单', 11, b.BillNo, b.OperTime
+            SELECT b.ID, '出库审核单', 11, b.BillNo, b.OperTime,
+                   (SELECT SUM(d.DrugNum * d.StockPrice) FROM HuBackDtl d WHERE d.BillId = b.ID), (SELECT SUM(d.DrugNum * d.RetailPrice) FROM HuBackDtl d WHERE d.BillId = b.ID)
               FROM HuBack b WHERE b.HouseId = v_HouseId AND b.IsSign = 0
             UNION ALL
-            SELECT l.ID, '报损报溢单', 5, l.BillNo, l.OperTime
+            SELECT l.ID, '出库审核单', 5, l.BillNo, l.OperTime,
+                   (SELECT SUM(d.DrugNum * d.StockPrice) FROM HuLoseDtl d WHERE d.BillId = l.ID), (SELECT SUM(d.DrugNum * d.RetailPrice) FROM HuLoseDtl d WHERE d.BillId = l.ID)
               FROM HuLose l WHERE l.HouseId = v_HouseId AND l.IsSign = 0
             UNION ALL
-            SELECT r.ID, '院内退药单', 12, r.BillNo, r.OperTime
+            SELECT r.ID, '入库审核单', 12, r.BillNo, r.OperTime,
+                   (SELECT SUM(d.DrugNum * d.StockPrice) FROM RmApplbackDtl d WHERE d.BillId = r.ID), (SELECT SUM(d.DrugNum * d.RetailPrice) FROM RmApplbackDtl d WHERE d.BillId = r.ID)
               FROM RmApplback r WHERE r.HouseId = v_HouseId AND r.IsSign = 0
             UNION ALL
-            SELECT d.ID, '调拨入库', 1, d.BillNo, d.OperTime
+            SELECT d.ID, '入库审核单', 1, d.BillNo, d.OperTime,
+                   (SELECT SUM(x.DrugNum * x.StockPrice) FROM HuOutDtl x WHERE x.BillId = d.ID), (SELECT SUM(x.DrugNum * x.RetailPrice) FROM HuOutDtl x WHERE x.BillId = d.ID)
               FROM HuOut d WHERE d.DepotId = v_HouseId AND d.IsSign = 1 AND d.YFSign = 0) t
      ORDER BY t.OperTime, t.ID;
 END //

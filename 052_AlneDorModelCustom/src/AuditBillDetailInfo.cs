@@ -20,9 +20,28 @@ namespace AlneDor.Model.Custom
         public int InBatchId { get; set; }
 
         /// <summary>
+        /// 入库单明细审核入库时所需：批次号、条码、生产日期、有效期、生产厂家
+        /// </summary>
+        public string InBatchNo { get; set; }
+
+        public string BarCode { get; set; }
+
+        public DateTime ProduceDate { get; set; }
+
+        public DateTime LimitDate { get; set; }
+
+        public int ManuId { get; set; }
+
+        /// <summary>
         /// 项目
         /// </summary>
         public int ItemId { get; set; }
+
+        public string ItemName { get; set; }
+
+        public string Spec { get; set; }
+
+        public string UnitName { get; set; }
 
         /// <summary>
         /// PNo

@@ -287,9 +287,11 @@ namespace AlneDor.Services.HuRmSystem
         {
             var query = from d in DataRepository.GetQueryable<HuCheckDtl>()
                         join i in DataRepository.GetQueryable<BsItem>() on d.ItemId equals i.ID
+                        from u in DataRepository.GetQueryable<BsUnit>().Where(u => u.ID == d.UnitId).DefaultIfEmpty()
+                        from b in DataRepository.GetQueryable<HuStores>().Where(b => b.ID == d.InBatchId).DefaultIfEmpty()
                         where d.BillId == BillId
                         orderby d.ID
-                        select new { d, i.GroupMainId, i.IsOnlyForSys };
+                        select new { d, i.GroupMainId, i.IsOnlyForSys, ItemName = i.Name, i.Spec, UnitName = u.Name, b.PNo };
             return query.ToList().Select(t =>
             {
                 int stcokNum = (int)t.d.StcokNum;
@@ -304,6 +306,10 @@ namespace AlneDor.Services.HuRmSystem
                     UnitId = t.d.UnitId,
                     GroupId = t.GroupMainId,
                     IsOnlyForSys = t.IsOnlyForSys,
+                    ItemName = t.ItemName,
+                    Spec = t.Spec,
+                    UnitName = t.UnitName,
+                    PNo = t.PNo,
                     StcokNum = stcokNum,
                     StcokNumDeep = stcokNum,
                     CheckNum = checkNum,

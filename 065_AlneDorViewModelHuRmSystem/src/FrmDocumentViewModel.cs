@@ -235,6 +235,9 @@ namespace AlneDor.ViewModel.HuRmSystem
                     thDetailList = huRmBillQueryService.GetTHBillInfoQry(billID);
                     TBillDetailList = Service.EmitService.ConvertTo<THBillInfoQry, AuditBillDetailInfo>(thDetailList);
                     break;
+                case HuActTypeEnum.院内退药单://9院内退药单
+                    TBillDetailList = Service.EmitService.ConvertTo<TKBillInfoQry, AuditBillDetailInfo>(huRmBillQueryService.GetTKBillInfoQry(billID));
+                    break;
                 case HuActTypeEnum.报损报溢://3报损报溢单
                     List<BSBillInfoQry> bsDetailList = new List<BSBillInfoQry>();
                     bsDetailList = huRmBillQueryService.GetBSBillInfoQry(billID);

@@ -32,12 +32,12 @@ namespace AlneDor.ViewModel.HuRmSystem
         protected AuditTypeEnum AuditTypeEnum { get; set; }
 
         /// <summary>
-        /// 选中的未审核单据
+        /// 选中的未审核单据（选中即装载其明细，审核按明细进行）
         /// </summary>
         public TBill NotAuditBillInfo
         {
             get { return _notAuditBillInfo; }
-            set { SetProperty(ref _notAuditBillInfo, value); }
+            set { if (SetProperty(ref _notAuditBillInfo, value)) SetLstNotAuditBillDetail(); }
         }
 
         /// <summary>

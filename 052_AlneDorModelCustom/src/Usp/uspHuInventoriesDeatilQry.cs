@@ -22,6 +22,10 @@ namespace AlneDor.Model.Custom
         public double StockPrice { get; set; }
         public double StockPriceCheck { get; set; }
         public int UnitId { get; set; }
+        public string ItemName { get; set; }
+        public string Spec { get; set; }
+        public string UnitName { get; set; }
+        public string PNo { get; set; }
 
         /// <summary>
         /// 盘点单编号

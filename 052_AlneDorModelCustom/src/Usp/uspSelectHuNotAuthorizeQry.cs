@@ -11,6 +11,16 @@ namespace AlneDor.Model.Custom
         public string Type { get; set; }
 
         /// <summary>
+        /// 单据号
+        /// </summary>
+        public string BillNo { get; set; }
+
+        /// <summary>
+        /// 单据日期
+        /// </summary>
+        public DateTime OperTime { get; set; }
+
+        /// <summary>
         /// 业务类型
         /// </summary>
         public int LsActType { get; set; }

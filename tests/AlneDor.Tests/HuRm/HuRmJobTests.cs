@@ -255,6 +255,7 @@ namespace AlneDor.Tests.HuRm
 
             uspHuInventoriesDeatilQry row = query.GetuspHuInventoriesDeatil(checkId).Single();
             Assert.Equal(-3, row.PkNum);
+            Assert.Equal(new object[] { s.Item.Name, s.Unit.Name, batch.PNo }, new object[] { row.ItemName, row.UnitName, row.PNo });
             Assert.Equal("盘亏", row.State);
             Assert.True(row.IsOnlyForSys);
             Assert.Single(query.GetRptHuInventoriesDeatil(checkId));
@@ -314,15 +315,26 @@ namespace AlneDor.Tests.HuRm
             var bill = new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
             var lines = new List<HuOutDtl> { new HuOutDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 5, StockPrice = 2, RetailPrice = 3 } };
             helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.物品出库单, s.House.ID);
+            var stockIn = new HuStock { HouseId = s.House.ID, CompId = s.Company.ID, OperId = 1, OperTime = DateTime.Now };
+            helper.SaveBill(stockIn, new List<HuStockDtl> { new HuStockDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 4, StockPrice = 2, RetailPrice = 3, BarCode = "6901",
+                                                                             ProduceDate = DateTime.Today, LimitDate = DateTime.Today.AddYears(2) } }, HuRmBillTypeCodeEnum.指定库房入库, s.House.ID);
 
-            uspSelectHuNotAuthorizeQry pending = query.GetUspSelectHuNotAuthorize(s.Location.ID, s.House.ID).Single();
-            Assert.Equal((int)HuActTypeEnum.出库单, pending.LsActType);
+            List<uspSelectHuNotAuthorizeQry> list = query.GetUspSelectHuNotAuthorize(s.Location.ID, s.House.ID);
+            uspSelectHuNotAuthorizeQry pending = list.Single(t => t.Type == "出库审核单");
+            Assert.Equal(new object[] { (int)HuActTypeEnum.出库单, HuRmScene.Reload<HuOut>(pending.ID).BillNo, 10d, 15d },
+                         new object[] { pending.LsActType, pending.BillNo, pending.StockTotle, pending.RetailTotle });
             List<AuditBillDetailInfo> detail = emit.ConvertTo<CKBillInfoQry, AuditBillDetailInfo>(query.GetCKBillInfoQry(pending.ID));
+            Assert.Equal(s.Item.Name, detail.Single().ItemName);
+            uspSelectHuNotAuthorizeQry pendingIn = list.Single(t => t.Type == "入库审核单");
+            List<AuditBillDetailInfo> inDetail = emit.ConvertTo<RKBillInfoQry, AuditBillDetailInfo>(query.GetRKBillInfoQry(pendingIn.ID));
 
             int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuOut>(pending.ID), emit.ConvertTo<AuditBillDetailInfo, HuOutDtl>(detail), HuRmBillTypeCodeEnum.出库单, HuActTypeEnum.出库单, true, string.Empty, false);
+            int auditIn = helper.HuAuthorizeBill(HuRmScene.Reload<HuStock>(pendingIn.ID), emit.ConvertTo<AuditBillDetailInfo, HuStockDtl>(inDetail), HuRmBillTypeCodeEnum.购入入库单, HuActTypeEnum.入库单, false, string.Empty, false);
 
-            Assert.Equal(1, audit);
+            Assert.Equal(new[] { 1, 1 }, new[] { audit, auditIn });
             Assert.Equal(15, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            HuStores received = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID && t.ID != batch.ID).Single();
+            Assert.Equal(new object[] { 4d, pendingIn.BillNo + "01", "6901", DateTime.Today.AddYears(2) }, new object[] { received.StockNum, received.InBatchNo, received.BarCode, received.LimitDate });
             Assert.Empty(query.GetUspSelectHuNotAuthorize(s.Location.ID, s.House.ID));
         }
 
