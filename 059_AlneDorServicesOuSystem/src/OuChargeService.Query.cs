@@ -216,11 +216,11 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 记账的收费单：isCheckedtally 为 true 时取已结账的，否则取未结账的
+        /// 记账的收费单（IsTally 为仍在记账）：isCheckedtally 为 true 时取已结账的，否则取未结账的
         /// </summary>
         public List<uspHisOuPatientQry> GetChargeInvoiceOftally(PMArrearageInvoice param, bool IsCheckedtally)
         {
-            IQueryable<OuInvoice> query = ArrearageInvoiceQuery(param).Where(t => t.AccountAmount > 0 && t.IsTally == IsCheckedtally);
+            IQueryable<OuInvoice> query = ArrearageInvoiceQuery(param).Where(t => t.AccountAmount > 0 && t.IsTally != IsCheckedtally);
             return InvoicePatientQuery(query).OrderByDescending(t => t.InvoceID).ToList();
         }
 
@@ -230,9 +230,9 @@ namespace AlneDor.Services.OuSystem
         public bool UpdateOuInvoice(int invoceId, int userId)
         {
             OuInvoice invoice = GetModelByID<OuInvoice>(invoceId);
-            if (invoice == null || invoice.IsTally || invoice.IsCancel)
+            if (invoice == null || !invoice.IsTally || invoice.IsCancel)
                 return false;
-            invoice.IsTally = true;
+            invoice.IsTally = false;
             invoice.TallyCancelOperId = userId;
             invoice.CheckTime = GetServerTime();
             invoice.IsModify = true;

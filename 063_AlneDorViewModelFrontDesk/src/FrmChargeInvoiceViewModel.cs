@@ -82,6 +82,8 @@ namespace AlneDor.ViewModel.FrontDesk
                 return;
             uspHisOuPatientQry patient = _balanceInfo.currentPatient ?? _balanceInfo.CurrentPatient;
             List<OuInvoicePay> payList = OuInvoicePayList.Where(t => t.Amount > 0).ToList();
+            // 记账的金额记为收费单的记账金额，结账前收费单在记账管理中列为未结账
+            double accountAmount = payList.Where(t => t.PayWayName == "记账").Sum(t => t.Amount);
             string invoNo = null;
             // 发票号由门诊收费的发票号视图模型按收银台的请求给出（手动发票号或系统序号）
             OuPatient.FrmInvoiceViewModel invoiceViewModel = OuPatient.OuChargeInvoiceManager.Instance.FrmInvoiceViewModel;
@@ -102,7 +104,9 @@ namespace AlneDor.ViewModel.FrontDesk
                 PatTypeId = patient.PatTypeId,
                 Beprice = ReceivableAmount,
                 AmountPay = payList.Sum(t => t.Amount),
-                FactGet = payList.Sum(t => t.Amount)
+                FactGet = payList.Sum(t => t.Amount),
+                AccountAmount = accountAmount,
+                IsTally = accountAmount > 0
             };
             _balanceInfo.currentPatient = patient;
             _balanceInfo.lstOuInvoiceDtl = _balanceInfo.lstOuInvoiceDtl ?? _balanceInfo.OuInvoiceDtlList ?? new List<OuInvoiceDtl>();

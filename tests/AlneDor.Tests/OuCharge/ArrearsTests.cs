@@ -27,6 +27,7 @@ namespace AlneDor.Tests.OuCharge
             OuInvoice invoice = NewInvoice(visit, locationId);
             invoice.CurrentArrears = currentArrears;
             invoice.AccountAmount = accountAmount;
+            invoice.IsTally = accountAmount > 0;
             invoice.ID = Db.Add(invoice);
             return invoice;
         }
