@@ -15,6 +15,8 @@ namespace AlneDor.Client.OuPatient
             // Binds to the shared invoice view model, so every FrmInvoice shows the same invoice
             // number and user.
             this.DataContext = OuChargeInvoiceManager.Instance.FrmInvoiceViewModel;
+            // 窗口加载后读取当前发票号
+            Loaded += (s, e) => OuChargeInvoiceManager.Instance.FrmInvoiceViewModel.UserControlLoadedCommand.Execute(this);
         }
 
         private void BtnBack_Click(object sender, RoutedEventArgs e)

@@ -85,8 +85,25 @@ namespace AlneDor.Client.OuPatient
             // the range covers every record.
             dpSendTime.SelectedDate = DateTime.MinValue;
             dpEndSendTime.SelectedDate = DateTime.Now;
+            vm.SearchCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// 离开时清空查询条件与结果（共用的视图模型不再带着某个病人）
+        /// </summary>
+        private void uControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            vm.UserControlUnLoadedCommand.Execute(null);
         }
         #endregion
+
+        /// <summary>
+        /// 选定日期后按新的时间段查询
+        /// </summary>
+        private void dpTime_CalendarClosed(object sender, RoutedEventArgs e)
+        {
+            vm.SearchCommand.Execute(null);
+        }
 
         private void ckByTime_Click(object sender, RoutedEventArgs e)
         {

@@ -86,6 +86,7 @@ namespace AlneDor.Client.OuPatient
 
         private void uControl_Loaded(object sender, RoutedEventArgs e)
         {
+            vm.UserControlLoadedCommand.Execute(null);
             // Both send dates start at today when the control loads, before any focus handler
             // runs.
             dpSendTime.SelectedDate = DateTime.Now;
