@@ -765,6 +765,7 @@ CREATE TABLE IF NOT EXISTS `BsPatType` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `Code` mediumtext NULL,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
+  `Name` mediumtext NULL,
   `TallyTypeId` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );
@@ -839,6 +840,7 @@ CREATE TABLE IF NOT EXISTS `BsPayWay` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `Code` mediumtext NULL,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
+  `IsNotModified` tinyint(1) NOT NULL DEFAULT 0,
   `Name` mediumtext NULL,
   `OrderBy` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
@@ -876,6 +878,7 @@ CREATE TABLE IF NOT EXISTS `BsRegTimeSpan` (
 CREATE TABLE IF NOT EXISTS `BsRegType` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
+  `Name` mediumtext NULL,
   `OrderBy` int NOT NULL DEFAULT 0,
   PRIMARY KEY (`ID`)
 );

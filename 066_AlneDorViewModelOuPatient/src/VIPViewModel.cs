@@ -18,6 +18,7 @@ namespace AlneDor.ViewModel.OuPatient
         public VIPViewModel()
         {
             InitComBobox();
+            EventAggregatorInstance.Subscribe<BsPatient>(this, "NewRegViewModel-BsPatient", patient => CurrentBsPatient = patient);
         }
 
         /// <summary>办卡的病人</summary>

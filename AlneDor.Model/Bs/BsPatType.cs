@@ -19,6 +19,11 @@ namespace AlneDor.Model
         public bool IsActive { get; set; }
 
         /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
         /// 记账类型
         /// </summary>
         public int TallyTypeId { get; set; }

@@ -19,6 +19,11 @@ namespace AlneDor.Model
         public bool IsActive { get; set; }
 
         /// <summary>
+        /// 是否不可修改
+        /// </summary>
+        public bool IsNotModified { get; set; }
+
+        /// <summary>
         /// 名称
         /// </summary>
         public string Name { get; set; }

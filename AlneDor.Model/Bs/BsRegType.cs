@@ -14,6 +14,11 @@ namespace AlneDor.Model
         public bool IsActive { get; set; }
 
         /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
         /// 排序
         /// </summary>
         public int OrderBy { get; set; }
