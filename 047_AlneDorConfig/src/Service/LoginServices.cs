@@ -88,6 +88,8 @@ namespace AlneDor.Config.Service
             UserProfiles.RegTypeID = user.RegTypeId;
             UserProfiles.OperTime = user.OperTime;
             UserProfiles.IsTjSummary = user.IsTjSummary;
+            // 总检权限即可打印体检报告（总检界面同样按 IsTjSummary 判断）
+            Global.CanPrintTjReport = user.IsTjSummary;
             UserProfiles.TjLocationID = user.TjLocationID;
             UserProfiles.IsUserInputPY = user.IsUserInputPY;
             UserProfiles.IsUserInputWB = user.IsUserInputWB;
@@ -106,10 +108,15 @@ namespace AlneDor.Config.Service
             Global.LstOverType = ItemMaster.GetItemContants("0013", false);
             UserProfiles.LocationID = locationId;
             UserProfiles.LocationName = location == null ? string.Empty : location.Name;
+            UserProfiles.LocationCode = location == null ? string.Empty : location.Code;
+            UserProfiles.LocationAddress = location == null ? string.Empty : location.Address;
+            UserProfiles.LocationTelephone = location == null ? string.Empty : location.Phone;
             // 本库的诊所（医院）为医院表的第一行（医院联合体的其他医院在其后加入）
             BsHospital hospital = DBClientService.GetAllList<BsHospital>().OrderBy(t => t.ID).FirstOrDefault();
             UserProfiles.HospitalID = hospital == null ? 0 : hospital.ID;
             UserProfiles.HospitalName = hospital == null ? string.Empty : hospital.Name;
+            UserProfiles.HospitalAddress = hospital == null ? string.Empty : hospital.Address;
+            UserProfiles.HospitalTelephone = hospital == null ? string.Empty : hospital.Phone;
             UserProfiles.CurHospitalInfo = hospital;
 
             UserProfiles.CurrentAuthority = ToDisplayTree(Proxy.GetTreeClassList(user.RoleId));
