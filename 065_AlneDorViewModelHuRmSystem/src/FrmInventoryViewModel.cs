@@ -525,6 +525,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             // A single batch needs no sharing out, so the edited rows are saved as they are.
             // Several batches first go through CheckNumAssigned to spread the item's difference
             // across them.
+            EditHuInventoriesList.ForEach(m => m.IsModify = true);
             if (TemporaryList.Count == 1)
             {
                 DBClientService.Save(EditHuInventoriesList.ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>());
@@ -532,7 +533,6 @@ namespace AlneDor.ViewModel.HuRmSystem
             else
             {
                 CheckNumAssigned();
-                EditHuInventoriesList.ForEach(m => m.IsModify = true);
                 DBClientService.Save(EditHuInventoriesList.ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>());
             }
 

@@ -333,13 +333,26 @@ namespace AlneDor.ViewModel.OuPatient
                 return;
             }
             DateTime serverTime = DBClientService.GetServerTime();
-            string error = string.IsNullOrWhiteSpace(BsPatientInfo.Name) ? "姓名不能为空！"
-                : PhoneMustInput && string.IsNullOrWhiteSpace(BsPatientInfo.Mobile) ? "电话不能为空！"
-                : BsPatientInfo.BirthDate.Date > serverTime.Date ? "出生日期不能大于或等于今天！"
-                : (_ouHosInfo.DiagnDept != 0 || _ouHosInfo.IsCharge) && _ouHosInfo.ID > 0 && RegTime.Date > serverTime.Date ? "此次挂号已就诊（或已收费），不允许更改为预约！" : null;
-            if (error != null)
+            if (string.IsNullOrWhiteSpace(BsPatientInfo.Name))
             {
-                FrmMessageRemind.Show(error);
+                FrmMessageRemind.Show("姓名不能为空！");
+                return;
+            }
+            if (PhoneMustInput && string.IsNullOrWhiteSpace(BsPatientInfo.Mobile))
+            {
+                FrmMessageRemind.Show("电话不能为空！");
+                return;
+            }
+            if (BsPatientInfo.BirthDate.Date > serverTime.Date)
+            {
+                FrmMessageRemind.Show("出生日期不能大于或等于今天！");
+                return;
+            }
+            // 已就诊或已收费的挂号改为以后的预约，须有“允许修改已收费挂号信息”的权限
+            if ((_ouHosInfo.DiagnDept != 0 || _ouHosInfo.IsCharge) && _ouHosInfo.ID > 0 && RegTime.Date > serverTime.Date
+                && !LoginServices.GetRoleModule(int.Parse(UserProfiles.UserRoleIDs)).Any(t => t.Name == "允许修改已收费挂号信息" && t.IsChecked))
+            {
+                FrmMessageRemind.Show("此次挂号已就诊（或已收费），不允许更改为预约！");
                 return;
             }
             BsPatientInfo.Sex = _male ? "M" : _female ? "F" : "O";

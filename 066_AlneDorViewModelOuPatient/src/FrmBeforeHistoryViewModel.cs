@@ -176,7 +176,12 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 this.SelectCollectPat = pat;
             });
-            AggregateMediator.Instance.GetEventAggregator(typeof(FrmPatientAllInfoViewModel)).Subscribe<CollectPat>(this, pat => this.SelectCollectPat = pat);//病人详情“历史病历”页
+            //病人详情的“历史病历”页
+            IEventAggregator aggregator2 = AggregateMediator.Instance.GetEventAggregator(typeof(FrmPatientAllInfoViewModel));
+            aggregator2.Subscribe<CollectPat>(this, (pat) =>
+            {
+                this.SelectCollectPat = pat;
+            });
         }
         #endregion 命令
         #region 属性

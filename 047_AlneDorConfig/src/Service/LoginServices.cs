@@ -99,13 +99,6 @@ namespace AlneDor.Config.Service
 
             BsLocation location = DBClientService.GetModelByID<BsLocation>(locationId);
             Global.LocationConfig = location;
-            // 代码表（数据字典，类型编码见 db/47_code_tables.sql）
-            Global.LstCheckType = ItemMaster.GetItemContants("0008", false);
-            Global.LstUserangeForTj = ItemMaster.GetItemContants("0009", false);
-            Global.LstSexForTj = ItemMaster.GetItemContants("0010", false);
-            Global.LstFlagType = ItemMaster.GetItemContants("0011", false);
-            Global.LstAttachType = ItemMaster.GetItemContants("0012", false);
-            Global.LstOverType = ItemMaster.GetItemContants("0013", false);
             UserProfiles.LocationID = locationId;
             UserProfiles.LocationName = location == null ? string.Empty : location.Name;
             UserProfiles.LocationCode = location == null ? string.Empty : location.Code;
@@ -118,6 +111,13 @@ namespace AlneDor.Config.Service
             UserProfiles.HospitalAddress = hospital == null ? string.Empty : hospital.Address;
             UserProfiles.HospitalTelephone = hospital == null ? string.Empty : hospital.Phone;
             UserProfiles.CurHospitalInfo = hospital;
+            // 代码表（数据字典，类型编码见 db/47_code_tables.sql）
+            Global.LstCheckType = ItemMaster.GetItemContants("0008", false);
+            Global.LstUserangeForTj = ItemMaster.GetItemContants("0009", false);
+            Global.LstSexForTj = ItemMaster.GetItemContants("0010", false);
+            Global.LstFlagType = ItemMaster.GetItemContants("0011", false);
+            Global.LstAttachType = ItemMaster.GetItemContants("0012", false);
+            Global.LstOverType = ItemMaster.GetItemContants("0013", false);
 
             UserProfiles.CurrentAuthority = ToDisplayTree(Proxy.GetTreeClassList(user.RoleId));
             ViewModelBase.ModuleAccessChecker = IsCanAccessModule;

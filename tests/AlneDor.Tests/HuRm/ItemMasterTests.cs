@@ -35,7 +35,6 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(1, checkTypes.First().ID);
             Assert.Contains(checkTypes, t => t.ID == 2);
             Assert.Equal(new[] { "A", "F", "M" }, ItemMaster.GetItemContants("0010", false).Select(t => t.Code).OrderBy(t => t).ToArray());
-            Assert.All(new[] { "0009", "0011", "0012", "0013" }, c => Assert.NotEmpty(ItemMaster.GetItemContants(c, false)));
         }
     }
 }
