@@ -139,7 +139,6 @@ namespace AlneDor.ViewModel.HuRmSystem
             else
             {
                 NotAuditBillInfo = TNotAuditBillList.FirstOrDefault();
-                SetLstNotAuditBillDetail();
             }
             GetDataGridDetailSummary();
         }

@@ -164,7 +164,6 @@ namespace AlneDor.ViewModel.HuRmSystem
             else
             {
                 NotAuditBillInfo = LstNotAuditBill.FirstOrDefault();
-                SetLstNotAuditBillDetail();             
             }
             GetDataGridDetailSummary();
         }
