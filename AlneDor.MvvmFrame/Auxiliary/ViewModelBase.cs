@@ -235,7 +235,7 @@ namespace AlneDor.MvvmFrame.Auxiliary
                 }
             });
             DeleteCommand = new ViewModelCommand(parameter => Delete());
-            SaveCommand = new ViewModelCommand(parameter => Save());
+            SaveCommand = new ViewModelCommand(parameter => { if (CheckValidate()) Save(); });
             CancelCommand = new ViewModelCommand(parameter => Cancel());
             SearchCommand = new ViewModelCommand(parameter => Search());
             RefreshCommand = new ViewModelCommand(parameter => Refresh());
@@ -259,7 +259,7 @@ namespace AlneDor.MvvmFrame.Auxiliary
             {
                 if (e.Key == Key.N)
                     AddNew();
-                else if (e.Key == Key.S)
+                else if (e.Key == Key.S && CheckValidate())
                     Save();
                 else if (e.Key == Key.D)
                     Delete();
