@@ -1211,7 +1211,7 @@ namespace AlneDor.Services.OuSystem
                         Delete<MedicalHistory>(delMedicalHistory);
 
                     }
-                    else if (lstMedicalHistory.Count > 0)
+                    if (lstMedicalHistory.Count > 0)
                     {
                         this.Save(lstMedicalHistory);
                     }
@@ -1366,7 +1366,7 @@ namespace AlneDor.Services.OuSystem
                         Delete<TjChannel>(delTjChannel);
 
                     }
-                    else if (lstTjChannel.Count > 0)
+                    if (lstTjChannel.Count > 0)
                     {
                         this.Save(lstTjChannel);
                     }

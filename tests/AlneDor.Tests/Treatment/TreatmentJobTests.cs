@@ -119,14 +119,14 @@ namespace AlneDor.Tests.Treatment
         }
 
         [Fact]
-        public void MedicalHistoryDeletionSkipsTheRowsToSave()
+        public void MedicalHistoryDeletionAlsoSavesTheRowsToSave()
         {
             MedicalHistory old = OuClinicScene.Add(new MedicalHistory { PatId = s.Patient.ID, MedicalTime = DateTime.Today.AddYears(-2) });
 
             var result = clinic.SaveMedicalHistory(new List<MedicalHistory> { old }, new List<MedicalHistory> { new MedicalHistory { PatId = s.Patient.ID, MedicalTime = DateTime.Today } });
 
             Assert.Equal(0, result.ErrorCode);
-            Assert.DoesNotContain(OuClinicScene.Db.GetAllList<MedicalHistory>(), t => t.PatId == s.Patient.ID);
+            Assert.Equal(DateTime.Today, OuClinicScene.Db.GetAllList<MedicalHistory>().Single(t => t.PatId == s.Patient.ID).MedicalTime);
         }
 
         [Fact]
