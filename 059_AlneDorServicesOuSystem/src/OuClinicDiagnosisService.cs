@@ -101,8 +101,9 @@ namespace AlneDor.Services.OuSystem
             List<OuRecipeDtl> listOuRecipeDtl = new List<OuRecipeDtl>();
             foreach (UspToothChargeRecipeDtl item in lstOuRecipeDtl)
             {
-                // Rows without a Name are blank grid lines and are not saved.
-                if (item.Name != null)
+                // Rows without a Name are blank grid lines and are not saved. Charged rows stay
+                // on the recipe as they are, so they are not saved again.
+                if (item.Name != null && !item.IsCharged)
                 {
                     OuRecipeDtl ourecipeDtl = new OuRecipeDtl();
                     ourecipeDtl.P1 = item.P1;

@@ -72,6 +72,22 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void SavingTheChargeInfoAgainLeavesTheChargedLinesAlone()
+        {
+            var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "补牙", ItemID = 1, Amount = 1 } };
+            clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false);
+            UspOuRecipeDtl dtl = clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single();
+            OuClinicScene.Db.Update<OuRecipeDtl>(new { IsCharged = true }, t => t.ID == dtl.ID);
+            // 收费信息界面载入全部明细（含已收费的）后再保存
+            lines[0].RecipeId = dtl.RecipeId;
+            lines[0].IsCharged = true;
+
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+
+            Assert.Single(OuClinicScene.Db.GetList<OuRecipeDtl>(t => t.RecipeId == dtl.RecipeId));
+        }
+
+        [Fact]
         public void AnUsedInvoiceNumberIsReported()
         {
             string invoNo = OuClinicScene.Tag("F");
