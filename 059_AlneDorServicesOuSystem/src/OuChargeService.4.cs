@@ -391,10 +391,10 @@ namespace AlneDor.Services.OuSystem
                     int[] strarr = lstOurecipeQuery.Select(t => t.ID).ToArray();
                     lstOurecipeDtlQuery = GetList<OuRecipeDtl>(t => strarr.Contains(t.RecipeId));
                     int[] arrRecidtlid = BalanceInfo.lstOuInvoiceDtl.Select(t => t.RecipeItemId).ToArray();
-                    // Evaluated before any flag changes in this call. The visit counts as fully
-                    // charged only if none of its recipe details already had ChrgsFlag 0. The
-                    // registration's IsCharge later takes this value.
-                    goOnAdvice = lstOurecipeDtlQuery.Where(t => t.ChrgsFlag == 0) .Count() > 0 ? false : true;
+                    // The visit counts as fully charged only if none of its recipe details left
+                    // out of this invoice still has ChrgsFlag 0. The registration's IsCharge
+                    // later takes this value.
+                    goOnAdvice = lstOurecipeDtlQuery.Where(t => t.ChrgsFlag == 0 && !arrRecidtlid.Contains(t.ID)) .Count() > 0 ? false : true;
                     // From here on, only uncharged details whose IDs appear in this invoice are
                     // processed.
                     lstOurecipeDtlQuery = lstOurecipeDtlQuery.Where(t => t.ChrgsFlag==0 && arrRecidtlid.Contains(t.ID)).ToList();

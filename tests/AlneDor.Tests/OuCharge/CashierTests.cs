@@ -41,6 +41,22 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void TheVisitIsChargedOnceItsLastLinesAreCharged()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            OuRecipe recipe = NewRecipe(visit, 1);
+            NewRecipeDtl(recipe, NewItem(1, 5), 1);
+            NewRecipeDtl(recipe, NewItem(1, 5), 1);
+            uspHisOuPatientQry patient = proxy.GetHisOuPatientByMzRegID(visit.ID);
+
+            Assert.Equal(0, proxy.SaveCharge(NewBalance(NewInvoice(visit, 1), patient, proxy.GetSaveLstOuInvoiceDtl(visit.ID).Take(1).ToList(), NewPayWay(), 5)).ErrorCode);
+            Assert.False(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
+            Assert.Equal(0, proxy.SaveCharge(NewBalance(NewInvoice(visit, 1), patient, proxy.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 5)).ErrorCode);
+
+            Assert.True(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
+        }
+
+        [Fact]
         public void AChargedChineseMedicineRecipeIsQueuedForTheClinicsPharmacyAndDispensed()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
