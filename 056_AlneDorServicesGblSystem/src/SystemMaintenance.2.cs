@@ -356,7 +356,7 @@ namespace AlneDor.Services.GblSystem
         /// </summary>
         public List<uspTjItemRecordResult> GetTjItemQuery(DateTime startTime, DateTime endTime, string sgroupCode, string sitemCode, bool isGroup, int locationId)
         {
-            var records = DataRepository.GetQueryable<TjItemRecord>().Where(t => t.OperTime >= startTime && t.OperTime <= endTime);
+            var records = DataRepository.GetQueryable<TjItemRecord>().Where(t => t.OperTime >= startTime.Date && t.OperTime < endTime.Date.AddDays(1));
             if (isGroup && !string.IsNullOrEmpty(sgroupCode))
                 records = records.Where(t => (t.IsGroup && t.TjItemCode == sgroupCode) || (!t.IsGroup && t.GroupItemCode == sgroupCode));
             else if (!isGroup)

@@ -200,11 +200,11 @@ namespace AlneDor.Services.OuSystem
         {
             int ll = (int)EnumOuPatType.BCTreatment;
             bool hasTime = pMPQ.StartTime != DateTime.MinValue && pMPQ.EndTime != DateTime.MinValue;
-            DateTime start = pMPQ.StartTime;
-            DateTime end = pMPQ.EndTime;
+            DateTime start = pMPQ.StartTime.Date;
+            DateTime end = pMPQ.EndTime.Date.AddDays(1);
             int doctorId = pMPQ.DoctorId;
             string itemName = (pMPQ.ItemName ?? "").Trim();
-            List<UspOuRecipeDtl> list = QueryUspOuRecipeDtl(r => r.LsRepType == ll && (!hasTime || (r.RecipeTime >= start && r.RecipeTime <= end))
+            List<UspOuRecipeDtl> list = QueryUspOuRecipeDtl(r => r.LsRepType == ll && (!hasTime || (r.RecipeTime >= start && r.RecipeTime < end))
                 && (doctorId == 0 || r.DoctorId == doctorId),
                 d => itemName == "" || d.ItemName.Contains(itemName));
             if (pMPQ.SelectedAttachType == 1)

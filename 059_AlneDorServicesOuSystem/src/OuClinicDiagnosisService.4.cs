@@ -22,8 +22,8 @@ namespace AlneDor.Services.OuSystem
         public List<uspPhysicalTestQuery> SearchPhysicalTestQuery(PMPatientQuery pmp)
         {
             bool hasTime = pmp.StartTime != DateTime.MinValue && pmp.EndTime != DateTime.MinValue;
-            DateTime start = pmp.StartTime;
-            DateTime end = pmp.EndTime;
+            DateTime start = pmp.StartTime.Date;
+            DateTime end = pmp.EndTime.Date.AddDays(1);
             int locationId = pmp.LocationId;
             int doctorId = pmp.DoctorId;
             int tjLocationId = pmp.TjLocationId;
@@ -34,7 +34,7 @@ namespace AlneDor.Services.OuSystem
                         where h.IsTj && !h.IsHide && h.IsCancel == 0
                             && (locationId == 0 || h.RegDept == locationId)
                             && (doctorId == 0 || h.DoctorId == doctorId)
-                            && (!hasTime || (h.RegTime >= start && h.RegTime <= end))
+                            && (!hasTime || (h.RegTime >= start && h.RegTime < end))
                             && (name == "" || p.Name.Contains(name))
                             && (tjLocationId == 0 || DataRepository.GetQueryable<TjItemRecord>().Any(r => r.MzRegId == h.ID && r.TjLocationID == tjLocationId))
                             && (itemName == "" || (from r in DataRepository.GetQueryable<OuRecipe>()

@@ -302,6 +302,17 @@ namespace AlneDor.Tests.GblSystem
         }
 
         [Fact]
+        public void ExamItemQueryTakesTheChosenDaysWhole()
+        {
+            int patId = db.Add(new BsPatient { Name = "病人", LocationId = locationId, IsActive = true });
+            var time = new DateTime(2031, 2, 10, 9, 0, 0);
+            db.Add(new TjItemRecord { PatID = patId, MzRegId = 1, TjItemCode = "I" + tag, OperTime = time });
+
+            // 体检项目查询的日期框给当天零点：开始、结束同为这一天
+            Assert.Single(proxy.GetTjItemQuery(time.Date, time.Date, "", "I" + tag, false, locationId));
+        }
+
+        [Fact]
         public void DoctorsScheduleOfTheDayGivesItsRoomAndNoScheduleGivesRoomZero()
         {
             int doctor = NewUser();
