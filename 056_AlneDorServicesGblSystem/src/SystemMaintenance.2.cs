@@ -253,7 +253,7 @@ namespace AlneDor.Services.GblSystem
                 Xdrpid = row.dtl.XdRpId,
                 ItemID = row.item.ID,
                 Name = row.item.Name,
-                PriceDiag = (int)row.item.PriceDiag,
+                PriceDiag = row.item.PriceDiag,
                 UnitDiag = row.item.UnitDiag,
                 UnitDiagID = row.dtl.UnitId,
                 Amount = row.dtl.Dosage,

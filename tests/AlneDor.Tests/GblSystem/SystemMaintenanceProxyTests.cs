@@ -173,7 +173,7 @@ namespace AlneDor.Tests.GblSystem
         [Fact]
         public void GroupPackageChangesReplaceItsItemsWhichComeBackWithTheQuantityAsAmount()
         {
-            int itemId = NewItem("拔牙" + tag, 60);
+            int itemId = NewItem("拔牙" + tag, 60.5);
             int xdRpId = db.Add(new BsXdRp { Name = "组" + tag, LsOpenType = 3 });
             db.Add(new BsXdRpDtl { XdRpId = xdRpId, ItemId = itemId, Dosage = 9 });
             BsXdRp xdRp = db.GetModelByID<BsXdRp>(xdRpId);
@@ -184,7 +184,7 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(0, rv.ErrorCode);
             UspToothChargeRecipeDtl line = Assert.Single(lines);
             Assert.Equal(3, line.Amount);
-            Assert.Equal(60, line.PriceDiag);
+            Assert.Equal(60.5, line.PriceDiag);
             Assert.Equal("用法", line.Usage);
         }
 
