@@ -936,6 +936,8 @@ namespace AlneDor.Services.GblSystem
                 if (xdRpInfo.ID > 0)
                 {
                     Delete<BsXdRpDtl>(t => t.XdRpId == xdRpInfo.ID,true);
+                    xdRpDtlList.ForEach(t => t.ID = 0); //明细已删除，按新明细重新添加
+                    xdRpInfo.IsModify = true; //修改套餐主表
                 }
                 else
                 {

@@ -171,6 +171,23 @@ namespace AlneDor.Tests.GblSystem
         }
 
         [Fact]
+        public void EditingASavedComboKeepsItsLoadedItemsAndSavesTheNewName()
+        {
+            int a = NewItem("甲" + tag, 10), b = NewItem("乙" + tag, 20);
+            proxy.SaveXdRpAndXdRpDtl(new BsXdRp { Name = "套餐" + tag, LsOpenType = 3 }, new List<BsXdRpDtl> { new BsXdRpDtl { ItemId = a, Dosage = 1 } });
+            BsXdRp xdRp = db.GetList<BsXdRp>(t => t.Name == "套餐" + tag).Single();
+            // 组合套餐维护：载入的明细带原 ID，再加一项、改名后保存
+            BsXdRpDtl loaded = db.GetList<BsXdRpDtl>(t => t.XdRpId == xdRp.ID).Single();
+            loaded.IsModify = true;
+            xdRp.Name = "改名" + tag;
+
+            proxy.SaveXdRpAndXdRpDtl(xdRp, new List<BsXdRpDtl> { loaded, new BsXdRpDtl { ItemId = b, Dosage = 1 } });
+
+            Assert.Equal(new[] { a, b }, db.GetList<BsXdRpDtl>(t => t.XdRpId == xdRp.ID).Select(t => t.ItemId).OrderBy(t => t).ToArray());
+            Assert.Equal("改名" + tag, db.GetModelByID<BsXdRp>(xdRp.ID).Name);
+        }
+
+        [Fact]
         public void GroupPackageChangesReplaceItsItemsWhichComeBackWithTheQuantityAsAmount()
         {
             int itemId = NewItem("拔牙" + tag, 60.5);
