@@ -199,7 +199,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             if (UserProfiles.UserRoleIDs != ((int)EnumRole.Admin).ToString())
             {
                 ShowGiveRedEnvelopes = EnumCheckShow.Collapsed.ToString();
-                _bsUserList = _bsUserList.FindAll(t => t.LocationId == UserProfiles.LocationID && (t.RoleId!= (int)EnumRole.Admin || t.RoleId!= (int)EnumRole.ClinicAdmin));
+                _bsUserList = _bsUserList.FindAll(t => t.LocationId == UserProfiles.LocationID && (t.RoleId!= (int)EnumRole.Admin && t.RoleId!= (int)EnumRole.ClinicAdmin));
             }
             else if(UserProfiles.UserRoleIDs == ((int)EnumRole.ClinicAdmin).ToString() && UserProfiles.UserRoleIDs != ((int)EnumRole.Admin).ToString())
             {
