@@ -365,7 +365,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                         DispatcherHelper.CheckBeginInvokeOnUI<List<GblRole>>(
                             (roleList) =>
                             {
-                                GblRoleList = roleList;
+                                this.GblRoleList = roleList;
                                 if (SelectedUser.RoleId != -1)
                                 {
                                     int index = roleList.Where(t => t.ID == SelectedUser.RoleId).Count();
