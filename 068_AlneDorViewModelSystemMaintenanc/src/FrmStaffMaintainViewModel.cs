@@ -736,7 +736,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         private void BtnSearchClickExecute()
         {
             //数据过滤
-            var bsUser = _bsUserList.FindAll(t => t.IsActive == IsActive);
+            BsUserList = _bsUserList.FindAll(t => t.IsActive == IsActive);
             //姓名
             if (!string.IsNullOrEmpty(SearchCondion))
             {
