@@ -403,8 +403,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
             {
                 Code = houseCount.ToString(),
                 Name = this.SelectBsLocation.Name + "仓库",
-                WbCode = AlneDor.Utilities.PyWbHelper.SixBitPYCode(this.SelectBsLocation.Name),
-                PyCode = AlneDor.Utilities.PyWbHelper.SixBitWBCode(this.SelectBsLocation.Name),
+                WbCode = AlneDor.Utilities.PyWbHelper.SixBitWBCode(this.SelectBsLocation.Name),
+                PyCode = AlneDor.Utilities.PyWbHelper.SixBitPYCode(this.SelectBsLocation.Name),
                 OrderBy = houseCount,
                 IsActive = true,
                 IconIndex = 0,
