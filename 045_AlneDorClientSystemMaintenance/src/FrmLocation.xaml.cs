@@ -92,6 +92,7 @@ namespace AlneDor.Client.SystemMaintenance
 				// Chosen specialist IDs are joined with "|"; IDs 3 and 7 give "3|7", and an empty
 				// choice gives "".
 				vm.SelectBsLocation.BsSpecialistIDs = string.Join("|", t.Select(p => p.ID));
+				vm.SelectBsLocation.BsSpecialistNames = string.Join(",", t.Select(p => p.Name));
 
 				vm.SelectBsLocation = vm.SelectBsLocation.DeepClone() as BsLocation;
 			}
