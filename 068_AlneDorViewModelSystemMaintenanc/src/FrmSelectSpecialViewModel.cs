@@ -168,7 +168,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             }
             // Assigning a new collection instance raises the property change so the grid redraws
             // the check boxes.
-            BsSpecialistObservableCollection = BsSpecialistObservableCollection.DeepClone() as ObservableCollection<BsSpecialist>;
+            BsSpecialistObservableCollection = new ObservableCollection<BsSpecialist>(BsSpecialistObservableCollection);
         }
 
         /// <summary>
@@ -186,7 +186,6 @@ namespace AlneDor.ViewModel.SystemMaintenance
                         bsSpecialist.IsSelect = true;
                     }
                 }
-                BsSpecialistList = BsSpecialistList.DeepClone() as List<BsSpecialist>;
             }
         }
 
