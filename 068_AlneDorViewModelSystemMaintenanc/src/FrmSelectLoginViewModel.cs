@@ -72,9 +72,9 @@ namespace AlneDor.ViewModel.SystemMaintenance
         {
             foreach (var item in AllBsLocationList)
             {
-                // An ID counts as selected when its digits appear anywhere in the text of
+                // An ID counts as selected when it is one of the "|"-joined IDs in
                 // bsSpecialistIDs.
-                if (bsSpecialistIDs.ToString().Contains(((BaseModel)item).ID.ToString()))
+                if (bsSpecialistIDs.ToString().Split('|').Contains(((BaseModel)item).ID.ToString()))
                 {
                     item.IsSelect = true;
                 }

@@ -172,8 +172,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
         }
 
         /// <summary>
-        /// Pre-ticks specialists whose ID text occurs in bsSpecialistIDs. A null, empty or blank
-        /// string leaves every tick as loaded.
+        /// Pre-ticks specialists whose ID is one of the "|"-joined IDs in bsSpecialistIDs. A null,
+        /// empty or blank string leaves every tick as loaded.
         /// </summary>
         private void ForeachBsSpecialistList(string bsSpecialistIDs)
         {
@@ -181,7 +181,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             {
                 foreach (BsSpecialist bsSpecialist in BsSpecialistList)
                 {
-                    if (bsSpecialistIDs.Contains(bsSpecialist.ID.ToString()))
+                    if (bsSpecialistIDs.Split('|').Contains(bsSpecialist.ID.ToString()))
                     {
                         bsSpecialist.IsSelect = true;
                     }
