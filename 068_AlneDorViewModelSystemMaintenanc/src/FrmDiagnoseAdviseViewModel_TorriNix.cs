@@ -484,14 +484,14 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 // IsModify marks the row for the save call.
                 _tjSuggestion.IsModify = true;
                 temp.Add(_tjSuggestion);
+                bool isNew = _tjSuggestion.ID == 0;
                 DBClientService.Save(temp, false);
-                if (temp.Count > 0)
+                if (temp.Count > 0 && isNew)
                 {
                     // Reloads the saved row by the ID carried on the saved object, so the lists
                     // get the stored values rather than the edited instance.
                     TjSuggestion TmpTjSuggestion = DBClientService.GetModelByID<TjSuggestion>(_tjSuggestion.ID);
-                    // The reloaded row is added to all three lists, whether the entry was new or
-                    // existing.
+                    // A new entry is added to all three lists; an existing one is already in them.
                     LstTjSuggestion.Add(TmpTjSuggestion);
                     // Each list is replaced with a deep copy after adding, so the new list
                     // reference raises change notification and the three lists no longer share row
@@ -503,6 +503,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
                     LstCopyTjSuggestion = Extension.DeepClone(LstCopyTjSuggestion) as List<TjSuggestion>;
                     FrmMessageRemind.Show("新增成功!");
                 }
+                else
+                    FrmMessageRemind.Show("更新成功!");
             }
             catch (Exception err)
             {
