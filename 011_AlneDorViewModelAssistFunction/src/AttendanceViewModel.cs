@@ -242,9 +242,9 @@ namespace AlneDor.ViewModel.AssistFunction
             {
                 return;
             }
-            // Deletion is by the Month key only, for every record stored under it.
+            // Deletes the month's records shown, which are this clinic's.
             LstAttendanceRecord = EmitService.ConvertTo<uspAttendanceRecordQry, AFAttendanceRecord>(LstAttendanceInfo);
-            HuDataBusiness.DeleteAFAttendanceRecord(Month);
+            DBClientService.Delete(LstAttendanceRecord, true);
             Search();
               
         }
