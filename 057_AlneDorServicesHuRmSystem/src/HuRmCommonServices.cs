@@ -83,6 +83,8 @@ namespace AlneDor.Services.HuRmSystem
                             FeeMzId = bsitem.FeeMzId,
                             WbCode = bsitem.WbCode,
                             PyCode = bsitem.PyCode,
+                            IsActive = bsitem.IsActive,
+                            Spec = bsitem.Spec,
                         };
 
             // A zero feeMzId means no category filter; any other value keeps only items whose

@@ -61,9 +61,9 @@ namespace AlneDor.Tests.HuRm
         {
             BsItem clinical = HuRmScene.Add(new BsItem { Code = HuRmScene.Tag("I"), Name = HuRmScene.Tag("诊疗项目"), IsActive = true, IsOnlyForSys = false });
 
-            List<BsItem> items = common.GetItems(0, s.Location.ID);
+            List<BsItem> items = common.GetItems(0, s.Location.ID).FindAll(t => t.IsActive);
 
-            Assert.Contains(items, t => t.ID == s.Item.ID);
+            Assert.Equal("10只", items.Single(t => t.ID == s.Item.ID).Spec);
             Assert.DoesNotContain(items, t => t.ID == clinical.ID);
         }
 
