@@ -114,9 +114,10 @@ SELECT s.ID, s.HouseId, s.ItemId, i.Code AS ItemCode, i.Name AS ItemName, i.PyCo
   LEFT JOIN BsManufacturer m ON m.ID = s.MANUID
   LEFT JOIN BsItemDrug d ON d.ItemId = s.ItemId;
 
--- 库存日志及物品、批次信息（日志查询的条件列：HouseId、ItemCode、HappenTime、PNo、ActType）
+-- 库存日志及物品、批次信息（日志查询的条件列：HouseId、ItemCode、HappenTime、PNo、ActType）；
+-- ActType 为日志界面类型下拉的 EnumHuActTypeName：入库（数量增加）1，出库（数量减少）2
 CREATE OR REPLACE VIEW vHuStoreLog AS
-SELECT l.ID, l.HouseId, l.ItemId, i.Code AS ItemCode, i.Name AS ItemName, i.Spec, s.PNo, l.LsActType AS ActType,
+SELECT l.ID, l.HouseId, l.ItemId, i.Code AS ItemCode, i.Name AS ItemName, i.Spec, s.PNo, IF(l.HappenNum >= 0, 1, 2) AS ActType,
        l.HappenTime, l.HappenNum, l.BeforeStockNum, l.AfterStockNum, l.BeforeTotalStockNum, l.AfterTotalStockNum,
        l.StockPrice, l.RetailPrice, l.BillNo, l.Memo, l.InBatchId, l.UnitId, u.Name AS UnitName
   FROM HuStoreLog l

@@ -400,6 +400,19 @@ namespace AlneDor.Tests.HuRm
         }
 
         [Fact]
+        public void LogQueryTypeFilterSplitsStockInFromStockOut()
+        {
+            HuStores batch = s.Store(8);
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 10, LsActType = (int)HuActTypeEnum.收入单据, HappenTime = DateTime.Now });
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = -2, LsActType = (int)HuActTypeEnum.出库单, HappenTime = DateTime.Now });
+            var find = new ProxyFor_ICommonServices();
+            string logs = string.Format("HouseId = {0} AND ActType = ", s.House.ID);
+
+            Assert.Single(find.Find<uspHuStoreLogQry>("usphustorelogdynamic", logs + (int)EnumHuActTypeName.入库审核单, ""));
+            Assert.Single(find.Find<uspHuStoreLogQry>("usphustorelogdynamic", logs + (int)EnumHuActTypeName.出库审核单, ""));
+        }
+
+        [Fact]
         public void HouseStockListsTheBatchesThatStillHoldStock()
         {
             HuStores held = s.Store(5);
