@@ -845,6 +845,27 @@ namespace AlneDor.ViewModel.HuRmSystem
             return false;
         }
 
+        /// <summary>
+        /// 取消审核：成功后刷新物品树与单据
+        /// </summary>
+        protected override bool CancelAudit()
+        {
+            if (BillMainInfo == null || !BillIsAudit())
+            {
+                FrmMessageRemind.Show("取消审核失败，请选择已审核的单据", "系统提示");
+                return false;
+            }
+            int result = HuRmBillHelper.HuCancelAuthorizeBill(BillMainInfo, GetBillDetailList(), BillType, ActType, IsOutBill, string.Empty, UserProfiles.IsWzHouse);
+            if (result == -1)
+                FrmMessageRemind.Show("取消审核失败，该入库单已经产生了出库数据，请先清理出库！", "系统提示");
+            if (result != 1)
+                return false;
+            BuildTreeView();
+            LoadBillInfo();
+            FrmMessageRemind.Show("取消审核成功！", "系统提示");
+            return true;
+        }
+
         #endregion
     }
 }

@@ -89,6 +89,13 @@ namespace AlneDor.Config.Business
             return Proxy.HuAuthorizeBill<Tmain, Tdetail>(mainInfo, detailList, ToBillTypeCode(billTypeCode), ToActType(huActType), isOutHu, Memo, IsWzHouse);
         }
 
+        public static int HuCancelAuthorizeBill<Tmain, Tdetail>(Tmain mainInfo, List<Tdetail> detailList, EnumHuRmBillTypeCode billTypeCode, EnumHuActType huActType, bool isOutHu, string Memo, bool IsWzHouse)
+            where Tmain : BaseModel, new()
+            where Tdetail : BaseModel, new()
+        {
+            return Proxy.HuCancelAuthorizeBill<Tmain, Tdetail>(mainInfo, detailList, ToBillTypeCode(billTypeCode), ToActType(huActType), isOutHu, Memo, IsWzHouse);
+        }
+
         public static int RmAuthorizeBill<Tmain, Tdetail>(Tmain mainInfo, List<Tdetail> detailList, EnumHuRmBillTypeCode billTypeCode, EnumRmActType rmActType, bool isOutRm, string Memo)
             where Tmain : BaseModel, new()
             where Tdetail : BaseModel, new()
