@@ -285,8 +285,9 @@ namespace AlneDor.ViewModel.HomeHealth
                     if (retDs.ErrorCode == 1)
                     {
                         // The row is removed locally only on success, so no reload is needed.
-                        // _allOuOrderInfo still holds it, though, until the next LoadData.
+                        // It leaves the cache as well, so the next search does not list it again.
                         OrderInfoQry.Remove(CurrentOrderInfo);
+                        _allOuOrderInfo.Remove(CurrentOrderInfo);
                         CurrentOrderInfo = null;
                     }
                 }
