@@ -36,42 +36,42 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 西药
         /// </summary>
-        WesternMedicinez = 1,
+        WesternMedicinez = 0,
         /// <summary>
         /// 中药
         /// </summary>
-        ChineseMedicinez = 2,
+        ChineseMedicinez = 1,
         /// <summary>
         /// 营养药
         /// </summary>
-        Nutrition = 3,
+        Nutrition = 5,
         /// <summary>
         /// 检查
         /// </summary>
-        Check = 4,
+        Check = 2,
         /// <summary>
         /// 治疗
         /// </summary>
-        Treatment = 5,
+        Treatment = 3,
         /// <summary>
         /// 其它项目
         /// </summary>
-        OtherItem = 6,
+        OtherItem = 4,
         /// <summary>
         /// 西药处方
         /// </summary>
-        西药处方 = 1,
+        西药处方 = 0,
         /// <summary>
         /// 中药处方
         /// </summary>
-        中药处方 = 2,
+        中药处方 = 1,
         /// <summary>
         /// 检验检查
         /// </summary>
-        检验检查 = 4,
+        检验检查 = 2,
         /// <summary>
         /// 诊疗项目
         /// </summary>
-        诊疗项目 = 5
+        诊疗项目 = 3
     }
 }
