@@ -453,7 +453,7 @@ namespace AlneDor.Client.FrontDesk
             }
             else if (btn.Name == "btnBatchSendOther2") //批量发送客人
             {
-                if (_vm.CanBatchSendMSMExecute("客人")) //判断是否可以批量发送客人的短信和微信
+                if (_vm.CanBatchSendMSMExecute("病人")) //判断是否可以批量发送客人的短信和微信
                 {
                     //批量发送主界面确认框
                     if (_vm.BatchSendConfirmInfo() == false) return;
@@ -476,14 +476,14 @@ namespace AlneDor.Client.FrontDesk
                             }
                         }
                     }
-                    _vm.SaveBookBatchInfoOuCommunicateLogCommand.Execute("客人");
+                    _vm.SaveBookBatchInfoOuCommunicateLogCommand.Execute("病人");
                     FrmMessageSending f = new FrmMessageSending(_isSendMs);
                     this.Hide();
                     f.ShowDialog();
 
-                    // This category is named 客人, but its select-all flag is IsAllSelectSendIsVip.
+                    // This category is passed as 病人, but its select-all flag is IsAllSelectSendIsVip.
                     _vm.IsAllSelectSendIsVip = (bool?)false;
-                    string IsSelectSendWhatPeople = "客人";
+                    string IsSelectSendWhatPeople = "病人";
                     _vm.CbAllSelectSendExecute(IsSelectSendWhatPeople);
 
                     this.ShowDialog();
