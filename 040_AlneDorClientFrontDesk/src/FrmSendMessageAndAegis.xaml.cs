@@ -369,6 +369,15 @@ namespace AlneDor.Client.FrontDesk
                         }
                     }
                     _vm.SaveBookBatchInfoOuCommunicateLogCommand.Execute("预约");
+                    FrmMessageSending f = new FrmMessageSending(_isSendMs);
+                    this.Hide();
+                    f.ShowDialog();
+
+                    _vm.IsAllSelectSendIsBook = (bool?)false;
+                    string IsSelectSendWhatPeople = "预约";
+                    _vm.CbAllSelectSendExecute(IsSelectSendWhatPeople);
+
+                    this.ShowDialog();
                 }
             }
             else if (btn.Name == "btnBatchSendFollow") //批量发送回访客人
