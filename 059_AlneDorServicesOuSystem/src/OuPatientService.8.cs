@@ -122,7 +122,7 @@ namespace AlneDor.Services.OuSystem
 
         /// <summary>
         /// 医生周排班：每个医生、时段一行，周一至周日各列为当天的挂号类别与限号（"类别/限号"，不排为空）；
-        /// weekday 有值时只要这一天排了的；addRoomName 时带诊室名称
+        /// weekday 为 -1 时不限星期，否则只要这一天排了的；行 ID 为排班（BsDocRegType）ID；addRoomName 时带诊室名称
         /// </summary>
         public List<uspGetDocRegTypeQry> GetUspGetDocRegType(int locationID, int timeSpanID, int doctorID, int regTypeID, int? weekday, bool addRoomName)
         {
@@ -135,24 +135,27 @@ namespace AlneDor.Services.OuSystem
             var result = new List<uspGetDocRegTypeQry>();
             foreach (var group in rows.GroupBy(t => new { t.d.DoctorId, t.d.TimeSpanId, t.d.LocationId }))
             {
-                if (weekday.HasValue && !group.Any(t => t.d.WeekDay == weekday.Value))
+                // 星期日存 7（EnumWeekDay）或 0
+                Func<int, BsDocRegType> plan = w => group.Where(t => t.d.WeekDay % 7 == w % 7).Select(t => t.d).FirstOrDefault();
+                if (weekday.HasValue && weekday.Value >= 0 && plan(weekday.Value) == null)
                     continue;
                 Func<int, string> day = w =>
                 {
-                    var item = group.FirstOrDefault(t => t.d.WeekDay == w);
-                    return item == null ? null : item.d.RegTypeId + "/" + item.d.LimitNum;
+                    var item = plan(w);
+                    return item == null ? "" : item.RegTypeId + "/" + item.LimitNum;
                 };
                 var first = group.First();
                 result.Add(new uspGetDocRegTypeQry
                 {
-                    ID = first.d.DoctorId,
+                    // 行 ID 为周一至周日第一个排了的那天的排班 ID（删除、修改按它）
+                    ID = Enumerable.Range(1, 7).Select(plan).First(t => t != null).ID,
                     TimeSpanName = first.TimeSpanName,
                     LocationName = addRoomName ? first.LocationName : null,
-                    SUDInfo = day(0),
+                    SUDInfo = day(7),
                     MDInfo = day(1),
-                    TUDInfo = day(2),
+                    TDInfo = day(2),
                     WDInfo = day(3),
-                    TDInfo = day(4),
+                    TUDInfo = day(4),
                     FDInfo = day(5),
                     STDInfo = day(6)
                 });

@@ -109,6 +109,24 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void TheWeekListShowsEveryDayUnderItsColumnWithThePlansID()
+        {
+            int doctor = NewUser(true);
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            int tuesday = Db.Add(new BsDocRegType { DoctorId = doctor, LocationId = locationId, WeekDay = 2, TimeSpanId = 1, RegTypeId = 1, LimitNum = 8, IsActive = true });
+            Db.Add(new BsDocRegType { DoctorId = doctor, LocationId = locationId, WeekDay = 7, TimeSpanId = 1, RegTypeId = 1, LimitNum = 5, IsActive = true });
+
+            // 周排班界面：未选星期时 WeekDay 为 -1
+            uspGetDocRegTypeQry row = AlneDor.Config.Service.OuPatient.GetUspGetDocRegType(locationId, 0, doctor, 0, -1, true).Single();
+
+            Assert.Equal(tuesday, row.ID);
+            Assert.Equal("", row.MDInfo);
+            Assert.Equal("1/8", row.TDInfo);
+            Assert.Equal("", row.TUDInfo);
+            Assert.Equal("1/5", row.SUDInfo);
+        }
+
+        [Fact]
         public void AnAdvisersDayIsStoppedResumedAndClearedExceptBookedRows()
         {
             int adviser = NewUser(true);
