@@ -22,12 +22,15 @@ namespace AlneDor.Business.OuSystem
         #region 建档与挂号
 
         /// <summary>
-        /// 保存病人：新病人没有卡号时按卡号序列取号，记建档时间；改过的病人记修改时间
+        /// 保存病人：新病人没有卡号时按病人科室的卡号生成规则（卡号设置，SysSequenceConfig '11'）取号，没有规则时按卡号序列取号，
+        /// 记建档时间；改过的病人记修改时间
         /// </summary>
         private void SavePatient(BsPatient patient, DateTime time)
         {
             if (patient.ID == 0)
             {
+                if (string.IsNullOrWhiteSpace(patient.CardNo))
+                    patient.CardNo = ServiceTaker.GetService<ICommonServices>().GenernateSequenceNoLoactionID(((int)SequenceType.PatientCardNumber).ToString(), "", patient.LocationId);
                 if (string.IsNullOrWhiteSpace(patient.CardNo))
                     patient.CardNo = ServiceTaker.GetService<ICommonServices>().GetSequenceNum(EnumSequenceNumType.CardNo).ToString();
                 if (patient.OperTime == DateTime.MinValue)

@@ -52,6 +52,17 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void ANewPatientsCardNumberFollowsTheClinicsCardNumberRule()
+        {
+            int locationId = OuClinicScene.Add(new BsLocation { Name = OuClinicScene.Tag("诊所"), IsActive = true }).ID;
+            OuClinicScene.Add(new SysSequenceConfig { SequenceName = "11", LocationId = locationId, CurrentValue = 0, ResetType = 1, SequenceLen = 8, DateFormat = "YY" });
+
+            var result = business.SaveBsPatient2(new BsPatient { Name = OuClinicScene.Tag("建档"), Sex = "M", LocationId = locationId });
+
+            Assert.Equal(DateTime.Today.ToString("yy") + "00000001", ((string[])result.Returns)[1]);
+        }
+
+        [Fact]
         public void RegistrationSavesPatientAndVisitForTheDoctorsList()
         {
             BsPatient newPatient = new BsPatient { Name = OuClinicScene.Tag("挂号"), Sex = "F" };
