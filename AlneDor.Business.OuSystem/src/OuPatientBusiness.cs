@@ -161,6 +161,9 @@ namespace AlneDor.Business.OuSystem
                 DateTime time = _db.GetServerTime();
                 _db.Commit(() =>
                 {
+                    // 没有科室的病人记在挂号科室（病人查询按科室）
+                    if (patientInfo.LocationId == 0)
+                        patientInfo.LocationId = hosInfo.RegDept;
                     SavePatient(patientInfo, time);
                     SaveHosInfo(patientInfo, hosInfo, time);
                 });
@@ -198,6 +201,9 @@ namespace AlneDor.Business.OuSystem
                 DateTime time = _db.GetServerTime();
                 _db.Commit(() =>
                 {
+                    // 没有科室的病人记在挂号科室（病人查询按科室）
+                    if (patientInfo.LocationId == 0)
+                        patientInfo.LocationId = hosInfo.RegDept;
                     SavePatient(patientInfo, time);
                     SaveHosInfo(patientInfo, hosInfo, time);
                     if (treatmentPlan != null)

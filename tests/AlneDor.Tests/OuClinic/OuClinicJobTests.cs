@@ -82,6 +82,16 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void ANewPatientRegisteredWithoutAClinicIsFiledUnderTheRegistrationClinic()
+        {
+            OuHosInfo visit = new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Now };
+
+            var result = business.SaveRegPatient(new BsPatient { Name = OuClinicScene.Tag("简易挂号"), Sex = "F" }, visit);
+
+            Assert.Equal(s.Location.ID, OuClinicScene.Reload<BsPatient>(int.Parse(((string[])result.Returns)[0])).LocationId);
+        }
+
+        [Fact]
         public void BookingShowsInTheCalendarAndIsFoundAsARepeat()
         {
             DateTime tomorrow = DateTime.Today.AddDays(1).AddHours(9);
