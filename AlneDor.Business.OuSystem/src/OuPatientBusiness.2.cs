@@ -154,7 +154,7 @@ namespace AlneDor.Business.OuSystem
         #region 用户
 
         /// <summary>
-        /// 保存员工，记修改人与时间
+        /// 保存员工，记修改人与时间；可登录诊所（LocationIDs，"3|7"）存为员工的诊所（BsUserLocation，登录按它列诊所）
         /// </summary>
         public ReturnValue SaveUser(BsUser bsUser, int operID)
         {
@@ -173,6 +173,10 @@ namespace AlneDor.Business.OuSystem
                 {
                     _db.Update(bsUser);
                 }
+                int userId = bsUser.ID;
+                _db.Delete<BsUserLocation>(t => t.OperId == userId, false);
+                foreach (string locationId in bsUser.LocationIDs.Split('|'))
+                    _db.Add(new BsUserLocation { OperId = userId, LocationId = int.Parse(locationId) });
                 return new ReturnValue { ErrorCode = 0, Returns = bsUser.ID };
             }
             catch (Exception ex)

@@ -1,10 +1,12 @@
 using System;
+using System.Linq;
 using AlneDor.Config.Service;
 using AlneDor.Framework.Services.Utility;
 using AlneDor.Model;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using Proxy_AlneDor.IBusiness.OuSystem;
+using Proxy_AlneDor.IServices.Login;
 using Xunit;
 
 namespace AlneDor.Tests.Maintenance
@@ -58,6 +60,18 @@ namespace AlneDor.Tests.Maintenance
             Assert.Equal("13900000000", saved.Mobile);
             Assert.Equal(Security.MD5_Encrypt("1"), saved.Password);
             Assert.Single(DBClientService.GetList<BsUser>("Code=@0", code));
+        }
+
+        [Fact]
+        public void TheLoginListsTheClinicsChosenForTheStaff()
+        {
+            int clinic = DBClientService.Add(new BsLocation { Name = "诊所" + code, IsActive = true });
+            BsUser user = NewStaff();
+            user.ID = Convert.ToInt32(business.SaveUser(user, 1).Returns);
+            user.LocationIDs = "1|" + clinic;
+
+            Assert.Equal(0, business.SaveUser(user, 1).ErrorCode);
+            Assert.Equal(new[] { 1, clinic }, new ProxyFor_ILoginService().GetLocHouseRoomName(user.ID).Select(v => v.ID).OrderBy(v => v));
         }
 
         [Fact]
