@@ -119,7 +119,10 @@ namespace AlneDor.Config.Service
             Global.LstAttachType = ItemMaster.GetItemContants("0012", false);
             Global.LstOverType = ItemMaster.GetItemContants("0013", false);
 
-            UserProfiles.CurrentAuthority = ToDisplayTree(Proxy.GetTreeClassList(user.RoleId));
+            // 与权限设置界面一致：有选中子模块的模块也算选中（界面只存勾选变化，上级模块可未存）
+            Collection<TreeClass<uspRoleModuleQry>> tree = Proxy.GetTreeClassList(user.RoleId);
+            SystemMaintenance.ForeachRoleModule(tree);
+            UserProfiles.CurrentAuthority = ToDisplayTree(tree);
             ViewModelBase.ModuleAccessChecker = IsCanAccessModule;
             ViewModelBase.FunctionAccessChecker = IsCanAccessFunction;
             ViewModelBase.WindowOperFunctionLoader = menuId => CommonServices.GetUspWindowOperFunction(menuId, UserProfiles.UserID);
