@@ -8,11 +8,11 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 诊所
         /// </summary>
-        Clinic = 0,
+        Clinic = 1,
         /// <summary>
         /// DiagTypewritng
         /// </summary>
-        DiagTypewritng = 1,
+        DiagTypewritng = 0,
         /// <summary>
         /// 诊断
         /// </summary>
@@ -24,19 +24,19 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 历史
         /// </summary>
-        History = 4,
+        History = 2,
         /// <summary>
         /// JALBEREX病例DCT
         /// </summary>
-        JALBEREXCaseDCT = 5,
+        JALBEREXCaseDCT = 6,
         /// <summary>
         /// 病历历史
         /// </summary>
-        MedicalHistory = 6,
+        MedicalHistory = 0,
         /// <summary>
         /// 病历历史Records
         /// </summary>
-        MedicalHistoryRecords = 7,
+        MedicalHistoryRecords = 3,
         /// <summary>
         /// 病历记录
         /// </summary>
@@ -44,7 +44,7 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 原记录
         /// </summary>
-        OldRecord = 9,
+        OldRecord = 1,
         /// <summary>
         /// 治疗
         /// </summary>
@@ -52,10 +52,10 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 治疗页签
         /// </summary>
-        TreatmentTab = 11,
+        TreatmentTab = 1,
         /// <summary>
         /// 西药AndHerbs页签
         /// </summary>
-        WesternAndHerbsTab = 12
+        WesternAndHerbsTab = 1
     }
 }
