@@ -315,14 +315,14 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 病人在 regTime 当天的挂号与预约
+        /// 病人在 regTime 当天的挂号与预约，最近的在前
         /// </summary>
         public List<OuHosInfo> GetOuHosInfoLstByPatID(int patID, DateTime regTime)
         {
             DateTime begin = regTime.Date;
             DateTime end = begin.AddDays(1);
             return QueryHosInfo(t => t.PatId == patID && ((t.RegTime >= begin && t.RegTime < end) || (t.IsPreReg && t.PRERegTime >= begin && t.PRERegTime < end)))
-                .OrderBy(t => t.ID).ToList();
+                .OrderByDescending(t => t.ID).ToList();
         }
 
         /// <summary>

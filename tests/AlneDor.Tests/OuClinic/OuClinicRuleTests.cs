@@ -46,6 +46,17 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void TodaysLatestVisitComesFirst()
+        {
+            BsPatient pat = s.NewPatient();
+            s.NewVisit(pat, DateTime.Now);
+            OuHosInfo later = s.NewVisit(pat, DateTime.Now);
+
+            // 简易挂号“调阅最近一次挂号信息”取第一条
+            Assert.Equal(later.ID, business.GetOuHosInfoLstByPatID(pat.ID, DateTime.Today)[0].ID);
+        }
+
+        [Fact]
         public void VisitRecordSearchOverTodayFindsTodaysVisits()
         {
             OuHosInfo visit = s.NewVisit(s.NewPatient(), DateTime.Now);
