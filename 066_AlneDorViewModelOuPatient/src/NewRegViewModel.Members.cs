@@ -8,10 +8,18 @@ namespace AlneDor.ViewModel.OuPatient
     public partial class NewRegViewModel
     {
         /// <summary>是否在修改已有病人的档案（界面返回、关闭时复位）</summary>
-        public bool _isEditState;
+        public bool _isEditState
+        {
+            get { return _EditState; }
+            set { _EditState = value; }
+        }
 
         /// <summary>档案是否已保存（界面关闭时复位）</summary>
-        public bool _isSaveState;
+        public bool _isSaveState
+        {
+            get { return _SaveState; }
+            set { _SaveState = value; }
+        }
 
         /// <summary>服务器的今天（按它算年龄）</summary>
         public DateTime _currentDate
