@@ -115,7 +115,7 @@ namespace AlneDor.ViewModel.AssistFunction
             // Lists are built from enum type names given as strings, so renaming or moving those
             // enums breaks them at run time, not at compile time.
             LstRepairState = EumConvertor.ConvertToKeyValueList("AlneDor.Model.EnumDefine.RepairStates");
-            LstImportance = EumConvertor.ConvertToKeyValueList("AlneDor.Model.EnumDefine.ImportanceType");
+            LstImportance = EumConvertor.ConvertToKeyValueList("AlneDor.Model.EnumDefine.EnumLsImportantLevel");
             LstRepairTypeSearch = EumConvertor.ConvertToKeyValueList("AlneDor.Model.EnumDefine.RepairStatesSearch");
             
         }
