@@ -752,7 +752,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         }
 
         /// <summary>
-        /// 保存：新单据保存后装载（自动审核时随即审核），修改的单据保存后重新装载
+        /// 保存（校验已由保存命令先做）：新单据保存后装载（自动审核时随即审核），修改的单据保存后重新装载
         /// </summary>
         protected override bool Save()
         {
@@ -767,8 +767,6 @@ namespace AlneDor.ViewModel.HuRmSystem
                 SetFocusOn();
                 return false;
             }
-            if (!CheckValidate())
-                return false;
             int code = -1;
             if (FormStatus == ToolbarStatus.新增)
             {
