@@ -9,12 +9,12 @@ namespace AlneDor.Model.Custom
     [Serializable]
     public class UspMedicalRecord : BaseModel
     {
-        public List<ToothCheck> ChildToothCheck { get; set; }
-        public List<ToothCoures> ChildToothCoures { get; set; }
-        public List<ToothDiagnose> ChildToothDiagnose { get; set; }
-        public List<ToothTreatmentPlan> ChildToothTreatmentPlan { get; set; }
-        public List<ToothXRay> ChildToothXRay { get; set; }
-        public ToothEmr MainToothEmr { get; set; }
+        public List<ToothCheck> ChildToothCheck { get; set; } = new List<ToothCheck>();
+        public List<ToothCoures> ChildToothCoures { get; set; } = new List<ToothCoures>();
+        public List<ToothDiagnose> ChildToothDiagnose { get; set; } = new List<ToothDiagnose>();
+        public List<ToothTreatmentPlan> ChildToothTreatmentPlan { get; set; } = new List<ToothTreatmentPlan>();
+        public List<ToothXRay> ChildToothXRay { get; set; } = new List<ToothXRay>();
+        public ToothEmr MainToothEmr { get; set; } = new ToothEmr();
         public string ToothPosition { get; set; }
     }
 }
