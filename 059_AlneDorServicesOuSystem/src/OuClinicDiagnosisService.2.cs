@@ -322,7 +322,7 @@ namespace AlneDor.Services.OuSystem
             {
                 ID = user.ID,
                 DoctorName = user.Name,
-                DocLevelID = user.DocLevelId,
+                DocLevelID = user.DocLevId,
                 LocationID = user.LocationId,
                 Introduce = user.Introduce,
                 PictureSource = user.PictureSource

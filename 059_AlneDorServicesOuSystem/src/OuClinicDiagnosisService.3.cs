@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
@@ -220,7 +220,9 @@ namespace AlneDor.Services.OuSystem
         public List<UspOuRecipeDtl> GetLLOuRecipeDtl(int mzRegId, int userId)
         {
             int ll = (int)EnumOuPatType.BCTreatment;
-            return FillPatient(QueryUspOuRecipeDtl(r => r.MzRegId == mzRegId && r.LsRepType == ll, d => true), "", "");
+            List<UspOuRecipeDtl> list = FillPatient(QueryUspOuRecipeDtl(r => r.MzRegId == mzRegId && r.LsRepType == ll, d => true), "", "");
+            list.ForEach(t => t.RecipeDtlId = t.ID);
+            return list;
         }
 
         /// <summary>

@@ -343,7 +343,7 @@ namespace AlneDor.ViewModel.OuPatient
         }
         /// <summary>
         /// This undoes completion. It is allowed only when the stored ExecOperID equals the current
-        /// user's DoctorID.
+        /// user's UserID, the ID that 完成 stores.
         /// </summary>
         private void CancelCompleteClickExecute(object parameter)
         {
@@ -353,7 +353,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     AlneDor.Model.Custom.UspOuRecipeDtl uspOuRecipeDtl = parameter as AlneDor.Model.Custom.UspOuRecipeDtl;
                     AlneDor.Model.OuRecipeDtl recipeDtl = DBClientService.GetModelByID<AlneDor.Model.OuRecipeDtl>(uspOuRecipeDtl.RecipeDtlId);
-                    if (recipeDtl.ExecOperID != UserProfiles.DoctorID)
+                    if (recipeDtl.ExecOperID != UserProfiles.UserID)
                     {
                         FrmMessageRemind.Show("您不是执行此次项目理疗师，不能取消！");
                         return;

@@ -178,7 +178,9 @@ namespace AlneDor.Tests.OuClinic
 
             Assert.Equal(0, result.ErrorCode);
             Assert.Equal("理疗", clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single().ItemName);
-            Assert.Equal("理疗", clinic.GetLLOuRecipeDtl(s.Visit.ID, s.Doctor.ID).Single().ItemName);
+            UspOuRecipeDtl ll = clinic.GetLLOuRecipeDtl(s.Visit.ID, s.Doctor.ID).Single();
+            Assert.Equal("理疗", ll.ItemName);
+            Assert.Equal(ll.ID, ll.RecipeDtlId);
             OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             Assert.True(visit.IsLL);
             Assert.Equal(s.Location.ID, visit.DiagnDept);
@@ -337,6 +339,13 @@ namespace AlneDor.Tests.OuClinic
 
             Assert.Equal(0, patient.ReductionRecycle(new List<UspRecycleItem> { item }).ErrorCode);
             Assert.Single(clinic.GetAllRegisterList(s.Location.ID, 0, true, ""));
+        }
+
+        [Fact]
+        public void MyHomePageShowsTheTitleTheDoctorSaved()
+        {
+            BsUser doctor = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = "主治", IsActive = true, IsRecipe = true, DocLevId = 5 });
+            Assert.Equal(5, clinic.GetMyBlogDoctorInfo(doctor.ID).DocLevelID);
         }
     }
 }
