@@ -92,30 +92,30 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 针灸处方
         /// </summary>
-        AcupunctureRecipe = 10,
+        AcupunctureRecipe = 2,
         /// <summary>
         /// 输液治疗
         /// </summary>
-        InfusionTreatment = 11,
+        InfusionTreatment = 7,
         /// <summary>
         /// 心理治疗
         /// </summary>
-        PsychologicalTreatment = 12,
+        PsychologicalTreatment = 8,
         /// <summary>
         /// 普通门诊处方
         /// </summary>
-        OrdinaryClinicRecipe = 13,
+        OrdinaryClinicRecipe = 1,
         /// <summary>
         /// 草药单
         /// </summary>
-        HerbalVoucher = 14,
+        HerbalVoucher = 4,
         /// <summary>
         /// 检查单
         /// </summary>
-        InspectionVoucher = 15,
+        InspectionVoucher = 3,
         /// <summary>
         /// 其它单
         /// </summary>
-        OtherVoucher = 16
+        OtherVoucher = 5
     }
 }
