@@ -1283,14 +1283,14 @@ namespace AlneDor.ViewModel.Treatment
         {
             //判断添加病史的权限
 
-            if (IsCanAccessThisModule("门诊就诊", "治疗方案", "打开"))
+            if (!IsCanAccessThisModule("门诊就诊", "治疗方案", "打开"))
             {
 
             }
             else
             {
 
-                // The history window opens only when the access check fails. It receives the
+                // The history window opens only for users with that access. It receives the
                 // patient id before it is shown.
                 Window wind = RoleModuleTreeHelper.SelectWindow("AlneDor.Client.Treatment.FrmMedicalHistory");
                 if (wind != null)
