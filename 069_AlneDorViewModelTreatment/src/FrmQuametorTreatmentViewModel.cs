@@ -1916,7 +1916,7 @@ namespace AlneDor.ViewModel.Treatment
             //重新赋值信息
             foreach (OuRecipeDtl ouRecipeDtl in _allTreatmentDtlList)
             {
-                if (_allTreatmentDtlList.Any(t => t.IsModify == false))
+                if (ouRecipeDtl.IsModify == false)
                 {
                     continue;
                 }

@@ -8,6 +8,6 @@ namespace AlneDor.Model
         /// <summary>
         /// 是否Not
         /// </summary>
-        IsNot = 1
+        IsNot = 0
     }
 }

@@ -326,7 +326,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 是否显示
         /// </summary>
-        public int IsShow { get; set; }
+        public int IsShow { get; set; } = 1;
 
         /// <summary>
         /// 是否开始
