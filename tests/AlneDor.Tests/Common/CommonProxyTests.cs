@@ -182,5 +182,18 @@ namespace AlneDor.Tests.Common
             Assert.Equal("测试厂家", item.ManufacturerName);
             Assert.Equal("盒", item.UnitDiagName);
         }
+
+        [Fact]
+        public void ItemSelectCarriesTheDrugsStockAndRetailPrice()
+        {
+            int itemId = db.Add(new BsItem { Code = "t2", Name = "测试药品", IsActive = true });
+            db.Add(new BsItemDrug { ItemId = itemId, StockPriceKc = 8, RetailPriceKc = 10, UnderlineKc = 5 });
+
+            uspBsItemSelectQry item = new ProxyFor_IBaseControlService().GetUspBsItemSelect(itemId).Single();
+
+            Assert.Equal(8, item.StockPriceKc);
+            Assert.Equal(10, item.RetailPriceKc);
+            Assert.Equal("5", item.UnderLineKc);
+        }
     }
 }
