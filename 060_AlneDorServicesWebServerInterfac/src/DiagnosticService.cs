@@ -520,7 +520,7 @@ namespace AlneDor.Services.WebServerInterface
                     {
                         if (string.IsNullOrWhiteSpace(patientInfo.CardNo))
                         {
-                            patientInfo.CardNo = GenernateSequenceNoLoactionID(((int)EnumSequenceNumType.CardNo).ToString(), "", patientInfo.LocationId).ToString();
+                            patientInfo.CardNo = GenernateSequenceNoLoactionID(((int)SequenceType.PatientCardNumber).ToString(), "", patientInfo.LocationId).ToString();
                             if (string.IsNullOrWhiteSpace(patientInfo.CardNo)) patientInfo.CardNo = GetSequenceNum(EnumSequenceNumType.CardNo).ToString();
                         }
                         patientInfo.ID = Add(patientInfo);
@@ -1627,7 +1627,7 @@ namespace AlneDor.Services.WebServerInterface
                     {
                         if (string.IsNullOrWhiteSpace(infoBsPatient.CardNo))
                         {
-                            string pmo = ServiceTaker.GetService<ICommonServices>().GenernateSequenceNoLoactionID(((int)EnumSequenceNumType.CardNo).ToString(), "", infoBsPatient.LocationId).ToString();
+                            string pmo = ServiceTaker.GetService<ICommonServices>().GenernateSequenceNoLoactionID(((int)SequenceType.PatientCardNumber).ToString(), "", infoBsPatient.LocationId).ToString();
                             if (pmo == "") infoBsPatient.CardNo = pmo = ServiceTaker.GetService<ICommonServices>().GetSequenceNum(EnumSequenceNumType.CardNo).ToString(); 
                             infoBsPatient.CardNo =  (pmo + DateTime.Now.Millisecond);
                         }

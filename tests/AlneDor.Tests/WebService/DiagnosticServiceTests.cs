@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AlneDor.Model;
+using AlneDor.Model.Custom;
+using AlneDor.Model.Parameter;
+using AlneDor.Services.WebServerInterface;
+using Proxy_AlneDor.IServices.OuSystem;
+using Xunit;
+using static AlneDor.Tests.OuCharge.OuChargeData;
+
+namespace AlneDor.Tests.WebService
+{
+    /// <summary>
+    /// 网络服务的诊疗（DiagnosticService，网络方法直接创建并调用它）：建档挂号、保存诊疗方案、收费
+    /// </summary>
+    [Collection("Bridge")]
+    public class DiagnosticServiceTests
+    {
+        readonly DiagnosticService diag = new DiagnosticService();
+
+        PMTransmit AddPatient(string mobile, int locationId)
+        {
+            ReturnValue result = diag.SavePatAndHos(new PMAddPatient { Name = NewNo(), Sex = "M", Age = 30, Mobile = mobile, Locationid = locationId, UserID = 1 });
+            Assert.True(result.ErrorCode == 0, result.ErrorMsg);
+            return (PMTransmit)result.Returns;
+        }
+
+        [Fact]
+        public void AddedPatientsCardNumberFollowsTheClinicsCardNumberRule()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            Db.Add(new SysSequenceConfig { SequenceName = "11", LocationId = locationId, CurrentValue = 0, ResetType = 1, SequenceLen = 8, DateFormat = "YY" });
+
+            Assert.Equal(DateTime.Today.ToString("yy") + "00000001", AddPatient(ClinicServiceTests.NewPhone(), locationId).CardNo);
+        }
+    }
+}
