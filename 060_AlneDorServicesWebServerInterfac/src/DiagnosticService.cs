@@ -501,6 +501,7 @@ namespace AlneDor.Services.WebServerInterface
             patientInfo.ModiTime = sysDate;
             patientInfo.DoctorId = pmPatient.UserID;
             patientInfo.AdviserID = pmPatient.UserID;
+            patientInfo.IsActive = true;
             string hostName = pmPatient.HostName;
             string ip = pmPatient.Ip;
             ReturnValue bgv = new ReturnValue();

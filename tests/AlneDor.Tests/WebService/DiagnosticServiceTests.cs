@@ -27,6 +27,16 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
+        public void AddedPatientIsFoundByTheMobileCheck()
+        {
+            string mobile = ClinicServiceTests.NewPhone();
+
+            AddPatient(mobile, 1);
+
+            Assert.Equal(true, diag.IsExistMobile(mobile, 1).Returns);
+        }
+
+        [Fact]
         public void AddedPatientsCardNumberFollowsTheClinicsCardNumberRule()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
