@@ -1,17 +1,17 @@
 namespace AlneDor.Model.EnumDefine
 {
     /// <summary>
-    /// 检验类型
+    /// 收费时生成发药记录的处方类型（OuRecipe.LsRepType）
     /// </summary>
     public enum EnumLASType
     {
         /// <summary>
-        /// CHEMICAL药品
+        /// 中药处方
         /// </summary>
-        CHEMICAL_MEDICINE = 1,
+        CHEMICAL_MEDICINE = 4,
         /// <summary>
-        /// 药品
+        /// 西药处方
         /// </summary>
-        DRUG = 2
+        DRUG = 5
     }
 }

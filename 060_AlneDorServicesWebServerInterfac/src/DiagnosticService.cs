@@ -1065,6 +1065,7 @@ namespace AlneDor.Services.WebServerInterface
                         lstOuDrugDistribute.ForEach(t=> {
                             t.InvoId = ouinvoiceID;
                             t.InvoNo = BalanceInfo.ouinvoice.InvoNo;
+                            t.ExecDeptId = BalanceInfo.ouinvoice.LocationId;
                         });
 
 

@@ -44,5 +44,26 @@ namespace AlneDor.Tests.WebService
 
             Assert.Equal(DateTime.Today.ToString("yy") + "00000001", AddPatient(ClinicServiceTests.NewPhone(), locationId).CardNo);
         }
+
+        [Fact]
+        public void ChargeQueuesTheWesternRecipeForTheClinicsPharmacy()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            OuRecipe western = NewRecipe(visit, 5);
+            NewRecipeDtl(western, NewItem(1, 5), 1);
+            NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 5), 1);
+            ProxyFor_IOuChargeService charge = new ProxyFor_IOuChargeService();
+            PMSaveBalanceInfo info = NewBalance(NewInvoice(visit, 1), charge.GetHisOuPatientByMzRegID(visit.ID), charge.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 10);
+            info.lstVipReckoningCharge = new List<VipReckoningCharge>();
+            info.lstVipIntegralSave = new List<VipIntegral>();
+            info.lstBsPatientSave = new List<BsPatient>();
+
+            ReturnValue result = diag.SaveCharge(info);
+
+            Assert.True(result.ErrorCode == 0, result.ErrorMsg);
+            OuDrugDistribute queued = Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID).Single();
+            Assert.Equal(western.ID, queued.RecipeId);
+            Assert.Equal(1, queued.ExecDeptId);
+        }
     }
 }
