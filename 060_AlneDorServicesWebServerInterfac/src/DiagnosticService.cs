@@ -453,13 +453,14 @@ namespace AlneDor.Services.WebServerInterface
                     if (pmTreatmentPlan.TjRecordList.Count > 0)
                     {
                         TjItemRecord firstRecord = pmTreatmentPlan.TjRecordList.FirstOrDefault();
+                        int[] keepIDs = pmTreatmentPlan.TjRecordList.Select(t => t.ID).ToArray();//刚保存的记录不删
                         if (firstRecord.TjLocationID == (int)EnumTjLocationId.Tj)
                         {
-                            base.Delete<TjItemRecord>(t => t.MzRegId == pmTreatmentPlan.CurrentPatient.ID && t.TjItemCode == firstRecord.TjItemCode, false);
+                            base.Delete<TjItemRecord>(t => t.MzRegId == pmTreatmentPlan.CurrentPatient.ID && t.TjItemCode == firstRecord.TjItemCode && !keepIDs.Contains(t.ID), false);
                         }
                         else if (firstRecord.TjLocationID == (int)EnumTjLocationId.GroupTj)
                         {
-                            base.Delete<TjItemRecord>(t => t.MzRegId == pmTreatmentPlan.CurrentPatient.ID && t.GroupItemCode == firstRecord.GroupItemCode, false);
+                            base.Delete<TjItemRecord>(t => t.MzRegId == pmTreatmentPlan.CurrentPatient.ID && t.GroupItemCode == firstRecord.GroupItemCode && !keepIDs.Contains(t.ID), false);
                         }
                         base.Save(pmTreatmentPlan.TjRecordList, false);
                     }

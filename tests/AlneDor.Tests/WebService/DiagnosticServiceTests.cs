@@ -46,6 +46,27 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
+        public void SavedCheckUpRecordsReplaceTheItemsOtherRecords()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            TjItemRecord stale = new TjItemRecord { MzRegId = visit.ID, TjItemCode = "TJ01", TjLocationID = 2, TjResult = "旧" };
+            TjItemRecord kept = new TjItemRecord { MzRegId = visit.ID, TjItemCode = "TJ01", TjLocationID = 2, TjResult = "留" };
+            stale.ID = Db.Add(stale);
+            kept.ID = Db.Add(kept);
+            TjItemRecord added = new TjItemRecord { MzRegId = visit.ID, TjItemCode = "TJ01", TjLocationID = 2, TjResult = "新" };
+
+            ReturnValue result = diag.SaveTreatmentPlan(new PMTreatmentPlan
+            {
+                CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
+                ademr = new AdEmr(),
+                TjRecordList = new List<TjItemRecord> { kept, added }
+            });
+
+            Assert.True(result.ErrorCode == 0, result.ErrorMsg);
+            Assert.Equal(new[] { "新", "留" }, Db.GetList<TjItemRecord>(t => t.MzRegId == visit.ID).Select(t => t.TjResult).OrderBy(t => t));
+        }
+
+        [Fact]
         public void ChargeQueuesTheWesternRecipeForTheClinicsPharmacy()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
