@@ -344,11 +344,11 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 医生某时段某星期几（0 为星期日）的限号设置
+        /// 医生某时段某星期几（0 为星期日，排班存的星期日 7 也算）的限号设置
         /// </summary>
         public List<BsDocRegType> GetDocLimitNum(int doctorID, int timeSpanID, int weekDay)
         {
-            return _db.GetList<BsDocRegType>(t => t.DoctorId == doctorID && t.TimeSpanId == timeSpanID && t.WeekDay == weekDay && t.IsActive);
+            return _db.GetList<BsDocRegType>(t => t.DoctorId == doctorID && t.TimeSpanId == timeSpanID && (t.WeekDay == weekDay || (weekDay == 0 && t.WeekDay == 7)) && t.IsActive);
         }
 
         /// <summary>

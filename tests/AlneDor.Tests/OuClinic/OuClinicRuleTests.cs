@@ -136,6 +136,14 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void ASundayLimitSavedAsWeekDay7IsFoundForSunday()
+        {
+            OuClinicScene.Add(new BsDocRegType { DoctorId = s.Doctor.ID, TimeSpanId = 4, WeekDay = 7, LimitNum = 10, IsActive = true });
+
+            Assert.Equal(10, business.GetDocLimitNum(s.Doctor.ID, 4, 0).Single().LimitNum);
+        }
+
+        [Fact]
         public void ClearingTheBookingBinCancelsOnlyTheUsersHiddenBookings()
         {
             DateTime yesterday = DateTime.Today.AddDays(-1).AddHours(9);
