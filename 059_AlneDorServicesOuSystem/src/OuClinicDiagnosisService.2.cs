@@ -205,7 +205,7 @@ namespace AlneDor.Services.OuSystem
         #region 预约日历
 
         /// <summary>
-        /// 医生预约（含隐藏与否的条件），预约日期在 [startTime, endTime] 内
+        /// 医生预约（含隐藏与否的条件），预约日期（回收站按放入时间）在 [startTime, endTime] 内
         /// </summary>
         private List<UspPreRegInfoQry> QueryPreRegInfo(int doctorId, DateTime startTime, DateTime endTime, bool isHide)
         {
@@ -213,7 +213,7 @@ namespace AlneDor.Services.OuSystem
                         join p in DataRepository.GetQueryable<BsPatient>() on h.PatId equals p.ID
                         from d in DataRepository.GetQueryable<BsUser>().Where(u => u.ID == h.DoctorId).DefaultIfEmpty()
                         where h.IsPreReg && h.IsCancel == 0 && h.IsHide == isHide && (doctorId == 0 || h.DoctorId == doctorId)
-                            && h.PRERegTime >= startTime && h.PRERegTime <= endTime
+                            && (isHide ? h.HideOperTime : h.PRERegTime) >= startTime && (isHide ? h.HideOperTime : h.PRERegTime) <= endTime
                         select new { h, p, DoctorName = d.Name };
             return query.ToList().Select(t => new UspPreRegInfoQry
             {
@@ -244,7 +244,7 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 预约回收站：医生被放入回收站而未删除的预约，预约日期到 endTime 当天为止
+        /// 预约回收站：医生被放入回收站而未删除的预约，放入时间到 endTime 当天为止
         /// </summary>
         public List<UspPreRegInfoQry> GetOutPreRegInfoByDoctorIDTime(int doctorId, DateTime startTime, DateTime endTime)
         {

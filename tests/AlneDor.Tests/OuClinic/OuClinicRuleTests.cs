@@ -160,6 +160,15 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void AFutureBookingPutInTheBinShowsThere()
+        {
+            OuHosInfo tomorrow = s.NewBooking(s.Patient, DateTime.Today.AddDays(1).AddHours(9), 1);
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperID = s.Doctor.ID, HideOperTime = DateTime.Now }, t => t.ID == tomorrow.ID);
+
+            Assert.Equal(tomorrow.ID, clinic.GetOutPreRegInfoByDoctorIDTime(s.Doctor.ID, DateTime.MinValue, DateTime.Today).Single().ID);
+        }
+
+        [Fact]
         public void PatientExecutionOfAnUnknownDetailFails()
         {
             var result = clinic.DealPatExecute(-1, true, DateTime.Now);
