@@ -94,7 +94,7 @@ namespace AlneDor.Services.OuSystem
                 DiagnoFee = t.DiagnoFee,
                 OtherFee1 = t.OtherFee1,
                 OtherFee2 = t.OtherFee2,
-                TotalDiagnoFee = Convert.ToInt32(t.RegFee + t.DiagnoFee + t.OtherFee1 + t.OtherFee2)
+                TotalDiagnoFee = t.RegFee + t.DiagnoFee + t.OtherFee1 + t.OtherFee2
             }).ToList();
         }
 

@@ -14,6 +14,6 @@ namespace AlneDor.Model.Custom
         public int PatTypeID { get; set; }
         public double RegFee { get; set; }
         public int RegTypeID { get; set; }
-        public int TotalDiagnoFee { get; set; }
+        public double TotalDiagnoFee { get; set; }
     }
 }

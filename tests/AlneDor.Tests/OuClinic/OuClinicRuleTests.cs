@@ -144,6 +144,14 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void TheRegistrationFeeTotalKeepsItsFraction()
+        {
+            int id = OuClinicScene.Add(new BsRegPatAmount { RegFee = 0.5, DiagnoFee = 12 }).ID;
+
+            Assert.Equal(12.5, patient.GetBsRegPatAmount().Single(t => t.ID == id).TotalDiagnoFee);
+        }
+
+        [Fact]
         public void ClearingTheBookingBinCancelsOnlyTheUsersHiddenBookings()
         {
             DateTime yesterday = DateTime.Today.AddDays(-1).AddHours(9);
