@@ -177,7 +177,7 @@ namespace AlneDor.Tests.OuClinic
             var result = clinic.SaveTreatmentPlan(plan);
 
             Assert.Equal(0, result.ErrorCode);
-            Assert.Equal("理疗", clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single().ItemName);
+            Assert.Equal("理疗", clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single(t => t.IsShow == (int)EnumIsShow.ShowData).ItemName);
             UspOuRecipeDtl ll = clinic.GetLLOuRecipeDtl(s.Visit.ID, s.Doctor.ID).Single();
             Assert.Equal("理疗", ll.ItemName);
             Assert.Equal(ll.ID, ll.RecipeDtlId);
