@@ -37,5 +37,16 @@ namespace AlneDor.Client.FrontDesk
             FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
             if (viewModel != null) viewModel.BsDoctorSelectionChangedCommand.Execute(null);
         }
+
+        /// <summary>
+        /// 选择日期：预约表翻到该日，重新读取该日的号源（视图模型自己改日期时已自行读取，此时两者相同，不再读取）
+        /// </summary>
+        private void dpStartTime_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
+        {
+            FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
+            if (viewModel == null || !dpStartTime.SelectedDate.HasValue || dpStartTime.SelectedDate.Value.Date == viewModel.SelectRegTime.Date) return;
+            scheduler.View.StartDate = dpStartTime.SelectedDate.Value.Date;
+            viewModel.SchedulerOnSelectedViewStartDateChangedCommand.Execute(scheduler);
+        }
     }
 }
