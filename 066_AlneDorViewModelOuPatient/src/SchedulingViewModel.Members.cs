@@ -160,11 +160,15 @@ namespace AlneDor.ViewModel.OuPatient
             set { SetProperty(ref _currentOuDayScheduleInfo, value); }
         }
 
-        /// <summary>正在编辑的医生周排班</summary>
+        /// <summary>正在编辑的医生周排班；换了周排班时，选中的星期随之改为它的星期</summary>
         public BsDocRegType BsDocRegTypeInfo
         {
             get { return _bsDocRegTypeInfo; }
-            set { SetProperty(ref _bsDocRegTypeInfo, value); }
+            set
+            {
+                if (SetProperty(ref _bsDocRegTypeInfo, value) && value != null)
+                    WeekDay = value.WeekDay;
+            }
         }
 
         /// <summary>护士排班编辑的条件与输入：诊区、日期、护士（DoctorId）、班次（TimeSpanId，0 为全天）</summary>
