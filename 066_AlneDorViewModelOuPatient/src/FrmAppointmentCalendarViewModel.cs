@@ -672,6 +672,12 @@ namespace AlneDor.ViewModel.OuPatient
         private void CalendarNewAddPaitentExecute(object parameter)
         {
             OpenFrmEditBooking();
+            // 双击日历某日：以该日新增预约；"新增预约"按钮不带日期，为空白预约
+            if (parameter is DateTime)
+            {
+                SelfEventAggregator.Publish<DateTime>((DateTime)parameter, typeof(BookingViewModel));
+                return;
+            }
             SelfEventAggregator.Publish<int>(0, typeof(BookingViewModel));
         }
         private void SelectedDateChangedExecute()
