@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.OuPatient;
 
@@ -36,6 +37,24 @@ namespace AlneDor.Client.FrontDesk
         {
             FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
             if (viewModel != null) viewModel.BsDoctorSelectionChangedCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// 身份证号离开：由身份证号算出生日期、年龄与性别
+        /// </summary>
+        private void txtPhonex_LostFocus(object sender, RoutedEventArgs e)
+        {
+            FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
+            if (viewModel != null) viewModel.IdCardNoLostFocusCommand.Execute(txtPhonex.Text);
+        }
+
+        /// <summary>
+        /// 年、月、天录入后（值已写入视图模型）：由年龄算出生日期
+        /// </summary>
+        private void Age_SourceUpdated(object sender, DataTransferEventArgs e)
+        {
+            FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
+            if (viewModel != null) viewModel.AgeChangedCommand.Execute(null);
         }
 
         /// <summary>
