@@ -22,7 +22,7 @@ namespace AlneDor.Client.Treatment
         /// </summary>
         private void CKMachinequency_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ViewModelManager.Instance.FrmQCReagentBatchesViewModel.SelectionChangedCommand.Execute(CKMachinequency.SelectedIndex);
+            ViewModelManager.Instance.FrmQCReagentBatchesViewModel.SelectionChangedCommand.Execute(CKMachinequency.SelectedValue);
         }
     }
 }

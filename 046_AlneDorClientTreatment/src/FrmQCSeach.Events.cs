@@ -22,7 +22,7 @@ namespace AlneDor.Client.Treatment
         /// </summary>
         private void CKMachinequency_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            (DataContext as FrmQCDetectionViewModel).SelectionChangedCKMCommand.Execute(CKMachinequency.SelectedIndex);
+            (DataContext as FrmQCDetectionViewModel).SelectionChangedCKMCommand.Execute(CKMachinequency.SelectedValue);
         }
     }
 }

@@ -230,7 +230,7 @@ namespace AlneDor.ViewModel.OuPatient
 
                 int selectedIndex = int.Parse(parameter.ToString());
 
-                // Index 0 shows the full collection itself, so edits made while unfiltered also
+                // Value 0 shows the full collection itself, so edits made while unfiltered also
                 // change it.
                 if (selectedIndex == 0)
                 {
@@ -238,8 +238,8 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 else
                 {
-                    // The selected index is compared with CkmId, so index values must equal
-                    // instrument ids. Results keep the QCstandId order used at load.
+                    // The value is the chosen analyser's ID and is compared with CkmId. Results
+                    // keep the QCstandId order used at load.
                     this.LstQCDetection = this.LstQCDetectionAll.Where(t => t.CkmId == selectedIndex).OrderBy(t => t.QCstandId).ToObservableCollection();
                 }
 

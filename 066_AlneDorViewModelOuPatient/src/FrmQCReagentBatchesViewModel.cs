@@ -187,7 +187,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 int selectedIndex = int.Parse(parameter.ToString());
 
-                // Index 0 shows every batch by reusing the full collection itself rather than a
+                // Value 0 shows every batch by reusing the full collection itself rather than a
                 // copy.
                 if (selectedIndex == 0)
                 {
@@ -195,9 +195,9 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 else
                 {
-                    // A nonzero index is compared directly with CKMId, so the filter works only
-                    // while index values equal instrument ids. The filtered result is a new
-                    // collection, so rows added to it afterwards do not appear in the full list.
+                    // A nonzero value is the chosen analyser's ID and is compared with CKMId. The
+                    // filtered result is a new collection, so rows added to it afterwards do not
+                    // appear in the full list.
                     this.LstQCReagentBatches = this.LstQCReagentBatchesAll.Where(t => t.CKMId == selectedIndex).ToObservableCollection();
                 }
 
@@ -210,8 +210,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// <param name="parameter"></param>
         private void UserControlLoadedExecute(object parameter)
         {
-            // Only active instruments are loaded, sorted by their OrderBy value, so the filter
-            // index is expected to line up with an instrument id.
+            // Only active instruments are loaded, sorted by their OrderBy value.
             LstCKMachine = UtilsLocCache.GetCache<CKMachine>(t => t.IsActive).OrderBy(t => t.OrderBy).ToList();
 
             // Both the shown list and the full list point at the same collection after load, so
