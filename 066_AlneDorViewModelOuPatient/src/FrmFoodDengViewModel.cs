@@ -116,12 +116,14 @@ namespace AlneDor.ViewModel.OuPatient
         protected override void LoadData()
         {
             base.LoadData();
-            // Looks the diet record up with the patient's ID; a null result means the patient has
-            // no diet record yet, and CanCloes then compares against null.
-            g_oldFoodDeng = DBClientService.GetModelByID<HmFoodDeng>(CurrentPat.ID);
+            // Looks the diet record up by the patient's ID (PatId, one record per patient, as the
+            // save keys it); a null result means the patient has no diet record yet, and
+            // CanCloes then compares against null. The form edits a copy, so g_oldFoodDeng keeps
+            // the loaded values for CanCloes.
+            g_oldFoodDeng = DBClientService.Get<HmFoodDeng>("PatId=@0", CurrentPat.ID);
             if (g_oldFoodDeng != null)
             {
-                HmFoodDeng foodDeng = g_oldFoodDeng.DeepClone() as HmFoodDeng;
+                FoodDeng = g_oldFoodDeng.DeepClone() as HmFoodDeng;
             }
         }
 

@@ -117,12 +117,13 @@ namespace AlneDor.ViewModel.OuPatient.HealthCounselor
         protected override void LoadData()
         {
             base.LoadData();
-            // Looks the lifestyle record up by the patient's ID; a null result means the patient
-            // has no record yet.
-            g_oldDeng = DBClientService.GetModelByID<HmDeng>(CurrentPat.ID);
+            // Looks the lifestyle record up by the patient's ID (PatId, one record per patient, as
+            // the save keys it); a null result means the patient has no record yet. The form
+            // edits a copy, so g_oldDeng keeps the loaded values for CanCloes.
+            g_oldDeng = DBClientService.Get<HmDeng>("PatId=@0", CurrentPat.ID);
             if (g_oldDeng != null)
             {
-                HmDeng foodDeng = g_oldDeng.DeepClone() as HmDeng;
+                Deng = g_oldDeng.DeepClone() as HmDeng;
             }
         }
         /// <summary>
