@@ -62,7 +62,7 @@ namespace AlneDor.Model.Custom
         /// <summary>
         /// 会员卡号
         /// </summary>
-        public string VipCardNo { get; set; }
+        public string VipCardNo { get; set; } = string.Empty;
 
         /// <summary>
         /// 五笔码

@@ -1302,7 +1302,8 @@ namespace AlneDor.Services.Common
                           Sex = pat.Sex,
                           RegAge = pat.Age.ToString(),
                           BookingTel = string.IsNullOrWhiteSpace(hos.BookingTel) ? (string.IsNullOrWhiteSpace(pat.Mobile) ? pat.Phone : pat.Mobile) : hos.BookingTel,//病人可与用户电话不一致，优先用挂号病人管理列表的电话信息
-                          DoctorId = hos.DoctorId
+                          DoctorId = hos.DoctorId,
+                          LocationId = hos.RegDept
                       };
             var list = enq.Select(p => new OuHosInfoCache
             {
@@ -1315,7 +1316,8 @@ namespace AlneDor.Services.Common
                 Sex = p.Sex,
                 RegAge = p.RegAge,
                 BookingTel = p.BookingTel,
-                DoctorId = p.DoctorId
+                DoctorId = p.DoctorId,
+                LocationId = p.LocationId
             }).ToList();
             foreach (var item in list)
             {

@@ -9,6 +9,7 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
+using AlneDor.Utilities;
 
 namespace AlneDor.Business.OuSystem
 {
@@ -23,10 +24,12 @@ namespace AlneDor.Business.OuSystem
 
         /// <summary>
         /// 保存病人：新病人没有卡号时按病人科室的卡号生成规则（卡号设置，SysSequenceConfig '11'）取号，没有规则时按卡号序列取号，
-        /// 记建档时间；改过的病人记修改时间
+        /// 记建档时间；改过的病人记修改时间；拼音码、五笔码按姓名（小写）
         /// </summary>
         private void SavePatient(BsPatient patient, DateTime time)
         {
+            patient.PyCode = PyWbHelper.SixBitPYCode(patient.Name).ToLower();
+            patient.WbCode = PyWbHelper.SixBitWBCode(patient.Name).ToLower();
             if (patient.ID == 0)
             {
                 if (string.IsNullOrWhiteSpace(patient.CardNo))

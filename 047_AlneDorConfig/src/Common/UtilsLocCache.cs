@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AlneDor.Config.Service;
 using AlneDor.Model;
+using AlneDor.Model.Custom;
 
 namespace AlneDor.Config.Common
 {
@@ -24,7 +25,10 @@ namespace AlneDor.Config.Common
                 IList list;
                 if (!fromCache || !caches.TryGetValue(typeof(T), out list))
                 {
-                    list = DBClientService.GetAllList<T>();
+                    // 病人与挂号的缓存不是表，由服务读出（病人三个月、挂号当日，与查询框的首次读取相同）
+                    list = typeof(T) == typeof(BsPatientCache) ? (IList)CommonServices.GetAllPatientListCache(0, DateTime.Today.AddMonths(-3), DateTime.Today, UserProfiles.LocationID)
+                        : typeof(T) == typeof(OuHosInfoCache) ? (IList)CommonServices.SearchOuHosInfoByDate(DateTime.Today, DateTime.Today)
+                        : DBClientService.GetAllList<T>();
                     caches[typeof(T)] = list;
                 }
                 return ((List<T>)list).ToList();

@@ -146,6 +146,14 @@ namespace AlneDor.Tests.Common
         }
 
         [Fact]
+        public void VisitSearchOfTheDayCarriesEachVisitsClinic()
+        {
+            var s = new OuClinic.OuClinicScene();
+
+            Assert.Equal(s.Location.ID, common.SearchOuHosInfoByDate(DateTime.Today, DateTime.Today).Single(t => t.ID == s.Visit.ID).LocationId);
+        }
+
+        [Fact]
         public void DispensingFromAnotherPharmacyTakesTheEarliestExpiringStockFirst()
         {
             int locationId = db.Add(new BsLocation { Code = "t", Name = "测试科室", IsActive = true });

@@ -49,6 +49,7 @@ namespace AlneDor.Tests.OuClinic
             Assert.False(string.IsNullOrEmpty(values[1]));
             BsPatient found = patient.SelectByCardNo(values[1], false).Single(t => t.ID == int.Parse(values[0]));
             Assert.True(found.IsActive);
+            Assert.StartsWith("jd", found.PyCode);
         }
 
         [Fact]
