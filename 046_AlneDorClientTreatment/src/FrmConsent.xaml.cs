@@ -84,7 +84,7 @@ namespace AlneDor.Client.Treatment
                 //判断是否存在子模板
                 List<EmrTemplate> froms = new List<EmrTemplate>();
                 //加载该模板的子模板
-                froms = DBClientService.GetList<EmrTemplate>("ParentId =@0", parentId);
+                froms = DBClientService.GetList<EmrTemplate>("ParentId =@0", parentId).FindAll(t => t.IsActive);
                 // The child query runs on the UI thread. More than one child opens a chooser, none
                 // opens this template, and exactly one opens that child directly.
                 if (froms.Count > 1)        //子模板多于1个，弹出模板查询页面

@@ -100,43 +100,16 @@ namespace AlneDor.Client.Treatment
 
         private void ListBoxItem_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // Null when the double click lands on a row while nothing is selected.
-            EmrTemplate item = this.dginvoicedtl.SelectedItem as EmrTemplate;
-
-            string str = string.Empty;
-            // With no selection, reading FileName throws, the catch sees an empty name, and the
-            // method returns.
-            try{
-                str = item.FileName;
-            }
-            catch (Exception){
-                if (string.IsNullOrEmpty(str))
-                {
-                    return;
-                }
-            }
-             string path = @"F:\SVN\NEW_wpfcloud\标准\Client\AlneDor.Main\bin\Debug\Emr\"+str+ ".docx";
-            FileInfo fileInfo = new FileInfo(path);
-            // docPath is computed but never used below.
-            string docPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.InternetCache), fileInfo.Name);
-            docPath = docPath.Replace(".docx", ".xps").Replace(".doc", ".xps");
-            try
-            {
-                // Opens the .docx with whatever program Windows has associated with it.
-                Process.Start(path);
-            }
-            catch (System.ComponentModel.Win32Exception ex)
-            {
-                MessageBox.Show("亲，你没有安装WPS Office，请安装后再来！" + ex.ToString());
-            }
-            catch (ObjectDisposedException ex)
-            {
-                MessageBox.Show("打开失败，请于管理员联系！" + ex.ToString());
-            }
-            catch (FileNotFoundException ex)
-            {
-                MessageBox.Show("没有找到指定的文件！" + ex.ToString());
-            }
+            // The chosen child template opens in the editor, as FrmConsent opens a single child.
+            if (dginvoicedtl.SelectedItem == null)
+                return;
+            FrmConsentDisplay win = new FrmConsentDisplay();
+            win.CurrentPatient = CurrentPatient;
+            win.FileInfo = dginvoicedtl.SelectedItem;
+            win.Topmost = true;
+            win.ShowInTaskbar = false;
+            win.Show();
+            win.Topmost = false;
         }
 
         private void BtnBack_Click(object sender, RoutedEventArgs e)
