@@ -43,13 +43,13 @@ namespace AlneDor.Client.SystemMaintenance
         }
 
         /// <summary>
-        /// Single choice: vm.SelectAd is set to true and every admin whose ID differs from the
-        /// clicked row is cleared.
+        /// Single choice: the clicked row is set to true and every admin whose ID differs from it
+        /// is cleared.
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
             var ByIn = vm.BsUserList.Where(t => t.ID != ((sender as CheckBox).DataContext as BsUser).ID);
-            vm.SelectBsUser.IsSelect = true;
+            ((sender as CheckBox).DataContext as BsUser).IsSelect = true;
             foreach (var item in ByIn)
             {
                 item.IsSelect = false;
