@@ -10,12 +10,11 @@ namespace AlneDor.Client.OuPatient
     public partial class MemberManagement
     {
         /// <summary>
-        /// 选定病人：读取病人资料，再作为充值会员读取充值记录与余额
+        /// 选定病人：作为充值会员读取充值记录与余额（会员充值的病人查找，不动挂号表单的病人）
         /// </summary>
         private void txtCardNo_EnterOrDoubleClick(object sender, RoutedPropertyChangedEventArgs<int> e)
         {
-            _viewmodel.QuickSearchPatientCommand.Execute(new EventInformation<EventArgs> { Sender = sender, EventArgs = e });
-            _viewmodel.RechargeCommand.Execute(null);
+            _viewmodel.QuickSearchPatientCommand2.Execute(new EventInformation<EventArgs> { Sender = sender, EventArgs = e });
         }
     }
 }
