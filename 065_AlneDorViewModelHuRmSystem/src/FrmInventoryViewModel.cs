@@ -485,6 +485,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 {
                     return;
                 }
+                EditHuInventories.PkNum = EditHuInventories.CheckNum - EditHuInventories.StcokNum;
                 SetFocusOnBsItem();
                 List<HuCheckDtl> huCheckDtlList = new List<HuCheckDtl>();
                 // There are three paths. In item mode with an item filter, the grid is rebuilt and

@@ -560,6 +560,11 @@ namespace AlneDor.ViewModel.HuRmSystem
                 return;
 
             }
+            if (BillIsAudit())
+            {
+                FrmMessageRemind.Show("单据已审核，不能删除！", "系统提示");
+                return;
+            }
             int result = 1;
 
             if (FrmMessageBox.ShowDialog("您确定要删除当前单据吗？", "系统提示") == false)
@@ -703,6 +708,11 @@ namespace AlneDor.ViewModel.HuRmSystem
             {
                 FrmMessageRemind.Show("审核失败，请选择审核单据");
                 return true;
+            }
+            if (BillIsAudit())
+            {
+                FrmMessageRemind.Show("单据已审核！", "系统提示");
+                return false;
             }
             int result = AuditBill();
             if (result == 1)

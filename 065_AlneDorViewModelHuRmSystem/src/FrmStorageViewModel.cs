@@ -532,6 +532,11 @@ namespace AlneDor.ViewModel.HuRmSystem
                 FrmMessageRemind.Show("审核失败，请选择审核单据", "系统提示");
                 return true;
             }
+            if (BillIsAudit())
+            {
+                FrmMessageRemind.Show("单据已审核！", "系统提示");
+                return false;
+            }
 
             // Audit returns true for -1000 (insufficient stock) as well as success. Callers cannot
             // tell them apart by the return value alone.
@@ -1065,6 +1070,11 @@ namespace AlneDor.ViewModel.HuRmSystem
             if (HuStock == null)
             {
                 FrmMessageRemind.Show("删除失败，请选择要删除的单据", "系统提示");
+                return;
+            }
+            if (BillIsAudit())
+            {
+                FrmMessageRemind.Show("单据已审核，不能删除！", "系统提示");
                 return;
             }
             int code = 1;
