@@ -103,6 +103,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 DoctorId = patient.DoctorId,
                 PatTypeId = patient.PatTypeId,
                 Beprice = ReceivableAmount,
+                PaySelf = ReceivableAmount,
                 AmountPay = payList.Sum(t => t.Amount),
                 FactGet = payList.Sum(t => t.Amount),
                 AccountAmount = accountAmount,
@@ -111,6 +112,8 @@ namespace AlneDor.ViewModel.FrontDesk
             _balanceInfo.currentPatient = patient;
             _balanceInfo.lstOuInvoiceDtl = _balanceInfo.lstOuInvoiceDtl ?? _balanceInfo.OuInvoiceDtlList ?? new List<OuInvoiceDtl>();
             _balanceInfo.lstAssortmentSum = _balanceInfo.lstAssortmentSum ?? _balanceInfo.AssortmentSumList ?? new List<uspOuInvoiceInvItemGoupSumQry>();
+            // 各计价大类的金额为本次收费明细中该大类之和
+            _balanceInfo.lstAssortmentSum.ForEach(s => { s.Amount = _balanceInfo.lstOuInvoiceDtl.Where(d => d.InvItemId == s.InvItemId).Sum(d => d.Amount); s.AmountPay = _balanceInfo.lstOuInvoiceDtl.Where(d => d.InvItemId == s.InvItemId).Sum(d => d.AmountPay); });
             _balanceInfo.lstOuInvoicePay = payList;
             _balanceInfo.LocationId = UserProfiles.LocationID;
             ReturnValue result = OuCharge.SaveCharge(_balanceInfo);
