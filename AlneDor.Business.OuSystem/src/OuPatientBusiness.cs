@@ -49,7 +49,8 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 保存就诊：新就诊按挂号号序列取号，带上病人的姓名、性别与卡号，挂号费未给时按挂号类别与病人类别取费用标准
+        /// 保存就诊：新就诊按挂号号序列取号，带上病人的姓名、性别与卡号，挂号费未给时按挂号类别与病人类别取费用标准；
+        /// 病人以前有过就诊的为复诊（与挂号界面的规则相同）
         /// </summary>
         private void SaveHosInfo(BsPatient patient, OuHosInfo hosInfo, DateTime time)
         {
@@ -65,6 +66,8 @@ namespace AlneDor.Business.OuSystem
                     hosInfo.MzRegNo = ServiceTaker.GetService<ICommonServices>().GetSequenceNum(EnumSequenceNumType.MzRegNo).ToString();
                 if (hosInfo.OperTime == DateTime.MinValue)
                     hosInfo.OperTime = time;
+                if (!hosInfo.IsReturnVisit)
+                    hosInfo.IsReturnVisit = _db.GetList<OuHosInfo>(t => t.PatId == patient.ID).Count > 0;
                 if (hosInfo.RegFee == 0 && hosInfo.DiagnoFee == 0)
                 {
                     BsRegPatAmount amount = _db.Get<BsRegPatAmount>(t => t.RegTypeID == hosInfo.RegTypeId && t.PatTypeID == hosInfo.PatTypeId);
