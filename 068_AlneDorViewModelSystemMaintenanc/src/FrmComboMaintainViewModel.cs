@@ -583,6 +583,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
 
             IsModify = false;
             CurrentBsXdRp = new BsXdRp();
+            CurrentBsXdRp.IsActive = true;
             CurrentBsXdRp.UserID = UserProfiles.UserID;
             // GroupMain and GroupSub are set to strings of one and two spaces, not left null.
             CurrentBsXdRp.GroupMain = " ";
@@ -882,12 +883,11 @@ namespace AlneDor.ViewModel.SystemMaintenance
 
         private void Cancel()
         {
-            // Cancel only discards a package that is not yet stored. A loaded package (ID > 0) is
-            // left as it is.
+            // Cancel only discards a package that is not yet stored, and starts a new one. A loaded
+            // package (ID > 0) is left as it is.
             if (CurrentBsXdRp.ID <= 0)
             {
-                CurrentBsXdRp = new BsXdRp();
-                OuRecipeDtlObservableCollection.Clear();
+                AddNewXdRp();
             }
         }
 

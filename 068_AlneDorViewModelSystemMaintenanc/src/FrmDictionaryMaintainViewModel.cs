@@ -144,6 +144,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             if (CurrentBsItem == null)
                 return false;
             CurrentBsItem.PyCode = SpellCodeHelper.GetFirstPYLetter(CurrentBsItem.Name);
+            CurrentBsItem.WbCode = PyWbHelper.SixBitWBCode(CurrentBsItem.Name);
             CurrentBsItem.UnitDiag = ItemComboBox.LstBsUnit.Where(t => t.ID == CurrentBsItem.UnitDiagId).Select(t => t.Name).FirstOrDefault();
             CurrentBsItem.ModiOperId = UserProfiles.UserID;
             CurrentBsItem.ModiTime = Config.Service.DBClientService.GetServerTime();

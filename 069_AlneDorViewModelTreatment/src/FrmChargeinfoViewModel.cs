@@ -622,7 +622,7 @@ namespace AlneDor.ViewModel.Treatment
                 ouRecipeDtl.AmountPay = ouRecipeDtl.Amount * ouRecipeDtl.PriceDiag * (ouRecipeDtl.DiscDiag / (double)100);
                 ouRecipeDtl.Totality = ouRecipeDtl.Amount * ouRecipeDtl.PriceDiag;
                 ouRecipeDtl.IsModify = true;
-                ouRecipeDtl.Usage = UtilsLocCache.GetCacheByID<BsUsage>(bsItem.UsageId).Name;
+                ouRecipeDtl.Usage = bsItem.UsageId > 0 ? UtilsLocCache.GetCacheByID<BsUsage>(bsItem.UsageId).Name : "";
                 LstOuRecipeDtl.Add(ouRecipeDtl);
             }
             // The deep copy raises a change notice so the grid refreshes after an in-place edit.
@@ -672,7 +672,7 @@ namespace AlneDor.ViewModel.Treatment
 
                 ouRecipeDtl.IsModify = true;
 
-                ouRecipeDtl.Usage = AlneDor.Config.Service.DBClientService.GetModelByID<BsUsage>(item.UsageId).Name;
+                ouRecipeDtl.Usage = item.UsageId > 0 ? AlneDor.Config.Service.DBClientService.GetModelByID<BsUsage>(item.UsageId).Name : "";
                 ouRecipeDtl.Xdrpid = itemID;
                 xdListDtl.Add(ouRecipeDtl);
             }
