@@ -8,7 +8,7 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 中药药品
         /// </summary>
-        ChineseMedicine = 1,
+        ChineseMedicine = 5400,
         /// <summary>
         /// 空
         /// </summary>
@@ -16,7 +16,7 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// Examination
         /// </summary>
-        Examination = 3,
+        Examination = 5540,
         /// <summary>
         /// 其他
         /// </summary>
@@ -24,11 +24,11 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// Threatment
         /// </summary>
-        Threatment = 5,
+        Threatment = 21,
         /// <summary>
         /// 西药药品
         /// </summary>
-        WesternMedicine = 6,
+        WesternMedicine = 5521,
         /// <summary>
         /// 中药
         /// </summary>

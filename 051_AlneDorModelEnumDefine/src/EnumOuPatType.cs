@@ -28,6 +28,6 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 中成药
         /// </summary>
-        ChinesePatentMedicine = 6
+        ChinesePatentMedicine = 8
     }
 }

@@ -88,7 +88,7 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 附加治疗
         /// </summary>
-        FuJiaTreatment = 9,
+        FuJiaTreatment = 6,
         /// <summary>
         /// 针灸处方
         /// </summary>
