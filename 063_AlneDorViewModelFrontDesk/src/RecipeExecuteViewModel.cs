@@ -84,6 +84,8 @@ namespace AlneDor.ViewModel.FrontDesk
             };
             //发布消费信息
             EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("CurrentPatient", "DicindexViewModel-最新当前病人", action);
+            // 门诊工作首页没有选中病人时，取门诊首页（TreatmentIndex）选中的病人
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", usp => { if (CurrentPatient == null) action(usp); });
             //订阅消息
             //消息内容：收到此消息之后改变病人信息
             //返回值:病人对象

@@ -416,6 +416,8 @@ namespace AlneDor.ViewModel.OuPatient
                 "CurrentPatient",
                  "DicindexViewModel-最新当前病人",
                  actUsp);
+            // 门诊工作首页没有选中病人时，取门诊首页（TreatmentIndex）选中的病人
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", usp => { if (CurrentPatient == null) actUsp(usp); });
 
             // 选择患者界面可能用到
             this.EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(

@@ -2212,9 +2212,9 @@ namespace AlneDor.ViewModel.Treatment
             // At save the cervical record always has three fields, and the uterus record always
             // has four fields with a trailing ';'.
             CurrentAdEmr.Cervical = string.Format("{0};{1};{2}", StrCervical1, StrCervical2, StrCervical3);
-            // Allergy and other history are copied from the patient onto the visit record.
-            // SetPatientAdEmrInfo copies them the other way, but only when they are non-blank.
-            CurrentAdEmr.AllErgy = CurrentPatient.Sensitive;
+            // The allergy typed on the screen (bound to the visit record) is kept and copied to the
+            // patient; other history is copied from the patient onto the visit record.
+            CurrentPatient.Sensitive = CurrentAdEmr.AllErgy;
             CurrentAdEmr.OtherHistory = CurrentPatient.PersonHistory;
             CurrentAdEmr.Uterus = string.Format("{0};{1};{2};{3};", StrUterus1, TxtUterus, StrUterus2, StrUterus3);
         }
