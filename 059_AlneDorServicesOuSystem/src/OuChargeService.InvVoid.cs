@@ -220,6 +220,8 @@ namespace AlneDor.Services.OuSystem
                     Save(lstOuInvoiceDtl, false);
                     Save(lstOuRecipeDtl, false);
                     Save(itemRecords, false);
+                    //未发药的药房处方随单据作废（同取消发药）
+                    GetList<OuDrugDistribute>(t => t.InvoId == pMCancelCharge.OuInvoiceInfo.ID && !t.IsDistributed).ForEach(t => { t.DeleteFlag = true; Update(t); });
                     Save(lstVipReckoningCharge, false);
                     Save(logList, false);
                     Save(lstDeleteVipIntegral, false);

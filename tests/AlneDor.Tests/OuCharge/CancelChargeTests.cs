@@ -48,6 +48,21 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void ACancelledInvoiceLeavesThePharmacysWaitingList()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            OuHosInfo visit = NewVisit(NewPatient(), locationId);
+            NewRecipeDtl(NewRecipe(visit, 4), NewItem(1, 6), 1);
+            OuInvoice invoice = Charge(visit);
+            var ouPatient = new ProxyFor_IServicesOuPatient();
+            Assert.Single(ouPatient.GetDrugDistributeAll(System.DateTime.Now, System.DateTime.Now, locationId).NoOuDrugDistribute);
+
+            Assert.Equal(0, proxy.CancelChargeNew(Cancel(invoice)).ErrorCode);
+
+            Assert.Empty(ouPatient.GetDrugDistributeAll(System.DateTime.Now, System.DateTime.Now, locationId).NoOuDrugDistribute);
+        }
+
+        [Fact]
         public void AnOlderInvoiceWithATallyIsRefusedWhileANewerOneStands()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
