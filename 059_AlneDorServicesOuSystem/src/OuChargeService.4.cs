@@ -352,8 +352,9 @@ namespace AlneDor.Services.OuSystem
                     {
                         recipe.OuChargeDate = dt;
                         ((BaseModel)recipe).IsModify = true;
-                        // Recipes of type 4 and 5 each queue one undispensed dispensing row for
-                        // this visit. These rows are inserted at the end of the commit.
+                        // Recipes of type 4 and 5 each queue one undispensed dispensing row. Only
+                        // the rows of recipes with a line on this invoice are kept (below), and
+                        // they are inserted at the end of the commit.
                         if (recipe.LsRepType == 4)
                         {
                             //生成药房处方
@@ -398,6 +399,7 @@ namespace AlneDor.Services.OuSystem
                     // From here on, only uncharged details whose IDs appear in this invoice are
                     // processed.
                     lstOurecipeDtlQuery = lstOurecipeDtlQuery.Where(t => t.ChrgsFlag==0 && arrRecidtlid.Contains(t.ID)).ToList();
+                    lstOuDrugDistribute.RemoveAll(t => !lstOurecipeDtlQuery.Any(d => d.RecipeId == t.RecipeId));
 
                     //更改处方明细状态为已收费
                     lstOurecipeDtlQuery.ForEach(t =>

@@ -81,6 +81,20 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void AnInvoiceWithoutAMedicineLineQueuesNoDispensing()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            NewRecipeDtl(NewRecipe(visit, 4), NewItem(1, 6), 1);
+            int fee = NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 5), 1);
+            List<OuInvoiceDtl> lstDtl = proxy.GetSaveLstOuInvoiceDtl(visit.ID).FindAll(t => t.RecipeItemId == fee);
+
+            ReturnValue rv = proxy.SaveCharge(NewBalance(NewInvoice(visit, 1), proxy.GetHisOuPatientByMzRegID(visit.ID), lstDtl, NewPayWay(), 5));
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            Assert.Empty(Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID));
+        }
+
+        [Fact]
         public void AnInvoiceNumberAlreadyUsedIsRefused()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
