@@ -634,6 +634,15 @@ namespace AlneDor.Services.OuSystem
                         lstOuDrugDistribute.ForEach(t => { t.InvoId = BalanceInfo.ouinvoice.ID; t.InvoNo = BalanceInfo.ouinvoice.InvoNo; t.ExecDeptId = BalanceInfo.ouinvoice.LocationId; AddModel(t); });
                     }
 
+                    //充值余额支付（会员卡）
+                    double tempvip = BalanceInfo.lstOuInvoicePay.FindAll(t => t.Code == "F").Sum(t => t.Amount);
+                    if (tempvip > 0)
+                    {
+                        ReturnValue rv = ServiceTaker.GetService<IOuPatientBusiness>().PayByRecharge(BalanceInfo.currentPatient.PatId, BalanceInfo.currentPatient.CardNo, tempvip, BalanceInfo.ouinvoice.OperId);
+                        if (rv.ErrorCode != 0)
+                            throw new Exception("结算失败." + "失败原因：" + rv.ErrorMsg);
+                    }
+
                 };
                 // All writes in the action commit together. Any exception, including those raised
                 // before the commit, returns ErrorCode -1 with the message.

@@ -95,6 +95,20 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void PayingByMemberCardTakesTheAmountOffTheRechargeBalance()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            Db.Add(new OuRecharge { PatID = visit.PatId, Balance = 100, OperTime = System.DateTime.Now });
+            PMSaveBalanceInfo balance = NewBalance(NewInvoice(visit, 1), proxy.GetHisOuPatientByMzRegID(visit.ID), new List<OuInvoiceDtl>(), NewPayWay(), 30);
+            balance.lstOuInvoicePay[0].Code = "F";
+
+            ReturnValue rv = proxy.SaveCharge(balance);
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            Assert.Equal(70, new Proxy_AlneDor.IBusiness.OuSystem.ProxyFor_IOuPatientBusiness().GetRechargeBalance(visit.PatId));
+        }
+
+        [Fact]
         public void AnInvoiceNumberAlreadyUsedIsRefused()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
