@@ -1512,7 +1512,7 @@ namespace AlneDor.ViewModel.Treatment
                 {
                     if (bsTjItem.FirstOrDefault(t => t.Code == bsTjGroup.TjItemCode) != null)
                     {
-                        AddTjItemRecord(bsItem, bsTjItem, bsTjItem.FirstOrDefault(t => t.Code == bsTjGroup.TjItemCode).DefaultResult, defaultBsTjItem.SourceId);
+                        AddTjItemRecord(bsItem, bsTjItem, bsTjItem.FirstOrDefault(t => t.Code == bsTjGroup.TjItemCode).DefaultResult, defaultBsTjItem.SourceId, bsTjGroup.TjItemCode);
                     }
                 }
             }
@@ -1521,14 +1521,14 @@ namespace AlneDor.ViewModel.Treatment
             _treatmentPlanInfo.TjRecordList.Fill("OperTime", DateTime.Now);
         }
 
-        protected virtual void AddTjItemRecord(BsItem bsItem, List<BsTjItem> bsTjItem, string tjResult, int sourceId)
+        protected virtual void AddTjItemRecord(BsItem bsItem, List<BsTjItem> bsTjItem, string tjResult, int sourceId, string tjItemCode = null)
         {
             var tjRecord = new TjItemRecord
             {
-                IsGroup = true,
+                IsGroup = tjItemCode == null,
                 ItemId = bsItem.ID,
                 GroupItemCode = bsItem.Code,
-                TjItemCode = bsItem.Code,
+                TjItemCode = tjItemCode ?? bsItem.Code,
                 TjLocationID = bsItem.TjLocationID,
                 TjResult = tjResult,
                 SourceId = sourceId
