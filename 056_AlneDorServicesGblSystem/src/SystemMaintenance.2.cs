@@ -367,7 +367,7 @@ namespace AlneDor.Services.GblSystem
                        from u in us.DefaultIfEmpty()
                        join l in DataRepository.GetQueryable<BsTjLocation>() on r.TjLocationID equals l.ID into ls
                        from l in ls.DefaultIfEmpty()
-                       join s in DataRepository.GetQueryable<TjSummary>() on r.MzRegId equals s.MzRegId into ss
+                       join s in DataRepository.GetQueryable<TjSummary>() on new { M = r.MzRegId, L = r.TjLocationID } equals new { M = s.MzRegId, L = s.TjLocationID } into ss
                        from s in ss.DefaultIfEmpty()
                        where locationId == 0 || p.LocationId == locationId
                        select new uspTjItemRecordResult

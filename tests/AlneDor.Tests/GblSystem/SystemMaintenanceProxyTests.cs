@@ -330,6 +330,18 @@ namespace AlneDor.Tests.GblSystem
         }
 
         [Fact]
+        public void ExamItemQueryGivesEachRecordTheSummaryOfItsOwnDepartment()
+        {
+            int patId = db.Add(new BsPatient { Name = "病人", LocationId = locationId, IsActive = true });
+            var time = new DateTime(2031, 3, 10, 9, 0, 0);
+            db.Add(new TjItemRecord { PatID = patId, MzRegId = locationId, IsGroup = true, TjItemCode = "G" + tag, TjLocationID = 1, OperTime = time });
+            db.Add(new TjSummary { MzRegId = locationId, TjLocationID = 1, Summary = "检验科", OperTime = time });
+            db.Add(new TjSummary { MzRegId = locationId, TjLocationID = 2, Summary = "内科", OperTime = time });
+
+            Assert.Equal("检验科", proxy.GetTjItemQuery(time.Date, time.Date, "G" + tag, "", true, locationId).Single().Summary);
+        }
+
+        [Fact]
         public void DoctorsScheduleOfTheDayGivesItsRoomAndNoScheduleGivesRoomZero()
         {
             int doctor = NewUser();
