@@ -545,8 +545,8 @@ namespace AlneDor.Services.OuSystem
         public ReturnValue SaveTreatmentPlan(PMTreatmentPlan pmTreatmentPlan)
         {
             // Saves the whole plan in one Commit: visit header, patient fields, medical record,
-            // deletions, then each recipe with its details, then execution and special-test
-            // records. ErrorCode is 0 on success. On any exception it is -1 with the message
+            // deletions, then each recipe with its details, then execution, special-test and
+            // summary records. ErrorCode is 0 on success. On any exception it is -1 with the message
             // appended, and nothing is thrown.
             var rtnValue = new ReturnValue();
 
@@ -741,8 +741,10 @@ namespace AlneDor.Services.OuSystem
                     // IsModify is forced to true so Save treats every record as an
                     // update-or-insert rather than skipping it.
                     pmTreatmentPlan.TjRecordList.Fill("IsModify", true);
+                    pmTreatmentPlan.TjSummaryList.Fill("IsModify", true);
                     this.Save(pmTreatmentPlan.ExecuteList);
                     this.Save(pmTreatmentPlan.TjRecordList);
+                    this.Save(pmTreatmentPlan.TjSummaryList);
                 };
 
                 Commit(cb);

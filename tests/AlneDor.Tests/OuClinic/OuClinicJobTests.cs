@@ -188,6 +188,17 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void TreatmentPlanSavesItsDepartmentSummaries()
+        {
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            plan.TjSummaryList.Add(new TjSummary { MzRegId = s.Visit.ID, PatID = s.Patient.ID, TjLocationID = 1, IsOver = true, Summary = "自动小结", OperTime = DateTime.Now });
+
+            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
+
+            Assert.Equal("自动小结", OuClinicScene.Db.Get<TjSummary>(t => t.MzRegId == s.Visit.ID).Summary);
+        }
+
+        [Fact]
         public void HealthCheckResultsSummaryAndTotalCheckAreSaved()
         {
             BsTjLocation tjLocation = OuClinicScene.Add(new BsTjLocation { Name = OuClinicScene.Tag("内科"), IsActive = true });
