@@ -199,6 +199,18 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void AddOnLinesAreSavedUnderTheirAddOnPrescription()
+        {
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumRecipeType.FuJiaTreatment, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
+            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = 6, RecipeNum = "", ItemName = "采血管", ItemId = 2, Totality = 1 });
+
+            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
+
+            Assert.Equal("采血管", clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single().ItemName);
+        }
+
+        [Fact]
         public void HealthCheckResultsSummaryAndTotalCheckAreSaved()
         {
             BsTjLocation tjLocation = OuClinicScene.Add(new BsTjLocation { Name = OuClinicScene.Tag("内科"), IsActive = true });
