@@ -33,11 +33,15 @@ namespace AlneDor.Client.Base.BaseForm
         }
         private void btnClose_Click(object sender, EventArgs e)
         {
-            MyAffairs modelByID = DBClientService.GetModelByID<MyAffairs>(ID);
-            modelByID.LsState = true;
-            DBClientService.Update(modelByID);
-            // Publish only after Update, so the refreshed list reads the handled state.
-            EventAggregator.Default.Publish<string>("", "FrmMyAffairsViewModel-Refresh");
+            // Only an affair reminder has an affair (ID); a patient reminder (ID 0) just closes.
+            if (ID > 0)
+            {
+                MyAffairs modelByID = DBClientService.GetModelByID<MyAffairs>(ID);
+                modelByID.LsState = true;
+                DBClientService.Update(modelByID);
+                // Publish only after Update, so the refreshed list reads the handled state.
+                EventAggregator.Default.Publish<string>("", "FrmMyAffairsViewModel-Refresh");
+            }
             this.Close();
         }
         public static void Show(int Id, string messageBoxText, string time)
