@@ -539,14 +539,14 @@ namespace AlneDor.Services.HuRmSystem
         }
 
         /// <summary>
-        /// 领用记录：时间段内（含两端）的领用申请明细；操作员、库房、科室、物品为 0 时不限
+        /// 领用记录：时间段内（含两端，结束日整天）的领用申请明细；操作员、库房、科室、物品为 0 时不限
         /// </summary>
         public List<uspApplyRecord> GetApplyRecord(DateTime beginTime, DateTime endTime, int operId, int houseId, int locationId, int itemId)
         {
             var query = from a in DataRepository.GetQueryable<RmAppDrug>()
                         join d in DataRepository.GetQueryable<RmAppDrugDtl>() on a.ID equals d.BillId
                         from g in DataRepository.GetQueryable<BsItemDrug>().Where(g => g.ItemId == d.ItemId).DefaultIfEmpty()
-                        where a.OperTime >= beginTime && a.OperTime <= endTime
+                        where a.OperTime >= beginTime && a.OperTime < endTime.Date.AddDays(1)
                               && (operId == 0 || a.OperId == operId)
                               && (houseId == 0 || a.HouseId == houseId)
                               && (locationId == 0 || a.RoomId == locationId)

@@ -349,7 +349,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 FrmMessageRemind.Show("请选择需改的单据！", "系统提示");
                 return false;
             }
-            else if (BillMainInfo.HouseId == INT_0 && BillMainInfo.OperId == INT_0)
+            else if (BillMainInfo.HouseId == INT_0 || BillMainInfo.OperId == INT_0)
             {
                 FrmMessageRemind.Show("请选择申请部门或申请人！", "系统提示");
                 if (BillMainInfo.HouseId == INT_0)

@@ -220,7 +220,7 @@ namespace AlneDor.Tests.HuRm
             HuRmScene.Add(new RmAppDrugDtl { BillId = billId, ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 4, RetailPrice = 3 });
             HuRmScene.Add(new BsItemDrug { ItemId = s.Item.ID, StockPriceKc = 2 });
 
-            uspApplyRecord row = query.GetApplyRecord(DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), 0, s.House.ID, 0, 0).Single();
+            uspApplyRecord row = query.GetApplyRecord(DateTime.Today.AddDays(-1), DateTime.Today, 0, s.House.ID, 0, 0).Single();
 
             Assert.Equal(4, row.ApplyNum);
             Assert.Equal(2, row.BuyInPrice);
