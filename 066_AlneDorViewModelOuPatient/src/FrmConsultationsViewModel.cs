@@ -511,10 +511,8 @@ namespace AlneDor.ViewModel.OuPatient
         {
             if (lstTreatment != null)
             {
-                // When the list is empty the five slots are not reset, so opinions from the
-                // previous patient stay in the tabs until GetUserRole replaces the current user's
-                // slot.
-                if (lstTreatment.Count > 0)
+                // The five slots are always reset, so a visit without opinions gets empty ones
+                // rather than the previous patient's.
                 {
                     // DocLevType 1 to 5 maps to dietitian, public health, traditional medicine,
                     // psychology and attending/other. These codes must match the ones written in
