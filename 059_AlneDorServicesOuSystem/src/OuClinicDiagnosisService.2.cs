@@ -144,12 +144,13 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 诊室与医生的就诊病人：isAlready 为已诊（DiagnDept 非 0），否则未诊；按挂号时间在 [fromTime, toTime) 内
+        /// 诊室与医生的就诊病人：isAlready 为已诊（DiagnDept 非 0），否则未诊；按挂号时间在 [fromTime, toTime) 内；
+        /// isPreReg 为 true 时只要由预约来的，否则全部（已到的预约也在内）
         /// </summary>
         public List<uspHisOuPatientQry> GetRegisterList(int locationId, int doctorId, bool isAlready, bool isPreReg, DateTime fromTime, DateTime toTime)
         {
             return QueryHisOuPatient(t => (locationId == 0 || t.RegDept == locationId) && (doctorId == 0 || t.DoctorId == doctorId)
-                && t.IsPreReg == isPreReg && t.IsCancel == 0 && t.RegTime >= fromTime && t.RegTime < toTime
+                && (!isPreReg || t.IsPreReg) && t.IsCancel == 0 && t.RegTime >= fromTime && t.RegTime < toTime
                 && (isAlready ? t.DiagnDept != 0 : t.DiagnDept == 0))
                 .OrderBy(t => t.RegTime).ToList();
         }

@@ -209,6 +209,14 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void AnArrivedBookingIsAmongTheWaitingPatients()
+        {
+            OuHosInfo arrived = OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID, IsPreReg = true, PRERegTime = DateTime.Now, RegTime = DateTime.Now });
+
+            Assert.Contains(clinic.GetRegisterList(s.Location.ID, s.Doctor.ID, false, false, DateTime.Today, DateTime.Today.AddDays(1)), t => t.ID == arrived.ID);
+        }
+
+        [Fact]
         public void DeletingAPatientHidesHisVisitsAndDeletingFromTheBinRemovesThem()
         {
             Assert.Equal(0, patient.DelectBsPatient(s.Patient.ID, s.Doctor.ID).ErrorCode);
