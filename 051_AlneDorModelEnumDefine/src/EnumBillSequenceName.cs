@@ -8,6 +8,6 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// ZY_INVOICENO
         /// </summary>
-        ZY_INVOICENO = 1
+        ZY_INVOICENO = 14
     }
 }

@@ -46,6 +46,15 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
+        public void InvoiceNumbersComeFromTheInvoiceRule()
+        {
+            string first = (string)diag.GetInvoiceNo().Returns;
+
+            Assert.NotEqual("", first);
+            Assert.NotEqual(first, diag.GetInvoiceNo().Returns);
+        }
+
+        [Fact]
         public void SavedCheckUpRecordsReplaceTheItemsOtherRecords()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
