@@ -1008,6 +1008,7 @@ namespace AlneDor.Services.WebServerInterface
                     lstOurecipeDtl = (lstOurecipeDtl.Where(t => arrRecidtlid.Contains(t.ID))).ToList();
                     lstOurecipeDtl.ForEach(t =>
                     {
+                        t.ChrgsFlag = 1;
                         t.IsCharged = true;
                         t.INVONO = BalanceInfo.ouinvoice.InvoNo;
                         t.IsModify = true;

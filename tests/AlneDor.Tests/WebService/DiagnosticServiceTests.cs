@@ -18,12 +18,25 @@ namespace AlneDor.Tests.WebService
     public class DiagnosticServiceTests
     {
         readonly DiagnosticService diag = new DiagnosticService();
+        readonly ProxyFor_IOuChargeService charge = new ProxyFor_IOuChargeService();
 
         PMTransmit AddPatient(string mobile, int locationId)
         {
             ReturnValue result = diag.SavePatAndHos(new PMAddPatient { Name = NewNo(), Sex = "M", Age = 30, Mobile = mobile, Locationid = locationId, UserID = 1 });
             Assert.True(result.ErrorCode == 0, result.ErrorMsg);
             return (PMTransmit)result.Returns;
+        }
+
+        /// <summary>
+        /// 网络收费的参数：所给明细、一种支付方式付清
+        /// </summary>
+        PMSaveBalanceInfo WebBalance(OuHosInfo visit, List<OuInvoiceDtl> lines, double amount)
+        {
+            PMSaveBalanceInfo info = NewBalance(NewInvoice(visit, 1), charge.GetHisOuPatientByMzRegID(visit.ID), lines, NewPayWay(), amount);
+            info.lstVipReckoningCharge = new List<VipReckoningCharge>();
+            info.lstVipIntegralSave = new List<VipIntegral>();
+            info.lstBsPatientSave = new List<BsPatient>();
+            return info;
         }
 
         [Fact]
@@ -82,18 +95,27 @@ namespace AlneDor.Tests.WebService
             OuRecipe western = NewRecipe(visit, 5);
             NewRecipeDtl(western, NewItem(1, 5), 1);
             NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 5), 1);
-            ProxyFor_IOuChargeService charge = new ProxyFor_IOuChargeService();
-            PMSaveBalanceInfo info = NewBalance(NewInvoice(visit, 1), charge.GetHisOuPatientByMzRegID(visit.ID), charge.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 10);
-            info.lstVipReckoningCharge = new List<VipReckoningCharge>();
-            info.lstVipIntegralSave = new List<VipIntegral>();
-            info.lstBsPatientSave = new List<BsPatient>();
 
-            ReturnValue result = diag.SaveCharge(info);
+            ReturnValue result = diag.SaveCharge(WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID), 10));
 
             Assert.True(result.ErrorCode == 0, result.ErrorMsg);
             OuDrugDistribute queued = Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID).Single();
             Assert.Equal(western.ID, queued.RecipeId);
             Assert.Equal(1, queued.ExecDeptId);
+        }
+
+        [Fact]
+        public void AVisitChargedPartlyOnTheWebIsChargedOnceTheDeskChargesTheRest()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            OuRecipe recipe = NewRecipe(visit, 1);
+            NewRecipeDtl(recipe, NewItem(1, 5), 1);
+            NewRecipeDtl(recipe, NewItem(1, 5), 1);
+
+            Assert.Equal(0, diag.SaveCharge(WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID).Take(1).ToList(), 5)).ErrorCode);
+            Assert.Equal(0, charge.SaveCharge(NewBalance(NewInvoice(visit, 1), charge.GetHisOuPatientByMzRegID(visit.ID), charge.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 5)).ErrorCode);
+
+            Assert.True(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
         }
     }
 }
