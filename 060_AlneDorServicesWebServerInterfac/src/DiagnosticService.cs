@@ -1006,6 +1006,7 @@ namespace AlneDor.Services.WebServerInterface
                     // 如果病人该患者该处方存在已经收费未选取的则表示未全部结算，强制结算除外
                     isAllCharger = lstOurecipeDtl.Where(t => !arrRecidtlid.Contains(t.ID) && t.IsCharged == false).Count() > 0 ? false : true;
                     lstOurecipeDtl = (lstOurecipeDtl.Where(t => arrRecidtlid.Contains(t.ID))).ToList();
+                    lstOuDrugDistribute.RemoveAll(t => !lstOurecipeDtl.Any(d => d.RecipeId == t.RecipeId));
                     lstOurecipeDtl.ForEach(t =>
                     {
                         t.ChrgsFlag = 1;

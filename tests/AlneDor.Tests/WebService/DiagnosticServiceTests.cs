@@ -105,6 +105,19 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
+        public void ChargeWithoutMedicineLinesQueuesNothingForThePharmacy()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            NewRecipeDtl(NewRecipe(visit, 5), NewItem(1, 5), 1);
+            int lineId = NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 5), 1);
+
+            ReturnValue result = diag.SaveCharge(WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID).Where(t => t.RecipeItemId == lineId).ToList(), 5));
+
+            Assert.True(result.ErrorCode == 0, result.ErrorMsg);
+            Assert.Empty(Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID));
+        }
+
+        [Fact]
         public void AVisitChargedPartlyOnTheWebIsChargedOnceTheDeskChargesTheRest()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
