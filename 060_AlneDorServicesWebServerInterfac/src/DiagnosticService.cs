@@ -15,6 +15,7 @@ using AlneDor.Model.Custom;
 using AlneDor.EmitService;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Utilities;
+using AlneDor.IBusiness.OuSystem;
 
 namespace AlneDor.Services.WebServerInterface
 {
@@ -1089,6 +1090,14 @@ namespace AlneDor.Services.WebServerInterface
                         {
                             Save(BalanceInfo.lstBsPatientSave, false);
                         }
+                        //充值余额支付（会员卡）
+                        double tempvip = BalanceInfo.lstOuInvoicePay.FindAll(t => t.Code == "F").Sum(t => t.Amount);
+                        if (tempvip > 0)
+                        {
+                            ReturnValue rv = ServiceTaker.GetService<IOuPatientBusiness>().PayByRecharge(BalanceInfo.currentPatient.PatId, BalanceInfo.currentPatient.CardNo, tempvip, BalanceInfo.ouinvoice.OperId);
+                            if (rv.ErrorCode != 0)
+                                throw new Exception("结算失败." + "失败原因：" + rv.ErrorMsg);
+                        }
                     };
 
                 Commit(comm);
@@ -1352,7 +1361,7 @@ namespace AlneDor.Services.WebServerInterface
 
             try
             {
-                 List<BsPayWay> lstBsPayWay = DataRepository.GetQueryable<BsPayWay>().Where(item=>item.IsActive==true).Select(item=>new BsPayWay { ID=item.ID,Name=item.Name}).ToList();
+                 List<BsPayWay> lstBsPayWay = DataRepository.GetQueryable<BsPayWay>().Where(item=>item.IsActive==true).Select(item=>new BsPayWay { ID=item.ID,Name=item.Name,Code=item.Code}).ToList();
                     if (lstBsPayWay.Count == 0)
                     {
                         bgv.WarningMsg = "没有数据！！！";

@@ -118,6 +118,20 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
+        public void PayingByMemberCardTakesTheAmountOffTheRechargeBalance()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            Db.Add(new OuRecharge { PatID = visit.PatId, Balance = 100, OperTime = DateTime.Now });
+            PMSaveBalanceInfo info = WebBalance(visit, new List<OuInvoiceDtl>(), 30);
+            info.lstOuInvoicePay[0].Code = "F";
+
+            ReturnValue result = diag.SaveCharge(info);
+
+            Assert.True(result.ErrorCode == 0, result.ErrorMsg);
+            Assert.Equal(70, new Proxy_AlneDor.IBusiness.OuSystem.ProxyFor_IOuPatientBusiness().GetRechargeBalance(visit.PatId));
+        }
+
+        [Fact]
         public void AVisitChargedPartlyOnTheWebIsChargedOnceTheDeskChargesTheRest()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
