@@ -504,6 +504,8 @@ namespace AlneDor.Services.WebServerInterface
             patientInfo.DoctorId = pmPatient.UserID;
             patientInfo.AdviserID = pmPatient.UserID;
             patientInfo.IsActive = true;
+            patientInfo.PyCode = PyWbHelper.SixBitPYCode(patientInfo.Name).ToLower();
+            patientInfo.WbCode = PyWbHelper.SixBitWBCode(patientInfo.Name).ToLower();
             string hostName = pmPatient.HostName;
             string ip = pmPatient.Ip;
             ReturnValue bgv = new ReturnValue();
@@ -584,6 +586,7 @@ namespace AlneDor.Services.WebServerInterface
                         if (string.IsNullOrWhiteSpace(hosInfo.MzRegNo))
                             hosInfo.MzRegNo = GetSequenceNum(EnumSequenceNumType.ClinicsNo).ToString();
                         if (string.IsNullOrWhiteSpace(hosInfo.MzRegNo)) hosInfo.MzRegNo = GenernateSequenceNoLoactionID(((int)EnumSequenceNumType.ClinicsNo).ToString(), "", patientInfo.LocationId).ToString();
+                        hosInfo.IsReturnVisit = GetList<OuHosInfo>(t => t.PatId == patientInfo.ID).Count > 0;//病人以前有过就诊的为复诊
                         hosInfo.ID = Add(hosInfo);//新增后返回挂号信息ID
 
                         if (hosInfo.AdviserID > 0)	//更新科室医生预约排班表的已预约数量
@@ -1637,6 +1640,8 @@ namespace AlneDor.Services.WebServerInterface
                 {
 
 
+                    infoBsPatient.PyCode = PyWbHelper.SixBitPYCode(infoBsPatient.Name).ToLower();
+                    infoBsPatient.WbCode = PyWbHelper.SixBitWBCode(infoBsPatient.Name).ToLower();
                     if (infoBsPatient.ID == 0)
                     {
                         if (string.IsNullOrWhiteSpace(infoBsPatient.CardNo))

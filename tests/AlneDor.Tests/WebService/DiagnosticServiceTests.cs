@@ -68,6 +68,18 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
+        public void RegisteringAKnownPatientAgainIsAReturnVisitAndThePatientHasPinyinCodes()
+        {
+            var patient = new PMAddPatient { Name = "张三", Sex = "M", Age = 30, Mobile = ClinicServiceTests.NewPhone(), Locationid = 1, UserID = 1 };
+            patient.ID = ((PMTransmit)diag.SavePatAndHos(patient).Returns).PatID;
+
+            PMTransmit again = (PMTransmit)diag.SavePatAndHos(patient).Returns;
+
+            Assert.True(Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).IsReturnVisit);
+            Assert.Equal("zs", Db.GetModelByID<BsPatient>(again.PatID).PyCode);
+        }
+
+        [Fact]
         public void SavedCheckUpRecordsReplaceTheItemsOtherRecords()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
