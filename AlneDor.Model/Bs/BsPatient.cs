@@ -169,9 +169,12 @@ namespace AlneDor.Model
         public string Mobile { get; set; } = string.Empty;
 
         /// <summary>
-        /// MobileOrPhone
+        /// 手机或电话：有手机时为手机，否则为电话（不是表的列）
         /// </summary>
-        public string MobileOrPhone { get; set; } = string.Empty;
+        public string MobileOrPhone
+        {
+            get { return string.IsNullOrWhiteSpace(Mobile) ? Phone : Mobile; }
+        }
 
         /// <summary>
         /// 修改人

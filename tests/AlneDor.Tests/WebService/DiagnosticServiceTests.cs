@@ -50,6 +50,14 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
+        public void AddedPatientsVisitCarriesHisMobile()
+        {
+            string mobile = ClinicServiceTests.NewPhone();
+
+            Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(AddPatient(mobile, 1).OuHosinfoID).BookingTel);
+        }
+
+        [Fact]
         public void AddedPatientsCardNumberFollowsTheClinicsCardNumberRule()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
