@@ -239,6 +239,8 @@ namespace AlneDor.ViewModel.Presenter
             if (hosInfo.RegDept == 0)
                 hosInfo.RegDept = UserProfiles.LocationID;
             hosInfo.IsPreReg = true;
+            // 已拒绝的预约（其挂号已取消）修改保存后重新确认，挂号不再是取消的
+            hosInfo.IsCancel = 0;
             hosInfo.PRERegTime = PreRegTime;
             hosInfo.RegTime = DateTime.MinValue;
             hosInfo.TimeBegin = PreRegTime.ToString("HH:mm");
