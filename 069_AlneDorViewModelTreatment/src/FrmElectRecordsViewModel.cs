@@ -34,6 +34,9 @@ namespace AlneDor.ViewModel.Treatment
         public FrmElectRecordsViewModel()
         {
             EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(this, "FrmElectRecordsViewModel-当前病人", patient => CurrentPatient = patient);
+            // 打开时取门诊工作首页当前的病人；没有时取门诊首页（TreatmentIndex）选中的病人
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("CurrentPatient", "DicindexViewModel-最新当前病人", patient => CurrentPatient = patient);
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", patient => { if (CurrentPatient == null) CurrentPatient = patient; });
         }
 
         /// <summary>
