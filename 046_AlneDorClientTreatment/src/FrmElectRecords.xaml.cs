@@ -535,6 +535,7 @@ namespace AlneDor.Client.Treatment
             if (m_FrmMedicalRecord.GetClick())
             {
                 m_FrmConsentDisplay = new FrmConsentDisplay();
+                m_FrmConsentDisplay.CurrentPatient = frmElectRecordsViewModel.CurrentPatient;
                 // The file key is "MedicalRecord\\" followed by the patient id, an underscore, the
                 // selected name and ".emt". A null stream opens the window empty.
                 byte[] emrfile = CommonServices.GetFileStream( "MedicalRecord\\" + frmElectRecordsViewModel.CurrentPatient.PatId.ToString() + "_" + fileName + ".emt");
