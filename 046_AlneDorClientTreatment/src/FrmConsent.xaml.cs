@@ -7,6 +7,7 @@ using AlneDor.Client.Base;
 using AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
+using AlneDor.MvvmFrame.Auxiliary;
 
 namespace AlneDor.Client.Treatment
 {
@@ -126,6 +127,8 @@ namespace AlneDor.Client.Treatment
             AlneDor.ViewModel.Treatment.TreatmentIndexViewModel model = this.DataContext as AlneDor.ViewModel.Treatment.TreatmentIndexViewModel;
             if (model != null)
                 CurrentPatient = model.CurrentPatient;
+            else    //门诊工作首页中打开时，取其当前病人
+                EventAggregator.Default.Publish<string, uspHisOuPatientQry>("CurrentPatient", "DicindexViewModel-最新当前病人", patient => CurrentPatient = patient);
         }
         #endregion
     }
