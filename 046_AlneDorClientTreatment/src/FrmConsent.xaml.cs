@@ -91,7 +91,7 @@ namespace AlneDor.Client.Treatment
                 if (froms.Count > 1)        //子模板多于1个，弹出模板查询页面
                 {
                     LayoutRootContent.Children.Clear();
-                    LayoutRootContent.Children.Add(new FrmConsentTemplate((file as EmrTemplate).ID));
+                    LayoutRootContent.Children.Add(new FrmConsentTemplate((file as EmrTemplate).ID) { CurrentPatient = CurrentPatient });
                 }
                 else if (froms.Count == 0)  //不存在子模板
                 {

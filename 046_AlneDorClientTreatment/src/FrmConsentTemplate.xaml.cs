@@ -23,8 +23,8 @@ namespace AlneDor.Client.Treatment
     public partial class FrmConsentTemplate : UserControl
     {
         /// <summary>
-        /// Set by the Loaded handler when the data context carries a current patient; stays null
-        /// otherwise.
+        /// Handed in by FrmConsent, or set by the Loaded handler when the data context carries a
+        /// current patient.
         /// </summary>
         public uspHisOuPatientQry CurrentPatient = null;
         /// <summary>
@@ -119,8 +119,8 @@ namespace AlneDor.Client.Treatment
         }
 
         /// <summary>
-        /// Without a view model that has a current patient, the control takes itself out of its
-        /// parent panel.
+        /// Without a view model that has a current patient and without a patient handed in, the
+        /// control takes itself out of its parent panel.
         /// </summary>
         private void UControl_Loaded(object sender, RoutedEventArgs e)
         {
@@ -129,7 +129,7 @@ namespace AlneDor.Client.Treatment
             {
                 CurrentPatient = model.CurrentPatient;
             }
-            else
+            else if (CurrentPatient == null)
             {
                 if (this.Parent is Panel)
                 {
