@@ -185,9 +185,12 @@ namespace AlneDor.Client.Treatment
         /// <param name="code"></param>
         private void SaveMemFile(string strPath, string code)
         {
-            // Appends the save time to .\Emr\<PatId>.mem, rereads the whole file and uploads it as
+            // Refreshes .\Emr\<PatId>.mem from the server copy (as FrmMedicalRecord's delete does),
+            // appends the save time, rereads the whole file and uploads it as
             // MedicalRecord\<PatId>.mem, so the server copy lists every save time. The .\Emr
             // folder must exist, because FileMode.Append creates the file but not the folder.
+            byte[] arrFile = CommonServices.GetFileStream("MedicalRecord\\" + strPath + ".mem");
+            if (arrFile != null) File.WriteAllBytes(".\\Emr\\" + strPath + ".mem", arrFile);
             FileStream fs = new FileStream(".\\Emr\\" + strPath + ".mem", FileMode.Append);
             // The time contains Chinese characters, so writing and reading must both use
             // Encoding.Default (the system ANSI code page).
