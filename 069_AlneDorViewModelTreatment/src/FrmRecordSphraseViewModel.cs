@@ -378,10 +378,10 @@ namespace AlneDor.ViewModel.Treatment
 
                 if ((bool)FrmMessageBox.ShowDialog(strMsg + ",是否删除？", "系统提示") == true)
                 {
-                    // The contents under the node are deleted before the node record itself.
-                    DBClientService.Delete<ToothCaseContent>("t=>t.ParentId ==" + Convert.ToInt32(node.ID), new string[]{typeof (ToothCaseContent).Namespace});
-                    DBClientService.DeleteModelByID<ToothCaseHistoryType>(Convert.ToInt32(node.ID));
-                    DBClientService.Delete<TmpOuEmr>("t=>t.ID==" + CurrentTmpOuEmr.ID, new string[] { });
+                    // A group's phrases are deleted first; the service then deletes a template node's
+                    // template, or a group with its sub-groups and their templates.
+                    if (!node.IsTemplate) DBClientService.Delete<ToothCaseContent>("t=>t.ParentId ==" + Convert.ToInt32(node.ID), new string[]{typeof (ToothCaseContent).Namespace});
+                    SystemMaintenance.DeleteTmpOuEmrTemplateNodes(node, CurrentTmpOuEmr);
                     FrmMessageRemind.Show("删除节点成功！");
                     FrmRecordSphraseLoadExecute(string.Empty);
                 }
