@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
+using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using AlneDor.Services.WebServerInterface;
 using Xunit;
@@ -53,7 +54,7 @@ namespace AlneDor.Tests.WebService
             BsUser admin = Db.Get<BsUser>(t => t.Mobile == phone);
             Assert.Equal(phone, admin.Code);
             Assert.Equal(locationId, admin.LocationId);
-            Assert.Equal(clinic.GetClinicAdminRoleId(), admin.RoleId);
+            Assert.Equal((int)EnumRole.ClinicAdmin, admin.RoleId);
             Assert.Single(Db.GetList<BsUserRole>(t => t.OperId == admin.ID && t.RoleId == admin.RoleId));
             Assert.Single(Db.GetList<BsUserLocation>(t => t.OperId == admin.ID && t.LocationId == locationId));
             Assert.Equal(name + "仓库", Db.Get<BsHouse>(t => t.LocationID == locationId).Name);
