@@ -125,6 +125,10 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 FoodDeng = g_oldFoodDeng.DeepClone() as HmFoodDeng;
             }
+            else
+            {
+                FoodDeng = new HmFoodDeng();
+            }
         }
 
         /// <summary>

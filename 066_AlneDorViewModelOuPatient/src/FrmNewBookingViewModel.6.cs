@@ -92,6 +92,7 @@ namespace AlneDor.ViewModel.OuPatient
             OuRecipeDtl CurrOuRecipeDtl = new OuRecipeDtl();
 
             CurrOuRecipeDtl.ID = item.RecipeDtlId;
+            CurrOuRecipeDtl.IsShow = item.IsShow;
             CurrOuRecipeDtl.ItemName = item.Name;
             CurrOuRecipeDtl.ItemId = item.ItemID;
             // The take unit is always set equal to the diagnosis unit.

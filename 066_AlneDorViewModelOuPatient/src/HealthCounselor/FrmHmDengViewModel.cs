@@ -125,6 +125,10 @@ namespace AlneDor.ViewModel.OuPatient.HealthCounselor
             {
                 Deng = g_oldDeng.DeepClone() as HmDeng;
             }
+            else
+            {
+                Deng = new HmDeng();
+            }
         }
         /// <summary>
         /// 检查是否已选择病人
