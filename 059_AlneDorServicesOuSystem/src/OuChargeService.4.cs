@@ -641,6 +641,7 @@ namespace AlneDor.Services.OuSystem
                         ReturnValue rv = ServiceTaker.GetService<IOuPatientBusiness>().PayByRecharge(BalanceInfo.currentPatient.PatId, BalanceInfo.currentPatient.CardNo, tempvip, BalanceInfo.ouinvoice.OperId);
                         if (rv.ErrorCode != 0)
                             throw new Exception("结算失败." + "失败原因：" + rv.ErrorMsg);
+                        Update<OuRecharge>(new { InvoID = BalanceInfo.ouinvoice.ID, MzRegID = ouhos.ID }, t => t.ID == (int)rv.Returns);
                     }
 
                 };

@@ -130,8 +130,8 @@ namespace AlneDor.Services.OuSystem
                     double PreGivenamount = 0;//赠与支付
                     // The record tied to this invoice holds how much of the payment came from the
                     // personal account and how much from the gifted amount.
-                    OuRecharge preOuRecharge = GetList<OuRecharge>(t => t.VipCardID == pMCancelCharge.OuInvoiceInfo.VipCardID && t.InvoID == pMCancelCharge.OuInvoiceInfo.ID).FirstOrDefault();
-                    List<OuRecharge> ouRechar = GetList<OuRecharge>(t => t.VipCardID == pMCancelCharge.OuInvoiceInfo.VipCardID);
+                    OuRecharge preOuRecharge = GetList<OuRecharge>(t => t.VipCardID == pMCancelCharge.OuInvoiceInfo.VipCardID && t.PatID == ouhos.PatId && t.InvoID == pMCancelCharge.OuInvoiceInfo.ID).FirstOrDefault();
+                    List<OuRecharge> ouRechar = GetList<OuRecharge>(t => t.VipCardID == pMCancelCharge.OuInvoiceInfo.VipCardID && t.PatID == ouhos.PatId);
                     double ind = 0, give = 0;
                     if (preOuRecharge != null)
                     {

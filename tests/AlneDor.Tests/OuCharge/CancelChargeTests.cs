@@ -63,6 +63,22 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void CancellingAMemberCardChargeGivesTheAmountBackToTheRechargeBalance()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            Db.Add(new OuRecharge { PatID = visit.PatId, Balance = 100, OperTime = System.DateTime.Now });
+            PMSaveBalanceInfo balance = NewBalance(NewInvoice(visit, 1), proxy.GetHisOuPatientByMzRegID(visit.ID), new System.Collections.Generic.List<OuInvoiceDtl>(), NewPayWay(), 30);
+            balance.lstOuInvoicePay[0].PaywayId = 411;
+            balance.lstOuInvoicePay[0].Code = "F";
+            ReturnValue rv = proxy.SaveCharge(balance);
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+
+            Assert.Equal(0, proxy.CancelChargeNew(Cancel(Db.GetModelByID<OuInvoice>((int)rv.Returns))).ErrorCode);
+
+            Assert.Equal(100, new Proxy_AlneDor.IBusiness.OuSystem.ProxyFor_IOuPatientBusiness().GetRechargeBalance(visit.PatId));
+        }
+
+        [Fact]
         public void AnOlderInvoiceWithATallyIsRefusedWhileANewerOneStands()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
