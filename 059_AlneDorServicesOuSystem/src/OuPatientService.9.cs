@@ -120,7 +120,7 @@ namespace AlneDor.Services.OuSystem
         #region 执行记录
 
         /// <summary>
-        /// 一次就诊的执行（注射、输液等）记录，带所执行的处方明细
+        /// 一次就诊的执行（注射、输液等）记录，带所执行的处方明细；用法、频次名称按明细的用法、频次 ID 取
         /// </summary>
         public List<UspOuExecute> GetExecuteDtlList(int mzRegId)
         {
@@ -128,6 +128,8 @@ namespace AlneDor.Services.OuSystem
                         from d in db.DataRepository.GetQueryable<OuRecipeDtl>().Where(x => x.ID == e.RecipeDtlId).DefaultIfEmpty()
                         where e.MzRegId == mzRegId
                         select new { e, d }).ToList();
+            Dictionary<int, string> usages = db.DataRepository.GetQueryable<BsUsage>().ToDictionary(u => u.ID, u => u.Name);
+            Dictionary<int, string> frequencies = db.DataRepository.GetQueryable<BsFrequency>().ToDictionary(f => f.ID, f => f.Name);
             return rows.Select(t => new UspOuExecute
             {
                 ID = t.e.ID,
@@ -142,8 +144,8 @@ namespace AlneDor.Services.OuSystem
                 Spec = t.d == null ? null : t.d.Spec,
                 Dosage = t.d == null ? 0 : t.d.Dosage,
                 UnitTakeName = t.d == null ? null : t.d.UnitTakeName,
-                UsageName = t.d == null ? null : t.d.UsageName,
-                FrequencyName = t.d == null ? null : t.d.FrequencyName,
+                UsageName = t.d == null ? null : usages.ContainsKey(t.d.UsageId) ? usages[t.d.UsageId] : t.d.UsageName,
+                FrequencyName = t.d == null ? null : frequencies.ContainsKey(t.d.FrequencyId) ? frequencies[t.d.FrequencyId] : t.d.FrequencyName,
                 DripRates = t.d == null ? null : t.d.DripRates,
                 GroupNum = t.d == null ? 0 : t.d.GroupNum,
                 Memo = t.d == null ? null : t.d.Memo,

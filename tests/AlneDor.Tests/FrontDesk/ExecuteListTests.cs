@@ -19,6 +19,8 @@ namespace AlneDor.Tests.FrontDesk
             OuHosInfo visit = NewVisit(NewPatient(), 1);
             BsItem item = NewItem(1, 10);
             int dtlId = NewRecipeDtl(NewRecipe(visit, 1), item, 2);
+            int usage = Db.Add(new BsUsage { Name = "静滴" });
+            Db.Update<OuRecipeDtl>(new { UsageId = usage }, t => t.ID == dtlId);
             int second = Db.Add(new OuExecute { MzRegId = visit.ID, RecipeDtlId = dtlId, ItemId = item.ID, NDay = 1, NTime = 2 });
             int first = Db.Add(new OuExecute { MzRegId = visit.ID, RecipeDtlId = dtlId, ItemId = item.ID, NDay = 1, NTime = 1 });
             Db.Add(new OuExecute { MzRegId = NewVisit(NewPatient(), 1).ID, RecipeDtlId = dtlId, ItemId = item.ID, NDay = 1, NTime = 1 });
@@ -27,6 +29,7 @@ namespace AlneDor.Tests.FrontDesk
 
             Assert.Equal(new[] { first, second }, rows.Select(t => t.ID));
             Assert.All(rows, t => Assert.Equal(item.Name, t.ItemName));
+            Assert.All(rows, t => Assert.Equal("静滴", t.UsageName));
         }
     }
 }
