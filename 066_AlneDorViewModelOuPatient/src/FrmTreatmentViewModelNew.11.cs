@@ -330,13 +330,13 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     // For a recipe row that is already saved, all of its existing execution
                     // entries are queued for deletion and then rebuilt below.
-                    TreatmentPlanInfo.DelExecuteIDs.AddRange(OuExecuteList.FindAll(t => t.RecipeId == item.ID).Select(t => t.ID).ToList());
+                    TreatmentPlanInfo.DelExecuteIDs.AddRange(OuExecuteList.FindAll(t => t.RecipeDtlId == item.ID).Select(t => t.ID).ToList());
                 }
                 //需要做皮试
                 if (!string.IsNullOrEmpty(item.SkinTestCondition) && item.SkinTestCondition.Trim() == "需要皮试")
                 {
                     //检查医嘱执行表有没有皮试记录
-                    if (OuExecuteList.FindAll(t => t.RecipeId == item.ID && t.Status == (int)LisStatus.SKINTEST).Count == 0)
+                    if (OuExecuteList.FindAll(t => t.RecipeDtlId == item.ID && t.Status == (int)LisStatus.SKINTEST).Count == 0)
                     {
                         TreatmentPlanInfo.ExecuteList.Add(GetOuExecute(item.ItemId, item.RecipeNum, 1, 1, true));
                     }
@@ -369,7 +369,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 // Recipe rows being deleted that already have an executed status have their IDs
                 // added to DelExecuteIDs.
-                if (OuExecuteList.Any(t => t.RecipeId == item && t.Status >= (int)LisStatus.HaveExecuted))
+                if (OuExecuteList.Any(t => t.RecipeDtlId == item && t.Status >= (int)LisStatus.HaveExecuted))
                     TreatmentPlanInfo.DelExecuteIDs.Add(item);
             }
         }

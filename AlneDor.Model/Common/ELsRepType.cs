@@ -12,6 +12,6 @@ namespace AlneDor.Model
         /// <summary>
         /// 执行项目
         /// </summary>
-        ExeItem = 2
+        ExeItem = 3
     }
 }
