@@ -653,9 +653,10 @@ namespace AlneDor.Services.OuSystem
                     }
                     foreach (var item in pmTreatmentPlan.DelRecipeDtlIDs)
                     {
-                        // Special-test records hang off a detail by OuRecipeDtlID, so they are
-                        // removed together with the detail.
+                        // Special-test records and execution orders hang off a detail by its ID,
+                        // so they are removed together with the detail.
                         _db.Delete<OuRecipeDtl>(t => t.ID == item);
+                        _db.Delete<BsExecutiveorder>(t => t.Ourecipedtlid == item);
                         _db.Delete<TjItemRecord>(t => t.OuRecipeDtlID == item);
                     }
                     foreach (var item in pmTreatmentPlan.DelExecuteIDs)
@@ -738,6 +739,17 @@ namespace AlneDor.Services.OuSystem
                                 }
                         }
                     }
+                    // 医嘱执行插入: each saved detail without an execution order gets one; a
+                    // treatment-fee (type 1) detail gets one per unit of Totality, less those it has.
+                    var orders = new List<BsExecutiveorder>();
+                    foreach (OuRecipeDtl dtl in pmTreatmentPlan.RecipeDtlList)
+                    {
+                        int count = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == dtl.ID).Count;
+                        int add = dtl.LsRepType == (int)EnumOuPatType.MedicalFee ? (int)dtl.Totality - count : (count == 0 ? 1 : 0);
+                        for (int i = 0; i < add; i++)
+                            orders.Add(new BsExecutiveorder { IsExecutive = false, Ourecipedtlid = dtl.ID });
+                    }
+                    this.Save(orders);
                     // IsModify is forced to true so Save treats every record as an
                     // update-or-insert rather than skipping it.
                     pmTreatmentPlan.TjRecordList.Fill("IsModify", true);

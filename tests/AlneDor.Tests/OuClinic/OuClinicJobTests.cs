@@ -188,6 +188,23 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void TreatmentPlanGivesEachLineItsExecutionOrders()
+        {
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            foreach (int type in new[] { (int)EnumOuPatType.MedicalFee, (int)EnumOuPatType.TeJin })
+            {
+                plan.RecipeList.Add(new OuRecipe { LsRepType = type, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
+                plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = type, ItemName = "项目" + type, ItemId = 2, Totality = 2, SpecimenCode = "S1" });
+            }
+
+            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
+
+            List<OuRecipeDtl> rows = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true);
+            Assert.Equal(new[] { "项目1", "项目1", "项目3" }, rows.Select(t => t.ItemName).OrderBy(t => t));
+            Assert.DoesNotContain(rows, t => t.TypeTokenCode == "0");
+        }
+
+        [Fact]
         public void TreatmentPlanSavesItsDepartmentSummaries()
         {
             PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
