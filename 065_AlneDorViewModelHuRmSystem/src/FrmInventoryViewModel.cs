@@ -930,6 +930,12 @@ namespace AlneDor.ViewModel.HuRmSystem
                 SetControlStatus(ToolbarStatus.N);
                 return;
             }
+            if (HuCheck != null && BillIsAudit())
+            {
+                FrmMessageRemind.Show("已结转记账的盘点单不能修改！", "系统提示");
+                SetControlStatus(ToolbarStatus.N);
+                return;
+            }
             SetFocusOnBsItem();
         }
 
@@ -953,6 +959,12 @@ namespace AlneDor.ViewModel.HuRmSystem
             if (BsHouseList.Find(m => m.ID == HouseId) == null)
             {
                 FrmMessageRemind.Show("您不属于当前仓库，没有权限新增盘点单！", "系统提示");
+                return;
+            }
+
+            if (HuCheck != null && BillIsAudit())
+            {
+                FrmMessageRemind.Show("已结转记账的盘点单不能删除！", "系统提示");
                 return;
             }
 
