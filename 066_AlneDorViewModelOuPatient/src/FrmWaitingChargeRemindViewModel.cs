@@ -51,7 +51,7 @@ namespace AlneDor.ViewModel.OuPatient
         public void Refresh()
         {
             DateTime today = DBClientService.GetServerTime().Date;
-            List<OuHosInfo> visits = DBClientService.GetList<OuHosInfo>("RegDept = @0 and IsCancel = 0 and !IsPreReg and RegTime >= @1 and RegTime < @2",
+            List<OuHosInfo> visits = DBClientService.GetList<OuHosInfo>("RegDept = @0 and IsCancel = 0 and !IsHide and RegTime >= @1 and RegTime < @2",
                 UserProfiles.LocationID, today, today.AddDays(1));
             LstWaitingCharge = visits.Where(t => OuCharge.GetSaveLstOuInvoiceDtl(t.ID).Count > 0).OrderBy(t => t.RegTime).ToList();
         }
