@@ -330,7 +330,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     // For a recipe row that is already saved, all of its existing execution
                     // entries are queued for deletion and then rebuilt below.
-                    TreatmentPlanInfo.DelExecuteIDs.AddRange(OuExecuteList.FindAll(t => t.RecipeDtlId == item.ID).Select(t => t.ID).ToList());
+                    TreatmentPlanInfo.DelExecuteIDs.AddRange(OuExecuteList.FindAll(t => t.RecipeId == item.ID).Select(t => t.ID).ToList());
                 }
                 //需要做皮试
                 if (!string.IsNullOrEmpty(item.SkinTestCondition) && item.SkinTestCondition.Trim() == "需要皮试")
