@@ -224,7 +224,8 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 预约的诊疗方案：先删去要删的处方、明细（连同其体检记录）与小结，再按类别保存处方及其明细，体检记录按项目对上明细
+        /// 预约的诊疗方案：先删去要删的处方、明细（连同其体检记录、医嘱执行单）与小结，再按类别保存处方及其明细，体检记录按项目对上明细；
+        /// 明细的医嘱执行单与门诊诊疗保存时一样补齐
         /// </summary>
         private void SaveBookingPlan(BsPatient patient, OuHosInfo hosInfo, PMTreatmentPlan plan, DateTime time)
         {
@@ -238,6 +239,7 @@ namespace AlneDor.Business.OuSystem
                 int dtlId = pair.Key;
                 _db.Delete<OuRecipeDtl>(t => t.ID == dtlId, false);
                 _db.Delete<TjItemRecord>(t => t.OuRecipeDtlID == dtlId, false);
+                _db.Delete<BsExecutiveorder>(t => t.Ourecipedtlid == dtlId, false);
             }
             foreach (int id in plan.DelTjSummaryIDs ?? new List<int>())
                 _db.Delete<TjSummary>(t => t.ID == id, false);
@@ -275,6 +277,15 @@ namespace AlneDor.Business.OuSystem
                 record.IsModify = true;
             }
             _db.Save(records, false);
+            List<BsExecutiveorder> orders = new List<BsExecutiveorder>();
+            foreach (OuRecipeDtl dtl in details)
+            {
+                int count = _db.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == dtl.ID).Count;
+                int add = dtl.LsRepType == (int)EnumOuPatType.MedicalFee ? (int)dtl.Totality - count : (count == 0 ? 1 : 0);
+                for (int i = 0; i < add; i++)
+                    orders.Add(new BsExecutiveorder { IsExecutive = false, Ourecipedtlid = dtl.ID });
+            }
+            _db.Save(orders, false);
             List<TjSummary> summaries = plan.TjSummaryList ?? new List<TjSummary>();
             foreach (TjSummary summary in summaries)
             {

@@ -205,6 +205,19 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void BookingPlanGivesItsLinesExecutionOrders()
+        {
+            OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today, 1);
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(booking.ID));
+            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.TeJin, DoctorId = s.Doctor.ID });
+            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.TeJin, ItemName = "项目3", ItemId = 2, Totality = 1 });
+
+            Assert.Equal(0, business.SavePatAndHos(OuClinicScene.Reload<BsPatient>(s.Patient.ID), OuClinicScene.Reload<OuHosInfo>(booking.ID), plan, "h", "ip").ErrorCode);
+
+            Assert.NotEqual("0", clinic.GetAllRecipeDtl(s.Location.ID, booking.ID, true).Single().TypeTokenCode);
+        }
+
+        [Fact]
         public void TreatmentPlanSavesItsDepartmentSummaries()
         {
             PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
