@@ -314,6 +314,22 @@ namespace AlneDor.Services.OuSystem
             return ouInvoice.FirstOrDefault();
         }
         /// <summary>
+        /// 充值余额支付（会员卡，支付方式编码 F）：从病人充值余额中扣除，扣款记录记上发票与就诊（作废时按发票找回）；
+        /// 门诊收费与网络收费在同一事务里调用，余额不足时抛出异常
+        /// </summary>
+        public static void PayByMemberCard(DBServiceBase db, PMSaveBalanceInfo BalanceInfo, int invoId, int mzRegId)
+        {
+            double tempvip = BalanceInfo.lstOuInvoicePay.FindAll(t => t.Code == "F").Sum(t => t.Amount);
+            if (tempvip > 0)
+            {
+                ReturnValue rv = ServiceTaker.GetService<IOuPatientBusiness>().PayByRecharge(BalanceInfo.currentPatient.PatId, BalanceInfo.currentPatient.CardNo, tempvip, BalanceInfo.ouinvoice.OperId);
+                if (rv.ErrorCode != 0)
+                    throw new Exception("结算失败." + "失败原因：" + rv.ErrorMsg);
+                db.Update<OuRecharge>(new { InvoID = invoId, MzRegID = mzRegId }, t => t.ID == (int)rv.Returns);
+            }
+        }
+
+        /// <summary>
         /// 保存门诊收费信息
         /// </summary>
         /// <param name="BalanceInfo">收费信息</param>
@@ -634,15 +650,7 @@ namespace AlneDor.Services.OuSystem
                         lstOuDrugDistribute.ForEach(t => { t.InvoId = BalanceInfo.ouinvoice.ID; t.InvoNo = BalanceInfo.ouinvoice.InvoNo; t.ExecDeptId = BalanceInfo.ouinvoice.LocationId; AddModel(t); });
                     }
 
-                    //充值余额支付（会员卡）
-                    double tempvip = BalanceInfo.lstOuInvoicePay.FindAll(t => t.Code == "F").Sum(t => t.Amount);
-                    if (tempvip > 0)
-                    {
-                        ReturnValue rv = ServiceTaker.GetService<IOuPatientBusiness>().PayByRecharge(BalanceInfo.currentPatient.PatId, BalanceInfo.currentPatient.CardNo, tempvip, BalanceInfo.ouinvoice.OperId);
-                        if (rv.ErrorCode != 0)
-                            throw new Exception("结算失败." + "失败原因：" + rv.ErrorMsg);
-                        Update<OuRecharge>(new { InvoID = BalanceInfo.ouinvoice.ID, MzRegID = ouhos.ID }, t => t.ID == (int)rv.Returns);
-                    }
+                    PayByMemberCard(this, BalanceInfo, BalanceInfo.ouinvoice.ID, ouhos.ID);
 
                 };
                 // All writes in the action commit together. Any exception, including those raised

@@ -15,7 +15,6 @@ using AlneDor.Model.Custom;
 using AlneDor.EmitService;
 using AlneDor.Model.EnumDefine;
 using AlneDor.Utilities;
-using AlneDor.IBusiness.OuSystem;
 
 namespace AlneDor.Services.WebServerInterface
 {
@@ -1093,15 +1092,7 @@ namespace AlneDor.Services.WebServerInterface
                         {
                             Save(BalanceInfo.lstBsPatientSave, false);
                         }
-                        //充值余额支付（会员卡）
-                        double tempvip = BalanceInfo.lstOuInvoicePay.FindAll(t => t.Code == "F").Sum(t => t.Amount);
-                        if (tempvip > 0)
-                        {
-                            ReturnValue rv = ServiceTaker.GetService<IOuPatientBusiness>().PayByRecharge(BalanceInfo.currentPatient.PatId, BalanceInfo.currentPatient.CardNo, tempvip, BalanceInfo.ouinvoice.OperId);
-                            if (rv.ErrorCode != 0)
-                                throw new Exception("结算失败." + "失败原因：" + rv.ErrorMsg);
-                            Update<OuRecharge>(new { InvoID = ouinvoiceID, MzRegID = ouhos.ID }, t => t.ID == (int)rv.Returns);
-                        }
+                        AlneDor.Services.OuSystem.OuChargeService.PayByMemberCard(this, BalanceInfo, ouinvoiceID, ouhos.ID);
                     };
 
                 Commit(comm);
