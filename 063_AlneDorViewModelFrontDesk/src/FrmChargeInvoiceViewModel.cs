@@ -113,7 +113,7 @@ namespace AlneDor.ViewModel.FrontDesk
             _balanceInfo.lstOuInvoiceDtl = _balanceInfo.lstOuInvoiceDtl ?? _balanceInfo.OuInvoiceDtlList ?? new List<OuInvoiceDtl>();
             _balanceInfo.lstAssortmentSum = _balanceInfo.lstAssortmentSum ?? _balanceInfo.AssortmentSumList ?? new List<uspOuInvoiceInvItemGoupSumQry>();
             // 各计价大类的金额为本次收费明细中该大类之和
-            _balanceInfo.lstAssortmentSum.ForEach(s => { s.Amount = _balanceInfo.lstOuInvoiceDtl.Where(d => d.InvItemId == s.InvItemId).Sum(d => d.Amount); s.AmountPay = _balanceInfo.lstOuInvoiceDtl.Where(d => d.InvItemId == s.InvItemId).Sum(d => d.AmountPay); });
+            _balanceInfo.lstAssortmentSum.ForEach(s => { List<OuInvoiceDtl> lines = _balanceInfo.lstOuInvoiceDtl.FindAll(d => d.InvItemId == s.InvItemId); s.Amount = lines.Sum(d => d.Amount); s.AmountPay = lines.Sum(d => d.AmountPay); });
             _balanceInfo.lstOuInvoicePay = payList;
             _balanceInfo.LocationId = UserProfiles.LocationID;
             ReturnValue result = OuCharge.SaveCharge(_balanceInfo);
