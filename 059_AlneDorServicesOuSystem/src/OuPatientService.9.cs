@@ -70,7 +70,7 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 发药明细：一次就诊中这张单据所收药品的处方，每张处方带处方头、中药煎法与明细
+        /// 发药明细：一次就诊中这张单据所收的中药处方（有煎法的），每张处方带处方头、煎法与明细
         /// </summary>
         public List<UspDistributeMedicine> GetMedicineDetailsByRecipeIdlist(int hosid, int InvoId)
         {
@@ -79,11 +79,14 @@ namespace AlneDor.Services.OuSystem
             foreach (var group in details.GroupBy(t => t.RecipeId))
             {
                 int recipeId = group.Key;
+                OuRecipeChin chin = db.Get<OuRecipeChin>(t => t.RecipeId == recipeId);
+                if (chin == null)
+                    continue;
                 result.Add(new UspDistributeMedicine
                 {
                     ID = recipeId,
                     RecipeInfo = db.GetModelByID<OuRecipe>(recipeId),
-                    RecipeChinInfo = db.Get<OuRecipeChin>(t => t.RecipeId == recipeId),
+                    RecipeChinInfo = chin,
                     RecipeDtlList = group.ToList(),
                     OuRecipeDtlList = group.Cast<OuRecipeDtl>().ToList()
                 });
@@ -92,7 +95,7 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 发药明细：一次就诊所收药品的处方（不限单据）
+        /// 发药明细：一次就诊所收的中药处方（不限单据）
         /// </summary>
         public List<UspDistributeMedicine> GetMedicineDetailsByRecipeIdlist(int hosid)
         {

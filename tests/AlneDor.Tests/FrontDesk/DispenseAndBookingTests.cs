@@ -54,7 +54,8 @@ namespace AlneDor.Tests.FrontDesk
             DrugDistributeAll all = ouPatient.GetDrugDistributeAll(now, now, s.Location.ID);
             OuDrugDistribute waiting = all.NoOuDrugDistribute.Single();
             Assert.Empty(all.OuDrugDistribute);
-            Assert.Equal(dtlId, ouPatient.GetMedicineDetailsByRecipeIdlist(waiting.MzRegId, waiting.InvoId).Single().RecipeDtlList.Single().ID);
+            // 西药处方没有煎法，不在中药处方列表中；其明细由 GetByRecipeId 给出
+            Assert.Empty(ouPatient.GetMedicineDetailsByRecipeIdlist(waiting.MzRegId, waiting.InvoId));
             Assert.Equal(dtlId, ouPatient.GetByRecipeId(waiting.MzRegId, waiting.InvoId).Single().ID);
 
             List<OuDrugDistribute> saveList = all.NoOuDrugDistribute.Union(all.OuDrugDistribute).Where(t => t.InvoNo == waiting.InvoNo).ToList();
