@@ -38,7 +38,7 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 一次就诊的药品处方明细（已收费的）；invoId 非 0 时只要这张单据收的
+        /// 一次就诊的药品处方明细（已收费的）；invoId 非 0 时只要这张单据收的；用法、频次名称按明细的用法、频次 ID 取
         /// </summary>
         private List<UspOuRecipeDtl> GetChargedMedicineDtl(int mzRegId, int invoId)
         {
@@ -54,6 +54,8 @@ namespace AlneDor.Services.OuSystem
                         where r.MzRegId == mzRegId && medicineTypes.Contains(r.LsRepType) && d.IsCharged
                             && (invoNo == null || d.INVONO == invoNo)
                         select new { r, d }).ToList();
+            Dictionary<int, string> usages = db.DataRepository.GetQueryable<BsUsage>().ToDictionary(u => u.ID, u => u.Name);
+            Dictionary<int, string> frequencies = db.DataRepository.GetQueryable<BsFrequency>().ToDictionary(f => f.ID, f => f.Name);
             return rows.Select(t =>
             {
                 UspOuRecipeDtl dtl = new UspOuRecipeDtl();
@@ -63,6 +65,8 @@ namespace AlneDor.Services.OuSystem
                 dtl.LsRepType = t.r.LsRepType;
                 dtl.RecipeType = t.r.LsRepType;
                 dtl.Name = t.d.ItemName;
+                dtl.UsageName = usages.ContainsKey(t.d.UsageId) ? usages[t.d.UsageId] : t.d.UsageName;
+                dtl.FrequencyName = frequencies.ContainsKey(t.d.FrequencyId) ? frequencies[t.d.FrequencyId] : t.d.FrequencyName;
                 if (string.IsNullOrEmpty(dtl.RecipeNum))
                     dtl.RecipeNum = t.r.RecipeNum;
                 return dtl;

@@ -45,7 +45,9 @@ namespace AlneDor.Tests.FrontDesk
             OuRecipe recipe = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = (int)EnumOuPatType.WesternMedicine, LocationId = s.Location.ID, DoctorId = s.Doctor.ID, RecipeTime = DateTime.Now });
             OuInvoice invoice = OuClinicScene.Add(new OuInvoice { InvoNo = OuClinicScene.Tag("I"), PatId = s.Patient.ID, MzRegId = s.Visit.ID, LocationId = s.Location.ID, OperId = s.Doctor.ID, OperTime = DateTime.Now, InvoTime = DateTime.Now });
             int dtlId = OuChargeData.NewRecipeDtl(recipe, OuClinicScene.Add(new BsItem { Code = OuClinicScene.Tag("M"), Name = OuClinicScene.Tag("药"), IsActive = true }), 2);
-            Exec("update OuRecipeDtl set IsCharged = 1, INVONO = :InvoNo where ID = :ID", "InvoNo", invoice.InvoNo, "ID", dtlId);
+            // 医生界面只存用法 ID
+            BsUsage usage = OuClinicScene.Add(new BsUsage { Name = OuClinicScene.Tag("口服") });
+            Exec("update OuRecipeDtl set IsCharged = 1, INVONO = :InvoNo, UsageId = :UsageId where ID = :ID", "InvoNo", invoice.InvoNo, "UsageId", usage.ID, "ID", dtlId);
             // 发药按单据 ID 读单据与明细（在本药房，不需调拨兑换）
             Exec("insert into OulInstInvoice (ID, HouId, IsDistributed, OpRate, RgRtPresTag) values (:ID, :HouId, 0, '0', '0')", "ID", invoice.ID, "HouId", house.ID);
             Exec("insert into OulInstDetails (ID, HouId, ItemId, Quantity) values (:ID, :HouId, 0, 2)", "ID", invoice.ID, "HouId", house.ID);
@@ -56,7 +58,9 @@ namespace AlneDor.Tests.FrontDesk
             Assert.Empty(all.OuDrugDistribute);
             // 西药处方没有煎法，不在中药处方列表中；其明细由 GetByRecipeId 给出
             Assert.Empty(ouPatient.GetMedicineDetailsByRecipeIdlist(waiting.MzRegId, waiting.InvoId));
-            Assert.Equal(dtlId, ouPatient.GetByRecipeId(waiting.MzRegId, waiting.InvoId).Single().ID);
+            OuRecipeDtl line = ouPatient.GetByRecipeId(waiting.MzRegId, waiting.InvoId).Single();
+            Assert.Equal(dtlId, line.ID);
+            Assert.Equal(usage.Name, line.UsageName);
 
             List<OuDrugDistribute> saveList = all.NoOuDrugDistribute.Union(all.OuDrugDistribute).Where(t => t.InvoNo == waiting.InvoNo).ToList();
             ReturnValue rv = ouPatient.DealOuDrugDistribute(true, saveList, s.Doctor.ID, s.Location.ID);
