@@ -473,6 +473,9 @@ namespace AlneDor.ViewModel.OuPatient
                     // Only active charge lines for the selected card are loaded.
                     LstVipReckoningCharge = Service.DBClientService.GetList<VipReckoningCharge>("VipCardID =@0 and IsActive", CurrentPatient.VipCardID);
                 }
+                // The screen lists are rebuilt from this visit's lines, so the previous patient's
+                // lines (or those from before a save) do not stay on screen.
+                SetPatientRecipeDtl(tempList);
             }
             catch (Exception e)
             {

@@ -407,6 +407,29 @@ namespace AlneDor.ViewModel.OuPatient
                 #endregion
 
 
+                SetPatientRecipeDtl(tempList);
+
+                WestHerbIsChange = false;
+                addChangeitem = false;
+                // The snapshot is taken after loading, so later comparisons detect only user
+                // edits. CurrentAdEmr must be non-null here.
+                this.OldPAdemr = this.CurrentAdEmr.DeepClone() as AdEmr;
+                });
+            }
+            catch (Exception e)
+            {
+                FrmShowError.Show(e);
+            }
+        }
+
+        /// <summary>
+        /// 按处方类型重建界面上的各处方明细列表（治疗、理疗、检验、附加、其他、西药、营养药、草药）
+        /// </summary>
+        private void SetPatientRecipeDtl(List<UspOuRecipeDtl> tempList)
+        {
+            // Rows are saved by RecipeDtlId (SetOuRecipeDtl), which the service leaves 0, so each
+            // row takes its own ID and a re-save updates the row instead of inserting a copy.
+            tempList.ForEach(t => t.RecipeDtlId = t.ID);
                 //治疗列表
                 if (TreatmentDtl == null)
                     TreatmentDtl = new ObservableCollection<UspOuRecipeDtl>();
@@ -470,16 +493,17 @@ namespace AlneDor.ViewModel.OuPatient
                         case 3:
                             CheckDtl = new ObservableCollection<UspOuRecipeDtl>(SetUspOuRecipeDtlAmountPay(tempList.FindAll(t => t.RecipeType == 3)));
                             break;
-                        case 4:
+                        case 5:
+                        case 8:
                             WestHerb west = null;
-                            foreach (var g in itemsGroup.Where(x => x.RecipeType == 4))
+                            foreach (var g in itemsGroup.Where(x => x.RecipeType == item.RecipeType))
                             {
                                 // Drug items are grouped by RecipeGroupNo into one WestHerb. A
-                                // group is added only once per list, and its first line decides
-                                // whether it is nutrient (ChargeType 2) or western.
-                                west = new WestHerb(tempList.FindAll(f => f.RecipeType == 4 && f.RecipeGroupNo == g.RecipeGroupNo));
+                                // group is added only once per list: nutrient recipes (type 8) go
+                                // to the nutrient list, western recipes (type 5) to the western list.
+                                west = new WestHerb(tempList.FindAll(f => f.RecipeType == item.RecipeType && f.RecipeGroupNo == g.RecipeGroupNo));
                                 west.NowItemInstruction = west.LstUspOuRecipeDtl[0].ItemInstructionId;
-                                if (west.LstUspOuRecipeDtl[0].ChargeType == 2)
+                                if (item.RecipeType == 8)
                                 {
                                     if (NutrientHerbList.Where(t=>t.PHGroupNo ==g.RecipeGroupNo ).Count()==0)
                                     {
@@ -495,16 +519,16 @@ namespace AlneDor.ViewModel.OuPatient
                                 }
                             }
                             break;
-                        case 5:
+                        case 4:
                             //草药
                             ChineseHerb ch = null;
-                            foreach (var g in itemsGroup.Where(x => x.RecipeType == 5))
+                            foreach (var g in itemsGroup.Where(x => x.RecipeType == 4))
                             {
-                                ch = new ChineseHerb(tempList.FindAll(f => f.RecipeType == 5 && f.RecipeGroupNo == g.RecipeGroupNo));
+                                ch = new ChineseHerb(tempList.FindAll(f => f.RecipeType == 4 && f.RecipeGroupNo == g.RecipeGroupNo));
                                 ch.NowItemInstruction = ch.LstUspOuRecipeDtl[0].ItemInstructionId;
                                 ChineseHerbList.Add(ch);
                             }
-                            // At least one blank ChineseHerb is kept when type 5 is present but
+                            // At least one blank ChineseHerb is kept when type 4 is present but
                             // yields no group, so the herb editor always has an entry.
                             if (ChineseHerbList.Count == 0)
                                 ChineseHerbList.Add(new ChineseHerb(null));
@@ -527,18 +551,6 @@ namespace AlneDor.ViewModel.OuPatient
                     .Concat(WesternHerbList.Where(w => w.LstUspOuRecipeDtl != null).SelectMany(w => w.LstUspOuRecipeDtl))
                     .Concat(NutrientHerbList.Where(w => w.LstUspOuRecipeDtl != null).SelectMany(w => w.LstUspOuRecipeDtl))
                     .Concat(OtherItemDtl));
-
-                WestHerbIsChange = false;
-                addChangeitem = false;
-                // The snapshot is taken after loading, so later comparisons detect only user
-                // edits. CurrentAdEmr must be non-null here.
-                this.OldPAdemr = this.CurrentAdEmr.DeepClone() as AdEmr;
-                });
-            }
-            catch (Exception e)
-            {
-                FrmShowError.Show(e);
-            }
         }
         #endregion
 
