@@ -20,6 +20,15 @@ namespace AlneDor.ViewModel.OuPatient
         private ObservableCollection<FileTempate> _fileList = new ObservableCollection<FileTempate>();
         private readonly string _patientFile = AppDomain.CurrentDomain.BaseDirectory + "PatientFile";
 
+        public FileUploadingViewModel()
+        {
+            EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(this, "FileUploadingViewModel-刷新客人文件", patient => { CurrentPatient = patient; RefreshFileList(); });
+            // 打开时取门诊工作首页当前的病人；没有时取门诊首页（TreatmentIndex）选中的病人
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("CurrentPatient", "DicindexViewModel-最新当前病人", patient => CurrentPatient = patient);
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", patient => { if (CurrentPatient == null) CurrentPatient = patient; });
+            RefreshFileList();
+        }
+
         /// <summary>当前病人</summary>
         public uspHisOuPatientQry CurrentPatient
         {
