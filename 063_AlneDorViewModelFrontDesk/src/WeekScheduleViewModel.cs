@@ -468,7 +468,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 BsDocRegTypeInfo.OperTime = DBClientService.GetServerTime();
 
                 //添加的时候，同一个医生的周排班为一条
-                List<BsDocRegType> list = DBClientService.GetList<BsDocRegType>("DoctorId=@0 and TimeSpanId=@1 and WeekDay=@2", BsDocRegTypeInfo.DoctorId, BsDocRegTypeInfo.TimeSpanId, BsDocRegTypeInfo.WeekDay);
+                List<BsDocRegType> list = DBClientService.GetList<BsDocRegType>("DoctorId=@0 and TimeSpanId=@1 and WeekDay=@2 and IsActive", BsDocRegTypeInfo.DoctorId, BsDocRegTypeInfo.TimeSpanId, BsDocRegTypeInfo.WeekDay);
                 if (list.Count > 0)
                 {
                     if (list[0].ID != BsDocRegTypeInfo.ID)
