@@ -47,7 +47,7 @@ namespace AlneDor.ViewModel.OuPatient.HealthCounselor
         private void LoadMyAbout()
         {
             DateTime first = new DateTime(SelectedMonth.Year, SelectedMonth.Month, 1);
-            LstMyAbout = DBClientService.GetList<OuHosInfo>("AdviserID = @0 and IsPreReg and IsCancel = 0 and PRERegTime >= @1 and PRERegTime < @2",
+            LstMyAbout = DBClientService.GetList<OuHosInfo>("AdviserID = @0 and IsPreReg and IsCancel = 0 and !IsHide and PRERegTime >= @1 and PRERegTime < @2",
                 UserProfiles.UserID, first, first.AddMonths(1)).OrderBy(t => t.PRERegTime).ToList();
         }
     }
