@@ -368,7 +368,7 @@ namespace AlneDor.ViewModel.OuPatient
             _ouHosInfo.BookingTel = BsPatientInfo.Mobile;
             _ouHosInfo.OperId = UserProfiles.UserID;
             _ouHosInfo.RegDept = UserProfiles.LocationID;
-            if (_ouHosInfo.DoctorId == 0) _ouHosInfo.DoctorId = UserProfiles.DoctorID;
+            if (_ouHosInfo.DoctorId == 0) _ouHosInfo.DoctorId = UserProfiles.DoctorID != 0 ? UserProfiles.DoctorID : ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID;
             _ouHosInfo.IsPreReg = true;
             _ouHosInfo.PRERegTime = RegTime;
             _ouHosInfo.RegTime = DateTime.MinValue;
