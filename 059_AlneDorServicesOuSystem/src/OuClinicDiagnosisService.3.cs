@@ -45,6 +45,8 @@ namespace AlneDor.Services.OuSystem
                 dtl.MzRegId = t.r.MzRegId;
                 dtl.LsRepType = t.r.LsRepType;
                 dtl.RecipeType = t.r.LsRepType;
+                // The screens read a line's charged state as IsCharge; charging stamps IsCharged.
+                dtl.IsCharge = t.d.IsCharged;
                 dtl.RecipeNum = string.IsNullOrEmpty(t.d.RecipeNum) ? t.r.RecipeNum : t.d.RecipeNum;
                 dtl.Name = t.d.ItemName;
                 dtl.ExecLoc = t.ExecLoc;

@@ -164,6 +164,7 @@ namespace AlneDor.Tests.OuClinic
             Assert.Single(clinic.GetTreatmentPlanByHosIDForCashier(s.Visit.ID));
             OuClinicScene.Db.Update<OuRecipeDtl>(new { IsCharged = true }, t => t.ID == dtl.ID);
             Assert.Empty(clinic.GetTreatmentPlanByHosIDForCashier(s.Visit.ID));
+            Assert.True(clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single().IsCharge);
             Assert.Equal(s.Location.ID, OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).DiagnDept);
         }
 
