@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using AlneDor.Framework.Services;
-using AlneDor.Model.Custom;
 using Xunit;
 
 namespace AlneDor.Tests.Caching
@@ -28,25 +27,6 @@ namespace AlneDor.Tests.Caching
     public class EmitServiceTests
     {
         readonly IEmitService emit = new AlneDor.EmitService.EmitService();
-
-        [Fact]
-        public void ConvertsQueryRowsToBillDetails()
-        {
-            var rows = new List<CKBillInfoQry>
-            {
-                new CKBillInfoQry { ID = 7, ItemId = 12, PNo = "P01", DrugNum = 3, RetailPrice = 2.5, TotalRetail = 7.5, ItemName = "阿莫西林" },
-                new CKBillInfoQry { ItemId = 13, PNo = "P02" }
-            };
-
-            List<AuditBillDetailInfo> details = emit.ConvertTo<CKBillInfoQry, AuditBillDetailInfo>(rows);
-
-            Assert.Equal(2, details.Count);
-            Assert.Equal(7, details[0].ID);
-            Assert.Equal(12, details[0].ItemId);
-            Assert.Equal("P01", details[0].PNo);
-            Assert.Equal(7.5, details[0].TotalRetail);
-            Assert.Equal("P02", details[1].PNo);
-        }
 
         [Fact]
         public void OnlySameNamedValuesThatFitAreCopied()

@@ -64,13 +64,17 @@ namespace AlneDor.Tests.ClientConfig
             qc.Key.IsChecked = true;
             var add = new List<uspGblRoleModule>();
             var delete = new List<uspGblRoleModule>();
+            string mark = Guid.NewGuid().ToString("N");
 
             List<string> log = AlneDor.Config.Service.SystemMaintenance.GetListuspRoleModuleQry(tree, role, add, delete);
-            bool saved = LoginServices.SaveGblRoleModule(add, delete, new List<LogFieldChanged>());
+            // 界面为每项改动记一条日志，与改动一起保存
+            bool saved = LoginServices.SaveGblRoleModule(add, delete, log.Select(t => new LogFieldChanged { OperTableName = "GblRoleModule", OperContent = t, Remark = mark, OperTime = DateTime.Now, OperDate = DateTime.Now }).ToList());
             AlneDor.Config.Service.SystemMaintenance.ForeachRoleModule(tree);
 
             Assert.True(saved);
+            Assert.True(tree.All(t => t.Key.ParentId == 0));
             Assert.Equal(new[] { "角色【测试角色】删除模块【门诊就诊】", "角色【测试角色】增加模块【QC质控】" }, log.ToArray());
+            Assert.Equal(log, db.GetList<LogFieldChanged>(t => t.Remark == mark).OrderBy(t => t.ID).Select(t => t.OperContent));
             Assert.Equal(new[] { 1, 134 }, db.GetList<GblRoleModule>(t => t.RoleId == roleId).Select(t => t.ModuleId).OrderBy(t => t).ToArray());
             Assert.True(tree.Single(t => t.Key.ID == 6).Key.IsChecked);
         }

@@ -96,16 +96,6 @@ namespace AlneDor.Tests.Common
         }
 
         [Fact]
-        public void ASavedFileStreamReadsBack()
-        {
-            string name = Guid.NewGuid().ToString("N") + ".emr";
-            byte[] content = { 1, 2, 3, 4 };
-
-            Assert.Equal(@"Emr\" + name, common.SaveFileStream(name, content));
-            Assert.Equal(content, common.GetFileStream(name));
-        }
-
-        [Fact]
         public void AFileOutsideTheFolderIsNotRead()
         {
             Assert.Null(common.GetFileStream(@"..\AlneDor.Tests.dll"));
@@ -178,27 +168,18 @@ namespace AlneDor.Tests.Common
         }
 
         [Fact]
-        public void ItemSelectReadsTheItemWithItsManufacturerAndUnit()
+        public void ItemSelectReadsTheItemWithItsManufacturerUnitAndDrugPrices()
         {
             int manuId = db.Add(new BsManufacturer { Name = "测试厂家", IsActive = true });
             int unitId = db.Add(new BsUnit { Name = "盒", IsActive = true });
             int itemId = db.Add(new BsItem { Code = "t1", Name = "测试项目", ManuId = manuId, UnitDiagId = unitId, IsActive = true });
+            db.Add(new BsItemDrug { ItemId = itemId, StockPriceKc = 8, RetailPriceKc = 10, UnderlineKc = 5 });
 
             uspBsItemSelectQry item = new ProxyFor_IBaseControlService().GetUspBsItemSelect(itemId).Single();
 
             Assert.Equal("测试项目", item.Name);
             Assert.Equal("测试厂家", item.ManufacturerName);
             Assert.Equal("盒", item.UnitDiagName);
-        }
-
-        [Fact]
-        public void ItemSelectCarriesTheDrugsStockAndRetailPrice()
-        {
-            int itemId = db.Add(new BsItem { Code = "t2", Name = "测试药品", IsActive = true });
-            db.Add(new BsItemDrug { ItemId = itemId, StockPriceKc = 8, RetailPriceKc = 10, UnderlineKc = 5 });
-
-            uspBsItemSelectQry item = new ProxyFor_IBaseControlService().GetUspBsItemSelect(itemId).Single();
-
             Assert.Equal(8, item.StockPriceKc);
             Assert.Equal(10, item.RetailPriceKc);
             Assert.Equal("5", item.UnderLineKc);

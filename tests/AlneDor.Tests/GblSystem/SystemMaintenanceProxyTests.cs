@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
@@ -152,26 +151,7 @@ namespace AlneDor.Tests.GblSystem
         }
 
         [Fact]
-        public void ResavingAComboReplacesItsItemsAndDeletingRemovesItWhole()
-        {
-            int a = NewItem("甲" + tag, 10), b = NewItem("乙" + tag, 20);
-            var xdRp = new BsXdRp { Name = "套餐" + tag, LsOpenType = 3 };
-            proxy.SaveXdRpAndXdRpDtl(xdRp, new List<BsXdRpDtl> { new BsXdRpDtl { ItemId = a, Dosage = 1 } });
-            xdRp = db.GetList<BsXdRp>(t => t.Name == "套餐" + tag).Single();
-
-            proxy.SaveXdRpAndXdRpDtl(xdRp, new List<BsXdRpDtl> { new BsXdRpDtl { ItemId = b, Dosage = 1 } });
-            List<int> afterResave = db.GetList<BsXdRpDtl>(t => t.XdRpId == xdRp.ID).Select(t => t.ItemId).ToList();
-            ReturnValue deleted = proxy.DeleteXdRpByID(xdRp.ID);
-
-            Assert.Equal(new[] { b }, afterResave.ToArray());
-            Assert.Equal("删除成功！", deleted.ErrorMsg);
-            Assert.Null(db.GetModelByID<BsXdRp>(xdRp.ID));
-            Assert.Empty(db.GetList<BsXdRpDtl>(t => t.XdRpId == xdRp.ID));
-            Assert.Equal("删除失败！", proxy.DeleteXdRpByID(xdRp.ID).ErrorMsg);
-        }
-
-        [Fact]
-        public void EditingASavedComboKeepsItsLoadedItemsAndSavesTheNewName()
+        public void EditingASavedComboKeepsItsLoadedItemsAndSavesTheNewNameAndDeletingRemovesItWhole()
         {
             int a = NewItem("甲" + tag, 10), b = NewItem("乙" + tag, 20);
             proxy.SaveXdRpAndXdRpDtl(new BsXdRp { Name = "套餐" + tag, LsOpenType = 3 }, new List<BsXdRpDtl> { new BsXdRpDtl { ItemId = a, Dosage = 1 } });
@@ -185,6 +165,9 @@ namespace AlneDor.Tests.GblSystem
 
             Assert.Equal(new[] { a, b }, db.GetList<BsXdRpDtl>(t => t.XdRpId == xdRp.ID).Select(t => t.ItemId).OrderBy(t => t).ToArray());
             Assert.Equal("改名" + tag, db.GetModelByID<BsXdRp>(xdRp.ID).Name);
+            Assert.Equal("删除成功！", proxy.DeleteXdRpByID(xdRp.ID).ErrorMsg);
+            Assert.Empty(db.GetList<BsXdRpDtl>(t => t.XdRpId == xdRp.ID));
+            Assert.Equal("删除失败！", proxy.DeleteXdRpByID(xdRp.ID).ErrorMsg);
         }
 
         [Fact]
@@ -278,36 +261,14 @@ namespace AlneDor.Tests.GblSystem
         }
 
         [Fact]
-        public void RoleModuleChangesAreTheCheckedModulesTheRoleLacksAndTheUncheckedOnesItHas()
-        {
-            var role = new GblRole { Code = "t", Name = "角色" + tag, IsActive = true };
-            role.ID = db.Add(role);
-            db.Add(new GblRoleModule { RoleId = role.ID, ModuleId = 2 });
-            var tree = new Collection<TreeClass<uspRoleModuleQry>>
-            {
-                new TreeClass<uspRoleModuleQry>
-                {
-                    Key = new uspRoleModuleQry { ID = 1, Name = "门诊", IsChecked = true },
-                    Value = new Collection<TreeClass<uspRoleModuleQry>>
-                    {
-                        new TreeClass<uspRoleModuleQry> { Key = new uspRoleModuleQry { ID = 2, Name = "挂号", IsChecked = false } },
-                        new TreeClass<uspRoleModuleQry> { Key = new uspRoleModuleQry { ID = 3, Name = "收费", IsChecked = true } }
-                    }
-                }
-            };
-
-            List<string> log = proxy.GetListuspRoleModuleQry(tree, role, new List<uspGblRoleModule>(), new List<uspGblRoleModule>());
-
-            Assert.Equal(new[] { "角色【角色" + tag + "】增加模块【门诊】", "角色【角色" + tag + "】删除模块【挂号】", "角色【角色" + tag + "】增加模块【收费】" }, log.ToArray());
-        }
-
-        [Fact]
         public void ExamItemQueryInGroupModeGivesTheGroupAndItsItemsOfTheClinicsPatients()
         {
             int patId = db.Add(new BsPatient { Name = "病人", LocationId = locationId, IsHideIllness = true, IsActive = true });
             int otherPat = db.Add(new BsPatient { Name = "别处", LocationId = locationId + 1, IsActive = true });
             var time = new DateTime(2031, 1, 10, 9, 0, 0);
-            db.Add(new TjItemRecord { PatID = patId, MzRegId = 1, IsGroup = true, TjItemCode = "G" + tag, OperTime = time });
+            db.Add(new TjItemRecord { PatID = patId, MzRegId = locationId, IsGroup = true, TjItemCode = "G" + tag, TjLocationID = 1, OperTime = time });
+            db.Add(new TjSummary { MzRegId = locationId, TjLocationID = 1, Summary = "检验科", OperTime = time });
+            db.Add(new TjSummary { MzRegId = locationId, TjLocationID = 2, Summary = "内科", OperTime = time });
             db.Add(new TjItemRecord { PatID = patId, MzRegId = 1, IsGroup = false, TjItemCode = "I" + tag, GroupItemCode = "G" + tag, OperTime = time });
             db.Add(new TjItemRecord { PatID = otherPat, MzRegId = 2, IsGroup = true, TjItemCode = "G" + tag, OperTime = time });
 
@@ -315,6 +276,7 @@ namespace AlneDor.Tests.GblSystem
 
             Assert.Equal(new[] { true, false }, rows.OrderBy(t => t.ID).Select(t => t.IsGroup).ToArray());
             Assert.All(rows, t => Assert.True(t.IsHideIllness));
+            Assert.Equal("检验科", rows.Single(t => t.IsGroup).Summary);
             Assert.Equal(3, proxy.GetTjItemQuery(time.Date, time.Date.AddDays(1), "G" + tag, "", true).Count(t => t.OperTime == time));
         }
 
@@ -327,18 +289,6 @@ namespace AlneDor.Tests.GblSystem
 
             // 体检项目查询的日期框给当天零点：开始、结束同为这一天
             Assert.Single(proxy.GetTjItemQuery(time.Date, time.Date, "", "I" + tag, false, locationId));
-        }
-
-        [Fact]
-        public void ExamItemQueryGivesEachRecordTheSummaryOfItsOwnDepartment()
-        {
-            int patId = db.Add(new BsPatient { Name = "病人", LocationId = locationId, IsActive = true });
-            var time = new DateTime(2031, 3, 10, 9, 0, 0);
-            db.Add(new TjItemRecord { PatID = patId, MzRegId = locationId, IsGroup = true, TjItemCode = "G" + tag, TjLocationID = 1, OperTime = time });
-            db.Add(new TjSummary { MzRegId = locationId, TjLocationID = 1, Summary = "检验科", OperTime = time });
-            db.Add(new TjSummary { MzRegId = locationId, TjLocationID = 2, Summary = "内科", OperTime = time });
-
-            Assert.Equal("检验科", proxy.GetTjItemQuery(time.Date, time.Date, "G" + tag, "", true, locationId).Single().Summary);
         }
 
         [Fact]

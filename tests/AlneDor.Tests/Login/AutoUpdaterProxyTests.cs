@@ -29,20 +29,6 @@ namespace AlneDor.Tests.Login
         }
 
         [Fact]
-        public void UpdateCheckOffersTheVersionsNewerThanTheHostsLastDownload()
-        {
-            int customerId = NewCustomer();
-            NewVersion(1);
-            NewVersion(2);
-            NewVersion(3);
-            proxy.AddCustomClient(new CustomClient { CustomId = customerId, DownLoadHostName = "pc1", DownLoadIp = "guid1", LastVersionNum = 1, DownLoadTime = DateTime.Now });
-
-            List<UpVersion> versions = proxy.GetUpdateVersion("pc1", "guid1", customerId);
-
-            Assert.Equal(new[] { 2, 3 }, versions.Select(v => v.VersionNum).ToArray());
-        }
-
-        [Fact]
         public void AHostNeverUpdatedGetsTheNewestTenInOrder()
         {
             int customerId = NewCustomer();

@@ -60,14 +60,6 @@ namespace AlneDor.Tests.Login
         }
 
         [Fact]
-        public void LoginWithAWrongPasswordHandsBackNothing()
-        {
-            BsUser user = NewUser("secret", true, 1);
-
-            Assert.Null(proxy.Login(user.Code, "wrong", Environment.MachineName, "0"));
-        }
-
-        [Fact]
         public void AnInactiveUserCannotLogIn()
         {
             BsUser user = NewUser("secret", false, 1);
@@ -80,6 +72,7 @@ namespace AlneDor.Tests.Login
         {
             BsUser user = NewUser("secret", true, 1);
             db.Add(new BsUserLocation { OperId = user.ID, LocationId = 1 });
+            db.Add(new BsUserLocation { OperId = user.ID, LocationId = db.Add(new BsLocation { Code = "t", Name = "停用诊所", IsActive = false }) });
 
             List<ViewName> views = proxy.GetLocHouseRoomName(user.ID);
 
@@ -98,35 +91,6 @@ namespace AlneDor.Tests.Login
             Assert.Contains(all, m => m.Code == "A2" && m.ParentId == 0 && !m.IsChecked);
             Assert.Contains(all, m => m.ID == 100 && m.Code == "B10" && m.IsChecked);
             Assert.Equal(new[] { 100 }, own.Select(m => m.ID).ToArray());
-        }
-
-        [Fact]
-        public void ModuleTreeHangsEachModuleUnderItsParent()
-        {
-            var tree = proxy.GetTreeClassList(1);
-
-            var outpatient = tree.Single(t => t.Key.Code == "A2");
-            Assert.True(tree.All(t => t.Key.ParentId == 0));
-            var clinic = outpatient.Value.Single(t => t.Key.Code == "B10");
-            Assert.Equal("AlneDor.Client.Treatment.FrmTreatment", clinic.Key.EntityName);
-            Assert.Contains(clinic.Value, t => t.Key.Name == "编辑" && t.Key.IsChecked);
-        }
-
-        [Fact]
-        public void SavingRoleModulesAddsAndDeletesRowsAndKeepsTheLog()
-        {
-            int roleId = NewRole();
-            db.Add(new GblRoleModule { RoleId = roleId, ModuleId = 101 });
-            string mark = Guid.NewGuid().ToString("N");
-
-            bool saved = proxy.SaveGblRoleModule(
-                new List<uspGblRoleModule> { new uspGblRoleModule { RoleId = roleId, ModuleId = 100 } },
-                new List<uspGblRoleModule> { new uspGblRoleModule { RoleId = roleId, ModuleId = 101 } },
-                new List<LogFieldChanged> { new LogFieldChanged { TableName = "GblRoleModule", Remark = mark, OperTime = DateTime.Now, OperDate = DateTime.Now } });
-
-            Assert.True(saved);
-            Assert.Equal(new[] { 100 }, db.GetList<GblRoleModule>(t => t.RoleId == roleId).Select(t => t.ModuleId).ToArray());
-            Assert.NotNull(db.Get<LogFieldChanged>(t => t.Remark == mark));
         }
 
         [Fact]

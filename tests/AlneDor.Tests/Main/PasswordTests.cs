@@ -44,11 +44,5 @@ namespace AlneDor.Tests.Main
             Assert.NotNull(login.Login(user.Code, "new", Environment.MachineName, "0"));
             Assert.Null(login.Login(user.Code, "old", Environment.MachineName, "0"));
         }
-
-        [Fact]
-        public void AMobileBoundToNoUserFindsNobodyToSendACodeTo()
-        {
-            Assert.Null(DBClientService.Get<BsUser>("Mobile=@0", "100" + Guid.NewGuid().ToString("N").Substring(0, 8)));
-        }
     }
 }

@@ -40,11 +40,5 @@ namespace AlneDor.Tests.Main
 
             Assert.Empty(server.GetUpdateVersion("pc-main", "10.0.0.9", customer.ID));
         }
-
-        [Fact]
-        public void AnUnknownGroupKeyFindsNoCustomerSoNoUpdateIsChecked()
-        {
-            Assert.Null(ServiceTaker.GetRemoteService<IAutoUpdaterServices>("").GetCustomer(Guid.NewGuid().ToString()));
-        }
     }
 }

@@ -86,7 +86,9 @@ namespace AlneDor.Tests.Main
             BsPatient patient = DBClientService.Get<BsPatient>("WebUserCode == @0 and IsActive", webUserCode);
             int hosId = Confirm(web, patient);
 
-            Assert.Equal(s.Patient.ID, DBClientService.GetModelByID<OuHosInfo>(hosId).PatId);
+            OuHosInfo booked = DBClientService.GetModelByID<OuHosInfo>(hosId);
+            Assert.Equal(s.Patient.ID, booked.PatId);
+            Assert.True(booked.IsReturnVisit);
         }
 
         [Fact]

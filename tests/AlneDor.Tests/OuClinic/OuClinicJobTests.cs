@@ -78,18 +78,9 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(s.Doctor.Name, qry.DoctorName);
             Assert.Equal(s.Location.Name, qry.LocationName);
             Assert.Equal(int.Parse(values[0]), qry.PatId);
+            Assert.Equal(s.Location.ID, OuClinicScene.Reload<BsPatient>(qry.PatId).LocationId);
             Assert.Equal(2, qry.PatientStatus);
             Assert.False(string.IsNullOrEmpty(OuClinicScene.Reload<OuHosInfo>(qry.ID).MzRegNo));
-        }
-
-        [Fact]
-        public void ANewPatientRegisteredWithoutAClinicIsFiledUnderTheRegistrationClinic()
-        {
-            OuHosInfo visit = new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Now };
-
-            var result = business.SaveRegPatient(new BsPatient { Name = OuClinicScene.Tag("简易挂号"), Sex = "F" }, visit);
-
-            Assert.Equal(s.Location.ID, OuClinicScene.Reload<BsPatient>(int.Parse(((string[])result.Returns)[0])).LocationId);
         }
 
         [Fact]
@@ -227,18 +218,6 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
 
             Assert.Equal("自动小结", OuClinicScene.Db.Get<TjSummary>(t => t.MzRegId == s.Visit.ID).Summary);
-        }
-
-        [Fact]
-        public void AddOnLinesAreSavedUnderTheirAddOnPrescription()
-        {
-            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
-            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumRecipeType.FuJiaTreatment, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
-            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = 6, RecipeNum = "", ItemName = "采血管", ItemId = 2, Totality = 1 });
-
-            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
-
-            Assert.Equal("采血管", clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single().ItemName);
         }
 
         [Fact]

@@ -144,14 +144,6 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
-        public void AVisitOfAPatientSeenBeforeIsAReturnVisit()
-        {
-            var result = business.SaveRegPatient(s.Patient, new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Now });
-
-            Assert.True(OuClinicScene.Reload<OuHosInfo>(int.Parse(((string[])result.Returns)[2])).IsReturnVisit);
-        }
-
-        [Fact]
         public void TheRegistrationFeeTotalKeepsItsFraction()
         {
             int id = OuClinicScene.Add(new BsRegPatAmount { RegFee = 0.5, DiagnoFee = 12 }).ID;

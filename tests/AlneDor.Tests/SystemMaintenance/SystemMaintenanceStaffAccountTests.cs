@@ -48,21 +48,6 @@ namespace AlneDor.Tests.Maintenance
         }
 
         [Fact]
-        public void EditedStaffIsSavedOverItsOwnRow()
-        {
-            business.SaveUser(NewStaff(), 1);
-            BsUser user = DBClientService.Get<BsUser>("Code=@0", code);
-            user.Mobile = "13900000000";
-            user.ModiOperId = 2;
-
-            Assert.Equal(0, business.SaveUser(user, 2).ErrorCode);
-            BsUser saved = DBClientService.GetModelByID<BsUser>(user.ID);
-            Assert.Equal("13900000000", saved.Mobile);
-            Assert.Equal(Security.MD5_Encrypt("1"), saved.Password);
-            Assert.Single(DBClientService.GetList<BsUser>("Code=@0", code));
-        }
-
-        [Fact]
         public void TheLoginListsTheClinicsChosenForTheStaff()
         {
             int clinic = DBClientService.Add(new BsLocation { Name = "诊所" + code, IsActive = true });

@@ -108,17 +108,6 @@ namespace AlneDor.Tests.Treatment
         }
 
         [Fact]
-        public void MedicalHistoryIsSavedForThePatient()
-        {
-            DateTime time = DateTime.Today.AddYears(-1);
-
-            var result = clinic.SaveMedicalHistory(new List<MedicalHistory>(), new List<MedicalHistory> { new MedicalHistory { PatId = s.Patient.ID, MedicalTime = time } });
-
-            Assert.Equal(0, result.ErrorCode);
-            Assert.Equal(time, OuClinicScene.Db.GetAllList<MedicalHistory>().Single(t => t.PatId == s.Patient.ID).MedicalTime);
-        }
-
-        [Fact]
         public void MedicalHistoryDeletionAlsoSavesTheRowsToSave()
         {
             MedicalHistory old = OuClinicScene.Add(new MedicalHistory { PatId = s.Patient.ID, MedicalTime = DateTime.Today.AddYears(-2) });

@@ -77,7 +77,7 @@ namespace AlneDor.Tests.Treatment
             string fileName = OuClinicScene.Tag("拔牙同意书");
             byte[] content = { 7, 8, 9 };
 
-            CommonServices.SaveFileStream(fileName + ".emt", content);
+            Assert.Equal(@"Emr\" + fileName + ".emt", CommonServices.SaveFileStream(fileName + ".emt", content));
             DBClientService.Add(new EmrTemplate { FileName = fileName, ParentId = parentId, IsActive = true, Code = DateTime.Now.ToString("yyyyMMddHHmmss") });
 
             EmrTemplate child = DBClientService.GetList<EmrTemplate>("ParentId =@0", parentId).Single();

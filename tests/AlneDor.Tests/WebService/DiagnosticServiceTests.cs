@@ -40,30 +40,17 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
-        public void AddedPatientIsFoundByTheMobileCheck()
-        {
-            string mobile = ClinicServiceTests.NewPhone();
-
-            AddPatient(mobile, 1);
-
-            Assert.Equal(true, diag.IsExistMobile(mobile, 1).Returns);
-        }
-
-        [Fact]
-        public void AddedPatientsVisitCarriesHisMobile()
-        {
-            string mobile = ClinicServiceTests.NewPhone();
-
-            Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(AddPatient(mobile, 1).OuHosinfoID).BookingTel);
-        }
-
-        [Fact]
-        public void AddedPatientsCardNumberFollowsTheClinicsCardNumberRule()
+        public void AddedPatientGetsTheClinicsCardNumberAndIsFoundByTheMobileCheck()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
             Db.Add(new SysSequenceConfig { SequenceName = "11", LocationId = locationId, CurrentValue = 0, ResetType = 1, SequenceLen = 8, DateFormat = "YY" });
+            string mobile = ClinicServiceTests.NewPhone();
 
-            Assert.Equal(DateTime.Today.ToString("yy") + "00000001", AddPatient(ClinicServiceTests.NewPhone(), locationId).CardNo);
+            PMTransmit added = AddPatient(mobile, locationId);
+
+            Assert.Equal(DateTime.Today.ToString("yy") + "00000001", added.CardNo);
+            Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).BookingTel);
+            Assert.Equal(true, diag.IsExistMobile(mobile, locationId).Returns);
         }
 
         [Fact]
