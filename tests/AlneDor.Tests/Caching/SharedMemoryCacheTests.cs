@@ -73,8 +73,8 @@ namespace AlneDor.Tests.Caching
         [Fact]
         public void OneKeyIsReloadedOnRequest()
         {
-            BsUnit unit = AddUnit();
             CacheServer server = StartServer();
+            BsUnit unit = AddUnit();
 
             server.Refresh("model_bsunit");
             server.Refresh("model_nosuch");

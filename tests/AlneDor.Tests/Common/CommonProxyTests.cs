@@ -98,7 +98,7 @@ namespace AlneDor.Tests.Common
         [Fact]
         public void AFileOutsideTheFolderIsNotRead()
         {
-            Assert.Null(common.GetFileStream(@"..\AlneDor.Tests.dll"));
+            Assert.Null(common.GetFileStream("../AlneDor.Tests.dll"));
         }
 
         [Fact]

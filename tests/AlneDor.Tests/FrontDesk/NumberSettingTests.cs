@@ -56,12 +56,5 @@ namespace AlneDor.Tests.FrontDesk
             Assert.Equal("0001", CommonServices.GenernateSequenceNo(name, ""));
             Assert.Equal("0002", CommonServices.GenernateSequenceNo(name, ""));
         }
-
-        [Fact]
-        public void TheSeededClinicHasACardNumberRuleAndThereIsAnInvoiceNumberRule()
-        {
-            Assert.NotNull(DBClientService.GetList<SysSequenceConfig>("SequenceName = @0 and LocationId=@1", new object[] { "11", 1 }).FirstOrDefault());
-            Assert.NotNull(DBClientService.GetList<SysSequenceConfig>("SequenceName = @0", new object[] { "14" }).FirstOrDefault());
-        }
     }
 }

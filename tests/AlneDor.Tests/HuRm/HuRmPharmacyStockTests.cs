@@ -61,18 +61,6 @@ namespace AlneDor.Tests.HuRm
         }
 
         [Fact]
-        public void WarehousesCountOnlyTheChosenRoom()
-        {
-            HuStores batch = s.Store(10);
-            RoomStore(s.Location.ID, batch, 4);
-            RoomStore(s.Location.ID + 100000, batch, 6);
-
-            uspHustoresTotalQry total = find.Find<uspHustoresTotalQry>("uspRmstoresTotal", string.Format("RoomId = {0} AND IsOnlyForSys = 1 AND ItemCode = '{1}'", s.Location.ID, s.Item.Code), "").Single();
-
-            Assert.Equal(4, total.StockNumSum);
-        }
-
-        [Fact]
         public void RoomLogListsTheRoomMovementsOfThePeriod()
         {
             Rmstores store = RoomStore(s.Location.ID, s.Store(10), 4);

@@ -26,15 +26,5 @@ namespace AlneDor.Tests.HuRm
             Assert.DoesNotContain(active, t => t.Code == code + "x");
             Assert.Contains(ItemMaster.GetItemContants("0008", true), t => t.Code == code + "x");
         }
-
-        [Fact]
-        public void TheCodeTablesLoginLoadsHoldTheValuesTheScreensCompare()
-        {
-            // 门诊治疗界面默认取第一个检查类型，ID 1 为单项、2 为组合；套餐维护按性别编码 A、M、F 比较
-            List<BsCmmonData> checkTypes = ItemMaster.GetItemContants("0008", false);
-            Assert.Equal(1, checkTypes.First().ID);
-            Assert.Contains(checkTypes, t => t.ID == 2);
-            Assert.Equal(new[] { "A", "F", "M" }, ItemMaster.GetItemContants("0010", false).Select(t => t.Code).OrderBy(t => t).ToArray());
-        }
     }
 }

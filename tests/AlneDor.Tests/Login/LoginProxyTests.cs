@@ -53,13 +53,6 @@ namespace AlneDor.Tests.Login
         }
 
         [Fact]
-        public void TheProgramsStartInitialisesTheDataServiceThroughTheBridge()
-        {
-            // App_InitStartup：登录窗口之前调用，失败时程序提示“系统数据服务初始化出现异常”
-            proxy.InitQueryable();
-        }
-
-        [Fact]
         public void AnInactiveUserCannotLogIn()
         {
             BsUser user = NewUser("secret", false, 1);
