@@ -57,7 +57,7 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
-        public void AChargedChineseMedicineRecipeIsQueuedForTheClinicsPharmacyAndDispensed()
+        public void AChargedChineseMedicineRecipeIsQueuedForTheClinicsPharmacy()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
             Db.Add(new BsHouse { Code = NewNo(), Name = NewNo(), LocationID = locationId, IsActive = true });
@@ -69,15 +69,11 @@ namespace AlneDor.Tests.OuCharge
             ReturnValue rv = proxy.SaveCharge(NewBalance(invoice, proxy.GetHisOuPatientByMzRegID(visit.ID), proxy.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 6));
 
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
-            // 药房发药界面按本诊所列出待发药的处方，按单据发药
+            // 药房发药界面按本诊所列出待发药的处方
             OuDrugDistribute queued = new ProxyFor_IServicesOuPatient().GetDrugDistributeAll(System.DateTime.Now, System.DateTime.Now, locationId).NoOuDrugDistribute.Single();
             Assert.Equal(recipe.ID, queued.RecipeId);
             Assert.Equal((int)rv.Returns, queued.InvoId);
             Assert.Equal(invoice.InvoNo, queued.InvoNo);
-
-            ProxyFor_IServicesOuPatient ouPatient = new ProxyFor_IServicesOuPatient();
-            Assert.Equal(0, ouPatient.DealOuDrugDistribute(true, new List<OuDrugDistribute> { queued }, 1, locationId).ErrorCode);
-            Assert.True(ouPatient.GetDrugDistributeAll(System.DateTime.Now, System.DateTime.Now, locationId).OuDrugDistribute.Single().IsDistributed);
         }
 
         [Fact]

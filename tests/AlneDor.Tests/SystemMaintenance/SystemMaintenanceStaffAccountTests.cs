@@ -42,7 +42,7 @@ namespace AlneDor.Tests.Maintenance
 
             Assert.Equal(0, result.ErrorCode);
             BsUser saved = DBClientService.Get<BsUser>("Code=@0", code);
-            Assert.Equal("1", saved.LocationIDs);
+            Assert.Equal(new[] { 1 }, DBClientService.GetList<BsUserLocation>("OperId=@0", saved.ID).Select(t => t.LocationId));
             Assert.Equal(Security.MD5_Encrypt("1"), saved.Password);
             Assert.Equal(1, saved.ModiOperId);
         }
