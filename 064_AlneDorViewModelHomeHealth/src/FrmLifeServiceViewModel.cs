@@ -46,6 +46,8 @@ namespace AlneDor.ViewModel.HomeHealth
                     CurrentPatient = usp;
                 }
             });
+            // 门诊工作首页没有选中病人时，取门诊首页（TreatmentIndex）选中的病人
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", usp => { if (usp != null && CurrentPatient.ID == 0) CurrentPatient = usp; });
         }
         #region Command
         public ICommand UnCheckBsItemListMouseDoubleClickCommand { private set; get; }

@@ -85,6 +85,8 @@ namespace AlneDor.ViewModel.HomeHealth.Base
                
 
             });
+            // 门诊工作首页没有选中病人时，取门诊首页（TreatmentIndex）选中的病人
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", usp => { if (CurrentPatient == null) CurrentPatient = usp; });
         }
 
 
