@@ -198,6 +198,8 @@ namespace AlneDor.ViewModel.OuPatient
                 // The whole outstanding debt is carried into the payment dialog as the earlier
                 // debt, with no discount.
                 info.PrevArrears = CurrArrearagePatient.CurrentArrears;////上次欠费金额=当次欠费金额
+                // Only the shared invoice view model answers, so it is created first (as 收费 does).
+                FrmInvoiceViewModel invoiceViewModel = OuChargeInvoiceManager.Instance.FrmInvoiceViewModel;
                 // Asks the invoice view model for a new invoice number through the callback before
                 // the payment info is published.
                 SelfEventAggregator.Publish<EnumGblInvType, string>(EnumGblInvType.AddLs, typeof(FrmInvoiceViewModel), (s) => { info.InvoNo = s; });
@@ -700,6 +702,8 @@ namespace AlneDor.ViewModel.OuPatient
                     {
                         DateTime datetime = Service.DBClientService.GetServerTime();//从服务器获取时间
                         OuInvoice ouInvoice = new OuInvoice();
+                        // Only the shared invoice view model answers, so it is created first (as 收费 does).
+                        FrmInvoiceViewModel invoiceViewModel = OuChargeInvoiceManager.Instance.FrmInvoiceViewModel;
                         // A new invoice number is requested before the cancellation receipt is
                         // built.
                         SelfEventAggregator.Publish<EnumGblInvType, string>(EnumGblInvType.AddLs, typeof(FrmInvoiceViewModel), (no) => { ouInvoice.InvoNo = no; });//发票号
