@@ -204,6 +204,8 @@ namespace AlneDor.ViewModel.OuPatient
 
             //将事件发布出去 为了 变更当前病人
             EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("CurrentPatient", "DicindexViewModel-最新当前病人", PublishCurrentPatient);
+            // 门诊工作首页没有选中病人时，取门诊首页（TreatmentIndex）选中的病人
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", usp => { if (CurrentPatient == null) PublishCurrentPatient(usp); });
 
             //订阅来自 收费的消息 （此订阅 是为了 EmrDataForm2 的 uc）
             EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(this, "FrmChargeinfoViewModel-当前病人",
