@@ -303,7 +303,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// <summary>病人的预约（预约日期、时段、医生）</summary>
         private static List<UspPatBookDtlQry> GetPatBookDtl(int patId)
         {
-            return DBClientService.GetList<OuHosInfo>("PatId = @0 and IsPreReg and IsCancel = 0", patId)
+            return DBClientService.GetList<OuHosInfo>("PatId = @0 and IsPreReg and IsCancel = 0 and !IsHide", patId)
                 .OrderByDescending(t => t.PRERegTime)
                 .Select(t => new UspPatBookDtlQry
                 {
