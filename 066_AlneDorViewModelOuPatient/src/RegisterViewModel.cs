@@ -573,7 +573,7 @@ namespace AlneDor.ViewModel.OuPatient
             if (_returnUserIntf.ErrorCode == 0)
             {
                 BsPatientInfo = new BsPatient();
-                var lstBsPatient = DBClientService.GetList<BsPatient>("WebUserCode =@0", _returnUserIntf.UserInfo.UserCode);
+                var lstBsPatient = DBClientService.GetList<BsPatient>("WebUserCode =@0 and IsActive", _returnUserIntf.UserInfo.UserCode);
                 if (lstBsPatient.Count > 0)
                 {
                     BsPatientInfo = lstBsPatient.FirstOrDefault();
