@@ -18,9 +18,9 @@ namespace AlneDor.Model.EnumDefine
         /// </summary>
         CardNo = 3,
         /// <summary>
-        /// Clinics号
+        /// Clinics号（门诊号，与 MzRegNo 同一序列）
         /// </summary>
-        ClinicsNo = 4,
+        ClinicsNo = 9,
         /// <summary>
         /// Combo
         /// </summary>

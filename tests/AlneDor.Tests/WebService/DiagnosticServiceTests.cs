@@ -54,6 +54,16 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
+        public void AWebRegistrationNumberFollowsTheDesksRegistrationNumbers()
+        {
+            long desk = AlneDor.Config.Service.CommonServices.GetSequenceNum(AlneDor.Model.EnumDefine.EnumSequenceNumType.MzRegNo);
+
+            PMTransmit added = AddPatient(ClinicServiceTests.NewPhone(), 1);
+
+            Assert.Equal((desk + 1).ToString(), Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).MzRegNo);
+        }
+
+        [Fact]
         public void InvoiceNumbersComeFromTheInvoiceRule()
         {
             string first = (string)diag.GetInvoiceNo().Returns;
