@@ -12,7 +12,7 @@ namespace AlneDor.Model.EnumDefine
         /// <summary>
         /// 空
         /// </summary>
-        Empty = 2,
+        Empty = 0,
         /// <summary>
         /// Examination
         /// </summary>
