@@ -6,9 +6,9 @@ namespace AlneDor.Model.EnumDefine
     public enum EnumRecipeType
     {
         /// <summary>
-        /// 全部
+        /// 全部（诊疗界面的治疗项目以此为类型，同治疗）
         /// </summary>
-        All = 0,
+        All = 1,
         /// <summary>
         /// 治疗
         /// </summary>
@@ -42,9 +42,9 @@ namespace AlneDor.Model.EnumDefine
         /// </summary>
         ChinaMedicine = 4,
         /// <summary>
-        /// 中药
+        /// 中药（西药处方打印所用的类型，与草药分开）
         /// </summary>
-        中药 = 4,
+        中药 = 5,
         /// <summary>
         /// 草药
         /// </summary>
@@ -62,9 +62,9 @@ namespace AlneDor.Model.EnumDefine
         /// </summary>
         Medicine = 5,
         /// <summary>
-        /// 儿童
+        /// 其它项目
         /// </summary>
-        Chil = 6,
+        Chil = 7,
         /// <summary>
         /// 其它
         /// </summary>
