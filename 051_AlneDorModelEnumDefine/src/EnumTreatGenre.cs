@@ -22,8 +22,8 @@ namespace AlneDor.Model.EnumDefine
         /// </summary>
         Medicine = 5,
         /// <summary>
-        /// 儿童
+        /// 其它项目
         /// </summary>
-        Chil = 6
+        Chil = 7
     }
 }
