@@ -781,9 +781,8 @@ namespace AlneDor.ViewModel.OuPatient
         }
 
         /// <summary>
-        /// Rebuilds the doctor list with a blank first entry of ID 0. In schedule mode, locationID
-        /// 0 gets a fresh server query for the slot. A chosen clinic instead filters the list
-        /// cached at start-up, so schedule changes since start-up are not seen.
+        /// Rebuilds the doctor list with a blank first entry of ID 0. In schedule mode the slot's
+        /// schedule is queried from the server, and a chosen clinic filters that result.
         /// </summary>
         void GetOuDoctorList(int locationID, int timeSpanID)
         {
@@ -812,7 +811,7 @@ namespace AlneDor.ViewModel.OuPatient
                 var serverTime = DBClientService.GetServerTime();
                 lstOuDoctorInfo = OuPatientService.GetOuDoctorList(0, serverTime, timeSpanID);
                 if (locationID != 0)
-                    lstOuDoctorInfo = _lstOuDoctor.FindAll(t => t.LocationId == locationID && t.TimeSpanId == timeSpanID && t.IsCancel == false).Distinct().ToList();
+                    lstOuDoctorInfo = lstOuDoctorInfo.FindAll(t => t.LocationId == locationID && t.TimeSpanId == timeSpanID && t.IsCancel == false).Distinct().ToList();
                 lstOuDoctorInfo.Insert(0, new uspOuDoctorQry());
                 LstuspOuDoctorQry = lstOuDoctorInfo;
             }
