@@ -216,8 +216,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
             }
             // base.AddNew runs only after the edit right has been confirmed.
             base.AddNew();
-            // Only null or empty is rejected here. A name of spaces passes this test.
-            if (string.IsNullOrEmpty(GblRoleName))
+            // A name that is empty or only spaces is rejected here.
+            if (string.IsNullOrWhiteSpace(GblRoleName))
             {
                 FrmMessageRemind.Show("添加的角色不能为空,或者空格!");
                 return false;
