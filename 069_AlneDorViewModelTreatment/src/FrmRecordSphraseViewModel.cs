@@ -381,8 +381,8 @@ namespace AlneDor.ViewModel.Treatment
                     // A group's phrases are deleted first; the service then deletes a template node's
                     // template, or a group with its sub-groups and their templates.
                     if (!node.IsTemplate) DBClientService.Delete<ToothCaseContent>("t=>t.ParentId ==" + Convert.ToInt32(node.ID), new string[]{typeof (ToothCaseContent).Namespace});
-                    SystemMaintenance.DeleteTmpOuEmrTemplateNodes(node, CurrentTmpOuEmr);
-                    FrmMessageRemind.Show("删除节点成功！");
+                    ReturnValue retVal = SystemMaintenance.DeleteTmpOuEmrTemplateNodes(node, CurrentTmpOuEmr);
+                    FrmMessageRemind.Show(retVal.ErrorCode == 0 ? "删除节点成功！" : "删除节点失败！");
                     FrmRecordSphraseLoadExecute(string.Empty);
                 }
             }
