@@ -321,14 +321,14 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 卡号为 cardNo 的病人在 time 当天还未到诊的预约
+        /// 卡号为 cardNo 的病人在 time 当天的预约，未到诊的在前（患者建档以首条的 RegTime 判断已挂号）
         /// </summary>
         public List<OuHosInfo> GetPreOuHosInfoList(DateTime time, string cardNo)
         {
             DateTime begin = time.Date;
             DateTime end = begin.AddDays(1);
-            return QueryHosInfo(t => t.CardNo == cardNo && t.IsPreReg && t.RegTime == DateTime.MinValue && t.PRERegTime >= begin && t.PRERegTime < end)
-                .OrderBy(t => t.PRERegTime).ToList();
+            return QueryHosInfo(t => t.CardNo == cardNo && t.IsPreReg && t.PRERegTime >= begin && t.PRERegTime < end)
+                .OrderBy(t => t.RegTime != DateTime.MinValue).ThenBy(t => t.PRERegTime).ToList();
         }
 
         /// <summary>

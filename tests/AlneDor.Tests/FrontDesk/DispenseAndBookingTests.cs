@@ -92,5 +92,19 @@ namespace AlneDor.Tests.FrontDesk
             List<uspOuHosInfoEx> day = business.GetLstOuHosInfoEx(found.RegDept, found.DoctorId, found.PRERegTime.Date, found.PRERegTime.Date);
             Assert.Contains(day, t => t.MzRegID == booking.ID);
         }
+
+        [Fact]
+        public void AnArrivedBookingStaysInTheDaysBookingsBehindTheOnesStillToCome()
+        {
+            // 患者建档以首条的 RegTime 分辨“该预约病人已挂号”
+            DateTime now = DBClientService.GetServerTime();
+            OuHosInfo arrived = s.NewBooking(s.Patient, now.Date.AddHours(8), 1);
+            arrived.RegTime = now;
+            OuClinicScene.Db.Update(arrived);
+            Assert.Equal(arrived.ID, business.GetPreOuHosInfoList(now.Date, s.Patient.CardNo).Single().ID);
+
+            OuHosInfo waiting = s.NewBooking(s.Patient, now.Date.AddHours(10), 1);
+            Assert.Equal(new[] { waiting.ID, arrived.ID }, business.GetPreOuHosInfoList(now.Date, s.Patient.CardNo).Select(t => t.ID));
+        }
     }
 }
