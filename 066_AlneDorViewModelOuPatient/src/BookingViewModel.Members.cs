@@ -371,6 +371,7 @@ namespace AlneDor.ViewModel.OuPatient
             if (_ouHosInfo.DoctorId == 0) _ouHosInfo.DoctorId = UserProfiles.DoctorID != 0 ? UserProfiles.DoctorID : ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID;
             _ouHosInfo.IsPreReg = true;
             _ouHosInfo.PRERegTime = RegTime;
+            _ouHosInfo.TimeSpanId = Config.Common.Utils.GetTimeSpanID(RegTime);
             _ouHosInfo.RegTime = DateTime.MinValue;
             _ouHosInfo.AdviserStatus = (int)AdviserStatus.Prebooking;
             _returnValue = Config.Business.OuPatientBusiness.SavePatAndHos(BsPatientInfo, _ouHosInfo, UserProfiles.HostName, UserProfiles.ClientComputerGuid);

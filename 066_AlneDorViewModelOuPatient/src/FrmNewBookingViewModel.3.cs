@@ -361,6 +361,7 @@ namespace AlneDor.ViewModel.OuPatient
             Ouhosinfo.TimeBegin = CurrentClinicAppointmentCollection.EmptyClinicAppointment.StartShortTime;
             Ouhosinfo.TimeEnd = CurrentClinicAppointmentCollection.EmptyClinicAppointment.EndShortTime;
             Ouhosinfo.DoctorId = SelectDoctorId;
+            Ouhosinfo.TimeSpanId = Utils.GetTimeSpanID(CurrentClinicAppointmentCollection.EmptyClinicAppointment.Start);
             Ouhosinfo.EndMenstruationTime = BsPatientInfo.EndMenstruationTime;
             Ouhosinfo.AdviserStatus = (int)AdviserStatus.Registerd;
 

@@ -242,6 +242,7 @@ namespace AlneDor.ViewModel.Presenter
             // 已拒绝的预约（其挂号已取消）修改保存后重新确认，挂号不再是取消的
             hosInfo.IsCancel = 0;
             hosInfo.PRERegTime = PreRegTime;
+            hosInfo.TimeSpanId = Config.Common.Utils.GetTimeSpanID(PreRegTime);
             hosInfo.RegTime = DateTime.MinValue;
             hosInfo.TimeBegin = PreRegTime.ToString("HH:mm");
             hosInfo.TimeEnd = PreRegTime.AddMinutes(PreRegMinutes).ToString("HH:mm");
