@@ -618,6 +618,7 @@ namespace AlneDor.Business.HuRmSystem
                                 if (huStores != null && huStoreLog != null)
                                 {
                                     huStores.StockNum = huStores.StockNum + (0 - huStoreLog.HappenNum);
+                                    huStores.IsBalance = false;
                                     huStores.IsModify = true;
                                     dtlStoresList.Add(huStores);
                                     dtlStoreLog.Add(huStoreLog);

@@ -213,6 +213,19 @@ namespace AlneDor.Tests.HuRm
             Assert.False(helper.IsAudit<HuOut>(bill.ID));
         }
 
+        [Fact]
+        public void CancellingAnOutboundThatEmptiedASettledBatchShowsTheBatchAgain()
+        {
+            HuStores batch = s.Store(8);
+            HuOut bill = SaveOutbound(batch, 8, 0);
+            AuditOutbound(bill);
+            HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == batch.ID);
+
+            helper.HuCancelAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false);
+
+            Assert.Equal(batch.ID, query.GetHuOUTStoresInfoQry(s.House.ID, s.Item.ID).Single().ID);
+        }
+
         #endregion
 
         #region 调拨与退库
