@@ -2429,6 +2429,7 @@ namespace AlneDor.ViewModel.Treatment
                         // 0.8 = 120 paid and 3 × 50 × 0.2 = 30 discount.
                         ouRecipeDtl.AmountPay = ouRecipeDtl.Totality * bsItem.PriceDiag * (ouRecipeDtl.DiscDiag / 100);
                         ouRecipeDtl.AmountDiscount = ouRecipeDtl.Totality * bsItem.PriceDiag * (1 - ouRecipeDtl.DiscDiag / 100);
+                        ouRecipeDtl.Amount = ouRecipeDtl.Totality * ouRecipeDtl.PriceDiag;
                         // A package row takes the package id set by the caller through
                         // _bsItemInfoId. A non-package row always has it cleared to 0, so a stale
                         // package id is never carried over.
