@@ -99,9 +99,9 @@ namespace AlneDor.Client.FrontDesk
                             {
                                 selectedItem = e.Row.Item as OuInvoicePay;
                                 selectedItem.Amount = num1;
-                                // Whatever goes into a non-cash row is taken off cash, with cash
+                                // The change in a non-cash row is taken off cash, with cash
                                 // floored at 0.
-                                vm.OuInvoicePayList[0].Amount = vm.OuInvoicePayList[0].Amount - (num1);
+                                vm.OuInvoicePayList[0].Amount = vm.OuInvoicePayList[0].Amount - (num1 - num2);
                                 if (vm.OuInvoicePayList[0].Amount < 0)
                                 {
                                     vm.OuInvoicePayList[0].Amount = 0;
