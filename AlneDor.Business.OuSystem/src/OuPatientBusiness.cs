@@ -24,7 +24,7 @@ namespace AlneDor.Business.OuSystem
 
         /// <summary>
         /// 保存病人：新病人没有卡号时按病人科室的卡号生成规则（卡号设置，SysSequenceConfig '11'）取号，没有规则时按卡号序列取号，
-        /// 记建档时间；改过的病人记修改时间；拼音码、五笔码按姓名（小写）
+        /// 记建档时间；改过的病人记修改时间，卡号、姓名、性别带到他的就诊（与网页的保存相同）；拼音码、五笔码按姓名（小写）
         /// </summary>
         private void SavePatient(BsPatient patient, DateTime time)
         {
@@ -45,6 +45,7 @@ namespace AlneDor.Business.OuSystem
             {
                 patient.ModiTime = time;
                 _db.Update(patient);
+                _db.Update<OuHosInfo>(new { CardNo = patient.CardNo, Name = patient.Name, Sex = patient.Sex }, t => t.PatId == patient.ID);
             }
         }
 

@@ -106,5 +106,16 @@ namespace AlneDor.Tests.FrontDesk
             OuHosInfo waiting = s.NewBooking(s.Patient, now.Date.AddHours(10), 1);
             Assert.Equal(new[] { waiting.ID, arrived.ID }, business.GetPreOuHosInfoList(now.Date, s.Patient.CardNo).Select(t => t.ID));
         }
+
+        [Fact]
+        public void ABookingIsFoundByThePatientsNewCardNumber()
+        {
+            DateTime now = DBClientService.GetServerTime();
+            OuHosInfo booking = s.NewBooking(s.Patient, now.Date.AddHours(10), 1);
+            s.Patient.CardNo = OuClinicScene.Tag("N");
+            Assert.Equal(0, business.SaveBsPatient(s.Patient).ErrorCode);
+
+            Assert.Equal(booking.ID, business.GetPreOuHosInfoList(now.Date, s.Patient.CardNo).Single().ID);
+        }
     }
 }
