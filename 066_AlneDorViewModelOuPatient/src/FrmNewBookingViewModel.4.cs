@@ -429,7 +429,7 @@ namespace AlneDor.ViewModel.OuPatient
                 if (ListOuHosInfo.Count > 0 && SelectRegTime.Date == currentDate)
                 {
                     var item = ListOuHosInfo.FirstOrDefault();
-                    if (item.RegDept == UserProfiles.LocationID)
+                    if (item.RegDept == UserProfiles.LocationID && item.RegTime == DateTime.MinValue)
                     {
                         if (FrmMessageBox.ShowDialog(
                                 "该病人有预约号，是否挂预约号?"
@@ -459,7 +459,7 @@ namespace AlneDor.ViewModel.OuPatient
                 if (ListOuHosInfo.Count > 0 && SelectRegTime.Date == currentDate)
                 {
                     var item = ListOuHosInfo.FirstOrDefault();
-                    if (item.RegDept == UserProfiles.LocationID)
+                    if (item.RegDept == UserProfiles.LocationID && item.RegTime == DateTime.MinValue)
                     {
                         if (FrmMessageBox.ShowDialog(
                                 "该病人有预约号，是否挂预约号?"
