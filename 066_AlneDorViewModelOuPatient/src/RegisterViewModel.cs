@@ -597,6 +597,7 @@ namespace AlneDor.ViewModel.OuPatient
                         Sex = _returnUserIntf.UserInfo.Sex,
                         Mobile = _returnUserIntf.UserInfo.Phone,
                         PatTypeId = UtilsLocCache.GetCacheEntity<BsPatType>(t => t.Code == "01").ID,
+                        LocationId = UserProfiles.LocationID,
                         WebUserCode = _returnUserIntf.UserInfo.UserCode
                     };
                     _returnValue = OuPatientBusiness.SaveBsPatient(patientInfo);
