@@ -16,7 +16,10 @@ namespace AlneDor.Model.Custom
 
         public string ItemName { get; set; }
 
-        public DateTime LimitDate { get; set; }
+        /// <summary>
+        /// 失效期：没有保质期的物品新增时为一年后（与入库单按编码新增相同）
+        /// </summary>
+        public DateTime LimitDate { get; set; } = DateTime.Today.AddYears(1);
 
         public string ManufactureryName { get; set; }
 
