@@ -185,7 +185,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         {
             // In query mode nothing is added; the prompt only shows once an item's batches have
             // been loaded, so an idle grid stays silent.
-            if (FormStatus == ToolbarStatus.查询)
+            if (FormStatus == ToolbarStatus.查看)
             {
 
                 if (LstHuOUTStoresInfoQry != null)
@@ -330,7 +330,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// <param name="eventInfo"></param>
         private void ItemSelect(EventInformation<RoutedEventArgs> eventInfo)
         {
-            if (FormStatus == ToolbarStatus.查询)
+            if (FormStatus == ToolbarStatus.查看)
             {
 
                 if (LstHuOUTStoresInfoQry != null)
