@@ -1707,7 +1707,9 @@ namespace AlneDor.ViewModel.Treatment
                 StrCervical2,
                 StrCervical3);
 
-            CurrentAdEmr.AllErgy = CurrentPatient.Sensitive;
+            // The allergy typed on the screen (bound to the visit record) is kept and copied to the
+            // patient.
+            CurrentPatient.Sensitive = CurrentAdEmr.AllErgy;
             CurrentAdEmr.OtherHistory = CurrentPatient.PersonHistory;
             CurrentAdEmr.Uterus = string.Format("{0}:{1}:{2};{3}:",
                 StrUterus1,
