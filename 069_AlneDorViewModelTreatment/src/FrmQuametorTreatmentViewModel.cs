@@ -1923,6 +1923,8 @@ namespace AlneDor.ViewModel.Treatment
 
                 _treatmentPlanInfo.RecipeDtlList.Add(SetOuRecipeDtl(ouRecipeDtl, EnumHelper.GetEnumItem<EnumRecipeType>(ouRecipeDtl != null ? ouRecipeDtl.LsRepType.ToString() : null)));
             }
+            // Execution rows are built from the lines being sent, as the other treatment screens do.
+            DealExecuteDtl();
 
             // Department summaries are rebuilt from the current rows before the plan is handed
             // over.
