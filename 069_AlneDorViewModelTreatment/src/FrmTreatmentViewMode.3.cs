@@ -64,6 +64,7 @@ namespace AlneDor.ViewModel.Treatment
             var ouRecipeDtlInfo = OuRecipeDtlList[i];
             OuRecipeDtlList.Remove(OuRecipeDtlList[i]);
             ouRecipeDtlInfo.Totality++;
+            ouRecipeDtlInfo.IsModify = true;
             // AmountPay and AmountDiscount use the catalog price, while Amount uses the line's own
             // price; for example, a quantity of 3 at 12.5 gives 37.5.
             ouRecipeDtlInfo.AmountPay = ouRecipeDtlInfo.Totality * info.PriceDiag;
