@@ -1515,6 +1515,7 @@ namespace AlneDor.ViewModel.Treatment
             // A merged duplicate adds exactly 1 to the quantity, and the amounts follow. For
             // example, 3 at 12.5 gives 37.5.
             bsRecipeDtl.Totality += 1;
+            bsRecipeDtl.IsModify = true;
             bsRecipeDtl.AmountPay = bsRecipeDtl.Totality * info.PriceDiag;
             bsRecipeDtl.AmountDiscount = bsRecipeDtl.Totality * info.PriceDiag;
             bsRecipeDtl.Amount = bsRecipeDtl.Totality * bsRecipeDtl.PriceDiag;
