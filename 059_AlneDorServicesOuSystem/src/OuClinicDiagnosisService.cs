@@ -99,11 +99,15 @@ namespace AlneDor.Services.OuSystem
             }
 
             List<OuRecipeDtl> listOuRecipeDtl = new List<OuRecipeDtl>();
+            // Uncharged lines the screen loaded (RecipeDtlId set) keep their own row, and with it
+            // their execution orders; only the quantity and discount edited on the screen are written back.
+            var keep = lstOuRecipeDtl.Where(t => t.RecipeDtlId > 0 && !t.IsCharged).ToList();
+            var keepIds = keep.Select(t => t.RecipeDtlId).ToList();
             foreach (UspToothChargeRecipeDtl item in lstOuRecipeDtl)
             {
                 // Rows without a Name are blank grid lines and are not saved. Charged rows stay
-                // on the recipe as they are, so they are not saved again.
-                if (item.Name != null && !item.IsCharged)
+                // on the recipe as they are, so they are not saved again; loaded lines are kept above.
+                if (item.Name != null && !item.IsCharged && item.RecipeDtlId == 0)
                 {
                     OuRecipeDtl ourecipeDtl = new OuRecipeDtl();
                     ourecipeDtl.P1 = item.P1;
@@ -176,22 +180,23 @@ namespace AlneDor.Services.OuSystem
 
                 if (lstOuRecipeDtlEx.Count() > 0)
                 {
-                    // Only uncharged details of the same disposal kind as this save are replaced.
-                    // Charged lines and lines of the other kind stay on the recipe.
+                    // Only uncharged details of the same disposal kind as this save, and not on the
+                    // screen's list, are replaced. Charged lines and lines of the other kind stay on the recipe.
                     cb = () =>
                     {
                         if (IsDisposal)
                         {
-                            this.Delete<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && t.IsDisposal == true);
+                            this.Delete<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && t.IsDisposal == true && !keepIds.Contains(t.ID));
                         }
                         else
                         {
-                            this.Delete<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && t.IsDisposal == false);
+                            this.Delete<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && t.IsDisposal == false && !keepIds.Contains(t.ID));
                         }
                         // New details receive the reused recipe's id here. For a new recipe,
                         // SaveChild sets it.
                         listOuRecipeDtl.ForEach(t => t.RecipeId = recipeid);
                         this.Save(listOuRecipeDtl);
+                        keep.ForEach(i => this.Update<OuRecipeDtl>(new { Totality = i.Amount, DiscDiag = i.DiscDiag }, t => t.ID == i.RecipeDtlId));
                         this.Update(info);
                     };
                 }

@@ -197,6 +197,24 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void SavingTheChargeInfoKeepsALoadedLineAndItsPendingOrder()
+        {
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.MedicalFee, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
+            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 1 });
+            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
+            OuRecipeDtl dtl = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Single();
+            // 收费信息界面载入该明细（带明细 ID），改数量为 2 后保存
+            var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "推拿", ItemID = 2, Amount = 2, RecipeId = dtl.RecipeId, RecipeDtlId = dtl.RecipeDtlId } };
+
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+
+            OuRecipeDtl pending = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Single();
+            Assert.Equal(dtl.RecipeDtlId, pending.RecipeDtlId);
+            Assert.Equal(2, pending.Totality);
+        }
+
+        [Fact]
         public void BookingPlanGivesItsLinesExecutionOrders()
         {
             OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today, 1);
