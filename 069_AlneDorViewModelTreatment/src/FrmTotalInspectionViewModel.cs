@@ -329,7 +329,7 @@ namespace AlneDor.ViewModel.Treatment
         {
             // The suggestions shown are only those in the clicked item class. The parameter must
             // convert to an int.
-            TjSuggestionList = UtilsLocCache.GetCache<TjSuggestion>(t => t.ClassId == Convert.ToInt32(parameter), true);
+            TjSuggestionList = UtilsLocCache.GetCache<TjSuggestion>(t => t.IsActive && t.ClassId == Convert.ToInt32(parameter), true);
         }
         #endregion
 
