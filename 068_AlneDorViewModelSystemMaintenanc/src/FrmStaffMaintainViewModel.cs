@@ -361,7 +361,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 {
                     try
                     {
-                        List<GblRole> GblRoleList = DBClientService.GetAllList<GblRole>();
+                        UtilsLocCache.GetCacheAll<GblRole>(false);
+                        List<GblRole> GblRoleList = LoadRoleList();
                         DispatcherHelper.CheckBeginInvokeOnUI<List<GblRole>>(
                             (roleList) =>
                             {
