@@ -159,21 +159,18 @@ namespace AlneDor.ViewModel.OuPatient
 
             EventAggregatorInstance.Subscribe<int>(this, "FrmNewTreatment-MzRegID", mzRegID =>
             {
-                if (CurrentPatient != null)
+                // The patient is reloaded when there is none or the registration id differs, so
+                // repeating the same id has no effect.
+                if (CurrentPatient == null || CurrentPatient.ID != mzRegID)
                 {
-                    // The patient is reloaded only when the registration id differs, so repeating
-                    // the same id has no effect; with no current patient the event is ignored.
-                    if (CurrentPatient.ID != mzRegID)
-                    {
-                        CurrentPatient = Service.OuClinicDiagnosis.GetOuPatientQry(mzRegID);
-                        // Unlike the selection callback, this path does not refresh the
-                        // unsaved-change baseline, so the next IsAllInfoChange compares against
-                        // the earlier patient's snapshot.
-                        CurrentAdEmr = Service.OuClinicDiagnosis.LoadAllDocPatient(CurrentPatient.ID, CurrentPatient.PatId);
-                        GetUserRole();
-                        LoadPatientRecipe();
-                        GetAllLstRecord();
-                    }
+                    CurrentPatient = Service.OuClinicDiagnosis.GetOuPatientQry(mzRegID);
+                    // Unlike the selection callback, this path does not refresh the
+                    // unsaved-change baseline, so the next IsAllInfoChange compares against
+                    // the earlier patient's snapshot.
+                    CurrentAdEmr = Service.OuClinicDiagnosis.LoadAllDocPatient(CurrentPatient.ID, CurrentPatient.PatId);
+                    GetUserRole();
+                    LoadPatientRecipe();
+                    GetAllLstRecord();
                 }
             });
 
@@ -213,6 +210,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // With Flag 1 the callback is published so the patient list can invoke it directly
                 // with its current selection.
                 EventAggregatorInstance.Publish("CurrentPatient", "DicindexViewModel-最新当前病人", ac);
+                EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", usp => { if (CurrentPatient == null) ac(usp); });
 
                 EventAggregatorInstance.Subscribe<uspHisOuPatientQry, uspHisOuPatientQry>(this, "FrmChargeinfoViewModel-切换时提示信息", usp =>
                 {
