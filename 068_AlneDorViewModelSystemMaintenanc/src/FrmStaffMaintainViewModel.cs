@@ -952,7 +952,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             }
             else
             {
-                BsUserList = _bsUserList.ToList();
+                BsUserList = _bsUserList.FindAll(t => t.IsActive == IsActive);
             }
         }
 
