@@ -261,7 +261,7 @@ namespace AlneDor.ViewModel.AssistFunction
                     return;
                 }
                 lstUser = _lstAttendanceUser;
-                foreach (AFEmployeeWage wage in _lstAFEmployeeWage)
+                foreach (AFEmployeeWage wage in GetAFEmployeeWage(_yearMonth))
                 {
                     // Removes every employee who already has at least one record this month; what
                     // remains are the newly added staff.
@@ -272,8 +272,8 @@ namespace AlneDor.ViewModel.AssistFunction
                     FrmMessageRemind.Show("无新员工可添加！", "系统提示");
                     return;
                 }
-                // The list is replaced with only the new records, so the grid and the insert below
-                // cover just the new employees.
+                // The list is replaced with only the new records, so the insert below covers just the
+                // new employees; the grid then shows the whole month.
                 _lstAFEmployeeWage = new List<AFEmployeeWage>();
                 foreach (BsUser user in lstUser)
                 {
@@ -296,7 +296,8 @@ namespace AlneDor.ViewModel.AssistFunction
                 //添加新序列
                 DBClientService.Add<AFEmployeeWage>(_lstAFEmployeeWage, true);
                 //添加视图
-                SetWageDataTabel(_lstAFEmployeeWage);
+                DataTableWage.Rows.Clear();
+                SetWageDataTabel(GetAFEmployeeWage(_yearMonth));
 
                 SetControlStatus(ToolbarStatus.新增);
 
