@@ -294,6 +294,7 @@ namespace AlneDor.Services.WebServerInterface
                         }
                     }
                     if (pmTreatmentPlan.RecipeDtlList.FindAll(t => t.IsCharged == false).Count > 0) ouhos.IsCharge = false;
+                    if (pmTreatmentPlan.RecipeList.Exists(t => t.LsRepType == (int)EnumOuPatType.TeJin)) ouhos.IsTj = true;
                    
                     Update(ouhos);
                     
@@ -447,6 +448,8 @@ namespace AlneDor.Services.WebServerInterface
                     Save(pmTreatmentPlan.ExecuteList, false);
                     #endregion
                     Save(pmTreatmentPlan.TjRecordList, false);
+                    pmTreatmentPlan.TjSummaryList.Fill<TjSummary>("IsModify", true);
+                    Save(pmTreatmentPlan.TjSummaryList, false);
 
                     Save(addlistbsex, false);//医嘱执行插入
 

@@ -106,6 +106,25 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
+        public void ACheckUpPlanMarksTheVisitAsACheckUpAndKeepsItsDepartmentSummary()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+
+            ReturnValue result = diag.SaveTreatmentPlan(new PMTreatmentPlan
+            {
+                CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
+                ademr = new AdEmr(),
+                RecipeList = new List<OuRecipe> { new OuRecipe { MzRegId = visit.ID, LsRepType = 3 } },
+                TjSummaryList = new List<TjSummary> { new TjSummary { MzRegId = visit.ID, PatID = visit.PatId, TjLocationID = 2 } }
+            });
+
+            Assert.True(result.ErrorCode == 0, result.ErrorMsg);
+            // 体检人员查询与客人详情按 IsTj 列出，总检读科室小结
+            Assert.True(Db.GetModelByID<OuHosInfo>(visit.ID).IsTj);
+            Assert.Single(Db.GetList<TjSummary>(t => t.MzRegId == visit.ID));
+        }
+
+        [Fact]
         public void ChargeQueuesTheWesternRecipeForTheClinicsPharmacy()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
