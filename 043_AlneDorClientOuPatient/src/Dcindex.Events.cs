@@ -1,4 +1,6 @@
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace AlneDor.Client.OuPatient
 {
@@ -21,6 +23,14 @@ namespace AlneDor.Client.OuPatient
         private void uControl_Unloaded(object sender, RoutedEventArgs e)
         {
             _viewmodel.UnloadedCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// 双击病人列表：选中的病人作为当前病人并传给各界面
+        /// </summary>
+        private void PatientList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            _viewmodel.TodayPatientListDoubleClickCommand.Execute((sender as ListBox).SelectedItem);
         }
     }
 }
