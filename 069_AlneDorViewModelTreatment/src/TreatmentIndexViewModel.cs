@@ -394,6 +394,7 @@ namespace AlneDor.ViewModel.Treatment
                 // The same patient goes out under several tokens, one per listening view; a view
                 // only refreshes if its token matches.
                 EventAggregatorInstance.Publish(CurrentPatient, "TreatmentSelectedPatient");
+                EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmChargeinfoViewModel-当前病人");
                 EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmElectRecordsViewModel-当前病人");
                 EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmWorkSheetViewModel-当前病人");
                 EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmTotalInspectionViewModel-当前病人");
