@@ -936,6 +936,7 @@ namespace AlneDor.ViewModel.OuPatient
                             {
                                 FrmMessageRemind.Show("取消预约成功！");
                                 SelectedDateChangedExecute();
+                                this.SearchBookingByTimeCommand.Execute(null);
                                 // After a hide, both the calendar and the recycle bin are
                                 // reloaded, since the booking moves from one to the other.
                                 LoadOutPreRegInfoExecute();
@@ -956,6 +957,7 @@ namespace AlneDor.ViewModel.OuPatient
                             {
                                 FrmMessageRemind.Show("作废成功！");
                                 SelectedDateChangedExecute();
+                                this.SearchBookingByTimeCommand.Execute(null);
                             }
                             else
                             {
