@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Threading;
 using AlneDor.MvvmFrame.Auxiliary;
 
 namespace AlneDor.Client.FrontDesk
@@ -40,6 +41,19 @@ namespace AlneDor.Client.FrontDesk
         private void cboRegion_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             _newRegViewModel.RegionIdSelectionChangedCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// 出生日期改变（含输入身份证号后带出的日期）：所选日期写回视图模型之后，由视图模型写入病人（与患者登记相同），
+        /// 保存时按病人的出生日期核对身份证号
+        /// </summary>
+        private void dtpBirthDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
+        {
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (_newRegViewModel.BirthDate != DateTime.MinValue)
+                    _newRegViewModel.BirthDateSelectionChangedCommand.Execute(null);
+            }), DispatcherPriority.Normal);
         }
     }
 }
