@@ -39,6 +39,7 @@ namespace AlneDor.Client.OuPatient
         {
             // Clearing first keeps at most one overlay panel in LayoutRootContent.
             this.LayoutRootContent.Children.Clear();
+            _viewModel.BtnAddNewWeekScheduleClickCommand.Execute(null);
             DoctorsScheduling fmDSC = new DoctorsScheduling(true);
             LayoutRootContent.Children.Add(fmDSC);
         }
