@@ -826,6 +826,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 {
                     ReturnValue tempReturnValue = SystemMaintenanceService.DeleteXdRpByID(CurrentBsXdRp.ID);
                     FrmMessageRemind.Show(tempReturnValue.ErrorMsg);
+                    if (tempReturnValue.ErrorCode == 0) UcComboMaintainLoadedExecute();
                 }
             }
             else if (OuRecipeDtlObservableCollection.Count > 0)
