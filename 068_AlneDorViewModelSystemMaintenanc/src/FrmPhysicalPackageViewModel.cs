@@ -331,6 +331,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 if (model.Code != "A")
                 {
                     LstDetailBsTjItem = new List<BsTjItem>();
+                    TotalAmount = 0;
                 }
             }
         }
@@ -452,6 +453,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 {
                     this.LstDetailBsTjItem.Remove(model);
                     LstDetailBsTjItem = LstDetailBsTjItem.DeepClone() as List<BsTjItem>;
+                    TotalAmount = this.LstDetailBsTjItem.Sum(t => t.ItemPrice);
                 }
             }
         }
