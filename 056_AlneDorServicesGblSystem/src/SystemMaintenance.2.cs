@@ -114,7 +114,7 @@ namespace AlneDor.Services.GblSystem
 
         #region 系统管理-发票管理
         /// <summary>
-        /// 保存发票登记：新行新增，已有的修改；发票类型为当前类型
+        /// 保存发票登记：新行新增，已有的修改；新行的发票类型为当前类型，已有的保留自己的类型
         /// </summary>
         public ReturnValue SaveInvoiceInfo(List<GblInvReg> saveGblInvRegList, int operID, string invType)
         {
@@ -123,7 +123,7 @@ namespace AlneDor.Services.GblSystem
             {
                 foreach (GblInvReg item in saveGblInvRegList)
                 {
-                    item.InvType = invType;
+                    if (string.IsNullOrEmpty(item.InvType)) item.InvType = invType;
                     item.OperId = operID;
                     item.OperTime = time;
                     item.IsModify = true;

@@ -67,7 +67,7 @@ namespace AlneDor.Tests.GblSystem
         }
 
         [Fact]
-        public void InvoiceRegistrationsAreAddedOrChangedUnderTheScreensInvoiceType()
+        public void NewInvoiceRegistrationsTakeTheScreensInvoiceTypeAndChangedOnesKeepTheirOwn()
         {
             int operId = NewUser();
             int existing = db.Add(new GblInvReg { Name = tag, StartInvoNo = "1", EndInvoNo = "100", InvType = "1" });
@@ -79,7 +79,8 @@ namespace AlneDor.Tests.GblSystem
             List<GblInvReg> rows = db.GetList<GblInvReg>(t => t.Name == tag).OrderBy(t => t.ID).ToList();
             Assert.Equal(0, rv.ErrorCode);
             Assert.Equal(new[] { "200", "300" }, rows.Select(t => t.EndInvoNo).ToArray());
-            Assert.All(rows, t => { Assert.Equal("2", t.InvType); Assert.Equal(operId, t.OperId); });
+            Assert.Equal(new[] { "1", "2" }, rows.Select(t => t.InvType).ToArray());
+            Assert.All(rows, t => Assert.Equal(operId, t.OperId));
         }
 
         [Fact]
