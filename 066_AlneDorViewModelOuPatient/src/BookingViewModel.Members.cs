@@ -372,7 +372,8 @@ namespace AlneDor.ViewModel.OuPatient
             _ouHosInfo.IsPreReg = true;
             _ouHosInfo.PRERegTime = RegTime;
             _ouHosInfo.TimeSpanId = Config.Common.Utils.GetTimeSpanID(RegTime);
-            _ouHosInfo.RegTime = DateTime.MinValue;
+            // 已到诊的挂号只在改到以后的日期时才变回未到的预约
+            if (RegTime.Date > serverTime.Date) _ouHosInfo.RegTime = DateTime.MinValue;
             _ouHosInfo.AdviserStatus = (int)AdviserStatus.Prebooking;
             _returnValue = Config.Business.OuPatientBusiness.SavePatAndHos(BsPatientInfo, _ouHosInfo, UserProfiles.HostName, UserProfiles.ClientComputerGuid);
             if (_returnValue.ErrorCode != 0)
