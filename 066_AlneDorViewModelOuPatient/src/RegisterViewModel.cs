@@ -919,6 +919,7 @@ namespace AlneDor.ViewModel.OuPatient
             else if (q.Count > 0 && q[0].RegTime != DateTime.MinValue)
             {
                 FrmMessageRemind.Show("该预约病人已挂号");
+                AddOuHosInfo();
                 return true;
             }
             return false;
