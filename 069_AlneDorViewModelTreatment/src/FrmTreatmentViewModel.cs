@@ -434,7 +434,7 @@ namespace AlneDor.ViewModel.Treatment
             CheckDtlIsSave(printType, NewTreatmentTabIndex.ToString().GetEnumItem<EnumTreatmentTabIndex>());
             // The record and prescriptions are rebuilt only when something changed or the save
             // flags require it. Otherwise the plan is sent with the data already in it.
-            if (this.InfoIsChange<AdEmr>(CurrentAdEmr, OldPAdemr) || _isUnsaved || !_isSave)
+            if (this.InfoIsChange<AdEmr>(CurrentAdEmr, OldPAdemr ?? _oldAdEmr) || _isUnsaved || !_isSave)
             {
                 SaveAdEmrAndRecipe();
             }
