@@ -585,8 +585,16 @@ namespace AlneDor.ViewModel.Treatment
         /// </summary>
         protected virtual void LoadedExecute(object parameter)
         {
+            // 同一界面卸载后再次显示时重新订阅（卸载时已全部退订）
+            if (_unloaded)
+            {
+                _unloaded = false;
+                InitSubscribe();
+            }
             Init();
         }
+
+        private bool _unloaded;
 
         /// <summary>
         /// On unload, the patient lock is released only if this user holds it.
@@ -594,6 +602,7 @@ namespace AlneDor.ViewModel.Treatment
         protected virtual void UnLoadedExecute(object parameter)
         {
             Cleanup();
+            _unloaded = true;
             UnLockPatient();
         }
 
