@@ -21,7 +21,8 @@ namespace AlneDor.Client.Treatment
         }
 
         /// <summary>
-        /// The OK and back buttons both use this handler, so OK only closes the control.
+        /// The OK and back buttons both use this handler to close the control; OK also adds the
+        /// chosen rows through the view model's command.
         /// </summary>
         private void BtnBack_Click(object sender, RoutedEventArgs e)
         {

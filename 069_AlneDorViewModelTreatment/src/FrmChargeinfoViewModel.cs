@@ -250,7 +250,7 @@ namespace AlneDor.ViewModel.Treatment
         /// <summary>
         /// 收费组合点击确定按钮
         /// </summary>
-        public ICommand SelectGroupOKCommand { private get; set; }
+        public ICommand SelectGroupOKCommand { get; set; }
         #endregion
         public readonly int INT_ONE = 1;
         public readonly int INT_0 = 0;
