@@ -343,7 +343,7 @@ namespace AlneDor.ViewModel.Treatment
                 CurrentAdEmr.OperTime = DateTime.Now;
             }
             CurrentAdEmr.PatID = CurrentPatient.PatId;
-            CurrentAdEmr.AllErgy = CurrentPatient.Sensitive;
+            CurrentPatient.Sensitive = CurrentAdEmr.AllErgy;
             CurrentAdEmr.OtherHistory = CurrentPatient.PersonHistory;
         }
 
