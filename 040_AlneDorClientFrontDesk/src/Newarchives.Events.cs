@@ -44,6 +44,14 @@ namespace AlneDor.Client.FrontDesk
         }
 
         /// <summary>
+        /// 重置：视图模型按所给的照片与摄像头新建空病人（不带参数时只清空病史）
+        /// </summary>
+        private void btnReset_Click(object sender, RoutedEventArgs e)
+        {
+            _newRegViewModel.CancelCommand.Execute(new object[] { imgPhoto, ctrlCamera });
+        }
+
+        /// <summary>
         /// 出生日期改变（含输入身份证号后带出的日期）：所选日期写回视图模型之后，由视图模型写入病人（与患者登记相同），
         /// 保存时按病人的出生日期核对身份证号
         /// </summary>

@@ -23,6 +23,14 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
+        /// 重置：视图模型新建空病人（不带参数时只清空病史）；本界面没有照片，照片与摄像头位置用不显示的空控件
+        /// </summary>
+        private void btnReset_Click(object sender, RoutedEventArgs e)
+        {
+            _viewmodel.CancelCommand.Execute(new object[] { new Image(), new UserControl() });
+        }
+
+        /// <summary>
         /// 出生日期失去焦点：先由视图模型按所选日期算出年龄并写入病人（空病人的最小日期不算），再按年龄切换婴儿显示
         /// </summary>
         private void dpkBirthdate_LostFocusJoin(object sender, RoutedEventArgs e)
