@@ -31,6 +31,8 @@ namespace AlneDor.Client.HuRmSystem
         /// </summary>
         private void gridAlarm_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
+            // 只有库存下限的修改要写回；勾选“选择”不重新查询，否则所选行被复原
+            if (e.Column.Header.ToString() != "库存下限") return;
             Dispatcher.BeginInvoke(new Action(() => frmOutStockViewModel.CellEditCommand.Execute(new EventInformation<EventArgs> { Sender = gridAlarm, EventArgs = e })));
         }
     }
