@@ -217,6 +217,16 @@ namespace AlneDor.MvvmFrame.Auxiliary
         public ICommand CancelAuditCommand { get; protected set; }
 
         /// <summary>
+        /// 上一单
+        /// </summary>
+        public ICommand PreviousCommand { get; protected set; }
+
+        /// <summary>
+        /// 下一单
+        /// </summary>
+        public ICommand NextCommand { get; protected set; }
+
+        /// <summary>
         /// 初始化工具栏命令：新增前置新增状态，修改前先判断能否修改并置修改状态
         /// </summary>
         protected virtual void InitCommand()
@@ -243,6 +253,8 @@ namespace AlneDor.MvvmFrame.Auxiliary
             ExportCommand = new ViewModelCommand(parameter => Export(parameter));
             AuditCommand = new ViewModelCommand(parameter => Audit());
             CancelAuditCommand = new ViewModelCommand(parameter => CancelAudit());
+            PreviousCommand = new ViewModelCommand(parameter => Previous());
+            NextCommand = new ViewModelCommand(parameter => Next());
         }
 
         /// <summary>
