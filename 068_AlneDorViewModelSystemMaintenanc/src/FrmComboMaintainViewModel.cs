@@ -653,6 +653,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             {
                 OuRecipeDtl OuRecipeDtlValue = param as OuRecipeDtl;
                 OuRecipeDtlObservableCollection.Remove(OuRecipeDtlValue);
+                Collect();
             }
         }
         /// <summary>
@@ -667,6 +668,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 return;
             }
             OuRecipeDtlObservableCollection.Clear();
+            Collect();
         }
 
 
