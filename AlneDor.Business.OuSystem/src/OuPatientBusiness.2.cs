@@ -154,7 +154,7 @@ namespace AlneDor.Business.OuSystem
         #region 用户
 
         /// <summary>
-        /// 保存员工，记修改人与时间；可登录诊所（LocationIDs，"3|7"）存为员工的诊所（BsUserLocation，登录按它列诊所）
+        /// 保存员工，记修改人与时间；已有员工保留库里的密码（界面不改密码，由重置密码、修改密码改）；可登录诊所（LocationIDs，"3|7"）存为员工的诊所（BsUserLocation，登录按它列诊所）
         /// </summary>
         public ReturnValue SaveUser(BsUser bsUser, int operID)
         {
@@ -171,6 +171,7 @@ namespace AlneDor.Business.OuSystem
                 }
                 else
                 {
+                    bsUser.Password = _db.GetModelByID<BsUser>(bsUser.ID).Password;
                     _db.Update(bsUser);
                 }
                 int userId = bsUser.ID;

@@ -60,13 +60,17 @@ namespace AlneDor.Tests.Maintenance
         }
 
         [Fact]
-        public void ResetPasswordSetsTheDefaultPassword()
+        public void ResetPasswordSetsTheDefaultPasswordAndALaterSaveOfTheStaffKeepsIt()
         {
             BsUser user = NewStaff();
             user.Password = Security.MD5_Encrypt("old");
             user.ID = DBClientService.Add(user);
 
             Assert.Equal(0, business.ResetPassWord(Security.MD5_Encrypt("1"), user.ID).ErrorCode);
+            Assert.Equal(Security.MD5_Encrypt("1"), DBClientService.GetModelByID<BsUser>(user.ID).Password);
+
+            // 账号管理仍持有打开时读到的员工，再保存不把旧密码写回
+            Assert.Equal(0, business.SaveUser(user, 1).ErrorCode);
             Assert.Equal(Security.MD5_Encrypt("1"), DBClientService.GetModelByID<BsUser>(user.ID).Password);
         }
     }
