@@ -537,12 +537,17 @@ namespace AlneDor.Services.WebServerInterface
                         if (patientInfo.DoctorId == 0) patientInfo.DoctorId = pmPatient.UserID;
 
                         //修复修改患者页面修改建档号程序报错的问题
-                        string postCardNo = GetModelByID<BsPatient>(patientInfo.ID).CardNo; 
+                        BsPatient stored = GetModelByID<BsPatient>(patientInfo.ID);
+                        string postCardNo = stored.CardNo; 
                         if (patientInfo.CardNo != postCardNo)
                         {
                             patientInfo.CardNo = postCardNo;
                         }
-                        Update(patientInfo);
+                        // 网页只传以下字段，病人档案的其余字段（住址、医保号、既往史、绑定、建档时间等）保留库里的
+                        stored.Name = patientInfo.Name; stored.Sex = patientInfo.Sex; stored.Age = patientInfo.Age; stored.AgeString = patientInfo.AgeString;
+                        stored.BirthDate = patientInfo.BirthDate; stored.IdCardNo = patientInfo.IdCardNo; stored.Mobile = patientInfo.Mobile; stored.Phone = patientInfo.Phone;
+                        stored.PyCode = patientInfo.PyCode; stored.WbCode = patientInfo.WbCode; stored.ModiOperId = patientInfo.ModiOperId; stored.ModiTime = sysDate;
+                        Update(stored);
                     }
                    
 

@@ -73,15 +73,17 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
-        public void RegisteringAKnownPatientAgainIsAReturnVisitAndThePatientHasPinyinCodes()
+        public void RegisteringAKnownPatientAgainIsAReturnVisitAndKeepsHisFileWithPinyinCodes()
         {
             var patient = new PMAddPatient { Name = "张三", Sex = "M", Age = 30, Mobile = ClinicServiceTests.NewPhone(), Locationid = 1, UserID = 1 };
             patient.ID = ((PMTransmit)diag.SavePatAndHos(patient).Returns).PatID;
+            Db.Update<BsPatient>(new { AddressHome = "前台填的住址" }, t => t.ID == patient.ID);
 
             PMTransmit again = (PMTransmit)diag.SavePatAndHos(patient).Returns;
 
             Assert.True(Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).IsReturnVisit);
             Assert.Equal("zs", Db.GetModelByID<BsPatient>(again.PatID).PyCode);
+            Assert.Equal("前台填的住址", Db.GetModelByID<BsPatient>(again.PatID).AddressHome);
         }
 
         [Fact]
