@@ -343,8 +343,9 @@ namespace AlneDor.ViewModel.OuPatient
             }
             BsPatientInfo.ModiOperId = UserProfiles.UserID;
 
-            Ouhosinfo.IsLL = UspOuRecipeDtlList.Where(t => t.LsRepType == (int)RepType.慢病处方).Count() > 0;
-            Ouhosinfo.IsTj = UspOuRecipeDtlList.Where(t => t.LsRepType == (int)RepType.体检指引).Count() > 0;
+            // 重新调阅的挂号不列出已存的明细，已有的标记不因此清掉
+            Ouhosinfo.IsLL = Ouhosinfo.IsLL || UspOuRecipeDtlList.Where(t => t.LsRepType == (int)RepType.慢病处方).Count() > 0;
+            Ouhosinfo.IsTj = Ouhosinfo.IsTj || UspOuRecipeDtlList.Where(t => t.LsRepType == (int)RepType.体检指引).Count() > 0;
 
             #endregion
 
