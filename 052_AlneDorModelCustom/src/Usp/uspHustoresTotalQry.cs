@@ -23,5 +23,15 @@ namespace AlneDor.Model.Custom
         /// 物品名称
         /// </summary>
         public string ItemName { get; set; }
+
+        /// <summary>
+        /// 规格
+        /// </summary>
+        public string Spec { get; set; }
+
+        /// <summary>
+        /// 单位
+        /// </summary>
+        public string UnitName { get; set; }
     }
 }
