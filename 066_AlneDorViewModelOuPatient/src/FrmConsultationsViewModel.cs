@@ -301,7 +301,7 @@ namespace AlneDor.ViewModel.OuPatient
             try
             {
                 //检查是否有编辑权限
-                if (!IsCanAccessThisModule("诊疗业务", "会诊建议", "编辑"))
+                if (!IsCanAccessThisModule("门诊就诊", "会诊建议", "编辑"))
                 {
                     AlneDor.Toolkit.MessageBox.Show("你没有编辑权限,请与系统管理员联系！", "系统提示");
                     return;
