@@ -183,6 +183,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// <param name="parameter"></param>
         private void WeeklySaveExecute(object parameter)
         {
+            // 保存只在新增后或打开自己的周报时可用（ButtonEnabled.Save，界面的按钮不随它变）
+            if (!this.ButtonEnabled.Save) return;
             // Server time is used for every stored timestamp, so reports saved from different
             // clients line up on one clock.
             DateTime sTime = DBClientService.GetServerTime();
