@@ -259,13 +259,10 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 if (iNewId > 0)
                 {
                     TjSuggestion modelSuggestionNew = DBClientService.GetModelByID<TjSuggestion>(iNewId);
-                    // Each list gets the new entry and is then replaced by a deep clone so its
-                    // setter raises a change notification. As a result, the three lists no longer
-                    // share instances with each other. Reassigning LstTjSuggestion also reselects
-                    // its first item, so the selection moves off the entry just saved.
-                    LstTjSuggestion.Add(modelSuggestionNew); LstTjSuggestion = LstTjSuggestion.DeepClone() as List<TjSuggestion>;
-                    LstTmpTjSuggestion.Add(modelSuggestionNew); LstTmpTjSuggestion = LstTmpTjSuggestion.DeepClone() as List<TjSuggestion>;
-                    LstCopyTjSuggestion.Add(modelSuggestionNew); LstCopyTjSuggestion = LstCopyTjSuggestion.DeepClone() as List<TjSuggestion>;
+                    // The new entry goes into the full list and the filter rebuilds the other two from
+                    // it, so the three lists keep sharing row instances. Reassigning LstTjSuggestion
+                    // also reselects its first item, so the selection moves off the entry just saved.
+                    LstTmpTjSuggestion.Add(modelSuggestionNew); FilterExecute();
                 }
                 FrmMessageRemind.Show("新增成功!");
             }

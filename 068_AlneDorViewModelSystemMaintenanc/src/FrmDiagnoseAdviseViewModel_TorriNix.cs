@@ -491,16 +491,11 @@ namespace AlneDor.ViewModel.SystemMaintenance
                     // Reloads the saved row by the ID carried on the saved object, so the lists
                     // get the stored values rather than the edited instance.
                     TjSuggestion TmpTjSuggestion = DBClientService.GetModelByID<TjSuggestion>(_tjSuggestion.ID);
-                    // A new entry is added to all three lists; an existing one is already in them.
-                    LstTjSuggestion.Add(TmpTjSuggestion);
-                    // Each list is replaced with a deep copy after adding, so the new list
-                    // reference raises change notification and the three lists no longer share row
-                    // instances.
-                    LstTjSuggestion = Extension.DeepClone(LstTjSuggestion) as List<TjSuggestion>;
+                    // A new entry is added to the full list and the other two are rebuilt from it by
+                    // the filter, so the three lists keep sharing row instances (an edit saved on
+                    // one row is the row every list shows).
                     LstTmpTjSuggestion.Add(TmpTjSuggestion);
-                    LstTmpTjSuggestion = Extension.DeepClone(LstTmpTjSuggestion) as List<TjSuggestion>;
-                    LstCopyTjSuggestion.Add(TmpTjSuggestion);
-                    LstCopyTjSuggestion = Extension.DeepClone(LstCopyTjSuggestion) as List<TjSuggestion>;
+                    FilterExecute();
                     FrmMessageRemind.Show("新增成功!");
                 }
                 else
