@@ -175,6 +175,7 @@ namespace AlneDor.ViewModel.Treatment
                 TimeBegin = starttime,
                 TimeEnd = endtime,
                 DoctorId = UserProfiles.DoctorID,
+                TimeSpanId = Utils.GetTimeSpanID(startTime),
                 PatTypeId = bsPatient.PatTypeId
             };
 
