@@ -71,6 +71,7 @@ namespace AlneDor.Services.HuRmSystem
             // holding just these fields.
             var query = from bsitem in DataRepository.GetQueryable<BsItem>()
                         where bsitem.IsActive==true && bsitem.IsOnlyForSys == true
+                            && (locationId == 0 || bsitem.LocationId == 0 || bsitem.LocationId == locationId)
                         select new BsItem
                         {
                             ID = bsitem.ID,
