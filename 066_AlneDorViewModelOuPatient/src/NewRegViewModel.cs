@@ -1365,15 +1365,15 @@ namespace AlneDor.ViewModel.OuPatient
             // clash with itself. New records have no ID yet, so a row with the same name is
             // treated as the same person instead. Two different people with the same name and
             // phone are therefore not reported.
-            if (this._currentPatientID != 0)
+            if (BsPatientInfo.ID != 0)
             {
-                if (patList.FindAll(t => t.Mobile == BsPatientInfo.Mobile && t.ID != _currentPatientID && t.IsActive).Count != 0)
+                if (patList.FindAll(t => t.Mobile == BsPatientInfo.Mobile && t.ID != BsPatientInfo.ID && t.IsActive).Count != 0)
                 {
                     FrmMessageRemind.Show("手机号码已存在！");
                     flag = false;
                 }
 
-                if (patList.FindAll(t => !string.IsNullOrWhiteSpace(t.IdCardNo) && t.IdCardNo == BsPatientInfo.IdCardNo && t.ID != _currentPatientID && t.IsActive).Count != 0)
+                if (patList.FindAll(t => !string.IsNullOrWhiteSpace(t.IdCardNo) && t.IdCardNo == BsPatientInfo.IdCardNo && t.ID != BsPatientInfo.ID && t.IsActive).Count != 0)
                 {
                     FrmMessageRemind.Show("身份证已存在！");
                     flag = false;
