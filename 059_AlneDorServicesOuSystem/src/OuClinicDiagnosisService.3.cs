@@ -195,7 +195,7 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 理疗明细查询：处方时间在条件时段内（未给时段时不限），按姓名、电话、项目、医生与完成情况
+        /// 理疗明细查询：未作废、未放入回收站的就诊中，处方时间在条件时段内（未给时段时不限），按姓名、电话、项目、医生与完成情况
         /// （SelectedAttachType 为 1 时只要已完成的，为 0 时只要未完成的，其他不限）
         /// </summary>
         public List<UspOuRecipeDtl> SearchLLOuRecipeDtl(PMPatientQuery pMPQ)
@@ -206,7 +206,8 @@ namespace AlneDor.Services.OuSystem
             DateTime end = pMPQ.EndTime.Date.AddDays(1);
             int doctorId = pMPQ.DoctorId;
             string itemName = (pMPQ.ItemName ?? "").Trim();
-            List<UspOuRecipeDtl> list = QueryUspOuRecipeDtl(r => r.LsRepType == ll && (!hasTime || (r.RecipeTime >= start && r.RecipeTime < end))
+            var live = DataRepository.GetQueryable<OuHosInfo>().Where(h => h.IsCancel == 0 && !h.IsHide);
+            List<UspOuRecipeDtl> list = QueryUspOuRecipeDtl(r => live.Any(h => h.ID == r.MzRegId) && r.LsRepType == ll && (!hasTime || (r.RecipeTime >= start && r.RecipeTime < end))
                 && (doctorId == 0 || r.DoctorId == doctorId),
                 d => itemName == "" || d.ItemName.Contains(itemName));
             if (pMPQ.SelectedAttachType == 1)

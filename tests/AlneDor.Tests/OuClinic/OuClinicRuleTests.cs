@@ -35,6 +35,19 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void WorkloadQueryLeavesOutThePhysiotherapyOfAVoidedVisit()
+        {
+            OuRecipe recipe = OuCharge.OuChargeData.NewRecipe(s.Visit, (int)EnumOuPatType.BCTreatment);
+            int line = OuCharge.OuChargeData.NewRecipeDtl(recipe, OuCharge.OuChargeData.NewItem(1, 30), 1);
+            var query = new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2 };
+            Assert.Contains(clinic.SearchLLOuRecipeDtl(query), t => t.ID == line);
+
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.Visit.ID);
+
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(query), t => t.ID == line);
+        }
+
+        [Fact]
         public void PatientsWithHiddenIllnessAreLeftOutWithoutThePermission()
         {
             BsPatient hidden = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("隐私"), IsActive = true, IsHideIllness = true });
