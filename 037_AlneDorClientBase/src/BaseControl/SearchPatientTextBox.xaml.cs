@@ -472,6 +472,8 @@ namespace AlneDor.Client.Base.BaseControl
 
         private void Hyperlink_OnClick(object sender, RoutedEventArgs e)
         {
+            // The clicked name's row becomes the selection: clicking a link does not select its row.
+            lvBsPatients.SelectedItem = ((FrameworkContentElement)sender).DataContext;
             if (lvBsPatients.SelectedItem == null)
                 return;
             // Only one record window may be open, whether it is a top-level window or hosted as
