@@ -25,9 +25,9 @@ SELECT s.n, 1, s.o FROM (
   SELECT '次', 2
 ) s WHERE NOT EXISTS (SELECT 1 FROM BsUnit u WHERE u.Name = s.n);
 
--- 一种西药、一个治疗项目（全部诊所可用）
+-- 一种西药、一个治疗项目（诊所 1 的项目：项目框与库房按登录诊所取项目）
 INSERT INTO BsItem (Code, Name, PyCode, WbCode, Spec, FeeMzId, LsRpType, PriceDiag, UnitDiag, UnitDiagId, Totality, Dosage, LocationId, IsActive, OrderBy, ModiOperId, ModiTime)
-SELECT s.c, s.n, s.py, '', s.spec, s.fee, s.rp, s.price, s.unit, (SELECT MIN(u.ID) FROM BsUnit u WHERE u.Name = s.unit), 1, 1, 0, 1, s.o, 1, NOW() FROM (
+SELECT s.c, s.n, s.py, '', s.spec, s.fee, s.rp, s.price, s.unit, (SELECT MIN(u.ID) FROM BsUnit u WHERE u.Name = s.unit), 1, 1, 1, 1, s.o, 1, NOW() FROM (
   SELECT 'XY0001' AS c, '阿莫西林胶囊' AS n, 'AMXLJN' AS py, '0.25g×24粒' AS spec, 5521 AS fee, 1 AS rp, 18.5 AS price, '盒' AS unit, 1 AS o UNION ALL
   SELECT 'ZL0001', '针灸', 'ZJ', '', 21, 0, 50, '次', 2
 ) s WHERE NOT EXISTS (SELECT 1 FROM BsItem b WHERE b.Code = s.c);
