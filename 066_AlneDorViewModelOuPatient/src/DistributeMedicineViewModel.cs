@@ -509,9 +509,10 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     try
                     {
-                        List<UspDistributeMedicine> TempZ = Service.OuPatient.GetMedicineDetailsByRecipeIdlist(info.MzRegId);
+                        // 只取这张单据所收的药品
+                        List<UspDistributeMedicine> TempZ = Service.OuPatient.GetMedicineDetailsByRecipeIdlist(info.MzRegId, info.InvoId);
 
-                        List<UspOuRecipeDtl> TempX = Service.OuPatient.GetByRecipeId(info.MzRegId);
+                        List<UspOuRecipeDtl> TempX = Service.OuPatient.GetByRecipeId(info.MzRegId).FindAll(t => t.INVONO == info.InvoNo);
                         DispatcherHelper.CheckBeginInvokeOnUI((z, x) =>
                         {
                             MedicineDtllist = z;
@@ -741,8 +742,8 @@ namespace AlneDor.ViewModel.OuPatient
                     // Reprint uses its own *Print properties and runs on the UI thread, so the
                     // detail panel's CurrentPatient and lists keep what GetDetails loaded.
                     CurrentPatientPrint = Service.OuClinicDiagnosis.GetOuPatientQry(info.MzRegId);
-                    MedicineDtllistPrint = Service.OuPatient.GetMedicineDetailsByRecipeIdlist(info.MzRegId);
-                    RecipeDtlListPrint = Service.OuPatient.GetByRecipeId(info.MzRegId);
+                    MedicineDtllistPrint = Service.OuPatient.GetMedicineDetailsByRecipeIdlist(info.MzRegId, info.InvoId);
+                    RecipeDtlListPrint = Service.OuPatient.GetByRecipeId(info.MzRegId).FindAll(t => t.INVONO == info.InvoNo);
                     if (CurrentPatientPrint != null)
                     {
                         // Nothing is printed, and no message is shown, if either list comes back
