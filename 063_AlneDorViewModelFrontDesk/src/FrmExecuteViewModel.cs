@@ -236,20 +236,17 @@ namespace AlneDor.ViewModel.FrontDesk
                             uspOuExecuteQryObservableCollection.Where(t => t.GroupNum == GroupNo).FirstOrDefault().IsPrint = true;
                         }
                     }
-
-                    // The property is assigned from the worker thread; the replaced collection is
-                    // bound as a whole rather than updated item by item.
-                    UspOuExecuteQryObservableCollection = uspOuExecuteQryObservableCollection;
                 }
                 catch (Exception ex)
                 {
-                    // After an error only the local copy is reset; the bound collection is left as
-                    // it was.
                     uspOuExecuteQryObservableCollection = new ObservableCollection<UspOuExecuteQry>();
                     FrmShowError.Show(ex);
                 }
                 finally
                 {
+                    // The property is assigned from the worker thread, also when the visit has no
+                    // rows or an error occurred, so the grid never keeps the previous patient's rows.
+                    UspOuExecuteQryObservableCollection = uspOuExecuteQryObservableCollection;
                     //关闭忙碌指示器
                     BusyIndicatorPair = new KeyValuePair<bool, string>(false, string.Empty);
                 }
