@@ -347,7 +347,9 @@ namespace AlneDor.ViewModel.OuPatient
                         CurrentAdEmr.MzRegId = CurrentPatient.ID;
                         DBClientService.Add<AdEmr>(CurrentAdEmr);
                     }
-
+                    // Reloads the records, so a slot whose row was just deleted starts anew and is
+                    // added again when it is next filled.
+                    GetCurrentAdEmr();
 
                     // The success message also shows when no records changed, because the AdEmr is
                     // always written.
