@@ -26,6 +26,8 @@ namespace AlneDor.Client.Treatment
         /// </summary>
         private void BtnBack_Click(object sender, RoutedEventArgs e)
         {
+            // The picker is closed, so the charge screen's reload after 保存 runs again.
+            ViewModelManager.Instance.FrmChargeinfoViewModel.IsOpenGroupSelect = false;
 
             if (this.Parent is Panel)
             {

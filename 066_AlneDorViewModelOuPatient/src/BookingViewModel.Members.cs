@@ -374,7 +374,7 @@ namespace AlneDor.ViewModel.OuPatient
             _ouHosInfo.TimeSpanId = Config.Common.Utils.GetTimeSpanID(RegTime);
             // 已到诊的挂号只在改到以后的日期时才变回未到的预约
             if (RegTime.Date > serverTime.Date) _ouHosInfo.RegTime = DateTime.MinValue;
-            _ouHosInfo.AdviserStatus = (int)AdviserStatus.Prebooking;
+            if (_ouHosInfo.RegTime == DateTime.MinValue) _ouHosInfo.AdviserStatus = (int)AdviserStatus.Prebooking;
             _returnValue = Config.Business.OuPatientBusiness.SavePatAndHos(BsPatientInfo, _ouHosInfo, UserProfiles.HostName, UserProfiles.ClientComputerGuid);
             if (_returnValue.ErrorCode != 0)
             {

@@ -242,8 +242,8 @@ namespace AlneDor.ViewModel.OuPatient
                 eMR.LocationId = UserProfiles.LocationID;
                 eMR.IsAuth = false;
                 int eMrID = DBClientService.Add<InEMR>(eMR);
-                // Keeping the new id means the next save updates this record instead of inserting
-                // a second copy.
+                // The new id ties the editor to the stored report (保存 is off until it is opened
+                // again by its author).
                 emrID = eMrID;
                 this.ButtonEnabled.Add = true;
                 this.ButtonEnabled.Save = false;

@@ -211,6 +211,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // with its current selection.
                 EventAggregatorInstance.Publish("CurrentPatient", "DicindexViewModel-最新当前病人", ac);
                 EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", usp => { if (CurrentPatient == null) ac(usp); });
+                EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(this, "TreatmentSelectedPatient", ac);
 
                 EventAggregatorInstance.Subscribe<uspHisOuPatientQry, uspHisOuPatientQry>(this, "FrmChargeinfoViewModel-切换时提示信息", usp =>
                 {

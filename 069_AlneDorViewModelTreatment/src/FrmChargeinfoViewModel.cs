@@ -548,7 +548,7 @@ namespace AlneDor.ViewModel.Treatment
             // CurrentPatient is read here without a null check. The load step removes the control
             // when no patient is selected. The charged state is read from the stored visit, since
             // the patient copy is kept for the session and the visit may have been charged since.
-            if (AlneDor.Config.Service.OuClinicDiagnosis.GetOuPatientQry(CurrentPatient.ID).IsCharge)
+            if (AlneDor.Config.Service.DBClientService.GetModelByID<AlneDor.Model.OuHosInfo>(CurrentPatient.ID).IsCharge)
             {
                 AlneDor.Client.Base.FrmMessageRemind.Show("该病人已经结账不可以修改收费信息！", "系统提示");
                 return;
