@@ -130,7 +130,6 @@ namespace AlneDor.ViewModel.Treatment
                 SetCalBirthday();
                 #region 修改病历时
                 CurrentPatient = CurrentPatient.DeepClone() as uspHisOuPatientQry;
-                GetTreatmentPlanInfo();
                 CurrentAdEmr = OuClinicDiagnosis.LoadAllDocPatient(CurrentPatient.ID, CurrentPatient.PatId,true);
                 // This snapshot is the baseline that InfoIsChange compares against to detect
                 // unsaved record edits.
