@@ -465,7 +465,10 @@ namespace AlneDor.ViewModel.Treatment
              "GetTreatmentSelectedPatient",
              (hisOuPatient) =>
              {
-                 RefreshCurrentPatient(hisOuPatient);
+                 // Asked again when the screen is shown again: the same visit is not reloaded, so
+                 // unsaved edits stay.
+                 if (CurrentPatient == null || hisOuPatient == null || CurrentPatient.ID != hisOuPatient.ID)
+                     RefreshCurrentPatient(hisOuPatient);
              });
 
             EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(this, "TreatmentSelectedPatient",
