@@ -183,7 +183,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// <param name="eventInfo"></param>
         private void DataGrid_KeyDown(EventInformation<RoutedEventArgs> eventInfo)
         {
-            // In query mode nothing is added; the prompt only shows once an item's batches have
+            // In view (查看) mode nothing is added; the prompt only shows once an item's batches have
             // been loaded, so an idle grid stays silent.
             if (FormStatus == ToolbarStatus.查看)
             {

@@ -831,8 +831,6 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 BsPatientInfo = CurrentPetientModel;
                 this.Arrangement();
-                // The ID is stored so that SaveCheck treats the record as existing and compares
-                // duplicates by ID. Other load paths do not set it.
                 _currentPatientID = temp;
                 this.SetSex();
                 this.SetResidents();

@@ -373,6 +373,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 // cells are edited.
                 if (!SaveGblInvRegList.Contains(SelectedGblInvReg))
                 {
+                    // A new range takes the type shown when it is entered
+                    if (string.IsNullOrEmpty(SelectedGblInvReg.InvType)) SelectedGblInvReg.InvType = InvType;
                     SaveGblInvRegList.Add(SelectedGblInvReg);
                 }
             }
@@ -440,7 +442,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             if (parameter != null)
             {
                 // Filters before storing the new type. Queued edits stay in the save list across a
-                // type switch and are saved under whatever type is current at save time.
+                // type switch and keep the type they were entered under.
                 string invType = parameter.ToString();
                 GetLstGblInvReg(invType);
                 InvType = invType;
