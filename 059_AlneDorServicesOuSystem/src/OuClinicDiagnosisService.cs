@@ -197,6 +197,10 @@ namespace AlneDor.Services.OuSystem
                         listOuRecipeDtl.ForEach(t => t.RecipeId = recipeid);
                         this.Save(listOuRecipeDtl);
                         keep.ForEach(i => this.Update<OuRecipeDtl>(new { Totality = i.Amount, DiscDiag = i.DiscDiag }, t => t.ID == i.RecipeDtlId));
+                        // A kept treatment-fee (type 1) line gets one execution order per unit, as the plan save gives it.
+                        foreach (var i in keep.Where(k => this.GetModelByID<OuRecipeDtl>(k.RecipeDtlId).LsRepType == (int)EnumOuPatType.MedicalFee))
+                            for (int n = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == i.RecipeDtlId).Count; n < (int)i.Amount; n++)
+                                this.Add(new BsExecutiveorder { IsExecutive = false, Ourecipedtlid = i.RecipeDtlId });
                         this.Update(info);
                     };
                 }

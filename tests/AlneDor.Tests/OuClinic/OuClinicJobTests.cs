@@ -209,9 +209,10 @@ namespace AlneDor.Tests.OuClinic
 
             Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
 
-            OuRecipeDtl pending = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Single();
-            Assert.Equal(dtl.RecipeDtlId, pending.RecipeDtlId);
-            Assert.Equal(2, pending.Totality);
+            // 治疗费明细按数量各有一条待执行的医嘱
+            List<OuRecipeDtl> pending = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true);
+            Assert.Equal(2, pending.Count);
+            Assert.All(pending, t => { Assert.Equal(dtl.RecipeDtlId, t.RecipeDtlId); Assert.Equal(2, t.Totality); });
         }
 
         [Fact]
