@@ -347,6 +347,12 @@ namespace AlneDor.ViewModel.FrontDesk
         /// <param name="parameter">视图</param>
         private void UserControlLoadedExecute(object parameter)
         {
+            // 同一界面卸载后再次显示时重新订阅（卸载时已全部退订）
+            if (_unloaded)
+            {
+                _unloaded = false;
+                SubscribeInit();
+            }
             // Without a current patient the view removes itself from its parent panel and stops,
             // so no data is loaded.
             if (CurrentPatient == null && parameter is FrameworkElement)
@@ -373,7 +379,10 @@ namespace AlneDor.ViewModel.FrontDesk
             // once unloaded.
             RecipeExecuteDtl.Clear();
             Cleanup();
+            _unloaded = true;
         }
+
+        private bool _unloaded;
 
         /// <summary>
         /// 打印所有医嘱执行单
