@@ -603,6 +603,7 @@ namespace AlneDor.ViewModel.FrontDesk
                     EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmPatientAllInfoViewModel-当前病人");
                     EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmElereCordViewModel-当前病人");
                     EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmWorkSheetViewModel-当前病人");
+                    EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FileUploadingViewModel-刷新客人文件");
                   
 
                     //检查申请
