@@ -36,6 +36,8 @@ namespace AlneDor.Client.OuPatient
             vm.IsOpened = true;
             // The view model calls this to hide the unit-price column.
             vm.PriceVisibility = IsVisibility;
+            // The other 收费信息 screen shares the view model, so the screen shown takes the callbacks back.
+            IsVisibleChanged += (s, e) => { if (IsVisible) { vm.ShowGroupSelect = ShowGroupSelect; vm.PriceVisibility = IsVisibility; } };
         }
 
         #endregion

@@ -33,6 +33,8 @@ namespace AlneDor.Client.Treatment
             this.DataContext = vm;
             vm.ItemControlRefresh = new Action(BsItemControlRefresh);
             ubsItemId.IsFiltOnlyForSys = true;
+            // The other 收费信息 screen shares the view model, so the screen shown takes the callbacks back.
+            IsVisibleChanged += (s, e) => { if (IsVisible) { vm.ShowGroupSelect = ShowGroupSelect; vm.PriceVisibility = IsVisibility; } };
         }
         #endregion
 
