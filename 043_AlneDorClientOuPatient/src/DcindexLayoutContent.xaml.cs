@@ -297,10 +297,12 @@ namespace AlneDor.Client.OuPatient
 
         private void btnPatInfo_Click(object sender, RoutedEventArgs e)
         {
-            // An ID of 0 is accepted; only a missing patient or a negative ID is rejected.
-            if (_ViewModel.CurrentPatient != null && _ViewModel.CurrentPatient.ID >= 0)
+            // An ID of 0 is accepted; only a missing patient or a negative ID is rejected. Without a
+            // 门诊工作首页 patient, the patient picked in 门诊首页 is taken (as the other 门诊就诊 screens do).
+            var pat = _ViewModel.CurrentPatient ?? AlneDor.ViewModel.Treatment.ViewModelManager.Instance.FrmTreatmentIndexViewModel.CurrentPatient;
+            if (pat != null && pat.ID >= 0)
             {
-                FrmPatientAllInfo_2 frm = new FrmPatientAllInfo_2(_ViewModel.CurrentPatient);
+                FrmPatientAllInfo_2 frm = new FrmPatientAllInfo_2(pat);
                 // Modal: blocks until the details window is closed.
                 frm.ShowDialog();
             }
