@@ -111,7 +111,7 @@ namespace AlneDor.Client.Base.BaseForm
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-
+            vm.SaveClickCommand.Execute(null);
         }
 
         /// <summary>
