@@ -38,6 +38,8 @@ namespace AlneDor.Client.OuPatient
             // the same state.
             _dataContext = ViewModelManager.Instance.FrmAppointmentCalendarViewModel;
             this.DataContext = _dataContext;
+            // The other calendar screen shares the view model, so the screen shown again takes it back.
+            IsVisibleChanged += (s, e) => { if (IsVisible && IsLoaded) _dataContext.ControlLoadedCommand.Execute(this); };
         }
 
         private void btnBack_Click(object sender, RoutedEventArgs e)

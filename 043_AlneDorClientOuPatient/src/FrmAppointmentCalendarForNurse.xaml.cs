@@ -22,6 +22,8 @@ namespace AlneDor.Client.OuPatient
             InitializeComponent();
             _dataContext = ViewModelManager.Instance.FrmAppointmentCalendarViewModel;
             this.DataContext = _dataContext;
+            // The other calendar screen shares the view model, so the screen shown again takes it back.
+            IsVisibleChanged += (s, e) => { if (IsVisible && IsLoaded) _dataContext.ControlLoadedCommand.Execute(this); };
         }
 
         /// <summary>

@@ -721,7 +721,8 @@ namespace AlneDor.ViewModel.OuPatient
 
         private void ControlLoadedExecute(object parameter)
         {
-            if (parameter is FrameworkElement)
+            // The two calendar screens share this view model; only the one shown hosts the editor.
+            if (parameter is FrameworkElement && (parameter as FrameworkElement).IsVisible)
             {
                 _SelfFrameworkElement = parameter as FrameworkElement;
             }
