@@ -211,7 +211,14 @@ namespace AlneDor.ViewModel.OuPatient
                 // with its current selection.
                 EventAggregatorInstance.Publish("CurrentPatient", "DicindexViewModel-最新当前病人", ac);
                 EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", usp => { if (CurrentPatient == null) ac(usp); });
-                EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(this, "TreatmentSelectedPatient", ac);
+                // A later 门诊首页 pick also starts the worker that sets up the screen's commands, as
+                // the 门诊工作首页 switch below does.
+                EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(this, "TreatmentSelectedPatient", usp =>
+                {
+                    if (usp == null || (CurrentPatient != null && CurrentPatient.ID == usp.ID)) return;
+                    ac(usp);
+                    if (!bw.IsBusy) bw.RunWorkerAsync();
+                });
 
                 EventAggregatorInstance.Subscribe<uspHisOuPatientQry, uspHisOuPatientQry>(this, "FrmChargeinfoViewModel-切换时提示信息", usp =>
                 {
