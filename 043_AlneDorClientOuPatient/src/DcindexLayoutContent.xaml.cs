@@ -299,7 +299,9 @@ namespace AlneDor.Client.OuPatient
         {
             // An ID of 0 is accepted; only a missing patient or a negative ID is rejected. Without a
             // 门诊工作首页 patient, the patient picked in 门诊首页 is taken (as the other 门诊就诊 screens do).
-            var pat = _ViewModel.CurrentPatient ?? AlneDor.ViewModel.Treatment.ViewModelManager.Instance.FrmTreatmentIndexViewModel.CurrentPatient;
+            var pat = _ViewModel.CurrentPatient;
+            if (pat == null)
+                EventAggregator.Default.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", usp => pat = usp);
             if (pat != null && pat.ID >= 0)
             {
                 FrmPatientAllInfo_2 frm = new FrmPatientAllInfo_2(pat);
