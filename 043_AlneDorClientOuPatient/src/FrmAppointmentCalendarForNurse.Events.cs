@@ -21,7 +21,7 @@ namespace AlneDor.Client.OuPatient
         /// </summary>
         private void uControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            _dataContext.ControlUnloadedCommand.Execute(null);
+            _dataContext.ControlUnloadedCommand.Execute(this);
         }
     }
 }

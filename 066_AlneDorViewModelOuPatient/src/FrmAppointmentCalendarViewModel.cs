@@ -107,7 +107,9 @@ namespace AlneDor.ViewModel.OuPatient
             });
             ControlUnloadedCommand = new ViewModelCommand((parameter) =>
             {
-                ControlUnloadedExecute();
+                // Only the calendar screen that hosts the editor clears the shared state.
+                if (parameter == null || parameter == _SelfFrameworkElement)
+                    ControlUnloadedExecute();
             });
 
             ControlLoadedCommand = new ViewModelCommand((parameter) =>

@@ -384,9 +384,8 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 if (Flag == 1)
                     GetUserRole();
-                // RunWorkerAsync is called without an IsBusy check here, so a second load while
-                // the worker runs throws.
-                bw.RunWorkerAsync();
+                // A 门诊首页 pick may have started the worker already.
+                if (!bw.IsBusy) bw.RunWorkerAsync();
                 if (IsCanAccessThisModule(FuctionAccess.AccessInvoiceDtl, true))
                     DgInvoiceDtlIsReadOnly = false;
                 else

@@ -111,6 +111,8 @@ namespace AlneDor.Client.Base.BaseForm
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            // The row being edited is committed first, so its change is marked and saved.
+            DG_Table.CommitEdit(DataGridEditingUnit.Row, true);
             vm.SaveClickCommand.Execute(null);
         }
 

@@ -101,7 +101,7 @@ namespace AlneDor.Client.Base.BaseForm.ViewModel
             {
                 if (item.ID == 0)
                 {
-                    DBClientService.Add(item);
+                    item.ID = DBClientService.Add(item);
                 }
                 else if (item.IsModify)
                 {
