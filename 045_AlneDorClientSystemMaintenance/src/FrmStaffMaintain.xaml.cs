@@ -109,6 +109,7 @@ namespace AlneDor.Client.SystemMaintenance
                     // Login locations are stored as one pipe-joined string of IDs, e.g. IDs 3, 7
                     // and 12 become "3|7|12".
                     _FrmStaffMaintainViewModel.LocationIDs = string.Join("|", a.Select(p => p.ID));
+                    _FrmStaffMaintainViewModel.SelectedUser.LocationNames = string.Join("，", a.Select(p => p.Name));
                     // LocationIDs is not a BsUser property, so the user is cloned and reassigned
                     // only to force the form to rebind.
                     _FrmStaffMaintainViewModel.SelectedUser = (_FrmStaffMaintainViewModel.SelectedUser).DeepClone() as BsUser;
