@@ -215,9 +215,9 @@ namespace AlneDor.ViewModel.OuPatient
                 // the 门诊工作首页 switch below does.
                 EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(this, "TreatmentSelectedPatient", usp =>
                 {
-                    if (usp == null || (CurrentPatient != null && CurrentPatient.ID == usp.ID)) return;
+                    var before = CurrentPatient;
                     ac(usp);
-                    if (!bw.IsBusy) bw.RunWorkerAsync();
+                    if (CurrentPatient != null && CurrentPatient != before && !bw.IsBusy) bw.RunWorkerAsync();
                 });
 
                 EventAggregatorInstance.Subscribe<uspHisOuPatientQry, uspHisOuPatientQry>(this, "FrmChargeinfoViewModel-切换时提示信息", usp =>
