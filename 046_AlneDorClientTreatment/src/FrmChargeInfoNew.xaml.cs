@@ -29,7 +29,6 @@ namespace AlneDor.Client.Treatment
             // control; the delegates set below make it call back into this instance.
             vm = ViewModelManager.Instance.FrmChargeinfoViewModel as FrmChargeinfoViewModel;
             vm.ShowGroupSelect = ShowGroupSelect;
-            vm.PriceVisibility = IsVisibility;
             this.DataContext = vm;
             vm.ItemControlRefresh = new Action(BsItemControlRefresh);
             ubsItemId.IsFiltOnlyForSys = true;
