@@ -329,13 +329,8 @@ namespace AlneDor.ViewModel.Treatment
             //特殊逻辑:身份证位数为18位需与年龄、性别匹配
             if (PatientInfo.IdCardNo.Length == 18)
             {
-                // An 18-digit ID holds the birth year at positions 6-9, so the age check only
-                // compares years. Someone born later in the year fails the check until their
-                // birthday has passed, because Age is expected to equal the current year minus the
-                // birth year.
-                string birthYear = PatientInfo.IdCardNo.Substring(6, 4);
-
-                if (PatientInfo.Age != DateTime.Now.Year - int.Parse(birthYear))
+                // An 18-digit ID holds the birth date, and the age must be its completed years.
+                if (PatientInfo.Age != new CalBirthday(PatientInfo.IdCardNo.GetBirthdayByIdCard(), DBClientService.GetServerTime()).Age)
                 {
                     FrmMessageRemind.Show("身份证信息与年龄不符合！");
                     return false;
