@@ -134,11 +134,11 @@ namespace AlneDor.ViewModel.Treatment
                 // This snapshot is the baseline that InfoIsChange compares against to detect
                 // unsaved record edits.
                 OldPAdemr = CurrentAdEmr.DeepClone() as AdEmr;
-                if (CurrentPatient.Sex == EnumSex.男.ToString())
+                if (CurrentPatient.Sex == EnumSex.M.ToString())
                 {
                     PatientSexM = true; PatientSexF = false;
                 }
-                else if (CurrentPatient.Sex == EnumSex.女.ToString()) { PatientSexM = false; PatientSexF = true; }
+                else if (CurrentPatient.Sex == EnumSex.F.ToString()) { PatientSexM = false; PatientSexF = true; }
                 #endregion
                 // Exam item state is reset on every patient change so items from the previous
                 // patient cannot be saved under this one.
