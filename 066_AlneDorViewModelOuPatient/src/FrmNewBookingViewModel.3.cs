@@ -248,11 +248,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // module with this name, and the next line then throws.
                 var roleModule = LoginServices.GetRoleModule(int.Parse(UserProfiles.UserRoleIDs))
                     .FindAll(t => t.Name == "允许修改已收费挂号信息").FirstOrDefault();
-                if (roleModule.IsChecked)
-                {
-                    saveIsPermit = true;
-                }
-                else
+                if (!roleModule.IsChecked)
                 {
                     FrmMessageRemind.Show("此次挂号已就诊（或已收费），不允许更改为预约！");
                     saveIsPermit = false;
