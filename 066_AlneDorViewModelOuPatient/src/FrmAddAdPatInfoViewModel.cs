@@ -100,7 +100,7 @@ namespace AlneDor.ViewModel.OuPatient
 
         protected override bool CheckValidate()
         {
-            if (PatInfo != new HmAdPatInfo())
+            if (Utils.InfoIsChange(PatInfo, new HmAdPatInfo()))
             {
                 return true;
             }
