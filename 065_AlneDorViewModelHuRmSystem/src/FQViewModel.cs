@@ -263,7 +263,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 OperTime = ServerTime,
                 HouseId = this.HoueseID,
                 OperId = this.UserID,
-                RoomId = RoomID
+                RoomId = UserProfiles.LocationID
             };
             LstBillInfoQuery = new List<FQBillInfoQry>();
             BillQueryInfo = new FQBillInfoQry();

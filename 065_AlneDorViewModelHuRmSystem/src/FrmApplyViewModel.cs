@@ -250,7 +250,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 OperTime = ServerTime,
                 HouseId = HoueseID,
                 OperId = UserID,
-                RoomId = RoomID,
+                RoomId = UserProfiles.LocationID,
             };
 
             TBillQueryList = new List<FQBillInfoQry>();
