@@ -338,9 +338,15 @@ namespace AlneDor.ViewModel.HomeHealth.Base
                 // at the target.
                 OuHosInfo ouHosInfo = DBClientService.GetModelByID<OuHosInfo>(CurrentPatient.ID);
                 // Setting ID to 0 lets Add insert a new row instead of updating the original stay;
-                // RegTime is reset so the new stay starts now.
+                // RegTime is reset so the new stay starts now, at the chosen clinic, department and
+                // doctor, not yet diagnosed or charged.
                 ouHosInfo.ID = 0;
                 ouHosInfo.RegTime = DateTime.Now;
+                ouHosInfo.RegDept = SelelctLocation.ID;
+                ouHosInfo.DepartmentID = SelelctDepartment.ID;
+                ouHosInfo.DoctorId = SelelctDoctor.ID;
+                ouHosInfo.DiagnDept = 0;
+                ouHosInfo.IsCharge = false;
 
                 //新家庭病房病人添加
                 int num= DBClientService.Add<OuHosInfo>(ouHosInfo);
