@@ -81,10 +81,9 @@ namespace AlneDor.Client.AssistFunction
                 cboPayType.IsDropDownOpen = true;
             }
             TextBox textBox = sender as TextBox;
-            // A point key, or any key while an IME is composing, is swallowed and never inserted.
-            // The caret jumps just past the existing point: for "12.50" it lands at 3. With no
-            // point, IndexOf gives -1 and the caret goes to 0.
-            if (e.Key == Key.OemPeriod || e.Key == Key.Decimal || e.Key == Key.ImeProcessed)//小数点必输2位，
+            // A second point key, or any key while an IME is composing, is swallowed and never
+            // inserted. The caret jumps just past the existing point: for "12.50" it lands at 3.
+            if ((e.Key == Key.OemPeriod || e.Key == Key.Decimal) && textBox.Text.Contains(".") || e.Key == Key.ImeProcessed)//小数点必输2位，
             {
                 int indexpoint = textBox.Text.IndexOf('.');
                 textBox.CaretIndex = indexpoint + 1;
