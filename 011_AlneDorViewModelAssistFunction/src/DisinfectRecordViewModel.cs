@@ -192,7 +192,7 @@ namespace AlneDor.ViewModel.AssistFunction
             {
                 // Picking a row while a new entry is being added drops that entry and goes back to
                 // view mode.
-                if (FormStatus == ToolbarStatus.修改的新增)
+                if (FormStatus == ToolbarStatus.新增)
                 {
                     SetControlStatus(ToolbarStatus.查看);
                 }
