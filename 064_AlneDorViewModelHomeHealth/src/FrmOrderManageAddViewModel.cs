@@ -111,6 +111,10 @@ namespace AlneDor.ViewModel.HomeHealth
             // FirstOrDefault yields null when pat.Sex matches no EnumSex name, and reading .Desc on
             // that throws.
             CurrentOrderInfo.SexName = EumConvertor.Convert(typeof(EnumSex).FullName).FirstOrDefault(t => t.Code == pat.Sex).Desc;
+            // The order raises no change notice itself, so it is set again to show the new values.
+            var order = CurrentOrderInfo;
+            CurrentOrderInfo = null;
+            CurrentOrderInfo = order;
         }
 
         /// <summary>
