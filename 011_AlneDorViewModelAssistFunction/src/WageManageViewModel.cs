@@ -201,13 +201,10 @@ namespace AlneDor.ViewModel.AssistFunction
         protected override void AddNew()
         {
             //本月创建
-            if(_lstAFEmployeeWage == null)
-            {
-                // The month key is only recomputed when no list is loaded; otherwise the
-                // _yearMonth left by the last search is used.
-                _yearMonth = int.Parse(_wageSearchConditionInfo.AddYear.ToString() + _wageSearchConditionInfo.AddMonth);
-                _lstAFEmployeeWage = GetAFEmployeeWage(_yearMonth);
-            }
+            // The month key is recomputed from the year and month boxes on every 新增, as 考勤 does.
+            _yearMonth = int.Parse(_wageSearchConditionInfo.AddYear.ToString() + _wageSearchConditionInfo.AddMonth);
+            SetLabelWageMonthDisplay();
+            _lstAFEmployeeWage = GetAFEmployeeWage(_yearMonth);
             
             //本月已有初始化数据
             if (_lstAFEmployeeWage.Count != 0)
@@ -241,6 +238,7 @@ namespace AlneDor.ViewModel.AssistFunction
             //添加新序列
             DBClientService.Add<AFEmployeeWage>(_lstAFEmployeeWage, true);
             //添加视图
+            DataTableWage.Rows.Clear();
             SetWageDataTabel(_lstAFEmployeeWage);
 
             SetControlStatus(ToolbarStatus.新增);
