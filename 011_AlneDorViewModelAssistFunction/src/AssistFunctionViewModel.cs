@@ -7,6 +7,7 @@ using AlneDor.Client.Base.BaseForm;
 using AlneDor.Config;
 using AlneDor.Config.Business;
 using AlneDor.Config.Service;
+using AlneDor.Framework.Services;
 using AlneDor.IBusiness.HuRmSystem;
 using AlneDor.Model;
 using AlneDor.Model.EnumDefine;
@@ -128,6 +129,13 @@ namespace AlneDor.ViewModel.AssistFunction
                 QryInfo = _qryInfoTemp;
             }
             SetFocusOn();
+        }
+        /// <summary>
+        /// 修改：keeps a deep copy of the row, which 取消 restores.
+        /// </summary>
+        protected override void Modify()
+        {
+            _qryInfoTemp = QryInfo.DeepClone() as TQuery;
         }
         /// <summary>
         /// 新建
