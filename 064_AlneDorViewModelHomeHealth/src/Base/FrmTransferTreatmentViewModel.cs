@@ -412,7 +412,11 @@ namespace AlneDor.ViewModel.HomeHealth.Base
             {
 
                 CurrentPatient = currentPatient;
-
+                // The history follows the new patient, loaded as on Loaded.
+                if (CurrentPatient != null)
+                {
+                    UspReferralHistoryInquiryList = ServicesHomeHealth.GetpReferralHistory(CurrentPatient);
+                }
 
             });
         }
