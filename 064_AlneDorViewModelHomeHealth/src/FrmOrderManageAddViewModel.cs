@@ -108,9 +108,7 @@ namespace AlneDor.ViewModel.HomeHealth
                 return;
             }
             CurrentOrderInfo.Mobile = pat.MobileOrPhone;
-            // FirstOrDefault yields null when pat.Sex matches no EnumSex name, and reading .Desc on
-            // that throws.
-            CurrentOrderInfo.SexName = EumConvertor.Convert(typeof(EnumSex).FullName).FirstOrDefault(t => t.Code == pat.Sex).Desc;
+            CurrentOrderInfo.SexName = Common.GetSex(pat.Sex);
             // The order raises no change notice itself, so it is set again to show the new values.
             var order = CurrentOrderInfo;
             CurrentOrderInfo = null;
