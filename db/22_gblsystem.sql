@@ -39,10 +39,11 @@ END //
 CREATE OR REPLACE PROCEDURE uspPatCategory(IN BeginTime DATETIME, IN EndTime DATETIME, IN LocationId INT)
 BEGIN
     SELECT h.PatTypeId,
-           MAX(h.PatTypeName) AS PatTypeName,
+           MAX(t.Name) AS PatTypeName,
            COUNT(*) AS RegCount
       FROM OuHosInfo h
-     WHERE h.RegDept = LocationId AND h.IsCancel = 0
+      LEFT JOIN BsPatType t ON t.ID = h.PatTypeId
+     WHERE h.RegDept = LocationId AND h.IsCancel = 0 AND h.IsHide = 0
        AND h.RegTime >= DATE(BeginTime) AND h.RegTime < DATE(EndTime) + INTERVAL 1 DAY
      GROUP BY h.PatTypeId
      ORDER BY h.PatTypeId;
@@ -56,8 +57,8 @@ BEGIN
            SUM(CASE WHEN h.IsReturnVisit = 1 THEN 0 ELSE 1 END) AS NewCount,
            SUM(CASE WHEN h.IsReturnVisit = 1 THEN 1 ELSE 0 END) AS ReturnCount
       FROM OuHosInfo h
-      JOIN BsUser u ON u.ID = h.DoctorId
-     WHERE h.RegDept = LocationId AND h.IsCancel = 0
+      LEFT JOIN BsUser u ON u.ID = h.DoctorId
+     WHERE h.RegDept = LocationId AND h.IsCancel = 0 AND h.IsHide = 0
        AND h.RegTime >= DATE(BeginTime) AND h.RegTime < DATE(EndTime) + INTERVAL 1 DAY
      GROUP BY h.DoctorId, u.Name
      ORDER BY h.DoctorId;

@@ -29,9 +29,9 @@ namespace AlneDor.Tests.GblSystem
             return db.Add(new OuInvoice { LocationId = location == 0 ? locationId : location, InvoTime = time, IsCancel = isCancel, AmountPay = 10, FactGet = 10 });
         }
 
-        int NewRegistration(int doctorId, DateTime time, bool isReturnVisit = false, int isCancel = 0)
+        int NewRegistration(int doctorId, DateTime time, bool isReturnVisit = false, int isCancel = 0, bool isHide = false)
         {
-            return db.Add(new OuHosInfo { DoctorId = doctorId, RegDept = locationId, RegTime = time, IsReturnVisit = isReturnVisit, IsCancel = isCancel, PatTypeId = 1, PatTypeName = "普通" });
+            return db.Add(new OuHosInfo { DoctorId = doctorId, RegDept = locationId, RegTime = time, IsReturnVisit = isReturnVisit, IsCancel = isCancel, IsHide = isHide, PatTypeId = 1 });
         }
 
         int NewDoctor(string name)
@@ -65,11 +65,14 @@ namespace AlneDor.Tests.GblSystem
             NewRegistration(doctor, new DateTime(2032, 3, 3), true);
             NewRegistration(doctor, new DateTime(2032, 3, 4), true);
             NewRegistration(doctor, new DateTime(2032, 3, 4), true, 1);
+            NewRegistration(doctor, new DateTime(2032, 3, 4), true, 0, true);
+            NewRegistration(0, new DateTime(2032, 3, 5));
 
             List<ReceptionReport> rows = proxy.GetDataAnalysisInfoByProc<ReceptionReport>("uspCNewReturnPat", new DateTime(2032, 3, 1), new DateTime(2032, 3, 31), locationId);
-            DataRow counts = proxy.GetDataAnalysisInfoByProc("uspCNewReturnPat", new DateTime(2032, 3, 1), new DateTime(2032, 3, 31), locationId).Rows[0];
+            DataRow counts = proxy.GetDataAnalysisInfoByProc("uspCNewReturnPat", new DateTime(2032, 3, 1), new DateTime(2032, 3, 31), locationId).Rows[1];
 
-            ReceptionReport row = Assert.Single(rows);
+            Assert.Equal(new[] { 0, doctor }, rows.Select(r => r.DoctorId).ToArray());
+            ReceptionReport row = rows[1];
             Assert.Equal(doctor, row.DoctorId);
             Assert.Equal("医生" + tag, row.DoctorName);
             Assert.Equal(new[] { 1L, 2L }, new[] { Convert.ToInt64(counts["NewCount"]), Convert.ToInt64(counts["ReturnCount"]) });
@@ -82,13 +85,15 @@ namespace AlneDor.Tests.GblSystem
             NewInvoice(new DateTime(2032, 4, 1, 18, 0, 0));
             NewInvoice(new DateTime(2032, 4, 2));
             NewRegistration(NewDoctor("医生"), new DateTime(2032, 4, 1));
+            NewRegistration(0, new DateTime(2032, 4, 1), false, 0, true);
             var condition = new Hashtable { { "BeginTime", "2032-04-01" }, { "EndTime", "2032-04-02" }, { "LocationId", locationId } };
 
             DataTable summary = proxy.GetDataAnalysisInfoByProc("uspChargeSummary", condition);
             DataTable categories = proxy.GetDataAnalysisInfoByProc("uspPatCategory", condition);
 
             Assert.Equal(new[] { 2L, 1L }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["InvoiceCount"])).ToArray());
-            Assert.Equal(1L, Convert.ToInt64(Assert.Single(categories.Rows.Cast<DataRow>())["RegCount"]));
+            DataRow category = Assert.Single(categories.Rows.Cast<DataRow>());
+            Assert.Equal(new object[] { 1L, "自费病人" }, new[] { Convert.ToInt64(category["RegCount"]), category["PatTypeName"] });
         }
 
         [Fact]
