@@ -34,7 +34,8 @@ namespace AlneDor.Services.OuSystem
                          TimeSpanId = ouday.TimeSpanId,
                          RegTypeId = ouday.RegTypeId,
                          LocationId = ouday.LocationId,
-                         OuLocationId = ouday.LocationId
+                         OuLocationId = ouday.LocationId,
+                         IsCancel = ouday.IsStop
                      }).ToList().OrderByDescending( t=> t.ID).ThenBy(t => t.TimeSpanId).ToList();
 
             return listp;

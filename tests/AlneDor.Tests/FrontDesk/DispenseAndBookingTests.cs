@@ -80,6 +80,7 @@ namespace AlneDor.Tests.FrontDesk
             const int timeSpanId = 2;
             OuHosInfo booking = s.NewBooking(s.Patient, now.Date.AddHours(9), timeSpanId);
             OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId, RegTypeId = 1, IsActive = true, OperTime = now });
+            OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId + 1, RegTypeId = 1, IsActive = true, IsStop = true, OperTime = now });
 
             OuHosInfo found = business.GetPreOuHosInfoList(now.Date, s.Patient.CardNo).Single();
             Assert.Equal(booking.ID, found.ID);
@@ -87,7 +88,8 @@ namespace AlneDor.Tests.FrontDesk
 
             // 预约窗口取当天全部排班，再按时段与诊室选出医生
             List<uspOuDoctorQry> doctors = ouPatient.GetOuDoctorList(0, found.PRERegTime, 0);
-            Assert.Single(doctors.FindAll(t => t.TimeSpanId == timeSpanId && t.OuLocationId == found.RegDept && t.ID == found.DoctorId));
+            Assert.Single(doctors.FindAll(t => t.TimeSpanId == timeSpanId && t.OuLocationId == found.RegDept && t.ID == found.DoctorId && !t.IsCancel));
+            Assert.True(doctors.Single(t => t.TimeSpanId == timeSpanId + 1 && t.ID == s.Doctor.ID).IsCancel); // 停诊的班次由挂号界面滤去
 
             List<uspOuHosInfoEx> day = business.GetLstOuHosInfoEx(found.RegDept, found.DoctorId, found.PRERegTime.Date, found.PRERegTime.Date);
             Assert.Contains(day, t => t.MzRegID == booking.ID);
