@@ -546,7 +546,7 @@ namespace AlneDor.Services.HuRmSystem
             var query = from a in DataRepository.GetQueryable<RmAppDrug>()
                         join d in DataRepository.GetQueryable<RmAppDrugDtl>() on a.ID equals d.BillId
                         from g in DataRepository.GetQueryable<BsItemDrug>().Where(g => g.ItemId == d.ItemId).DefaultIfEmpty()
-                        where a.OperTime >= beginTime && a.OperTime < endTime.Date.AddDays(1)
+                        where a.OperTime >= beginTime.Date && a.OperTime < endTime.Date.AddDays(1)
                               && (operId == 0 || a.OperId == operId)
                               && (houseId == 0 || a.HouseId == houseId)
                               && (locationId == 0 || a.RoomId == locationId)
