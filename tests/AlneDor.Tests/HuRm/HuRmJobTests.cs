@@ -216,11 +216,11 @@ namespace AlneDor.Tests.HuRm
         [Fact]
         public void ApplyRecordListsTheRequisitionLinesOfTheHouse()
         {
-            int billId = HuRmScene.Add(new RmAppDrug { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now, BillNo = HuRmScene.OldBillNo() }).ID;
+            int billId = HuRmScene.Add(new RmAppDrug { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Today, BillNo = HuRmScene.OldBillNo() }).ID;
             HuRmScene.Add(new RmAppDrugDtl { BillId = billId, ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 4, RetailPrice = 3 });
             HuRmScene.Add(new BsItemDrug { ItemId = s.Item.ID, StockPriceKc = 2 });
 
-            uspApplyRecord row = query.GetApplyRecord(DateTime.Today.AddDays(-1), DateTime.Today, 0, s.House.ID, 0, 0).Single();
+            uspApplyRecord row = query.GetApplyRecord(DateTime.Now, DateTime.Today, 0, s.House.ID, 0, 0).Single();
 
             Assert.Equal(4, row.ApplyNum);
             Assert.Equal(2, row.BuyInPrice);
