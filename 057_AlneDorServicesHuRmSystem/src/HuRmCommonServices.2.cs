@@ -44,10 +44,11 @@ namespace AlneDor.Services.HuRmSystem
         }
 
         /// <summary>
-        /// 有库存上下限设置的启用物品，库存为库房中未结清批次数量之和
+        /// 有库存上下限设置的启用物品（库房所在诊所的与共用的），库存为库房中未结清批次数量之和
         /// </summary>
         private List<uspHuStoreUnderLineWarningQry> GetStoreUnderLine(int houseId)
         {
+            int locationId = DataRepository.GetQueryable<BsHouse>().Where(h => h.ID == houseId).Select(h => h.LocationID).FirstOrDefault();
             var stocks = (from s in DataRepository.GetQueryable<HuStores>()
                           where s.HouseId == houseId && s.IsBalance == false && s.StockNum > 0
                           group s by s.ItemId into g
@@ -55,7 +56,7 @@ namespace AlneDor.Services.HuRmSystem
             var items = (from g in DataRepository.GetQueryable<BsItemDrug>()
                          join i in DataRepository.GetQueryable<BsItem>() on g.ItemId equals i.ID
                          from u in DataRepository.GetQueryable<BsUnit>().Where(u => u.ID == i.UnitDiagId).DefaultIfEmpty()
-                         where i.IsActive == true
+                         where i.IsActive == true && (i.LocationId == 0 || i.LocationId == locationId)
                          orderby i.Name
                          select new { g.ItemId, g.UnderlineKc, g.UperlineKc, i.Name, i.Spec, i.Memo, i.GroupMainId, i.IsOnlyForSys, i.UnitDiagId, UnitName = u.Name }).ToList();
             return items.Select(t =>
