@@ -453,8 +453,9 @@ namespace AlneDor.ViewModel.FrontDesk
             // executive order done and, for items, the exam records as well.
             if (b == true && obj.LsRepType != (int)ELsRepType.ExeGiveMed)
             {
-                // The returned row is read for its ID below.
+                // The returned row (the detail marked completed) is saved, as 取消完成 saves it.
                 var bsExecutiveorder = UpdateBsExecutiveorder(obj);
+                DBClientService.Update(bsExecutiveorder);
                 //囤积的项目包括体检项目表的种单项
                 if (obj.LsRepType == (int)ELsRepType.ExeItem)
                 {
