@@ -798,16 +798,16 @@ namespace AlneDor.ViewModel.FrontDesk
         {
             //初始化
             this.UspOuInvoiceQryList = OuCharge.GetOuInvoiceList(pmDocumentQuery, Global.CanSeeIllness, IsObsolete, IsVerify, IsNoVerify);
-            // The totals split the rows by IsTally. Tally rows add AccountAmount to the unpaid
-            // sum, and other rows add AmountPay to the paid sum. For example, two paid rows of 100
-            // and 50 plus one tally row of 30 give paid 150, unpaid 30 and total 180.
+            // Tally rows add AccountAmount to the unpaid sum and the rest of AmountPay to the paid
+            // sum. For example, paid rows of 100 and 50 plus a tally row of 30 (10 of it in cash,
+            // 20 on account) give paid 160, unpaid 20 and total 180.
             double totalAmount = 0;//费用总计   
             double amountArrears = 0;//欠费总计
             double amountPay = 0;//已收款金额
             //计算已收费结总金额
             UspOuInvoiceQryList.ForEach(t =>
             {
-                if (!t.IsTally) { amountPay += t.AmountPay; }
+                amountPay += t.IsTally ? t.AmountPay - t.AccountAmount : t.AmountPay;
             });
             //计算欠费结算总金额
             UspOuInvoiceQryList.ForEach(t =>
