@@ -936,6 +936,10 @@ namespace AlneDor.ViewModel.SystemMaintenance
                         _backgroundThreadPtDo.RunWorkerAsync();
                     }
                 }
+                else
+                {
+                    GetPhoto(SelectedUser.PictureSource);
+                }
             }
         }
 
