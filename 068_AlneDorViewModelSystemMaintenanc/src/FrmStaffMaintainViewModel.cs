@@ -888,7 +888,6 @@ namespace AlneDor.ViewModel.SystemMaintenance
             {
                 return;
             }
-            SetSex();
             LocationIDs = string.Empty;
 
             Photo = null;
@@ -896,6 +895,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
 
             DepartmentList = BsDepartmentList;
             SelectedUser = _dataGrid.SelectedItem as BsUser;
+            SetSex();
 
             if (UserProfiles.UserID == 9)
 
