@@ -1,8 +1,10 @@
 using System;
+using AlneDor.Client.Base;
 using AlneDor.Config;
 using AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
+using AlneDor.Model.Parameter;
 using AlneDor.MvvmFrame.Auxiliary;
 
 namespace AlneDor.ViewModel.SystemMaintenance
@@ -61,6 +63,23 @@ namespace AlneDor.ViewModel.SystemMaintenance
         {
             get { return _phoneValidation; }
             set { SetProperty(ref _phoneValidation, value); }
+        }
+
+        /// <summary>
+        /// 保存当前院区：电话、邮箱须通过校验
+        /// </summary>
+        protected override bool Save()
+        {
+            if (CurrentHospital == null || !PhoneValidation || !EmailValidation)
+                return false;
+            ReturnValue result = AlneDor.Config.Service.SystemMaintenance.SaveCurrentHospital(CurrentHospital);
+            if (result.ErrorCode != 0)
+            {
+                FrmMessageRemind.Show("保存失败！" + result.ErrorMsg);
+                return false;
+            }
+            FrmMessageRemind.Show("保存成功！");
+            return true;
         }
 
         /// <summary>

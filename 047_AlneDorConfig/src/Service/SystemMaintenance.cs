@@ -142,6 +142,11 @@ namespace AlneDor.Config.Service
             return Proxy.SaveBsTjPackage(LstDetailBsTjItem, TjPackage);
         }
 
+        public static ReturnValue SaveCurrentHospital(uspBsHospitalQry CurrentHospital)
+        {
+            return Proxy.SaveCurrentHospital(CurrentHospital);
+        }
+
         public static ReturnValue SaveInvoiceInfo(List<GblInvReg> saveGblInvRegList, int operID, string invType)
         {
             return Proxy.SaveInvoiceInfo(saveGblInvRegList, operID, invType);
