@@ -41,7 +41,11 @@ namespace AlneDor.Client.SystemMaintenance
             if(_FrmStaffMaintainViewModel.SelectedUser==null) return;
             // Only a new record (ID 0) copies the mobile into the third-party code; existing staff
             // keep theirs.
-            if(_FrmStaffMaintainViewModel.SelectedUser.ID==0)txtThirdUserCode.Text = txtMobile.Text;
+            if(_FrmStaffMaintainViewModel.SelectedUser.ID==0)
+            {
+                txtThirdUserCode.Text = txtMobile.Text;
+                _FrmStaffMaintainViewModel.SelectedUser.ThirdUserCode = txtMobile.Text;
+            }
         }
 
         private void cobRole_SelectionChanged(object sender, SelectionChangedEventArgs e)
