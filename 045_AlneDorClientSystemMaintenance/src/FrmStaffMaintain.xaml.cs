@@ -52,7 +52,8 @@ namespace AlneDor.Client.SystemMaintenance
         {
            // Matches any role whose name contains "医生"; choosing another role never unticks the
            // doctor box.
-           if(cobRole.Text.Contains("医生"))
+           GblRole role = cobRole.SelectedItem as GblRole;
+           if(role != null && role.Name.Contains("医生"))
             {
                 cbkDoctor.IsChecked = true;
             }
