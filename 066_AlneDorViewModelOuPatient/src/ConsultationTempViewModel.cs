@@ -325,14 +325,9 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private void Refresh()
         {
-            // Only a non-empty result replaces the list and selection, so when the table is empty
-            // the previous list and current template stay on screen.
             List<TmpOuConsultation> lstAll = DBClientService.GetAllList<TmpOuConsultation>();
-            if (lstAll.Count > 0)
-            {
-                LstTmpOuConsultation = lstAll.OrderBy(t => t.OrderBy).ToList();
-                CurrentTmpOuConsultation = LstTmpOuConsultation.FirstOrDefault();
-            }
+            LstTmpOuConsultation = lstAll.OrderBy(t => t.OrderBy).ToList();
+            CurrentTmpOuConsultation = LstTmpOuConsultation.FirstOrDefault();
         }
         #endregion
     }
