@@ -243,7 +243,8 @@ namespace AlneDor.ViewModel.Presenter
             hosInfo.IsCancel = 0;
             hosInfo.PRERegTime = PreRegTime;
             hosInfo.TimeSpanId = Config.Common.Utils.GetTimeSpanID(PreRegTime);
-            hosInfo.RegTime = DateTime.MinValue;
+            // 已到诊的挂号只在改到以后的日期时才变回未到的预约
+            if (PreRegTime.Date > serverTime.Date) hosInfo.RegTime = DateTime.MinValue;
             hosInfo.TimeBegin = PreRegTime.ToString("HH:mm");
             hosInfo.TimeEnd = PreRegTime.AddMinutes(PreRegMinutes).ToString("HH:mm");
             hosInfo.Comments = Comments;
