@@ -140,7 +140,7 @@ namespace AlneDor.ViewModel.Presenter
             }
             WarningDrugs = LoginServices.GetHuStoreExpireDateWarning(houseId);
             OtherWarningDrugs = HuRmCommon.GetuspHuStoreUnderLineWarning(houseId);
-            LstBirthdayPatients = DBClientService.GetList<BsPatient>("IsActive and BirthDate.Month == @0 and BirthDate.Day == @1", today.Month, today.Day);
+            LstBirthdayPatients = DBClientService.GetList<BsPatient>("IsActive and !IsHide and LocationId == @2 and BirthDate.Month == @0 and BirthDate.Day == @1", today.Month, today.Day, UserProfiles.LocationID);
             string userCode = string.IsNullOrWhiteSpace(UserProfiles.ThirdUserCode) ? UserProfiles.UserCode : UserProfiles.ThirdUserCode.Trim();
             try
             {
