@@ -1106,7 +1106,7 @@ namespace AlneDor.ViewModel.HuRmSystem
 
             IsCancel = false;
             // A return value of 1 counts as success. The grid is reloaded whatever the result.
-            int frmAudit = HuRmStoreCheck.HuAccountInventory(HuInventoriesDeatilList, HuCheck, HuCheck.OperId, HouseId);
+            int frmAudit = HuRmStoreCheck.HuAccountInventory(HuRmBillQuery.GetuspHuInventoriesDeatil(BillId).FindAll(t => t.IsOnlyForSys), HuCheck, HuCheck.OperId, HouseId);
 
             InitHuCheckGrid();
 
