@@ -288,7 +288,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             BsItemKeyDownEventCommand = new ViewModelCommand(parameter => { BsItemKeyDownEvent(parameter); });
             DrugNumChangedCommand = new RelayCommand<EventInformation<RoutedEventArgs>>(eventInfo => { DrugNumChanged(eventInfo); });
             SelectedCellsChangedCommand = new RelayCommand<EventInformation<RoutedEventArgs>>(eventInfo => { SelectedCellsChanged(eventInfo); });
-            CheckByPNoCommand = new ViewModelCommand(parameter => { SearchByBatch(); });
+            CheckByPNoCommand = new ViewModelCommand(parameter => { SearchAll(); });
             GotFocusCommand = new RelayCommand<EventInformation<RoutedEventArgs>>(parameter => { GotFocusExecute(parameter); });
             SelectLocationCommand = new ViewModelCommand(parameter => { SelectLocationExcute(); });
             GroupSelectChangedCommand = new ViewModelCommand(parameter => { SearchByCondition(); });
@@ -1029,7 +1029,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                         {
                             var Detail = TemporaryList[0].ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>();
                             Details.Add(Detail);
-                            Details.ForEach(m => m.IsModify = true);
+                            Details.ForEach(m => m.IsModify = TemporaryList[0].StcokNum == TemporaryList[0].StcokNumDeep);
                         }
                         else
                         {
