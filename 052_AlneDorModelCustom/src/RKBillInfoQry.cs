@@ -51,5 +51,10 @@ namespace AlneDor.Model.Custom
         /// 入批次号
         /// </summary>
         public string InBatchNo { get; set; }
+
+        /// <summary>
+        /// 批号
+        /// </summary>
+        public string PNo { get; set; }
     }
 }

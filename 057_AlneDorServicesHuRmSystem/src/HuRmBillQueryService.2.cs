@@ -36,6 +36,7 @@ namespace AlneDor.Services.HuRmSystem
                             LimitDate = d.LimitDate,
                             ManufactureryName = m.Name,
                             ManuId = d.ManuId,
+                            PNo = d.PNo,
                             ProduceDate = d.ProduceDate,
                             Spec = i.Spec,
                             TMonth = i.TermMonth,

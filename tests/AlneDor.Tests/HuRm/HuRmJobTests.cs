@@ -49,6 +49,7 @@ namespace AlneDor.Tests.HuRm
             HuStores batch = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID).Single();
             Assert.Equal(10, batch.StockNum);
             Assert.Equal(saved.BillNo + "01", batch.InBatchNo);
+            Assert.Equal("P01", batch.PNo);
             Assert.Equal(s.Company.ID, batch.CompId);
             HuStoreLog log = HuRmScene.Logs(saved.BillNo).Single();
             Assert.Equal(10, log.HappenNum);
