@@ -694,6 +694,12 @@ namespace AlneDor.ViewModel.HuRmSystem
         #region 命令方法元素验证
         protected override bool CheckValidate()
         {
+            if (HuStock != null && HuStock.CompId == 0)
+            {
+                FrmMessageRemind.Show("请选择供应商！", "系统提示");
+                SetCompanyFocus?.Invoke();
+                return false;
+            }
             foreach (var rkBillInfoQry in BillInfoQueryList)
             {
                 // A line is accepted if it has either a positive ItemId or a non-blank ItemCode.

@@ -189,6 +189,12 @@ namespace AlneDor.ViewModel.HuRmSystem
 
         protected override bool CheckValidate()
         {
+            if (BillMainInfo.CompId == 0)
+            {
+                FrmMessageRemind.Show("请选择供应商！", "系统提示");
+                SetCompanyFocusOn();
+                return false;
+            }
             foreach (var item in this.LstBillInfoQuery)
             {
                 // A row counts as empty only when it has neither an item id nor a code.
