@@ -602,7 +602,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             {
                 // The limit date is set only when the item has a shelf term. Otherwise the row
                 // keeps whatever default RKBillInfoQry gives it.
-                BillQueryInfo.LimitDate = this.ServerTime.AddYears(info.TermYear).AddMonths(info.TermMonth - 1).AddDays(-1).Date;
+                BillQueryInfo.LimitDate = this.ServerTime.AddYears(info.TermYear).AddMonths(info.TermMonth).AddDays(-1).Date;
             }
 
 
@@ -629,7 +629,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                         // This uses the same formula as LstBillInfoQueryAdd, so the limit date
                         // stays consistent when the produce date is edited. Items with no term are
                         // left untouched.
-                        info.LimitDate = info.ProduceDate.AddYears(info.TYear).AddMonths(info.TMonth - 1).AddDays(-1).Date;
+                        info.LimitDate = info.ProduceDate.AddYears(info.TYear).AddMonths(info.TMonth).AddDays(-1).Date;
                         if (LstBillInfoQuery.Count > 0)
                         {
                             // The edited row may be a separate instance from the one in the list.
