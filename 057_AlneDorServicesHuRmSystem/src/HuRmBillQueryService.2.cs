@@ -97,9 +97,10 @@ namespace AlneDor.Services.HuRmSystem
                         join i in DataRepository.GetQueryable<BsItem>() on d.ItemId equals i.ID
                         from s in DataRepository.GetQueryable<HuStores>().Where(s => s.ID == d.InBatchId).DefaultIfEmpty()
                         from u in DataRepository.GetQueryable<BsUnit>().Where(u => u.ID == d.UnitId).DefaultIfEmpty()
+                        from m in DataRepository.GetQueryable<BsManufacturer>().Where(m => m.ID == s.MANUID).DefaultIfEmpty()
                         where d.BillId == ID
                         orderby d.ID
-                        select new { d, i.Code, i.Name, i.Spec, s.InBatchNo, s.StockNum, UnitName = u.Name };
+                        select new { d, i.Code, i.Name, i.Spec, s.InBatchNo, s.PNo, s.StockNum, UnitName = u.Name, ManuName = m.Name };
             return query.ToList().Select(t => new THBillInfoQry
             {
                 ID = t.d.ID,
@@ -109,7 +110,9 @@ namespace AlneDor.Services.HuRmSystem
                 ItemCode = t.Code,
                 ItemId = t.d.ItemId,
                 ItemName = t.Name,
+                ManufactureryName = t.ManuName,
                 Memo = t.d.Memo,
+                PNo = t.PNo,
                 Spec = t.Spec,
                 UnitId = t.d.UnitId,
                 UnitName = t.UnitName,

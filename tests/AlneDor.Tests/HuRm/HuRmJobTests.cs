@@ -129,6 +129,7 @@ namespace AlneDor.Tests.HuRm
             List<THBillInfoQry> rows = query.GetTHBillInfoQry(billId);
             Assert.Equal("V01", rows.Single().VoucherNo);
             Assert.Equal(9, rows[0].StockNum);
+            Assert.Equal("P01", rows[0].PNo);
 
             int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuBack>(billId), emit.ConvertTo<THBillInfoQry, HuBackDtl>(rows), HuRmBillTypeCodeEnum.退库单, HuActTypeEnum.退库单, true, string.Empty, false);
 
