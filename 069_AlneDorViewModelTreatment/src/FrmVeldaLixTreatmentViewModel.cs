@@ -1700,9 +1700,9 @@ namespace AlneDor.ViewModel.Treatment
             // The drinking history is stored as a one-letter code from the radio buttons: J for
             // often, C for occasionally, N otherwise.
             CurrentAdEmr.Wine = GetWine();
-            // On save the cervix and uterus fields are written with ':' separators, while the
-            // property setters and SetPatientAdEmrInfo split these fields on ';'.
-            CurrentAdEmr.Cervical = string.Format("{0}:{1}:{2}",
+            // The cervix and uterus fields are written with the ';' separators that the property
+            // setters and SetPatientAdEmrInfo split them on.
+            CurrentAdEmr.Cervical = string.Format("{0};{1};{2}",
                 StrCervical1,
                 StrCervical2,
                 StrCervical3);
@@ -1711,7 +1711,7 @@ namespace AlneDor.ViewModel.Treatment
             // patient.
             CurrentPatient.Sensitive = CurrentAdEmr.AllErgy;
             CurrentAdEmr.OtherHistory = CurrentPatient.PersonHistory;
-            CurrentAdEmr.Uterus = string.Format("{0}:{1}:{2};{3}:",
+            CurrentAdEmr.Uterus = string.Format("{0};{1};{2};{3};",
                 StrUterus1,
                 TxtUterus,
                 StrUterus2,
