@@ -362,6 +362,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         protected override bool Audit()
         {
+            // 审核只在有审核权限者打开未审核的周报时可用（ButtonEnabled.Audit，界面的按钮不随它变）
+            if (!this.ButtonEnabled.Audit) return false;
             // Approval needs a stored report loaded. It records the approver and server time, then
             // refreshes the list so the new state shows.
             if (emrID > 0)
