@@ -100,7 +100,7 @@ namespace AlneDor.ViewModel.OuPatient
 
         protected override bool CheckValidate()
         {
-            if (Utils.InfoIsChange(PatInfo, new HmAdPatInfo()))
+            if (PatInfo != new HmAdPatInfo())
             {
                 return true;
             }
