@@ -205,10 +205,12 @@ namespace AlneDor.ViewModel.AssistFunction
             _yearMonth = int.Parse(_wageSearchConditionInfo.AddYear.ToString() + _wageSearchConditionInfo.AddMonth);
             SetLabelWageMonthDisplay();
             _lstAFEmployeeWage = GetAFEmployeeWage(_yearMonth);
+            DataTableWage.Rows.Clear();
             
             //本月已有初始化数据
             if (_lstAFEmployeeWage.Count != 0)
             {
+                SetWageDataTabel(_lstAFEmployeeWage);
                 AddNewEmployeeWage();
                 return;
             }            
@@ -238,7 +240,6 @@ namespace AlneDor.ViewModel.AssistFunction
             //添加新序列
             DBClientService.Add<AFEmployeeWage>(_lstAFEmployeeWage, true);
             //添加视图
-            DataTableWage.Rows.Clear();
             SetWageDataTabel(_lstAFEmployeeWage);
 
             SetControlStatus(ToolbarStatus.新增);
