@@ -327,13 +327,8 @@ namespace AlneDor.ViewModel.OuPatient
                     this.ButtonEnabled.Audit = true;
                     this.ButtonEnabled.Add = false;
                 }
-                // This runs after the authority branch and sets the final Audit state from the
-                // report's approval flag.
-                if (!uspWeekly.IsAuth)
-                {
-                    this.ButtonEnabled.Audit = true;
-                }
-                else
+                // An approved report cannot be approved again.
+                if (uspWeekly.IsAuth)
                 {
                     this.ButtonEnabled.Audit = false;
                 }
