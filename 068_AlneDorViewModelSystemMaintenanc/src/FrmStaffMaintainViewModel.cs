@@ -724,8 +724,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
 
             SearchCondion = string.Empty;// 查询条件
             IsActive = true; // 是否在职
-            _beginDate = DBClientService.GetServerTime().AddMonths(-1);// 开始日期
-            _enterlDate = DBClientService.GetServerTime();//结束日期
+            BeginDate = DBClientService.GetServerTime().AddMonths(-1);// 开始日期
+            EnterlDate = DBClientService.GetServerTime();//结束日期
 
             //数据过滤
             BsUserList = _bsUserList.FindAll(t => t.IsActive == IsActive);
