@@ -314,6 +314,8 @@ namespace AlneDor.ViewModel.OuPatient
                 DBClientService.DeleteModelByID<TmpOuConsultation>(CurrentTmpOuConsultation.ID);
                 Client.Base.FrmMessageRemind.Show("删除成功");
                 CanChange = false;
+                LstTmpOuConsultation = new List<TmpOuConsultation>();
+                CurrentTmpOuConsultation = null;
                 //这里需要重新加载
                 Refresh();
             }
@@ -325,9 +327,14 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private void Refresh()
         {
+            // Only a non-empty result replaces the list and selection, so when the table is empty
+            // the previous list and current template stay on screen.
             List<TmpOuConsultation> lstAll = DBClientService.GetAllList<TmpOuConsultation>();
-            LstTmpOuConsultation = lstAll.OrderBy(t => t.OrderBy).ToList();
-            CurrentTmpOuConsultation = LstTmpOuConsultation.FirstOrDefault();
+            if (lstAll.Count > 0)
+            {
+                LstTmpOuConsultation = lstAll.OrderBy(t => t.OrderBy).ToList();
+                CurrentTmpOuConsultation = LstTmpOuConsultation.FirstOrDefault();
+            }
         }
         #endregion
     }
