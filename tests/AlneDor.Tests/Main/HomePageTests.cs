@@ -17,15 +17,18 @@ namespace AlneDor.Tests.Main
         public void BirthdayReminderListsTheActivePatientsBornOnThisDay()
         {
             DateTime today = DBClientService.GetServerTime().Date;
-            BsPatient born = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("寿星"), IsActive = true, BirthDate = today.AddYears(-40), OperTime = today });
+            const int location = 7;
+            BsPatient born = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("寿星"), IsActive = true, BirthDate = today.AddYears(-40), OperTime = today, LocationId = location });
+            BsPatient binned = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("回收站"), IsActive = true, IsHide = true, BirthDate = today.AddYears(-30), OperTime = today, LocationId = location });
+            BsPatient elsewhere = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("别的诊所"), IsActive = true, BirthDate = today.AddYears(-30), OperTime = today, LocationId = location + 1 });
             BsPatient other = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("非寿星"), IsActive = true, BirthDate = today.AddYears(-40).AddDays(1), OperTime = today });
             BsPatient inactive = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("停用"), IsActive = false, BirthDate = today.AddYears(-20), OperTime = today });
 
-            List<BsPatient> list = DBClientService.GetList<BsPatient>("IsActive and BirthDate.Month == @0 and BirthDate.Day == @1", today.Month, today.Day);
+            List<BsPatient> list = DBClientService.GetList<BsPatient>("IsActive and !IsHide and LocationId == @2 and BirthDate.Month == @0 and BirthDate.Day == @1", today.Month, today.Day, location);
 
             Assert.Contains(list, t => t.ID == born.ID);
             Assert.DoesNotContain(list, t => t.ID == other.ID);
-            Assert.DoesNotContain(list, t => t.ID == inactive.ID);
+            Assert.DoesNotContain(list, t => t.ID == inactive.ID || t.ID == binned.ID || t.ID == elsewhere.ID);
         }
     }
 }
