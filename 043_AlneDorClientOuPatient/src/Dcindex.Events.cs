@@ -26,6 +26,22 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
+        /// 今日病人检索框：按拼音、五笔、卡号、姓名或手机筛选，清空时重新加载
+        /// </summary>
+        private void txtOuhos_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            _viewmodel.SearchRegisterPatientListCommand.Execute(txtOuhos.Text);
+        }
+
+        /// <summary>
+        /// 历史病人检索框：同上，筛选历史病人
+        /// </summary>
+        private void txtOuhos2_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            _viewmodel.SearchOldRegisterPatientListCommand.Execute(txtOuhos2.Text);
+        }
+
+        /// <summary>
         /// 双击病人列表：选中的病人作为当前病人并传给各界面
         /// </summary>
         private void PatientList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
