@@ -52,6 +52,14 @@ namespace AlneDor.Client.FrontDesk
         }
 
         /// <summary>
+        /// 上传照片：视图模型关掉摄像头、显示照片并让用户选图片文件
+        /// </summary>
+        private void btnUpLoadPhoto_Click(object sender, RoutedEventArgs e)
+        {
+            _newRegViewModel.UpLoadImageCommand.Execute(new object[] { imgPhoto, ctrlCamera });
+        }
+
+        /// <summary>
         /// 出生日期改变（含输入身份证号后带出的日期）：所选日期写回视图模型之后，由视图模型写入病人（与患者登记相同），
         /// 保存时按病人的出生日期核对身份证号
         /// </summary>
