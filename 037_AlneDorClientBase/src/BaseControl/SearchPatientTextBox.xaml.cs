@@ -205,14 +205,12 @@ namespace AlneDor.Client.Base.BaseControl
                 return true;
             var filterStr = txtFilter.Text.Trim();
             var model = item as BsPatientCache;
-            // Rows with no IdCardNo always pass. Every other field is dereferenced, so each must
-            // be non-null.
-            if (model == null || model.IdCardNo==null)
+            if (model == null)
                 return true;
             return model.Name.IndexOf(filterStr, StringComparison.OrdinalIgnoreCase) >= 0
                    || model.CardNo.IndexOf(filterStr, StringComparison.OrdinalIgnoreCase) >= 0
-                   || model.IdCardNo.IndexOf(filterStr, StringComparison.OrdinalIgnoreCase) >= 0 
-                   || model.Mobile.IndexOf(filterStr, StringComparison.OrdinalIgnoreCase) >= 0
+                   || (model.IdCardNo ?? string.Empty).IndexOf(filterStr, StringComparison.OrdinalIgnoreCase) >= 0 
+                   || (model.Mobile ?? string.Empty).IndexOf(filterStr, StringComparison.OrdinalIgnoreCase) >= 0
                    || model.PyCode.IndexOf(filterStr, StringComparison.OrdinalIgnoreCase) >= 0
                    || model.WbCode.IndexOf(filterStr, StringComparison.OrdinalIgnoreCase) >= 0
                    || model.VipCardNo.IndexOf(filterStr, StringComparison.OrdinalIgnoreCase) >= 0
