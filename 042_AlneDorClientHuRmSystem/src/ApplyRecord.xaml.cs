@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
+using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.HuRmSystem;
 
 namespace AlneDor.Client.HuRmSystem
@@ -45,6 +46,7 @@ namespace AlneDor.Client.HuRmSystem
         private void ubsItemId_LostFocus(object sender, RoutedEventArgs e)
         {
             this.ubsItemId.TextChanged();
+            (DataContext as ApplyRecordViewModel).BsItemControlLostFocusCommand.Execute(new EventInformation<RoutedEventArgs> { Sender = ubsItemId, EventArgs = e });
         }
    
         private void ResetItemControl()

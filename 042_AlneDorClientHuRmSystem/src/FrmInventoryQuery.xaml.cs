@@ -70,6 +70,7 @@ namespace AlneDor.Client.HuRmSystem
         private void ItemId_LostFocus(object sender, RoutedEventArgs e)
         {
             ubsItemId.TextChanged();
+            frmInventoryQueryViewModel.BsItemControlLostFocusCommand.Execute(new EventInformation<RoutedEventArgs> { Sender = ubsItemId, EventArgs = e });
         }
 
     }

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using AlneDor.Client.Base.BaseControl;
+using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.HuRmSystem;
 
 namespace AlneDor.Client.HuRmSystem
@@ -68,6 +69,7 @@ namespace AlneDor.Client.HuRmSystem
             // Leaving the control calls TextChanged so the typed text is resolved to an item even
             // without a key press.
             this.ubsItemId.TextChanged();
+            (DataContext as FrmLogQueryViewModel).BsItemControlLostFocusCommand.Execute(new EventInformation<RoutedEventArgs> { Sender = ubsItemId, EventArgs = e });
         }
     }
 }

@@ -92,6 +92,7 @@ namespace AlneDor.Client.HuRmSystem
             // Applies the typed text to the item control when focus leaves, so a partly typed
             // entry is resolved before searching.
             ubsItemId.TextChanged();
+            frmOutStockViewModel.BsItemControlLostFocusCommand.Execute(new EventInformation<RoutedEventArgs> { Sender = ubsItemId, EventArgs = e });
         }
     }
 }

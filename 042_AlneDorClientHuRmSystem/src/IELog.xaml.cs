@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.HuRmSystem;
 
 namespace AlneDor.Client.HuRmSystem
@@ -60,6 +61,7 @@ namespace AlneDor.Client.HuRmSystem
         private void ubsItemId_LostFocus(object sender, RoutedEventArgs e)
         {
             ubsItemId.TextChanged();
+            (DataContext as HuStoreLogViewModel).BsItemControlLostFocusCommand.Execute(new EventInformation<RoutedEventArgs> { Sender = ubsItemId, EventArgs = e });
         }
 
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.HuRmSystem;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Client.Base;
@@ -79,6 +80,7 @@ namespace AlneDor.Client.HuRmSystem
         private void ubsItemId_LostFocus(object sender, RoutedEventArgs e)
         {
             ubsItemId.TextChanged();
+            huStockSearchViewModel.BsItemControlLostFocusCommand.Execute(new EventInformation<RoutedEventArgs> { Sender = ubsItemId, EventArgs = e });
         }
     }
 }
