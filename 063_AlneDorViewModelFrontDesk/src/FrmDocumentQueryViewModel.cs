@@ -692,6 +692,7 @@ namespace AlneDor.ViewModel.FrontDesk
             // The list stays sorted by name from the line above.
             bsUserList = bsUserList.Where(t => operIds.Contains(t.ID.ToString()) && t.IsRecipe && t.IsActive).ToList();//收费医生集合
             UserAddToOuDoctorList(newOuDoctorList, bsUserList);
+            newOuDoctorList.Insert(0, new uspOuDoctorQry() { ID = 0, Name = "---全部---" });
             
             // Clears the bound list before assigning the new one, so the doctor combo box rebinds
             // to the new source.
@@ -700,7 +701,7 @@ namespace AlneDor.ViewModel.FrontDesk
             if (UspOuDoctorQryList != null && UspOuDoctorQryList.Count > 0)
             {
                 // Selects the logged-in doctor by default if that doctor belongs to this campus.
-                // If not, the first doctor by name is selected.
+                // If not, the first entry (---全部---) is selected.
                 if (UspOuDoctorQryList.Find((t => t.ID == UserProfiles.DoctorID)) == null)//显示登陆医生
                 {
                     this.SearchDoctorId = UspOuDoctorQryList.FirstOrDefault().ID;
@@ -711,7 +712,6 @@ namespace AlneDor.ViewModel.FrontDesk
 
                 }
             }
-            newOuDoctorList.Insert(0, new uspOuDoctorQry() { ID = 0, Name = "---全部---" });
         }
 
         /// <summary>
