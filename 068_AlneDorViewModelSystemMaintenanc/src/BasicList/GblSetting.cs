@@ -144,7 +144,10 @@ namespace AlneDor.ViewModel.SystemMaintenance.BasicList
         #region Save()  保存
         public bool Save()
         {
-            foreach (AlneDor.Model.GblSetting item in this.AllList)
+            // The full list, so edits hidden by the search are saved too, plus rows added to the
+            // grid while it was searched.
+            List<Model.GblSetting> list = this.AllListTemp.Union(this.AllList).ToList();
+            foreach (AlneDor.Model.GblSetting item in list)
             {
                 // ID 0 marks a row not yet saved, so new rows get the editor and time even when
                 // they were never marked modified.
@@ -157,7 +160,7 @@ namespace AlneDor.ViewModel.SystemMaintenance.BasicList
                 }
             }
 
-            return DBClientService.Save(this.AllList, true);
+            return DBClientService.Save(list, true);
         }
         #endregion
 
