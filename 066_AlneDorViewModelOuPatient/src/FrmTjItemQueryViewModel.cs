@@ -146,6 +146,7 @@ namespace AlneDor.ViewModel.OuPatient
             SearchEndTime = DateTime.Now.Date;
             SearchTjItemCode = "";
             SearchTjGroupCode = "";
+            LstDetailBsTjItem = new ObservableCollection<BsTjItem>(_allBsTjItem.Where(t => !t.IsGroup).OrderBy(t => t.OrderBy));
         }
 
         /// <summary>
