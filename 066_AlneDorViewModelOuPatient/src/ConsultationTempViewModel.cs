@@ -190,10 +190,9 @@ namespace AlneDor.ViewModel.OuPatient
                 // than a filter.
                 if (condition.Trim() != string.Empty)
                 {
-                    // Filters the list already on screen, not the full table, so each new search
-                    // narrows the previous result; an empty or blank condition reloads everything
-                    // instead. A template whose TmpName is null would make Contains throw.
-                    lst = LstTmpOuConsultation.FindAll(t => t.TmpName.Contains(condition));
+                    // Filters the full table (read as Refresh reads it), so each search starts from
+                    // every stored template. A template whose TmpName is null would make Contains throw.
+                    lst = DBClientService.GetAllList<TmpOuConsultation>().OrderBy(t => t.OrderBy).ToList().FindAll(t => t.TmpName.Contains(condition));
                     LstTmpOuConsultation = lst;
                 }
                 else
