@@ -761,6 +761,7 @@ namespace AlneDor.ViewModel.Treatment
             ouRecipeDtl.GroupNum = groupNum;
             ouRecipeDtl.OldPriceDiag = bsItem.PriceDiag;
             ouRecipeDtl.VipPriceDiag = bsItem.VIPPrice;
+            ouRecipeDtl.DiscDiag = 100;
             ouRecipeDtl.SamlingType = bsItem.SamlingType;
             ouRecipeDtl.DrugTaboos = bsItem.DrugTaboos;
             ouRecipeDtl.DrugInstruction = bsItem.DrugInstruction;

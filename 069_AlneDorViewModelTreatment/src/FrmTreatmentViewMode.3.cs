@@ -151,6 +151,7 @@ namespace AlneDor.ViewModel.Treatment
             ouRecipeDtlInfo.GroupNum = groupNum;
             ouRecipeDtlInfo.OldPriceDiag = bsItem.PriceDiag;
             ouRecipeDtlInfo.VipPriceDiag = bsItem.VIPPrice;
+            ouRecipeDtlInfo.DiscDiag = 100;
             ouRecipeDtlInfo.SamlingType = bsItem.SamlingType;
             ouRecipeDtlInfo.DrugTaboos = bsItem.DrugTaboos;
             ouRecipeDtlInfo.DrugInstruction = bsItem.DrugInstruction;
