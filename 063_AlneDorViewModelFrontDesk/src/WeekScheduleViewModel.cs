@@ -493,6 +493,10 @@ namespace AlneDor.ViewModel.FrontDesk
                 {
                     BsDocRegTypeInfo.ID = Convert.ToInt32(result.Returns);
                     FrmMessageRemind.Show("保存成功！");
+                    if (!BackgroundThread.IsBusy)
+                    {
+                        BackgroundThread.RunWorkerAsync();
+                    }
                 }
                 // The method returns true whenever no exception occurs and validation passes,
                 // whatever ErrorCode the save returned.
