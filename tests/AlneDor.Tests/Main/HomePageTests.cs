@@ -21,8 +21,8 @@ namespace AlneDor.Tests.Main
             BsPatient born = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("寿星"), IsActive = true, BirthDate = today.AddYears(-40), OperTime = today, LocationId = location });
             BsPatient binned = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("回收站"), IsActive = true, IsHide = true, BirthDate = today.AddYears(-30), OperTime = today, LocationId = location });
             BsPatient elsewhere = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("别的诊所"), IsActive = true, BirthDate = today.AddYears(-30), OperTime = today, LocationId = location + 1 });
-            BsPatient other = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("非寿星"), IsActive = true, BirthDate = today.AddYears(-40).AddDays(1), OperTime = today });
-            BsPatient inactive = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("停用"), IsActive = false, BirthDate = today.AddYears(-20), OperTime = today });
+            BsPatient other = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("非寿星"), IsActive = true, BirthDate = today.AddYears(-40).AddDays(1), OperTime = today, LocationId = location });
+            BsPatient inactive = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("停用"), IsActive = false, BirthDate = today.AddYears(-20), OperTime = today, LocationId = location });
 
             List<BsPatient> list = DBClientService.GetList<BsPatient>("IsActive and !IsHide and LocationId == @2 and BirthDate.Month == @0 and BirthDate.Day == @1", today.Month, today.Day, location);
 
