@@ -582,6 +582,7 @@ namespace AlneDor.ViewModel.Treatment
                 ouRecipeDtl.AmountPay = t.Totality * t.PriceDiag;
                 ouRecipeDtl.Amount = t.Totality * t.PriceDiag;
                 ouRecipeDtl.AmountDiscount = t.Totality * t.PriceDiag;
+                ouRecipeDtl.DiscDiag = 100;
                 ouRecipeDtl.InputTime =Service.DBClientService.GetServerTime();
                 // UnitDiag stays unset when the unit ID is not in BsUnitList, but UnitDiagId is
                 // still copied.

@@ -57,6 +57,7 @@ namespace AlneDor.ViewModel.Treatment
             dtl.AmountPay = t.Dosage * t.PriceDiag;
             dtl.Amount = t.Dosage * t.PriceDiag;
             dtl.AmountDiscount = t.Dosage * t.PriceDiag;
+            dtl.DiscDiag = 100;
             // When no cook type key matches, FirstOrDefault yields a default pair and CookType
             // gets its default value.
             dtl.CookType = CookTypeList.FirstOrDefault(n => n.Key == t.CookType).Value;
