@@ -339,7 +339,7 @@ namespace AlneDor.ViewModel.HomeHealth.Base
                 OuHosInfo ouHosInfo = DBClientService.GetModelByID<OuHosInfo>(CurrentPatient.ID);
                 // Setting ID to 0 lets Add insert a new row instead of updating the original stay;
                 // RegTime is reset so the new stay starts now, at the chosen clinic, department and
-                // doctor, not yet diagnosed or charged.
+                // doctor, not yet called, diagnosed or charged.
                 ouHosInfo.ID = 0;
                 ouHosInfo.RegTime = DateTime.Now;
                 ouHosInfo.RegDept = SelelctLocation.ID;
@@ -347,6 +347,7 @@ namespace AlneDor.ViewModel.HomeHealth.Base
                 ouHosInfo.DoctorId = SelelctDoctor.ID;
                 ouHosInfo.DiagnDept = 0;
                 ouHosInfo.IsCharge = false;
+                ouHosInfo.IsVoice = false;
 
                 //新家庭病房病人添加
                 int num= DBClientService.Add<OuHosInfo>(ouHosInfo);
