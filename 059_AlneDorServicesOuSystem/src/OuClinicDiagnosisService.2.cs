@@ -286,7 +286,7 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 医生到今天为止尚未回访的病人（本人建立或本人就诊的回访）
+        /// 医生到今天为止尚未回访的病人（本人建立或本人就诊的回访，就诊不在回收站）
         /// </summary>
         public List<FollowPatient> GetNoFollowPatientList(int doctorID)
         {
@@ -297,8 +297,8 @@ namespace AlneDor.Services.OuSystem
                         from p in DataRepository.GetQueryable<BsPatient>().Where(x => x.ID == f.PatID).DefaultIfEmpty()
                         where f.FollowStatus == appointment && !f.IsDeleted && f.FollowTime < tomorrow
                             && (f.OperID == doctorID || h.DoctorId == doctorID)
-                        select new { f, PatName = p.Name, IsHideIllness = p.IsHideIllness, IsWebBinding = p.IsWebBinding };
-            return query.ToList().Select(t =>
+                        select new { f, PatName = p.Name, IsHideIllness = p.IsHideIllness, IsWebBinding = p.IsWebBinding, VisitIsHide = h.IsHide };
+            return query.ToList().Where(t => !t.VisitIsHide).Select(t =>
             {
                 t.f.PatientName = string.IsNullOrEmpty(t.f.PatientName) ? t.PatName : t.f.PatientName;
                 t.f.IsHideIllness = t.IsHideIllness;

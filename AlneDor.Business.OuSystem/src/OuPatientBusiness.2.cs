@@ -18,7 +18,7 @@ namespace AlneDor.Business.OuSystem
         #region 回访
 
         /// <summary>
-        /// 回访记录（未删除的）带病人姓名、隐私病情与就诊的诊室和医生
+        /// 回访记录（未删除的，就诊不在回收站的）带病人姓名、隐私病情与就诊的诊室和医生
         /// </summary>
         private List<uspFollowPatient> QueryFollowPatient(IQueryable<FollowPatient> follows)
         {
@@ -26,8 +26,8 @@ namespace AlneDor.Business.OuSystem
                         from p in _db.DataRepository.GetQueryable<BsPatient>().Where(x => x.ID == f.PatID).DefaultIfEmpty()
                         from h in _db.DataRepository.GetQueryable<OuHosInfo>().Where(x => x.ID == f.MzRegID).DefaultIfEmpty()
                         where !f.IsDeleted
-                        select new { f, PatName = p.Name, IsHideIllness = p.IsHideIllness, LocationID = h.RegDept, DoctorID = h.DoctorId }).ToList();
-            return rows.Select(t => new uspFollowPatient
+                        select new { f, PatName = p.Name, IsHideIllness = p.IsHideIllness, LocationID = h.RegDept, DoctorID = h.DoctorId, VisitIsHide = h.IsHide }).ToList();
+            return rows.Where(t => !t.VisitIsHide).Select(t => new uspFollowPatient
             {
                 ID = t.f.ID,
                 MzRegID = t.f.MzRegID,
@@ -77,7 +77,7 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 回访查询：回访日期在 [beginDate, endDate] 当天内，状态与类型为“所有回访”时不限，patID 非 0 时按病人，否则按姓名的一部分
+        /// 回访查询（就诊不在回收站的）：回访日期在 [beginDate, endDate] 当天内，状态与类型为“所有回访”时不限，patID 非 0 时按病人，否则按姓名的一部分
         /// </summary>
         public List<FollowPatient> SearchFollowPatientList(DateTime beginDate, DateTime endDate, int followStatus, int followType, int patID, string patName, int LocationID)
         {
@@ -92,8 +92,8 @@ namespace AlneDor.Business.OuSystem
                         where !f.IsDeleted && f.FollowTime >= begin && f.FollowTime < end
                             && (allStatus || f.FollowStatus == followStatus) && (allType || f.FollowType == followType)
                             && (patID == 0 || f.PatID == patID)
-                        select new { f, PatName = p.Name, IsHideIllness = p.IsHideIllness, IsWebBinding = p.IsWebBinding, RegDept = h.RegDept }).ToList();
-            return rows.Where(t => (patName == "" || (t.PatName ?? t.f.PatientName ?? "").Contains(patName)) && (LocationID == 0 || t.RegDept == LocationID || t.f.MzRegID == 0))
+                        select new { f, PatName = p.Name, IsHideIllness = p.IsHideIllness, IsWebBinding = p.IsWebBinding, RegDept = h.RegDept, VisitIsHide = h.IsHide }).ToList();
+            return rows.Where(t => !t.VisitIsHide && (patName == "" || (t.PatName ?? t.f.PatientName ?? "").Contains(patName)) && (LocationID == 0 || t.RegDept == LocationID || t.f.MzRegID == 0))
                 .Select(t =>
                 {
                     if (string.IsNullOrEmpty(t.f.PatientName))
