@@ -203,6 +203,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         void _bwSendWx_DoWork(object sender, DoWorkEventArgs e)
         {
+            // Each send is stored as a new record (the bridge hands the last record's ID back).
+            CurrentOuCommunicateLog.ID = 0;
             CurrentOuCommunicateLog.OperId = UserProfiles.UserID;
             CurrentOuCommunicateLog.Phone = PhoneWX;
             CurrentOuCommunicateLog.OperTime = DBClientService.GetServerTime();
@@ -225,6 +227,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         void bw_DoWork(object sender, DoWorkEventArgs e)
         {
+            CurrentOuCommunicateLog.ID = 0;
             CurrentOuCommunicateLog.OperId = UserProfiles.UserID;
             CurrentOuCommunicateLog.OperTime = DBClientService.GetServerTime();
             CurrentOuCommunicateLog.NotifyType = (int)NotifyType.SMS;
