@@ -107,7 +107,7 @@ namespace AlneDor.ViewModel.OuPatient
         public string PatientSex
         {
             get { return _patientSex; }
-            set { _patientSex = value; }
+            set { this.SetProperty(ref _patientSex, value); }
         }
         /// <summary>
         /// 年龄
@@ -115,7 +115,7 @@ namespace AlneDor.ViewModel.OuPatient
         public string PatientAgeString
         {
             get { return _patientAgeString; }
-            set { _patientAgeString = value; }
+            set { this.SetProperty(ref _patientAgeString, value); }
         }
         /// <summary>
         /// 病人手机号
@@ -123,7 +123,7 @@ namespace AlneDor.ViewModel.OuPatient
         public string PatientPhone
         {
             get { return _patientPhone; }
-            set { _patientPhone = value; }
+            set { this.SetProperty(ref _patientPhone, value); }
         }
         public int TextLegth
         {
