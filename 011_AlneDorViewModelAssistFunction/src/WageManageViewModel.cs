@@ -260,7 +260,8 @@ namespace AlneDor.ViewModel.AssistFunction
                     return;
                 }
                 lstUser = _lstAttendanceUser;
-                foreach (AFEmployeeWage wage in GetAFEmployeeWage(_yearMonth))
+                // 新增 has just read the month's stored rows into the list.
+                foreach (AFEmployeeWage wage in _lstAFEmployeeWage)
                 {
                     // Removes every employee who already has at least one record this month; what
                     // remains are the newly added staff.
