@@ -8,6 +8,6 @@ namespace AlneDor.Model
         /// <summary>
         /// 门诊病人
         /// </summary>
-        FPATIENT
+        FPATIENT = 116
     }
 }
