@@ -100,7 +100,7 @@ namespace AlneDor.Services.OuSystem
 
             List<OuRecipeDtl> listOuRecipeDtl = new List<OuRecipeDtl>();
             // Uncharged lines the screen loaded (RecipeDtlId set) keep their own row, and with it
-            // their execution orders; only the quantity and discount edited on the screen are written back.
+            // their execution orders; only the quantity (with its amount) and discount edited on the screen are written back.
             var keep = lstOuRecipeDtl.Where(t => t.RecipeDtlId > 0 && !t.IsCharged).ToList();
             var keepIds = keep.Select(t => t.RecipeDtlId).ToList();
             foreach (UspToothChargeRecipeDtl item in lstOuRecipeDtl)
@@ -136,6 +136,7 @@ namespace AlneDor.Services.OuSystem
                     ourecipeDtl.PatTypeName = currentPatient.PatTypeName;
                     ourecipeDtl.IsAutoCharge = false;
                     ourecipeDtl.PriceDiag = item.PriceDiag;
+                    ourecipeDtl.Amount = item.Amount * item.PriceDiag;
                     ourecipeDtl.DiscDiag = item.DiscDiag;
                     ourecipeDtl.TestMemo = item.UnitDiag;
                     ourecipeDtl.RecipeNum = ourecipe.RecipeNum;
@@ -196,7 +197,7 @@ namespace AlneDor.Services.OuSystem
                         // SaveChild sets it.
                         listOuRecipeDtl.ForEach(t => t.RecipeId = recipeid);
                         this.Save(listOuRecipeDtl);
-                        keep.ForEach(i => this.Update<OuRecipeDtl>(new { Totality = i.Amount, DiscDiag = i.DiscDiag }, t => t.ID == i.RecipeDtlId));
+                        keep.ForEach(i => this.Update<OuRecipeDtl>(new { Totality = i.Amount, DiscDiag = i.DiscDiag, Amount = i.Amount * i.PriceDiag }, t => t.ID == i.RecipeDtlId));
                         // A kept treatment-fee (type 1) line gets one execution order per unit, as the plan save gives it.
                         foreach (var i in keep.Where(k => this.GetModelByID<OuRecipeDtl>(k.RecipeDtlId).LsRepType == (int)EnumOuPatType.MedicalFee))
                             for (int n = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == i.RecipeDtlId).Count; n < (int)i.Amount; n++)

@@ -216,6 +216,28 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void SavingTheChargeInfoStoresTheAmountOfNewAndChangedLines()
+        {
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.MedicalFee, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
+            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 1, PriceDiag = 50, Amount = 50 });
+            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
+            OuRecipeDtl dtl = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Single();
+            // 载入的推拿改为 3，另加针灸 2 个，单价都是 50
+            var lines = new List<UspToothChargeRecipeDtl>
+            {
+                new UspToothChargeRecipeDtl { Name = "推拿", ItemID = 2, Amount = 3, PriceDiag = 50, RecipeId = dtl.RecipeId, RecipeDtlId = dtl.RecipeDtlId },
+                new UspToothChargeRecipeDtl { Name = "针灸", ItemID = 1, Amount = 2, PriceDiag = 50 }
+            };
+
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+
+            List<OuRecipeDtl> saved = OuClinicScene.Db.GetList<OuRecipeDtl>(t => t.RecipeId == dtl.RecipeId);
+            Assert.Equal(150, saved.Single(t => t.ItemName == "推拿").Amount);
+            Assert.Equal(100, saved.Single(t => t.ItemName == "针灸").Amount);
+        }
+
+        [Fact]
         public void BookingPlanGivesItsLinesExecutionOrders()
         {
             OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today, 1);
