@@ -196,8 +196,8 @@ namespace AlneDor.ViewModel.OuPatient
                 else
                 {
                     // A nonzero value is the chosen analyser's ID and is compared with CKMId. The
-                    // filtered result is a new collection, so rows added to it afterwards do not
-                    // appear in the full list.
+                    // filtered result is a new collection holding the same row objects; 新增 and 删除
+                    // also change the full list, which is what 保存 sends.
                     this.LstQCReagentBatches = this.LstQCReagentBatchesAll.Where(t => t.CKMId == selectedIndex).ToObservableCollection();
                 }
 
@@ -245,6 +245,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // The row leaves the grid but is only queued here; it is removed from storage when
                 // Save runs.
                 this.LstQCReagentBatches.Remove(QCReagentBatchesModel);
+                this.LstQCReagentBatchesAll.Remove(QCReagentBatchesModel);
                 this.DelQCReagentBatches.Add(QCReagentBatchesModel);
             }
         }
@@ -265,13 +266,13 @@ namespace AlneDor.ViewModel.OuPatient
             // Incomplete rows are dropped before saving: they need an instrument, a nonzero QCNum,
             // a standard and a set DueTime. Dropped rows are neither saved nor queued for
             // deletion, and the reload removes them from the grid.
-            this.LstQCReagentBatches = this.LstQCReagentBatches.Where(t => t.CKMId > 0 && t.QCNum != 0 && t.QCstandId > 0 && t.DueTime != DateTime.MinValue).ToObservableCollection();
+            this.LstQCReagentBatchesAll = this.LstQCReagentBatchesAll.Where(t => t.CKMId > 0 && t.QCNum != 0 && t.QCstandId > 0 && t.DueTime != DateTime.MinValue).ToObservableCollection();
 
             // Every remaining row is flagged as modified, so all of them are sent, not only the
             // edited ones.
-            this.LstQCReagentBatches.ToList().ForEach(t => t.IsModify = true);
+            this.LstQCReagentBatchesAll.ToList().ForEach(t => t.IsModify = true);
 
-            ReturnValue returnValue = OuClinicDiagnosis.SaveQCReagentBatches(DelQCReagentBatches.ToList(), LstQCReagentBatches.ToList());
+            ReturnValue returnValue = OuClinicDiagnosis.SaveQCReagentBatches(DelQCReagentBatches.ToList(), LstQCReagentBatchesAll.ToList());
             FrmMessageRemind.Show(returnValue.ErrorMsg);
 
             // Reloading replaces both lists with stored data, which also clears any instrument
@@ -285,7 +286,10 @@ namespace AlneDor.ViewModel.OuPatient
         /// <param name="parameter"></param>
         private void AddNewRowExecute(object parameter)
         {
-            this.LstQCReagentBatches.Add(new QCReagentBatches());
+            QCReagentBatches row = new QCReagentBatches();
+            this.LstQCReagentBatches.Add(row);
+            if (this.LstQCReagentBatches != this.LstQCReagentBatchesAll)
+                this.LstQCReagentBatchesAll.Add(row);
         }
     }
 }
