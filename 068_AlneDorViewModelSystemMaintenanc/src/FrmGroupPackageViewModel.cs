@@ -7,6 +7,7 @@ using AlneDor.Config.Service;
 using System.Windows.Input;
 using AlneDor.Config;
 using AlneDor.Utilities;
+using AlneDor.Framework.Services;
 using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseForm;
 using AlneDor.Client.Base.BaseForm.ViewModel;
@@ -127,8 +128,9 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 if (parameter is TreeNodeItem<BsXdRp>) tmp = parameter as TreeNodeItem<BsXdRp>;
                 else return;
                 // Leaf nodes use the package ID as their node ID. Group nodes use "Y…" or "E…"
-                // IDs, so no package matches them and CurrentXdrp becomes null.
-                CurrentXdrp = lstXdrpAll.Find(t => t.ID.ToString() == tmp.ID);
+                // IDs, so no package matches them and CurrentXdrp becomes null. The form edits a
+                // copy, so 取消 can take the stored package back.
+                CurrentXdrp = lstXdrpAll.Find(t => t.ID.ToString() == tmp.ID).DeepClone() as BsXdRp;
                 // ParentId "0" marks a first-level group node, and a "Y" prefix marks a
                 // second-level group node. Only package leaves, whose parent is an "E…" node, can
                 // be deleted.
@@ -560,9 +562,10 @@ namespace AlneDor.ViewModel.SystemMaintenance
 
         protected override void Cancel()
         {
-            // Editing is cancelled by reloading the current package's details from the server,
-            // which drops unsaved row changes.
-            LstOuRecipeDtl = new ObservableCollection<UspToothChargeRecipeDtl>(Config.Service.SystemMaintenance.GetBsXdRpRecipeDtl(_currentXdrp.ID));
+            // Editing is cancelled by taking a fresh copy of the stored package, whose setter
+            // reloads its groups and details; a new package only gets its details reloaded.
+            if (_currentXdrp.ID > 0) CurrentXdrp = lstXdrpAll.Find(t => t.ID == _currentXdrp.ID).DeepClone() as BsXdRp;
+            else LstOuRecipeDtl = new ObservableCollection<UspToothChargeRecipeDtl>(Config.Service.SystemMaintenance.GetBsXdRpRecipeDtl(_currentXdrp.ID));
             CanChange = false;
         }
         protected override void Delete()
