@@ -886,12 +886,13 @@ namespace AlneDor.ViewModel.SystemMaintenance
 
         private void Cancel()
         {
-            // Cancel only discards a package that is not yet stored, and starts a new one. A loaded
-            // package (ID > 0) is left as it is.
+            // Cancel discards a package that is not yet stored, and starts a new one. A loaded
+            // package (ID > 0) is read back from the server the way a tree pick loads it.
             if (CurrentBsXdRp.ID <= 0)
             {
                 AddNewXdRp();
             }
+            else SelectItem(new TreeNodeTempate { ID = CurrentBsXdRp.ID, NodeLv = 2 });
         }
 
         /// <summary>
