@@ -131,7 +131,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         /// </summary>
         protected override void AddNew()
         {
-            BsItem bsItem = new BsItem { LocationId = UserProfiles.LocationID, IsActive = true };
+            BsItem bsItem = new BsItem { LocationId = UserProfiles.LocationID, IsActive = true, Totality = 1 };
             BsItemList.Add(bsItem);
             CurrentBsItem = bsItem;
         }
