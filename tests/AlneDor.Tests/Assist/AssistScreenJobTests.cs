@@ -39,6 +39,7 @@ namespace AlneDor.Tests.Assist
             Assert.True(DBClientService.Save(sheet));
             List<AFClinicalWasteRecord> saved = DBClientService.GetList<AFClinicalWasteRecord>("RecordMonth=@0 and LocationId=@1", month, locationId);
             Assert.Equal(new[] { 1, 2, 3 }, saved.Select(t => t.RecordDay).OrderBy(t => t).ToArray());
+            Assert.Equal(saved.Select(t => t.ID).OrderBy(t => t), sheet.Select(t => t.ID).OrderBy(t => t));
 
             saved.ForEach(t => { t.HandDate = t.HandDate.AddDays(1); t.IsModify = true; });
             Assert.True(DBClientService.Save(saved));
