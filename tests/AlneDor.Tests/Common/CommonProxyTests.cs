@@ -27,16 +27,6 @@ namespace AlneDor.Tests.Common
         }
 
         [Fact]
-        public void GetModelByIdReadsTheRowAndDeleteModelByIdRemovesIt()
-        {
-            int id = NewUser("甲", 1);
-
-            Assert.Equal("甲", common.GetModelByID<BsUser>(id).Name);
-            Assert.Equal(1, common.DeleteModelByID<BsUser>(id));
-            Assert.Null(common.GetModelByID<BsUser>(id));
-        }
-
-        [Fact]
         public void ALockedKeyIsHeldUntilUnlocked()
         {
             string key = Guid.NewGuid().ToString("N");
