@@ -396,20 +396,10 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(s.Item.Code, total.ItemCode);
             Assert.Equal(10, total.StockNumSum);
             Assert.Equal(20, detail.PriceTotal);
-            Assert.True(log.HappenTime > DateTime.Today);
-        }
-
-        [Fact]
-        public void StockDetailQueryCarriesTheBatchNumberExpiryAndQuantity()
-        {
-            HuStores batch = s.Store(10);
-            string where = string.Format("HouseId = {0} AND IsOnlyForSys = 1 and ItemId={1} and StockNum>0", s.House.ID, s.Item.ID);
-
-            uspHustoresDtailQry detail = new ProxyFor_ICommonServices().Find<uspHustoresDtailQry>("uspHustoresDtail", where, "ID").Single();
-
             Assert.Equal("P01", detail.PNo);
             Assert.Equal(batch.LimitDate, detail.LimitDate);
             Assert.Equal(10, detail.StockNum);
+            Assert.True(log.HappenTime > DateTime.Today);
         }
 
         [Fact]
