@@ -202,28 +202,17 @@ namespace AlneDor.Tests.HuRm
         [Fact]
         public void CancellingAnOutboundPutsTheQuantityBack()
         {
-            HuStores batch = s.Store(20);
-            HuOut bill = SaveOutbound(batch, 8, 0);
-            AuditOutbound(bill);
-
-            int result = helper.HuCancelAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false);
-
-            Assert.Equal(1, result);
-            Assert.Equal(20, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
-            Assert.False(helper.IsAudit<HuOut>(bill.ID));
-        }
-
-        [Fact]
-        public void CancellingAnOutboundThatEmptiedASettledBatchShowsTheBatchAgain()
-        {
             HuStores batch = s.Store(8);
             HuOut bill = SaveOutbound(batch, 8, 0);
             AuditOutbound(bill);
             HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == batch.ID);
 
-            helper.HuCancelAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false);
+            int result = helper.HuCancelAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false);
 
+            Assert.Equal(1, result);
+            Assert.Equal(8, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             Assert.Equal(batch.ID, query.GetHuOUTStoresInfoQry(s.House.ID, s.Item.ID).Single().ID);
+            Assert.False(helper.IsAudit<HuOut>(bill.ID));
         }
 
         #endregion
