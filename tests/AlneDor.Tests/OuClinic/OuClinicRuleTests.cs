@@ -169,7 +169,7 @@ namespace AlneDor.Tests.OuClinic
         {
             DateTime yesterday = DateTime.Today.AddDays(-1).AddHours(9);
             OuHosInfo mine = s.NewBooking(s.Patient, yesterday, 1);
-            OuHosInfo others = s.NewBooking(s.Patient, yesterday, 2);
+            OuHosInfo others = s.NewBooking(s.Patient, DateTime.Today.AddDays(1).AddHours(9), 2);
             OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperID = s.Doctor.ID, HideOperTime = DateTime.Now }, t => t.ID == mine.ID);
             OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperID = s.Doctor.ID + 100000, HideOperTime = DateTime.Now }, t => t.ID == others.ID);
             Assert.Equal(2, clinic.GetOutPreRegInfoByDoctorIDTime(s.Doctor.ID, DateTime.MinValue, DateTime.Today).Count);
@@ -178,15 +178,6 @@ namespace AlneDor.Tests.OuClinic
 
             Assert.Equal(others.ID, clinic.GetOutPreRegInfoByDoctorIDTime(s.Doctor.ID, DateTime.MinValue, DateTime.Today).Single().ID);
             Assert.Equal(1, OuClinicScene.Reload<OuHosInfo>(mine.ID).IsCancel);
-        }
-
-        [Fact]
-        public void AFutureBookingPutInTheBinShowsThere()
-        {
-            OuHosInfo tomorrow = s.NewBooking(s.Patient, DateTime.Today.AddDays(1).AddHours(9), 1);
-            OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperID = s.Doctor.ID, HideOperTime = DateTime.Now }, t => t.ID == tomorrow.ID);
-
-            Assert.Equal(tomorrow.ID, clinic.GetOutPreRegInfoByDoctorIDTime(s.Doctor.ID, DateTime.MinValue, DateTime.Today).Single().ID);
         }
 
         [Fact]
