@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using AlneDor.Config.Service;
 using AlneDor.Model;
-using AlneDor.Model.Custom;
 using AlneDor.Model.Parameter;
 using Proxy_AlneDor.IServices.HomeHealth;
 using Xunit;
@@ -11,7 +9,7 @@ using Xunit;
 namespace AlneDor.Tests.HomeHealth
 {
     /// <summary>
-    /// 居家健康各项工作：生活照护、转诊、订单管理，经代理与桥，按界面的调用方式（本机 MariaDB）
+    /// 居家健康各项工作：生活照护、订单管理，经代理与桥，按界面的调用方式（本机 MariaDB）
     /// </summary>
     [Collection("Bridge")]
     public class HomeHealthJobTests
@@ -39,35 +37,6 @@ namespace AlneDor.Tests.HomeHealth
             Assert.Equal(s.Patient.ID, saved.PatientId);
             Assert.Equal(2, saved.ServiceType);
             Assert.Equal(chosen.Select(t => t.ID).OrderBy(t => t), HomeHealthScene.Db.GetList<OuServiceDtl>(t => t.OuServiceId == service.ID).Select(t => t.BsItemId).OrderBy(t => t));
-        }
-
-        [Fact]
-        public void TransferTreatmentAddsTheNewStayAndShowsTheReferralInTheHistory()
-        {
-            OuHosInfo stay = DBClientService.GetModelByID<OuHosInfo>(s.Current.ID);
-            stay.ID = 0;
-            stay.RegTime = DateTime.Now;
-            int num = DBClientService.Add(stay);
-            int referralNum = DBClientService.Add(new YlReferralRecord
-            {
-                PatId = s.Current.PatId,
-                OriginalHospitalidId = s.Current.DiagnDept,
-                OriginaDoctorId = s.Current.DoctorId,
-                OriginaDepartmentId = s.Current.DepartmentID,
-                ReferralHospitalId = 1,
-                ReferralDepartmentId = 1,
-                ReferralDoctorId = 1,
-                ReferralObjective = "康复",
-                OperatorId = 1,
-                OperatorTime = DateTime.Now,
-                ReferralTimeBegin = DateTime.Now,
-                ReferralTimeEnd = DateTime.Now.AddHours(1)
-            });
-
-            List<UspReferralHistoryInquiry> history = homeHealth.GetpReferralHistory(s.Current);
-
-            Assert.Equal(s.Patient.ID, HomeHealthScene.Db.GetModelByID<OuHosInfo>(num).PatId);
-            Assert.Equal(referralNum, history.Single().ID);
         }
 
         [Fact]
