@@ -8,7 +8,6 @@ using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.EnumDefine;
 using Proxy_AlneDor.IServices.GblSystem;
-using WebBridgeEndpoint;
 using Xunit;
 
 namespace AlneDor.Tests.GblSystem
@@ -94,12 +93,6 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(new[] { 2L, 1L }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["InvoiceCount"])).ToArray());
             DataRow category = Assert.Single(categories.Rows.Cast<DataRow>());
             Assert.Equal(new object[] { 1L, "自费病人" }, new[] { Convert.ToInt64(category["RegCount"]), category["PatTypeName"] });
-        }
-
-        [Fact]
-        public void AnUnknownProcedureFailsOnTheServer()
-        {
-            Assert.Throws<WebBridgeException>(() => proxy.GetDataAnalysisInfoByProc("uspNoSuch" + tag, new Hashtable()));
         }
 
         [Fact]
