@@ -66,10 +66,11 @@ namespace AlneDor.Tests.WebService
         [Fact]
         public void InvoiceNumbersComeFromTheInvoiceRule()
         {
-            string first = (string)diag.GetInvoiceNo().Returns;
+            string number = (string)diag.GetInvoiceNo().Returns;
 
-            Assert.NotEqual("", first);
-            Assert.NotEqual(first, diag.GetInvoiceNo().Returns);
+            // 发票号规则 '14'（db/34_frontdesk.sql：年月日 + 4 位流水号；前台收费也用它，故只读不改）
+            SysSequenceConfig rule = Db.GetList<SysSequenceConfig>(t => t.SequenceName == "14" && t.LocationId == 0).OrderBy(t => t.ID).First();
+            Assert.Equal(DateTime.Today.ToString("yyMMdd") + rule.CurrentValue.ToString("D4"), number);
         }
 
         [Fact]
@@ -178,6 +179,8 @@ namespace AlneDor.Tests.WebService
             NewRecipeDtl(recipe, NewItem(1, 5), 1);
 
             Assert.Equal(0, diag.SaveCharge(WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID).Take(1).ToList(), 5)).ErrorCode);
+            Assert.False(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
+            Assert.Single(charge.GetSaveLstOuInvoiceDtl(visit.ID));
             Assert.Equal(0, charge.SaveCharge(NewBalance(NewInvoice(visit, 1), charge.GetHisOuPatientByMzRegID(visit.ID), charge.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 5)).ErrorCode);
 
             Assert.True(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
