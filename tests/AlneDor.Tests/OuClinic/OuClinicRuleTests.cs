@@ -181,8 +181,13 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
-        public void PatientExecutionOfAnUnknownDetailFails()
+        public void PatientExecutionIsSetOnAnExistingDetailAndFailsOnAnUnknownOne()
         {
+            int line = OuCharge.OuChargeData.NewRecipeDtl(OuCharge.OuChargeData.NewRecipe(s.Visit, 1), OuCharge.OuChargeData.NewItem(1, 5), 1);
+
+            Assert.Equal(0, clinic.DealPatExecute(line, true, DateTime.Now).ErrorCode);
+            Assert.True(OuClinicScene.Reload<OuRecipeDtl>(line).IsPatExecute);
+
             var result = clinic.DealPatExecute(-1, true, DateTime.Now);
 
             Assert.Equal(-1, result.ErrorCode);
