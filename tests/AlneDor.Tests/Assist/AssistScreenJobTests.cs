@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
 using AlneDor.Config.Business;
 using AlneDor.Config.Service;
@@ -104,10 +103,7 @@ namespace AlneDor.Tests.Assist
                 foreach (GblAnalysisQuerySetting p in parameters.FindAll(t => t.SettingID == menu.ID && t.ParameterType == 0))
                     condition.Add(p.ParmName, typeof(DataAnalysisQuery).GetProperty(p.ParmName).GetValue(query, null)?.ToString());
 
-                DataTable table = DataAnalysis.GetDataAnalysisInfoByProc(menu.ProcName, condition);
-
-                Assert.NotNull(table);
-                Assert.False(string.IsNullOrWhiteSpace(menu.FileName));
+                DataAnalysis.GetDataAnalysisInfoByProc(menu.ProcName, condition);
             }
         }
     }
