@@ -97,7 +97,7 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 保存病人及其疾病史（原有的先删去），Returns 为 [病人 ID, 卡号]
+        /// 保存病人及其疾病史（原有的先删去）；给了照片时照片存入病人照片表（空的为删去照片），Returns 为 [病人 ID, 卡号]
         /// </summary>
         public ReturnValue SavePatientEx(BsPatient infoBsPatient, List<BsPatDisease> list)
         {
@@ -108,6 +108,12 @@ namespace AlneDor.Business.OuSystem
                 {
                     SavePatient(infoBsPatient, time);
                     int patId = infoBsPatient.ID;
+                    if (infoBsPatient.Photo != null)
+                    {
+                        _db.Delete<BsPatientPhoto>(t => t.PatientId == patId, false);
+                        if (infoBsPatient.Photo.Length > 0)
+                            _db.Add(new BsPatientPhoto { PatientId = patId, Photo = infoBsPatient.Photo });
+                    }
                     _db.Delete<BsPatDisease>(t => t.Patid == patId, false);
                     foreach (BsPatDisease item in list ?? new List<BsPatDisease>())
                     {

@@ -64,6 +64,18 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void ThePatientPhotoIsSavedToThePhotoTableAndDeletedWithAnEmptyOne()
+        {
+            s.Patient.Photo = new byte[] { 1, 2, 3 };
+            Assert.Equal(0, business.SavePatientEx(s.Patient, null).ErrorCode);
+            Assert.Equal(new byte[] { 1, 2, 3 }, OuClinicScene.Db.GetList<BsPatientPhoto>(t => t.PatientId == s.Patient.ID).Single().Photo);
+
+            s.Patient.Photo = new byte[0];
+            Assert.Equal(0, business.SavePatientEx(s.Patient, null).ErrorCode);
+            Assert.Empty(OuClinicScene.Db.GetList<BsPatientPhoto>(t => t.PatientId == s.Patient.ID));
+        }
+
+        [Fact]
         public void RegistrationSavesPatientAndVisitForTheDoctorsList()
         {
             BsPatient newPatient = new BsPatient { Name = OuClinicScene.Tag("挂号"), Sex = "F" };
