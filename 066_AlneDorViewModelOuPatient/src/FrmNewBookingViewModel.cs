@@ -562,11 +562,7 @@ namespace AlneDor.ViewModel.OuPatient
                         // culture; a date part that is not a real calendar date, such as month 13,
                         // throws here rather than showing the reminder.
                         BirthDate = Convert.ToDateTime("19" + year + "-" + month + "-" + day);
-                        // Age is the difference of calendar years only, so it ignores whether the
-                        // birthday has come yet this year. Example: born 1985-12-31, checked in
-                        // 2024 in January, gives 39 although the person is 38.
-                        Age = DateTime.Now.Year - Int32.Parse("19" + year);
-                        AgeString = Age + "岁";
+                        SetBirthDate(BirthDate);
                     }
                     else if (cardNo.Length == 18)
                     {
@@ -580,8 +576,7 @@ namespace AlneDor.ViewModel.OuPatient
                         sexNum = cardNo.Substring(16, 1);
                         GetSexByNumToBool(Int32.Parse(sexNum));
                         BirthDate = Convert.ToDateTime(year + "-" + month + "-" + day);
-                        Age = DateTime.Now.Year - Int32.Parse(year);
-                        AgeString = Age + "岁";
+                        SetBirthDate(BirthDate);
                     }
                     else
                     {
