@@ -295,8 +295,8 @@ namespace AlneDor.ViewModel.OuPatient
                 PhysiotherapyDtl.ToList<AlneDor.Model.Custom.UspOuRecipeDtl>().Find(t => t.RecipeDtlId == uspOuRecipeDtl.RecipeDtlId).RestTime = ts4.ToString().Substring(0, 8);
                 PhysiotherapyDtl = PhysiotherapyDtl.DeepClone() as ObservableCollection<AlneDor.Model.Custom.UspOuRecipeDtl>;
             }
-            // The timer is stopped only when the shown text reads exactly zero.
-            if (ts4.ToString().Substring(0, 8) == "00:00:00")
+            // The timer is stopped once less than one second remains.
+            if (ts4 < TimeSpan.FromSeconds(1))
             {
                 (sender as DispatcherTimer).Stop();
                  FrmMessageRemind.Show(string.Format("{0}" + Environment.NewLine + "时间到!", uspOuRecipeDtl.Name), TimeSpan.FromSeconds(20));
