@@ -326,16 +326,12 @@ namespace AlneDor.Client.FrontDesk
                     return;
                 }
 
-                // Any ID over 13 characters is read as carrying an 8-digit yyyyMMdd birth date at
-                // index 6; dashes are inserted so TryParse reads it, e.g. "19900215" becomes
-                // "1990-02-15".
+                // The birth date is read as the view model reads it: yyyyMMdd at index 6 for an
+                // 18-digit ID, "19" + yyMMdd at index 6 for a 15-digit one.
                 if (idCardNo.Length > 13)
                 {
-                    string birthDayStr = idCardNo.Substring(6, 8);
-                    birthDayStr = birthDayStr.Insert(4, "-");
-                    birthDayStr = birthDayStr.Insert(7, "-");
-                    DateTime birthDay;
-                    if (!DateTime.TryParse(birthDayStr, out birthDay))
+                    DateTime birthDay = idCardNo.GetBirthdayByIdCard();
+                    if (birthDay == DateTime.MinValue)
                     {
                         FrmMessageRemind.Show("身份证格式不正确");
                         return;
