@@ -89,14 +89,13 @@ namespace AlneDor.ViewModel.AssistFunction
         /// <returns></returns>
         protected override bool CheckValidate()
         {
-            // Title and Description are trimmed without a null check, so both must already hold a
-            // string; an importance of 0 means none was chosen.
-            if (QryInfo.Title.Trim() =="")
+            // An importance of 0 means none was chosen.
+            if (string.IsNullOrWhiteSpace(QryInfo.Title))
             {
                 FrmMessageRemind.Show("请填写维修标题！", "系统提示");
                 return false;
             }
-            if (QryInfo.Description.Trim() == "")
+            if (string.IsNullOrWhiteSpace(QryInfo.Description))
             {
                 FrmMessageRemind.Show("请填写详细描述！", "系统提示");
                 return false;
