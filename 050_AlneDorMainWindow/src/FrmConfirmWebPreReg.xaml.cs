@@ -119,7 +119,7 @@ namespace AlneDor.MainWindow
                 PatTypeName = "自费病人",
                 Comments = "",
                 CnBookingPurpose = "",
-                Mobile = vm.CurrentBsPatientInfo.Phone,
+                Mobile = vm.CurrentBsPatientInfo.MobileOrPhone,
             };
             // The detail window is loaded from another assembly and created by name, so renaming
             // FrmPatientAllInfo_2 or its one-argument constructor fails only at run time.

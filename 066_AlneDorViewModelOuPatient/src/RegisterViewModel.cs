@@ -614,6 +614,8 @@ namespace AlneDor.ViewModel.OuPatient
                         return;
                     }
                 }
+                BsPatientInfo.Phone = BsPatientInfo.MobileOrPhone;
+                RaisePropertyChanged("BsPatientInfo");
                 SetBirthDate();
                 SetSex();
                 SearchCondition = BsPatientInfo.CardNo;
@@ -942,6 +944,7 @@ namespace AlneDor.ViewModel.OuPatient
                     // Only the first match is used, and the search box is normalised to its card
                     // number.
                     SearchCondition = lstBsPatient[0].CardNo;
+                    lstBsPatient[0].Phone = lstBsPatient[0].MobileOrPhone;
                     BsPatientInfo = lstBsPatient[0];
                     SetBirthDate();
                     SetSex();
@@ -1083,7 +1086,7 @@ namespace AlneDor.ViewModel.OuPatient
 
                 BsPatientInfo.Sex = GetSex();
                 BsPatientInfo.BirthDate = GetBirthDate().Date;
-                // Mobile is overwritten with Phone on every save.
+                // The 电话 box shows the stored mobile (or else phone) and is saved back as the mobile.
                 BsPatientInfo.Mobile = BsPatientInfo.Phone;
                 Ouhosinfo.PatId = BsPatientInfo.ID;
 

@@ -506,7 +506,7 @@ namespace AlneDor.Client.Base.BaseControl
                 PatTypeName = "自费病人",
                 Comments = "",
                 CnBookingPurpose = "",
-                Mobile = m.Phone
+                Mobile = string.IsNullOrWhiteSpace(m.Mobile) ? m.Phone : m.Mobile
             };
             // The popup is closed first so it does not stay over the modal window.
             IsOpen = false;
