@@ -330,12 +330,12 @@ namespace AlneDor.ViewModel.OuPatient
                         if (bsDoctor != null)
                         {
 
-                            item.DiagRoomId = bsDoctor.DiagRoomId;
+                            item.DiagRoomId = SystemMaintenance.GetTimeSpanIdByOuDaySchedule(item.DoctorID, DateTime.Today).DiagRoomID;
                             // A room id above 0 whose room is not cached keeps its existing room
                             // name.
                             if (item.DiagRoomId > 0)
                             {
-                                var BSDiagRoom = UtilsLocCache.GetCacheByID<BsDiagRoom>(bsDoctor.DiagRoomId);
+                                var BSDiagRoom = UtilsLocCache.GetCacheByID<BsDiagRoom>(item.DiagRoomId);
 
                                 if (BSDiagRoom != null)
                                     item.DiagRoomName = BSDiagRoom.Name;
