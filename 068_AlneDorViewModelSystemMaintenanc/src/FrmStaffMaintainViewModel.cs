@@ -1077,6 +1077,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         private void RenewCacheEntity()
         {
             UtilsLocCache.RenewCacheEntity(SelectedUser);
+            UtilsLocCache.GetCacheAll<BsUserLocation>(false);
             if (_dictionaryBsUser.Keys.Contains(SelectedUser.ID))
             {
                 _dictionaryBsUser.Remove(SelectedUser.ID);
