@@ -490,9 +490,8 @@ namespace AlneDor.Client.Base.BaseControl
             //当前病人
             var m = lvBsPatients.SelectedItem as BsPatientCache;
             var dtTmp = DBClientService.GetServerTime();
-            // Age is only the difference of calendar years: someone born in December and shown in
-            // January of the next year gets 1. An unset birth date gives 0.
-            int oAge = m.BirthDate == DateTime.MinValue ? 0 : dtTmp.Year - m.BirthDate.Year;
+            // Age in completed years. An unset birth date gives 0.
+            int oAge = m.BirthDate == DateTime.MinValue ? 0 : new AlneDor.Utilities.CalBirthday(m.BirthDate, dtTmp).Age;
             var _patientSearch = new uspHisOuPatientQry()
             {
                 PatId = m.ID,
