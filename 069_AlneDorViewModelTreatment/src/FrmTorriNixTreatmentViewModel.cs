@@ -843,12 +843,12 @@ namespace AlneDor.ViewModel.Treatment
                 // The uterus record holds four fields separated by ';' with a trailing ';'. For
                 // example, "前位;正常大小;活动:可,质地:中等;骶韧带触痛结节及缩短:未及;" splits into five parts, the last
                 // one empty. Field 1 is the size.
-                if (!string.IsNullOrWhiteSpace(CurrentAdEmr.Uterus) || CurrentAdEmr.Uterus != "正常大小")
+                if (!string.IsNullOrWhiteSpace(CurrentAdEmr.Uterus) && CurrentAdEmr.Uterus != "正常大小")
                 {
                     string[] uterus = CurrentAdEmr.Uterus.Split(';');
                     // The record is rebuilt from all four current values only when field 1
                     // differs, so an unchanged value does not rewrite it.
-                    if (_txtUterus != uterus[1] || uterus.Count() < 2)
+                    if (uterus.Count() < 2 || _txtUterus != uterus[1])
                     {
                         CurrentAdEmr.Uterus = string.Format("{0};{1};{2};{3};", StrUterus1, TxtUterus, StrUterus2, StrUterus3);
                     }
