@@ -159,6 +159,7 @@ namespace AlneDor.ViewModel.Presenter
                 Mobile = ouWebPreReg.Phone,
                 Phone = ouWebPreReg.Phone,
                 WebUserCode = ouWebPreReg.WebUserCode,
+                PatTypeId = (int)AdmissionType.FPATIENT,
                 IsActive = true
             };
             _currentOuHosInfo = new OuHosInfo();
