@@ -50,7 +50,7 @@ namespace AlneDor.Utilities
         }
 
         /// <summary>
-        /// 由年龄（岁、月、天）反推出生日期
+        /// 由年龄（岁、月、天）反推出生日期：按拆分时的次序倒回，先去天数再去月数
         /// </summary>
         public static DateTime CalculateBirthday(string age, string months, string days, DateTime now)
         {
@@ -58,7 +58,7 @@ namespace AlneDor.Utilities
             int.TryParse(age, out y);
             int.TryParse(months, out m);
             int.TryParse(days, out d);
-            return now.Date.AddYears(-y).AddMonths(-m).AddDays(-d);
+            return now.Date.AddDays(-d).AddMonths(-(y * 12 + m));
         }
     }
 }

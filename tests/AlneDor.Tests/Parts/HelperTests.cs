@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using AlneDor.AnyHelper;
 using AlneDor.Config;
+using AlneDor.Utilities;
 using DrameTix.Tool;
 using Xunit;
 
@@ -36,6 +37,14 @@ namespace AlneDor.Tests.Parts
             DateTime born = DateTime.Now.AddMonths(-4);
             Assert.Equal(4, CommonMethod.GetAgeMonth(born));
             Assert.Equal(0, CommonMethod.GetAgeMonth(DateTime.Now.AddYears(-3)));
+        }
+
+        [Fact]
+        public void AnAgeSplitFromABirthDateRebuildsThatDate()
+        {
+            DateTime born = new DateTime(1985, 1, 15), now = new DateTime(2024, 3, 10);
+            CalBirthday age = new CalBirthday(born, now);
+            Assert.Equal(born, CalBirthday.CalculateBirthday(age.Age.ToString(), age.Months.ToString(), age.Days.ToString(), now));
         }
     }
 }
