@@ -9,6 +9,6 @@ namespace AlneDor.Model.Parameter
     [Serializable]
     public class PMFileReturnValue
     {
-        public List<FileInfoEx> FileList { get; set; }
+        public List<FileInfoEx> FileList { get; set; } = new List<FileInfoEx>();
     }
 }

@@ -92,6 +92,20 @@ namespace AlneDor.Tests.Common
         }
 
         [Fact]
+        public void APatientsReportFilesAreListedFromTheServerFolder()
+        {
+            int patId = 900000 + new Random().Next(99999);
+            string folder = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PatientFile", patId.ToString(), "ReportFile");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "血常规.pdf"), "x");
+
+            ReturnValue result = common.GetFileInfoListByPatID(patId);
+
+            Assert.Equal(0, result.ErrorCode);
+            Assert.Equal("血常规.pdf", ((PMFileReturnValue)result.Returns).FileList.Single().Name);
+        }
+
+        [Fact]
         public void WithoutAnSmsGatewayAMessageIsReportedNotSent()
         {
             ReturnValue result = common.SendMessage("13800000000", "复诊提醒", "诊所");
