@@ -176,8 +176,9 @@ namespace AlneDor.ViewModel.OuPatient
                                     Ouhosinfo = currentOuHosInfo;
                                     // The date is set before the deep clone so that date-change
                                     // handlers see the stored registration; the clone then
-                                    // detaches the form from the list entry.
-                                    SelectRegTime = Ouhosinfo.RegTime;
+                                    // detaches the form from the list entry. A booking not yet
+                                    // arrived has no RegTime, so its booked time is used.
+                                    SelectRegTime = Ouhosinfo.RegTime == DateTime.MinValue ? Ouhosinfo.PRERegTime : Ouhosinfo.RegTime;
                                     Ouhosinfo = Ouhosinfo.DeepClone() as OuHosInfo;
                                     GetPatientChargeInfo(Ouhosinfo.ID);
                                     // Changing the doctor triggers the schedule reload through the
