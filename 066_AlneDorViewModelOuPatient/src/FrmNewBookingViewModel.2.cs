@@ -60,9 +60,9 @@ namespace AlneDor.ViewModel.OuPatient
             set
             {
                 this.SetProperty(ref _selectDoctorId, value);
-                // FirstOrDefault gives null when the id is not in LstuspOuDoctorQry, so the id
-                // must be one of the listed doctors or this line throws.
-                Ouhosinfo.DepartmentID = LstuspOuDoctorQry.FirstOrDefault(t => t.ID == _selectDoctorId).DepartmentID;
+                // A doctor not in LstuspOuDoctorQry leaves the department as it is.
+                uspOuDoctorQry doctor = LstuspOuDoctorQry.FirstOrDefault(t => t.ID == _selectDoctorId);
+                if (doctor != null) Ouhosinfo.DepartmentID = doctor.DepartmentID;
                 // Assigning the clone back through the Ouhosinfo setter raises change notification
                 // for the edited department and reruns the BMI count.
                 Ouhosinfo = Ouhosinfo.DeepClone() as OuHosInfo;
