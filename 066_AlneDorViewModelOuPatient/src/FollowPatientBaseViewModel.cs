@@ -909,13 +909,14 @@ namespace AlneDor.ViewModel.OuPatient
                 FollowPatient followPatient = parameter as FollowPatient;
 
                 // Deletion is soft: IsDeleted is set and the row is updated. Entries never saved
-                // (ID 0) are left alone. The card is not removed from the current collection here.
+                // (ID 0) are left alone. Its card, saved or not, is taken off the screen.
                 if (followPatient.ID > 0)
                 {
                     followPatient.IsDeleted = true;
                     DBClientService.Update(followPatient);
                     RefreshLstData(followPatient, true);
                 }
+                CurrentFollowPatientObservableCollection.Remove(CurrentFollowPatientObservableCollection.FirstOrDefault(t => t.FollowPatientInfo == followPatient));
             }
         }
 
