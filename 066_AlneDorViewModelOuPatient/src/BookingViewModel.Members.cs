@@ -383,9 +383,8 @@ namespace AlneDor.ViewModel.OuPatient
             }
             FrmMessageRemind.Show("保存成功！");
             EventAggregatorInstance.Publish<string>(((string[])_returnValue.Returns)[0], "BookingViewModel-保存后刷新今日病人列表");
-            // 预约日历重新加载当前页签（护士预约日历没有页签，不发）
-            if (ViewModelManager.Instance.FrmAppointmentCalendarViewModel.TabControlSelectedItem != null)
-                SelfEventAggregator.Publish<bool>(true, typeof(FrmAppointmentCalendarViewModel));
+            // 预约日历重新加载当前页签
+            SelfEventAggregator.Publish<bool>(true, typeof(FrmAppointmentCalendarViewModel));
             CloseFrmEditBooking();
         }
         #endregion

@@ -207,10 +207,10 @@ namespace AlneDor.ViewModel.OuPatient
             IEventAggregator eventAgg = AggregateMediator.Instance.GetEventAggregator(typeof(BookingViewModel));
 
             // When the booking editor publishes true, the open tab is reloaded so saved changes
-            // show. This needs the tab header to be a TextBlock.
+            // show (the nurse calendar has no tabs). This needs the tab header to be a TextBlock.
             eventAgg.Subscribe<bool>(this, (isNewSearch) =>
             {
-                if (isNewSearch)
+                if (isNewSearch && TabControlSelectedItem is TabItem)
                 {
                     var tabSelectedItem = TabControlSelectedItem as TabItem;
                     var tabItemName = (tabSelectedItem.Header as TextBlock).Text;
