@@ -571,9 +571,9 @@ namespace AlneDor.ViewModel.HuRmSystem
             {
                 return;
             }
-            // The detail lines are converted to HuOutDtl rows so removal sees the same lines shown
-            // in the grid.
-            BillDetailList = Config.Service.EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);
+            // The stored lines are read by the bill's ID, so removal takes every line the bill
+            // holds, whatever the grid shows.
+            BillDetailList = Config.Service.EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(HuRmBillQuery.GetCKBillInfoQry(_billMainInfo.ID));
 
             result = HuRmBillHelper.RemoveBill<HuOut, HuOutDtl>(_billMainInfo, BillDetailList, _huRmBillTypeCodeEnum);
             // 1 reloads the newest bill and -200 reports empty data. Other codes return without a
@@ -744,8 +744,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         private int AuditBill()
         {
             int result = 1;
-            // Converted again on each audit, so the audit uses the lines currently in the grid.
-            BillDetailList = Config.Service.EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);//将查询明细类型转换为单据明细类型
+            // The stored lines are read by the bill's ID, so unsaved grid edits are not audited.
+            BillDetailList = Config.Service.EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(HuRmBillQuery.GetCKBillInfoQry(_billMainInfo.ID));//将查询明细类型转换为单据明细类型
             if (BillDetailList == null || BillDetailList.Count == 0)
             {
                 // 222 means there are no lines to audit. Audit does not show a message for this
@@ -1389,7 +1389,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         private int CancelAuditBill()
         {
             int result = 1;
-            BillDetailList = Config.Service.EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(BillInfoQueryList);
+            BillDetailList = Config.Service.EmitService.ConvertTo<CKBillInfoQry, HuOutDtl>(HuRmBillQuery.GetCKBillInfoQry(_billMainInfo.ID));
 
             if (_billMainInfo != null)
             {

@@ -289,10 +289,10 @@ namespace AlneDor.ViewModel.HuRmSystem
         private int CancelAuditBill()
         {
             int res = 1;
-            // The grid rows are converted to detail entities before the helper call, so pending
-            // grid edits go with the request.
+            // The stored lines are read by the bill's ID, so unsaved grid edits do not go with
+            // the request.
             HuStockDtlList =
-                       AlneDor.Config.Service.EmitService.ConvertTo<RKBillInfoQry, HuStockDtl>(_rkBillInfoQryList);
+                       AlneDor.Config.Service.EmitService.ConvertTo<RKBillInfoQry, HuStockDtl>(HuRmBillQuery.GetRKBillInfoQry(HuStock.ID));
             if (HuStock == null) return res;
             res = HuRmBillHelper.HuCancelAuthorizeBill(HuStock, HuStockDtlList, HuRmBillTypeCodeEnum, HuActTypeEnum,
                                                          IsOutBill, string.Empty, IsWzHouse);
@@ -567,7 +567,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         {
             int res = 1;
             HuStockDtlList =
-                     AlneDor.Config.Service.EmitService.ConvertTo<RKBillInfoQry, HuStockDtl>(_rkBillInfoQryList);
+                     AlneDor.Config.Service.EmitService.ConvertTo<RKBillInfoQry, HuStockDtl>(HuRmBillQuery.GetRKBillInfoQry(HuStock.ID));
             // An empty detail list returns 222. That is neither 1 nor -1000, so Audit reports
             // failure without a message.
             if (HuStockDtlList == null || HuStockDtlList.Count == 0)
@@ -1088,7 +1088,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             // Only an explicit No stops the delete. A dialog that returns null goes ahead.
             if (dr.HasValue && dr.Value == false) return;
             HuStockDtlList =
-                     AlneDor.Config.Service.EmitService.ConvertTo<RKBillInfoQry, HuStockDtl>(_rkBillInfoQryList);
+                     AlneDor.Config.Service.EmitService.ConvertTo<RKBillInfoQry, HuStockDtl>(HuRmBillQuery.GetRKBillInfoQry(HuStock.ID));
             // -200 means the bill or its details were empty.
             code = HuRmBillHelper.RemoveBill(HuStock, HuStockDtlList, HuRmBillTypeCodeEnum);
             if (code == 1)

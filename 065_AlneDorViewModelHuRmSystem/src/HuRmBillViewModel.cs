@@ -675,6 +675,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         public int DeleteBill()
         {
+            LoadBillQueryInfo();
             return BillOperatore.RemoveBill(BillMainInfo, GetBillDetailList(), BillType);
         }
 
@@ -683,6 +684,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         public int AuditBill()
         {
+            LoadBillQueryInfo();
             return BillOperatore.HuAuthorizeBill(BillMainInfo, GetBillDetailList(), BillType, ActType, IsOutBill, string.Empty);
         }
 
@@ -853,6 +855,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 FrmMessageRemind.Show("取消审核失败，请选择已审核的单据", "系统提示");
                 return false;
             }
+            LoadBillQueryInfo();
             int result = HuRmBillHelper.HuCancelAuthorizeBill(BillMainInfo, GetBillDetailList(), BillType, ActType, IsOutBill, string.Empty, UserProfiles.IsWzHouse);
             if (result == -1)
                 FrmMessageRemind.Show("取消审核失败，该入库单已经产生了出库数据，请先清理出库！", "系统提示");
