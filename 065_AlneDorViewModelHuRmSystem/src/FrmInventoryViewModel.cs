@@ -1018,25 +1018,14 @@ namespace AlneDor.ViewModel.HuRmSystem
                 if (this.CheckByPNo != true)
                 {
                     SetFocusOnBsItem();
-                    var Count = this.HuInventoriesDeatilList.Count;
-                    // Every pass looks up the same EditHuInventories item, so the loop repeats one
-                    // lookup Count times. Where there are several batches, Details is replaced on
-                    // each pass, not added to.
-                    for (int i = 0; i < Count; i++)
+                    // Every row shown is stored, as in the batch view. A row folding several
+                    // batches (the last batch's ID with the summed stock) is no batch's own, so
+                    // only rows whose StcokNum is their batch's own stock (StcokNumDeep) are saved.
+                    foreach (var row in HuInventoriesDeatilList)
                     {
-                        TemporaryList = HuInventoriesDeatilList.Find("ItemId", this.EditHuInventories.ItemId.ToString());
-                        if (TemporaryList.Count == 1)
-                        {
-                            var Detail = TemporaryList[0].ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>();
-                            Details.Add(Detail);
-                            Details.ForEach(m => m.IsModify = TemporaryList[0].StcokNum == TemporaryList[0].StcokNumDeep);
-                        }
-                        else
-                        {
-                            CheckNumAssigned();
-                            Details = TemporaryList.ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>();
-                            Details.ForEach(m => m.IsModify = true);
-                        }
+                        var Detail = row.ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>();
+                        Detail.IsModify = row.StcokNum == row.StcokNumDeep;
+                        Details.Add(Detail);
                     }
                     isSuccess = DBClientService.Save(Details);
                     EditHuInventories = null;
