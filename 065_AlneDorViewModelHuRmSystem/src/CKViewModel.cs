@@ -227,6 +227,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 // This assumes the bill number exists. If nothing is found, BillMainInfo is null
                 // and this line throws.
                 this.BillID = this.BillMainInfo.ID;
+                this.GetApplyNo();
 
                 this.LstBillInfoQuery = HuRmBillQuery.GetCKBillInfoQry(this.BillMainInfo.ID);
                 this.SetControlStatus(ToolbarStatus.HaveSelectQueryId);
@@ -811,6 +812,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             hu.BillNO2 = String.Empty;
             hu.RoomId = UserProfiles.LocationID;
             BillMainInfo = hu;
+            this.GetApplyNo();
 
             this.LstBillInfoQuery = new List<CKBillInfoQry>();
             this.GetDataGridSummary();

@@ -310,6 +310,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 // here, so it is trimmed before the match.
                 BillMainInfo = DBClientService.GetList<HuOut>("BillNo =@0", new object[] { billInfoBase.BillId.Trim() }).FirstOrDefault();
                 _billID = BillMainInfo.ID;
+                GetApplyNo();//加载请领单号
 
                 BillInfoQueryList = HuRmBillQuery.GetCKBillInfoQry(BillMainInfo.ID);
 
@@ -1561,6 +1562,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             billMainInfo.BillNO2 = string.Empty;
             billMainInfo.RoomId = UserProfiles.LocationID;
             BillMainInfo = billMainInfo;
+            GetApplyNo();//加载请领单号
 
             BillInfoQueryList = new List<CKBillInfoQry>();
             GetDataGridSummary();
