@@ -338,12 +338,12 @@ namespace AlneDor.Client.FrontDesk
                     }
                     _newRegViewModel.BirthDate = birthDay;
                 }
-                // In an 18-character ID the 17th character (index 16) sets sex: even means female,
-                // odd means male. The earlier format check is relied on for this character being a
-                // digit.
-                if (idCardNo.Length == 18)
+                // In an 18-character ID the 17th character (index 16), in a 15-character one the
+                // last (index 14), sets sex: even means female, odd means male. The earlier format
+                // check is relied on for this character being a digit.
+                if (idCardNo.Length == 18 || idCardNo.Length == 15)
                 {
-                    string sexStr = idCardNo.Substring(16, 1);
+                    string sexStr = idCardNo.Substring(idCardNo.Length == 18 ? 16 : 14, 1);
                     int sexInt = Convert.ToInt32(sexStr);
                     if (sexInt % 2 == 0)
                     {
