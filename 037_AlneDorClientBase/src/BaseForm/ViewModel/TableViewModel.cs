@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using System.Windows.Data;
 using AlneDor.Config.Service;
+using AlneDor.Framework.Services;
 using AlneDor.Model;
 
 namespace AlneDor.Client.Base.BaseForm.ViewModel
@@ -56,6 +58,15 @@ namespace AlneDor.Client.Base.BaseForm.ViewModel
                 {
                     BaseModel model = e.Row.Item as BaseModel;
                     if (model != null) model.IsModify = true;
+                };
+                // 新行取本列表的条件：启用，条件中“字段=@n”（或“==”）的字段取第n个参数，保存后仍在本列表中
+                dg.InitializingNewItem += (s, e) =>
+                {
+                    if (typeof(T).GetProperty("IsActive") != null) e.NewItem.SetPropertyValue("IsActive", true);
+                    foreach (Match m in Regex.Matches(_where ?? string.Empty, @"(\w+)\s*==?\s*@(\d+)"))
+                    {
+                        if (typeof(T).GetProperty(m.Groups[1].Value) != null) e.NewItem.SetPropertyValue(m.Groups[1].Value, _whereArgs[int.Parse(m.Groups[2].Value)]);
+                    }
                 };
             }
             GetAllList();
