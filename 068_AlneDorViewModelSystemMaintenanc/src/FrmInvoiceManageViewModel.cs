@@ -411,14 +411,16 @@ namespace AlneDor.ViewModel.SystemMaintenance
                     SetControlStatus(false);
                     if (FrmMessageBox.ShowDialog(string.Format("你将要删除[{0}]行数据，请确定！", dataGrid.SelectedItems.Count), "系统提示") == true)
                     {
-                        // Deletion and the reload run off the UI thread. The count shown is of
-                        // rows actually passed to Delete, after null items are skipped.
+                        // The selected rows are read here on the UI thread; the delete and the
+                        // reload run off it. The count shown is of rows actually passed to
+                        // Delete, after null items are skipped.
+                        List<object> selectedItems = dataGrid.SelectedItems.Cast<object>().ToList();
                         Task.Factory.StartNew
                             (
                             () =>
                             {
                                 List<GblInvReg> deleteList = new List<GblInvReg>();
-                                foreach (object del in dataGrid.SelectedItems)
+                                foreach (object del in selectedItems)
                                 {
                                     GblInvReg gblInvRegDelete = (GblInvReg)del;
                                     if (gblInvRegDelete != null)
