@@ -23,7 +23,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
 {
     /// <summary>
     /// Keeps every invoice range in GblInvRegAllList, shows those of InvType in GblInvRegList, and
-    /// queues edited rows in SaveGblInvRegList until Save or Cancel.
+    /// queues edited rows in SaveGblInvRegList until Save, Cancel or the screen is opened again.
     /// </summary>
     public class FrmInvoiceManageViewModel : ViewModelBase
     {
@@ -315,6 +315,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             // The first screen shows type "2" although the field starts at "1". It is set before
             // the load so the callback filters on it.
             InvType = 2.ToString();
+            SaveGblInvRegList.Clear();
             LoaderGblInvRegList.BeginInvoke(LoaderCallBack, LoaderGblInvRegList);
         }
 
