@@ -203,15 +203,13 @@ namespace AlneDor.ViewModel.SystemMaintenance
         /// <returns></returns>
         private bool IsCheck()
         {
-            // Only an exact empty string is rejected; a null or whitespace-only name passes this
-            // check.
-            if (TjSuggestion.Name == string.Empty)
+            if (string.IsNullOrWhiteSpace(TjSuggestion.Name))
             {
                 FrmMessageRemind.Show("疾病名称不能为空!");
                 return false;
             }
 
-            if (TjSuggestion.DiseaseCode == string.Empty)
+            if (string.IsNullOrWhiteSpace(TjSuggestion.DiseaseCode))
             {
                 FrmMessageRemind.Show("疾病编码不能为空!");
                 return false;

@@ -437,15 +437,13 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 AlneDor.Toolkit.MessageBox.Show("你没有相关权限,请与系统管理员联系！", "系统提示");
                 return false;
             }
-            // Only an exact empty string is rejected here; a null or whitespace-only name or code
-            // passes this check.
-            if (TjSuggestion.Name == string.Empty)
+            if (string.IsNullOrWhiteSpace(TjSuggestion.Name))
             {
                 FrmMessageRemind.Show("疾病名称不能为空!");
                 return false;
             }
 
-            if (TjSuggestion.DiseaseCode == string.Empty)
+            if (string.IsNullOrWhiteSpace(TjSuggestion.DiseaseCode))
             {
                 FrmMessageRemind.Show("疾病编码不能为空!");
                 return false;
