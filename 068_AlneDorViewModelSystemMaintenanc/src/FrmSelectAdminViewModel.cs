@@ -60,7 +60,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             {
                 SetProperty(ref _searchString, value, true);
                 //查询赋值
-                AdminBsUserList = BsUserList.Where(t => t.Name.Contains(_searchString) || t.Mobile.Contains(_searchString)).ToList();
+                AdminBsUserList = BsUserList.Where(t => t.Name.Contains(_searchString) || (!string.IsNullOrEmpty(t.Mobile) && t.Mobile.Contains(_searchString))).ToList();
             }
         }
         List<BsUser> _bsUserList;
