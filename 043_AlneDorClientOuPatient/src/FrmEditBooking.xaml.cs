@@ -214,12 +214,11 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
-        /// Hides the form on mouse leave only while OldReg is false; OldReg is already false there,
-        /// so the assignment leaves it unchanged.
+        /// Hides the form on mouse leave only while OldReg is set, and clears it.
         /// </summary>
         private void BtnCommit_OnMouseLeave(object sender, MouseEventArgs e)
         {
-            if (!_ViewModel.OldReg)
+            if (_ViewModel.OldReg)
             {
                 Visibility = Visibility.Collapsed;
                 _ViewModel.OldReg = false;
