@@ -37,7 +37,7 @@ namespace AlneDor.Client.OuPatient
         }
         /// <summary>
         /// Opens the module for the clicked menu item. It reuses the first hosted screen that
-        /// matches by type name, full type name or view-model MenuId, and creates one only if none
+        /// matches by type name, full type name or the MenuId it was opened for, and creates one only if none
         /// matches.
         /// </summary>
         private void RadioButton_Click_2(object sender, RoutedEventArgs e)
@@ -63,7 +63,7 @@ namespace AlneDor.Client.OuPatient
                                 if (uie is FrameworkElement)
                                 {
                                     FrameworkElement temp = uie as FrameworkElement;
-                                    if (temp.GetType().Name == dm.EntityName || temp.GetType().FullName == dm.EntityName || (temp.DataContext is ViewModelBase && (temp.DataContext as ViewModelBase).MenuId == dm.MenuId))//加入  （temp.DataContext as ViewModelBase).MenuId == dm.MenuId判断
+                                    if (temp.GetType().Name == dm.EntityName || temp.GetType().FullName == dm.EntityName || Equals(temp.Tag, dm.MenuId))//加入  界面打开时记下的 MenuId == dm.MenuId判断
                                     {
                                         //显示
                                         LayoutRootContent.Opacity = 0.0;
@@ -89,12 +89,13 @@ namespace AlneDor.Client.OuPatient
                             if (element.DataContext is ViewModelBase)
                             {
                                 ViewModelBase mv = element.DataContext as ViewModelBase;
-                                // Copying MenuId here lets the MenuId test above find this screen
-                                // on later clicks, even when its type name differs from
-                                // EntityName.
                                 mv.MenuId = dm.MenuId;
                                 mv.HelpAddress = dm.HelpAddress;
                             }
+                            // The screen keeps its own MenuId, so the test above finds it on later
+                            // clicks even when its type name differs from EntityName and its view
+                            // model is shared with another module.
+                            element.Tag = dm.MenuId;
                             LayoutRootContent.Opacity = 0.0;
                             // The new screen goes last in the collection, which is also the child
                             // LayoutUpdated falls back to.
