@@ -89,7 +89,6 @@ namespace AlneDor.ViewModel.AssistFunction
         /// <returns></returns>
         protected override bool CheckValidate()
         {
-            // An importance of 0 means none was chosen.
             if (string.IsNullOrWhiteSpace(QryInfo.Title))
             {
                 FrmMessageRemind.Show("请填写维修标题！", "系统提示");
@@ -100,6 +99,7 @@ namespace AlneDor.ViewModel.AssistFunction
                 FrmMessageRemind.Show("请填写详细描述！", "系统提示");
                 return false;
             }
+            // An importance of 0 means none was chosen.
             if (QryInfo.LsImportanceType == 0)
             {
                 FrmMessageRemind.Show("请选择重要程度！", "系统提示");
