@@ -1020,11 +1020,11 @@ namespace AlneDor.ViewModel.HuRmSystem
                     SetFocusOnBsItem();
                     // Every row shown is stored, as in the batch view. A row folding several
                     // batches (the last batch's ID with the summed stock) is no batch's own, so
-                    // only rows whose StcokNum is their batch's own stock (StcokNumDeep) are saved.
+                    // only rows of items shown with all their batches are saved.
                     foreach (var row in HuInventoriesDeatilList)
                     {
                         var Detail = row.ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>();
-                        Detail.IsModify = row.StcokNum == row.StcokNumDeep;
+                        Detail.IsModify = HuInventoriesDeatilList.Count(m => m.ItemId == row.ItemId) == HuInventoriesDeatilListall.Count(m => m.ItemId == row.ItemId);
                         Details.Add(Detail);
                     }
                     isSuccess = DBClientService.Save(Details);
