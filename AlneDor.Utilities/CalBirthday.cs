@@ -11,14 +11,13 @@ namespace AlneDor.Utilities
         {
             DateTime birth = birthDate.Date, today = now.Date;
             int months = (today.Year - birth.Year) * 12 + today.Month - birth.Month;
-            if (today.Day < birth.Day)
+            if (months > 0 && today.AddMonths(-months) < birth)
                 months--;
-            if (months < 0)
+            if (months < 0 || birth > today)
                 months = 0;
             Age = months / 12;
             Months = months % 12;
-            DateTime lastMonthDay = birth.AddMonths(months);
-            Days = lastMonthDay > today ? 0 : (today - lastMonthDay).Days;
+            Days = birth > today ? 0 : (today.AddMonths(-months) - birth).Days;
         }
 
         /// <summary>
@@ -50,7 +49,7 @@ namespace AlneDor.Utilities
         }
 
         /// <summary>
-        /// 由年龄（岁、月、天）反推出生日期：按拆分时的次序倒回，先去天数再去月数
+        /// 由年龄（岁、月、天）反推出生日期：同拆分时一样由当天往回数整月，再去天数
         /// </summary>
         public static DateTime CalculateBirthday(string age, string months, string days, DateTime now)
         {
@@ -58,7 +57,7 @@ namespace AlneDor.Utilities
             int.TryParse(age, out y);
             int.TryParse(months, out m);
             int.TryParse(days, out d);
-            return now.Date.AddDays(-d).AddMonths(-(y * 12 + m));
+            return now.Date.AddMonths(-(y * 12 + m)).AddDays(-d);
         }
     }
 }

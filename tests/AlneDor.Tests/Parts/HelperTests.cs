@@ -42,9 +42,12 @@ namespace AlneDor.Tests.Parts
         [Fact]
         public void AnAgeSplitFromABirthDateRebuildsThatDate()
         {
-            DateTime born = new DateTime(1985, 1, 15), now = new DateTime(2024, 3, 10);
-            CalBirthday age = new CalBirthday(born, now);
-            Assert.Equal(born, CalBirthday.CalculateBirthday(age.Age.ToString(), age.Months.ToString(), age.Days.ToString(), now));
+            DateTime now = new DateTime(2024, 3, 10);
+            foreach (DateTime born in new[] { new DateTime(1985, 1, 15), new DateTime(1990, 1, 31) })
+            {
+                CalBirthday age = new CalBirthday(born, now);
+                Assert.Equal(born, CalBirthday.CalculateBirthday(age.Age.ToString(), age.Months.ToString(), age.Days.ToString(), now));
+            }
         }
     }
 }
