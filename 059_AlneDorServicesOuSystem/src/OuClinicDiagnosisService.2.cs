@@ -79,6 +79,7 @@ namespace AlneDor.Services.OuSystem
             return rows.Select(t =>
             {
                 VipCard card = cards.Where(c => c.PatID == t.p.ID).OrderByDescending(c => c.ID).FirstOrDefault();
+                TimeSpan begin;
                 return new uspHisOuPatientQry
                 {
                     ID = t.h.ID,
@@ -113,6 +114,7 @@ namespace AlneDor.Services.OuSystem
                     LocationName = t.LocationName,
                     RegTime = t.h.RegTime,
                     PreRegTime = t.h.PRERegTime,
+                    BeginTime = TimeSpan.TryParse(t.h.TimeBegin, out begin) ? (t.h.RegTime != DateTime.MinValue ? t.h.RegTime : t.h.PRERegTime).Date.Add(begin) : t.h.RegTime,
                     OperTime = t.h.OperTime,
                     IsPreReg = t.h.IsPreReg,
                     IsCharge = t.h.IsCharge,

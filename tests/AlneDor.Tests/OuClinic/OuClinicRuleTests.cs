@@ -210,6 +210,15 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void TodaysBookingCarriesItsSlotStartAsBeginTime()
+        {
+            OuHosInfo booking = s.NewBooking(s.NewPatient(), DateTime.Today, 1);
+            OuClinicScene.Db.Update<OuHosInfo>(new { TimeBegin = "10:30" }, t => t.ID == booking.ID);
+
+            Assert.Equal(DateTime.Today.AddHours(10.5), clinic.GetAllRegisterList(s.Location.ID, s.Doctor.ID, true, "").Single(t => t.ID == booking.ID).BeginTime);
+        }
+
+        [Fact]
         public void AnArrivedBookingIsAmongTheWaitingPatients()
         {
             OuHosInfo arrived = OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID, IsPreReg = true, PRERegTime = DateTime.Now, RegTime = DateTime.Now });
