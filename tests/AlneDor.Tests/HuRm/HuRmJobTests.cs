@@ -400,6 +400,8 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(batch.LimitDate, detail.LimitDate);
             Assert.Equal(10, detail.StockNum);
             Assert.True(log.HappenTime > DateTime.Today);
+            Assert.Equal(s.Item.Code, log.ItemCode);
+            Assert.Equal(10, log.HappenNum);
         }
 
         [Fact]
