@@ -356,6 +356,9 @@ namespace AlneDor.ViewModel.OuPatient
                 return;
             }
             BsPatientInfo.Sex = _male ? "M" : _female ? "F" : "O";
+            // 没选出生日期时由岁、月、天推出，选了时年龄由出生日期算
+            if (BsPatientInfo.BirthDate == DateTime.MinValue) BsPatientInfo.BirthDate = AlneDor.Utilities.CalBirthday.CalculateBirthday(Age.ToString(), Months.ToString(), Days.ToString(), serverTime);
+            else Age = new AlneDor.Utilities.CalBirthday(BsPatientInfo.BirthDate, serverTime).Age;
             BsPatientInfo.Age = Age;
             if (BsPatientInfo.ID == 0)
             {
