@@ -9,7 +9,7 @@ namespace AlneDor.Client.Base.BaseControl
 {
     /// <summary>
     /// 牙位选择：十字格显示左上、右上、左下、右下四个象限的牙位；单击展开编辑框（IsChecked为true），
-    /// 点到别处收起；每次单击触发ColsedClick
+    /// 点到别处收起；收起时触发ColsedClick
     /// </summary>
     public class ToothSelectControl : UserControl
     {
@@ -23,11 +23,7 @@ namespace AlneDor.Client.Base.BaseControl
             AddText(cross, LeftBottonTextProperty, 1, 0, false);
             AddText(cross, RightBottonTextProperty, 1, 1, false);
             Border border = new Border { Child = cross, Background = Brushes.Transparent, MinWidth = 60, MinHeight = 30, Cursor = Cursors.Hand };
-            border.MouseLeftButtonUp += (s, e) =>
-            {
-                IsChecked = !IsChecked;
-                RaiseEvent(new RoutedEventArgs(ColsedClickEvent, this));
-            };
+            border.MouseLeftButtonUp += (s, e) => IsChecked = !IsChecked;
 
             Grid edit = MakeGrid();
             AddText(edit, LeftTopTextProperty, 0, 0, true);
@@ -41,6 +37,7 @@ namespace AlneDor.Client.Base.BaseControl
                 StaysOpen = false,
                 Child = new Border { Background = SystemColors.WindowBrush, BorderBrush = SystemColors.ActiveBorderBrush, BorderThickness = new Thickness(1), Padding = new Thickness(3), Child = edit }
             };
+            _popup.Closed += (s, e) => RaiseEvent(new RoutedEventArgs(ColsedClickEvent, this));
             _popup.SetBinding(Popup.IsOpenProperty, new Binding("IsChecked") { Source = this, Mode = BindingMode.TwoWay });
 
             Grid root = new Grid();
@@ -110,13 +107,13 @@ namespace AlneDor.Client.Base.BaseControl
         #endregion
 
         /// <summary>
-        /// 单击事件
+        /// 编辑框收起事件
         /// </summary>
         public static readonly RoutedEvent ColsedClickEvent =
             EventManager.RegisterRoutedEvent("ColsedClick", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(ToothSelectControl));
 
         /// <summary>
-        /// 单击时触发（IsChecked已切换）
+        /// 编辑框收起时触发
         /// </summary>
         public event RoutedEventHandler ColsedClick
         {
