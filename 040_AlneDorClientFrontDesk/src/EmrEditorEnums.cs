@@ -49,7 +49,7 @@ namespace AlneDor.Client.FrontDesk
     /// </summary>
     public enum EfileType
     {
-        JPGfile,
-        PDFfile
+        JPGfile = 22,
+        PDFfile = 24
     }
 }

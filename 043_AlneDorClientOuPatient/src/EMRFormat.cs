@@ -8,11 +8,11 @@ namespace AlneDor.Client.OuPatient
         /// <summary>
         /// 图片
         /// </summary>
-        public const short JPG = 2;
+        public const short JPG = 22;
 
         /// <summary>
         /// PDF文档
         /// </summary>
-        public const short PDF = 3;
+        public const short PDF = 24;
     }
 }
