@@ -526,9 +526,9 @@ namespace AlneDor.ViewModel.HuRmSystem
             // A single batch needs no sharing out, so the edited rows are saved as they are.
             // Several batches first go through CheckNumAssigned to spread the item's difference
             // across them. A row folding several batches (item view: the last batch's ID with the
-            // summed stock) is no batch's own, so only rows whose StcokNum is their batch's own
-            // stock (StcokNumDeep) are saved.
-            EditHuInventoriesList.ForEach(m => m.IsModify = m.StcokNum == m.StcokNumDeep);
+            // summed stock) is no batch's own, so only rows of items shown with all their batches
+            // are saved.
+            EditHuInventoriesList.ForEach(m => m.IsModify = HuInventoriesDeatilList.Count(r => r.ItemId == m.ItemId) == HuInventoriesDeatilListall.Count(r => r.ItemId == m.ItemId));
             if (TemporaryList.Count == 1)
             {
                 DBClientService.Save(EditHuInventoriesList.ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>());
