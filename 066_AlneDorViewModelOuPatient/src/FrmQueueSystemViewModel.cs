@@ -317,6 +317,8 @@ namespace AlneDor.ViewModel.OuPatient
             // An empty input returns a new empty list.
             if (lstpat.Count > 0)
             {
+                // 每位医生当天排班的诊室只取一次
+                Dictionary<int, int> roomOfDoctor = new Dictionary<int, int>();
                 foreach (var item in lstpat)
                 {
                     #region
@@ -330,7 +332,9 @@ namespace AlneDor.ViewModel.OuPatient
                         if (bsDoctor != null)
                         {
 
-                            item.DiagRoomId = SystemMaintenance.GetTimeSpanIdByOuDaySchedule(item.DoctorID, DateTime.Today).DiagRoomID;
+                            if (!roomOfDoctor.ContainsKey(item.DoctorID))
+                                roomOfDoctor[item.DoctorID] = SystemMaintenance.GetTimeSpanIdByOuDaySchedule(item.DoctorID, DateTime.Today).DiagRoomID;
+                            item.DiagRoomId = roomOfDoctor[item.DoctorID];
                             // A room id above 0 whose room is not cached keeps its existing room
                             // name.
                             if (item.DiagRoomId > 0)
