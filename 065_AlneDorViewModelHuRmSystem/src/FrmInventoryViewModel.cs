@@ -517,6 +517,14 @@ namespace AlneDor.ViewModel.HuRmSystem
         }
 
         /// <summary>
+        /// 物品的批次是否全部逐行显示（未合并成一行），只有这样的行才按批次保存
+        /// </summary>
+        private bool ShowsAllBatches(int itemId)
+        {
+            return HuInventoriesDeatilList.Count(m => m.ItemId == itemId) == HuInventoriesDeatilListall.Count(m => m.ItemId == itemId);
+        }
+
+        /// <summary>
         /// 保存盘点数据
         /// </summary>
         /// <param name="huCheckDtlList">盘点数据集合</param>
@@ -528,7 +536,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             // across them. A row folding several batches (item view: the last batch's ID with the
             // summed stock) is no batch's own, so only rows of items shown with all their batches
             // are saved.
-            EditHuInventoriesList.ForEach(m => m.IsModify = HuInventoriesDeatilList.Count(r => r.ItemId == m.ItemId) == HuInventoriesDeatilListall.Count(r => r.ItemId == m.ItemId));
+            EditHuInventoriesList.ForEach(m => m.IsModify = ShowsAllBatches(m.ItemId));
             if (TemporaryList.Count == 1)
             {
                 DBClientService.Save(EditHuInventoriesList.ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>());
@@ -1024,7 +1032,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                     foreach (var row in HuInventoriesDeatilList)
                     {
                         var Detail = row.ConvertTo<uspHuInventoriesDeatilQry, HuCheckDtl>();
-                        Detail.IsModify = HuInventoriesDeatilList.Count(m => m.ItemId == row.ItemId) == HuInventoriesDeatilListall.Count(m => m.ItemId == row.ItemId);
+                        Detail.IsModify = ShowsAllBatches(row.ItemId);
                         Details.Add(Detail);
                     }
                     isSuccess = DBClientService.Save(Details);
