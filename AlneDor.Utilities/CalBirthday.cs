@@ -13,7 +13,7 @@ namespace AlneDor.Utilities
             int months = (today.Year - birth.Year) * 12 + today.Month - birth.Month;
             if (months > 0 && today.AddMonths(-months) < birth)
                 months--;
-            if (months < 0 || birth > today)
+            if (months < 0)
                 months = 0;
             Age = months / 12;
             Months = months % 12;
