@@ -1119,7 +1119,6 @@ CREATE TABLE IF NOT EXISTS `BsUser` (
   `Code` mediumtext NULL,
   `DepartmentID` int NOT NULL DEFAULT 0,
   `DiagRoomId` int NOT NULL DEFAULT 0,
-  `DocLevelId` int NOT NULL DEFAULT 0,
   `DocLevId` int NOT NULL DEFAULT 0,
   `DoctorLevel` int NOT NULL DEFAULT 0,
   `Introduce` mediumtext NULL,

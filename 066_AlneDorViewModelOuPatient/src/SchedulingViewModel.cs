@@ -274,7 +274,7 @@ namespace AlneDor.ViewModel.OuPatient
             if (bsDocLevel != null)
             {
                 // Only active users flagged IsAd at that level count as advisers.
-                var list = UtilsLocCache.GetCacheAll<BsUser>(true).FindAll(t => t.IsActive && t.IsAd == true && t.DocLevelId == bsDocLevel.ID);
+                var list = UtilsLocCache.GetCacheAll<BsUser>(true).FindAll(t => t.IsActive && t.IsAd == true && t.DocLevId == bsDocLevel.ID);
                 // The leading entry has ID 0, so picking it means every adviser rather than one
                 // person.
                 list.Insert(0, new BsUser() { Name = "全部" });

@@ -36,11 +36,6 @@ namespace AlneDor.Model
         /// <summary>
         /// 医生级别
         /// </summary>
-        public int DocLevelId { get; set; }
-
-        /// <summary>
-        /// 医生级别
-        /// </summary>
         public int DocLevId { get; set; }
 
         /// <summary>
