@@ -183,12 +183,16 @@ namespace AlneDor.Services.GblSystem
         #endregion
 
         #region 库存报表
+        // 库存流水的 LsActType 为审核时的 HuActTypeEnum；出库流水的 HappenNum 为负
+        private static readonly int[] HuInTypes = { (int)HuActTypeEnum.入库单, (int)HuActTypeEnum.收入单据 };
+        private static readonly int[] HuOutTypes = { (int)HuActTypeEnum.出库单, (int)HuActTypeEnum.管理性支出 };
+
         /// <summary>
         /// 入库汇总：期间（含起止日期）各库房各药品的入库数量与进价金额
         /// </summary>
         public List<uspHuStore> GetHuStore(DateTime beginTime, DateTime endTime)
         {
-            var qry = from l in StoreLogs(beginTime, endTime, (int)EnumHuActType.HuIn)
+            var qry = from l in StoreLogs(beginTime, endTime, HuInTypes)
                       join item in _db.DataRepository.GetQueryable<BsItem>() on l.ItemId equals item.ID
                       group l by new { l.HouseId, l.ItemId, item.Name } into g
                       orderby g.Key.HouseId, g.Key.ItemId
@@ -201,11 +205,11 @@ namespace AlneDor.Services.GblSystem
         /// </summary>
         public List<uspHuOut> GetHuOut(DateTime beginTime, DateTime endTime)
         {
-            var qry = from l in StoreLogs(beginTime, endTime, (int)EnumHuActType.HuOut)
+            var qry = from l in StoreLogs(beginTime, endTime, HuOutTypes)
                       join item in _db.DataRepository.GetQueryable<BsItem>() on l.ItemId equals item.ID
                       group l by new { l.HouseId, l.ItemId, item.Name } into g
                       orderby g.Key.HouseId, g.Key.ItemId
-                      select new uspHuOut { HouseID = g.Key.HouseId, ItemId = g.Key.ItemId, ItemName = g.Key.Name, Quantity = g.Sum(t => t.HappenNum), Amount = g.Sum(t => t.HappenNum * t.StockPrice) };
+                      select new uspHuOut { HouseID = g.Key.HouseId, ItemId = g.Key.ItemId, ItemName = g.Key.Name, Quantity = g.Sum(t => -t.HappenNum), Amount = g.Sum(t => -t.HappenNum * t.StockPrice) };
             return qry.ToList();
         }
 
@@ -214,7 +218,7 @@ namespace AlneDor.Services.GblSystem
         /// </summary>
         public List<uspHuStore> GetHuStoreDetailed(DateTime beginTime, DateTime endTime)
         {
-            var qry = from l in StoreLogs(beginTime, endTime, (int)EnumHuActType.HuIn)
+            var qry = from l in StoreLogs(beginTime, endTime, HuInTypes)
                       join item in _db.DataRepository.GetQueryable<BsItem>() on l.ItemId equals item.ID
                       orderby l.HappenTime, l.ID
                       select new uspHuStore { ID = l.ID, HouseId = l.HouseId, ItemId = l.ItemId, ItemName = item.Name, BillNo = l.BillNo, HappenTime = l.HappenTime, Quantity = l.HappenNum, Amount = l.HappenNum * l.StockPrice };
@@ -226,10 +230,10 @@ namespace AlneDor.Services.GblSystem
         /// </summary>
         public List<uspHuOut> GetHuOutDetailed(DateTime beginTime, DateTime endTime)
         {
-            var qry = from l in StoreLogs(beginTime, endTime, (int)EnumHuActType.HuOut)
+            var qry = from l in StoreLogs(beginTime, endTime, HuOutTypes)
                       join item in _db.DataRepository.GetQueryable<BsItem>() on l.ItemId equals item.ID
                       orderby l.HappenTime, l.ID
-                      select new uspHuOut { ID = l.ID, HouseID = l.HouseId, ItemId = l.ItemId, ItemName = item.Name, BillNo = l.BillNo, HappenTime = l.HappenTime, Quantity = l.HappenNum, Amount = l.HappenNum * l.StockPrice };
+                      select new uspHuOut { ID = l.ID, HouseID = l.HouseId, ItemId = l.ItemId, ItemName = item.Name, BillNo = l.BillNo, HappenTime = l.HappenTime, Quantity = -l.HappenNum, Amount = -l.HappenNum * l.StockPrice };
             return qry.ToList();
         }
 
@@ -238,13 +242,11 @@ namespace AlneDor.Services.GblSystem
         /// </summary>
         public List<uspStockOperStatist> GetStockOperStatist(DateTime beginTime, DateTime endTime)
         {
-            int huIn = (int)EnumHuActType.HuIn;
-            int huOut = (int)EnumHuActType.HuOut;
             DateTime begin = beginTime.Date;
             DateTime end = endTime.Date.AddDays(1);
             var qry = from l in _db.DataRepository.GetQueryable<HuStoreLog>()
                       join item in _db.DataRepository.GetQueryable<BsItem>() on l.ItemId equals item.ID
-                      where l.HappenTime >= begin && l.HappenTime < end && (l.LsActType == huIn || l.LsActType == huOut)
+                      where l.HappenTime >= begin && l.HappenTime < end && (HuInTypes.Contains(l.LsActType) || HuOutTypes.Contains(l.LsActType))
                       group l by new { l.HouseId, l.ItemId, item.Name } into g
                       orderby g.Key.HouseId, g.Key.ItemId
                       select new uspStockOperStatist
@@ -252,17 +254,17 @@ namespace AlneDor.Services.GblSystem
                           HouseID = g.Key.HouseId,
                           ItemId = g.Key.ItemId,
                           ItemName = g.Key.Name,
-                          InQuantity = g.Sum(t => t.LsActType == huIn ? t.HappenNum : 0),
-                          OutQuantity = g.Sum(t => t.LsActType == huOut ? t.HappenNum : 0)
+                          InQuantity = g.Sum(t => HuInTypes.Contains(t.LsActType) ? t.HappenNum : 0),
+                          OutQuantity = g.Sum(t => HuOutTypes.Contains(t.LsActType) ? -t.HappenNum : 0)
                       };
             return qry.ToList();
         }
 
-        private IQueryable<HuStoreLog> StoreLogs(DateTime beginTime, DateTime endTime, int actType)
+        private IQueryable<HuStoreLog> StoreLogs(DateTime beginTime, DateTime endTime, int[] actTypes)
         {
             DateTime begin = beginTime.Date;
             DateTime end = endTime.Date.AddDays(1);
-            return _db.DataRepository.GetQueryable<HuStoreLog>().Where(t => t.HappenTime >= begin && t.HappenTime < end && t.LsActType == actType);
+            return _db.DataRepository.GetQueryable<HuStoreLog>().Where(t => t.HappenTime >= begin && t.HappenTime < end && actTypes.Contains(t.LsActType));
         }
         #endregion
     }

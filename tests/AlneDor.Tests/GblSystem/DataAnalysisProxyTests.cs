@@ -157,7 +157,7 @@ namespace AlneDor.Tests.GblSystem
         {
             int itemId = db.Add(new BsItem { Code = tag, Name = "麻药" + tag, IsActive = true });
             int houseId = locationId;
-            foreach (var log in new[] { Tuple.Create(EnumHuActType.HuIn, 10.0), Tuple.Create(EnumHuActType.HuIn, 5.0), Tuple.Create(EnumHuActType.HuOut, 4.0) })
+            foreach (var log in new[] { Tuple.Create(HuActTypeEnum.收入单据, 10.0), Tuple.Create(HuActTypeEnum.入库单, 5.0), Tuple.Create(HuActTypeEnum.出库单, -3.0), Tuple.Create(HuActTypeEnum.管理性支出, -1.0) })
                 db.Add(new HuStoreLog { HouseId = houseId, ItemId = itemId, LsActType = (int)log.Item1, HappenNum = log.Item2, StockPrice = 2, HappenTime = new DateTime(2032, 8, 8), BillNo = tag });
             DateTime begin = new DateTime(2032, 8, 1), end = new DateTime(2032, 8, 8);
 
@@ -168,9 +168,9 @@ namespace AlneDor.Tests.GblSystem
             uspStockOperStatist statist = proxy.GetStockOperStatist(begin, end).Single(t => t.HouseID == houseId);
 
             Assert.Equal(new[] { 15.0, 30.0 }, new[] { storeIn.Quantity, storeIn.Amount });
-            Assert.Equal(4.0, storeOut.Quantity);
+            Assert.Equal(new[] { 4.0, 8.0 }, new[] { storeOut.Quantity, storeOut.Amount });
             Assert.Equal(new[] { 10.0, 5.0 }, inLines.Select(t => t.Quantity).ToArray());
-            Assert.Equal(tag, Assert.Single(outLines).BillNo);
+            Assert.Equal(new[] { 3.0, 1.0 }, outLines.Select(t => t.Quantity).ToArray());
             Assert.Equal(new[] { 15.0, 4.0 }, new[] { statist.InQuantity, statist.OutQuantity });
         }
     }
