@@ -664,11 +664,11 @@ namespace AlneDor.ViewModel.OuPatient
                         if (bf != null && bf.ID > 0)
                         {
                             // For each day 1..Days, one row is added per slot j from 1 up to
-                            // FrequencyId when the frequency is found in the cache. For example,
-                            // Days 3 and FrequencyId 2 give 6 rows (day 1 times 1-2, day 2 times
+                            // the frequency's Times when the frequency is found in the cache. For
+                            // example, Days 3 and Times 2 give 6 rows (day 1 times 1-2, day 2 times
                             // 1-2, day 3 times 1-2). If the frequency is not found, each day gets
                             // one row with time 1.
-                            for (int j = 1; j < item.FrequencyId + 1; j++)
+                            for (int j = 1; j < bf.Times + 1; j++)
                             {
                                 TreatmentPlanInfo.ExecuteList.Add(GetOuExecute(item.ItemId, item.RecipeNum, i, j));
                             }

@@ -351,7 +351,7 @@ namespace AlneDor.ViewModel.OuPatient
                         if (BsFrequencyInfo != null && BsFrequencyInfo.ID > 0)
                         {
                             //插入执行表次数
-                            for (int j = 1; j < item.FrequencyId + 1; j++)
+                            for (int j = 1; j < BsFrequencyInfo.Times + 1; j++)
                             {
                                 TreatmentPlanInfo.ExecuteList.Add(GetOuExecute(item.ItemId, item.RecipeNum, i, j, false));
                             }

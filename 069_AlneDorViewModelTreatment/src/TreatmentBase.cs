@@ -2792,7 +2792,7 @@ namespace AlneDor.ViewModel.Treatment
                     {
                         if (bsFrequency != null && bsFrequency.ID > 0)
                         {
-                            for (int j = 1; j < ouRecipeDtl.FrequencyId + 1; j++)
+                            for (int j = 1; j < bsFrequency.Times + 1; j++)
                             {
                                 _treatmentPlanInfo.ExecuteList.Add(GetOuExecute(ouRecipeDtl.ItemID, ouRecipeDtl.RecipeNum, i, j));
                             }
