@@ -40,3 +40,10 @@ SELECT n, f, 1, 1 FROM (
   SELECT '收据 241×120', 'CashierNew241x120' UNION ALL
   SELECT '收据 241×139', 'CashierNew241x139'
 ) s WHERE NOT EXISTS (SELECT 1 FROM BsReportTemplate r WHERE r.FileName = s.f);
+
+-- 废物处理模板：医疗废物登记的“模板”按钮打开的打印模板设置列出类别 2（废物处理模板）的模板，所选存为 WasteReportFileName
+INSERT INTO BsReportTemplate (Name, FileName, TemplateType, IsActive)
+SELECT n, f, 2, 1 FROM (
+  SELECT '医疗废物空白表' AS n, 'ClinicalWasteBlank' AS f UNION ALL
+  SELECT '医疗废物空白表（特殊单位）', 'ClinicalWasteBlank1'
+) s WHERE NOT EXISTS (SELECT 1 FROM BsReportTemplate r WHERE r.FileName = s.f);

@@ -1,4 +1,4 @@
-using AlneDor.Client.FrontDesk;
+using AlneDor.Client.OuPatient;
 using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.AssistFunction;
 using System;

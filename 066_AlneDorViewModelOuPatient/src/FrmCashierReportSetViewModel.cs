@@ -1629,7 +1629,7 @@ namespace AlneDor.ViewModel.OuPatient
             item.AmountTally = 0;
             item.AmountPay = 1000;
             item.Doctor = "李四";
-            item.CapitalAmout = Common.ConvertToCn(1000);
+            item.CapitalAmout = Utilities.Common.ConvertToCn(1000);
             item.Beneficiary = "王五";
             item.Nurse = "王五";
             item.PreviousArrears = 100;
@@ -1651,7 +1651,7 @@ namespace AlneDor.ViewModel.OuPatient
             item.AmountTally = 0;
             item.AmountPay = 1000;
             item.Doctor = "李四";
-            item.CapitalAmout = Common.ConvertToCn(1000);
+            item.CapitalAmout = Utilities.Common.ConvertToCn(1000);
             item.Beneficiary = "王五";
             item.Nurse = "王五";
             item.PreviousArrears = 100;
@@ -1705,7 +1705,7 @@ namespace AlneDor.ViewModel.OuPatient
                     res.AmountTally = 0;
                     res.AmountPay = 1000;
                     res.Doctor = "李四";
-                    res.CapitalAmout = Common.ConvertToCn(1000);
+                    res.CapitalAmout = Utilities.Common.ConvertToCn(1000);
                     res.Beneficiary = "王五";
                     res.Nurse = "王五";
                     res.PreviousArrears = 100;
