@@ -373,6 +373,8 @@ namespace AlneDor.ViewModel.OuPatient
             _ouHosInfo.RegDept = UserProfiles.LocationID;
             if (_ouHosInfo.DoctorId == 0) _ouHosInfo.DoctorId = UserProfiles.DoctorID != 0 ? UserProfiles.DoctorID : ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID;
             _ouHosInfo.IsPreReg = true;
+            // 日期框只给日期：改了日期的预约保留原来的时刻，时段不变
+            if (RegTime.TimeOfDay == TimeSpan.Zero) RegTime = RegTime.Date + _ouHosInfo.PRERegTime.TimeOfDay;
             _ouHosInfo.PRERegTime = RegTime;
             _ouHosInfo.TimeSpanId = Config.Common.Utils.GetTimeSpanID(RegTime);
             // 已到诊的挂号只在改到以后的日期时才变回未到的预约
