@@ -2,11 +2,13 @@
 -- CashierReportFileName：收据模板（066 PrintHelper、欠费管理收费后自动打印、038 PrintHelper 按发票与明细打印），
 --   须以 "CashierNew" 开头（取其后缀拼 CashierNewEMP 子报表名）；130x100 在各处都取简短的参数集，不另需顾问、标志与二维码
 -- WasteReportFileName：医疗废物登记的空白表（ClinicalWasteBlank 通用，ClinicalWasteBlank1 为特殊单位），无此参数时不打印
+-- IsPrintCode：收据是否带二维码（模板设置界面返回时与所选比较）
 USE alnedor;
 INSERT INTO GblSetting (KeyNum, SetValue, DescRIBTION)
 SELECT k, v, d FROM (
   SELECT 'CashierReportFileName' AS k, 'CashierNew130x100' AS v, '收据模板' AS d UNION ALL
-  SELECT 'WasteReportFileName', 'ClinicalWasteBlank', '医疗废物空白表模板'
+  SELECT 'WasteReportFileName', 'ClinicalWasteBlank', '医疗废物空白表模板' UNION ALL
+  SELECT 'IsPrintCode', 'False', '收据带二维码'
 ) s WHERE NOT EXISTS (SELECT 1 FROM GblSetting g WHERE g.KeyNum = s.k);
 -- 诊所的收据模板（BsLocation.CashierReport，收据模板设置界面所存，038 PrintHelper 按收费单打印时读取）：未设时取同一模板
 UPDATE BsLocation SET CashierReport = 'CashierNew130x100' WHERE IFNULL(CashierReport, '') = '';

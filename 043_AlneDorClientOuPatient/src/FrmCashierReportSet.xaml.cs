@@ -45,6 +45,11 @@ namespace AlneDor.Client.OuPatient
             }
         }
 
+        private void treeview1_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            this._viewModel.TreeViewNodeDoubleClickCommand.Execute(treeview1.SelectedItem);
+        }
+
         /// <summary>
         /// 根据DeviceInfo配置即将打印的纸张大小
         /// </summary>
