@@ -169,8 +169,8 @@ namespace AlneDor.Config.Business
             {
                 case EnumHuActType.HuIn:
                 case EnumHuActType.In: return HuActTypeEnum.入库单;
+                case EnumHuActType.Out: return HuActTypeEnum.管理性支出;
                 case EnumHuActType.HuOut:
-                case EnumHuActType.Out:
                 case EnumHuActType.出库: return HuActTypeEnum.出库单;
                 case EnumHuActType.HuBackOut:
                 case EnumHuActType.BuildCheck: return HuActTypeEnum.退库单;

@@ -98,5 +98,25 @@ namespace AlneDor.Tests.ClientConfig
             Assert.Equal(12, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             Assert.Equal((int)HuActTypeEnum.出库单, HuRmScene.Logs(saved.BillNo).Single().LsActType);
         }
+
+        [Fact]
+        public void OutboundBillWindowCancelAuditPutsTheStockBack()
+        {
+            var s = new HuRmScene();
+            HuStores batch = s.Store(20);
+            var helper = new ProxyFor_IHuRmBillHelper();
+            var bill = new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
+            var lines = new List<HuOutDtl> { new HuOutDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 8, StockPrice = 2, RetailPrice = 3 } };
+            helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.物品出库单, s.House.ID);
+            HuOut saved = HuRmScene.Reload<HuOut>(helper.GetMaxBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, s.House.ID));
+            List<HuOutDtl> detail = db.GetList<HuOutDtl>(t => t.BillId == saved.ID);
+
+            // 出库单窗口（CKViewModel：EnumHuRmBillTypeCode.CK、EnumHuActType.Out）审核后取消审核
+            HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(saved, detail, EnumHuRmBillTypeCode.CK, EnumHuActType.Out, true, "", false);
+            int cancel = HuRmBillHelper.HuCancelAuthorizeBill<HuOut, HuOutDtl>(HuRmScene.Reload<HuOut>(saved.ID), detail, EnumHuRmBillTypeCode.CK, EnumHuActType.Out, true, "", false);
+
+            Assert.Equal(1, cancel);
+            Assert.Equal(20, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+        }
     }
 }
