@@ -1,6 +1,6 @@
 -- 门诊就诊的主流程（建档、挂号 → 医生开处方 → 收费 → 药房发药）在新库上所需的最少字典行（只在缺少时插入）。
 -- 诊疗界面按收费项目的收费类别（BsItem.FeeMzId 为 BsMzFeety 的 ID）分到处方：5521 为西药（进西药处方，收费后生成发药记录），
--- 21 为治疗（进诊疗项目）；33_oucharge.sql 的类别 1、2、3 不在其中。收费明细按类别的计价大类（InvItemId，BsInvMzItem）归类，
+-- 5400 为中药（进中药处方），21 为治疗（进诊疗项目），5540 为体检（33_oucharge.sql 的编码 3，进检查）；33_oucharge.sql 的类别 1、2 不在其中。收费明细按类别的计价大类（InvItemId，BsInvMzItem）归类，
 -- 收费时各计价大类各记一行。开药的默认数量取项目的 Totality，单位取 UnitDiag、UnitDiagId（BsUnit）
 USE alnedor;
 
@@ -8,13 +8,15 @@ USE alnedor;
 INSERT INTO BsInvMzItem (ID, Name, IsActive, OrderBy)
 SELECT s.i, s.n, 1, s.o FROM (
   SELECT 1 AS i, '西药费' AS n, 1 AS o UNION ALL
-  SELECT 2, '治疗费', 2
+  SELECT 2, '治疗费', 2 UNION ALL
+  SELECT 3, '中药费', 3
 ) s WHERE NOT EXISTS (SELECT 1 FROM BsInvMzItem b WHERE b.ID = s.i);
 
 -- 诊疗界面所按的收费类别
 INSERT INTO BsMzFeety (ID, Code, Name, InvItemId, IsActive, OrderBy)
 SELECT s.i, s.c, s.n, s.v, 1, s.o FROM (
   SELECT 5521 AS i, '5521' AS c, '西药' AS n, 1 AS v, 4 AS o UNION ALL
+  SELECT 5400, '5400', '中药', 3, 6 UNION ALL
   SELECT 21, '21', '治疗', 2, 5
 ) s WHERE NOT EXISTS (SELECT 1 FROM BsMzFeety f WHERE f.ID = s.i);
 

@@ -126,7 +126,7 @@ namespace AlneDor.Tests.OuCharge
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
             OuRecipe recipe = NewRecipe(visit, 3);
-            BsItem item = NewItem(3, 8);
+            BsItem item = NewItem(5540, 8);
             int open = NewRecipeDtl(recipe, item, 3);
             int charged = NewRecipeDtl(recipe, item, 1);
             int voided = NewRecipeDtl(recipe, item, 1);

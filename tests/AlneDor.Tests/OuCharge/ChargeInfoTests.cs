@@ -27,7 +27,7 @@ namespace AlneDor.Tests.OuCharge
             Db.Update<BsItem>(new { LocationId = locationId + 1000 }, t => t.ID == elsewhere.ID);
             BsItem inactive = NewItem(2, 5);
             Db.Update<BsItem>(new { IsActive = false }, t => t.ID == inactive.ID);
-            BsItem tj = NewItem(3, 5);
+            BsItem tj = NewItem(5540, 5);
 
             List<int> charge = proxy.GetChargeItems(2, locationId).Select(t => t.ID).ToList();
             List<int> treatment = proxy.GetTreatmentItems(0, locationId).Select(t => t.ID).ToList();
