@@ -71,5 +71,13 @@ namespace AlneDor.Client.FrontDesk
                     _newRegViewModel.BirthDateSelectionChangedCommand.Execute(null);
             }), DispatcherPriority.Normal);
         }
+
+        /// <summary>
+        /// 年、月、天录入后（值已写入视图模型）：由年龄算出生日期
+        /// </summary>
+        private void Age_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
+        {
+            _newRegViewModel.AgeChangedCommand.Execute(null);
+        }
     }
 }

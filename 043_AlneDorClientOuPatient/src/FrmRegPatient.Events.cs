@@ -55,5 +55,13 @@ namespace AlneDor.Client.OuPatient
                     _viewmodel.BirthDateSelectionChangedCommand.Execute(null);
             }), DispatcherPriority.Normal);
         }
+
+        /// <summary>
+        /// 年、月、天录入后（值已写入视图模型）：由年龄算出生日期
+        /// </summary>
+        private void Age_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
+        {
+            _viewmodel.AgeChangedCommand.Execute(null);
+        }
     }
 }
