@@ -172,13 +172,13 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 预约：预约日期为该天、未退号的预约就诊记录
+        /// 预约：预约日期为该天、未退号且不在回收站的预约就诊记录
         /// </summary>
         private IQueryable<OuHosInfo> BookingQuery(DateTime scheduleDate, int locationId, int doctorId, int timeSpanId)
         {
             DateTime start = scheduleDate.Date;
             DateTime end = start.AddDays(1);
-            return _db.CreateQuery<OuHosInfo>().Where(t => t.IsPreReg && t.IsCancel == 0 && t.PRERegTime >= start && t.PRERegTime < end
+            return _db.CreateQuery<OuHosInfo>().Where(t => t.IsPreReg && t.IsCancel == 0 && !t.IsHide && t.PRERegTime >= start && t.PRERegTime < end
                 && t.DoctorId == doctorId && t.TimeSpanId == timeSpanId && (locationId == 0 || t.RegDept == locationId));
         }
 

@@ -89,6 +89,15 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void ABookingInTheRecycleBinDoesNotCountAsBooked()
+        {
+            int doctor = NewUser(true);
+            Db.Add(new OuHosInfo { PatId = NewPatient().ID, DoctorId = doctor, TimeSpanId = 2, RegDept = 1, IsPreReg = true, IsHide = true, PRERegTime = day.AddHours(9), OperTime = DateTime.Now });
+
+            Assert.False(proxy.CheckBookedOfDoctor(day, 1, doctor, 2));
+        }
+
+        [Fact]
         public void AWeekScheduleIsSavedListedByWeekDayAndStopped()
         {
             int doctor = NewUser(true);
