@@ -93,7 +93,7 @@ namespace AlneDor.Services.GblSystem
             DateTime end = endTime.Date.AddDays(1);
             var qry = from h in _db.DataRepository.GetQueryable<OuHosInfo>()
                       join u in _db.DataRepository.GetQueryable<BsUser>() on h.DoctorId equals u.ID
-                      where h.RegTime >= begin && h.RegTime < end && h.IsCancel == 0 && (loc == 0 || h.RegDept == loc)
+                      where h.RegTime >= begin && h.RegTime < end && h.IsCancel == 0 && !h.IsHide && (loc == 0 || h.RegDept == loc)
                       group h by new { h.DoctorId, u.Name } into g
                       orderby g.Key.DoctorId
                       select new ReceptionReport { DoctorId = g.Key.DoctorId, DoctorName = g.Key.Name, ReceptionCount = g.Count() };
@@ -108,7 +108,7 @@ namespace AlneDor.Services.GblSystem
             var qry = from f in _db.DataRepository.GetQueryable<FollowPatient>()
                       join h in _db.DataRepository.GetQueryable<OuHosInfo>() on f.MzRegID equals h.ID into hs
                       from h in hs.DefaultIfEmpty()
-                      where f.FollowTime >= beginTime && f.FollowTime < endTime && !f.IsDeleted && (loc <= 0 || h.RegDept == loc)
+                      where f.FollowTime >= beginTime && f.FollowTime < endTime && !f.IsDeleted && (h == null || !h.IsHide) && (loc <= 0 || h.RegDept == loc)
                       orderby f.FollowTime
                       select new uspFollowPatient
                       {

@@ -153,6 +153,19 @@ namespace AlneDor.Tests.GblSystem
         }
 
         [Fact]
+        public void AVisitInTheRecycleBinLeavesTheWorkloadAndItsFollowUps()
+        {
+            int doctor = NewDoctor("医生");
+            NewRegistration(doctor, new DateTime(2032, 9, 1));
+            int hidden = NewRegistration(doctor, new DateTime(2032, 9, 1), false, 0, true);
+            db.Add(new FollowPatient { MzRegID = hidden, PatientName = "回收" + tag, FollowTime = new DateTime(2032, 9, 2) });
+            db.Add(new FollowPatient { PatientName = "无就诊" + tag, FollowTime = new DateTime(2032, 9, 2) });
+
+            Assert.Equal(1, Assert.Single(proxy.GetReceptionReport(locationId, new DateTime(2032, 9, 1), new DateTime(2032, 9, 1))).ReceptionCount);
+            Assert.Equal(new[] { "无就诊" + tag }, proxy.GetFollowPatient(new DateTime(2032, 9, 2), new DateTime(2032, 9, 3), 0).Select(t => t.PatientName).Where(t => t != null && t.EndsWith(tag)));
+        }
+
+        [Fact]
         public void StockReportsSumOrListTheStockInAndOutOfThePeriodPerHouseAndItem()
         {
             int itemId = db.Add(new BsItem { Code = tag, Name = "麻药" + tag, IsActive = true });
