@@ -194,7 +194,7 @@ namespace AlneDor.Services.OuSystem
                 foreach (OuHosInfo h in hosInfos)
                 {
                     bool isBooking = h.IsPreReg && h.RegTime == DateTime.MinValue;
-                    if (isBooking ? bookings : visits)
+                    if (isBooking ? bookings && h.IsCancel == 0 : visits)
                         result.Add(NewRecycleItem(h, h.ID, h.Status, h.HideOperTime, isBooking ? "客人预约信息" : "客人就诊信息"));
                 }
             }

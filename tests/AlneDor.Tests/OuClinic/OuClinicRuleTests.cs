@@ -181,6 +181,15 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void ABookingDeletedFromTheBookingBinIsNoLongerInTheRecycleBin()
+        {
+            OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddHours(9), 1);
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperTime = DateTime.Now, IsCancel = 1 }, t => t.ID == booking.ID);
+
+            Assert.Empty(patient.GetUspRecycleItem(DateTime.Today, DateTime.Now.AddMinutes(1), s.Patient.Name, 0, ""));
+        }
+
+        [Fact]
         public void PatientExecutionIsSetOnAnExistingDetailAndFailsOnAnUnknownOne()
         {
             int line = OuCharge.OuChargeData.NewRecipeDtl(OuCharge.OuChargeData.NewRecipe(s.Visit, 1), OuCharge.OuChargeData.NewItem(1, 5), 1);
