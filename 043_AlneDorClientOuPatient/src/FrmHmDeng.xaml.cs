@@ -1,3 +1,5 @@
+using System;
+using AlneDor.MvvmFrame.Auxiliary;
 using AlneDor.ViewModel.OuPatient.HealthCounselor;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,6 +16,14 @@ namespace AlneDor.Client.OuPatient
             // Each panel instance owns its own view model and binds it as the DataContext.
             _vm = new FrmHmDengViewModel();
             this.DataContext = _vm;
+        }
+
+        /// <summary>
+        /// 快速检索框回车或双击：选定病人并读取其健康教育登记
+        /// </summary>
+        private void txtQuickSearchPatient_EnterOrDoubleClick(object sender, RoutedPropertyChangedEventArgs<int> e)
+        {
+            _vm.QuickSearchPatientCommand.Execute(new EventInformation<EventArgs> { Sender = sender, EventArgs = e });
         }
 
         /// <summary>
