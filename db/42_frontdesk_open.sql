@@ -20,6 +20,16 @@ INSERT INTO BsCertificate (ID, Code, IsActive, OrderBy)
 SELECT 1, '01', 1, 1 FROM DUAL
  WHERE NOT EXISTS (SELECT 1 FROM BsCertificate c WHERE c.ID = 1);
 
+-- 民族：病历编辑器按病人的民族取名称（客户服务表、专科病历），新建病人的民族为 1
+INSERT INTO BsNation (ID, Name, IsActive)
+SELECT 1, '汉族', 1 FROM DUAL
+ WHERE NOT EXISTS (SELECT 1 FROM BsNation n WHERE n.ID = 1);
+
+-- 医生级别：门诊排班的咨询师列表取代码为 "3" 的级别下标为咨询师的医生（账号管理、我的博客选择级别）
+INSERT INTO BsDocLevel (ID, Code, IsActive, OrderBy)
+SELECT 3, '3', 1, 3 FROM DUAL
+ WHERE NOT EXISTS (SELECT 1 FROM BsDocLevel l WHERE l.Code = '3');
+
 -- 收据模板：打印模板设置列出类别 1（收据模板）的模板供选择，文件名为该界面给出默认纸张设置的报表名
 INSERT INTO BsReportTemplate (Name, FileName, TemplateType, IsActive)
 SELECT n, f, 1, 1 FROM (

@@ -192,9 +192,9 @@ namespace AlneDor.Model
         public string Name { get; set; } = string.Empty;
 
         /// <summary>
-        /// 民族
+        /// 民族（默认 1：汉族，无界面维护民族）
         /// </summary>
-        public int NationId { get; set; }
+        public int NationId { get; set; } = 1;
 
         /// <summary>
         /// 操作员
