@@ -23,6 +23,14 @@ namespace AlneDor.Client.OuPatient
         {
             this.Close();
         }
+
+        /// <summary>
+        /// 确定：输入的发票号只在确定时交给视图模型（返回时不改当前发票号）；Click 先于命令执行
+        /// </summary>
+        private void BtnOk_Click(object sender, RoutedEventArgs e)
+        {
+            txtCurrInvoNo.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+        }
   
     }
 }
