@@ -65,8 +65,8 @@ namespace AlneDor.Client.OuPatient
             if (e.Source is TabControl)
             {
                 Int32 index = (sender as TabControl).SelectedIndex;
-                // The tjLocName column is shown only on the third tab and hidden on all others.
-                if(index == 2)
+                // The tjLocName column is shown only on the 检查 tab and hidden on all others.
+                if(index == 1)
                 {
                     tjLocName.Visibility = Visibility.Visible;
 

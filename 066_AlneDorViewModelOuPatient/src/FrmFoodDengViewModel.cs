@@ -164,8 +164,7 @@ namespace AlneDor.ViewModel.OuPatient
                     });
                     return;
                 }
-                // PatName is not set on this path, so the displayed name comes only from the
-                // subscription path.
+                // PatName is not set on this path; the layout shows CurrentPat.Name.
                 CurrentPat = currentPatt;
                 LoadData();
             }).ContinueWith(task1 => { IsProcessBusy = false; });
