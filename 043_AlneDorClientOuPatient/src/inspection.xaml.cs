@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using AlneDor.ViewModel.Treatment;
 
 namespace AlneDor.Client.OuPatient
 {
@@ -15,9 +16,26 @@ namespace AlneDor.Client.OuPatient
         public Inspection()
         {
             InitializeComponent();
+            this.DataContext = ViewModelManager.Instance.FrmInputResultViewModel;
         }
         #endregion
         #region 事件
+        private FrmInputResultViewModel Vm { get { return DataContext as FrmInputResultViewModel; } }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e) { Vm.UCLoadedCommand.Execute(this); }
+
+        /// <summary>
+        /// 选分检地点，读取该地点的项目
+        /// </summary>
+        private void cboTjLocation_SelectionChanged(object sender, SelectionChangedEventArgs e) { Vm.BCBTjLocationSelectionChangedCommand.Execute(null); }
+
+        /// <summary>
+        /// 选组合项目（空行为全部），列出其明细；没有页签，页签序号为 0
+        /// </summary>
+        private void cboTjItem_SelectionChanged(object sender, SelectionChangedEventArgs e) { Vm.CmbTjItemSelectCommand.Execute(0); }
+
+        private void dgTjItemRecord_SelectionChanged(object sender, SelectionChangedEventArgs e) { Vm.ItemLstSelectionChangedCommand.Execute((sender as DataGrid).SelectedItem); }
+
         /// <summary>
         /// 关闭
         /// </summary>
