@@ -140,6 +140,33 @@ namespace AlneDor.Client.OuPatient
         private void uControl_Loaded(object sender, RoutedEventArgs e)
         {
         }
+        /// <summary>
+        /// 预约表加载：按所选日期与医生读取号源（预约的时段来自预约表）
+        /// </summary>
+        private void scheduler_Loaded(object sender, RoutedEventArgs e)
+        {
+            _ViewModel.OnLoadCommand.Execute(sender);
+        }
+        /// <summary>
+        /// 身份证号离开：由身份证号算出生日期、年龄与性别
+        /// </summary>
+        private void txtPhonex_LostFocus(object sender, RoutedEventArgs e)
+        {
+            _ViewModel.IdCardNoLostFocusCommand.Execute(txtPhonex.Text);
+        }
+        private void cboDoctor_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            _ViewModel.BsDoctorSelectionChangedCommand.Execute(null);
+        }
+        /// <summary>
+        /// 选择日期：预约表翻到该日并重新读取号源（视图模型自己改日期时两者相同，不再读取）
+        /// </summary>
+        private void dpStartTime_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (!dpStartTime.SelectedDate.HasValue || dpStartTime.SelectedDate.Value.Date == _ViewModel.SelectRegTime.Date) return;
+            scheduler.View.StartDate = dpStartTime.SelectedDate.Value.Date;
+            _ViewModel.SchedulerOnSelectedViewStartDateChangedCommand.Execute(scheduler);
+        }
         private void txtPhone_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
         }
