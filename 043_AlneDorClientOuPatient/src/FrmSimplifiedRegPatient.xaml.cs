@@ -41,6 +41,12 @@ namespace AlneDor.Client.OuPatient
         {
         }
 
+        private void btnBack_Click(object sender, RoutedEventArgs e)
+        {
+            if (this.Parent is Panel)
+                (this.Parent as Panel).Children.Remove(this);
+        }
+
         private void SetBabyClick()
         {
         }
