@@ -364,7 +364,7 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 保存体检结果：改写各体检记录，科室的疾病先删后加，保存科室小结，加上结果图片
+        /// 保存体检结果：改写各体检记录中界面所录的列（结果、异常、医生、操作员、时间、完成与审核），科室的疾病先删后加，保存科室小结，加上结果图片
         /// </summary>
         public ReturnValue SaveTjItemResult(int mzRegID, int tjLocationID, int patID, List<TjDisease> lstTjDisease, List<TjItemRecord> lstTjItemRecord, TjSummary tjSummary, List<TjResultImage> lstResultImage)
         {
@@ -374,12 +374,7 @@ namespace AlneDor.Business.OuSystem
                 _db.Commit(() =>
                 {
                     foreach (TjItemRecord record in lstTjItemRecord ?? new List<TjItemRecord>())
-                    {
-                        record.MzRegId = mzRegID;
-                        record.PatID = patID;
-                        record.IsModify = true;
-                    }
-                    _db.Save(lstTjItemRecord ?? new List<TjItemRecord>(), false);
+                        _db.Update(record, new[] { "TjResult", "IsAbNormal", "AbnormalTips", "DoctorId", "OperId", "OperTime", "IsOver", "IsApproval" });
                     _db.Delete<TjDisease>(t => t.MzRegId == mzRegID && t.TjLocationID == tjLocationID, false);
                     foreach (TjDisease disease in lstTjDisease ?? new List<TjDisease>())
                     {

@@ -302,6 +302,26 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal("低盐饮食", total.PreventingSuggestion);
         }
 
+        /// <summary>
+        /// 科室分检（FrmInputResultViewModel）：保存由读出的记录拼成的结果，记录的科室、处方明细与收费标志不变
+        /// </summary>
+        [Fact]
+        public void SavingHealthCheckResultsKeepsTheRecordsLocationAndRecipeLine()
+        {
+            BsTjLocation tjLocation = OuClinicScene.Add(new BsTjLocation { Name = OuClinicScene.Tag("内科"), IsActive = true });
+            TjItemRecord record = OuClinicScene.Add(new TjItemRecord { MzRegId = s.Visit.ID, PatID = s.Patient.ID, TjLocationID = tjLocation.ID, OuRecipeDtlID = 7, IsCharge = true, OperTime = DateTime.Now });
+            uspTjItemRecord shown = business.GetTjItemRecordByLocationIDAndMzRegID(tjLocation.ID, s.Visit.ID, 30, "F").Single();
+            var edited = new TjItemRecord { ID = shown.ID, TjItemCode = shown.ItemCode, TjResult = "120/80", OperTime = shown.OperTime };
+
+            Assert.Equal(0, business.SaveTjItemResult(s.Visit.ID, tjLocation.ID, s.Patient.ID, new List<TjDisease>(), new List<TjItemRecord> { edited }, new TjSummary(), new List<TjResultImage>()).ErrorCode);
+
+            TjItemRecord stored = OuClinicScene.Reload<TjItemRecord>(record.ID);
+            Assert.Equal("120/80", stored.TjResult);
+            Assert.Equal(tjLocation.ID, stored.TjLocationID);
+            Assert.Equal(7, stored.OuRecipeDtlID);
+            Assert.True(stored.IsCharge);
+        }
+
         [Fact]
         public void HealthCheckFormIsSavedWithHospitalStaysAndDrugs()
         {
