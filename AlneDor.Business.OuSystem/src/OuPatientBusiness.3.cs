@@ -364,13 +364,15 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 保存体检结果：改写各体检记录中界面所录的列（结果、异常、医生、操作员、时间、完成与审核），科室的疾病先删后加，保存科室小结，加上结果图片
+        /// 保存体检结果：改写各体检记录中界面所录的列（结果、异常、医生、操作员、时间、完成与审核），科室（为 0 时取小结的科室）的疾病先删后加，保存科室小结，加上结果图片
         /// </summary>
         public ReturnValue SaveTjItemResult(int mzRegID, int tjLocationID, int patID, List<TjDisease> lstTjDisease, List<TjItemRecord> lstTjItemRecord, TjSummary tjSummary, List<TjResultImage> lstResultImage)
         {
             try
             {
                 DateTime time = _db.GetServerTime();
+                if (tjLocationID == 0 && tjSummary != null)
+                    tjLocationID = tjSummary.TjLocationID;
                 _db.Commit(() =>
                 {
                     foreach (TjItemRecord record in lstTjItemRecord ?? new List<TjItemRecord>())

@@ -322,6 +322,21 @@ namespace AlneDor.Tests.OuClinic
             Assert.True(stored.IsCharge);
         }
 
+        /// <summary>
+        /// 科室分检：用户没有体检科室（传 0）时，小结存在所选科室下，总检的诊断不删
+        /// </summary>
+        [Fact]
+        public void HealthCheckSummaryWithoutTheUsersLocationIsFiledUnderThePickedOne()
+        {
+            BsTjLocation tjLocation = OuClinicScene.Add(new BsTjLocation { Name = OuClinicScene.Tag("内科"), IsActive = true });
+            OuClinicScene.Add(new TjDisease { MzRegId = s.Visit.ID, PatID = s.Patient.ID, SID = 1, TjLocationID = 0 });
+
+            Assert.Equal(0, business.SaveTjItemResult(s.Visit.ID, 0, s.Patient.ID, new List<TjDisease>(), new List<TjItemRecord>(), new TjSummary { TjLocationID = tjLocation.ID, Summary = "未见异常" }, new List<TjResultImage>()).ErrorCode);
+
+            Assert.Equal(tjLocation.ID, business.GetTjSummaryByMzRegID(s.Visit.ID).Single().TjLocationID);
+            Assert.NotNull(OuClinicScene.Db.Get<TjDisease>(t => t.MzRegId == s.Visit.ID && t.TjLocationID == 0));
+        }
+
         [Fact]
         public void HealthCheckFormIsSavedWithHospitalStaysAndDrugs()
         {
