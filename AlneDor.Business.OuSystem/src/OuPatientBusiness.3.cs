@@ -222,10 +222,11 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 一次就诊在体检科室的体检记录（tjLocationID 为 0 时全部科室）
+        /// 一次就诊在体检科室的体检记录（tjLocationID 为 0 时全部科室），没存项目名的取体检项目的名称
         /// </summary>
         public List<uspTjItemRecord> GetTjItemRecordByLocationIDAndMzRegID(int tjLocationID, int mzRegID, int age, string sex)
         {
+            ILookup<string, string> itemNames = _db.GetAllList<BsTjItem>().ToLookup(t => t.Code, t => t.Name);
             return _db.GetList<TjItemRecord>(t => t.MzRegId == mzRegID && (tjLocationID == 0 || t.TjLocationID == tjLocationID))
                 .OrderBy(t => t.ID)
                 .Select(t => new uspTjItemRecord
@@ -239,7 +240,7 @@ namespace AlneDor.Business.OuSystem
                     IsOver = t.IsOver,
                     ItemCode = t.TjItemCode,
                     ItemId = t.ItemId,
-                    ItemName = t.ItemName,
+                    ItemName = string.IsNullOrEmpty(t.ItemName) ? itemNames[t.TjItemCode].FirstOrDefault() : t.ItemName,
                     OperTime = t.OperTime,
                     SampleNum = t.SampleNum,
                     SendStatus = t.SendStatus,

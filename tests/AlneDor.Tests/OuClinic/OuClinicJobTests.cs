@@ -323,6 +323,21 @@ namespace AlneDor.Tests.OuClinic
         }
 
         /// <summary>
+        /// 科室分检：开方时生成的体检记录不存项目名，列出时取体检项目的名称
+        /// </summary>
+        [Fact]
+        public void HealthCheckRecordsWithoutANameShowTheirItemsName()
+        {
+            BsTjLocation tjLocation = OuClinicScene.Add(new BsTjLocation { Name = OuClinicScene.Tag("内科"), IsActive = true });
+            BsTjItem item = OuClinicScene.Add(new BsTjItem { Code = OuClinicScene.Tag("T"), Name = "血压", IsActive = true, TjLocationID = tjLocation.ID });
+            OuClinicScene.Add(new TjItemRecord { MzRegId = s.Visit.ID, PatID = s.Patient.ID, TjLocationID = tjLocation.ID, TjItemCode = item.Code, OperTime = DateTime.Now });
+
+            uspTjItemRecord shown = business.GetTjItemRecordByLocationIDAndMzRegID(tjLocation.ID, s.Visit.ID, 30, "F").Single();
+
+            Assert.Equal("血压", shown.ItemName);
+        }
+
+        /// <summary>
         /// 科室分检：用户没有体检科室（传 0）时，小结存在所选科室下，总检的诊断不删
         /// </summary>
         [Fact]
