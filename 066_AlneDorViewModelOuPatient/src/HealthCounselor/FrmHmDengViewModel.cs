@@ -34,7 +34,7 @@ namespace AlneDor.ViewModel.OuPatient.HealthCounselor
         private HmDeng _deng = new HmDeng();
         /// <summary>
         /// The hour and minute fields are kept as strings because they bind to the string lists
-        /// TimeHList and TimeMmList, and they are turned into DateTimes only in Save.
+        /// TimeHList and TimeMmList; LoadData fills them from Deng and Save turns them back into DateTimes.
         /// </summary>
         private string _motionTimeH;
 
@@ -129,6 +129,10 @@ namespace AlneDor.ViewModel.OuPatient.HealthCounselor
             {
                 Deng = new HmDeng();
             }
+            MotionTimeH = Deng.MotionTime.Hour.ToString();
+            MotionTimeMm = Deng.MotionTime.Minute.ToString();
+            SleepTimeH = Deng.SleepTime.Hour.ToString();
+            SleepTimeMm = Deng.SleepTime.Minute.ToString();
         }
         /// <summary>
         /// 检查是否已选择病人
