@@ -286,8 +286,9 @@ namespace AlneDor.ViewModel.HomeHealth
                     {
                         // The row is removed locally only on success, so no reload is needed.
                         // It leaves the cache as well, so the next search does not list it again.
-                        OrderInfoQry.Remove(CurrentOrderInfo);
+                        // The cache goes first: leaving the grid clears the grid's selection, and with it CurrentOrderInfo.
                         _allOuOrderInfo.Remove(CurrentOrderInfo);
+                        OrderInfoQry.Remove(CurrentOrderInfo);
                         CurrentOrderInfo = null;
                     }
                 }
