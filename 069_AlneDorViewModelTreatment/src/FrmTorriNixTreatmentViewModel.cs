@@ -1506,6 +1506,7 @@ namespace AlneDor.ViewModel.Treatment
                 ItemName = bsItem.Name,
                 ItemID = bsItem.ID,
                 PriceDiag = bsItem.PriceDiag,
+                DiscDiag = 100,
                 UnitDiag = bsItem.UnitDiag,
                 UnitDiagId = bsItem.UnitDiagId,
                 UnitTakeId = bsItem.UnitTakeId,

@@ -401,6 +401,7 @@ namespace AlneDor.ViewModel.Treatment
             ouRecipeDtl.GroupNum = groupNum;
             ouRecipeDtl.IsDisposal = bsItem.IsDiscounts;
             ouRecipeDtl.OldPriceDiag = bsItem.PriceDiag;
+            ouRecipeDtl.DiscDiag = 100;
 
             ouRecipeDtl.SamlingType = bsItem.SamlingType;
             ouRecipeDtl.IsModify = true;
