@@ -155,6 +155,9 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 return false;
             }
             FrmMessageRemind.Show("保存成功！");
+            // 开药、入库等界面的项目取自缓存：重新读取，清空的诊疗项目表在下次开药时重取
+            Config.Common.UtilsLocCache.GetCacheAll<BsItem>(false);
+            UserProfiles.chargeItemAll?.Clear();
             LoadData();
             SubPublish();
             return true;
