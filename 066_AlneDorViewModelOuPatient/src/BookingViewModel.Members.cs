@@ -233,6 +233,8 @@ namespace AlneDor.ViewModel.OuPatient
             calendarAggregator.Subscribe<int>(this, id =>
             {
                 ResetCommandClick(null);
+                // 新预约记在日历所选的医生下（全部时为 0，保存时取登录医生）
+                _ouHosInfo.DoctorId = ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID;
                 if (id > 0)
                 {
                     _ouHosInfo = DBClientService.GetModelByID<OuHosInfo>(id);
@@ -244,6 +246,7 @@ namespace AlneDor.ViewModel.OuPatient
             calendarAggregator.Subscribe<DateTime>(this, date =>
             {
                 ResetCommandClick(null);
+                _ouHosInfo.DoctorId = ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID;
                 RegTime = date;
             });
         }
@@ -357,7 +360,7 @@ namespace AlneDor.ViewModel.OuPatient
             }
             BsPatientInfo.Sex = _male ? "M" : _female ? "F" : "O";
             // 没选出生日期时由岁、月、天推出，选了时年龄由出生日期算
-            if (BsPatientInfo.BirthDate == DateTime.MinValue) BsPatientInfo.BirthDate = AlneDor.Utilities.CalBirthday.CalculateBirthday(Age.ToString(), Months.ToString(), Days.ToString(), serverTime);
+            if (BsPatientInfo.BirthDate == DateTime.MinValue && (Age != 0 || Months != 0 || Days != 0)) BsPatientInfo.BirthDate = AlneDor.Utilities.CalBirthday.CalculateBirthday(Age.ToString(), Months.ToString(), Days.ToString(), serverTime);
             else Age = new AlneDor.Utilities.CalBirthday(BsPatientInfo.BirthDate, serverTime).Age;
             BsPatientInfo.Age = Age;
             if (BsPatientInfo.ID == 0)
