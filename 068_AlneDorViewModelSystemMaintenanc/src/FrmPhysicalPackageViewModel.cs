@@ -387,12 +387,12 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 MessageBox.Show("你没有相关权限,请与系统管理员联系！", "系统提示");
                 return false;
             }
-            if (TjPackage.Code == string.Empty)
+            if (string.IsNullOrWhiteSpace(TjPackage.Code))
             {
                 FrmMessageRemind.Show("套餐编号不能为空!");
                 return false;
             }
-            if (TjPackage.Name == string.Empty)
+            if (string.IsNullOrWhiteSpace(TjPackage.Name))
             {
                 FrmMessageRemind.Show("套餐名称不能为空!");
                 return false;
