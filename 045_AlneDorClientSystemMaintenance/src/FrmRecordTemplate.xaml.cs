@@ -194,7 +194,9 @@ namespace AlneDor.Client.SystemMaintenance
 
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Lets the view model react to the newly selected group.
+            // Lets the view model react to the newly selected group. The editable box raises this
+            // before its text (bound to GroupMain) takes the picked group, so it is set here first.
+            if (vm.CurrentTmpOuEmr != null && (sender as ComboBox).SelectedItem is string group) vm.CurrentTmpOuEmr.GroupMain = group;
             vm.GroupMainChangedExecute();
         }
     }
