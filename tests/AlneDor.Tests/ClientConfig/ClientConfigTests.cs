@@ -82,14 +82,7 @@ namespace AlneDor.Tests.ClientConfig
         [Fact]
         public void BillAuditScreenAuditsAnOutboundBillByItsOwnBillAndActCodes()
         {
-            var s = new HuRmScene();
-            HuStores batch = s.Store(20);
-            var helper = new ProxyFor_IHuRmBillHelper();
-            var bill = new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
-            var lines = new List<HuOutDtl> { new HuOutDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 8, StockPrice = 2, RetailPrice = 3 } };
-            helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.物品出库单, s.House.ID);
-            HuOut saved = HuRmScene.Reload<HuOut>(helper.GetMaxBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, s.House.ID));
-            List<HuOutDtl> detail = db.GetList<HuOutDtl>(t => t.BillId == saved.ID);
+            HuOut saved = SavedOutBill(out HuStores batch, out List<HuOutDtl> detail);
 
             // 单据审核界面（EnumHuRmBillTypeCode.CK、EnumHuActType.HuOut）
             int audit = HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(saved, detail, EnumHuRmBillTypeCode.CK, EnumHuActType.HuOut, true, "", false);
@@ -102,14 +95,7 @@ namespace AlneDor.Tests.ClientConfig
         [Fact]
         public void OutboundBillWindowCancelAuditPutsTheStockBack()
         {
-            var s = new HuRmScene();
-            HuStores batch = s.Store(20);
-            var helper = new ProxyFor_IHuRmBillHelper();
-            var bill = new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
-            var lines = new List<HuOutDtl> { new HuOutDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 8, StockPrice = 2, RetailPrice = 3 } };
-            helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.物品出库单, s.House.ID);
-            HuOut saved = HuRmScene.Reload<HuOut>(helper.GetMaxBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, s.House.ID));
-            List<HuOutDtl> detail = db.GetList<HuOutDtl>(t => t.BillId == saved.ID);
+            HuOut saved = SavedOutBill(out HuStores batch, out List<HuOutDtl> detail);
 
             // 出库单窗口（CKViewModel：EnumHuRmBillTypeCode.CK、EnumHuActType.Out）审核后取消审核
             HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(saved, detail, EnumHuRmBillTypeCode.CK, EnumHuActType.Out, true, "", false);
@@ -117,6 +103,20 @@ namespace AlneDor.Tests.ClientConfig
 
             Assert.Equal(1, cancel);
             Assert.Equal(20, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+        }
+
+        /// <summary>物品出库单：一批 20 件中出 8 件，已保存未审核</summary>
+        private HuOut SavedOutBill(out HuStores batch, out List<HuOutDtl> detail)
+        {
+            var s = new HuRmScene();
+            batch = s.Store(20);
+            var helper = new ProxyFor_IHuRmBillHelper();
+            var bill = new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
+            var lines = new List<HuOutDtl> { new HuOutDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 8, StockPrice = 2, RetailPrice = 3 } };
+            helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.物品出库单, s.House.ID);
+            HuOut saved = HuRmScene.Reload<HuOut>(helper.GetMaxBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, s.House.ID));
+            detail = db.GetList<HuOutDtl>(t => t.BillId == saved.ID);
+            return saved;
         }
     }
 }
