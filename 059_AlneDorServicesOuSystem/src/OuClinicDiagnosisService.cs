@@ -198,10 +198,16 @@ namespace AlneDor.Services.OuSystem
                         listOuRecipeDtl.ForEach(t => t.RecipeId = recipeid);
                         this.Save(listOuRecipeDtl);
                         keep.ForEach(i => this.Update<OuRecipeDtl>(new { Totality = i.Amount, DiscDiag = i.DiscDiag, Amount = i.Amount * i.PriceDiag }, t => t.ID == i.RecipeDtlId));
-                        // A kept treatment-fee (type 1) line gets one execution order per unit, as the plan save gives it.
+                        // A kept treatment-fee (type 1) line gets one execution order per unit, as the plan save gives it;
+                        // a lowered quantity drops the surplus pending orders (executed ones stay).
                         foreach (var i in keep.Where(k => this.GetModelByID<OuRecipeDtl>(k.RecipeDtlId).LsRepType == (int)EnumOuPatType.MedicalFee))
-                            for (int n = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == i.RecipeDtlId).Count; n < (int)i.Amount; n++)
+                        {
+                            var orders = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == i.RecipeDtlId);
+                            for (int n = orders.Count; n < (int)i.Amount; n++)
                                 this.Add(new BsExecutiveorder { IsExecutive = false, Ourecipedtlid = i.RecipeDtlId });
+                            foreach (var o in orders.Where(x => !x.IsExecutive).Take(orders.Count - (int)i.Amount))
+                                this.Delete<BsExecutiveorder>(t => t.ID == o.ID);
+                        }
                         this.Update(info);
                     };
                 }

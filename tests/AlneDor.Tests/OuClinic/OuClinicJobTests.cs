@@ -228,6 +228,25 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void LoweringALoadedLinesQuantityOnTheChargeInfoDropsItsSurplusPendingOrders()
+        {
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.MedicalFee, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
+            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 3 });
+            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
+            OuRecipeDtl dtl = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).First();
+            int executed = int.Parse(dtl.TypeTokenCode);
+            OuClinicScene.Db.Update<BsExecutiveorder>(new { IsExecutive = true }, t => t.ID == executed);
+            // 收费信息把数量从 3 改为 2：已执行的一条留下，待执行的只剩一条
+            var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "推拿", ItemID = 2, Amount = 2, RecipeId = dtl.RecipeId, RecipeDtlId = dtl.RecipeDtlId } };
+
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+
+            Assert.Single(clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true));
+            Assert.Equal(2, clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true, checkNoAttach: false).Count);
+        }
+
+        [Fact]
         public void SavingTheChargeInfoStoresTheAmountOfNewAndChangedLines()
         {
             PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
