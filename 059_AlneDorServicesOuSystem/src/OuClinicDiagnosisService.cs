@@ -757,11 +757,12 @@ namespace AlneDor.Services.OuSystem
                     }
                     // 医嘱执行插入: each saved detail without an execution order gets one; a
                     // treatment-fee (type 1) detail gets one per unit of Totality, less those it has.
+                    // A detail already done with no order (a 收费信息 line) gets none.
                     var orders = new List<BsExecutiveorder>();
                     foreach (OuRecipeDtl dtl in pmTreatmentPlan.RecipeDtlList)
                     {
                         int count = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == dtl.ID).Count;
-                        int add = dtl.LsRepType == (int)EnumOuPatType.MedicalFee ? (int)dtl.Totality - count : (count == 0 ? 1 : 0);
+                        int add = dtl.IsAttach && count == 0 ? 0 : dtl.LsRepType == (int)EnumOuPatType.MedicalFee ? (int)dtl.Totality - count : (count == 0 ? 1 : 0);
                         for (int i = 0; i < add; i++)
                             orders.Add(new BsExecutiveorder { IsExecutive = false, Ourecipedtlid = dtl.ID });
                     }

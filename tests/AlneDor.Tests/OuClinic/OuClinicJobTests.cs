@@ -209,6 +209,21 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void TreatmentPlanGivesNoOrdersToAChargeInfoLine()
+        {
+            // 收费信息新加的明细已完成、没有医嘱；医生随后保存的方案带回该明细
+            var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "挂号费", ItemID = 1, Amount = 2, PriceDiag = 10 } };
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            plan.RecipeList.Add(OuClinicScene.Db.GetList<OuRecipe>(t => t.MzRegId == s.Visit.ID).Single());
+            plan.RecipeDtlList.AddRange(clinic.GetVisitOuRecipeDtl(s.Visit.ID));
+
+            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
+
+            Assert.Empty(clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true));
+        }
+
+        [Fact]
         public void SavingTheChargeInfoKeepsALoadedLineAndItsPendingOrder()
         {
             PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
