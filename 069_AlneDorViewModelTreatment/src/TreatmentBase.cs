@@ -2483,7 +2483,8 @@ namespace AlneDor.ViewModel.Treatment
             {
                 // Medicine and nutrient lines are matched by item, prescription number and
                 // usage-item flag, because the same drug can appear in several prescriptions.
-                // Other types are matched by type and item only. A saved row (ID > 0) is queued
+                // Other types are matched by type, item and ID (two lines of one item differ by ID;
+                // unsaved lines all have ID 0). A saved row (ID > 0) is queued
                 // for deletion on the server and recorded for the delete log. An unsaved row is
                 // simply dropped from the save queue.
                 if ((ouRecipeDtl.LsRepType == (int)EnumRecipeType.ChineseMedicine ||
@@ -2503,7 +2504,7 @@ namespace AlneDor.ViewModel.Treatment
                     return;
                 }
                 if (ouRecipeDtl.LsRepType == OuRecipeDtl.LsRepType
-                     && ouRecipeDtl.ItemID == OuRecipeDtl.ItemID)
+                     && ouRecipeDtl.ItemID == OuRecipeDtl.ItemID && ouRecipeDtl.ID == OuRecipeDtl.ID)
                 {
                     if (ouRecipeDtl.ID > 0)
                     {
