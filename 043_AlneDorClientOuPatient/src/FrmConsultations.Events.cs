@@ -26,11 +26,11 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
-        /// 会诊建议文本变化：标记编辑的医生（Tag 为医生类别 1-5）
+        /// 会诊建议文本变化：标记编辑的医生（Tag 为医生类别 1-5）；只算键入，载入记录时填入的文本不算
         /// </summary>
         private void Record_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (vm.TextChangedCommand != null)
+            if (vm.TextChangedCommand != null && (sender as FrameworkElement).IsKeyboardFocusWithin)
                 vm.TextChangedCommand.Execute((sender as FrameworkElement).Tag);
         }
     }
