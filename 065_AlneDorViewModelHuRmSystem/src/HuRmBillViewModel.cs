@@ -606,12 +606,15 @@ namespace AlneDor.ViewModel.HuRmSystem
         #region IHuRmBillHandler
 
         /// <summary>
-        /// 装载本库房最大单据
+        /// 装载本库房最大单据，并按最近7天/一个月刷新单据列表（列表查询：1入库2出库3退货4采购计划5申领）
         /// </summary>
         public void LoadMaxBillInfo()
         {
             BillID = BillOperatore.GetMaxBillID(BillType, HoueseID);
             LoadBillInfo();
+            int listType = BillType == EnumHuRmBillTypeCode.RK ? 1 : BillType == EnumHuRmBillTypeCode.CK ? 2 : BillType == EnumHuRmBillTypeCode.TH ? 3 : BillType == EnumHuRmBillTypeCode.CGJH ? 4 : BillType == EnumHuRmBillTypeCode.FQ ? 5 : 0;
+            if (listType != 0)
+                QueryBillInfo = HuRmBillQuery.SearchBillList(TypeToId, SelectIndex == 1 ? DateTime.Now.AddMonths(-1) : DateTime.Now.AddDays(-7), DateTime.Now, listType);
         }
 
         /// <summary>
