@@ -528,15 +528,24 @@ namespace AlneDor.Services.HuRmSystem
         {
             var query = from l in DataRepository.GetQueryable<HuStoreLog>()
                         from s in DataRepository.GetQueryable<HuStores>().Where(s => s.ID == l.InBatchId).DefaultIfEmpty()
+                        from i in DataRepository.GetQueryable<BsItem>().Where(i => i.ID == l.ItemId).DefaultIfEmpty()
+                        from u in DataRepository.GetQueryable<BsUnit>().Where(u => u.ID == l.UnitId).DefaultIfEmpty()
                         where l.HouseId == houseId && l.HappenTime >= beginTime && l.HappenTime < endTime
                               && (isIn ? l.HappenNum > 0 : l.HappenNum < 0)
                               && (compId == 0 || s.CompId == compId)
                         orderby l.HappenTime, l.ID
-                        select new { l.ID, l.ItemId, l.HappenNum, l.StockPrice, l.RetailPrice };
+                        select new { l.ID, l.ItemId, l.HappenNum, l.StockPrice, l.RetailPrice, ItemName = i.Name, i.Spec, UnitName = u.Name, s.PNo, l.BillNo, l.HappenTime };
             return query.ToList().Select(t => new uspInOutDtl
             {
                 ID = t.ID,
                 ItemId = t.ItemId,
+                ItemName = t.ItemName,
+                Spec = t.Spec,
+                UnitName = t.UnitName,
+                PNo = t.PNo,
+                BillNo = t.BillNo,
+                HappenTime = t.HappenTime,
+                HappenNum = Math.Abs(t.HappenNum),
                 TotalPrice = Math.Abs(t.HappenNum) * t.StockPrice,
                 TotalRetail = Math.Abs(t.HappenNum) * t.RetailPrice
             }).ToList();
@@ -550,16 +559,22 @@ namespace AlneDor.Services.HuRmSystem
             var query = from a in DataRepository.GetQueryable<RmAppDrug>()
                         join d in DataRepository.GetQueryable<RmAppDrugDtl>() on a.ID equals d.BillId
                         from g in DataRepository.GetQueryable<BsItemDrug>().Where(g => g.ItemId == d.ItemId).DefaultIfEmpty()
+                        from i in DataRepository.GetQueryable<BsItem>().Where(i => i.ID == d.ItemId).DefaultIfEmpty()
+                        from o in DataRepository.GetQueryable<BsUser>().Where(o => o.ID == a.OperId).DefaultIfEmpty()
                         where a.OperTime >= beginTime.Date && a.OperTime < endTime.Date.AddDays(1)
                               && (operId == 0 || a.OperId == operId)
                               && (houseId == 0 || a.HouseId == houseId)
                               && (locationId == 0 || a.RoomId == locationId)
                               && (itemId == 0 || d.ItemId == itemId)
                         orderby a.OperTime, d.ID
-                        select new { d.ID, d.DrugNum, d.RetailPrice, g.StockPriceKc };
+                        select new { d.ID, d.DrugNum, d.RetailPrice, g.StockPriceKc, a.BillNo, a.OperTime, OperName = o.Name, ItemName = i.Name };
             return query.ToList().Select(t => new uspApplyRecord
             {
                 ID = t.ID,
+                BillNo = t.BillNo,
+                OperTime = t.OperTime,
+                OperName = t.OperName,
+                ItemName = t.ItemName,
                 ApplyNum = (int)t.DrugNum,
                 BuyInPrice = t.StockPriceKc,
                 RetailPrice = t.RetailPrice

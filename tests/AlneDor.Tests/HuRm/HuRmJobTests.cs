@@ -227,6 +227,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(4, row.ApplyNum);
             Assert.Equal(2, row.BuyInPrice);
             Assert.Equal(3, row.RetailPrice);
+            Assert.Equal(new object[] { HuRmScene.Reload<RmAppDrug>(billId).BillNo, DateTime.Today, HuRmScene.Reload<BsUser>(1).Name, s.Item.Name }, new object[] { row.BillNo, row.OperTime, row.OperName, row.ItemName });
         }
 
         [Fact]
@@ -363,6 +364,7 @@ namespace AlneDor.Tests.HuRm
 
             Assert.Equal(20, inRow.TotalPrice);
             Assert.Equal(12, outRow.TotalRetail);
+            Assert.Equal(new object[] { s.Item.Name, "10只", "P01", 4d }, new object[] { outRow.ItemName, outRow.Spec, outRow.PNo, outRow.HappenNum });
             Assert.Empty(query.GetOutDtlQry(s.House.ID, DateTime.Today, DateTime.Today.AddDays(1), s.Company.ID + 1));
         }
 
