@@ -361,7 +361,7 @@ namespace AlneDor.ViewModel.OuPatient
             BsPatientInfo.Sex = _male ? "M" : _female ? "F" : "O";
             // 没选出生日期时由岁、月、天推出，选了时年龄由出生日期算
             if (BsPatientInfo.BirthDate == DateTime.MinValue && (Age != 0 || Months != 0 || Days != 0)) BsPatientInfo.BirthDate = AlneDor.Utilities.CalBirthday.CalculateBirthday(Age.ToString(), Months.ToString(), Days.ToString(), serverTime);
-            else Age = new AlneDor.Utilities.CalBirthday(BsPatientInfo.BirthDate, serverTime).Age;
+            else if (BsPatientInfo.BirthDate != DateTime.MinValue) Age = new AlneDor.Utilities.CalBirthday(BsPatientInfo.BirthDate, serverTime).Age;
             BsPatientInfo.Age = Age;
             if (BsPatientInfo.ID == 0)
             {
