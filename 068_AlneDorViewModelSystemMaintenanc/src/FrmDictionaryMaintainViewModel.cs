@@ -155,9 +155,10 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 return false;
             }
             FrmMessageRemind.Show("保存成功！");
-            // 开药、入库等界面的项目取自缓存：重新读取，清空的诊疗项目表在下次开药时重取
+            // 开药、入库等界面的项目取自缓存：重新读取（诊疗项目表已取过时同样重取）
             Config.Common.UtilsLocCache.GetCacheAll<BsItem>(false);
-            UserProfiles.chargeItemAll?.Clear();
+            if (UserProfiles.chargeItemAll != null)
+                UserProfiles.chargeItemAll = Config.Service.OuCharge.GetTreatmentItems(0, UserProfiles.LocationID).OrderBy(t => t.OrderBy).ToList();
             LoadData();
             SubPublish();
             return true;
