@@ -118,7 +118,8 @@ namespace AlneDor.ViewModel.Presenter
             }
             if (SelectedViewName == null)
             {
-                AlneDor.Toolkit.MessageBox.Show("请选择登录科室！", "系统提示");
+                // 用户不存在或已停用时没有可选的科室
+                AlneDor.Toolkit.MessageBox.Show(LstViewName == null || LstViewName.Count == 0 ? "用户名或密码错误！" : "请选择登录科室！", "系统提示");
                 return;
             }
             BsUser user = LoginServices.Login(UserCode.Trim(), password, SelectedViewName.ID);
