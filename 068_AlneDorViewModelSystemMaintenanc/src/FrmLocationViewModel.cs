@@ -370,6 +370,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                     // Update, not a second insert.
                     this.SelectBsLocation.ID = blnAdd;
                     this.BsLocationObservableCollection.Add(this.SelectBsLocation);
+                    this.BsLocationList.Add(this.SelectBsLocation);
                     FrmMessageRemind.Show("新增成功！");
                     SetControlStatus(ToolbarStatus.Query);
                     // The warehouse code is the count of all warehouses across all locations plus
@@ -389,6 +390,9 @@ namespace AlneDor.ViewModel.SystemMaintenance
                     var m = this.BsLocationObservableCollection.Where(t => t.ID == this.SelectBsLocation.ID).FirstOrDefault();
                     this.BsLocationObservableCollection.Add(this.SelectBsLocation);
                     this.BsLocationObservableCollection.Remove(m);
+                    // 查询在载入时读取的列表中筛选：改后的诊所也换入其中
+                    this.BsLocationList.RemoveAll(t => t.ID == this.SelectBsLocation.ID);
+                    this.BsLocationList.Add(this.SelectBsLocation);
                     SetControlStatus(ToolbarStatus.Query);
                 }
             }
