@@ -40,7 +40,7 @@ namespace AlneDor.ViewModel.HuRmSystem
 
         protected List<BsUnit> BsUnitList { get; set; }//单位集合
         private IEventAggregator SelfEventAggregator =
-                AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.HuRmSystem.FrmStorageViewModel<HuStock, HuStockDtl, RKBillInfoQry>");//自身事件订阅器
+                AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.HuRmSystem.HuRmBillViewModel<Tmain, Tdetail, TBillQuery>");//自身事件订阅器
 
         public List<HuStockDtl> HuStockDtlList
         {
