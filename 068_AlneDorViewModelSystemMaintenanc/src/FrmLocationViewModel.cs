@@ -396,6 +396,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
                     SetControlStatus(ToolbarStatus.Query);
                 }
             }
+            // 排班、挂号等界面的诊所取自缓存：重新读取
+            UtilsLocCache.GetCacheAll<BsLocation>(false);
         }
         /// <summary>
         /// Inserts the default warehouse for the location whose new ID is blnAdd. It is named after
