@@ -208,6 +208,18 @@ namespace AlneDor.Tests.OuClinic
             Assert.DoesNotContain(rows, t => t.TypeTokenCode == "0");
         }
 
+        /// <summary>
+        /// 医生保存一张只有这条明细的治疗费处方，返回本次就诊待执行的医嘱行
+        /// </summary>
+        List<OuRecipeDtl> SaveFeeLine(OuRecipeDtl line)
+        {
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.MedicalFee, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
+            plan.RecipeDtlList.Add(line);
+            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
+            return clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true);
+        }
+
         [Fact]
         public void TreatmentPlanGivesNoOrdersToAChargeInfoLine()
         {
@@ -226,11 +238,7 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void SavingTheChargeInfoKeepsALoadedLineAndItsPendingOrder()
         {
-            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
-            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.MedicalFee, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
-            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 1 });
-            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
-            OuRecipeDtl dtl = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Single();
+            OuRecipeDtl dtl = SaveFeeLine(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 1 }).Single();
             // 收费信息界面载入该明细（带明细 ID），改数量为 2 后保存
             var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "推拿", ItemID = 2, Amount = 2, RecipeId = dtl.RecipeId, RecipeDtlId = dtl.RecipeDtlId } };
 
@@ -245,11 +253,7 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void LoweringALoadedLinesQuantityOnTheChargeInfoDropsItsSurplusPendingOrders()
         {
-            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
-            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.MedicalFee, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
-            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 3 });
-            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
-            OuRecipeDtl dtl = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).First();
+            OuRecipeDtl dtl = SaveFeeLine(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 3 }).First();
             int executed = int.Parse(dtl.TypeTokenCode);
             OuClinicScene.Db.Update<BsExecutiveorder>(new { IsExecutive = true }, t => t.ID == executed);
             // 收费信息把数量从 3 改为 2：已执行的一条留下，待执行的只剩一条
@@ -264,11 +268,7 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void SavingTheChargeInfoStoresTheAmountOfNewAndChangedLines()
         {
-            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
-            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.MedicalFee, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
-            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 1, PriceDiag = 50, Amount = 50 });
-            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
-            OuRecipeDtl dtl = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Single();
+            OuRecipeDtl dtl = SaveFeeLine(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 1, PriceDiag = 50, Amount = 50 }).Single();
             // 载入的推拿改为 3，另加针灸 2 个，单价都是 50
             var lines = new List<UspToothChargeRecipeDtl>
             {
