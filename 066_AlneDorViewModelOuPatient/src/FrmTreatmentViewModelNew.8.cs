@@ -116,6 +116,7 @@ namespace AlneDor.ViewModel.OuPatient
             // PriceDiag is later changed to the member price.
             newUspOuRecipeDtl.OldPriceDiag = bsItem.PriceDiag;
             newUspOuRecipeDtl.VipPriceDiag = bsItem.VIPPrice;
+            newUspOuRecipeDtl.DiscDiag = 100;
             newUspOuRecipeDtl.SamlingType = bsItem.SamlingType;
 
             // Amount is Totality times PriceDiag at creation; for example 2 × 15.5 gives 31.
