@@ -399,6 +399,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             }
             else
             {
+                LstBillInfoQuery.ForEach(m => { m.TotalPrice = m.DrugNum * m.StockPrice; m.TotalRetail = m.DrugNum * m.RetailPrice; });
                 summary.Rows = LstBillInfoQuery.Count();
                 summary.StockTotal = LstBillInfoQuery.Sum(m => m.TotalPrice);
                 summary.RetailTotal = LstBillInfoQuery.Sum(m => m.TotalRetail);

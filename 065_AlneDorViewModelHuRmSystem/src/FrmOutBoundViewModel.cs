@@ -1022,6 +1022,8 @@ namespace AlneDor.ViewModel.HuRmSystem
             else
             {
 
+                // Lines added on the screen carry no amounts until they are computed here.
+                BillInfoQueryList.ForEach(m => { m.TotalPrice = m.DrugNum * m.StockPrice; m.TotalRetail = m.DrugNum * m.RetailPrice; });
                 data.Rows = (from m in BillInfoQueryList
                              select m).Count();
 
