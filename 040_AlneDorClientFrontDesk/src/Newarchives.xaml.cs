@@ -38,7 +38,12 @@ namespace AlneDor.Client.FrontDesk
         //图片存放地址
         private string _directory = AppDomain.CurrentDomain.BaseDirectory + FOLDERNAME;
 
-        public Newarchives()
+        public Newarchives() : this(true)
+        {
+        }
+
+        /// <param name="isSington">是否是单例模式: false gives the form its own NewRegViewModel</param>
+        public Newarchives(bool isSington)
         {
             this.InitializeComponent();
 
@@ -49,7 +54,7 @@ namespace AlneDor.Client.FrontDesk
 
             // The view model is a shared instance from ViewModelManager, so state left on it here
             // (edit flags, patient, birth date) is seen by the next screen that uses it.
-            this._newRegViewModel = AlneDor.ViewModel.FrontDesk.ViewModelManager.Instance.RGViewModel;
+            this._newRegViewModel = isSington ? AlneDor.ViewModel.FrontDesk.ViewModelManager.Instance.RGViewModel : new NewRegViewModel();
 
             // These callbacks let the view model drive this view; they are overwritten each time a
             // new form is built, so only the latest instance receives them.
@@ -72,17 +77,6 @@ namespace AlneDor.Client.FrontDesk
                 //用于关闭点击新增进入该界面之前的快速检索病人下拉
                 txtQuickSearchPatient.IsOpen = false;
             };
-        }
-
-        /// <param name="isSington">是否是单例模式: false gives the form its own NewRegViewModel</param>
-        public Newarchives(bool isSington) : this()
-        {
-            if (isSington || DesignerProperties.GetIsInDesignMode(this)) return;
-            this._newRegViewModel = new NewRegViewModel();
-            this._newRegViewModel.SetBabyClick = SetBabyClick;
-            this._newRegViewModel.CloseForm = CloseThisForm;
-            this._newRegViewModel.SetAgeYearMonth = SetAgeYearMonth;
-            this.DataContext = this._newRegViewModel;
         }
         //加载字典数据
         private void DateLoad()
