@@ -7,3 +7,9 @@ USE alnedor;
 INSERT INTO BsHouse (Code, Name, PyCode, WbCode, OrderBy, IsActive, IconIndex, LocationID, ISWZGL, ModiOperId, ModiTime)
 SELECT '1', '诊所仓库', 'ZS', 'YR', 1, 1, 0, 1, 1, 1, NOW() FROM DUAL
  WHERE NOT EXISTS (SELECT 1 FROM BsHouse h WHERE h.LocationID = 1);
+
+-- 物品分组：入库、出库等界面的物品树按分组（BsGroup）列库存物品（项目字典维护第二页新增的物品选其分组），
+-- 没有维护分组的界面，起始数据给一个
+INSERT INTO BsGroup (Name, IsActive, OrderBy)
+SELECT '耗材', 1, 1 FROM DUAL
+ WHERE NOT EXISTS (SELECT 1 FROM BsGroup);

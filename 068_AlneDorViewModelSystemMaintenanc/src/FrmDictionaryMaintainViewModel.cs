@@ -22,6 +22,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         private string _searchText;
         private BsItem _currentBsItem;
         private List<BsItemDrug> _lstBsItemDrug = new List<BsItemDrug>();
+        private int _tabIndex;
 
         /// <summary>
         /// 加载下拉框与本诊所的项目
@@ -73,6 +74,15 @@ namespace AlneDor.ViewModel.SystemMaintenance
         }
 
         /// <summary>
+        /// 当前页：0 全部项目，1 库存物品（出入库界面的物品树只列库存物品）
+        /// </summary>
+        public int TabIndex
+        {
+            get { return _tabIndex; }
+            set { SetProperty(ref _tabIndex, value); Search(); }
+        }
+
+        /// <summary>
         /// 当前项目，选中时取其药品库存设置
         /// </summary>
         public BsItem CurrentBsItem
@@ -120,10 +130,10 @@ namespace AlneDor.ViewModel.SystemMaintenance
         protected override void Search()
         {
             string strSearch = (SearchText ?? string.Empty).Trim().ToLower();
-            BsItemList = new ObservableCollection<BsItem>(_allBsItemList.FindAll(t => strSearch.Length == 0
+            BsItemList = new ObservableCollection<BsItem>(_allBsItemList.FindAll(t => (TabIndex == 0 || t.IsOnlyForSys) && (strSearch.Length == 0
                                                               || (t.Name ?? string.Empty).ToLower().Contains(strSearch)
                                                               || (t.Code ?? string.Empty).ToLower().Contains(strSearch)
-                                                              || (t.PyCode ?? string.Empty).ToLower().Contains(strSearch)));
+                                                              || (t.PyCode ?? string.Empty).ToLower().Contains(strSearch))));
         }
 
         /// <summary>
@@ -131,7 +141,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         /// </summary>
         protected override void AddNew()
         {
-            BsItem bsItem = new BsItem { LocationId = UserProfiles.LocationID, IsActive = true, Totality = 1 };
+            BsItem bsItem = new BsItem { LocationId = UserProfiles.LocationID, IsActive = true, Totality = 1, IsOnlyForSys = TabIndex == 1 };
             BsItemList.Add(bsItem);
             CurrentBsItem = bsItem;
         }
