@@ -103,8 +103,8 @@ namespace AlneDor.ViewModel.OuPatient
                 // Sub-fields are joined with ";" in a fixed order. Whatever reads them back splits
                 // them by position.
                 CurrentAdEmr.Cervical = StrCervical1 + ";" + StrCervical2 + ";" + StrCervical3;
-                CurrentAdEmr.AllErgy = CurrentPatient.Sensitive;
-                CurrentAdEmr.OtherHistory = CurrentPatient.PersonHistory;
+                CurrentPatient.Sensitive = CurrentAdEmr.AllErgy;
+                CurrentPatient.PersonHistory = CurrentAdEmr.OtherHistory;
                 CurrentAdEmr.Uterus = StrUterus1 + ";" + TxtUterus + ";" + StrUterus2 + ";" + StrUterus3 + ";";
                 TreatmentPlanInfo.ademr = CurrentAdEmr;
             }
