@@ -79,7 +79,12 @@ namespace AlneDor.ViewModel.Presenter
             set
             {
                 if (SetProperty(ref _selectedWaitingPatient, value) && value != null)
+                {
+                    // 医生首页先打开（它的视图模型才订阅），再交给它
+                    MainViewModel main = ViewModelManager.Instance.MainViewModel;
+                    main.OpenModuleCommand.Execute(main.LstDisplayModule.FirstOrDefault(t => t.EntityName == "AlneDor.Client.OuPatient.Dcindex"));
                     AggregateMediator.Instance.GetEventAggregator(typeof(MainViewModel)).Publish(value);
+                }
             }
         }
 
