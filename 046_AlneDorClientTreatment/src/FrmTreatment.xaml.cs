@@ -18,6 +18,9 @@ namespace AlneDor.Client.Treatment
         {
             InitializeComponent();
             this.DataContext = _vm = new FrmTreatmentViewMode();
+            // 诊断、评估查询框的数据源（未给时每次输入都报错）
+            searchBsdis.ItemsSource = AlneDor.Config.Common.UtilsLocCache.GetCacheAll<AlneDor.Model.BsDis>();
+            saControl.ItemsSource = AlneDor.Config.Common.UtilsLocCache.GetCacheAll<AlneDor.Model.Assessment>();
             //设置诊断的初始焦点
             tabcontrolDiag.SelectedIndex = 0;
         }

@@ -20,6 +20,9 @@ namespace AlneDor.Client.Treatment
             // The view model is kept in a field so the handlers below use the same instance the
             // bindings see; replacing DataContext alone would leave them on the old one.
             this.DataContext = vm = new FrmTreatmentSimpleViewModel();
+            // 诊断、评估查询框的数据源（未给时每次输入都报错）
+            searchBsdis.ItemsSource = AlneDor.Config.Common.UtilsLocCache.GetCacheAll<AlneDor.Model.BsDis>();
+            saControl.ItemsSource = AlneDor.Config.Common.UtilsLocCache.GetCacheAll<AlneDor.Model.Assessment>();
             //设置诊断的初始焦点
             tabcontrolDiag.SelectedIndex = 0;
         }
