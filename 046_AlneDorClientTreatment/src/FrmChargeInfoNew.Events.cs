@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Input;
 
@@ -30,6 +31,14 @@ namespace AlneDor.Client.Treatment
         private void dgitem_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             vm.DataGridDoubleClickCommand.Execute(dgitem.SelectedItem);
+        }
+
+        /// <summary>
+        /// 查询框选中项目：加入收费明细
+        /// </summary>
+        private void ubsItemId_KeyDownUpEvent(object sender, EventArgs e)
+        {
+            vm.DataGridDoubleClickCommand.Execute(ubsItemId);
         }
     }
 }
