@@ -78,7 +78,11 @@ namespace AlneDor.Client.OuPatient
             // This control closes by taking itself out of its parent panel. Under any other
             // parent, Back does nothing.
             if (this.Parent is Panel)
+            {
+                // As on 诊室 and 门诊治疗, the view model lets go of its messages and the patient lock.
+                this.vm.UserControlUnLoadedExecute();
                 (this.Parent as Panel).Children.Remove(this);
+            }
         }
 
         /// <summary>
