@@ -254,7 +254,7 @@ namespace AlneDor.Client.OuPatient
 
         private void CreateNew_Click(object sender, RoutedEventArgs e)
         {
-            Newarchives otfirst = new Newarchives();
+            Newarchives otfirst = new Newarchives(false);
             if (this.Parent is Panel)
             {
                 // The new archive view is added on top of this control inside the same panel, and
