@@ -952,7 +952,7 @@ namespace AlneDor.ViewModel.Treatment
                 {
                     // Bundles appear as BsItem rows marked IsXdRp, so a double-click sends them to
                     // AddItemByXdRp. The bundle amount shows as the price.
-                    list.Add(new BsItem() { ID = t.ID, Name = t.Name, IsXdRp = true,PriceDiag=t.Amount });
+                    list.Add(new BsItem() { ID = t.ID, Name = t.Name, IsXdRp = true,PriceDiag=t.Amount, Code = t.Code ?? "", PyCode = t.PyCode ?? "", WbCode = t.WbCode ?? "" });
                 }
             }
             ChargeItem = list;
