@@ -44,9 +44,8 @@ namespace AlneDor.Client.OuPatient
             {
                 vm.IsOpened = false;
                 // The view model lets go of the patient hand-over, so the closed screen no longer
-                // locks each patient picked after it (the command exists once the loader is done).
-                if (vm.UserControlUnLoadedCommand != null)
-                    vm.UserControlUnLoadedCommand.Execute(null);
+                // locks each patient picked after it.
+                vm.Cleanup();
                 (this.Parent as Panel).Children.Remove(this);
             }
         }
