@@ -52,7 +52,7 @@ namespace AlneDor.Client.FrontDesk
             if (DesignerProperties.GetIsInDesignMode(this))
                 return;
 
-            // The view model is a shared instance from ViewModelManager, so state left on it here
+            // With isSington the view model is a shared instance from ViewModelManager, so state left on it here
             // (edit flags, patient, birth date) is seen by the next screen that uses it.
             this._newRegViewModel = isSington ? AlneDor.ViewModel.FrontDesk.ViewModelManager.Instance.RGViewModel : new NewRegViewModel();
 
