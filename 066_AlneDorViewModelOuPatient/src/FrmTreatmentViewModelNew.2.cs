@@ -152,6 +152,8 @@ namespace AlneDor.ViewModel.OuPatient
             // GetItems is called before Init.
             GetItems();
             Init();
+            // 查询框起初列全部收费项目
+            ComboBoxSelectionChangedExecute(new BsTjItemClass());
         }
         #endregion
 

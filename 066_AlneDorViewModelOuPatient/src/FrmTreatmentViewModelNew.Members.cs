@@ -254,8 +254,11 @@ namespace AlneDor.ViewModel.OuPatient
         private void ComboBoxSelectionChangedExecute(object parameter)
         {
             BsTjItemClass itemClass = parameter as BsTjItemClass;
-            if (itemClass == null || UserProfiles.chargeItemAll == null)
+            if (itemClass == null)
                 return;
+            // 收费项目表未取过（门诊诊疗界面未打开）时在此读取，与门诊诊疗相同
+            if (UserProfiles.chargeItemAll == null)
+                UserProfiles.chargeItemAll = AlneDor.Config.Service.OuCharge.GetTreatmentItems(0, UserProfiles.LocationID).OrderBy(t => t.OrderBy).ToList();
             ChargeItem = itemClass.ID > 0 ? UserProfiles.chargeItemAll.Where(t => t.ClassID == itemClass.ID).ToList() : UserProfiles.chargeItemAll;
         }
 
