@@ -231,6 +231,15 @@ namespace AlneDor.Client.OuPatient
                 txtName.Focus();
         }
 
+        /// <summary>
+        /// 卡号框选中病人：载入该病人的档案
+        /// </summary>
+        private void txtCardNo_EnterOrDoubleClick(object sender, RoutedPropertyChangedEventArgs<int> e)
+        {
+            if (e.NewValue > 0)
+                _ViewModel.SearchPatientCommand.Execute(e.NewValue);
+        }
+
         private void btnSet_Click(object sender, RoutedEventArgs e)
         {
             FrmCardNoSetting frm = new FrmCardNoSetting();

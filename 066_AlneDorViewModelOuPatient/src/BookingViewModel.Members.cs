@@ -195,6 +195,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             base.InitCommand();
             ResetCommand = new ViewModelCommand(ResetCommandClick);
+            SearchPatientCommand = new ViewModelCommand(p => { SetNewPatient((int)p); _CanLoadExistPatient = false; });
             SearchFollowPatientCommand = new ViewModelCommand(p => SearchFollowPatient(p == null ? string.Empty : p.ToString()));
             SearchNewAddPatientCommand = new ViewModelCommand(p => SearchNewAddPaitent(p == null ? string.Empty : p.ToString()));
             NewAddListAndFollowPatientListMenuClickCommand = new ViewModelCommand(NewAddListAndFollowPatientListMenuClick);
