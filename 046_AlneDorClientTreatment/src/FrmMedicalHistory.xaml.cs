@@ -21,11 +21,12 @@ namespace AlneDor.Client.Treatment
 
 
         /// <summary>
-        /// Only does something when the window is hosted inside a Panel.
+        /// Takes the window out of a hosting Panel if there is one, then closes it, as FrmShowDetail does.
         /// </summary>
         private void Back_Click(object sender, RoutedEventArgs e)
         {
             if (this.Parent is Panel) (this.Parent as Panel).Children.Remove(this);
+            this.Close();
         }
 
         private void add_Click(object sender, RoutedEventArgs e)
