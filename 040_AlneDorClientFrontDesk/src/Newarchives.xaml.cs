@@ -52,12 +52,13 @@ namespace AlneDor.Client.FrontDesk
             if (DesignerProperties.GetIsInDesignMode(this))
                 return;
 
-            // With isSington the view model is a shared instance from ViewModelManager, so state left on it here
-            // (edit flags, patient, birth date) is seen by the next screen that uses it.
+            // With isSington the view model is a shared instance from ViewModelManager, so state
+            // left on it here (edit flags, patient, birth date) is seen by the next screen that
+            // uses it.
             this._newRegViewModel = isSington ? AlneDor.ViewModel.FrontDesk.ViewModelManager.Instance.RGViewModel : new NewRegViewModel();
 
-            // These callbacks let the view model drive this view; they are overwritten each time a
-            // new form is built, so only the latest instance receives them.
+            // These callbacks let the view model drive this view; on the shared view model they are
+            // overwritten each time a new form is built, so only the latest instance receives them.
             this._newRegViewModel.SetBabyClick = SetBabyClick;
             this._newRegViewModel.CloseForm = CloseThisForm;
             this._newRegViewModel.SetAgeYearMonth = SetAgeYearMonth;

@@ -18,12 +18,12 @@ namespace AlneDor.Client.OuPatient
         /// </summary>
         private void Back_Click(object sender, RoutedEventArgs e)
         {
-            // Exit only removes the window from a host panel; the window itself is not closed
-            // here.
+            // Exit removes the window from a host panel if there is one, then closes it.
             if (this.Parent is Panel)
             {
                 (this.Parent as Panel).Children.Remove(this);
             }          
+            this.Close();
         }
 
         private void add_Click(object sender, RoutedEventArgs e)

@@ -21,7 +21,8 @@ namespace AlneDor.Client.Treatment
 
 
         /// <summary>
-        /// Takes the window out of a hosting Panel if there is one, then closes it, as FrmShowDetail does.
+        /// Takes the window out of a hosting Panel if there is one, then closes it, as
+        /// FrmShowDetail does.
         /// </summary>
         private void Back_Click(object sender, RoutedEventArgs e)
         {

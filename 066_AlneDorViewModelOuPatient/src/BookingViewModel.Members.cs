@@ -195,7 +195,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             base.InitCommand();
             ResetCommand = new ViewModelCommand(ResetCommandClick);
-            SearchPatientCommand = new ViewModelCommand(p => { SetNewPatient((int)p); _CanLoadExistPatient = false; });
+            SearchPatientCommand = new ViewModelCommand(p => SetNewPatient((int)p));
             SearchFollowPatientCommand = new ViewModelCommand(p => SearchFollowPatient(p == null ? string.Empty : p.ToString()));
             SearchNewAddPatientCommand = new ViewModelCommand(p => SearchNewAddPaitent(p == null ? string.Empty : p.ToString()));
             NewAddListAndFollowPatientListMenuClickCommand = new ViewModelCommand(NewAddListAndFollowPatientListMenuClick);
@@ -286,6 +286,8 @@ namespace AlneDor.ViewModel.OuPatient
             _female = BsPatientInfo.Sex == "F";
             _other = !_male && !_female;
             Age = BsPatientInfo.Age;
+            Months = 0;
+            Days = 0;
         }
 
         /// <summary>

@@ -152,7 +152,7 @@ namespace AlneDor.ViewModel.OuPatient
             // GetItems is called before Init.
             GetItems();
             Init();
-            // 查询框起初列全部收费项目
+            // 查询框与项目列表列全部收费项目
             ComboBoxSelectionChangedExecute(new BsTjItemClass());
         }
         #endregion
