@@ -16,10 +16,12 @@ namespace AlneDor.Client.FrontDesk
         }
 
         /// <summary>
-        /// 界面卸载：清空列表并取消订阅
+        /// 界面卸载：清空列表并取消订阅；被宿主移走（切换模块）时还解锁病人，与返回相同
         /// </summary>
         private void uControl_Unloaded(object sender, RoutedEventArgs e)
         {
+            if (Parent == null)
+                recipeExecuteViewModel.IsOpened = false;
             recipeExecuteViewModel.UserControlUnLoadedCommand.Execute(null);
         }
     }

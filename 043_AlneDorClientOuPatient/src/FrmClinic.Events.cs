@@ -19,6 +19,15 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
+        /// 界面卸载：被宿主移走（切换模块）时视图模型退订消息并解锁病人；主窗口切换一级模块时界面仍在宿主中，不卸载
+        /// </summary>
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (Parent == null)
+                (DataContext as FrmTreatmentViewModelNew).UserControlUnLoadedExecute();
+        }
+
+        /// <summary>
         /// 保存（视图模型的命令在基础资料加载完成后才创建，未选病人时没有，点击时取用）
         /// </summary>
         private void BtnSave_Click(object sender, RoutedEventArgs e)

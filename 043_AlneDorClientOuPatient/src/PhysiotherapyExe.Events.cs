@@ -16,6 +16,18 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
+        /// 界面卸载：被宿主移走（切换模块）时解锁病人并退订消息，与返回相同；主窗口切换一级模块时界面仍在宿主中，不卸载
+        /// </summary>
+        private void uControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (Parent == null)
+            {
+                vm.IsOpened = false;
+                vm.Cleanup();
+            }
+        }
+
+        /// <summary>
         /// 开始选中的理疗项目
         /// </summary>
         private void BtnStart_Click(object sender, RoutedEventArgs e)
