@@ -26,14 +26,11 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 科室可用的诊疗项目；feeMzId 为 0 时取体检以外的全部收费类别
+        /// 科室可用的诊疗项目；feeMzId 为 0 时取全部收费类别（诊疗界面按类别分页，检查页取体检类别的项目）
         /// </summary>
         public List<BsItem> GetTreatmentItems(int feeMzId, int locationId)
         {
-            if (feeMzId != 0)
-                return GetChargeItems(feeMzId, locationId);
-            int tjFeeId = GetTjFeeId();
-            return GetChargeItems(0, locationId).FindAll(t => t.FeeMzId != tjFeeId);
+            return GetChargeItems(feeMzId, locationId);
         }
 
         /// <summary>

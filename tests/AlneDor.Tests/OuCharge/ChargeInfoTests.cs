@@ -37,7 +37,7 @@ namespace AlneDor.Tests.OuCharge
             Assert.DoesNotContain(inactive.ID, charge);
             Assert.DoesNotContain(tj.ID, charge);
             Assert.Contains(mine.ID, treatment);
-            Assert.DoesNotContain(tj.ID, treatment);
+            Assert.Contains(tj.ID, treatment);
             Assert.Contains(tj.ID, proxy.GetTJItems("F", locationId).Select(t => t.ID));
         }
 
