@@ -130,6 +130,16 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
+        /// 被宿主移走（切换模块）时也移走其中的界面，使它们随后卸载（解锁病人、退订消息）；
+        /// 卸载事件先到本界面再到其中的界面
+        /// </summary>
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (Parent == null)
+                LayoutRootContent.Children.Clear();
+        }
+
+        /// <summary>
         /// Runs after every layout pass. When children exist but none is visible, it shows the last
         /// one. Showing it triggers another pass, which then finds a visible child and stops. It
         /// does nothing when the container is empty.
