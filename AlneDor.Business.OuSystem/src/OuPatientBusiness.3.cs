@@ -50,7 +50,8 @@ namespace AlneDor.Business.OuSystem
             try
             {
                 double balance = GetRechargeBalance(patID);
-                if (balance < amount)
+                // 金额按分比较与结存（余额是多次加减的结果，如 100 − 64.4 存为 35.599999999999994）
+                if (Math.Round(balance, 2) < Math.Round(amount, 2))
                     return new ReturnValue { ErrorCode = -1, ErrorMsg = string.Format("充值余额不足！余额【{0}】，需支付【{1}】。", balance, amount) };
                 DateTime time = _db.GetServerTime();
                 OuRecharge last = _db.GetList<OuRecharge>(t => t.PatID == patID).OrderByDescending(t => t.ID).FirstOrDefault();
@@ -61,7 +62,7 @@ namespace AlneDor.Business.OuSystem
                     VipCardID = last == null ? 0 : last.VipCardID,
                     Amount = -amount,
                     PayOut = amount,
-                    Balance = balance - amount,
+                    Balance = Math.Round(balance - amount, 2),
                     OperId = operID,
                     OperatorID = operID,
                     OperTime = time,
