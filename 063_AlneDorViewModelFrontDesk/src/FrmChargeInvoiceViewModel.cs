@@ -36,7 +36,7 @@ namespace AlneDor.ViewModel.FrontDesk
             {
                 _balanceInfo = info;
                 List<OuInvoiceDtl> dtlList = info.OuInvoiceDtlList ?? info.lstOuInvoiceDtl ?? new List<OuInvoiceDtl>();
-                ReceivableAmount = dtlList.Sum(t => t.AmountPay);
+                ReceivableAmount = Math.Round(dtlList.Sum(t => t.AmountPay), 2);
                 //应收金额默认全部为现金（第一行）
                 if (OuInvoicePayList.Count > 0)
                 {

@@ -1819,12 +1819,12 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 // A refund may not exceed the current balance. A refund equal to the balance
                 // leaves 0.
-                if (Balance < Amount)
+                if (Math.Round(Balance, 2) < Amount)
                 {
                     FrmMessageRemind.Show("余额不足，不允许退款！");
                     return;
                 }
-                temp = temp - Amount;
+                temp = Math.Round(temp - Amount, 2);
                 recharge = new OuRecharge();
                 recharge.PatID = CurrentMember.ID;
                 recharge.CardNo = CurrentMember.CardNo;
