@@ -109,7 +109,7 @@ namespace AlneDor.Client.FrontDesk
                                 //复杂类型赋值，解决实体序列化后相等比较问题
                                 vm.OuInvoicePayList = vm.OuInvoicePayList.DeepClone() as List<OuInvoicePay>;
                                 //输入数据总和大于应收金额时提示
-                                if (vm.OuInvoicePayList.Sum(t=>t.Amount)>vm.ReceivableAmount)
+                                if (System.Math.Round(vm.OuInvoicePayList.Sum(t=>t.Amount), 2)>vm.ReceivableAmount)
                                 {
                                     FrmMessageRemind.Show("输入金额总和大于应收金额！");
                                     (e.EditingElement as TextBox).Text = preValue;
