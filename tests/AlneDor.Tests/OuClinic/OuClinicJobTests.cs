@@ -496,11 +496,12 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(item.Name, charge.ItemName);
             Assert.Equal(150, charge.DiscountPrice);
 
-            OuClinicScene.Add(new OuRecharge { PatID = s.Patient.ID, Amount = 100, Balance = 100, OperTime = DateTime.Now });
-            Assert.Equal(100, business.GetRechargeBalance(s.Patient.ID));
-            Assert.Equal(0, business.PayByRecharge(s.Patient.ID, s.Patient.CardNo, 30, s.Doctor.ID).ErrorCode);
-            Assert.Equal(70, business.GetRechargeBalance(s.Patient.ID));
-            Assert.Equal(-30, patient.GetOuRechargeListByPatID(s.Patient.ID).First().Amount);
+            // 余额为 100 − 64.4（存为 35.599999999999994），按分付清
+            OuClinicScene.Add(new OuRecharge { PatID = s.Patient.ID, Amount = 100, Balance = 100 - 64.4, OperTime = DateTime.Now });
+            Assert.Equal(100 - 64.4, business.GetRechargeBalance(s.Patient.ID));
+            Assert.Equal(0, business.PayByRecharge(s.Patient.ID, s.Patient.CardNo, 35.6, s.Doctor.ID).ErrorCode);
+            Assert.Equal(0, business.GetRechargeBalance(s.Patient.ID));
+            Assert.Equal(-35.6, patient.GetOuRechargeListByPatID(s.Patient.ID).First().Amount);
         }
 
         [Fact]

@@ -35,15 +35,6 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
-        public void RechargePaymentCanTakeTheWholeBalanceLeftAfterDecimalPayments()
-        {
-            OuClinicScene.Add(new OuRecharge { PatID = s.Patient.ID, Amount = 100, Balance = 100 - 64.4, OperTime = DateTime.Now });
-
-            Assert.Equal(0, business.PayByRecharge(s.Patient.ID, s.Patient.CardNo, 35.6, s.Doctor.ID).ErrorCode);
-            Assert.Equal(0, business.GetRechargeBalance(s.Patient.ID));
-        }
-
-        [Fact]
         public void WorkloadQueryLeavesOutThePhysiotherapyOfAVoidedVisit()
         {
             OuRecipe recipe = OuCharge.OuChargeData.NewRecipe(s.Visit, (int)EnumOuPatType.BCTreatment);
