@@ -19,7 +19,7 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
-        /// 界面卸载：被宿主移走（切换模块）时视图模型退订消息并解锁病人；主窗口切换一级模块时界面仍在宿主中，不卸载
+        /// 界面卸载：被宿主移走（返回或切换模块）时视图模型退订消息并解锁病人，如门诊治疗的返回；主窗口切换一级模块时界面仍在宿主中，不卸载
         /// </summary>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {

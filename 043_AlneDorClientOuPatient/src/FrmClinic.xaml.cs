@@ -51,8 +51,6 @@ namespace AlneDor.Client.OuPatient
             // with any other parent the click does nothing.
             if (this.Parent is Panel)
             {
-                // As on 门诊治疗, the view model lets go of its messages and the patient lock first.
-                (this.DataContext as FrmTreatmentViewModelNew).UserControlUnLoadedExecute();
                 (this.Parent as Panel).Children.Remove(this);
             }
         }

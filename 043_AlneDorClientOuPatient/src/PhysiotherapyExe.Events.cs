@@ -16,7 +16,7 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
-        /// 界面卸载：被宿主移走（切换模块）时解锁病人并退订消息，与返回相同；主窗口切换一级模块时界面仍在宿主中，不卸载
+        /// 界面卸载：被宿主移走（返回或切换模块）时解锁病人并退订消息（关掉的界面不再随选中的病人加锁）；主窗口切换一级模块时界面仍在宿主中，不卸载
         /// </summary>
         private void uControl_Unloaded(object sender, RoutedEventArgs e)
         {

@@ -43,9 +43,6 @@ namespace AlneDor.Client.OuPatient
             if (this.Parent is Panel)  //是Panel表示该控件已经打开，则关闭
             {
                 vm.IsOpened = false;
-                // The view model lets go of the patient hand-over, so the closed screen no longer
-                // locks each patient picked after it.
-                vm.Cleanup();
                 (this.Parent as Panel).Children.Remove(this);
             }
         }
