@@ -258,7 +258,7 @@ namespace AlneDor.ViewModel.OuPatient
                 return;
             // 收费项目表未取过（门诊诊疗界面未打开）时在此读取，与门诊诊疗相同
             if (UserProfiles.chargeItemAll == null)
-                UserProfiles.chargeItemAll = AlneDor.Config.Service.OuCharge.GetTreatmentItems(0, UserProfiles.LocationID).OrderBy(t => t.OrderBy).ToList();
+                UserProfiles.chargeItemAll = AlneDor.Config.Service.OuCharge.GetTreatmentItems(0, UserProfiles.LocationID);
             ChargeItem = itemClass.ID > 0 ? UserProfiles.chargeItemAll.Where(t => t.ClassID == itemClass.ID).ToList() : UserProfiles.chargeItemAll;
         }
 

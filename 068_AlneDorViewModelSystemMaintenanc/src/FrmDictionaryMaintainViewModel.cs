@@ -168,7 +168,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             // 开药、入库等界面的项目取自缓存：重新读取（诊疗项目表已取过时同样重取）
             Config.Common.UtilsLocCache.GetCacheAll<BsItem>(false);
             if (UserProfiles.chargeItemAll != null)
-                UserProfiles.chargeItemAll = Config.Service.OuCharge.GetTreatmentItems(0, UserProfiles.LocationID).OrderBy(t => t.OrderBy).ToList();
+                UserProfiles.chargeItemAll = Config.Service.OuCharge.GetTreatmentItems(0, UserProfiles.LocationID);
             LoadData();
             SubPublish();
             return true;
