@@ -611,9 +611,10 @@ namespace AlneDor.Business.HuRmSystem
                             foreach (HuOutDtl item in lstCKDtl)//遍历取返回信息
                             {
                                 // The sender's stock is restored by the quantity logged as moved
-                                // out. HappenNum is negative, so 0 - HappenNum adds it back, e.g.
-                                // -8 returns 8.
-                                HuStoreLog huStoreLog = _db.GetList<HuStoreLog>("BillNo=@0 && InBatchId=@1 && LsActType=@2", billCK.BillNo, item.InBatchId, (int)HuActTypeEnum.HuActTypeWzToRm).FirstOrDefault();
+                                // out, whether the bill was audited as 管理性支出 (物品出库) or as
+                                // 出库单 (单据审核). HappenNum is negative, so 0 - HappenNum adds it
+                                // back, e.g. -8 returns 8.
+                                HuStoreLog huStoreLog = _db.GetList<HuStoreLog>("BillNo=@0 && InBatchId=@1 && (LsActType=@2 || LsActType=@3)", billCK.BillNo, item.InBatchId, (int)HuActTypeEnum.HuActTypeWzToRm, (int)HuActTypeEnum.出库单).FirstOrDefault();
                                 HuStores huStores = _db.GetModelByID<HuStores>(item.InBatchId);
                                 if (huStores != null && huStoreLog != null)
                                 {

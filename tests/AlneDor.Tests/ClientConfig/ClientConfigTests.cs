@@ -90,6 +90,10 @@ namespace AlneDor.Tests.ClientConfig
             Assert.Equal(1, audit);
             Assert.Equal(12, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             Assert.Equal((int)HuActTypeEnum.出库单, HuRmScene.Logs(saved.BillNo).Single().LsActType);
+            // 物品出库的取消审核把它出的数退回
+            int cancel = HuRmBillHelper.HuCancelAuthorizeBill<HuOut, HuOutDtl>(HuRmScene.Reload<HuOut>(saved.ID), detail, EnumHuRmBillTypeCode.CK, EnumHuActType.Out, true, "", false);
+            Assert.Equal(1, cancel);
+            Assert.Equal(20, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
         }
 
         [Fact]
