@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using AlneDor.Model.Custom;
 using AlneDor.ViewModel.HuRmSystem;
 using AlneDor.Client.SystemMaintenance;
 
@@ -57,6 +58,16 @@ namespace AlneDor.Client.HuRmSystem
             // Runs on every key release in the quantity editor, so totals update while typing
             // rather than when the cell is committed.
             _otViewModel.GetDataGridSummary();
+        }
+
+        /// <summary>
+        /// 数量编辑结束后金额随数量重算（明细行不发属性通知）
+        /// </summary>
+        private void gridDetail_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
+        {
+            OTBillInfoQry line = e.Row.Item as OTBillInfoQry;
+            TextBlock amount = DColumn7.GetCellContent(e.Row) as TextBlock;
+            if (line != null && amount != null) amount.Text = line.TotalPrice.ToString();
         }
 
         private void BsitemControlRefresh()
