@@ -22,6 +22,10 @@ namespace AlneDor.Main
             if (parent != null && parent is Panel)
             {
                 (parent as Panel).Children.Add(new AlneDor.Client.FrontDesk.Reciprocalmg());
+                // 回访管理已订阅（构造时），把双击的回访交给它
+                AlneDor.Model.FollowPatient followPatient = (e.OriginalSource as FrameworkElement)?.DataContext as AlneDor.Model.FollowPatient;
+                if (followPatient != null)
+                    AlneDor.MvvmFrame.Auxiliary.EventAggregator.Default.Publish(followPatient, "HomePageViewModel-FollowPatient");
 
             }
         }
