@@ -92,6 +92,14 @@ namespace AlneDor.Client.FrontDesk
             
         }
 
+        /// <summary>
+        /// 回访列表只有结束日期：选了之后按结束日期规则带上开始日期（绑定写回之后）
+        /// </summary>
+        private void endTimg_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
+        {
+            Dispatcher.BeginInvoke(new Action(() => _ViewModel.DtpEndDateSelectedDateChangedCommand.Execute(null)));
+        }
+
         private void tabPage_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (e.Source is TabControl)
