@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using AlneDor.MvvmFrame.Auxiliary;
+using AlneDor.Toolkit.Telerik.Windows.Controls;
 using AlneDor.ViewModel.OuPatient;
 
 namespace AlneDor.Client.FrontDesk
@@ -19,6 +20,16 @@ namespace AlneDor.Client.FrontDesk
         {
             FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
             if (viewModel != null) viewModel.OnLoadCommand.Execute(sender);
+        }
+
+        /// <summary>
+        /// 选择预约表的时段：预约记在该时段，并按该时段重新读取出诊医生（重新读取号源时选择清空，不理会）
+        /// </summary>
+        private void scheduler_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
+            ClinicAppointment a = scheduler.SelectedAppointment as ClinicAppointment;
+            if (viewModel != null && a != null) viewModel.SelectedFullDate = a.Start.ToString("yyyy-MM-dd") + " " + a.StartShortTime + "-" + a.EndShortTime;
         }
 
         /// <summary>

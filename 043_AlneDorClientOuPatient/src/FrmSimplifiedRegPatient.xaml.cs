@@ -15,6 +15,7 @@ using AlneDor.Client.SystemMaintenance;
 using AlneDor.IServices.Common;
 using Newtonsoft.Json.Linq;
 using AlneDor.Client.FrontDesk;
+using AlneDor.Toolkit.Telerik.Windows.Controls;
 
 namespace AlneDor.Client.OuPatient
 {
@@ -152,6 +153,14 @@ namespace AlneDor.Client.OuPatient
         private void scheduler_Loaded(object sender, RoutedEventArgs e)
         {
             _ViewModel.OnLoadCommand.Execute(sender);
+        }
+        /// <summary>
+        /// 选择预约表的时段：预约记在该时段，并按该时段重新读取出诊医生（重新读取号源时选择清空，不理会）
+        /// </summary>
+        private void scheduler_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ClinicAppointment a = scheduler.SelectedAppointment as ClinicAppointment;
+            if (a != null) _ViewModel.SelectedFullDate = a.Start.ToString("yyyy-MM-dd") + " " + a.StartShortTime + "-" + a.EndShortTime;
         }
         /// <summary>
         /// 身份证号离开：由身份证号算出生日期、年龄与性别

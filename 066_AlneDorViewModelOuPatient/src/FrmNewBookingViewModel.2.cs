@@ -510,6 +510,12 @@ namespace AlneDor.ViewModel.OuPatient
                         }
                     }
                     radScheduler.Appointments.EndInit();
+                    // The slot to be filed is shown as "yyyy-MM-dd HH:mm-HH:mm" and assigned only
+                    // when it differs, so the setter reloads the doctors for it. The slot's own day
+                    // is used, as View.StartDate is not moved when the view model sets the date.
+                    ClinicAppointment empty = clinicAppointmentCollection.EmptyClinicAppointment;
+                    if (empty != null && SelectedFullDate != empty.Start.ToString("yyyy-MM-dd") + " " + empty.StartShortTime + "-" + empty.EndShortTime)
+                        SelectedFullDate = empty.Start.ToString("yyyy-MM-dd") + " " + empty.StartShortTime + "-" + empty.EndShortTime;
                 });
             });
         }
