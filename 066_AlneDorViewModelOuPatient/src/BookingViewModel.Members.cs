@@ -382,7 +382,9 @@ namespace AlneDor.ViewModel.OuPatient
             // 日期框只给日期：改了日期的预约保留原来的时刻，时段不变
             if (RegTime.TimeOfDay == TimeSpan.Zero) RegTime = RegTime.Date + _ouHosInfo.PRERegTime.TimeOfDay;
             _ouHosInfo.PRERegTime = RegTime;
-            _ouHosInfo.TimeSpanId = Config.Common.Utils.GetTimeSpanID(RegTime);
+            // 仍无时刻（新预约只选了日期）时取该医生当日排班的时段，当日无排班再按时刻算
+            int scheduleTimeSpanId = RegTime.TimeOfDay == TimeSpan.Zero ? SystemMaintenance.GetTimeSpanIdByOuDaySchedule(_ouHosInfo.DoctorId, RegTime).TimeSpanId : 0;
+            _ouHosInfo.TimeSpanId = scheduleTimeSpanId != 0 ? scheduleTimeSpanId : Config.Common.Utils.GetTimeSpanID(RegTime);
             // 已到诊的挂号只在改到以后的日期时才变回未到的预约
             if (RegTime.Date > serverTime.Date) _ouHosInfo.RegTime = DateTime.MinValue;
             if (_ouHosInfo.RegTime == DateTime.MinValue) _ouHosInfo.AdviserStatus = (int)AdviserStatus.Prebooking;
