@@ -47,7 +47,7 @@ namespace AlneDor.Model.Custom
         /// <summary>
         /// 子节点
         /// </summary>
-        public List<HuPropertyItemNode> ItemNodeList { get; set; }
+        public List<HuPropertyItemNode> ItemNodeList { get; set; } = new List<HuPropertyItemNode>();
 
         /// <summary>
         /// 限制日期

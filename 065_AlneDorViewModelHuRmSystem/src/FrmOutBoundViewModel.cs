@@ -1741,7 +1741,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                     continue;
                 }
                 // A single-batch item has no batch children, so the item node is selected itself.
-                if (itemNodeChild.ItemNodeList == null)
+                if (itemNodeChild.ItemNodeList == null || itemNodeChild.ItemNodeList.Count == 0)
                 {
                     itemNodeChild.IsSelected = true;
                     break;
