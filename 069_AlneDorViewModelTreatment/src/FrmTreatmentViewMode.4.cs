@@ -537,9 +537,8 @@ namespace AlneDor.ViewModel.Treatment
                     {
                         PropertyNodeItem item3 = new PropertyNodeItem();
                         { item3.ID = "E" + (arrGroupMain.Length + i + 1); item3.ParentId = "Y" + (i + 1); item3.RootParentId = item.ID; item3.Name = arrGroupSubEmr.arrGroupSub[k].GroupSub; item3.DisplayName = arrGroupSubEmr.arrGroupSub[k].GroupMain; if (isEx) { item3.IsExpanded = true; } if (_secondNode == item3.ID) { item3.IsExpanded = true; } };
-                        // Templates are matched on GroupSub alone. Two pairs with the same
-                        // GroupSub but different GroupMain therefore list the same templates.
-                        List<TmpOuEmr> lstTmpOuEmrItems = lstTmpOuEmr.FindAll(t => t.GroupSub == arrGroupSubEmr.arrGroupSub[k].GroupSub);
+                        // Templates are matched on the node's GroupMain and GroupSub pair.
+                        List<TmpOuEmr> lstTmpOuEmrItems = lstTmpOuEmr.FindAll(t => t.GroupMain == arrGroupSubEmr.arrGroupSub[k].GroupMain && t.GroupSub == arrGroupSubEmr.arrGroupSub[k].GroupSub);
                         for (int j = 0; j < lstTmpOuEmrItems.Count; j++)
                         {
                             PropertyNodeItem item4 = new PropertyNodeItem();
