@@ -106,7 +106,7 @@ namespace AlneDor.Model
         /// <summary>
         /// 性别
         /// </summary>
-        public string Sex { get; set; }
+        public string Sex { get; set; } = string.Empty;
 
         /// <summary>
         /// 用户
