@@ -18,9 +18,9 @@ namespace AlneDor.Model.Parameter
 
         public DateTime BirthDate { get; set; }
 
-        public string IdCardNo { get; set; }
+        public string IdCardNo { get; set; } = string.Empty;
 
-        public string Mobile { get; set; }
+        public string Mobile { get; set; } = string.Empty;
 
         public int Locationid { get; set; }
 
