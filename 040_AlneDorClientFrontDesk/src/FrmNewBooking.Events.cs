@@ -42,12 +42,19 @@ namespace AlneDor.Client.FrontDesk
         }
 
         /// <summary>
+        /// 上次读取号源时的医生（换时段重新读取医生列表而医生未变时不再读取）
+        /// </summary>
+        private int _scheduleDoctorId = -1;
+
+        /// <summary>
         /// 选择医生：重新读取该医生的号源
         /// </summary>
         private void cboDoctor_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
-            if (viewModel != null) viewModel.BsDoctorSelectionChangedCommand.Execute(null);
+            if (viewModel == null || viewModel.SelectDoctorId == _scheduleDoctorId) return;
+            _scheduleDoctorId = viewModel.SelectDoctorId;
+            viewModel.BsDoctorSelectionChangedCommand.Execute(null);
         }
 
         /// <summary>

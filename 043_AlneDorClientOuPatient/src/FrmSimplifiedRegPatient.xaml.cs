@@ -171,8 +171,15 @@ namespace AlneDor.Client.OuPatient
         }
         private void cboDoctor_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // 换时段重新读取医生列表而医生未变时不再读取号源
+            if (_ViewModel.SelectDoctorId == _scheduleDoctorId) return;
+            _scheduleDoctorId = _ViewModel.SelectDoctorId;
             _ViewModel.BsDoctorSelectionChangedCommand.Execute(null);
         }
+        /// <summary>
+        /// 上次读取号源时的医生
+        /// </summary>
+        private int _scheduleDoctorId = -1;
         /// <summary>
         /// 选择日期：预约表翻到该日并重新读取号源（视图模型自己改日期时两者相同，不再读取）
         /// </summary>
