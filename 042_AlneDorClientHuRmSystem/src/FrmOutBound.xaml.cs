@@ -36,6 +36,7 @@ namespace AlneDor.Client.HuRmSystem
             frmOutBoundViewModel.SetLocationFocus = LocatonFocus;
             frmOutBoundViewModel.InitItemControl(ubsItemId);
             this.DataContext = frmOutBoundViewModel;
+            Unloaded += FrmOutBound_Unloaded;
         }
 
         /// <summary>
@@ -57,6 +58,7 @@ namespace AlneDor.Client.HuRmSystem
             frmOutBoundViewModel.BsitemControlRefresh = new Action(BsitemControlRefresh);
             frmOutBoundViewModel.InitItemControl(ubsItemId);
             this.DataContext = frmOutBoundViewModel;
+            Unloaded += FrmOutBound_Unloaded;
         }
 
         /// <summary>
@@ -93,6 +95,15 @@ namespace AlneDor.Client.HuRmSystem
             this.cboRoom.Focus();
             this.cboRoom.IsDropDownOpen = true;
 
+        }
+
+        /// <summary>
+        /// 被宿主移走（返回或切换库存管理的界面）后不再接收物品申领的导入
+        /// </summary>
+        private void FrmOutBound_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (Parent == null)
+                AggregateMediator.Instance.GetEventAggregator(typeof(FrmApplyViewModel)).Unsubscribe(frmOutBoundViewModel);
         }
 
         /// <summary>
