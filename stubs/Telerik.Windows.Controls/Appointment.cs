@@ -64,9 +64,5 @@ namespace Telerik.Windows.Controls
     /// </summary>
     public class Category
     {
-        /// <summary>
-        /// 分类名称
-        /// </summary>
-        public string CategoryName { get; set; }
     }
 }
