@@ -92,7 +92,7 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   (128, 'B52', '组合套餐维护', 5, 'AlneDor.Client.SystemMaintenance.FrmComboMaintain', 52),
   (1052, 'C1052', '编辑', 128, '', 1),
   (1053, 'C1053', '删除/作废', 128, '', 2),
-  (129, 'B53', '体检套餐维护', 5, 'AlneDor.Client.SystemMaintenance.FrmGroupPackage', 53),
+  (129, 'B53', '体检套餐维护', 5, 'AlneDor.Client.SystemMaintenance.FrmPhysicalPackage', 53),
   (1054, 'C1054', '编辑', 129, '', 1),
   (130, 'B54', '发票管理', 5, 'AlneDor.Client.SystemMaintenance.FrmInvoiceManage', 54),
   (1055, 'C1055', '编辑', 130, '', 1),

@@ -16,7 +16,7 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   (591, 'B81', '修改密码', 5, 'AlneDor.Client.SystemMaintenance.FrmChangePassword', 81),
   (592, 'B82', '项目字典', 5, 'AlneDor.Client.SystemMaintenance.FrmDictionaryMaintain1', 82),
   (593, 'B83', '体检方案', 5, 'AlneDor.Client.SystemMaintenance.FrmPlanMaintain', 83),
-  (594, 'B84', '体检项目包', 5, 'AlneDor.Client.SystemMaintenance.FrmPhysicalPackage', 84),
+  (594, 'B84', '体检项目包', 5, 'AlneDor.Client.SystemMaintenance.FrmGroupPackage', 84),
   (595, 'B85', '数据备份', 5, 'AlneDor.Client.SystemMaintenance.UcBackupRestore', 85),
   (596, 'B86', '变更日志', 5, 'AlneDor.Client.SystemMaintenance.ChangedLog', 86),
   (597, 'B87', '会诊模板维护', 5, 'AlneDor.Client.SystemMaintenance.FrmConsultationTemplate', 87),

@@ -5,7 +5,7 @@ using System.Windows.Input;
 namespace AlneDor.Client.SystemMaintenance
 {
     /// <summary>
-    /// 体检套餐维护：界面事件转给视图模型的命令
+    /// 体检项目包维护：界面事件转给视图模型的命令
     /// </summary>
     public partial class FrmGroupPackage
     {
