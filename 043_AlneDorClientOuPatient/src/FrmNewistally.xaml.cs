@@ -18,6 +18,8 @@ namespace AlneDor.Client.OuPatient
             vm = OuChargeInvoiceManager.Instance.FrmNewistallyViewModel;
             this.DataContext = OuChargeInvoiceManager.Instance.FrmNewistallyViewModel;
             dpSendTime.DisplayDateEnd = DateTime.Now;
+            // The shared model may still show settled invoices (取消结账 ticked): 结账 stays off then.
+            btnBalance.IsEnabled = !vm.IsCheckedtally;
             // When the shared model remembers the by-time filter as on, the checkbox and the date
             // and doctor controls are restored to match it.
             if (vm.IsChecked == true)
@@ -38,6 +40,7 @@ namespace AlneDor.Client.OuPatient
             vm.ArrearageInvoiceInfo.EndTime = System.DateTime.Now;
             vm.SearchExecute(null);
             dpSendTime.DisplayDateEnd = DateTime.Now;
+            btnBalance.IsEnabled = !vm.IsCheckedtally;
             if (vm.IsChecked == true)
             {
                 ckByTime.IsChecked = true;
