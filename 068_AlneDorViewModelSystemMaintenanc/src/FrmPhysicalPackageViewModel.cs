@@ -412,7 +412,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         /// </summary>
         private void GetTjPackage()
         {
-            this.TjPackage.ModiOperId = UserProfiles.DoctorID;
+            this.TjPackage.ModiOperId = UserProfiles.UserID;
             this.TjPackage.ModiTime = DBClientService.GetServerTime();
             // PyCode and WbCode are regenerated from Name on every save, so they follow renames.
             this.TjPackage.PyCode = PyWbHelper.SixBitPYCode(this.TjPackage.Name);
