@@ -20,6 +20,16 @@ namespace AlneDor.Client.HuRmSystem
         }
 
         #region 事件
+        /// <summary>
+        /// 被宿主移走（切换模块）时也移走其中的界面，使它们随后卸载（如物品出库退订物品申领的导入）；
+        /// 卸载事件先到本界面再到其中的界面
+        /// </summary>
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (Parent == null)
+                LayoutRootContent.Children.Clear();
+        }
+
         private void RadioButton_Click(object sender, RoutedEventArgs e)
         {
             // Cleared before any check, so a click whose sender carries no DisplayModule, or whose
