@@ -207,9 +207,15 @@ namespace AlneDor.ViewModel.OuPatient
             IEventAggregator eventAgg = AggregateMediator.Instance.GetEventAggregator(typeof(BookingViewModel));
 
             // When the booking editor publishes true, the open tab is reloaded so saved changes
-            // show (the nurse calendar has no tabs). This needs the tab header to be a TextBlock.
+            // show; the nurse calendar has no tabs (nor a 预约日历 closed earlier a shown one), so
+            // its list is reloaded. This needs the tab header to be a TextBlock.
             eventAgg.Subscribe<bool>(this, (isNewSearch) =>
             {
+                if (isNewSearch && !(TabControlSelectedItem is TabItem && (TabControlSelectedItem as TabItem).IsVisible))
+                {
+                    SearchBookingByTimeExecute(null);
+                    return;
+                }
                 if (isNewSearch && TabControlSelectedItem is TabItem)
                 {
                     var tabSelectedItem = TabControlSelectedItem as TabItem;
