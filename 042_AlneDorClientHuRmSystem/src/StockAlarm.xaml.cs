@@ -26,6 +26,8 @@ namespace AlneDor.Client.HuRmSystem
                  _stockAlarm.ReSetubsItem = this.ReSetItem;
 
                  this.DataContext = this._stockAlarm;
+                 // 共用的视图模型只在创建时读过一次：每次打开按当前库存重读（也清掉上次的勾选）
+                 _stockAlarm.SearchCommand.Execute(null);
              };
 
             // Set at construction, before Loaded; the close paths below set it back to false.
