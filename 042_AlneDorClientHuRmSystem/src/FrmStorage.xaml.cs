@@ -135,8 +135,7 @@ namespace AlneDor.Client.HuRmSystem
             }
             else if (str == "零售价")
             {
-                // The retail amount column has no binding, so its text comes only from these
-                // writes.
+                // The retail amount cell is written here, as the row does not notify.
                 foreach (DataGridColumn item in gridDetail.Columns)
                 {
                     if (item.Header.ToString() == "零售金额")
