@@ -47,5 +47,13 @@ namespace AlneDor.Model.Custom
         /// 标题
         /// </summary>
         public string Title { get; set; }
+
+        /// <summary>
+        /// 显示为标题（门诊模块的功能按钮直接显示模块）
+        /// </summary>
+        public override string ToString()
+        {
+            return Title;
+        }
     }
 }
