@@ -399,7 +399,9 @@ namespace AlneDor.ViewModel.Treatment
                 // Changing patient clears the summary and every displayed group.
                 GetUspTjItemRecord();
             };
-            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", selectPatient);
+            // 打开时取门诊工作首页当前的病人；没有时取门诊首页选中的病人
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("CurrentPatient", "DicindexViewModel-最新当前病人", selectPatient);
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", p => { if (CurrentPatient == null) selectPatient(p); });
             EventAggregatorInstance.Subscribe<int>(this, "DicindexViewModel-删除病人", patId =>
             {
                 // When the shown patient is deleted elsewhere, the selection is cleared.

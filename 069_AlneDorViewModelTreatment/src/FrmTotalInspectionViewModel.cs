@@ -165,9 +165,11 @@ namespace AlneDor.ViewModel.Treatment
 
             });
             EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(this, "FrmTotalInspectionViewModel-当前病人", uspHisOuPatientQryAction);
-            // This asks the treatment index for its currently selected patient and passes in the
-            // same callback, so a patient picked before this screen was built is still picked up.
-            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", uspHisOuPatientQryAction);
+            // This asks 门诊工作首页, then the treatment index, for its currently selected patient and
+            // passes in the same callback, so a patient picked before this screen was built is
+            // still picked up.
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("CurrentPatient", "DicindexViewModel-最新当前病人", uspHisOuPatientQryAction);
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", p => { if (CurrentPatient == null) uspHisOuPatientQryAction(p); });
         }
         
         private void UserControlLoadedExecute(object parameter)
