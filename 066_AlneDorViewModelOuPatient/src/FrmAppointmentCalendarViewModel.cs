@@ -208,15 +208,12 @@ namespace AlneDor.ViewModel.OuPatient
 
             // When the booking editor publishes true, the open tab is reloaded so saved changes
             // show; the nurse calendar has no tabs (nor a 预约日历 closed earlier a shown one), so
-            // its list is reloaded. This needs the tab header to be a TextBlock.
+            // its list is reloaded too. This needs the tab header to be a TextBlock.
             eventAgg.Subscribe<bool>(this, (isNewSearch) =>
             {
                 if (isNewSearch && !(TabControlSelectedItem is TabItem && (TabControlSelectedItem as TabItem).IsVisible))
-                {
                     SearchBookingByTimeExecute(null);
-                    return;
-                }
-                if (isNewSearch && TabControlSelectedItem is TabItem)
+                if (isNewSearch && TabControlSelectedItem is TabItem && (TabControlSelectedItem as TabItem).IsLoaded)
                 {
                     var tabSelectedItem = TabControlSelectedItem as TabItem;
                     var tabItemName = (tabSelectedItem.Header as TextBlock).Text;
