@@ -68,7 +68,7 @@ namespace AlneDor.Toolkit.Telerik.Windows.Controls
             SourceList = abled.Concat(booked).OrderBy(t => t.Start).ToList();
             UnbookedCount = abled.Count;
 
-            // 修改时为原挂号的时段；新增时为已选时段，否则为第一个可预约时段（今日则在此刻之后）
+            // 修改时为原挂号的时段；新增时为仍可预约、未过去的已选时段，否则为第一个可预约时段（今日则在此刻之后）
             if (edited != null)
             {
                 EmptyClinicAppointment = new ClinicAppointment { Start = edited.Start, End = edited.End, Doctor = edited.Doctor };
@@ -76,7 +76,7 @@ namespace AlneDor.Toolkit.Telerik.Windows.Controls
             else
             {
                 DateTime start, end;
-                if (TryParseFullDate(selectedFullDate, day, out start, out end))
+                if (TryParseFullDate(selectedFullDate, day, out start, out end) && (!isNewAppointment || (end > DateTime.Now && abled.Any(t => t.Start == start))))
                     EmptyClinicAppointment = new ClinicAppointment { Start = start, End = end };
                 else
                 {
