@@ -12,6 +12,8 @@ namespace AlneDor.Client.OuPatient
         /// </summary>
         private void uControl_Loaded(object sender, RoutedEventArgs e)
         {
+            // 打开在客户档案页时不经选页，按该页的规则可修改
+            if (vm.SelectedIndex == 0) vm.ModifyIsEnabled = true;
             vm.UserControlLoadedCommand.Execute(null);
         }
     }
