@@ -29,7 +29,7 @@ namespace AlneDor.Client.FrontDesk
         {
             FrmNewBookingViewModel viewModel = this.DataContext as FrmNewBookingViewModel;
             ClinicAppointment a = scheduler.SelectedAppointment as ClinicAppointment;
-            if (viewModel != null && a != null) viewModel.SelectedFullDate = a.Start.ToString("yyyy-MM-dd") + " " + a.StartShortTime + "-" + a.EndShortTime;
+            if (viewModel != null && a != null) viewModel.SelectedFullDate = a.FullDate;
         }
 
         /// <summary>

@@ -160,7 +160,7 @@ namespace AlneDor.Client.OuPatient
         private void scheduler_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ClinicAppointment a = scheduler.SelectedAppointment as ClinicAppointment;
-            if (a != null) _ViewModel.SelectedFullDate = a.Start.ToString("yyyy-MM-dd") + " " + a.StartShortTime + "-" + a.EndShortTime;
+            if (a != null) _ViewModel.SelectedFullDate = a.FullDate;
         }
         /// <summary>
         /// 身份证号离开：由身份证号算出生日期、年龄与性别

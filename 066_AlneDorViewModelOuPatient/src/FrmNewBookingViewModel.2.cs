@@ -514,8 +514,8 @@ namespace AlneDor.ViewModel.OuPatient
                     // when it differs, so the setter reloads the doctors for it. The slot's own day
                     // is used, as View.StartDate is not moved when the view model sets the date.
                     ClinicAppointment empty = clinicAppointmentCollection.EmptyClinicAppointment;
-                    if (empty != null && SelectedFullDate != empty.Start.ToString("yyyy-MM-dd") + " " + empty.StartShortTime + "-" + empty.EndShortTime)
-                        SelectedFullDate = empty.Start.ToString("yyyy-MM-dd") + " " + empty.StartShortTime + "-" + empty.EndShortTime;
+                    if (empty != null && SelectedFullDate != empty.FullDate)
+                        SelectedFullDate = empty.FullDate;
                 });
             });
         }

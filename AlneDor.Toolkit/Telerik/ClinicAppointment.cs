@@ -27,5 +27,13 @@ namespace AlneDor.Toolkit.Telerik.Windows.Controls
         {
             get { return End.ToString("HH:mm"); }
         }
+
+        /// <summary>
+        /// 日期与起止时间（yyyy-MM-dd HH:mm-HH:mm），即挂号界面的已选时段，由 ClinicAppointmentCollection.TryParseFullDate 读回
+        /// </summary>
+        public string FullDate
+        {
+            get { return Start.ToString("yyyy-MM-dd") + " " + StartShortTime + "-" + EndShortTime; }
+        }
     }
 }
