@@ -18,11 +18,6 @@ namespace AlneDor.ViewModel.HuRmSystem
         private List<uspHuStoreUnderLineWarningQry> _huStoreUnderLineWarningList;
         private bool _canExport;
 
-        public StockAlarmViewModel()
-        {
-            Search();
-        }
-
         /// <summary>
         /// 警报界面是否打开
         /// </summary>
