@@ -211,11 +211,11 @@ namespace AlneDor.ViewModel.OuPatient
             // its list is reloaded too. This needs the tab header to be a TextBlock.
             eventAgg.Subscribe<bool>(this, (isNewSearch) =>
             {
-                if (isNewSearch && !(TabControlSelectedItem is TabItem && (TabControlSelectedItem as TabItem).IsVisible))
+                var tabSelectedItem = TabControlSelectedItem as TabItem;
+                if (isNewSearch && (tabSelectedItem == null || !tabSelectedItem.IsVisible))
                     SearchBookingByTimeExecute(null);
-                if (isNewSearch && TabControlSelectedItem is TabItem && (TabControlSelectedItem as TabItem).IsLoaded)
+                if (isNewSearch && tabSelectedItem != null && tabSelectedItem.IsLoaded)
                 {
-                    var tabSelectedItem = TabControlSelectedItem as TabItem;
                     var tabItemName = (tabSelectedItem.Header as TextBlock).Text;
                     switch (tabItemName)
                     {
