@@ -857,47 +857,47 @@ namespace AlneDor.Business.HuRmSystem
             if (billTypeCode == HuRmBillTypeCodeEnum.HuBS)
             {
                 var BS = db.DataRepository.GetQueryable<HuLose>();
-                result = BS.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => m.ID);
+                result = BS.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuOut)
             {
                 var sl = db.DataRepository.GetQueryable<HuOut>();
-                result = sl.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => m.ID);
+                result = sl.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.RmAppyDrug)
             {
                 var rmAppyDrug = db.DataRepository.GetQueryable<RmAppDrug>();
-                result = rmAppyDrug.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => m.ID);
+                result = rmAppyDrug.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuStockReq)
             {
                 var HuStockReq = db.DataRepository.GetQueryable<HuStockReq>();
-                result = HuStockReq.Where(m => ((TypeToId.Key == 1 ? (TypeToId.Value > 0 ? m.PatId == TypeToId.Value : m.PatId > 0) : m.HouseId == TypeToId.Value)) && m.ID > billID).Min(m => m.ID);
+                result = HuStockReq.Where(m => ((TypeToId.Key == 1 ? (TypeToId.Value > 0 ? m.PatId == TypeToId.Value : m.PatId > 0) : m.HouseId == TypeToId.Value)) && m.ID > billID).Min(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuStock)
             {
                 var Stock = db.DataRepository.GetQueryable<HuStock>();
-                result = Stock.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => m.ID);
+                result = Stock.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuBack)
             {
                 var back = db.DataRepository.GetQueryable<HuBack>();
-                result = back.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => m.ID);
+                result = back.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuCheck)
             {
                 var Pk = db.DataRepository.GetQueryable<HuCheck>();
-                result = Pk.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => m.ID);
+                result = Pk.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.RmApplyBackDrug)
             {
                 var RmApplyback = db.DataRepository.GetQueryable<RmApplback>();
-                result = RmApplyback.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => m.ID);
+                result = RmApplyback.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuQt)
             {
                 var qt = db.DataRepository.GetQueryable<HuOtherIn>();
-                result = qt.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => m.ID);
+                result = qt.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => (int?)m.ID) ?? 0;
             }
             // 0 means that no branch matched, so the caller stays on the current bill.
             if (result != 0)
@@ -922,47 +922,47 @@ namespace AlneDor.Business.HuRmSystem
             if (billTypeCode == HuRmBillTypeCodeEnum.HuBS)
             {
                 var BS = db.DataRepository.GetQueryable<HuLose>();
-                result = BS.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => m.ID);
+                result = BS.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuOut)
             {
                 var sl = db.DataRepository.GetQueryable<HuOut>();
-                result = sl.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => m.ID);
+                result = sl.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.RmAppyDrug)
             {
                 var rmAppyDrug = db.DataRepository.GetQueryable<RmAppDrug>();
-                result = rmAppyDrug.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => m.ID);
+                result = rmAppyDrug.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuStockReq)
             {
                 var HuStockReq = db.DataRepository.GetQueryable<HuStockReq>();
-                result = HuStockReq.Where(m => ((TypeToId.Key == 1 ? (TypeToId.Value>0?m.PatId == TypeToId.Value:m.PatId>0) :  m.HouseId==TypeToId.Value))&& m.ID < billID).Max(m => m.ID);
+                result = HuStockReq.Where(m => ((TypeToId.Key == 1 ? (TypeToId.Value>0?m.PatId == TypeToId.Value:m.PatId>0) :  m.HouseId==TypeToId.Value))&& m.ID < billID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuStock)
             {
                 var Stock = db.DataRepository.GetQueryable<HuStock>();
-                result = Stock.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => m.ID);
+                result = Stock.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuBack)
             {
                 var back = db.DataRepository.GetQueryable<HuBack>();
-                result = back.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => m.ID);
+                result = back.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuCheck)
             {
                 var Pk = db.DataRepository.GetQueryable<HuCheck>();
-                result = Pk.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => m.ID);
+                result = Pk.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.RmApplyBackDrug)
             {
                 var RmApplyback = db.DataRepository.GetQueryable<RmApplback>();
-                result = RmApplyback.Where(m =>  m.HouseId == TypeToId.Value && m.ID < billID).Max(m => m.ID);
+                result = RmApplyback.Where(m =>  m.HouseId == TypeToId.Value && m.ID < billID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuQt)
             {
                 var qt = db.DataRepository.GetQueryable<HuOtherIn>();
-                result = qt.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => m.ID);
+                result = qt.Where(m => m.HouseId == TypeToId.Value && m.ID < billID).Max(m => (int?)m.ID) ?? 0;
             }
             if (result != 0)
             {
@@ -985,49 +985,49 @@ namespace AlneDor.Business.HuRmSystem
             if (billTypeCode == HuRmBillTypeCodeEnum.HuBS)
             {
                 var BS = db.DataRepository.GetQueryable<HuLose>();
-                result = BS.Where(m => m.HouseId == houseRoomID).Max(m => m.ID);
+                result = BS.Where(m => m.HouseId == houseRoomID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuOut)
             {
                 var sl = db.DataRepository.GetQueryable<HuOut>();
-                result = sl.Where(m => m.HouseId == houseRoomID).Max(m => m.ID);
+                result = sl.Where(m => m.HouseId == houseRoomID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.RmAppyDrug)
             {
                 var rmAppyDrug = db.DataRepository.GetQueryable<RmAppDrug>();
-                result = rmAppyDrug.Where(m => m.HouseId == houseRoomID).Max(m => m.ID);
+                result = rmAppyDrug.Where(m => m.HouseId == houseRoomID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuStockReq)
             {
                 var stockReq = db.DataRepository.GetQueryable<HuStockReq>();
-                result = stockReq.Where(m => m.HouseId == houseRoomID).Max(m => m.ID);
+                result = stockReq.Where(m => m.HouseId == houseRoomID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuStock)
             {
                 var Stock = db.DataRepository.GetQueryable<HuStock>();
 
-                result = Stock.Where(m => m.HouseId == houseRoomID).Max(m => m.ID);
+                result = Stock.Where(m => m.HouseId == houseRoomID).Max(m => (int?)m.ID) ?? 0;
 
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuBack)
             {
                 var back = db.DataRepository.GetQueryable<HuBack>();
-                result = back.Where(m => m.HouseId == houseRoomID).Max(m => m.ID);
+                result = back.Where(m => m.HouseId == houseRoomID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuCheck)
             {
                 var Pk = db.DataRepository.GetQueryable<HuCheck>();
-                result = Pk.Where(m => m.HouseId == houseRoomID).Max(m => m.ID);
+                result = Pk.Where(m => m.HouseId == houseRoomID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.RmApplyBackDrug)
             {
                 var RmApplyback = db.DataRepository.GetQueryable<RmApplback>();
-                result = RmApplyback.Where(m => m.HouseId == houseRoomID).Max(m => m.ID);
+                result = RmApplyback.Where(m => m.HouseId == houseRoomID).Max(m => (int?)m.ID) ?? 0;
             }
             else if (billTypeCode == HuRmBillTypeCodeEnum.HuQt)
             {
                 var qt = db.DataRepository.GetQueryable<HuOtherIn>();
-                result = qt.Where(m => m.HouseId == houseRoomID).Max(m => m.ID);
+                result = qt.Where(m => m.HouseId == houseRoomID).Max(m => (int?)m.ID) ?? 0;
             }
             return result;
         }

@@ -137,6 +137,17 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(first.ID, helper.GetPreviousBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, new KeyValuePair<int, int>(0, s.House.ID), second.ID));
         }
 
+        [Fact]
+        public void AHouseWithoutBillsHasNoNewestAndPagingPastTheEndsStaysOnTheBill()
+        {
+            HuStores batch = s.Store(20);
+            Assert.Equal(0, helper.GetMaxBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, s.House.ID));
+            HuOut only = SaveOutbound(batch, 1, 0);
+
+            Assert.Equal(only.ID, helper.GetNextBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, new KeyValuePair<int, int>(0, s.House.ID), only.ID));
+            Assert.Equal(only.ID, helper.GetPreviousBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, new KeyValuePair<int, int>(0, s.House.ID), only.ID));
+        }
+
         #endregion
 
         #region 修改与删除未审核的单据
