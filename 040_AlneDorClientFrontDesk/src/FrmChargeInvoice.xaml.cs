@@ -98,6 +98,7 @@ namespace AlneDor.Client.FrontDesk
                             if (e.Row.Item is Model.OuInvoicePay)
                             {
                                 selectedItem = e.Row.Item as OuInvoicePay;
+                                double cash = vm.OuInvoicePayList[0].Amount;
                                 selectedItem.Amount = num1;
                                 // The change in a non-cash row is taken off cash, with cash
                                 // floored at 0.
@@ -106,14 +107,16 @@ namespace AlneDor.Client.FrontDesk
                                 {
                                     vm.OuInvoicePayList[0].Amount = 0;
                                 }
-                                //复杂类型赋值，解决实体序列化后相等比较问题
-                                vm.OuInvoicePayList = vm.OuInvoicePayList.DeepClone() as List<OuInvoicePay>;
                                 //输入数据总和大于应收金额时提示
                                 if (System.Math.Round(vm.OuInvoicePayList.Sum(t=>t.Amount), 2)>vm.ReceivableAmount)
                                 {
                                     FrmMessageRemind.Show("输入金额总和大于应收金额！");
                                     (e.EditingElement as TextBox).Text = preValue;
+                                    selectedItem.Amount = num2;
+                                    vm.OuInvoicePayList[0].Amount = cash;
                                 }
+                                //复杂类型赋值，解决实体序列化后相等比较问题
+                                vm.OuInvoicePayList = vm.OuInvoicePayList.DeepClone() as List<OuInvoicePay>;
                             }
                         }
                         else
