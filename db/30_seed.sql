@@ -7,8 +7,8 @@ INSERT INTO BsLocation (ID, Code, Name, IsActive, OrderBy) VALUES (1, '01', '诊
   ON DUPLICATE KEY UPDATE Name = VALUES(Name);
 INSERT INTO GblRole (ID, Code, Name, IsActive, OrderBy) VALUES (1, '01', '管理员', 1, 1)
   ON DUPLICATE KEY UPDATE Name = VALUES(Name);
-INSERT INTO BsUser (ID, Code, Name, Password, IsActive, IsRecipe, LocationId, RoleId, IsUserInputCode, IsUserInputName, IsUserInputPY)
-  VALUES (1, 'admin', '管理员', 'E10ADC3949BA59ABBE56E057F20F883E', 1, 1, 1, 1, 1, 1, 1)
+INSERT INTO BsUser (ID, Code, Name, Password, IsActive, IsRecipe, LocationId, LocationIDs, LocationNames, RoleId, IsUserInputCode, IsUserInputName, IsUserInputPY)
+  VALUES (1, 'admin', '管理员', 'E10ADC3949BA59ABBE56E057F20F883E', 1, 1, 1, '1', '诊所', 1, 1, 1, 1)
   ON DUPLICATE KEY UPDATE Password = VALUES(Password), IsActive = 1;
 INSERT INTO BsUserLocation (ID, OperId, LocationId) VALUES (1, 1, 1)
   ON DUPLICATE KEY UPDATE LocationId = VALUES(LocationId);

@@ -48,7 +48,7 @@ namespace AlneDor.Services.WebServerInterface
                     //插入诊所管理员账号
                     int roleId = GetClinicAdminRoleId();
                     int docLevelId = GetDoctorLevelId();
-                    BsUser user = new BsUser { Code = phone, Name = userName, Password = "C4AC9C87CEC5382F0865DF61AD2EB6C5", IsActive = true, Mobile = phone, LocationId = locationId, RoleId = roleId, DocLevId = docLevelId, OperTime = this.GetServerTime() };
+                    BsUser user = new BsUser { Code = phone, Name = userName, Password = "C4AC9C87CEC5382F0865DF61AD2EB6C5", IsActive = true, Mobile = phone, LocationId = locationId, LocationIDs = locationId.ToString(), LocationNames = name, RoleId = roleId, DocLevId = docLevelId, OperTime = this.GetServerTime() };
                     int userId = Add<BsUser>(user);
                     if(roleId == 0)
                     {

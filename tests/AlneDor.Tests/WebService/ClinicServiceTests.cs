@@ -54,6 +54,7 @@ namespace AlneDor.Tests.WebService
             BsUser admin = Db.Get<BsUser>(t => t.Mobile == phone);
             Assert.Equal(phone, admin.Code);
             Assert.Equal(locationId, admin.LocationId);
+            Assert.Equal(locationId.ToString(), admin.LocationIDs);
             Assert.Equal((int)EnumRole.ClinicAdmin, admin.RoleId);
             Assert.Single(Db.GetList<BsUserRole>(t => t.OperId == admin.ID && t.RoleId == admin.RoleId));
             Assert.Single(Db.GetList<BsUserLocation>(t => t.OperId == admin.ID && t.LocationId == locationId));
