@@ -67,7 +67,7 @@ namespace AlneDor.Model.Custom
         /// <summary>
         /// 号
         /// </summary>
-        public int Num { get; set; }
+        public double Num { get; set; }
 
         /// <summary>
         /// P号

@@ -49,6 +49,6 @@ namespace AlneDor.Model.Custom
 
         public double StockPrice { get; set; }
 
-        public int Num { get; set; }
+        public double Num { get; set; }
     }
 }

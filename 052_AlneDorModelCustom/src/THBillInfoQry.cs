@@ -34,7 +34,7 @@ namespace AlneDor.Model.Custom
 
         public double RetailPrice { get; set; }
 
-        public int StockNum { get; set; }
+        public double StockNum { get; set; }
 
         public double StockPrice { get; set; }
 

@@ -119,7 +119,7 @@ namespace AlneDor.Services.HuRmSystem
                 VoucherNo = t.d.VoucherNo,
                 DrugNum = t.d.DrugNum,
                 RetailPrice = t.d.RetailPrice,
-                StockNum = (int)t.StockNum,
+                StockNum = t.StockNum,
                 StockPrice = t.d.StockPrice,
                 TotalPrice = t.d.DrugNum * t.d.StockPrice,
                 TotalRetail = t.d.DrugNum * t.d.RetailPrice
@@ -446,7 +446,7 @@ namespace AlneDor.Services.HuRmSystem
                 PNo = t.s.PNo,
                 RetailPrice = t.s.RetailPrice,
                 Spec = t.Spec,
-                StockNum = (int)t.s.StockNum,
+                StockNum = t.s.StockNum,
                 StockPrice = t.s.StockPrice,
                 UnitId = t.s.UnitId,
                 UnitName = t.UnitName
@@ -476,7 +476,7 @@ namespace AlneDor.Services.HuRmSystem
                 PNo = t.s.PNo,
                 RetailPrice = t.s.RetailPrice,
                 Spec = t.Spec,
-                StockNum = (int)t.s.StockNum,
+                StockNum = t.s.StockNum,
                 StockPrice = t.s.StockPrice,
                 TotalPrice = t.s.StockNum * t.s.StockPrice,
                 TotalRetail = t.s.StockNum * t.s.RetailPrice,

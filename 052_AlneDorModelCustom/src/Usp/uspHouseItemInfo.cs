@@ -21,7 +21,7 @@ namespace AlneDor.Model.Custom
         public string PNo { get; set; }
         public double RetailPrice { get; set; }
         public string Spec { get; set; }
-        public int StockNum { get; set; }
+        public double StockNum { get; set; }
         public double StockPrice { get; set; }
         public int UnitId { get; set; }
         public string UnitName { get; set; }

@@ -422,12 +422,13 @@ namespace AlneDor.Tests.HuRm
         [Fact]
         public void HouseStockListsTheBatchesThatStillHoldStock()
         {
-            HuStores held = s.Store(5);
+            HuStores held = s.Store(2.5);
             HuStores empty = s.Store(0);
 
             uspHouseItemInfo row = query.GetHouseItemStockInfo(s.House.ID).Single();
 
             Assert.Equal(held.ID, row.InBatchId);
+            Assert.Equal(2.5, row.StockNum);
             Assert.Equal(held.LimitDate, row.Date);
             Assert.Equal(s.Unit.Name, row.UnitName);
         }
