@@ -76,7 +76,7 @@ namespace AlneDor.Client.OuPatient
 
         /// <summary>
         /// Reads a "Date" property by reflection from the clicked TextBlock or Border's
-        /// DataContext; a context without "Date" throws here.
+        /// DataContext; the calendar passes on only presses on a day cell, whose context is a DateTime.
         /// </summary>
         private void WCal_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using System.Windows.Input;
 
 namespace AlneDor.Toolkit
 {
@@ -67,6 +68,27 @@ namespace AlneDor.Toolkit
                 ItemsSource = days;
             }
             SelectedItem = date;
+        }
+
+        /// <summary>
+        /// 只有点在日期格上的按下和双击才往下传：格子下方的空白处没有日期
+        /// </summary>
+        protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            if (!IsOnDay(e))
+                e.Handled = true;
+            base.OnPreviewMouseLeftButtonDown(e);
+        }
+
+        protected override void OnMouseDoubleClick(MouseButtonEventArgs e)
+        {
+            if (IsOnDay(e))
+                base.OnMouseDoubleClick(e);
+        }
+
+        private bool IsOnDay(MouseButtonEventArgs e)
+        {
+            return ContainerFromElement(this, InputHitTest(e.GetPosition(this)) as DependencyObject) != null;
         }
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
