@@ -38,6 +38,9 @@ namespace AlneDor.Toolkit
             ItemTemplate = new DataTemplate { VisualTree = border };
 
             HorizontalContentAlignment = HorizontalAlignment.Stretch;
+            // 不滚动：6 周的格子铺满整个日历，也就没有滚动条可点
+            ScrollViewer.SetVerticalScrollBarVisibility(this, ScrollBarVisibility.Disabled);
+            ScrollViewer.SetHorizontalScrollBarVisibility(this, ScrollBarVisibility.Disabled);
             ShowMonth(SelectedDate);
         }
 
