@@ -116,6 +116,7 @@ namespace AlneDor.ViewModel.Treatment
         protected override void ClearData()
         {
             base.ClearData();
+            _treatmentPlanInfo = new PMTreatmentPlan();
             CurrentPatient = null;
             CheckDtl = new ObservableCollection<OuRecipeDtl>();
             TreatmentDtl = new ObservableCollection<OuRecipeDtl>();
