@@ -66,9 +66,9 @@ namespace AlneDor.ViewModel.Treatment
             //获取是否收费完成
             EventAggregatorInstance.Subscribe<bool>(this, "一键诊疗-收费完成", (returnState) =>
             {
-                // Only a successful charge clears the form. A false result leaves the patient and
-                // prescriptions in place.
-                if (returnState)
+                // Only a successful charge from the cashier window this form opened clears it. A
+                // false result, or another screen's charge, leaves the patient and prescriptions in place.
+                if (returnState && _cashierOpen)
                 {
                     ClearData();
                 }
@@ -1754,12 +1754,16 @@ namespace AlneDor.ViewModel.Treatment
             pmChargeInvoiceWnd.Topmost = true;
             // Only a confirmed payment refreshes the patient list. Completion also arrives through
             // the "charge finished" message, which clears this form.
+            _cashierOpen = true;
             if (pmChargeInvoiceWnd.ShowDialog() == true)
             {
                 //门诊挂号界面刷新数据
                 EventAggregatorInstance.Publish<string>(string.Empty, "SimplifedStreamLineIndexViewModel-刷新病人");
             }
+            _cashierOpen = false;
         }
+
+        private bool _cashierOpen;
 
         protected override void UnLoadedExecute(object parameter)
         {
