@@ -329,9 +329,9 @@ namespace AlneDor.ViewModel.Treatment
         #region 项目类型过滤
         private void ItemClassFilterClickExecute(object parameter)
         {
-            // The suggestions shown are only those in the clicked item class. The parameter must
-            // convert to an int.
-            TjSuggestionList = UtilsLocCache.GetCache<TjSuggestion>(t => t.IsActive && t.ClassId == Convert.ToInt32(parameter), true);
+            // The suggestions shown are only those in the clicked item class, read afresh so that
+            // 诊断建议维护's latest 启用 and new entries count. The parameter must convert to an int.
+            TjSuggestionList = UtilsLocCache.GetCache<TjSuggestion>(t => t.IsActive && t.ClassId == Convert.ToInt32(parameter), false);
         }
         #endregion
 
