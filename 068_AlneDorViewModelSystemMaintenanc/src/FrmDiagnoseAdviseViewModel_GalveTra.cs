@@ -278,7 +278,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             // The new instance is discarded: the returned object is the bound selection itself.
             // The fields stamped below therefore appear on the form and in the lists that hold it.
             tjSuggestion = TjSuggestion;
-            tjSuggestion.ModiOperId = UserProfiles.DoctorID;
+            tjSuggestion.ModiOperId = UserProfiles.UserID;
             tjSuggestion.ModiTime = DateTime.Now;
             // Codes are recomputed from the name on every save, so the pinyin search in
             // FilterExecute matches the saved name.

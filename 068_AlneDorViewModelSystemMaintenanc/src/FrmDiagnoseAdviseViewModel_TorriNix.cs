@@ -515,7 +515,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             // The returned object is the bound TjSuggestion itself, not a copy, so the operator,
             // time and code fields below are written onto the item shown on screen.
             _tjSuggestion = TjSuggestion;
-            _tjSuggestion.ModiOperId = UserProfiles.DoctorID;
+            _tjSuggestion.ModiOperId = UserProfiles.UserID;
             _tjSuggestion.ModiTime = DateTime.Now;
             // Codes are rebuilt from the name on each save, so PyCode, which the search uses,
             // follows the current name.
