@@ -242,6 +242,7 @@ namespace AlneDor.Client.FrontDesk
             {
                 imgPhoto.Source = this.ctrlCamera.CaptureImageReverse();
                 SaveImage((BitmapSource)imgPhoto.Source, _directory + "\\" + FILE_NAME);
+                _newRegViewModel.PatientPhoto = FileHelper.FileContentToByteArray(_directory + "\\" + FILE_NAME);
                 this.imgPhoto.Visibility = Visibility.Visible;
                 this.ctrlCamera.Visibility = Visibility.Hidden;
                 this.btnTakePhoto.Content = "重拍";

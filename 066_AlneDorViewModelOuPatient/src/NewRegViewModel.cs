@@ -2037,10 +2037,6 @@ namespace AlneDor.ViewModel.OuPatient
                 if ((BsPatientInfo.WebUserCode == null) || (BsPatientInfo.WebUserCode.Trim() == string.Empty))
                     BsPatientInfo.WebUserCode = " ";
 
-                // A camera capture is expected as photo.png in _directory. When that file exists
-                // it overrides the photo chosen above. The finally block deletes the folder, so a
-                // capture is used for one save only.
-                this.SetPhoto(_directory + "\\" + FILE_NAME);
                 #region 判断是 增加还是更新 
                 // The location is stamped only when the record is first created. _isNewRecord
                 // stays true until the card-print prompt after a successful save, so it is also
