@@ -20,12 +20,13 @@ namespace AlneDor.Config.Common
         #region 文件
 
         /// <summary>
-        /// 目录不存在时建立
+        /// 文件所在的目录不存在时建立
         /// </summary>
         public static void CreatePath(string path)
         {
-            if (!Directory.Exists(path))
-                Directory.CreateDirectory(path);
+            string folder = Path.GetDirectoryName(path);
+            if (!Directory.Exists(folder))
+                Directory.CreateDirectory(folder);
         }
 
         /// <summary>
