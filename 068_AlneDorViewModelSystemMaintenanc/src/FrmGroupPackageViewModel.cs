@@ -460,6 +460,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                         list.Add(t);
                     }
                     CurrentXdrp.LocationId = UserProfiles.LocationID;
+                    CurrentXdrp.Amount = Amount;
                     CurrentXdrp.OperId = UserProfiles.UserID;
                     CurrentXdrp.OperTime = CurrentXdrp.ModiTime = sysDateTime;
                     CurrentXdrp.PyCode = SpellCodeHelper.GetFirstPYLetter(CurrentXdrp.Name);
@@ -532,6 +533,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                     list.Add(t);
                 }
                 CurrentXdrp.LocationId = UserProfiles.LocationID;
+                CurrentXdrp.Amount = Amount;
                 CurrentXdrp.OperId = UserProfiles.UserID;
                 CurrentXdrp.ModiTime = sysDateTime;
                 CurrentXdrp.PyCode = SpellCodeHelper.GetFirstPYLetter(CurrentXdrp.Name);
