@@ -319,7 +319,7 @@ namespace AlneDor.ViewModel.OuPatient
         }
 
         /// <summary>
-        /// 保存病历（连同影像），并把医生、护士写回该次就诊；各栏目新录入的文字记入本人的录入记忆
+        /// 保存病历（连同影像），当前就诊的病历并把医生、护士写回该次就诊；各栏目新录入的文字记入本人的录入记忆
         /// </summary>
         private void SaveRecord()
         {
@@ -339,7 +339,7 @@ namespace AlneDor.ViewModel.OuPatient
             if (!isAdd) info.IsModify = true;
 
             OuHosInfo visit = DBClientService.GetModelByID<OuHosInfo>(info.MzRegId);
-            if (visit != null)
+            if (visit != null && info.MzRegId == CurrentPatient.ID)
             {
                 if (CurrentDoctor != null) visit.DoctorId = CurrentDoctor.ID;
                 if (CurrentNurse != null) visit.NurseID = CurrentNurse.ID;
