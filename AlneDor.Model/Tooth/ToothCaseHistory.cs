@@ -49,17 +49,59 @@ namespace AlneDor.Model
 
         public string ToothDescription { get; set; }
 
-        public string MedicalHistory { get; set; }
+        /// <summary>
+        /// 病史陈述（同 SickHist）
+        /// </summary>
+        public string MedicalHistory
+        {
+            get { return SickHist; }
+            set { SickHist = value; }
+        }
 
-        public string SpecialistCheck { get; set; }
+        /// <summary>
+        /// 专科检查（同 CheckCT）
+        /// </summary>
+        public string SpecialistCheck
+        {
+            get { return CheckCT; }
+            set { CheckCT = value; }
+        }
 
-        public string AuxiliaryCheck { get; set; }
+        /// <summary>
+        /// 辅助检查（同 CheckCTXRay）
+        /// </summary>
+        public string AuxiliaryCheck
+        {
+            get { return CheckCTXRay; }
+            set { CheckCTXRay = value; }
+        }
 
-        public string SugPhrasesTemplateInfo { get; set; }
+        /// <summary>
+        /// 诊断（同 Diagnosis）
+        /// </summary>
+        public string SugPhrasesTemplateInfo
+        {
+            get { return Diagnosis; }
+            set { Diagnosis = value; }
+        }
 
-        public string Operation { get; set; }
+        /// <summary>
+        /// 手术（处置）（同 TreatmentProcess）
+        /// </summary>
+        public string Operation
+        {
+            get { return TreatmentProcess; }
+            set { TreatmentProcess = value; }
+        }
 
-        public string DoctorAdvice { get; set; }
+        /// <summary>
+        /// 医嘱（同 AdviceNotice）
+        /// </summary>
+        public string DoctorAdvice
+        {
+            get { return AdviceNotice; }
+            set { AdviceNotice = value; }
+        }
 
         public DateTime VisitDate { get; set; }
     }
