@@ -76,7 +76,7 @@ namespace AlneDor.Services.HuRmSystem
                     IsOnlyForSys = t.IsOnlyForSys,
                     UnitId = t.UnitDiagId,
                     UnitName = t.UnitName,
-                    StockNum = (int)stockNum,
+                    StockNum = stockNum,
                     UnderLineKc = t.UnderlineKc,
                     UperLineKc = uperLine,
                     Status = stockNum < t.UnderlineKc ? 1 : 0

@@ -17,7 +17,7 @@ namespace AlneDor.Model.Custom
         public bool Selected { get; set; }
         public string Spec { get; set; }
         public int Status { get; set; }
-        public int StockNum { get; set; }
+        public double StockNum { get; set; }
         public double UnderLineKc { get; set; }
         public int UnitId { get; set; }
         public string UnitName { get; set; }

@@ -298,14 +298,14 @@ namespace AlneDor.Tests.HuRm
             HuRmScene.Add(new BsItemDrug { ItemId = plenty.ID, UnderlineKc = 2, UperlineKc = "50" });
             BsItem elsewhere = HuRmScene.Add(new BsItem { Code = plenty.Code + "X", Name = plenty.Name, IsActive = true, LocationId = s.Location.ID + 1 });
             HuRmScene.Add(new BsItemDrug { ItemId = elsewhere.ID, UnderlineKc = 2, UperlineKc = "50" });
-            s.Store(4);
+            s.Store(4.5);
             s.Store(s.House.ID, plenty.ID, 5, DateTime.Today.AddYears(1));
 
             List<uspHuStoreUnderLineWarningQry> alarmed = common.GetuspHuStoreUnderLineWarning(s.House.ID);
             List<uspHuStoreUnderLineWarningQry> all = common.GetuspAllItemStoreUnderLineWarning(s.House.ID, common.GetQSBillDtlQry(s.House.ID));
 
             uspHuStoreUnderLineWarningQry low = alarmed.Single(t => t.ItemId == s.Item.ID);
-            Assert.Equal(4, low.StockNum);
+            Assert.Equal(4.5, low.StockNum);
             Assert.Equal(50, low.UperLineKc);
             Assert.DoesNotContain(alarmed, t => t.ItemId == plenty.ID || t.ItemId == elsewhere.ID); // 别的诊所的物品不在本库房报警
             Assert.Equal(0, all.Single(t => t.ItemId == plenty.ID).Status);
