@@ -479,7 +479,7 @@ namespace AlneDor.ViewModel.OuPatient
                     GC.Collect();
                     ClinicInterface clinicInterface = new ClinicInterface();                                           
                     int returnValue = clinicInterface.WeiXinPreSubscribAdministrate(doctorId, locationId);
-                    ClinicAppointmentCollection clinicAppointmentCollection = new ClinicAppointmentCollection(radScheduler.Categories, selectRegTime, Config.Business.OuPatientBusiness.GetLstOuHosInfoEx(locationId, doctorId, selectRegTime.Date, selectRegTime.Date), Ouhosinfo.ID == 0 || Ouhosinfo.DoctorId != doctorId, Ouhosinfo.ID, false, SelectedFullDate);
+                    ClinicAppointmentCollection clinicAppointmentCollection = new ClinicAppointmentCollection(radScheduler.Categories, selectRegTime, Config.Business.OuPatientBusiness.GetLstOuHosInfoEx(locationId, doctorId, selectRegTime.Date, selectRegTime.Date), Ouhosinfo.ID == 0 || Ouhosinfo.DoctorId != doctorId, Ouhosinfo.ID, false, SelectedFullDate, radScheduler.DayViewDefinition);
                     CurrentClinicAppointmentCollection = clinicAppointmentCollection;
                     // BeginInit/EndInit wrap the clear and all the adds, so the scheduler
                     // refreshes once rather than once per appointment.

@@ -9,14 +9,14 @@ using global::Telerik.Windows.Controls;
 namespace AlneDor.Toolkit.Telerik.Windows.Controls
 {
     /// <summary>
-    /// 某日门诊预约时段：当日按半小时划分的时段（08:00-18:00），已有挂号占用的时段，
+    /// 某日门诊预约时段：当日按刻度划分的时段（日程未设时为 08:00-18:00、半小时），已有挂号占用的时段，
     /// 其余可预约的时段，以及当前要新增或修改的预约时段（EmptyClinicAppointment）
     /// </summary>
     public class ClinicAppointmentCollection
     {
-        private static readonly TimeSpan DayStartTime = new TimeSpan(8, 0, 0);
-        private static readonly TimeSpan DayEndTime = new TimeSpan(18, 0, 0);
-        private static readonly TimeSpan SlotLength = new TimeSpan(0, 30, 0);
+        private readonly TimeSpan DayStartTime = new TimeSpan(8, 0, 0);
+        private readonly TimeSpan DayEndTime = new TimeSpan(18, 0, 0);
+        private readonly TimeSpan SlotLength = new TimeSpan(0, 30, 0);
 
         /// <summary>
         /// 今日、无挂号的时段
@@ -36,9 +36,16 @@ namespace AlneDor.Toolkit.Telerik.Windows.Controls
         /// <param name="ouHosInfoId">修改的挂号编号，新增为 0</param>
         /// <param name="isPreReg">是否预约挂号</param>
         /// <param name="selectedFullDate">已选时段，形如 "yyyy-MM-dd HH:mm-HH:mm"</param>
+        /// <param name="dayView">日程的起止时间与时间刻度（系统参数），未设的用默认</param>
         public ClinicAppointmentCollection(ObservableCollection<Category> categories, DateTime selectRegTime, List<uspOuHosInfoEx> lstOuHosInfoEx,
-            bool isNewAppointment, int ouHosInfoId, bool isPreReg, string selectedFullDate)
+            bool isNewAppointment, int ouHosInfoId, bool isPreReg, string selectedFullDate, DayViewDefinition dayView = null)
         {
+            if (dayView != null && dayView.DayEndTime > dayView.DayStartTime && dayView.TimeSlotLength > TimeSpan.Zero)
+            {
+                DayStartTime = dayView.DayStartTime;
+                DayEndTime = dayView.DayEndTime;
+                SlotLength = dayView.TimeSlotLength;
+            }
             DateTime day = selectRegTime.Date;
 
             // 已有挂号占用的时段
