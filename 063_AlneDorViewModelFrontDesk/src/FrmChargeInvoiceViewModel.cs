@@ -80,6 +80,12 @@ namespace AlneDor.ViewModel.FrontDesk
         {
             if (_balanceInfo == null)
                 return;
+            // 没有未收费的明细（整次就诊已收完）时不开空发票：空发票会把就诊记成未收费
+            if ((_balanceInfo.lstOuInvoiceDtl ?? _balanceInfo.OuInvoiceDtlList ?? new List<OuInvoiceDtl>()).Count == 0)
+            {
+                FrmMessageRemind.Show("没有需要收费的项目！");
+                return;
+            }
             uspHisOuPatientQry patient = _balanceInfo.currentPatient ?? _balanceInfo.CurrentPatient;
             List<OuInvoicePay> payList = OuInvoicePayList.Where(t => t.Amount > 0).ToList();
             // 记账的金额记为收费单的记账金额，结账前收费单在记账管理中列为未结账
