@@ -138,6 +138,8 @@ namespace AlneDor.Client.FrontDesk
 
             //清除之前绑定的照片
             imgPhoto.Source = null;
+            _newRegViewModel.PatientPhoto = null;
+            _newRegViewModel.Photo = null;
 
             //removed control to close window
             _newRegViewModel.RemoveControlCancelThePage();
