@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace AlneDor.Toolkit
 {
@@ -89,9 +90,13 @@ namespace AlneDor.Toolkit
                 base.OnMouseDoubleClick(e);
         }
 
+        /// <summary>
+        /// 按在日期格上，或按在日历之外（如它的右键菜单）
+        /// </summary>
         private bool IsOnDay(MouseButtonEventArgs e)
         {
-            return ContainerFromElement(this, InputHitTest(e.GetPosition(this)) as DependencyObject) != null;
+            Visual source = e.OriginalSource as Visual;
+            return source == null || !IsAncestorOf(source) || ContainerFromElement(this, source) != null;
         }
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
