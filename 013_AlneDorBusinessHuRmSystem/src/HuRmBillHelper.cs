@@ -899,7 +899,8 @@ namespace AlneDor.Business.HuRmSystem
                 var qt = db.DataRepository.GetQueryable<HuOtherIn>();
                 result = qt.Where(m => m.HouseId == TypeToId.Value && m.ID > billID).Min(m => (int?)m.ID) ?? 0;
             }
-            // 0 means that no branch matched, so the caller stays on the current bill.
+            // 0 means that no bill lies past billID (or that no branch matched), so the caller
+            // stays on the current bill.
             if (result != 0)
             {
                 return result;

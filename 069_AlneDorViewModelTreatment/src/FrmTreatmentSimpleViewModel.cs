@@ -32,6 +32,7 @@ namespace AlneDor.ViewModel.Treatment
         private const string STRING_IDCHARNO_SUFFIX_X = "X";
         private bool _isRun = false;
         private bool WestHerbIsChange = false;
+        private bool _cashierOpen;
         /// <summary>
         /// 构造函数
         /// </summary>
@@ -1762,8 +1763,6 @@ namespace AlneDor.ViewModel.Treatment
             }
             _cashierOpen = false;
         }
-
-        private bool _cashierOpen;
 
         protected override void UnLoadedExecute(object parameter)
         {
