@@ -218,6 +218,9 @@ namespace AlneDor.Business.OuSystem
                     if (patientInfo.LocationId == 0)
                         patientInfo.LocationId = hosInfo.RegDept;
                     SavePatient(patientInfo, time);
+                    // 方案里有未收费的明细时，就诊回到未收费（同诊疗方案的保存）
+                    if (treatmentPlan != null && (treatmentPlan.RecipeDtlList ?? new List<OuRecipeDtl>()).Any(t => !t.IsCharged))
+                        hosInfo.IsCharge = false;
                     SaveHosInfo(patientInfo, hosInfo, time);
                     if (treatmentPlan != null)
                         SaveBookingPlan(patientInfo, hosInfo, treatmentPlan, time);

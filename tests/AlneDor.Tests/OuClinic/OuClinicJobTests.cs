@@ -284,16 +284,19 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
-        public void BookingPlanGivesItsLinesExecutionOrders()
+        public void BookingPlanGivesItsLinesExecutionOrdersAndLeavesTheVisitToCharge()
         {
             OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today, 1);
+            OuHosInfo charged = OuClinicScene.Reload<OuHosInfo>(booking.ID);
+            charged.IsCharge = true;
             PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(booking.ID));
             plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.TeJin, DoctorId = s.Doctor.ID });
             plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.TeJin, ItemName = "项目3", ItemId = 2, Totality = 1 });
 
-            Assert.Equal(0, business.SavePatAndHos(OuClinicScene.Reload<BsPatient>(s.Patient.ID), OuClinicScene.Reload<OuHosInfo>(booking.ID), plan, "h", "ip").ErrorCode);
+            Assert.Equal(0, business.SavePatAndHos(OuClinicScene.Reload<BsPatient>(s.Patient.ID), charged, plan, "h", "ip").ErrorCode);
 
             Assert.NotEqual("0", clinic.GetAllRecipeDtl(s.Location.ID, booking.ID, true).Single().TypeTokenCode);
+            Assert.False(OuClinicScene.Reload<OuHosInfo>(booking.ID).IsCharge);
         }
 
         [Fact]
