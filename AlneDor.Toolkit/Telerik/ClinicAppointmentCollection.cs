@@ -61,7 +61,7 @@ namespace AlneDor.Toolkit.Telerik.Windows.Controls
                     edited = appointment;
             }
 
-            // 当日的半小时时段，未被挂号占用的可预约
+            // 当日按刻度的时段，未被挂号占用的可预约
             List<ClinicAppointment> abled = new List<ClinicAppointment>();
             for (TimeSpan time = DayStartTime; time < DayEndTime; time = time.Add(SlotLength))
             {
