@@ -9,11 +9,11 @@ namespace AlneDor.Client.OuPatient
     public partial class FrmMyAffairs
     {
         /// <summary>
-        /// 界面加载：读取所选日期（默认今天）的事务
+        /// 界面加载：日历新开在本月、未选日期，事务回到今天读取
         /// </summary>
         private void uControl_Loaded(object sender, RoutedEventArgs e)
         {
-            vm.SelectedDatesChangedCommand.Execute(null);
+            vm.UserControlLoadedCommand.Execute(null);
         }
 
         /// <summary>
