@@ -195,12 +195,12 @@ namespace AlneDor.ViewModel.OuPatient
         public DateTime SelectedYMD
         {
             get { return _selectedYMD; }
-            // This keeps the time of day and moves only the date. For example, a task at 14:30 on
-            // the 3rd, with the 10th picked, becomes 14:30 on the 10th.
+            // This keeps the time of day and moves only the date of a task not yet saved. For
+            // example, a new task at 14:30 on the 3rd, with the 10th picked, becomes 14:30 on the 10th.
             set
             {
                 SetProperty(ref _selectedYMD, value);
-                if (CurrentAff != null)
+                if (CurrentAff != null && CurrentAff.ID == 0)
                 {
                     TimeSpan ts = CurrentAff.AffairTime.TimeOfDay;
                     CurrentAff.AffairTime = value.Add(ts);
