@@ -263,6 +263,12 @@ namespace AlneDor.Tests.OuClinic
 
             Assert.Single(clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true));
             Assert.Equal(2, clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true, checkNoAttach: false).Count);
+            Assert.False(OuClinicScene.Reload<OuRecipeDtl>(dtl.RecipeDtlId).IsAttach);
+
+            // 再改为 1：只剩已执行的一条，明细即执行完毕
+            lines[0].Amount = 1;
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            Assert.True(OuClinicScene.Reload<OuRecipeDtl>(dtl.RecipeDtlId).IsAttach);
         }
 
         [Fact]
