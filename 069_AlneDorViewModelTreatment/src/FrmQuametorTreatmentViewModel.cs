@@ -1935,7 +1935,9 @@ namespace AlneDor.ViewModel.Treatment
             {
                 t.IsModify = true;
                 t.LocationId = UserProfiles.LocationID;
-                t.DoctorId = UserProfiles.DoctorID;
+                // A doctor already on a prescription is kept, as the other treatment screens do.
+                if (t.DoctorId == 0)
+                    t.DoctorId = UserProfiles.DoctorID;
                 t.HospitalID = UserProfiles.HospitalID;
                 t.MzRegId = CurrentPatient.ID;
                 t.PatId = CurrentPatient.PatId;
