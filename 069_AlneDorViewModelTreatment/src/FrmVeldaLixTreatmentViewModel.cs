@@ -1395,7 +1395,7 @@ namespace AlneDor.ViewModel.Treatment
             // that change detection compares against.
             _oldInfoClone = CurrentPatient.DeepClone() as uspHisOuPatientQry;
 
-            _oldPAdemr = CurrentAdEmr.DeepClone() as AdEmr;
+            _oldAdEmr = CurrentAdEmr.DeepClone() as AdEmr;
 
 
             _oldCurrentAdEmrvisits = CurrentAdEmrvisits.DeepClone() as AdEmrVisits;
@@ -2146,7 +2146,7 @@ namespace AlneDor.ViewModel.Treatment
         {
             // The record snapshot is refreshed after every tab switch, so later change checks
             // compare against the state at that switch.
-            _oldPAdemr = CurrentAdEmr.DeepClone() as AdEmr;
+            _oldAdEmr = CurrentAdEmr.DeepClone() as AdEmr;
         }
         #endregion
         private void ReportViewershowExecute()
