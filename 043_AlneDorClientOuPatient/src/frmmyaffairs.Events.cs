@@ -13,7 +13,8 @@ namespace AlneDor.Client.OuPatient
         /// </summary>
         private void uControl_Loaded(object sender, RoutedEventArgs e)
         {
-            vm.UserControlLoadedCommand.Execute(null);
+            vm.SelectedYMD = System.DateTime.Today;
+            vm.SelectedDatesChangedCommand.Execute(null);
         }
 
         /// <summary>

@@ -207,9 +207,9 @@ namespace AlneDor.Services.OuSystem
                                 this.Add(new BsExecutiveorder { IsExecutive = false, Ourecipedtlid = i.RecipeDtlId });
                             foreach (var o in orders.Where(x => !x.IsExecutive).Take(orders.Count - (int)i.Amount))
                                 this.Delete<BsExecutiveorder>(t => t.ID == o.ID);
-                            // 余下的都已执行时，明细执行完毕（同医嘱执行的完成）
-                            if (orders.Any(x => x.IsExecutive) && orders.Count(x => !x.IsExecutive) <= orders.Count - (int)i.Amount)
-                                this.Update<OuRecipeDtl>(new { IsAttach = true, CompleteTime = GetServerTime() }, t => t.ID == i.RecipeDtlId);
+                            // 去掉的是余下全部待执行的时，明细执行完毕（同医嘱执行的完成）
+                            if (orders.Any(x => x.IsExecutive) && orders.Any(x => !x.IsExecutive) && orders.Count(x => !x.IsExecutive) <= orders.Count - (int)i.Amount)
+                                this.Update<OuRecipeDtl>(new { IsAttach = true, CompleteTime = time }, t => t.ID == i.RecipeDtlId);
                         }
                         this.Update(info);
                     };

@@ -470,7 +470,7 @@ namespace AlneDor.ViewModel.OuPatient
         private void LoadData()
         {
             // Reloading resets the chosen date to today. Through the SelectedYMD setter, this also
-            // moves the current task's date to today.
+            // moves an unsaved current task's date to today.
             SelectedYMD = DateTime.Now.Date;
             // The two loads run at the same time and finish in either order. CanChange is cleared
             // at once, without waiting for them.

@@ -2146,7 +2146,7 @@ namespace AlneDor.ViewModel.Treatment
         {
             // The record snapshot is refreshed after every tab switch, so later change checks
             // compare against the state at that switch.
-            _oldAdEmr = CurrentAdEmr.DeepClone() as AdEmr;
+            _oldPAdemr = CurrentAdEmr.DeepClone() as AdEmr;
         }
         #endregion
         private void ReportViewershowExecute()
