@@ -75,7 +75,7 @@ namespace AlneDor.Toolkit
         }
 
         /// <summary>
-        /// 只有点在日期格上的按下和双击才往下传：格子下方的空白处没有日期
+        /// 日历里只有点在日期格上的按下和双击才往下传：格子之外的空白处没有日期
         /// </summary>
         protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
         {
