@@ -781,6 +781,9 @@ namespace AlneDor.Business.HuRmSystem
                     {
                         strWhere = upperHouseRoomName + "=" + houseRoomID.ToString();
                     }
+                    // The newest number is the one with the highest year and counter (its last nine
+                    // characters): whole numbers of stores whose codes start differently do not sort by time.
+                    fieldMaxID = "RIGHT(BillNo, 9)";
                     iMaxOrMin = 0;
                     break;
                 case EnumBillSpecialType.GetMinBill:

@@ -125,6 +125,29 @@ namespace AlneDor.Tests.HuRm
         }
 
         [Fact]
+        public void BillNumbersFollowTheNewestBillWhicheverStoreLetterSortsFirst()
+        {
+            HuStores batch = s.Store(20);
+            // 去年的单号，库房字母排在后面：按单号排它仍是最大的
+            HuOut lastYear = HuRmScene.Add(new HuOut { BillNo = HuRmBillTypeCodeEnum.物品出库单 + "Z" + (DateTime.Now.Year - 1) + "99999", HouseId = batch.HouseId, OperTime = DateTime.Now });
+            var made = new List<HuOut>();
+            try
+            {
+                made.Add(SaveOutbound(batch, 1, 0));
+                made.Add(SaveOutbound(batch, 1, 0));
+
+                Assert.NotEqual(made[0].BillNo, made[1].BillNo);
+            }
+            finally
+            {
+                // 只在本测试里有去年的单号：删去，之后的单号照常接着本次的最新单
+                made.ForEach(b => HuRmScene.Db.Delete<HuOutDtl>(t => t.BillId == b.ID));
+                made.Add(lastYear);
+                made.ForEach(b => HuRmScene.Db.Delete<HuOut>(t => t.ID == b.ID));
+            }
+        }
+
+        [Fact]
         public void ABillIsFoundByItsNumberAndTheHouseFirstBillByTheLowestNumber()
         {
             HuStores batch = s.Store(20);
