@@ -2144,8 +2144,8 @@ namespace AlneDor.ViewModel.Treatment
         /// </summary>
         private void GetHistory()
         {
-            // The record snapshot is refreshed after every tab switch, so later change checks
-            // compare against the state at that switch.
+            // A copy of the record is taken after every tab switch; the change check reads the
+            // snapshot taken at opening, so edits made before a switch still count at 返回.
             _oldPAdemr = CurrentAdEmr.DeepClone() as AdEmr;
         }
         #endregion

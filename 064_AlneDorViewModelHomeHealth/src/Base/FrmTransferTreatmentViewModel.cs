@@ -338,8 +338,8 @@ namespace AlneDor.ViewModel.HomeHealth.Base
                 // at the target.
                 OuHosInfo ouHosInfo = DBClientService.GetModelByID<OuHosInfo>(CurrentPatient.ID);
                 // Setting ID to 0 lets Add insert a new row instead of updating the original stay;
-                // it draws its own 门诊号, and RegTime is reset so the new stay starts now, at the chosen clinic, department and
-                // doctor, not yet called, diagnosed or charged.
+                // it draws its own 门诊号, and RegTime is reset so the new stay starts now, at the
+                // chosen clinic, department and doctor, not yet called, diagnosed or charged.
                 ouHosInfo.ID = 0;
                 ouHosInfo.MzRegNo = CommonServices.GetSequenceNum(AlneDor.Model.EnumDefine.EnumSequenceNumType.MzRegNo).ToString();
                 ouHosInfo.RegTime = DateTime.Now;
