@@ -810,7 +810,7 @@ namespace AlneDor.ViewModel.OuPatient
                         PatTypeName = "自费病人",
                         Comments = "",
                         CnBookingPurpose = "",
-                        Mobile=patInfo.Phone
+                        Mobile=patInfo.MobileOrPhone
                     };
                     object[] param = new object[] { patInfo2 };
                     // The patient window is created by name from another assembly and given the
