@@ -242,9 +242,10 @@ namespace AlneDor.Client.FrontDesk
             }
             else
             {
-                imgPhoto.Source = this.ctrlCamera.CaptureImageReverse();
-                SaveImage((BitmapSource)imgPhoto.Source, _directory + "\\" + FILE_NAME);
+                SaveImage(this.ctrlCamera.CaptureImageReverse(), _directory + "\\" + FILE_NAME);
                 _newRegViewModel.PatientPhoto = FileHelper.FileContentToByteArray(_directory + "\\" + FILE_NAME);
+                // 照片框绑定视图模型的照片：换病人时随之更换
+                _newRegViewModel.Photo = FileHelper.ByteArrayToBitmapImage(_newRegViewModel.PatientPhoto);
                 this.imgPhoto.Visibility = Visibility.Visible;
                 this.ctrlCamera.Visibility = Visibility.Hidden;
                 this.btnTakePhoto.Content = "重拍";

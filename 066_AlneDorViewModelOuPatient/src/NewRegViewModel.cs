@@ -1522,7 +1522,7 @@ namespace AlneDor.ViewModel.OuPatient
                 this.PatientPhoto = FileHelper.FileContentToByteArray(fileName);
                 if (objs[0] is Image)
                 {
-                    (objs[0] as Image).Source = Photo;
+                    (objs[0] as Image).SetCurrentValue(Image.SourceProperty, Photo);
                     (objs[0] as Image).Stretch = System.Windows.Media.Stretch.Fill;
                     (objs[0] as Image).Visibility = Visibility.Visible;
                 }
@@ -1547,7 +1547,7 @@ namespace AlneDor.ViewModel.OuPatient
 
             if (image is Image)
             {
-                (image as Image).Source = Photo;
+                (image as Image).SetCurrentValue(Image.SourceProperty, Photo);
                 (image as Image).Stretch = System.Windows.Media.Stretch.Fill;
             }
             #endregion
