@@ -517,7 +517,7 @@ namespace AlneDor.ViewModel.Treatment
                     PritnBtnShow = false;
                     break;
             }
-            // The record snapshot is taken again after every tab change.
+            // A copy of the record is taken again after every tab change (see GetHistory).
             GetHistory();
         }
 
