@@ -79,7 +79,7 @@ namespace AlneDor.Client.FrontDesk
                         num1 = double.Parse((num1 - 0.005).ToString("0.00"));
                     var tempTotalReceivable = vm.ReceivableAmount;
                     // Cash alone is clamped to the amount due, not checked against the other rows.
-                    if (e.Row.GetIndex() == 0)//现金
+                    if (e.Row.Item == vm.OuInvoicePayList[0])//现金
                     {
                         if (num1 > vm.ReceivableAmount)
                         {
