@@ -1231,21 +1231,6 @@ namespace AlneDor.ViewModel.OuPatient
 
 
         /// <summary>
-        /// 保存照片到源模型
-        /// </summary>
-        /// <param name="fileName"></param>
-        private void SetPhoto(string fileName)
-        {
-            if (!Directory.Exists(this._directory))
-            {
-                Directory.CreateDirectory(_directory);
-            }
-            if (File.Exists(fileName))
-            {
-                this.BsPatientInfo.Photo = FileHelper.FileContentToByteArray(fileName);
-            }
-        }
-        /// <summary>
         /// 获取照片到客户端
         /// </summary>
         /// <param name="photo"></param>
@@ -2165,10 +2150,6 @@ namespace AlneDor.ViewModel.OuPatient
         }
         #endregion
         string _directory = AppDomain.CurrentDomain.BaseDirectory + "PatientPhoto";
-        /// <summary>
-        /// 新建时自动生成的文件名称
-        /// </summary>
-        string FILE_NAME = "photo.png";
         BackgroundWorker bw = new BackgroundWorker { WorkerReportsProgress = false, WorkerSupportsCancellation = true };
         #region 2017年08月01日，
 
