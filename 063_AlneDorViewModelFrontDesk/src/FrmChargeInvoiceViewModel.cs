@@ -80,8 +80,9 @@ namespace AlneDor.ViewModel.FrontDesk
         {
             if (_balanceInfo == null)
                 return;
+            _balanceInfo.lstOuInvoiceDtl = _balanceInfo.lstOuInvoiceDtl ?? _balanceInfo.OuInvoiceDtlList ?? new List<OuInvoiceDtl>();
             // 没有未收费的明细（整次就诊已收完）时不开空发票：空发票会把就诊记成未收费
-            if ((_balanceInfo.lstOuInvoiceDtl ?? _balanceInfo.OuInvoiceDtlList ?? new List<OuInvoiceDtl>()).Count == 0)
+            if (_balanceInfo.lstOuInvoiceDtl.Count == 0)
             {
                 FrmMessageRemind.Show("没有需要收费的项目！");
                 return;
@@ -116,7 +117,6 @@ namespace AlneDor.ViewModel.FrontDesk
                 IsTally = accountAmount > 0
             };
             _balanceInfo.currentPatient = patient;
-            _balanceInfo.lstOuInvoiceDtl = _balanceInfo.lstOuInvoiceDtl ?? _balanceInfo.OuInvoiceDtlList ?? new List<OuInvoiceDtl>();
             _balanceInfo.lstAssortmentSum = _balanceInfo.lstAssortmentSum ?? _balanceInfo.AssortmentSumList ?? new List<uspOuInvoiceInvItemGoupSumQry>();
             // 各计价大类的金额为本次收费明细中该大类之和
             _balanceInfo.lstAssortmentSum.ForEach(s => { List<OuInvoiceDtl> lines = _balanceInfo.lstOuInvoiceDtl.FindAll(d => d.InvItemId == s.InvItemId); s.Amount = lines.Sum(d => d.Amount); s.AmountPay = lines.Sum(d => d.AmountPay); });
