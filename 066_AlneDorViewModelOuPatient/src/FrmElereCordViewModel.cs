@@ -338,8 +338,8 @@ namespace AlneDor.ViewModel.OuPatient
             bool isAdd = info.ID == 0;
             if (!isAdd) info.IsModify = true;
 
-            OuHosInfo visit = DBClientService.GetModelByID<OuHosInfo>(info.MzRegId);
-            if (visit != null && info.MzRegId == CurrentPatient.ID)
+            OuHosInfo visit = info.MzRegId == CurrentPatient.ID ? DBClientService.GetModelByID<OuHosInfo>(info.MzRegId) : null;
+            if (visit != null)
             {
                 if (CurrentDoctor != null) visit.DoctorId = CurrentDoctor.ID;
                 if (CurrentNurse != null) visit.NurseID = CurrentNurse.ID;
