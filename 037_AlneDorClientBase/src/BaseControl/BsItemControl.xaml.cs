@@ -643,7 +643,7 @@ namespace AlneDor.Client.Base.BaseControl
             // Clearing IsEnter marks that a value was taken from the list rather than left as free
             // text.
             IsEnter = false;
-            ReturnValue(sender, e, GridBsItem.SelectedIndex);
+            ReturnValue(sender, e, ((System.Collections.IList)GridBsItem.ItemsSource).IndexOf(GridBsItem.SelectedItem));
         }
 
         /// <summary>

@@ -408,7 +408,7 @@ namespace AlneDor.Client.Base.BaseControl
             if (ItemsSource == null || ItemsSource.Count < 1)
                 return;
 
-            int currentRow = GridBsItem.SelectedIndex;
+            int currentRow = ((System.Collections.IList)GridBsItem.ItemsSource).IndexOf(GridBsItem.SelectedItem);
 
             if (currentRow < 0) return;
 

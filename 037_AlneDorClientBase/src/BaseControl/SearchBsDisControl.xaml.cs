@@ -385,7 +385,7 @@ namespace AlneDor.Client.Base.BaseControl {
             if (this.ItemsSource == null || this.ItemsSource.Count < 1) return;
             if (this.GridBsItem.SelectedIndex < 0) return;
             this.IsEnter = false;
-            this.ReturnValue(sender, e, GridBsItem.SelectedIndex);
+            this.ReturnValue(sender, e, ((System.Collections.IList)GridBsItem.ItemsSource).IndexOf(GridBsItem.SelectedItem));
         }
         /// <summary>
         /// 赋值,并触发事件

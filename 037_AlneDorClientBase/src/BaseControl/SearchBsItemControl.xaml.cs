@@ -473,7 +473,7 @@ namespace AlneDor.Client.Base.BaseControl
             if (this.ItemsSource == null || this.ItemsSource.Count < 1) return;
             if (this.GridBsItem.SelectedIndex < 0) return;
             this.IsEnter = false;
-            this.ReturnValue(sender, e, this.GridBsItem.SelectedIndex);
+            this.ReturnValue(sender, e, ((System.Collections.IList)GridBsItem.ItemsSource).IndexOf(GridBsItem.SelectedItem));
         }
 
         /// <summary>
