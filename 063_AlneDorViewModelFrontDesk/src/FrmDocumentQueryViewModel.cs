@@ -461,6 +461,8 @@ namespace AlneDor.ViewModel.FrontDesk
                       t => !t.IsHideIllness)).FirstOrDefault();
                 }
             }
+            else
+                _selectedInvoice = null; // 查询、审核后列表重取，选择清空：作废不再取原来的单据
         }
 
         /// <summary>
