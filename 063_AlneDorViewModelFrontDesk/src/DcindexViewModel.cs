@@ -1816,9 +1816,8 @@ namespace AlneDor.ViewModel.FrontDesk
                 usp = parameter as uspHisOuPatientQry;
                 OuHosInfo ohi = DBClientService.GetModelByID<OuHosInfo>(usp.ID);
 
-                // An exact DateTime equality with the present moment almost never holds, so the
-                // confirmation nearly always shows RegTime.
-                DateTime _regTime = usp.RegTime == System.DateTime.Now ? usp.PreRegTime : usp.RegTime;
+                // A booking not yet registered has no RegTime: the confirmation shows its booked day.
+                DateTime _regTime = usp.RegTime == System.DateTime.MinValue ? usp.PreRegTime : usp.RegTime;
                 bool? flag =
                     FrmDelectMessage.ShowDialog(string.Format("确定删除病人【{0}】" + Environment.NewLine + "【{1}】此次就诊记录？",
                         usp.PatientName, _regTime.ToString("yyyy-MM-dd")), 

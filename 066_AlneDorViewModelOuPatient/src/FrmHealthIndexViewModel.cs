@@ -496,7 +496,7 @@ namespace AlneDor.ViewModel.OuPatient
                 DateTime serverDate = DBClientService.GetServerTime();
                 uspHisOuPatientQry item = parameter as uspHisOuPatientQry;
                 var ohi = DBClientService.GetModelByID<OuHosInfo>(item.ID);
-                DateTime regTime = item.RegTime == DateTime.Now ? item.PreRegTime : item.RegTime;
+                DateTime regTime = item.RegTime == DateTime.MinValue ? item.PreRegTime : item.RegTime;
 
                 bool? Choose = FrmDelectMessage.ShowDialog(string.Format("确定删除病人【{0}】{1}【{2}】此次就诊记录？", item.PatientName,Environment.NewLine,regTime.ToString("yyyy-MM-dd")), "系统提示", false);
                 if (Choose != null && Choose.Value)

@@ -689,7 +689,7 @@ namespace AlneDor.ViewModel.Treatment
             {
                 return;
             }
-            DateTime regTime = model.RegTime == DateTime.Now ? model.PreRegTime : model.RegTime;
+            DateTime regTime = model.RegTime == DateTime.MinValue ? model.PreRegTime : model.RegTime;
             bool? isShow = FrmDelectMessage.ShowDialog(string.Format("确定删除病人【{0}】{1}【{2}】此次就诊记录？", model.PatientName, Environment.NewLine, regTime.ToString("yyyy-MM-dd")), "系统提示");
 
             //点击取消，不做任何操作
