@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using AlneDor.Config.Service;
+using AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 
@@ -77,7 +78,7 @@ namespace AlneDor.Config.Common
         }
 
         /// <summary>
-        /// 新增或替换缓存中同ID的一条
+        /// 新增或替换缓存中同ID的一条（存副本：调用方的对象仍在界面上编辑）
         /// </summary>
         public static void RenewCacheEntity<T>(T entity) where T : BaseModel, new()
         {
@@ -88,7 +89,7 @@ namespace AlneDor.Config.Common
                     return;
                 List<T> items = (List<T>)list;
                 items.RemoveAll(t => t.ID == entity.ID);
-                items.Add(entity);
+                items.Add(entity.DeepClone<T>());
             }
         }
 
