@@ -9,8 +9,12 @@ INSERT INTO BsInvMzItem (ID, Name, IsActive, OrderBy)
 SELECT s.i, s.n, 1, s.o FROM (
   SELECT 1 AS i, '西药费' AS n, 1 AS o UNION ALL
   SELECT 2, '治疗费', 2 UNION ALL
-  SELECT 3, '中药费', 3
+  SELECT 3, '中药费', 3 UNION ALL
+  SELECT 4, '检查费', 4
 ) s WHERE NOT EXISTS (SELECT 1 FROM BsInvMzItem b WHERE b.ID = s.i);
+
+-- 33_oucharge.sql 的诊疗、理疗记治疗费，体检（检查页）记检查费
+UPDATE BsMzFeety SET InvItemId = CASE ID WHEN 5540 THEN 4 ELSE 2 END WHERE ID IN (1, 2, 5540) AND InvItemId = 0;
 
 -- 诊疗界面所按的收费类别
 INSERT INTO BsMzFeety (ID, Code, Name, InvItemId, IsActive, OrderBy)

@@ -144,6 +144,19 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void EveryFeeTypeOfTheTreatmentScreensIsChargedUnderACategory()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            OuRecipe recipe = NewRecipe(visit, 3);
+            foreach (int feeMzId in new[] { 1, 2, 5540, 21, 5521, 5400 })
+                NewRecipeDtl(recipe, NewItem(feeMzId, 1), 1);
+            List<int> categories = Db.GetList<BsInvMzItem>(t => t.IsActive).Select(t => t.ID).ToList();
+
+            // 收费窗口按计价大类汇总明细：不属任何大类的明细不计入发票的项目汇总
+            Assert.All(proxy.GetSaveLstOuInvoiceDtl(visit.ID, 0), d => Assert.Contains(d.InvItemId, categories));
+        }
+
+        [Fact]
         public void ChargedAndUnchargedVisitsAreListedApart()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
