@@ -339,7 +339,8 @@ namespace AlneDor.ViewModel.HomeHealth.Base
                 OuHosInfo ouHosInfo = DBClientService.GetModelByID<OuHosInfo>(CurrentPatient.ID);
                 // Setting ID to 0 lets Add insert a new row instead of updating the original stay;
                 // it draws its own 门诊号, and RegTime is reset so the new stay starts now, at the
-                // chosen clinic, department and doctor, not yet called, diagnosed or charged.
+                // chosen clinic, department and doctor, not yet called, diagnosed or charged, and
+                // neither booked nor a check-up visit (its items stay on the referred visit).
                 ouHosInfo.ID = 0;
                 ouHosInfo.MzRegNo = CommonServices.GetSequenceNum(AlneDor.Model.EnumDefine.EnumSequenceNumType.MzRegNo).ToString();
                 ouHosInfo.RegTime = DateTime.Now;
@@ -349,6 +350,8 @@ namespace AlneDor.ViewModel.HomeHealth.Base
                 ouHosInfo.DiagnDept = 0;
                 ouHosInfo.IsCharge = false;
                 ouHosInfo.IsVoice = false;
+                ouHosInfo.IsPreReg = ouHosInfo.IsTj = ouHosInfo.IsTjOver = false;
+                ouHosInfo.InvoIds = null;
 
                 //新家庭病房病人添加
                 int num= DBClientService.Add<OuHosInfo>(ouHosInfo);
