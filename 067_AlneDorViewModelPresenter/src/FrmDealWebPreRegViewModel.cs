@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using AlneDor.Client.Base;
 using AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.MvvmFrame.Auxiliary;
@@ -96,23 +97,25 @@ namespace AlneDor.ViewModel.Presenter
         }
 
         /// <summary>
-        /// 取消待处理的预约（mode 为 0）或拒绝已确认的预约（mode 为 1，同时取消其挂号）
+        /// 取消待处理的预约（mode 为 0）或拒绝已确认的预约（mode 为 1，同时取消其挂号；已挂号的不能拒绝，同预约日历的取消预约）
         /// </summary>
         public void CancelWebPreReg(OuWebPreReg item, int mode, string reason)
         {
             if (item == null)
                 return;
+            OuHosInfo hosInfo = mode == 1 && item.MzRegId != 0 ? DBClientService.GetModelByID<OuHosInfo>(item.MzRegId) : null;
+            if (hosInfo != null && hosInfo.RegTime != DateTime.MinValue)
+            {
+                FrmMessageRemind.Show("该病人已挂号不允许拒绝！", "系统提示");
+                return;
+            }
             item.Status = mode == 0 ? 3 : 4;
             item.CancelReason = reason;
             DBClientService.Update(item);
-            if (mode == 1 && item.MzRegId != 0)
+            if (hosInfo != null)
             {
-                OuHosInfo hosInfo = DBClientService.GetModelByID<OuHosInfo>(item.MzRegId);
-                if (hosInfo != null)
-                {
-                    hosInfo.IsCancel = 1;
-                    DBClientService.Update(hosInfo);
-                }
+                hosInfo.IsCancel = 1;
+                DBClientService.Update(hosInfo);
             }
             Refresh();
             Search();
