@@ -408,12 +408,12 @@ namespace AlneDor.Client.Base.BaseControl
             if (ItemsSource == null || ItemsSource.Count < 1)
                 return;
 
-            int currentRow = ((System.Collections.IList)GridBsItem.ItemsSource).IndexOf(GridBsItem.SelectedItem);
+            int currentRow = GridBsItem.SelectedIndex;
 
             if (currentRow < 0) return;
 
             IsEnter = false;
-            ReturnValue(sender, e, currentRow);
+            ReturnValue(sender, e, ((System.Collections.IList)GridBsItem.ItemsSource).IndexOf(GridBsItem.SelectedItem));
         }
 
         private void ReturnValue(object sender, EventArgs e, int row)

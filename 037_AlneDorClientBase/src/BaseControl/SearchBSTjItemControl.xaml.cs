@@ -376,7 +376,7 @@ namespace AlneDor.Client.Base.BaseControl
             if (this.ItemsSource == null || this.ItemsSource.Count < 1) return;
             if (this.GridBsItem.SelectedIndex < 0) return;
             IsEnter = false;
-            ReturnValue(sender, e, GridBsItem.SelectedIndex);
+            ReturnValue(sender, e, ((System.Collections.IList)GridBsItem.ItemsSource).IndexOf(GridBsItem.SelectedItem));
         }
 
         private void ReturnValue(Object sender, EventArgs e, int row)
