@@ -350,8 +350,9 @@ namespace AlneDor.ViewModel.HomeHealth.Base
                 ouHosInfo.DiagnDept = 0;
                 ouHosInfo.IsCharge = false;
                 ouHosInfo.IsVoice = false;
-                ouHosInfo.IsPreReg = ouHosInfo.IsTj = ouHosInfo.IsTjOver = false;
-                ouHosInfo.InvoIds = null;
+                ouHosInfo.IsPreReg = false;
+                ouHosInfo.IsTj = false;
+                ouHosInfo.IsTjOver = false;
 
                 //新家庭病房病人添加
                 int num= DBClientService.Add<OuHosInfo>(ouHosInfo);
