@@ -572,11 +572,12 @@ namespace AlneDor.ViewModel.OuPatient
 
         #region 护士排班编辑
         /// <summary>
-        /// 护士排班编辑中那天该诊区的护士排班
+        /// 护士排班编辑中那天该诊区的护士排班（诊区与日期由调用方写入编辑对象，此处通知界面重读）
         /// </summary>
         private void GetNursesDaySchedule()
         {
             if (CurrentNursesScheduleInfo == null) return;
+            RaisePropertyChanged("CurrentNursesScheduleInfo");
             DateTime day = CurrentNursesScheduleInfo.ScheduleDate.Date;
             LstNursesOuDaySchedule = OuScheduleBusiness.GetOuDayScheduleByDate(day, day, CurrentNursesScheduleInfo.LocationId, 0, 0, 0);
         }
