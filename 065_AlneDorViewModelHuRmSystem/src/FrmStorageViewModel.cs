@@ -642,6 +642,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             HuStock.OperId = UserID;
             HuStock.BillMan = UserName;
             HuStock.HouseId = HoueseID;
+            RaisePropertyChanged("HuStock"); // 单据头在赋值后才填，界面重读库房、日期、操作员
             BillInfoQueryList = new List<RKBillInfoQry>();
             GetDataGridSummary();
         }

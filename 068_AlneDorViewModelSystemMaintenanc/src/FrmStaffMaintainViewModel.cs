@@ -877,6 +877,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             SelectedUser.LocationId = UserProfiles.LocationID;
             LocationIDs = UserProfiles.LocationID.ToString();
             SelectedUser.LocationNames = DBClientService.Get<BsLocation>("ID=@0", UserProfiles.LocationID).Name;
+            RaisePropertyChanged("SelectedUser"); // 登录位置在赋值后才填，界面重读
         }
 
         /// <summary>
