@@ -277,12 +277,11 @@ namespace AlneDor.Business.HuRmSystem
                                     //计算总库存
                                     int itemId = Convert.ToInt32(item.GetPropertyValue("ItemId"));
 
-                                    // The total-stock figures use the sum of DrugNum over all
-                                    // lines for this item, made negative when stock goes out. If
-                                    // two lines share an item, each log row records the same
-                                    // whole-item change.
+                                    // The total before is read after the bill's earlier lines were
+                                    // written, so each log row adds its own line's quantity, made
+                                    // negative when stock goes out.
                                     double beforeTotalNum = huStockServer.GetHuStockNum(itemId, iHouseId);
-                                    double drugNumTotal = detailList.Find("ItemId", itemId.ToString()).GetSum("DrugNum");
+                                    double drugNumTotal = drugNum;
                                     if (isOutHu)
                                         drugNumTotal = -drugNumTotal;
 
@@ -441,7 +440,7 @@ namespace AlneDor.Business.HuRmSystem
                                         modelStoreLog.AfterStockNum = modelStoreLog.BeforeStockNum + drugNum;
                                     }
                                     beforeTotalNum = huStockServer.GetHuStockNum(itemId, iHouseId);
-                                    double drugNumTotal = detailList.Find("ItemId", itemId.ToString()).GetSum("DrugNum");
+                                    double drugNumTotal = drugNum;
                                     if (isOutHu)
                                         drugNumTotal = -drugNumTotal;
                                     

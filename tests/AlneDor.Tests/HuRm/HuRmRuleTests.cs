@@ -113,6 +113,15 @@ namespace AlneDor.Tests.HuRm
         }
 
         [Fact]
+        public void EachLogRowOfABillCarriesTheItemsTotalAfterItsOwnLine()
+        {
+            HuStock stock = SaveStockIn(10, 5.5);
+            helper.HuAuthorizeBill(stock, StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
+
+            Assert.Equal(new[] { 10, 15.5 }, HuRmScene.Logs(stock.BillNo).Select(t => t.AfterTotalStockNum).ToArray());
+        }
+
+        [Fact]
         public void BillNumbersCountUpWithinTheYear()
         {
             HuStores batch = s.Store(20);
