@@ -575,7 +575,7 @@ namespace AlneDor.Services.HuRmSystem
                 OperTime = t.OperTime,
                 OperName = t.OperName,
                 ItemName = t.ItemName,
-                ApplyNum = (int)t.DrugNum,
+                ApplyNum = t.DrugNum,
                 BuyInPrice = t.StockPriceKc,
                 RetailPrice = t.RetailPrice
             }).ToList();

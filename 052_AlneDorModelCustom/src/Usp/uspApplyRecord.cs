@@ -20,7 +20,7 @@ namespace AlneDor.Model.Custom
         /// <summary>物品名称</summary>
         public string ItemName { get; set; }
 
-        public int ApplyNum { get; set; }
+        public double ApplyNum { get; set; }
         public double BuyInPrice { get; set; }
         public double RetailPrice { get; set; }
     }

@@ -219,12 +219,12 @@ namespace AlneDor.Tests.HuRm
         public void ApplyRecordListsTheRequisitionLinesOfTheHouse()
         {
             int billId = HuRmScene.Add(new RmAppDrug { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Today, BillNo = HuRmScene.OldBillNo() }).ID;
-            HuRmScene.Add(new RmAppDrugDtl { BillId = billId, ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 4, RetailPrice = 3 });
+            HuRmScene.Add(new RmAppDrugDtl { BillId = billId, ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 2.5, RetailPrice = 3 });
             HuRmScene.Add(new BsItemDrug { ItemId = s.Item.ID, StockPriceKc = 2 });
 
             uspApplyRecord row = query.GetApplyRecord(DateTime.Now, DateTime.Today, 0, s.House.ID, 0, 0).Single();
 
-            Assert.Equal(4, row.ApplyNum);
+            Assert.Equal(2.5, row.ApplyNum);
             Assert.Equal(2, row.BuyInPrice);
             Assert.Equal(3, row.RetailPrice);
             Assert.Equal(new object[] { HuRmScene.Reload<RmAppDrug>(billId).BillNo, DateTime.Today, HuRmScene.Reload<BsUser>(1).Name, s.Item.Name }, new object[] { row.BillNo, row.OperTime, row.OperName, row.ItemName });
