@@ -380,7 +380,10 @@ namespace AlneDor.ViewModel.HuRmSystem
                 // A supplier that is already set is never overwritten. The order's key is used
                 // only while the bill has no company.
                 if (BillMainInfo.CompId == 0)
+                {
                     BillMainInfo.CompId = lstQry.Key;
+                    RaisePropertyChanged("BillMainInfo"); // 供应商框重读
+                }
                 // This runs whenever the order view publishes a list, so several imports can pile
                 // onto the same bill.
                 GetList();
