@@ -28,5 +28,15 @@ namespace AlneDor.Client.OuPatient
                 vm.SelectedDatesChangedCommand.Execute(null);
             }
         }
+
+        /// <summary>
+        /// 选择事务：作为当前事务；列表重取清空选择时，新建未保存的事务留在编辑中（随所选日期移动）
+        /// </summary>
+        private void dgAffairs_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            object aff = (sender as DataGrid).SelectedItem;
+            if (aff != null || vm.CurrentAff == null || vm.CurrentAff.ID > 0)
+                vm.CurrentAff = aff as AlneDor.Model.MyAffairs;
+        }
     }
 }
