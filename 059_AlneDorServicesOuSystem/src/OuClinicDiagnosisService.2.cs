@@ -302,7 +302,7 @@ namespace AlneDor.Services.OuSystem
                         select new { f, PatName = p.Name, IsHideIllness = p.IsHideIllness, IsWebBinding = p.IsWebBinding, VisitIsHide = h.IsHide };
             return query.ToList().Where(t => !t.VisitIsHide).Select(t =>
             {
-                t.f.PatientName = string.IsNullOrEmpty(t.f.PatientName) ? t.PatName : t.f.PatientName;
+                t.f.PatientName = t.PatName ?? t.f.PatientName;
                 t.f.IsHideIllness = t.IsHideIllness;
                 t.f.IsWebBinding = t.IsWebBinding;
                 return t.f;

@@ -18,7 +18,7 @@ namespace AlneDor.Business.OuSystem
         #region 回访
 
         /// <summary>
-        /// 回访记录（未删除的，就诊不在回收站的）带病人姓名、隐私病情与就诊的诊室和医生
+        /// 回访记录（未删除的，就诊不在回收站的）带病人现在的姓名（没有病人时为回访所记的）、隐私病情与就诊的诊室和医生
         /// </summary>
         private List<uspFollowPatient> QueryFollowPatient(IQueryable<FollowPatient> follows)
         {
@@ -33,7 +33,7 @@ namespace AlneDor.Business.OuSystem
                 MzRegID = t.f.MzRegID,
                 LocationID = t.LocationID,
                 DoctorID = t.DoctorID,
-                PatientName = string.IsNullOrEmpty(t.f.PatientName) ? t.PatName : t.f.PatientName,
+                PatientName = t.PatName ?? t.f.PatientName,
                 FollowTime = t.f.FollowTime,
                 FollowContent = t.f.FollowContent,
                 FollowStatus = t.f.FollowStatus,

@@ -437,14 +437,15 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void FollowUpIsListedUntilDone()
         {
-            FollowPatient follow = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other, FollowContent = "术后回访" });
+            FollowPatient follow = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other, FollowContent = "术后回访", PatientName = "改名前" });
             OuHosInfo binned = s.NewVisit(s.Patient, DateTime.Now);
             FollowPatient binnedFollow = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = binned.ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
             OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true }, t => t.ID == binned.ID); // 放入回收站的就诊，其回访不再列出
 
-            Assert.Equal(follow.ID, clinic.GetNoFollowPatientList(s.Doctor.ID).Single().ID);
-            // 回访管理界面的默认条件：状态与类型都为“--全部--”（-1、0）
-            uspFollowPatient listed = business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, "", s.Location.ID).Single(t => t.ID == follow.ID);
+            FollowPatient due = clinic.GetNoFollowPatientList(s.Doctor.ID).Single();
+            Assert.Equal(new object[] { follow.ID, s.Patient.Name }, new object[] { due.ID, due.PatientName });
+            // 回访管理界面的默认条件：状态与类型都为“--全部--”（-1、0）；按病人现在的姓名查得到改名前建的回访
+            uspFollowPatient listed = business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, s.Patient.Name, s.Location.ID).Single(t => t.ID == follow.ID);
             Assert.Equal(s.Patient.Name, listed.PatientName);
             Assert.Equal(s.Doctor.ID, listed.DoctorID);
             Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, "", s.Location.ID), t => t.ID == binnedFollow.ID);
