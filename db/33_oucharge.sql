@@ -12,3 +12,5 @@ INSERT INTO BsPayWay (ID, Code, Name, IsActive, OrderBy) VALUES
   (412, 'G', '积分', 1, 3),
   (413, 'H', '记账', 1, 4)
   ON DUPLICATE KEY UPDATE Code = VALUES(Code), Name = VALUES(Name);
+-- 积分与记账不收钱：会员充值的支付方式框（不列会员卡与 IsNotModified 的）不列出它们
+UPDATE BsPayWay SET IsNotModified = 1 WHERE ID IN (412, 413);

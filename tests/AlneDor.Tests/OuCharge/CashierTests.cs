@@ -144,6 +144,18 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void AMemberTopUpIsPaidOnlyWithMoney()
+        {
+            // 会员管理的充值支付方式框的条件（MemberManagement.xaml.cs）
+            List<int> offered = AlneDor.Config.Service.DBClientService.GetList<BsPayWay>("IsActive and Code !=@0 and !IsNotModified", "F").Select(t => t.ID).ToList();
+
+            Assert.Contains(1, offered);
+            Assert.DoesNotContain(411, offered);
+            Assert.DoesNotContain(412, offered);
+            Assert.DoesNotContain(413, offered);
+        }
+
+        [Fact]
         public void EveryFeeTypeOfTheTreatmentScreensIsChargedUnderACategory()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
