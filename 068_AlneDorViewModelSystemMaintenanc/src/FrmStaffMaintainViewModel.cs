@@ -361,7 +361,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 {
                     try
                     {
-                        UtilsLocCache.GetCacheAll<GblRole>(false);
+                        List<GblRole> allRoles = UtilsLocCache.GetCacheAll<GblRole>(false);
                         List<GblRole> GblRoleList = LoadRoleList();
                         DispatcherHelper.CheckBeginInvokeOnUI<List<GblRole>>(
                             (roleList) =>
@@ -369,7 +369,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
                                 this.GblRoleList = roleList;
                                 if (SelectedUser.RoleId != -1)
                                 {
-                                    int index = roleList.Where(t => t.ID == SelectedUser.RoleId).Count();
+                                    // 角色已删除时才清空；管理员角色只是不在列表中
+                                    int index = allRoles.Where(t => t.ID == SelectedUser.RoleId).Count();
                                     if (index == 0)
                                     {
                                         SelectedUser.RoleId = -1;
