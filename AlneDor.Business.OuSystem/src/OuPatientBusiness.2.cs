@@ -96,8 +96,7 @@ namespace AlneDor.Business.OuSystem
             return rows.Where(t => !t.VisitIsHide && (patName == "" || (t.PatName ?? t.f.PatientName ?? "").Contains(patName)) && (LocationID == 0 || t.RegDept == LocationID || t.f.MzRegID == 0))
                 .Select(t =>
                 {
-                    if (string.IsNullOrEmpty(t.f.PatientName))
-                        t.f.PatientName = t.PatName;
+                    t.f.PatientName = t.PatName ?? t.f.PatientName;
                     t.f.IsHideIllness = t.IsHideIllness;
                     t.f.IsWebBinding = t.IsWebBinding;
                     return t.f;
