@@ -164,8 +164,11 @@ namespace AlneDor.Tests.OuCharge
                 NewRecipeDtl(recipe, NewItem(feeMzId, 1), 1);
             List<int> categories = Db.GetList<BsInvMzItem>(t => t.IsActive).Select(t => t.ID).ToList();
 
+            List<OuInvoiceDtl> lines = proxy.GetSaveLstOuInvoiceDtl(visit.ID, 0);
+
             // 收费窗口按计价大类汇总明细：不属任何大类的明细不计入发票的项目汇总
-            Assert.All(proxy.GetSaveLstOuInvoiceDtl(visit.ID, 0), d => Assert.Contains(d.InvItemId, categories));
+            Assert.Equal(6, lines.Count);
+            Assert.All(lines, d => Assert.Contains(d.InvItemId, categories));
         }
 
         [Fact]

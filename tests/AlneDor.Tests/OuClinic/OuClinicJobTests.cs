@@ -449,7 +449,7 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(s.Patient.Name, listed.PatientName);
             Assert.Equal(s.Doctor.ID, listed.DoctorID);
             Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, "", s.Location.ID), t => t.ID == binnedFollow.ID);
-            Assert.Single(business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID));
+            Assert.Equal(s.Patient.Name, business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID).Single().PatientName);
 
             OuClinicScene.Db.Update<FollowPatient>(new { FollowStatus = (int)EnumFollowStatus.Backfeed }, t => t.ID == follow.ID);
             Assert.Empty(clinic.GetNoFollowPatientList(s.Doctor.ID));
