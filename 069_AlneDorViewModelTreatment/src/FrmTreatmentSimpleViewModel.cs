@@ -252,6 +252,7 @@ namespace AlneDor.ViewModel.Treatment
             // returned as the visit ID. The result must have at least three entries, or the
             // int.Parse below throws.
             bsPatient.ID = int.Parse(saveResultVal[0]);
+            bsPatient.CardNo = saveResultVal[1];
             //刷新缓存值
             UtilsLocCache.RenewCacheEntity<BsPatientCache>(Utils.BsPatientConvertToCache(bsPatient));
             return int.Parse(saveResultVal[2]);

@@ -107,7 +107,7 @@ namespace AlneDor.Config.Common
         }
 
         /// <summary>
-        /// 病人转为病人缓存
+        /// 病人转为病人缓存（拼音码、五笔码按姓名，与保存病人的服务相同：刚保存的病人对象上没有服务生成的码）
         /// </summary>
         public static BsPatientCache BsPatientConvertToCache(BsPatient patient)
         {
@@ -121,9 +121,9 @@ namespace AlneDor.Config.Common
                 Mobile = patient.Mobile,
                 Name = patient.Name,
                 Phone = patient.Phone,
-                PyCode = patient.PyCode,
+                PyCode = PyWbHelper.SixBitPYCode(patient.Name ?? "").ToLower(),
                 Sex = patient.Sex,
-                WbCode = patient.WbCode
+                WbCode = PyWbHelper.SixBitWBCode(patient.Name ?? "").ToLower()
             };
         }
 
