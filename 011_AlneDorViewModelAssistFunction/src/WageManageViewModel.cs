@@ -317,7 +317,7 @@ namespace AlneDor.ViewModel.AssistFunction
         protected override bool Save()
         {
             // Rebuilds every record from the grid, recomputes the totals, and then replaces the
-            // whole month in the database.
+            // month's records of the employees in the grid.
             try
             {
                 List<AFEmployeeWage> lstEmpWage = new List<AFEmployeeWage>();
@@ -374,11 +374,10 @@ namespace AlneDor.ViewModel.AssistFunction
                     _dataTableWage.Rows[i][GRID_HEARER_WAGEFACT] = (total - deduct).ToString("F2");
                 }
 
-                // Deletes every record of _yearMonth, not just the rows shown, so saving with an
-                // employee filter active keeps only that employee's records for the month.
-                string strSQLWhere = "t => t.WageMonth == " + _yearMonth.ToString();
+                // Only the month's records of the employees in the grid are replaced; other
+                // clinics' staff and staff no longer listed keep theirs.
                 //删除旧序列
-                DBClientService.Delete<AFEmployeeWage>(strSQLWhere, new string[] { "ALNEDOR.Model" });
+                DBClientService.Delete(GetAFEmployeeWage(_yearMonth).FindAll(t => lstEmpWage.Exists(m => m.EmployeeId == t.EmployeeId)), true);
                 //添加新序列
                 DBClientService.Add<AFEmployeeWage>(lstEmpWage, true);
                 

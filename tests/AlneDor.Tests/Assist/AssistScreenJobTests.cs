@@ -51,23 +51,25 @@ namespace AlneDor.Tests.Assist
         }
 
         [Fact]
-        public void SavingTheWagesOfAMonthReplacesThatMonthOnly()
+        public void SavingTheWagesOfAMonthReplacesThatMonthOfTheEmployeesShownOnly()
         {
             int month = NewMonth(), otherMonth = month + 1;
             DBClientService.Add(new List<AFEmployeeWage>
             {
                 new AFEmployeeWage { EmployeeId = 1, WageDetailId = 1, WageMonth = month, WageAmount = 0 },
-                new AFEmployeeWage { EmployeeId = 1, WageDetailId = 1, WageMonth = otherMonth, WageAmount = 500 }
+                new AFEmployeeWage { EmployeeId = 1, WageDetailId = 1, WageMonth = otherMonth, WageAmount = 500 },
+                new AFEmployeeWage { EmployeeId = 2, WageDetailId = 1, WageMonth = month, WageAmount = 800 }
             }, true);
 
-            DBClientService.Delete<AFEmployeeWage>("t => t.WageMonth == " + month, new string[] { "ALNEDOR.Model" });
+            // 另一诊所的员工 2 不在表格中
+            Assert.True(DBClientService.Delete(DBClientService.GetList<AFEmployeeWage>("WageMonth=@0", month).FindAll(t => t.EmployeeId == 1), true));
             DBClientService.Add(new List<AFEmployeeWage>
             {
                 new AFEmployeeWage { EmployeeId = 1, SequenceNo = 1, WageDetailId = 1, WageMonth = month, WageAmount = 3000 },
                 new AFEmployeeWage { EmployeeId = 1, SequenceNo = 1, WageDetailId = 2, WageMonth = month, WageAmount = 200 }
             }, true);
 
-            Assert.Equal(new[] { 200.0, 3000.0 }, DBClientService.GetList<AFEmployeeWage>("WageMonth=@0", month).Select(t => t.WageAmount).OrderBy(t => t).ToArray());
+            Assert.Equal(new[] { 200.0, 800.0, 3000.0 }, DBClientService.GetList<AFEmployeeWage>("WageMonth=@0", month).Select(t => t.WageAmount).OrderBy(t => t).ToArray());
             Assert.Equal(500.0, Assert.Single(DBClientService.GetList<AFEmployeeWage>("WageMonth=@0", otherMonth)).WageAmount);
         }
 
