@@ -97,6 +97,8 @@ namespace AlneDor.ViewModel.FrontDesk
             AggregateMediator.Instance.GetEventAggregator(typeof(FrmCashierViewModel))
                 .Publish<EnumGblInvType, string>(EnumGblInvType.chargeOutPatient, invoiceViewModel.GetType(), no => invoNo = no);
             DateTime now = DBClientService.GetServerTime();
+            // 本窗口只收本次的费用，病人原有的欠费随新收费单带下去
+            double arrears = OuCharge.GetOuInvoiceAccount(patient.PatId, EnumGetArrearsType.AccountBalanceAmounts);
             _balanceInfo.ouinvoice = new OuInvoice
             {
                 InvoNo = invoNo,
@@ -114,7 +116,9 @@ namespace AlneDor.ViewModel.FrontDesk
                 AmountPay = payList.Sum(t => t.Amount),
                 FactGet = payList.Sum(t => t.Amount),
                 AccountAmount = accountAmount,
-                IsTally = accountAmount > 0
+                IsTally = accountAmount > 0,
+                PreviousArrears = arrears,
+                CurrentArrears = arrears
             };
             _balanceInfo.currentPatient = patient;
             _balanceInfo.lstAssortmentSum = _balanceInfo.lstAssortmentSum ?? _balanceInfo.AssortmentSumList ?? new List<uspOuInvoiceInvItemGoupSumQry>();
