@@ -377,9 +377,8 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 SetProperty(ref this._isCFPLoading, value);
 
-                // Which list gets re-enabled depends on SelectedTabIndex at the moment the flag is
-                // cleared. If the tab changes during a load, the list disabled at the start may
-                // not be the one re-enabled.
+                // Clearing the flag re-enables both lists, as the tab may have changed during the
+                // load.
                 if (value == Visibility.Visible)
                 {
                     if (SelectedTabIndex == 0)
@@ -389,10 +388,8 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 else
                 {
-                    if (SelectedTabIndex == 0)
-                        IsFPEnabled = true;
-                    else
-                        IsMREnabled = true;
+                    IsFPEnabled = true;
+                    IsMREnabled = true;
                 }
             }
         }
