@@ -803,7 +803,6 @@ CREATE TABLE IF NOT EXISTS `BsPatient` (
   `LsMarriage` int NOT NULL DEFAULT 0,
   `MedicareNo` mediumtext NULL,
   `Mobile` mediumtext NULL,
-  `MobileOrPhone` mediumtext NULL,
   `ModiOperId` int NOT NULL DEFAULT 0,
   `ModiTime` datetime NOT NULL DEFAULT '1900-01-01 00:00:00',
   `Name` mediumtext NULL,
