@@ -221,6 +221,20 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void SearchingByPhoneKeepsTheCurrentVisitWhenItMatches()
+        {
+            // 同一手机号的两位病人今天先后挂号，护士在后挂号者的就诊上按手机号查
+            BsPatient daughter = s.NewPatient();
+            OuHosInfo visit = s.NewVisit(daughter, DateTime.Now.AddSeconds(1));
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(visit.ID));
+            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.MedicalFee, MzRegId = visit.ID, PatId = daughter.ID, DoctorId = s.Doctor.ID });
+            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 1 });
+            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
+
+            Assert.Equal("推拿", clinic.GetAllRecipeDtl(s.Location.ID, visit.ID, true, patPhone: "13800000000").Single().ItemName);
+        }
+
+        [Fact]
         public void TreatmentPlanGivesNoOrdersToAChargeInfoLine()
         {
             // 收费信息新加的明细已完成、没有医嘱；医生随后保存的方案带回该明细
