@@ -148,9 +148,9 @@ namespace AlneDor.ViewModel.Presenter
             }
             BsPatient patient = null;
             if (!string.IsNullOrWhiteSpace(ouWebPreReg.WebUserCode))
-                patient = DBClientService.Get<BsPatient>("WebUserCode == @0 and IsActive", ouWebPreReg.WebUserCode);
+                patient = DBClientService.Get<BsPatient>("WebUserCode == @0 and IsActive and !IsHide", ouWebPreReg.WebUserCode);
             if (patient == null && !string.IsNullOrWhiteSpace(ouWebPreReg.Phone))
-                patient = DBClientService.Get<BsPatient>("Name == @0 and Mobile == @1 and IsActive", ouWebPreReg.Name, ouWebPreReg.Phone);
+                patient = DBClientService.Get<BsPatient>("Name == @0 and Mobile == @1 and IsActive and !IsHide", ouWebPreReg.Name, ouWebPreReg.Phone);
             // 没有建档的病人，保存时建档
             CurrentBsPatientInfo = patient ?? new BsPatient
             {
