@@ -616,12 +616,12 @@ namespace AlneDor.ViewModel.OuPatient
             }
             else
             {
-                // Here the doctor list is rebuilt from the area's users sorted by name, with no
-                // active filter and no "all" entry, unlike GetDoctorAndNurseList.
+                // Here the doctor list is rebuilt from the area's active doctors sorted by name, with
+                // no "all" entry, unlike GetDoctorAndNurseList.
                 var userLocationList = UtilsLocCache.GetCache<BsUserLocation>(t => t.LocationId == LocationId, true);
                 var IDs = userLocationList.CopyTo("OperId");
                 var list = UtilsLocCache.GetCacheAll<BsUser>(true).OrderBy(t => t.Name).ToList();
-                list = list.Where(t => IDs.Contains(t.ID.ToString())).ToList();
+                list = list.Where(t => t.IsActive && t.IsRecipe && IDs.Contains(t.ID.ToString())).ToList();
 
                 LstBsDoctor = list;
 
