@@ -1233,7 +1233,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (isok)
                             {
                                 Ouhosinfo = hosInfoLst[0];
-                                RegTime = Ouhosinfo.RegTime == DateTime.MinValue ? Ouhosinfo.PRERegTime : Ouhosinfo.RegTime;
+                                RegTime = Ouhosinfo.RegTime;
                                 GetAllDoctor(Ouhosinfo.RegDept);
                                 Ouhosinfo = Ouhosinfo.DeepClone() as OuHosInfo;
                                 BookingPurpose = Ouhosinfo.BookingPurpose;
@@ -1839,7 +1839,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (isOk)
                             {
                                 Ouhosinfo = lstHosInfo[0];
-                                RegTime = Ouhosinfo.RegTime == DateTime.MinValue ? Ouhosinfo.PRERegTime : Ouhosinfo.RegTime;
+                                RegTime = Ouhosinfo.RegTime;
                                 GetAllDoctor(Ouhosinfo.RegDept);
                                 Ouhosinfo = Ouhosinfo.DeepClone() as OuHosInfo;
                                 BookingPurpose = Ouhosinfo.BookingPurpose;
@@ -1935,7 +1935,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (isOk)
                             {
                                 Ouhosinfo = lstHosInfo[0];
-                                RegTime = Ouhosinfo.RegTime == DateTime.MinValue ? Ouhosinfo.PRERegTime : Ouhosinfo.RegTime;
+                                RegTime = Ouhosinfo.RegTime;
                                 GetAllDoctor(Ouhosinfo.RegDept);
                                 Ouhosinfo = Ouhosinfo.DeepClone() as OuHosInfo;
                                 BookingPurpose = Ouhosinfo.BookingPurpose;
