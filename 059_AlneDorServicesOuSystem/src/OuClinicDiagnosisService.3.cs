@@ -95,7 +95,7 @@ namespace AlneDor.Services.OuSystem
 
         /// <summary>
         /// 医嘱执行单：一次就诊的每条执行单一行（TypeTokenCode 为执行单 ID，RecipeDtlId 为处方明细 ID），没有执行单的明细各一行（执行单 ID 为 0）。
-        /// 给出姓名或电话时改查本诊室今日第一个相符的就诊（当前就诊相符时仍查当前就诊）；checkNoAttach 时去掉已完成的，clinicNo 非 0 时只要该诊疗室的
+        /// 给出姓名或电话时只查与之相符的当前就诊（不符时为空）；checkNoAttach 时去掉已完成的，clinicNo 非 0 时只要该诊疗室的
         /// </summary>
         public List<OuRecipeDtl> GetAllRecipeDtl(int locationID, int patid, bool canSeeIllness, int clinicNo = 0, string patName = "", string patPhone = "", bool checkNoAttach = true)
         {
@@ -104,8 +104,8 @@ namespace AlneDor.Services.OuSystem
             patPhone = (patPhone ?? "").Trim();
             if (patName != "" || patPhone != "")
             {
-                uspHisOuPatientQry regist = GetAllRegisterList(locationID, 0, canSeeIllness, "").OrderBy(t => t.ID != patid)
-                    .FirstOrDefault(t => (patName == "" || t.PatientName == patName) && (patPhone == "" || t.Mobile == patPhone));
+                uspHisOuPatientQry regist = GetAllRegisterList(locationID, 0, canSeeIllness, "")
+                    .FirstOrDefault(t => t.ID == patid && (patName == "" || t.PatientName == patName) && (patPhone == "" || t.Mobile == patPhone));
                 mzRegId = regist == null ? 0 : regist.ID;
             }
             List<UspOuRecipeDtl> details = GetExecuteOuRecipeDtl(mzRegId);

@@ -787,8 +787,8 @@ namespace AlneDor.ViewModel.FrontDesk
             // RecipeExecuteDtl is assigned from that task.
             Task task = Task.Factory.StartNew(() =>
             {
-                // The name and phone filters pick today's matching visit at the user's location,
-                // the current registration first.
+                // The search filters apply only within the current registration and the user's
+                // location.
                 RecipeExecuteDtl = OuClinicDiagnosis.GetAllRecipeDtl(UserProfiles.LocationID, CurrentPatient.ID, Global.CanSeeIllness, clinicNo, patName, patPhone, checkNoAttach).ToObservableCollection();
             });
         }

@@ -221,7 +221,7 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
-        public void SearchingByPhoneKeepsTheCurrentVisitWhenItMatches()
+        public void SearchingByNameOrPhoneFiltersTheCurrentVisitOnly()
         {
             // 同一手机号的两位病人今天先后挂号，护士在后挂号者的就诊上按手机号查
             BsPatient daughter = s.NewPatient();
@@ -232,6 +232,7 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
 
             Assert.Equal("推拿", clinic.GetAllRecipeDtl(s.Location.ID, visit.ID, true, patPhone: "13800000000").Single().ItemName);
+            Assert.Empty(clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true, patName: daughter.Name));
         }
 
         [Fact]
