@@ -205,13 +205,13 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 欠费病人：病人最近一张未作废的收费单仍有欠费（本次欠费大于 0）
+        /// 欠费病人：病人在该诊所最近一张未作废的收费单仍有欠费（本次欠费大于 0）
         /// </summary>
         public List<uspHisOuPatientQry> GetChargeInvoiceOfArrearage(PMArrearageInvoice param)
         {
             IQueryable<OuInvoice> all = GetQueryable<OuInvoice>().Where(t => !t.IsCancel);
             IQueryable<OuInvoice> query = ArrearageInvoiceQuery(param)
-                .Where(t => t.CurrentArrears > 0 && t.ID == all.Where(x => x.PatId == t.PatId).Max(x => x.ID));
+                .Where(t => t.CurrentArrears > 0 && t.ID == all.Where(x => x.PatId == t.PatId && x.LocationId == t.LocationId).Max(x => x.ID));
             return InvoicePatientQuery(query).OrderByDescending(t => t.InvoceID).ToList();
         }
 

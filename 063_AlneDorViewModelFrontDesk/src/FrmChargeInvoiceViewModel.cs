@@ -97,8 +97,9 @@ namespace AlneDor.ViewModel.FrontDesk
             AggregateMediator.Instance.GetEventAggregator(typeof(FrmCashierViewModel))
                 .Publish<EnumGblInvType, string>(EnumGblInvType.chargeOutPatient, invoiceViewModel.GetType(), no => invoNo = no);
             DateTime now = DBClientService.GetServerTime();
-            // 本窗口只收本次的费用，病人原有的欠费随新收费单带下去
-            double arrears = OuCharge.GetOuInvoiceAccount(patient.PatId, EnumGetArrearsType.AccountBalanceAmounts);
+            // 本窗口只收本次的费用，病人在该诊所原有的欠费随新收费单带下去
+            OuInvoice last = OuCharge.GetOuInvoiceMax(patient.PatId, patient.RegDept);
+            double arrears = last == null ? 0 : last.CurrentArrears;
             _balanceInfo.ouinvoice = new OuInvoice
             {
                 InvoNo = invoNo,

@@ -87,6 +87,17 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void ADebtStaysListedAtItsClinicAfterAChargeAtAnother()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            OuHosInfo visit = NewVisit(NewPatient(), locationId);
+            SavedInvoice(visit, locationId, 40, 0);
+            SavedInvoice(visit, 1, 0, 0);
+
+            Assert.Equal(40, proxy.GetChargeInvoiceOfArrearage(Today(locationId)).Single().CurrentArrears);
+        }
+
+        [Fact]
         public void SettlingATallyMovesItToTheSettledListOnce()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
