@@ -157,10 +157,10 @@ namespace AlneDor.ViewModel.OuPatient
             List<BsUserLocation> lstDoctorLocant = UtilsLocCache.GetCache<BsUserLocation>(t => t.LocationId == LocationId, true);
             var IDs = lstDoctorLocant.CopyTo("OperId");
             lstBsDoctorInfo = UtilsLocCache.GetCacheAll<BsUser>(true).OrderBy(t => t.Name).ToList();
-            // A doctor is listed if they are active and either belong to the location or have
+            // A doctor is listed if they are an active doctor and either belong to the location or have
             // BoolOpenDoctor set to 2 and are linked to this location through BsUserLocation. The
             // list stays sorted by name.
-            lstBsDoctorInfo = lstBsDoctorInfo.Where(t => t.IsActive && (t.LocationId == LocationId || t.BoolOpenDoctor == 2 && IDs.Contains(t.ID.ToString()))).ToList(); //如果是私设则开关打开操作ID 查询门诊医生列表，再结合科室
+            lstBsDoctorInfo = lstBsDoctorInfo.Where(t => t.IsActive && t.IsRecipe && (t.LocationId == LocationId || t.BoolOpenDoctor == 2 && IDs.Contains(t.ID.ToString()))).ToList(); //如果是私设则开关打开操作ID 查询门诊医生列表，再结合科室
 
             return lstBsDoctorInfo;
         }
