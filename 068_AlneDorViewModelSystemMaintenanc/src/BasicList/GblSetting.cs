@@ -161,7 +161,7 @@ namespace AlneDor.ViewModel.SystemMaintenance.BasicList
             }
 
             // 各界面读取的系统参数有缓存：保存后改过的参数重新读取（同打印模板设置）
-            var keys = list.Where(t => t.IsModify || t.ID == 0).Select(t => t.KeyNum).ToList();
+            var keys = list.Where(t => (t.IsModify || t.ID == 0) && !string.IsNullOrEmpty(t.KeyNum)).Select(t => t.KeyNum).ToList();
             bool saved = DBClientService.Save(list, true);
             if (saved) keys.ForEach(AlneDor.Config.Common.Utils.RefreshGblSetting);
             return saved;
