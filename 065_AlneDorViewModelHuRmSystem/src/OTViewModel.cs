@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Reporting.WinForms;
+using AlneDor.Client.Base;
 using AlneDor.Client.Base.BaseControl;
 using AlneDor.Config;
 using AlneDor.Config.Service;
@@ -73,6 +74,23 @@ namespace AlneDor.ViewModel.HuRmSystem
             BillQueryInfo = info;
             LstBillInfoQuery = new List<OTBillInfoQry>(LstBillInfoQuery) { info };
             GetDataGridSummary();
+        }
+
+        /// <summary>
+        /// 保存前检查：数量须大于零（同入库单、物品入库）
+        /// </summary>
+        protected override bool CheckValidate()
+        {
+            foreach (OTBillInfoQry item in LstBillInfoQuery)
+            {
+                if (item.DrugNum <= 0)
+                {
+                    FrmMessageRemind.Show("数量必须大于零！", "系统提示");
+                    SetDrugNumFocusOn();
+                    return false;
+                }
+            }
+            return true;
         }
 
         protected override void Print()
