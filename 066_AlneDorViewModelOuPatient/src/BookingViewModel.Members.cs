@@ -354,6 +354,12 @@ namespace AlneDor.ViewModel.OuPatient
                 FrmMessageRemind.Show("出生日期不能大于或等于今天！");
                 return;
             }
+            // 过期的预约不能修改或取消，同简易挂号不收今天以前的日期
+            if (RegTime.Date < serverTime.Date)
+            {
+                FrmMessageRemind.Show("预约日期不能小于今天！");
+                return;
+            }
             // 已就诊或已收费的挂号改为以后的预约，须有“允许修改已收费挂号信息”的权限
             if ((_ouHosInfo.DiagnDept != 0 || _ouHosInfo.IsCharge) && _ouHosInfo.ID > 0 && RegTime.Date > serverTime.Date
                 && !LoginServices.GetRoleModule(int.Parse(UserProfiles.UserRoleIDs)).Any(t => t.Name == "允许修改已收费挂号信息" && t.IsChecked))
