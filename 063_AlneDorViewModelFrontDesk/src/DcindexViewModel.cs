@@ -595,9 +595,13 @@ namespace AlneDor.ViewModel.FrontDesk
                 if (CurrentPatient != parameter as uspHisOuPatientQry)
                 {
                     CurrentPatient = parameter as uspHisOuPatientQry;
+                    // 诊室 asks first; kept on the old patient (信息未保存, 否), no screen is switched.
+                    EventAggregatorInstance.Publish<uspHisOuPatientQry, uspHisOuPatientQry>(CurrentPatient, "FrmChargeinfoViewModel-切换时提示信息", showChargeWin);
+                    if (CurrentPatient != parameter)
+                        return;
 
                     // Every screen that follows the current patient receives the new one before
-                    // the switch prompt runs and before the modules are cleared.
+                    // the modules are cleared.
                     EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmChargeinfoViewModel-当前病人");//透传当前病人（为了修复收费界面上个病人显示缓存的问题）
                     EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmElectRecordsViewModel-当前病人");
                     EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmPatientAllInfoViewModel-当前病人");
@@ -611,7 +615,6 @@ namespace AlneDor.ViewModel.FrontDesk
                     //检验申请
                     EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmInputResultViewModel-当前病人");
 
-                    EventAggregatorInstance.Publish<uspHisOuPatientQry, uspHisOuPatientQry>(CurrentPatient, "FrmChargeinfoViewModel-切换时提示信息", showChargeWin);
                     // The display modules are cleared only after the broadcasts, so they reload
                     // for the new patient and do not keep the old one's entries.
                     if (this.DictDisplayModule != null)
