@@ -1054,7 +1054,8 @@ namespace AlneDor.ViewModel.OuPatient
             _weekdaynum = int.Parse(DBClientService.GetServerTime().DayOfWeek.ToString("d"));
             List<BsDocRegType > bsDocRegType = OuPatientBusiness.GetDocLimitNum(Ouhosinfo.DoctorId, Ouhosinfo.TimeSpanId, _weekdaynum);
             List<OuHosInfo> lstOuHosInfo = OuPatientBusiness.GetRegOuHosInfoLst(Ouhosinfo.RegTime, Ouhosinfo.TimeSpanId, Ouhosinfo.RegDept, Ouhosinfo.DoctorId);
-            int iLastNum = bsDocRegType[0].LimitNum - lstOuHosInfo.Count;
+            // 到诊的预约（或改存的挂号）不算占了自己的号
+            int iLastNum = bsDocRegType[0].LimitNum - lstOuHosInfo.Count(t => t.ID != Ouhosinfo.ID);
             
             if (iLastNum < 0) iscanouhosinfo = false;
             return iscanouhosinfo;
