@@ -588,9 +588,9 @@ namespace AlneDor.ViewModel.Treatment
         /// <param name="bsItem"></param>
         void AddItemByBsItem(AlneDor.Model.BsItem bsItem)
         {
-            // Only a row that is not yet charged is merged. Once an item is charged, adding it
-            // again starts a new row with quantity 1.
-            var chargeRecipeDtl = LstOuRecipeDtl.FirstOrDefault(t => t.IsCharged == false && t.ItemID == bsItem.ID);
+            // Only a row that is not yet charged and has the item's present price is merged (as on
+            // 诊室 and 治疗方案). Otherwise adding it again starts a new row with quantity 1.
+            var chargeRecipeDtl = LstOuRecipeDtl.FirstOrDefault(t => t.IsCharged == false && t.ItemID == bsItem.ID && t.PriceDiag == bsItem.PriceDiag);
             if (chargeRecipeDtl != null)
             {
                 chargeRecipeDtl.ID = chargeRecipeDtl.ID;
@@ -896,7 +896,7 @@ namespace AlneDor.ViewModel.Treatment
         /// </summary>
         private void AddItemToLstOuRecipeDtl(UspToothChargeRecipeDtl chargeRecipeDtl)
         {
-            var itemM = LstOuRecipeDtl.FirstOrDefault(t => t.IsCharged == false && t.ItemID == chargeRecipeDtl.ItemID);
+            var itemM = LstOuRecipeDtl.FirstOrDefault(t => t.IsCharged == false && t.ItemID == chargeRecipeDtl.ItemID && t.PriceDiag == chargeRecipeDtl.PriceDiag);
             if (itemM != null)
             {
                 itemM.Amount = itemM.Amount + chargeRecipeDtl.Amount;
