@@ -395,7 +395,7 @@ namespace AlneDor.Business.OuSystem
         public UspOuHosInfoQry GetUspOuHosInfoByID(int ouHosInfoID)
         {
             OuHosInfo info = _db.GetModelByID<OuHosInfo>(ouHosInfoID);
-            return info == null ? null : new UspOuHosInfoQry { ID = info.ID, PatID = info.PatId, RegTime = info.RegTime };
+            return info == null ? null : new UspOuHosInfoQry { ID = info.ID, PatID = info.PatId, PatName = _db.GetModelByID<BsPatient>(info.PatId)?.Name, RegTime = info.RegTime };
         }
 
         /// <summary>
@@ -416,8 +416,8 @@ namespace AlneDor.Business.OuSystem
                             && (name == "" || p.Name.Contains(name)) && (phone == "" || p.Mobile == phone) && (cardNo == "" || p.CardNo == cardNo)
                             && (doctorId == 0 || h.DoctorId == doctorId) && (locationId == 0 || h.RegDept == locationId)
                             && (canSeeIllness || !p.IsHideIllness)
-                        select new { h.ID, h.PatId, h.RegTime }).ToList();
-            return rows.OrderByDescending(t => t.RegTime).Select(t => new UspOuHosInfoQry { ID = t.ID, PatID = t.PatId, RegTime = t.RegTime }).ToList();
+                        select new { h.ID, h.PatId, p.Name, h.RegTime }).ToList();
+            return rows.OrderByDescending(t => t.RegTime).Select(t => new UspOuHosInfoQry { ID = t.ID, PatID = t.PatId, PatName = t.Name, RegTime = t.RegTime }).ToList();
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ namespace AlneDor.Model.Custom
     public class UspOuHosInfoQry : BaseModel
     {
         public int PatID { get; set; }
+        public string PatName { get; set; }
         public DateTime RegTime { get; set; }
     }
 }

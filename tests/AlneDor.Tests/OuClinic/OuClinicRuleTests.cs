@@ -72,11 +72,12 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void VisitRecordSearchOverTodayFindsTodaysVisits()
         {
-            OuHosInfo visit = s.NewVisit(s.NewPatient(), DateTime.Now);
-            // 回访管理“病历记录”的默认条件：今天到今天
+            BsPatient patient = s.NewPatient();
+            OuHosInfo visit = s.NewVisit(patient, DateTime.Now);
+            // 回访管理“病历记录”的默认条件：今天到今天；列表按病人姓名列出
             var query = new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID };
 
-            Assert.Contains(business.GetVisitRecordList(query, true), t => t.ID == visit.ID);
+            Assert.Equal(patient.Name, business.GetVisitRecordList(query, true).Single(t => t.ID == visit.ID).PatName);
         }
 
         [Fact]
