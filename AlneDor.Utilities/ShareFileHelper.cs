@@ -23,11 +23,11 @@ namespace AlneDor.Utilities
         }
 
         /// <summary>
-        /// 目录下（含子目录）文件名中含有病人姓名和性别的文件
+        /// 目录下（含子目录）名为“姓名-性别-…”的病人文件（同 GetFileSystemList，性别为空时只比姓名）
         /// </summary>
         public static List<FileInfo> GetFileList(string path, string patName, string sex)
         {
-            return GetFileList(path).Where(t => t.Name.Contains(patName ?? string.Empty) && t.Name.Contains(sex ?? string.Empty)).ToList();
+            return GetFileList(path).Where(t => { string[] parts = t.Name.Split('-'); return parts[0] == patName && (string.IsNullOrEmpty(sex) || (parts.Length > 1 && parts[1] == sex)); }).ToList();
         }
 
         /// <summary>

@@ -106,6 +106,27 @@ namespace AlneDor.Tests.Common
         }
 
         [Fact]
+        public void OnlyTheShareFilesNamedForThePatientAreTakenIn()
+        {
+            string share = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "share" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(share);
+            foreach (string name in new[] { "张三-男-血常规.pdf", "李张三-男-CT.pdf", "张三丰-男-尿检.pdf" })
+                System.IO.File.WriteAllText(System.IO.Path.Combine(share, name), "x");
+            int patId = db.Add(new BsPatient { Name = "张三", Sex = "M", IsActive = true });
+            int configId = db.Add(new BsFileConfig { LinkType = 0, FilePath = share, ServerPath = AppDomain.CurrentDomain.BaseDirectory, IsActive = true });
+            try
+            {
+                ReturnValue result = common.GetFileInfoListByPatID(patId);
+
+                Assert.Equal("张三-男-血常规.pdf", ((PMFileReturnValue)result.Returns).FileList.Single().Name);
+            }
+            finally
+            {
+                db.DeleteModelByID<BsFileConfig>(configId);
+            }
+        }
+
+        [Fact]
         public void WithoutAnSmsGatewayAMessageIsReportedNotSent()
         {
             ReturnValue result = common.SendMessage("13800000000", "复诊提醒", "诊所");
