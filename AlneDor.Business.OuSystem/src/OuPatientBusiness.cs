@@ -61,6 +61,13 @@ namespace AlneDor.Business.OuSystem
             hosInfo.CardNo = patient.CardNo;
             if (hosInfo.PatTypeId == 0)
                 hosInfo.PatTypeId = patient.PatTypeId;
+            // 只给了今天日期的挂号（患者建档）记为保存的时刻，排队与候诊按到诊先后
+            if (hosInfo.RegTime == time.Date)
+            {
+                hosInfo.RegTime = time;
+                if (string.IsNullOrWhiteSpace(hosInfo.TimeBegin))
+                    hosInfo.TimeBegin = time.ToString("HH:mm");
+            }
             if (hosInfo.ID == 0)
             {
                 if (string.IsNullOrWhiteSpace(hosInfo.MzRegNo))

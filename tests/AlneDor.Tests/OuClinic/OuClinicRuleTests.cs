@@ -70,6 +70,16 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void ARegistrationGivenOnlyTodaysDateWaitsAfterEarlierArrivals()
+        {
+            // 患者建档只给挂号日期
+            var result = business.SaveRegPatient(new BsPatient { Name = OuClinicScene.Tag("建档"), Sex = "F" }, new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Today });
+            int id = int.Parse(((string[])result.Returns)[2]);
+
+            Assert.Equal(new[] { s.Visit.ID, id }, clinic.GetRegisterList(s.Location.ID, s.Doctor.ID, false, false, DateTime.Today, DateTime.Today.AddDays(1)).Select(t => t.ID).ToArray());
+        }
+
+        [Fact]
         public void VisitRecordSearchOverTodayFindsTodaysVisits()
         {
             BsPatient patient = s.NewPatient();
