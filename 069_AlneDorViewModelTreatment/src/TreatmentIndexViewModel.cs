@@ -389,6 +389,11 @@ namespace AlneDor.ViewModel.Treatment
             if (parameter == null) return;
             if (parameter is uspHisOuPatientQry)
             {
+                // 诊室 asks first (信息未保存), as on 门诊工作首页; on 否 no screen is switched.
+                uspHisOuPatientQry kept = null;
+                EventAggregatorInstance.Publish<uspHisOuPatientQry, uspHisOuPatientQry>(parameter as uspHisOuPatientQry, "FrmChargeinfoViewModel-切换时提示信息", usp => kept = usp);
+                if (kept != null)
+                    return;
                 //选择当前病人
                 CurrentPatient = parameter as uspHisOuPatientQry;
                 // The same patient goes out under several tokens, one per listening view; a view
