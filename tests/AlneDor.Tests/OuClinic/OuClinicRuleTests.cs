@@ -72,11 +72,19 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void ARegistrationGivenOnlyTodaysDateWaitsAfterEarlierArrivals()
         {
-            // 患者建档只给挂号日期
+            // 患者建档只给挂号日期；本医生今天已有一位先到的病人
+            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today.AddSeconds(1) }, t => t.ID == s.Visit.ID);
             var result = business.SaveRegPatient(new BsPatient { Name = OuClinicScene.Tag("建档"), Sex = "F" }, new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Today });
             int id = int.Parse(((string[])result.Returns)[2]);
 
             Assert.Equal(new[] { s.Visit.ID, id }, clinic.GetRegisterList(s.Location.ID, s.Doctor.ID, false, false, DateTime.Today, DateTime.Today.AddDays(1)).Select(t => t.ID).ToArray());
+
+            // 再存（改资料）时仍记原来到诊的时刻
+            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today.AddSeconds(2) }, t => t.ID == id);
+            OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(id);
+            visit.RegTime = DateTime.Today;
+            business.SaveRegPatient(OuClinicScene.Reload<BsPatient>(visit.PatId), visit);
+            Assert.Equal(DateTime.Today.AddSeconds(2), OuClinicScene.Reload<OuHosInfo>(id).RegTime);
         }
 
         [Fact]
