@@ -62,14 +62,17 @@ namespace AlneDor.Business.OuSystem
             if (hosInfo.PatTypeId == 0)
                 hosInfo.PatTypeId = patient.PatTypeId;
             // 只给了今天日期的挂号（患者建档）记为到诊（保存）的时刻，排队与候诊按到诊先后；今天已到诊的再存时不变
-            OuHosInfo stored = hosInfo.ID == 0 || hosInfo.RegTime != time.Date ? null : _db.GetModelByID<OuHosInfo>(hosInfo.ID);
-            if (stored != null && stored.RegTime.Date == time.Date)
-                hosInfo.RegTime = stored.RegTime;
-            else if (hosInfo.RegTime == time.Date)
+            if (hosInfo.RegTime == time.Date)
             {
-                hosInfo.RegTime = time;
-                if (string.IsNullOrWhiteSpace(hosInfo.TimeBegin))
-                    hosInfo.TimeBegin = time.ToString("HH:mm");
+                OuHosInfo stored = hosInfo.ID == 0 ? null : _db.GetModelByID<OuHosInfo>(hosInfo.ID);
+                if (stored != null && stored.RegTime.Date == time.Date)
+                    hosInfo.RegTime = stored.RegTime;
+                else
+                {
+                    hosInfo.RegTime = time;
+                    if (string.IsNullOrWhiteSpace(hosInfo.TimeBegin))
+                        hosInfo.TimeBegin = time.ToString("HH:mm");
+                }
             }
             if (hosInfo.ID == 0)
             {
