@@ -16,6 +16,7 @@ namespace AlneDor.ViewModel.HuRmSystem
     public class BillSearchViewModelBase : HuRmViewModelBase
     {
         private int _billTypeId;
+        private int _listedTypeId;
         private string _billNo = string.Empty;
         private List<AuditBillDetailInfo> _lstBillDetail;
 
@@ -108,6 +109,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             if (!string.IsNullOrWhiteSpace(BillNo))
                 lst = lst.FindAll(t => t.BillId != null && t.BillId.Contains(BillNo.Trim()));
             QueryBillInfo = lst;
+            _listedTypeId = BillTypeId;
             LstBillDetail = null;
         }
 
@@ -122,12 +124,12 @@ namespace AlneDor.ViewModel.HuRmSystem
                 return;
             }
             string billNo = bill.BillId.Trim();
-            if (BillTypeId == 1)
+            if (_listedTypeId == 1)
             {
                 HuStock stock = DBClientService.GetList<HuStock>("BillNo =@0", billNo).FirstOrDefault();
                 LstBillDetail = stock == null ? null : Config.Service.EmitService.ConvertTo<RKBillInfoQry, AuditBillDetailInfo>(HuRmBillQuery.GetRKBillInfoQry(stock.ID));
             }
-            else if (BillTypeId == 2)
+            else if (_listedTypeId == 2)
             {
                 HuOut huOut = DBClientService.GetList<HuOut>("BillNo =@0", billNo).FirstOrDefault();
                 LstBillDetail = huOut == null ? null : Config.Service.EmitService.ConvertTo<CKBillInfoQry, AuditBillDetailInfo>(HuRmBillQuery.GetCKBillInfoQry(huOut.ID));
