@@ -24,5 +24,14 @@ namespace AlneDor.Client.SystemMaintenance
         {
             ViewModelManager.Instance.FrmInvoiceManageViewModel.CellEditCommand.Execute(null);
         }
+
+        /// <summary>
+        /// 保存：先提交正在编辑的单元格，使其行记入待保存
+        /// </summary>
+        private void Save_Click(object sender, RoutedEventArgs e)
+        {
+            dg1.CommitEdit(DataGridEditingUnit.Row, true);
+            ViewModelManager.Instance.FrmInvoiceManageViewModel.SaveItemClickCommand.Execute(null);
+        }
     }
 }
