@@ -54,6 +54,15 @@ namespace AlneDor.Client.SystemMaintenance
         }
 
         /// <summary>
+        /// 保存：先提交正在编辑的数量，使合计随之重算
+        /// </summary>
+        private void Save_Click(object sender, RoutedEventArgs e)
+        {
+            ZH_user.CommitEdit(DataGridEditingUnit.Row, true);
+            _viewModel.SaveClickCommand.Execute(null);
+        }
+
+        /// <summary>
         /// 按名称、拼音码或五笔码检索收费项目
         /// </summary>
         private void txtSearchItem_TextChanged(object sender, TextChangedEventArgs e)
