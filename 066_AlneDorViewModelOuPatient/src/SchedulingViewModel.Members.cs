@@ -629,6 +629,11 @@ namespace AlneDor.ViewModel.OuPatient
             if (item == null) return;
             if (item.ID > 0)
             {
+                if (!IsCanAccessThisModule("前台咨询", "门诊排班", "删除/作废"))
+                {
+                    AlneDor.Toolkit.MessageBox.Show("你没有相关的权限,请与系统管理员联系！", "系统提示");
+                    return;
+                }
                 DateTime now = DBClientService.GetServerTime();
                 if (item.ScheduleDate.Date < now.Date)
                 {
