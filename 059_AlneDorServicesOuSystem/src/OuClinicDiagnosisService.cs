@@ -148,7 +148,7 @@ namespace AlneDor.Services.OuSystem
             {
                 var info = GetModelByID<OuHosInfo>(currentPatient.ID);
                 info.DiagnDept = loctionid;
-                if (info.IsPreReg)
+                if (info.IsPreReg && info.RegTime == DateTime.MinValue)
                     info.RegTime = time;
                 Action cb = null;
 

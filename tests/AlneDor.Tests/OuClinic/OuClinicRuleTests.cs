@@ -131,6 +131,19 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void SavingTheChargeInfoOfAnArrivedBookingKeepsItsArrivalTime()
+        {
+            OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddHours(9), 1);
+            DateTime arrived = DateTime.Today.AddDays(-1).AddHours(9);
+            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = arrived }, t => t.ID == booking.ID);
+            var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "补牙", ItemID = 1, Amount = 1 } };
+
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(booking.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+
+            Assert.Equal(arrived, OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
+        }
+
+        [Fact]
         public void AnUsedInvoiceNumberIsReported()
         {
             string invoNo = OuClinicScene.Tag("F");
