@@ -6,12 +6,13 @@ namespace AlneDor.Services.Common
     public partial class KeyLockSettingService
     {
         /// <summary>
-        /// 自动锁定病人：别的用户已锁定时不能修改；否则解除本用户的其他锁定，锁定此病人
+        /// 自动锁定病人：先解除本用户原有的锁定；别的用户已锁定时不能修改，否则锁定此病人
         /// </summary>
         public LockInfoReturnResult AutoLockValue(int PatId, int UserId)
         {
             LockInfoReturnResult result = new LockInfoReturnResult();
             string lockValue = GetLockDictValue(PatId.ToString());
+            ClearLockByUserId(UserId.ToString());
             if (lockValue != "" && lockValue != UserId.ToString())
             {
                 BsUser user = GetModelByID<BsUser>(int.Parse(lockValue));
@@ -19,7 +20,6 @@ namespace AlneDor.Services.Common
                 result.Message = string.Format("该病人正被{0}使用，只能查看！", user == null ? lockValue : user.Name);
                 return result;
             }
-            ClearLockByUserId(UserId.ToString());
             Lock(PatId.ToString(), UserId.ToString());
             result.CanModify = true;
             return result;

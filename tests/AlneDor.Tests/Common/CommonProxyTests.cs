@@ -74,15 +74,20 @@ namespace AlneDor.Tests.Common
         [Fact]
         public void LockingAnotherPatientReleasesTheUsersPreviousPatient()
         {
-            int first = -new Random().Next(1000, int.MaxValue), second = first - 1;
-            int user = NewUser("丁", 1);
+            int first = -new Random().Next(1000, int.MaxValue), second = first - 1, taken = first - 2;
+            int user = NewUser("丁", 1), other = NewUser("戊", 1);
 
             locks.AutoLockValue(first, user);
             locks.AutoLockValue(second, user);
 
             Assert.False(locks.CheckIsInLockDict(first.ToString()));
             Assert.True(locks.CheckIsInLockDict(second.ToString()));
-            locks.AutoUnLock(second, user);
+
+            // 换到别人正在用的病人（只能查看）时，也放开自己原来的病人
+            locks.AutoLockValue(taken, other);
+            Assert.False(locks.AutoLockValue(taken, user).CanModify);
+            Assert.False(locks.CheckIsInLockDict(second.ToString()));
+            locks.AutoUnLock(taken, other);
         }
 
         [Fact]
