@@ -508,6 +508,8 @@ namespace AlneDor.ViewModel.Treatment
         /// </summary>
         private void UserControlUnLoadedExecute(object parameter)
         {
+            // 组合选择框随本界面一同关闭，再次打开时照常载入
+            IsOpenGroupSelect = false;
             if (LstOuRecipeDtl == null)
             {
                 return;
