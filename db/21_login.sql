@@ -35,13 +35,13 @@ BEGIN
      ORDER BY m.ParentId, m.MenuId;
 END //
 
--- 库房中 30 天内到期与已过期、尚有库存的批次（LoginService.GetHuStoreExpireDateWarning）
+-- 库房中 30 天内到期与已过期、尚有库存的未结清批次（LoginService.GetHuStoreExpireDateWarning）
 CREATE OR REPLACE PROCEDURE uspHuStoreExpireDateWarningQry(IN p_HouseID INT)
 BEGIN
     SELECT s.ID, i.Name, s.InBatchNo, s.LimitDate, s.StockNum
       FROM HuStores s
       JOIN BsItem i ON i.ID = s.ItemId
-     WHERE s.HouseId = p_HouseID AND s.StockNum > 0
+     WHERE s.HouseId = p_HouseID AND s.StockNum > 0 AND s.IsBalance = 0
        AND s.LimitDate > '1900-01-01' AND s.LimitDate < DATE_ADD(CURDATE(), INTERVAL 30 DAY)
      ORDER BY s.LimitDate;
 END //

@@ -94,6 +94,7 @@ namespace AlneDor.Tests.Login
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "soon", LimitDate = DateTime.Today.AddDays(10), StockNum = 5 });
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "late", LimitDate = DateTime.Today.AddDays(200), StockNum = 5 });
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "empty", LimitDate = DateTime.Today.AddDays(10), StockNum = 0 });
+            db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "settled", LimitDate = DateTime.Today.AddDays(10), StockNum = 5, IsBalance = true });
 
             List<uspHuStoreExpireDateWarningQry> warnings = proxy.GetHuStoreExpireDateWarning(houseId);
 
