@@ -373,9 +373,9 @@ namespace AlneDor.ViewModel.OuPatient
             }
             else    // 当天
             {
-                // A visit that is already a booking stays one even when moved to today or earlier:
+                // A booking not yet arrived stays one even when moved to today or earlier:
                 // RegTime stays at MinValue and the slot start becomes the new booking time.
-                if (Ouhosinfo.IsPreReg)  // 预约
+                if (Ouhosinfo.IsPreReg && Ouhosinfo.RegTime == DateTime.MinValue)  // 预约
                 {
                     Ouhosinfo.PRERegTime = CurrentClinicAppointmentCollection.EmptyClinicAppointment.Start;
                     Ouhosinfo.RegTime = DateTime.MinValue;
