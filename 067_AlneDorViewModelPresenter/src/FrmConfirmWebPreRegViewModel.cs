@@ -228,6 +228,12 @@ namespace AlneDor.ViewModel.Presenter
                 PreRegTime = _appointment.Start;
 
             DateTime serverTime = DBClientService.GetServerTime();
+            // 过期的预约不能修改或取消，同预约日历不收今天以前的日期
+            if (PreRegTime.Date < serverTime.Date)
+            {
+                FrmMessageRemind.Show("预约日期不能小于今天！", "提示");
+                return false;
+            }
             OuHosInfo hosInfo = _currentOuHosInfo;
             hosInfo.Name = CurrentBsPatientInfo.Name;
             hosInfo.Sex = CurrentBsPatientInfo.Sex;
