@@ -247,7 +247,8 @@ namespace AlneDor.ViewModel.Presenter
                 hosInfo.RegDept = UserProfiles.LocationID;
             hosInfo.IsPreReg = true;
             // 已拒绝的预约（其挂号已取消）修改保存后重新确认，挂号不再是取消的
-            hosInfo.IsCancel = 0;
+            if (CurrentOuWebPreReg != null && CurrentOuWebPreReg.Status == 4)
+                hosInfo.IsCancel = 0;
             hosInfo.PRERegTime = PreRegTime;
             hosInfo.TimeSpanId = Config.Common.Utils.GetTimeSpanID(PreRegTime);
             // 已到诊的挂号只在改到以后的日期时才变回未到的预约
