@@ -382,7 +382,7 @@ namespace AlneDor.ViewModel.OuPatient
             _ouHosInfo.Age = Age;
             _ouHosInfo.BookingTel = BsPatientInfo.Mobile;
             _ouHosInfo.OperId = UserProfiles.UserID;
-            _ouHosInfo.RegDept = UserProfiles.LocationID;
+            if (_ouHosInfo.RegDept == 0) _ouHosInfo.RegDept = UserProfiles.LocationID;
             if (_ouHosInfo.DoctorId == 0) _ouHosInfo.DoctorId = UserProfiles.DoctorID != 0 ? UserProfiles.DoctorID : ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID;
             _ouHosInfo.IsPreReg = true;
             // 日期框只给日期：改了日期的预约保留原来的时刻，时段不变
