@@ -149,7 +149,11 @@ namespace AlneDor.Services.OuSystem
                 var info = GetModelByID<OuHosInfo>(currentPatient.ID);
                 info.DiagnDept = loctionid;
                 if (info.IsPreReg && info.RegTime == DateTime.MinValue)
+                {
+                    // 到诊：预约时间随挂号时间，同治疗方案与收费
                     info.RegTime = time;
+                    info.PRERegTime = time;
+                }
                 Action cb = null;
 
                 // When another doctor takes the visit, the registration fees are re-read for that

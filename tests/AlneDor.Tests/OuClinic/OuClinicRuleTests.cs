@@ -131,16 +131,20 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
-        public void SavingTheChargeInfoOfAnArrivedBookingKeepsItsArrivalTime()
+        public void SavingTheChargeInfoOfABookingStampsItsArrivalOnce()
         {
-            OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddHours(9), 1);
-            DateTime arrived = DateTime.Today.AddDays(-1).AddHours(9);
-            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = arrived }, t => t.ID == booking.ID);
+            // 以后某天的预约今天来了：到诊记在今天，再次保存不再改
+            OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddDays(3).AddHours(9), 1);
             var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "补牙", ItemID = 1, Amount = 1 } };
 
             Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(booking.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            OuHosInfo arrived = OuClinicScene.Reload<OuHosInfo>(booking.ID);
+            Assert.Equal(DateTime.Today, arrived.RegTime.Date);
+            Assert.Equal(arrived.RegTime, arrived.PRERegTime);
 
-            Assert.Equal(arrived, OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
+            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = arrived.RegTime.AddMinutes(-30) }, t => t.ID == booking.ID);
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(booking.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            Assert.Equal(arrived.RegTime.AddMinutes(-30), OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
         }
 
         [Fact]
