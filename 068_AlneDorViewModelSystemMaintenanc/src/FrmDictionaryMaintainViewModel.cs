@@ -137,10 +137,23 @@ namespace AlneDor.ViewModel.SystemMaintenance
         }
 
         /// <summary>
+        /// 项目的新增与修改须有“项目字典维护”的编辑权限（同调整收费价格）
+        /// </summary>
+        private bool CanEdit()
+        {
+            if (IsCanAccessThisModule("系统维护", "项目字典维护", "编辑"))
+                return true;
+            AlneDor.Toolkit.MessageBox.Show("你没有相关权限,请与系统管理员联系！", "系统提示");
+            return false;
+        }
+
+        /// <summary>
         /// 新增本诊所的有效项目
         /// </summary>
         protected override void AddNew()
         {
+            if (!CanEdit())
+                return;
             BsItem bsItem = new BsItem { LocationId = UserProfiles.LocationID, IsActive = true, Totality = 1, IsOnlyForSys = TabIndex == 1 };
             BsItemList.Add(bsItem);
             CurrentBsItem = bsItem;
@@ -151,7 +164,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         /// </summary>
         protected override bool Save()
         {
-            if (CurrentBsItem == null)
+            if (CurrentBsItem == null || !CanEdit())
                 return false;
             CurrentBsItem.PyCode = SpellCodeHelper.GetFirstPYLetter(CurrentBsItem.Name);
             CurrentBsItem.WbCode = PyWbHelper.SixBitWBCode(CurrentBsItem.Name);
