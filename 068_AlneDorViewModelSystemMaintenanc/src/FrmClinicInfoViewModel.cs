@@ -72,6 +72,11 @@ namespace AlneDor.ViewModel.SystemMaintenance
         {
             if (CurrentHospital == null || !PhoneValidation || !EmailValidation)
                 return false;
+            if (!IsCanAccessThisModule("系统维护", "诊所信息", "编辑"))
+            {
+                AlneDor.Toolkit.MessageBox.Show("你没有相关权限,请与系统管理员联系！", "系统提示");
+                return false;
+            }
             ReturnValue result = AlneDor.Config.Service.SystemMaintenance.SaveCurrentHospital(CurrentHospital);
             if (result.ErrorCode != 0)
             {
