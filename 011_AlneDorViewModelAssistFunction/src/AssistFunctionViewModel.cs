@@ -199,7 +199,8 @@ namespace AlneDor.ViewModel.AssistFunction
 
         protected override bool CanModify()
         {
-            if (QryInfo == null)
+            // 新增而未保存的记录不是已有记录，修改后的保存只会更新已有的行
+            if (QryInfo == null || QryInfo.ID == 0)
             {
                 FrmMessageRemind.Show("请选择要修改的记录！", "系统提示");
                 return false;
