@@ -136,9 +136,10 @@ namespace AlneDor.Client.FrontDesk
         /// <param name="e"></param>
         protected override void OnKeyUp(KeyEventArgs e)
         {
-            // Enter moves focus to the next element and is marked handled. base.OnKeyUp still runs
-            // afterwards.
-            if (e.Key == Key.Return)
+            // Enter moves focus to the next element and is marked handled, except in a multi-line
+            // box, where it has just started a new line. base.OnKeyUp still runs afterwards.
+            TextBox multiLine = Keyboard.FocusedElement as TextBox;
+            if (e.Key == Key.Return && (multiLine == null || !multiLine.AcceptsReturn))
             {
                 TraversalRequest tRequest = new TraversalRequest(FocusNavigationDirection.Next);
                 UIElement keyboardFocus = Keyboard.FocusedElement as UIElement;
