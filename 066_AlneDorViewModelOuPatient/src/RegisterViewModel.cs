@@ -1107,7 +1107,7 @@ namespace AlneDor.ViewModel.OuPatient
 
                 // The patient's phone is used only when no booking phone was entered, before
                 // SaveCheck requires one.
-                if (string.IsNullOrEmpty(Ouhosinfo.BookingTel))
+                if (string.IsNullOrWhiteSpace(Ouhosinfo.BookingTel))
                     Ouhosinfo.BookingTel = BsPatientInfo.Phone;
                 if (!SaveCheck())
                     return;
