@@ -381,7 +381,8 @@ namespace AlneDor.ViewModel.OuPatient
                     Ouhosinfo.RegTime = DateTime.MinValue;
                     Ouhosinfo.AdviserStatus = (int)AdviserStatus.Prebooking;
                 }
-                else
+                // An arrived booking keeps its arrival time on the slot's day.
+                else if (!Ouhosinfo.IsPreReg || Ouhosinfo.RegTime.Date != CurrentClinicAppointmentCollection.EmptyClinicAppointment.Start.Date)
                     Ouhosinfo.RegTime = CurrentClinicAppointmentCollection.EmptyClinicAppointment.Start;
             }
 
