@@ -391,8 +391,12 @@ namespace AlneDor.ViewModel.OuPatient
             // 仍无时刻（新预约只选了日期）时取该医生当日排班的时段，当日无排班再按时刻算
             int scheduleTimeSpanId = RegTime.TimeOfDay == TimeSpan.Zero ? SystemMaintenance.GetTimeSpanIdByOuDaySchedule(_ouHosInfo.DoctorId, RegTime).TimeSpanId : 0;
             _ouHosInfo.TimeSpanId = scheduleTimeSpanId != 0 ? scheduleTimeSpanId : Config.Common.Utils.GetTimeSpanID(RegTime);
-            // 到诊时按开始时刻记挂号时间（同网络预约）
-            if (RegTime.TimeOfDay != TimeSpan.Zero) _ouHosInfo.TimeBegin = RegTime.ToString("HH:mm");
+            // 到诊时按开始时刻记挂号时间；时段同网络预约为半小时
+            if (RegTime.TimeOfDay != TimeSpan.Zero)
+            {
+                _ouHosInfo.TimeBegin = RegTime.ToString("HH:mm");
+                _ouHosInfo.TimeEnd = RegTime.AddMinutes(30).ToString("HH:mm");
+            }
             // 已到诊的挂号只在改到以后的日期时才变回未到的预约
             if (RegTime.Date > serverTime.Date) _ouHosInfo.RegTime = DateTime.MinValue;
             if (_ouHosInfo.RegTime == DateTime.MinValue) _ouHosInfo.AdviserStatus = (int)AdviserStatus.Prebooking;
