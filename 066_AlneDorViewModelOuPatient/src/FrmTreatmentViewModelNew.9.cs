@@ -90,6 +90,12 @@ namespace AlneDor.ViewModel.OuPatient
                     MessageBox.Show("你没有门诊就诊编辑保存的权限,请与系统管理员联系！", "系统提示");
                     return;
                 }
+                // 别的医生的就诊须有“允许修改其他医生的门诊就诊”的权限，同载入病人时的判断
+                if (CurrentPatient.DoctorId > 0 && CurrentPatient.DoctorId != UserProfiles.UserID && !GetCanModify())
+                {
+                    MessageBox.Show("你没有修改其他医生门诊就诊的权限,请与系统管理员联系！", "系统提示");
+                    return;
+                }
                 SetHerbRecipeAndChin();
                 CurrentAdEmr.LocationId = UserProfiles.LocationID;
                 CurrentAdEmr.MzRegId = CurrentPatient.ID;
