@@ -150,9 +150,10 @@ namespace AlneDor.Services.OuSystem
                 info.DiagnDept = loctionid;
                 if (info.IsPreReg && info.RegTime == DateTime.MinValue)
                 {
-                    // 到诊：预约时间随挂号时间，同治疗方案与收费
+                    // 到诊：别的日子的预约移到到诊这天，同治疗方案与收费
                     info.RegTime = time;
-                    info.PRERegTime = time;
+                    if (info.PRERegTime.Date != time.Date)
+                        info.PRERegTime = time;
                 }
                 Action cb = null;
 
