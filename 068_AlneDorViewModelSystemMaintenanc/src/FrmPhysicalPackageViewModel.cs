@@ -281,9 +281,9 @@ namespace AlneDor.ViewModel.SystemMaintenance
                     FrmMessageRemind.Show("删除成功！");
                     this.LstTjPackage.Remove(model);
                     LstTjPackage = this.LstTjPackage.DeepClone() as List<TjPackage>;
-                    // After removal the first remaining package is selected, or null once the list
-                    // is empty, and its items are reloaded.
-                    TjPackage = this.LstTjPackage.FirstOrDefault();
+                    // After removal the first remaining package is selected, or a blank one once the
+                    // list is empty, and its items are reloaded.
+                    TjPackage = this.LstTjPackage.FirstOrDefault() ?? new TjPackage();
                     ShowLstDetailBsTjItem();
                 }
                 else
