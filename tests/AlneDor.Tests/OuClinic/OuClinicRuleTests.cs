@@ -145,6 +145,12 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = arrived.RegTime.AddMinutes(-30) }, t => t.ID == booking.ID);
             Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(booking.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
             Assert.Equal(arrived.RegTime.AddMinutes(-30), OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
+
+            // 当天的预约到诊：预约时间不变
+            DateTime booked = DateTime.Today.AddHours(DateTime.Now.Hour < 12 ? 15 : 8);
+            OuHosInfo today = s.NewBooking(s.Patient, booked, 1);
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(today.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            Assert.Equal(booked, OuClinicScene.Reload<OuHosInfo>(today.ID).PRERegTime);
         }
 
         [Fact]
