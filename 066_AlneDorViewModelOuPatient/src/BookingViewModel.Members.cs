@@ -391,11 +391,13 @@ namespace AlneDor.ViewModel.OuPatient
             // 仍无时刻（新预约只选了日期）时取该医生当日排班的时段，当日无排班再按时刻算
             int scheduleTimeSpanId = RegTime.TimeOfDay == TimeSpan.Zero ? SystemMaintenance.GetTimeSpanIdByOuDaySchedule(_ouHosInfo.DoctorId, RegTime).TimeSpanId : 0;
             _ouHosInfo.TimeSpanId = scheduleTimeSpanId != 0 ? scheduleTimeSpanId : Config.Common.Utils.GetTimeSpanID(RegTime);
-            // 到诊时按开始时刻记挂号时间；时段同网络预约为半小时
+            // 到诊时按开始时刻记挂号时间；时长保留原来的，没有时同网络预约为半小时
             if (RegTime.TimeOfDay != TimeSpan.Zero)
             {
+                TimeSpan begin, end;
+                int minutes = TimeSpan.TryParse(_ouHosInfo.TimeBegin, out begin) && TimeSpan.TryParse(_ouHosInfo.TimeEnd, out end) && end > begin ? (int)(end - begin).TotalMinutes : 30;
                 _ouHosInfo.TimeBegin = RegTime.ToString("HH:mm");
-                _ouHosInfo.TimeEnd = RegTime.AddMinutes(30).ToString("HH:mm");
+                _ouHosInfo.TimeEnd = RegTime.AddMinutes(minutes).ToString("HH:mm");
             }
             // 已到诊的挂号只在改到以后的日期时才变回未到的预约
             if (RegTime.Date > serverTime.Date) _ouHosInfo.RegTime = DateTime.MinValue;
