@@ -12,9 +12,9 @@ namespace AlneDor.Client.OuPatient
         /// </summary>
         private void uControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // 打开在客户档案页时不经选页，按该页的规则（修改、查看权限）刷新
+            // 打开在客户档案页时不经选页，按该页的规则刷新（含查看权限与病人资料）
             if (vm.SelectedIndex == 0 && vm.CurrentPatient != null) vm.RefreshTabItemDataCommand.Execute(null);
-            vm.UserControlLoadedCommand.Execute(null);
+            else vm.UserControlLoadedCommand.Execute(null);
         }
     }
 }
