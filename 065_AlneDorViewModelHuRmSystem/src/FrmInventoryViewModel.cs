@@ -485,6 +485,12 @@ namespace AlneDor.ViewModel.HuRmSystem
                 {
                     return;
                 }
+                // 同修改：已结转记账的盘点单不再录入
+                if (HuCheck != null && BillIsAudit())
+                {
+                    FrmMessageRemind.Show("已结转记账的盘点单不能修改！", "系统提示");
+                    return;
+                }
                 EditHuInventories.PkNum = EditHuInventories.CheckNum - EditHuInventories.StcokNum;
                 SetFocusOnBsItem();
                 List<HuCheckDtl> huCheckDtlList = new List<HuCheckDtl>();
@@ -1013,6 +1019,11 @@ namespace AlneDor.ViewModel.HuRmSystem
         {
             if (!IsCanAccessThisModule("库存管理", "库存盘点", "编辑"))
             {
+                return false;
+            }
+            if (HuCheck != null && BillIsAudit())
+            {
+                FrmMessageRemind.Show("已结转记账的盘点单不能修改！", "系统提示");
                 return false;
             }
             bool isSuccess = false;
