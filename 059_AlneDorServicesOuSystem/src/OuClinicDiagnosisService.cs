@@ -187,16 +187,17 @@ namespace AlneDor.Services.OuSystem
                 if (lstOuRecipeDtlEx.Count() > 0)
                 {
                     // Only uncharged details of the same disposal kind as this save, and not on the
-                    // screen's list, are replaced. Charged lines and lines of the other kind stay on the recipe.
+                    // screen's list, are replaced. Charged lines, lines already executed (as the
+                    // plan screens refuse to delete them) and lines of the other kind stay on the recipe.
                     cb = () =>
                     {
                         if (IsDisposal)
                         {
-                            this.Delete<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && t.IsDisposal == true && !keepIds.Contains(t.ID));
+                            this.Delete<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && !t.IsAttach && t.IsDisposal == true && !keepIds.Contains(t.ID));
                         }
                         else
                         {
-                            this.Delete<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && t.IsDisposal == false && !keepIds.Contains(t.ID));
+                            this.Delete<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && !t.IsAttach && t.IsDisposal == false && !keepIds.Contains(t.ID));
                         }
                         // New details receive the reused recipe's id here. For a new recipe,
                         // SaveChild sets it.

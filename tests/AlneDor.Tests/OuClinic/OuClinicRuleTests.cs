@@ -128,6 +128,12 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
 
             Assert.Single(OuClinicScene.Db.GetList<OuRecipeDtl>(t => t.RecipeId == dtl.RecipeId));
+
+            // 已执行完成（未收费）的明细不在列表里也不删
+            OuClinicScene.Db.Update<OuRecipeDtl>(new { IsCharged = false, IsAttach = true }, t => t.ID == dtl.ID);
+            var other = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "拍片", ItemID = 3, Amount = 1, RecipeId = dtl.RecipeId } };
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(other, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            Assert.Contains(OuClinicScene.Db.GetList<OuRecipeDtl>(t => t.RecipeId == dtl.RecipeId), t => t.ID == dtl.ID);
         }
 
         [Fact]
