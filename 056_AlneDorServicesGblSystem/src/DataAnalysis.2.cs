@@ -128,7 +128,7 @@ namespace AlneDor.Services.GblSystem
 
         #region 日结
         /// <summary>
-        /// 日结支付方式：本诊所当日有效发票的各支付方式金额
+        /// 日结支付方式：本诊所当日有效发票的各支付方式金额，合计不含记账（未收款，同收费单据查询）
         /// </summary>
         public PayWayAccountOfDaliyReport GetPayWayCountOfDaliyReport(int loc, DateTime reportDate)
         {
@@ -143,7 +143,7 @@ namespace AlneDor.Services.GblSystem
             return new PayWayAccountOfDaliyReport
             {
                 InvoiceCount = invoices.Count(),
-                TotalAmount = pays.Sum(t => t.Amount),
+                TotalAmount = pays.Where(t => t.PayWayName != "记账").Sum(t => t.Amount),
                 PayWayAccount = string.Join("  ", pays.Select(t => t.PayWayName + "：" + t.Amount.ToString("0.00")))
             };
         }

@@ -103,6 +103,7 @@ namespace AlneDor.Tests.GblSystem
             int a = NewInvoice(new DateTime(2032, 5, 6, 9, 0, 0)), b = NewInvoice(new DateTime(2032, 5, 6, 16, 0, 0)), cancelled = NewInvoice(new DateTime(2032, 5, 6), true);
             db.Add(new OuInvoicePay { InvoId = a, PayWayName = "现金", Amount = 50 });
             db.Add(new OuInvoicePay { InvoId = b, PayWayName = "微信", Amount = 30 });
+            db.Add(new OuInvoicePay { InvoId = b, PayWayName = "记账", Amount = 20 });
             db.Add(new OuInvoicePay { InvoId = cancelled, PayWayName = "现金", Amount = 999 });
             db.Add(new OuInvoiceDtl { InvoId = a, ItemId = itemId, Amount = 50 });
             db.Add(new OuInvoiceDtl { InvoId = b, ItemId = itemId, Amount = 30 });
@@ -114,7 +115,7 @@ namespace AlneDor.Tests.GblSystem
 
             Assert.Equal(2, payWays.InvoiceCount);
             Assert.Equal(80, payWays.TotalAmount);
-            Assert.Equal("微信：30.00  现金：50.00", payWays.PayWayAccount);
+            Assert.Equal("微信：30.00  现金：50.00  记账：20.00", payWays.PayWayAccount);
             Assert.Equal(80, Assert.Single(items).Amount);
             Assert.Equal(500, Assert.Single(recharges).Amount);
         }
