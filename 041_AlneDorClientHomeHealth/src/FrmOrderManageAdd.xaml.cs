@@ -15,7 +15,7 @@ namespace AlneDor.Client.HomeHealth
         /// 新增：空白订单
         /// </summary>
         public FrmOrderManageAdd()
-            : this(new OuOrderInfo())
+            : this(new OuOrderInfo { ServiceTime = System.DateTime.Today })
         {
         }
 

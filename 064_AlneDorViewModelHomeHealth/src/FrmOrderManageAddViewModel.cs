@@ -123,7 +123,7 @@ namespace AlneDor.ViewModel.HomeHealth
         {
             // Refresh swaps in a blank order. g_oldOrderInfo is left unchanged, so IsModify then
             // compares the blank order against the last saved or loaded one.
-            CurrentOrderInfo = new OuOrderInfo();
+            CurrentOrderInfo = new OuOrderInfo { ServiceTime = DateTime.Today };
         }
 
         /// <summary>
