@@ -205,10 +205,13 @@ namespace AlneDor.Services.OuSystem
                         this.Save(listOuRecipeDtl);
                         keep.ForEach(i => this.Update<OuRecipeDtl>(new { Totality = i.Amount, DiscDiag = i.DiscDiag, Amount = i.Amount * i.PriceDiag }, t => t.ID == i.RecipeDtlId));
                         // A kept treatment-fee (type 1) line gets one execution order per unit, as the plan save gives it;
-                        // a lowered quantity drops the surplus pending orders (executed ones stay).
+                        // a lowered quantity drops the surplus pending orders (executed ones stay, and the quantity may not go below them).
                         foreach (var i in keep.Where(k => this.GetModelByID<OuRecipeDtl>(k.RecipeDtlId).LsRepType == (int)EnumOuPatType.MedicalFee))
                         {
                             var orders = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == i.RecipeDtlId);
+                            int done = orders.Count(x => x.IsExecutive);
+                            if (i.Amount < done)
+                                throw new Exception("：" + i.Name + "已执行" + done + "次，数量不能少于已执行次数！");
                             for (int n = orders.Count; n < (int)i.Amount; n++)
                                 this.Add(new BsExecutiveorder { IsExecutive = false, Ourecipedtlid = i.RecipeDtlId });
                             foreach (var o in orders.Where(x => !x.IsExecutive).Take(orders.Count - (int)i.Amount))

@@ -266,7 +266,7 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
-        public void LoweringALoadedLinesQuantityOnTheChargeInfoDropsItsSurplusPendingOrders()
+        public void LoweringALoadedLinesQuantityOnTheChargeInfoDropsItsSurplusPendingOrdersButNotItsExecutedOnes()
         {
             OuRecipeDtl dtl = SaveFeeLine(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 3 }).First();
             int executed = int.Parse(dtl.TypeTokenCode);
@@ -284,6 +284,11 @@ namespace AlneDor.Tests.OuClinic
             lines[0].Amount = 1;
             Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
             Assert.True(OuClinicScene.Reload<OuRecipeDtl>(dtl.RecipeDtlId).IsAttach);
+
+            // 不能少于已执行的次数：保存失败，数量不变
+            lines[0].Amount = 0;
+            Assert.Equal(-1, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            Assert.Equal(1, OuClinicScene.Reload<OuRecipeDtl>(dtl.RecipeDtlId).Totality);
         }
 
         [Fact]
