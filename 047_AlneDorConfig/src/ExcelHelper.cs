@@ -31,6 +31,7 @@ namespace AlneDor.Config
                     WriteGrid(sheet, (DataGrid)source);
                 else if (source is IEnumerable)
                     WriteItems(sheet, (IEnumerable)source);
+                sheet.Columns().AdjustToContents();
                 book.SaveAs(dialog.FileName);
             }
         }
@@ -45,7 +46,9 @@ namespace AlneDor.Config
                 return false;
             using (XLWorkbook book = new XLWorkbook())
             {
-                WriteTable(book.Worksheets.Add("Sheet1"), table);
+                IXLWorksheet sheet = book.Worksheets.Add("Sheet1");
+                WriteTable(sheet, table);
+                sheet.Columns().AdjustToContents();
                 book.SaveAs(dialog.FileName);
             }
             return true;
