@@ -31,7 +31,7 @@ namespace AlneDor.Config
                     WriteGrid(sheet, (DataGrid)source);
                 else if (source is IEnumerable)
                     WriteItems(sheet, (IEnumerable)source);
-                sheet.Columns().AdjustToContents();
+                FitColumns(sheet);
                 book.SaveAs(dialog.FileName);
             }
         }
@@ -48,10 +48,19 @@ namespace AlneDor.Config
             {
                 IXLWorksheet sheet = book.Worksheets.Add("Sheet1");
                 WriteTable(sheet, table);
-                sheet.Columns().AdjustToContents();
+                FitColumns(sheet);
                 book.SaveAs(dialog.FileName);
             }
             return true;
+        }
+
+        /// <summary>
+        /// 列宽按内容（汉字按两个字符宽），不窄于默认宽度
+        /// </summary>
+        private static void FitColumns(IXLWorksheet sheet)
+        {
+            foreach (IXLColumn column in sheet.ColumnsUsed())
+                column.Width = System.Math.Max(column.Width, column.CellsUsed().Max(c => c.GetFormattedString().Sum(ch => ch >= 0x2E80 ? 2.0 : 1.0)) + 1);
         }
 
         private static void WriteTable(IXLWorksheet sheet, DataTable table)
