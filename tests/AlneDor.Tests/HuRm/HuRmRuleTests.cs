@@ -281,6 +281,12 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(15, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             Assert.True(HuRmScene.Reload<HuOut>(bill.ID).YFSign);
             Assert.Empty(query.GetUspSelectHuNotAuthorize(s.Location.ID, receiver.ID));
+
+            // 收到的批次动用后，发出方取消审核被拒，两边库存不变
+            AuditOutbound(SaveOutbound(received, 3, 0));
+            Assert.Equal(-1000, helper.HuCancelAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false));
+            Assert.Equal(15, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.Equal(2, HuRmScene.Reload<HuStores>(received.ID).StockNum);
         }
 
         [Fact]
