@@ -1300,7 +1300,7 @@ namespace AlneDor.ViewModel.OuPatient
                 FrmMessageRemind.Show("姓名不能为空！");
                 flag = false;
             }
-            else if (this.BsPatientInfo.Mobile.Trim() == "")
+            else if (PhoneMustInput && this.BsPatientInfo.Mobile.Trim() == "")
             {
                 FrmMessageRemind.Show("请输入手机号码！", "系统提示");
                 flag = false;
