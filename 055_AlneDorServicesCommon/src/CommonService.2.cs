@@ -66,6 +66,9 @@ namespace AlneDor.Services.Common
             {
                 item.PyCode = PyWbHelper.SixBitPYCode(item.Name);
                 item.WbCode = PyWbHelper.SixBitWBCode(item.Name);
+                // 检索框的电话（检索与显示）：无手机时为电话
+                if (string.IsNullOrWhiteSpace(item.Mobile))
+                    item.Mobile = item.Phone;
             }
             return list;
         }

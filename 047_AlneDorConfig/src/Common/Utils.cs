@@ -118,7 +118,7 @@ namespace AlneDor.Config.Common
                 CardNo = patient.CardNo,
                 IdCardNo = patient.IdCardNo,
                 IsHideIllness = patient.IsHideIllness,
-                Mobile = patient.Mobile,
+                Mobile = patient.MobileOrPhone,
                 Name = patient.Name,
                 Phone = patient.Phone,
                 PyCode = PyWbHelper.SixBitPYCode(patient.Name ?? "").ToLower(),

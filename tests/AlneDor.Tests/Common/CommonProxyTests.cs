@@ -153,7 +153,7 @@ namespace AlneDor.Tests.Common
         public void PatientCacheHoldsTheLocationsPatientsFiledInThePeriod()
         {
             int locationId = db.Add(new BsLocation { Code = "t", Name = "测试科室", IsActive = true });
-            int recent = db.Add(new BsPatient { Name = "张三", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddDays(-10), IsHideIllness = true });
+            int recent = db.Add(new BsPatient { Name = "张三", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddDays(-10), IsHideIllness = true, Phone = "88886666" });
             db.Add(new BsPatient { Name = "李四", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddYears(-2) });
             db.Add(new BsPatient { Name = "王五", IsActive = true, IsHide = true, LocationId = locationId, OperTime = DateTime.Today });
 
@@ -163,6 +163,7 @@ namespace AlneDor.Tests.Common
             Assert.Equal(recent, patient.ID);
             Assert.True(patient.IsHideIllness);
             Assert.False(string.IsNullOrEmpty(patient.PyCode));
+            Assert.Equal("88886666", patient.Mobile);
         }
 
         [Fact]
