@@ -306,6 +306,12 @@ namespace AlneDor.ViewModel.OuPatient
                     AlneDor.Toolkit.MessageBox.Show("你没有编辑权限,请与系统管理员联系！", "系统提示");
                     return;
                 }
+                // 换到别的医生的病人（打开时即关闭本界面的情形）不保存
+                if (IsClose)
+                {
+                    AlneDor.Toolkit.MessageBox.Show("只有主诊医生或会诊医生可以填写会诊建议！", "系统提示");
+                    return;
+                }
                 if (CurrentPatient != null && CurrentAdEmr != null)
                 {
                     // The list holds all five role slots, not only the current user's, so saving
