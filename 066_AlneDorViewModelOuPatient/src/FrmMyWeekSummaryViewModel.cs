@@ -220,7 +220,8 @@ namespace AlneDor.ViewModel.OuPatient
             }
             else
             {
-                InEMR eMR = new InEMR();
+                // 模板无周次时发布时间为本周（列表按发布时间查询）
+                InEMR eMR = new InEMR { RealeaseTime = sTime };
                 string iTime = emrEditor.GetFieldObjectValue("日期时间");
                 if (iTime == "[上周]")
                 {
