@@ -561,8 +561,8 @@ namespace AlneDor.Business.HuRmSystem
                 }
             }
             // 对方已调拨入库的出库单：收到的批次已被动用时不能取消（同入库单），否则动用的数量回到本库又留在对方账上
-            HuOut transfer = mainInfo as HuOut;
-            if (billTypeCode == HuRmBillTypeCodeEnum.HuOut && transfer.YFSign && _db.GetList<HuStoreLog>("BillNo=@0", transfer.BillNo)
+            HuOut transfer = billTypeCode == HuRmBillTypeCodeEnum.HuOut ? _db.GetModelByID<HuOut>(mainInfo.ID) : null;
+            if (transfer != null && transfer.YFSign && _db.GetList<HuStoreLog>("BillNo=@0", transfer.BillNo)
                 .Where(t => t.HouseId == transfer.DepotId).Select(t => _db.GetModelByID<HuStores>(t.InBatchId)).Any(t => t != null && t.InstoreNum != t.StockNum))
             {
                 return -1000;

@@ -1373,7 +1373,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 }
                 else if (result == -1000)
                 {
-                    FrmMessageRemind.Show("取消审核失败！");
+                    FrmMessageRemind.Show("取消审核失败，调入库房已经产生了出库数据，请先清理出库！");
                     return true;
                 }
             }

@@ -615,6 +615,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // OuHosInfo is looked up with the registration ID, so the attending doctor and
                 // participants come from this visit.
                 OuHosInfo hosInfo = DBClientService.GetModelByID<OuHosInfo>(CurrentPatient.ID);
+                IsClose = false;
                 if (hosInfo != null)
                 {
                     //判断是否主治医生

@@ -1342,7 +1342,7 @@ namespace AlneDor.ViewModel.OuPatient
             // One query fetches every row that shares either the mobile or the ID card number. The
             // two checks below then filter that one list, so only a single round trip is needed.
             // IdCardNo has been set to " " when empty, so Trim() gives "" and blank cards match
-            // only other blank cards. The IsNullOrWhiteSpace guards below drop those matches.
+            // only other blank cards. The IsNullOrWhiteSpace guards below drop those matches (and blank mobiles').
             List<BsPatient> patList = AlneDor.Config.Service.DBClientService.GetList<BsPatient>("Mobile =@0 or IdCardNo=@1 ", new object[] { BsPatientInfo.Mobile.Trim(), BsPatientInfo.IdCardNo.Trim() });//查询电话号是否存在
             // Rows that are already in the database are compared by ID, so the record does not
             // clash with itself. New records have no ID yet, so a row with the same name is
@@ -1350,7 +1350,7 @@ namespace AlneDor.ViewModel.OuPatient
             // phone are therefore not reported.
             if (BsPatientInfo.ID != 0)
             {
-                if (patList.FindAll(t => t.Mobile == BsPatientInfo.Mobile && t.ID != BsPatientInfo.ID && t.IsActive).Count != 0)
+                if (patList.FindAll(t => !string.IsNullOrWhiteSpace(t.Mobile) && t.Mobile == BsPatientInfo.Mobile && t.ID != BsPatientInfo.ID && t.IsActive).Count != 0)
                 {
                     FrmMessageRemind.Show("手机号码已存在！");
                     flag = false;
@@ -1366,7 +1366,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 if (patList.Count > 0)
                 {
-                    if (patList.FindAll(t => t.Mobile == BsPatientInfo.Mobile && t.Name != BsPatientInfo.Name && t.IsActive).Count != 0)
+                    if (patList.FindAll(t => !string.IsNullOrWhiteSpace(t.Mobile) && t.Mobile == BsPatientInfo.Mobile && t.Name != BsPatientInfo.Name && t.IsActive).Count != 0)
                     {
                         FrmMessageRemind.Show("手机号码已存在！");
                         flag = false;
