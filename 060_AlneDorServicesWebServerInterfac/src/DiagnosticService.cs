@@ -543,9 +543,11 @@ namespace AlneDor.Services.WebServerInterface
                         {
                             patientInfo.CardNo = postCardNo;
                         }
-                        // 网页只传以下字段，病人档案的其余字段（住址、医保号、既往史、绑定、建档时间等）保留库里的
+                        // 网页只传以下字段（出生日期、身份证号、手机未传时不改），病人档案的其余字段（住址、医保号、既往史、绑定、建档时间等）保留库里的
                         stored.Name = patientInfo.Name; stored.Sex = patientInfo.Sex; stored.Age = patientInfo.Age; stored.AgeString = patientInfo.AgeString;
-                        stored.BirthDate = patientInfo.BirthDate; stored.IdCardNo = patientInfo.IdCardNo; stored.Mobile = patientInfo.Mobile; stored.Phone = patientInfo.Phone;
+                        if (patientInfo.BirthDate > DateTime.MinValue) stored.BirthDate = patientInfo.BirthDate;
+                        if (!string.IsNullOrWhiteSpace(patientInfo.IdCardNo)) stored.IdCardNo = patientInfo.IdCardNo;
+                        if (!string.IsNullOrWhiteSpace(patientInfo.Mobile)) { stored.Mobile = patientInfo.Mobile; stored.Phone = patientInfo.Phone; }
                         stored.PyCode = patientInfo.PyCode; stored.WbCode = patientInfo.WbCode; stored.ModiOperId = patientInfo.ModiOperId; stored.ModiTime = sysDate;
                         Update(stored);
                     }

@@ -78,13 +78,14 @@ namespace AlneDor.Tests.WebService
         {
             var patient = new PMAddPatient { Name = "张三", Sex = "M", Age = 30, Mobile = ClinicServiceTests.NewPhone(), Locationid = 1, UserID = 1 };
             patient.ID = ((PMTransmit)diag.SavePatAndHos(patient).Returns).PatID;
-            Db.Update<BsPatient>(new { AddressHome = "前台填的住址" }, t => t.ID == patient.ID);
+            Db.Update<BsPatient>(new { AddressHome = "前台填的住址", IdCardNo = "110101198503021234" }, t => t.ID == patient.ID);
 
             PMTransmit again = (PMTransmit)diag.SavePatAndHos(patient).Returns;
 
             Assert.True(Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).IsReturnVisit);
             Assert.Equal("zs", Db.GetModelByID<BsPatient>(again.PatID).PyCode);
             Assert.Equal("前台填的住址", Db.GetModelByID<BsPatient>(again.PatID).AddressHome);
+            Assert.Equal("110101198503021234", Db.GetModelByID<BsPatient>(again.PatID).IdCardNo);
         }
 
         [Fact]
