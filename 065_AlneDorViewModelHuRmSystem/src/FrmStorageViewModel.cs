@@ -76,6 +76,24 @@ namespace AlneDor.ViewModel.HuRmSystem
         #region 重写方法
 
 
+        /// <summary>
+        /// 修改：须是已保存、未审核的单据（同入库单）
+        /// </summary>
+        protected override bool CanModify()
+        {
+            if (HuStock == null || HuStock.ID == 0)
+            {
+                FrmMessageRemind.Show("请选择要修改的单据！", "系统提示");
+                return false;
+            }
+            if (BillIsAudit())
+            {
+                FrmMessageRemind.Show("单据已审核，不能修改！", "系统提示");
+                return false;
+            }
+            return true;
+        }
+
         protected override bool BillIsAudit()
         {
             // These bill types are always treated as unaudited.
