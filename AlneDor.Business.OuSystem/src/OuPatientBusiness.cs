@@ -44,6 +44,9 @@ namespace AlneDor.Business.OuSystem
             else
             {
                 patient.ModiTime = time;
+                // 卡号框清空后保存：留原卡号
+                if (string.IsNullOrWhiteSpace(patient.CardNo))
+                    patient.CardNo = _db.GetModelByID<BsPatient>(patient.ID).CardNo;
                 _db.Update(patient);
                 _db.Update<OuHosInfo>(new { CardNo = patient.CardNo, Name = patient.Name, Sex = patient.Sex }, t => t.PatId == patient.ID);
             }

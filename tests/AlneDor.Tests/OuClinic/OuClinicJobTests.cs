@@ -40,7 +40,7 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
-        public void PatientArchiveIsSavedWithANewCardNumberAndFoundByIt()
+        public void PatientArchiveIsSavedWithANewCardNumberThatItKeepsAndFoundByIt()
         {
             var result = business.SaveBsPatient2(new BsPatient { Name = OuClinicScene.Tag("建档"), Sex = "M", Mobile = "13900000000" });
 
@@ -50,6 +50,11 @@ namespace AlneDor.Tests.OuClinic
             BsPatient found = patient.SelectByCardNo(values[1], false).Single(t => t.ID == int.Parse(values[0]));
             Assert.True(found.IsActive);
             Assert.StartsWith("jd", found.PyCode);
+
+            // 居民健康档案清空卡号框后保存：卡号不变
+            found.CardNo = "";
+            Assert.Equal(0, business.SavePatientEx(found, null).ErrorCode);
+            Assert.Equal(values[1], OuClinicScene.Reload<BsPatient>(found.ID).CardNo);
         }
 
         [Fact]
