@@ -19,6 +19,14 @@ namespace AlneDor.Client.Treatment
         }
 
         /// <summary>
+        /// 身份证号离开：由身份证号算出生日期、年龄与性别
+        /// </summary>
+        private void txtIdCardNo_LostFocus(object sender, RoutedEventArgs e)
+        {
+            vm.IdCardNoLostFocusCommand.Execute(((System.Windows.Controls.TextBox)sender).Text);
+        }
+
+        /// <summary>
         /// 病人搜索框回车或双击：选中病人并登记就诊
         /// </summary>
         private void txtCardNo_EnterOrDoubleClick(object sender, RoutedPropertyChangedEventArgs<int> e)
