@@ -501,7 +501,7 @@ namespace AlneDor.Client.Base.BaseControl
                 Sex = m.Sex,
                 PatientName = m.Name,
                 Age = oAge,
-                AgeString = oAge + "岁",
+                AgeString = m.BirthDate == DateTime.MinValue ? oAge + "岁" : new AlneDor.Utilities.CalBirthday(m.BirthDate, dtTmp).AgeString,
                 PatTypeName = "自费病人",
                 Comments = "",
                 CnBookingPurpose = "",
