@@ -372,6 +372,8 @@ namespace AlneDor.ViewModel.OuPatient
             if (BsPatientInfo.BirthDate == DateTime.MinValue && (Age != 0 || Months != 0 || Days != 0)) BsPatientInfo.BirthDate = AlneDor.Utilities.CalBirthday.CalculateBirthday(Age.ToString(), Months.ToString(), Days.ToString(), serverTime);
             else if (BsPatientInfo.BirthDate != DateTime.MinValue) Age = new AlneDor.Utilities.CalBirthday(BsPatientInfo.BirthDate, serverTime).Age;
             BsPatientInfo.Age = Age;
+            // 预约列表的年龄取病人的年龄文字
+            if (BsPatientInfo.BirthDate != DateTime.MinValue) BsPatientInfo.AgeString = new AlneDor.Utilities.CalBirthday(BsPatientInfo.BirthDate, serverTime).AgeString;
             if (BsPatientInfo.ID == 0)
             {
                 BsPatientInfo.PatTypeId = (int)AdmissionType.FPATIENT;
