@@ -128,7 +128,7 @@ namespace AlneDor.Services.GblSystem
 
         #region 日结
         /// <summary>
-        /// 日结支付方式：本诊所当日有效发票的各支付方式金额，合计不含记账（未收款，同收费单据查询）
+        /// 日结支付方式：本诊所当日有效发票的各支付方式金额，合计不含仍在记账的发票的记账金额（未收款，同收费单据查询；结账后计入）
         /// </summary>
         public PayWayAccountOfDaliyReport GetPayWayCountOfDaliyReport(int loc, DateTime reportDate)
         {
@@ -140,10 +140,14 @@ namespace AlneDor.Services.GblSystem
                         group p by p.PayWayName into g
                         orderby g.Key
                         select new { PayWayName = g.Key, Amount = g.Sum(t => t.Amount) }).ToList();
+            double onAccount = (from p in _db.DataRepository.GetQueryable<OuInvoicePay>()
+                                join i in invoices on p.InvoId equals i.ID
+                                where i.IsTally && p.PayWayName == "记账"
+                                select p.Amount).ToList().Sum();
             return new PayWayAccountOfDaliyReport
             {
                 InvoiceCount = invoices.Count(),
-                TotalAmount = pays.Where(t => t.PayWayName != "记账").Sum(t => t.Amount),
+                TotalAmount = pays.Sum(t => t.Amount) - onAccount,
                 PayWayAccount = string.Join("  ", pays.Select(t => t.PayWayName + "：" + t.Amount.ToString("0.00")))
             };
         }

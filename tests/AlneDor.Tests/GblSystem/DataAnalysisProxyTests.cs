@@ -104,6 +104,10 @@ namespace AlneDor.Tests.GblSystem
             db.Add(new OuInvoicePay { InvoId = a, PayWayName = "现金", Amount = 50 });
             db.Add(new OuInvoicePay { InvoId = b, PayWayName = "微信", Amount = 30 });
             db.Add(new OuInvoicePay { InvoId = b, PayWayName = "记账", Amount = 20 });
+            db.Update<OuInvoice>(new { IsTally = true }, t => t.ID == b);
+            // 已结账的记账计入
+            int settled = NewInvoice(new DateTime(2032, 5, 6, 17, 0, 0));
+            db.Add(new OuInvoicePay { InvoId = settled, PayWayName = "记账", Amount = 5 });
             db.Add(new OuInvoicePay { InvoId = cancelled, PayWayName = "现金", Amount = 999 });
             db.Add(new OuInvoiceDtl { InvoId = a, ItemId = itemId, Amount = 50 });
             db.Add(new OuInvoiceDtl { InvoId = b, ItemId = itemId, Amount = 30 });
@@ -113,9 +117,9 @@ namespace AlneDor.Tests.GblSystem
             List<InvItemOfDaliyReport> items = proxy.GetInvItemOfDaliyReport(locationId, new DateTime(2032, 5, 6));
             List<AncillaryRevenue> recharges = proxy.GetAncillaryRevenue(locationId, new DateTime(2032, 5, 6));
 
-            Assert.Equal(2, payWays.InvoiceCount);
-            Assert.Equal(80, payWays.TotalAmount);
-            Assert.Equal("微信：30.00  现金：50.00  记账：20.00", payWays.PayWayAccount);
+            Assert.Equal(3, payWays.InvoiceCount);
+            Assert.Equal(85, payWays.TotalAmount);
+            Assert.Equal("微信：30.00  现金：50.00  记账：25.00", payWays.PayWayAccount);
             Assert.Equal(80, Assert.Single(items).Amount);
             Assert.Equal(500, Assert.Single(recharges).Amount);
         }
