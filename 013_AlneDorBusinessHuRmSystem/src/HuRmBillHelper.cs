@@ -591,7 +591,8 @@ namespace AlneDor.Business.HuRmSystem
                         }
                         else if (billTypeCode == HuRmBillTypeCodeEnum.HuOut)
                         {
-                            HuOut billCK = mainInfo.DeepClone() as HuOut;
+                            // 按库里的出库单（界面上的可能是对方调入前读的）
+                            HuOut billCK = transfer ?? mainInfo.DeepClone() as HuOut;
                             // Withdrawing an issue clears the receiving store.
                             mainInfo.SetPropertyValue("DepotId", 0);
 

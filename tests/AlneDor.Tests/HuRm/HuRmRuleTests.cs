@@ -290,6 +290,22 @@ namespace AlneDor.Tests.HuRm
         }
 
         [Fact]
+        public void CancellingATransferReadBeforeItWasReceivedTakesBackTheReceivedBatch()
+        {
+            BsHouse receiver = s.NewHouse(s.Location.ID);
+            HuStores batch = s.Store(20);
+            HuOut bill = SaveOutbound(batch, 5, receiver.ID);
+            AuditOutbound(bill);
+            HuOut shown = HuRmScene.Reload<HuOut>(bill.ID);
+            helper.HuAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.调拨单, HuActTypeEnum.调拨入库, false, "调拨入库", false);
+
+            Assert.Equal(1, helper.HuCancelAuthorizeBill(shown, OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false));
+
+            Assert.Equal(20, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.Empty(HuRmScene.Db.GetList<HuStores>(t => t.HouseId == receiver.ID));
+        }
+
+        [Fact]
         public void RefundConvertsTheQuantityWithTheItemUnitRatio()
         {
             HuStores batch = s.Store(5);
