@@ -548,6 +548,7 @@ namespace AlneDor.Services.WebServerInterface
                         if (patientInfo.BirthDate > DateTime.MinValue) stored.BirthDate = patientInfo.BirthDate;
                         if (!string.IsNullOrWhiteSpace(patientInfo.IdCardNo)) stored.IdCardNo = patientInfo.IdCardNo;
                         if (!string.IsNullOrWhiteSpace(patientInfo.Mobile)) { stored.Mobile = patientInfo.Mobile; stored.Phone = patientInfo.Phone; }
+                        patientInfo.Mobile = stored.Mobile; patientInfo.Phone = stored.Phone;
                         stored.PyCode = patientInfo.PyCode; stored.WbCode = patientInfo.WbCode; stored.ModiOperId = patientInfo.ModiOperId; stored.ModiTime = sysDate;
                         Update(stored);
                     }
