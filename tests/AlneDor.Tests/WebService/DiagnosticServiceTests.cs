@@ -79,6 +79,8 @@ namespace AlneDor.Tests.WebService
             var patient = new PMAddPatient { Name = "张三", Sex = "M", Age = 30, Mobile = ClinicServiceTests.NewPhone(), Locationid = 1, UserID = 1 };
             patient.ID = ((PMTransmit)diag.SavePatAndHos(patient).Returns).PatID;
             Db.Update<BsPatient>(new { AddressHome = "前台填的住址", IdCardNo = "110101198503021234" }, t => t.ID == patient.ID);
+            string mobile = patient.Mobile;
+            patient.Mobile = "";
 
             PMTransmit again = (PMTransmit)diag.SavePatAndHos(patient).Returns;
 
@@ -86,6 +88,7 @@ namespace AlneDor.Tests.WebService
             Assert.Equal("zs", Db.GetModelByID<BsPatient>(again.PatID).PyCode);
             Assert.Equal("前台填的住址", Db.GetModelByID<BsPatient>(again.PatID).AddressHome);
             Assert.Equal("110101198503021234", Db.GetModelByID<BsPatient>(again.PatID).IdCardNo);
+            Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).BookingTel);
         }
 
         [Fact]
