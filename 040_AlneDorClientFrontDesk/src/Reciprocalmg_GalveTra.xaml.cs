@@ -62,6 +62,8 @@ namespace AlneDor.Client.FrontDesk
 
         private void btnBack_Click(object sender, RoutedEventArgs e)
         {
+            // 保存过回访时刷新首页的今日复诊
+            _ViewModel.BtnRefreshTodayReturnVisitClickCommand.Execute(null);
             if (this.Parent is Panel)
             {
                 (this.Parent as Panel).Children.Remove(this);
