@@ -45,7 +45,7 @@ namespace AlneDor.Client.OuPatient
         /// </summary>
         private System.Windows.Forms.WebBrowser _webBrowser1 = new System.Windows.Forms.WebBrowser();
         string _currentUrl = "";
-        private const string MedicalSiteUrl = "http://203.0.113.10:12368/Medical";
+        private static readonly string MedicalSiteUrl = Utils.ReadLocalRegitFile("MedicalSiteUrl");
         FrmTreatmentViewModelNew vm;
 
         public FrmNewTreatment()

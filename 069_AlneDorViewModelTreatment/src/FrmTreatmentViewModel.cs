@@ -28,7 +28,7 @@ namespace AlneDor.ViewModel.Treatment
     /// </summary>
     public partial class FrmTreatmentViewMode : TreatmentBase
     {
-        private const string VitalSignsUrl = "http://203.0.113.10:12368/Medical";
+        private static readonly string VitalSignsUrl = AlneDor.Config.Common.Utils.ReadLocalRegitFile("MedicalSiteUrl");
 
         #region 方法
         /// <summary>
