@@ -1,18 +1,20 @@
+using System.Runtime.InteropServices;
+
 namespace AlneDor.Config.Common
 {
     /// <summary>
-    /// 病历编辑器控件（COM）的注册。编辑器由stubs/EHREditor代替，不需要注册：空操作
+    /// 病历编辑器控件（COM）的注册：注册代替它的stubs/EHREditor程序集（按代码位置），成功返回0
     /// </summary>
     public static class RegEmrOcx
     {
         public static int DllRegisterServer()
         {
-            return 0;
+            return new RegistrationServices().RegisterAssembly(typeof(EHREditor.EHREditorControl).Assembly, AssemblyRegistrationFlags.SetCodeBase) ? 0 : 1;
         }
 
         public static int DllUnregisterServer()
         {
-            return 0;
+            return new RegistrationServices().UnregisterAssembly(typeof(EHREditor.EHREditorControl).Assembly) ? 0 : 1;
         }
     }
 }
