@@ -4,7 +4,7 @@
  * 中心对功能号 F 的答复写在该文件夹的 F.txt：
  *   refuse=原因          中心拒绝（run 返回 -1，getmessage 为原因）
  *   [结果集名]           其后每行一条记录：名=值|名=值|...
- * 没有 F.txt 时中心受理且无结果集。每次 run 把收到的参数写入 F.in（一行一个：结果集|行|名=值）。
+ * 没有 F.txt 时中心不受理（run 返回 -1）；F.txt 为空则受理且无结果集。每次 run 把收到的参数写入 F.in（一行一个：结果集|行|名=值）。
  */
 #include <stdio.h>
 #include <stdlib.h>
@@ -122,7 +122,7 @@ int run(int i)
     if ((f = fopen(path, "w"))) { if (p->in) fputs(p->in, f); fclose(f); }
     p->ran = 1;
     snprintf(path, sizeof path, "%s/%s.txt", p->dir, p->func);
-    if (!(f = fopen(path, "r"))) return 1;
+    if (!(f = fopen(path, "r"))) { snprintf(p->msg, sizeof p->msg, "医保中心没有答复 %s", p->func); return -1; }
     int result = 1;
     while (fgets(line, sizeof line, f)) {
         line[strcspn(line, "\r\n")] = 0;

@@ -119,6 +119,7 @@ namespace AlneDor.Tests.Interfaces
         [Fact]
         public void ASettledOutpatientFeeIsCancelled()
         {
+            Answer("BIZH131105");
             Assert.Equal("取消成功", new YBFuntion().CancelUpLoadOuFee("S900", "001", "张三", "880012"));
             Assert.Contains("|1|serial_no=S900", Received("BIZH131105"));
 
