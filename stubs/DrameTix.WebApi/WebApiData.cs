@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace DrameTix.WebApi
 {
     /// <summary>
-    /// 平台数据：用户（患者与医生）、预约、消息、博客、随访、病历、医院注册等
+    /// 平台数据：用户（患者与医生）、预约、消息、博客、随访、病历等
     /// </summary>
     public class WebApiData
     {
@@ -16,14 +16,8 @@ namespace DrameTix.WebApi
         public List<WebBlogThread> Threads = new List<WebBlogThread>();
         public List<WebFollow> Follows = new List<WebFollow>();
         public List<WebEmr> Emrs = new List<WebEmr>();
-        public List<WebHospital> Hospitals = new List<WebHospital>();
         public List<WebNotice> Notices = new List<WebNotice>();
         public List<WebTicket> Tickets = new List<WebTicket>();
-        public List<WebEvaluation> Evaluations = new List<WebEvaluation>();
-        /// <summary>
-        /// 已开通的微信功能服务编号
-        /// </summary>
-        public List<int> WxServices = new List<int>();
         /// <summary>
         /// 号源由微信预约统一管理的医生与院区（"医生ID,院区ID"）
         /// </summary>
@@ -32,10 +26,6 @@ namespace DrameTix.WebApi
         /// 短信剩余条数
         /// </summary>
         public int SmsCount = 100;
-        /// <summary>
-        /// 短信签名
-        /// </summary>
-        public string SmsSign = "";
         public int LastId;
     }
 
@@ -50,12 +40,6 @@ namespace DrameTix.WebApi
         public string Phone;
         public DateTime BirthDate;
         public int LsRole;
-        public string City;
-        public string Email;
-        public string Introduce;
-        public string Password;
-        public bool IsEnable;
-        public byte[] Img;
         /// <summary>
         /// 已绑定微信
         /// </summary>
@@ -157,17 +141,6 @@ namespace DrameTix.WebApi
     }
 
     /// <summary>
-    /// 在平台注册的医院（网站）
-    /// </summary>
-    public class WebHospital
-    {
-        public string SysId;
-        public string HospitalName;
-        public string ApiUrl;
-        public int Type;
-    }
-
-    /// <summary>
     /// 发出的短信与微信通知
     /// </summary>
     public class WebNotice
@@ -180,25 +153,12 @@ namespace DrameTix.WebApi
     }
 
     /// <summary>
-    /// 二维码票据（临时二维码与自动登录）
+    /// 二维码票据（临时二维码）
     /// </summary>
     public class WebTicket
     {
         public string Ticket;
         public string UserCode;
-        public string Url;
         public DateTime Expire;
-    }
-
-    /// <summary>
-    /// 患者对医生的评价
-    /// </summary>
-    public class WebEvaluation
-    {
-        public int Id;
-        public string RegId;
-        public string UserCode;
-        public string RegTime;
-        public int Score;
     }
 }

@@ -29,7 +29,6 @@ namespace DrameTix.WebApi
                 { "User/GetUserinfoByQR", GetUserinfoByQR },
                 { "User/UserRegister", UserRegister },
                 { "User/InviteHdvide", InviteHdvide },
-                { "User/DoctRegister", DoctRegister },
                 { "User/SendSms", f => SendSms("sms", f["Code"], f["Mess"], "1") },
                 { "User/GetOfflinemess", f => Json(data.Messages.Where(m => m.RevCode == f["UserCode"] && !m.IsRead).Select(Mess)) },
                 { "User/SendOffMess", SendOffMess },
@@ -41,18 +40,11 @@ namespace DrameTix.WebApi
                 { "Reg/GetOuRegHosInfo", GetOuRegHosInfo },
                 { "Reg/GetRegInfoByCondition", GetRegInfoByCondition },
                 { "Reg/CancelReservation", CancelReservation },
-                { "Notice/NoticeTosms", f => SendSms("sms", f["usercode"], f["msg"], f["IsYzm"]) },
                 { "Notice/NoticeToWx", NoticeToWx },
                 { "Notice/EnableSmgNum", f => data.SmsCount.ToString() },
-                { "Notice/EnableSmgNumAndSign", f => f["v"] == "3" ? "success:" + data.SmsCount + "," + data.SmsSign : data.SmsCount.ToString() },
                 { "Wx/TempQRcode", TempQRcode },
-                { "Wx/OpenWxGzh", OpenWxGzh },
                 { "Wx/PermanentQRcode", f => f.BaseUrl + "wx/qrcode/" + f.HCode + (f["isimg"] == "1" ? ".png" : string.Empty) },
                 { "Wx/WxIsBinding", WxIsBinding },
-                { "Registere/Web", RegistereWeb },
-                { "Registere/Web2", RegistereWeb },
-                { "AutoLogin/index", AutoLogin },
-                { "Feedback/Evaluation", Evaluation },
                 { "Blog/AddBolg", AddBlog },
                 { "Blog/GetBlogList", GetBlogList },
                 { "Blog/DelBlog", DelBlog },
@@ -114,7 +106,7 @@ namespace DrameTix.WebApi
 
         string GetUserinfoByQR(WebForm f)
         {
-            WebTicket ticket = data.Tickets.FirstOrDefault(t => t.Ticket == f["QRstr"] && t.Url == null);
+            WebTicket ticket = data.Tickets.FirstOrDefault(t => t.Ticket == f["QRstr"]);
             if (ticket == null || ticket.Expire < DateTime.Now)
                 return "failure:二维码无效或已过期";
             return UserJson(FindUser(ticket.UserCode));
@@ -132,38 +124,9 @@ namespace DrameTix.WebApi
             {
                 DateTime birth;
                 DateTime.TryParse(f["BirthDate"], out birth);
-                user = new WebUser { UserCode = "P" + NextId().ToString("D8"), Name = f["UserName"], Sex = f["Sex"], Phone = f["Phone"], BirthDate = birth, IsEnable = true };
+                user = new WebUser { UserCode = "P" + NextId().ToString("D8"), Name = f["UserName"], Sex = f["Sex"], Phone = f["Phone"], BirthDate = birth };
                 data.Users.Add(user);
             }
-            return user.UserCode;
-        }
-
-        /// <summary>
-        /// 医生注册账号：代码已有时更新资料
-        /// </summary>
-        string DoctRegister(WebForm f)
-        {
-            if (f["Code"] == string.Empty)
-                return "failure:医生代码不能为空";
-            WebUser user = FindUser(f["Code"]);
-            if (user == null)
-            {
-                user = new WebUser { UserCode = f["Code"] };
-                data.Users.Add(user);
-            }
-            DateTime birth;
-            DateTime.TryParse(f["BirtDate"], out birth);
-            user.Name = f["UName"];
-            user.BirthDate = birth;
-            user.Sex = f["sex"];
-            user.City = f["City"];
-            user.Email = f["Email"];
-            user.Introduce = f["Introduce"];
-            user.Password = f["Password"];
-            user.IsEnable = f["IsEnable"] == "1";
-            user.LsRole = f.Int("LsRole");
-            if (f.Files.ContainsKey("Img"))
-                user.Img = f.Files["Img"].Value;
             return user.UserCode;
         }
 
@@ -329,13 +292,6 @@ namespace DrameTix.WebApi
             return f.BaseUrl + "wx/qrcode/" + ticket.Ticket;
         }
 
-        string OpenWxGzh(WebForm f)
-        {
-            if (!data.WxServices.Contains(f.Int("type")))
-                data.WxServices.Add(f.Int("type"));
-            return "1";
-        }
-
         /// <summary>
         /// 微信绑定状态："0" 已绑定，"1" 未绑定
         /// </summary>
@@ -345,57 +301,6 @@ namespace DrameTix.WebApi
             if (user == null)
                 return "failure:用户不存在";
             return user.WxBound ? "0" : "1";
-        }
-
-        /// <summary>
-        /// 网站注册：按机构编号登记或更新医院
-        /// </summary>
-        string RegistereWeb(WebForm f)
-        {
-            if (f["sysid"] == string.Empty)
-                return "failure:机构编号不能为空";
-            WebHospital hospital = data.Hospitals.FirstOrDefault(h => h.SysId == f["sysid"]);
-            if (hospital == null)
-            {
-                hospital = new WebHospital { SysId = f["sysid"] };
-                data.Hospitals.Add(hospital);
-            }
-            hospital.HospitalName = f["hospitalname"];
-            hospital.ApiUrl = f["apiurl"];
-            hospital.Type = f.Int("type");
-            return hospital.SysId;
-        }
-
-        /// <summary>
-        /// 自动登录链接：一次性票据，10 分钟内有效
-        /// </summary>
-        string AutoLogin(WebForm f)
-        {
-            if (FindUser(f["usercode"]) == null)
-                return "failure:用户不存在";
-            var ticket = new WebTicket { Ticket = Guid.NewGuid().ToString("N"), UserCode = f["usercode"], Url = f["url"], Expire = DateTime.Now.AddMinutes(10) };
-            data.Tickets.Add(ticket);
-            return f.BaseUrl.TrimEnd('/') + f["url"] + "?type=" + f["type"] + "&ticket=" + ticket.Ticket;
-        }
-
-        /// <summary>
-        /// 医生评价：同一挂号单只记一次，答评价ID
-        /// </summary>
-        string Evaluation(WebForm f)
-        {
-            int score;
-            if (!int.TryParse(f["byScoring"], out score))
-                return "failure:评分无效";
-            WebEvaluation e = data.Evaluations.FirstOrDefault(x => x.RegId == f["regid"]);
-            if (e == null)
-            {
-                e = new WebEvaluation { Id = NextId(), RegId = f["regid"] };
-                data.Evaluations.Add(e);
-            }
-            e.UserCode = f["usercode"];
-            e.RegTime = f["regTime"];
-            e.Score = score;
-            return "success:" + e.Id;
         }
 
         #endregion

@@ -19,7 +19,7 @@ namespace AlneDor.Tests.Interfaces
         public WebApiFixture()
         {
             var data = new WebApiData { SmsCount = 5 };
-            data.Users.Add(new WebUser { UserCode = "D001", Name = "王医生", LsRole = 1, IsEnable = true, Online = true });
+            data.Users.Add(new WebUser { UserCode = "D001", Name = "王医生", LsRole = 1, Online = true });
             data.Users.Add(new WebUser { UserCode = "P001", Name = "李四", Sex = "M", Phone = "13800000001", BirthDate = new DateTime(1980, 5, 6), WxBound = true });
             data.Bookings.Add(new WebBooking { Id = 501, PatCode = "P001", PatName = "李四", DocCode = "D001", DocName = "王医生", Department = "口腔科", RegTime = BookingDay.AddHours(9), RegTimeSpan = "09:00-09:30", TimeSpanId = 3 });
             data.WxManagedClinics.Add("5,1");
