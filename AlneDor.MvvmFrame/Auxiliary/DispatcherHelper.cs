@@ -1,5 +1,4 @@
 using System;
-using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 
@@ -90,14 +89,6 @@ namespace AlneDor.MvvmFrame.Auxiliary
             {
                 UIDispatcher.Invoke(action);
             }
-        }
-
-        /// <summary>
-        /// 在后台线程上执行
-        /// </summary>
-        public static Task RunAsync(Action action)
-        {
-            return Task.Factory.StartNew(action);
         }
     }
 }
