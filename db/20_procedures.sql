@@ -40,7 +40,7 @@ BEGIN
 END //
 
 -- 流水号（055/060 的 GenernateSequenceNo* 以 "begin 过程名(参数 => :参数, ..., cv_1 => :cv_1); end;" 调用）：
--- 取序号类型的规则（SysSequenceConfig，科室的规则先于通用的 LocationId 0），当前值加一存回；
+-- 取序号类型的规则（SysSequenceConfig，科室的规则先于通用的 LocationId 0，取时锁住该行），当前值加一存回（本连接按存回的值返回，同时取号不重复）；
 -- 按 ResetType（0 不重置、1 每年、2 每月、3 每天）上次取号（LastTime）不在本年/本月/本日时当前值从 1 重新开始，
 -- 返回一行一列：前缀 + 动态内容 + 今天的日期（DateFormat 中 YYYY、YY、MM、DD；DateFormat 为空时不加） + 当前值（不足 SequenceLen 位左补 0）；
 -- 没有规则时返回空值
@@ -48,16 +48,16 @@ CREATE OR REPLACE PROCEDURE GETSEQUENCEBYLoactionID(IN v_sequencename VARCHAR(50
 BEGIN
     DECLARE v_id INT;
     DECLARE v_value VARCHAR(20);
-    SET v_id = (SELECT ID FROM SysSequenceConfig
-                 WHERE SequenceName = v_sequencename AND LocationId IN (v_locationid, 0)
-                 ORDER BY LocationId DESC, ID LIMIT 1);
+    SELECT ID INTO v_id FROM SysSequenceConfig
+     WHERE SequenceName = v_sequencename AND LocationId IN (v_locationid, 0)
+     ORDER BY LocationId DESC, ID LIMIT 1 FOR UPDATE;
     UPDATE SysSequenceConfig
-       SET CurrentValue = IF(DATE_FORMAT(LastTime, ELT(ResetType, '%Y', '%Y%m', '%Y%m%d')) <> DATE_FORMAT(NOW(), ELT(ResetType, '%Y', '%Y%m', '%Y%m%d')), 1, CurrentValue + 1),
+       SET CurrentValue = LAST_INSERT_ID(IF(DATE_FORMAT(LastTime, ELT(ResetType, '%Y', '%Y%m', '%Y%m%d')) <> DATE_FORMAT(NOW(), ELT(ResetType, '%Y', '%Y%m', '%Y%m%d')), 1, CurrentValue + 1)),
            LastTime = NOW()
      WHERE ID = v_id;
     SELECT CONCAT(IFNULL(Prefix, ''), IFNULL(v_dynamiccontent, ''),
                   IFNULL(DATE_FORMAT(NOW(), REPLACE(REPLACE(REPLACE(REPLACE(DateFormat, 'YYYY', '%Y'), 'YY', '%y'), 'MM', '%m'), 'DD', '%d')), ''),
-                  IF(LENGTH(CurrentValue) >= SequenceLen, CurrentValue, LPAD(CurrentValue, SequenceLen, '0'))) AS SequenceNo
+                  IF(LENGTH(LAST_INSERT_ID()) >= SequenceLen, LAST_INSERT_ID(), LPAD(LAST_INSERT_ID(), SequenceLen, '0'))) AS SequenceNo
       FROM (SELECT 1 AS k) one LEFT JOIN SysSequenceConfig c ON c.ID = v_id;
 END //
 

@@ -48,6 +48,22 @@ namespace AlneDor.Tests.FrontDesk
         }
 
         [Fact]
+        public void NumbersDrawnAtOnceAtSeveralDesksDoNotRepeat()
+        {
+            string name = OuChargeData.NewNo();
+            OuChargeData.Db.Add(new SysSequenceConfig { SequenceName = name, LocationId = 0, CurrentValue = 0, SequenceLen = 4 });
+
+            var drawn = new System.Collections.Concurrent.ConcurrentBag<string>();
+            System.Threading.Tasks.Parallel.For(0, 8, new System.Threading.Tasks.ParallelOptions { MaxDegreeOfParallelism = 8 }, desk =>
+            {
+                for (int i = 0; i < 40; i++)
+                    drawn.Add(CommonServices.GenernateSequenceNo(name, ""));
+            });
+
+            Assert.Equal(320, drawn.Distinct().Count());
+        }
+
+        [Fact]
         public void ADailyNumberRestartsAtOneWhenTheLastWasGivenOnAnEarlierDay()
         {
             string name = OuChargeData.NewNo();
