@@ -540,11 +540,11 @@ namespace AlneDor.BillCodeService
 
 			}
 
-			// Dequeue happens outside the lock, so concurrent callers for one code can race on the
-			// same Queue; an empty queue returns "0".
+			// Dequeue is taken under the lock, as the queue is shared by concurrent callers; an empty queue returns "0".
 			try
 			{
-				var v = cache.Queue.Dequeue();
+				long v;
+				lock (_sync) v = cache.Queue.Dequeue();
                 
 				return BillCodeFormatter.Format(v.ToString(), length);
 			}

@@ -37,6 +37,22 @@ namespace AlneDor.Tests.Caching
         }
 
         [Fact]
+        public void NumbersDrawnAtOnceDoNotRepeat()
+        {
+            ICodeService codes = ServiceTaker.GetService<ICodeService>();
+            string code = ((int)EnumSequenceNumType.OuRecipe).ToString();
+
+            var drawn = new System.Collections.Concurrent.ConcurrentBag<long>();
+            System.Threading.Tasks.Parallel.For(0, 8, new System.Threading.Tasks.ParallelOptions { MaxDegreeOfParallelism = 8 }, i =>
+            {
+                for (int n = 0; n < 40; n++)
+                    drawn.Add(codes.Next(code));
+            });
+
+            Assert.Equal(320, drawn.Distinct().Count());
+        }
+
+        [Fact]
         public void CodesWithLettersUnknownOrDisabledCodesAndBadNumbers()
         {
             Rule("T-CUST", "AB[CUST][MID][SEQ3]", 0);
