@@ -164,11 +164,11 @@ namespace AlneDor.ViewModel.OuPatient
                 if (CurrentPatient == null || CurrentPatient.ID != mzRegID)
                 {
                     CurrentPatient = Service.OuClinicDiagnosis.GetOuPatientQry(mzRegID);
-                    // Unlike the selection callback, this path does not refresh the
-                    // unsaved-change baseline, so the next IsAllInfoChange compares against
-                    // the earlier patient's snapshot.
                     CurrentAdEmr = Service.OuClinicDiagnosis.LoadAllDocPatient(CurrentPatient.ID, CurrentPatient.PatId);
                     GetUserRole();
+                    // As the selection callback: the unsaved-change baseline and the 饮酒 choice follow the loaded visit.
+                    UpdateOldInfo();
+                    SetWine();
                     LoadPatientRecipe();
                     GetAllLstRecord();
                 }
