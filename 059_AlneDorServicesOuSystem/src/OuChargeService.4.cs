@@ -314,12 +314,12 @@ namespace AlneDor.Services.OuSystem
             return ouInvoice.FirstOrDefault();
         }
         /// <summary>
-        /// 充值余额支付（会员卡，支付方式编码 F）：从病人充值余额中扣除，扣款记录记上发票与就诊（作废时按发票找回）；
+        /// 充值余额支付（会员卡，支付方式编码 F；网络收费只带支付方式 ID，会员卡为 411，作废时也按它找回）：从病人充值余额中扣除，扣款记录记上发票与就诊（作废时按发票找回）；
         /// 门诊收费与网络收费在同一事务里调用，余额不足时抛出异常
         /// </summary>
         public static void PayByMemberCard(DBServiceBase db, PMSaveBalanceInfo BalanceInfo, int invoId, int mzRegId)
         {
-            double tempvip = BalanceInfo.lstOuInvoicePay.FindAll(t => t.Code == "F").Sum(t => t.Amount);
+            double tempvip = BalanceInfo.lstOuInvoicePay.FindAll(t => t.Code == "F" || t.PaywayId == 411).Sum(t => t.Amount);
             if (tempvip > 0)
             {
                 ReturnValue rv = ServiceTaker.GetService<IOuPatientBusiness>().PayByRecharge(BalanceInfo.currentPatient.PatId, BalanceInfo.currentPatient.CardNo, tempvip, BalanceInfo.ouinvoice.OperId);
