@@ -274,14 +274,16 @@ namespace AlneDor.ViewModel.Presenter
                 CurrentOuWebPreReg.MzRegId = hosInfo.ID;
                 DBClientService.Update(CurrentOuWebPreReg);
             }
+            string saved = "保存成功！";
             if (IsSendMessage && !string.IsNullOrWhiteSpace(Message) && !string.IsNullOrWhiteSpace(CurrentBsPatientInfo.Mobile))
             {
                 ReturnValue sms = CommonServices.SendMessage(CurrentBsPatientInfo.Mobile, Message, UserProfiles.HospitalName);
+                // 提示框在同一位置弹出：发送失败与保存成功合为一条，免得后一条盖住前一条
                 if (sms.ErrorCode != 0)
-                    FrmMessageRemind.Show(sms.ErrorMsg, "提示");
+                    saved = "保存成功，" + sms.ErrorMsg;
             }
             EventAggregatorInstance.Publish(string.Empty, "FrmDealWebPreRegViewModel-刷新");
-            FrmMessageRemind.Show("保存成功！");
+            FrmMessageRemind.Show(saved);
             if (CloseClickAction != null)
                 CloseClickAction();
             return true;
