@@ -538,19 +538,18 @@ namespace AlneDor.BillCodeService
 					GenerateNo(config, cache, d, log, isRnd,length);
 				}
 
-			}
+				// Dequeue happens under the lock that checked and refilled the queue, as concurrent callers
+				// share it; an empty queue returns "0".
+				try
+				{
+					var v = cache.Queue.Dequeue();
 
-			// Dequeue is taken under the lock, as the queue is shared by concurrent callers; an empty queue returns "0".
-			try
-			{
-				long v;
-				lock (_sync) v = cache.Queue.Dequeue();
-                
-				return BillCodeFormatter.Format(v.ToString(), length);
-			}
-			catch
-			{
-				return "0";
+					return BillCodeFormatter.Format(v.ToString(), length);
+				}
+				catch
+				{
+					return "0";
+				}
 			}
 
 		}
