@@ -166,7 +166,7 @@ namespace AlneDor.Tests.WebService
             OuHosInfo visit = NewVisit(NewPatient(), 1);
             Db.Add(new OuRecharge { PatID = visit.PatId, Balance = 100, OperTime = DateTime.Now });
             PMSaveBalanceInfo info = WebBalance(visit, new List<OuInvoiceDtl>(), 30);
-            // 网络端只知支付方式的 ID 与名称（GetBsPayWay）：会员卡为 411，不带编码
+            // 网络收费可只带支付方式 ID：会员卡为 411，不带编码
             info.lstOuInvoicePay[0].PaywayId = 411;
             info.lstOuInvoicePay[0].Code = null;
 
