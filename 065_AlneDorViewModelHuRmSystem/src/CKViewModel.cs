@@ -69,6 +69,8 @@ namespace AlneDor.ViewModel.HuRmSystem
             }
         }
 
+        protected override string RightScreen { get { return "物品出库"; } }
+
         /// <summary>
         /// 是否可以修改
         /// </summary>

@@ -703,6 +703,16 @@ namespace AlneDor.ViewModel.HuRmSystem
 
         #region 工具栏
 
+        /// <summary>
+        /// 审核、取消审核（审核/维护）与删除（删除/作废）所查权限的界面（库存管理下，同物品入库、物品出库界面）；为空不查
+        /// </summary>
+        protected virtual string RightScreen { get { return null; } }
+
+        private bool IsRefused(string function)
+        {
+            return RightScreen != null && !IsCanAccessThisModule("库存管理", RightScreen, function);
+        }
+
         protected override void SetControlStatus(ToolbarStatus toolBarStatus)
         {
             base.SetControlStatus(toolBarStatus);
@@ -800,6 +810,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         protected override void Delete()
         {
+            if (IsRefused("删除/作废"))
+                return;
             if (BillMainInfo == null || BillID == 0)
             {
                 FrmMessageRemind.Show("删除失败，请选择要删除的单据", "系统提示");
@@ -824,6 +836,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         protected override bool Audit()
         {
+            if (IsRefused("审核/维护"))
+                return false;
             if (BillMainInfo == null || BillID == 0)
             {
                 FrmMessageRemind.Show("审核失败，请选择审核单据", "系统提示");
@@ -853,6 +867,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         protected override bool CancelAudit()
         {
+            if (IsRefused("审核/维护"))
+                return false;
             if (BillMainInfo == null || !BillIsAudit())
             {
                 FrmMessageRemind.Show("取消审核失败，请选择已审核的单据", "系统提示");

@@ -73,6 +73,8 @@ namespace AlneDor.ViewModel.HuRmSystem
             SubscribeInit();
         }
 
+        protected override string RightScreen { get { return "物品入库"; } }
+
         public bool AuCanModify
         {
             // Editing requires the stock-receipt edit right. The module and right names must match
