@@ -582,6 +582,12 @@ namespace AlneDor.ViewModel.OuPatient
         private void CopySchedule(object param)
         {
             if (param == null) return;
+            // 同顾问排班的复制：粘贴靠复制时已查编辑权限
+            if (!IsCanAccessThisModule("前台咨询", "门诊排班", "编辑"))
+            {
+                AlneDor.Toolkit.MessageBox.Show("你没有相关的权限,请与系统管理员联系！", "系统提示");
+                return;
+            }
 
             if (TabSelectedIndex == 0)
             {
