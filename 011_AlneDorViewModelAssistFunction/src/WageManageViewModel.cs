@@ -516,6 +516,8 @@ namespace AlneDor.ViewModel.AssistFunction
 
             // 查询数据
             _lstAFEmployeeWage = GetAFEmployeeWage(_yearMonth);
+            // 工资表不分诊所：只取本诊所员工的，同表格只列本诊所员工
+            _lstAFEmployeeWage = _lstAFEmployeeWage.FindAll(m => _lstAttendanceUser.Exists(u => u.ID == m.EmployeeId));
 
             // 根据查询条件筛选员工
             if (_wageSearchConditionInfo.UserId != 0)
