@@ -191,6 +191,13 @@ namespace AlneDor.Services.OuSystem
                     // plan screens refuse to delete them) and lines of the other kind stay on the recipe.
                     cb = () =>
                     {
+                        // 执行过一部分的明细也不能删去（同数量不能少于已执行次数）
+                        foreach (var d in this.GetList<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && !t.IsAttach && t.IsDisposal == IsDisposal && !keepIds.Contains(t.ID)))
+                        {
+                            int done = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == d.ID).Count(x => x.IsExecutive);
+                            if (done > 0)
+                                throw new Exception("：" + d.ItemName + "已执行" + done + "次，不能删除！");
+                        }
                         if (IsDisposal)
                         {
                             this.Delete<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && !t.IsAttach && t.IsDisposal == true && !keepIds.Contains(t.ID));

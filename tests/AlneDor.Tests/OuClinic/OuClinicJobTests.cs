@@ -285,6 +285,11 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(2, clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true, checkNoAttach: false).Count);
             Assert.False(OuClinicScene.Reload<OuRecipeDtl>(dtl.RecipeDtlId).IsAttach);
 
+            // 删去这一行（另加一行针灸）：执行过的明细不能删，保存失败
+            var others = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "针灸", ItemID = 1, Amount = 1, RecipeId = dtl.RecipeId } };
+            Assert.Equal(-1, clinic.SaveOuClinicDiagnosis(others, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            Assert.Equal(2, OuClinicScene.Reload<OuRecipeDtl>(dtl.RecipeDtlId).Totality);
+
             // 再改为 1：只剩已执行的一条，明细即执行完毕
             lines[0].Amount = 1;
             Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
