@@ -104,9 +104,10 @@ namespace AlneDor.Services.OuSystem
             patPhone = (patPhone ?? "").Trim();
             if (patName != "" || patPhone != "")
             {
-                uspHisOuPatientQry regist = GetAllRegisterList(locationID, 0, canSeeIllness, "")
-                    .FirstOrDefault(t => t.ID == patid && (patName == "" || t.PatientName == patName) && (patPhone == "" || t.Mobile == patPhone));
-                mzRegId = regist == null ? 0 : regist.ID;
+                // 当前就诊不论挂号日期（疗程中的就诊可在以前挂号）
+                uspHisOuPatientQry regist = GetOuPatientQry(patid);
+                if (regist == null || (patName != "" && regist.PatientName != patName) || (patPhone != "" && regist.Mobile != patPhone))
+                    mzRegId = 0;
             }
             List<UspOuRecipeDtl> details = GetExecuteOuRecipeDtl(mzRegId);
             List<int> dtlIds = details.Select(t => t.ID).ToList();

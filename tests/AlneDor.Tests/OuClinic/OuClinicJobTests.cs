@@ -228,9 +228,9 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void SearchingByNameOrPhoneFiltersTheCurrentVisitOnly()
         {
-            // 同一手机号的两位病人今天先后挂号，护士在后挂号者的就诊上按手机号查
+            // 同一手机号的两位病人：女儿昨天挂号（疗程未完），母亲今天挂号；护士在女儿的就诊上按手机号查
             BsPatient daughter = s.NewPatient();
-            OuHosInfo visit = s.NewVisit(daughter, DateTime.Now.AddSeconds(1));
+            OuHosInfo visit = s.NewVisit(daughter, DateTime.Now.AddDays(-1));
             PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(visit.ID));
             plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.MedicalFee, MzRegId = visit.ID, PatId = daughter.ID, DoctorId = s.Doctor.ID });
             plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 1 });
