@@ -882,6 +882,12 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         private void GetCKBillInfoQryList() //_fqBillInfoQryList 是获取的请领单中的物品信息
         {
+            // 同物品框：只在新增、修改时导入
+            if (FormStatus == ToolbarStatus.查看)
+            {
+                FrmMessageRemind.Show("请在新增或修改状态下进行此操作！");
+                return;
+            }
             // The new HuOut is overwritten at once, so _huOut refers to the current header and the
             // requisition fields are written onto it.
             HuOut _huOut = new HuOut();
