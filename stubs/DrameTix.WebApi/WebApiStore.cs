@@ -106,7 +106,9 @@ namespace DrameTix.WebApi
 
         string GetUserinfoByQR(WebForm f)
         {
-            WebTicket ticket = data.Tickets.FirstOrDefault(t => t.Ticket == f["QRstr"]);
+            // 扫到的是二维码的整条链接（TempQRcode 所答），流水号为其最后一段
+            string serial = f["QRstr"].Substring(f["QRstr"].LastIndexOf('/') + 1);
+            WebTicket ticket = data.Tickets.FirstOrDefault(t => t.Ticket == serial);
             if (ticket == null || ticket.Expire < DateTime.Now)
                 return "failure:二维码无效或已过期";
             return UserJson(FindUser(ticket.UserCode));
@@ -309,6 +311,8 @@ namespace DrameTix.WebApi
 
         string AddBlog(WebForm f)
         {
+            if (f["DocCode"].Trim() == string.Empty)
+                return "failure:医生代码不能为空";
             if (f["Title"] == string.Empty)
                 return "failure:标题不能为空";
             var blog = new WebBlog { ID = NextId(), DocCode = f["DocCode"], Title = f["Title"], Content = f["Content"], OperTime = DateTime.Now };
@@ -341,6 +345,8 @@ namespace DrameTix.WebApi
             WebBlog blog = data.Blogs.FirstOrDefault(b => b.ID == f.Int("BlogId"));
             if (blog == null)
                 return "failure:博客不存在";
+            if (f["Title"] == string.Empty)
+                return "failure:标题不能为空";
             blog.Title = f["Title"];
             blog.Content = f["Content"];
             return "1";

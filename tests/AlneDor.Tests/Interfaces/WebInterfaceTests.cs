@@ -56,9 +56,8 @@ namespace AlneDor.Tests.Interfaces
         {
             ReturnValue qr = users.TempQRcode("P001", 60);
             Assert.Equal(0, qr.ErrorCode);
-            string serial = qr.Returns.ToString().Split('/').Last();
-
-            Assert.Equal("李四", users.GetUserInfoByQR(serial).UserInfo.Name);
+            // 病人全部信息把整条链接做成二维码，患者建档扫到的也是整条链接
+            Assert.Equal("李四", users.GetUserInfoByQR(qr.Returns.ToString()).UserInfo.Name);
             Assert.Equal(-1, users.GetUserInfoByQR("unknown").ErrorCode);
         }
 
