@@ -63,13 +63,14 @@ namespace WebBridgeEndpoint
             {
                 context.Response.ContentType = "application/octet-stream";
                 BridgeFormatter.Write(context.Response.OutputStream, response);
+                context.Response.Close();
             }
             catch (Exception ex)
             {
-                context.Response.StatusCode = 500;
+                // 调用方已断开（或应答写到一半出错）：放弃这一应答，别的调用照常
                 Console.Error.WriteLine("WebBridge reply " + ex);
+                try { context.Response.Abort(); } catch { }
             }
-            context.Response.Close();
         }
 
         /// <summary>
