@@ -40,7 +40,7 @@ BEGIN
 END //
 
 -- 流水号（055/060 的 GenernateSequenceNo* 以 "begin 过程名(参数 => :参数, ..., cv_1 => :cv_1); end;" 调用）：
--- 取序号类型的规则（SysSequenceConfig，科室的规则先于通用的 LocationId 0，取时加锁：事务中的取号等到别的取号提交），当前值加一存回（本连接按存回的值返回，同时取号不重复）；
+-- 取序号类型的规则（SysSequenceConfig，科室的规则先于通用的 LocationId 0，取时加锁：别的事务中取的号未提交时，取号等它提交），当前值加一存回（本连接按存回的值返回，同时取号不重复）；
 -- 按 ResetType（0 不重置、1 每年、2 每月、3 每天）上次取号（LastTime）不在本年/本月/本日时当前值从 1 重新开始，
 -- 返回一行一列：前缀 + 动态内容 + 今天的日期（DateFormat 中 YYYY、YY、MM、DD；DateFormat 为空时不加） + 当前值（不足 SequenceLen 位左补 0）；
 -- 没有规则时返回空值

@@ -787,8 +787,7 @@ namespace AlneDor.ViewModel.FrontDesk
             // RecipeExecuteDtl is assigned from that task.
             Task task = Task.Factory.StartNew(() =>
             {
-                // The search filters apply only within the current registration and the user's
-                // location.
+                // The search filters apply only within the current registration.
                 RecipeExecuteDtl = OuClinicDiagnosis.GetAllRecipeDtl(UserProfiles.LocationID, CurrentPatient.ID, Global.CanSeeIllness, clinicNo, patName, patPhone, checkNoAttach).ToObservableCollection();
             });
         }
