@@ -47,6 +47,10 @@ namespace AlneDor.Client.OuPatient
         /// </summary>
         private void BtnBack_Click(object sender, RoutedEventArgs e)
         {
+            // 同客人详情 › 就诊病历 › 修改（同一视图模型）：有未保存的修改时先问
+            var vm = this.DataContext as FrmTreatmentViewModelNew;
+            if (vm != null && vm.IsAllInfoChange() && AlneDor.Client.Base.FrmMessageBox.ShowDialog("修改的信息未保存，是否退出", "提示") == false)
+                return;
             // The screen is hosted as a child panel, so going back removes it from that panel;
             // with any other parent the click does nothing.
             if (this.Parent is Panel)
