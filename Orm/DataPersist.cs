@@ -74,9 +74,9 @@ namespace Orm
             return Invoke(insertMethod, entity);
         }
 
-        public void Update(object entity)
+        public int Update(object entity)
         {
-            Invoke(updateMethod, entity);
+            return Convert.ToInt32(Invoke(updateMethod, entity));
         }
 
         public void SaveOrUpdate(object entity)

@@ -297,7 +297,7 @@ namespace AlneDor.Framework.Services
         #region 修改
 
         /// <summary>
-        /// 修改；传入列表时逐条修改
+        /// 修改；传入列表时逐条修改。返回修改的行数：别处已删去的行不计
         /// </summary>
         public int Update<T>(T entity) where T : class
         {
@@ -306,14 +306,10 @@ namespace AlneDor.Framework.Services
             {
                 int count = 0;
                 foreach (object item in list.Cast<object>().ToList())
-                {
-                    dataRepository.Update(item);
-                    count++;
-                }
+                    count += dataRepository.Update(item);
                 return count;
             }
-            dataRepository.Update(entity);
-            return 1;
+            return dataRepository.Update(entity);
         }
 
         /// <summary>

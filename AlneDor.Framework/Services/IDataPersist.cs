@@ -32,7 +32,10 @@ namespace AlneDor.Framework.Services
         /// </summary>
         object Add(object entity);
 
-        void Update(object entity);
+        /// <summary>
+        /// 修改，返回修改的行数（主键已不在表里时为 0）
+        /// </summary>
+        int Update(object entity);
 
         /// <summary>
         /// 主键为 0 时新增，否则修改

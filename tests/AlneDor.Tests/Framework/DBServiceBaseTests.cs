@@ -58,5 +58,18 @@ namespace AlneDor.Tests.Framework
 
             Assert.Empty(db.GetList<FwItem>(t => t.Code == code));
         }
+
+        [Fact]
+        public void UpdatingARowThatIsGoneUpdatesNothing()
+        {
+            var item = new FwItem { Code = NewCode(), Name = "x" };
+            item.ID = db.Add(item);
+            Assert.Equal(1, db.Update(item));
+
+            db.DeleteModelByID<FwItem>(item.ID);
+
+            // 别处已删去的行：修改不成功（界面据此提示保存失败）
+            Assert.Equal(0, db.Update(item));
+        }
     }
 }
