@@ -19,7 +19,7 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   (594, 'B84', '体检项目包', 5, 'AlneDor.Client.SystemMaintenance.FrmGroupPackage', 84),
   (595, 'B85', '数据备份', 5, 'AlneDor.Client.SystemMaintenance.UcBackupRestore', 85),
   (596, 'B86', '变更日志', 5, 'AlneDor.Client.SystemMaintenance.ChangedLog', 86),
-  (597, 'B87', '会诊模板维护', 5, 'AlneDor.Client.SystemMaintenance.FrmConsultationTemplate', 87),
+  (597, 'B87', '会诊模板维护', 5, 'AlneDor.Client.OuPatient.FrmConsultationTemplate', 87),
   (598, 'B88', '项目字典(Galvetra)', 5, 'AlneDor.Client.SystemMaintenance.FrmGalvetraDictionary', 88),
   (599, 'B89', '项目字典(VeldaLix)', 5, 'AlneDor.Client.SystemMaintenance.FrmVeldaLixDictionaryMaintain', 89),
   (600, 'B90', '项目字典(TorriNix)', 5, 'AlneDor.Client.SystemMaintenance.FrmTorriNixDictionaryMaintain', 90),
