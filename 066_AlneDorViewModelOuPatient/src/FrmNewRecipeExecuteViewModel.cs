@@ -262,7 +262,7 @@ namespace AlneDor.ViewModel.OuPatient
                 UspOuRecipeDtl uordtl = chbox.DataContext as UspOuRecipeDtl;//获取选中行
                 // Items saved earlier for this type token with MzRegId 0 count as already chosen.
                 // Ticking them again adds nothing.
-                var olduordtl = OldUspOuRecipeDtl.FirstOrDefault(t => t.Name == uordtl.Name && t.TypeTokenCode == _typeTokenCode && t.MzRegId == 0);//获取已选择处方明细的对象
+                var olduordtl = OldUspOuRecipeDtl.FirstOrDefault(t => t.Name == uordtl.Name && t.TypeTokenCode == _typeTokenCode);//获取已选择处方明细的对象
                 // Pending details are matched by item name, so each name appears at most once in
                 // RecipeDtlList.
                 var newuordtl = TreatmentPlanInfo.RecipeDtlList.FirstOrDefault(t => t.ItemName == uordtl.Name);//获取选中要保存的
@@ -385,7 +385,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // Template items saved earlier are pre-ticked. A fresh collection is built so rows
                 // from a previous load do not carry over.
                 newUCtr.ForEach(ite => {
-                    UspOuRecipeDtl old = OldUspOuRecipeDtl.FirstOrDefault(t => t.Name == ite.Name && t.TypeTokenCode == _typeTokenCode && t.MzRegId == 0);
+                    UspOuRecipeDtl old = OldUspOuRecipeDtl.FirstOrDefault(t => t.Name == ite.Name && t.TypeTokenCode == _typeTokenCode);
                     //判断已经选择项目是否加载执行列表集合中,如果已经选择则选中
                     if (old != null) ite.IsChecked=true;
                     RecipExecuteInfotwo.Add(ite);
