@@ -260,8 +260,8 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 CheckBox chbox = obj as CheckBox;
                 UspOuRecipeDtl uordtl = chbox.DataContext as UspOuRecipeDtl;//获取选中行
-                // Items saved earlier for this type token with MzRegId 0 count as already chosen.
-                // Ticking them again adds nothing.
+                // Items this window saved earlier from the same order row (same TypeTokenCode) count
+                // as already chosen. Ticking them again adds nothing.
                 var olduordtl = OldUspOuRecipeDtl.FirstOrDefault(t => t.Name == uordtl.Name && t.TypeTokenCode == _typeTokenCode);//获取已选择处方明细的对象
                 // Pending details are matched by item name, so each name appears at most once in
                 // RecipeDtlList.
