@@ -290,11 +290,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         private void GetList()
         {
-            if (FormStatus != ToolbarStatus.新增 && FormStatus != ToolbarStatus.修改)
-            {
-                FrmMessageRemind.Show("请在新增或修改状态下进行此操作！", "系统提示");
+            if (RefusedOutsideEditing())
                 return;
-            }
             // The new HuOut is replaced at once by the current bill, so the apply fields are
             // written onto the current bill object itself.
             HuOut hu = new HuOut();

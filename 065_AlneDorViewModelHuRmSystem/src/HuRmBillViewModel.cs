@@ -327,11 +327,8 @@ namespace AlneDor.ViewModel.HuRmSystem
             {
                 if (ubsItem.SelectBsItemInfo == null)
                     return;
-                if (FormStatus != ToolbarStatus.新增 && FormStatus != ToolbarStatus.修改)
-                {
-                    FrmMessageRemind.Show("请在新增或修改状态下进行此操作！", "系统提示");
+                if (RefusedOutsideEditing())
                     return;
-                }
                 SetBillQueryInfo(ubsItem);
             };
         }
@@ -438,11 +435,8 @@ namespace AlneDor.ViewModel.HuRmSystem
             PropertyItemNode node = parameter as PropertyItemNode;
             if (node == null)
                 return;
-            if (FormStatus != ToolbarStatus.新增 && FormStatus != ToolbarStatus.修改)
-            {
-                FrmMessageRemind.Show("请在新增或修改状态下进行此操作！", "系统提示");
+            if (RefusedOutsideEditing())
                 return;
-            }
             if (node.ParentId == ItemNodeParentId || (node.Children != null && node.Children.Count > 0))
                 return;
             LstBillInfoQueryAdd(node);
@@ -702,6 +696,17 @@ namespace AlneDor.ViewModel.HuRmSystem
         #endregion
 
         #region 工具栏
+
+        /// <summary>
+        /// 不在新增、修改状态时提示“请在新增或修改状态下进行此操作！”并返回 true（加物品、导入前查）
+        /// </summary>
+        protected bool RefusedOutsideEditing()
+        {
+            if (FormStatus == ToolbarStatus.新增 || FormStatus == ToolbarStatus.修改)
+                return false;
+            FrmMessageRemind.Show("请在新增或修改状态下进行此操作！", "系统提示");
+            return true;
+        }
 
         /// <summary>
         /// 审核、取消审核（审核/维护）与删除（删除/作废）所查权限的界面（库存管理下，同物品入库、物品出库界面）；为空不查

@@ -405,11 +405,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         private void GetList()
         {
-            if (FormStatus != ToolbarStatus.新增 && FormStatus != ToolbarStatus.修改)
-            {
-                FrmMessageRemind.Show("请在新增或修改状态下进行此操作！", "系统提示");
+            if (RefusedOutsideEditing())
                 return;
-            }
             if (_lstQSBillInfoQry == null || _lstQSBillInfoQry.Count == 0)
             {
                 FrmMessageRemind.Show("未获取到数据！");
@@ -470,11 +467,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         private void GetCKBillInfoQryList()
         {
-            if (FormStatus != ToolbarStatus.新增 && FormStatus != ToolbarStatus.修改)
-            {
-                FrmMessageRemind.Show("请在新增或修改状态下进行此操作！", "系统提示");
+            if (RefusedOutsideEditing())
                 return;
-            }
             if (_lstCKBillInfoQry == null || _lstCKBillInfoQry.Count == 0)
             {
                 FrmMessageRemind.Show("未获取到数据！");
