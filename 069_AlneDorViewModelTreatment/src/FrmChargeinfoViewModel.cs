@@ -1024,7 +1024,8 @@ namespace AlneDor.ViewModel.Treatment
             BeforeAmount = "￥" + LstOuRecipeDtl.Sum(t => t.Totality);//优惠前总价
             AfterAmount = "￥" + LstOuRecipeDtl.Where(m => m.IsCharged == false).Sum(t => t.AmountPay);//优惠后总价
 
-            double totalArrearsAmount = AlneDor.Config.Service.OuCharge.GetOuInvoiceAccount(CurrentPatient.PatId, EnumGetArrearsType.AccountBalanceAmounts);
+            // 就诊诊所的欠费，同收费窗口带下去的欠费
+            double totalArrearsAmount = AlneDor.Config.Service.OuCharge.GetOuInvoiceMax(CurrentPatient.PatId, CurrentPatient.RegDept)?.CurrentArrears ?? 0;
             // Only a positive account balance is added to the amount due. Example: 80 uncharged
             // plus 20 owed gives 100.
             if (totalArrearsAmount > 0)
@@ -1052,7 +1053,8 @@ namespace AlneDor.ViewModel.Treatment
 
             //先把欠费金额设置为0
             CurrentPatient.AccountAmount = 0;
-            double accountBalanceAmounts = AlneDor.Config.Service.OuCharge.GetOuInvoiceAccount(CurrentPatient.PatId, EnumGetArrearsType.AccountBalanceAmounts);
+            // 就诊诊所的欠费，同收费窗口带下去的欠费
+            double accountBalanceAmounts = AlneDor.Config.Service.OuCharge.GetOuInvoiceMax(CurrentPatient.PatId, CurrentPatient.RegDept)?.CurrentArrears ?? 0;
             if (accountBalanceAmounts > 0)
             {
                 PatientArrearsAmount = "";
