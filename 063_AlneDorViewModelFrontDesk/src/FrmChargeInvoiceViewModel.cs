@@ -36,7 +36,8 @@ namespace AlneDor.ViewModel.FrontDesk
             {
                 _balanceInfo = info;
                 List<OuInvoiceDtl> dtlList = info.OuInvoiceDtlList ?? info.lstOuInvoiceDtl ?? new List<OuInvoiceDtl>();
-                ReceivableAmount = Math.Round(dtlList.Sum(t => t.AmountPay), 2);
+                // 四舍五入到分，同金额的显示（默认的银行家舍入把 0.125 舍成 0.12）
+                ReceivableAmount = (double)Math.Round((decimal)dtlList.Sum(t => t.AmountPay), 2, MidpointRounding.AwayFromZero);
                 //应收金额默认全部为现金（第一行）
                 if (OuInvoicePayList.Count > 0)
                 {
