@@ -391,7 +391,7 @@ namespace AlneDor.ViewModel.OuPatient
             if (RegTime.TimeOfDay == TimeSpan.Zero) RegTime = RegTime.Date + _ouHosInfo.PRERegTime.TimeOfDay;
             _ouHosInfo.PRERegTime = RegTime;
             // 仍无时刻（新预约只选了日期）时取该医生当日在本诊所排班的时段，当日无排班再按时刻算
-            int scheduleTimeSpanId = RegTime.TimeOfDay == TimeSpan.Zero ? AlneDor.Config.Business.OuScheduleBusiness.GetOuScheduleByDate(RegTime, _ouHosInfo.RegDept, _ouHosInfo.DoctorId, 0, 1, false).Select(t => t.TimeSpanId).FirstOrDefault() : 0;
+            int scheduleTimeSpanId = RegTime.TimeOfDay == TimeSpan.Zero && _ouHosInfo.DoctorId != 0 ? AlneDor.Config.Business.OuScheduleBusiness.GetOuScheduleByDate(RegTime, _ouHosInfo.RegDept, _ouHosInfo.DoctorId, 0, 1, false).Select(t => t.TimeSpanId).FirstOrDefault() : 0;
             _ouHosInfo.TimeSpanId = scheduleTimeSpanId != 0 ? scheduleTimeSpanId : Config.Common.Utils.GetTimeSpanID(RegTime);
             // 到诊时按开始时刻记挂号时间；时长保留原来的，没有时同网络预约为半小时
             if (RegTime.TimeOfDay != TimeSpan.Zero)
