@@ -18,11 +18,11 @@ namespace AlneDor.Client.SystemMaintenance
         }
 
         /// <summary>
-        /// 单击员工记录后读取其信息（先把单击的记录设为当前员工）
+        /// 单击员工记录后读取其信息（先把单击的记录设为当前员工）；单击表头、滚动条或空白处不读取
         /// </summary>
         private void DG_user_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            if (DG_user.SelectedItem == null)
+            if (DG_user.SelectedItem == null || !(System.Windows.Controls.ItemsControl.ContainerFromElement(DG_user, e.OriginalSource as DependencyObject) is System.Windows.Controls.DataGridRow))
                 return;
             _FrmStaffMaintainViewModel.SelectedUser = DG_user.SelectedItem as BsUser;
             _FrmStaffMaintainViewModel.DrgUserInfoMouseClickCommand.Execute(null);
