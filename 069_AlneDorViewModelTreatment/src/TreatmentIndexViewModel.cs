@@ -391,7 +391,7 @@ namespace AlneDor.ViewModel.Treatment
             {
                 // 诊室 asks first (信息未保存), as on 门诊工作首页; on 否 no screen is switched.
                 uspHisOuPatientQry kept = null;
-                EventAggregatorInstance.Publish<uspHisOuPatientQry, uspHisOuPatientQry>(parameter as uspHisOuPatientQry, "FrmChargeinfoViewModel-切换时提示信息", usp => kept = usp);
+                EventAggregatorInstance.Publish<uspHisOuPatientQry, uspHisOuPatientQry>(parameter as uspHisOuPatientQry, "FrmChargeinfoViewModel-切换时提示信息", usp => { if (usp != null) kept = usp; });
                 if (kept != null)
                     return;
                 //选择当前病人
