@@ -742,7 +742,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             //姓名
             if (!string.IsNullOrEmpty(SearchCondion))
             {
-                BsUserList = BsUserList.FindAll(t => t.Name.Contains(SearchCondion) || t.Code.Contains(SearchCondion) || (!string.IsNullOrEmpty(t.Mobile) && t.Mobile.Contains(SearchCondion)));
+                BsUserList = BsUserList.FindAll(t => (!string.IsNullOrEmpty(t.Name) && t.Name.Contains(SearchCondion)) || t.Code.Contains(SearchCondion) || (!string.IsNullOrEmpty(t.Mobile) && t.Mobile.Contains(SearchCondion)));
             }
             //时间 最后一次修改情况
             if (BeginDate.Date <= EnterlDate.Date)
@@ -952,7 +952,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         {
             if (!string.IsNullOrEmpty(_searchCondion))
             {
-                BsUserList = _bsUserList.FindAll(t => (t.Name.Contains(_searchCondion) || t.Code.Contains(_searchCondion) || (!string.IsNullOrEmpty(t.Mobile) && t.Mobile.Contains(_searchCondion))) && t.IsActive == IsActive);
+                BsUserList = _bsUserList.FindAll(t => ((!string.IsNullOrEmpty(t.Name) && t.Name.Contains(_searchCondion)) || t.Code.Contains(_searchCondion) || (!string.IsNullOrEmpty(t.Mobile) && t.Mobile.Contains(_searchCondion))) && t.IsActive == IsActive);
                 _dataGrid.SelectedIndex = 0;
                 DrgUserInfoMouseClickExecute();
             }
