@@ -883,6 +883,8 @@ namespace AlneDor.ViewModel.HuRmSystem
             int result = HuRmBillHelper.HuCancelAuthorizeBill(BillMainInfo, GetBillDetailList(), BillType, ActType, IsOutBill, string.Empty, UserProfiles.IsWzHouse);
             if (result == -1)
                 FrmMessageRemind.Show("取消审核失败，该入库单已经产生了出库数据，请先清理出库！", "系统提示");
+            else if (result == -1000)
+                FrmMessageRemind.Show("取消审核失败，调入库房已经产生了出库数据，请先清理出库！", "系统提示");
             if (result != 1)
                 return false;
             BuildTreeView();
