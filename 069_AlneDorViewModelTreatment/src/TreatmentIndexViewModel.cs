@@ -548,8 +548,9 @@ namespace AlneDor.ViewModel.Treatment
                     (element.DataContext as ViewModelBase).MenuId = parameter.MenuId;
                     (element.DataContext as ViewModelBase).HelpAddress = parameter.HelpAddress;
                 }
-                // 选病人时电子病历可能还未建立，打开电子病历时再送一次本页选中的病人
-                if (CurrentPatient != null && element.DataContext is FrmElectRecordsViewModel) EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmElectRecordsViewModel-当前病人");
+                // 选病人时电子病历可能还未建立，打开电子病历时它的病人不是本页选中的就再送一次
+                FrmElectRecordsViewModel records = element.DataContext as FrmElectRecordsViewModel;
+                if (CurrentPatient != null && records != null && (records.CurrentPatient == null || records.CurrentPatient.ID != CurrentPatient.ID)) EventAggregatorInstance.Publish<uspHisOuPatientQry>(CurrentPatient, "FrmElectRecordsViewModel-当前病人");
                 LayoutDisplayContent = element;
                 // The sidebar collapses while a module is shown and expands again once that module
                 // is unloaded.
