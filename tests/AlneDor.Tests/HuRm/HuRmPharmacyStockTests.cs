@@ -71,6 +71,8 @@ namespace AlneDor.Tests.HuRm
             uspHuStoreLogQry log = find.Find<uspHuStoreLogQry>("usprmstorelogdynamic", where, "").Single();
 
             Assert.True(log.HappenTime > DateTime.Today);
+            Assert.Equal(s.Item.Code, log.ItemCode);
+            Assert.Equal(4, log.HappenNum);
         }
     
 

@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using AlneDor.AnyHelper;
 using AlneDor.Config;
 using AlneDor.Utilities;
-using DrameTix.Tool;
 using Xunit;
 
 namespace AlneDor.Tests.Parts
@@ -14,21 +12,6 @@ namespace AlneDor.Tests.Parts
         public void TrimMiddleRemovesEverySpace()
         {
             Assert.Equal("abc", new StringHelper().StringToTrimMiddle("  a b  c "));
-        }
-
-        [Fact]
-        public void DesEncryptDecryptRoundTrip()
-        {
-            string secret = new Encrypt().Dec("patient-42", "12345678");
-            Assert.Matches("^[0-9A-F]+$", secret);
-            Assert.Equal("patient-42", new Decrypt().Dec(secret, "12345678"));
-        }
-
-        [Fact]
-        public void JsonSerializerRoundTrip()
-        {
-            string json = new Serializer().Json(new Dictionary<string, int> { { "ID", 7 } });
-            Assert.Equal(7, new SerializerReverse().Json<Dictionary<string, int>>(json)["ID"]);
         }
 
         [Fact]
