@@ -392,7 +392,8 @@ namespace AlneDor.ViewModel.OuPatient
                     ? "Visible"
                     : "Collapsed";
                     this.CanPrint = true;
-                    this.ModifyIsEnabled = true;
+                    // 看不到该页内容的角色也不能从修改打开它
+                    this.ModifyIsEnabled = CanSeeIllness == "Visible";
                     LoadUspBsPatient();
                     break;
                 case "1"://门诊医嘱
@@ -400,7 +401,8 @@ namespace AlneDor.ViewModel.OuPatient
                     ? "Visible"
                     : "Collapsed";
                     this.CanPrint = true;
-                    this.ModifyIsEnabled = true;
+                    // 看不到该页内容的角色也不能从修改打开它
+                    this.ModifyIsEnabled = CanSeeIllness == "Visible";
                     GeLstHistoryVisitRecord();
                     break;
                 case "2"://体检管理
