@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -11,7 +13,7 @@ namespace AlneDor.Toolkit
 {
     /// <summary>
     /// 月历：按周排列所选日期所在月份的 6 周（含前后月的日期），每格的数据即该日的 DateTime；
-    /// 点选某日即 SelectedDate，点选前后月的日期则翻到该月
+    /// 点选某日即 SelectedDate，点选前后月的日期则翻到该月；格中日期下面列出 DayItems 中该日的项
     /// </summary>
     public class WorkCalendar : ListBox
     {
@@ -21,6 +23,18 @@ namespace AlneDor.Toolkit
         public static readonly DependencyProperty SelectedDateProperty =
             DependencyProperty.Register("SelectedDate", typeof(DateTime), typeof(WorkCalendar),
                 new FrameworkPropertyMetadata(DateTime.Today, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSelectedDateChanged));
+
+        /// <summary>
+        /// 各日的项：键为日期（只看日期部分），值为该日的项（IEnumerable）；整个换掉即重新显示
+        /// </summary>
+        public static readonly DependencyProperty DayItemsProperty =
+            DependencyProperty.Register("DayItems", typeof(IDictionary), typeof(WorkCalendar), new FrameworkPropertyMetadata(null));
+
+        /// <summary>
+        /// 日期格中各项的模板
+        /// </summary>
+        public static readonly DependencyProperty DayItemTemplateProperty =
+            DependencyProperty.Register("DayItemTemplate", typeof(DataTemplate), typeof(WorkCalendar), new FrameworkPropertyMetadata(null));
 
         private DateTime _firstDayShown;
 
@@ -32,10 +46,22 @@ namespace AlneDor.Toolkit
 
             FrameworkElementFactory border = new FrameworkElementFactory(typeof(Border));
             border.SetValue(Border.PaddingProperty, new Thickness(6, 4, 6, 4));
+            FrameworkElementFactory panel = new FrameworkElementFactory(typeof(StackPanel));
             FrameworkElementFactory text = new FrameworkElementFactory(typeof(TextBlock));
             text.SetBinding(TextBlock.TextProperty, new Binding("Day"));
             text.SetValue(TextBlock.HorizontalAlignmentProperty, HorizontalAlignment.Center);
-            border.AppendChild(text);
+            panel.AppendChild(text);
+            // 日期下面：DayItems 中该日的项，用 DayItemTemplate 显示
+            FrameworkElementFactory dayItems = new FrameworkElementFactory(typeof(ItemsControl));
+            dayItems.SetValue(FocusableProperty, false);
+            MultiBinding itemsBinding = new MultiBinding { Converter = new DayItemsConverter() };
+            itemsBinding.Bindings.Add(new Binding());
+            itemsBinding.Bindings.Add(new Binding("DayItems") { RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor, typeof(WorkCalendar), 1) });
+            dayItems.SetBinding(ItemsControl.ItemsSourceProperty, itemsBinding);
+            dayItems.SetBinding(ItemsControl.ItemTemplateProperty,
+                new Binding("DayItemTemplate") { RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor, typeof(WorkCalendar), 1) });
+            panel.AppendChild(dayItems);
+            border.AppendChild(panel);
             ItemTemplate = new DataTemplate { VisualTree = border };
 
             HorizontalContentAlignment = HorizontalAlignment.Stretch;
@@ -49,6 +75,18 @@ namespace AlneDor.Toolkit
         {
             get { return (DateTime)GetValue(SelectedDateProperty); }
             set { SetValue(SelectedDateProperty, value); }
+        }
+
+        public IDictionary DayItems
+        {
+            get { return (IDictionary)GetValue(DayItemsProperty); }
+            set { SetValue(DayItemsProperty, value); }
+        }
+
+        public DataTemplate DayItemTemplate
+        {
+            get { return (DataTemplate)GetValue(DayItemTemplateProperty); }
+            set { SetValue(DayItemTemplateProperty, value); }
         }
 
         private static void OnSelectedDateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -99,6 +137,35 @@ namespace AlneDor.Toolkit
             return source == null || !IsAncestorOf(source) || ContainerFromElement(this, source) != null;
         }
 
+        /// <summary>
+        /// 右键按在格中带自己右键菜单的项上时不改选日期：开的是该项的菜单，用不着选中那天
+        /// （改选日期时绑定方可能重新加载 DayItems，菜单所指的项随之被换掉）
+        /// </summary>
+        protected override void OnPreviewMouseRightButtonDown(MouseButtonEventArgs e)
+        {
+            if (IsOnItemWithMenu(e))
+                e.Handled = true;
+            base.OnPreviewMouseRightButtonDown(e);
+        }
+
+        /// <summary>
+        /// 按在日期格内某个带右键菜单的元素（如 DayItemTemplate 显示的项）上
+        /// </summary>
+        private bool IsOnItemWithMenu(MouseButtonEventArgs e)
+        {
+            DependencyObject element = e.OriginalSource as DependencyObject;
+            DependencyObject day = element == null ? null : ContainerFromElement(this, element);
+            if (day == null)
+                return false;
+            while (element != null && element != day)
+            {
+                if (ContextMenuService.GetContextMenu(element) != null)
+                    return true;
+                element = element is Visual ? VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
+            }
+            return false;
+        }
+
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
@@ -109,6 +176,26 @@ namespace AlneDor.Toolkit
                     Dispatcher.BeginInvoke(new Action(() => SelectedDate = date));
                 else
                     SelectedDate = date;
+            }
+        }
+
+        /// <summary>
+        /// 日期格的项：DayItems 中该日（只看日期部分）的值，没有则为空
+        /// </summary>
+        private class DayItemsConverter : IMultiValueConverter
+        {
+            public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+            {
+                IDictionary items = values[1] as IDictionary;
+                if (!(values[0] is DateTime) || items == null)
+                    return null;
+                DateTime date = ((DateTime)values[0]).Date;
+                return items.Contains(date) ? items[date] as IEnumerable : null;
+            }
+
+            public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+            {
+                throw new NotSupportedException();
             }
         }
     }
