@@ -38,6 +38,16 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
+        /// 删除治疗、删除检查：按钮的 Tag 为该表格选中的项目（命令同保存，点击时取用）
+        /// </summary>
+        private void BtnDelete_Click(object sender, RoutedEventArgs e)
+        {
+            FrmTreatmentViewModelNew vm = DataContext as FrmTreatmentViewModelNew;
+            if (vm.ButtonDeleteClickCommand != null)
+                vm.ButtonDeleteClickCommand.Execute((sender as FrameworkElement).Tag);
+        }
+
+        /// <summary>
         /// 选中项目后加入处方
         /// </summary>
         private void ubsItemId_KeyDownUpEvent(object sender, EventArgs e)
