@@ -44,6 +44,8 @@ namespace AlneDor.Client.SystemMaintenance
 
             InitializeComponent();
             _viewModel = new ViewModel.SystemMaintenance.FrmDictionaryMaintainViewModel();
+            // 出入库界面打开的维护：库存物品（新增的即为库存物品，列出库存物品）
+            _viewModel.TabIndex = 1;
             this.DataContext = _viewModel;
 
         }
