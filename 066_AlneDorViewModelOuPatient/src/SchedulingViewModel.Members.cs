@@ -506,7 +506,7 @@ namespace AlneDor.ViewModel.OuPatient
         #region 按周排班生成一个月的日排班
         /// <summary>
         /// 所选月（从今天起）每天按该星期几的有效周排班生成医生日排班及各时段号源；
-        /// 医生当天该班次已有排班的不再生成
+        /// 该人（医生或非医生）当天该班次已有排班的不再生成
         /// </summary>
         private void GenerateSchedule_DoWork(object sender, DoWorkEventArgs e)
         {
