@@ -46,12 +46,16 @@ namespace AlneDor.Toolkit
 
             FrameworkElementFactory border = new FrameworkElementFactory(typeof(Border));
             border.SetValue(Border.PaddingProperty, new Thickness(6, 4, 6, 4));
-            FrameworkElementFactory panel = new FrameworkElementFactory(typeof(StackPanel));
+            FrameworkElementFactory panel = new FrameworkElementFactory(typeof(DockPanel));
             FrameworkElementFactory text = new FrameworkElementFactory(typeof(TextBlock));
             text.SetBinding(TextBlock.TextProperty, new Binding("Day"));
             text.SetValue(TextBlock.HorizontalAlignmentProperty, HorizontalAlignment.Center);
+            text.SetValue(DockPanel.DockProperty, Dock.Top);
             panel.AppendChild(text);
-            // 日期下面：DayItems 中该日的项，用 DayItemTemplate 显示
+            // 日期下面：DayItems 中该日的项，用 DayItemTemplate 显示，格子放不下时可滚动
+            FrameworkElementFactory scroll = new FrameworkElementFactory(typeof(ScrollViewer));
+            scroll.SetValue(ScrollViewer.VerticalScrollBarVisibilityProperty, ScrollBarVisibility.Auto);
+            scroll.SetValue(FocusableProperty, false);
             FrameworkElementFactory dayItems = new FrameworkElementFactory(typeof(ItemsControl));
             dayItems.SetValue(FocusableProperty, false);
             MultiBinding itemsBinding = new MultiBinding { Converter = new DayItemsConverter() };
@@ -60,7 +64,8 @@ namespace AlneDor.Toolkit
             dayItems.SetBinding(ItemsControl.ItemsSourceProperty, itemsBinding);
             dayItems.SetBinding(ItemsControl.ItemTemplateProperty,
                 new Binding("DayItemTemplate") { RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor, typeof(WorkCalendar), 1) });
-            panel.AppendChild(dayItems);
+            scroll.AppendChild(dayItems);
+            panel.AppendChild(scroll);
             border.AppendChild(panel);
             ItemTemplate = new DataTemplate { VisualTree = border };
 
