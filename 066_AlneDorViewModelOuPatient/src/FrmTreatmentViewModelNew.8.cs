@@ -406,6 +406,9 @@ namespace AlneDor.ViewModel.OuPatient
                     }
                 }
             }
+            // 载入的已存行不在方案明细中：按它的明细 ID 删除（规则同上）
+            if (info.RecipeDtlId > 0 && (Flag != 0 || info.DoctorID == Config.UserProfiles.UserID))
+                TreatmentPlanInfo.DelRecipeDtlIDs.Add(info.RecipeDtlId);
         }
         private void RemovefjUspOuRecipeDtl(ObservableCollection<UspOuRecipeDtl> uspOuRecipeDtlList, UspOuRecipeDtl info)
         {
