@@ -995,6 +995,11 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// <param name="parameter"></param>
         public void DelItemExcute(object parameter)
         {
+            if (FormStatus == ToolbarStatus.定位)
+            {
+                FrmMessageRemind.Show("请在新增或修改状态下进行此操作！", "系统提示");
+                return;
+            }
             if (parameter != null)
             {
                 var model = parameter as RKBillInfoQry;
