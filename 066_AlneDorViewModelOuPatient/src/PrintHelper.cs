@@ -1132,9 +1132,9 @@ namespace AlneDor.ViewModel.OuPatient
                     {
                         RecipeId=dismd.RecipeChinInfo.RecipeId,
                         FrequencyId = dismd.RecipeChinInfo.FrequencyId,
-                        FrequencyName = DBClientService.GetModelByID<BsFrequency>(dismd.RecipeChinInfo.FrequencyId).Name,
+                        FrequencyName = (dismd.RecipeChinInfo.FrequencyId > 0) ? DBClientService.GetModelByID<BsFrequency>(dismd.RecipeChinInfo.FrequencyId).Name : "",
                         UsageId = dismd.RecipeChinInfo.UsageId,
-                        UsageName = DBClientService.GetModelByID<BsUsage>(dismd.RecipeChinInfo.UsageId).Name,
+                        UsageName = (dismd.RecipeChinInfo.UsageId > 0) ? DBClientService.GetModelByID<BsUsage>(dismd.RecipeChinInfo.UsageId).Name : "",
                         GroupNum = dismd.RecipeChinInfo.DecoctNum, //组序
                         LsRepType = dismd.RecipeChinInfo.LsFire, //火煎法
                         Duration = dismd.RecipeChinInfo.CookMinute,
