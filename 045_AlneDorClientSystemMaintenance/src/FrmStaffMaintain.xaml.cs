@@ -52,6 +52,9 @@ namespace AlneDor.Client.SystemMaintenance
         {
            // Matches any role whose name contains "医生"; choosing another role never unticks the
            // doctor box.
+           // 用户选了角色才算（选员工时跟着换的角色不算）
+           if (!cobRole.IsDropDownOpen && !cobRole.IsKeyboardFocusWithin)
+               return;
            GblRole role = cobRole.SelectedItem as GblRole;
            if(role != null && role.Name.Contains("医生"))
             {
