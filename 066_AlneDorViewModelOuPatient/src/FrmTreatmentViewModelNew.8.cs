@@ -406,8 +406,8 @@ namespace AlneDor.ViewModel.OuPatient
                     }
                 }
             }
-            // 载入的已存行不在方案明细中：按它的明细 ID 删除（规则同上）
-            if (info.RecipeDtlId > 0 && (Flag != 0 || info.DoctorID == Config.UserProfiles.UserID))
+            // 载入的已存行不在方案明细中：按它的明细 ID 删除（规则同上；已收费、已执行的不删）
+            if (info.RecipeDtlId > 0 && !info.IsCharge && !info.IsAttach && (Flag != 0 || info.DoctorID == Config.UserProfiles.UserID))
                 TreatmentPlanInfo.DelRecipeDtlIDs.Add(info.RecipeDtlId);
         }
         private void RemovefjUspOuRecipeDtl(ObservableCollection<UspOuRecipeDtl> uspOuRecipeDtlList, UspOuRecipeDtl info)
