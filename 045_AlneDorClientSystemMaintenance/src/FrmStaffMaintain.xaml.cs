@@ -50,9 +50,8 @@ namespace AlneDor.Client.SystemMaintenance
 
         private void cobRole_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-           // Matches any role whose name contains "医生"; choosing another role never unticks the
-           // doctor box.
-           // 用户选了角色才算（选员工时跟着换的角色不算）
+           // Only a role the user picks counts, not one that follows a staff pick. Matches any role
+           // whose name contains "医生"; choosing another role never unticks the doctor box.
            if (!cobRole.IsDropDownOpen && !cobRole.IsKeyboardFocusWithin)
                return;
            GblRole role = cobRole.SelectedItem as GblRole;

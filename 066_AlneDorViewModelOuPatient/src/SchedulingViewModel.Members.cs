@@ -525,7 +525,6 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 foreach (BsDocRegType plan in plans.Where(t => IsWeekDay(t.WeekDay, day.DayOfWeek)))
                 {
-                    // 该人当天该时段已有排班（医生或非医生的）不再生成
                     if (OuScheduleBusiness.GetOuDayScheduleByDate(day, day, 0, plan.DoctorId, plan.TimeSpanId, 1).Count > 0
                         || OuScheduleBusiness.GetOuDayScheduleByDate(day, day, 0, plan.DoctorId, plan.TimeSpanId, 0).Count > 0)
                         continue;

@@ -70,7 +70,7 @@ namespace AlneDor.Toolkit
             ItemTemplate = new DataTemplate { VisualTree = border };
 
             HorizontalContentAlignment = HorizontalAlignment.Stretch;
-            // 不滚动：6 周的格子铺满整个日历，也就没有滚动条可点
+            // 日历本身不滚动：6 周的格子铺满整个日历（格内的项放不下时由格子自己滚动）
             ScrollViewer.SetVerticalScrollBarVisibility(this, ScrollBarVisibility.Disabled);
             ScrollViewer.SetHorizontalScrollBarVisibility(this, ScrollBarVisibility.Disabled);
             ShowMonth(SelectedDate);
