@@ -1830,11 +1830,12 @@ namespace AlneDor.ViewModel.Treatment
         private void RemoveOuRecipeDtl(ObservableCollection<OuRecipeDtl> OuRecipeDtlList, OuRecipeDtl removeOuRecipeDtl)
         {
             OuRecipeDtlList.Remove(removeOuRecipeDtl);
-            // Only the first plan row with the same item is dropped. A saved row (ID > 0) is also
-            // queued for deletion on save.
+            // Only the first plan row with the same item and ID is dropped (two lines of one item
+            // differ by ID; unsaved lines all have ID 0). A saved row (ID > 0) is also queued for
+            // deletion on save.
             foreach (OuRecipeDtl ouRecipeDtl in _treatmentPlanInfo.RecipeDtlList)
             {
-                if (ouRecipeDtl.ItemID == removeOuRecipeDtl.ItemID)
+                if (ouRecipeDtl.ItemID == removeOuRecipeDtl.ItemID && ouRecipeDtl.ID == removeOuRecipeDtl.ID)
                 {
                     if (ouRecipeDtl.ID > 0)
                     {
