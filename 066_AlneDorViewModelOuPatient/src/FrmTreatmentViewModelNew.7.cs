@@ -496,9 +496,9 @@ namespace AlneDor.ViewModel.OuPatient
                         // declining adds nothing.
                         if (!(FrmMessageBox.ShowDialog($"【{uspOuRecipeDtlList[i].Name}】已经存在，是否还需新增？", "系统提示") ?? false))
                             return false;
-                        // Rows are merged only while they can be edited and the price is
-                        // unchanged. Otherwise the loop goes on and a new row is added below.
-                        if (uspOuRecipeDtlList[i].CanModify && uspOuRecipeDtlList[i].PriceDiag == info.PriceDiag)
+                        // Rows are merged only while they can be edited, are not charged and the
+                        // price is unchanged. Otherwise the loop goes on and a new row is added below.
+                        if (uspOuRecipeDtlList[i].CanModify && !uspOuRecipeDtlList[i].IsCharge && uspOuRecipeDtlList[i].PriceDiag == info.PriceDiag)
                         {
                             var temp = uspOuRecipeDtlList[i];
 
