@@ -387,7 +387,8 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 else
                 {
-                    if (item.LsRepType == info.LsRepType && item.ItemId == info.ItemID)
+                    // 同一项目的两行按明细 ID 区分（未保存的行都是 0）
+                    if (item.LsRepType == info.LsRepType && item.ItemId == info.ItemID && item.ID == info.RecipeDtlId)
                     {
                         if (Flag == 0)
                         {
