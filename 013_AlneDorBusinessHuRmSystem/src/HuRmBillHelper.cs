@@ -711,9 +711,10 @@ namespace AlneDor.Business.HuRmSystem
         public bool IsAudit<T>(int BillId)
             where T : BaseModel, new()
         {
-            // Returns true only for a bill that exists (ID above 0) and whose IsSign is set.
+            // Returns true only for a bill that exists (ID above 0) and whose IsSign is set; a bill
+            // not found (an unsaved one has ID 0) is not audited.
             T mainInfo = _db.GetModelByID<T>(BillId);
-            if (mainInfo.ID > 0)
+            if (mainInfo != null && mainInfo.ID > 0)
             {
                 if (Convert.ToBoolean(mainInfo.GetPropertyValue("IsSign")))
                 {

@@ -214,6 +214,14 @@ namespace AlneDor.Tests.HuRm
         #region 取消审核
 
         [Fact]
+        public void ABillNotYetSavedIsNotAudited()
+        {
+            // 物品入库、物品出库新增未保存的单据（单据 ID 为 0）审核、删除前先问是否已审核
+            Assert.False(helper.IsAudit<HuStock>(0));
+            Assert.False(helper.IsAudit<HuOut>(0));
+        }
+
+        [Fact]
         public void CancellingAStockInRemovesItsBatchAndLogs()
         {
             HuStock stock = SaveStockIn(10);
