@@ -413,7 +413,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     if (uspOuRecipeDtlList[i].ItemID == info.ID)
                     {
-                        if (uspOuRecipeDtlList[i].CanModify && uspOuRecipeDtlList[i].PriceDiag == info.PriceDiag)
+                        if (uspOuRecipeDtlList[i].CanModify && !uspOuRecipeDtlList[i].IsCharge && uspOuRecipeDtlList[i].PriceDiag == info.PriceDiag)
                         {
                             var temp = uspOuRecipeDtlList[i];
 
