@@ -18,13 +18,12 @@ namespace AlneDor.Client.FrontDesk
         }
 
         /// <summary>
-        /// 选择班次：按班次生成时段号源（只算用户选的：界面初次绑定、新增排班带入或清回的班次不算；读取排班时视图模型摘掉该命令）
+        /// 选择班次：按班次生成时段号源（界面初次绑定时的选中与新增排班清回的空白项不算；读取排班时视图模型摘掉该命令）
         /// </summary>
         private void cboTimeSpan_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             SchedulingViewModel vm = DataContext as SchedulingViewModel;
-            if (vm != null && vm.TimeSpanIdSelectChangeCommand != null && e.RemovedItems.Count > 0 && cboTimeSpan.SelectedIndex > 0
-                && (cboTimeSpan.IsDropDownOpen || cboTimeSpan.IsKeyboardFocusWithin))
+            if (vm != null && vm.TimeSpanIdSelectChangeCommand != null && e.RemovedItems.Count > 0 && cboTimeSpan.SelectedIndex > 0)
                 vm.TimeSpanIdSelectChangeCommand.Execute(null);
         }
     }
