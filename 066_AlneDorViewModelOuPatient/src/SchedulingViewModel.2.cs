@@ -179,9 +179,9 @@ namespace AlneDor.ViewModel.OuPatient
                 //重新给CurrentOuDayScheduleInfo 赋值，使界面属性发生改变
                 BsUser doctorInfo = DBClientService.GetModelByID<BsUser>(CurrentOuDayScheduleInfo.DoctorId);
                 // The registration type defaults to the doctor's own type only when none is chosen
-                // yet. This assumes GetModelByID returns a user for DoctorId; when DoctorId is 0
-                // and nothing is found, the next line would throw.
-                if (CurrentOuDayScheduleInfo.RegTypeId == 0) CurrentOuDayScheduleInfo.RegTypeId = doctorInfo.RegTypeId;
+                // yet and a doctor is picked (no doctor, as when 新增排班 brings a 时段 in first,
+                // leaves it unset).
+                if (CurrentOuDayScheduleInfo.RegTypeId == 0 && doctorInfo != null) CurrentOuDayScheduleInfo.RegTypeId = doctorInfo.RegTypeId;
                 // The object is replaced with a clone so that the property setter fires and the
                 // bound view refreshes. Setting a field on the existing instance would not notify
                 // the view.
@@ -195,7 +195,7 @@ namespace AlneDor.ViewModel.OuPatient
                 if (LstOuDocSpanSub.Count == 0 || BsDocRegTypeInfo.LimitNum != 0 || BsDocRegTypeInfo.TimeSpanId != 0 || BsDocRegTypeInfo.DoctorId != 0) SetOuDocSpanSub();
                 //重新给BsDocRegTypeInfo 赋值，使界面属性发生改变
                 BsUser doctorInfo = DBClientService.GetModelByID<BsUser>(BsDocRegTypeInfo.DoctorId);
-                if (BsDocRegTypeInfo.RegTypeId == 0) BsDocRegTypeInfo.RegTypeId = doctorInfo.RegTypeId;
+                if (BsDocRegTypeInfo.RegTypeId == 0 && doctorInfo != null) BsDocRegTypeInfo.RegTypeId = doctorInfo.RegTypeId;
                 // As on the daily tab, the instance is replaced so the bound form sees a change.
                 BsDocRegTypeInfo = BsDocRegTypeInfo.DeepClone() as BsDocRegType;
             }
