@@ -166,6 +166,11 @@ namespace AlneDor.ViewModel.SystemMaintenance
         {
             if (CurrentBsItem == null || !CanEdit())
                 return false;
+            if (string.IsNullOrWhiteSpace(CurrentBsItem.Name))
+            {
+                FrmMessageRemind.Show("请填写项目名称！");
+                return false;
+            }
             CurrentBsItem.PyCode = SpellCodeHelper.GetFirstPYLetter(CurrentBsItem.Name);
             CurrentBsItem.WbCode = PyWbHelper.SixBitWBCode(CurrentBsItem.Name);
             CurrentBsItem.UnitDiag = ItemComboBox.LstBsUnit.Where(t => t.ID == CurrentBsItem.UnitDiagId).Select(t => t.Name).FirstOrDefault();
