@@ -429,14 +429,14 @@ namespace AlneDor.Services.WebServerInterface
                     foreach (OuRecipeDtl ourcdtl in temp)
                     {
                         List<BsExecutiveorder> lstbsex = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == ourcdtl.ID);
-                        if (lstbsex.Count == 0)    //只要处方保存了都要有执行单，账开了也不一定要收费
+                        if (lstbsex.Count == 0 && !ourcdtl.IsAttach)    //只要处方保存了都要有执行单，账开了也不一定要收费（收费信息所加的已完成明细没有执行单）
                             addlistbsex.Add(new BsExecutiveorder { IsExecutive=false, Ourecipedtlid = ourcdtl.ID });
                     }
 
                     foreach (OuRecipeDtl ourcdtl in temp1)
                     {
                         List<BsExecutiveorder> lstbsex = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == ourcdtl.ID);
-                        int hasAddNum = int.Parse(ourcdtl.Totality.ToString()) - lstbsex.Count;
+                        int hasAddNum = ourcdtl.IsAttach && lstbsex.Count == 0 ? 0 : int.Parse(ourcdtl.Totality.ToString()) - lstbsex.Count;
                         for (int i = 0; i < hasAddNum; i++)
                         {
                             addlistbsex.Add(new BsExecutiveorder { IsExecutive=false, Ourecipedtlid = ourcdtl.ID }); 
