@@ -17,6 +17,8 @@ namespace AlneDor.ApiServiceWeb.Host
         public string Path { get; set; }
         public string Query { get; set; }
         public string RemoteAddress { get; set; }
+        public string ServerName { get; set; }
+        public int LocalPort { get; set; }
         public List<string[]> Headers { get; } = new List<string[]>();
         public byte[] Body { get; set; }
     }
@@ -81,6 +83,8 @@ namespace AlneDor.ApiServiceWeb.Host
 
         public override string GetHttpVerbName() { return request.Verb; }
         public override string GetRemoteAddress() { return request.RemoteAddress; }
+        public override string GetServerName() { return request.ServerName; }
+        public override int GetLocalPort() { return request.LocalPort; }
         public override string GetKnownRequestHeader(int index) { return Header(GetKnownRequestHeaderName(index)); }
         public override string GetUnknownRequestHeader(string name) { return Header(name); }
 

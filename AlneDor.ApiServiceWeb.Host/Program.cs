@@ -41,15 +41,20 @@ namespace AlneDor.ApiServiceWeb.Host
                 Verb = request.HttpMethod,
                 Path = request.Url.AbsolutePath,
                 Query = request.Url.Query.TrimStart('?'),
-                RemoteAddress = request.RemoteEndPoint.Address.ToString()
+                RemoteAddress = request.RemoteEndPoint.Address.ToString(),
+                ServerName = request.Url.Host,
+                LocalPort = request.Url.Port
             };
+            // 请求体已整个读出：按其长度交给 ASP.NET（分块传送的请求没有 Content-Length）
             foreach (string name in request.Headers.AllKeys)
-                data.Headers.Add(new[] { name, request.Headers[name] });
+                if (!string.Equals(name, "Transfer-Encoding", StringComparison.OrdinalIgnoreCase) && !string.Equals(name, "Content-Length", StringComparison.OrdinalIgnoreCase))
+                    data.Headers.Add(new[] { name, request.Headers[name] });
             using (MemoryStream body = new MemoryStream())
             {
                 request.InputStream.CopyTo(body);
                 data.Body = body.ToArray();
             }
+            data.Headers.Add(new[] { "Content-Length", data.Body.Length.ToString() });
 
             WebResponseData answer = host.Process(data);
 
