@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -25,6 +26,17 @@ namespace AlneDor.Client.OuPatient
         {
             if (vm.ButtonSaveModifyCommand != null)
                 vm.ButtonSaveModifyCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// 删除西药：先选中该行所在的西药处方（命令同保存，点击时取用）
+        /// </summary>
+        private void BtnDeleteWestern_Click(object sender, RoutedEventArgs e)
+        {
+            object line = (sender as FrameworkElement).Tag;
+            vm.WesternHerbIndex = vm.WesternHerbList.ToList().FindIndex(t => t.WestHerbDtl.Contains(line));
+            if (vm.ButtonDeleteClickCommand != null)
+                vm.ButtonDeleteClickCommand.Execute(line);
         }
 
         /// <summary>
