@@ -52,6 +52,8 @@ namespace AlneDor.Services.OuSystem
                 dtl.ExecLoc = t.ExecLoc;
                 dtl.RepUserName = t.RepUserName;
                 dtl.StartTime = t.r.RecipeTime;
+                // 诊疗界面按处方组号把明细分成一张张处方
+                dtl.RecipeGroupNo = t.r.ID;
                 if (dtl.DoctorId == 0)
                     dtl.DoctorId = t.r.DoctorId;
                 return dtl;

@@ -115,6 +115,20 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void EachWesternPrescriptionOfAVisitLoadsAsItsOwnGroup()
+        {
+            OuRecipe first = OuCharge.OuChargeData.NewRecipe(s.Visit, 5);
+            OuRecipe second = OuCharge.OuChargeData.NewRecipe(s.Visit, 5);
+            OuCharge.OuChargeData.NewRecipeDtl(first, OuCharge.OuChargeData.NewItem(1, 5), 1);
+            OuCharge.OuChargeData.NewRecipeDtl(second, OuCharge.OuChargeData.NewItem(1, 5), 1);
+
+            List<UspOuRecipeDtl> plan = clinic.GetTreatmentPlanByHosID(s.Visit.ID);
+
+            // 诊疗界面按组号组成西药处方，新加的药归入所在处方
+            Assert.Equal(2, plan.Select(t => t.RecipeGroupNo).Distinct().Count());
+        }
+
+        [Fact]
         public void SavingTheChargeInfoAgainLeavesTheChargedLinesAlone()
         {
             var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "补牙", ItemID = 1, Amount = 1 } };
