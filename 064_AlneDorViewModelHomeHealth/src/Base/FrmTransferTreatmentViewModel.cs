@@ -338,12 +338,18 @@ namespace AlneDor.ViewModel.HomeHealth.Base
                 // at the target.
                 OuHosInfo ouHosInfo = DBClientService.GetModelByID<OuHosInfo>(CurrentPatient.ID);
                 // Setting ID to 0 lets Add insert a new row instead of updating the original stay;
-                // it draws its own 门诊号, and RegTime is reset so the new stay starts now, at the
-                // chosen clinic, department and doctor, not yet called, diagnosed or charged, and
+                // it draws its own 门诊号, and RegTime is reset so the new stay starts now (its 时段,
+                // arrival time and operator too), at the chosen clinic, department and doctor, not yet called, diagnosed or charged, and
                 // neither booked nor a check-up visit (its items stay on the referred visit).
                 ouHosInfo.ID = 0;
                 ouHosInfo.MzRegNo = CommonServices.GetSequenceNum(AlneDor.Model.EnumDefine.EnumSequenceNumType.MzRegNo).ToString();
                 ouHosInfo.RegTime = DateTime.Now;
+                ouHosInfo.TimeSpanId = Config.Common.Utils.GetTimeSpanID(ouHosInfo.RegTime);
+                ouHosInfo.TimeSpanSubId = 0;
+                ouHosInfo.TimeBegin = ouHosInfo.RegTime.ToString("HH:mm");
+                ouHosInfo.TimeEnd = null;
+                ouHosInfo.OperId = UserProfiles.UserID;
+                ouHosInfo.OperTime = ouHosInfo.RegTime;
                 ouHosInfo.RegDept = SelelctLocation.ID;
                 ouHosInfo.DepartmentID = SelelctDepartment.ID;
                 ouHosInfo.DoctorId = SelelctDoctor.ID;
