@@ -69,7 +69,7 @@ namespace AlneDor.Client.FrontDesk
 
         private void tabControl_TabItemClosing(object sender, AlneDor.Toolkit.TabItemCancelEventArgs e)
         {
-            if (!ViewModelBase.IsCanAccessThisModule("前台咨询", "回访管理", "打开"))
+            if (!ViewModelBase.IsCanAccessThisModule("前台咨询", "回访管理", "删除/作废"))
             {
                 e.Cancel = true;
                 return;
