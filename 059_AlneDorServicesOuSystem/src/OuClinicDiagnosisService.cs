@@ -186,13 +186,17 @@ namespace AlneDor.Services.OuSystem
 
                 if (lstOuRecipeDtlEx.Count() > 0)
                 {
-                    // Only uncharged details of the same disposal kind as this save, and not on the
-                    // screen's list, are replaced. Charged lines, lines already executed (as the
-                    // plan screens refuse to delete them) and lines of the other kind stay on the recipe.
+                    // Only uncharged details of the same disposal kind as this save, on any of the visit's
+                    // recipes the screen lists, and not on the screen's list, are replaced. Charged lines,
+                    // lines already executed (as the plan screens refuse to delete them) and lines of the
+                    // other kind stay; this screen's own lines are stored done with no orders and may go.
                     cb = () =>
                     {
+                        List<int> recipeIds = this.GetList<OuRecipe>(t => t.MzRegId == currentPatient.ID).Select(t => t.ID).ToList();
+                        List<int> goneIds = this.GetList<OuRecipeDtl>(t => recipeIds.Contains(t.RecipeId) && !t.IsCharged && t.IsDisposal == IsDisposal && !keepIds.Contains(t.ID))
+                            .Where(d => !d.IsAttach || this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == d.ID).Count == 0).Select(d => d.ID).ToList();
                         // 执行过一部分的明细也不能删去（同数量不能少于已执行次数）
-                        foreach (var d in this.GetList<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && !t.IsAttach && t.IsDisposal == IsDisposal && !keepIds.Contains(t.ID)))
+                        foreach (var d in this.GetList<OuRecipeDtl>(t => goneIds.Contains(t.ID)))
                         {
                             int done = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == d.ID).Count(x => x.IsExecutive);
                             if (done > 0)
@@ -200,11 +204,11 @@ namespace AlneDor.Services.OuSystem
                         }
                         if (IsDisposal)
                         {
-                            this.Delete<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && !t.IsAttach && t.IsDisposal == true && !keepIds.Contains(t.ID));
+                            this.Delete<OuRecipeDtl>(t => goneIds.Contains(t.ID) && t.IsDisposal == true);
                         }
                         else
                         {
-                            this.Delete<OuRecipeDtl>(t => t.RecipeId == recipeid && !t.IsCharged && !t.IsAttach && t.IsDisposal == false && !keepIds.Contains(t.ID));
+                            this.Delete<OuRecipeDtl>(t => goneIds.Contains(t.ID) && t.IsDisposal == false);
                         }
                         // New details receive the reused recipe's id here. For a new recipe,
                         // SaveChild sets it.

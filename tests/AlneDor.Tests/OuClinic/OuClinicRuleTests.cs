@@ -129,6 +129,21 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void TheChargeInfoSaveRemovesTheLinesTakenOffItsList()
+        {
+            // 收费信息自加的明细（记为完成、没有执行单）与另一张处方的未收费明细，从列表去掉后保存即删去
+            var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "拍片", ItemID = 3, Amount = 1 }, new UspToothChargeRecipeDtl { Name = "补牙", ItemID = 1, Amount = 1 } };
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            OuCharge.OuChargeData.NewRecipeDtl(OuCharge.OuChargeData.NewRecipe(s.Visit, 3), OuCharge.OuChargeData.NewItem(1, 5), 1);
+            UspOuRecipeDtl kept = clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single(t => t.ItemName == "补牙");
+            var left = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "补牙", ItemID = 1, Amount = 1, RecipeId = kept.RecipeId, RecipeDtlId = kept.ID } };
+
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(left, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+
+            Assert.Equal(new[] { "补牙" }, clinic.GetTreatmentPlanByHosID(s.Visit.ID).Select(t => t.ItemName));
+        }
+
+        [Fact]
         public void SavingTheChargeInfoAgainLeavesTheChargedLinesAlone()
         {
             var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "补牙", ItemID = 1, Amount = 1 } };
@@ -145,6 +160,7 @@ namespace AlneDor.Tests.OuClinic
 
             // 已执行完成（未收费）的明细不在列表里也不删
             OuClinicScene.Db.Update<OuRecipeDtl>(new { IsCharged = false, IsAttach = true }, t => t.ID == dtl.ID);
+            OuClinicScene.Add(new BsExecutiveorder { Ourecipedtlid = dtl.ID, IsExecutive = true });
             var other = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "拍片", ItemID = 3, Amount = 1, RecipeId = dtl.RecipeId } };
             Assert.Equal(0, clinic.SaveOuClinicDiagnosis(other, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
             Assert.Contains(OuClinicScene.Db.GetList<OuRecipeDtl>(t => t.RecipeId == dtl.RecipeId), t => t.ID == dtl.ID);
