@@ -215,7 +215,7 @@ namespace AlneDor.Services.OuSystem
             var query = from h in DataRepository.GetQueryable<OuHosInfo>()
                         join p in DataRepository.GetQueryable<BsPatient>() on h.PatId equals p.ID
                         from d in DataRepository.GetQueryable<BsUser>().Where(u => u.ID == h.DoctorId).DefaultIfEmpty()
-                        where h.IsPreReg && h.IsCancel == 0 && h.IsHide == isHide && (doctorId == 0 || h.DoctorId == doctorId)
+                        where h.IsPreReg && h.IsCancel == 0 && h.IsHide == isHide && (doctorId == 0 || h.DoctorId == doctorId) && (!isHide || h.RegTime == DateTime.MinValue)
                             && (isHide ? h.HideOperTime : h.PRERegTime) >= startTime && (isHide ? h.HideOperTime : h.PRERegTime) <= endTime
                         select new { h, p, DoctorName = d.Name };
             return query.ToList().Select(t => new UspPreRegInfoQry
@@ -263,7 +263,7 @@ namespace AlneDor.Services.OuSystem
             {
                 DateTime time = GetServerTime();
                 Commit(() => Update<OuHosInfo>(new { IsCancel = 1, CancelTime = time, CancelOperId = userId },
-                    t => t.IsPreReg && t.IsHide && t.IsCancel == 0 && t.HideOperID == userId));
+                    t => t.IsPreReg && t.IsHide && t.IsCancel == 0 && t.HideOperID == userId && t.RegTime == DateTime.MinValue));
                 return true;
             }
             catch (Exception)

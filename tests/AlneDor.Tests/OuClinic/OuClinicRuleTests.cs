@@ -259,6 +259,19 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void AnArrivedBookingPutInTheRecycleBinStaysOutOfTheBookingBin()
+        {
+            // 到诊后（已就诊、收费）的预约在门诊首页放入回收站：预约回收站不列、全部清空不作废
+            OuHosInfo arrived = s.NewBooking(s.Patient, DateTime.Today.AddHours(9), 1);
+            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Now, IsHide = true, HideOperID = s.Doctor.ID, HideOperTime = DateTime.Now }, t => t.ID == arrived.ID);
+
+            Assert.True(clinic.ClearOutPreRegInfo(s.Doctor.ID));
+
+            Assert.Empty(clinic.GetOutPreRegInfoByDoctorIDTime(s.Doctor.ID, DateTime.MinValue, DateTime.Today));
+            Assert.Equal(0, OuClinicScene.Reload<OuHosInfo>(arrived.ID).IsCancel);
+        }
+
+        [Fact]
         public void ABookingDeletedFromTheBookingBinIsNoLongerInTheRecycleBin()
         {
             OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddHours(9), 1);
