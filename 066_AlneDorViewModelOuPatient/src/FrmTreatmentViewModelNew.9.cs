@@ -547,7 +547,8 @@ namespace AlneDor.ViewModel.OuPatient
                             break;
                     }
                 }
-                
+                // 新加的西药进入最新的一张西药处方（没有时新开一张）
+                WesternHerbIndex = WesternHerbList.Count - 1;
 
                 // AllTreatmentDtl is the flat union used by the empty check and the cashier join.
                 // Herb entries with no detail list, such as the blank placeholder, are skipped.
