@@ -875,7 +875,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // The whole doctor list is loaded and filtered here by time slot and clinic;
                 // Distinct compares items as the type defines equality.
                 _lstOuDoctor = AlneDor.Config.Service.OuPatient.GetOuDoctorList(0, preDateTime, 0);
-                var lstuspOuDoctorQry = _lstOuDoctor.FindAll(t => t.TimeSpanId == timeSpanID && t.OuLocationId == locationID).Distinct().ToList();
+                var lstuspOuDoctorQry = _lstOuDoctor.FindAll(t => t.TimeSpanId == timeSpanID && t.OuLocationId == locationID && !t.IsCancel).Distinct().ToList();
                 // An empty first entry lets the user choose no doctor.
                 lstuspOuDoctorQry.Insert(0, new uspOuDoctorQry());
                 LstuspOuDoctorQry = lstuspOuDoctorQry;
