@@ -14,5 +14,13 @@ namespace AlneDor.Client.FrontDesk
         {
             _ViewModel.FollowPatientSelectChangedCommand.Execute((sender as ListBox).SelectedItem);
         }
+
+        /// <summary>
+        /// 选择就诊记录：加载该次就诊的回访记录
+        /// </summary>
+        private void lbMedicalRecord_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            _ViewModel.SetVisitRecordSelectionChangedCommand.Execute((sender as ListBox).SelectedIndex);
+        }
     }
 }
