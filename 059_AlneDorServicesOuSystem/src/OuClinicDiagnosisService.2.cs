@@ -247,7 +247,7 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 预约回收站：医生被放入回收站而未删除的预约，放入时间到 endTime 当天为止
+        /// 预约回收站：医生被放入回收站而未删除、未到诊的预约，放入时间到 endTime 当天为止
         /// </summary>
         public List<UspPreRegInfoQry> GetOutPreRegInfoByDoctorIDTime(int doctorId, DateTime startTime, DateTime endTime)
         {
@@ -255,7 +255,7 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 清空预约回收站：本人放入回收站的预约全部置为取消
+        /// 清空预约回收站：本人放入回收站的未到诊预约全部置为取消
         /// </summary>
         public bool ClearOutPreRegInfo(int userId)
         {

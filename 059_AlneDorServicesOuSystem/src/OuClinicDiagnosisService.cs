@@ -187,7 +187,7 @@ namespace AlneDor.Services.OuSystem
                 if (lstOuRecipeDtlEx.Count() > 0)
                 {
                     // Only uncharged details of the same disposal kind as this save, on any of the visit's
-                    // recipes the screen lists, and not on the screen's list, are replaced. Charged lines,
+                    // recipes (the screen loads them all), and not on the screen's list, are replaced. Charged lines,
                     // lines already executed (as the plan screens refuse to delete them) and lines of the
                     // other kind stay; this screen's own lines are stored done with no orders and may go.
                     cb = () =>
