@@ -63,7 +63,7 @@ namespace AlneDor.Client.FrontDesk
             this._newRegViewModel.CloseForm = CloseThisForm;
             this._newRegViewModel.SetAgeYearMonth = SetAgeYearMonth;
             // 载入病人后显示其照片（重置会换成摄像头）
-            this._newRegViewModel.DisplayPhoto = () => { imgPhoto.Visibility = Visibility.Visible; ctrlCamera.Visibility = Visibility.Hidden; };
+            this._newRegViewModel.DisplayPhoto = () => { if (ctrlCamera.IsRunning) ctrlCamera.CloseCamera(); imgPhoto.Visibility = Visibility.Visible; ctrlCamera.Visibility = Visibility.Hidden; };
 
             this.DataContext = this._newRegViewModel;
 
