@@ -1116,6 +1116,8 @@ namespace AlneDor.ViewModel.OuPatient
                 if (_returnValue.ErrorCode == 0)
                 {
                     FrmMessageRemind.Show("保存成功！");
+                    // 病人搜索框取本机缓存：新建的病人加入（同挂号(预约)）
+                    Config.Common.UtilsLocCache.RenewCacheEntity(Config.Common.Utils.BsPatientConvertToCache(DBClientService.GetModelByID<BsPatient>(BsPatientInfo.ID)));
                     Cancel();
                 }
                 else
