@@ -344,7 +344,7 @@ namespace AlneDor.ViewModel.OuPatient
                 FrmMessageRemind.Show("姓名不能为空！");
                 return;
             }
-            if (PhoneMustInput && string.IsNullOrWhiteSpace(BsPatientInfo.Mobile))
+            if (PhoneMustInput && string.IsNullOrWhiteSpace(BsPatientInfo.MobileOrPhone))
             {
                 FrmMessageRemind.Show("电话不能为空！");
                 return;
@@ -382,7 +382,7 @@ namespace AlneDor.ViewModel.OuPatient
             }
             BsPatientInfo.ModiOperId = UserProfiles.UserID;
             _ouHosInfo.Age = Age;
-            _ouHosInfo.BookingTel = BsPatientInfo.Mobile;
+            _ouHosInfo.BookingTel = BsPatientInfo.MobileOrPhone;
             _ouHosInfo.OperId = UserProfiles.UserID;
             if (_ouHosInfo.RegDept == 0) _ouHosInfo.RegDept = UserProfiles.LocationID;
             if (_ouHosInfo.DoctorId == 0) _ouHosInfo.DoctorId = UserProfiles.DoctorID != 0 ? UserProfiles.DoctorID : ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID;
