@@ -24,6 +24,14 @@ namespace AlneDor.Client.OuPatient
             txtTmpName.Focus();
         }
 
+        /// <summary>
+        /// 离开检索框：按模板名称筛选
+        /// </summary>
+        private void txtSearch_LostFocus(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ConsultationTempViewModel).TextBoxLostFocusCommand.Execute(txtSearch.Text);
+        }
+
         private void Window_Closing(object sender, CancelEventArgs e)
         {
 
