@@ -135,6 +135,15 @@ namespace AlneDor.Client.FrontDesk
             _schedulingViewModel.CopyScheduleCommand.Execute(sdr.Tag);
         }
 
+        /// <summary>
+        /// 周排班：复制的排班粘贴到该列的星期几
+        /// </summary>
+        private void MIPaste_Click(object sender, RoutedEventArgs e)
+        {
+            MenuItem sdr = sender as MenuItem;
+            _schedulingViewModel.PasteScheduleCommand.Execute(sdr.Tag);
+        }
+
         private void lbWeekDaySchedule_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             object sdr = (sender as ListBox).Tag;
