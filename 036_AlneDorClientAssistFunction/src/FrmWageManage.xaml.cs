@@ -107,6 +107,14 @@ namespace AlneDor.Client.AssistFunction
             GridWage.Columns.Add(factTotal);
         }
         /// <summary>
+        /// 保存：先提交正在编辑的单元格（按钮的命令随后保存）
+        /// </summary>
+        private void BtnSave_Click(object sender, RoutedEventArgs e)
+        {
+            GridWage.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
+        /// <summary>
         /// 回退按钮事件关闭当前窗口
         /// </summary>
         /// <param name="sender"></param>
