@@ -11,6 +11,14 @@ namespace AlneDor.Client.HuRmSystem
     public partial class FrmBuyPlan
     {
         /// <summary>
+        /// 保存：先提交正在编辑的单元格（价格等小数格逐键写入会吞掉小数点；按钮的命令随后保存）
+        /// </summary>
+        private void btnSave_Click(object sender, RoutedEventArgs e)
+        {
+            gridDetail.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
+        /// <summary>
         /// 界面加载后读取物品树与最近的采购计划单
         /// </summary>
         private void uControl_Loaded(object sender, RoutedEventArgs e)

@@ -11,6 +11,14 @@ namespace AlneDor.Client.HuRmSystem
     public partial class Storage
     {
         /// <summary>
+        /// 保存：先提交正在编辑的单元格（价格等小数格逐键写入会吞掉小数点；按钮的命令随后保存）
+        /// </summary>
+        private void btnSave_Click(object sender, RoutedEventArgs e)
+        {
+            gridDetail.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
+        /// <summary>
         /// 物品框建好后交给视图模型：选定物品即加入入库明细
         /// </summary>
         private void ubsItemId_Initialized(object sender, EventArgs e)

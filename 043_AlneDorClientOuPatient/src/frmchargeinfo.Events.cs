@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 
 namespace AlneDor.Client.OuPatient
@@ -9,6 +10,14 @@ namespace AlneDor.Client.OuPatient
     /// </summary>
     public partial class FrmChargeInfo
     {
+        /// <summary>
+        /// 保存：先提交正在编辑的单元格（数量、折扣等小数格逐键写入会吞掉小数点；按钮的命令随后保存）
+        /// </summary>
+        private void btnSave_Click(object sender, RoutedEventArgs e)
+        {
+            dgCharegInfo.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
         /// <summary>
         /// 界面加载：读取费别、收费项目与当前患者的收费明细（未选患者时关闭）
         /// </summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 
 namespace AlneDor.Client.Treatment
@@ -9,6 +10,14 @@ namespace AlneDor.Client.Treatment
     /// </summary>
     public partial class FrmChargeInfoNew
     {
+        /// <summary>
+        /// 保存：先提交正在编辑的单元格（数量、折扣等小数格逐键写入会吞掉小数点；按钮的命令随后保存）
+        /// </summary>
+        private void btnSave_Click(object sender, RoutedEventArgs e)
+        {
+            dgCharegInfo.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
         /// <summary>
         /// 界面加载后读取当前病人的收费信息（没有病人时关闭本界面）
         /// </summary>
