@@ -55,6 +55,10 @@ namespace AlneDor.Client.FrontDesk
 
         OuInvoicePay selectedItem = null;
         /// <summary>
+        /// 刚提交的金额被拒（总和超出应收、单项超出应收）：收费不进行
+        /// </summary>
+        bool payRefused = false;
+        /// <summary>
         /// The sum of payment rows must not exceed ReceivableAmount; row 0 is cash and takes up the
         /// rest of the amount when other rows change.
         /// </summary>
@@ -111,6 +115,7 @@ namespace AlneDor.Client.FrontDesk
                                 if (System.Math.Round(vm.OuInvoicePayList.Sum(t=>t.Amount), 2)>vm.ReceivableAmount)
                                 {
                                     FrmMessageRemind.Show("输入金额总和大于应收金额！");
+                                    payRefused = true;
                                     (e.EditingElement as TextBox).Text = preValue;
                                     selectedItem.Amount = num2;
                                     vm.OuInvoicePayList[0].Amount = cash;
