@@ -9,6 +9,15 @@ namespace AlneDor.Client.SystemMaintenance
     /// </summary>
     public partial class FrmLocation
     {
+        /// <summary>
+        /// 双击营业执照或许可证：选图片上传（视图模型按图片名区分两者）
+        /// </summary>
+        private void border_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (e.ClickCount == 2 && vm.SelectBsLocation != null)
+                vm.UpPhotoMouseDoubleClickCommand.Execute(sender == border ? imgLicensePhoto : imgPhoto1);
+        }
+
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             vm.UcFrmLocationLoadedCommand.Execute(null);

@@ -121,7 +121,7 @@ namespace AlneDor.Client.SystemMaintenance
 		private void Border_MouseRightButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
 		{
 			// Right-clicking opens the current image in a larger window.
-			FrmPicture f = new FrmPicture(imgPhoto.Source);
+			FrmPicture f = new FrmPicture(imgLicensePhoto.Source);
 			f.ShowDialog();
 		}
 
