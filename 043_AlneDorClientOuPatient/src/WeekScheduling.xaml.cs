@@ -45,6 +45,14 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
+        /// 挂号类别改变：按类别重新查询周排班
+        /// </summary>
+        private void cobRegiClass_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            _viewModel.CboRegiClassSelectionChangedCommand.Execute(null);
+        }
+
+        /// <summary>
         /// 隐藏打开的界面
         /// </summary>
         /// <param name="sender"></param>
