@@ -220,6 +220,9 @@ namespace AlneDor.Services.OuSystem
                         foreach (var i in keep.Where(k => this.GetModelByID<OuRecipeDtl>(k.RecipeDtlId).LsRepType == (int)EnumOuPatType.MedicalFee))
                         {
                             var orders = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == i.RecipeDtlId);
+                            // 本界面所加的明细记为完成、没有执行单（同方案保存，不给执行单）
+                            if (orders.Count == 0 && this.GetModelByID<OuRecipeDtl>(i.RecipeDtlId).IsAttach)
+                                continue;
                             int done = orders.Count(x => x.IsExecutive);
                             if (i.Amount < done)
                                 throw new Exception("：" + i.Name + "已执行" + done + "次，数量不能少于已执行次数！");

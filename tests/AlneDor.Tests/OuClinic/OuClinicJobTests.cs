@@ -256,6 +256,22 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void TheChargeInfoSavesItsOwnTreatmentLineAgainWithNoOrders()
+        {
+            // 收费信息所加的治疗费明细（完成、没有执行单）经医生的方案保存后带上处方类型，收费信息再保存
+            var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "挂号费", ItemID = 1, Amount = 2, PriceDiag = 10 } };
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            OuRecipeDtl line = OuClinicScene.Db.GetList<OuRecipeDtl>(t => t.RecipeId == OuClinicScene.Db.GetList<OuRecipe>(r => r.MzRegId == s.Visit.ID).Single().ID).Single();
+            OuClinicScene.Db.Update<OuRecipeDtl>(new { LsRepType = (int)EnumOuPatType.MedicalFee }, t => t.ID == line.ID);
+            lines[0].RecipeId = line.RecipeId;
+            lines[0].RecipeDtlId = line.ID;
+
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+
+            Assert.Empty(OuClinicScene.Db.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == line.ID));
+        }
+
+        [Fact]
         public void SavingTheChargeInfoKeepsALoadedLineAndItsPendingOrder()
         {
             OuRecipeDtl dtl = SaveFeeLine(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 1 }).Single();
