@@ -61,6 +61,15 @@ namespace AlneDor.Client.HuRmSystem
         }
 
         /// <summary>
+        /// 数量只收整数：屏蔽小数点（同物品申领；逐键写入的数量会把小数点吞掉）
+        /// </summary>
+        private void gridDrugNum_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.OemPeriod || e.Key == Key.Decimal || e.Key == Key.ImeProcessed)
+                e.Handled = true;
+        }
+
+        /// <summary>
         /// 数量编辑结束后金额随数量重算（明细行不发属性通知）
         /// </summary>
         private void gridDetail_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
