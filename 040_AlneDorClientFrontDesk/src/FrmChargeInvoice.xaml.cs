@@ -55,7 +55,7 @@ namespace AlneDor.Client.FrontDesk
 
         OuInvoicePay selectedItem = null;
         /// <summary>
-        /// 刚提交的金额被拒（总和超出应收、单项超出应收）：收费不进行
+        /// 刚提交的金额因总和超出应收被拒：收费不进行（单项超出应收时单元格不提交）
         /// </summary>
         bool payRefused = false;
         /// <summary>
