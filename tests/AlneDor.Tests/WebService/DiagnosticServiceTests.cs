@@ -118,19 +118,21 @@ namespace AlneDor.Tests.WebService
             // 收费信息所加的明细已完成、没有执行单；网络方案载入后连同它保存回来
             OuHosInfo visit = NewVisit(NewPatient(), 1);
             OuRecipe recipe = NewRecipe(visit, 1);
+            OuRecipe check = NewRecipe(visit, 3);
             int line = NewRecipeDtl(recipe, NewItem(1, 5), 2);
-            Db.Update<OuRecipeDtl>(new { IsAttach = true }, t => t.ID == line);
+            int checkLine = NewRecipeDtl(check, NewItem(1, 5), 1);
+            Db.Update<OuRecipeDtl>(new { IsAttach = true }, t => t.ID == line || t.ID == checkLine);
 
             ReturnValue result = diag.SaveTreatmentPlan(new PMTreatmentPlan
             {
                 CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
                 ademr = new AdEmr(),
-                RecipeList = new List<OuRecipe> { recipe },
-                RecipeDtlList = Db.GetList<OuRecipeDtl>(t => t.ID == line)
+                RecipeList = new List<OuRecipe> { recipe, check },
+                RecipeDtlList = Db.GetList<OuRecipeDtl>(t => t.ID == line || t.ID == checkLine)
             });
 
             Assert.True(result.ErrorCode == 0, result.ErrorMsg);
-            Assert.Empty(Db.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == line));
+            Assert.Empty(Db.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == line || t.Ourecipedtlid == checkLine));
         }
 
         [Fact]
