@@ -215,7 +215,7 @@ namespace AlneDor.Services.OuSystem
             var query = from h in DataRepository.GetQueryable<OuHosInfo>()
                         join p in DataRepository.GetQueryable<BsPatient>() on h.PatId equals p.ID
                         from d in DataRepository.GetQueryable<BsUser>().Where(u => u.ID == h.DoctorId).DefaultIfEmpty()
-                        where h.IsPreReg && h.IsCancel == 0 && h.IsHide == isHide && (doctorId == 0 || h.DoctorId == doctorId) && (!isHide || h.RegTime == DateTime.MinValue)
+                        where h.IsPreReg && h.IsCancel == 0 && h.IsHide == isHide && (doctorId == 0 || h.DoctorId == doctorId)
                             && (isHide ? h.HideOperTime : h.PRERegTime) >= startTime && (isHide ? h.HideOperTime : h.PRERegTime) <= endTime
                         select new { h, p, DoctorName = d.Name };
             return query.ToList().Select(t => new UspPreRegInfoQry
@@ -247,7 +247,7 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 预约回收站：医生被放入回收站而未删除、未到诊的预约，放入时间到 endTime 当天为止
+        /// 预约回收站：医生被放入回收站而未删除的预约，放入时间到 endTime 当天为止
         /// </summary>
         public List<UspPreRegInfoQry> GetOutPreRegInfoByDoctorIDTime(int doctorId, DateTime startTime, DateTime endTime)
         {
@@ -255,7 +255,7 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 清空预约回收站：本人放入回收站的未到诊预约全部置为取消
+        /// 清空预约回收站：本人放入回收站的预约全部置为取消
         /// </summary>
         public bool ClearOutPreRegInfo(int userId)
         {
@@ -263,7 +263,7 @@ namespace AlneDor.Services.OuSystem
             {
                 DateTime time = GetServerTime();
                 Commit(() => Update<OuHosInfo>(new { IsCancel = 1, CancelTime = time, CancelOperId = userId },
-                    t => t.IsPreReg && t.IsHide && t.IsCancel == 0 && t.HideOperID == userId && t.RegTime == DateTime.MinValue));
+                    t => t.IsPreReg && t.IsHide && t.IsCancel == 0 && t.HideOperID == userId));
                 return true;
             }
             catch (Exception)

@@ -251,16 +251,12 @@ namespace AlneDor.Tests.OuClinic
             OuHosInfo others = s.NewBooking(s.Patient, DateTime.Today.AddDays(1).AddHours(9), 2);
             OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperID = s.Doctor.ID, HideOperTime = DateTime.Now }, t => t.ID == mine.ID);
             OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperID = s.Doctor.ID + 100000, HideOperTime = DateTime.Now }, t => t.ID == others.ID);
-            // 到诊后（已就诊、收费）在门诊首页放入回收站的：预约回收站不列、全部清空不作废
-            OuHosInfo arrived = s.NewBooking(s.Patient, DateTime.Today.AddHours(9), 1);
-            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Now, IsHide = true, HideOperID = s.Doctor.ID, HideOperTime = DateTime.Now }, t => t.ID == arrived.ID);
             Assert.Equal(2, clinic.GetOutPreRegInfoByDoctorIDTime(s.Doctor.ID, DateTime.MinValue, DateTime.Today).Count);
 
             Assert.True(clinic.ClearOutPreRegInfo(s.Doctor.ID));
 
             Assert.Equal(others.ID, clinic.GetOutPreRegInfoByDoctorIDTime(s.Doctor.ID, DateTime.MinValue, DateTime.Today).Single().ID);
             Assert.Equal(1, OuClinicScene.Reload<OuHosInfo>(mine.ID).IsCancel);
-            Assert.Equal(0, OuClinicScene.Reload<OuHosInfo>(arrived.ID).IsCancel);
         }
 
         [Fact]
