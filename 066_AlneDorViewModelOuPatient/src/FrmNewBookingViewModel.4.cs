@@ -141,6 +141,7 @@ namespace AlneDor.ViewModel.OuPatient
                     }
                     BsPatientInfo = tempInfo;
                     _currentPatID = patID;
+                    CheckVipCard(patID);
                     //优先级:手机号->固定电话
                     if (BsPatientInfo.Mobile.Trim() != string.Empty && BsPatientInfo.Mobile.Trim().Length == 11 && BsPatientInfo.Mobile.Trim().Substring(0, 1) == "1")
                     {
