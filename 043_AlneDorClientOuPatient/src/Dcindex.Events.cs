@@ -48,5 +48,13 @@ namespace AlneDor.Client.OuPatient
         {
             _viewmodel.TodayPatientListDoubleClickCommand.Execute((sender as ListBox).SelectedItem);
         }
+
+        /// <summary>
+        /// 查询病人检索框回车或双击：按病人ID查找就诊记录，同门诊首页
+        /// </summary>
+        private void searchPatient_EnterOrDoubleClick(object sender, RoutedPropertyChangedEventArgs<int> e)
+        {
+            _viewmodel.SearchPatientCommand.Execute(new AlneDor.MvvmFrame.Auxiliary.EventInformation<System.EventArgs> { Sender = sender, EventArgs = e });
+        }
     }
 }
