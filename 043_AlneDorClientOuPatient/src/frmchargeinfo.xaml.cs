@@ -51,14 +51,15 @@ namespace AlneDor.Client.OuPatient
         {
             if (this.Parent is Panel)  //是Panel表示该控件已经打开，则关闭
             {
-                // Amounts, patient and the open flags are cleared before removal; otherwise the
-                // shared view model would show them on the next opening.
+                // Amounts, the patient's debt and the open flags are cleared before removal; otherwise the
+                // shared view model would show them on the next opening. The patient stays, as on 收费信息:
+                // the shared view model takes a patient only when one is picked.
                 vm.IsOpenGroupSelect = false;
                 vm.IsOpened = false;
                 vm.AfterAmount = null;
                 vm.ActualAmount = null;
                 vm.BeforeAmount = null;
-                vm.CurrentPatient = null;
+                vm.PatientArrearsAmount = null;
                 (this.Parent as Panel).Children.Remove(this);
             }
         }
