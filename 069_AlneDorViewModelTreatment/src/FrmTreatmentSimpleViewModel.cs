@@ -1676,9 +1676,7 @@ namespace AlneDor.ViewModel.Treatment
                         DispatcherHelper.CheckBeginInvokeOnUI(() =>
                         {
                             RefreshPat(hosInfoID);
-                            // 表头显示所选病人（姓名、年龄、手机、身份证）
-                            if (CurrentPatient != null)
-                                PatientInfo = CurrentPatient.DeepClone() as uspHisOuPatientQry;
+
                         });
                     }).ContinueWith(newTask =>
                     {
