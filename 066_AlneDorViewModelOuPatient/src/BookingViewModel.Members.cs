@@ -255,6 +255,24 @@ namespace AlneDor.ViewModel.OuPatient
 
         #region 病人
         /// <summary>
+        /// 性别：男（男、女都不选时存为未填）
+        /// </summary>
+        public bool Male
+        {
+            get { return _male; }
+            set { SetProperty(ref _male, value); }
+        }
+
+        /// <summary>
+        /// 性别：女
+        /// </summary>
+        public bool Female
+        {
+            get { return _female; }
+            set { SetProperty(ref _female, value); }
+        }
+
+        /// <summary>
         /// 清空当前病人及预约信息
         /// </summary>
         private void ResetCommandClick(object param)
@@ -263,8 +281,8 @@ namespace AlneDor.ViewModel.OuPatient
             _ouHosInfo = new OuHosInfo();
             _followPatient = null;
             _bookingPurpose = string.Empty;
-            _male = false;
-            _female = false;
+            Male = false;
+            Female = false;
             _other = true;
             Age = 0;
             Months = 0;
@@ -282,8 +300,8 @@ namespace AlneDor.ViewModel.OuPatient
                 BsPatientInfo = DBClientService.GetModelByID<BsPatient>(patId);
             if (BsPatientInfo == null)
                 return;
-            _male = BsPatientInfo.Sex == "M";
-            _female = BsPatientInfo.Sex == "F";
+            Male = BsPatientInfo.Sex == "M";
+            Female = BsPatientInfo.Sex == "F";
             _other = !_male && !_female;
             Age = BsPatientInfo.Age;
             Months = 0;
