@@ -378,6 +378,12 @@ namespace AlneDor.ViewModel.OuPatient
                 FrmMessageRemind.Show("预约日期不能小于今天！");
                 return;
             }
+            // 已就诊且已收费的挂号不能改日期，同挂号(预约)
+            if (_ouHosInfo.DiagnDept != 0 && _ouHosInfo.IsCharge && _ouHosInfo.ID > 0 && RegTime.Date != _ouHosInfo.RegTime.Date && RegTime.Date != _ouHosInfo.PRERegTime.Date)
+            {
+                FrmMessageRemind.Show("此次挂号已收费，不允许更改就诊时间！");
+                return;
+            }
             // 已就诊或已收费的挂号改为以后的预约，须有“允许修改已收费挂号信息”的权限
             if ((_ouHosInfo.DiagnDept != 0 || _ouHosInfo.IsCharge) && _ouHosInfo.ID > 0 && RegTime.Date > serverTime.Date
                 && !LoginServices.GetRoleModule(int.Parse(UserProfiles.UserRoleIDs)).Any(t => t.Name == "允许修改已收费挂号信息" && t.IsChecked))
