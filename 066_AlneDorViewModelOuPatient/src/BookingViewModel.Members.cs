@@ -409,7 +409,7 @@ namespace AlneDor.ViewModel.OuPatient
             _ouHosInfo.BookingTel = BsPatientInfo.MobileOrPhone;
             _ouHosInfo.OperId = UserProfiles.UserID;
             if (_ouHosInfo.RegDept == 0) _ouHosInfo.RegDept = UserProfiles.LocationID;
-            if (_ouHosInfo.DoctorId == 0) _ouHosInfo.DoctorId = UserProfiles.DoctorID != 0 ? UserProfiles.DoctorID : ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID;
+            if (_ouHosInfo.DoctorId == 0) _ouHosInfo.DoctorId = ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID != 0 ? ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID : UserProfiles.DoctorID;
             _ouHosInfo.IsPreReg = true;
             // 日期框只给日期：改了日期的预约保留原来的时刻，时段不变
             if (RegTime.TimeOfDay == TimeSpan.Zero) RegTime = RegTime.Date + _ouHosInfo.PRERegTime.TimeOfDay;
