@@ -193,23 +193,19 @@ namespace AlneDor.Services.OuSystem
                     cb = () =>
                     {
                         List<int> recipeIds = this.GetList<OuRecipe>(t => t.MzRegId == currentPatient.ID).Select(t => t.ID).ToList();
-                        List<int> goneIds = this.GetList<OuRecipeDtl>(t => recipeIds.Contains(t.RecipeId) && !t.IsCharged && t.IsDisposal == IsDisposal && !keepIds.Contains(t.ID))
-                            .Where(d => !d.IsAttach || this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == d.ID).Count == 0).Select(d => d.ID).ToList();
-                        // 执行过一部分的明细也不能删去（同数量不能少于已执行次数）
-                        foreach (var d in this.GetList<OuRecipeDtl>(t => goneIds.Contains(t.ID)))
+                        List<int> goneIds = new List<int>();
+                        foreach (var d in this.GetList<OuRecipeDtl>(t => recipeIds.Contains(t.RecipeId) && !t.IsCharged && t.IsDisposal == IsDisposal && !keepIds.Contains(t.ID)))
                         {
-                            int done = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == d.ID).Count(x => x.IsExecutive);
+                            var orders = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == d.ID);
+                            if (d.IsAttach && orders.Count > 0)
+                                continue;
+                            // 执行过一部分的明细也不能删去（同数量不能少于已执行次数）
+                            int done = orders.Count(x => x.IsExecutive);
                             if (done > 0)
                                 throw new Exception("：" + d.ItemName + "已执行" + done + "次，不能删除！");
+                            goneIds.Add(d.ID);
                         }
-                        if (IsDisposal)
-                        {
-                            this.Delete<OuRecipeDtl>(t => goneIds.Contains(t.ID) && t.IsDisposal == true);
-                        }
-                        else
-                        {
-                            this.Delete<OuRecipeDtl>(t => goneIds.Contains(t.ID) && t.IsDisposal == false);
-                        }
+                        this.Delete<OuRecipeDtl>(t => goneIds.Contains(t.ID));
                         // New details receive the reused recipe's id here. For a new recipe,
                         // SaveChild sets it.
                         listOuRecipeDtl.ForEach(t => t.RecipeId = recipeid);
@@ -217,11 +213,14 @@ namespace AlneDor.Services.OuSystem
                         keep.ForEach(i => this.Update<OuRecipeDtl>(new { Totality = i.Amount, DiscDiag = i.DiscDiag, Amount = i.Amount * i.PriceDiag }, t => t.ID == i.RecipeDtlId));
                         // A kept treatment-fee (type 1) line gets one execution order per unit, as the plan save gives it;
                         // a lowered quantity drops the surplus pending orders (executed ones stay, and the quantity may not go below them).
-                        foreach (var i in keep.Where(k => this.GetModelByID<OuRecipeDtl>(k.RecipeDtlId).LsRepType == (int)EnumOuPatType.MedicalFee))
+                        foreach (var i in keep)
                         {
+                            OuRecipeDtl stored = this.GetModelByID<OuRecipeDtl>(i.RecipeDtlId);
+                            if (stored.LsRepType != (int)EnumOuPatType.MedicalFee)
+                                continue;
                             var orders = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == i.RecipeDtlId);
                             // 本界面所加的明细记为完成、没有执行单（同方案保存，不给执行单）
-                            if (orders.Count == 0 && this.GetModelByID<OuRecipeDtl>(i.RecipeDtlId).IsAttach)
+                            if (orders.Count == 0 && stored.IsAttach)
                                 continue;
                             int done = orders.Count(x => x.IsExecutive);
                             if (i.Amount < done)
