@@ -62,9 +62,9 @@ namespace AlneDor.Client.FrontDesk
             this._newRegViewModel.SetBabyClick = SetBabyClick;
             this._newRegViewModel.CloseForm = CloseThisForm;
             this._newRegViewModel.SetAgeYearMonth = SetAgeYearMonth;
-            // 上传照片、载入病人时关掉摄像头，载入后显示其照片（重置会换成摄像头）
+            // 上传照片、载入病人时关掉摄像头；载入后显示其照片（重置会换成摄像头）
             this._newRegViewModel.CloseCamera = () => { if (ctrlCamera.IsRunning) ctrlCamera.CloseCamera(); };
-            this._newRegViewModel.DisplayPhoto = () => { if (ctrlCamera.IsRunning) ctrlCamera.CloseCamera(); imgPhoto.Visibility = Visibility.Visible; ctrlCamera.Visibility = Visibility.Hidden; };
+            this._newRegViewModel.DisplayPhoto = () => { imgPhoto.Visibility = Visibility.Visible; ctrlCamera.Visibility = Visibility.Hidden; };
 
             this.DataContext = this._newRegViewModel;
 
