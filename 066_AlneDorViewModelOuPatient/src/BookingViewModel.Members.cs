@@ -436,7 +436,7 @@ namespace AlneDor.ViewModel.OuPatient
             }
             FrmMessageRemind.Show("保存成功！");
             // 病人搜索框取本机缓存：新建的病人加入（同挂号(预约)）
-            Config.Common.UtilsLocCache.RenewCacheEntity(Config.Common.Utils.BsPatientConvertToCache(DBClientService.GetModelByID<BsPatient>(BsPatientInfo.ID)));
+            Config.Common.UtilsLocCache.RenewCacheEntity(Config.Common.Utils.BsPatientConvertToCache(BsPatientInfo));
             EventAggregatorInstance.Publish<string>(((string[])_returnValue.Returns)[0], "BookingViewModel-保存后刷新今日病人列表");
             // 预约日历重新加载当前页签
             SelfEventAggregator.Publish<bool>(true, typeof(FrmAppointmentCalendarViewModel));

@@ -1117,7 +1117,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     FrmMessageRemind.Show("保存成功！");
                     // 病人搜索框取本机缓存：新建的病人加入（同挂号(预约)）
-                    Config.Common.UtilsLocCache.RenewCacheEntity(Config.Common.Utils.BsPatientConvertToCache(DBClientService.GetModelByID<BsPatient>(BsPatientInfo.ID)));
+                    Config.Common.UtilsLocCache.RenewCacheEntity(Config.Common.Utils.BsPatientConvertToCache(BsPatientInfo));
                     Cancel();
                 }
                 else

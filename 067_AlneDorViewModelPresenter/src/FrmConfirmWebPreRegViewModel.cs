@@ -269,7 +269,7 @@ namespace AlneDor.ViewModel.Presenter
             CurrentBsPatientInfo.CardNo = ids[1];
             hosInfo.ID = Convert.ToInt32(ids[2]);
             // 病人搜索框取本机缓存：新建的病人加入（同挂号(预约)）
-            Config.Common.UtilsLocCache.RenewCacheEntity(Config.Common.Utils.BsPatientConvertToCache(DBClientService.GetModelByID<BsPatient>(CurrentBsPatientInfo.ID)));
+            Config.Common.UtilsLocCache.RenewCacheEntity(Config.Common.Utils.BsPatientConvertToCache(CurrentBsPatientInfo));
             if (CurrentOuWebPreReg != null)
             {
                 CurrentOuWebPreReg.Status = 1;
