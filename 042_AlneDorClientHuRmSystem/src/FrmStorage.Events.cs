@@ -16,7 +16,7 @@ namespace AlneDor.Client.HuRmSystem
         /// </summary>
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            gridDetail.CommitEdit(DataGridEditingUnit.Row, true);
+            CommitTables(gridDetail);
         }
 
         /// <summary>
