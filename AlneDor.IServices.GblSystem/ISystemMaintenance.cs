@@ -31,6 +31,7 @@ namespace AlneDor.IServices.GblSystem
         AlneDor.Model.Parameter.ReturnValue DeleteXdRpByID(Int32 id);
         AlneDor.Model.Parameter.ReturnValue SaveXdRpAndXdRpDtl(AlneDor.Model.BsXdRp xdRpInfo,List<AlneDor.Model.BsXdRpDtl> xdRpDtlList);
         List<String> GetTableDescList();
+        List<AlneDor.Model.LogFieldChanged> SearchChangedLogListByCondition(AlneDor.Model.Custom.uspChangedLogSearchCondition changedLogSearchCondition);
         List<AlneDor.Model.Custom.uspTjItemRecordResult> GetTjItemQuery(DateTime startTime,DateTime endTime,String sgroupCode,String sitemCode,Boolean isGroup);
         AlneDor.Model.Parameter.ReturnValue DealUsageItem(List<AlneDor.Model.BsUsageItem> saveList,List<int> deleteList);
         AlneDor.Model.Parameter.ReturnValue SaveSelectedLocationItem(List<AlneDor.Model.BsItem> selectedItemPriceQry,Int32 userID,Int32 locationID);

@@ -30,6 +30,23 @@ namespace AlneDor.Services.GblSystem
             return rv;
         }
 
+        /// <summary>
+        /// 变更日志：所选功能模块（空为全部）、操作时间在起止日期之间（含两端），新的在前
+        /// </summary>
+        public List<LogFieldChanged> SearchChangedLogListByCondition(uspChangedLogSearchCondition changedLogSearchCondition)
+        {
+            DateTime begin = changedLogSearchCondition.BeginDate.Date;
+            DateTime end = changedLogSearchCondition.EndDate.Date.AddDays(1);
+            string tableDesc = changedLogSearchCondition.TableDesc;
+            // 权限设置写 OperDate，其余写 OperTime；列表统一以 OperTime 显示
+            List<LogFieldChanged> list = DataRepository.GetQueryable<LogFieldChanged>()
+                .Where(t => (string.IsNullOrEmpty(tableDesc) || t.TableDesc == tableDesc)
+                    && ((t.OperTime >= begin && t.OperTime < end) || (t.OperDate >= begin && t.OperDate < end)))
+                .OrderByDescending(t => t.ID).ToList();
+            list.Where(t => t.OperTime < begin).ToList().ForEach(t => t.OperTime = t.OperDate);
+            return list;
+        }
+
         #region 系统管理-操作员、诊所、专家
         /// <summary>
         /// 全部操作员

@@ -52,6 +52,16 @@ namespace AlneDor.Config.Service
             }
         }
 
+        public static List<string> GetTableDescList()
+        {
+            return Proxy.GetTableDescList();
+        }
+
+        public static List<LogFieldChanged> SearchChangedLogListByCondition(uspChangedLogSearchCondition condition)
+        {
+            return Proxy.SearchChangedLogListByCondition(condition);
+        }
+
         public static List<BsLocation> GetAllLocation()
         {
             return Proxy.GetAllLocation();

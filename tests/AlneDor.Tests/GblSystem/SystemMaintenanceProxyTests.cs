@@ -46,6 +46,23 @@ namespace AlneDor.Tests.GblSystem
         }
 
         [Fact]
+        public void ChangeLogListsTheModulesEntriesOfTheDaysWhicheverTimeTheirWriterFilled()
+        {
+            string module = "模块" + tag;
+            DateTime now = DateTime.Now;
+            int fromRights = db.Add(new LogFieldChanged { TableDesc = module, OperDate = now, OperContent = "权限" });
+            int fromCharge = db.Add(new LogFieldChanged { TableDesc = module, OperTime = now, OperContent = "收费" });
+            db.Add(new LogFieldChanged { TableDesc = module, OperTime = now.AddDays(-2) });
+            db.Add(new LogFieldChanged { TableDesc = "其他" + tag, OperTime = now });
+
+            List<LogFieldChanged> log = proxy.SearchChangedLogListByCondition(new uspChangedLogSearchCondition { TableDesc = module, BeginDate = now.AddDays(-1), EndDate = now });
+
+            Assert.Contains(module, proxy.GetTableDescList());
+            Assert.Equal(new[] { fromCharge, fromRights }, log.Select(t => t.ID).ToArray());
+            Assert.Equal(now.Date, log[1].OperTime.Date);
+        }
+
+        [Fact]
         public void LocationListHoldsInactiveLocationsToo()
         {
             int id = db.Add(new BsLocation { Code = tag, Name = "停用诊所", IsActive = false });
