@@ -416,6 +416,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
                         // reload run off it. The count shown is of rows actually passed to
                         // Delete, after null items are skipped.
                         List<object> selectedItems = dataGrid.SelectedItems.Cast<object>().ToList();
+                        // The reload shows the stored ranges, so queued edits go as on 取消.
+                        SaveGblInvRegList.Clear();
                         Task.Factory.StartNew
                             (
                             () =>
