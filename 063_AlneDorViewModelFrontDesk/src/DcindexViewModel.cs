@@ -163,8 +163,8 @@ namespace AlneDor.ViewModel.FrontDesk
                 u => u.Key.ID == "A2" || u.Key.Title == "门诊就诊");
             DisplayModuleList = RoleModuleTreeHelper.GetListDisplayModule(outpatientModule == null ? null : outpatientModule.Value.ToList())
                 .OrderBy(t => t.MenuId).ToList();
-            // 功能菜单（DcindexLayoutContent）：与删除病人后重建的相同
-            DictDisplayModule = DisplayModuleList.Where(t => t.MenuId != 6842)
+            // 功能菜单（DcindexLayoutContent）：与删除病人后重建的相同，不含门诊模块自身
+            DictDisplayModule = DisplayModuleList.Where(t => t.MenuId != 6842 && t.EntityName != "AlneDor.Client.OuPatient.DcindexLayoutContent")
                 .ToDictionary(t => t, t => new ObservableCollection<DisplayImportInfo>());
             bwGetTodayPatientList.DoWork += new DoWorkEventHandler(bwGetTodayPatientList_DoWork);
             bwGetTodayPatientList.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bwGetTodayPatientList_RunWorkerCompleted);
@@ -259,7 +259,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 if (!bwGetTodayPatientList.IsBusy) bwGetTodayPatientList.RunWorkerAsync();
             });
             // Clearing also rebuilds the module dictionary with empty collections, leaving out
-            // MenuId 6842.
+            // MenuId 6842 and the 门诊模块 host itself.
             EventAggregatorInstance.Subscribe<int>(this, "DicindexViewModel-删除病人", patId =>
             {
                 if (CurrentPatient != null && CurrentPatient.PatId == patId)
@@ -271,7 +271,7 @@ namespace AlneDor.ViewModel.FrontDesk
                     var dict = new Dictionary<DisplayModule, ObservableCollection<DisplayImportInfo>>();
                     foreach (var module in modules)
                     {
-                        if (module.MenuId != 6842)
+                        if (module.MenuId != 6842 && module.EntityName != "AlneDor.Client.OuPatient.DcindexLayoutContent")
                         {
                             dict.Add(module, new ObservableCollection<DisplayImportInfo>());
                         }
