@@ -208,12 +208,9 @@ namespace AlneDor.ViewModel.AssistFunction
             {//当前月份无考勤记录
                 
                 //如果搜索的员工信息为空，则复制员工信息
-                if (_lstOfUser == null || _lstOfUser.Count == 0)
-                {
-                    // _lstOfUser keeps its last contents between calls, so the clinic list is
-                    // copied only when it is empty.
-                    _lstOfUser = _lstBsUser.DeepClone() as List<BsUser>;
-                }
+                // A new sheet takes the whole clinic's staff, not the newcomers 新增 last added
+                // to another month's sheet.
+                _lstOfUser = _lstBsUser.DeepClone() as List<BsUser>;
                 if (_lstOfUser == null || _lstOfUser.Count == 0)
                 {
                     AlneDor.Toolkit.MessageBox.Show("请确保此诊所有员工再新增！", "系统提示");
