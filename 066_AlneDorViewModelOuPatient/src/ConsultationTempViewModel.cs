@@ -327,12 +327,14 @@ namespace AlneDor.ViewModel.OuPatient
         private void Refresh()
         {
             // Only a non-empty result replaces the list and selection, so when the table is empty
-            // the previous list and current template stay on screen.
+            // the previous list and current template stay on screen. An unsaved template (one
+            // 远程会诊's 保存模板 hands in before the first load returns) is kept.
             List<TmpOuConsultation> lstAll = DBClientService.GetAllList<TmpOuConsultation>();
             if (lstAll.Count > 0)
             {
                 LstTmpOuConsultation = lstAll.OrderBy(t => t.OrderBy).ToList();
-                CurrentTmpOuConsultation = LstTmpOuConsultation.FirstOrDefault();
+                if (CurrentTmpOuConsultation == null || CurrentTmpOuConsultation.ID > 0)
+                    CurrentTmpOuConsultation = LstTmpOuConsultation.FirstOrDefault();
             }
         }
         #endregion
