@@ -14,5 +14,13 @@ namespace AlneDor.Client.OuPatient
         {
             vm.FollowPatientSelectChangedCommand.Execute(lbFollowPatient.SelectedItem);
         }
+
+        /// <summary>
+        /// 选中就诊记录后读取该次就诊的回访记录，可为其新增回访
+        /// </summary>
+        private void lbMedicalRecord_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            vm.SetVisitRecordSelectionChangedCommand.Execute((sender as ListBox).SelectedIndex);
+        }
     }
 }
