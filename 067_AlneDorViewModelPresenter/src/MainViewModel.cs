@@ -81,6 +81,13 @@ namespace AlneDor.ViewModel.Presenter
         {
             if (module == null)
                 return;
+            // 窗口界面只开一个：已打开的提到前面
+            Window open = Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.GetType().FullName == module.EntityName);
+            if (open != null)
+            {
+                open.Activate();
+                return;
+            }
             FrameworkElement element = RoleModuleTreeHelper.SelectFrameworkElement(module.EntityName);
             if (element == null)
             {
