@@ -420,16 +420,17 @@ namespace AlneDor.ViewModel.OuPatient
                             }
                             else
                             {
-                                FrmMessageBox.ShowDialog(result.Message, "系统提示");
+                                DispatcherHelper.CheckBeginInvokeOnUI(() => FrmMessageBox.ShowDialog(result.Message, "系统提示"));
                             }
                         }
                         catch (Exception ex)
                         {
                             pd.Close();
-                            // The failure is logged and also shown to the user. The exception does
-                            // not leave the task.
+                            // The failure is logged and also shown to the user, on the UI thread (a
+                            // window made on this worker thread would throw). The exception does not
+                            // leave the task.
                             DebugLogger.RecordLog("获取客户是否为钻石会员客户是否可使用能量石 uspVIPItemProductQry：" + ex.Message);
-                            FrmMessageBox.ShowDialog("系统提示：\n" + ex.Message, "系统提示");
+                            DispatcherHelper.CheckBeginInvokeOnUI(() => FrmMessageBox.ShowDialog("系统提示：\n" + ex.Message, "系统提示"));
                         }
                     }
                 }
