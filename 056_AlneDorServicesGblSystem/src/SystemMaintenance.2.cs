@@ -38,7 +38,7 @@ namespace AlneDor.Services.GblSystem
             DateTime begin = changedLogSearchCondition.BeginDate.Date;
             DateTime end = changedLogSearchCondition.EndDate.Date.AddDays(1);
             string tableDesc = changedLogSearchCondition.TableDesc;
-            // 权限设置写 OperDate，其余写 OperTime；列表统一以 OperTime 显示
+            // 权限设置、治疗方案写 OperDate，其余写 OperTime；列表统一以 OperTime 显示
             List<LogFieldChanged> list = DataRepository.GetQueryable<LogFieldChanged>()
                 .Where(t => (string.IsNullOrEmpty(tableDesc) || t.TableDesc == tableDesc)
                     && ((t.OperTime >= begin && t.OperTime < end) || (t.OperDate >= begin && t.OperDate < end)))

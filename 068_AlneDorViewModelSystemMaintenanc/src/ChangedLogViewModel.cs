@@ -24,12 +24,6 @@ namespace AlneDor.ViewModel.SystemMaintenance
             Search();
         }
 
-        protected override void InitCommand()
-        {
-            base.InitCommand();
-            SearchCommand = new ViewModelCommand(parameter => Search());
-        }
-
         /// <summary>
         /// 日志中的功能模块
         /// </summary>
@@ -57,7 +51,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             set { SetProperty(ref _lstChangedLog, value); }
         }
 
-        private void Search()
+        protected override void Search()
         {
             LstChangedLog = SystemMaintenanceService.SearchChangedLogListByCondition(new uspChangedLogSearchCondition { TableDesc = TableDesc, BeginDate = BeginTime, EndDate = EndTime });
         }
