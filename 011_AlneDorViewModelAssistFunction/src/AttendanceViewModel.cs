@@ -207,7 +207,6 @@ namespace AlneDor.ViewModel.AssistFunction
             else
             {//当前月份无考勤记录
                 
-                //如果搜索的员工信息为空，则复制员工信息
                 // A new sheet takes the whole clinic's staff, not the newcomers 新增 last added
                 // to another month's sheet.
                 _lstOfUser = _lstBsUser.DeepClone() as List<BsUser>;
