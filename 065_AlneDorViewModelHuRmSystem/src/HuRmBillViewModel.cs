@@ -721,7 +721,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         protected override void SetControlStatus(ToolbarStatus toolBarStatus)
         {
             base.SetControlStatus(toolBarStatus);
-            IsInModify = toolBarStatus == ToolbarStatus.修改;
+            IsInModify = toolBarStatus == ToolbarStatus.新增 || toolBarStatus == ToolbarStatus.修改;
         }
 
         protected override void AddNew()
