@@ -26,6 +26,14 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
+        /// 打开模块时移走盖在模块上的查询、我的、随访页面
+        /// </summary>
+        private void ModuleBoxControl_Click(object sender, RoutedEventArgs e)
+        {
+            LayoutRootContent2.Children.Clear();
+        }
+
+        /// <summary>
         /// 今日病人检索框：按拼音、五笔、卡号、姓名或手机筛选，清空时重新加载
         /// </summary>
         private void txtOuhos_TextChanged(object sender, TextChangedEventArgs e)

@@ -28,6 +28,14 @@ namespace AlneDor.Client.Treatment
         }
 
         /// <summary>
+        /// 打开模块时移走盖在模块上的查询、我的、随访页面
+        /// </summary>
+        private void ModuleBoxControl_Click(object sender, RoutedEventArgs e)
+        {
+            LayoutRootContent2.Children.Clear();
+        }
+
+        /// <summary>
         /// 双击病人列表：选中的病人作为当前病人
         /// </summary>
         private void PatientList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
