@@ -541,7 +541,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             // Several batches first go through CheckNumAssigned to spread the item's difference
             // across them. A row folding several batches (item view: the last batch's ID with the
             // summed stock) is no batch's own, so only rows of items shown with all their batches
-            // are saved. Only rows of the grid now shown are saved, each once: rows clicked before
+            // are saved. Only rows of the grid now shown are saved, each once per Enter: rows clicked before
             // a reload, another view or another sheet would write their old counts back.
             EditHuInventoriesList = EditHuInventoriesList.Where(m => HuInventoriesDeatilList.Contains(m)).Distinct().ToList();
             EditHuInventoriesList.ForEach(m => m.IsModify = ShowsAllBatches(m.ItemId));

@@ -85,6 +85,8 @@ namespace AlneDor.ViewModel.Presenter
             Window open = Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.GetType().FullName == module.EntityName);
             if (open != null)
             {
+                if (open.WindowState == WindowState.Minimized)
+                    open.WindowState = WindowState.Normal;
                 open.Activate();
                 return;
             }
