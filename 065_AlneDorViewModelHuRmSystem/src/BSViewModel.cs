@@ -515,9 +515,8 @@ namespace AlneDor.ViewModel.HuRmSystem
                 SetDrugNumFocusOn();
                 return false;
             }
-            // Only an exact empty string is refused here; a null or blank reason gets through this
-            // check.
-            if (BillQueryInfo.Reason == "")
+            // A reason never typed is null (at a store with no earlier bill) and is refused too.
+            if (string.IsNullOrEmpty(BillQueryInfo.Reason))
             {
                 FrmMessageRemind.Show("“报损原因”为必填项！", "系统提示");
                 SetReasonFocusOn();
