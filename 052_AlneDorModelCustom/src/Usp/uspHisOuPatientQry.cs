@@ -52,7 +52,7 @@ namespace AlneDor.Model.Custom
         public string MainInform { get; set; }
         public double MedicalAmount { get; set; }
         public string MedicareNo { get; set; }
-        public string Mobile { get; set; }
+        public string Mobile { get; set; } = string.Empty;
         public string MzRegNo { get; set; }
         public int NationId { get; set; }
         public int NurseId { get; set; }
