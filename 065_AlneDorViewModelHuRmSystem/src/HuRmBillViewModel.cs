@@ -698,7 +698,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         #region 工具栏
 
         /// <summary>
-        /// 不在新增、修改状态时提示“请在新增或修改状态下进行此操作！”并返回 true（加物品、导入前查）
+        /// 不在新增、修改状态时提示“请在新增或修改状态下进行此操作！”并返回 true（加物品、导入、保存前查）
         /// </summary>
         protected bool RefusedOutsideEditing()
         {
@@ -776,6 +776,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         protected override bool Save()
         {
+            if (RefusedOutsideEditing())
+                return false;
             if (BillMainInfo == null)
             {
                 FrmMessageRemind.Show("保存失败，请选择要保存的单据", "系统提示");
