@@ -31,12 +31,14 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
-        /// 出生日期失去焦点：先由视图模型按所选日期算出年龄并写入病人（空病人的最小日期不算），再按年龄切换婴儿显示
+        /// 出生日期失去焦点：先由视图模型按所选日期算出年龄并写入病人，再按年龄切换婴儿显示；
+        /// 没选日期（空病人的最小日期）时都不做，年龄 0 不当婴儿
         /// </summary>
         private void dpkBirthdate_LostFocusJoin(object sender, RoutedEventArgs e)
         {
-            if (_viewmodel.BirthDate != DateTime.MinValue)
-                _viewmodel.BirthDateSelectionChangedCommand.Execute(null);
+            if (_viewmodel.BirthDate == DateTime.MinValue)
+                return;
+            _viewmodel.BirthDateSelectionChangedCommand.Execute(null);
             dpkBirthdate_LostFocus(sender, e);
         }
 
