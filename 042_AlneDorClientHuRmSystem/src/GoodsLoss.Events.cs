@@ -16,11 +16,10 @@ namespace AlneDor.Client.HuRmSystem
         }
 
         /// <summary>
-        /// 界面加载后设置回车切换焦点的顺序，并读取库房与最近的报损单
+        /// 界面加载后读取库房与最近的报损单（回车换焦点由各输入框自己的按键处理）
         /// </summary>
         private void uControl_Loaded(object sender, RoutedEventArgs e)
         {
-            GoodsLoss_Loaded(sender, e);
             ViewModel.WindowLoadDataCommand.Execute(null);
         }
 

@@ -25,7 +25,7 @@ namespace AlneDor.Client.HuRmSystem
         }
 
         /// <summary>
-        /// 用户换选库房：按该库房重新载入
+        /// 用户换选库房：查看时按该库房重新载入，新增、修改时单据改用该库房
         /// </summary>
         private void cboHouse_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

@@ -149,8 +149,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         private void House_Changed()
         {
-            // While editing a saved bill only the storeroom ID follows the selection; reloading
-            // the bill number would overwrite the bill being edited.
+            // While a bill is being added or modified only the storeroom ID follows the selection;
+            // reloading would overwrite the bill being edited.
             if (IsInModify)
             {
                 HoueseID = BillMainInfo.HouseId;

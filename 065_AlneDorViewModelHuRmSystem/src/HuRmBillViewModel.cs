@@ -293,6 +293,8 @@ namespace AlneDor.ViewModel.HuRmSystem
             DelCommand = new ViewModelCommand(parameter => SelectDel(parameter));
             TreeViewNodeDoubleClickCommand = new ViewModelCommand(parameter => TreeViewNodeDoubleClick(parameter));
             ProduceDateTimeChangedCommand = new ViewModelCommand(parameter => ProduceDateTimeChanged(parameter));
+            // 不在新增、修改状态时先提示，不做单据检查
+            SaveCommand = new ViewModelCommand(parameter => { if (!RefusedOutsideEditing() && CheckValidate()) Save(); });
         }
 
         #endregion
