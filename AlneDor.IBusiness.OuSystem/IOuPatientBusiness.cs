@@ -33,6 +33,7 @@ namespace AlneDor.IBusiness.OuSystem
         global::System.Collections.Generic.List<global::AlneDor.Model.Custom.uspTjItemRecordResult> GetTjItemRecordResult(int mzRegID);
         global::System.Collections.Generic.List<global::AlneDor.Model.Custom.uspTjItemRecordResult> GetTjItemRecordResultBY(int mzRegID, int age, string sex, int LocationID);
         global::AlneDor.Model.Custom.uspTjTotalSummary GetTjTotalSummary(int mzRegID);
+        global::System.Collections.Generic.List<global::AlneDor.Model.Custom.uspBsPatientQry> GetPatientList(global::AlneDor.Model.Parameter.PMPatientQuery pmPatientQuery);
         global::System.Collections.Generic.List<global::AlneDor.Model.Custom.UspOuHosInfoQry> GetVisitRecordList(global::AlneDor.Model.Parameter.PMPatientQuery pmPatientQuery, bool canSeeIllness);
         global::System.Collections.Generic.List<global::AlneDor.Model.Custom.uspPatVisitRecord> GetLstVistRecordByPatID(int patID);
         double GetRechargeBalanceByVipCardID(int vipCardID);

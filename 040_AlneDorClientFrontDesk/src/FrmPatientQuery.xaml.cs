@@ -73,8 +73,8 @@ namespace AlneDor.Client.FrontDesk
             else
             {
                 CheckStateCollapsed();
-                txtStartAge.Text = "0";
-                txbEndAge.Text = "0";
+                vm.SearchStartAge = 0;
+                vm.SearchEndAge = 0;
                 cbxSex.SelectedIndex = 0;
                 vm.SearchEndSendTime = DBClientService.GetServerTime();
                 vm.SearchSendTime = DBClientService.GetServerTime();

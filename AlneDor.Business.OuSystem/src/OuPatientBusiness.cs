@@ -437,6 +437,36 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
+        /// 客人查询（基本信息）：诊所的有效病人，按姓名、拼音码、卡号或手机检索，性别、年龄段（截止年龄为 0 时不限）、卡号、电话、
+        /// 医生（在他那里有过就诊的）；给了开始时间时只要建档或就诊在时段内（截止日当天整天）的，最近建档的在前
+        /// </summary>
+        public List<uspBsPatientQry> GetPatientList(PMPatientQuery pmPatientQuery)
+        {
+            bool byTime = pmPatientQuery.StartTime > DateTime.MinValue;
+            DateTime start = pmPatientQuery.StartTime;
+            DateTime end = pmPatientQuery.EndTime == DateTime.MinValue ? DateTime.MaxValue : pmPatientQuery.EndTime.Date.AddDays(1);
+            string name = (pmPatientQuery.Name ?? "").Trim();
+            string py = name.ToLower();
+            string sex = (pmPatientQuery.Sex ?? "").Trim();
+            string phone = (pmPatientQuery.Phone ?? "").Trim();
+            string cardNo = (pmPatientQuery.CardNo ?? "").Trim();
+            int startAge = pmPatientQuery.StartAge, endAge = pmPatientQuery.EndAge;
+            int doctorId = pmPatientQuery.DoctorId;
+            int locationId = pmPatientQuery.LocationId;
+            var visits = _db.DataRepository.GetQueryable<OuHosInfo>().Where(h => !h.IsHide && h.IsCancel == 0);
+            return _db.DataRepository.GetQueryable<BsPatient>()
+                .Where(p => p.IsActive && !p.IsHide && (locationId == 0 || p.LocationId == locationId)
+                    && (name == "" || p.Name.Contains(name) || p.PyCode.Contains(py) || p.CardNo.Contains(name) || p.Mobile.Contains(name))
+                    && (sex == "" || p.Sex == sex) && (endAge == 0 || (p.Age >= startAge && p.Age <= endAge))
+                    && (cardNo == "" || p.CardNo == cardNo) && (phone == "" || p.Mobile == phone || p.Phone == phone)
+                    && (doctorId == 0 || visits.Any(h => h.PatId == p.ID && h.DoctorId == doctorId))
+                    && (!byTime || (p.OperTime >= start && p.OperTime < end) || visits.Any(h => h.PatId == p.ID && h.RegTime >= start && h.RegTime < end)))
+                .OrderByDescending(p => p.ID)
+                .Select(p => new uspBsPatientQry { ID = p.ID, CardNo = p.CardNo, Name = p.Name, Sex = p.Sex, Age = p.Age, Mobile = p.Mobile, OperTime = p.OperTime })
+                .ToList();
+        }
+
+        /// <summary>
         /// 病人的到诊记录，新的在前
         /// </summary>
         public List<uspPatVisitRecord> GetLstVistRecordByPatID(int patID)

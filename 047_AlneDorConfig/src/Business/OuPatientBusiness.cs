@@ -175,6 +175,11 @@ namespace AlneDor.Config.Business
             return Proxy.GetUspOuHosInfoByID(ouHosInfoID);
         }
 
+        public static List<uspBsPatientQry> GetPatientList(PMPatientQuery pmPatientQuery)
+        {
+            return Proxy.GetPatientList(pmPatientQuery);
+        }
+
         public static List<UspOuHosInfoQry> GetVisitRecordList(PMPatientQuery pmPatientQuery, bool canSeeIllness)
         {
             return Proxy.GetVisitRecordList(pmPatientQuery, canSeeIllness);
