@@ -46,6 +46,9 @@ namespace AlneDor.IServices.GblSystem
         AlneDor.Model.Parameter.ReturnValue SaveInvoiceInfo(List<AlneDor.Model.GblInvReg> saveGblInvRegList,Int32 operID,String invType);
         List<TreeNodeTempate> SetTreeViewNode(Int32 lsOpenType,Int32 operid,Int32 treeNodeId);
         OuDaySchedule GetTimeSpanIdByOuDaySchedule(Int32 docId, DateTime startDate);
+        AlneDor.Model.Parameter.ReturnValue SaveRecipeTemplate(AlneDor.Model.TmpRecipeEmr currentTmpRecipeEmr,List<AlneDor.Model.TmpRecipeEmrDtl> tepRecipeEmrDtl,List<AlneDor.Model.TmpRecipeEmrDtl> g_removeDtl);
+        AlneDor.Model.Parameter.ReturnValue SaveChineseRecipeTemplate(AlneDor.Model.TmpRecipeEmr currentTmpRecipeEmr,AlneDor.Model.MedicineChineseRecipe ChineseHerbChin,List<AlneDor.Model.ChineseRecipeDtl> tepChineseRecipeEmrDtl,List<AlneDor.Model.ChineseRecipeDtl> g_removeDtl);
+        AlneDor.Model.Parameter.ReturnValue DeleteRecipeTemplate(AlneDor.Model.TmpRecipeEmr tre);
         AlneDor.Model.Parameter.ReturnValue DeleteTmpOuEmrTemplateNodes(AlneDor.Model.Custom.uspTemplateNodes uspTemplateNodes,AlneDor.Model.TmpOuEmr tmpOuEmr);
         AlneDor.Model.Parameter.ReturnValue SaveBsTjPackage(List<AlneDor.Model.BsTjItem> LstDetailBsTjItem,AlneDor.Model.TjPackage TjPackage);
         List<String> GetListuspRoleModuleQry(Collection<AlneDor.Model.Custom.TreeClass<AlneDor.Model.Custom.uspRoleModuleQry>> roleModuleList,GblRole SelectGblRole,List<uspGblRoleModule> _addGblRoleModuleList,List<uspGblRoleModule> _deleteGblRoleModuleList);

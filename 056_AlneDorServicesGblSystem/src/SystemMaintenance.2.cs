@@ -433,6 +433,71 @@ namespace AlneDor.Services.GblSystem
         }
         #endregion
 
+        #region 处方模板
+        /// <summary>
+        /// 保存西药处方模板：模板新增或修改，明细挂在模板下，移去的明细删除；Returns 为模板编号
+        /// </summary>
+        public ReturnValue SaveRecipeTemplate(TmpRecipeEmr currentTmpRecipeEmr, List<TmpRecipeEmrDtl> tepRecipeEmrDtl, List<TmpRecipeEmrDtl> g_removeDtl)
+        {
+            int id = 0;
+            List<int> removeIds = (g_removeDtl ?? new List<TmpRecipeEmrDtl>()).Select(t => t.ID).ToList();
+            ReturnValue rv = CommitWork(() =>
+            {
+                id = SaveTmpRecipeEmr(currentTmpRecipeEmr, tepRecipeEmrDtl);
+                Delete<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == id && removeIds.Contains(t.ID), false);
+            });
+            rv.Returns = id;
+            return rv;
+        }
+
+        /// <summary>
+        /// 保存中药处方模板：模板、煎服信息（每个模板一条）与明细，移去的明细删除；Returns 为模板编号
+        /// </summary>
+        public ReturnValue SaveChineseRecipeTemplate(TmpRecipeEmr currentTmpRecipeEmr, MedicineChineseRecipe ChineseHerbChin, List<ChineseRecipeDtl> tepChineseRecipeEmrDtl, List<ChineseRecipeDtl> g_removeDtl)
+        {
+            int id = 0;
+            List<int> removeIds = (g_removeDtl ?? new List<ChineseRecipeDtl>()).Select(t => t.ID).ToList();
+            ReturnValue rv = CommitWork(() =>
+            {
+                id = SaveTmpRecipeEmr(currentTmpRecipeEmr, tepChineseRecipeEmrDtl);
+                Delete<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == id && removeIds.Contains(t.ID), false);
+                if (ChineseHerbChin == null)
+                    return;
+                ChineseHerbChin.TmpRecipeEmrID = id;
+                ChineseHerbChin.IsModify = true;
+                Save(ChineseHerbChin);
+            });
+            rv.Returns = id;
+            return rv;
+        }
+
+        /// <summary>
+        /// 模板与明细一并保存（已有的行都按修改保存），返回模板编号
+        /// </summary>
+        private int SaveTmpRecipeEmr<TDtl>(TmpRecipeEmr tmp, List<TDtl> lstDtl) where TDtl : BaseModel
+        {
+            tmp.IsModify = true;
+            lstDtl = lstDtl ?? new List<TDtl>();
+            lstDtl.ForEach(t => t.IsModify = true);
+            return SaveChild(tmp, lstDtl, "TmpRecipeEmrId", false);
+        }
+
+        /// <summary>
+        /// 删除处方模板及其西药明细、中药明细与煎服信息
+        /// </summary>
+        public ReturnValue DeleteRecipeTemplate(TmpRecipeEmr tre)
+        {
+            int id = tre.ID;
+            return CommitWork(() =>
+            {
+                Delete<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == id, false);
+                Delete<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == id, false);
+                Delete<MedicineChineseRecipe>(t => t.TmpRecipeEmrID == id, false);
+                Delete<TmpRecipeEmr>(t => t.ID == id, false);
+            });
+        }
+        #endregion
+
         #region 排班
         /// <summary>
         /// 医生某日的有效排班（没有时为空排班，诊室为 0）

@@ -32,6 +32,21 @@ namespace AlneDor.Config.Service
             return Proxy.DeleteTmpOuEmrTemplateNodes(uspTemplateNodes, tmpOuEmr);
         }
 
+        public static ReturnValue DeleteRecipeTemplate(TmpRecipeEmr tre)
+        {
+            return Proxy.DeleteRecipeTemplate(tre);
+        }
+
+        public static ReturnValue SaveRecipeTemplate(TmpRecipeEmr currentTmpRecipeEmr, List<TmpRecipeEmrDtl> tepRecipeEmrDtl, List<TmpRecipeEmrDtl> g_removeDtl)
+        {
+            return Proxy.SaveRecipeTemplate(currentTmpRecipeEmr, tepRecipeEmrDtl, g_removeDtl);
+        }
+
+        public static ReturnValue SaveChineseRecipeTemplate(TmpRecipeEmr currentTmpRecipeEmr, MedicineChineseRecipe ChineseHerbChin, List<ChineseRecipeDtl> tepChineseRecipeEmrDtl, List<ChineseRecipeDtl> g_removeDtl)
+        {
+            return Proxy.SaveChineseRecipeTemplate(currentTmpRecipeEmr, ChineseHerbChin, tepChineseRecipeEmrDtl, g_removeDtl);
+        }
+
         public static ReturnValue DeleteXdRpByID(int id)
         {
             return Proxy.DeleteXdRpByID(id);

@@ -318,5 +318,31 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(7, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 3, 15, 30, 0)).DiagRoomID);
             Assert.Equal(0, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 4)).DiagRoomID);
         }
+
+        [Fact]
+        public void RecipeTemplateIsSavedWithItsLinesLosesTheRemovedLineOnResaveAndIsDeletedWithItsLines()
+        {
+            var tmp = new TmpRecipeEmr { Type = "诊", LsRepType = 8, TMPName = "感冒" + tag, XdRpGroupSubName = "成人", RecipeName = "处方" + tag, IsActive = true, LsOpenType = 1, LocationId = locationId };
+
+            ReturnValue saved = proxy.SaveRecipeTemplate(tmp, new List<TmpRecipeEmrDtl> { new TmpRecipeEmrDtl { ItemID = 7, Dosage = 2 }, new TmpRecipeEmrDtl { ItemID = 8, Totality = 3 } }, new List<TmpRecipeEmrDtl>());
+
+            // 门诊就诊按本诊所的有效模板列树，套用时按 TmpRecipeEmrId 读明细
+            TmpRecipeEmr header = Assert.Single(db.GetList<TmpRecipeEmr>(t => t.LocationId == locationId && t.IsActive));
+            List<TmpRecipeEmrDtl> lines = db.GetList<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == header.ID).OrderBy(t => t.ID).ToList();
+            Assert.Equal(0, saved.ErrorCode);
+            Assert.Equal(header.ID, Convert.ToInt32(saved.Returns));
+            Assert.Equal(new[] { 7, 8 }, lines.Select(t => t.ItemID).ToArray());
+
+            header.RecipeName = "改名" + tag;
+            lines[1].Totality = 5;
+            Assert.Equal(0, proxy.SaveRecipeTemplate(header, new List<TmpRecipeEmrDtl> { lines[1] }, new List<TmpRecipeEmrDtl> { lines[0] }).ErrorCode);
+
+            Assert.Equal(5, Assert.Single(db.GetList<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == header.ID)).Totality);
+            Assert.Equal("改名" + tag, db.GetModelByID<TmpRecipeEmr>(header.ID).RecipeName);
+
+            Assert.Equal(0, proxy.DeleteRecipeTemplate(header).ErrorCode);
+            Assert.Empty(db.GetList<TmpRecipeEmr>(t => t.LocationId == locationId));
+            Assert.Empty(db.GetList<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == header.ID));
+        }
     }
 }
