@@ -194,7 +194,7 @@ namespace AlneDor.ViewModel.FrontDesk
             {
                 SetProperty(ref _selectedVisit, value);
                 if (value != null)
-                    PickPatient(new uspHisOuPatientQry { ID = value.ID, PatId = value.PatID, PatientName = value.PatName, RegTime = value.RegTime });
+                    PickPatient(OuClinicDiagnosis.GetOuPatientQry(value.ID));
             }
         }
 
@@ -208,7 +208,7 @@ namespace AlneDor.ViewModel.FrontDesk
             {
                 SetProperty(ref _selectedPatient, value);
                 if (value != null)
-                    PickPatient(new uspHisOuPatientQry { PatId = value.ID, PatientName = value.Name, CardNo = value.CardNo, Sex = value.Sex, Age = value.Age, AgeString = value.Age + "岁", Mobile = value.Mobile });
+                    PickPatient(new uspHisOuPatientQry { PatId = value.ID, PatientName = value.Name, CardNo = value.CardNo ?? "", Sex = value.Sex ?? "", Age = value.Age, AgeString = value.Age + "岁", Mobile = value.Mobile ?? "", PatTypeName = "" });
             }
         }
 
