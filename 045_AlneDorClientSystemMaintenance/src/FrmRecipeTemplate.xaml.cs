@@ -59,7 +59,7 @@ namespace AlneDor.Client.SystemMaintenance
         }
         #endregion
 
-        #region 关闭
+        #region 保存、关闭
         /// <summary>
         /// 保存：先提交正在输入的单元格（Click 在保存命令之前执行）
         /// </summary>

@@ -58,7 +58,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         public ICommand AddItemCommand { get; private set; }
 
         /// <summary>
-        /// 模板类型：诊（门诊就诊诊断页列出，按西药明细套用）与中药（按中药明细套用）
+        /// 模板类型：诊（门诊就诊、治疗方案的诊断页列出，按西药明细套用）与中药（存中药明细；这两个界面目前只列出诊）
         /// </summary>
         public List<EnumStruct> RepTypeList { get; } = EumConvertor.GetEnumToList("EnumFeeMzId").FindAll(t => t.ID == (int)EnumFeeMzId.诊 || t.ID == (int)EnumFeeMzId.中药);
 
@@ -205,7 +205,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         }
 
         /// <summary>
-        /// 保存：类型、一级分组、模板名称须填写；中药模板存中药明细与煎服信息，其余存西药明细，表中去掉的明细删除
+        /// 保存：类型、一级分组、模板名称须填写；中药模板存中药明细（煎服信息本界面不能改，已有的照存），其余存西药明细，表中去掉的明细删除
         /// </summary>
         protected override bool Save()
         {
@@ -220,7 +220,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             tmp.GroupMain = tmp.TMPName;
             tmp.GroupSub = tmp.XdRpGroupSubName = tmp.XdRpGroupSubName ?? "";
             ReturnValue rv = IsChinese
-                ? Config.Service.SystemMaintenance.SaveChineseRecipeTemplate(tmp, _medicineChineseRecipe, ChineseDtl.Select(t => t.Dtl).ToList(), _loadedChineseDtl.Except(ChineseDtl.Select(t => t.Dtl)).ToList())
+                ? Config.Service.SystemMaintenance.SaveChineseRecipeTemplate(tmp, _medicineChineseRecipe.ID > 0 ? _medicineChineseRecipe : null, ChineseDtl.Select(t => t.Dtl).ToList(), _loadedChineseDtl.Except(ChineseDtl.Select(t => t.Dtl)).ToList())
                 : Config.Service.SystemMaintenance.SaveRecipeTemplate(tmp, WesternDtl.Select(t => t.Dtl).ToList(), _loadedWesternDtl.Except(WesternDtl.Select(t => t.Dtl)).ToList());
             FrmMessageRemind.Show(rv.ErrorCode == 0 ? "保存成功！" : rv.ErrorMsg);
             if (rv.ErrorCode == 0)
@@ -247,7 +247,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         }
 
         /// <summary>
-        /// 保存或删除后：重建模板树，通知门诊就诊、治疗方案刷新处方模板树，再读出该模板（已删除时换为新模板）
+        /// 保存或删除后：重建模板树，通知治疗方案刷新处方模板树（门诊就诊按处方模板按钮时重读），再读出该模板（已删除时换为新模板）
         /// </summary>
         private void Reload(int id)
         {
