@@ -10,7 +10,7 @@ using Xunit;
 namespace AlneDor.Tests.FrontDesk
 {
     /// <summary>
-    /// 前台各项工作中尚无服务端测试的：客户服务表、短信关怀的发送记录。经代理与桥，按界面的调用方式调用（本机 MariaDB）
+    /// 前台各项工作中尚无服务端测试的：客户服务表、短信关怀的发送记录、客人查询。经代理与桥，按界面的调用方式调用（本机 MariaDB）
     /// </summary>
     [Collection("Bridge")]
     public class FrontDeskJobTests
@@ -86,6 +86,18 @@ namespace AlneDor.Tests.FrontDesk
 
             Assert.Equal(0, rv.ErrorCode);
             Assert.Equal(sent, OuClinicScene.Reload<OuCommunicateLog>(Convert.ToInt32(rv.Returns)).OperTime);
+        }
+
+        [Fact]
+        public void APatientIsFoundByCardAndBySexAndAgeRangeAtHisClinic()
+        {
+            BsPatient woman = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("客人"), CardNo = OuClinicScene.Tag("C"), Sex = "F", Age = 30, IsActive = true, LocationId = s.Location.ID, OperTime = DateTime.Now });
+            BsPatient man = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("客人"), CardNo = OuClinicScene.Tag("C"), Sex = "M", Age = 50, IsActive = true, LocationId = s.Location.ID, OperTime = DateTime.Now });
+
+            Assert.Equal(new[] { woman.ID }, business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID }).Select(t => t.ID).ToArray());
+            var bySexAndAge = business.GetPatientList(new PMPatientQuery { Sex = "F", StartAge = 25, EndAge = 35, LocationId = s.Location.ID });
+            Assert.Equal(woman.Name, bySexAndAge.Single(t => t.ID == woman.ID).Name);
+            Assert.DoesNotContain(bySexAndAge, t => t.ID == man.ID);
         }
     }
 }
