@@ -18,7 +18,7 @@ namespace AlneDor.Client.HomeHealth
         }
 
         /// <summary>
-        /// 历史病人检索框：同上，筛选历史病人
+        /// 历史病人检索框：清空时重新加载历史病人（视图模型只在检索类型为 1、2 时按文字筛选，与门诊工作首页相同）
         /// </summary>
         private void txtOuhos2_TextChanged(object sender, TextChangedEventArgs e)
         {

@@ -214,7 +214,9 @@ namespace AlneDor.Client.OuPatient
                 }
 
                 // The consultation page goes into LayoutRootContent, not LayoutRootContent2. This
-                // makes LayoutRootContent_LayoutUpdated collapse the patient expander.
+                // makes LayoutRootContent_LayoutUpdated collapse the patient expander. A 我的/查询
+                // page over it (LayoutRootContent2, on white) is taken away so the page shows.
+                this.LayoutRootContent2.Children.Clear();
                 this.LayoutRootContent.Children.Clear();
                 // 执行会诊数据
                 this.LayoutRootContent.Children.Add(new FrmConsultation(_viewmodel.CurrentPatient.PatId.ToString(), ""));

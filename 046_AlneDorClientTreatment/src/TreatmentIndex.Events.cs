@@ -32,7 +32,9 @@ namespace AlneDor.Client.Treatment
         /// </summary>
         private void ModuleBoxControl_Click(object sender, RoutedEventArgs e)
         {
-            LayoutRootContent2.Children.Clear();
+            // 模块按钮才算（滚动条的按钮也会冒泡到这里）
+            if (e.OriginalSource is Button)
+                LayoutRootContent2.Children.Clear();
         }
 
         /// <summary>

@@ -217,13 +217,15 @@ namespace AlneDor.ViewModel.FrontDesk
         /// </summary>
         private void PickPatient(uspHisOuPatientQry patient)
         {
+            if (patient == null)
+                return;
             _currentPatient = patient;
             SelfEventAggregator.Publish<uspHisOuPatientQry>(patient);
             SelfEventAggregator.Publish<CollectPat>(new CollectPat { PatID = patient.PatId, Name = patient.PatientName, CardNo = patient.CardNo, Sex = patient.Sex });
         }
 
         /// <summary>
-        /// 查询：就诊信息与基本信息两个列表按同样的条件（诊所为登录诊所，不勾“按时间查询”时不限时间）
+        /// 查询：基本信息按全部条件，就诊信息按姓名、卡号、电话、医生与时间（诊所为登录诊所，不勾“按时间查询”时不限时间）
         /// </summary>
         protected override void Search()
         {
