@@ -64,7 +64,8 @@ namespace AlneDor.Business.OuSystem
             hosInfo.CardNo = patient.CardNo;
             if (hosInfo.PatTypeId == 0)
                 hosInfo.PatTypeId = patient.PatTypeId;
-            // 只给了今天日期的挂号（患者建档）记为到诊（保存）的时刻，排队与候诊按到诊先后；今天已到诊的再存时不变
+            // 只给了今天日期的挂号（患者建档）记为到诊（保存）的时刻，排队与候诊按到诊先后；今天已到诊的再存时不变；
+            // 没有时段起止的记到诊起半小时（挂号界面按起止核对已收费的就诊时间）
             if (hosInfo.RegTime == time.Date)
             {
                 OuHosInfo stored = hosInfo.ID == 0 ? null : _db.GetModelByID<OuHosInfo>(hosInfo.ID);
@@ -74,7 +75,10 @@ namespace AlneDor.Business.OuSystem
                 {
                     hosInfo.RegTime = time;
                     if (string.IsNullOrWhiteSpace(hosInfo.TimeBegin))
+                    {
                         hosInfo.TimeBegin = time.ToString("HH:mm");
+                        hosInfo.TimeEnd = time.AddMinutes(30).ToString("HH:mm");
+                    }
                 }
             }
             if (hosInfo.ID == 0)

@@ -88,6 +88,16 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void ARegistrationGivenOnlyTodaysDateTakesTheHalfHourOfItsArrival()
+        {
+            var result = business.SaveRegPatient(new BsPatient { Name = OuClinicScene.Tag("建档"), Sex = "F" }, new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Today });
+            OuHosInfo saved = OuClinicScene.Reload<OuHosInfo>(int.Parse(((string[])result.Returns)[2]));
+
+            Assert.Equal(saved.RegTime.ToString("HH:mm"), saved.TimeBegin);
+            Assert.Equal(saved.RegTime.AddMinutes(30).ToString("HH:mm"), saved.TimeEnd);
+        }
+
+        [Fact]
         public void VisitRecordSearchOverTodayFindsTodaysVisits()
         {
             BsPatient patient = s.NewPatient();
