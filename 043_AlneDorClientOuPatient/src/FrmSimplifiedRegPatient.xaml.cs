@@ -169,6 +169,19 @@ namespace AlneDor.Client.OuPatient
         {
             _ViewModel.IdCardNoLostFocusCommand.Execute(txtPhonex.Text);
         }
+
+        /// <summary>
+        /// 离开姓名、电话框：本诊所已有同名或同电话的病人时问是否调阅其档案（视图模型的检查，一次新录入只问一次）
+        /// </summary>
+        private void txtName_LostFocus(object sender, RoutedEventArgs e)
+        {
+            _ViewModel.SearchPatientNameCommand.Execute(txtName.Text);
+        }
+
+        private void txtPhone_LostFocus(object sender, RoutedEventArgs e)
+        {
+            _ViewModel.CheckTelephoneCommand.Execute(txtPhone.Text);
+        }
         private void cboDoctor_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // 换时段重新读取医生列表而医生未变时不再读取号源
