@@ -22,6 +22,9 @@ namespace AlneDor.Client.HuRmSystem
         /// </summary>
         private void DateCmb_DropDownClosed(object sender, EventArgs e)
         {
+            // 新增中的单据不因查询时段而被列表的第一张单据换掉
+            if (_thViewModel.FormStatus == AlneDor.Config.ToolbarStatus.新增)
+                return;
             _thViewModel.SearchBillListCommand.Execute(null);
         }
 
