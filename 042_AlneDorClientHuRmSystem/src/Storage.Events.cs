@@ -39,8 +39,8 @@ namespace AlneDor.Client.HuRmSystem
         /// </summary>
         private void DateCmb_DropDownClosed(object sender, EventArgs e)
         {
-            // 新增中的单据不因查询时段而被列表的第一张单据换掉
-            if (_rkViewModel.FormStatus == AlneDor.Config.ToolbarStatus.新增)
+            // 新增、修改中的单据不因查询时段而被列表的第一张单据换掉
+            if (_rkViewModel.IsInModify)
                 return;
             _rkViewModel.SearchBillListCommand.Execute(null);
         }

@@ -171,7 +171,7 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
-        /// 离开姓名、电话框：本诊所已有同名或同电话的病人时问是否调阅其档案（视图模型的检查，一次新录入只问一次）
+        /// 离开姓名、电话框：本诊所已有同名或同电话的病人时问是否调阅其档案（视图模型的检查；调阅后、重置前不再问）
         /// </summary>
         private void txtName_LostFocus(object sender, RoutedEventArgs e)
         {

@@ -292,15 +292,16 @@ namespace AlneDor.ViewModel.OuPatient
                 if (!bwGetPatientList.IsBusy)
                     bwGetPatientList.RunWorkerAsync();
             }
-            else
+            else if (this.UspHisOuPatientQry != null)
             {
-                // The filter runs over the list already shown, so successive searches narrow it
-                // further. An empty search string reloads the full list.
+                // The filter runs over the list already shown (none before the first load
+                // returns), so successive searches narrow it further. An empty search string
+                // reloads the full list.
                 this.UspHisOuPatientQry = this.UspHisOuPatientQry.FindAll(delegate(uspHisOuPatientQry hos)
                 {
                     // Pinyin and Wubi codes are matched against the lowercased input. Card number,
                     // name and mobile are matched by case-sensitive prefix on the input as typed.
-                    return (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) || (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) || (hos.CardNo != null && hos.CardNo.StartsWith(condition)) || hos.PatientName.StartsWith(condition) || (hos.Mobile != null && hos.Mobile.StartsWith(condition));
+                    return (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) || (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) || (hos.CardNo != null && hos.CardNo.StartsWith(condition)) || (hos.PatientName != null && hos.PatientName.StartsWith(condition)) || (hos.Mobile != null && hos.Mobile.StartsWith(condition));
                 });
                 // Index 1 shows only patients who are neither finished (status 4) nor charged. The
                 // same rule applies after every load.
