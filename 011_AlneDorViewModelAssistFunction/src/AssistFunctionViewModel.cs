@@ -179,8 +179,8 @@ namespace AlneDor.ViewModel.AssistFunction
         protected override bool Save()
         {
  
-            // Validation runs first; a form that is neither New nor Modify saves nothing and
-            // returns false.
+            // Validation runs first; a form that is neither New nor Modify saves nothing, says so
+            // as the stock bills do, and returns false.
             if (CheckDataValidate() == false)
             {
                 return false;
@@ -193,6 +193,7 @@ namespace AlneDor.ViewModel.AssistFunction
                 {
                     return SaveModifyInfo(); 
                 }
+            FrmMessageRemind.Show("请在新增或修改状态下进行此操作！", "系统提示");
             return false;
             
         }
