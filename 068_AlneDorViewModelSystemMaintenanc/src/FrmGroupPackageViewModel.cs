@@ -565,7 +565,9 @@ namespace AlneDor.ViewModel.SystemMaintenance
         protected override void Cancel()
         {
             // Editing is cancelled by taking a fresh copy of the stored package, whose setter
-            // reloads its groups and details; a new package only gets its details reloaded.
+            // reloads its groups and details; a new package only gets its details reloaded. With no
+            // package picked (on opening, or on a group node) there is nothing to take back.
+            if (_currentXdrp == null) { CanChange = false; return; }
             if (_currentXdrp.ID > 0) CurrentXdrp = lstXdrpAll.Find(t => t.ID == _currentXdrp.ID).DeepClone() as BsXdRp;
             else LstOuRecipeDtl = new ObservableCollection<UspToothChargeRecipeDtl>(Config.Service.SystemMaintenance.GetBsXdRpRecipeDtl(_currentXdrp.ID));
             CanChange = false;
