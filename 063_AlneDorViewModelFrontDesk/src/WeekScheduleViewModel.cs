@@ -445,10 +445,11 @@ namespace AlneDor.ViewModel.FrontDesk
             if (BsDocRegTypeInfo != null)
             {
                 var selectResult = DBClientService.GetModelByID<BsUser>(BsDocRegTypeInfo.DoctorId);
-                if (BsDocRegTypeInfo.RegTypeId == 0)
+                if (BsDocRegTypeInfo.RegTypeId == 0 && selectResult != null)
                 {
                     // The registration type is filled from the doctor's own default only when none
-                    // is chosen yet, so an explicit choice is kept.
+                    // is chosen yet, so an explicit choice is kept; with no doctor picked yet it is
+                    // left to the doctor picked later, as 门诊排班's editors do.
                     BsDocRegTypeInfo.RegTypeId = selectResult.RegTypeId;
                     //设置挂号分类
                 }
