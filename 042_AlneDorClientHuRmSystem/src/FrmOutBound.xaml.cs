@@ -172,7 +172,7 @@ namespace AlneDor.Client.HuRmSystem
             // Clearing first keeps only one overlay page in LayoutRootContent, which spans both
             // rows and covers this screen.
             this.LayoutRootContent.Children.Clear();
-            this.LayoutRootContent.Children.Add(new FrmDictionaryMaintain1());
+            this.LayoutRootContent.Children.Add(new FrmDictionaryMaintain1("OpenNewDictionaryMaintain1"));
         }
 
         /// <summary>

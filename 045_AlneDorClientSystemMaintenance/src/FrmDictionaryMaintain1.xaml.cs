@@ -27,8 +27,6 @@ namespace AlneDor.Client.SystemMaintenance
         {
             InitializeComponent();
             _viewModel = new ViewModel.SystemMaintenance.FrmDictionaryMaintainViewModel();
-            // 物品出库打开的维护：库存物品，同下
-            _viewModel.TabIndex = 1;
             this.DataContext = _viewModel;
         }
 
