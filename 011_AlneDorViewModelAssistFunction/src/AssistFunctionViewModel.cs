@@ -174,13 +174,28 @@ namespace AlneDor.ViewModel.AssistFunction
         #region 保存
 
         /// <summary>
+        /// 保存命令：不在新增、修改状态时先提示，不做检查（同库存单据）
+        /// </summary>
+        protected override void InitCommand()
+        {
+            base.InitCommand();
+            SaveCommand = new ViewModelCommand(parameter =>
+            {
+                if (FormStatus != ToolbarStatus.New && FormStatus != ToolbarStatus.Modify)
+                    FrmMessageRemind.Show("请在新增或修改状态下进行此操作！", "系统提示");
+                else if (CheckValidate())
+                    Save();
+            });
+        }
+
+        /// <summary>
         /// 保存
         /// </summary>
         protected override bool Save()
         {
  
-            // Validation runs first; a form that is neither New nor Modify saves nothing, says so
-            // as the stock bills do, and returns false.
+            // Validation runs first; a form that is neither New nor Modify saves nothing and
+            // returns false (the 保存 command has already said so).
             if (CheckDataValidate() == false)
             {
                 return false;
@@ -193,7 +208,6 @@ namespace AlneDor.ViewModel.AssistFunction
                 {
                     return SaveModifyInfo(); 
                 }
-            FrmMessageRemind.Show("请在新增或修改状态下进行此操作！", "系统提示");
             return false;
             
         }
