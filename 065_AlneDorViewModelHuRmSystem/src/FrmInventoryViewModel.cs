@@ -491,6 +491,12 @@ namespace AlneDor.ViewModel.HuRmSystem
                     FrmMessageRemind.Show("已结转记账的盘点单不能修改！", "系统提示");
                     return;
                 }
+                // 物品视图里合并成一行的多批次物品不按这一行存（它不是哪一批次的），请按批次录入
+                if (this.CheckByPNo != true && !ShowsAllBatches(EditHuInventories.ItemId))
+                {
+                    FrmMessageRemind.Show("该物品有多个批次，请勾选“按批次”逐批录入盘点数量！", "系统提示");
+                    return;
+                }
                 EditHuInventories.PkNum = EditHuInventories.CheckNum - EditHuInventories.StcokNum;
                 SetFocusOnBsItem();
                 List<HuCheckDtl> huCheckDtlList = new List<HuCheckDtl>();
