@@ -408,6 +408,9 @@ namespace AlneDor.ViewModel.OuPatient
                     // The bookable total is recomputed from the detail rows before validation, so
                     // it always reflects the rows as currently edited.
                     CurrentOuDayScheduleInfo.BookLimitNum = LstOuDayScheduleDtl.Sum(t => t.BooklimitNum);
+                    // 号源在选医生之前分配的，挂号类别取所选医生的（同分配号源时）
+                    BsUser scheduleDoctor = DBClientService.GetModelByID<BsUser>(CurrentOuDayScheduleInfo.DoctorId);
+                    if (CurrentOuDayScheduleInfo.RegTypeId == 0 && scheduleDoctor != null) CurrentOuDayScheduleInfo.RegTypeId = scheduleDoctor.RegTypeId;
                    
                     //保存检查
                     if (!DoctorScheduleSaveCheck()) return;
@@ -441,6 +444,7 @@ namespace AlneDor.ViewModel.OuPatient
                         CurrentOuDayScheduleInfo = scheduleData.Schedule;
                         LstOuDayScheduleDtl = scheduleData.ScheduleDtl;
                         FrmMessageRemind.Show("保存成功！");
+                        GetSchedule();
                     }
                     #endregion
                     GetDoctorsSchedule();
@@ -451,6 +455,8 @@ namespace AlneDor.ViewModel.OuPatient
                     BsDocRegTypeInfo.LocationId = LocationId;
                     BsDocRegTypeInfo.OperId = UserProfiles.UserID;
                     BsDocRegTypeInfo.OperTime = DBClientService.GetServerTime();
+                    BsUser planDoctor = DBClientService.GetModelByID<BsUser>(BsDocRegTypeInfo.DoctorId);
+                    if (BsDocRegTypeInfo.RegTypeId == 0 && planDoctor != null) BsDocRegTypeInfo.RegTypeId = planDoctor.RegTypeId;
                     //保存检查
                     if (!WeekDayScheduleSaveCheck()) return;
                     // The weekly duplicate check is keyed on doctor, span and weekday among active
@@ -475,6 +481,7 @@ namespace AlneDor.ViewModel.OuPatient
                         // of inserting another one.
                         BsDocRegTypeInfo.ID = Convert.ToInt32(result.Returns);
                         FrmMessageRemind.Show("保存成功！");
+                        GetSchedule();
                     }
                     #endregion
                     //查询排班信息
@@ -496,6 +503,7 @@ namespace AlneDor.ViewModel.OuPatient
                     if (result.ErrorCode == 0)
                     {
                         FrmMessageRemind.Show("保存成功！");
+                        GetSchedule();
                     }
                     #endregion
                     //查询排班信息
