@@ -449,7 +449,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 {
                     // The registration type is filled from the doctor's own default only when none
                     // is chosen yet, so an explicit choice is kept; with no doctor picked yet it is
-                    // left to the doctor picked later, as 门诊排班's editors do.
+                    // left to the doctor picked later (taken on 保存), as 门诊排班's editors do.
                     BsDocRegTypeInfo.RegTypeId = selectResult.RegTypeId;
                     //设置挂号分类
                 }
@@ -486,6 +486,9 @@ namespace AlneDor.ViewModel.FrontDesk
                 {
                     return false;
                 }
+                // 号源在选医生之前分配的，挂号类别没选时取所选医生的（同分配号源时）
+                BsUser planDoctor = DBClientService.GetModelByID<BsUser>(BsDocRegTypeInfo.DoctorId);
+                if (BsDocRegTypeInfo.RegTypeId == 0 && planDoctor != null) BsDocRegTypeInfo.RegTypeId = planDoctor.RegTypeId;
                 AlneDor.Model.Parameter.ReturnValue result = AlneDor.Config.Business.OuScheduleBusiness.SaveNewSchedule(BsDocRegTypeInfo, OuDocSpanSubList);
                 // The server returns the new or existing ID. Storing it makes a second save of the
                 // same form update that row, and the duplicate check above sees it as the same
