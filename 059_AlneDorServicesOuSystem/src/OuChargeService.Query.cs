@@ -360,7 +360,8 @@ namespace AlneDor.Services.OuSystem
                        Sex = p.Sex,
                        Phone = p.Mobile,
                        IsCancel = inv.IsCancel,
-                       IsVerify = inv.IsVerify
+                       IsVerify = inv.IsVerify,
+                       IsHideIllness = p.IsHideIllness
                    };
         }
 

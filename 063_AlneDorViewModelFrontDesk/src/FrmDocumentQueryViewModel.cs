@@ -772,9 +772,10 @@ namespace AlneDor.ViewModel.FrontDesk
             {
                 List<uspOuInvoiceDtlQry> uspOuInvoiceDtlList = OuCharge.LoadOuInvoiceDtl(pmDocumentQuery);
                 // Keeps only line items whose cancelled flag matches IsObsolete. With the void
-                // filter off, only live items are shown.
+                // filter off, only live items are shown. Privacy patients are left out for a user
+                // who may not see them, as in the receipt list.
                 UspOuInvoiceDtlQryList = uspOuInvoiceDtlList.Where(t =>
-                                                                       t.IsCancel == IsObsolete).
+                                                                       t.IsCancel == IsObsolete && (Global.CanSeeIllness || !t.IsHideIllness)).
                                                                        OrderByDescending(t => t.PatName).
                                                                        ToList();
                 //加载完数据，窗口的状态为未加载

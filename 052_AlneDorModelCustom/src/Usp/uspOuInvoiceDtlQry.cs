@@ -25,6 +25,10 @@ namespace AlneDor.Model.Custom
         public int InvoId { get; set; }
         public bool IsCancel { get; set; }
         public bool IsVerify { get; set; }
+        /// <summary>
+        /// 病人是否隐私病人（不能看隐私病人的操作员不列出）
+        /// </summary>
+        public bool IsHideIllness { get; set; }
         public int ItemId { get; set; }
         public string Memo { get; set; }
         public string Memo1 { get; set; }
