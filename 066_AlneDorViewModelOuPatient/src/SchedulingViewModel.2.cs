@@ -408,9 +408,6 @@ namespace AlneDor.ViewModel.OuPatient
                     // The bookable total is recomputed from the detail rows before validation, so
                     // it always reflects the rows as currently edited.
                     CurrentOuDayScheduleInfo.BookLimitNum = LstOuDayScheduleDtl.Sum(t => t.BooklimitNum);
-                    // 号源在选医生之前分配的，挂号类别取所选医生的（同分配号源时）
-                    BsUser scheduleDoctor = DBClientService.GetModelByID<BsUser>(CurrentOuDayScheduleInfo.DoctorId);
-                    if (CurrentOuDayScheduleInfo.RegTypeId == 0 && scheduleDoctor != null) CurrentOuDayScheduleInfo.RegTypeId = scheduleDoctor.RegTypeId;
                    
                     //保存检查
                     if (!DoctorScheduleSaveCheck()) return;
@@ -430,6 +427,9 @@ namespace AlneDor.ViewModel.OuPatient
                     // Every row is flagged as modified so the business layer writes all of them,
                     // not only the rows the user touched.
                     LstOuDayScheduleDtl.ForEach(t => { t.IsModify = true; });
+                    // 号源在选医生之前分配的，挂号类别取所选医生的（同分配号源时）
+                    BsUser scheduleDoctor = DBClientService.GetModelByID<BsUser>(CurrentOuDayScheduleInfo.DoctorId);
+                    if (CurrentOuDayScheduleInfo.RegTypeId == 0 && scheduleDoctor != null) CurrentOuDayScheduleInfo.RegTypeId = scheduleDoctor.RegTypeId;
                     result = OuScheduleBusiness.SaveOuDayScheduleAndDtl(CurrentOuDayScheduleInfo, LstOuDayScheduleDtl);
 
                     #region 加载数据
@@ -455,8 +455,6 @@ namespace AlneDor.ViewModel.OuPatient
                     BsDocRegTypeInfo.LocationId = LocationId;
                     BsDocRegTypeInfo.OperId = UserProfiles.UserID;
                     BsDocRegTypeInfo.OperTime = DBClientService.GetServerTime();
-                    BsUser planDoctor = DBClientService.GetModelByID<BsUser>(BsDocRegTypeInfo.DoctorId);
-                    if (BsDocRegTypeInfo.RegTypeId == 0 && planDoctor != null) BsDocRegTypeInfo.RegTypeId = planDoctor.RegTypeId;
                     //保存检查
                     if (!WeekDayScheduleSaveCheck()) return;
                     // The weekly duplicate check is keyed on doctor, span and weekday among active
@@ -472,6 +470,8 @@ namespace AlneDor.ViewModel.OuPatient
                         }
                     }
 
+                    BsUser planDoctor = DBClientService.GetModelByID<BsUser>(BsDocRegTypeInfo.DoctorId);
+                    if (BsDocRegTypeInfo.RegTypeId == 0 && planDoctor != null) BsDocRegTypeInfo.RegTypeId = planDoctor.RegTypeId;
                     result = OuScheduleBusiness.SaveNewSchedule(BsDocRegTypeInfo, LstOuDocSpanSub);
 
                     #region 加载数据
