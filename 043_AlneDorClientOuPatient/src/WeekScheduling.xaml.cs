@@ -31,6 +31,14 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
+        /// 按星期筛选：视图模型读出所选星期（全部为 -1）后重新查询
+        /// </summary>
+        private void spnlWeek_Click(object sender, RoutedEventArgs e)
+        {
+            _viewModel.RdoWeekDaySelectionChangedCommand.Execute(spnlWeek);
+        }
+
+        /// <summary>
         /// 新预约
         /// </summary>
         /// <param name="sender"></param>
