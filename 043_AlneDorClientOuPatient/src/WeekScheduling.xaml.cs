@@ -31,7 +31,7 @@ namespace AlneDor.Client.OuPatient
         }
 
         /// <summary>
-        /// 按星期筛选：视图模型读出所选星期（全部为 -1）后重新查询
+        /// 按星期筛选：视图模型读出所选星期（全部为 -1）后重新查询（正在查询时不再查，同其他条件框）
         /// </summary>
         private void spnlWeek_Click(object sender, RoutedEventArgs e)
         {

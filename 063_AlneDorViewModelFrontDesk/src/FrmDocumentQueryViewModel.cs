@@ -771,11 +771,13 @@ namespace AlneDor.ViewModel.FrontDesk
             else
             {
                 List<uspOuInvoiceDtlQry> uspOuInvoiceDtlList = OuCharge.LoadOuInvoiceDtl(pmDocumentQuery);
+                // Privacy patients are left out for a user who may not see them, as in the receipt
+                // list, before any of the filters below.
+                uspOuInvoiceDtlList = uspOuInvoiceDtlList.Where(t => Global.CanSeeIllness || !t.IsHideIllness).ToList();
                 // Keeps only line items whose cancelled flag matches IsObsolete. With the void
-                // filter off, only live items are shown. Privacy patients are left out for a user
-                // who may not see them, as in the receipt list.
+                // filter off, only live items are shown.
                 UspOuInvoiceDtlQryList = uspOuInvoiceDtlList.Where(t =>
-                                                                       t.IsCancel == IsObsolete && (Global.CanSeeIllness || !t.IsHideIllness)).
+                                                                       t.IsCancel == IsObsolete).
                                                                        OrderByDescending(t => t.PatName).
                                                                        ToList();
                 //加载完数据，窗口的状态为未加载
