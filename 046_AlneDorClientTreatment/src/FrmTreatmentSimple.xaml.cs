@@ -39,6 +39,12 @@ namespace AlneDor.Client.Treatment
                 if (sender is SearchBsDisControl)
                 {
                     SearchBsDisControl temp = sender as SearchBsDisControl;
+                    // 诊断记在病人的这次就诊下，先要选了病人
+                    if (vm.CurrentPatient == null)
+                    {
+                        AlneDor.Client.Base.FrmMessageRemind.Show("请先选择病人！", "系统提示");
+                        return;
+                    }
 
                     // An empty or blank entry and a name already in the patient's list are both
                     // dropped here, so pressing Enter twice never saves a second row for the same

@@ -371,6 +371,12 @@ namespace AlneDor.ViewModel.Treatment
                 return;
             }
             SearchBsDisControl searchBsDisControlTemp = obj as SearchBsDisControl;
+            // 诊断记在病人的这次就诊下，先要选了病人
+            if (CurrentPatient == null)
+            {
+                FrmMessageRemind.Show("请先选择病人！", "系统提示");
+                return;
+            }
             // A diagnosis name already in the patient's list, or a blank name, is not added twice.
             if (PatientGroupList.Where(p => p.IllName == searchBsDisControlTemp?.TextContent).Any() || string.IsNullOrWhiteSpace(searchBsDisControlTemp.TextContent))
             {
