@@ -412,11 +412,16 @@ namespace AlneDor.ViewModel.OuPatient
             if (_ouHosInfo.DoctorId == 0) _ouHosInfo.DoctorId = ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID != 0 ? ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID : UserProfiles.DoctorID;
             _ouHosInfo.IsPreReg = true;
             // 日期框只给日期：改了日期的预约保留原来的时刻，时段不变
+            DateTime storedDate = _ouHosInfo.PRERegTime.Date;
             if (RegTime.TimeOfDay == TimeSpan.Zero) RegTime = RegTime.Date + _ouHosInfo.PRERegTime.TimeOfDay;
             _ouHosInfo.PRERegTime = RegTime;
-            // 仍无时刻（新预约只选了日期）时取预约医生当日在预约诊所（RegDept）未停诊排班的时段；没有医生或无排班时按时刻算
-            int scheduleTimeSpanId = RegTime.TimeOfDay == TimeSpan.Zero && _ouHosInfo.DoctorId != 0 ? Config.Business.OuScheduleBusiness.GetOuScheduleByDate(RegTime, _ouHosInfo.RegDept, _ouHosInfo.DoctorId, 0, 1, false).Select(t => t.TimeSpanId).FirstOrDefault() : 0;
-            _ouHosInfo.TimeSpanId = scheduleTimeSpanId != 0 ? scheduleTimeSpanId : Config.Common.Utils.GetTimeSpanID(RegTime);
+            // 仍无时刻（新预约只选了日期）时取预约医生当日在预约诊所（RegDept）未停诊排班的时段；没有医生或无排班时按时刻算。
+            // 已有时段的预约在原来那天再存时不改时段（只给日期的预约按时刻算会落到上午）
+            if (_ouHosInfo.ID == 0 || _ouHosInfo.TimeSpanId == 0 || RegTime.Date != storedDate)
+            {
+                int scheduleTimeSpanId = RegTime.TimeOfDay == TimeSpan.Zero && _ouHosInfo.DoctorId != 0 ? Config.Business.OuScheduleBusiness.GetOuScheduleByDate(RegTime, _ouHosInfo.RegDept, _ouHosInfo.DoctorId, 0, 1, false).Select(t => t.TimeSpanId).FirstOrDefault() : 0;
+                _ouHosInfo.TimeSpanId = scheduleTimeSpanId != 0 ? scheduleTimeSpanId : Config.Common.Utils.GetTimeSpanID(RegTime);
+            }
             // 到诊时按开始时刻记挂号时间；时长保留原来的，没有时同网络预约为半小时
             if (RegTime.TimeOfDay != TimeSpan.Zero)
             {
