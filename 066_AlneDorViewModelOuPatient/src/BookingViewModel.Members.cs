@@ -411,7 +411,7 @@ namespace AlneDor.ViewModel.OuPatient
             if (_ouHosInfo.RegDept == 0) _ouHosInfo.RegDept = UserProfiles.LocationID;
             if (_ouHosInfo.DoctorId == 0) _ouHosInfo.DoctorId = ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID != 0 ? ViewModelManager.Instance.FrmAppointmentCalendarViewModel.DoctorID : UserProfiles.DoctorID;
             _ouHosInfo.IsPreReg = true;
-            // 日期框只给日期：改了日期的预约保留原来的时刻，时段不变
+            // 日期框只给日期：改了日期的预约保留原来的时刻
             DateTime storedDate = _ouHosInfo.PRERegTime.Date;
             if (RegTime.TimeOfDay == TimeSpan.Zero) RegTime = RegTime.Date + _ouHosInfo.PRERegTime.TimeOfDay;
             _ouHosInfo.PRERegTime = RegTime;
