@@ -39,6 +39,10 @@ namespace AlneDor.ViewModel.OuPatient
         /// 控件
         /// </summary>
         FrameworkElement _SelfFrameworkElement = null;
+        /// <summary>
+        /// 载入着的日历界面（模块里的与我的预约里的），后载入的在后
+        /// </summary>
+        readonly List<FrameworkElement> _loadedScreens = new List<FrameworkElement>();
 
         DateTime _selectDate = DateTime.Now.Date;
 
@@ -107,9 +111,19 @@ namespace AlneDor.ViewModel.OuPatient
             });
             ControlUnloadedCommand = new ViewModelCommand((parameter) =>
             {
-                // Only the calendar screen that hosts the editor clears the shared state.
+                // Only the calendar screen that hosts the editor clears the shared state; when
+                // another calendar screen is still loaded (covered by the one leaving), it takes
+                // the editor back instead.
+                FrameworkElement screen = parameter as FrameworkElement;
+                if (screen != null)
+                    _loadedScreens.Remove(screen);
                 if (parameter == null || parameter == _SelfFrameworkElement)
-                    ControlUnloadedExecute();
+                {
+                    if (screen != null && _loadedScreens.Count > 0)
+                        _SelfFrameworkElement = _loadedScreens[_loadedScreens.Count - 1];
+                    else
+                        ControlUnloadedExecute();
+                }
             });
 
             ControlLoadedCommand = new ViewModelCommand((parameter) =>
@@ -730,6 +744,8 @@ namespace AlneDor.ViewModel.OuPatient
             if (parameter is FrameworkElement && (parameter as FrameworkElement).IsVisible)
             {
                 _SelfFrameworkElement = parameter as FrameworkElement;
+                _loadedScreens.Remove(_SelfFrameworkElement);
+                _loadedScreens.Add(_SelfFrameworkElement);
             }
             // The list search is reset to the whole of today each time the control loads.
             SearchSendTime = DateTime.Today;
