@@ -24,16 +24,11 @@ namespace AlneDor.Client.OuPatient
             txtTmpName.Focus();
         }
 
-        private string searched = "";
-
         /// <summary>
-        /// 离开检索框：检索文字改了才按模板名称重新筛选（筛选会重新载入并选中第一个模板）
+        /// 离开检索框：按模板名称重新筛选（视图模型只在检索文字改了时筛选）
         /// </summary>
         private void txtSearch_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (txtSearch.Text == searched)
-                return;
-            searched = txtSearch.Text;
             (DataContext as ConsultationTempViewModel).TextBoxLostFocusCommand.Execute(txtSearch.Text);
         }
 

@@ -19,16 +19,11 @@ namespace AlneDor.Client.SystemMaintenance
                 (DataContext as ConsultationTempViewModel).CurrentTmpOuConsultation = itemList.SelectedItem as TmpOuConsultation;
         }
 
-        private string searched = "";
-
         /// <summary>
-        /// 离开检索框时按模板名称过滤，检索为空时重新读取；检索文字改了才重新筛选，如会诊模板维护
+        /// 离开检索框时按模板名称过滤，检索为空时重新读取（视图模型只在检索文字改了时筛选）
         /// </summary>
         private void txtSearch_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (txtSearch.Text == searched)
-                return;
-            searched = txtSearch.Text;
             (DataContext as ConsultationTempViewModel).TextBoxLostFocusCommand.Execute(txtSearch.Text);
         }
     }

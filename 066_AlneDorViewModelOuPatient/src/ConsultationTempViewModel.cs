@@ -176,14 +176,18 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
 
+        private string _searched = "";
+
         /// <summary>
         /// 离开检索框时
         /// </summary>
         /// <param name="param"></param>
         private void TextBoxLostFocus(object param)
         {
-            if (param != null)
+            // 检索文字没改（只是离开检索框）时不重新筛选，免得重新载入并换掉正在编辑的模板
+            if (param != null && param.ToString() != _searched)
             {
+                _searched = param.ToString();
                 List<TmpOuConsultation> lst;
                 string condition = param.ToString();
                 // A blank search such as "   " counts as empty and triggers a full reload rather
