@@ -194,9 +194,13 @@ namespace AlneDor.Services.OuSystem
                     {
                         List<int> recipeIds = this.GetList<OuRecipe>(t => t.MzRegId == currentPatient.ID).Select(t => t.ID).ToList();
                         List<int> goneIds = new List<int>();
-                        foreach (var d in this.GetList<OuRecipeDtl>(t => recipeIds.Contains(t.RecipeId) && !t.IsCharged && t.IsDisposal == IsDisposal && !keepIds.Contains(t.ID)))
+                        List<OuRecipeDtl> candidates = this.GetList<OuRecipeDtl>(t => recipeIds.Contains(t.RecipeId) && !t.IsCharged && t.IsDisposal == IsDisposal && !keepIds.Contains(t.ID));
+                        // 去掉的与保留的明细的执行单一次读出
+                        List<int> dtlIds = candidates.Select(t => t.ID).Concat(keepIds).ToList();
+                        ILookup<int, BsExecutiveorder> ordersOf = this.GetList<BsExecutiveorder>(t => dtlIds.Contains(t.Ourecipedtlid)).ToLookup(t => t.Ourecipedtlid);
+                        foreach (var d in candidates)
                         {
-                            var orders = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == d.ID);
+                            var orders = ordersOf[d.ID].ToList();
                             if (d.IsAttach && orders.Count > 0)
                                 continue;
                             // 执行过一部分的明细也不能删去（同数量不能少于已执行次数）
@@ -210,15 +214,19 @@ namespace AlneDor.Services.OuSystem
                         // SaveChild sets it.
                         listOuRecipeDtl.ForEach(t => t.RecipeId = recipeid);
                         this.Save(listOuRecipeDtl);
-                        keep.ForEach(i => this.Update<OuRecipeDtl>(new { Totality = i.Amount, DiscDiag = i.DiscDiag, Amount = i.Amount * i.PriceDiag }, t => t.ID == i.RecipeDtlId));
-                        // A kept treatment-fee (type 1) line gets one execution order per unit, as the plan save gives it;
-                        // a lowered quantity drops the surplus pending orders (executed ones stay, and the quantity may not go below them).
+                        // A kept line's stored row takes the screen's quantity and discount. A kept treatment-fee (type 1)
+                        // line gets one execution order per unit, as the plan save gives it; a lowered quantity drops the
+                        // surplus pending orders (executed ones stay, and the quantity may not go below them).
                         foreach (var i in keep)
                         {
                             OuRecipeDtl stored = this.GetModelByID<OuRecipeDtl>(i.RecipeDtlId);
+                            stored.Totality = i.Amount;
+                            stored.DiscDiag = i.DiscDiag;
+                            stored.Amount = i.Amount * i.PriceDiag;
+                            this.Update(stored);
                             if (stored.LsRepType != (int)EnumOuPatType.MedicalFee)
                                 continue;
-                            var orders = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == i.RecipeDtlId);
+                            var orders = ordersOf[i.RecipeDtlId].ToList();
                             // 本界面所加的明细记为完成、没有执行单（同方案保存，不给执行单）
                             if (orders.Count == 0 && stored.IsAttach)
                                 continue;
