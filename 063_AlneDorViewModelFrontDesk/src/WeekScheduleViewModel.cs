@@ -487,8 +487,8 @@ namespace AlneDor.ViewModel.FrontDesk
                     return false;
                 }
                 // 号源在选医生之前分配的，挂号类别没选时取所选医生的（同分配号源时）
-                BsUser planDoctor = DBClientService.GetModelByID<BsUser>(BsDocRegTypeInfo.DoctorId);
-                if (BsDocRegTypeInfo.RegTypeId == 0 && planDoctor != null) BsDocRegTypeInfo.RegTypeId = planDoctor.RegTypeId;
+                if (BsDocRegTypeInfo.RegTypeId == 0)
+                    BsDocRegTypeInfo.RegTypeId = DBClientService.GetModelByID<BsUser>(BsDocRegTypeInfo.DoctorId)?.RegTypeId ?? 0;
                 AlneDor.Model.Parameter.ReturnValue result = AlneDor.Config.Business.OuScheduleBusiness.SaveNewSchedule(BsDocRegTypeInfo, OuDocSpanSubList);
                 // The server returns the new or existing ID. Storing it makes a second save of the
                 // same form update that row, and the duplicate check above sees it as the same

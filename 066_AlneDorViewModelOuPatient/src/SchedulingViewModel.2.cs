@@ -428,8 +428,8 @@ namespace AlneDor.ViewModel.OuPatient
                     // not only the rows the user touched.
                     LstOuDayScheduleDtl.ForEach(t => { t.IsModify = true; });
                     // 号源在选医生之前分配的，挂号类别取所选医生的（同分配号源时）
-                    BsUser scheduleDoctor = DBClientService.GetModelByID<BsUser>(CurrentOuDayScheduleInfo.DoctorId);
-                    if (CurrentOuDayScheduleInfo.RegTypeId == 0 && scheduleDoctor != null) CurrentOuDayScheduleInfo.RegTypeId = scheduleDoctor.RegTypeId;
+                    if (CurrentOuDayScheduleInfo.RegTypeId == 0)
+                        CurrentOuDayScheduleInfo.RegTypeId = DBClientService.GetModelByID<BsUser>(CurrentOuDayScheduleInfo.DoctorId)?.RegTypeId ?? 0;
                     result = OuScheduleBusiness.SaveOuDayScheduleAndDtl(CurrentOuDayScheduleInfo, LstOuDayScheduleDtl);
 
                     #region 加载数据
@@ -470,8 +470,8 @@ namespace AlneDor.ViewModel.OuPatient
                         }
                     }
 
-                    BsUser planDoctor = DBClientService.GetModelByID<BsUser>(BsDocRegTypeInfo.DoctorId);
-                    if (BsDocRegTypeInfo.RegTypeId == 0 && planDoctor != null) BsDocRegTypeInfo.RegTypeId = planDoctor.RegTypeId;
+                    if (BsDocRegTypeInfo.RegTypeId == 0)
+                        BsDocRegTypeInfo.RegTypeId = DBClientService.GetModelByID<BsUser>(BsDocRegTypeInfo.DoctorId)?.RegTypeId ?? 0;
                     result = OuScheduleBusiness.SaveNewSchedule(BsDocRegTypeInfo, LstOuDocSpanSub);
 
                     #region 加载数据
