@@ -164,7 +164,7 @@ namespace AlneDor.ViewModel.FrontDesk
             DisplayModuleList = RoleModuleTreeHelper.GetListDisplayModule(outpatientModule == null ? null : outpatientModule.Value.ToList())
                 .OrderBy(t => t.MenuId).ToList();
             // 功能菜单（DcindexLayoutContent）：与删除病人后重建的相同，不含门诊模块自身
-            DictDisplayModule = DisplayModuleList.Where(t => t.MenuId != 6842 && t.EntityName != "AlneDor.Client.OuPatient.DcindexLayoutContent")
+            DictDisplayModule = DisplayModuleList.Where(IsFunctionMenu)
                 .ToDictionary(t => t, t => new ObservableCollection<DisplayImportInfo>());
             bwGetTodayPatientList.DoWork += new DoWorkEventHandler(bwGetTodayPatientList_DoWork);
             bwGetTodayPatientList.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bwGetTodayPatientList_RunWorkerCompleted);
@@ -215,6 +215,14 @@ namespace AlneDor.ViewModel.FrontDesk
             DelectMyPatientCommand = new ViewModelCommand(obj => DelectMyPatientExecute(obj));
             SearchPatientCommand = new ViewModelCommand(obj => SearchPatient(obj as EventInformation<EventArgs>));
             OpenBoundaryClickCommand = new ViewModelCommand(parameter => OpenBoundaryClickExecute(parameter as DisplayModule));
+        }
+
+        /// <summary>
+        /// 功能菜单（DcindexLayoutContent）列出的模块：不含每周总结（6842）与门诊模块自身
+        /// </summary>
+        private static bool IsFunctionMenu(DisplayModule module)
+        {
+            return module.MenuId != 6842 && module.EntityName != "AlneDor.Client.OuPatient.DcindexLayoutContent";
         }
 
         /// <summary>
@@ -271,7 +279,7 @@ namespace AlneDor.ViewModel.FrontDesk
                     var dict = new Dictionary<DisplayModule, ObservableCollection<DisplayImportInfo>>();
                     foreach (var module in modules)
                     {
-                        if (module.MenuId != 6842 && module.EntityName != "AlneDor.Client.OuPatient.DcindexLayoutContent")
+                        if (IsFunctionMenu(module))
                         {
                             dict.Add(module, new ObservableCollection<DisplayImportInfo>());
                         }
