@@ -149,12 +149,12 @@ namespace AlneDor.ViewModel.SystemMaintenance
         private void LoadTemplate(TmpRecipeEmr tmp)
         {
             List<BsItem> items = UtilsLocCache.GetCacheAll<BsItem>();
-            // 新模板按 -1 查，不会读到未挂在模板下（TmpRecipeEmrId 为 0）的明细
-            int id = tmp.ID == 0 ? -1 : tmp.ID;
+            // 新模板没有明细与煎服信息，不去查（未挂在模板下的明细 TmpRecipeEmrId 为 0）
+            bool isNew = tmp.ID == 0;
             CurrentTmpRecipeEmr = tmp;
-            _loadedWesternDtl = DBClientService.GetList<TmpRecipeEmrDtl>("TmpRecipeEmrId=@0", id);
-            _loadedChineseDtl = DBClientService.GetList<ChineseRecipeDtl>("TmpRecipeEmrId=@0", id);
-            _medicineChineseRecipe = DBClientService.Get<MedicineChineseRecipe>("TmpRecipeEmrID=@0", id) ?? new MedicineChineseRecipe();
+            _loadedWesternDtl = isNew ? new List<TmpRecipeEmrDtl>() : DBClientService.GetList<TmpRecipeEmrDtl>("TmpRecipeEmrId=@0", tmp.ID);
+            _loadedChineseDtl = isNew ? new List<ChineseRecipeDtl>() : DBClientService.GetList<ChineseRecipeDtl>("TmpRecipeEmrId=@0", tmp.ID);
+            _medicineChineseRecipe = (isNew ? null : DBClientService.Get<MedicineChineseRecipe>("TmpRecipeEmrID=@0", tmp.ID)) ?? new MedicineChineseRecipe();
             WesternDtl = new ObservableCollection<RecipeTemplateLine<TmpRecipeEmrDtl>>(_loadedWesternDtl.Select(t => new RecipeTemplateLine<TmpRecipeEmrDtl> { Dtl = t, ItemName = items.Find(i => i.ID == t.ItemID)?.Name }));
             ChineseDtl = new ObservableCollection<RecipeTemplateLine<ChineseRecipeDtl>>(_loadedChineseDtl.Select(t => new RecipeTemplateLine<ChineseRecipeDtl> { Dtl = t, ItemName = items.Find(i => i.ID == t.ItemID)?.Name }));
         }
