@@ -283,7 +283,6 @@ namespace AlneDor.ViewModel.OuPatient
             _bookingPurpose = string.Empty;
             Male = false;
             Female = false;
-            _other = true;
             Age = 0;
             Months = 0;
             Days = 0;
@@ -302,7 +301,6 @@ namespace AlneDor.ViewModel.OuPatient
                 return;
             Male = BsPatientInfo.Sex == "M";
             Female = BsPatientInfo.Sex == "F";
-            _other = !_male && !_female;
             Age = BsPatientInfo.Age;
             Months = 0;
             Days = 0;
