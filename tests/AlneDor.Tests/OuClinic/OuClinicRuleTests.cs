@@ -78,6 +78,10 @@ namespace AlneDor.Tests.OuClinic
             int id = int.Parse(((string[])result.Returns)[2]);
 
             Assert.Equal(new[] { s.Visit.ID, id }, clinic.GetRegisterList(s.Location.ID, s.Doctor.ID, false, false, DateTime.Today, DateTime.Today.AddDays(1)).Select(t => t.ID).ToArray());
+            // 到诊时刻起的半小时为其时段（有起有止）
+            OuHosInfo saved = OuClinicScene.Reload<OuHosInfo>(id);
+            Assert.Equal(saved.RegTime.ToString("HH:mm"), saved.TimeBegin);
+            Assert.Equal(saved.RegTime.AddMinutes(30).ToString("HH:mm"), saved.TimeEnd);
 
             // 再存（改资料）时仍记原来到诊的时刻
             OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today.AddSeconds(2) }, t => t.ID == id);
@@ -85,16 +89,6 @@ namespace AlneDor.Tests.OuClinic
             visit.RegTime = DateTime.Today;
             business.SaveRegPatient(OuClinicScene.Reload<BsPatient>(visit.PatId), visit);
             Assert.Equal(DateTime.Today.AddSeconds(2), OuClinicScene.Reload<OuHosInfo>(id).RegTime);
-        }
-
-        [Fact]
-        public void ARegistrationGivenOnlyTodaysDateTakesTheHalfHourOfItsArrival()
-        {
-            var result = business.SaveRegPatient(new BsPatient { Name = OuClinicScene.Tag("建档"), Sex = "F" }, new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Today });
-            OuHosInfo saved = OuClinicScene.Reload<OuHosInfo>(int.Parse(((string[])result.Returns)[2]));
-
-            Assert.Equal(saved.RegTime.ToString("HH:mm"), saved.TimeBegin);
-            Assert.Equal(saved.RegTime.AddMinutes(30).ToString("HH:mm"), saved.TimeEnd);
         }
 
         [Fact]
