@@ -239,6 +239,13 @@ namespace AlneDor.ViewModel.Presenter
             hosInfo.Sex = CurrentBsPatientInfo.Sex;
             hosInfo.Age = CurrentBsPatientInfo.Age;
             hosInfo.AgeString = CurrentBsPatientInfo.Age + "岁";
+            // 有出生日期时同挂号(预约)由出生日期算今天的年龄（婴儿为月、天）
+            if (CurrentBsPatientInfo.BirthDate != DateTime.MinValue && CurrentBsPatientInfo.BirthDate.Date <= serverTime.Date)
+            {
+                var birthday = new AlneDor.Utilities.CalBirthday(CurrentBsPatientInfo.BirthDate, serverTime);
+                hosInfo.Age = birthday.Age;
+                hosInfo.AgeString = birthday.AgeString;
+            }
             hosInfo.BookingTel = CurrentBsPatientInfo.Mobile;
             hosInfo.DoctorId = SelectedDoctorId;
             hosInfo.OperId = UserProfiles.UserID;
