@@ -419,7 +419,7 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 就诊记录查询：挂号时间在条件时段内（截止日当天整天），按姓名、电话、卡号、医生与诊室；不能查看隐私病情的去掉隐私病人
+        /// 就诊记录查询：已到诊、挂号时间在条件时段内（截止日当天整天），按姓名、电话、卡号、医生与诊室；不能查看隐私病情的去掉隐私病人
         /// </summary>
         public List<UspOuHosInfoQry> GetVisitRecordList(PMPatientQuery pmPatientQuery, bool canSeeIllness)
         {
@@ -432,7 +432,7 @@ namespace AlneDor.Business.OuSystem
             int locationId = pmPatientQuery.LocationId;
             var rows = (from h in _db.DataRepository.GetQueryable<OuHosInfo>()
                         join p in _db.DataRepository.GetQueryable<BsPatient>() on h.PatId equals p.ID
-                        where !h.IsHide && h.IsCancel == 0 && h.RegTime >= start && h.RegTime < end
+                        where !h.IsHide && h.IsCancel == 0 && h.RegTime > DateTime.MinValue && h.RegTime >= start && h.RegTime < end
                             && (name == "" || p.Name.Contains(name)) && (phone == "" || p.Mobile == phone) && (cardNo == "" || p.CardNo == cardNo)
                             && (doctorId == 0 || h.DoctorId == doctorId) && (locationId == 0 || h.RegDept == locationId)
                             && (canSeeIllness || !p.IsHideIllness)
@@ -442,7 +442,7 @@ namespace AlneDor.Business.OuSystem
 
         /// <summary>
         /// 客人查询（基本信息）：诊所的有效病人，按姓名、拼音码、卡号或手机检索，性别、年龄段（截止年龄为 0 时不限）、卡号、电话、
-        /// 医生（在他那里有过就诊的）；给了开始时间时只要建档或就诊在时段内（截止日当天整天）的，最近建档的在前
+        /// 医生（在他那里到过诊的）；给了开始时间时只要建档或就诊在时段内（截止日当天整天）的，最近建档的在前
         /// </summary>
         public List<uspBsPatientQry> GetPatientList(PMPatientQuery pmPatientQuery)
         {
@@ -457,7 +457,7 @@ namespace AlneDor.Business.OuSystem
             int startAge = pmPatientQuery.StartAge, endAge = pmPatientQuery.EndAge;
             int doctorId = pmPatientQuery.DoctorId;
             int locationId = pmPatientQuery.LocationId;
-            var visits = _db.DataRepository.GetQueryable<OuHosInfo>().Where(h => !h.IsHide && h.IsCancel == 0);
+            var visits = _db.DataRepository.GetQueryable<OuHosInfo>().Where(h => !h.IsHide && h.IsCancel == 0 && h.RegTime > DateTime.MinValue);
             return _db.DataRepository.GetQueryable<BsPatient>()
                 .Where(p => p.IsActive && !p.IsHide && (locationId == 0 || p.LocationId == locationId)
                     && (name == "" || p.Name.Contains(name) || p.PyCode.Contains(py) || p.CardNo.Contains(name) || p.Mobile.Contains(name))

@@ -100,6 +100,9 @@ namespace AlneDor.Tests.OuClinic
             var query = new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID };
 
             Assert.Equal(patient.Name, business.GetVisitRecordList(query, true).Single(t => t.ID == visit.ID).PatName);
+            // 客人查询不按时间查询时不给时段：未到的预约不是就诊
+            OuHosInfo booking = s.NewBooking(patient, DateTime.Today.AddDays(1), 1);
+            Assert.DoesNotContain(business.GetVisitRecordList(new PMPatientQuery { LocationId = s.Location.ID }, true), t => t.ID == booking.ID);
         }
 
         [Fact]
