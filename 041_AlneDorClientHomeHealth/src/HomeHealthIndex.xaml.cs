@@ -200,11 +200,22 @@ namespace AlneDor.Client.HomeHealth
         private void MenuItem_Click(object sender, RoutedEventArgs e)
         {
             var menuItem = sender as MenuItem;
+            OpenPatientAllInfo(menuItem.Tag as uspHisOuPatientQry);
         }
 
         private void Details_Click(object sender, RoutedEventArgs e)
         {
             var button = sender as Button;
+            OpenPatientAllInfo(button.Tag as uspHisOuPatientQry);
+        }
+
+        /// <summary>
+        /// 同门诊工作首页：打开该行病人的客人详情
+        /// </summary>
+        private void OpenPatientAllInfo(uspHisOuPatientQry patient)
+        {
+            if (patient == null) return;
+            (RoleModuleTreeHelper.SelectFrameworkElement("AlneDor.Client.OuPatient.FrmPatientAllInfo_2", patient) as Window).ShowDialog();
         }
 
         private void TodPat_MouseEnter(object sender, MouseEventArgs e)
