@@ -506,7 +506,7 @@ namespace AlneDor.ViewModel.OuPatient
         #region 按周排班生成一个月的日排班
         /// <summary>
         /// 所选月（从今天起）每天按该星期几的有效周排班生成医生日排班及各时段号源；
-        /// 该人（医生或非医生）当天该班次已有排班的不再生成
+        /// 该人（医生或非医生）当天该班次已有排班或已不在职的不再生成
         /// </summary>
         private void GenerateSchedule_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -517,7 +517,9 @@ namespace AlneDor.ViewModel.OuPatient
             if (first < now.Date) first = now.Date;
             int locationId = LocationId;
 
-            List<BsDocRegType> plans = DBClientService.GetList<BsDocRegType>("IsActive").FindAll(t => locationId == 0 || t.LocationId == locationId);
+            // 不在职的人的周排班不再生成（挂号各界面只列在职的人）
+            List<int> activeUsers = DBClientService.GetList<BsUser>("IsActive").Select(t => t.ID).ToList();
+            List<BsDocRegType> plans = DBClientService.GetList<BsDocRegType>("IsActive").FindAll(t => (locationId == 0 || t.LocationId == locationId) && activeUsers.Contains(t.DoctorId));
             List<OuDaySchedule> created = new List<OuDaySchedule>();
             int days = Math.Max(1, (last - first).Days + 1);
             int done = 0;
