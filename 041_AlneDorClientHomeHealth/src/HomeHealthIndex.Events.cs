@@ -18,7 +18,7 @@ namespace AlneDor.Client.HomeHealth
         }
 
         /// <summary>
-        /// 历史病人检索框：清空时重新加载历史病人（视图模型只在检索类型为 1、2 时按文字筛选，与门诊工作首页相同）
+        /// 历史病人检索框：清空时重新加载历史病人（视图模型只在检索类型为 1、2 时按文字筛选，本界面的检索类型为 0，不同于门诊工作首页的 1）
         /// </summary>
         private void txtOuhos2_TextChanged(object sender, TextChangedEventArgs e)
         {
