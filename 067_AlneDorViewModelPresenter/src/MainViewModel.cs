@@ -23,7 +23,14 @@ namespace AlneDor.ViewModel.Presenter
         {
             LstDisplayModule = RoleModuleTreeHelper.GetListDisplayModule(UserProfiles.CurrentAuthority == null ? null : UserProfiles.CurrentAuthority.ToList());
             OpenModuleCommand = new ViewModelCommand(parameter => OpenModule(parameter as DisplayModule));
-            DealWebPreRegCommand = new ViewModelCommand(parameter => ShowDialog("AlneDor.MainWindow.FrmDealWebPreReg"));
+            // 网络预约挂号同挂号(预约)，要有其编辑权限
+            DealWebPreRegCommand = new ViewModelCommand(parameter =>
+            {
+                if (IsCanAccessThisModule("前台咨询", "挂号(预约)", "编辑"))
+                    ShowDialog("AlneDor.MainWindow.FrmDealWebPreReg");
+                else
+                    AlneDor.Client.Base.FrmMessageRemind.Show("你没有相关的权限,请与系统管理员联系！");
+            });
             AppearanceSettingsCommand = new ViewModelCommand(parameter => ShowDialog("AlneDor.MainWindow.AppearanceSettingsWindow"));
         }
 
