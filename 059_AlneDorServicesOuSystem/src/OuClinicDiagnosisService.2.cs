@@ -192,13 +192,14 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 日期段内的就诊病人：挂号或预约时间在 [startTime, endTime) 内；doctorID 为 0 时不限医生，partName 为参与人
+        /// 日期段内的就诊病人：挂号或预约时间在 [startTime, endTime) 内（今天以前没来的预约不算）；doctorID 为 0 时不限医生，partName 为参与人
         /// </summary>
         public List<uspHisOuPatientQry> SearchOuPatientQryByDate(DateTime startTime, DateTime endTime, int doctorID, int locationID, string partName)
         {
             bool hasPart = doctorID != 0 && !string.IsNullOrEmpty(partName);
+            DateTime today = GetServerTime().Date;
             return QueryHisOuPatient(t => (locationID == 0 || t.RegDept == locationID) && t.IsCancel == 0
-                && ((t.RegTime >= startTime && t.RegTime < endTime) || (t.IsPreReg && t.RegTime == DateTime.MinValue && t.PRERegTime >= startTime && t.PRERegTime < endTime))
+                && ((t.RegTime >= startTime && t.RegTime < endTime) || (t.IsPreReg && t.RegTime == DateTime.MinValue && t.PRERegTime >= startTime && t.PRERegTime >= today && t.PRERegTime < endTime))
                 && (doctorID == 0 || t.DoctorId == doctorID || (hasPart && t.Participants.Contains(partName))))
                 .OrderByDescending(t => t.RegTime == DateTime.MinValue ? t.PreRegTime : t.RegTime).ToList();
         }

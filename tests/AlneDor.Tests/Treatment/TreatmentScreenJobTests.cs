@@ -25,6 +25,8 @@ namespace AlneDor.Tests.Treatment
         public void TreatmentIndexListsThePastVisitsAndNamesTheItemsOfANewPatient()
         {
             OuHosInfo past = s.NewVisit(s.Patient, DateTime.Today.AddDays(-2));
+            // 那天没来的预约不是就诊
+            s.NewBooking(s.Patient, DateTime.Today.AddDays(-2).AddHours(9), 1);
             OuRecipe recipe = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID });
             OuClinicScene.Add(new OuRecipeDtl { RecipeId = recipe.ID, MzRegId = s.Visit.ID, ItemName = "洁牙" });
 
