@@ -23,8 +23,21 @@ namespace AlneDor.Client.AssistFunction
             }
         }
 
+        /// <summary>
+        /// 确定：新增工资项目（收入项或扣除项），工资管理重新打开后按它建列
+        /// </summary>
         private void BtnOK_Click(object sender, RoutedEventArgs e)
-        { }
+        {
+            string name = txtName.Text.Trim();
+            if (name == "")
+            {
+                AlneDor.Client.Base.FrmMessageRemind.Show("请填写工资项目！", "系统提示");
+                return;
+            }
+            AlneDor.Config.Service.DBClientService.Add(new AlneDor.Model.BSWageDetailType { Name = name, IsDeduct = chkIsDeduct.IsChecked == true, IsActive = true });
+            AlneDor.Client.Base.FrmMessageRemind.Show("保存成功！重新打开工资管理后列出该项目。", "系统提示");
+            BtnCancel_Click(sender, e);
+        }
 
         private void BtnCancel_Click(object sender, RoutedEventArgs e)
         {
