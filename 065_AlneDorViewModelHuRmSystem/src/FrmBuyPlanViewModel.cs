@@ -390,6 +390,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         private void GetList()
         {
+            if (RefusedOutsideEditing())
+                return;
             if (HuStoreUnderLineWarningList == null || HuStoreUnderLineWarningList.Count == INT_0)
             {
                 FrmMessageRemind.Show("未获取到数据！");
