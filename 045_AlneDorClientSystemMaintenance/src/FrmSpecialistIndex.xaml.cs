@@ -19,5 +19,14 @@ namespace AlneDor.Client.SystemMaintenance
             // A new FrmSpecialistIndexViewModel is created for every instance of this screen.
             this.DataContext = new FrmSpecialistIndexViewModel();
         }
+
+        /// <summary>
+        /// 返回：从宿主中移去本界面
+        /// </summary>
+        private void BorderBack_Click(object sender, RoutedEventArgs e)
+        {
+            if (this.Parent is Panel)
+                (this.Parent as Panel).Children.Remove(this);
+        }
     }
 }
