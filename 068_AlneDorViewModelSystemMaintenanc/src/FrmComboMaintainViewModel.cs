@@ -858,6 +858,9 @@ namespace AlneDor.ViewModel.SystemMaintenance
             }
             ReturnValue tempReturnValue = SystemMaintenanceService.SaveXdRpAndXdRpDtl(CurrentBsXdRp, BsXdRpDtlList);
             FrmMessageRemind.Show(tempReturnValue.ErrorMsg);
+            // 存好的新套餐同从树中选出的一样是修改，换收费类别不再清去其明细
+            if (tempReturnValue.ErrorCode == 0)
+                IsModify = true;
             SetTreeView();
         }
 
