@@ -205,7 +205,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         }
 
         /// <summary>
-        /// 保存：类型、一级分组、模板名称须填写；中药模板存中药明细（煎服信息本界面不能改，已有的照存），其余存西药明细，表中去掉的明细删除
+        /// 保存：类型、一级分组、模板名称须填写，明细都在与类型相符的表中；中药模板存中药明细（煎服信息本界面不能改，已有的照存），其余存西药明细，表中去掉的明细删除
         /// </summary>
         protected override bool Save()
         {
@@ -214,6 +214,12 @@ namespace AlneDor.ViewModel.SystemMaintenance
             if (type == null || string.IsNullOrWhiteSpace(tmp.TMPName) || string.IsNullOrWhiteSpace(tmp.RecipeName))
             {
                 FrmMessageRemind.Show("类型、一级分组或模板名称没有填写，模板不能保存。");
+                return false;
+            }
+            // 只存与类型相符的一表明细，另一表有明细时不存（类型选定前或改类型前加的项目在另一表）
+            if ((IsChinese ? WesternDtl.Count : ChineseDtl.Count) > 0)
+            {
+                FrmMessageRemind.Show(IsChinese ? "中药模板不能有西药明细，请删去后再保存。" : "该类型的模板不能有中药明细，请删去后再保存。");
                 return false;
             }
             tmp.LsRepType = type.ID;
