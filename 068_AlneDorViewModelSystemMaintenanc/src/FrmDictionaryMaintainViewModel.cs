@@ -171,6 +171,12 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 FrmMessageRemind.Show("请填写项目名称！");
                 return false;
             }
+            // 库存物品在各单据的物品树中按物品分组列出
+            if (CurrentBsItem.IsOnlyForSys && CurrentBsItem.GroupMainId <= 0)
+            {
+                FrmMessageRemind.Show("请选择物品分组！");
+                return false;
+            }
             CurrentBsItem.PyCode = SpellCodeHelper.GetFirstPYLetter(CurrentBsItem.Name);
             CurrentBsItem.WbCode = PyWbHelper.SixBitWBCode(CurrentBsItem.Name);
             CurrentBsItem.UnitDiag = ItemComboBox.LstBsUnit.Where(t => t.ID == CurrentBsItem.UnitDiagId).Select(t => t.Name).FirstOrDefault();
