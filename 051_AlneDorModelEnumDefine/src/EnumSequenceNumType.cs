@@ -34,9 +34,9 @@ namespace AlneDor.Model.EnumDefine
         /// </summary>
         LIS = 7,
         /// <summary>
-        /// 门诊处方号
+        /// 门诊处方号（与 OuRecipe 同一序列：一次就诊的处方按处方号区分）
         /// </summary>
-        MZRecipeNum = 8,
+        MZRecipeNum = 10,
         /// <summary>
         /// 门诊挂号号
         /// </summary>

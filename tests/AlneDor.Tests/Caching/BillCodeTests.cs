@@ -29,7 +29,8 @@ namespace AlneDor.Tests.Caching
             string code = ((int)EnumSequenceNumType.OuRecipe).ToString();
 
             long first = codes.Next(code);
-            long second = codes.Next(code);
+            // 医生界面新开的处方与服务存的处方取同一序列，一次就诊的处方号不重
+            long second = codes.Next(((int)EnumSequenceNumType.MZRecipeNum).ToString());
 
             Assert.StartsWith(DateTime.Now.ToString("yyMMdd"), first.ToString());
             Assert.Equal(10, first.ToString().Length);
