@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
@@ -32,6 +33,12 @@ namespace AlneDor.Client.AssistFunction
             if (name == "")
             {
                 AlneDor.Client.Base.FrmMessageRemind.Show("请填写工资项目！", "系统提示");
+                return;
+            }
+            // 工资表按项目名建列，不能与已有项目或固定列同名
+            if (new[] { "EmployeeId", "姓名", "应发金额", "实发金额" }.Contains(name) || AlneDor.Config.Service.DBClientService.GetList<AlneDor.Model.BSWageDetailType>("Name=@0", name).Count > 0)
+            {
+                AlneDor.Client.Base.FrmMessageRemind.Show("该工资项目已有！", "系统提示");
                 return;
             }
             AlneDor.Config.Service.DBClientService.Add(new AlneDor.Model.BSWageDetailType { Name = name, IsDeduct = chkIsDeduct.IsChecked == true, IsActive = true });
