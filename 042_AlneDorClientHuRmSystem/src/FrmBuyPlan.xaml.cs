@@ -34,6 +34,7 @@ namespace AlneDor.Client.HuRmSystem
             DataContext = frmBuyPlanViewModel;
 
             Loaded += BuyPlan_Loaded;
+            Unloaded += FrmBuyPlan_Unloaded;
             cboCompany.SetFocusOn += CboCompanySetFocus;
         }
 
@@ -57,10 +58,20 @@ namespace AlneDor.Client.HuRmSystem
                 DataContext = frmBuyPlanViewModel;
 
                 Loaded += BuyPlan_Loaded;
+                Unloaded += FrmBuyPlan_Unloaded;
                 cboCompany.SetFocusOn += CboCompanySetFocus;
             }
         }
 
+
+        /// <summary>
+        /// 被宿主移走（返回或切换库存管理的界面）后不再接收库存报警的导入，同物品出库
+        /// </summary>
+        private void FrmBuyPlan_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (Parent == null)
+                AlneDor.MvvmFrame.Auxiliary.AggregateMediator.Instance.GetEventAggregator(typeof(FrmOutStockAlarmViewModel)).Unsubscribe(frmBuyPlanViewModel);
+        }
 
         private void BuyPlan_Loaded(object sender, RoutedEventArgs e)
         {
