@@ -435,7 +435,7 @@ namespace AlneDor.Services.GblSystem
 
         #region 处方模板
         /// <summary>
-        /// 保存西药处方模板：模板新增或修改，明细挂在模板下，移去的明细删除；Returns 为模板编号
+        /// 保存西药处方模板：模板新增或修改，明细挂在模板下，移去的明细与改类型前的中药明细删除；Returns 为模板编号
         /// </summary>
         public ReturnValue SaveRecipeTemplate(TmpRecipeEmr currentTmpRecipeEmr, List<TmpRecipeEmrDtl> tepRecipeEmrDtl, List<TmpRecipeEmrDtl> g_removeDtl)
         {
@@ -445,13 +445,14 @@ namespace AlneDor.Services.GblSystem
             {
                 id = SaveTmpRecipeEmr(currentTmpRecipeEmr, tepRecipeEmrDtl);
                 Delete<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == id && removeIds.Contains(t.ID), false);
+                Delete<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == id, false);
             });
             rv.Returns = id;
             return rv;
         }
 
         /// <summary>
-        /// 保存中药处方模板：模板、煎服信息（每个模板一条）与明细，移去的明细删除；Returns 为模板编号
+        /// 保存中药处方模板：模板、煎服信息（每个模板一条）与明细，移去的明细与改类型前的西药明细删除；Returns 为模板编号
         /// </summary>
         public ReturnValue SaveChineseRecipeTemplate(TmpRecipeEmr currentTmpRecipeEmr, MedicineChineseRecipe ChineseHerbChin, List<ChineseRecipeDtl> tepChineseRecipeEmrDtl, List<ChineseRecipeDtl> g_removeDtl)
         {
@@ -461,6 +462,7 @@ namespace AlneDor.Services.GblSystem
             {
                 id = SaveTmpRecipeEmr(currentTmpRecipeEmr, tepChineseRecipeEmrDtl);
                 Delete<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == id && removeIds.Contains(t.ID), false);
+                Delete<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == id, false);
                 if (ChineseHerbChin == null)
                     return;
                 ChineseHerbChin.TmpRecipeEmrID = id;

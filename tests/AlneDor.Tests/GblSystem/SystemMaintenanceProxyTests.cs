@@ -340,6 +340,11 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(5, Assert.Single(db.GetList<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == header.ID)).Totality);
             Assert.Equal("改名" + tag, db.GetModelByID<TmpRecipeEmr>(header.ID).RecipeName);
 
+            // 改为中药模板再存：只留中药明细
+            header.Type = "中药";
+            Assert.Equal(0, proxy.SaveChineseRecipeTemplate(header, null, new List<ChineseRecipeDtl> { new ChineseRecipeDtl { ItemID = 9 } }, new List<ChineseRecipeDtl>()).ErrorCode);
+            Assert.Empty(db.GetList<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == header.ID));
+
             Assert.Equal(0, proxy.DeleteRecipeTemplate(header).ErrorCode);
             Assert.Empty(db.GetList<TmpRecipeEmr>(t => t.LocationId == locationId));
             Assert.Empty(db.GetList<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == header.ID));
