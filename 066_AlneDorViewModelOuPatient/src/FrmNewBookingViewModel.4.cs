@@ -577,7 +577,8 @@ namespace AlneDor.ViewModel.OuPatient
                                                        , "系统提示").GetValueOrDefault())
                                 {
                                     Ouhosinfo = currentOuHosInfo;
-                                    SelectRegTime = Ouhosinfo.RegTime;
+                                    // 未到的预约没有挂号时间，用预约时间（同按卡号调阅）
+                                    SelectRegTime = Ouhosinfo.RegTime == DateTime.MinValue ? Ouhosinfo.PRERegTime : Ouhosinfo.RegTime;
                                     Ouhosinfo = Ouhosinfo.DeepClone() as OuHosInfo;
                                     GetPatientChargeInfo(Ouhosinfo.ID);
                                     if (SelectDoctorId != Ouhosinfo.DoctorId)

@@ -97,8 +97,9 @@ namespace AlneDor.ViewModel.OuPatient
                                 {
                                     Ouhosinfo = _Ouhosinfo;
                                     // SelectRegTime is set before the clone and the doctor change,
-                                    // so the later schedule reload uses the registration's date.
-                                    SelectRegTime = Ouhosinfo.RegTime;
+                                    // so the later schedule reload uses the registration's date
+                                    // (a booking not yet arrived has no RegTime: its booked time).
+                                    SelectRegTime = Ouhosinfo.RegTime == DateTime.MinValue ? Ouhosinfo.PRERegTime : Ouhosinfo.RegTime;
                                     Ouhosinfo = Ouhosinfo.DeepClone() as OuHosInfo;
                                     GetPatientChargeInfo(Ouhosinfo.ID);                                 //该患者本次挂号记录收费状态
                                     // If the doctor is unchanged, the setter would not trigger a
