@@ -347,7 +347,8 @@ namespace AlneDor.ViewModel.HomeHealth.Base
                 ouHosInfo.TimeSpanId = Config.Common.Utils.GetTimeSpanID(ouHosInfo.RegTime);
                 ouHosInfo.TimeSpanSubId = 0;
                 ouHosInfo.TimeBegin = ouHosInfo.RegTime.ToString("HH:mm");
-                ouHosInfo.TimeEnd = null;
+                // 同患者建档：到诊起的半小时
+                ouHosInfo.TimeEnd = ouHosInfo.RegTime.AddMinutes(30).ToString("HH:mm");
                 ouHosInfo.OperId = UserProfiles.UserID;
                 ouHosInfo.OperTime = ouHosInfo.RegTime;
                 ouHosInfo.RegDept = SelelctLocation.ID;
