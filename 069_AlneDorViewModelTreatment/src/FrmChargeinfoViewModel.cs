@@ -386,7 +386,8 @@ namespace AlneDor.ViewModel.Treatment
                 ItemControlRefresh();
                 BindingChargeItem("");
             });
-            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", method);
+            // 同其他界面：门诊工作首页已给了病人时不换成门诊首页的
+            EventAggregatorInstance.Publish<string, uspHisOuPatientQry>("GetPatient_TreatmentIndex", "GetTreatmentSelectedPatient", usp => { if (CurrentPatient == null) method(usp); });
         }
         private Action<uspHisOuPatientQry> CurrentPatientAmount()
         {
