@@ -27,19 +27,19 @@ namespace AlneDor.Client.FrontDesk
         }
 
         /// <summary>
-        /// 开始时间变化：校正结束时间
+        /// 开始时间变化：校正结束时间（绑定写回之后）
         /// </summary>
         private void dpStartDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            _vm.SelectedStartDateChangedCommand.Execute(null);
+            Dispatcher.BeginInvoke(new System.Action(() => _vm.SelectedStartDateChangedCommand.Execute(null)));
         }
 
         /// <summary>
-        /// 结束时间变化：校正开始时间
+        /// 结束时间变化：校正开始时间（绑定写回之后）
         /// </summary>
         private void dpEndDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            _vm.SelectedEndDateChangedCommand.Execute(null);
+            Dispatcher.BeginInvoke(new System.Action(() => _vm.SelectedEndDateChangedCommand.Execute(null)));
         }
 
         /// <summary>
