@@ -23,7 +23,8 @@ namespace AlneDor.Client.FrontDesk
         private void dpStartTime_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
             SchedulingViewModel vm = DataContext as SchedulingViewModel;
-            if (vm != null) vm.SelectedDateChangedExecuteCommand.Execute(null);
+            // 绑定写回之后按新日期查询
+            if (vm != null) Dispatcher.BeginInvoke(new System.Action(() => vm.SelectedDateChangedExecuteCommand.Execute(null)));
         }
     }
 }

@@ -12,7 +12,8 @@ namespace AlneDor.Client.FrontDesk
         /// </summary>
         private void dtpDatePicker_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            _schedulingViewModel.SelectedDateChangedCommand.Execute(null);
+            // 绑定写回之后按新日期查询
+            Dispatcher.BeginInvoke(new System.Action(() => _schedulingViewModel.SelectedDateChangedCommand.Execute(null)));
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace AlneDor.Client.OuPatient
         private void Search_Changed(object sender, SelectionChangedEventArgs e)
         {
             if (dpSendTime.SelectedDate != null && dpEndSendTime.SelectedDate != null)
-                vm.SearchCommand.Execute(null);
+                Dispatcher.BeginInvoke(new System.Action(() => vm.SearchCommand.Execute(null)));  // 绑定写回之后按新日期查询
         }
     }
 }
