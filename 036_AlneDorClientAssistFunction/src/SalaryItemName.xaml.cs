@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
+using AlneDor.ViewModel.AssistFunction;
 
 namespace AlneDor.Client.AssistFunction
 {
@@ -36,9 +37,9 @@ namespace AlneDor.Client.AssistFunction
                 return;
             }
             // 工资表按项目名建列，不能与已有项目或固定列同名
-            if (new[] { "EmployeeId", "姓名", "应发金额", "实发金额" }.Contains(name) || AlneDor.Config.Service.DBClientService.GetList<AlneDor.Model.BSWageDetailType>("Name=@0", name).Count > 0)
+            if (new[] { WageManageViewModel.GRID_HEARER_EMID, WageManageViewModel.GRID_HEARER_NAME, WageManageViewModel.GRID_HEARER_WAGEAMOUNT, WageManageViewModel.GRID_HEARER_WAGEFACT }.Contains(name) || AlneDor.Config.Service.DBClientService.GetList<AlneDor.Model.BSWageDetailType>("Name=@0", name).Count > 0)
             {
-                AlneDor.Client.Base.FrmMessageRemind.Show("该工资项目已有！", "系统提示");
+                AlneDor.Client.Base.FrmMessageRemind.Show("该工资项目已存在！", "系统提示");
                 return;
             }
             AlneDor.Config.Service.DBClientService.Add(new AlneDor.Model.BSWageDetailType { Name = name, IsDeduct = chkIsDeduct.IsChecked == true, IsActive = true });
