@@ -50,9 +50,9 @@ namespace AlneDor.Model.EnumDefine
         /// </summary>
         PriceSpecimeNum = 11,
         /// <summary>
-        /// 处方号
+        /// 处方号（网络接口开的处方，与 OuRecipe 同一序列）
         /// </summary>
-        RecipeNO = 12,
+        RecipeNO = 10,
         /// <summary>
         /// 门诊挂号
         /// </summary>
