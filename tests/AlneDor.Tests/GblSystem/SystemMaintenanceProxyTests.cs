@@ -344,6 +344,10 @@ namespace AlneDor.Tests.GblSystem
             header.Type = "中药";
             Assert.Equal(0, proxy.SaveChineseRecipeTemplate(header, null, new List<ChineseRecipeDtl> { new ChineseRecipeDtl { ItemID = 9 } }, new List<ChineseRecipeDtl>()).ErrorCode);
             Assert.Empty(db.GetList<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == header.ID));
+            Assert.Equal(9, Assert.Single(db.GetList<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == header.ID)).ItemID);
+            header.Type = "诊";
+            Assert.Equal(0, proxy.SaveRecipeTemplate(header, new List<TmpRecipeEmrDtl> { new TmpRecipeEmrDtl { ItemID = 7 } }, new List<TmpRecipeEmrDtl>()).ErrorCode);
+            Assert.Empty(db.GetList<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == header.ID));
 
             Assert.Equal(0, proxy.DeleteRecipeTemplate(header).ErrorCode);
             Assert.Empty(db.GetList<TmpRecipeEmr>(t => t.LocationId == locationId));
