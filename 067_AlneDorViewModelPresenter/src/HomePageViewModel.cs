@@ -82,7 +82,13 @@ namespace AlneDor.ViewModel.Presenter
                 {
                     // 医生首页先打开（它的视图模型才订阅），再交给它
                     MainViewModel main = ViewModelManager.Instance.MainViewModel;
-                    main.OpenModuleCommand.Execute(main.LstDisplayModule.FirstOrDefault(t => t.EntityName == "AlneDor.Client.OuPatient.Dcindex"));
+                    DisplayModule dcindex = main.LstDisplayModule.FirstOrDefault(t => t.EntityName == "AlneDor.Client.OuPatient.Dcindex");
+                    if (dcindex == null)
+                    {
+                        AlneDor.Client.Base.FrmMessageRemind.Show("你没有【门诊工作首页】的权限,请与系统管理员联系！");
+                        return;
+                    }
+                    main.OpenModuleCommand.Execute(dcindex);
                     AggregateMediator.Instance.GetEventAggregator(typeof(MainViewModel)).Publish(value);
                 }
             }
