@@ -912,6 +912,8 @@ namespace AlneDor.ViewModel.OuPatient
                     followPatient.IsDeleted = true;
                     DBClientService.Update(followPatient);
                     RefreshLstData(followPatient, true);
+                    // 同保存：关闭时首页的今日复诊要刷新
+                    IsOkToSave = true;
                 }
                 CurrentFollowPatientObservableCollection.Remove(CurrentFollowPatientObservableCollection.FirstOrDefault(t => t.FollowPatientInfo == followPatient));
             }
