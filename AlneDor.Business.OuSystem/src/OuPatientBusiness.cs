@@ -56,7 +56,7 @@ namespace AlneDor.Business.OuSystem
         /// 保存就诊：新就诊按挂号号序列取号，带上病人的姓名、性别与卡号，挂号费未给时按挂号类别与病人类别取费用标准；
         /// 病人以前有过就诊的为复诊（与挂号界面的规则相同）
         /// </summary>
-        private void SaveHosInfo(BsPatient patient, OuHosInfo hosInfo, DateTime time)
+        private void SaveHosInfo(BsPatient patient, OuHosInfo hosInfo, DateTime time, bool unpaidPlan = false)
         {
             hosInfo.PatId = patient.ID;
             hosInfo.Name = patient.Name;
@@ -104,6 +104,13 @@ namespace AlneDor.Business.OuSystem
             }
             else
             {
+                // 接诊与收费由医生、收费的保存记下，挂号界面手里的是打开时读的就诊，不改回（预约方案有未收费明细时为未收费）
+                OuHosInfo stored = _db.GetModelByID<OuHosInfo>(hosInfo.ID);
+                if (stored != null)
+                {
+                    hosInfo.DiagnDept = stored.DiagnDept;
+                    hosInfo.IsCharge = stored.IsCharge && !unpaidPlan;
+                }
                 _db.Update(hosInfo);
             }
         }
@@ -239,9 +246,10 @@ namespace AlneDor.Business.OuSystem
                         patientInfo.LocationId = hosInfo.RegDept;
                     SavePatient(patientInfo, time);
                     // 方案里有未收费的明细时，就诊回到未收费（同诊疗方案的保存）
-                    if (treatmentPlan != null && (treatmentPlan.RecipeDtlList ?? new List<OuRecipeDtl>()).Any(t => !t.IsCharged))
+                    bool unpaidPlan = treatmentPlan != null && (treatmentPlan.RecipeDtlList ?? new List<OuRecipeDtl>()).Any(t => !t.IsCharged);
+                    if (unpaidPlan)
                         hosInfo.IsCharge = false;
-                    SaveHosInfo(patientInfo, hosInfo, time);
+                    SaveHosInfo(patientInfo, hosInfo, time, unpaidPlan);
                     if (treatmentPlan != null)
                         SaveBookingPlan(patientInfo, hosInfo, treatmentPlan, time);
                 });

@@ -89,6 +89,13 @@ namespace AlneDor.Tests.OuClinic
             visit.RegTime = DateTime.Today;
             business.SaveRegPatient(OuClinicScene.Reload<BsPatient>(visit.PatId), visit);
             Assert.Equal(DateTime.Today.AddSeconds(2), OuClinicScene.Reload<OuHosInfo>(id).RegTime);
+
+            // 挂号界面手里的是看诊、收费之前读的就诊：再存不把接诊与收费改回
+            OuClinicScene.Db.Update<OuHosInfo>(new { DiagnDept = s.Location.ID, IsCharge = true }, t => t.ID == id);
+            business.SaveRegPatient(OuClinicScene.Reload<BsPatient>(visit.PatId), visit);
+            OuHosInfo after = OuClinicScene.Reload<OuHosInfo>(id);
+            Assert.True(after.IsCharge);
+            Assert.Equal(s.Location.ID, after.DiagnDept);
         }
 
         [Fact]
