@@ -449,7 +449,7 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 客人查询（基本信息）：诊所的有效病人，按姓名、拼音码、卡号或手机检索，性别、年龄段（截止年龄为 0 时不限）、卡号、电话、
+        /// 客人查询（基本信息）：诊所的有效病人，按姓名、拼音码、卡号或手机检索，性别、年龄段（起止年龄为 0 的一端不限）、卡号、电话、
         /// 医生（在他那里到过诊的）；给了开始时间时只要建档或就诊在时段内（截止日当天整天）的，最近建档的在前
         /// </summary>
         public List<uspBsPatientQry> GetPatientList(PMPatientQuery pmPatientQuery)
@@ -469,7 +469,7 @@ namespace AlneDor.Business.OuSystem
             return _db.DataRepository.GetQueryable<BsPatient>()
                 .Where(p => p.IsActive && !p.IsHide && (locationId == 0 || p.LocationId == locationId)
                     && (name == "" || p.Name.Contains(name) || p.PyCode.Contains(py) || p.CardNo.Contains(name) || p.Mobile.Contains(name))
-                    && (sex == "" || p.Sex == sex) && (endAge == 0 || (p.Age >= startAge && p.Age <= endAge))
+                    && (sex == "" || p.Sex == sex) && (startAge == 0 || p.Age >= startAge) && (endAge == 0 || p.Age <= endAge)
                     && (cardNo == "" || p.CardNo == cardNo) && (phone == "" || p.Mobile == phone || p.Phone == phone)
                     && (doctorId == 0 || visits.Any(h => h.PatId == p.ID && h.DoctorId == doctorId))
                     && (!byTime || (p.OperTime >= start && p.OperTime < end) || visits.Any(h => h.PatId == p.ID && h.RegTime >= start && h.RegTime < end)))

@@ -98,6 +98,10 @@ namespace AlneDor.Tests.FrontDesk
             var bySexAndAge = business.GetPatientList(new PMPatientQuery { Sex = "F", StartAge = 25, EndAge = 35, LocationId = s.Location.ID });
             Assert.Equal(woman.Name, bySexAndAge.Single(t => t.ID == woman.ID).Name);
             Assert.DoesNotContain(bySexAndAge, t => t.ID == man.ID);
+            // 只给起始年龄：该岁数及以上
+            var fromForty = business.GetPatientList(new PMPatientQuery { StartAge = 40, LocationId = s.Location.ID });
+            Assert.Contains(fromForty, t => t.ID == man.ID);
+            Assert.DoesNotContain(fromForty, t => t.ID == woman.ID);
         }
     }
 }
