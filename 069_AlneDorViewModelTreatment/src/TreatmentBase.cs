@@ -1783,6 +1783,8 @@ namespace AlneDor.ViewModel.Treatment
             {
                 RecipeList = DBClientService.GetList<OuRecipe>("MzRegId = @0", CurrentPatient.ID)
             };
+            // 未存的删除随之作废，其变更日志也不再记
+            _deleteRecipeDtlList.Clear();
         }
 
         /// <summary>
