@@ -427,13 +427,14 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
-        /// 就诊记录查询：已到诊、挂号时间在条件时段内（截止日当天整天），按姓名、电话、卡号、医生与诊室；不能查看隐私病情的去掉隐私病人
+        /// 就诊记录查询：已到诊、挂号时间在条件时段内（截止日当天整天），按姓名（同客人查询的病人：姓名、拼音码、卡号或手机）、电话、卡号、医生与诊室；不能查看隐私病情的去掉隐私病人
         /// </summary>
         public List<UspOuHosInfoQry> GetVisitRecordList(PMPatientQuery pmPatientQuery, bool canSeeIllness)
         {
             DateTime start = pmPatientQuery.StartTime;
             DateTime end = pmPatientQuery.EndTime == DateTime.MinValue ? DateTime.MaxValue : pmPatientQuery.EndTime.Date.AddDays(1);
             string name = (pmPatientQuery.Name ?? "").Trim();
+            string py = name.ToLower();
             string phone = (pmPatientQuery.Phone ?? "").Trim();
             string cardNo = (pmPatientQuery.CardNo ?? "").Trim();
             int doctorId = pmPatientQuery.DoctorId;
@@ -441,7 +442,8 @@ namespace AlneDor.Business.OuSystem
             var rows = (from h in _db.DataRepository.GetQueryable<OuHosInfo>()
                         join p in _db.DataRepository.GetQueryable<BsPatient>() on h.PatId equals p.ID
                         where !h.IsHide && h.IsCancel == 0 && h.RegTime > DateTime.MinValue && h.RegTime >= start && h.RegTime < end
-                            && (name == "" || p.Name.Contains(name)) && (phone == "" || p.Mobile == phone) && (cardNo == "" || p.CardNo == cardNo)
+                            && (name == "" || p.Name.Contains(name) || p.PyCode.Contains(py) || p.CardNo.Contains(name) || p.Mobile.Contains(name))
+                            && (phone == "" || p.Mobile == phone || p.Phone == phone) && (cardNo == "" || p.CardNo == cardNo)
                             && (doctorId == 0 || h.DoctorId == doctorId) && (locationId == 0 || h.RegDept == locationId)
                             && (canSeeIllness || !p.IsHideIllness)
                         select new { h.ID, h.PatId, p.Name, h.RegTime }).ToList();

@@ -110,6 +110,9 @@ namespace AlneDor.Tests.OuClinic
             // 客人查询不按时间查询时不给时段：未到的预约不是就诊
             OuHosInfo booking = s.NewBooking(patient, DateTime.Today.AddDays(1), 1);
             Assert.DoesNotContain(business.GetVisitRecordList(new PMPatientQuery { LocationId = s.Location.ID }, true), t => t.ID == booking.ID);
+            // 客人查询的姓名框也收拼音码，同其病人列表
+            OuClinicScene.Db.Update<BsPatient>(new { PyCode = "zs" + patient.ID }, t => t.ID == patient.ID);
+            Assert.Contains(business.GetVisitRecordList(new PMPatientQuery { Name = "ZS" + patient.ID, LocationId = s.Location.ID }, true), t => t.ID == visit.ID);
         }
 
         [Fact]
