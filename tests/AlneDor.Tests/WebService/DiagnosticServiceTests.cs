@@ -54,13 +54,16 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
-        public void AWebRegistrationNumberFollowsTheDesksRegistrationNumbers()
+        public void WebRegistrationAndRecipeNumbersFollowTheDesks()
         {
             long desk = AlneDor.Config.Service.CommonServices.GetSequenceNum(AlneDor.Model.EnumDefine.EnumSequenceNumType.MzRegNo);
 
             PMTransmit added = AddPatient(ClinicServiceTests.NewPhone(), 1);
 
             Assert.Equal((desk + 1).ToString(), Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).MzRegNo);
+            // 网络开的处方与服务存的处方同一序列
+            long recipe = AlneDor.Config.Service.CommonServices.GetSequenceNum(AlneDor.Model.EnumDefine.EnumSequenceNumType.OuRecipe);
+            Assert.Equal((recipe + 1).ToString(), diag.GetRecipeNum().Returns);
         }
 
         [Fact]
