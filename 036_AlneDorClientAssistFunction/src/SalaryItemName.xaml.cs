@@ -37,7 +37,7 @@ namespace AlneDor.Client.AssistFunction
                 return;
             }
             // 工资表按项目名建列，不能与已有项目或固定列同名
-            if (new[] { WageManageViewModel.GRID_HEARER_EMID, WageManageViewModel.GRID_HEARER_NAME, WageManageViewModel.GRID_HEARER_WAGEAMOUNT, WageManageViewModel.GRID_HEARER_WAGEFACT }.Contains(name) || AlneDor.Config.Service.DBClientService.GetList<AlneDor.Model.BSWageDetailType>("Name=@0", name).Count > 0)
+            if (new[] { WageManageViewModel.GRID_HEARER_EMID, WageManageViewModel.GRID_HEARER_NAME, WageManageViewModel.GRID_HEARER_WAGEAMOUNT, WageManageViewModel.GRID_HEARER_WAGEFACT }.Contains(name, System.StringComparer.OrdinalIgnoreCase) || AlneDor.Config.Service.DBClientService.GetList<AlneDor.Model.BSWageDetailType>("Name=@0", name).Count > 0)
             {
                 AlneDor.Client.Base.FrmMessageRemind.Show("该工资项目已存在！", "系统提示");
                 return;

@@ -415,7 +415,7 @@ namespace AlneDor.ViewModel.OuPatient
         }
 
         /// <summary>
-        /// 当前是否有回访记录保存成功
+        /// 当前是否有回访记录保存或删除成功
         /// </summary>
         private bool IsOkToSave = false;
 
