@@ -104,12 +104,18 @@ namespace AlneDor.Business.OuSystem
             }
             else
             {
-                // 接诊与收费由医生、收费的保存记下，挂号界面手里的是打开时读的就诊，不改回（预约方案有未收费明细时为未收费）
+                // 接诊、收费与到诊由医生、收费的保存记下，挂号界面手里的是打开时读的就诊，不改回（预约方案有未收费明细时为未收费）
                 OuHosInfo stored = _db.GetModelByID<OuHosInfo>(hosInfo.ID);
                 if (stored != null)
                 {
                     hosInfo.DiagnDept = stored.DiagnDept;
                     hosInfo.IsCharge = stored.IsCharge && !unpaidPlan;
+                    // 已到诊的不因手里的预约再存变回未到（改到以后的日期除外）
+                    if (stored.RegTime != DateTime.MinValue && hosInfo.RegTime == DateTime.MinValue && hosInfo.PRERegTime.Date <= stored.RegTime.Date)
+                    {
+                        hosInfo.RegTime = stored.RegTime;
+                        hosInfo.AdviserStatus = stored.AdviserStatus;
+                    }
                 }
                 _db.Update(hosInfo);
             }

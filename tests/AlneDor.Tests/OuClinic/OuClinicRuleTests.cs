@@ -96,6 +96,13 @@ namespace AlneDor.Tests.OuClinic
             OuHosInfo after = OuClinicScene.Reload<OuHosInfo>(id);
             Assert.True(after.IsCharge);
             Assert.Equal(s.Location.ID, after.DiagnDept);
+
+            // 手里的是到诊前读的预约：再存不变回未到
+            OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddHours(15), 1);
+            OuHosInfo held = OuClinicScene.Reload<OuHosInfo>(booking.ID);
+            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today.AddHours(15) }, t => t.ID == booking.ID);
+            business.SaveRegPatient(OuClinicScene.Reload<BsPatient>(s.Patient.ID), held);
+            Assert.Equal(DateTime.Today.AddHours(15), OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
         }
 
         [Fact]
