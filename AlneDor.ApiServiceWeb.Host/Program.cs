@@ -26,7 +26,16 @@ namespace AlneDor.ApiServiceWeb.Host
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();
-                ThreadPool.QueueUserWorkItem(state => Serve(host, context));
+                ThreadPool.QueueUserWorkItem(state =>
+                {
+                    // 客户端断了连接等只丢这一个请求，不让宿主进程退出
+                    try { Serve(host, context); }
+                    catch (Exception ex)
+                    {
+                        Console.Error.WriteLine(ex);
+                        try { context.Response.Abort(); } catch (Exception) { }
+                    }
+                });
             }
         }
 
