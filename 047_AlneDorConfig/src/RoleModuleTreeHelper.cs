@@ -42,7 +42,8 @@ namespace AlneDor.Config
         private static object CreateInstance(string name, Type baseType, object[] args)
         {
             Type type = FindType(name, baseType);
-            if (type == null)
+            // 全名没找到（只有同简名的别的类）时也先加载全部程序集再找，免得打开另一部分的同名界面
+            if (type == null || (name.Contains(".") && type.FullName != name))
             {
                 // 界面程序集尚未加载时，加载程序目录下的本系统程序集再找
                 foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "AlneDor.*.dll"))
