@@ -110,7 +110,7 @@ namespace AlneDor.Business.OuSystem
                 {
                     hosInfo.DiagnDept = stored.DiagnDept;
                     hosInfo.IsCharge = stored.IsCharge && !unpaidPlan;
-                    // 已到诊的不因手里的预约再存变回未到（改到以后的日期除外）
+                    // 已到诊的不因手里的预约再存变回未到（改到今天以后的日期除外）
                     if (stored.RegTime != DateTime.MinValue && hosInfo.RegTime == DateTime.MinValue && hosInfo.PRERegTime.Date <= time.Date)
                     {
                         hosInfo.RegTime = stored.RegTime;

@@ -103,6 +103,12 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today.AddHours(15) }, t => t.ID == booking.ID);
             business.SaveRegPatient(OuClinicScene.Reload<BsPatient>(s.Patient.ID), held);
             Assert.Equal(DateTime.Today.AddHours(15), OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
+            // 昨天到诊的，手里的预约改到今天再存也不变回未到
+            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today.AddDays(-1) }, t => t.ID == booking.ID);
+            held.RegTime = DateTime.MinValue;
+            held.PRERegTime = DateTime.Today.AddHours(9);
+            business.SaveRegPatient(OuClinicScene.Reload<BsPatient>(s.Patient.ID), held);
+            Assert.Equal(DateTime.Today.AddDays(-1), OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
         }
 
         [Fact]
