@@ -127,7 +127,11 @@ namespace Orm
         {
             try
             {
-                return method.MakeGenericMethod(entity.GetType()).Invoke(null, new object[] { Session.Current, entity });
+                // 查询结果类（Model.Custom 中派生自表实体的类，如载入的 UspOuRecipeDtl）按其表实体存
+                Type type = entity.GetType();
+                while (type.Namespace == "AlneDor.Model.Custom" && type.BaseType != null && type.BaseType != typeof(object) && type.BaseType.Name != "BaseModel")
+                    type = type.BaseType;
+                return method.MakeGenericMethod(type).Invoke(null, new object[] { Session.Current, entity });
             }
             catch (TargetInvocationException ex)
             {

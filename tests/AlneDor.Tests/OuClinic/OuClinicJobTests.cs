@@ -213,6 +213,22 @@ namespace AlneDor.Tests.OuClinic
             Assert.DoesNotContain(rows, t => t.TypeTokenCode == "0");
         }
 
+        [Fact]
+        public void ALineRaisedAfterThePlanIsLoadedIsSavedWithAnotherOrder()
+        {
+            SaveFeeLine(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 1 });
+            // 门诊就诊再加一次已存的项目：载入的明细（查询结果类）数量加一后保存
+            UspOuRecipeDtl loaded = clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single();
+            loaded.Totality = 2;
+            loaded.IsModify = true;
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            plan.RecipeList.Add(OuClinicScene.Reload<OuRecipe>(loaded.RecipeId));
+            plan.RecipeDtlList.Add(loaded);
+
+            Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
+            Assert.Equal(2, clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Count);
+        }
+
         /// <summary>
         /// 医生保存一张只有这条明细的治疗费处方，返回本次就诊待执行的医嘱行
         /// </summary>
