@@ -1459,7 +1459,8 @@ namespace AlneDor.ViewModel.Treatment
                         {
                             return false;
                         }
-                        if (OuRecipeDtlList[i].CanModify && OuRecipeDtlList[i].PriceDiag == info.PriceDiag)
+                        // 已收费的明细不加数量（同诊室），另开一行
+                        if (OuRecipeDtlList[i].CanModify && !OuRecipeDtlList[i].IsCharged && OuRecipeDtlList[i].PriceDiag == info.PriceDiag)
                         {
                             CanModifySetOuRecipeDtl(OuRecipeDtlList, info, lsRepType, i);
                             return true;

@@ -799,7 +799,8 @@ namespace AlneDor.ViewModel.Treatment
                             return false;
                         }
                         //==============  判断是否可以修改      
-                        else if (OuRecipeDtlList[i].CanModify && OuRecipeDtlList[i].PriceDiag == info.PriceDiag)
+                        // 已收费的明细不加数量（同诊室），另开一行
+                        else if (OuRecipeDtlList[i].CanModify && !OuRecipeDtlList[i].IsCharged && OuRecipeDtlList[i].PriceDiag == info.PriceDiag)
                         {
                             CanModifySetOuRecipeDtl(OuRecipeDtlList, info, lsRepType, i);
                             return true;
