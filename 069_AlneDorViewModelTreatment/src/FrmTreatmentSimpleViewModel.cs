@@ -932,7 +932,7 @@ namespace AlneDor.ViewModel.Treatment
                 AddBsItemIntoOuRecipeDtlList(TreatmentDtl, bsItem, 1);
                 // For treatment items, the row just added is looked up again by item ID to
                 // recalculate its extra items.
-                GetAdditionalItem(TreatmentDtl.FirstOrDefault(t => t.ItemID == bsItem.ID));
+                GetAdditionalItem(TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged));
                 return;
             }
         }
@@ -978,8 +978,9 @@ namespace AlneDor.ViewModel.Treatment
             {
                 // Only the first modifiable row with the same item ID is updated, and then the
                 // loop stops.
+                // 已收费的行不动（同项目再开的在另一行）
                 if (OuRecipeDtlObservableCollection[i].ItemID != OuRecipeDtl.ItemID ||
-                    !OuRecipeDtlObservableCollection[i].CanModify)
+                    !OuRecipeDtlObservableCollection[i].CanModify || OuRecipeDtlObservableCollection[i].IsCharged)
                 {
                     continue;
                 }

@@ -372,8 +372,9 @@ namespace AlneDor.ViewModel.Treatment
             // Only the first editable line with the same item is replaced. The loop then breaks.
             for (var i = 0; i < OuRecipeDtlObservableCollection.Count; i++)
             {
+                // 已收费的行不动（同项目再开的在另一行）
                 if (OuRecipeDtlObservableCollection[i].ItemID == OuRecipeDtl.ItemID &&
-                     OuRecipeDtlObservableCollection[i].CanModify==true)
+                     OuRecipeDtlObservableCollection[i].CanModify==true && !OuRecipeDtlObservableCollection[i].IsCharged)
                 {
                     // Western drug lines first reconcile their group's frequency, usage and days,
                     // then the quantity, before the amount is recomputed.

@@ -658,7 +658,7 @@ namespace AlneDor.ViewModel.Treatment
             {
                 AddBsItemIntoOuRecipeDtlList(TreatmentDtl, bsItem, 1);
                 //查询附加项目
-                GetAdditionalItem(TreatmentDtl.FirstOrDefault(t => t.ItemID == bsItem.ID));
+                GetAdditionalItem(TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged));
             }
         }
 
@@ -671,7 +671,7 @@ namespace AlneDor.ViewModel.Treatment
             if (ItemsGenre == 1)
             {
                 AddBsItemIntoOuRecipeDtlList(TreatmentDtl, bsItem, 1);
-                GetAdditionalItem(TreatmentDtl.FirstOrDefault(t => t.ItemID == bsItem.ID));
+                GetAdditionalItem(TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged));
             }
             else if (ItemsGenre == 3)
             {
