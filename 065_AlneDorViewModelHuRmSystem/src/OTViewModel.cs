@@ -77,7 +77,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         }
 
         /// <summary>
-        /// 保存前检查：数量须大于零（同入库单、物品入库）
+        /// 保存前检查：数量须大于零，失效期不早于生产日期（同入库单、物品入库）
         /// </summary>
         protected override bool CheckValidate()
         {
@@ -87,6 +87,11 @@ namespace AlneDor.ViewModel.HuRmSystem
                 {
                     FrmMessageRemind.Show("数量必须大于零！", "系统提示");
                     SetDrugNumFocusOn();
+                    return false;
+                }
+                if (item.ProduceDate > item.LimitDate)
+                {
+                    FrmMessageRemind.Show("失效期不能小于生产日期！", "系统提示");
                     return false;
                 }
             }
