@@ -36,7 +36,12 @@ namespace AlneDor.Client.AssistFunction
                 AlneDor.Client.Base.FrmMessageRemind.Show("请填写工资项目！", "系统提示");
                 return;
             }
-            // 工资表按项目名建列，不能与已有项目或固定列同名
+            // 工资表按项目名建列（也是表格列的绑定路径，不能含路径符号），不能与已有项目或固定列同名
+            if (name.IndexOfAny(new[] { '.', '/', '[', ']', '(', ')' }) >= 0)
+            {
+                AlneDor.Client.Base.FrmMessageRemind.Show("工资项目不能含有 . / [ ] ( ) ！", "系统提示");
+                return;
+            }
             if (new[] { WageManageViewModel.GRID_HEARER_EMID, WageManageViewModel.GRID_HEARER_NAME, WageManageViewModel.GRID_HEARER_WAGEAMOUNT, WageManageViewModel.GRID_HEARER_WAGEFACT }.Contains(name, System.StringComparer.OrdinalIgnoreCase) || AlneDor.Config.Service.DBClientService.GetList<AlneDor.Model.BSWageDetailType>("Name=@0", name).Count > 0)
             {
                 AlneDor.Client.Base.FrmMessageRemind.Show("该工资项目已存在！", "系统提示");
