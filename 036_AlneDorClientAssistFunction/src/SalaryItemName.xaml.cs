@@ -4,6 +4,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
+using AlneDor.Client.Base;
+using AlneDor.Config.Service;
+using AlneDor.Model;
 using AlneDor.ViewModel.AssistFunction;
 
 namespace AlneDor.Client.AssistFunction
@@ -33,22 +36,22 @@ namespace AlneDor.Client.AssistFunction
             string name = txtName.Text.Trim();
             if (name == "")
             {
-                AlneDor.Client.Base.FrmMessageRemind.Show("请填写工资项目！", "系统提示");
+                FrmMessageRemind.Show("请填写工资项目！", "系统提示");
                 return;
             }
             // 工资表按项目名建列（也是表格列的绑定路径，不能含路径符号），不能与已有项目或固定列同名
             if (name.IndexOfAny(new[] { '.', '/', '[', ']', '(', ')' }) >= 0)
             {
-                AlneDor.Client.Base.FrmMessageRemind.Show("工资项目不能含有 . / [ ] ( ) ！", "系统提示");
+                FrmMessageRemind.Show("工资项目不能含有 . / [ ] ( ) ！", "系统提示");
                 return;
             }
-            if (new[] { WageManageViewModel.GRID_HEARER_EMID, WageManageViewModel.GRID_HEARER_NAME, WageManageViewModel.GRID_HEARER_WAGEAMOUNT, WageManageViewModel.GRID_HEARER_WAGEFACT }.Contains(name, System.StringComparer.OrdinalIgnoreCase) || AlneDor.Config.Service.DBClientService.GetList<AlneDor.Model.BSWageDetailType>("Name=@0", name).Count > 0)
+            if (new[] { WageManageViewModel.GRID_HEARER_EMID, WageManageViewModel.GRID_HEARER_NAME, WageManageViewModel.GRID_HEARER_WAGEAMOUNT, WageManageViewModel.GRID_HEARER_WAGEFACT }.Contains(name, System.StringComparer.OrdinalIgnoreCase) || DBClientService.GetList<BSWageDetailType>("Name=@0", name).Count > 0)
             {
-                AlneDor.Client.Base.FrmMessageRemind.Show("该工资项目已存在！", "系统提示");
+                FrmMessageRemind.Show("该工资项目已存在！", "系统提示");
                 return;
             }
-            AlneDor.Config.Service.DBClientService.Add(new AlneDor.Model.BSWageDetailType { Name = name, IsDeduct = chkIsDeduct.IsChecked == true, IsActive = true });
-            AlneDor.Client.Base.FrmMessageRemind.Show("保存成功！重新打开工资管理后列出该项目。", "系统提示");
+            DBClientService.Add(new BSWageDetailType { Name = name, IsDeduct = chkIsDeduct.IsChecked == true, IsActive = true });
+            FrmMessageRemind.Show("保存成功！重新打开工资管理后列出该项目。", "系统提示");
             BtnCancel_Click(sender, e);
         }
 

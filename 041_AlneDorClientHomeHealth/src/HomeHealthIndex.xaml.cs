@@ -215,7 +215,7 @@ namespace AlneDor.Client.HomeHealth
         private void OpenPatientAllInfo(uspHisOuPatientQry patient)
         {
             if (patient == null) return;
-            (RoleModuleTreeHelper.SelectFrameworkElement("AlneDor.Client.OuPatient.FrmPatientAllInfo_2", patient) as Window).ShowDialog();
+            RoleModuleTreeHelper.SelectWindow("AlneDor.Client.OuPatient.FrmPatientAllInfo_2", patient).ShowDialog();
         }
 
         private void TodPat_MouseEnter(object sender, MouseEventArgs e)

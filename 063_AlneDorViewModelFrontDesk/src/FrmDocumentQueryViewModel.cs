@@ -59,7 +59,7 @@ namespace AlneDor.ViewModel.FrontDesk
 
         private bool _isEnabled = false;
         /// <summary>
-        /// 检查是否显示
+        /// 诊所框可用（两个跨诊所角色）
         /// </summary>
         public bool IsEnabled
         {

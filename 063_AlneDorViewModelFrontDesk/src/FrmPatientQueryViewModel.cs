@@ -122,7 +122,7 @@ namespace AlneDor.ViewModel.FrontDesk
         }
 
         /// <summary>
-        /// 年龄段起
+        /// 年龄段起（0 为不限年龄）
         /// </summary>
         public int SearchStartAge
         {

@@ -955,7 +955,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private void BtnRefreshTodayReturnVisitClickExecute()
         {
-            // Publishes the refresh only if a save happened since the last call, then resets the
+            // Publishes the refresh only if a save or delete happened since the last call, then resets the
             // flag either way.
             if (IsOkToSave)
             {

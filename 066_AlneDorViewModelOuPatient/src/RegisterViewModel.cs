@@ -177,7 +177,7 @@ namespace AlneDor.ViewModel.OuPatient
             }
         }
         /// <summary>
-        /// 查询条件（卡号或姓名）
+        /// 查询条件（卡号）
         /// </summary>
         private string _searchCondition;
 

@@ -85,7 +85,7 @@ namespace AlneDor.ViewModel.Presenter
                     DisplayModule dcindex = main.LstDisplayModule.FirstOrDefault(t => t.EntityName == "AlneDor.Client.OuPatient.Dcindex");
                     if (dcindex == null)
                     {
-                        AlneDor.Client.Base.FrmMessageRemind.Show("你没有门诊工作首页的权限,请与系统管理员联系！");
+                        AlneDor.Client.Base.FrmMessageRemind.Show("你没有门诊工作首页的权限,请与系统管理员联系！", "系统提示");
                         return;
                     }
                     main.OpenModuleCommand.Execute(dcindex);

@@ -29,7 +29,7 @@ namespace AlneDor.ViewModel.Presenter
                 if (IsCanAccessThisModule("前台咨询", "挂号(预约)", "编辑"))
                     ShowDialog("AlneDor.MainWindow.FrmDealWebPreReg");
                 else
-                    AlneDor.Client.Base.FrmMessageRemind.Show("你没有相关的权限,请与系统管理员联系！");
+                    AlneDor.Client.Base.FrmMessageRemind.Show("你没有相关的权限,请与系统管理员联系！", "系统提示");
             });
             AppearanceSettingsCommand = new ViewModelCommand(parameter => ShowDialog("AlneDor.MainWindow.AppearanceSettingsWindow"));
         }

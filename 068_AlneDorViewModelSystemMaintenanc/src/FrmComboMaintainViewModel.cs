@@ -475,7 +475,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         private void GetBsItems(int bsMzFeetyId)
         {
             // Switching category wipes the unsaved detail rows of a new package, but keeps the
-            // rows of a package loaded from the tree (IsModify true).
+            // rows of a package loaded from the tree or just saved (IsModify true).
             if (OuRecipeDtlObservableCollection.Count > 0 && !IsModify)
             {
                 OuRecipeDtlObservableCollection = new ObservableCollection<OuRecipeDtl>();

@@ -976,9 +976,8 @@ namespace AlneDor.ViewModel.Treatment
         {
             for (int i = 0; i < OuRecipeDtlObservableCollection.Count; i++)
             {
-                // Only the first modifiable row with the same item ID is updated, and then the
-                // loop stops.
-                // 已收费的行不动（同项目再开的在另一行）
+                // Only the first modifiable, unpaid row with the same item ID is updated, and then
+                // the loop stops (a paid line is left alone; the item added again is on another row).
                 if (OuRecipeDtlObservableCollection[i].ItemID != OuRecipeDtl.ItemID ||
                     !OuRecipeDtlObservableCollection[i].CanModify || OuRecipeDtlObservableCollection[i].IsCharged)
                 {

@@ -64,11 +64,11 @@ namespace AlneDor.Business.OuSystem
             hosInfo.CardNo = patient.CardNo;
             if (hosInfo.PatTypeId == 0)
                 hosInfo.PatTypeId = patient.PatTypeId;
+            OuHosInfo stored = hosInfo.ID == 0 ? null : _db.GetModelByID<OuHosInfo>(hosInfo.ID);
             // 只给了今天日期的挂号（患者建档）记为到诊（保存）的时刻，排队与候诊按到诊先后；今天已到诊的再存时不变；
             // 没有时段起止的记到诊起半小时（挂号界面按起止核对已收费的就诊时间）
             if (hosInfo.RegTime == time.Date)
             {
-                OuHosInfo stored = hosInfo.ID == 0 ? null : _db.GetModelByID<OuHosInfo>(hosInfo.ID);
                 if (stored != null && stored.RegTime.Date == time.Date)
                     hosInfo.RegTime = stored.RegTime;
                 else
@@ -105,7 +105,6 @@ namespace AlneDor.Business.OuSystem
             else
             {
                 // 接诊、收费与到诊由医生、收费的保存记下，挂号界面手里的是打开时读的就诊，不改回（预约方案有未收费明细时为未收费）
-                OuHosInfo stored = _db.GetModelByID<OuHosInfo>(hosInfo.ID);
                 if (stored != null)
                 {
                     hosInfo.DiagnDept = stored.DiagnDept;

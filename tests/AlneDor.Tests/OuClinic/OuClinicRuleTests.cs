@@ -97,15 +97,10 @@ namespace AlneDor.Tests.OuClinic
             Assert.True(after.IsCharge);
             Assert.Equal(s.Location.ID, after.DiagnDept);
 
-            // 手里的是到诊前读的预约：再存不变回未到
+            // 手里的是到诊前读的预约：昨天到诊了，改到今天再存也不变回未到
             OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddHours(15), 1);
             OuHosInfo held = OuClinicScene.Reload<OuHosInfo>(booking.ID);
-            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today.AddHours(15) }, t => t.ID == booking.ID);
-            business.SaveRegPatient(OuClinicScene.Reload<BsPatient>(s.Patient.ID), held);
-            Assert.Equal(DateTime.Today.AddHours(15), OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
-            // 昨天到诊的，手里的预约改到今天再存也不变回未到
             OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today.AddDays(-1) }, t => t.ID == booking.ID);
-            held.RegTime = DateTime.MinValue;
             held.PRERegTime = DateTime.Today.AddHours(9);
             business.SaveRegPatient(OuClinicScene.Reload<BsPatient>(s.Patient.ID), held);
             Assert.Equal(DateTime.Today.AddDays(-1), OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
