@@ -932,7 +932,8 @@ namespace AlneDor.ViewModel.Treatment
                 AddBsItemIntoOuRecipeDtlList(TreatmentDtl, bsItem, 1);
                 // For treatment items, the row just added is looked up again by item ID to
                 // recalculate its extra items.
-                GetAdditionalItem(TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged));
+                var added = TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged);
+                if (added != null) GetAdditionalItem(added);  // 不再新增已收费的项目时没有这行
                 return;
             }
         }

@@ -658,7 +658,8 @@ namespace AlneDor.ViewModel.Treatment
             {
                 AddBsItemIntoOuRecipeDtlList(TreatmentDtl, bsItem, 1);
                 //查询附加项目
-                GetAdditionalItem(TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged));
+                var added = TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged);
+                if (added != null) GetAdditionalItem(added);  // 不再新增已收费的项目时没有这行
             }
         }
 
@@ -671,7 +672,8 @@ namespace AlneDor.ViewModel.Treatment
             if (ItemsGenre == 1)
             {
                 AddBsItemIntoOuRecipeDtlList(TreatmentDtl, bsItem, 1);
-                GetAdditionalItem(TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged));
+                var added = TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged);
+                if (added != null) GetAdditionalItem(added);  // 不再新增已收费的项目时没有这行
             }
             else if (ItemsGenre == 3)
             {
