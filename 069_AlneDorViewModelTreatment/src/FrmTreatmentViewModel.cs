@@ -147,6 +147,8 @@ namespace AlneDor.ViewModel.Treatment
                 TjItemRecordCollection = new ObservableCollection<TjItemRecord>();
                 TjItemRecord = new TjItemRecord();
                 SelectedBsTjItem = null;
+                // 诊断按此次就诊重读，换了病人不留前一位的（其 × 会删前一位的诊断）
+                PatientGroupList = DBClientService.GetList<OuPatientGroup>("OuhosinfoId=@0", new object[] { CurrentPatient.ID }).ToObservableCollection();
             }
         }
 
