@@ -504,8 +504,8 @@ namespace AlneDor.ViewModel.Treatment
             // template never clears a prescription.
             if (WesternHerbList[WesternHerbIndex].WestHerbDtl != null && WesternHerbList[WesternHerbIndex].WestHerbDtl.Count > 0 && FrmMessageBox.ShowDialog("您选择了新的处方模板，\n是否覆盖当前处方？", "提示", "    是    ", "否，直接添加") == true)
             {
-                //移除选中的药方详细信息
-                _treatmentPlanInfo.RecipeDtlList.FindAll(t => t.LsRepType == (int)EnumLsRepType.西药 && t.RecipeNum == WesternHerbList[WesternHerbIndex].WestHerbDtl[0].RecipeNum).ForEach(t =>
+                //移除选中的药方详细信息（已收费的不删，同删除检查/治疗）
+                _treatmentPlanInfo.RecipeDtlList.FindAll(t => t.LsRepType == (int)EnumLsRepType.西药 && t.RecipeNum == WesternHerbList[WesternHerbIndex].WestHerbDtl[0].RecipeNum && !t.IsCharged).ForEach(t =>
                 {
                     _treatmentPlanInfo.RecipeDtlList.Remove(t);
                     //已保存到数据库的记录需记录删除ID
@@ -676,8 +676,8 @@ namespace AlneDor.ViewModel.Treatment
             if (ChineseHerbList[HerbIndex].ChineseHerbDtl != null && ChineseHerbList[HerbIndex].ChineseHerbDtl.Count > 0 &&
             FrmMessageBox.ShowDialog("您选择了新的处方模板，\n是否覆盖当前处方？", "提示", "    是    ", "否，直接添加") == true)
             {
-                //移除选中的药方详细信息
-                _treatmentPlanInfo.RecipeDtlList.FindAll(t => t.LsRepType == (int)EnumLsRepType.中药 && t.RecipeNum == ChineseHerbList[HerbIndex].ChineseHerbDtl[0].RecipeNum).ForEach(t =>
+                //移除选中的药方详细信息（已收费的不删，同删除检查/治疗）
+                _treatmentPlanInfo.RecipeDtlList.FindAll(t => t.LsRepType == (int)EnumLsRepType.中药 && t.RecipeNum == ChineseHerbList[HerbIndex].ChineseHerbDtl[0].RecipeNum && !t.IsCharged).ForEach(t =>
                 {
                     _treatmentPlanInfo.RecipeDtlList.Remove(t);
                     //已保存到数据库的记录需记录删除ID
