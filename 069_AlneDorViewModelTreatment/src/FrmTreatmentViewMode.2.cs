@@ -515,7 +515,8 @@ namespace AlneDor.ViewModel.Treatment
                     }
                 });
                 //移除选中的药方详细信息
-                WesternHerbList[WesternHerbIndex].WestHerbDtl.Clear();
+                foreach (var unpaid in WesternHerbList[WesternHerbIndex].WestHerbDtl.Where(t => !t.IsCharged).ToList())
+                    WesternHerbList[WesternHerbIndex].WestHerbDtl.Remove(unpaid);
             }
         }
 
@@ -529,7 +530,8 @@ namespace AlneDor.ViewModel.Treatment
                 // template gives Totality 5, and every amount becomes 5 × PriceDiag.
                 for (int i = 0; i < WesternHerbList[WesternHerbIndex].WestHerbDtl.Count; i++)
                 {
-                    if (WesternHerbList[WesternHerbIndex].WestHerbDtl[i].ItemID == ouRecipeDtl.ItemID)
+                    // 已收费的行不并入（同项目另开一行）
+                    if (WesternHerbList[WesternHerbIndex].WestHerbDtl[i].ItemID == ouRecipeDtl.ItemID && !WesternHerbList[WesternHerbIndex].WestHerbDtl[i].IsCharged)
                     {
                         var tempHerbDtl = WesternHerbList[WesternHerbIndex].WestHerbDtl[i];
                         // The line is removed and put back at the same index so the bound
@@ -649,7 +651,8 @@ namespace AlneDor.ViewModel.Treatment
                 // is removed and reinserted at the same index so the bound list refreshes.
                 for (int i = 0; i < ChineseHerbList[HerbIndex].ChineseHerbDtl.Count; i++)
                 {
-                    if (ChineseHerbList[HerbIndex].ChineseHerbDtl[i].ItemID == ouRecipeDtl.ItemID)
+                    // 已收费的行不并入（同项目另开一行）
+                    if (ChineseHerbList[HerbIndex].ChineseHerbDtl[i].ItemID == ouRecipeDtl.ItemID && !ChineseHerbList[HerbIndex].ChineseHerbDtl[i].IsCharged)
                     {
                         var tempHerbDtl = ChineseHerbList[HerbIndex].ChineseHerbDtl[i];
                         ChineseHerbList[HerbIndex].ChineseHerbDtl.Remove(ChineseHerbList[HerbIndex].ChineseHerbDtl[i]);
@@ -688,7 +691,8 @@ namespace AlneDor.ViewModel.Treatment
                 });
 
                 //移除选中的药方详细信息
-                ChineseHerbList[HerbIndex].ChineseHerbDtl.Clear();
+                foreach (var unpaid in ChineseHerbList[HerbIndex].ChineseHerbDtl.Where(t => !t.IsCharged).ToList())
+                    ChineseHerbList[HerbIndex].ChineseHerbDtl.Remove(unpaid);
             }
         }
         private List<OuRecipeDtl> SetChineseRecipeDtl(PropertyNodeItem2 propertyNodeItem2)
