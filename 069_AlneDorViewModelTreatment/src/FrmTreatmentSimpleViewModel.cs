@@ -932,8 +932,7 @@ namespace AlneDor.ViewModel.Treatment
                 AddBsItemIntoOuRecipeDtlList(TreatmentDtl, bsItem, 1);
                 // For treatment items, the row just added is looked up again by item ID to
                 // recalculate its extra items.
-                var added = TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged);
-                if (added != null) GetAdditionalItem(added);  // 不再新增已收费的项目时没有这行
+                GetAdditionalItem(TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged));
                 return;
             }
         }
@@ -941,6 +940,9 @@ namespace AlneDor.ViewModel.Treatment
 
         private void GetAdditionalItem(OuRecipeDtl OuRecipeDtl)
         {
+            // 不再新增已收费的项目时没有未收费的这一行
+            if (OuRecipeDtl == null)
+                return;
             // The row type decides which grid list is rewritten. For the herbal and granule types,
             // this only happens when the current index points at an existing prescription.
             if (OuRecipeDtl.LsRepType == 1)

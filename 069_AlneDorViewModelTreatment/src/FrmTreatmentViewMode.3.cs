@@ -248,6 +248,9 @@ namespace AlneDor.ViewModel.Treatment
         }
         private void GetAdditionalItem(OuRecipeDtl OuRecipeDtl)
         {
+            // 不再新增已收费的项目时没有未收费的这一行
+            if (OuRecipeDtl == null)
+                return;
             if (OuRecipeDtl.LsRepType == 1)
             {
                 ModifyOuRecipeDtl(TreatmentDtl, OuRecipeDtl, 1);

@@ -658,8 +658,7 @@ namespace AlneDor.ViewModel.Treatment
             {
                 AddBsItemIntoOuRecipeDtlList(TreatmentDtl, bsItem, 1);
                 //查询附加项目
-                var added = TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged);
-                if (added != null) GetAdditionalItem(added);  // 不再新增已收费的项目时没有这行
+                GetAdditionalItem(TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged));
             }
         }
 
@@ -672,8 +671,7 @@ namespace AlneDor.ViewModel.Treatment
             if (ItemsGenre == 1)
             {
                 AddBsItemIntoOuRecipeDtlList(TreatmentDtl, bsItem, 1);
-                var added = TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged);
-                if (added != null) GetAdditionalItem(added);  // 不再新增已收费的项目时没有这行
+                GetAdditionalItem(TreatmentDtl.LastOrDefault(t => t.ItemID == bsItem.ID && !t.IsCharged));
             }
             else if (ItemsGenre == 3)
             {
