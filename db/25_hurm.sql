@@ -2,6 +2,8 @@
 -- 服务以 "begin 过程名(参数 => :参数, ..., cv_1 => :cv_1); end;" 调用：过程的参数依调用处写出的次序声明，
 -- 结果集直接 SELECT 返回，cv_1（Oracle 的游标输出）只为占位。
 USE alnedor;
+-- 条件文字由客户端拼成，单引号已写成两个（Oracle 的写法）；反斜杠按普通字符，引号才不会被它转义
+SET SESSION sql_mode = CONCAT(@@sql_mode, ',NO_BACKSLASH_ESCAPES');
 DELIMITER //
 
 -- Oracle 的 to_date：客户端拼进查询条件的日期文字，按几种常见写法解析（格式串不用）

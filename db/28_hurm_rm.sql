@@ -2,6 +2,8 @@
 -- 与药房库存日志查询（usprmstorelogdynamic，日志界面按 RoomId 查）。批号、条码、厂家取自药房库存来源的库房批次。
 -- 调用方式同 25_hurm.sql：条件与排序为拼好的文字，cv_1 只为占位。
 USE alnedor;
+-- 条件文字由客户端拼成，单引号已写成两个（Oracle 的写法）；反斜杠按普通字符，引号才不会被它转义
+SET SESSION sql_mode = CONCAT(@@sql_mode, ',NO_BACKSLASH_ESCAPES');
 
 -- 药房库存批次及物品信息（条件列：RoomId、IsOnlyForSys、ItemCode、ItemName、PYCode、WBCode、Groupmainid、CompId、ProduceDate、LIMITDATE、ItemId、StockNum）
 CREATE OR REPLACE VIEW vRmStores AS

@@ -394,6 +394,9 @@ namespace AlneDor.Tests.HuRm
             uspHustoresTotalQry total = find.Find<uspHustoresTotalQry>("uspHustoresTotal", house, "").Single();
             uspHustoresDtailQry detail = find.Find<uspHustoresDtailQry>("uspHustoresDtail", house + " and ItemId=" + s.Item.ID + " and StockNum>0", "ID").Single();
             uspHuStoreLogQry log = find.Find<uspHuStoreLogQry>("usphustorelogdynamic", logs, "").Single();
+            // 名称框里的 \' 按客户端的写法拼成 '%\''%'：反斜杠只是字符，不能断开条件
+            string typed = house + " AND (ItemName LIKE '%\\''%' OR ItemId = " + s.Item.ID + ")";
+            Assert.Equal(s.Item.Code, find.Find<uspHustoresTotalQry>("uspHustoresTotal", typed, "").Single().ItemCode);
 
             Assert.Equal(s.Item.Code, total.ItemCode);
             Assert.Equal(10, total.StockNumSum);
