@@ -48,6 +48,8 @@ namespace AlneDor.Services.GblSystem
                 helper.AddParameter(name, ToParameterValue(value, Convert.ToString(declared.Rows[i]["DATA_TYPE"])));
                 names.Add(":" + name);
             }
+            if (!System.Text.RegularExpressions.Regex.IsMatch(procName ?? "", @"^[A-Za-z_][A-Za-z0-9_]*$"))
+                throw new ArgumentException("无效的数据库对象名：" + procName);
             return helper.ExecuteDataTable("call " + procName + "(" + string.Join(", ", names) + ")", helper.Parameters);
         }
 

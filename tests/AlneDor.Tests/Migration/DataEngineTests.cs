@@ -130,7 +130,7 @@ namespace AlneDor.Tests.Migration
 
         static List<string> Messages(string runId)
         {
-            return MigrationDb.Rows("Obmetra.DataEngine", "select Message from DM_LogMessage where RunId = '" + runId + "'")
+            return MigrationDb.Rows("Obmetra.DataEngine", "select Message from DM_LogMessage where RunId = @p0", runId)
                 .Select(r => (string)r[0]).ToList();
         }
     }

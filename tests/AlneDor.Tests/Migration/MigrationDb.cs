@@ -22,18 +22,22 @@ namespace AlneDor.Tests.Migration
             }
         }
 
-        public static List<object[]> Rows(string key, string sql)
+        public static List<object[]> Rows(string key, string sql, params object[] values)
         {
             List<object[]> rows = new List<object[]>();
             using (MySqlConnection conn = Open(key))
             using (MySqlCommand cmd = new MySqlCommand(sql, conn))
-            using (IDataReader reader = cmd.ExecuteReader())
             {
-                while (reader.Read())
+                for (int i = 0; i < values.Length; i++)
+                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                using (IDataReader reader = cmd.ExecuteReader())
                 {
-                    object[] values = new object[reader.FieldCount];
-                    reader.GetValues(values);
-                    rows.Add(values);
+                    while (reader.Read())
+                    {
+                        object[] row = new object[reader.FieldCount];
+                        reader.GetValues(row);
+                        rows.Add(row);
+                    }
                 }
             }
             return rows;
