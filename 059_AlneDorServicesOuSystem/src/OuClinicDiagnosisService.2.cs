@@ -175,12 +175,14 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 病人的全部就诊记录，新的在前
+        /// 病人的全部就诊记录（今天以前没来的预约不算），新的在前，以后的预约排在最后
         /// </summary>
         public List<uspHisOuPatientQry> GetAllRegisterListByPatID(int patID)
         {
-            return QueryHisOuPatient(t => t.PatId == patID && t.IsCancel == 0)
-                .OrderByDescending(t => t.RegTime == DateTime.MinValue ? t.PreRegTime : t.RegTime).ToList();
+            DateTime today = GetServerTime().Date;
+            return QueryHisOuPatient(t => t.PatId == patID && t.IsCancel == 0 && (t.RegTime != DateTime.MinValue || t.PRERegTime >= today))
+                .OrderBy(t => t.RegTime == DateTime.MinValue && t.PreRegTime >= today.AddDays(1))
+                .ThenByDescending(t => t.RegTime == DateTime.MinValue ? t.PreRegTime : t.RegTime).ToList();
         }
 
         /// <summary>

@@ -70,6 +70,19 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void ThePatientSearchListsTodaysVisitBeforeHisLaterBookingAndNoBookingMissed()
+        {
+            BsPatient pat = s.NewPatient();
+            OuHosInfo earlier = s.NewVisit(pat, DateTime.Today.AddDays(-10));
+            s.NewBooking(pat, DateTime.Today.AddDays(-3).AddHours(9), 1);
+            OuHosInfo next = s.NewBooking(pat, DateTime.Today.AddDays(7).AddHours(9), 1);
+            OuHosInfo today = s.NewVisit(pat, DateTime.Now);
+
+            // 查询病人双击的首行是今天这次：以后的预约排在最后，以前没来的预约不列
+            Assert.Equal(new[] { today.ID, earlier.ID, next.ID }, clinic.GetAllRegisterListByPatID(pat.ID).Select(t => t.ID).ToArray());
+        }
+
+        [Fact]
         public void ARegistrationGivenOnlyTodaysDateWaitsAfterEarlierArrivals()
         {
             // 患者建档只给挂号日期；本医生今天已有一位先到的病人
