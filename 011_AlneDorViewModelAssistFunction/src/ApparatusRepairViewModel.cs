@@ -211,6 +211,9 @@ namespace AlneDor.ViewModel.AssistFunction
                 // A deep clone is edited, so grid rows stay unchanged until a save reloads the
                 // list; switching rows in New state abandons the new entry.
                 QryInfo = _dataGrid.SelectedCells[0].Item.DeepClone() as uspApparatusRepairQry;
+                // 修改中另选一行：取消还原的是这一行
+                if (FormStatus == ToolbarStatus.Modify)
+                    Modify();
                 SetFocusOn();
             }
         }

@@ -209,6 +209,9 @@ namespace AlneDor.ViewModel.AssistFunction
                 // The row is deep-cloned so edits in the form do not change the grid row until it
                 // is saved.
                 QryInfo = dataGrid.SelectedCells[0].Item.DeepClone() as uspDailyExpensesQry;
+                // 修改中另选一行：取消还原的是这一行
+                if (FormStatus == ToolbarStatus.Modify)
+                    Modify();
                 SetFocusOn();
             }
         }

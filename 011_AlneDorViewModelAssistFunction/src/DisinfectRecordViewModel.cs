@@ -199,6 +199,9 @@ namespace AlneDor.ViewModel.AssistFunction
                 QryInfo = null;
                 // The row is deep-cloned so form edits do not touch the grid row before saving.
                 QryInfo = dataGrid.SelectedCells[0].Item.DeepClone() as uspDisinfectRecordQry;
+                // 修改中另选一行：取消还原的是这一行
+                if (FormStatus == ToolbarStatus.Modify)
+                    Modify();
                 SetFocusOn();
             }
         }
