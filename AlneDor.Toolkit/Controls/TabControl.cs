@@ -82,6 +82,8 @@ namespace AlneDor.Toolkit
 
             FrameworkElementFactory presenter = new FrameworkElementFactory(typeof(ContentPresenter));
             presenter.SetBinding(ContentPresenter.ContentProperty, new Binding());
+            // 选项卡的 HeaderStringFormat（如 yyyy-MM-dd）在换了标题模板后仍用于标题
+            presenter.SetBinding(ContentPresenter.ContentStringFormatProperty, new Binding("HeaderStringFormat") { RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor, typeof(TabItem), 1) });
             presenter.SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Center);
             panel.AppendChild(presenter);
 
