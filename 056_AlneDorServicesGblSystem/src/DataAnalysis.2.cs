@@ -29,6 +29,8 @@ namespace AlneDor.Services.GblSystem
         /// </summary>
         public DataTable GetDataAnalysisInfoByProc(string procName, params object[] param)
         {
+            if (!System.Text.RegularExpressions.Regex.IsMatch(procName ?? "", @"^[A-Za-z_][A-Za-z0-9_]*$"))
+                throw new ArgumentException("无效的数据库对象名：" + procName);
             ISqlHelper query = _db.DataRepository.SqlHelper;
             query.AddParameter("ProcName", procName);
             DataTable declared = query.ExecuteDataTable("select PARAMETER_NAME, DATA_TYPE from information_schema.PARAMETERS"
@@ -48,8 +50,6 @@ namespace AlneDor.Services.GblSystem
                 helper.AddParameter(name, ToParameterValue(value, Convert.ToString(declared.Rows[i]["DATA_TYPE"])));
                 names.Add(":" + name);
             }
-            if (!System.Text.RegularExpressions.Regex.IsMatch(procName ?? "", @"^[A-Za-z_][A-Za-z0-9_]*$"))
-                throw new ArgumentException("无效的数据库对象名：" + procName);
             return helper.ExecuteDataTable("call " + procName + "(" + string.Join(", ", names) + ")", helper.Parameters);
         }
 

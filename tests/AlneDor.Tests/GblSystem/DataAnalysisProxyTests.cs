@@ -57,6 +57,12 @@ namespace AlneDor.Tests.GblSystem
         }
 
         [Fact]
+        public void AProcedureNameCarryingMoreSqlIsRefused()
+        {
+            Assert.ThrowsAny<Exception>(() => proxy.GetDataAnalysisInfoByProc("uspCNewReturnPat(NULL, NULL, NULL); select 1; #"));
+        }
+
+        [Fact]
         public void ValuesGivenInOrderGoToTheProcedureParametersInOrderAndFillTheRowType()
         {
             int doctor = NewDoctor("医生");
