@@ -330,8 +330,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private void Refresh()
         {
-            // 重新载入的是全部模板，检索框离开时须再筛选
-            _searched = null;
+            // 重新载入的是全部模板：检索框里有字时，离开须再筛选
+            _searched = "";
             // Only a non-empty result replaces the list and selection, so when the table is empty
             // the previous list and current template stay on screen. An unsaved template (one
             // 远程会诊's 保存模板 hands in before the first load returns) is kept.
