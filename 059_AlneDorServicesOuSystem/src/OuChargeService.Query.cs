@@ -225,7 +225,7 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 记账结账：记下结账人与时间，没有该收费单或已结账时返回 false
+        /// 记账结账：记下结账人与时间；没有该收费单、已结账或已作废时返回 false
         /// </summary>
         public bool UpdateOuInvoice(int invoceId, int userId)
         {

@@ -328,8 +328,8 @@ namespace AlneDor.ViewModel.OuPatient
                 //如果表中存在执行项就删除未执行项重新添加
                 if (item.ID > 0)
                 {
-                    // For a recipe row that is already saved, all of its existing execution
-                    // entries are queued for deletion and then rebuilt below.
+                    // For a recipe row that is already saved, execution entries whose RecipeId equals
+                    // the row's ID are queued in DelExecuteIDs (the service reads these as line IDs).
                     TreatmentPlanInfo.DelExecuteIDs.AddRange(OuExecuteList.FindAll(t => t.RecipeId == item.ID).Select(t => t.ID).ToList());
                 }
                 //需要做皮试
