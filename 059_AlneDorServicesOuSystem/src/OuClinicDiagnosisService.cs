@@ -702,6 +702,10 @@ namespace AlneDor.Services.OuSystem
                     }
                     foreach (var item in pmTreatmentPlan.DelRecipeDtlIDs)
                     {
+                        // 执行过的明细不能删（同收费信息的保存）
+                        int done = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == item && t.IsExecutive).Count;
+                        if (done > 0)
+                            throw new Exception("：" + GetModelByID<OuRecipeDtl>(item).ItemName + "已执行" + done + "次，不能删除！");
                         // Special-test records and execution orders hang off a detail by its ID,
                         // so they are removed together with the detail.
                         _db.Delete<OuRecipeDtl>(t => t.ID == item);

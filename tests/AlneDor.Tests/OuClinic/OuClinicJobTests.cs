@@ -229,6 +229,20 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(2, clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Count);
         }
 
+        [Fact]
+        public void APartlyExecutedLineIsNotDeletedFromThePlan()
+        {
+            OuRecipeDtl dtl = SaveFeeLine(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.MedicalFee, ItemName = "推拿", ItemId = 2, Totality = 3 }).First();
+            int executed = int.Parse(dtl.TypeTokenCode);
+            OuClinicScene.Db.Update<BsExecutiveorder>(new { IsExecutive = true }, t => t.ID == executed);
+            // 医嘱执行取消了另一次完成后，门诊就诊又能删这条明细：执行过的明细不能删，保存失败
+            PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            plan.DelRecipeDtlIDs.Add(dtl.RecipeDtlId);
+
+            Assert.Equal(-1, clinic.SaveTreatmentPlan(plan).ErrorCode);
+            Assert.Single(OuClinicScene.Db.GetList<BsExecutiveorder>(t => t.ID == executed));
+        }
+
         /// <summary>
         /// 医生保存一张只有这条明细的治疗费处方，返回本次就诊待执行的医嘱行
         /// </summary>
