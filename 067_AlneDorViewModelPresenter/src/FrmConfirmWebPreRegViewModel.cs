@@ -43,7 +43,9 @@ namespace AlneDor.ViewModel.Presenter
         {
             _scheduler = scheduler;
             InitCommand();
-            LstDoctor = DBClientService.GetList<BsUser>("IsActive and IsRecipe").OrderBy(t => t.Name).ToList();
+            // 预约记在登录诊所：只列本诊所的医生（同简易挂号）
+            List<int> ids = DBClientService.GetList<BsUserLocation>("LocationId = @0", UserProfiles.LocationID).Select(t => t.OperId).ToList();
+            LstDoctor = DBClientService.GetList<BsUser>("IsActive and IsRecipe").Where(t => ids.Contains(t.ID)).OrderBy(t => t.Name).ToList();
         }
 
         #region 属性
