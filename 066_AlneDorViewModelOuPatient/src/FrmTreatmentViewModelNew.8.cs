@@ -277,7 +277,8 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 // Executed lines are rejected before charged ones, and both checks come before the
                 // confirmation dialog.
-                if (uspOuRecipeDtl.IsAttach)
+                // 执行过几次（未执行完）的也不能删
+                if (uspOuRecipeDtl.IsAttach || (uspOuRecipeDtl.RecipeDtlId > 0 && Config.Service.DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid = @0 and IsExecutive", uspOuRecipeDtl.RecipeDtlId).Count > 0))
                 {
                     FrmMessageRemind.Show("该项目已经执行不允许删除！");
                     return;

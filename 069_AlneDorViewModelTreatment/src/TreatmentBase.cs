@@ -812,7 +812,8 @@ namespace AlneDor.ViewModel.Treatment
                 FrmMessageRemind.Show("你没有权限对该项目进行删除！");
                 return false;
             }
-            if (recipeDtl.IsAttach)
+            // 执行过几次（未执行完）的也不能删
+            if (recipeDtl.IsAttach || (recipeDtl.RecipeDtlId > 0 && DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid = @0 and IsExecutive", recipeDtl.RecipeDtlId).Count > 0))
             {
                 FrmMessageRemind.Show("该项目已经执行不允许删除！");
                 return false;
