@@ -43,8 +43,15 @@ namespace AlneDor.ViewModel.Presenter
         {
             _scheduler = scheduler;
             InitCommand();
-            // 预约记在登录诊所：只列本诊所的医生（同简易挂号）
-            List<int> ids = DBClientService.GetList<BsUserLocation>("LocationId = @0", UserProfiles.LocationID).Select(t => t.OperId).ToList();
+            LoadDoctors(UserProfiles.LocationID);
+        }
+
+        /// <summary>
+        /// 预约所在诊所的医生（同简易挂号）：通过的记在登录诊所，修改的留在原诊所
+        /// </summary>
+        private void LoadDoctors(int locationId)
+        {
+            List<int> ids = DBClientService.GetList<BsUserLocation>("LocationId = @0", locationId).Select(t => t.OperId).ToList();
             LstDoctor = DBClientService.GetList<BsUser>("IsActive and IsRecipe").Where(t => ids.Contains(t.ID)).OrderBy(t => t.Name).ToList();
         }
 
@@ -189,6 +196,7 @@ namespace AlneDor.ViewModel.Presenter
             CurrentBsPatientInfo = DBClientService.GetModelByID<BsPatient>(hosInfo.PatId);
             PreRegTime = hosInfo.PRERegTime;
             Comments = hosInfo.Comments;
+            LoadDoctors(hosInfo.RegDept != 0 ? hosInfo.RegDept : UserProfiles.LocationID);
             _selectedDoctorId = hosInfo.DoctorId;
             RaisePropertyChanged("SelectedDoctorId");
             LoadScheduler();
