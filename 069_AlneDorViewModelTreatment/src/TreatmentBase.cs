@@ -813,7 +813,7 @@ namespace AlneDor.ViewModel.Treatment
                 return false;
             }
             // 执行过几次（未执行完）的也不能删
-            if (recipeDtl.IsAttach || (recipeDtl.RecipeDtlId > 0 && DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid = @0 and IsExecutive", recipeDtl.RecipeDtlId).Count > 0))
+            if (recipeDtl.IsAttach || (recipeDtl.ID > 0 && DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid = @0 and IsExecutive", recipeDtl.ID).Count > 0))
             {
                 FrmMessageRemind.Show("该项目已经执行不允许删除！");
                 return false;
