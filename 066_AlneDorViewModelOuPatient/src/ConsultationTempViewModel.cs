@@ -185,9 +185,10 @@ namespace AlneDor.ViewModel.OuPatient
         private void TextBoxLostFocus(object param)
         {
             // 检索文字没改（只是离开检索框）时不重新筛选，免得重新载入并换掉正在编辑的模板
-            if (param != null && param.ToString().Trim() != _searched)
+            string searched = param == null || param.ToString().Trim() == "" ? "" : param.ToString();
+            if (param != null && searched != _searched)
             {
-                _searched = param.ToString().Trim();
+                _searched = searched;
                 List<TmpOuConsultation> lst;
                 string condition = param.ToString();
                 // A blank search such as "   " counts as empty and triggers a full reload rather
