@@ -71,6 +71,11 @@ namespace AlneDor.Tests.FrontDesk
             OuDrugDistribute done = all.OuDrugDistribute.Single();
             Assert.Equal(waiting.ID, done.ID);
             Assert.Equal(s.Doctor.ID, done.DistributetOpId);
+            Assert.Equal(now.Date, OuClinicScene.Reload<OuDrugDistribute>(done.ID).DistributetTime.Date);
+
+            // 取消发药：记为未发
+            Assert.Equal(0, ouPatient.DealOuDrugDistribute(false, new List<OuDrugDistribute> { done }, s.Doctor.ID, s.Location.ID).ErrorCode);
+            Assert.False(OuClinicScene.Reload<OuDrugDistribute>(done.ID).IsDistributed);
         }
 
         [Fact]

@@ -51,6 +51,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(saved.BillNo + "01", batch.InBatchNo);
             Assert.Equal("P01", batch.PNo);
             Assert.Equal(s.Company.ID, batch.CompId);
+            Assert.Equal(3, batch.RetailPrice);
             HuStoreLog log = HuRmScene.Logs(saved.BillNo).Single();
             Assert.Equal(10, log.HappenNum);
             Assert.Equal(batch.ID, log.InBatchId);

@@ -35,6 +35,9 @@ namespace AlneDor.Tests.OuCharge
             OuHosInfo visit = NewVisit(NewPatient(), 1);
             OuInvoice invoice = Charge(visit);
             Assert.Empty(proxy.GetSaveLstOuInvoiceDtl(visit.ID));
+            Assert.True(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
+            // 收费明细的检查记录（已收费）：作废后回到未收费
+            int tjId = Db.Add(new TjItemRecord { MzRegId = visit.ID, OuRecipeDtlID = Db.GetList<OuInvoiceDtl>(t => t.InvoId == invoice.ID).Single().RecipeItemId, IsCharge = true, OperTime = System.DateTime.Now });
 
             ReturnValue rv = proxy.CancelChargeNew(Cancel(invoice));
 
@@ -45,6 +48,8 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(2, Db.GetList<OuInvoiceDtl>(t => t.InvoId == invoice.ID).Single().LsPerform);
             Assert.Single(proxy.GetSaveLstOuInvoiceDtl(visit.ID));
             Assert.Null(proxy.GetOuInvoiceMax(visit.PatId, visit.RegDept));
+            Assert.False(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
+            Assert.False(Db.GetModelByID<TjItemRecord>(tjId).IsCharge);
         }
 
         [Fact]

@@ -24,6 +24,8 @@ namespace AlneDor.Tests.OuCharge
             BsItem item = NewItem(1, 12.5);
             int dtlId = NewRecipeDtl(NewRecipe(visit, 1), item, 2);
             BsPayWay payWay = NewPayWay();
+            // 明细的检查记录随之记为已收费
+            int tjId = Db.Add(new TjItemRecord { MzRegId = visit.ID, OuRecipeDtlID = dtlId, OperTime = System.DateTime.Now });
 
             List<OuInvoiceDtl> lstDtl = proxy.GetSaveLstOuInvoiceDtl(visit.ID);
             uspHisOuPatientQry patient = proxy.GetHisOuPatientByMzRegID(visit.ID);
@@ -38,6 +40,9 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(25, Db.GetList<OuInvoicePay>(t => t.InvoId == invoId).Single().Amount);
             Assert.Equal(invoice.InvoNo, Db.ExSqlScalar<string>("select INVONO from OuRecipeDtl where ID = :ID", new { ID = dtlId }));
             Assert.Empty(proxy.GetSaveLstOuInvoiceDtl(visit.ID));
+            Assert.True(Db.GetModelByID<TjItemRecord>(tjId).IsCharge);
+            // 未记诊室的就诊记为收费的诊室
+            Assert.Equal(1, Db.GetModelByID<OuHosInfo>(visit.ID).DiagnDept);
         }
 
         [Fact]

@@ -151,6 +151,10 @@ namespace AlneDor.Tests.OuCharge
             proxy.DealAdviserSchedule(day, 1, 1);
 
             Assert.Equal(new[] { 2 }, proxy.SearchAdviserScheduleQry(day, day, adviser).Select(t => t.BookTotal));
+            // 保存时删去删除列表中的排班
+            int left = proxy.SearchAdviserScheduleQry(day, day, adviser).Single().ID;
+            Assert.Equal(0, proxy.SaveAdviserSchedule(new List<OuAdviserSchedule>(), new List<int> { left }).ErrorCode);
+            Assert.Empty(proxy.SearchAdviserScheduleQry(day, day, adviser));
         }
     }
 }

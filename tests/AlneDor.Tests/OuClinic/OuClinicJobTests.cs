@@ -51,10 +51,14 @@ namespace AlneDor.Tests.OuClinic
             Assert.True(found.IsActive);
             Assert.StartsWith("jd", found.PyCode);
 
-            // 居民健康档案清空卡号框后保存：卡号不变
+            // 居民健康档案清空卡号框后保存：卡号不变；疾病史随之保存，再存时替换原有的
             found.CardNo = "";
-            Assert.Equal(0, business.SavePatientEx(found, null).ErrorCode);
+            var diseases = new List<BsPatDisease> { new BsPatDisease { DhName = "高血压", DhDate = DateTime.Today } };
+            Assert.Equal(0, business.SavePatientEx(found, diseases).ErrorCode);
             Assert.Equal(values[1], OuClinicScene.Reload<BsPatient>(found.ID).CardNo);
+            Assert.Equal("高血压", OuClinicScene.Db.GetList<BsPatDisease>(t => t.Patid == found.ID).Single().DhName);
+            Assert.Equal(0, business.SavePatientEx(found, diseases).ErrorCode);
+            Assert.Single(OuClinicScene.Db.GetList<BsPatDisease>(t => t.Patid == found.ID));
         }
 
         [Fact]
@@ -84,7 +88,10 @@ namespace AlneDor.Tests.OuClinic
         public void RegistrationSavesPatientAndVisitForTheDoctorsList()
         {
             BsPatient newPatient = new BsPatient { Name = OuClinicScene.Tag("挂号"), Sex = "F" };
-            OuHosInfo visit = new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Now };
+            // 挂号类别的费用标准：未给挂号费时按它取
+            int regType = OuClinicScene.Add(new BsRegType { Name = OuClinicScene.Tag("号"), IsActive = true }).ID;
+            BsRegPatAmount fee = OuClinicScene.Add(new BsRegPatAmount { RegTypeID = regType, RegFee = 8, DiagnoFee = 2 });
+            OuHosInfo visit = new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTypeId = regType, RegTime = DateTime.Now };
 
             var result = business.SaveRegPatient(newPatient, visit);
 
@@ -98,6 +105,7 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(s.Location.ID, OuClinicScene.Reload<BsPatient>(qry.PatId).LocationId);
             Assert.Equal(2, qry.PatientStatus);
             Assert.False(string.IsNullOrEmpty(OuClinicScene.Reload<OuHosInfo>(qry.ID).MzRegNo));
+            Assert.Equal(fee.RegFee, OuClinicScene.Reload<OuHosInfo>(qry.ID).RegFee);
         }
 
         [Fact]
@@ -133,7 +141,7 @@ namespace AlneDor.Tests.OuClinic
         {
             TjSuggestion template = OuClinicScene.Add(new TjSuggestion { Name = "龋齿", DiseaseCode = "K02", Suggestion = "定期复查", IsActive = true });
             uspHisOuPatientQry current = clinic.GetOuPatientQry(s.Visit.ID);
-            var record = new OuMedicalRecord { MzRegId = s.Visit.ID, MainInform = "牙痛三天", OnsetDate = DateTime.Today };
+            var record = new OuMedicalRecord { MzRegId = s.Visit.ID, MainInform = "牙痛三天", TreatmentAdvise = "忌甜食", OnsetDate = DateTime.Today };
             var diagnoses = new List<OuDiagnosis>
             {
                 new OuDiagnosis { TJSuggestionId = template.ID, DiseaseCode = "K02", DiseaseName = "龋齿" },
@@ -151,6 +159,15 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(template.ID, list[0].Id);
             Assert.Equal("牙龈炎", list[1].Name);
             Assert.Equal("牙痛三天", OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).MainInform);
+            Assert.Equal("忌甜食", OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).TreatmentAdvise);
+
+            // 再次保存：删去一条诊断，改体重
+            OuVitalSigns savedVitals = OuClinicScene.Db.Get<OuVitalSigns>(t => t.MzRegId == s.Visit.ID);
+            savedVitals.Weight = 65;
+            int gum = OuClinicScene.Db.Get<OuDiagnosis>(t => t.MedicalRecordId == saved.ID && t.DiseaseName == "牙龈炎").ID;
+            Assert.Equal(0, clinic.SaveTreatmentPlanForClinic(NewPlan(current), saved, new List<OuDiagnosis>(), new List<int> { gum }, savedVitals).ErrorCode);
+            Assert.Equal("龋齿", patient.GetDiagnosisList(saved.ID).Single().Name);
+            Assert.Equal(65, OuClinicScene.Reload<OuVitalSigns>(savedVitals.ID).Weight);
         }
 
         [Fact]
@@ -525,6 +542,9 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(s.Patient.Name, listed.PatientName);
             Assert.Equal(s.Doctor.ID, listed.DoctorID);
             Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, "", s.Location.ID), t => t.ID == binnedFollow.ID);
+            // 按状态查：只列该状态的回访
+            Assert.Contains(business.GetFollowPatientList(DateTime.Today, DateTime.Today, (int)EnumFollowStatus.Appointment, 0, s.Patient.Name, s.Location.ID), t => t.ID == follow.ID);
+            Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, (int)EnumFollowStatus.Backfeed, 0, s.Patient.Name, s.Location.ID), t => t.ID == follow.ID);
             Assert.Equal(s.Patient.Name, business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID).Single().PatientName);
 
             OuClinicScene.Db.Update<FollowPatient>(new { FollowStatus = (int)EnumFollowStatus.Backfeed }, t => t.ID == follow.ID);

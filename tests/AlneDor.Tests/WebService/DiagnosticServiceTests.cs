@@ -79,7 +79,10 @@ namespace AlneDor.Tests.WebService
         [Fact]
         public void RegisteringAKnownPatientAgainIsAReturnVisitAndKeepsHisFileWithPinyinCodes()
         {
-            var patient = new PMAddPatient { Name = "张三", Sex = "M", Age = 30, Mobile = ClinicServiceTests.NewPhone(), Locationid = 1, UserID = 1 };
+            // 挂号的用户即接诊医生与咨询师：其今天的排班每挂一次号记一次预约
+            int adviser = Db.Add(new BsUser { Code = NewNo(), Name = NewNo(), IsActive = true });
+            int shift = Db.Add(new OuAdviserSchedule { AdviserId = adviser, ScheduleDate = DateTime.Today, SortNO = 1 });
+            var patient = new PMAddPatient { Name = "张三", Sex = "M", Age = 30, Mobile = ClinicServiceTests.NewPhone(), Locationid = 1, UserID = adviser };
             patient.ID = ((PMTransmit)diag.SavePatAndHos(patient).Returns).PatID;
             Db.Update<BsPatient>(new { AddressHome = "前台填的住址", IdCardNo = "110101198503021234" }, t => t.ID == patient.ID);
             string mobile = patient.Mobile;
@@ -92,6 +95,9 @@ namespace AlneDor.Tests.WebService
             Assert.Equal("前台填的住址", Db.GetModelByID<BsPatient>(again.PatID).AddressHome);
             Assert.Equal("110101198503021234", Db.GetModelByID<BsPatient>(again.PatID).IdCardNo);
             Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).BookingTel);
+            Assert.Equal(1, Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).RegDept);
+            Assert.Equal(adviser, Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).DoctorId);
+            Assert.Equal(2, Db.GetModelByID<OuAdviserSchedule>(shift).BookTotal);
         }
 
         [Fact]
