@@ -340,11 +340,12 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(5, Assert.Single(db.GetList<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == header.ID)).Totality);
             Assert.Equal("改名" + tag, db.GetModelByID<TmpRecipeEmr>(header.ID).RecipeName);
 
-            // 改为中药模板再存：只留中药明细
+            // 改为中药模板再存：只留中药明细，煎服信息挂在模板下（删模板时一并删去）
             header.Type = "中药";
-            Assert.Equal(0, proxy.SaveChineseRecipeTemplate(header, null, new List<ChineseRecipeDtl> { new ChineseRecipeDtl { ItemID = 9 } }, new List<ChineseRecipeDtl>()).ErrorCode);
+            Assert.Equal(0, proxy.SaveChineseRecipeTemplate(header, new MedicineChineseRecipe { DecoctNum = 3 }, new List<ChineseRecipeDtl> { new ChineseRecipeDtl { ItemID = 9 } }, new List<ChineseRecipeDtl>()).ErrorCode);
             Assert.Empty(db.GetList<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == header.ID));
             Assert.Equal(9, Assert.Single(db.GetList<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == header.ID)).ItemID);
+            Assert.Equal(3, Assert.Single(db.GetList<MedicineChineseRecipe>(t => t.TmpRecipeEmrID == header.ID)).DecoctNum);
             header.Type = "诊";
             Assert.Equal(0, proxy.SaveRecipeTemplate(header, new List<TmpRecipeEmrDtl> { new TmpRecipeEmrDtl { ItemID = 7 } }, new List<TmpRecipeEmrDtl>()).ErrorCode);
             Assert.Empty(db.GetList<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == header.ID));
@@ -352,6 +353,7 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(0, proxy.DeleteRecipeTemplate(header).ErrorCode);
             Assert.Empty(db.GetList<TmpRecipeEmr>(t => t.LocationId == locationId));
             Assert.Empty(db.GetList<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == header.ID));
+            Assert.Empty(db.GetList<MedicineChineseRecipe>(t => t.TmpRecipeEmrID == header.ID));
         }
     }
 }

@@ -114,6 +114,10 @@ namespace AlneDor.Tests.OuCharge
             Assert.Empty(proxy.GetChargeInvoiceOftally(Today(locationId), false));
             Assert.Equal(tally.ID, proxy.GetChargeInvoiceOftally(Today(locationId), true).Single().InvoceID);
             Assert.Equal(1, Db.GetModelByID<OuInvoice>(tally.ID).TallyCancelOperId);
+
+            OuInvoice voided = SavedInvoice(visit, locationId, 0, 30);
+            Db.Update<OuInvoice>(new { IsCancel = true }, t => t.ID == voided.ID);
+            Assert.False(proxy.UpdateOuInvoice(voided.ID, 1));
         }
     }
 }

@@ -91,15 +91,16 @@ namespace AlneDor.Tests.OuCharge
             List<ToothImage> earlierImage = new List<ToothImage> { new ToothImage { PatId = patient.ID, TjCode = tjItemId.ToString() } };
             Assert.Equal(0, proxy.SaveLstTjItemRecord(blank, earlierImage, earlierVisit.ID, tjItemId).ErrorCode);
             blank[0].TjResult = "第一次";
-            Assert.Equal(0, proxy.SaveLstTjItemRecord(blank, new List<ToothImage>(), visit.ID, tjItemId).ErrorCode);
+            Assert.Equal(0, proxy.SaveLstTjItemRecord(blank, new List<ToothImage> { new ToothImage { PatId = patient.ID, TjCode = tjItemId.ToString() } }, visit.ID, tjItemId).ErrorCode);
             blank[0].TjResult = "第二次";
-            ReturnValue rv = proxy.SaveLstTjItemRecord(blank, new List<ToothImage>(), visit.ID, tjItemId);
+            ReturnValue rv = proxy.SaveLstTjItemRecord(blank, new List<ToothImage> { new ToothImage { PatId = patient.ID, TjCode = tjItemId.ToString() } }, visit.ID, tjItemId);
 
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
             TjItemRecord saved = proxy.GetLstTjItemRecordByMzRegId(visit.ID).Single();
             Assert.Equal("第二次", saved.TjResult);
             Assert.Equal(code, saved.TjCode);
             Assert.Single(Db.GetList<ToothImage>(t => t.MzRegId == earlierVisit.ID));
+            Assert.Single(Db.GetList<ToothImage>(t => t.MzRegId == visit.ID));
         }
 
         [Fact]

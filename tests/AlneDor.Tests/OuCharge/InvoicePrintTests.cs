@@ -105,6 +105,16 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(live.ID, proxy.GetOuInvoiceList(query, true, false, false, false).Single().ID);
             Assert.Equal(cancelled.ID, proxy.GetOuInvoiceList(query, true, true, false, false).Single().ID);
             Assert.Equal(visit.Name, proxy.GetOuInvoiceList(query, true, false, false, false).Single().PatientName);
+
+            BsPatient hidden = NewPatient();
+            Db.Update<BsPatient>(new { IsHideIllness = true }, t => t.ID == hidden.ID);
+            Db.Add(NewInvoice(NewVisit(hidden, locationId), locationId));
+            Assert.Equal(live.ID, proxy.GetOuInvoiceList(query, false, false, false, false).Single().ID);
+            OuInvoice doctors = NewInvoice(visit, locationId);
+            doctors.DoctorId = 7;
+            doctors.ID = Db.Add(doctors);
+            query.DoctorId = 7;
+            Assert.Equal(doctors.ID, proxy.GetOuInvoiceList(query, true, false, false, false).Single().ID);
         }
     }
 }

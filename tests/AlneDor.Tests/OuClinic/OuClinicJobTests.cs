@@ -96,6 +96,8 @@ namespace AlneDor.Tests.OuClinic
             var result = business.SaveRegPatient(newPatient, visit);
 
             Assert.Equal(0, result.ErrorCode);
+            // 服务端生成的档案号抄回调用方手里的病人
+            Assert.False(string.IsNullOrEmpty(newPatient.CardNo));
             string[] values = (string[])result.Returns;
             uspHisOuPatientQry qry = clinic.GetOuPatientQry(int.Parse(values[2]));
             Assert.Equal(newPatient.Name, qry.PatientName);
@@ -545,6 +547,12 @@ namespace AlneDor.Tests.OuClinic
             // 按状态查：只列该状态的回访
             Assert.Contains(business.GetFollowPatientList(DateTime.Today, DateTime.Today, (int)EnumFollowStatus.Appointment, 0, s.Patient.Name, s.Location.ID), t => t.ID == follow.ID);
             Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, (int)EnumFollowStatus.Backfeed, 0, s.Patient.Name, s.Location.ID), t => t.ID == follow.ID);
+            // 已删除的回访不列；别的诊所就诊的回访不列在本诊所
+            FollowPatient deleted = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other, IsDeleted = true });
+            OuClinicScene other = new OuClinicScene();
+            FollowPatient elsewhere = OuClinicScene.Add(new FollowPatient { PatID = other.Patient.ID, MzRegID = other.Visit.ID, OperID = other.Doctor.ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
+            Assert.DoesNotContain(business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID), t => t.ID == deleted.ID);
+            Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, "", s.Location.ID), t => t.ID == elsewhere.ID);
             Assert.Equal(s.Patient.Name, business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID).Single().PatientName);
 
             OuClinicScene.Db.Update<FollowPatient>(new { FollowStatus = (int)EnumFollowStatus.Backfeed }, t => t.ID == follow.ID);

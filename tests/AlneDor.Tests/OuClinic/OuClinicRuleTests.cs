@@ -139,15 +139,16 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void AnotherDoctorTakingTheVisitGetsTheFeesOfHisRegistrationType()
         {
-            BsUser other = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = "接诊医生", IsActive = true, IsRecipe = true, RegTypeId = 7 });
-            OuClinicScene.Add(new BsRegPatAmount { RegTypeID = 7, PatTypeID = 0, RegFee = 5, DiagnoFee = 10 });
+            int regType = OuClinicScene.Add(new BsRegType { Name = OuClinicScene.Tag("号"), IsActive = true }).ID;
+            BsUser other = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = "接诊医生", IsActive = true, IsRecipe = true, RegTypeId = regType });
+            OuClinicScene.Add(new BsRegPatAmount { RegTypeID = regType, PatTypeID = 0, RegFee = 5, DiagnoFee = 10 });
             var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "拍片", ItemID = 3, Amount = 1 } };
 
             Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, other.ID, false).ErrorCode);
 
             OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             Assert.Equal(other.ID, visit.DoctorId);
-            Assert.Equal(7, visit.RegTypeId);
+            Assert.Equal(regType, visit.RegTypeId);
             Assert.Equal(5, visit.RegFee);
             Assert.Equal(10, visit.DiagnoFee);
         }
