@@ -42,6 +42,8 @@ namespace AlneDor.Services.OuSystem
             return query.ToList().Select(t =>
             {
                 UspOuRecipeDtl dtl = CopyRecipeDtl<UspOuRecipeDtl>(t.d);
+                // 界面以 RecipeDtlId 认已存的明细（0 为未存）
+                dtl.RecipeDtlId = t.d.ID;
                 dtl.MzRegId = t.r.MzRegId;
                 dtl.LsRepType = t.r.LsRepType;
                 dtl.RecipeType = t.r.LsRepType;

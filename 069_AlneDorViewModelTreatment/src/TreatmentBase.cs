@@ -823,12 +823,12 @@ namespace AlneDor.ViewModel.Treatment
                 FrmMessageRemind.Show("该项目已经收费不允许删除！");
                 return false;
             }
-            // A finished health-check record blocks deletion of its exam line. Get is expected to
-            // find a record for a saved exam line. A null result would throw on IsOver.
+            // A finished health-check record blocks deletion of its exam line (an exam line saved on
+            // 诊室 or from the item tree has no record).
             if (recipeDtl.RecipeDtlId > 0 && recipeDtl.LsRepType == (int)EnumRecipeType.Check)
             {
                 var tjrecord = DBClientService.Get<TjItemRecord>("OuRecipeDtlID =@0", recipeDtl.RecipeDtlId);
-                if (tjrecord.IsOver)
+                if (tjrecord != null && tjrecord.IsOver)
                 {
                     FrmMessageRemind.Show("该项目已完成不允许删除！如需删除请联系健康管理师取消完成！");
                     return false;

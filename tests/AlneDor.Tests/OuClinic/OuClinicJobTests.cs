@@ -206,7 +206,10 @@ namespace AlneDor.Tests.OuClinic
             var result = clinic.SaveTreatmentPlan(plan);
 
             Assert.Equal(0, result.ErrorCode);
-            Assert.Equal("理疗", clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single(t => t.IsShow == (int)EnumIsShow.ShowData).ItemName);
+            UspOuRecipeDtl loaded = clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single(t => t.IsShow == (int)EnumIsShow.ShowData);
+            Assert.Equal("理疗", loaded.ItemName);
+            // 界面以 RecipeDtlId 认已存的明细
+            Assert.Equal(loaded.ID, loaded.RecipeDtlId);
             UspOuRecipeDtl ll = clinic.GetLLOuRecipeDtl(s.Visit.ID, s.Doctor.ID).Single();
             Assert.Equal("理疗", ll.ItemName);
             Assert.Equal(ll.ID, ll.RecipeDtlId);
