@@ -261,7 +261,7 @@ namespace AlneDor.Tests.OuClinic
             PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
             plan.DelRecipeDtlIDs.Add(dtl.RecipeDtlId);
 
-            Assert.Equal(-1, clinic.SaveTreatmentPlan(plan).ErrorCode);
+            Assert.Contains("已执行1次，不能删除", clinic.SaveTreatmentPlan(plan).ErrorMsg);
             Assert.Single(OuClinicScene.Db.GetList<BsExecutiveorder>(t => t.ID == executed));
         }
 
@@ -289,7 +289,7 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
 
             Assert.Equal("推拿", clinic.GetAllRecipeDtl(s.Location.ID, visit.ID, true, patPhone: "13800000000").Single().ItemName);
-            Assert.Empty(clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true, patName: daughter.Name));
+            Assert.Empty(clinic.GetAllRecipeDtl(s.Location.ID, visit.ID, true, patName: s.Patient.Name));
         }
 
         [Fact]
@@ -355,7 +355,7 @@ namespace AlneDor.Tests.OuClinic
 
             // 删去这一行（另加一行针灸）：执行过的明细不能删，保存失败
             var others = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "针灸", ItemID = 1, Amount = 1, RecipeId = dtl.RecipeId } };
-            Assert.Equal(-1, clinic.SaveOuClinicDiagnosis(others, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            Assert.Contains("已执行1次，不能删除", clinic.SaveOuClinicDiagnosis(others, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorMsg);
             Assert.Equal(2, OuClinicScene.Reload<OuRecipeDtl>(dtl.RecipeDtlId).Totality);
 
             // 再改为 1：只剩已执行的一条，明细即执行完毕
@@ -365,7 +365,7 @@ namespace AlneDor.Tests.OuClinic
 
             // 不能少于已执行的次数：保存失败，数量不变
             lines[0].Amount = 0;
-            Assert.Equal(-1, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            Assert.Contains("数量不能少于已执行次数", clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorMsg);
             Assert.Equal(1, OuClinicScene.Reload<OuRecipeDtl>(dtl.RecipeDtlId).Totality);
         }
 

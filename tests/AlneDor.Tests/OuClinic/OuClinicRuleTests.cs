@@ -303,8 +303,11 @@ namespace AlneDor.Tests.OuClinic
         {
             OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddHours(9), 1);
             OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperTime = DateTime.Now, IsCancel = 1 }, t => t.ID == booking.ID);
+            // 只删进预约回收站、未清空的仍列着
+            OuHosInfo kept = s.NewBooking(s.Patient, DateTime.Today.AddHours(10), 1);
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperTime = DateTime.Now }, t => t.ID == kept.ID);
 
-            Assert.Empty(patient.GetUspRecycleItem(DateTime.Today, DateTime.Now.AddMinutes(1), s.Patient.Name, 0, ""));
+            Assert.Equal(new[] { kept.ID }, patient.GetUspRecycleItem(DateTime.Today, DateTime.Now.AddMinutes(1), s.Patient.Name, 0, "").Select(t => t.ID));
         }
 
         [Fact]
