@@ -29,6 +29,8 @@ namespace AlneDor.Services.OuSystem
                          // The final sort runs in memory on this user ID, descending, then by time
                          // slot ascending.
                          ID = bsuse.ID,
+                         OperId = bsuse.ID,
+                         DepartmentID = bsuse.DepartmentID,
                          Name = bsuse.Name,
                          WeekPlanID = ouday.WeekPlanID,
                          TimeSpanId = ouday.TimeSpanId,

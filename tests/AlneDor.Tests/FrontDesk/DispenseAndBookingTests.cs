@@ -94,6 +94,8 @@ namespace AlneDor.Tests.FrontDesk
             // 预约窗口取当天全部排班，再按时段与诊室选出医生
             List<uspOuDoctorQry> doctors = ouPatient.GetOuDoctorList(0, found.PRERegTime, 0);
             Assert.Single(doctors.FindAll(t => t.TimeSpanId == timeSpanId && t.OuLocationId == found.RegDept && t.ID == found.DoctorId));
+            // 调阅上次挂号时按 OperId 认出医生
+            Assert.Equal(s.Doctor.ID, doctors.First(t => t.ID == s.Doctor.ID).OperId);
             Assert.True(doctors.Single(t => t.TimeSpanId == timeSpanId + 1 && t.ID == s.Doctor.ID).IsCancel); // 停诊的班次由患者建档、简易挂号滤去
 
             List<uspOuHosInfoEx> day = business.GetLstOuHosInfoEx(found.RegDept, found.DoctorId, found.PRERegTime.Date, found.PRERegTime.Date);
