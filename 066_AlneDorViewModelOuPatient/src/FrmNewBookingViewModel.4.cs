@@ -46,6 +46,7 @@ namespace AlneDor.ViewModel.OuPatient
                 uspOuDoctorQry tempUspOuDoctorQry = new uspOuDoctorQry();
                 tempUspOuDoctorQry.Name = item.Name;
                 tempUspOuDoctorQry.ID = item.ID;
+                tempUspOuDoctorQry.OperId = item.ID;
                 tempUspOuDoctorQry.RegTypeId = item.RegTypeId;
                 tempUspOuDoctorQry.LocationId = item.LocationId;
                 tempUspOuDoctorQry.DepartmentID = item.DepartmentID;

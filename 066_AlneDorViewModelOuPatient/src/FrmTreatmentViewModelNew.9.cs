@@ -433,8 +433,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private void SetPatientRecipeDtl(List<UspOuRecipeDtl> tempList)
         {
-            // Rows are saved by RecipeDtlId (SetOuRecipeDtl), which the service leaves 0, so each
-            // row takes its own ID and a re-save updates the row instead of inserting a copy.
+            // Rows are saved by RecipeDtlId (SetOuRecipeDtl), so each row takes its own ID and a
+            // re-save updates the row instead of inserting a copy.
             tempList.ForEach(t => t.RecipeDtlId = t.ID);
                 //治疗列表
                 if (TreatmentDtl == null)
