@@ -87,6 +87,7 @@ namespace AlneDor.Tests.FrontDesk
             OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId, RegTypeId = 1, IsActive = true, OperTime = now });
             OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId + 1, RegTypeId = 1, IsActive = true, IsStop = true, OperTime = now });
 
+            OuClinicScene.Db.Update<BsUser>(new { DepartmentID = 31 }, t => t.ID == s.Doctor.ID);
             OuHosInfo found = business.GetPreOuHosInfoList(now.Date, s.Patient.CardNo).Single();
             Assert.Equal(booking.ID, found.ID);
             Assert.Equal(s.Location.ID, found.RegDept);
@@ -94,8 +95,9 @@ namespace AlneDor.Tests.FrontDesk
             // 预约窗口取当天全部排班，再按时段与诊室选出医生
             List<uspOuDoctorQry> doctors = ouPatient.GetOuDoctorList(0, found.PRERegTime, 0);
             Assert.Single(doctors.FindAll(t => t.TimeSpanId == timeSpanId && t.OuLocationId == found.RegDept && t.ID == found.DoctorId));
-            // 调阅上次挂号时按 OperId 认出医生
+            // 调阅上次挂号时按 OperId 认出医生，并记下他的科室
             Assert.Equal(s.Doctor.ID, doctors.First(t => t.ID == s.Doctor.ID).OperId);
+            Assert.Equal(31, doctors.First(t => t.ID == s.Doctor.ID).DepartmentID);
             Assert.True(doctors.Single(t => t.TimeSpanId == timeSpanId + 1 && t.ID == s.Doctor.ID).IsCancel); // 停诊的班次由患者建档、简易挂号滤去
 
             List<uspOuHosInfoEx> day = business.GetLstOuHosInfoEx(found.RegDept, found.DoctorId, found.PRERegTime.Date, found.PRERegTime.Date);

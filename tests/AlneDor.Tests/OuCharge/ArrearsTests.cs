@@ -118,6 +118,7 @@ namespace AlneDor.Tests.OuCharge
             OuInvoice voided = SavedInvoice(visit, locationId, 0, 30);
             Db.Update<OuInvoice>(new { IsCancel = true }, t => t.ID == voided.ID);
             Assert.False(proxy.UpdateOuInvoice(voided.ID, 1));
+            Assert.Equal(0, Db.GetModelByID<OuInvoice>(voided.ID).TallyCancelOperId);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace AlneDor.Tests.OuCharge
 
             List<OuInvoiceDtl> lstDtl = proxy.GetSaveLstOuInvoiceDtl(visit.ID);
             uspHisOuPatientQry patient = proxy.GetHisOuPatientByMzRegID(visit.ID);
-            OuInvoice invoice = NewInvoice(visit, 1);
+            OuInvoice invoice = NewInvoice(visit, 2);
             ReturnValue rv = proxy.SaveCharge(NewBalance(invoice, patient, lstDtl, payWay, 25));
 
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
@@ -42,7 +42,7 @@ namespace AlneDor.Tests.OuCharge
             Assert.Empty(proxy.GetSaveLstOuInvoiceDtl(visit.ID));
             Assert.True(Db.GetModelByID<TjItemRecord>(tjId).IsCharge);
             // 未记诊室的就诊记为收费的诊室
-            Assert.Equal(1, Db.GetModelByID<OuHosInfo>(visit.ID).DiagnDept);
+            Assert.Equal(2, Db.GetModelByID<OuHosInfo>(visit.ID).DiagnDept);
         }
 
         [Fact]

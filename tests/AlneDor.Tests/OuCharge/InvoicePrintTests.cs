@@ -109,6 +109,7 @@ namespace AlneDor.Tests.OuCharge
             BsPatient hidden = NewPatient();
             Db.Update<BsPatient>(new { IsHideIllness = true }, t => t.ID == hidden.ID);
             Db.Add(NewInvoice(NewVisit(hidden, locationId), locationId));
+            Assert.Equal(2, proxy.GetOuInvoiceList(query, true, false, false, false).Count);
             Assert.Equal(live.ID, proxy.GetOuInvoiceList(query, false, false, false, false).Single().ID);
             OuInvoice doctors = NewInvoice(visit, locationId);
             doctors.DoctorId = 7;

@@ -141,7 +141,10 @@ namespace AlneDor.Tests.OuCharge
             int adviser = NewUser(true);
             var booked = new OuAdviserSchedule { AdviserId = adviser, ScheduleDate = day, SortNO = 1, BookTotal = 2 };
             var free = new OuAdviserSchedule { AdviserId = adviser, ScheduleDate = day, SortNO = 2 };
-            Assert.Equal(0, proxy.SaveAdviserSchedule(new List<OuAdviserSchedule> { booked, free }, new List<int>()).ErrorCode);
+            var spare = new OuAdviserSchedule { AdviserId = adviser, ScheduleDate = day, SortNO = 3 };
+            Assert.Equal(0, proxy.SaveAdviserSchedule(new List<OuAdviserSchedule> { booked, free, spare }, new List<int>()).ErrorCode);
+            // 保存时删去删除列表中的排班（界面只删无预约的）
+            Assert.Equal(0, proxy.SaveAdviserSchedule(new List<OuAdviserSchedule>(), new List<int> { spare.ID }).ErrorCode);
             Assert.Equal(2, proxy.SearchAdviserScheduleQry(day, day, adviser).Count);
 
             Assert.Equal("停班成功！", proxy.DealAdviserSchedule(day, 1, 2).ErrorMsg);
@@ -151,10 +154,6 @@ namespace AlneDor.Tests.OuCharge
             proxy.DealAdviserSchedule(day, 1, 1);
 
             Assert.Equal(new[] { 2 }, proxy.SearchAdviserScheduleQry(day, day, adviser).Select(t => t.BookTotal));
-            // 保存时删去删除列表中的排班
-            int left = proxy.SearchAdviserScheduleQry(day, day, adviser).Single().ID;
-            Assert.Equal(0, proxy.SaveAdviserSchedule(new List<OuAdviserSchedule>(), new List<int> { left }).ErrorCode);
-            Assert.Empty(proxy.SearchAdviserScheduleQry(day, day, adviser));
         }
     }
 }

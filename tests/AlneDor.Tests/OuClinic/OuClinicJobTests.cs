@@ -99,6 +99,7 @@ namespace AlneDor.Tests.OuClinic
             // 服务端生成的档案号抄回调用方手里的病人
             Assert.False(string.IsNullOrEmpty(newPatient.CardNo));
             string[] values = (string[])result.Returns;
+            Assert.Equal(OuClinicScene.Reload<BsPatient>(int.Parse(values[0])).CardNo, newPatient.CardNo);
             uspHisOuPatientQry qry = clinic.GetOuPatientQry(int.Parse(values[2]));
             Assert.Equal(newPatient.Name, qry.PatientName);
             Assert.Equal(s.Doctor.Name, qry.DoctorName);
