@@ -115,7 +115,7 @@ namespace AlneDor.Tests.Common
         {
             string share = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "share" + Guid.NewGuid().ToString("N"));
             System.IO.Directory.CreateDirectory(share);
-            foreach (string name in new[] { "张三-男-血常规.pdf", "李张三-男-CT.pdf", "张三丰-男-尿检.pdf" })
+            foreach (string name in new[] { "张三-男-血常规.pdf", "李张三-男-CT.pdf", "张三丰-男-尿检.pdf", "张三-女-B超.pdf" })
                 System.IO.File.WriteAllText(System.IO.Path.Combine(share, name), "x");
             int patId = db.Add(new BsPatient { Name = "张三", Sex = "M", IsActive = true });
             int configId = db.Add(new BsFileConfig { LinkType = 0, FilePath = share, ServerPath = AppDomain.CurrentDomain.BaseDirectory, IsActive = true });
@@ -124,6 +124,8 @@ namespace AlneDor.Tests.Common
                 ReturnValue result = common.GetFileInfoListByPatID(patId);
 
                 Assert.Equal("张三-男-血常规.pdf", ((PMFileReturnValue)result.Returns).FileList.Single().Name);
+                // 服务器文件列表同样只列同名同性别病人的文件
+                Assert.EndsWith("张三-男-血常规.pdf", ((List<FileSystemTempate>)common.GetServerFileSystemList(patId, share).Returns).Single().Name);
             }
             finally
             {

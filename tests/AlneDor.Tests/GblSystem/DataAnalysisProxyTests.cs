@@ -117,6 +117,7 @@ namespace AlneDor.Tests.GblSystem
             db.Add(new OuInvoicePay { InvoId = cancelled, PayWayName = "现金", Amount = 999 });
             db.Add(new OuInvoiceDtl { InvoId = a, ItemId = itemId, Amount = 50 });
             db.Add(new OuInvoiceDtl { InvoId = b, ItemId = itemId, Amount = 30 });
+            db.Add(new OuInvoiceDtl { InvoId = cancelled, ItemId = itemId, Amount = 999 });
             db.Add(new OuRecharge { LocationId = locationId, OperTime = new DateTime(2032, 5, 6, 10, 0, 0), PayWay = 1, Amount = 500 });
 
             PayWayAccountOfDaliyReport payWays = proxy.GetPayWayCountOfDaliyReport(locationId, new DateTime(2032, 5, 6, 23, 0, 0));

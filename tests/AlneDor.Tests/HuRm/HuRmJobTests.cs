@@ -229,6 +229,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(2, row.BuyInPrice);
             Assert.Equal(3, row.RetailPrice);
             Assert.Equal(new object[] { HuRmScene.Reload<RmAppDrug>(billId).BillNo, DateTime.Today, HuRmScene.Reload<BsUser>(1).Name, s.Item.Name }, new object[] { row.BillNo, row.OperTime, row.OperName, row.ItemName });
+            Assert.Empty(query.GetApplyRecord(DateTime.Now, DateTime.Today, 2, s.House.ID, 0, 0)); // 别的操作员的领用不列出
         }
 
         [Fact]
@@ -300,6 +301,7 @@ namespace AlneDor.Tests.HuRm
             BsItem elsewhere = HuRmScene.Add(new BsItem { Code = plenty.Code + "X", Name = plenty.Name, IsActive = true, LocationId = s.Location.ID + 1 });
             HuRmScene.Add(new BsItemDrug { ItemId = elsewhere.ID, UnderlineKc = 2, UperlineKc = "50" });
             s.Store(4.5);
+            HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == s.Store(20).ID); // 已结清的批次不计入库存
             s.Store(s.House.ID, plenty.ID, 5, DateTime.Today.AddYears(1));
 
             List<uspHuStoreUnderLineWarningQry> alarmed = common.GetuspHuStoreUnderLineWarning(s.House.ID);

@@ -116,6 +116,7 @@ namespace AlneDor.Tests.HuRm
         public void EachLogRowOfABillCarriesTheItemsTotalAfterItsOwnLine()
         {
             HuStock stock = SaveStockIn(10, 5.5);
+            s.Store(s.NewHouse(s.Location.ID).ID, s.Item.ID, 7, DateTime.Today.AddYears(1)); // 别的库房的库存不计入本库房的总数
             helper.HuAuthorizeBill(stock, StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
 
             Assert.Equal(new[] { 10, 15.5 }, HuRmScene.Logs(stock.BillNo).Select(t => t.AfterTotalStockNum).ToArray());

@@ -53,7 +53,7 @@ namespace AlneDor.Tests.WebService
         public void MobileCheckWebMethodFindsTheClinicsPatientOverHttp()
         {
             string mobile = ClinicServiceTests.NewPhone();
-            BsPatient patient = new BsPatient { Name = "网络病人", Mobile = mobile, IsActive = true, LocationId = 1, OperTime = DateTime.Now };
+            BsPatient patient = new BsPatient { Name = "网络病人", Mobile = mobile, IdCardNo = "110101" + mobile + "X", IsActive = true, LocationId = 1, OperTime = DateTime.Now };
             patient.ID = Db.Add(patient);
 
             string hostExe = Path.Combine(SiteRoot(), "bin", "AlneDor.ApiServiceWeb.Host.exe");
@@ -77,6 +77,9 @@ namespace AlneDor.Tests.WebService
                     XElement result = XDocument.Parse(answer).Descendants().Single(e => e.Name.LocalName == "IsExistMobileResult");
                     Assert.Equal("0", result.Elements().Single(e => e.Name.LocalName == "ErrorCode").Value);
                     Assert.Equal("true", result.Elements().Single(e => e.Name.LocalName == "Returns").Value);
+                    // 身份证号查的是建档的身份证号
+                    answer = Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "IsExistIdCard", "<IdCardNo>" + patient.IdCardNo + "</IdCardNo><LocationID>1</LocationID>");
+                    Assert.Equal("true", XDocument.Parse(answer).Descendants().Single(e => e.Name.LocalName == "IsExistIdCardResult").Elements().Single(e => e.Name.LocalName == "Returns").Value);
                 }
                 finally
                 {

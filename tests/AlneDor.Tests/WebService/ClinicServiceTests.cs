@@ -51,6 +51,7 @@ namespace AlneDor.Tests.WebService
             Assert.Equal("已发送诊所申请", result.ErrorMsg);
             int locationId = (int)result.Returns;
             Assert.Equal(name, Db.GetModelByID<BsLocation>(locationId).Name);
+            Assert.Equal("clinic@example.com", Db.GetModelByID<BsLocation>(locationId).EMail);
             BsUser admin = Db.Get<BsUser>(t => t.Mobile == phone);
             Assert.Equal(phone, admin.Code);
             Assert.Equal(locationId, admin.LocationId);

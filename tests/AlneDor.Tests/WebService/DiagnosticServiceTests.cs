@@ -101,6 +101,16 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
+        public void ACancelledVisitIsNotAmongThePatientsVisits()
+        {
+            BsPatient patient = NewPatient();
+            OuHosInfo kept = NewVisit(patient, 1), cancelled = NewVisit(patient, 1);
+            Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == cancelled.ID);
+
+            Assert.Equal(new[] { kept.ID }, ((List<UspOuHosInfoQry>)diag.GetLstVistRecordByPatID(patient.ID).Returns).Select(t => t.ID));
+        }
+
+        [Fact]
         public void SavedCheckUpRecordsReplaceTheItemsOtherRecords()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
