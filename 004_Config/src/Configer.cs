@@ -103,11 +103,14 @@ namespace Config
                 // read.
                 if (configItemList.Where(ww => ww.CasheKey == key).Count() > 0 ? configItemList.Where(ww => ww.CasheKey == key).FirstOrDefault().DisabledTime > DateTime.Now : false)
                 {
-                   ConfigBody = configItemList.Where(ww => ww.CasheKey == key).FirstOrDefault().CacheData;
+                   ConfigEntity stale = configItemList.Where(ww => ww.CasheKey == key).FirstOrDefault().CacheData;
+                   ConfigBody = stale;
 
                     ThreadStart threadStart1 = () => { act(); }; 
                     Thread threadOne = new Thread(threadStart1);
                     threadOne.Start();
+                    // 重新读取的线程也写 ConfigBody：返回的是启动前取得的缓存
+                    return stale.ConfigData;
                 }
                 else
                 {
