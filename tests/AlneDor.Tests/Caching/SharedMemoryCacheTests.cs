@@ -48,7 +48,9 @@ namespace AlneDor.Tests.Caching
             for (int i = 0; i < 100; i++)
             {
                 List<BsUnit> units = new CacheClient().Get<List<BsUnit>>("model_bsunit");
-                if (units != null && units.Any(u => u.Name == name))
+                // 刷新线程先写单位、后记刷新表：两样都有才算载入
+                List<RefreshEntity> refreshed = new CacheClient().Get<List<RefreshEntity>>("SYS_REFRESH");
+                if (units != null && units.Any(u => u.Name == name) && refreshed != null && refreshed.Any(r => r.Key == "model_bsunit"))
                     return true;
                 Thread.Sleep(100);
             }

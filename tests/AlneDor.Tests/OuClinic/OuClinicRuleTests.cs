@@ -86,7 +86,7 @@ namespace AlneDor.Tests.OuClinic
         public void ARegistrationGivenOnlyTodaysDateWaitsAfterEarlierArrivals()
         {
             // 患者建档只给挂号日期；本医生今天已有一位先到的病人
-            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today.AddSeconds(1) }, t => t.ID == s.Visit.ID);
+            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today }, t => t.ID == s.Visit.ID);
             var result = business.SaveRegPatient(new BsPatient { Name = OuClinicScene.Tag("建档"), Sex = "F" }, new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Today });
             int id = int.Parse(((string[])result.Returns)[2]);
 
@@ -328,7 +328,7 @@ namespace AlneDor.Tests.OuClinic
         public void BookingPastItsTimeIsMarkedOutOfTimeAndDiagnosedVisitAsSeen()
         {
             OuHosInfo late = s.NewBooking(s.NewPatient(), DateTime.Today, 1);
-            OuClinicScene.Db.Update<OuHosInfo>(new { TimeEnd = "00:01" }, t => t.ID == late.ID);
+            OuClinicScene.Db.Update<OuHosInfo>(new { TimeEnd = "00:00" }, t => t.ID == late.ID);
             OuClinicScene.Db.Update<OuHosInfo>(new { DiagnDept = s.Location.ID }, t => t.ID == s.Visit.ID);
 
             List<uspHisOuPatientQry> list = clinic.GetAllRegisterList(s.Location.ID, s.Doctor.ID, true, "");
