@@ -39,6 +39,8 @@ namespace AlneDor.Tests.OuCharge
             Assert.True(saved.Schedule.ID > 0);
             Assert.Equal(saved.Schedule.ID, Db.GetList<OuDayScheduleDtl>(t => t.ID == saved.ScheduleDtl[0].ID).Single().ScheduleID);
             Assert.Equal(saved.Schedule.ID, proxy.GetOuDayScheduleByDate(day, day, 0, doctor, span, 1).Single().ID);
+            // 按别的时段查不到此班
+            Assert.Empty(proxy.GetOuDayScheduleByDate(day, day, 0, doctor, span + 1, 1));
             uspOuDayScheduleQry row = proxy.SearchOuDayScheduleQry(day, day, 1, doctor).Single();
             Assert.Equal("上午", row.TimeSpanName);
             Assert.Equal(0, row.BookedNum);
@@ -110,6 +112,10 @@ namespace AlneDor.Tests.OuCharge
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
             int id = Convert.ToInt32(rv.Returns);
             Assert.Equal(8, Db.GetList<OuDocSpanSub>(t => t.WEEKPlanID == id).Single().SPANLimitNum);
+            // 改了号源行再存：只留新的号源行
+            week.ID = id;
+            Assert.Equal(0, proxy.SaveNewSchedule(week, new List<OuDocSpanSub> { new OuDocSpanSub { TimeSPANSubID = 2, SPANLimitNum = 6, SubLimitNum = 3 } }).ErrorCode);
+            Assert.Equal(6, Db.GetList<OuDocSpanSub>(t => t.WEEKPlanID == id).Single().SPANLimitNum);
             Assert.Equal(id, proxy.SearchBsDocRegTypeQry(locationId, 0, 0).Single().ID);
             Assert.Empty(proxy.SearchBsDocRegTypeQry(locationId, 0, 1));
             Assert.True(proxy.DeleteScheduleByID(id));

@@ -124,6 +124,9 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal("09:00-09:30", info.PreRegTimeSpan);
             Assert.False(info.IsReg);
             Assert.Equal(booking.ID, patient.CheckPatientRepeatBooking(s.Patient.ID, 3, s.Doctor.ID, tomorrow));
+            // 取消了的预约不再算重复
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == booking.ID);
+            Assert.Equal(0, patient.CheckPatientRepeatBooking(s.Patient.ID, 3, s.Doctor.ID, tomorrow));
         }
 
         [Fact]

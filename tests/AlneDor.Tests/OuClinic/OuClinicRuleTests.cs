@@ -128,6 +128,8 @@ namespace AlneDor.Tests.OuClinic
             var query = new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID };
 
             Assert.Equal(patient.Name, business.GetVisitRecordList(query, true).Single(t => t.ID == visit.ID).PatName);
+            // 按别的医生查不到本医生的就诊
+            Assert.DoesNotContain(business.GetVisitRecordList(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID, DoctorId = s.Doctor.ID + 100000 }, true), t => t.ID == visit.ID);
             // 客人查询不按时间查询时不给时段：未到的预约不是就诊
             OuHosInfo booking = s.NewBooking(patient, DateTime.Today.AddDays(1), 1);
             Assert.DoesNotContain(business.GetVisitRecordList(new PMPatientQuery { LocationId = s.Location.ID }, true), t => t.ID == booking.ID);
@@ -253,6 +255,8 @@ namespace AlneDor.Tests.OuClinic
         public void DoctorLimitAndTheNumbersAlreadyTakenAreCountedPerSlot()
         {
             OuClinicScene.Add(new BsDocRegType { DoctorId = s.Doctor.ID, TimeSpanId = 4, WeekDay = 2, LimitNum = 10, IsActive = true });
+            // 停用的限号设置不算
+            OuClinicScene.Add(new BsDocRegType { DoctorId = s.Doctor.ID, TimeSpanId = 4, WeekDay = 3, LimitNum = 6, IsActive = false });
             OuHosInfo first = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             first.TimeSpanId = 4;
             OuClinicScene.Db.Update(first);
@@ -354,6 +358,9 @@ namespace AlneDor.Tests.OuClinic
             OuHosInfo arrived = OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID, IsPreReg = true, PRERegTime = DateTime.Now, RegTime = DateTime.Now });
 
             Assert.Contains(clinic.GetRegisterList(s.Location.ID, s.Doctor.ID, false, false, DateTime.Today, DateTime.Today.AddDays(1)), t => t.ID == arrived.ID);
+            // 取消了的不在候诊病人里
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == arrived.ID);
+            Assert.DoesNotContain(clinic.GetRegisterList(s.Location.ID, s.Doctor.ID, false, false, DateTime.Today, DateTime.Today.AddDays(1)), t => t.ID == arrived.ID);
         }
 
         [Fact]
