@@ -5,6 +5,7 @@ using AlneDor.Framework.Services;
 using AlneDor.Framework.Services.Utility;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using Proxy_AlneDor.IServices.Common;
 using Xunit;
@@ -198,6 +199,18 @@ namespace AlneDor.Tests.Common
             Assert.Equal(8, db.GetModelByID<HuStores>(late).StockNum);
             service.UpdateStoreNum(null, itemId, houseId, 20, null, null, ref stockPrice, out station);
             Assert.Equal(-1, station);
+        }
+
+        [Fact]
+        public void ThePersonsMaxInvoiceNumberIsHisLatestInvoice()
+        {
+            // 本人先后两张发票，取后开的那张的号
+            int user = NewUser("己", 1);
+            string first = "T" + Guid.NewGuid().ToString("N").Substring(0, 8), latest = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            db.Add(new OuInvoice { InvoNo = first, OperId = user });
+            db.Add(new OuInvoice { InvoNo = latest, OperId = user });
+
+            Assert.Equal(latest, common.GetPersonMaxInvoNo(EnumGblInvType.inp, EnumGblInvType.reg, user));
         }
 
         [Fact]

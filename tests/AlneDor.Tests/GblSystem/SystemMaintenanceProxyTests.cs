@@ -114,6 +114,7 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(1, rv.ErrorCode);
             BsItem copy = Assert.Single(db.GetList<BsItem>(t => t.LocationId == locationId));
             Assert.Equal("洁牙" + tag, copy.Name);
+            Assert.Equal(80, copy.PriceDiag); // 复制的项目保留原价
             Assert.Equal(itemId, Assert.Single(db.GetList<BsSelectedLocItemLog>(t => t.LocationID == locationId)).ItemId);
         }
 

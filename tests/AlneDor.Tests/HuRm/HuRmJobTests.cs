@@ -213,6 +213,7 @@ namespace AlneDor.Tests.HuRm
             FQBillInfoQry row = query.GetFQBillInfoQry(saved.ID).Single();
             Assert.Equal(4, row.DrugNum);
             Assert.Equal(s.Item.Code, row.ItemCode);
+            Assert.Equal(3, row.RetailPrice); // 明细带零售价
             Assert.Single(query.GetRptFQBillInfo(saved.ID));
         }
 
@@ -246,6 +247,7 @@ namespace AlneDor.Tests.HuRm
             QSBillInfoQry row = query.GetQSBillInfoQry(saved.ID).Single();
             Assert.Equal(6, row.DrugNum);
             Assert.Equal(12, row.TotalPrice);
+            Assert.Equal(18, row.TotalRetail); // 零售金额按零售价算
             Assert.Single(query.GetRptQSBillInfoQry(saved.ID));
         }
 

@@ -252,6 +252,16 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void FoodRegistrationIsKeptOnePerPatient()
+        {
+            // 饮食登记每人一份，再存为改写
+            Assert.Equal(1, business.SaveFirstHmFoodDeng(new HmFoodDeng { PatId = s.Patient.ID, OperName = "甲", LastOperDate = DateTime.Now }).ErrorCode);
+            Assert.Equal(1, business.SaveFirstHmFoodDeng(new HmFoodDeng { PatId = s.Patient.ID, OperName = "乙", LastOperDate = DateTime.Now }).ErrorCode);
+
+            Assert.Equal("乙", OuClinicScene.Db.GetList<HmFoodDeng>(t => t.PatId == s.Patient.ID).Single().OperName);
+        }
+
+        [Fact]
         public void DoctorLimitAndTheNumbersAlreadyTakenAreCountedPerSlot()
         {
             OuClinicScene.Add(new BsDocRegType { DoctorId = s.Doctor.ID, TimeSpanId = 4, WeekDay = 2, LimitNum = 10, IsActive = true });

@@ -87,6 +87,27 @@ namespace AlneDor.Tests.OuPatient
             Assert.True(row.IsAuth);
         }
 
+        [Fact]
+        public void AnAffairSetToRemindTheUserIsListedForHim()
+        {
+            // 别人记下、提醒本人的事务也列给本人
+            BsUser other = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = OuClinicScene.Tag("医生"), IsActive = true });
+            MyAffairs affair = OuClinicScene.Add(new MyAffairs { OperID = other.ID, RemindUserID = s.Doctor.ID, AffairTime = DateTime.Today.AddHours(9), LastUpdateTime = DateTime.Now });
+
+            Assert.Equal(affair.ID, business.GetLstMyAffairsByDateAndOperID(s.Doctor.ID, DateTime.Today, DateTime.Today).Single().ID);
+        }
+
+        [Fact]
+        public void OnlyThePatientsOwnFollowUpsAreListed()
+        {
+            // 别的病人的回访不列出
+            FollowPatient mine = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, FollowTime = DateTime.Now });
+            BsPatient another = s.NewPatient();
+            OuClinicScene.Add(new FollowPatient { PatID = another.ID, MzRegID = s.NewVisit(another, DateTime.Now).ID, FollowTime = DateTime.Now });
+
+            Assert.Equal(mine.ID, business.GetLstFollowPatient(s.Patient.ID).Single().ID);
+        }
+
         /// <summary>
         /// 病人全部信息的收费页（FrmPatientAllInfoViewModel）：发票带收费时间与所收项目名称
         /// </summary>
