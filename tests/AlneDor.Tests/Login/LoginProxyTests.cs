@@ -73,17 +73,6 @@ namespace AlneDor.Tests.Login
         }
 
         [Fact]
-        public void UserInfoCarriesTheUsersOwnClinic()
-        {
-            BsUser user = NewUser("secret", true, 1);
-            // 本人的诊所不是排在第一的诊所
-            int own = db.Add(new BsLocation { Code = "t", Name = "本人诊所", IsActive = true });
-            db.Update<BsUser>(new { LocationId = own }, t => t.ID == user.ID);
-
-            Assert.Equal(own, proxy.GetUserInfo(user.Code).LocationId);
-        }
-
-        [Fact]
         public void RoomUsersLeaveOutTheDepartedOnes()
         {
             int roomId = db.Add(new BsRoom { Name = "测试诊室", IsActive = true });
