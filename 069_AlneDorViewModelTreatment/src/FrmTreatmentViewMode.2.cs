@@ -500,8 +500,8 @@ namespace AlneDor.ViewModel.Treatment
             }
             // Asks only when the selected Western prescription already has lines. "Yes" replaces
             // its unpaid lines (paid ones stay); "No, add directly" keeps them, and SetOuRecipeDtl
-            // then merges the template lines into the unpaid ones. This method does nothing when the
-            // template is empty, so an empty template never clears a prescription.
+            // then merges the template lines into the unpaid ones. This method does nothing when
+            // the template is empty, so an empty template never clears a prescription.
             if (WesternHerbList[WesternHerbIndex].WestHerbDtl != null && WesternHerbList[WesternHerbIndex].WestHerbDtl.Count > 0 && FrmMessageBox.ShowDialog("您选择了新的处方模板，\n是否覆盖当前处方？", "提示", "    是    ", "否，直接添加") == true)
             {
                 //移除选中的药方详细信息（已收费的不删，同删除检查/治疗）
@@ -526,8 +526,8 @@ namespace AlneDor.ViewModel.Treatment
             {
                 bool isNewOuRecipeDtl = true;
                 // A template item whose ItemID is already on an unpaid line of the prescription is
-                // merged into that line instead of added again. For example, 2 in the prescription plus
-                // 3 from the template gives Totality 5, and every amount becomes 5 × PriceDiag.
+                // merged into that line instead of added again. For example, 2 in the prescription
+                // plus 3 from the template gives Totality 5, and every amount becomes 5 × PriceDiag.
                 for (int i = 0; i < WesternHerbList[WesternHerbIndex].WestHerbDtl.Count; i++)
                 {
                     // 已收费的行不并入（同项目另开一行）
