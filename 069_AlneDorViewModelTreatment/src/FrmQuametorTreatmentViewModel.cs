@@ -1766,7 +1766,7 @@ namespace AlneDor.ViewModel.Treatment
             // Items that have been executed or charged are also blocked, before the doctor is
             // asked to confirm.
             // 执行过几次（未执行完）的也不能删
-            if (removeOuRecipeDtl.IsAttach || (removeOuRecipeDtl.ID > 0 && Config.Service.DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid = @0 and IsExecutive", removeOuRecipeDtl.ID).Count > 0))
+            if (removeOuRecipeDtl.IsAttach || HasExecutedSessions(removeOuRecipeDtl))
             {
                 FrmMessageRemind.Show("该项目已经执行不允许删除！");
                 return;

@@ -616,7 +616,7 @@ namespace AlneDor.ViewModel.Treatment
             // The executed check comes before the charged check, so an item that is both executed
             // and charged reports "executed".
             // 执行过几次（未执行完）的也不能删
-            if (ouRecipeDtl.IsAttach || (ouRecipeDtl.ID > 0 && DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid = @0 and IsExecutive", ouRecipeDtl.ID).Count > 0))
+            if (ouRecipeDtl.IsAttach || HasExecutedSessions(ouRecipeDtl))
             {
                 FrmMessageRemind.Show("该项目已经执行不允许删除！");
                 return;

@@ -792,6 +792,14 @@ namespace AlneDor.ViewModel.Treatment
 
         #region function
         /// <summary>
+        /// 已存的明细有执行过的医嘱（执行过几次、未执行完的也算）
+        /// </summary>
+        protected static bool HasExecutedSessions(OuRecipeDtl recipeDtl)
+        {
+            return recipeDtl.ID > 0 && DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid = @0 and IsExecutive", recipeDtl.ID).Count > 0;
+        }
+
+        /// <summary>
         /// 检查是否可以移除
         /// </summary>
         protected virtual bool CheckRemoveRecipeDtl(OuRecipeDtl recipeDtl)
@@ -813,7 +821,7 @@ namespace AlneDor.ViewModel.Treatment
                 return false;
             }
             // 执行过几次（未执行完）的也不能删
-            if (recipeDtl.IsAttach || (recipeDtl.ID > 0 && DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid = @0 and IsExecutive", recipeDtl.ID).Count > 0))
+            if (recipeDtl.IsAttach || HasExecutedSessions(recipeDtl))
             {
                 FrmMessageRemind.Show("该项目已经执行不允许删除！");
                 return false;
