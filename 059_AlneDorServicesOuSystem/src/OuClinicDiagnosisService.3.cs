@@ -228,9 +228,7 @@ namespace AlneDor.Services.OuSystem
         public List<UspOuRecipeDtl> GetLLOuRecipeDtl(int mzRegId, int userId)
         {
             int ll = (int)EnumOuPatType.BCTreatment;
-            List<UspOuRecipeDtl> list = FillPatient(QueryUspOuRecipeDtl(r => r.MzRegId == mzRegId && r.LsRepType == ll, d => true), "", "");
-            list.ForEach(t => t.RecipeDtlId = t.ID);
-            return list;
+            return FillPatient(QueryUspOuRecipeDtl(r => r.MzRegId == mzRegId && r.LsRepType == ll, d => true), "", "");
         }
 
         /// <summary>

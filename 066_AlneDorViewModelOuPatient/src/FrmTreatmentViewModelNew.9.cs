@@ -433,9 +433,6 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private void SetPatientRecipeDtl(List<UspOuRecipeDtl> tempList)
         {
-            // Rows are saved by RecipeDtlId (SetOuRecipeDtl), so each row takes its own ID and a
-            // re-save updates the row instead of inserting a copy.
-            tempList.ForEach(t => t.RecipeDtlId = t.ID);
                 //治疗列表
                 if (TreatmentDtl == null)
                     TreatmentDtl = new ObservableCollection<UspOuRecipeDtl>();
