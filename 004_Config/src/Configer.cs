@@ -104,7 +104,6 @@ namespace Config
                 if (configItemList.Where(ww => ww.CasheKey == key).Count() > 0 ? configItemList.Where(ww => ww.CasheKey == key).FirstOrDefault().DisabledTime > DateTime.Now : false)
                 {
                    ConfigEntity stale = configItemList.Where(ww => ww.CasheKey == key).FirstOrDefault().CacheData;
-                   ConfigBody = stale;
 
                     ThreadStart threadStart1 = () => { act(); }; 
                     Thread threadOne = new Thread(threadStart1);
