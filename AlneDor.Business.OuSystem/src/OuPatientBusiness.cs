@@ -432,23 +432,30 @@ namespace AlneDor.Business.OuSystem
         }
 
         /// <summary>
+        /// 客人查询的病人条件：姓名框（姓名、拼音码、卡号或手机）、电话（手机或固话）与卡号，空的不限
+        /// </summary>
+        private static Expression<Func<BsPatient, bool>> PatientMatches(PMPatientQuery pmPatientQuery)
+        {
+            string name = (pmPatientQuery.Name ?? "").Trim();
+            string py = name.ToLower();
+            string phone = (pmPatientQuery.Phone ?? "").Trim();
+            string cardNo = (pmPatientQuery.CardNo ?? "").Trim();
+            return p => (name == "" || p.Name.Contains(name) || p.PyCode.Contains(py) || p.CardNo.Contains(name) || p.Mobile.Contains(name))
+                && (phone == "" || p.Mobile == phone || p.Phone == phone) && (cardNo == "" || p.CardNo == cardNo);
+        }
+
+        /// <summary>
         /// 就诊记录查询：已到诊、挂号时间在条件时段内（截止日当天整天），按姓名（同客人查询的病人：姓名、拼音码、卡号或手机）、电话、卡号、医生与诊室；不能查看隐私病情的去掉隐私病人
         /// </summary>
         public List<UspOuHosInfoQry> GetVisitRecordList(PMPatientQuery pmPatientQuery, bool canSeeIllness)
         {
             DateTime start = pmPatientQuery.StartTime;
             DateTime end = pmPatientQuery.EndTime == DateTime.MinValue ? DateTime.MaxValue : pmPatientQuery.EndTime.Date.AddDays(1);
-            string name = (pmPatientQuery.Name ?? "").Trim();
-            string py = name.ToLower();
-            string phone = (pmPatientQuery.Phone ?? "").Trim();
-            string cardNo = (pmPatientQuery.CardNo ?? "").Trim();
             int doctorId = pmPatientQuery.DoctorId;
             int locationId = pmPatientQuery.LocationId;
             var rows = (from h in _db.DataRepository.GetQueryable<OuHosInfo>()
-                        join p in _db.DataRepository.GetQueryable<BsPatient>() on h.PatId equals p.ID
+                        join p in _db.DataRepository.GetQueryable<BsPatient>().Where(PatientMatches(pmPatientQuery)) on h.PatId equals p.ID
                         where !h.IsHide && h.IsCancel == 0 && h.RegTime > DateTime.MinValue && h.RegTime >= start && h.RegTime < end
-                            && (name == "" || p.Name.Contains(name) || p.PyCode.Contains(py) || p.CardNo.Contains(name) || p.Mobile.Contains(name))
-                            && (phone == "" || p.Mobile == phone || p.Phone == phone) && (cardNo == "" || p.CardNo == cardNo)
                             && (doctorId == 0 || h.DoctorId == doctorId) && (locationId == 0 || h.RegDept == locationId)
                             && (canSeeIllness || !p.IsHideIllness)
                         select new { h.ID, h.PatId, p.Name, h.RegTime }).ToList();
@@ -464,20 +471,14 @@ namespace AlneDor.Business.OuSystem
             bool byTime = pmPatientQuery.StartTime > DateTime.MinValue;
             DateTime start = pmPatientQuery.StartTime;
             DateTime end = pmPatientQuery.EndTime == DateTime.MinValue ? DateTime.MaxValue : pmPatientQuery.EndTime.Date.AddDays(1);
-            string name = (pmPatientQuery.Name ?? "").Trim();
-            string py = name.ToLower();
             string sex = (pmPatientQuery.Sex ?? "").Trim();
-            string phone = (pmPatientQuery.Phone ?? "").Trim();
-            string cardNo = (pmPatientQuery.CardNo ?? "").Trim();
             int startAge = pmPatientQuery.StartAge, endAge = pmPatientQuery.EndAge;
             int doctorId = pmPatientQuery.DoctorId;
             int locationId = pmPatientQuery.LocationId;
             var visits = _db.DataRepository.GetQueryable<OuHosInfo>().Where(h => !h.IsHide && h.IsCancel == 0 && h.RegTime > DateTime.MinValue);
-            return _db.DataRepository.GetQueryable<BsPatient>()
+            return _db.DataRepository.GetQueryable<BsPatient>().Where(PatientMatches(pmPatientQuery))
                 .Where(p => p.IsActive && !p.IsHide && (locationId == 0 || p.LocationId == locationId)
-                    && (name == "" || p.Name.Contains(name) || p.PyCode.Contains(py) || p.CardNo.Contains(name) || p.Mobile.Contains(name))
                     && (sex == "" || p.Sex == sex) && (startAge == 0 || p.Age >= startAge) && (endAge == 0 || p.Age <= endAge)
-                    && (cardNo == "" || p.CardNo == cardNo) && (phone == "" || p.Mobile == phone || p.Phone == phone)
                     && (doctorId == 0 || visits.Any(h => h.PatId == p.ID && h.DoctorId == doctorId))
                     && (!byTime || (p.OperTime >= start && p.OperTime < end) || visits.Any(h => h.PatId == p.ID && h.RegTime >= start && h.RegTime < end)))
                 .OrderByDescending(p => p.ID)
