@@ -1647,6 +1647,9 @@ namespace AlneDor.Services.WebServerInterface
                     infoBsPatient.WbCode = PyWbHelper.SixBitWBCode(infoBsPatient.Name).ToLower();
                     if (infoBsPatient.ID == 0)
                     {
+                        // 新建档的病人有效、记建档时间（与前台和网页建档挂号相同；病人查询只列有效的、按建档时间取）
+                        infoBsPatient.IsActive = true;
+                        if (infoBsPatient.OperTime == DateTime.MinValue) infoBsPatient.OperTime = GetServerTime();
                         if (string.IsNullOrWhiteSpace(infoBsPatient.CardNo))
                         {
                             string pmo = ServiceTaker.GetService<ICommonServices>().GenernateSequenceNoLoactionID(((int)SequenceType.PatientCardNumber).ToString(), "", infoBsPatient.LocationId).ToString();

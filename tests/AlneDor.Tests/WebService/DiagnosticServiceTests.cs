@@ -67,6 +67,18 @@ namespace AlneDor.Tests.WebService
         }
 
         [Fact]
+        public void APatientFiledOnTheWebIsFoundByTheMobileCheck()
+        {
+            string mobile = ClinicServiceTests.NewPhone();
+
+            ReturnValue result = diag.SavePatientEx(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = 1 }, new List<BsPatDisease>());
+
+            Assert.True(result.ErrorCode == 0, result.ErrorMsg);
+            Assert.Equal(true, diag.IsExistMobile(mobile, 1).Returns);
+            Assert.Equal(DateTime.Today, Db.GetModelByID<BsPatient>((int)result.Returns).OperTime.Date);
+        }
+
+        [Fact]
         public void InvoiceNumbersComeFromTheInvoiceRule()
         {
             string number = (string)diag.GetInvoiceNo().Returns;
