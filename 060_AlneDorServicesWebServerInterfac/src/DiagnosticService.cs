@@ -551,6 +551,7 @@ namespace AlneDor.Services.WebServerInterface
                         patientInfo.Mobile = stored.Mobile; patientInfo.Phone = stored.Phone;
                         stored.PyCode = patientInfo.PyCode; stored.WbCode = patientInfo.WbCode; stored.ModiOperId = patientInfo.ModiOperId; stored.ModiTime = sysDate;
                         Update(stored);
+                        Update<OuHosInfo>(new { CardNo = stored.CardNo, Name = stored.Name, Sex = stored.Sex }, t => t.PatId == stored.ID);
                     }
                    
 

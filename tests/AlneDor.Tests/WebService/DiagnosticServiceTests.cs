@@ -95,15 +95,19 @@ namespace AlneDor.Tests.WebService
             int adviser = Db.Add(new BsUser { Code = NewNo(), Name = NewNo(), IsActive = true });
             int shift = Db.Add(new OuAdviserSchedule { AdviserId = adviser, ScheduleDate = DateTime.Today, SortNO = 1 });
             var patient = new PMAddPatient { Name = "张三", Sex = "M", Age = 30, Mobile = ClinicServiceTests.NewPhone(), Locationid = 1, UserID = adviser };
-            patient.ID = ((PMTransmit)diag.SavePatAndHos(patient).Returns).PatID;
+            PMTransmit first = (PMTransmit)diag.SavePatAndHos(patient).Returns;
+            patient.ID = first.PatID;
             Db.Update<BsPatient>(new { AddressHome = "前台填的住址", IdCardNo = "110101198503021234" }, t => t.ID == patient.ID);
             string mobile = patient.Mobile;
             patient.Mobile = "";
+            patient.Name = "张思";
 
             PMTransmit again = (PMTransmit)diag.SavePatAndHos(patient).Returns;
 
             Assert.True(Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).IsReturnVisit);
             Assert.Equal("zs", Db.GetModelByID<BsPatient>(again.PatID).PyCode);
+            // 改过的姓名也带到他以前的就诊（前台的就诊列表列就诊上的姓名）
+            Assert.Equal("张思", Db.GetModelByID<OuHosInfo>(first.OuHosinfoID).Name);
             Assert.Equal("前台填的住址", Db.GetModelByID<BsPatient>(again.PatID).AddressHome);
             Assert.Equal("110101198503021234", Db.GetModelByID<BsPatient>(again.PatID).IdCardNo);
             Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).BookingTel);
