@@ -97,14 +97,14 @@ namespace AlneDor.ViewModel.Presenter
         }
 
         /// <summary>
-        /// 取消待处理的预约（mode 为 0）或拒绝已确认的预约（mode 为 1，同时取消其挂号；已挂号的不能拒绝，同预约日历的取消预约）
+        /// 取消待处理的预约（mode 为 0）或拒绝已确认的预约（mode 为 1，同时取消其挂号；已挂号、已就诊或已收费的不能拒绝，同预约日历的取消预约）
         /// </summary>
         public void CancelWebPreReg(OuWebPreReg item, int mode, string reason)
         {
             if (item == null)
                 return;
             OuHosInfo hosInfo = mode == 1 && item.MzRegId != 0 ? DBClientService.GetModelByID<OuHosInfo>(item.MzRegId) : null;
-            if (hosInfo != null && hosInfo.RegTime != DateTime.MinValue)
+            if (hosInfo != null && (hosInfo.RegTime != DateTime.MinValue || hosInfo.DiagnDept != 0 || hosInfo.IsCharge))
             {
                 FrmMessageRemind.Show("该病人已挂号不允许拒绝！", "系统提示");
                 return;
