@@ -1,5 +1,5 @@
 #!/bin/bash
-# 安装并启动本机 MariaDB，重建库 alnedor 与 ORM：建表、存储过程与起始数据。用法：bash db/setup.sh
+# 安装并启动本机 MariaDB，重建库 alnedor 与 ORM（及数据引擎、数据迁移的库）：建表、存储过程与起始数据。用法：bash db/setup.sh
 set -e
 cd "$(dirname "$0")"
 if ! command -v mariadbd >/dev/null 2>&1; then
@@ -14,4 +14,4 @@ mariadb -uroot -e "DROP DATABASE IF EXISTS alnedor; DROP DATABASE IF EXISTS ORM;
 for f in [0-9][0-9]_*.sql; do
     mariadb -uroot < "$f"
 done
-echo "MariaDB ready: alnedor, ORM"
+echo "MariaDB ready: alnedor, ORM, dataengine, datamigration, dm_source, dm_target"
