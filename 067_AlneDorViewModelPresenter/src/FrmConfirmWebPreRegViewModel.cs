@@ -245,6 +245,12 @@ namespace AlneDor.ViewModel.Presenter
                 return false;
             }
             OuHosInfo hosInfo = _currentOuHosInfo;
+            // 已就诊且已收费的挂号不能改日期，同挂号(预约)
+            if (hosInfo.ID > 0 && hosInfo.DiagnDept != 0 && hosInfo.IsCharge && PreRegTime.Date != hosInfo.RegTime.Date && PreRegTime.Date != hosInfo.PRERegTime.Date)
+            {
+                FrmMessageRemind.Show("此次挂号已收费，不允许更改就诊时间！", "提示");
+                return false;
+            }
             // 已就诊或已收费的挂号改到以后的日期要有挂号(预约)的允许修改已收费挂号信息（同挂号(预约)）
             if (hosInfo.ID > 0 && (hosInfo.DiagnDept != 0 || hosInfo.IsCharge) && PreRegTime.Date > serverTime.Date
                 && !IsCanAccessThisModule("前台咨询", "挂号(预约)", "允许修改已收费挂号信息"))

@@ -97,7 +97,7 @@ namespace AlneDor.ViewModel.Presenter
         }
 
         /// <summary>
-        /// 取消待处理的预约（mode 为 0）或拒绝已确认的预约（mode 为 1，同时取消其挂号；已挂号、已就诊或已收费的不能拒绝，同预约日历的取消预约）
+        /// 取消待处理的预约（mode 为 0）或拒绝已确认的预约（mode 为 1，同时取消其挂号；已挂号的不能拒绝，同预约日历的取消预约；已就诊或已收费的也不能）
         /// </summary>
         public void CancelWebPreReg(OuWebPreReg item, int mode, string reason)
         {
