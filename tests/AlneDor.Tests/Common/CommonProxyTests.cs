@@ -149,6 +149,9 @@ namespace AlneDor.Tests.Common
             int admin = NewUser("戊", 1), stranger = NewUser("己", -1);
 
             Assert.Contains(common.GetUspWindowOperFunction(41, admin), f => f.FunctionId == 1);
+            // 管理员的功能 4 只授予诊室窗口（433），不算在别的窗口上
+            Assert.Contains(common.GetUspWindowOperFunction(433, admin), f => f.FunctionId == 4);
+            Assert.DoesNotContain(common.GetUspWindowOperFunction(41, admin), f => f.FunctionId == 4);
             Assert.Empty(common.GetUspWindowOperFunction(41, stranger));
         }
 

@@ -53,7 +53,7 @@ namespace AlneDor.Tests.GblSystem
             DataRow row = Assert.Single(table.Rows.Cast<DataRow>());
             Assert.Equal("治疗" + tag, row["FeeName"]);
             Assert.Equal(2L, Convert.ToInt64(row["InvoiceCount"]));
-            Assert.Equal(200.0, Convert.ToDouble(row["Amount"]));
+            Assert.Equal(new[] { 200.0, 180.0 }, new[] { Convert.ToDouble(row["Amount"]), Convert.ToDouble(row["AmountPay"]) });
         }
 
         [Fact]
@@ -72,6 +72,7 @@ namespace AlneDor.Tests.GblSystem
             NewRegistration(doctor, new DateTime(2032, 3, 4), true, 1);
             NewRegistration(doctor, new DateTime(2032, 3, 4), true, 0, true);
             NewRegistration(0, new DateTime(2032, 3, 5));
+            NewRegistration(doctor, new DateTime(2032, 4, 1)); // 期外
 
             List<ReceptionReport> rows = proxy.GetDataAnalysisInfoByProc<ReceptionReport>("uspCNewReturnPat", new DateTime(2032, 3, 1), new DateTime(2032, 3, 31), locationId);
             DataRow counts = proxy.GetDataAnalysisInfoByProc("uspCNewReturnPat", new DateTime(2032, 3, 1), new DateTime(2032, 3, 31), locationId).Rows[1];
@@ -88,15 +89,22 @@ namespace AlneDor.Tests.GblSystem
         {
             NewInvoice(new DateTime(2032, 4, 1, 8, 0, 0));
             NewInvoice(new DateTime(2032, 4, 1, 18, 0, 0));
-            NewInvoice(new DateTime(2032, 4, 2));
+            int discounted = NewInvoice(new DateTime(2032, 4, 2));
+            db.Update<OuInvoice>(new { FactGet = 8 }, t => t.ID == discounted);
+            // 作废的与别的诊所的发票、挂号不计
+            NewInvoice(new DateTime(2032, 4, 1, 9, 0, 0), true);
+            NewInvoice(new DateTime(2032, 4, 2), false, locationId + 1);
             NewRegistration(NewDoctor("医生"), new DateTime(2032, 4, 1));
             NewRegistration(0, new DateTime(2032, 4, 1), false, 0, true);
+            NewRegistration(0, new DateTime(2032, 4, 1), false, 1);
+            db.Add(new OuHosInfo { RegDept = locationId + 1, RegTime = new DateTime(2032, 4, 1), PatTypeId = 1 });
             var condition = new Hashtable { { "BeginTime", "2032-04-01" }, { "EndTime", "2032-04-02" }, { "LocationId", locationId } };
 
             DataTable summary = proxy.GetDataAnalysisInfoByProc("uspChargeSummary", condition);
             DataTable categories = proxy.GetDataAnalysisInfoByProc("uspPatCategory", condition);
 
             Assert.Equal(new[] { 2L, 1L }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["InvoiceCount"])).ToArray());
+            Assert.Equal(new[] { 20.0, 8.0 }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r["FactGet"])).ToArray());
             DataRow category = Assert.Single(categories.Rows.Cast<DataRow>());
             Assert.Equal(new object[] { 1L, "自费病人" }, new[] { Convert.ToInt64(category["RegCount"]), category["PatTypeName"] });
         }

@@ -328,12 +328,24 @@ namespace AlneDor.Tests.HuRm
             helper.SaveBill(stockIn, new List<HuStockDtl> { new HuStockDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 4, StockPrice = 2, RetailPrice = 3, BarCode = "6901",
                                                                              ProduceDate = DateTime.Today, LimitDate = DateTime.Today.AddYears(2) } }, HuRmBillTypeCodeEnum.指定库房入库, s.House.ID);
 
+            // 退库、报损、院内退药单同列（金额为进价、零售合计）；已审核的出库、退库、报损、院内退药单不列
+            foreach (bool signed in new[] { false, true })
+            {
+                HuRmScene.Add(new HuBackDtl { BillId = HuRmScene.Add(new HuBack { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now, IsSign = signed }).ID, DrugNum = 1, StockPrice = 2, RetailPrice = 3 });
+                HuRmScene.Add(new HuLoseDtl { BillId = HuRmScene.Add(new HuLose { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now, IsSign = signed }).ID, DrugNum = 2, StockPrice = 2, RetailPrice = 3 });
+                HuRmScene.Add(new RmApplbackDtl { BillId = HuRmScene.Add(new RmApplback { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now, IsSign = signed }).ID, DrugNum = 3, StockPrice = 2, RetailPrice = 3 });
+            }
+            HuRmScene.Add(new HuOutDtl { BillId = HuRmScene.Add(new HuOut { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now, IsSign = true }).ID, DrugNum = 1, StockPrice = 2, RetailPrice = 3 });
+            Func<string[]> listed = () => query.GetUspSelectHuNotAuthorize(s.Location.ID, s.House.ID).OrderBy(t => t.LsActType)
+                                                .Select(t => t.Type + t.LsActType + ":" + t.StockTotle + "/" + t.RetailTotle).ToArray();
+            Assert.Equal(new[] { "入库审核单3:8/12", "出库审核单4:10/15", "出库审核单5:4/6", "出库审核单11:2/3", "入库审核单12:6/9" }, listed());
+
             List<uspSelectHuNotAuthorizeQry> list = query.GetUspSelectHuNotAuthorize(s.Location.ID, s.House.ID);
-            uspSelectHuNotAuthorizeQry pending = list.Single(t => t.Type == "出库审核单");
+            uspSelectHuNotAuthorizeQry pending = list.Single(t => t.LsActType == (int)HuActTypeEnum.出库单);
             Assert.Equal(new object[] { (int)HuActTypeEnum.出库单, HuRmScene.Reload<HuOut>(pending.ID).BillNo, 10d, 15d },
                          new object[] { pending.LsActType, pending.BillNo, pending.StockTotle, pending.RetailTotle });
             Assert.Equal(s.Item.Name, emit.ConvertTo<CKBillInfoQry, AuditBillDetailInfo>(query.GetCKBillInfoQry(pending.ID)).Single().ItemName);
-            uspSelectHuNotAuthorizeQry pendingIn = list.Single(t => t.Type == "入库审核单");
+            uspSelectHuNotAuthorizeQry pendingIn = list.Single(t => t.LsActType == (int)HuActTypeEnum.入库单);
             List<AuditBillDetailInfo> inDetail = emit.ConvertTo<RKBillInfoQry, AuditBillDetailInfo>(query.GetRKBillInfoQry(pendingIn.ID));
 
             int auditIn = helper.HuAuthorizeBill(HuRmScene.Reload<HuStock>(pendingIn.ID), emit.ConvertTo<AuditBillDetailInfo, HuStockDtl>(inDetail), HuRmBillTypeCodeEnum.购入入库单, HuActTypeEnum.入库单, false, string.Empty, false);
@@ -341,7 +353,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(1, auditIn);
             HuStores received = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID && t.ID != batch.ID).Single();
             Assert.Equal(new object[] { 4d, pendingIn.BillNo + "01", "6901", DateTime.Today.AddYears(2) }, new object[] { received.StockNum, received.InBatchNo, received.BarCode, received.LimitDate });
-            Assert.Equal("出库审核单", query.GetUspSelectHuNotAuthorize(s.Location.ID, s.House.ID).Single().Type);
+            Assert.Equal(new[] { "出库审核单4:10/15", "出库审核单5:4/6", "出库审核单11:2/3", "入库审核单12:6/9" }, listed());
         }
 
         [Fact]
@@ -390,22 +402,27 @@ namespace AlneDor.Tests.HuRm
         [Fact]
         public void StockAndLogQueriesRunThroughTheCommonFind()
         {
-            HuStores batch = s.Store(10);
+            HuStores batch = s.Store(s.House.ID, s.Item.ID, 10, new DateTime(DateTime.Today.Year + 1, 12, 16));
+            HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == s.Store(7).ID); // 已结清的批次不计入库存
             HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 10, LsActType = 3, HappenTime = DateTime.Now });
             var find = new ProxyFor_ICommonServices();
             string house = string.Format("HouseId = {0} AND IsOnlyForSys = 1", s.House.ID);
+            // 有效期条件里的日期按界面的区域文字拼成（中文区域为 yyyy/M/d H:mm:ss）
+            string limit = string.Format(new System.Globalization.CultureInfo("zh-CN"), " AND LIMITDATE >= to_date('{0}','YYYY-MM-DD HH24:MI:SS') AND LIMITDATE < to_date('{1}','YYYY-MM-DD HH24:MI:SS')",
+                                         batch.LimitDate, batch.LimitDate.AddDays(1));
             string logs = string.Format("HouseId = {0} AND HappenTime >= to_date('{1}','YYYY-MM-DD HH24:MI:SS')", s.House.ID, DateTime.Today);
 
             uspHustoresTotalQry total = find.Find<uspHustoresTotalQry>("uspHustoresTotal", house, "").Single();
             uspHustoresDtailQry detail = find.Find<uspHustoresDtailQry>("uspHustoresDtail", house + " and ItemId=" + s.Item.ID + " and StockNum>0", "ID").Single();
+            Assert.Equal(batch.ID, find.Find<uspHustoresDtailQry>("uspHustoresDtail", house + limit, "").Single().ID);
             uspHuStoreLogQry log = find.Find<uspHuStoreLogQry>("usphustorelogdynamic", logs, "").Single();
             // 名称框里的 \' 按客户端的写法拼成 '%\''%'：反斜杠只是字符，不能断开条件
             string typed = house + " AND (ItemName LIKE '%\\''%' OR ItemId = " + s.Item.ID + ")";
             Assert.Equal(s.Item.Code, find.Find<uspHustoresTotalQry>("uspHustoresTotal", typed, "").Single().ItemCode);
 
             Assert.Equal(s.Item.Code, total.ItemCode);
-            Assert.Equal(10, total.StockNumSum);
-            Assert.Equal(20, detail.PriceTotal);
+            Assert.Equal(new[] { 10d, 20d, 30d }, new[] { total.StockNumSum, total.TotalPrice, total.TotalRetail });
+            Assert.Equal(new[] { 20d, 30d }, new[] { detail.PriceTotal, detail.RetailTotal });
             Assert.Equal("P01", detail.PNo);
             Assert.Equal(batch.LimitDate, detail.LimitDate);
             Assert.Equal(10, detail.StockNum);

@@ -55,7 +55,7 @@ namespace AlneDor.Tests.HuRm
 
             Assert.Equal(s.Item.Code, total.ItemCode);
             Assert.Equal(4, total.StockNumSum);
-            Assert.Equal(12, total.TotalRetail);
+            Assert.Equal(new[] { 8d, 12d }, new[] { total.TotalPrice, total.TotalRetail });
             Assert.Equal(held.ID, details.Single().ID);
             Assert.Equal(8, details.Single().PriceTotal);
         }

@@ -106,10 +106,13 @@ namespace AlneDor.Tests.Login
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "late", LimitDate = DateTime.Today.AddDays(200), StockNum = 5 });
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "empty", LimitDate = DateTime.Today.AddDays(10), StockNum = 0 });
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "settled", LimitDate = DateTime.Today.AddDays(10), StockNum = 5, IsBalance = true });
+            // 已过期尚有库存的批次同样报警；别的库房的批次不列
+            db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "expired", LimitDate = DateTime.Today.AddDays(-3), StockNum = 5 });
+            db.Add(new HuStores { HouseId = db.Add(new BsHouse { Code = "t", Name = "别的药房", IsActive = true }), ItemId = itemId, InBatchNo = "other", LimitDate = DateTime.Today.AddDays(5), StockNum = 5 });
 
             List<uspHuStoreExpireDateWarningQry> warnings = proxy.GetHuStoreExpireDateWarning(houseId);
 
-            Assert.Equal(new[] { "soon" }, warnings.Select(w => w.InBatchNo).ToArray());
+            Assert.Equal(new[] { "expired", "soon" }, warnings.Select(w => w.InBatchNo).ToArray());
             Assert.Equal("测试药", warnings[0].Name);
         }
     }

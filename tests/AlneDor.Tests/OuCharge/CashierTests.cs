@@ -65,6 +65,8 @@ namespace AlneDor.Tests.OuCharge
         public void AChargedChineseMedicineRecipeIsQueuedForTheClinicsPharmacy()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            Db.Add(new BsHouse { Code = NewNo(), Name = NewNo(), LocationID = locationId, IsActive = false });
+            int houseId = Db.Add(new BsHouse { Code = NewNo(), Name = NewNo(), LocationID = locationId, IsActive = true });
             Db.Add(new BsHouse { Code = NewNo(), Name = NewNo(), LocationID = locationId, IsActive = true });
             OuHosInfo visit = NewVisit(NewPatient(), locationId);
             OuRecipe recipe = NewRecipe(visit, 4);
@@ -79,6 +81,9 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(recipe.ID, queued.RecipeId);
             Assert.Equal((int)rv.Returns, queued.InvoId);
             Assert.Equal(invoice.InvoNo, queued.InvoNo);
+            // 发药单据以发票 ID 为键，库房为诊所第一个启用的库房
+            Assert.Equal(houseId, Db.GetModelByID<OulInstInvoice>(queued.InvoId)?.HouId);
+            Assert.Equal(houseId, Db.GetModelByID<OulInstDetails>(queued.InvoId)?.HouId);
         }
 
         [Fact]
