@@ -77,12 +77,17 @@ namespace AlneDor.ViewModel.HuRmSystem
         }
 
         /// <summary>
-        /// 保存前检查：数量须大于零，失效期不早于生产日期（同入库单、物品入库）
+        /// 保存前检查：每行须有物品，数量须大于零，失效期不早于生产日期（同入库单、物品入库）
         /// </summary>
         protected override bool CheckValidate()
         {
             foreach (OTBillInfoQry item in LstBillInfoQuery)
             {
+                if (item.ItemId <= 0)
+                {
+                    FrmMessageRemind.Show("请输入物品！", "系统提示");
+                    return false;
+                }
                 if (item.DrugNum <= 0)
                 {
                     FrmMessageRemind.Show("数量必须大于零！", "系统提示");
