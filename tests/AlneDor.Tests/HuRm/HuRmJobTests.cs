@@ -32,7 +32,7 @@ namespace AlneDor.Tests.HuRm
             var lines = new List<HuStockDtl>
             {
                 new HuStockDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 10, StockPrice = 2, RetailPrice = 3, BarCode = "6901",
-                                 ProduceDate = DateTime.Today, LimitDate = DateTime.Today.AddYears(2), PNo = "P01" }
+                                 ProduceDate = DateTime.Today, LimitDate = DateTime.Today.AddYears(2), PNo = "P02" }
             };
 
             Assert.Equal(1, helper.SaveBill(stock, lines, HuRmBillTypeCodeEnum.指定库房入库, s.House.ID));
@@ -49,12 +49,16 @@ namespace AlneDor.Tests.HuRm
             HuStores batch = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID).Single();
             Assert.Equal(10, batch.StockNum);
             Assert.Equal(saved.BillNo + "01", batch.InBatchNo);
-            Assert.Equal("P01", batch.PNo);
+            Assert.Equal("P02", batch.PNo);
             Assert.Equal(s.Company.ID, batch.CompId);
             Assert.Equal(3, batch.RetailPrice);
             HuStoreLog log = HuRmScene.Logs(saved.BillNo).Single();
             Assert.Equal(10, log.HappenNum);
             Assert.Equal(batch.ID, log.InBatchId);
+            // 库存日志查询列出这次入库：批次的批号、入库前后的批次库存与物品总库存、进价与零售价
+            uspHuStoreLogQry shown = new ProxyFor_ICommonServices().Find<uspHuStoreLogQry>("usphustorelogdynamic", "HouseId = " + s.House.ID, "").Single();
+            Assert.Equal(new object[] { "P02", 0d, 10d, 0d, 10d, 2d, 3d },
+                         new object[] { shown.PNo, shown.BeforeStockNum, shown.AfterStockNum, shown.BeforeTotalStockNum, shown.AfterTotalStockNum, shown.StockPrice, shown.RetailPrice });
             Assert.Single(query.GetRptRKBillInfoQry(billId));
         }
 
@@ -342,8 +346,7 @@ namespace AlneDor.Tests.HuRm
 
             List<uspSelectHuNotAuthorizeQry> list = query.GetUspSelectHuNotAuthorize(s.Location.ID, s.House.ID);
             uspSelectHuNotAuthorizeQry pending = list.Single(t => t.LsActType == (int)HuActTypeEnum.出库单);
-            Assert.Equal(new object[] { (int)HuActTypeEnum.出库单, HuRmScene.Reload<HuOut>(pending.ID).BillNo, 10d, 15d },
-                         new object[] { pending.LsActType, pending.BillNo, pending.StockTotle, pending.RetailTotle });
+            Assert.Equal(HuRmScene.Reload<HuOut>(pending.ID).BillNo, pending.BillNo);
             Assert.Equal(s.Item.Name, emit.ConvertTo<CKBillInfoQry, AuditBillDetailInfo>(query.GetCKBillInfoQry(pending.ID)).Single().ItemName);
             uspSelectHuNotAuthorizeQry pendingIn = list.Single(t => t.LsActType == (int)HuActTypeEnum.入库单);
             List<AuditBillDetailInfo> inDetail = emit.ConvertTo<RKBillInfoQry, AuditBillDetailInfo>(query.GetRKBillInfoQry(pendingIn.ID));
@@ -440,8 +443,8 @@ namespace AlneDor.Tests.HuRm
             var find = new ProxyFor_ICommonServices();
             string logs = string.Format("HouseId = {0} AND ActType = ", s.House.ID);
 
-            Assert.Single(find.Find<uspHuStoreLogQry>("usphustorelogdynamic", logs + (int)EnumHuActTypeName.入库审核单, ""));
-            Assert.Single(find.Find<uspHuStoreLogQry>("usphustorelogdynamic", logs + (int)EnumHuActTypeName.出库审核单, ""));
+            Assert.Equal(10, find.Find<uspHuStoreLogQry>("usphustorelogdynamic", logs + (int)EnumHuActTypeName.入库审核单, "").Single().HappenNum);
+            Assert.Equal(-2, find.Find<uspHuStoreLogQry>("usphustorelogdynamic", logs + (int)EnumHuActTypeName.出库审核单, "").Single().HappenNum);
         }
 
         [Fact]

@@ -45,12 +45,20 @@ namespace AlneDor.Tests.HuRm
         public void WarehousesListTheRoomStockByItemWithItsBatches()
         {
             int room = s.Location.ID;
+            // 另一物品有药品信息（库存下限 2、上限 50）：汇总行带上下限；没有药品信息的物品照样列出
+            BsItem limited = s.NewItem();
+            HuRmScene.Add(new BsItemDrug { ItemId = limited.ID, UnderlineKc = 2, UperlineKc = "50" });
+            HuStores limitedBatch = s.Store(s.House.ID, limited.ID, 1, DateTime.Today.AddYears(1));
             HuStores batch = s.Store(10);
+            HuRmScene.Db.Update<HuStores>(new { PNo = "P02" }, t => t.ID == batch.ID); // 批号取自药房库存来源的库房批次
             Rmstores held = RoomStore(room, batch, 4);
             RoomStore(room, batch, 0);
+            RoomStore(room, limitedBatch, 1);
             string where = string.Format("RoomId = {0} AND IsOnlyForSys = 1", room);
 
-            uspHustoresTotalQry total = find.Find<uspHustoresTotalQry>("uspRmstoresTotal", where, "").Single();
+            List<uspHustoresTotalQry> totals = find.Find<uspHustoresTotalQry>("uspRmstoresTotal", where, "");
+            uspHustoresTotalQry total = totals.Single(t => t.ItemCode == s.Item.Code);
+            uspHustoresTotalQry withLimits = totals.Single(t => t.ItemCode == limited.Code);
             List<uspHustoresDtailQry> details = find.Find<uspHustoresDtailQry>("uspRmstoresDtail", where + " and ItemId=" + s.Item.ID + " and StockNum>0", "ID");
 
             Assert.Equal(s.Item.Code, total.ItemCode);
@@ -58,6 +66,9 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(new[] { 8d, 12d }, new[] { total.TotalPrice, total.TotalRetail });
             Assert.Equal(held.ID, details.Single().ID);
             Assert.Equal(8, details.Single().PriceTotal);
+            Assert.Equal(12, details.Single().RetailTotal);
+            Assert.Equal(new object[] { "P02", DateTime.Today.AddYears(1) }, new object[] { details[0].PNo, details[0].LimitDate });
+            Assert.Equal(new[] { 2d, 50d }, new[] { withLimits.UnderLineKc, withLimits.UperLineKc });
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.Model.EnumDefine;
@@ -122,6 +123,26 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(new[] { 10, 15.5 }, HuRmScene.Logs(stock.BillNo).Select(t => t.AfterTotalStockNum).ToArray());
         }
 
+        /// <summary>
+        /// 同一种单据接连保存两张（无明细），取两张的单号
+        /// </summary>
+        string[] SaveTwo<T, TDtl>(HuRmBillTypeCodeEnum kind) where T : BaseModel, new() where TDtl : BaseModel, new()
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                T bill = new T();
+                bill.SetPropertyValue("HouseId", s.House.ID);
+                Assert.Equal(1, helper.SaveBill(bill, new List<TDtl>(), kind, s.House.ID));
+            }
+            return HuRmScene.Db.GetList<T>("HouseId=@0", s.House.ID).OrderBy(t => t.ID).Select(t => (string)t.GetPropertyValue("BillNo")).ToArray();
+        }
+
+        static void AssertCountsUp(string first, string second)
+        {
+            Assert.Equal(first.Substring(0, first.Length - 5), second.Substring(0, second.Length - 5));
+            Assert.Equal(int.Parse(first.Substring(first.Length - 5)) + 1, int.Parse(second.Substring(second.Length - 5)));
+        }
+
         [Fact]
         public void BillNumbersCountUpWithinTheYear()
         {
@@ -130,8 +151,24 @@ namespace AlneDor.Tests.HuRm
             string second = SaveOutbound(batch, 1, 0).BillNo;
 
             Assert.Equal(DateTime.Now.Year.ToString(), second.Substring(second.Length - 9, 4));
-            Assert.Equal(first.Substring(0, first.Length - 5), second.Substring(0, second.Length - 5));
-            Assert.Equal(int.Parse(first.Substring(first.Length - 5)) + 1, int.Parse(second.Substring(second.Length - 5)));
+            AssertCountsUp(first, second);
+            // 每种单据接着本种单据的最新单号：不重号，也不接别种单据的单号
+            foreach (string[] two in new[]
+            {
+                SaveTwo<HuStock, HuStockDtl>(HuRmBillTypeCodeEnum.指定库房入库),
+                SaveTwo<HuOtherIn, HuOtherInDtl>(HuRmBillTypeCodeEnum.HuQt),
+                SaveTwo<HuStockReq, HuStockReqdtl>(HuRmBillTypeCodeEnum.BuyP),
+                SaveTwo<RmAppDrug, RmAppDrugDtl>(HuRmBillTypeCodeEnum.申请单),
+                SaveTwo<HuBack, HuBackDtl>(HuRmBillTypeCodeEnum.退库单),
+                SaveTwo<HuLose, HuLoseDtl>(HuRmBillTypeCodeEnum.报损报溢单),
+                SaveTwo<RmApplback, RmApplbackDtl>(HuRmBillTypeCodeEnum.院内退药单),
+                SaveTwo<HuCheck, HuCheckDtl>(HuRmBillTypeCodeEnum.HuCH),
+                SaveTwo<HuPy, HuPydtl>(HuRmBillTypeCodeEnum.入库),
+                SaveTwo<HuPk, HuPkDtl>(HuRmBillTypeCodeEnum.出库)
+            })
+            {
+                AssertCountsUp(two[0], two[1]);
+            }
         }
 
         [Fact]
