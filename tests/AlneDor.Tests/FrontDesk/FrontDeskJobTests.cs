@@ -93,11 +93,15 @@ namespace AlneDor.Tests.FrontDesk
         {
             BsPatient woman = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("客人"), CardNo = OuClinicScene.Tag("C"), Sex = "F", Age = 30, IsActive = true, LocationId = s.Location.ID, OperTime = DateTime.Now });
             BsPatient man = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("客人"), CardNo = OuClinicScene.Tag("C"), Sex = "M", Age = 50, IsActive = true, LocationId = s.Location.ID, OperTime = DateTime.Now });
+            // 别的诊所的同样条件的客人
+            BsLocation other = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true });
+            BsPatient elsewhere = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("客人"), CardNo = OuClinicScene.Tag("C"), Sex = "F", Age = 30, IsActive = true, LocationId = other.ID, OperTime = DateTime.Now });
 
             Assert.Equal(new[] { woman.ID }, business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID }).Select(t => t.ID).ToArray());
             var bySexAndAge = business.GetPatientList(new PMPatientQuery { Sex = "F", StartAge = 25, EndAge = 35, LocationId = s.Location.ID });
             Assert.Equal(woman.Name, bySexAndAge.Single(t => t.ID == woman.ID).Name);
             Assert.DoesNotContain(bySexAndAge, t => t.ID == man.ID);
+            Assert.DoesNotContain(bySexAndAge, t => t.ID == elsewhere.ID);
             // 只给起始年龄：该岁数及以上
             var fromForty = business.GetPatientList(new PMPatientQuery { StartAge = 40, LocationId = s.Location.ID });
             Assert.Contains(fromForty, t => t.ID == man.ID);

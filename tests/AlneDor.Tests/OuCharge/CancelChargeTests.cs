@@ -77,10 +77,16 @@ namespace AlneDor.Tests.OuCharge
             balance.lstOuInvoicePay[0].Code = "F";
             ReturnValue rv = proxy.SaveCharge(balance);
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            // 会员的计次项目：单据明细抵扣了 2 次，作废时消费次数由 5 还原为 3
+            BsItem item = NewItem(1, 10);
+            int cardId = Db.Add(new VipCard { PatID = visit.PatId, Name = visit.Name });
+            int reckoning = Db.Add(new VipReckoningCharge { VipCardID = cardId, PatID = visit.PatId, ItemId = item.ID, TotalCount = 10, ConsumeCount = 5, IsActive = true });
+            Db.Add(new OuInvoiceDtl { InvoId = (int)rv.Returns, ItemId = item.ID, Totality = 1, VipDeductionCount = 2 });
 
             Assert.Equal(0, proxy.CancelChargeNew(Cancel(Db.GetModelByID<OuInvoice>((int)rv.Returns))).ErrorCode);
 
             Assert.Equal(100, new Proxy_AlneDor.IBusiness.OuSystem.ProxyFor_IOuPatientBusiness().GetRechargeBalance(visit.PatId));
+            Assert.Equal(3, Db.GetModelByID<VipReckoningCharge>(reckoning).ConsumeCount);
         }
 
         [Fact]

@@ -142,8 +142,11 @@ namespace AlneDor.Tests.OuCharge
             int voided = NewRecipeDtl(recipe, item, 1);
             Db.Update<OuRecipeDtl>(new { IsCharged = true }, t => t.ID == charged);
             Db.Update<OuRecipeDtl>(new { IsVoid = true }, t => t.ID == voided);
+            Db.Update<OuRecipeDtl>(new { VipPriceDiag = 6 }, t => t.ID == open);
 
             OuInvoiceDtl dtl = proxy.GetSaveLstOuInvoiceDtl(visit.ID, 0).Single();
+            // 有会员卡时按明细的会员价
+            OuInvoiceDtl member = proxy.GetSaveLstOuInvoiceDtl(visit.ID, 7).Single();
 
             Assert.Equal(open, dtl.RecipeItemId);
             Assert.Equal(item.ID, dtl.ItemId);
@@ -151,6 +154,8 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(3, dtl.ChargeType);
             // 体检处方（类型 3）的收费明细为发票类别 5
             Assert.Equal(5, dtl.InvoiceClass);
+            Assert.Equal(6, member.Price);
+            Assert.Equal(18, member.AmountPay);
         }
 
         [Fact]

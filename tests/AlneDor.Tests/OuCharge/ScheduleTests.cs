@@ -31,6 +31,9 @@ namespace AlneDor.Tests.OuCharge
             int span = Db.Add(new BsRegTimeSpan { Name = "上午", IsActive = true });
             var schedule = new OuDaySchedule { DoctorId = doctor, LocationId = 1, ScheduleDate = day, TimeSpanId = span, OperId = 1, OperTime = DateTime.Now };
             var lines = new List<OuDayScheduleDtl> { new OuDayScheduleDtl { TimeSpanSubID = 1, TotalNum = 10, BooklimitNum = 6 } };
+            // 同一医生同一天在别的诊所的班
+            int other = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            Db.Add(new OuDaySchedule { DoctorId = doctor, LocationId = other, ScheduleDate = day, TimeSpanId = span, IsActive = true, OperTime = DateTime.Now });
 
             ReturnValue rv = proxy.SaveOuDayScheduleAndDtl(schedule, lines);
 
@@ -38,7 +41,7 @@ namespace AlneDor.Tests.OuCharge
             UspSchedule saved = (UspSchedule)rv.Returns;
             Assert.True(saved.Schedule.ID > 0);
             Assert.Equal(saved.Schedule.ID, Db.GetList<OuDayScheduleDtl>(t => t.ID == saved.ScheduleDtl[0].ID).Single().ScheduleID);
-            Assert.Equal(saved.Schedule.ID, proxy.GetOuDayScheduleByDate(day, day, 0, doctor, span, 1).Single().ID);
+            Assert.Equal(saved.Schedule.ID, proxy.GetOuDayScheduleByDate(day, day, 1, doctor, span, 1).Single().ID);
             // 按别的时段查不到此班
             Assert.Empty(proxy.GetOuDayScheduleByDate(day, day, 0, doctor, span + 1, 1));
             uspOuDayScheduleQry row = proxy.SearchOuDayScheduleQry(day, day, 1, doctor).Single();
@@ -95,8 +98,11 @@ namespace AlneDor.Tests.OuCharge
         {
             int doctor = NewUser(true);
             Db.Add(new OuHosInfo { PatId = NewPatient().ID, DoctorId = doctor, TimeSpanId = 2, RegDept = 1, IsPreReg = true, IsHide = true, PRERegTime = day.AddHours(9), OperTime = DateTime.Now });
+            // 退号的预约也不算
+            Db.Add(new OuHosInfo { PatId = NewPatient().ID, DoctorId = doctor, TimeSpanId = 3, RegDept = 1, IsPreReg = true, IsCancel = 1, PRERegTime = day.AddHours(9), OperTime = DateTime.Now });
 
             Assert.False(proxy.CheckBookedOfDoctor(day, 1, doctor, 2));
+            Assert.False(proxy.CheckBookedOfDoctor(day, 1, doctor, 3));
         }
 
         [Fact]

@@ -137,9 +137,12 @@ namespace AlneDor.Tests.OuClinic
             Assert.False(today.IsCharge);
 
             Assert.Equal(s.Patient.ID, patient.GetUspBsPatient(s.Patient.ID, s.Location.ID).ID);
-            Assert.Equal(s.Visit.ID, business.GetOuHosInfoByID(s.Patient.ID, s.Location.ID).ID);
             Assert.Equal(s.Visit.ID, clinic.GetAllRegisterListByPatID(s.Patient.ID).Single().ID);
             Assert.Single(business.GetLstVistRecordByPatID(s.Patient.ID));
+            // 病人在诊室最近的就诊：别的诊室更新的就诊不算
+            BsLocation other = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true });
+            OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, Name = s.Patient.Name, RegDept = other.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Now, OperTime = DateTime.Now });
+            Assert.Equal(s.Visit.ID, business.GetOuHosInfoByID(s.Patient.ID, s.Location.ID).ID);
         }
 
         [Fact]
@@ -395,8 +398,9 @@ namespace AlneDor.Tests.OuClinic
         public void BookingPlanGivesItsLinesExecutionOrdersAndLeavesTheVisitToCharge()
         {
             OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today, 1);
+            // 库里的就诊已收费：方案有未收费明细时仍回到未收费
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCharge = true }, t => t.ID == booking.ID);
             OuHosInfo charged = OuClinicScene.Reload<OuHosInfo>(booking.ID);
-            charged.IsCharge = true;
             PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(booking.ID));
             plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.TeJin, DoctorId = s.Doctor.ID });
             plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.TeJin, ItemName = "项目3", ItemId = 2, Totality = 1 });
@@ -569,6 +573,9 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void NurseStationCallsThePatientAndCancelsTheCall()
         {
+            // 已收费的就诊不在候诊病人中
+            OuHosInfo paid = s.NewVisit(s.NewPatient(), DateTime.Now);
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCharge = true }, t => t.ID == paid.ID);
             Assert.Equal(s.Visit.ID, business.GetLstQueueSystem(s.Location.ID, DateTime.Today, DateTime.Today, s.Doctor.ID).Single().MzRegID);
             OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             visit.IsVoice = true;
@@ -596,10 +603,13 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(order.ID.ToString(), row.TypeTokenCode);
             Assert.Equal(dtl.ID, row.RecipeDtlId);
             row.Memo = "加做一次";
+            row.ClinicNo = 3;
             Assert.Equal((int)EReturnValue.Success, clinic.SaveRecipeExecute(new List<OuRecipeDtl> { row }, false, s.Doctor.ID).resultCode);
             OuRecipeDtl saved = OuClinicScene.Reload<OuRecipeDtl>(dtl.ID);
             Assert.Equal("加做一次", saved.Memo);
             Assert.Equal(s.Doctor.ID, saved.MemoOperID);
+            // 不可修改时执行安排（诊疗室）不写
+            Assert.Equal(0, saved.ClinicNo);
             row.ClinicNo = 5;
             Assert.Equal("保存成功！", patient.SaveOuRecipeDtl(new List<OuRecipeDtl> { row }, s.Doctor.ID));
             Assert.Equal(5, OuClinicScene.Reload<OuRecipeDtl>(dtl.ID).ClinicNo);

@@ -136,6 +136,12 @@ namespace AlneDor.Tests.OuClinic
             // 客人查询的姓名框也收拼音码，同其病人列表
             OuClinicScene.Db.Update<BsPatient>(new { PyCode = "zs" + patient.ID }, t => t.ID == patient.ID);
             Assert.Contains(business.GetVisitRecordList(new PMPatientQuery { Name = "ZS" + patient.ID, LocationId = s.Location.ID }, true), t => t.ID == visit.ID);
+            // 不能查看隐私病情时去掉隐私病人的就诊
+            BsPatient hidden = OuClinicScene.Add(new BsPatient { Name = OuClinicScene.Tag("隐私"), IsActive = true, IsHideIllness = true });
+            OuHosInfo hiddenVisit = s.NewVisit(hidden, visit.RegTime);
+            var withoutPermission = business.GetVisitRecordList(query, false);
+            Assert.Contains(withoutPermission, t => t.ID == visit.ID);
+            Assert.DoesNotContain(withoutPermission, t => t.ID == hiddenVisit.ID);
         }
 
         [Fact]

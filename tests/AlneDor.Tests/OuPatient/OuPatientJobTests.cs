@@ -120,6 +120,9 @@ namespace AlneDor.Tests.OuPatient
             OuInvoice invoice = OuClinicScene.Add(new OuInvoice { InvoNo = OuClinicScene.Tag("F"), PatId = s.Patient.ID, MzRegId = s.Visit.ID, LocationId = s.Location.ID, OperTime = charged });
             OuClinicScene.Add(new OuInvoiceDtl { InvoId = invoice.ID, ItemId = tooth.ID });
             OuClinicScene.Add(new OuInvoiceDtl { InvoId = invoice.ID, ItemId = clean.ID });
+            // 病人在别的诊所的发票不列出
+            BsLocation other = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true });
+            OuClinicScene.Add(new OuInvoice { InvoNo = OuClinicScene.Tag("F"), PatId = s.Patient.ID, LocationId = other.ID, OperTime = charged });
 
             UspPatInvoiceInfo row = charge.GetPatInvoiceInfoByPatId(s.Patient.ID, s.Location.ID).Single();
 

@@ -51,6 +51,10 @@ namespace AlneDor.Tests.WebService
             Assert.Equal(DateTime.Today.ToString("yy") + "00000001", added.CardNo);
             Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).BookingTel);
             Assert.Equal(true, diag.IsExistMobile(mobile, locationId).Returns);
+            // 病人检索只查本科室未隐藏的病人
+            Db.Add(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = locationId, IsActive = true, IsHide = true });
+            Assert.Equal(added.PatID, ((List<BsPatientCache>)diag.GetPatient(locationId, mobile).Returns).Single().ID);
+            Assert.Empty((List<BsPatientCache>)diag.GetPatient(1, mobile).Returns);
         }
 
         [Fact]
@@ -97,7 +101,7 @@ namespace AlneDor.Tests.WebService
             var patient = new PMAddPatient { Name = "张三", Sex = "M", Age = 30, Mobile = ClinicServiceTests.NewPhone(), Locationid = 1, UserID = adviser };
             PMTransmit first = (PMTransmit)diag.SavePatAndHos(patient).Returns;
             patient.ID = first.PatID;
-            Db.Update<BsPatient>(new { AddressHome = "前台填的住址", IdCardNo = "110101198503021234" }, t => t.ID == patient.ID);
+            Db.Update<BsPatient>(new { AddressHome = "前台填的住址", IdCardNo = "110101198503021234", BirthDate = new DateTime(1985, 3, 2) }, t => t.ID == patient.ID);
             string mobile = patient.Mobile;
             patient.Mobile = "";
             patient.Name = "张思";
@@ -110,6 +114,7 @@ namespace AlneDor.Tests.WebService
             Assert.Equal("张思", Db.GetModelByID<OuHosInfo>(first.OuHosinfoID).Name);
             Assert.Equal("前台填的住址", Db.GetModelByID<BsPatient>(again.PatID).AddressHome);
             Assert.Equal("110101198503021234", Db.GetModelByID<BsPatient>(again.PatID).IdCardNo);
+            Assert.Equal(new DateTime(1985, 3, 2), Db.GetModelByID<BsPatient>(again.PatID).BirthDate);
             Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).BookingTel);
             Assert.Equal(1, Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).RegDept);
             Assert.Equal(adviser, Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).DoctorId);
@@ -120,10 +125,12 @@ namespace AlneDor.Tests.WebService
         public void ACancelledVisitIsNotAmongThePatientsVisits()
         {
             BsPatient patient = NewPatient();
-            OuHosInfo kept = NewVisit(patient, 1), cancelled = NewVisit(patient, 1);
+            OuHosInfo earlier = NewVisit(patient, 1), kept = NewVisit(patient, 1), cancelled = NewVisit(patient, 1);
             Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == cancelled.ID);
+            Db.Update<OuHosInfo>(new { RegTime = DateTime.Now.AddDays(-1) }, t => t.ID == earlier.ID);
 
-            Assert.Equal(new[] { kept.ID }, ((List<UspOuHosInfoQry>)diag.GetLstVistRecordByPatID(patient.ID).Returns).Select(t => t.ID));
+            // 新的就诊在前
+            Assert.Equal(new[] { kept.ID, earlier.ID }, ((List<UspOuHosInfoQry>)diag.GetLstVistRecordByPatID(patient.ID).Returns).Select(t => t.ID));
         }
 
         [Fact]
