@@ -94,6 +94,8 @@ namespace AlneDor.Tests.GblSystem
             // 作废的、别的诊所的与期外的发票、挂号不计
             NewInvoice(new DateTime(2032, 4, 3, 12, 0, 0));
             NewRegistration(0, new DateTime(2032, 4, 3, 12, 0, 0));
+            NewInvoice(new DateTime(2032, 3, 31, 23, 0, 0));
+            NewRegistration(0, new DateTime(2032, 3, 31, 23, 0, 0));
             NewInvoice(new DateTime(2032, 4, 1, 9, 0, 0), true);
             NewInvoice(new DateTime(2032, 4, 2), false, locationId + 1);
             NewRegistration(NewDoctor("医生"), new DateTime(2032, 4, 1));

@@ -28,6 +28,7 @@ namespace AlneDor.Tests.HuRm
         [Fact]
         public void StorageInIsSavedAuditedAndPutIntoStock()
         {
+            HuStores older = s.Store(5); // 入库前已有的批次：物品总库存入库前 5、入库后 15
             var stock = new HuStock { HouseId = s.House.ID, CompId = s.Company.ID, OperId = 1, OperTime = DateTime.Now, BillMan = "测试员" };
             var lines = new List<HuStockDtl>
             {
@@ -46,7 +47,7 @@ namespace AlneDor.Tests.HuRm
 
             Assert.Equal(1, audit);
             Assert.True(helper.IsAudit<HuStock>(billId));
-            HuStores batch = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID).Single();
+            HuStores batch = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID && t.ID != older.ID).Single();
             Assert.Equal(10, batch.StockNum);
             Assert.Equal(saved.BillNo + "01", batch.InBatchNo);
             Assert.Equal("P02", batch.PNo);
@@ -57,7 +58,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(batch.ID, log.InBatchId);
             // 库存日志查询列出这次入库：批次的批号、入库前后的批次库存与物品总库存、进价与零售价
             uspHuStoreLogQry shown = new ProxyFor_ICommonServices().Find<uspHuStoreLogQry>("usphustorelogdynamic", "HouseId = " + s.House.ID, "").Single();
-            Assert.Equal(new object[] { "P02", 0d, 10d, 0d, 10d, 2d, 3d },
+            Assert.Equal(new object[] { "P02", 0d, 10d, 5d, 15d, 2d, 3d },
                          new object[] { shown.PNo, shown.BeforeStockNum, shown.AfterStockNum, shown.BeforeTotalStockNum, shown.AfterTotalStockNum, shown.StockPrice, shown.RetailPrice });
             Assert.Single(query.GetRptRKBillInfoQry(billId));
         }

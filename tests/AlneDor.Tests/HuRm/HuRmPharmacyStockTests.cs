@@ -49,8 +49,8 @@ namespace AlneDor.Tests.HuRm
             BsItem limited = s.NewItem();
             HuRmScene.Add(new BsItemDrug { ItemId = limited.ID, UnderlineKc = 2, UperlineKc = "50" });
             HuStores limitedBatch = s.Store(s.House.ID, limited.ID, 1, DateTime.Today.AddYears(1));
-            HuStores batch = s.Store(10);
-            HuRmScene.Db.Update<HuStores>(new { PNo = "P02" }, t => t.ID == batch.ID); // 批号取自药房库存来源的库房批次
+            HuStores batch = s.Store(s.House.ID, s.Item.ID, 10, DateTime.Today.AddYears(2));
+            HuRmScene.Db.Update<HuStores>(new { PNo = "P02" }, t => t.ID == batch.ID); // 批号取自药房库存来源的库房批次，有效期为药房库存自己的
             Rmstores held = RoomStore(room, batch, 4);
             RoomStore(room, batch, 0);
             RoomStore(room, limitedBatch, 1);
@@ -67,7 +67,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(held.ID, details.Single().ID);
             Assert.Equal(8, details.Single().PriceTotal);
             Assert.Equal(12, details.Single().RetailTotal);
-            Assert.Equal(new object[] { "P02", DateTime.Today.AddYears(1) }, new object[] { details[0].PNo, details[0].LimitDate });
+            Assert.Equal(new object[] { "P02", held.LimitDate }, new object[] { details[0].PNo, details[0].LimitDate });
             Assert.Equal(new[] { 2d, 50d }, new[] { withLimits.UnderLineKc, withLimits.UperLineKc });
         }
 

@@ -125,7 +125,7 @@ namespace AlneDor.Tests.WebService
         public void ACancelledVisitIsNotAmongThePatientsVisits()
         {
             BsPatient patient = NewPatient();
-            OuHosInfo earlier = NewVisit(patient, 1), kept = NewVisit(patient, 1), cancelled = NewVisit(patient, 1);
+            OuHosInfo kept = NewVisit(patient, 1), earlier = NewVisit(patient, 1), cancelled = NewVisit(patient, 1);
             Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == cancelled.ID);
             Db.Update<OuHosInfo>(new { RegTime = DateTime.Now.AddDays(-1) }, t => t.ID == earlier.ID);
 
