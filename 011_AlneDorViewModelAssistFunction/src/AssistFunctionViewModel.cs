@@ -128,6 +128,8 @@ namespace AlneDor.ViewModel.AssistFunction
                 QryInfo = default(TQuery);
                 QryInfo = _qryInfoTemp;
             }
+            // 取消后回到查询状态（同保存后、考勤记录的取消），保存再要先新增或修改
+            SetControlStatus(ToolbarStatus.Search);
             SetFocusOn();
         }
         /// <summary>
