@@ -184,8 +184,12 @@ namespace AlneDor.Tests.Common
         public void DispensingFromAnotherPharmacyTakesTheEarliestExpiringStockFirst()
         {
             int locationId = db.Add(new BsLocation { Code = "t", Name = "测试科室", IsActive = true });
+            // 先建的停用药房不取
+            db.Add(new BsHouse { Code = "t", Name = "停用药房", LocationID = locationId, IsActive = false });
             int houseId = db.Add(new BsHouse { Code = "t", Name = "测试药房", LocationID = locationId, IsActive = true });
             int itemId = db.Add(new BsItem { Code = "t", Name = "测试药", IsActive = true });
+            // 停用的批次（有效期最早）不扣
+            int stopped = db.Add(new HuStores { HouseId = houseId, ItemId = itemId, LimitDate = DateTime.Today.AddDays(10), StockNum = 4, StockPrice = 5, FlagStop = true });
             int late = db.Add(new HuStores { HouseId = houseId, ItemId = itemId, LimitDate = DateTime.Today.AddDays(90), StockNum = 10, StockPrice = 2 });
             int soon = db.Add(new HuStores { HouseId = houseId, ItemId = itemId, LimitDate = DateTime.Today.AddDays(30), StockNum = 3, StockPrice = 1 });
             // 门诊发药（OuPatientService）在服务端经 ServiceTaker 取公共服务
@@ -200,6 +204,7 @@ namespace AlneDor.Tests.Common
             Assert.Equal(1, stockPrice);
             Assert.Equal(0, db.GetModelByID<HuStores>(soon).StockNum);
             Assert.Equal(8, db.GetModelByID<HuStores>(late).StockNum);
+            Assert.Equal(4, db.GetModelByID<HuStores>(stopped).StockNum);
             service.UpdateStoreNum(null, itemId, houseId, 20, null, null, ref stockPrice, out station);
             Assert.Equal(-1, station);
         }

@@ -149,6 +149,12 @@ namespace AlneDor.Tests.GblSystem
             TreeNodeTempate package = Assert.Single(node.Children);
             Assert.Equal(mine, package.ID);
             Assert.Equal(2, package.NodeLv);
+
+            // 科室套餐只取本人科室（BsUser.LocationId）的
+            int ours = db.Add(new BsXdRp { Name = "本科室的" + tag, FeeMzId = feeId, LsOpenType = 2, LocationId = locationId });
+            db.Add(new BsXdRp { Name = "别科室的" + tag, FeeMzId = feeId, LsOpenType = 2, LocationId = locationId - 1 });
+            TreeNodeTempate deptNode = proxy.SetTreeViewNode(2, me, 0).Single(t => t.ID == feeId);
+            Assert.Equal(ours, Assert.Single(deptNode.Children).ID);
         }
 
         [Fact]
@@ -314,7 +320,9 @@ namespace AlneDor.Tests.GblSystem
         public void DoctorsScheduleOfTheDayGivesItsRoomAndNoScheduleGivesRoomZero()
         {
             int doctor = NewUser();
-            db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 3), DiagRoomID = 7, IsActive = true });
+            db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 3), DiagRoomID = 7, TimeSpanId = 2, IsActive = true });
+            // 同日已停诊的排班（时段更早）不算
+            db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 3), DiagRoomID = 9, TimeSpanId = 1, IsActive = true, IsStop = true });
 
             Assert.Equal(7, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 3, 15, 30, 0)).DiagRoomID);
             Assert.Equal(0, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 4)).DiagRoomID);

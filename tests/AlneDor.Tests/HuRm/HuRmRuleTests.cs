@@ -431,10 +431,17 @@ namespace AlneDor.Tests.HuRm
             HuRmScene.Add(new BsItemDrug { ItemId = planned.ID, UnderlineKc = 10 });
             int planId = HuRmScene.Add(new HuStockReq { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now }).ID;
             HuRmScene.Add(new HuStockReqdtl { BillId = planId, ItemId = planned.ID, DrugNum = 10 });
+            // 只列入了别的库房采购计划的低库存物品，本库房仍预先勾选
+            BsItem plannedElsewhere = s.NewItem();
+            HuRmScene.Add(new BsItemDrug { ItemId = plannedElsewhere.ID, UnderlineKc = 10 });
+            BsHouse otherHouse = s.NewHouse(s.Location.ID);
+            int otherPlanId = HuRmScene.Add(new HuStockReq { HouseId = otherHouse.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now }).ID;
+            HuRmScene.Add(new HuStockReqdtl { BillId = otherPlanId, ItemId = plannedElsewhere.ID, DrugNum = 10 });
 
             List<uspHuStoreUnderLineWarningQry> all = common.GetuspAllItemStoreUnderLineWarning(s.House.ID, common.GetQSBillDtlQry(s.House.ID));
 
             Assert.True(all.Single(t => t.ItemId == s.Item.ID).Selected);
+            Assert.True(all.Single(t => t.ItemId == plannedElsewhere.ID).Selected);
             Assert.False(all.Single(t => t.ItemId == planned.ID).Selected);
         }
 
