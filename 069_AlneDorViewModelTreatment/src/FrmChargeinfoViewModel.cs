@@ -694,9 +694,8 @@ namespace AlneDor.ViewModel.Treatment
             AlneDor.Client.Base.FrmMessageRemind.Show(reValue.ErrorMsg);
             if (reValue.ErrorCode != 0)
             {
-                // Charge info is reloaded at once only when the save reports an error. The reload
-                // below runs GetPatientChargeInfo in either case.
-                GetPatientChargeInfo();
+                // A refused save keeps the grid as the user left it, as the other recipe screens do.
+                return;
             }
             //重新加载列表
             UserControlLoadedExecute(null);
