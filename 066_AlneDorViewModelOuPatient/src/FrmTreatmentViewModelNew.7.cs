@@ -118,6 +118,8 @@ namespace AlneDor.ViewModel.OuPatient
                 ItemName = item.Name,
                 ItemId = item.ItemID,
                 UnitDiagId = item.UnitDiagID,
+                UnitDiag = item.UnitDiag,
+                Spec = item.Spec,
                 UsageId = item.UsageId,
                 InputTime = item.InputTime,
                 PriceDiag = item.PriceDiag,

@@ -208,7 +208,7 @@ namespace AlneDor.Tests.OuClinic
             uspHisOuPatientQry current = clinic.GetOuPatientQry(s.Visit.ID);
             PMTreatmentPlan plan = NewPlan(current);
             plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.BCTreatment, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
-            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.BCTreatment, ItemName = "理疗", ItemId = 2, Totality = 1 });
+            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.BCTreatment, ItemName = "理疗", ItemId = 2, Totality = 1, UnitDiagId = 3 });
 
             var result = clinic.SaveTreatmentPlan(plan);
 
@@ -217,6 +217,7 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal("理疗", loaded.ItemName);
             // 界面以 RecipeDtlId 认已存的明细
             Assert.Equal(loaded.ID, loaded.RecipeDtlId);
+            Assert.Equal(3, loaded.UnitDiagID);
             UspOuRecipeDtl ll = clinic.GetLLOuRecipeDtl(s.Visit.ID, s.Doctor.ID).Single();
             Assert.Equal("理疗", ll.ItemName);
             Assert.Equal(ll.ID, ll.RecipeDtlId);
