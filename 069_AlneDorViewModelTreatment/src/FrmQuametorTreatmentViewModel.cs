@@ -2310,6 +2310,8 @@ namespace AlneDor.ViewModel.Treatment
                 ItemName = OuRecipeDtl.ItemName,
                 ItemID = OuRecipeDtl.ItemID,
                 UnitDiagId = OuRecipeDtl.UnitDiagId,
+                UnitDiag = OuRecipeDtl.UnitDiag,
+                Spec = OuRecipeDtl.Spec,
                 UsageId = OuRecipeDtl.UsageId,
                 Totality = OuRecipeDtl.Totality,
                 DiscDiag = OuRecipeDtl.DiscDiag,
