@@ -45,6 +45,9 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(120.5, row.Amount);
             Assert.Equal("记账员", row.OperName);
             Assert.Equal(((AFDailyExpenses)rv.Returns).SequenceNo, row.SequenceNo);
+            // 起止日期含两端：结束日当天的开支在内，开始日之前的不在
+            Assert.Single(proxy.GetuspDailyExpensesInfo(Condition(new DateTime(2030, 3, 1), new DateTime(2030, 3, 5))));
+            Assert.Empty(proxy.GetuspDailyExpensesInfo(Condition(new DateTime(2030, 3, 6), new DateTime(2030, 3, 31))));
         }
 
         [Fact]
@@ -63,6 +66,7 @@ namespace AlneDor.Tests.GblSystem
         {
             foreach (DateTime day in new[] { new DateTime(2030, 4, 30, 23, 0, 0), new DateTime(2030, 5, 1, 8, 0, 0), new DateTime(2030, 5, 3, 23, 59, 0), new DateTime(2030, 5, 4) })
                 Assert.Equal(0, proxy.SaveDisinfectRecord(new AFDisinfectRecord { LocationId = locationId, DisinfectTime = day, DisinfectContent = day.ToString("dd HH") }).ErrorCode);
+            proxy.SaveDisinfectRecord(new AFDisinfectRecord { LocationId = locationId + 1, DisinfectTime = new DateTime(2030, 5, 2), DisinfectContent = "别的诊所" });
 
             List<uspDisinfectRecordQry> list = proxy.GetDisinfectRecordInfo(Condition(new DateTime(2030, 5, 1), new DateTime(2030, 5, 3, 9, 0, 0)));
 
@@ -74,6 +78,7 @@ namespace AlneDor.Tests.GblSystem
         {
             proxy.SaveApparatusRepair(new AFApparatusRepair { LocationId = locationId, Title = "椅子", LsImportanceType = 1, RepairTime = new DateTime(2030, 6, 2) });
             proxy.SaveApparatusRepair(new AFApparatusRepair { LocationId = locationId, Title = "灯", LsImportanceType = 2, RepairTime = new DateTime(2030, 6, 3) });
+            proxy.SaveApparatusRepair(new AFApparatusRepair { LocationId = locationId + 1, Title = "别的诊所", LsImportanceType = 1, RepairTime = new DateTime(2030, 6, 2) });
             PMAssistFunction condition = Condition(new DateTime(2030, 6, 1), new DateTime(2030, 6, 30));
 
             List<uspApparatusRepairQry> all = proxy.GetApparatusRepairInfo(condition);
@@ -82,6 +87,7 @@ namespace AlneDor.Tests.GblSystem
 
             Assert.Equal(new[] { "椅子", "灯" }, all.Select(t => t.Title).ToArray());
             Assert.Equal("灯", Assert.Single(important).Title);
+            Assert.Empty(proxy.GetApparatusRepairInfo(Condition(new DateTime(2030, 6, 1), new DateTime(2030, 6, 1))));
         }
 
         [Fact]
@@ -96,6 +102,7 @@ namespace AlneDor.Tests.GblSystem
 
             ReturnValue rv = proxy.SaveAttendanceRecord(records);
             proxy.SaveAttendanceRecord(new List<AFAttendanceRecord> { new AFAttendanceRecord { EmployeeId = a, LocationId = locationId, AttendanceMonth = 203008 } });
+            proxy.SaveAttendanceRecord(new List<AFAttendanceRecord> { new AFAttendanceRecord { EmployeeId = b, LocationId = locationId + 1, AttendanceMonth = 203007 } });
             List<uspAttendanceRecordQry> july = proxy.GetAttendanceRecordInfo(203007, locationId);
 
             var saved = (List<AFAttendanceRecord>)rv.Returns;

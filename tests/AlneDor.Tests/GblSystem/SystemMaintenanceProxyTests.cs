@@ -60,6 +60,8 @@ namespace AlneDor.Tests.GblSystem
             Assert.Contains(module, proxy.GetTableDescList());
             Assert.Equal(new[] { fromCharge, fromRights }, log.Select(t => t.ID).ToArray());
             Assert.Equal(now.Date, log[1].OperTime.Date);
+            // 未选功能模块时列出全部模块的
+            Assert.Contains(proxy.SearchChangedLogListByCondition(new uspChangedLogSearchCondition { BeginDate = now, EndDate = now }), t => t.ID == fromCharge);
         }
 
         [Fact]
@@ -75,12 +77,15 @@ namespace AlneDor.Tests.GblSystem
         {
             int id = db.Add(new BsHospital { Name = "旧名" });
 
-            ReturnValue rv = proxy.SaveCurrentHospital(new uspBsHospitalQry { ID = id, Name = "新名" + tag, ClinicLat = "31.2", ClinicLng = "121.5" });
+            ReturnValue rv = proxy.SaveCurrentHospital(new uspBsHospitalQry { ID = id, Name = "新名" + tag, Phone = "021-5555", Address = "中山路1号", ClinicLat = "31.2", ClinicLng = "121.5" });
 
             BsHospital saved = db.GetModelByID<BsHospital>(id);
             Assert.Equal(0, rv.ErrorCode);
             Assert.Equal("新名" + tag, saved.Name);
             Assert.Equal("121.5", saved.ClinicLng);
+            Assert.Equal("31.2", saved.ClinicLat);
+            Assert.Equal("021-5555", saved.Phone);
+            Assert.Equal("中山路1号", saved.Address);
         }
 
         [Fact]
@@ -115,6 +120,7 @@ namespace AlneDor.Tests.GblSystem
             BsItem copy = Assert.Single(db.GetList<BsItem>(t => t.LocationId == locationId));
             Assert.Equal("洁牙" + tag, copy.Name);
             Assert.Equal(80, copy.PriceDiag); // 复制的项目保留原价
+            Assert.Equal(1, copy.ModiOperId);
             Assert.Equal(itemId, Assert.Single(db.GetList<BsSelectedLocItemLog>(t => t.LocationID == locationId)).ItemId);
         }
 
@@ -124,6 +130,7 @@ namespace AlneDor.Tests.GblSystem
             db.Add(new BsUnit { Name = "停" + tag, IsActive = false, OrderBy = 1 });
             db.Add(new BsUnit { Name = "乙" + tag, IsActive = true, OrderBy = 99999 });
             db.Add(new BsUnit { Name = "甲" + tag, IsActive = true, OrderBy = 99998 });
+            int stoppedFee = db.Add(new BsMzFeety { Code = tag, Name = "停" + tag, IsActive = false });
             int itemId = NewItem("麻药" + tag, 5);
             db.Add(new BsItemDrug { ItemId = itemId, ChemName = "利多卡因", UnitKc = "支" });
 
@@ -132,12 +139,14 @@ namespace AlneDor.Tests.GblSystem
 
             Assert.Equal(new[] { "甲" + tag, "乙" + tag }, combos.LstBsUnit.Where(t => t.Name.EndsWith(tag)).Select(t => t.Name).ToArray());
             Assert.Equal("利多卡因", Assert.Single(drug).ChemName);
+            Assert.DoesNotContain(combos.LstBsMzFeety, t => t.ID == stoppedFee);
         }
 
         [Fact]
         public void ComboTreeShowsThePersonalPackagesOfTheOperatorUnderTheirCategory()
         {
             int feeId = db.Add(new BsMzFeety { Code = tag, Name = "治疗" + tag, IsActive = true });
+            int stoppedFee = db.Add(new BsMzFeety { Code = tag, Name = "停用" + tag, IsActive = false });
             int me = NewUser(), other = NewUser();
             int mine = db.Add(new BsXdRp { Name = "我的" + tag, FeeMzId = feeId, LsOpenType = 1, UserID = me });
             db.Add(new BsXdRp { Name = "别人的" + tag, FeeMzId = feeId, LsOpenType = 1, UserID = other });
@@ -146,6 +155,7 @@ namespace AlneDor.Tests.GblSystem
             TreeNodeTempate node = proxy.SetTreeViewNode(1, me, 0).Single(t => t.ID == feeId);
 
             Assert.Equal(1, node.NodeLv);
+            Assert.DoesNotContain(proxy.SetTreeViewNode(1, me, 0), t => t.ID == stoppedFee);
             TreeNodeTempate package = Assert.Single(node.Children);
             Assert.Equal(mine, package.ID);
             Assert.Equal(2, package.NodeLv);
@@ -202,6 +212,7 @@ namespace AlneDor.Tests.GblSystem
             int xdRpId = db.Add(new BsXdRp { Name = "组" + tag, LsOpenType = 3 });
             db.Add(new BsXdRpDtl { XdRpId = xdRpId, ItemId = itemId, Dosage = 9 });
             BsXdRp xdRp = db.GetModelByID<BsXdRp>(xdRpId);
+            xdRp.Name = "改组" + tag;
 
             ReturnValue rv = proxy.ModifyBsXdrp(xdRp, new List<BsXdRpDtl> { new BsXdRpDtl { XdRpId = xdRpId, ItemId = itemId, Dosage = 3, Memo = "用法" } });
             List<UspToothChargeRecipeDtl> lines = proxy.GetBsXdRpRecipeDtl(xdRpId);
@@ -211,6 +222,7 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(3, line.Amount);
             Assert.Equal(60.5, line.PriceDiag);
             Assert.Equal("用法", line.Usage);
+            Assert.Equal("改组" + tag, db.GetModelByID<BsXdRp>(xdRpId).Name);
         }
 
         [Fact]
@@ -221,6 +233,8 @@ namespace AlneDor.Tests.GblSystem
             var b = new BsTjItem { Code = "B" + tag, Name = "尿常规", ItemPrice = 20, IsActive = true, TjLocationID = tjLocation };
             a.ID = db.Add(a);
             b.ID = db.Add(b);
+            db.Add(new BsTjItem { Code = "C" + tag, Name = "停用项目", IsActive = false, TjLocationID = tjLocation });
+            int stoppedLocation = db.Add(new BsTjLocation { Name = "停用" + tag, IsActive = false });
             var package = new TjPackage { Code = "P" + tag, Name = "入职体检", ModiOperId = NewUser() };
 
             Assert.Equal(0, proxy.SaveBsTjPackage(new List<BsTjItem> { a }, package).ErrorCode);
@@ -228,7 +242,9 @@ namespace AlneDor.Tests.GblSystem
             package.Name = "入职体检二";
             proxy.SaveBsTjPackage(new List<BsTjItem> { b }, package);
             List<BsTjItem> items = proxy.GetTjpackagedtl(package.ID);
-            uspTemplateNodes locationNode = proxy.GetPackageTreeView().Single().Children.Single(t => t.ID == tjLocation.ToString());
+            uspTemplateNodes tree = proxy.GetPackageTreeView().Single();
+            uspTemplateNodes locationNode = tree.Children.Single(t => t.ID == tjLocation.ToString());
+            Assert.DoesNotContain(tree.Children, t => t.ID == stoppedLocation.ToString());
 
             Assert.Equal("入职体检二", db.GetModelByID<TjPackage>(package.ID).Name);
             Assert.Equal(new[] { "B" + tag }, items.Select(t => t.Code).ToArray());
@@ -245,11 +261,20 @@ namespace AlneDor.Tests.GblSystem
             int sub = db.Add(new ToothCaseHistoryType { Name = "子" + tag, ParentId = main });
 
             ReturnValue saved = proxy.SaveTemplateNodes(new TmpOuEmr { Name = "模板" + tag, ToothCaseContId = sub, IsActive = true }, new List<ToothCaseContent>());
+            // 修改已存的模板仍是这一行；删除模板节点只删这个模板
+            TmpOuEmr template = db.GetList<TmpOuEmr>(t => t.ToothCaseContId == sub).Single();
+            template.Name = "改名" + tag;
+            Assert.Equal(0, proxy.SaveTemplateNodes(template, new List<ToothCaseContent>()).ErrorCode);
+            Assert.Equal("改名" + tag, db.GetList<TmpOuEmr>(t => t.ToothCaseContId == sub).Single().Name);
+            proxy.SaveTemplateNodes(new TmpOuEmr { Name = "模板" + tag, ToothCaseContId = sub, IsActive = true }, new List<ToothCaseContent>());
+            uspTemplateNodes added = proxy.GetTemplateNodes().Single().Children.Single(t => t.ID == main.ToString()).Children.Single().Children.Single(t => t.Name == "模板" + tag);
+            Assert.Equal(0, proxy.DeleteTmpOuEmrTemplateNodes(added, null).ErrorCode);
+            Assert.Equal(template.ID, db.GetList<TmpOuEmr>(t => t.ToothCaseContId == sub).Single().ID);
             uspTemplateNodes mainNode = proxy.GetTemplateNodes().Single().Children.Single(t => t.ID == main.ToString());
             ReturnValue deleted = proxy.DeleteTmpOuEmrTemplateNodes(mainNode, null);
 
             Assert.Equal(0, saved.ErrorCode);
-            Assert.Equal("模板" + tag, mainNode.Children.Single().Children.Single(t => t.IsTemplate).Name);
+            Assert.Equal("改名" + tag, mainNode.Children.Single().Children.Single(t => t.IsTemplate).Name);
             Assert.Equal(0, deleted.ErrorCode);
             Assert.Empty(db.GetList<ToothCaseHistoryType>(t => t.ID == main || t.ID == sub));
             Assert.Empty(db.GetList<TmpOuEmr>(t => t.ToothCaseContId == sub));
@@ -303,6 +328,13 @@ namespace AlneDor.Tests.GblSystem
             Assert.All(rows, t => Assert.True(t.IsHideIllness));
             Assert.Equal("检验科", rows.Single(t => t.IsGroup).Summary);
             Assert.Equal(3, proxy.GetTjItemQuery(time.Date, time.Date.AddDays(1), "G" + tag, "", true).Count(t => t.OperTime == time));
+
+            // 选组合时项目框只列这个组合中的项目
+            db.Add(new BsTjItem { Code = "I" + tag, Name = "项目", IsActive = true });
+            db.Add(new BsTjItem { Code = "J" + tag, Name = "别组项目", IsActive = true });
+            db.Add(new BsTjGroup { GroupItemCode = "G" + tag, TjItemCode = "I" + tag });
+            db.Add(new BsTjGroup { GroupItemCode = "H" + tag, TjItemCode = "J" + tag });
+            Assert.Equal(new[] { "I" + tag }, proxy.GetBsTjGroupByCode("G" + tag).Select(t => t.Code).ToArray());
         }
 
         [Fact]
@@ -314,6 +346,8 @@ namespace AlneDor.Tests.GblSystem
 
             // 体检项目查询的日期框给当天零点：开始、结束同为这一天
             Assert.Single(proxy.GetTjItemQuery(time.Date, time.Date, "", "I" + tag, false, locationId));
+            // 选了组合再选项目：只取这个组合中做的
+            Assert.Empty(proxy.GetTjItemQuery(time.Date, time.Date, "G" + tag, "I" + tag, false, locationId));
         }
 
         [Fact]
@@ -323,6 +357,8 @@ namespace AlneDor.Tests.GblSystem
             db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 3), DiagRoomID = 7, TimeSpanId = 2, IsActive = true });
             // 同日已停诊的排班（时段更早）不算
             db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 3), DiagRoomID = 9, TimeSpanId = 1, IsActive = true, IsStop = true });
+            // 作废的排班也不算
+            db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 3), DiagRoomID = 8, TimeSpanId = 0, IsActive = false });
 
             Assert.Equal(7, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 3, 15, 30, 0)).DiagRoomID);
             Assert.Equal(0, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 4)).DiagRoomID);
