@@ -131,6 +131,14 @@ namespace AlneDor.Tests.GblSystem
             db.Add(new OuInvoiceDtl { InvoId = b, ItemId = itemId, Amount = 30 });
             db.Add(new OuInvoiceDtl { InvoId = cancelled, ItemId = itemId, Amount = 999 });
             db.Add(new OuRecharge { LocationId = locationId, OperTime = new DateTime(2032, 5, 6, 10, 0, 0), PayWay = 1, Amount = 500 });
+            // 别的诊所当日的与本诊所次日的发票、充值不计
+            foreach (int other in new[] { NewInvoice(new DateTime(2032, 5, 6, 11, 0, 0), false, locationId + 1), NewInvoice(new DateTime(2032, 5, 7, 11, 0, 0)) })
+            {
+                db.Add(new OuInvoicePay { InvoId = other, PayWayName = "现金", Amount = 7 });
+                db.Add(new OuInvoiceDtl { InvoId = other, ItemId = itemId, Amount = 7 });
+            }
+            db.Add(new OuRecharge { LocationId = locationId + 1, OperTime = new DateTime(2032, 5, 6, 11, 0, 0), PayWay = 1, Amount = 7 });
+            db.Add(new OuRecharge { LocationId = locationId, OperTime = new DateTime(2032, 5, 7, 11, 0, 0), PayWay = 1, Amount = 7 });
 
             PayWayAccountOfDaliyReport payWays = proxy.GetPayWayCountOfDaliyReport(locationId, new DateTime(2032, 5, 6, 23, 0, 0));
             List<InvItemOfDaliyReport> items = proxy.GetInvItemOfDaliyReport(locationId, new DateTime(2032, 5, 6));
@@ -151,6 +159,7 @@ namespace AlneDor.Tests.GblSystem
             NewRegistration(a, new DateTime(2032, 6, 30, 23, 0, 0));
             NewRegistration(b, new DateTime(2032, 6, 2));
             NewRegistration(b, new DateTime(2032, 6, 2), false, 1);
+            db.Add(new OuHosInfo { DoctorId = a, RegDept = locationId + 1, RegTime = new DateTime(2032, 6, 3), PatTypeId = 1 }); // 别的诊所
 
             List<ReceptionReport> rows = proxy.GetReceptionReport(locationId, new DateTime(2032, 6, 1), new DateTime(2032, 6, 30));
 
@@ -166,6 +175,8 @@ namespace AlneDor.Tests.GblSystem
             db.Add(new FollowPatient { MzRegID = regId, PatientName = "随访" + tag, FollowTime = new DateTime(2032, 7, 2), IsHideIllness = true });
             db.Add(new FollowPatient { MzRegID = regId, PatientName = "已删" + tag, FollowTime = new DateTime(2032, 7, 2), IsDeleted = true });
             db.Add(new FollowPatient { MzRegID = regId, PatientName = "期外" + tag, FollowTime = new DateTime(2032, 7, 3) });
+            int otherClinic = db.Add(new OuHosInfo { DoctorId = doctor, RegDept = locationId + 1, RegTime = new DateTime(2032, 7, 1), PatTypeId = 1 });
+            db.Add(new FollowPatient { MzRegID = otherClinic, PatientName = "别所" + tag, FollowTime = new DateTime(2032, 7, 2) });
 
             List<uspFollowPatient> rows = proxy.GetFollowPatient(new DateTime(2032, 7, 1), new DateTime(2032, 7, 3), locationId);
 
@@ -196,6 +207,8 @@ namespace AlneDor.Tests.GblSystem
             int houseId = locationId;
             foreach (var log in new[] { Tuple.Create(HuActTypeEnum.收入单据, 10.0), Tuple.Create(HuActTypeEnum.入库单, 5.0), Tuple.Create(HuActTypeEnum.出库单, -3.0), Tuple.Create(HuActTypeEnum.管理性支出, -1.0) })
                 db.Add(new HuStoreLog { HouseId = houseId, ItemId = itemId, LsActType = (int)log.Item1, HappenNum = log.Item2, StockPrice = 2, HappenTime = new DateTime(2032, 8, 8), BillNo = tag });
+            // 期前的入库不计
+            db.Add(new HuStoreLog { HouseId = houseId, ItemId = itemId, LsActType = (int)HuActTypeEnum.入库单, HappenNum = 7, StockPrice = 2, HappenTime = new DateTime(2032, 7, 31, 23, 0, 0), BillNo = tag });
             DateTime begin = new DateTime(2032, 8, 1), end = new DateTime(2032, 8, 8);
 
             uspHuStore storeIn = proxy.GetHuStore(begin, end).Single(t => t.HouseId == houseId);

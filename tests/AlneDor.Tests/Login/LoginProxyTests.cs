@@ -50,6 +50,8 @@ namespace AlneDor.Tests.Login
             Assert.Equal(user.ID, login.ID);
             Assert.Equal(1, login.LocationId);
             Assert.Equal(1, login.RoleId);
+            // 密码不对（大小写也算）不能登录
+            Assert.Null(proxy.Login(user.Code, "Secret", Environment.MachineName, "0"));
         }
 
         [Fact]
@@ -58,6 +60,8 @@ namespace AlneDor.Tests.Login
             BsUser user = NewUser("secret", false, 1);
 
             Assert.Null(proxy.Login(user.Code, "secret", Environment.MachineName, "0"));
+            // 登录窗口按编码取用户时也取不到（没有可选的科室）
+            Assert.Equal(0, proxy.GetUserInfo(user.Code).ID);
         }
 
         [Fact]

@@ -25,6 +25,9 @@ namespace AlneDor.Tests.Main
             int[] ids = Enumerable.Range(1, 12).Select(n => db.Add(new UpVersion { VersionId = versionId, VersionNum = n, OperTime = DateTime.Now })).ToArray();
             db.Add(new VersionFile { UpVersionId = ids[10], DownLoadLocation = "a.dll", FileContent = new byte[] { 1 } });
             db.Add(new VersionFile { UpVersionId = ids[11], DownLoadLocation = "a.dll", FileContent = new byte[] { 2 } });
+            // 别的版本线（产品）的版本及其文件不给
+            int otherLine = db.Add(new UpVersion { VersionId = versionId - 1, VersionNum = 20, OperTime = DateTime.Now });
+            db.Add(new VersionFile { UpVersionId = otherLine, DownLoadLocation = "a.dll", FileContent = new byte[] { 9 } });
             IAutoUpdaterServices server = ServiceTaker.GetRemoteService<IAutoUpdaterServices>("");
 
             // 启动：按集团 guid 取客户，再取本机未下载的最新十个版本，从旧到新
@@ -39,6 +42,15 @@ namespace AlneDor.Tests.Main
             Assert.Equal(new byte[] { 2 }, files.Single().FileContent);
             server.AddCustomClient(new CustomClient { CustomId = customer.ID, LastVersionNum = versions.Max(t => t.VersionNum), DownLoadHostName = "pc-main", DownLoadIp = "10.0.0.9", DownLoadTime = DateTime.Now });
 
+            Assert.Empty(server.GetUpdateVersion("pc-main", "10.0.0.9", customer.ID));
+            // 别的机器（沿用这个 IP 的另一台、别的客户同名同 IP 的一台）仍从头更新
+            db.Add(new CustomClient { CustomId = db.Add(new Customer { Code = "t", Name = "别的诊所", CustomerGuid = Guid.NewGuid().ToString(), VersionId = versionId, IsUpdate = true }), LastVersionNum = 12, DownLoadHostName = "pc-2", DownLoadIp = "10.0.0.9", DownLoadTime = DateTime.Now });
+            Assert.Equal(10, server.GetUpdateVersion("pc-2", "10.0.0.9", customer.ID).Count);
+
+            // 再发布的版本只给一次：按本机下载到的最新版本算
+            db.Add(new UpVersion { VersionId = versionId, VersionNum = 13, OperTime = DateTime.Now });
+            Assert.Equal(new[] { 13 }, server.GetUpdateVersion("pc-main", "10.0.0.9", customer.ID).Select(t => t.VersionNum).ToArray());
+            server.AddCustomClient(new CustomClient { CustomId = customer.ID, LastVersionNum = 13, DownLoadHostName = "pc-main", DownLoadIp = "10.0.0.9", DownLoadTime = DateTime.Now });
             Assert.Empty(server.GetUpdateVersion("pc-main", "10.0.0.9", customer.ID));
         }
     }
