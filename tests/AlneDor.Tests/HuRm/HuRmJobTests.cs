@@ -51,16 +51,21 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(10, batch.StockNum);
             Assert.Equal(saved.BillNo + "01", batch.InBatchNo);
             Assert.Equal("P02", batch.PNo);
+            Assert.Equal(DateTime.Today, batch.ProduceDate);
             Assert.Equal(s.Company.ID, batch.CompId);
             Assert.Equal(3, batch.RetailPrice);
             HuStoreLog log = HuRmScene.Logs(saved.BillNo).Single();
             Assert.Equal(10, log.HappenNum);
             Assert.Equal(batch.ID, log.InBatchId);
+            Assert.Equal(s.Company.Name + "：自购入库", log.Memo); // 日志备注写供应商
             // 库存日志查询列出这次入库：批次的批号、入库前后的批次库存与物品总库存、进价与零售价
             uspHuStoreLogQry shown = new ProxyFor_ICommonServices().Find<uspHuStoreLogQry>("usphustorelogdynamic", "HouseId = " + s.House.ID, "").Single();
             Assert.Equal(new object[] { "P02", 0d, 10d, 5d, 15d, 2d, 3d },
                          new object[] { shown.PNo, shown.BeforeStockNum, shown.AfterStockNum, shown.BeforeTotalStockNum, shown.AfterTotalStockNum, shown.StockPrice, shown.RetailPrice });
             Assert.Single(query.GetRptRKBillInfoQry(billId));
+            // 下一单只翻本库房的入库单：别的库房之后的入库单不算，停在本单
+            HuRmScene.Add(new HuStock { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
+            Assert.Equal(billId, helper.GetNextBillID<HuStock>(HuRmBillTypeCodeEnum.指定库房入库, new KeyValuePair<int, int>(0, s.House.ID), billId));
         }
 
         [Fact]
@@ -72,6 +77,8 @@ namespace AlneDor.Tests.HuRm
 
             Assert.Equal("10只", items.Single(t => t.ID == s.Item.ID).Spec);
             Assert.DoesNotContain(items, t => t.ID == clinical.ID);
+            BsItem otherClinic = HuRmScene.Add(new BsItem { Code = HuRmScene.Tag("I"), Name = HuRmScene.Tag("别的诊所物品"), IsActive = true, IsOnlyForSys = true, LocationId = s.Location.ID + 1 });
+            Assert.DoesNotContain(common.GetItems(0, s.Location.ID), t => t.ID == otherClinic.ID); // 别的诊所的物品不列出
         }
 
         [Fact]
@@ -96,6 +103,8 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(-8, log.HappenNum);
             Assert.Equal(20, log.BeforeStockNum);
             Assert.Equal(12, log.AfterStockNum);
+            Assert.Equal(new[] { 20d, 12d }, new[] { log.BeforeTotalStockNum, log.AfterTotalStockNum }); // 物品总库存：出库前 20、出库后 12
+            Assert.Equal(s.Location.Name + "：领用出库", log.Memo); // 日志备注写领用科室
             Assert.Single(query.GetRptCKBillInfoQry(billId));
         }
 
@@ -142,6 +151,10 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(1, audit);
             Assert.Equal(6, HuRmScene.Reload<HuStores>(chosen.ID).StockNum);
             Assert.Single(query.GetRptTHBillInfoQry(billId));
+            // 退货单列表只列本库房的退货单，并显示审核状态
+            HuRmScene.Add(new HuBack { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
+            BillInfoBase listed = query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), 3).Single();
+            Assert.Equal(new[] { HuRmScene.Reload<HuBack>(billId).BillNo, "已审核" }, new[] { listed.BillId, listed.Stauts });
         }
 
         [Fact]
@@ -160,7 +173,8 @@ namespace AlneDor.Tests.HuRm
 
             Assert.Equal(1, audit);
             Assert.Equal(8, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
-            Assert.Equal(3, HuRmScene.Logs(HuRmScene.Reload<RmApplback>(billId).BillNo).Single().HappenNum);
+            HuStoreLog log = HuRmScene.Logs(HuRmScene.Reload<RmApplback>(billId).BillNo).Single();
+            Assert.Equal(new[] { 3d, 5d, 8d }, new[] { log.HappenNum, log.BeforeStockNum, log.AfterStockNum }); // 退回前 5、退回后 8
             Assert.Single(query.GetRptTKBillInfo(billId));
         }
 
@@ -236,6 +250,9 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(3, row.RetailPrice);
             Assert.Equal(new object[] { HuRmScene.Reload<RmAppDrug>(billId).BillNo, DateTime.Today, HuRmScene.Reload<BsUser>(1).Name, s.Item.Name }, new object[] { row.BillNo, row.OperTime, row.OperName, row.ItemName });
             Assert.Empty(query.GetApplyRecord(DateTime.Now, DateTime.Today, 2, s.House.ID, 0, 0)); // 别的操作员的领用不列出
+            Assert.Single(query.GetApplyRecord(DateTime.Now, DateTime.Today, 0, s.House.ID, s.Location.ID, s.Item.ID));
+            Assert.Empty(query.GetApplyRecord(DateTime.Now, DateTime.Today, 0, s.House.ID, s.Location.ID + 1, 0)); // 别的科室的领用不列出
+            Assert.Empty(query.GetApplyRecord(DateTime.Now, DateTime.Today, 0, s.House.ID, 0, s.NewItem().ID)); // 别的物品的领用不列出
         }
 
         [Fact]
@@ -268,6 +285,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(-3, row.PkNum);
             Assert.Equal(new object[] { s.Item.Name, s.Unit.Name, batch.PNo }, new object[] { row.ItemName, row.UnitName, row.PNo });
             Assert.Equal("盘亏", row.State);
+            Assert.Equal(new[] { 21d, 14d }, new[] { row.RetailPriceCheck, row.StockPriceCheck }); // 实盘金额按实盘数 7 计
             Assert.True(row.IsOnlyForSys);
             Assert.Single(query.GetRptHuInventoriesDeatil(checkId));
 
@@ -297,6 +315,7 @@ namespace AlneDor.Tests.HuRm
             Assert.True(loss.IsSign && gain.IsSign);
             Assert.Equal(3, HuRmScene.Db.GetList<HuPkDtl>(t => t.BillId == loss.ID).Single().DrugNum);
             Assert.Equal(2, HuRmScene.Db.GetList<HuPydtl>(t => t.BillId == gain.ID).Single().DrugNum);
+            Assert.Equal(-3, HuRmScene.Logs(loss.BillNo).Single().HappenNum); // 盘亏在日志中记为出（负数）
         }
 
         [Fact]
@@ -304,12 +323,13 @@ namespace AlneDor.Tests.HuRm
         {
             BsItem plenty = s.NewItem();
             HuRmScene.Add(new BsItemDrug { ItemId = s.Item.ID, UnderlineKc = 10, UperlineKc = "50" });
-            HuRmScene.Add(new BsItemDrug { ItemId = plenty.ID, UnderlineKc = 2, UperlineKc = "50" });
+            HuRmScene.Add(new BsItemDrug { ItemId = plenty.ID, UnderlineKc = 5, UperlineKc = "50" }); // 库存正好等于下限：不算低于下限
             BsItem elsewhere = HuRmScene.Add(new BsItem { Code = plenty.Code + "X", Name = plenty.Name, IsActive = true, LocationId = s.Location.ID + 1 });
             HuRmScene.Add(new BsItemDrug { ItemId = elsewhere.ID, UnderlineKc = 2, UperlineKc = "50" });
             s.Store(4.5);
             HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == s.Store(20).ID); // 已结清的批次不计入库存
             s.Store(s.House.ID, plenty.ID, 5, DateTime.Today.AddYears(1));
+            s.Store(s.NewHouse(s.Location.ID).ID, s.Item.ID, 20, DateTime.Today.AddYears(1)); // 别的库房的库存不计入本库房
 
             List<uspHuStoreUnderLineWarningQry> alarmed = common.GetuspHuStoreUnderLineWarning(s.House.ID);
             List<uspHuStoreUnderLineWarningQry> all = common.GetuspAllItemStoreUnderLineWarning(s.House.ID, common.GetQSBillDtlQry(s.House.ID));
@@ -453,8 +473,12 @@ namespace AlneDor.Tests.HuRm
         {
             HuStores held = s.Store(2.5);
             HuStores empty = s.Store(0);
+            HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == s.Store(4).ID); // 已结清的批次不列出
+            HuStores sooner = s.Store(s.House.ID, s.Item.ID, 1, DateTime.Today.AddMonths(6)); // 有效期早的批次排在前面（导入出库按此次序取批次）
 
-            uspHouseItemInfo row = query.GetHouseItemStockInfo(s.House.ID).Single();
+            List<uspHouseItemInfo> rows = query.GetHouseItemStockInfo(s.House.ID);
+            Assert.Equal(new[] { sooner.ID, held.ID }, rows.Select(t => t.InBatchId).ToArray());
+            uspHouseItemInfo row = rows[1];
 
             Assert.Equal(held.ID, row.InBatchId);
             Assert.Equal(2.5, row.StockNum);

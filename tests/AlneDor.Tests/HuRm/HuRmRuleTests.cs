@@ -118,6 +118,7 @@ namespace AlneDor.Tests.HuRm
         {
             HuStock stock = SaveStockIn(10, 5.5);
             s.Store(s.NewHouse(s.Location.ID).ID, s.Item.ID, 7, DateTime.Today.AddYears(1)); // 别的库房的库存不计入本库房的总数
+            HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == s.Store(4).ID); // 已结清的批次也不计入
             helper.HuAuthorizeBill(stock, StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
 
             Assert.Equal(new[] { 10, 15.5 }, HuRmScene.Logs(stock.BillNo).Select(t => t.AfterTotalStockNum).ToArray());
@@ -302,6 +303,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(8, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             Assert.Equal(batch.ID, query.GetHuOUTStoresInfoQry(s.House.ID, s.Item.ID).Single().ID);
             Assert.False(helper.IsAudit<HuOut>(bill.ID));
+            Assert.Empty(HuRmScene.Logs(bill.BillNo)); // 出库日志随取消审核删去
         }
 
         #endregion
@@ -349,6 +351,7 @@ namespace AlneDor.Tests.HuRm
 
             Assert.Equal(20, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             Assert.Empty(HuRmScene.Db.GetList<HuStores>(t => t.HouseId == receiver.ID));
+            Assert.Empty(HuRmScene.Logs(bill.BillNo)); // 发出方的出库日志与收方的调拨入库日志都删去
         }
 
         [Fact]
@@ -365,6 +368,7 @@ namespace AlneDor.Tests.HuRm
             helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(billId)), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
 
             Assert.Equal(25, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.Equal(20, HuRmScene.Logs(HuRmScene.Reload<RmApplback>(billId).BillNo).Single().HappenNum); // 日志按批次的单位记 2 箱 = 20 盒
         }
 
         #endregion
@@ -404,6 +408,7 @@ namespace AlneDor.Tests.HuRm
             HuStores later = s.Store(s.House.ID, s.Item.ID, 5, DateTime.Today.AddYears(2));
             HuStores sooner = s.Store(s.House.ID, s.Item.ID, 5, DateTime.Today.AddYears(1));
             s.Store(s.House.ID, s.Item.ID, 0, DateTime.Today.AddMonths(1));
+            s.Store(s.NewHouse(s.Location.ID).ID, s.Item.ID, 5, DateTime.Today.AddMonths(1)); // 别的库房的批次不列出
             HuStores settled = s.Store(s.House.ID, s.Item.ID, 5, DateTime.Today.AddMonths(2));
             settled.IsBalance = true;
             HuRmScene.Db.Update(settled);
