@@ -51,7 +51,7 @@ namespace AlneDor.Services.OuSystem
                 dtl.IsCharge = t.d.IsCharged;
                 dtl.RecipeNum = string.IsNullOrEmpty(t.d.RecipeNum) ? t.r.RecipeNum : t.d.RecipeNum;
                 dtl.Name = t.d.ItemName;
-                // 诊室的明细行以 UnitDiagID 存单位
+                // 界面的明细行以 UnitDiagID 认单位
                 dtl.UnitDiagID = t.d.UnitDiagId;
                 dtl.ExecLoc = t.ExecLoc;
                 dtl.RepUserName = t.RepUserName;
