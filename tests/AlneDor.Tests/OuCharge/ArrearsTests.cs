@@ -55,6 +55,10 @@ namespace AlneDor.Tests.OuCharge
 
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
             Assert.Equal(repay.InvoNo, rv.Returns);
+            // 还款单的支付与项目汇总记在该单上
+            int repayId = Db.Get<OuInvoice>(t => t.InvoNo == repay.InvoNo).ID;
+            Assert.Equal(80, Db.GetList<OuInvoicePay>(t => t.InvoId == repayId).Single().Amount);
+            Assert.Equal(80, Db.GetList<OuInvoiceInvItemSum>(t => t.InvoId == repayId).Single().AmountPay);
             Assert.Empty(proxy.GetChargeInvoiceOfArrearage(Today(locationId)));
             Assert.Equal(0, proxy.GetOuInvoiceAccount(visit.PatId, EnumGetArrearsType.AccountBalanceAmounts));
         }
@@ -95,6 +99,10 @@ namespace AlneDor.Tests.OuCharge
             SavedInvoice(visit, 1, 0, 0);
 
             Assert.Equal(40, proxy.GetChargeInvoiceOfArrearage(Today(locationId)).Single().CurrentArrears);
+            // 按病人姓名查询
+            PMArrearageInvoice byName = Today(locationId);
+            byName.PatientName = NewNo();
+            Assert.Empty(proxy.GetChargeInvoiceOfArrearage(byName));
         }
 
         [Fact]

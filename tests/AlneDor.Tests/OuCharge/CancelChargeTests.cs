@@ -38,6 +38,11 @@ namespace AlneDor.Tests.OuCharge
             Assert.True(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
             // 收费明细的检查记录（已收费）：作废后回到未收费
             int tjId = Db.Add(new TjItemRecord { MzRegId = visit.ID, OuRecipeDtlID = Db.GetList<OuInvoiceDtl>(t => t.InvoId == invoice.ID).Single().RecipeItemId, IsCharge = true, OperTime = System.DateTime.Now });
+            // 会员单据所得的积分：作废后不再计入会员的积分记录
+            int cardId = Db.Add(new VipCard { PatID = visit.PatId, Name = visit.Name });
+            Db.Update<OuInvoice>(new { VipCardID = cardId }, t => t.ID == invoice.ID);
+            invoice.VipCardID = cardId;
+            Db.Add(new VipIntegral { VipCardID = cardId, PatID = visit.PatId, InvoID = invoice.ID, Integral = 6, IsActive = true, OperTime = System.DateTime.Now });
 
             ReturnValue rv = proxy.CancelChargeNew(Cancel(invoice));
 
@@ -48,8 +53,12 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(2, Db.GetList<OuInvoiceDtl>(t => t.InvoId == invoice.ID).Single().LsPerform);
             Assert.Single(proxy.GetSaveLstOuInvoiceDtl(visit.ID));
             Assert.Null(proxy.GetOuInvoiceMax(visit.PatId, visit.RegDept));
+            // 作废的单据不在补打发票与今天收费的病人列表中
+            Assert.Empty(proxy.LoadChargePatientPrintInvoce(visit.PatId));
+            Assert.DoesNotContain(invoice.ID, proxy.LoadChargePatientInvoce().Select(t => t.InvoceID));
             Assert.False(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
             Assert.False(Db.GetModelByID<TjItemRecord>(tjId).IsCharge);
+            Assert.Empty(new ProxyFor_IServicesOuPatient().GetLstVipIntegralListByCardID(cardId));
         }
 
         [Fact]
@@ -61,10 +70,13 @@ namespace AlneDor.Tests.OuCharge
             OuInvoice invoice = Charge(visit);
             var ouPatient = new ProxyFor_IServicesOuPatient();
             Assert.Single(ouPatient.GetDrugDistributeAll(System.DateTime.Now, System.DateTime.Now, locationId).NoOuDrugDistribute);
+            // 已发药的记录留在已发药列表中
+            int dispensed = Db.Add(new OuDrugDistribute { PatID = visit.PatId, MzRegId = visit.ID, InvoId = invoice.ID, ExecDeptId = locationId, IsDistributed = true, ChargeTime = System.DateTime.Now, IsActive = true });
 
             Assert.Equal(0, proxy.CancelChargeNew(Cancel(invoice)).ErrorCode);
 
             Assert.Empty(ouPatient.GetDrugDistributeAll(System.DateTime.Now, System.DateTime.Now, locationId).NoOuDrugDistribute);
+            Assert.Equal(dispensed, ouPatient.GetDrugDistributeAll(System.DateTime.Now, System.DateTime.Now, locationId).OuDrugDistribute.Single().ID);
         }
 
         [Fact]
@@ -105,6 +117,11 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(-1, rv.ErrorCode);
             Assert.Equal("该单据有记账记录，请先作废最新收费单据", rv.ErrorMsg);
             Assert.False(Db.GetModelByID<OuInvoice>(older.ID).IsCancel);
+            // 最新的单据即使有记账也可作废
+            Db.Update<OuInvoice>(new { AccountAmount = 6.0 }, t => t.ID == newer.ID);
+            newer.AccountAmount = 6;
+            Assert.Equal(0, proxy.CancelChargeNew(Cancel(newer)).ErrorCode);
+            Assert.True(Db.GetModelByID<OuInvoice>(newer.ID).IsCancel);
         }
 
         [Fact]

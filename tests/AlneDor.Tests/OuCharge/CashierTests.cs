@@ -26,6 +26,8 @@ namespace AlneDor.Tests.OuCharge
             BsPayWay payWay = NewPayWay();
             // 明细的检查记录随之记为已收费
             int tjId = Db.Add(new TjItemRecord { MzRegId = visit.ID, OuRecipeDtlID = dtlId, OperTime = System.DateTime.Now });
+            // 预约的就诊收费时才记挂号时间：当天的预约开始时间
+            Db.Update<OuHosInfo>(new { IsPreReg = true, RegTime = System.DateTime.MinValue, TimeBegin = "08:30" }, t => t.ID == visit.ID);
 
             List<OuInvoiceDtl> lstDtl = proxy.GetSaveLstOuInvoiceDtl(visit.ID);
             uspHisOuPatientQry patient = proxy.GetHisOuPatientByMzRegID(visit.ID);
@@ -42,7 +44,13 @@ namespace AlneDor.Tests.OuCharge
             Assert.Empty(proxy.GetSaveLstOuInvoiceDtl(visit.ID));
             Assert.True(Db.GetModelByID<TjItemRecord>(tjId).IsCharge);
             // 未记诊室的就诊记为收费的诊室
-            Assert.Equal(2, Db.GetModelByID<OuHosInfo>(visit.ID).DiagnDept);
+            OuHosInfo charged = Db.GetModelByID<OuHosInfo>(visit.ID);
+            Assert.Equal(2, charged.DiagnDept);
+            // 未记科室的费用记为收费的诊室
+            Assert.Equal(2, saved.Otherdept);
+            Assert.Equal(System.DateTime.Today.AddMinutes(510), charged.RegTime);
+            // 顾问的就诊状态记为已就诊
+            Assert.Equal(3, charged.AdviserStatus);
         }
 
         [Fact]
@@ -71,13 +79,17 @@ namespace AlneDor.Tests.OuCharge
             OuHosInfo visit = NewVisit(NewPatient(), locationId);
             OuRecipe recipe = NewRecipe(visit, 4);
             NewRecipeDtl(recipe, NewItem(1, 6), 1);
+            OuRecipe western = NewRecipe(visit, 5);
+            NewRecipeDtl(western, NewItem(1, 4), 1);
             OuInvoice invoice = NewInvoice(visit, locationId);
 
-            ReturnValue rv = proxy.SaveCharge(NewBalance(invoice, proxy.GetHisOuPatientByMzRegID(visit.ID), proxy.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 6));
+            ReturnValue rv = proxy.SaveCharge(NewBalance(invoice, proxy.GetHisOuPatientByMzRegID(visit.ID), proxy.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 10));
 
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
-            // 药房发药界面按本诊所列出待发药的处方
-            OuDrugDistribute queued = new ProxyFor_IServicesOuPatient().GetDrugDistributeAll(System.DateTime.Now, System.DateTime.Now, locationId).NoOuDrugDistribute.Single();
+            // 药房发药界面按本诊所列出待发药的处方（中药与西药处方各一行）
+            List<OuDrugDistribute> queue = new ProxyFor_IServicesOuPatient().GetDrugDistributeAll(System.DateTime.Now, System.DateTime.Now, locationId).NoOuDrugDistribute;
+            Assert.Equal(new[] { recipe.ID, western.ID }, queue.Select(t => t.RecipeId).OrderBy(t => t));
+            OuDrugDistribute queued = queue.Single(t => t.RecipeId == recipe.ID);
             Assert.Equal(recipe.ID, queued.RecipeId);
             Assert.Equal((int)rv.Returns, queued.InvoId);
             Assert.Equal(invoice.InvoNo, queued.InvoNo);
@@ -140,6 +152,10 @@ namespace AlneDor.Tests.OuCharge
             int open = NewRecipeDtl(recipe, item, 3);
             int charged = NewRecipeDtl(recipe, item, 1);
             int voided = NewRecipeDtl(recipe, item, 1);
+            // 作废的处方上的明细不收
+            OuRecipe voidedRecipe = NewRecipe(visit, 3);
+            NewRecipeDtl(voidedRecipe, item, 1);
+            Db.Update<OuRecipe>(new { IsVoid = true }, t => t.ID == voidedRecipe.ID);
             Db.Update<OuRecipeDtl>(new { IsCharged = true }, t => t.ID == charged);
             Db.Update<OuRecipeDtl>(new { IsVoid = true }, t => t.ID == voided);
             Db.Update<OuRecipeDtl>(new { VipPriceDiag = 6 }, t => t.ID == open);
@@ -194,6 +210,11 @@ namespace AlneDor.Tests.OuCharge
             OuHosInfo done = NewVisit(NewPatient(), locationId);
             Db.Update<OuHosInfo>(new { IsCharge = true }, t => t.ID == done.ID);
             System.DateTime today = System.DateTime.Today;
+            // 退号的就诊与时段之后挂号的就诊不列出
+            OuHosInfo cancelled = NewVisit(NewPatient(), locationId);
+            Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == cancelled.ID);
+            OuHosInfo tomorrow = NewVisit(NewPatient(), locationId);
+            Db.Update<OuHosInfo>(new { RegTime = today.AddDays(1).AddHours(9) }, t => t.ID == tomorrow.ID);
 
             List<uspHisOuPatientQry> uncharged = proxy.LoadAllChargePatient(locationId, false, today, today.AddDays(1));
             List<uspHisOuPatientQry> charged = proxy.LoadAllChargePatient(locationId, true, today, today.AddDays(1));

@@ -28,6 +28,11 @@ namespace AlneDor.Tests.OuCharge
             BsItem inactive = NewItem(2, 5);
             Db.Update<BsItem>(new { IsActive = false }, t => t.ID == inactive.ID);
             BsItem tj = NewItem(5540, 5);
+            // 只适用于另一性别的体检项目不列出
+            string maleCode = NewNo();
+            Db.Add(new BsTjItem { Code = maleCode, Name = NewNo(), Sex = "M", IsActive = true });
+            BsItem maleOnly = NewItem(5540, 5);
+            Db.Update<BsItem>(new { DefaultTjItemCode = maleCode }, t => t.ID == maleOnly.ID);
 
             List<int> charge = proxy.GetChargeItems(2, locationId).Select(t => t.ID).ToList();
             List<int> treatment = proxy.GetTreatmentItems(0, locationId).Select(t => t.ID).ToList();
@@ -39,6 +44,8 @@ namespace AlneDor.Tests.OuCharge
             Assert.Contains(mine.ID, treatment);
             Assert.Contains(tj.ID, treatment);
             Assert.Contains(tj.ID, proxy.GetTJItems("F", locationId).Select(t => t.ID));
+            Assert.DoesNotContain(maleOnly.ID, proxy.GetTJItems("M", locationId).Select(t => t.ID));
+            Assert.Contains(maleOnly.ID, proxy.GetTJItems("F", locationId).Select(t => t.ID));
         }
 
         [Fact]
@@ -49,6 +56,11 @@ namespace AlneDor.Tests.OuCharge
             Db.Add(new BsXdRpDtl { XdRpId = xdRpId, ItemId = item.ID, Dosage = 2 });
             int packageId = Db.Add(new TjPackage { Name = NewNo(), IsActive = true });
             Db.Add(new TjPackageDtl { TjPackageID = packageId, TjItemCode = item.Code });
+            // 另一科室的项目与只供另一科室的组合不列出
+            BsItem elsewhere = NewItem(1, 9);
+            Db.Update<BsItem>(new { LocationId = 9999 }, t => t.ID == elsewhere.ID);
+            Db.Add(new TjPackageDtl { TjPackageID = packageId, TjItemCode = elsewhere.Code });
+            int privateXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = true, LsOpenType = 2, LocationId = 9999 });
 
             BsItem xdRpLine = proxy.GetXdRpDtlToBsItem().Single(t => t.XdRpID == xdRpId);
             BsItem packageLine = proxy.GetTjPackageDtlToBsItem(1).Single(t => t.TpId == packageId);
@@ -57,8 +69,11 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(2, xdRpLine.Totality);
             Assert.Equal(xdRpId, xdRpLine.BsXdRpID);
             Assert.Equal(item.ID, packageLine.ID);
-            Assert.Equal(packageId, proxy.GetTjPackageDtlToBsItem().Single(t => t.TpId == packageId).BsXdRpID);
+            Assert.Equal(packageId, proxy.GetTjPackageDtlToBsItem().First(t => t.TpId == packageId).BsXdRpID);
+            Assert.Equal(2, proxy.GetTjPackageDtlToBsItem().Count(t => t.TpId == packageId));
             Assert.Contains(xdRpId, proxy.GetlstBsXdRpItems(1).Select(t => t.ID));
+            Assert.DoesNotContain(privateXdRp, proxy.GetlstBsXdRpItems(1).Select(t => t.ID));
+            Assert.Contains(privateXdRp, proxy.GetlstBsXdRpItems(9999).Select(t => t.ID));
         }
 
         [Fact]
@@ -66,8 +81,12 @@ namespace AlneDor.Tests.OuCharge
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
             BsItem item = NewItem(1, 3);
-            NewRecipeDtl(NewRecipe(visit, 1), item, 4);
+            OuRecipe recipe = NewRecipe(visit, 1);
+            NewRecipeDtl(recipe, item, 4);
             NewRecipeDtl(NewRecipe(visit, 2), NewItem(2, 3), 1);
+            // 作废的明细不打印
+            int voided = NewRecipeDtl(recipe, NewItem(1, 3), 1);
+            Db.Update<OuRecipeDtl>(new { IsVoid = true }, t => t.ID == voided);
 
             uspOuInvoiceDtlQry line = proxy.GetRecipe(visit.ID, 1).Single();
 

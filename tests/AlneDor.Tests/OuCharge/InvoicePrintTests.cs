@@ -116,6 +116,20 @@ namespace AlneDor.Tests.OuCharge
             doctors.ID = Db.Add(doctors);
             query.DoctorId = 7;
             Assert.Equal(doctors.ID, proxy.GetOuInvoiceList(query, true, false, false, false).Single().ID);
+            query.DoctorId = 0;
+            // 收费员、病人姓名、支付方式与审核的条件
+            query.OperId = 9;
+            Assert.Empty(proxy.GetOuInvoiceList(query, true, false, false, false));
+            query.OperId = 0;
+            query.PatName = NewNo();
+            Assert.Empty(proxy.GetOuInvoiceList(query, true, false, false, false));
+            query.PatName = "";
+            query.PayWay = NewPayWay().ID;
+            Assert.Empty(proxy.GetOuInvoiceList(query, true, false, false, false));
+            query.PayWay = 0;
+            Db.Update<OuInvoice>(new { IsVerify = true }, t => t.ID == live.ID);
+            Assert.Equal(new[] { live.ID }, proxy.GetOuInvoiceList(query, true, false, true, false).Select(t => t.ID));
+            Assert.DoesNotContain(live.ID, proxy.GetOuInvoiceList(query, true, false, false, true).Select(t => t.ID));
         }
     }
 }
