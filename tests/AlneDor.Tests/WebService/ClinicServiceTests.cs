@@ -59,7 +59,11 @@ namespace AlneDor.Tests.WebService
             Assert.Equal((int)EnumRole.ClinicAdmin, admin.RoleId);
             Assert.Single(Db.GetList<BsUserRole>(t => t.OperId == admin.ID && t.RoleId == admin.RoleId));
             Assert.Single(Db.GetList<BsUserLocation>(t => t.OperId == admin.ID && t.LocationId == locationId));
-            Assert.Equal(name + "仓库", Db.Get<BsHouse>(t => t.LocationID == locationId).Name);
+            BsHouse house = Db.Get<BsHouse>(t => t.LocationID == locationId);
+            Assert.Equal(name + "仓库", house.Name);
+            // 网络诊疗查的库存是这个仓库的（诊所的物资仓库）
+            Db.Add(new HuStores { ItemId = 1, HouseId = house.ID, LocationId = locationId, StockNum = 3 });
+            Assert.Equal(3.0, new DiagnosticService().GetHuStores(1, locationId).Returns);
         }
 
         [Fact]

@@ -51,8 +51,10 @@ namespace AlneDor.Tests.WebService
             Assert.Equal(DateTime.Today.ToString("yy") + "00000001", added.CardNo);
             Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).BookingTel);
             Assert.Equal(true, diag.IsExistMobile(mobile, locationId).Returns);
-            // 病人检索只查本科室未隐藏的病人
+            Assert.Equal(false, diag.IsExistMobile(mobile, 1).Returns);
+            // 病人检索只查本科室未隐藏的有效病人
             Db.Add(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = locationId, IsActive = true, IsHide = true });
+            Db.Add(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = locationId, IsActive = false });
             Assert.Equal(added.PatID, ((List<BsPatientCache>)diag.GetPatient(locationId, mobile).Returns).Single().ID);
             Assert.Empty((List<BsPatientCache>)diag.GetPatient(1, mobile).Returns);
         }
@@ -80,6 +82,12 @@ namespace AlneDor.Tests.WebService
             Assert.True(result.ErrorCode == 0, result.ErrorMsg);
             Assert.Equal(true, diag.IsExistMobile(mobile, 1).Returns);
             Assert.Equal(DateTime.Today, Db.GetModelByID<BsPatient>((int)result.Returns).OperTime.Date);
+            // 改名也带到他的就诊
+            BsPatient filed = Db.GetModelByID<BsPatient>((int)result.Returns);
+            OuHosInfo visit = NewVisit(filed, 1);
+            filed.Name = NewNo();
+            Assert.Equal(0, diag.SavePatientEx(filed, new List<BsPatDisease>()).ErrorCode);
+            Assert.Equal(filed.Name, Db.GetModelByID<OuHosInfo>(visit.ID).Name);
         }
 
         [Fact]
@@ -109,6 +117,7 @@ namespace AlneDor.Tests.WebService
             PMTransmit again = (PMTransmit)diag.SavePatAndHos(patient).Returns;
 
             Assert.True(Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).IsReturnVisit);
+            Assert.Equal(first.CardNo, Db.GetModelByID<OuHosInfo>(again.OuHosinfoID).CardNo);
             Assert.Equal("zs", Db.GetModelByID<BsPatient>(again.PatID).PyCode);
             // 改过的姓名也带到他以前的就诊（前台的就诊列表列就诊上的姓名）
             Assert.Equal("张思", Db.GetModelByID<OuHosInfo>(first.OuHosinfoID).Name);
@@ -127,6 +136,10 @@ namespace AlneDor.Tests.WebService
             BsPatient patient = NewPatient();
             OuHosInfo kept = NewVisit(patient, 1), earlier = NewVisit(patient, 1), cancelled = NewVisit(patient, 1);
             Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == cancelled.ID);
+            // 隐藏的就诊、预约了还没来的就诊也不列
+            OuHosInfo hidden = NewVisit(patient, 1), booked = NewVisit(patient, 1);
+            Db.Update<OuHosInfo>(new { IsHide = true }, t => t.ID == hidden.ID);
+            Db.Update<OuHosInfo>(new { IsPreReg = true, RegTime = DateTime.MinValue }, t => t.ID == booked.ID);
             Db.Update<OuHosInfo>(new { RegTime = DateTime.Now.AddDays(-1) }, t => t.ID == earlier.ID);
 
             // 新的就诊在前
@@ -164,6 +177,7 @@ namespace AlneDor.Tests.WebService
             int line = NewRecipeDtl(recipe, NewItem(1, 5), 2);
             int checkLine = NewRecipeDtl(check, NewItem(1, 5), 1);
             Db.Update<OuRecipeDtl>(new { IsAttach = true }, t => t.ID == line || t.ID == checkLine);
+            Db.Update<OuHosInfo>(new { IsCharge = true }, t => t.ID == visit.ID);
 
             ReturnValue result = diag.SaveTreatmentPlan(new PMTreatmentPlan
             {
@@ -175,16 +189,39 @@ namespace AlneDor.Tests.WebService
 
             Assert.True(result.ErrorCode == 0, result.ErrorMsg);
             Assert.Empty(Db.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == line || t.Ourecipedtlid == checkLine));
+            // 方案中有未收费的明细：就诊回到未收费，收银台再列出它
+            Assert.False(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
+
+            // 医生开的药品明细按数量各一张执行单，再次保存不重复开；删去明细时其执行单一并删去
+            int drug = NewRecipeDtl(recipe, NewItem(1, 5), 2);
+            for (int i = 0; i < 2; i++)
+                Assert.Equal(0, diag.SaveTreatmentPlan(new PMTreatmentPlan
+                {
+                    CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
+                    ademr = new AdEmr(),
+                    RecipeList = new List<OuRecipe> { recipe },
+                    RecipeDtlList = Db.GetList<OuRecipeDtl>(t => t.ID == drug)
+                }).ErrorCode);
+            Assert.Equal(2, Db.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == drug).Count);
+            Assert.Equal(0, diag.SaveTreatmentPlan(new PMTreatmentPlan
+            {
+                CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
+                ademr = new AdEmr(),
+                DelRecipeDtlIDs = new List<int> { drug }
+            }).ErrorCode);
+            Assert.Empty(Db.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == drug));
         }
 
         [Fact]
         public void ACheckUpPlanMarksTheVisitAsACheckUpAndKeepsItsDepartmentSummary()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
+            // 预约的病人：接诊时就诊时间取今天的预约开始时间
+            Db.Update<OuHosInfo>(new { IsPreReg = true, RegTime = DateTime.MinValue, TimeBegin = "09:30" }, t => t.ID == visit.ID);
 
             ReturnValue result = diag.SaveTreatmentPlan(new PMTreatmentPlan
             {
-                CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
+                CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁", PersonHistory = "吸烟", Sensitive = "青霉素" },
                 ademr = new AdEmr(),
                 RecipeList = new List<OuRecipe> { new OuRecipe { MzRegId = visit.ID, LsRepType = 3 } },
                 TjSummaryList = new List<TjSummary> { new TjSummary { MzRegId = visit.ID, PatID = visit.PatId, TjLocationID = 2 } }
@@ -194,22 +231,29 @@ namespace AlneDor.Tests.WebService
             // 体检人员查询与客人详情按 IsTj 列出，总检读科室小结
             Assert.True(Db.GetModelByID<OuHosInfo>(visit.ID).IsTj);
             Assert.Single(Db.GetList<TjSummary>(t => t.MzRegId == visit.ID));
+            Assert.Equal(DateTime.Today.AddHours(9.5), Db.GetModelByID<OuHosInfo>(visit.ID).RegTime);
+            Assert.Equal(1, Db.GetModelByID<OuHosInfo>(visit.ID).DiagnDept);
+            Assert.Equal("吸烟", Db.GetModelByID<BsPatient>(visit.PatId).PersonHistory);
         }
 
         [Fact]
         public void ChargeQueuesTheWesternRecipeForTheClinicsPharmacy()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
-            OuRecipe western = NewRecipe(visit, 5);
+            OuRecipe western = NewRecipe(visit, 5), herbal = NewRecipe(visit, 4);
             NewRecipeDtl(western, NewItem(1, 5), 1);
+            NewRecipeDtl(herbal, NewItem(1, 5), 1);
             NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 5), 1);
 
-            ReturnValue result = diag.SaveCharge(WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID), 10));
+            ReturnValue result = diag.SaveCharge(WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID), 15));
 
             Assert.True(result.ErrorCode == 0, result.ErrorMsg);
-            OuDrugDistribute queued = Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID).Single();
-            Assert.Equal(western.ID, queued.RecipeId);
+            // 西药处方与草药处方都进药房待发
+            Assert.Equal(new[] { western.ID, herbal.ID }, Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID).Select(t => t.RecipeId).OrderBy(t => t));
+            OuDrugDistribute queued = Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID && t.RecipeId == western.ID).Single();
             Assert.Equal(1, queued.ExecDeptId);
+            // 收费单的发票项目汇总只是这张收费单的
+            Assert.Equal(15, ((List<uspOuInvoiceInvItemGoupSumQry>)diag.GetOuInvoiceInvItemGoupSum((int)result.Returns).Returns).Single().Amount);
         }
 
         [Fact]
@@ -218,11 +262,14 @@ namespace AlneDor.Tests.WebService
             OuHosInfo visit = NewVisit(NewPatient(), 1);
             NewRecipeDtl(NewRecipe(visit, 5), NewItem(1, 5), 1);
             int lineId = NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 5), 1);
+            int record = Db.Add(new TjItemRecord { MzRegId = visit.ID, PatID = visit.PatId, OuRecipeDtlID = lineId, TjItemCode = "TJ01" });
 
             ReturnValue result = diag.SaveCharge(WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID).Where(t => t.RecipeItemId == lineId).ToList(), 5));
 
             Assert.True(result.ErrorCode == 0, result.ErrorMsg);
             Assert.Empty(Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID));
+            // 收了费的明细的体检项目记为已收费
+            Assert.True(Db.GetModelByID<TjItemRecord>(record).IsCharge);
         }
 
         [Fact]
@@ -249,8 +296,16 @@ namespace AlneDor.Tests.WebService
             NewRecipeDtl(recipe, NewItem(1, 5), 1);
             NewRecipeDtl(recipe, NewItem(1, 5), 1);
 
-            Assert.Equal(0, diag.SaveCharge(WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID).Take(1).ToList(), 5)).ErrorCode);
+            PMSaveBalanceInfo first = WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID).Take(1).ToList(), 5);
+            Assert.Equal(0, diag.SaveCharge(first).ErrorCode);
             Assert.False(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
+            Assert.Single(charge.GetSaveLstOuInvoiceDtl(visit.ID));
+            // 网页的治疗方案记录里收了费的那条明细显示已收费
+            Assert.Single(((List<UspOuRecipeDtl>)diag.GetLstVistRecordByPatID2(visit.PatId).Returns).Where(t => t.IsCharge));
+            // 发票号已用过的收费被拒，余下的明细仍未收费
+            PMSaveBalanceInfo sameNo = WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID), 5);
+            sameNo.ouinvoice.InvoNo = first.ouinvoice.InvoNo;
+            Assert.Equal("发票号已经存在！", diag.SaveCharge(sameNo).ErrorMsg);
             Assert.Single(charge.GetSaveLstOuInvoiceDtl(visit.ID));
             Assert.Equal(0, charge.SaveCharge(NewBalance(NewInvoice(visit, 1), charge.GetHisOuPatientByMzRegID(visit.ID), charge.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 5)).ErrorCode);
 
