@@ -124,9 +124,13 @@ namespace AlneDor.Tests.FrontDesk
             DateTime now = DBClientService.GetServerTime();
             OuHosInfo booking = s.NewBooking(s.Patient, now.Date.AddHours(10), 1);
             s.Patient.CardNo = OuClinicScene.Tag("N");
+            s.Patient.Name = OuClinicScene.Tag("改名");
             Assert.Equal(0, business.SaveBsPatient(s.Patient).ErrorCode);
 
-            Assert.Equal(booking.ID, business.GetPreOuHosInfoList(now.Date, s.Patient.CardNo).Single().ID);
+            OuHosInfo found = business.GetPreOuHosInfoList(now.Date, s.Patient.CardNo).Single();
+            Assert.Equal(booking.ID, found.ID);
+            // 改了的姓名也带到他的预约
+            Assert.Equal(s.Patient.Name, found.Name);
         }
     }
 }

@@ -106,6 +106,18 @@ namespace AlneDor.Tests.FrontDesk
             var fromForty = business.GetPatientList(new PMPatientQuery { StartAge = 40, LocationId = s.Location.ID });
             Assert.Contains(fromForty, t => t.ID == man.ID);
             Assert.DoesNotContain(fromForty, t => t.ID == woman.ID);
+            // 按时间查：建档在时段外、又没有就诊的不列
+            Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, StartTime = DateTime.Today.AddDays(-10), EndTime = DateTime.Today.AddDays(-1) }));
+            // 按医生查：只列在他那里到过诊的
+            Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, DoctorId = s.Doctor.ID }).Select(t => t.ID).ToArray());
+            Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, DoctorId = s.Doctor.ID }));
+            // 电话框也按固话查
+            string landline = "0571" + new Random().Next(10000000, 99999999);
+            OuClinicScene.Db.Update<BsPatient>(new { Phone = landline }, t => t.ID == man.ID);
+            Assert.Equal(new[] { man.ID }, business.GetPatientList(new PMPatientQuery { Phone = landline, LocationId = s.Location.ID }).Select(t => t.ID).ToArray());
+            // 删进回收站的客人不列
+            OuClinicScene.Db.Update<BsPatient>(new { IsHide = true }, t => t.ID == woman.ID);
+            Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID }));
         }
     }
 }

@@ -47,6 +47,9 @@ namespace AlneDor.Tests.OuCharge
             uspOuDayScheduleQry row = proxy.SearchOuDayScheduleQry(day, day, 1, doctor).Single();
             Assert.Equal("上午", row.TimeSpanName);
             Assert.Equal(0, row.BookedNum);
+            // 删去的排班（停用）不再列出
+            Db.Update<OuDaySchedule>(new { IsActive = false }, t => t.ID == saved.Schedule.ID);
+            Assert.Empty(proxy.GetOuDayScheduleByDate(day, day, 1, doctor, span, 1));
         }
 
         [Fact]
@@ -91,6 +94,13 @@ namespace AlneDor.Tests.OuCharge
 
             Assert.True(proxy.CheckBookedOfDoctor(day, 1, doctor, 2));
             Assert.False(proxy.CheckBookedOfDoctor(day.AddDays(1), 1, doctor, 2));
+            // 他在别的诊所的班次不算已约
+            int other = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            Assert.False(proxy.CheckBookedOfDoctor(day, other, doctor, 2));
+            // 排班列表的预约人数为该班次的预约数
+            Db.Add(new OuDaySchedule { DoctorId = doctor, LocationId = 1, ScheduleDate = day, TimeSpanId = 2, IsActive = true, OperTime = DateTime.Now });
+            Db.Add(new OuHosInfo { PatId = NewPatient().ID, DoctorId = doctor, TimeSpanId = 2, RegDept = 1, IsPreReg = true, PRERegTime = day.AddHours(10), OperTime = DateTime.Now });
+            Assert.Equal(2, proxy.SearchOuDayScheduleQry(day, day, 1, doctor).Single().BookedNum);
         }
 
         [Fact]
@@ -124,6 +134,8 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(6, Db.GetList<OuDocSpanSub>(t => t.WEEKPlanID == id).Single().SPANLimitNum);
             Assert.Equal(id, proxy.SearchBsDocRegTypeQry(locationId, 0, 0).Single().ID);
             Assert.Empty(proxy.SearchBsDocRegTypeQry(locationId, 0, 1));
+            // 按别的医生查不到
+            Assert.Empty(proxy.SearchBsDocRegTypeQry(locationId, NewUser(true), 0));
             Assert.True(proxy.DeleteScheduleByID(id));
             Assert.Empty(proxy.SearchBsDocRegTypeQry(locationId, 0, 0));
             Assert.False(proxy.DeleteScheduleByID(-1));

@@ -87,10 +87,11 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void RegistrationSavesPatientAndVisitForTheDoctorsList()
         {
-            BsPatient newPatient = new BsPatient { Name = OuClinicScene.Tag("挂号"), Sex = "F" };
-            // 挂号类别的费用标准：未给挂号费时按它取
+            BsPatient newPatient = new BsPatient { Name = OuClinicScene.Tag("挂号"), Sex = "F", PatTypeId = 2 };
+            // 挂号类别的费用标准：未给挂号费时按它与病人的类别取（别的病人类别的不取）
             int regType = OuClinicScene.Add(new BsRegType { Name = OuClinicScene.Tag("号"), IsActive = true }).ID;
-            BsRegPatAmount fee = OuClinicScene.Add(new BsRegPatAmount { RegTypeID = regType, RegFee = 8, DiagnoFee = 2 });
+            OuClinicScene.Add(new BsRegPatAmount { RegTypeID = regType, PatTypeID = 0, RegFee = 20, DiagnoFee = 5 });
+            BsRegPatAmount fee = OuClinicScene.Add(new BsRegPatAmount { RegTypeID = regType, PatTypeID = 2, RegFee = 8, DiagnoFee = 2 });
             OuHosInfo visit = new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTypeId = regType, RegTime = DateTime.Now };
 
             var result = business.SaveRegPatient(newPatient, visit);
@@ -574,9 +575,11 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void NurseStationCallsThePatientAndCancelsTheCall()
         {
-            // 已收费的就诊不在候诊病人中
+            // 已收费或已接诊的就诊不在候诊病人中
             OuHosInfo paid = s.NewVisit(s.NewPatient(), DateTime.Now);
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCharge = true }, t => t.ID == paid.ID);
+            OuHosInfo seen = s.NewVisit(s.NewPatient(), DateTime.Now);
+            OuClinicScene.Db.Update<OuHosInfo>(new { DiagnDept = s.Location.ID }, t => t.ID == seen.ID);
             Assert.Equal(s.Visit.ID, business.GetLstQueueSystem(s.Location.ID, DateTime.Today, DateTime.Today, s.Doctor.ID).Single().MzRegID);
             OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             visit.IsVoice = true;

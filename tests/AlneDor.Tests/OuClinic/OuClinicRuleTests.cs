@@ -67,6 +67,10 @@ namespace AlneDor.Tests.OuClinic
 
             // 简易挂号“调阅最近一次挂号信息”取第一条
             Assert.Equal(later.ID, business.GetOuHosInfoLstByPatID(pat.ID, DateTime.Today)[0].ID);
+            // 今天未到的预约也算今天的挂号
+            BsPatient booked = s.NewPatient();
+            OuHosInfo booking = s.NewBooking(booked, DateTime.Today.AddHours(15), 1);
+            Assert.Equal(booking.ID, business.GetOuHosInfoLstByPatID(booked.ID, DateTime.Today).Single().ID);
         }
 
         [Fact]
@@ -130,6 +134,8 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(patient.Name, business.GetVisitRecordList(query, true).Single(t => t.ID == visit.ID).PatName);
             // 按别的医生查不到本医生的就诊
             Assert.DoesNotContain(business.GetVisitRecordList(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID, DoctorId = s.Doctor.ID + 100000 }, true), t => t.ID == visit.ID);
+            // 别的诊室也查不到
+            Assert.DoesNotContain(business.GetVisitRecordList(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID + 100000 }, true), t => t.ID == visit.ID);
             // 客人查询不按时间查询时不给时段：未到的预约不是就诊
             OuHosInfo booking = s.NewBooking(patient, DateTime.Today.AddDays(1), 1);
             Assert.DoesNotContain(business.GetVisitRecordList(new PMPatientQuery { LocationId = s.Location.ID }, true), t => t.ID == booking.ID);
@@ -280,10 +286,14 @@ namespace AlneDor.Tests.OuClinic
             cancelled.TimeSpanId = 4;
             cancelled.IsCancel = 1;
             OuClinicScene.Db.Update(cancelled);
+            // 今天未到的预约占号；医生在别的诊室的号不算
+            OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddHours(15), 4);
+            BsLocation other = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true });
+            OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = other.ID, DoctorId = s.Doctor.ID, TimeSpanId = 4, RegTime = DateTime.Now, OperTime = DateTime.Now });
 
             Assert.Equal(10, business.GetDocLimitNum(s.Doctor.ID, 4, 2).Single().LimitNum);
             Assert.Empty(business.GetDocLimitNum(s.Doctor.ID, 4, 3));
-            Assert.Single(business.GetRegOuHosInfoLst(DateTime.Now, 4, s.Location.ID, s.Doctor.ID));
+            Assert.Equal(new[] { first.ID, booking.ID }, business.GetRegOuHosInfoLst(DateTime.Now, 4, s.Location.ID, s.Doctor.ID).Select(t => t.ID).OrderBy(t => t));
         }
 
         [Fact]
