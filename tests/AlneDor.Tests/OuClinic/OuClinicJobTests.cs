@@ -207,7 +207,14 @@ namespace AlneDor.Tests.OuClinic
         public void TreatmentPlanIsSavedAndMarksThePhysiotherapyVisit()
         {
             uspHisOuPatientQry current = clinic.GetOuPatientQry(s.Visit.ID);
+            current.MainInform = "腰痛一周";
+            current.Weight = 60;
+            // 过敏史留空：存着的个人史不被改写
+            OuClinicScene.Db.Update<BsPatient>(new { PersonHistory = "吸烟" }, t => t.ID == s.Patient.ID);
+            current.PersonHistory = "戒烟";
+            current.Sensitive = "";
             PMTreatmentPlan plan = NewPlan(current);
+            plan.ademr = new AdEmr { MzRegId = s.Visit.ID, PatID = s.Patient.ID, Diagnosis = "腰肌劳损" };
             plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.BCTreatment, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
             plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.BCTreatment, ItemName = "理疗", ItemId = 2, Totality = 1, UnitDiagId = 3 });
 
@@ -225,6 +232,13 @@ namespace AlneDor.Tests.OuClinic
             OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             Assert.True(visit.IsLL);
             Assert.Equal(s.Location.ID, visit.DiagnDept);
+            Assert.Equal("腰痛一周", visit.MainInform);
+            Assert.Equal(60, visit.Weight);
+            // 咨询师界面的“已诊”
+            Assert.Equal(3, visit.AdviserStatus);
+            Assert.Equal("吸烟", OuClinicScene.Reload<BsPatient>(s.Patient.ID).PersonHistory);
+            // 新的治疗记录随方案加上
+            Assert.Equal("腰肌劳损", clinic.LoadAllDocPatient(s.Visit.ID, s.Patient.ID, true).Diagnosis);
         }
 
         [Fact]
@@ -236,12 +250,19 @@ namespace AlneDor.Tests.OuClinic
                 plan.RecipeList.Add(new OuRecipe { LsRepType = type, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
                 plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = type, ItemName = "项目" + type, ItemId = 2, Totality = 2, SpecimenCode = "S1" });
             }
+            plan.TjRecordList.Add(new TjItemRecord { MzRegId = s.Visit.ID, PatID = s.Patient.ID, ItemId = 2, ItemName = "项目3", OperTime = DateTime.Now });
 
             Assert.Equal(0, clinic.SaveTreatmentPlan(plan).ErrorCode);
 
             List<OuRecipeDtl> rows = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true);
             Assert.Equal(new[] { "项目1", "项目1", "项目3" }, rows.Select(t => t.ItemName).OrderBy(t => t));
             Assert.DoesNotContain(rows, t => t.TypeTokenCode == "0");
+
+            // 删去体检明细：它的体检记录一起删去
+            PMTreatmentPlan del = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            del.DelRecipeDtlIDs.Add(rows.Single(t => t.ItemName == "项目3").RecipeDtlId);
+            Assert.Equal(0, clinic.SaveTreatmentPlan(del).ErrorCode);
+            Assert.Empty(OuClinicScene.Db.GetList<TjItemRecord>(t => t.MzRegId == s.Visit.ID));
         }
 
         [Fact]
@@ -385,8 +406,8 @@ namespace AlneDor.Tests.OuClinic
             // 载入的推拿改为 3，另加针灸 2 个，单价都是 50
             var lines = new List<UspToothChargeRecipeDtl>
             {
-                new UspToothChargeRecipeDtl { Name = "推拿", ItemID = 2, Amount = 3, PriceDiag = 50, RecipeId = dtl.RecipeId, RecipeDtlId = dtl.RecipeDtlId },
-                new UspToothChargeRecipeDtl { Name = "针灸", ItemID = 1, Amount = 2, PriceDiag = 50 }
+                new UspToothChargeRecipeDtl { Name = "推拿", ItemID = 2, Amount = 3, PriceDiag = 50, DiscDiag = 80, RecipeId = dtl.RecipeId, RecipeDtlId = dtl.RecipeDtlId },
+                new UspToothChargeRecipeDtl { Name = "针灸", ItemID = 1, Amount = 2, PriceDiag = 50, DiscDiag = 90, Usage = "每日一次" }
             };
 
             Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
@@ -394,6 +415,10 @@ namespace AlneDor.Tests.OuClinic
             List<OuRecipeDtl> saved = OuClinicScene.Db.GetList<OuRecipeDtl>(t => t.RecipeId == dtl.RecipeId);
             Assert.Equal(150, saved.Single(t => t.ItemName == "推拿").Amount);
             Assert.Equal(100, saved.Single(t => t.ItemName == "针灸").Amount);
+            // 折扣（收费按它收）与用法（再载入时取自备注）随明细存下
+            Assert.Equal(80, saved.Single(t => t.ItemName == "推拿").DiscDiag);
+            Assert.Equal(90, saved.Single(t => t.ItemName == "针灸").DiscDiag);
+            Assert.Equal("每日一次", saved.Single(t => t.ItemName == "针灸").Memo);
         }
 
         [Fact]

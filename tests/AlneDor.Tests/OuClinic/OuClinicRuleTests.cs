@@ -155,6 +155,8 @@ namespace AlneDor.Tests.OuClinic
         {
             int regType = OuClinicScene.Add(new BsRegType { Name = OuClinicScene.Tag("号"), IsActive = true }).ID;
             BsUser other = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = "接诊医生", IsActive = true, IsRecipe = true, RegTypeId = regType });
+            // 同一号别别的病人类型的费用不算
+            OuClinicScene.Add(new BsRegPatAmount { RegTypeID = regType, PatTypeID = 99, RegFee = 7, DiagnoFee = 7 });
             OuClinicScene.Add(new BsRegPatAmount { RegTypeID = regType, PatTypeID = 0, RegFee = 5, DiagnoFee = 10 });
             var lines = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "拍片", ItemID = 3, Amount = 1 } };
 
@@ -165,6 +167,19 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(regType, visit.RegTypeId);
             Assert.Equal(5, visit.RegFee);
             Assert.Equal(10, visit.DiagnoFee);
+            // 开单医生是保存的医生
+            Assert.Equal(other.ID, OuClinicScene.Db.GetList<OuRecipe>(t => t.MzRegId == s.Visit.ID).Single().DoctorId);
+
+            // 又一位医生在载入的明细上保存：他的号别没有挂号费，费用都为 0
+            BsUser third = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = "复诊医生", IsActive = true, IsRecipe = true, RegTypeId = OuClinicScene.Add(new BsRegType { Name = OuClinicScene.Tag("号"), IsActive = true }).ID });
+            UspOuRecipeDtl loaded = clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single();
+            lines[0].RecipeId = loaded.RecipeId;
+            lines[0].RecipeDtlId = loaded.ID;
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, third.ID, false).ErrorCode);
+            visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
+            Assert.Equal(third.ID, visit.DoctorId);
+            Assert.Equal(0, visit.RegFee);
+            Assert.Equal(0, visit.DiagnoFee);
         }
 
         [Fact]
