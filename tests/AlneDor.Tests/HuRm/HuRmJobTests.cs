@@ -51,7 +51,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(10, batch.StockNum);
             Assert.Equal(saved.BillNo + "01", batch.InBatchNo);
             Assert.Equal("P02", batch.PNo);
-            Assert.Equal(DateTime.Today, batch.ProduceDate);
+            Assert.Equal(lines[0].ProduceDate, batch.ProduceDate);
             Assert.Equal(s.Company.ID, batch.CompId);
             Assert.Equal(3, batch.RetailPrice);
             HuStoreLog log = HuRmScene.Logs(saved.BillNo).Single();

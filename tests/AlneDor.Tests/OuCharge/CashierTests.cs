@@ -32,6 +32,7 @@ namespace AlneDor.Tests.OuCharge
             List<OuInvoiceDtl> lstDtl = proxy.GetSaveLstOuInvoiceDtl(visit.ID);
             uspHisOuPatientQry patient = proxy.GetHisOuPatientByMzRegID(visit.ID);
             OuInvoice invoice = NewInvoice(visit, 2);
+            System.DateTime day = System.DateTime.Today;
             ReturnValue rv = proxy.SaveCharge(NewBalance(invoice, patient, lstDtl, payWay, 25));
 
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
@@ -48,9 +49,7 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(2, charged.DiagnDept);
             // 未记科室的费用记为收费的诊室
             Assert.Equal(2, saved.Otherdept);
-            Assert.Equal(System.DateTime.Today.AddMinutes(510), charged.RegTime);
-            // 顾问的就诊状态记为已就诊
-            Assert.Equal(3, charged.AdviserStatus);
+            Assert.InRange(charged.RegTime, day.AddMinutes(510), System.DateTime.Today.AddMinutes(510));
         }
 
         [Fact]

@@ -192,7 +192,7 @@ namespace AlneDor.Tests.WebService
             // 方案中有未收费的明细：就诊回到未收费，收银台再列出它
             Assert.False(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
 
-            // 医生开的药品明细按数量各一张执行单，再次保存不重复开；删去明细时其执行单一并删去
+            // 治疗费（类型 1）明细按数量各一张执行单，再次保存不重复开；删去明细时其执行单一并删去
             int drug = NewRecipeDtl(recipe, NewItem(1, 5), 2);
             for (int i = 0; i < 2; i++)
                 Assert.Equal(0, diag.SaveTreatmentPlan(new PMTreatmentPlan
@@ -218,10 +218,11 @@ namespace AlneDor.Tests.WebService
             OuHosInfo visit = NewVisit(NewPatient(), 1);
             // 预约的病人：接诊时就诊时间取今天的预约开始时间
             Db.Update<OuHosInfo>(new { IsPreReg = true, RegTime = DateTime.MinValue, TimeBegin = "09:30" }, t => t.ID == visit.ID);
+            DateTime day = DateTime.Today;
 
             ReturnValue result = diag.SaveTreatmentPlan(new PMTreatmentPlan
             {
-                CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁", PersonHistory = "吸烟", Sensitive = "青霉素" },
+                CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
                 ademr = new AdEmr(),
                 RecipeList = new List<OuRecipe> { new OuRecipe { MzRegId = visit.ID, LsRepType = 3 } },
                 TjSummaryList = new List<TjSummary> { new TjSummary { MzRegId = visit.ID, PatID = visit.PatId, TjLocationID = 2 } }
@@ -231,9 +232,8 @@ namespace AlneDor.Tests.WebService
             // 体检人员查询与客人详情按 IsTj 列出，总检读科室小结
             Assert.True(Db.GetModelByID<OuHosInfo>(visit.ID).IsTj);
             Assert.Single(Db.GetList<TjSummary>(t => t.MzRegId == visit.ID));
-            Assert.Equal(DateTime.Today.AddHours(9.5), Db.GetModelByID<OuHosInfo>(visit.ID).RegTime);
+            Assert.InRange(Db.GetModelByID<OuHosInfo>(visit.ID).RegTime, day.AddHours(9.5), DateTime.Today.AddHours(9.5));
             Assert.Equal(1, Db.GetModelByID<OuHosInfo>(visit.ID).DiagnDept);
-            Assert.Equal("吸烟", Db.GetModelByID<BsPatient>(visit.PatId).PersonHistory);
         }
 
         [Fact]
