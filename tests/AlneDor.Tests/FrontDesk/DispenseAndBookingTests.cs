@@ -86,6 +86,8 @@ namespace AlneDor.Tests.FrontDesk
             OuHosInfo booking = s.NewBooking(s.Patient, now.Date.AddHours(9), timeSpanId);
             OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId, RegTypeId = 1, IsActive = true, OperTime = now });
             OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId + 1, RegTypeId = 1, IsActive = true, IsStop = true, OperTime = now });
+            // 删去的排班（IsActive 为 false）不给预约
+            OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId + 2, RegTypeId = 1, IsActive = false, OperTime = now });
 
             OuClinicScene.Db.Update<BsUser>(new { DepartmentID = 31 }, t => t.ID == s.Doctor.ID);
             OuHosInfo found = business.GetPreOuHosInfoList(now.Date, s.Patient.CardNo).Single();
@@ -99,6 +101,7 @@ namespace AlneDor.Tests.FrontDesk
             Assert.Equal(s.Doctor.ID, doctors.First(t => t.ID == s.Doctor.ID).OperId);
             Assert.Equal(31, doctors.First(t => t.ID == s.Doctor.ID).DepartmentID);
             Assert.True(doctors.Single(t => t.TimeSpanId == timeSpanId + 1 && t.ID == s.Doctor.ID).IsCancel); // 停诊的班次由患者建档、简易挂号滤去
+            Assert.DoesNotContain(doctors, t => t.TimeSpanId == timeSpanId + 2 && t.ID == s.Doctor.ID);
 
             List<uspOuHosInfoEx> day = business.GetLstOuHosInfoEx(found.RegDept, found.DoctorId, found.PRERegTime.Date, found.PRERegTime.Date);
             Assert.Contains(day, t => t.MzRegID == booking.ID);

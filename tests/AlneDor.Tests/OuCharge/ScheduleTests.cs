@@ -157,6 +157,9 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal("1/8", row.TDInfo);
             Assert.Equal("", row.TUDInfo);
             Assert.Equal("1/5", row.SUDInfo);
+            // 选了星期时只列这天排了的：周二有，周一没有
+            Assert.Equal(tuesday, AlneDor.Config.Service.OuPatient.GetUspGetDocRegType(locationId, 0, doctor, 0, 2, true).Single().ID);
+            Assert.Empty(AlneDor.Config.Service.OuPatient.GetUspGetDocRegType(locationId, 0, doctor, 0, 1, true));
         }
 
         [Fact]
@@ -170,6 +173,8 @@ namespace AlneDor.Tests.OuCharge
             // 保存时删去删除列表中的排班（界面只删无预约的）
             Assert.Equal(0, proxy.SaveAdviserSchedule(new List<OuAdviserSchedule>(), new List<int> { spare.ID }).ErrorCode);
             Assert.Equal(2, proxy.SearchAdviserScheduleQry(day, day, adviser).Count);
+            // 按别的咨询师查不到
+            Assert.Empty(proxy.SearchAdviserScheduleQry(day, day, NewUser(true)));
 
             Assert.Equal("停班成功！", proxy.DealAdviserSchedule(day, 1, 2).ErrorMsg);
             Assert.True(proxy.SearchAdviserScheduleQry(day, day, adviser).All(t => t.IsStop));

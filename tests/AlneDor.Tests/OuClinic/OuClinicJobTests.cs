@@ -42,7 +42,9 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void PatientArchiveIsSavedWithANewCardNumberThatItKeepsAndFoundByIt()
         {
-            var result = business.SaveBsPatient2(new BsPatient { Name = OuClinicScene.Tag("建档"), Sex = "M", Mobile = "13900000000" });
+            // 网站建档的病人身份证号存在 IdCardNo：读身份证也找得到他
+            string idCard = OuClinicScene.Tag("ID");
+            var result = business.SaveBsPatient2(new BsPatient { Name = OuClinicScene.Tag("建档"), Sex = "M", Mobile = "13900000000", IdCardNo = idCard });
 
             Assert.Equal(0, result.ErrorCode);
             string[] values = (string[])result.Returns;
@@ -59,6 +61,10 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal("高血压", OuClinicScene.Db.GetList<BsPatDisease>(t => t.Patid == found.ID).Single().DhName);
             Assert.Equal(0, business.SavePatientEx(found, diseases).ErrorCode);
             Assert.Single(OuClinicScene.Db.GetList<BsPatDisease>(t => t.Patid == found.ID));
+            Assert.Equal(found.ID, patient.SelectByCardNo(idCard, true).Single().ID);
+            // 删进回收站的病人按卡号查不到
+            Assert.Equal(0, patient.DelectBsPatient(found.ID, s.Doctor.ID).ErrorCode);
+            Assert.DoesNotContain(patient.SelectByCardNo(values[1], false), t => t.ID == found.ID);
         }
 
         [Fact]
@@ -125,6 +131,8 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal("09:00-09:30", info.PreRegTimeSpan);
             Assert.False(info.IsReg);
             Assert.Equal(booking.ID, patient.CheckPatientRepeatBooking(s.Patient.ID, 3, s.Doctor.ID, tomorrow));
+            // 同一医生同一天的别的时段不算重复
+            Assert.Equal(0, patient.CheckPatientRepeatBooking(s.Patient.ID, 4, s.Doctor.ID, tomorrow));
             // 取消了的预约不再算重复
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == booking.ID);
             Assert.Equal(0, patient.CheckPatientRepeatBooking(s.Patient.ID, 3, s.Doctor.ID, tomorrow));
@@ -667,14 +675,26 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void DeletedVisitGoesToTheRecycleBinAndIsRestored()
         {
+            OuInvoice invoice = OuClinicScene.Add(new OuInvoice { InvoNo = OuClinicScene.Tag("I"), PatId = s.Patient.ID, MzRegId = s.Visit.ID, DoctorId = s.Doctor.ID, LocationId = s.Location.ID, OperTime = DateTime.Now, InvoTime = DateTime.Now });
             Assert.Equal(0, patient.DelectOuHosInfo(s.Visit.ID, s.Doctor.ID).ErrorCode);
             Assert.Empty(clinic.GetAllRegisterList(s.Location.ID, 0, true, ""));
+            // 就诊的收费单随它进回收站，但不另列一条；按别的医生查不到这次就诊
+            Assert.True(OuClinicScene.Reload<OuInvoice>(invoice.ID).IsHide);
+            Assert.Empty(patient.GetUspRecycleItem(DateTime.Today, DateTime.Now.AddMinutes(1), s.Patient.Name, 0, "病人收费信息"));
+            int otherDoctor = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = OuClinicScene.Tag("医生"), IsActive = true }).ID;
+            Assert.Empty(patient.GetUspRecycleItem(DateTime.Today, DateTime.Now.AddMinutes(1), s.Patient.Name, otherDoctor, "病人就诊信息"));
 
             UspRecycleItem item = patient.GetUspRecycleItem(DateTime.Today, DateTime.Now.AddMinutes(1), s.Patient.Name, 0, "病人就诊信息").Single();
             Assert.Equal(s.Visit.ID, item.ID);
 
             Assert.Equal(0, patient.ReductionRecycle(new List<UspRecycleItem> { item }).ErrorCode);
             Assert.Single(clinic.GetAllRegisterList(s.Location.ID, 0, true, ""));
+            Assert.False(OuClinicScene.Reload<OuInvoice>(invoice.ID).IsHide);
+
+            // 再删，并从回收站彻底删除：收费单一并删去
+            Assert.Equal(0, patient.DelectOuHosInfo(s.Visit.ID, s.Doctor.ID).ErrorCode);
+            Assert.Equal(0, patient.DelectRecycle(new List<UspRecycleItem> { item }).ErrorCode);
+            Assert.Null(OuClinicScene.Reload<OuInvoice>(invoice.ID));
         }
 
         [Fact]

@@ -407,8 +407,10 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void DeletingAPatientHidesHisVisitsAndDeletingFromTheBinRemovesThem()
         {
+            OuInvoice invoice = OuClinicScene.Add(new OuInvoice { InvoNo = OuClinicScene.Tag("I"), PatId = s.Patient.ID, MzRegId = s.Visit.ID });
             Assert.Equal(0, patient.DelectBsPatient(s.Patient.ID, s.Doctor.ID).ErrorCode);
             Assert.True(OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).IsHide);
+            Assert.True(OuClinicScene.Reload<OuInvoice>(invoice.ID).IsHide);
             UspRecycleItem item = patient.GetUspRecycleItem(DateTime.Today, DateTime.Now.AddMinutes(1), s.Patient.Name, 0, "病人基本信息").Single();
 
             Assert.Equal(0, patient.DelectRecycle(new List<UspRecycleItem> { item }).ErrorCode);
