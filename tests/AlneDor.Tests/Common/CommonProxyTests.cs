@@ -159,7 +159,7 @@ namespace AlneDor.Tests.Common
         public void PatientCacheHoldsTheLocationsPatientsFiledInThePeriod()
         {
             int locationId = db.Add(new BsLocation { Code = "t", Name = "测试科室", IsActive = true });
-            int recent = db.Add(new BsPatient { Name = "张三", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddDays(-10), IsHideIllness = true, Phone = "88886666" });
+            int recent = db.Add(new BsPatient { Name = "阿依古丽·买买提", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddDays(-10), IsHideIllness = true, Phone = "88886666" });
             db.Add(new BsPatient { Name = "李四", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddYears(-2) });
             db.Add(new BsPatient { Name = "王五", IsActive = true, IsHide = true, LocationId = locationId, OperTime = DateTime.Today });
 
@@ -168,7 +168,9 @@ namespace AlneDor.Tests.Common
             BsPatientCache patient = cache.Single();
             Assert.Equal(recent, patient.ID);
             Assert.True(patient.IsHideIllness);
-            Assert.False(string.IsNullOrEmpty(patient.PyCode));
+            // 检索用的简码：每字取首码，间隔号略去，最多六位
+            Assert.Equal("AYGLMM", patient.PyCode);
+            Assert.Equal("BWDGNN", patient.WbCode);
             Assert.Equal("88886666", patient.Mobile);
         }
 

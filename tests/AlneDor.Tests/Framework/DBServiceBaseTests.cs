@@ -52,11 +52,20 @@ namespace AlneDor.Tests.Framework
             {
                 db.Add(new FwItem { Code = code, Name = "x" });
                 other.Add(new FwItem { Code = code, Name = "y" });
-                Assert.Equal(2, other.GetList<FwItem>(t => t.Code == code).Count);
+                // SQL run by a service inside the transaction is part of it too
+                db.DataRepository.ExecuteSql("insert into FwItem (Code, Name) select Code, 'z' from FwItem where ID = LAST_INSERT_ID()");
+                Assert.Equal(3, other.GetList<FwItem>(t => t.Code == code).Count);
                 throw new InvalidOperationException();
             }));
 
             Assert.Empty(db.GetList<FwItem>(t => t.Code == code));
+
+            // A list added with isTran: a row that fails (its ID is taken) undoes the rows added before it
+            var kept = new FwItem { Code = NewCode(), Name = "kept" };
+            kept.ID = db.Add(kept);
+            string listCode = NewCode();
+            Assert.ThrowsAny<Exception>(() => db.Add(new[] { new FwItem { Code = listCode, Name = "a" }, new FwItem { ID = kept.ID, Code = listCode, Name = "b" } }, true));
+            Assert.Empty(db.GetList<FwItem>(t => t.Code == listCode));
         }
 
         [Fact]
@@ -70,6 +79,12 @@ namespace AlneDor.Tests.Framework
 
             // 别处已删去的行：修改不成功（界面据此提示保存失败）
             Assert.Equal(0, db.Update(item));
+
+            // 客户端按列表修改（DBClientService.Update(list, isTran)）：其中一行已删去时不算成功
+            var still = new FwItem { Code = NewCode(), Name = "y" };
+            still.ID = db.Add(still);
+            Assert.False(((IDBClientBase)db).Update(new System.Collections.Generic.List<FwItem> { still, item }, true));
+            Assert.True(((IDBClientBase)db).Update(new System.Collections.Generic.List<FwItem> { still }, true));
         }
     }
 }

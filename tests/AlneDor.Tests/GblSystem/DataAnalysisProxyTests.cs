@@ -59,7 +59,9 @@ namespace AlneDor.Tests.GblSystem
         [Fact]
         public void AProcedureNameCarryingMoreSqlIsRefused()
         {
-            Assert.ThrowsAny<Exception>(() => proxy.GetDataAnalysisInfoByProc("uspCNewReturnPat(NULL, NULL, NULL); select 1; #"));
+            Exception refused = Assert.ThrowsAny<Exception>(() => proxy.GetDataAnalysisInfoByProc("uspCNewReturnPat(NULL, NULL, NULL); select 1; #"));
+            // 客户端得到的是服务端说明的原因（界面显示它），而非反射调用外层的异常
+            Assert.Contains("无效的数据库对象名", refused.Message);
         }
 
         [Fact]

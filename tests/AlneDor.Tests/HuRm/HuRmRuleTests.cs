@@ -369,6 +369,14 @@ namespace AlneDor.Tests.HuRm
 
             Assert.Equal(25, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             Assert.Equal(20, HuRmScene.Logs(HuRmScene.Reload<RmApplback>(billId).BillNo).Single().HappenNum); // 日志按批次的单位记 2 箱 = 20 盒
+
+            // 批次按箱记、退的是盒：换算比只登记了箱→盒，按其倒数折算（20 盒 = 2 箱）
+            HuStores boxBatch = s.Store(3);
+            HuRmScene.Db.Update<HuStores>(new { UnitId = box.ID }, t => t.ID == boxBatch.ID);
+            helper.SaveBill(new RmApplback { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now }, new List<RmApplbackDtl> { new RmApplbackDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = boxBatch.ID, DrugNum = 20 } }, HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
+            int boxBillId = helper.GetMaxBillID<RmApplback>(HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
+            helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(boxBillId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(boxBillId)), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
+            Assert.Equal(5, HuRmScene.Reload<HuStores>(boxBatch.ID).StockNum);
         }
 
         #endregion
