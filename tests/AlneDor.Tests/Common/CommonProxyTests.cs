@@ -61,6 +61,8 @@ namespace AlneDor.Tests.Common
             int owner = NewUser("乙", 1), other = NewUser("丙", 1);
 
             Assert.True(locks.AutoLockValue(patId, owner).CanModify);
+            // 再次打开自己锁定的病人仍可修改
+            Assert.True(locks.AutoLockValue(patId, owner).CanModify);
             LockInfoReturnResult blocked = locks.AutoLockValue(patId, other);
             Assert.False(blocked.CanModify);
             Assert.Contains("乙", blocked.Message);
@@ -120,6 +122,11 @@ namespace AlneDor.Tests.Common
                 System.IO.File.WriteAllText(System.IO.Path.Combine(share, name), "x");
             int patId = db.Add(new BsPatient { Name = "张三", Sex = "M", IsActive = true });
             int configId = db.Add(new BsFileConfig { LinkType = 0, FilePath = share, ServerPath = AppDomain.CurrentDomain.BaseDirectory, IsActive = true });
+            // 停用的共享配置不再取文件
+            string stoppedShare = share + "x";
+            System.IO.Directory.CreateDirectory(stoppedShare);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(stoppedShare, "张三-男-心电图.pdf"), "x");
+            int stoppedId = db.Add(new BsFileConfig { LinkType = 0, FilePath = stoppedShare, ServerPath = AppDomain.CurrentDomain.BaseDirectory, IsActive = false });
             try
             {
                 ReturnValue result = common.GetFileInfoListByPatID(patId);
@@ -131,7 +138,51 @@ namespace AlneDor.Tests.Common
             finally
             {
                 db.DeleteModelByID<BsFileConfig>(configId);
+                db.DeleteModelByID<BsFileConfig>(stoppedId);
             }
+        }
+
+        [Fact]
+        public void APatientsFileIsDownloadedWholeInChunks()
+        {
+            // 病人全部信息/文件管理的下载：按块续读，直到读完
+            string name = "down" + Guid.NewGuid().ToString("N") + ".bin";
+            byte[] content = Enumerable.Range(0, 2500).Select(i => (byte)(i % 251)).ToArray();
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name), content);
+            var got = new List<byte>();
+            long position = 0;
+            for (int i = 0; i < 10; i++)
+            {
+                ReturnDownloadResponse chunk = common.DownFileToStream(name, position, 1024);
+                if (chunk.IsComplete) break;
+                got.AddRange(chunk.ReadBuffer.Take(chunk.ReadNumber));
+                position = chunk.BytesReceived;
+            }
+
+            Assert.Equal(content, got.ToArray());
+        }
+
+        [Fact]
+        public void DeletingATimedTaskDeletesItsMessages()
+        {
+            int taskId = db.Add(new TimingSendTask { Name = "复诊提醒", CreateDate = DateTime.Now, SendTime = DateTime.Now });
+            db.Add(new TimingMessage { TaskID = taskId, Mobile = "13800000000", CreateDate = DateTime.Now, SendTime = DateTime.Now });
+
+            Assert.Equal(0, common.DelectTask(new TimingSendTask { ID = taskId }).ErrorCode);
+
+            Assert.Null(db.GetModelByID<TimingSendTask>(taskId));
+            Assert.Empty(db.GetList<TimingMessage>(t => t.TaskID == taskId));
+        }
+
+        [Fact]
+        public void TheUnitRatioIsReadEitherWay()
+        {
+            // 开药总量由用量单位换算为取药单位：1 箱 = 10 盒，反查为 1/10
+            int itemId = -new Random().Next(1000, int.MaxValue), box = 1, piece = 2;
+            db.Add(new BsUnitRatio { ItemId = itemId, UnitId1 = box, UnitId2 = piece, DrugRatio = 10 });
+
+            Assert.Equal(10, common.GetRatio(itemId, box, piece));
+            Assert.Equal(0.1, common.GetRatio(itemId, piece, box), 6);
         }
 
         [Fact]
@@ -162,10 +213,14 @@ namespace AlneDor.Tests.Common
             int recent = db.Add(new BsPatient { Name = "阿依古丽·买买提", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddDays(-10), IsHideIllness = true, Phone = "88886666" });
             db.Add(new BsPatient { Name = "李四", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddYears(-2) });
             db.Add(new BsPatient { Name = "王五", IsActive = true, IsHide = true, LocationId = locationId, OperTime = DateTime.Today });
+            db.Add(new BsPatient { Name = "赵六", IsActive = false, LocationId = locationId, OperTime = DateTime.Today.AddDays(-5) });
+            int today = db.Add(new BsPatient { Name = "钱七", IsActive = true, LocationId = locationId, OperTime = DateTime.Now });
 
             List<BsPatientCache> cache = common.GetAllPatientListCache(0, DateTime.Today.AddMonths(-3), DateTime.Today, locationId);
 
-            BsPatientCache patient = cache.Single();
+            // 今天建档的也在内（结束日整天），停用的不在
+            Assert.Equal(new[] { today, recent }, cache.Select(p => p.ID).ToArray());
+            BsPatientCache patient = cache.Single(p => p.ID == recent);
             Assert.Equal(recent, patient.ID);
             Assert.True(patient.IsHideIllness);
             // 检索用的简码：每字取首码，间隔号略去，最多六位
@@ -178,8 +233,25 @@ namespace AlneDor.Tests.Common
         public void VisitSearchOfTheDayCarriesEachVisitsClinic()
         {
             var s = new OuClinic.OuClinicScene();
+            OuHosInfo booked = s.NewVisit(s.NewPatient(), DateTime.Now);
+            booked.BookingTel = "0571-1234";
+            OuClinic.OuClinicScene.Db.Update(booked);
+            OuHosInfo cancelled = s.NewVisit(s.NewPatient(), DateTime.Now);
+            cancelled.IsCancel = 1;
+            OuClinic.OuClinicScene.Db.Update(cancelled);
+            OuHosInfo yesterday = s.NewVisit(s.NewPatient(), DateTime.Today.AddDays(-1).AddHours(10));
+            BsPatient hidden = s.NewPatient();
+            hidden.IsHide = true;
+            OuClinic.OuClinicScene.Db.Update(hidden);
+            OuHosInfo ofHidden = s.NewVisit(hidden, DateTime.Now);
 
-            Assert.Equal(s.Location.ID, common.SearchOuHosInfoByDate(DateTime.Today, DateTime.Today).Single(t => t.ID == s.Visit.ID).LocationId);
+            List<OuHosInfoCache> visits = common.SearchOuHosInfoByDate(DateTime.Today, DateTime.Today);
+
+            Assert.Equal(s.Location.ID, visits.Single(t => t.ID == s.Visit.ID).LocationId);
+            // 挂号时留的电话优先于病人档案的手机
+            Assert.Equal("0571-1234", visits.Single(t => t.ID == booked.ID).BookingTel);
+            // 退号的、前一天的、回收站病人的挂号都不列
+            Assert.DoesNotContain(visits, t => t.ID == cancelled.ID || t.ID == yesterday.ID || t.ID == ofHidden.ID);
         }
 
         [Fact]
@@ -194,6 +266,9 @@ namespace AlneDor.Tests.Common
             int stopped = db.Add(new HuStores { HouseId = houseId, ItemId = itemId, LimitDate = DateTime.Today.AddDays(10), StockNum = 4, StockPrice = 5, FlagStop = true });
             int late = db.Add(new HuStores { HouseId = houseId, ItemId = itemId, LimitDate = DateTime.Today.AddDays(90), StockNum = 10, StockPrice = 2 });
             int soon = db.Add(new HuStores { HouseId = houseId, ItemId = itemId, LimitDate = DateTime.Today.AddDays(30), StockNum = 3, StockPrice = 1 });
+            // 已扣完的批次不取（也不取它的成本价），别的药房的库存不扣
+            db.Add(new HuStores { HouseId = houseId, ItemId = itemId, LimitDate = DateTime.Today.AddDays(5), StockNum = 0, StockPrice = 9 });
+            int elsewhere = db.Add(new HuStores { HouseId = db.Add(new BsHouse { Code = "t", Name = "别的药房", IsActive = true }), ItemId = itemId, LimitDate = DateTime.Today.AddDays(1), StockNum = 6, StockPrice = 7 });
             // 门诊发药（OuPatientService）在服务端经 ServiceTaker 取公共服务
             var service = ServiceTaker.GetService<AlneDor.IServices.Common.ICommonServices>();
             double stockPrice = 0;
@@ -207,6 +282,7 @@ namespace AlneDor.Tests.Common
             Assert.Equal(0, db.GetModelByID<HuStores>(soon).StockNum);
             Assert.Equal(8, db.GetModelByID<HuStores>(late).StockNum);
             Assert.Equal(4, db.GetModelByID<HuStores>(stopped).StockNum);
+            Assert.Equal(6, db.GetModelByID<HuStores>(elsewhere).StockNum);
             service.UpdateStoreNum(null, itemId, houseId, 20, null, null, ref stockPrice, out station);
             Assert.Equal(-1, station);
         }
@@ -219,8 +295,18 @@ namespace AlneDor.Tests.Common
             string first = "T" + Guid.NewGuid().ToString("N").Substring(0, 8), latest = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
             db.Add(new OuInvoice { InvoNo = first, OperId = user });
             db.Add(new OuInvoice { InvoNo = latest, OperId = user });
+            // 作废隐藏的与 X 开头的（红冲）发票不算
+            db.Add(new OuInvoice { InvoNo = "T" + Guid.NewGuid().ToString("N").Substring(0, 8), OperId = user, IsHide = true });
+            db.Add(new OuInvoice { InvoNo = "X" + Guid.NewGuid().ToString("N").Substring(0, 8), OperId = user });
 
             Assert.Equal(latest, common.GetPersonMaxInvoNo(EnumGblInvType.inp, EnumGblInvType.reg, user));
+
+            // 挂号发票取本人挂号发票表里后开的那张，别人的不算
+            string regLatest = "R" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            db.Add(new OulInvoiceReg { InvoNo = "R" + Guid.NewGuid().ToString("N").Substring(0, 8), OperId = user });
+            db.Add(new OulInvoiceReg { InvoNo = regLatest, OperId = user });
+            db.Add(new OulInvoiceReg { InvoNo = "R" + Guid.NewGuid().ToString("N").Substring(0, 8), OperId = NewUser("庚", 1) });
+            Assert.Equal(regLatest, common.GetPersonMaxInvoNo(EnumGblInvType.reg, EnumGblInvType.reg, user));
         }
 
         [Fact]
