@@ -107,7 +107,7 @@ namespace AlneDor.Tests.FrontDesk
             Assert.Contains(fromForty, t => t.ID == man.ID);
             Assert.DoesNotContain(fromForty, t => t.ID == woman.ID);
             // 按时间查：建档在时段外、又没有就诊的不列
-            Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, StartTime = DateTime.Today.AddDays(-10), EndTime = DateTime.Today.AddDays(-1) }));
+            Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, StartTime = woman.OperTime.Date.AddDays(-10), EndTime = woman.OperTime.Date.AddDays(-1) }));
             // 按医生查：只列在他那里到过诊的
             Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, DoctorId = s.Doctor.ID }).Select(t => t.ID).ToArray());
             Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, DoctorId = s.Doctor.ID }));

@@ -217,10 +217,10 @@ namespace AlneDor.Tests.OuClinic
             uspHisOuPatientQry current = clinic.GetOuPatientQry(s.Visit.ID);
             current.MainInform = "腰痛一周";
             current.Weight = 60;
-            // 过敏史留空：存着的个人史不被改写
+            // 个人史留空：存着的个人史不被清空
             OuClinicScene.Db.Update<BsPatient>(new { PersonHistory = "吸烟" }, t => t.ID == s.Patient.ID);
-            current.PersonHistory = "戒烟";
-            current.Sensitive = "";
+            current.PersonHistory = "";
+            current.Sensitive = "青霉素";
             PMTreatmentPlan plan = NewPlan(current);
             plan.ademr = new AdEmr { MzRegId = s.Visit.ID, PatID = s.Patient.ID, Diagnosis = "腰肌劳损" };
             plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.BCTreatment, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
@@ -423,7 +423,7 @@ namespace AlneDor.Tests.OuClinic
             List<OuRecipeDtl> saved = OuClinicScene.Db.GetList<OuRecipeDtl>(t => t.RecipeId == dtl.RecipeId);
             Assert.Equal(150, saved.Single(t => t.ItemName == "推拿").Amount);
             Assert.Equal(100, saved.Single(t => t.ItemName == "针灸").Amount);
-            // 折扣（收费按它收）与用法（再载入时取自备注）随明细存下
+            // 折扣与用法（再载入时取自备注）随明细存下
             Assert.Equal(80, saved.Single(t => t.ItemName == "推拿").DiscDiag);
             Assert.Equal(90, saved.Single(t => t.ItemName == "针灸").DiscDiag);
             Assert.Equal("每日一次", saved.Single(t => t.ItemName == "针灸").Memo);

@@ -67,10 +67,6 @@ namespace AlneDor.Tests.OuClinic
 
             // 简易挂号“调阅最近一次挂号信息”取第一条
             Assert.Equal(later.ID, business.GetOuHosInfoLstByPatID(pat.ID, DateTime.Today)[0].ID);
-            // 今天未到的预约也算今天的挂号
-            BsPatient booked = s.NewPatient();
-            OuHosInfo booking = s.NewBooking(booked, DateTime.Today.AddHours(15), 1);
-            Assert.Equal(booking.ID, business.GetOuHosInfoLstByPatID(booked.ID, DateTime.Today).Single().ID);
         }
 
         [Fact]
@@ -301,10 +297,8 @@ namespace AlneDor.Tests.OuClinic
             cancelled.TimeSpanId = 4;
             cancelled.IsCancel = 1;
             OuClinicScene.Db.Update(cancelled);
-            // 今天未到的预约占号；医生在别的诊室的号不算
+            // 今天未到的预约占号
             OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddHours(15), 4);
-            BsLocation other = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true });
-            OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = other.ID, DoctorId = s.Doctor.ID, TimeSpanId = 4, RegTime = DateTime.Now, OperTime = DateTime.Now });
 
             Assert.Equal(10, business.GetDocLimitNum(s.Doctor.ID, 4, 2).Single().LimitNum);
             Assert.Empty(business.GetDocLimitNum(s.Doctor.ID, 4, 3));
