@@ -28,6 +28,15 @@ namespace AlneDor.Tests.Migration
         [Fact]
         public void PlanRunIsLoggedAndAStepWhoseSourceFailsIsSkipped()
         {
+            // 第二个数据源 SRC2 的一步排在第 1 位（其键排在后面），SRC1 的一步改到第 2 位
+            SaveSourceAndTarget("SRC2", "DST2");
+            MigrationPlanEntity twoSteps = new MigrationPlanEntity { PlanCode = "PL1", Comment = "病人同步" };
+            twoSteps.SubPlans.Add(new MigrationPlanSubEntity { KeyId = "b", PlanCode = "PL1", PlanPosition = 1,
+                MappingCode = project.GetMappings().Single(m => m.ProviderCode == "SRC2").MappingCode });
+            twoSteps.SubPlans.Add(new MigrationPlanSubEntity { KeyId = "a", PlanCode = "PL1", PlanPosition = 2,
+                MappingCode = project.GetMappings().Single(m => m.ProviderCode == "SRC1").MappingCode });
+            project.UpdatePlan(project.GetPlan("PL1"), twoSteps);
+
             MigrationEngine engine = new MigrationEngine();
             engine.Run("PL1");
 
@@ -41,6 +50,15 @@ namespace AlneDor.Tests.Migration
             Assert.Contains("开始编号为：PL1的计划", messages);
             Assert.Contains(messages, m => m.StartsWith("编号为SRC1的策略SqlProvidingPolicy执行失败："));
             Assert.Contains("结束编号为：PL1的计划", messages);
+            Assert.Empty(project.getLockedPlan());
+            // 一步取数失败后计划接着跑下一步，各步按 PlanPosition 的次序
+            List<string> failed = MigrationDb.Rows("Obmetra.DataEngine", "select Message from DM_LogMessage where RunId = @p0 and Message like '%执行失败%' order by OpTime", runId)
+                .Select(r => ((string)r[0]).Substring(0, 7)).ToList();
+            Assert.Equal(new[] { "编号为SRC2", "编号为SRC1" }, failed);
+
+            MigrationEngine unknown = new MigrationEngine();
+            unknown.Run("NOPLAN");
+            Assert.Equal(new[] { "NOPLAN计划编号不存在" }, Messages(unknown.PlanContext.ContextId));
             Assert.Empty(project.getLockedPlan());
         }
 
@@ -58,6 +76,17 @@ namespace AlneDor.Tests.Migration
             perOrg.Run("PL1");
             Assert.Contains("结束编号为：PL1的计划", Messages(perOrg.PlanContext.ContextId));
             Assert.Equal(new[] { "PL1" }, project.getLockedPlan().Select(l => l.LockKey));
+
+            // 一个机构的运行锁着时，同一机构再跑被拒，另一机构照跑
+            Assert.True(LockManager.Lock("PL1org5", LockType.Plan));
+            MigrationEngine sameOrg = new MigrationEngine();
+            sameOrg.AddParamter("org", 5, true);
+            sameOrg.Run("PL1");
+            Assert.Equal(new[] { "PL1计划已被锁" }, Messages(sameOrg.PlanContext.ContextId));
+            MigrationEngine otherOrg = new MigrationEngine();
+            otherOrg.AddParamter("org", 6, true);
+            otherOrg.Run("PL1");
+            Assert.Contains("结束编号为：PL1的计划", Messages(otherOrg.PlanContext.ContextId));
         }
 
         [Fact]
@@ -66,6 +95,9 @@ namespace AlneDor.Tests.Migration
             project.addAndUpdatePlanLogType("PL1", LogType.Error, true);
             project.addAndUpdatePlanLogType("PL1", LogType.Error, false);
             Assert.False(project.GetPlanLogTypeList().Single().isWrite);
+            // 另一类型的设置不动错误类型的设置
+            project.addAndUpdatePlanLogType("PL1", LogType.Message, true);
+            Assert.Equal(2, project.GetPlanLogTypeList().Count);
 
             MigrationEngine engine = new MigrationEngine();
             engine.Run("PL1");
@@ -99,23 +131,7 @@ namespace AlneDor.Tests.Migration
         /// </summary>
         void SaveSqlServerPlan()
         {
-            SqlProviderArgs source = new SqlProviderArgs { Code = "SRC1", Comment = "门诊病人", Type = MigrationType.SqlServer, DbKey = "DmSqlServer" };
-            TableInfo patient = new TableInfo { Name = "Patient", Comment = "病人" };
-            patient.Fields.Add(new SqlFieldInfo { FieldName = "ID", DataType = "int", Length = 4, PrimaryKey = true });
-            patient.Fields.Add(new SqlFieldInfo { FieldName = "NAME", DataType = "varchar", Length = 50, CanNull = true });
-            SqlTablePackInfo pack = new SqlTablePackInfo { Sql = "select ID, NAME from Patient" };
-            pack.Tables.Add(patient);
-            source.TablePacks.Add(pack);
-            source.Policys.Add(new SqlProvidingPolicy());
-            project.SaveProvider(source);
-
-            TableOperatorArgs target = new TableOperatorArgs { Code = "DST1", Comment = "HIS病人", Type = MigrationType.SqlServer, DbKey = "DmSqlServer" };
-            TableMappingInfo table = new TableMappingInfo { Name = "Patient", MappingTable = "HIS_PATIENT", MappingKey = "ID" };
-            table.Fields.Add(new FieldMappingInfo { FieldName = "PID", MappingField = "ID", DataType = "int", Length = 4 });
-            table.Fields.Add(new FieldMappingInfo { FieldName = "PNAME", MappingField = "NAME", DataType = "varchar", Length = 50, CanNull = true });
-            target.Tables.Add(table);
-            target.Policys.Add(new SqlSyncOperatingPolicy { IsStop = true });
-            project.SaveOperator("SRC1", target);
+            SaveSourceAndTarget("SRC1", "DST1");
 
             MigrationPlanEntity plan = new MigrationPlanEntity { PlanCode = "PL1", Comment = "病人同步" };
             plan.SubPlans.Add(new MigrationPlanSubEntity
@@ -126,6 +142,30 @@ namespace AlneDor.Tests.Migration
                 PlanPosition = 1
             });
             project.SavePlan(plan);
+        }
+
+        /// <summary>
+        /// SqlServer 数据源（Patient）与其 SqlServer 目标源（HIS_PATIENT），目标源失败时停止后续操作
+        /// </summary>
+        void SaveSourceAndTarget(string sourceCode, string targetCode)
+        {
+            SqlProviderArgs source = new SqlProviderArgs { Code = sourceCode, Comment = "门诊病人", Type = MigrationType.SqlServer, DbKey = "DmSqlServer" };
+            TableInfo patient = new TableInfo { Name = "Patient", Comment = "病人" };
+            patient.Fields.Add(new SqlFieldInfo { FieldName = "ID", DataType = "int", Length = 4, PrimaryKey = true });
+            patient.Fields.Add(new SqlFieldInfo { FieldName = "NAME", DataType = "varchar", Length = 50, CanNull = true });
+            SqlTablePackInfo pack = new SqlTablePackInfo { Sql = "select ID, NAME from Patient" };
+            pack.Tables.Add(patient);
+            source.TablePacks.Add(pack);
+            source.Policys.Add(new SqlProvidingPolicy());
+            project.SaveProvider(source);
+
+            TableOperatorArgs target = new TableOperatorArgs { Code = targetCode, Comment = "HIS病人", Type = MigrationType.SqlServer, DbKey = "DmSqlServer" };
+            TableMappingInfo table = new TableMappingInfo { Name = "Patient", MappingTable = "HIS_PATIENT", MappingKey = "ID" };
+            table.Fields.Add(new FieldMappingInfo { FieldName = "PID", MappingField = "ID", DataType = "int", Length = 4 });
+            table.Fields.Add(new FieldMappingInfo { FieldName = "PNAME", MappingField = "NAME", DataType = "varchar", Length = 50, CanNull = true });
+            target.Tables.Add(table);
+            target.Policys.Add(new SqlSyncOperatingPolicy { IsStop = true });
+            project.SaveOperator(sourceCode, target);
         }
 
         static List<string> Messages(string runId)

@@ -39,7 +39,12 @@ namespace AlneDor.Tests.Migration
             MigrationDb.Execute("DmTarget",
                 "insert into HIS_PATIENT values (1, '旧名', null, 'OLD')",
                 "insert into HIS_TEL values (99, 1, '01000000000')");
-            Save("PLAN1", NewMigration("OBJ1", false));
+            MigrationObject withScripts = NewMigration("OBJ1", false);
+            // 开始时在供应端、成功时在接收端各执行一段脚本；失败时的脚本不执行
+            withScripts.Policies.Add(new SqlScriptPolicy { Point = ScriptPoint.Provider, State = ScriptState.Start, Script = "insert into PatientTel values (13, 2, '13900000002')" });
+            withScripts.Policies.Add(new SqlScriptPolicy { Point = ScriptPoint.Receiver, State = ScriptState.Succeed, Script = "update HIS_PATIENT set ORIGIN = 'DONE' where PID = 2" });
+            withScripts.Policies.Add(new SqlScriptPolicy { Point = ScriptPoint.Receiver, State = ScriptState.Failure, Script = "delete from HIS_TEL" });
+            Save("PLAN1", withScripts);
 
             string result = new MigrationEngine().Run("PLAN1");
 
@@ -47,8 +52,8 @@ namespace AlneDor.Tests.Migration
             List<object[]> patients = MigrationDb.Rows("DmTarget", "select PID, PNAME, BIRTHDAY, ORIGIN from HIS_PATIENT order by PID");
             Assert.Equal(2, patients.Count);
             Assert.Equal(new object[] { 1, "张三", new DateTime(1980, 2, 3), "OLD" }, patients[0]);
-            Assert.Equal(new object[] { 2, "李四", DBNull.Value, "SRC" }, patients[1]);
-            Assert.Equal(new[] { "11:1", "12:1", "21:2" },
+            Assert.Equal(new object[] { 2, "李四", DBNull.Value, "DONE" }, patients[1]);
+            Assert.Equal(new[] { "11:1", "12:1", "13:2", "21:2" },
                 MigrationDb.Rows("DmTarget", "select TID, PID from HIS_TEL order by TID").Select(r => r[0] + ":" + r[1]));
             Assert.Empty(MigrationDb.Rows("DmTarget", "select * from XT_VersionRecord"));
             Assert.Empty(MigrationDb.Rows("Obmetra.DataMigration", "select * from DM_Locker"));
@@ -60,9 +65,9 @@ namespace AlneDor.Tests.Migration
         public void IncrementalItemAppliesOnlyChangesAfterTheReceivedVersion()
         {
             MigrationDb.Execute("DmSource",
-                "insert into XT_ChangeRecord (TABLENAME, KEYVALUE, STATUS) values ('Patient', '1', 0), ('Patient', '2', 0), ('Patient', '3', 2), ('Patient', '2', 1)");
+                "insert into XT_ChangeRecord (TABLENAME, KEYVALUE, STATUS) values ('Patient', '1', 0), ('Patient', '2', 0), ('Patient', '3', 2), ('Patient', '2', 1), ('PatientTel', '1', 2)");
             MigrationDb.Execute("DmTarget",
-                "insert into XT_VersionRecord (KEYVALUE, SOURCE, VERSION, LOCKED) values ('OBJ2', 'OBJ2', 1, 0)",
+                "insert into XT_VersionRecord (KEYVALUE, SOURCE, VERSION, LOCKED) values ('OBJ2', 'OBJ2', 1, 0), ('OBJ0', 'OBJ0', 3, 0)",
                 "insert into HIS_PATIENT values (1, '已接收', null, 'OLD'), (3, '已删除', null, 'OLD')",
                 "insert into HIS_TEL values (31, 3, '01000000003')");
             Save("PLAN2", NewMigration("OBJ2", true));
@@ -72,7 +77,9 @@ namespace AlneDor.Tests.Migration
             Assert.Equal(new[] { "1:已接收", "2:李四" },
                 MigrationDb.Rows("DmTarget", "select PID, PNAME from HIS_PATIENT order by PID").Select(r => r[0] + ":" + r[1]));
             Assert.Equal(new[] { "21:2" }, MigrationDb.Rows("DmTarget", "select TID, PID from HIS_TEL").Select(r => r[0] + ":" + r[1]));
-            Assert.Equal(4L, MigrationDb.Rows("DmTarget", "select VERSION from XT_VersionRecord where KEYVALUE = 'OBJ2'").Single()[0]);
+            Assert.Equal(5L, MigrationDb.Rows("DmTarget", "select VERSION from XT_VersionRecord where KEYVALUE = 'OBJ2'").Single()[0]);
+            // 另一迁移项的版本既不被读来取数，也不被改写
+            Assert.Equal(3L, MigrationDb.Rows("DmTarget", "select VERSION from XT_VersionRecord where KEYVALUE = 'OBJ0'").Single()[0]);
         }
 
         [Fact]
@@ -96,11 +103,16 @@ namespace AlneDor.Tests.Migration
             MigrationObject failing = NewMigration("OBJ_B", false);
             SqlServerProvider sqlServer = new SqlServerProvider { DBKey = "DmSqlServer", Relation = failing.Provider.Relation, Tables = failing.Provider.Tables };
             failing.Provider = sqlServer;
+            failing.Policies.Add(new SqlScriptPolicy { Point = ScriptPoint.Receiver, State = ScriptState.Failure, Script = "update HIS_PATIENT set ORIGIN = 'FAIL'" });
             Save("PLAN3", NewMigration("OBJ_A", false), failing);
+            // 计划还绑着一个已不存在的迁移项（排在最前）：报不存在，其后的照跑
+            MigrationDb.Execute("Obmetra.DataMigration", "insert into DM_MigrationMapping (MigrPlanCode, MigrObjCode) values ('PLAN3', 'OBJ_0')");
 
             string result = new MigrationEngine().Run("PLAN3");
 
-            Assert.Equal("迁移项OBJ_A迁移成功 ,详细信息请看数据迁移日志", result);
+            Assert.Contains("迁移项OBJ_0不存在", result);
+            Assert.Contains("迁移项OBJ_A迁移成功", result);
+            Assert.Equal(new[] { "FAIL", "FAIL" }, MigrationDb.Rows("DmTarget", "select ORIGIN from HIS_PATIENT").Select(r => (string)r[0]));
             object[] error = MigrationDb.Rows("Obmetra.DataMigration", "select MigrPlanCode, Message from DM_Log where MigrObjCode = 'OBJ_B'").Single();
             Assert.Equal("PLAN3", error[0]);
             Assert.StartsWith("迁移项OBJ_B迁移失败:", (string)error[1]);
@@ -115,6 +127,8 @@ namespace AlneDor.Tests.Migration
 
             Assert.Equal("迁移项OBJ4正在执行", new MigrationEngine().Run("PLAN4"));
             Assert.Empty(MigrationDb.Rows("DmTarget", "select * from HIS_PATIENT"));
+            Assert.Equal(new object[] { "PLAN4", (int)LogType.Warning, "迁移项OBJ4正在执行" },
+                MigrationDb.Rows("Obmetra.DataMigration", "select MigrPlanCode, LogType, Message from DM_Log where MigrObjCode = 'OBJ4'").Single());
 
             MigrationDb.Execute("Obmetra.DataMigration", "update DM_Locker set LockTime = now() - interval 31 minute");
             Assert.Equal("迁移项OBJ4迁移成功", new MigrationEngine().Run("PLAN4"));
