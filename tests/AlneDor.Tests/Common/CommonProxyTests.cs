@@ -292,20 +292,21 @@ namespace AlneDor.Tests.Common
         {
             // 本人先后两张发票，取后开的那张的号
             int user = NewUser("己", 1);
-            string first = "T" + Guid.NewGuid().ToString("N").Substring(0, 8), latest = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string No(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string first = No("T"), latest = No("T");
             db.Add(new OuInvoice { InvoNo = first, OperId = user });
             db.Add(new OuInvoice { InvoNo = latest, OperId = user });
             // 作废隐藏的与 X 开头的（红冲）发票不算
-            db.Add(new OuInvoice { InvoNo = "T" + Guid.NewGuid().ToString("N").Substring(0, 8), OperId = user, IsHide = true });
-            db.Add(new OuInvoice { InvoNo = "X" + Guid.NewGuid().ToString("N").Substring(0, 8), OperId = user });
+            db.Add(new OuInvoice { InvoNo = No("T"), OperId = user, IsHide = true });
+            db.Add(new OuInvoice { InvoNo = No("X"), OperId = user });
 
             Assert.Equal(latest, common.GetPersonMaxInvoNo(EnumGblInvType.inp, EnumGblInvType.reg, user));
 
             // 挂号发票取本人挂号发票表里后开的那张，别人的不算
-            string regLatest = "R" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            db.Add(new OulInvoiceReg { InvoNo = "R" + Guid.NewGuid().ToString("N").Substring(0, 8), OperId = user });
+            string regLatest = No("R");
+            db.Add(new OulInvoiceReg { InvoNo = No("R"), OperId = user });
             db.Add(new OulInvoiceReg { InvoNo = regLatest, OperId = user });
-            db.Add(new OulInvoiceReg { InvoNo = "R" + Guid.NewGuid().ToString("N").Substring(0, 8), OperId = NewUser("庚", 1) });
+            db.Add(new OulInvoiceReg { InvoNo = No("R"), OperId = NewUser("庚", 1) });
             Assert.Equal(regLatest, common.GetPersonMaxInvoNo(EnumGblInvType.reg, EnumGblInvType.reg, user));
         }
 

@@ -71,21 +71,22 @@ namespace AlneDor.Tests.Migration
             refused.Run("PL1");
             Assert.Equal(new[] { "PL1计划已被锁" }, Messages(refused.PlanContext.ContextId));
 
-            MigrationEngine perOrg = new MigrationEngine();
-            perOrg.AddParamter("org", 5, true);
-            perOrg.Run("PL1");
+            MigrationEngine RunForOrg(int org)
+            {
+                MigrationEngine engine = new MigrationEngine();
+                engine.AddParamter("org", org, true);
+                engine.Run("PL1");
+                return engine;
+            }
+            MigrationEngine perOrg = RunForOrg(5);
             Assert.Contains("结束编号为：PL1的计划", Messages(perOrg.PlanContext.ContextId));
             Assert.Equal(new[] { "PL1" }, project.getLockedPlan().Select(l => l.LockKey));
 
             // 一个机构的运行锁着时，同一机构再跑被拒，另一机构照跑
             Assert.True(LockManager.Lock("PL1org5", LockType.Plan));
-            MigrationEngine sameOrg = new MigrationEngine();
-            sameOrg.AddParamter("org", 5, true);
-            sameOrg.Run("PL1");
+            MigrationEngine sameOrg = RunForOrg(5);
             Assert.Equal(new[] { "PL1计划已被锁" }, Messages(sameOrg.PlanContext.ContextId));
-            MigrationEngine otherOrg = new MigrationEngine();
-            otherOrg.AddParamter("org", 6, true);
-            otherOrg.Run("PL1");
+            MigrationEngine otherOrg = RunForOrg(6);
             Assert.Contains("结束编号为：PL1的计划", Messages(otherOrg.PlanContext.ContextId));
         }
 
