@@ -155,9 +155,9 @@ namespace AlneDor.Client.Base.BaseForm
             if (DG_Table.Items.Count == 0)
                 return;
             DataGrid dg = DG_Table;
-            // When the pending row edit commits successfully, the method returns early and adding
-            // stays enabled. Only a failed commit turns off CanUserAddRows.
-            if (dg.CommitEdit(DataGridEditingUnit.Row, true))
+            // A pending row that does not commit keeps adding on, so it can be corrected; otherwise
+            // adding is turned off.
+            if (!dg.CommitEdit(DataGridEditingUnit.Row, true))
                 return;
             DG_Table.CanUserAddRows = false;
             for (int i = 0; i < DG_Table.Items.Count; i++)
