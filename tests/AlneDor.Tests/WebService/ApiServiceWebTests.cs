@@ -55,6 +55,9 @@ namespace AlneDor.Tests.WebService
             string mobile = ClinicServiceTests.NewPhone();
             BsPatient patient = new BsPatient { Name = "网络病人", Mobile = mobile, IdCardNo = "110101" + mobile + "X", IsActive = true, LocationId = 1, OperTime = DateTime.Now };
             patient.ID = Db.Add(patient);
+            // 前台作废的档案（IsActive 为假）
+            BsPatient voided = new BsPatient { Name = "作废病人", IdCardNo = "110102" + mobile + "X", IsActive = false, LocationId = 1, OperTime = DateTime.Now };
+            Db.Add(voided);
 
             string hostExe = Path.Combine(SiteRoot(), "bin", "AlneDor.ApiServiceWeb.Host.exe");
             Assert.True(File.Exists(hostExe), "网站宿主未生成：" + hostExe);
@@ -77,9 +80,12 @@ namespace AlneDor.Tests.WebService
                     XElement result = XDocument.Parse(answer).Descendants().Single(e => e.Name.LocalName == "IsExistMobileResult");
                     Assert.Equal("0", result.Elements().Single(e => e.Name.LocalName == "ErrorCode").Value);
                     Assert.Equal("true", result.Elements().Single(e => e.Name.LocalName == "Returns").Value);
-                    // 身份证号查的是建档的身份证号
-                    answer = Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "IsExistIdCard", "<IdCardNo>" + patient.IdCardNo + "</IdCardNo><LocationID>1</LocationID>");
-                    Assert.Equal("true", XDocument.Parse(answer).Descendants().Single(e => e.Name.LocalName == "IsExistIdCardResult").Elements().Single(e => e.Name.LocalName == "Returns").Value);
+                    // 身份证号查的是本诊所有效档案的身份证号
+                    Func<string, int, string> idCardKnown = (idCard, clinic) => XDocument.Parse(Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "IsExistIdCard", "<IdCardNo>" + idCard + "</IdCardNo><LocationID>" + clinic + "</LocationID>"))
+                        .Descendants().Single(e => e.Name.LocalName == "IsExistIdCardResult").Elements().Single(e => e.Name.LocalName == "Returns").Value;
+                    Assert.Equal("true", idCardKnown(patient.IdCardNo, 1));
+                    Assert.Equal("false", idCardKnown(patient.IdCardNo, 2));
+                    Assert.Equal("false", idCardKnown(voided.IdCardNo, 1));
                 }
                 finally
                 {

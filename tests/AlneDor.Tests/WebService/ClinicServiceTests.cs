@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using AlneDor.Framework.Services;
@@ -64,6 +65,14 @@ namespace AlneDor.Tests.WebService
             // 网络诊疗查的库存是这个仓库的（诊所的物资仓库）
             Db.Add(new HuStores { ItemId = 1, HouseId = house.ID, LocationId = locationId, StockNum = 3 });
             Assert.Equal(3.0, new DiagnosticService().GetHuStores(1, locationId).Returns);
+            // 仓库停用后查的是在用的物资仓库，药房（非物资仓库）不算
+            house.IsActive = false;
+            Db.Update(house);
+            int pharmacy = Db.Add(new BsHouse { Name = name + "药房", LocationID = locationId, IsActive = true, ISWZGL = false });
+            int store = Db.Add(new BsHouse { Name = name + "新仓库", LocationID = locationId, IsActive = true, ISWZGL = true });
+            Db.Add(new HuStores { ItemId = 1, HouseId = pharmacy, LocationId = locationId, StockNum = 7 });
+            Db.Add(new HuStores { ItemId = 1, HouseId = store, LocationId = locationId, StockNum = 5 });
+            Assert.Equal(5.0, new DiagnosticService().GetHuStores(1, locationId).Returns);
         }
 
         [Fact]
@@ -82,6 +91,29 @@ namespace AlneDor.Tests.WebService
             Assert.Null(samePhone.Returns);
             Assert.Single(Db.GetList<BsLocation>(t => t.Name == name));
             Assert.Single(Db.GetList<BsUser>(t => t.Mobile == phone));
+        }
+
+        [Fact]
+        public void ExpertRequestOffersTheAreasActiveUnionsAndIsTurnedAwayForATakenName()
+        {
+            // 专家申请页列出在所选省、市、区有诊所的有效医院联盟
+            int area = 1000 + Math.Abs(Guid.NewGuid().GetHashCode()) % 1000000000;
+            int active = Db.Add(new BsHospitalUnion { IsActive = true });
+            int stopped = Db.Add(new BsHospitalUnion { IsActive = false });
+            int elsewhere = Db.Add(new BsHospitalUnion { IsActive = true });
+            Db.Add(new BsLocation { Name = Tag("诊所"), IsActive = true, ProvinceId = 1, RegionId = 2, AreaId = area, BsHospitalUnionID = active });
+            Db.Add(new BsLocation { Name = Tag("诊所"), IsActive = true, ProvinceId = 1, RegionId = 2, AreaId = area, BsHospitalUnionID = stopped });
+            Db.Add(new BsLocation { Name = Tag("诊所"), IsActive = true, ProvinceId = 1, RegionId = 2, AreaId = area + 1, BsHospitalUnionID = elsewhere });
+            Assert.Equal(new[] { active }, ((List<BsHospitalUnion>)clinic.GetHospitalUnionList(1, 2, area).Returns).Select(u => u.ID));
+
+            string name = Tag("专家");
+            byte[] paper = Encoding.Unicode.GetBytes("证");
+            Func<ReturnValue> request = () => clinic.AddExpertRequest(Tag("E"), name, "M", 1, 2, area, "中山路1号", 0, "", 0, NewPhone(), "expert@example.com", paper, new DateTime(1970, 1, 1), active, paper, paper, 0);
+            Assert.Equal("已发送专家申请", request().ErrorMsg);
+            ReturnValue again = request();
+            Assert.Equal("专家名称已存在", again.ErrorMsg);
+            Assert.Null(again.Returns);
+            Assert.Single(Db.GetList<BsSpecialist>(t => t.Name == name));
         }
     }
 }

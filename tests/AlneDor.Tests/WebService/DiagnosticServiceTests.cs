@@ -52,6 +52,10 @@ namespace AlneDor.Tests.WebService
             Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).BookingTel);
             Assert.Equal(true, diag.IsExistMobile(mobile, locationId).Returns);
             Assert.Equal(false, diag.IsExistMobile(mobile, 1).Returns);
+            // 网络建档缺姓名则不建
+            string nameless = ClinicServiceTests.NewPhone();
+            Assert.Equal("存在空值", diag.AddPatient(new PMAddPatient { Name = " ", Sex = "M", Mobile = nameless, Locationid = locationId, UserID = 1, HostName = "web", Ip = "10.0.0.1" }).WarningMsg);
+            Assert.Equal(false, diag.IsExistMobile(nameless, locationId).Returns);
             // 病人检索只查本科室未隐藏的有效病人
             Db.Add(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = locationId, IsActive = true, IsHide = true });
             Db.Add(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = locationId, IsActive = false });
