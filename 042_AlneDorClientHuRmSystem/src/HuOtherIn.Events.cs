@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 
 namespace AlneDor.Client.HuRmSystem
@@ -8,6 +9,14 @@ namespace AlneDor.Client.HuRmSystem
     /// </summary>
     public partial class HuOtherIn
     {
+        /// <summary>
+        /// 保存：先提交正在编辑的单元格（如最后填的有效期；按钮的命令随后保存）
+        /// </summary>
+        private void btnSave_Click(object sender, RoutedEventArgs e)
+        {
+            gridDetail.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
         /// <summary>
         /// 界面加载后读取物品树与最近的其他入库单
         /// </summary>
