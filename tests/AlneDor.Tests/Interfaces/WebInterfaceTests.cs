@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using AlneDor.Config.Common;
 using AlneDor.Model.Parameter;
 using AlneDor.WebInterface;
 using DrameTix.API.Models;
+using DrameTix.WebApi;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace AlneDor.Tests.Interfaces
@@ -30,6 +33,11 @@ namespace AlneDor.Tests.Interfaces
             return rv.Returns.ToString();
         }
 
+        WebApiData Stored()
+        {
+            return JsonConvert.DeserializeObject<WebApiData>(File.ReadAllText(api.DataFile));
+        }
+
         [Fact]
         public void ARegisteredPatientIsReadBack()
         {
@@ -40,6 +48,7 @@ namespace AlneDor.Tests.Interfaces
             Assert.Equal(0, info.ErrorCode);
             Assert.Equal("张三", info.UserInfo.Name);
             Assert.Equal(phone, info.UserInfo.Phone);
+            Assert.Equal("F", info.UserInfo.Sex);
             Assert.Equal(new DateTime(1990, 1, 2), info.UserInfo.BirthDate.Date);
         }
 
@@ -56,6 +65,7 @@ namespace AlneDor.Tests.Interfaces
         {
             ReturnValue qr = users.TempQRcode("P001", 60);
             Assert.Equal(0, qr.ErrorCode);
+            Assert.True(Stored().Tickets.Last().Expire > DateTime.Now.AddSeconds(30));
             // 病人全部信息把整条链接做成二维码，患者建档扫到的也是整条链接
             Assert.Equal("李四", users.GetUserInfoByQR(qr.Returns.ToString()).UserInfo.Name);
             Assert.Equal(-1, users.GetUserInfoByQR("unknown").ErrorCode);
@@ -68,6 +78,8 @@ namespace AlneDor.Tests.Interfaces
             OuHosAllInfo booking = users.GetRegInfoByCondition(day, day, "D001", "").Single(b => b.Id == 501);
             Assert.Equal("李四", booking.PatName);
             Assert.Equal(api.BookingDay.AddHours(9), booking.RegTime);
+            // 预约日历按日期段查
+            Assert.Contains(users.GetRegInfoByCondition(api.BookingDay.AddDays(-1).ToShortDateString(), api.BookingDay.AddDays(1).ToShortDateString(), "D001", ""), b => b.Id == 501);
             var slots = (List<OuHosInfo>)users.GetOuRegHosInfo("P001", day).Returns;
             Assert.Equal(3, slots.Single().TimeSpanId);
 
@@ -100,7 +112,10 @@ namespace AlneDor.Tests.Interfaces
         {
             var cases = new CaseInterface();
             string patient = NewPatient("随访甲");
-            Assert.Equal(0, cases.AddFollow("D001", DateTime.Today.AddDays(7), "复查", 1, patient, 0, 9001, 1).ErrorCode);
+            Assert.Equal(0, cases.AddFollow("D001", DateTime.Today.AddDays(7).AddHours(15), "复查", 1, patient, 0, 9001, 1).ErrorCode);
+            WebFollow plan = Stored().Follows.Single(f => f.WPFId == 9001);
+            Assert.Equal(DateTime.Today.AddDays(7).AddHours(15), plan.PlanTime);
+            Assert.Equal(1, plan.Type);
             Assert.Equal(-1, cases.AddFollow("D001", DateTime.Today, "复查", 1, "nobody", 0, 9002, 1).ErrorCode);
 
             Assert.Equal(0, cases.DeleteFollow(9001).ErrorCode);
@@ -120,6 +135,7 @@ namespace AlneDor.Tests.Interfaces
 
             Assert.Equal(0, rv.ErrorCode);
             Assert.Contains("\"img1\"", File.ReadAllText(api.DataFile));
+            Assert.Equal(patient, Stored().Emrs.Single(e => e.Emrcode == "E1").PatCode);
         }
 
         [Fact]
@@ -136,6 +152,36 @@ namespace AlneDor.Tests.Interfaces
 
             Assert.True(users.ReadOffmess(mess.MID.ToString()));
             Assert.Empty(users.GetOfflinemess(receiver));
+
+            // 在线会话打开与某人的对话时把其发来的消息全部标为已读
+            Assert.True(users.SendOffMess(receiver, "pat", "D001", "doc", "复查", "王医生", "text", null));
+            Assert.True(users.ReadAllOffmess(receiver, "D001", "doc"));
+            Assert.Empty(users.GetOfflinemess(receiver));
+        }
+
+        [Fact]
+        public void TheOnlineListShowsDoctorsWithTheirState()
+        {
+            List<OfflineMess> online = users.GetOnLineList("doc");
+            Assert.Equal("在线", online.Single(u => u.UserCode == "D001").Content);
+            Assert.DoesNotContain(online, u => u.UserCode == "P001");
+        }
+
+        [Fact]
+        public void AClinicsSlotsManagedByWeChatBookingAreKnownPerDoctor()
+        {
+            Assert.Equal(1, new ClinicInterface().WeiXinPreSubscribAdministrate(5, 1));
+            Assert.Equal(0, new ClinicInterface().WeiXinPreSubscribAdministrate(1, 5));
+        }
+
+        [Fact]
+        public void NoticesUseTheClinicsAccount()
+        {
+            // 预约短信先查余额，微信通知先查绑定；收费报表的二维码是本院的
+            Assert.Equal("5", users.EnableSmgNum().Returns);
+            Assert.Equal("0", users.WxIsBinding("P001").Returns);
+            Assert.Equal(0, users.NoticeToWx("P001", "李四，您已预约").ErrorCode);
+            Assert.EndsWith("/" + Utils.GetSystemSetting("WebIntfHCode"), users.PermanentQRcode("0").Returns.ToString());
         }
     }
 }

@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
 using AlneDor.Config.Service;
 using AlneDor.Framework.Services.Utility;
 using AlneDor.Model;
 using AlneDor.Tests.Interfaces;
 using AlneDor.Tests.OuClinic;
 using AlneDor.WebInterface;
+using DrameTix.WebApi;
+using Newtonsoft.Json;
 using Proxy_AlneDor.IServices.Login;
 using Xunit;
 
@@ -35,6 +38,7 @@ namespace AlneDor.Tests.Main
             Assert.Equal(user.ID, found.ID);
             Assert.True(new UserInterface().SendSms(mobile, "验证码：【246810】"));
             Assert.Contains("验证码：【246810】", File.ReadAllText(api.DataFile));
+            Assert.Equal(mobile, JsonConvert.DeserializeObject<WebApiData>(File.ReadAllText(api.DataFile)).Notices.Last().To);
 
             // 设置密码页：验证码通过后存入新密码
             found.Password = Security.MD5_Encrypt("new");
