@@ -374,7 +374,7 @@ namespace AlneDor.ViewModel.OuPatient
                     // VIP level.
                     if (CurrentVipCard == null)
                         CurrentVipCard = AlneDor.Config.Service.DBClientService.GetList<VipCard>("ID =@0", CardID).FirstOrDefault();
-                    CurrentVipCard.Discount = DBClientService.GetList<VipLevel>("ID =@0", CurrentVipCard.VipLevelID).FirstOrDefault().Discount;
+                    CurrentVipCard.Discount = (double)DBClientService.GetList<BsVipLevel>("ID =@0", CurrentVipCard.VipLevelID).FirstOrDefault().Discount;
                 }
 
                 // The bound collections and totals are changed on the UI thread, because WPF
