@@ -221,6 +221,8 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene.Db.Update<BsPatient>(new { PersonHistory = "吸烟" }, t => t.ID == s.Patient.ID);
             current.PersonHistory = "";
             current.Sensitive = "青霉素";
+            // 已收费的就诊又加了未收费的明细：回到收费处
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCharge = true }, t => t.ID == s.Visit.ID);
             PMTreatmentPlan plan = NewPlan(current);
             plan.ademr = new AdEmr { MzRegId = s.Visit.ID, PatID = s.Patient.ID, Diagnosis = "腰肌劳损" };
             plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.BCTreatment, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
@@ -244,9 +246,27 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(60, visit.Weight);
             // 咨询师界面的“已诊”
             Assert.Equal(3, visit.AdviserStatus);
+            Assert.False(visit.IsCharge);
             Assert.Equal("吸烟", OuClinicScene.Reload<BsPatient>(s.Patient.ID).PersonHistory);
             // 新的治疗记录随方案加上
             Assert.Equal("腰肌劳损", clinic.LoadAllDocPatient(s.Visit.ID, s.Patient.ID, true).Diagnosis);
+
+            // 中药处方：煎药信息挂在存下的处方上（门诊就诊再载入、药房发药按处方 ID 找它）
+            PMTreatmentPlan herbPlan = NewPlan(clinic.GetOuPatientQry(s.Visit.ID));
+            string herbNum = OuClinicScene.Tag("C");
+            var herb = new OuRecipe { LsRepType = (int)EnumOuPatType.ChineseMedicine, RecipeNum = herbNum, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID };
+            herbPlan.RecipeList.Add(herb);
+            herbPlan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.ChineseMedicine, RecipeNum = herbNum, ItemName = "当归", ItemId = 2, Totality = 1 });
+            herbPlan.RecipeChinList.Add(new OuRecipeChin { RecipeNum = herbNum });
+            Assert.Equal(0, clinic.SaveTreatmentPlan(herbPlan).ErrorCode);
+            int herbId = OuClinicScene.Db.Get<OuRecipe>(t => t.RecipeNum == herbNum).ID;
+            Assert.Equal(herbNum, OuClinicScene.Db.GetList<OuRecipeChin>(t => t.RecipeId == herbId).Single().RecipeNum);
+
+            // 预约的病人：接诊时就诊时间取今天的预约开始时间（09:00）
+            OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today, 1);
+            DateTime day = DateTime.Today;
+            Assert.Equal(0, clinic.SaveTreatmentPlan(NewPlan(clinic.GetOuPatientQry(booking.ID))).ErrorCode);
+            Assert.InRange(OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime, day.AddHours(9), DateTime.Today.AddHours(9));
         }
 
         [Fact]

@@ -34,6 +34,10 @@ namespace AlneDor.Tests.Treatment
 
             Assert.Equal(new[] { past.ID }, old.Select(t => t.ID).ToArray());
             Assert.Contains("洁牙", clinic.GetNewPatientItemName(s.Visit.ID));
+            // 只列这次就诊的项目，不列病人其他就诊的
+            OuRecipe pastRecipe = OuClinicScene.Add(new OuRecipe { MzRegId = past.ID, PatId = s.Patient.ID });
+            OuClinicScene.Add(new OuRecipeDtl { RecipeId = pastRecipe.ID, MzRegId = past.ID, ItemName = "拔牙" });
+            Assert.DoesNotContain("拔牙", clinic.GetNewPatientItemName(s.Visit.ID));
         }
 
         [Fact]

@@ -223,12 +223,15 @@ namespace AlneDor.Tests.WebService
             // 预约的病人：接诊时就诊时间取今天的预约开始时间
             Db.Update<OuHosInfo>(new { IsPreReg = true, RegTime = DateTime.MinValue, TimeBegin = "09:30" }, t => t.ID == visit.ID);
             DateTime day = DateTime.Today;
+            string herbNum = NewNo();
 
             ReturnValue result = diag.SaveTreatmentPlan(new PMTreatmentPlan
             {
                 CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
                 ademr = new AdEmr(),
-                RecipeList = new List<OuRecipe> { new OuRecipe { MzRegId = visit.ID, LsRepType = 3 } },
+                RecipeList = new List<OuRecipe> { new OuRecipe { MzRegId = visit.ID, LsRepType = 3 }, new OuRecipe { MzRegId = visit.ID, PatId = visit.PatId, LsRepType = 4, RecipeNum = herbNum } },
+                RecipeDtlList = new List<OuRecipeDtl> { new OuRecipeDtl { LsRepType = 4, RecipeNum = herbNum, ItemId = NewItem(1, 5).ID, Totality = 1 } },
+                RecipeChinList = new List<OuRecipeChin> { new OuRecipeChin { RecipeNum = herbNum } },
                 TjSummaryList = new List<TjSummary> { new TjSummary { MzRegId = visit.ID, PatID = visit.PatId, TjLocationID = 2 } }
             });
 
@@ -238,6 +241,9 @@ namespace AlneDor.Tests.WebService
             Assert.Single(Db.GetList<TjSummary>(t => t.MzRegId == visit.ID));
             Assert.InRange(Db.GetModelByID<OuHosInfo>(visit.ID).RegTime, day.AddHours(9.5), DateTime.Today.AddHours(9.5));
             Assert.Equal(1, Db.GetModelByID<OuHosInfo>(visit.ID).DiagnDept);
+            // 草药处方的煎药信息挂在存下的处方上（药房发药按处方 ID 找它）
+            int herbId = Db.Get<OuRecipe>(t => t.RecipeNum == herbNum).ID;
+            Assert.Single(Db.GetList<OuRecipeChin>(t => t.RecipeId == herbId));
         }
 
         [Fact]
