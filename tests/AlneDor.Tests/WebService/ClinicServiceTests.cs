@@ -69,8 +69,9 @@ namespace AlneDor.Tests.WebService
             house.IsActive = false;
             Db.Update(house);
             int pharmacy = Db.Add(new BsHouse { Name = name + "药房", LocationID = locationId, IsActive = true, ISWZGL = false });
-            int store = Db.Add(new BsHouse { Name = name + "新仓库", LocationID = locationId, IsActive = true, ISWZGL = true });
             Db.Add(new HuStores { ItemId = 1, HouseId = pharmacy, LocationId = locationId, StockNum = 7 });
+            Assert.Equal("该门诊机构没有物质仓库！！！", new DiagnosticService().GetHuStores(1, locationId).WarningMsg);
+            int store = Db.Add(new BsHouse { Name = name + "新仓库", LocationID = locationId, IsActive = true, ISWZGL = true });
             Db.Add(new HuStores { ItemId = 1, HouseId = store, LocationId = locationId, StockNum = 5 });
             Assert.Equal(5.0, new DiagnosticService().GetHuStores(1, locationId).Returns);
         }
