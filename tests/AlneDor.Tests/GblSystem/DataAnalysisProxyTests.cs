@@ -73,7 +73,7 @@ namespace AlneDor.Tests.GblSystem
             NewRegistration(doctor, new DateTime(2032, 3, 4), true);
             NewRegistration(doctor, new DateTime(2032, 3, 4), true, 1);
             NewRegistration(doctor, new DateTime(2032, 3, 4), true, 0, true);
-            NewRegistration(0, new DateTime(2032, 3, 5));
+            NewRegistration(0, new DateTime(2032, 3, 31, 15, 0, 0)); // 止日当天的挂号在内
             NewRegistration(doctor, new DateTime(2032, 4, 1)); // 期外
 
             List<ReceptionReport> rows = proxy.GetDataAnalysisInfoByProc<ReceptionReport>("uspCNewReturnPat", new DateTime(2032, 3, 1), new DateTime(2032, 3, 31), locationId);
@@ -91,7 +91,7 @@ namespace AlneDor.Tests.GblSystem
         {
             NewInvoice(new DateTime(2032, 4, 1, 8, 0, 0));
             NewInvoice(new DateTime(2032, 4, 1, 18, 0, 0));
-            int discounted = NewInvoice(new DateTime(2032, 4, 2));
+            int discounted = NewInvoice(new DateTime(2032, 4, 2, 15, 0, 0)); // 止日当天的发票在内
             db.Update<OuInvoice>(new { FactGet = 8 }, t => t.ID == discounted);
             // 作废的、别的诊所的与期外的发票、挂号不计
             NewInvoice(new DateTime(2032, 4, 3, 12, 0, 0));
@@ -100,7 +100,7 @@ namespace AlneDor.Tests.GblSystem
             NewRegistration(0, new DateTime(2032, 3, 31, 23, 0, 0));
             NewInvoice(new DateTime(2032, 4, 1, 9, 0, 0), true);
             NewInvoice(new DateTime(2032, 4, 2), false, locationId + 1);
-            NewRegistration(NewDoctor("医生"), new DateTime(2032, 4, 1));
+            NewRegistration(NewDoctor("医生"), new DateTime(2032, 4, 2, 15, 0, 0)); // 止日当天的挂号在内
             NewRegistration(0, new DateTime(2032, 4, 1), false, 0, true);
             NewRegistration(0, new DateTime(2032, 4, 1), false, 1);
             db.Add(new OuHosInfo { RegDept = locationId + 1, RegTime = new DateTime(2032, 4, 1), PatTypeId = 1 });
@@ -111,6 +111,7 @@ namespace AlneDor.Tests.GblSystem
 
             Assert.Equal(new[] { 2L, 1L }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["InvoiceCount"])).ToArray());
             Assert.Equal(new[] { 20.0, 8.0 }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r["FactGet"])).ToArray());
+            Assert.Equal(new[] { 20.0, 10.0 }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r["AmountPay"])).ToArray()); // 应收为折前金额
             DataRow category = Assert.Single(categories.Rows.Cast<DataRow>());
             Assert.Equal(new object[] { 1L, "自费病人" }, new[] { Convert.ToInt64(category["RegCount"]), category["PatTypeName"] });
         }

@@ -39,6 +39,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(1, helper.SaveBill(stock, lines, HuRmBillTypeCodeEnum.指定库房入库, s.House.ID));
             int billId = helper.GetMaxBillID<HuStock>(HuRmBillTypeCodeEnum.指定库房入库, s.House.ID);
             HuStock saved = HuRmScene.Reload<HuStock>(billId);
+            Assert.Equal(billId, helper.GetBillIDForBillNo(saved.BillNo, HuRmBillTypeCodeEnum.指定库房入库)); // 单据列表按单号装载这张入库单
             List<RKBillInfoQry> rows = query.GetRKBillInfoQry(billId);
             Assert.Equal(s.Item.Name, rows.Single().ItemName);
             Assert.Equal(20, rows[0].TotalPrice);
@@ -439,6 +440,9 @@ namespace AlneDor.Tests.HuRm
             uspHustoresTotalQry total = find.Find<uspHustoresTotalQry>("uspHustoresTotal", house, "").Single();
             uspHustoresDtailQry detail = find.Find<uspHustoresDtailQry>("uspHustoresDtail", house + " and ItemId=" + s.Item.ID + " and StockNum>0", "ID").Single();
             Assert.Equal(batch.ID, find.Find<uspHustoresDtailQry>("uspHustoresDtail", house + limit, "").Single().ID);
+            // 入库日期止于今天：条件为 < 今天 23:59:59，今天生产的批次在内
+            string produced = string.Format(" AND ProduceDate >= to_date('{0:yyyy-MM-dd}','YYYY-MM-DD HH24:MI:SS') AND ProduceDate <  to_date('{0:yyyy-MM-dd} 23:59:59','YYYY-MM-DD HH24:MI:SS')", batch.ProduceDate);
+            Assert.Equal(batch.ID, find.Find<uspHustoresDtailQry>("uspHustoresDtail", house + produced, "").Single().ID);
             uspHuStoreLogQry log = find.Find<uspHuStoreLogQry>("usphustorelogdynamic", logs, "").Single();
             // 名称框里的 \' 按客户端的写法拼成 '%\''%'：反斜杠只是字符，不能断开条件
             string typed = house + " AND (ItemName LIKE '%\\''%' OR ItemId = " + s.Item.ID + ")";

@@ -316,6 +316,7 @@ namespace AlneDor.Tests.HuRm
             BsHouse receiver = s.NewHouse(s.Location.ID);
             HuStores batch = s.Store(20);
             HuOut bill = SaveOutbound(batch, 5, receiver.ID);
+            Assert.Empty(query.GetUspSelectHuNotAuthorize(s.Location.ID, receiver.ID)); // 发出方未审核的调拨单，收方还不能接收
             AuditOutbound(bill);
             uspSelectHuNotAuthorizeQry pending = query.GetUspSelectHuNotAuthorize(s.Location.ID, receiver.ID).Single();
             Assert.Equal((int)HuActTypeEnum.调拨入库, pending.LsActType);

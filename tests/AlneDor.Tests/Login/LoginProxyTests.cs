@@ -110,6 +110,7 @@ namespace AlneDor.Tests.Login
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "late", LimitDate = DateTime.Today.AddDays(200), StockNum = 5 });
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "empty", LimitDate = DateTime.Today.AddDays(10), StockNum = 0 });
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "settled", LimitDate = DateTime.Today.AddDays(10), StockNum = 5, IsBalance = true });
+            db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "undated", LimitDate = new DateTime(1900, 1, 1), StockNum = 5 }); // 没有有效期的批次不报警
             // 已过期尚有库存的批次同样报警；别的库房的批次不列
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "expired", LimitDate = DateTime.Today.AddDays(-3), StockNum = 5 });
             db.Add(new HuStores { HouseId = db.Add(new BsHouse { Code = "t", Name = "别的药房", IsActive = true }), ItemId = itemId, InBatchNo = "other", LimitDate = DateTime.Today.AddDays(5), StockNum = 5 });
