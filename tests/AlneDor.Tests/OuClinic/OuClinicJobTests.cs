@@ -133,6 +133,9 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(booking.ID, patient.CheckPatientRepeatBooking(s.Patient.ID, 3, s.Doctor.ID, tomorrow));
             // 同一医生同一天的别的时段不算重复
             Assert.Equal(0, patient.CheckPatientRepeatBooking(s.Patient.ID, 4, s.Doctor.ID, tomorrow));
+            // 到了的预约在日历上标为已到
+            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Now }, t => t.ID == booking.ID);
+            Assert.True(clinic.GetPreRegInfoByDoctorIDTime(s.Doctor.ID, tomorrow.Date, tomorrow.Date.AddDays(1)).Single().IsReg);
             // 取消了的预约不再算重复
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == booking.ID);
             Assert.Equal(0, patient.CheckPatientRepeatBooking(s.Patient.ID, 3, s.Doctor.ID, tomorrow));
@@ -144,6 +147,9 @@ namespace AlneDor.Tests.OuClinic
             uspHisOuPatientQry today = clinic.GetAllRegisterList(s.Location.ID, 0, true, "").Single();
             Assert.Equal(s.Visit.ID, today.ID);
             Assert.False(today.IsCharge);
+            // 就诊记下的年龄（挂号那时的）先于病人档案的
+            OuClinicScene.Db.Update<OuHosInfo>(new { AgeString = "29岁" }, t => t.ID == s.Visit.ID);
+            Assert.Equal("29岁", clinic.GetOuPatientQry(s.Visit.ID).AgeString);
 
             Assert.Equal(s.Patient.ID, patient.GetUspBsPatient(s.Patient.ID, s.Location.ID).ID);
             Assert.Equal(s.Visit.ID, clinic.GetAllRegisterListByPatID(s.Patient.ID).Single().ID);
@@ -152,6 +158,12 @@ namespace AlneDor.Tests.OuClinic
             BsLocation other = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true });
             OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, Name = s.Patient.Name, RegDept = other.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Now, OperTime = DateTime.Now });
             Assert.Equal(s.Visit.ID, business.GetOuHosInfoByID(s.Patient.ID, s.Location.ID).ID);
+            // 作废了的就诊不在今日病人里
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.Visit.ID);
+            Assert.Empty(clinic.GetAllRegisterList(s.Location.ID, 0, true, ""));
+            // 医生参与的别的医生的就诊也在他的今日病人里
+            OuHosInfo joined = OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, Participants = s.Doctor.Name, RegTime = DateTime.Now });
+            Assert.Equal(joined.ID, clinic.GetAllRegisterList(s.Location.ID, s.Doctor.ID, true, s.Doctor.Name).Single().ID);
         }
 
         [Fact]
@@ -348,6 +360,7 @@ namespace AlneDor.Tests.OuClinic
 
             Assert.Equal("推拿", clinic.GetAllRecipeDtl(s.Location.ID, visit.ID, true, patPhone: "13800000000").Single().ItemName);
             Assert.Empty(clinic.GetAllRecipeDtl(s.Location.ID, visit.ID, true, patName: s.Patient.Name));
+            Assert.Empty(clinic.GetAllRecipeDtl(s.Location.ID, visit.ID, true, patPhone: "13900000000"));
         }
 
         [Fact]
@@ -623,6 +636,13 @@ namespace AlneDor.Tests.OuClinic
 
             OuClinicScene.Db.Update<FollowPatient>(new { FollowStatus = (int)EnumFollowStatus.Backfeed }, t => t.ID == follow.ID);
             Assert.Empty(clinic.GetNoFollowPatientList(s.Doctor.ID));
+            // 别人为本医生的就诊建的回访也列给他；明天才到期的还不列
+            FollowPatient byOther = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = s.Doctor.ID + 100000, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
+            OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today.AddDays(1), FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
+            Assert.Equal(byOther.ID, clinic.GetNoFollowPatientList(s.Doctor.ID).Single().ID);
+            // 隐私病人的回访带着标记，没有查看隐私病情权限的不列
+            OuClinicScene.Db.Update<BsPatient>(new { IsHideIllness = true }, t => t.ID == s.Patient.ID);
+            Assert.True(clinic.GetNoFollowPatientList(s.Doctor.ID).Single().IsHideIllness);
         }
 
         [Fact]
@@ -651,14 +671,19 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void TreatmentRecordsAreListedPerOrderAndSaved()
         {
-            OuRecipe recipe = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = (int)EnumOuPatType.BCTreatment, RecipeTime = DateTime.Now });
+            OuRecipe recipe = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = (int)EnumOuPatType.BCTreatment, RecipeTime = DateTime.Now, RecipeNum = "R1", DoctorId = s.Doctor.ID });
             OuRecipeDtl dtl = OuClinicScene.Add(new OuRecipeDtl { RecipeId = recipe.ID, ItemName = "针灸", LsRepType = recipe.LsRepType, Totality = 2, InputTime = DateTime.Now });
             BsExecutiveorder order = OuClinicScene.Add(new BsExecutiveorder { Ourecipedtlid = dtl.ID });
+            // 西药不是要执行的医嘱
+            OuRecipe western = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = (int)EnumOuPatType.WesternMedicine, RecipeTime = DateTime.Now });
+            OuClinicScene.Add(new OuRecipeDtl { RecipeId = western.ID, ItemName = "阿莫西林", LsRepType = western.LsRepType, Totality = 1, InputTime = DateTime.Now });
 
             OuRecipeDtl row = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Single();
 
             Assert.Equal(order.ID.ToString(), row.TypeTokenCode);
             Assert.Equal(dtl.ID, row.RecipeDtlId);
+            // 明细没有自己的处方号与医生时取其处方的
+            Assert.Equal(new object[] { "R1", s.Doctor.ID }, new object[] { row.RecipeNum, row.DoctorId });
             row.Memo = "加做一次";
             row.ClinicNo = 3;
             Assert.Equal((int)EReturnValue.Success, clinic.SaveRecipeExecute(new List<OuRecipeDtl> { row }, false, s.Doctor.ID).resultCode);
@@ -670,6 +695,14 @@ namespace AlneDor.Tests.OuClinic
             row.ClinicNo = 5;
             Assert.Equal("保存成功！", patient.SaveOuRecipeDtl(new List<OuRecipeDtl> { row }, s.Doctor.ID));
             Assert.Equal(5, OuClinicScene.Reload<OuRecipeDtl>(dtl.ID).ClinicNo);
+            // 理疗执行只列理疗
+            Assert.Equal(dtl.ID, clinic.GetLLOuRecipeDtl(s.Visit.ID, s.Doctor.ID).Single().ID);
+            // 按诊疗室查只列该室的
+            Assert.Empty(clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true, 3));
+            // 执行了的带着执行人
+            OuClinicScene.Db.Update<BsExecutiveorder>(new { IsExecutive = true, Executiveid = s.Doctor.ID, Executivetime = DateTime.Today.AddHours(9) }, t => t.ID == order.ID);
+            OuRecipeDtl done = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true, checkNoAttach: false).Single();
+            Assert.Equal(new object[] { s.Doctor.ID, DateTime.Today.AddHours(9) }, new object[] { done.ExecOperID, done.OverTime });
         }
 
         [Fact]
@@ -722,6 +755,8 @@ namespace AlneDor.Tests.OuClinic
         {
             BsUser doctor = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = "主治", IsActive = true, IsRecipe = true, DocLevId = 5 });
             Assert.Equal(5, clinic.GetMyBlogDoctorInfo(doctor.ID).DocLevelID);
+            // 不开处方的（非医生）没有医生主页
+            Assert.Null(clinic.GetMyBlogDoctorInfo(OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("N"), Name = "护士", IsActive = true }).ID));
         }
     }
 }

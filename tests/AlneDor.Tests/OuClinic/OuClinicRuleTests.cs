@@ -41,9 +41,16 @@ namespace AlneDor.Tests.OuClinic
             int line = OuCharge.OuChargeData.NewRecipeDtl(recipe, OuCharge.OuChargeData.NewItem(1, 30), 1);
             var query = new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2 };
             Assert.Contains(clinic.SearchLLOuRecipeDtl(query), t => t.ID == line);
+            // 按别的医生、按“已完成”、按别的项目名都查不到这条未完成的理疗
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = s.Doctor.ID, SelectedAttachType = 2 }), t => t.ID == line);
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 1 }), t => t.ID == line);
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2, ItemName = "不符" }), t => t.ID == line);
 
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.Visit.ID);
 
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(query), t => t.ID == line);
+            // 放入回收站的就诊也不算
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 0, IsHide = true }, t => t.ID == s.Visit.ID);
             Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(query), t => t.ID == line);
         }
 
@@ -77,6 +84,8 @@ namespace AlneDor.Tests.OuClinic
             s.NewBooking(pat, DateTime.Today.AddDays(-3).AddHours(9), 1);
             OuHosInfo next = s.NewBooking(pat, DateTime.Today.AddDays(7).AddHours(9), 1);
             OuHosInfo today = s.NewVisit(pat, DateTime.Now);
+            // 作废了的就诊不列
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.NewVisit(pat, DateTime.Today.AddDays(-5)).ID);
 
             // 查询病人双击的首行是今天这次：以后的预约排在最后，以前没来的预约不列
             Assert.Equal(new[] { today.ID, earlier.ID, next.ID }, clinic.GetAllRegisterListByPatID(pat.ID).Select(t => t.ID).ToArray());
@@ -374,8 +383,16 @@ namespace AlneDor.Tests.OuClinic
 
             Assert.Equal((int)BookedPatientStatusEnum.OutOfTime, list.Single(t => t.ID == late.ID).BookedPatientStatus);
             Assert.Equal(4, list.Single(t => t.ID == s.Visit.ID).PatientStatus);
+            // 看过又收了费的是“已收费”（3）：诊室与收费的“已收费的病人不能在收费”按它拦
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCharge = true }, t => t.ID == s.Visit.ID);
+            uspHisOuPatientQry paid = clinic.GetOuPatientQry(s.Visit.ID);
+            Assert.Equal(3, paid.PatientStatus);
+            Assert.True(paid.IsCharge);
             Assert.Equal(s.Visit.ID, clinic.GetRegisterList(s.Location.ID, s.Doctor.ID, true, false, DateTime.Today, DateTime.Today.AddDays(1)).Single().ID);
             Assert.Empty(clinic.GetRegisterList(s.Location.ID, s.Doctor.ID, false, false, DateTime.Today, DateTime.Today.AddDays(1)));
+            // 时段过了才到的预约已到，不再超时
+            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Now }, t => t.ID == late.ID);
+            Assert.Equal(0, clinic.GetOuPatientQry(late.ID).BookedPatientStatus);
         }
 
         [Fact]
@@ -385,6 +402,9 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene.Db.Update<OuHosInfo>(new { TimeBegin = "10:30" }, t => t.ID == booking.ID);
 
             Assert.Equal(DateTime.Today.AddHours(10.5), clinic.GetAllRegisterList(s.Location.ID, s.Doctor.ID, true, "").Single(t => t.ID == booking.ID).BeginTime);
+            // 挂号来的按到诊那天的时段起点排
+            OuClinicScene.Db.Update<OuHosInfo>(new { TimeBegin = "11:00" }, t => t.ID == s.Visit.ID);
+            Assert.Equal(DateTime.Today.AddHours(11), clinic.GetOuPatientQry(s.Visit.ID).BeginTime);
         }
 
         [Fact]

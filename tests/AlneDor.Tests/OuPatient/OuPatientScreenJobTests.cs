@@ -46,7 +46,7 @@ namespace AlneDor.Tests.OuPatient
         public void PhysicalQueryFindsCheckedVisitsByDepartmentAndItem()
         {
             BsTjLocation tjLocation = OuClinicScene.Add(new BsTjLocation { Name = OuClinicScene.Tag("检验科"), IsActive = true });
-            OuHosInfo checkVisit = OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, Name = s.Patient.Name, RegDept = s.Location.ID, DoctorId = s.Doctor.ID, IsTj = true, RegTime = DateTime.Now, OperTime = DateTime.Now });
+            OuHosInfo checkVisit = OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, Name = s.Patient.Name, RegDept = s.Location.ID, DoctorId = s.Doctor.ID, IsTj = true, RegTime = DateTime.Now, OperTime = DateTime.Now, AgeString = "29岁" });
             OuClinicScene.Add(new TjItemRecord { MzRegId = checkVisit.ID, PatID = s.Patient.ID, TjLocationID = tjLocation.ID, ItemName = "血常规", OperTime = DateTime.Now });
             OuRecipe recipe = OuClinicScene.Add(new OuRecipe { MzRegId = checkVisit.ID, PatId = s.Patient.ID, RecipeTime = DateTime.Now });
             OuClinicScene.Add(new OuRecipeDtl { RecipeId = recipe.ID, ItemName = "血常规" });
@@ -56,8 +56,15 @@ namespace AlneDor.Tests.OuPatient
 
             Assert.Equal(checkVisit.ID, found.MZRegID);
             Assert.Equal(s.Patient.Name, found.PatName);
+            // 年龄是就诊记下的
+            Assert.Equal("29岁", found.Age);
             pm.ItemName = "尿常规";
             Assert.Empty(clinic.SearchPhysicalTestQuery(pm));
+            // 别的诊室、别的体检科室查不到；放入回收站的就诊不列
+            Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID + 100000 }));
+            Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID, TjLocationId = tjLocation.ID + 100000 }));
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true }, t => t.ID == checkVisit.ID);
+            Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID }));
         }
 
         /// <summary>

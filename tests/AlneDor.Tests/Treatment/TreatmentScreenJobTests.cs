@@ -27,12 +27,17 @@ namespace AlneDor.Tests.Treatment
             OuHosInfo past = s.NewVisit(s.Patient, DateTime.Today.AddDays(-2));
             // 那天没来的预约不是就诊
             s.NewBooking(s.Patient, DateTime.Today.AddDays(-2).AddHours(9), 1);
+            // 别的医生的、本医生在别的诊所的就诊不列
+            OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, RegTime = DateTime.Today.AddDays(-3) });
+            OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID + 100000, DoctorId = s.Doctor.ID, RegTime = DateTime.Today.AddDays(-3) });
+            // 本医生参与的别的医生的就诊列着
+            OuHosInfo joined = OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, Participants = s.Doctor.Name, RegTime = DateTime.Today.AddDays(-3) });
             OuRecipe recipe = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID });
             OuClinicScene.Add(new OuRecipeDtl { RecipeId = recipe.ID, MzRegId = s.Visit.ID, ItemName = "洁牙" });
 
             List<uspHisOuPatientQry> old = clinic.SearchOuPatientQryByDate(DateTime.Today.AddDays(-7), DateTime.Today, s.Doctor.ID, s.Location.ID, s.Doctor.Name);
 
-            Assert.Equal(new[] { past.ID }, old.Select(t => t.ID).ToArray());
+            Assert.Equal(new[] { past.ID, joined.ID }, old.Select(t => t.ID).OrderBy(t => t).ToArray());
             Assert.Contains("洁牙", clinic.GetNewPatientItemName(s.Visit.ID));
             // 只列这次就诊的项目，不列病人其他就诊的
             OuRecipe pastRecipe = OuClinicScene.Add(new OuRecipe { MzRegId = past.ID, PatId = s.Patient.ID });
