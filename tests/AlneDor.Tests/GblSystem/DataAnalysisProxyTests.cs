@@ -111,7 +111,7 @@ namespace AlneDor.Tests.GblSystem
 
             Assert.Equal(new[] { 2L, 1L }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["InvoiceCount"])).ToArray());
             Assert.Equal(new[] { 20.0, 8.0 }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r["FactGet"])).ToArray());
-            Assert.Equal(new[] { 20.0, 10.0 }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r["AmountPay"])).ToArray()); // 应收为折前金额
+            Assert.Equal(new[] { 20.0, 10.0 }, summary.Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r["AmountPay"])).ToArray()); // AmountPay 列为发票 AmountPay 之和，不取 FactGet
             DataRow category = Assert.Single(categories.Rows.Cast<DataRow>());
             Assert.Equal(new object[] { 1L, "自费病人" }, new[] { Convert.ToInt64(category["RegCount"]), category["PatTypeName"] });
         }

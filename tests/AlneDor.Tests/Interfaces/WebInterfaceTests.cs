@@ -112,9 +112,10 @@ namespace AlneDor.Tests.Interfaces
         {
             var cases = new CaseInterface();
             string patient = NewPatient("随访甲");
-            Assert.Equal(0, cases.AddFollow("D001", DateTime.Today.AddDays(7).AddHours(15), "复查", 1, patient, 0, 9001, 1).ErrorCode);
+            DateTime planTime = DateTime.Today.AddDays(7).AddHours(15);
+            Assert.Equal(0, cases.AddFollow("D001", planTime, "复查", 1, patient, 0, 9001, 1).ErrorCode);
             WebFollow plan = Stored().Follows.Single(f => f.WPFId == 9001);
-            Assert.Equal(DateTime.Today.AddDays(7).AddHours(15), plan.PlanTime);
+            Assert.Equal(planTime, plan.PlanTime);
             Assert.Equal(1, plan.Type);
             Assert.Equal(-1, cases.AddFollow("D001", DateTime.Today, "复查", 1, "nobody", 0, 9002, 1).ErrorCode);
 

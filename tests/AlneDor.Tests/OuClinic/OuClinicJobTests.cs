@@ -637,10 +637,10 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene.Db.Update<FollowPatient>(new { FollowStatus = (int)EnumFollowStatus.Backfeed }, t => t.ID == follow.ID);
             Assert.Empty(clinic.GetNoFollowPatientList(s.Doctor.ID));
             // 别人为本医生的就诊建的回访也列给他；明天才到期的还不列
-            FollowPatient byOther = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = s.Doctor.ID + 100000, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
+            FollowPatient byOther = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = OuClinicScene.Tag("别的医生"), IsActive = true }).ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
             OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today.AddDays(1), FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
             Assert.Equal(byOther.ID, clinic.GetNoFollowPatientList(s.Doctor.ID).Single().ID);
-            // 隐私病人的回访带着标记，没有查看隐私病情权限的不列
+            // 隐私病人的回访带着标记（界面按它对没有查看隐私病情权限的人隐去）
             OuClinicScene.Db.Update<BsPatient>(new { IsHideIllness = true }, t => t.ID == s.Patient.ID);
             Assert.True(clinic.GetNoFollowPatientList(s.Doctor.ID).Single().IsHideIllness);
         }
@@ -672,11 +672,11 @@ namespace AlneDor.Tests.OuClinic
         public void TreatmentRecordsAreListedPerOrderAndSaved()
         {
             OuRecipe recipe = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = (int)EnumOuPatType.BCTreatment, RecipeTime = DateTime.Now, RecipeNum = "R1", DoctorId = s.Doctor.ID });
-            OuRecipeDtl dtl = OuClinicScene.Add(new OuRecipeDtl { RecipeId = recipe.ID, ItemName = "针灸", LsRepType = recipe.LsRepType, Totality = 2, InputTime = DateTime.Now });
+            OuRecipeDtl dtl = OuClinicScene.Add(new OuRecipeDtl { RecipeId = recipe.ID, ItemName = "针灸", LsRepType = recipe.LsRepType, Totality = 2, InputTime = DateTime.Now, IsCharged = true });
             BsExecutiveorder order = OuClinicScene.Add(new BsExecutiveorder { Ourecipedtlid = dtl.ID });
             // 西药不是要执行的医嘱
             OuRecipe western = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = (int)EnumOuPatType.WesternMedicine, RecipeTime = DateTime.Now });
-            OuClinicScene.Add(new OuRecipeDtl { RecipeId = western.ID, ItemName = "阿莫西林", LsRepType = western.LsRepType, Totality = 1, InputTime = DateTime.Now });
+            OuClinicScene.Add(new OuRecipeDtl { RecipeId = western.ID, ItemName = "阿莫西林", LsRepType = western.LsRepType, Totality = 1, InputTime = DateTime.Now, IsCharged = true });
 
             OuRecipeDtl row = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Single();
 
@@ -700,9 +700,10 @@ namespace AlneDor.Tests.OuClinic
             // 按诊疗室查只列该室的
             Assert.Empty(clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true, 3));
             // 执行了的带着执行人
-            OuClinicScene.Db.Update<BsExecutiveorder>(new { IsExecutive = true, Executiveid = s.Doctor.ID, Executivetime = DateTime.Today.AddHours(9) }, t => t.ID == order.ID);
+            DateTime executed = DateTime.Today.AddHours(9);
+            OuClinicScene.Db.Update<BsExecutiveorder>(new { IsExecutive = true, Executiveid = s.Doctor.ID, Executivetime = executed }, t => t.ID == order.ID);
             OuRecipeDtl done = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true, checkNoAttach: false).Single();
-            Assert.Equal(new object[] { s.Doctor.ID, DateTime.Today.AddHours(9) }, new object[] { done.ExecOperID, done.OverTime });
+            Assert.Equal(new object[] { s.Doctor.ID, executed }, new object[] { done.ExecOperID, done.OverTime });
         }
 
         [Fact]

@@ -404,7 +404,7 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(DateTime.Today.AddHours(10.5), clinic.GetAllRegisterList(s.Location.ID, s.Doctor.ID, true, "").Single(t => t.ID == booking.ID).BeginTime);
             // 挂号来的按到诊那天的时段起点排
             OuClinicScene.Db.Update<OuHosInfo>(new { TimeBegin = "11:00" }, t => t.ID == s.Visit.ID);
-            Assert.Equal(DateTime.Today.AddHours(11), clinic.GetOuPatientQry(s.Visit.ID).BeginTime);
+            Assert.Equal(s.Visit.RegTime.Date.AddHours(11), clinic.GetOuPatientQry(s.Visit.ID).BeginTime);
         }
 
         [Fact]
