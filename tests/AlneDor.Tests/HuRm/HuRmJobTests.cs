@@ -29,6 +29,7 @@ namespace AlneDor.Tests.HuRm
         public void StorageInIsSavedAuditedAndPutIntoStock()
         {
             HuStores older = s.Store(5); // 入库前已有的批次：物品总库存入库前 5、入库后 15
+            HuRmScene.Add(new HuStock { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now }); // 别的库房更早的入库单
             var stock = new HuStock { HouseId = s.House.ID, CompId = s.Company.ID, OperId = 1, OperTime = DateTime.Now, BillMan = "测试员" };
             var lines = new List<HuStockDtl>
             {
@@ -67,6 +68,8 @@ namespace AlneDor.Tests.HuRm
             // 下一单只翻本库房的入库单：别的库房之后的入库单不算，停在本单
             HuRmScene.Add(new HuStock { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
             Assert.Equal(billId, helper.GetNextBillID<HuStock>(HuRmBillTypeCodeEnum.指定库房入库, new KeyValuePair<int, int>(0, s.House.ID), billId));
+            // 上一单同样只翻本库房的：本库房的第一张入库单之前没有单据，停在本单（别的库房更早的入库单不算）
+            Assert.Equal(billId, helper.GetPreviousBillID<HuStock>(HuRmBillTypeCodeEnum.指定库房入库, new KeyValuePair<int, int>(0, s.House.ID), billId));
         }
 
         [Fact]
@@ -105,14 +108,20 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(20, log.BeforeStockNum);
             Assert.Equal(12, log.AfterStockNum);
             Assert.Equal(new[] { 20d, 12d }, new[] { log.BeforeTotalStockNum, log.AfterTotalStockNum }); // 物品总库存：出库前 20、出库后 12
+            Assert.Equal(new[] { 2d, 3d }, new[] { log.StockPrice, log.RetailPrice }); // 日志记批次的进价与零售价（出入库明细按此算金额）
             Assert.Equal(s.Location.Name + "：领用出库", log.Memo); // 日志备注写领用科室
             Assert.Single(query.GetRptCKBillInfoQry(billId));
+            Assert.Equal("已审核", query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), 2).Single().Stauts); // 出库单列表显示本单已审核
+            // 下一单只翻本库房的出库单：别的库房之后的出库单不算，停在本单
+            HuRmScene.Add(new HuOut { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
+            Assert.Equal(billId, helper.GetNextBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, new KeyValuePair<int, int>(0, s.House.ID), billId));
         }
 
         [Fact]
         public void LossAuditTakesTheQuantityOffItsBatch()
         {
             HuStores batch = s.Store(6);
+            HuRmScene.Add(new HuLose { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now }); // 别的库房更早的报损单
             var bill = new HuLose { HouseId = s.House.ID, OperId = 1, OperTime = DateTime.Now, Memo = "破损" };
             var lines = new List<HuLoseDtl> { new HuLoseDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 2, StockPrice = 2, RetailPrice = 3, Reason = "破损" } };
 
@@ -126,13 +135,18 @@ namespace AlneDor.Tests.HuRm
 
             Assert.Equal(1, audit);
             Assert.Equal(4, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.Equal("破损：报损出库", HuRmScene.Logs(HuRmScene.Reload<HuLose>(billId).BillNo).Single().Memo); // 日志备注写报损单的备注
             Assert.Single(query.GetRptBSBillInfoQry(billId));
+            HuRmScene.Add(new HuLose { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
+            Assert.Equal(billId, helper.GetNextBillID<HuLose>(HuRmBillTypeCodeEnum.报损报溢单, new KeyValuePair<int, int>(0, s.House.ID), billId)); // 下一单、上一单不翻到别的库房的报损单
+            Assert.Equal(billId, helper.GetPreviousBillID<HuLose>(HuRmBillTypeCodeEnum.报损报溢单, new KeyValuePair<int, int>(0, s.House.ID), billId));
         }
 
         [Fact]
         public void ReturnToTheManufacturerTakesTheQuantityOffTheChosenBatch()
         {
             s.Store(9);
+            HuRmScene.Add(new HuBack { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now.AddDays(-2) }); // 别的库房更早的退货单（不在列表的日期内）
             HuOUTStoresInfoQry chosen = query.GetHuOUTStoresInfoQry(s.House.ID, s.Item.ID).Single();
             var bill = new HuBack { HouseId = s.House.ID, CompId = s.Company.ID, OperId = 1, OperTime = DateTime.Now };
             var lines = new List<HuBackDtl>
@@ -151,17 +165,21 @@ namespace AlneDor.Tests.HuRm
 
             Assert.Equal(1, audit);
             Assert.Equal(6, HuRmScene.Reload<HuStores>(chosen.ID).StockNum);
+            Assert.Equal(s.Company.Name + "：退回厂商", HuRmScene.Logs(HuRmScene.Reload<HuBack>(billId).BillNo).Single().Memo); // 日志备注写退回的供应商
             Assert.Single(query.GetRptTHBillInfoQry(billId));
             // 退货单列表只列本库房的退货单，并显示审核状态
             HuRmScene.Add(new HuBack { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
             BillInfoBase listed = query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), 3).Single();
             Assert.Equal(new[] { HuRmScene.Reload<HuBack>(billId).BillNo, "已审核" }, new[] { listed.BillId, listed.Stauts });
+            Assert.Equal(billId, helper.GetNextBillID<HuBack>(HuRmBillTypeCodeEnum.退库单, new KeyValuePair<int, int>(0, s.House.ID), billId)); // 下一单、上一单不翻到别的库房之后、之前的退货单
+            Assert.Equal(billId, helper.GetPreviousBillID<HuBack>(HuRmBillTypeCodeEnum.退库单, new KeyValuePair<int, int>(0, s.House.ID), billId));
         }
 
         [Fact]
         public void RefundPutsTheQuantityBackIntoItsBatch()
         {
             HuStores batch = s.Store(5);
+            HuRmScene.Add(new RmApplback { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now }); // 别的库房更早的退库单
             var bill = new RmApplback { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
             var lines = new List<RmApplbackDtl> { new RmApplbackDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 3, StockPrice = 2, RetailPrice = 3 } };
 
@@ -176,7 +194,11 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(8, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             HuStoreLog log = HuRmScene.Logs(HuRmScene.Reload<RmApplback>(billId).BillNo).Single();
             Assert.Equal(new[] { 3d, 5d, 8d }, new[] { log.HappenNum, log.BeforeStockNum, log.AfterStockNum }); // 退回前 5、退回后 8
+            Assert.Equal("“" + s.Location.Name + "”退回“" + s.House.Name + "”：领用退库", log.Memo); // 日志备注：哪个科室退回哪个库房
             Assert.Single(query.GetRptTKBillInfo(billId));
+            HuRmScene.Add(new RmApplback { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
+            Assert.Equal(billId, helper.GetNextBillID<RmApplback>(HuRmBillTypeCodeEnum.院内退药单, new KeyValuePair<int, int>(0, s.House.ID), billId)); // 下一单、上一单不翻到别的库房的退库单
+            Assert.Equal(billId, helper.GetPreviousBillID<RmApplback>(HuRmBillTypeCodeEnum.院内退药单, new KeyValuePair<int, int>(0, s.House.ID), billId));
         }
 
         [Fact]
@@ -223,6 +245,7 @@ namespace AlneDor.Tests.HuRm
         [Fact]
         public void ApplyIsSavedAndFoundInTheBillList()
         {
+            HuRmScene.Add(new RmAppDrug { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now }); // 别的库房更早的申领单
             var bill = new RmAppDrug { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now };
             var lines = new List<RmAppDrugDtl> { new RmAppDrugDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 4, RetailPrice = 3 } };
 
@@ -235,6 +258,9 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(s.Item.Code, row.ItemCode);
             Assert.Equal(3, row.RetailPrice); // 明细带零售价
             Assert.Single(query.GetRptFQBillInfo(saved.ID));
+            HuRmScene.Add(new RmAppDrug { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
+            Assert.Equal(saved.ID, helper.GetNextBillID<RmAppDrug>(HuRmBillTypeCodeEnum.申请单, new KeyValuePair<int, int>(0, s.House.ID), saved.ID)); // 下一单、上一单不翻到别的库房的申领单
+            Assert.Equal(saved.ID, helper.GetPreviousBillID<RmAppDrug>(HuRmBillTypeCodeEnum.申请单, new KeyValuePair<int, int>(0, s.House.ID), saved.ID));
         }
 
         [Fact]
@@ -259,6 +285,7 @@ namespace AlneDor.Tests.HuRm
         [Fact]
         public void BuyPlanIsSavedAndReadBackByItsNumber()
         {
+            HuRmScene.Add(new HuStockReq { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now }); // 别的库房更早的采购计划
             var plan = new HuStockReq { HouseId = s.House.ID, OperId = 1, OperTime = DateTime.Now, ApplyIdea = "补货" };
             var lines = new List<HuStockReqdtl> { new HuStockReqdtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 6, StockPrice = 2, RetailPrice = 3 } };
 
@@ -272,6 +299,9 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(12, row.TotalPrice);
             Assert.Equal(18, row.TotalRetail); // 零售金额按零售价算
             Assert.Single(query.GetRptQSBillInfoQry(saved.ID));
+            HuRmScene.Add(new HuStockReq { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
+            Assert.Equal(saved.ID, helper.GetNextBillID<HuStockReq>(HuRmBillTypeCodeEnum.BuyP, new KeyValuePair<int, int>(0, s.House.ID), saved.ID)); // 下一单、上一单不翻到别的库房的采购计划
+            Assert.Equal(saved.ID, helper.GetPreviousBillID<HuStockReq>(HuRmBillTypeCodeEnum.BuyP, new KeyValuePair<int, int>(0, s.House.ID), saved.ID));
         }
 
         [Fact]

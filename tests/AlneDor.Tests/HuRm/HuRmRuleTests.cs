@@ -293,7 +293,14 @@ namespace AlneDor.Tests.HuRm
         public void CancellingAnOutboundPutsTheQuantityBack()
         {
             HuStores batch = s.Store(8);
-            HuOut bill = SaveOutbound(batch, 8, 0);
+            HuStores second = s.Store(s.House.ID, s.NewItem().ID, 5, DateTime.Today.AddYears(1)); // 同一单的第二行出另一物品的批次
+            var lines = new List<HuOutDtl>
+            {
+                new HuOutDtl { ItemId = batch.ItemId, UnitId = batch.UnitId, InBatchId = batch.ID, DrugNum = 8, StockPrice = 2, RetailPrice = 3 },
+                new HuOutDtl { ItemId = second.ItemId, UnitId = second.UnitId, InBatchId = second.ID, DrugNum = 2, StockPrice = 2, RetailPrice = 3 }
+            };
+            Assert.Equal(1, helper.SaveBill(new HuOut { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now }, lines, HuRmBillTypeCodeEnum.物品出库单, s.House.ID));
+            HuOut bill = HuRmScene.Reload<HuOut>(helper.GetMaxBillID<HuOut>(HuRmBillTypeCodeEnum.物品出库单, s.House.ID));
             AuditOutbound(bill);
             HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == batch.ID);
 
@@ -301,6 +308,7 @@ namespace AlneDor.Tests.HuRm
 
             Assert.Equal(1, result);
             Assert.Equal(8, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.Equal(5, HuRmScene.Reload<HuStores>(second.ID).StockNum); // 每行按自己批次的出库日志退回（第二行 2，不是第一行的 8）
             Assert.Equal(batch.ID, query.GetHuOUTStoresInfoQry(s.House.ID, s.Item.ID).Single().ID);
             Assert.False(helper.IsAudit<HuOut>(bill.ID));
             Assert.Empty(HuRmScene.Logs(bill.BillNo)); // 出库日志随取消审核删去
@@ -328,6 +336,8 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(5, received.StockNum);
             Assert.StartsWith("DB", received.InBatchNo);
             Assert.Equal(15, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            HuStoreLog receivedLog = HuRmScene.Logs(bill.BillNo).Single(t => t.HouseId == receiver.ID);
+            Assert.Equal(new[] { 0d, 5d }, new[] { receivedLog.BeforeTotalStockNum, receivedLog.AfterTotalStockNum }); // 调入日志记收方库房的物品总库存（调入前 0、后 5）
             Assert.True(HuRmScene.Reload<HuOut>(bill.ID).YFSign);
             Assert.Empty(query.GetUspSelectHuNotAuthorize(s.Location.ID, receiver.ID));
 
@@ -405,6 +415,8 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(0, settled.StockNum);
             Assert.True(settled.IsBalance);
             Assert.Empty(query.GetHouseItemStockInfo(s.House.ID));
+            HuCheckDtl line = HuRmScene.Db.GetList<HuCheckDtl>(t => t.BillId == check.ID).Single();
+            Assert.Equal(new object[] { true, 3d, 0d }, new object[] { line.IsBalance, line.StcokNum, line.CheckNum }); // 盘点行标为结清，账面数 3、实盘数 0 不变
         }
 
         #endregion
