@@ -108,7 +108,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(20, log.BeforeStockNum);
             Assert.Equal(12, log.AfterStockNum);
             Assert.Equal(new[] { 20d, 12d }, new[] { log.BeforeTotalStockNum, log.AfterTotalStockNum }); // 物品总库存：出库前 20、出库后 12
-            Assert.Equal(new[] { 2d, 3d }, new[] { log.StockPrice, log.RetailPrice }); // 日志记批次的进价与零售价（出入库明细按此算金额）
+            Assert.Equal(new[] { 2d, 3d }, new[] { log.StockPrice, log.RetailPrice }); // 日志记进价 2 与零售价 3，不对调、不漏记（批次与出库行同价；出入库明细按此算金额）
             Assert.Equal(s.Location.Name + "：领用出库", log.Memo); // 日志备注写领用科室
             Assert.Single(query.GetRptCKBillInfoQry(billId));
             Assert.Equal("已审核", query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), 2).Single().Stauts); // 出库单列表显示本单已审核
