@@ -129,6 +129,8 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(booking.ID, info.ID);
             Assert.Equal(s.Patient.Name, info.PatName);
             Assert.Equal("09:00-09:30", info.PreRegTimeSpan);
+            // 预约日历列出病人的手机（也按手机查）
+            Assert.Equal(s.Patient.Mobile, info.Mobile);
             Assert.False(info.IsReg);
             Assert.Equal(booking.ID, patient.CheckPatientRepeatBooking(s.Patient.ID, 3, s.Doctor.ID, tomorrow));
             // 同一医生同一天的别的时段不算重复
@@ -631,6 +633,8 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene other = new OuClinicScene();
             FollowPatient elsewhere = OuClinicScene.Add(new FollowPatient { PatID = other.Patient.ID, MzRegID = other.Visit.ID, OperID = other.Doctor.ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
             Assert.DoesNotContain(business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID), t => t.ID == deleted.ID);
+            // 患者全部信息的回访记录也不列已删除的
+            Assert.DoesNotContain(clinic.GetFollowPatientQry(s.Patient.ID), t => t.ID == deleted.ID);
             Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, "", s.Location.ID), t => t.ID == elsewhere.ID);
             Assert.Equal(s.Patient.Name, business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID).Single().PatientName);
 
