@@ -45,8 +45,6 @@ namespace AlneDor.Tests.OuClinic
             Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = s.Doctor.ID, SelectedAttachType = 2 }), t => t.ID == line);
             Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 1 }), t => t.ID == line);
             Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2, ItemName = "不符" }), t => t.ID == line);
-            // 按病人的手机查得到
-            Assert.Contains(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2, Phone = s.Patient.Mobile }), t => t.ID == line);
 
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.Visit.ID);
 

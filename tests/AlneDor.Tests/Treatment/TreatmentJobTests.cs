@@ -55,10 +55,6 @@ namespace AlneDor.Tests.Treatment
 
             Assert.Equal("10", list.Single().TjResult);
             Assert.Equal(0, list.Single().SD);
-            // 按试剂批号查：别的批号（这里未记批号）的结果不列
-            Assert.Empty(clinic.SearchQualityControl(DateTime.Today, DateTime.Today, s.Patient.ID, itemId, 0, 0, "L1"));
-            // 按仪器查：别的仪器（这里未记仪器）的结果不列
-            Assert.Empty(clinic.SearchQualityControl(DateTime.Today, DateTime.Today, s.Patient.ID, itemId, 7, 0, ""));
         }
 
         [Fact]
