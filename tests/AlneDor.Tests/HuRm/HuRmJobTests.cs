@@ -76,10 +76,17 @@ namespace AlneDor.Tests.HuRm
         public void BillEntryListsOnlyTheActiveStockItems()
         {
             BsItem clinical = HuRmScene.Add(new BsItem { Code = HuRmScene.Tag("I"), Name = HuRmScene.Tag("诊疗项目"), IsActive = true, IsOnlyForSys = false });
+            BsGroup group = HuRmScene.Add(new BsGroup { Name = HuRmScene.Tag("分组"), IsActive = true });
+            BsItem grouped = HuRmScene.Add(new BsItem { Code = HuRmScene.Tag("I"), Name = HuRmScene.Tag("分组物品"), IsActive = true, IsOnlyForSys = true, GroupMainId = group.ID });
+            BsItem stopped = HuRmScene.Add(new BsItem { Code = HuRmScene.Tag("I"), Name = HuRmScene.Tag("停用物品"), IsActive = false, IsOnlyForSys = true });
 
             List<BsItem> items = common.GetItems(0, s.Location.ID).FindAll(t => t.IsActive);
 
             Assert.Equal("10只", items.Single(t => t.ID == s.Item.ID).Spec);
+            // 物品树把物品挂在它的分组下，节点显示编码与名称
+            BsItem listed = items.Single(t => t.ID == grouped.ID);
+            Assert.Equal(new object[] { grouped.Code, grouped.Name, group.ID }, new object[] { listed.Code, listed.Name, listed.GroupMainId });
+            Assert.DoesNotContain(items, t => t.ID == stopped.ID); // 停用的物品不再供选
             Assert.DoesNotContain(items, t => t.ID == clinical.ID);
             BsItem otherClinic = HuRmScene.Add(new BsItem { Code = HuRmScene.Tag("I"), Name = HuRmScene.Tag("别的诊所物品"), IsActive = true, IsOnlyForSys = true, LocationId = s.Location.ID + 1 });
             Assert.DoesNotContain(common.GetItems(0, s.Location.ID), t => t.ID == otherClinic.ID); // 别的诊所的物品不列出
