@@ -86,7 +86,7 @@ namespace AlneDor.Tests.HuRm
             // 物品树把物品挂在它的分组下，节点显示编码与名称
             BsItem listed = items.Single(t => t.ID == grouped.ID);
             Assert.Equal(new object[] { grouped.Code, grouped.Name, group.ID }, new object[] { listed.Code, listed.Name, listed.GroupMainId });
-            Assert.DoesNotContain(items, t => t.ID == stopped.ID); // 停用的物品不再供选
+            Assert.DoesNotContain(common.GetItems(0, s.Location.ID), t => t.ID == stopped.ID); // 停用的物品不再供选（查服务本身的列表：items 已按 IsActive 筛过）
             Assert.DoesNotContain(items, t => t.ID == clinical.ID);
             BsItem otherClinic = HuRmScene.Add(new BsItem { Code = HuRmScene.Tag("I"), Name = HuRmScene.Tag("别的诊所物品"), IsActive = true, IsOnlyForSys = true, LocationId = s.Location.ID + 1 });
             Assert.DoesNotContain(common.GetItems(0, s.Location.ID), t => t.ID == otherClinic.ID); // 别的诊所的物品不列出
