@@ -50,6 +50,7 @@ namespace AlneDor.Tests.WebService
 
             Assert.Equal(DateTime.Today.ToString("yy") + "00000001", added.CardNo);
             Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).BookingTel);
+            Assert.Equal("M", Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).Sex);
             Assert.Equal(true, diag.IsExistMobile(mobile, locationId).Returns);
             Assert.Equal(false, diag.IsExistMobile(mobile, 1).Returns);
             // 网络建档缺姓名则不建
@@ -59,7 +60,9 @@ namespace AlneDor.Tests.WebService
             // 病人检索只查本科室未隐藏的有效病人
             Db.Add(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = locationId, IsActive = true, IsHide = true });
             Db.Add(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = locationId, IsActive = false });
-            Assert.Equal(added.PatID, ((List<BsPatientCache>)diag.GetPatient(locationId, mobile).Returns).Single().ID);
+            BsPatientCache found = ((List<BsPatientCache>)diag.GetPatient(locationId, mobile).Returns).Single();
+            Assert.Equal(added.PatID, found.ID);
+            Assert.Equal(added.CardNo, found.CardNo);
             Assert.Empty((List<BsPatientCache>)diag.GetPatient(1, mobile).Returns);
         }
 
@@ -117,6 +120,7 @@ namespace AlneDor.Tests.WebService
             string mobile = patient.Mobile;
             patient.Mobile = "";
             patient.Name = "张思";
+            patient.Sex = "F";
 
             PMTransmit again = (PMTransmit)diag.SavePatAndHos(patient).Returns;
 
@@ -125,6 +129,7 @@ namespace AlneDor.Tests.WebService
             Assert.Equal("zs", Db.GetModelByID<BsPatient>(again.PatID).PyCode);
             // 改过的姓名也带到他以前的就诊（前台的就诊列表列就诊上的姓名）
             Assert.Equal("张思", Db.GetModelByID<OuHosInfo>(first.OuHosinfoID).Name);
+            Assert.Equal("F", Db.GetModelByID<OuHosInfo>(first.OuHosinfoID).Sex);
             Assert.Equal("前台填的住址", Db.GetModelByID<BsPatient>(again.PatID).AddressHome);
             Assert.Equal("110101198503021234", Db.GetModelByID<BsPatient>(again.PatID).IdCardNo);
             Assert.Equal(new DateTime(1985, 3, 2), Db.GetModelByID<BsPatient>(again.PatID).BirthDate);
@@ -198,22 +203,29 @@ namespace AlneDor.Tests.WebService
 
             // 治疗费（类型 1）明细按数量各一张执行单，再次保存不重复开；删去明细时其执行单一并删去
             int drug = NewRecipeDtl(recipe, NewItem(1, 5), 2);
+            // 检查明细（非治疗费）一张执行单，再次保存也只一张
+            int exam = NewRecipeDtl(check, NewItem(1, 5), 1);
             for (int i = 0; i < 2; i++)
                 Assert.Equal(0, diag.SaveTreatmentPlan(new PMTreatmentPlan
                 {
                     CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
                     ademr = new AdEmr(),
                     RecipeList = new List<OuRecipe> { recipe },
-                    RecipeDtlList = Db.GetList<OuRecipeDtl>(t => t.ID == drug)
+                    RecipeDtlList = Db.GetList<OuRecipeDtl>(t => t.ID == drug || t.ID == exam)
                 }).ErrorCode);
             Assert.Equal(2, Db.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == drug).Count);
+            Assert.Single(Db.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == exam));
+            // 删去的处方一并删去
+            OuRecipe dropped = NewRecipe(visit, 1);
             Assert.Equal(0, diag.SaveTreatmentPlan(new PMTreatmentPlan
             {
                 CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
                 ademr = new AdEmr(),
-                DelRecipeDtlIDs = new List<int> { drug }
+                DelRecipeDtlIDs = new List<int> { drug },
+                DelRecipeIDs = new List<int> { dropped.ID }
             }).ErrorCode);
             Assert.Empty(Db.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == drug));
+            Assert.Empty(Db.GetList<OuRecipe>(t => t.ID == dropped.ID));
         }
 
         [Fact]
@@ -228,7 +240,7 @@ namespace AlneDor.Tests.WebService
             ReturnValue result = diag.SaveTreatmentPlan(new PMTreatmentPlan
             {
                 CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
-                ademr = new AdEmr(),
+                ademr = new AdEmr { MzRegId = visit.ID, PatID = visit.PatId },
                 RecipeList = new List<OuRecipe> { new OuRecipe { MzRegId = visit.ID, LsRepType = 3 }, new OuRecipe { MzRegId = visit.ID, PatId = visit.PatId, LsRepType = 4, RecipeNum = herbNum } },
                 RecipeDtlList = new List<OuRecipeDtl> { new OuRecipeDtl { LsRepType = 4, RecipeNum = herbNum, ItemId = NewItem(1, 5).ID, Totality = 1 } },
                 RecipeChinList = new List<OuRecipeChin> { new OuRecipeChin { RecipeNum = herbNum } },
@@ -241,6 +253,8 @@ namespace AlneDor.Tests.WebService
             Assert.Single(Db.GetList<TjSummary>(t => t.MzRegId == visit.ID));
             Assert.InRange(Db.GetModelByID<OuHosInfo>(visit.ID).RegTime, day.AddHours(9.5), DateTime.Today.AddHours(9.5));
             Assert.Equal(1, Db.GetModelByID<OuHosInfo>(visit.ID).DiagnDept);
+            // 就诊的新病历随方案存下
+            Assert.Single(Db.GetList<AdEmr>(t => t.MzRegId == visit.ID));
             // 草药处方的煎药信息挂在存下的处方上（药房发药按处方 ID 找它）
             int herbId = Db.Get<OuRecipe>(t => t.RecipeNum == herbNum).ID;
             Assert.Single(Db.GetList<OuRecipeChin>(t => t.RecipeId == herbId));
@@ -255,13 +269,18 @@ namespace AlneDor.Tests.WebService
             NewRecipeDtl(herbal, NewItem(1, 5), 1);
             NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 5), 1);
 
-            ReturnValue result = diag.SaveCharge(WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID), 15));
+            PMSaveBalanceInfo info = WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID), 15);
+            ReturnValue result = diag.SaveCharge(info);
 
             Assert.True(result.ErrorCode == 0, result.ErrorMsg);
             // 西药处方与草药处方都进药房待发
             Assert.Equal(new[] { western.ID, herbal.ID }, Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID).Select(t => t.RecipeId).OrderBy(t => t));
             OuDrugDistribute queued = Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID && t.RecipeId == western.ID).Single();
             Assert.Equal(1, queued.ExecDeptId);
+            // 待发（未发）、带收费单号；收费单的支付记在这张收费单上
+            Assert.False(queued.IsDistributed);
+            Assert.Equal(info.ouinvoice.InvoNo, queued.InvoNo);
+            Assert.Single(Db.GetList<OuInvoicePay>(t => t.InvoId == (int)result.Returns));
             // 收费单的发票项目汇总只是这张收费单的
             Assert.Equal(15, ((List<uspOuInvoiceInvItemGoupSumQry>)diag.GetOuInvoiceInvItemGoupSum((int)result.Returns).Returns).Single().Amount);
         }
@@ -273,6 +292,9 @@ namespace AlneDor.Tests.WebService
             NewRecipeDtl(NewRecipe(visit, 5), NewItem(1, 5), 1);
             int lineId = NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 5), 1);
             int record = Db.Add(new TjItemRecord { MzRegId = visit.ID, PatID = visit.PatId, OuRecipeDtlID = lineId, TjItemCode = "TJ01" });
+            // 预约的病人在网上收费：就诊时间取今天的预约开始时间
+            Db.Update<OuHosInfo>(new { IsPreReg = true, RegTime = DateTime.MinValue, TimeBegin = "09:30" }, t => t.ID == visit.ID);
+            DateTime day = DateTime.Today;
 
             ReturnValue result = diag.SaveCharge(WebBalance(visit, charge.GetSaveLstOuInvoiceDtl(visit.ID).Where(t => t.RecipeItemId == lineId).ToList(), 5));
 
@@ -280,6 +302,7 @@ namespace AlneDor.Tests.WebService
             Assert.Empty(Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID));
             // 收了费的明细的体检项目记为已收费
             Assert.True(Db.GetModelByID<TjItemRecord>(record).IsCharge);
+            Assert.InRange(Db.GetModelByID<OuHosInfo>(visit.ID).RegTime, day.AddHours(9.5), DateTime.Today.AddHours(9.5));
         }
 
         [Fact]
