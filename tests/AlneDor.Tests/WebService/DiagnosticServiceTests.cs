@@ -253,6 +253,8 @@ namespace AlneDor.Tests.WebService
             Assert.Single(Db.GetList<TjSummary>(t => t.MzRegId == visit.ID));
             Assert.InRange(Db.GetModelByID<OuHosInfo>(visit.ID).RegTime, day.AddHours(9.5), DateTime.Today.AddHours(9.5));
             Assert.Equal(1, Db.GetModelByID<OuHosInfo>(visit.ID).DiagnDept);
+            // 就诊的年龄取方案中的年龄（客人详情显示）
+            Assert.Equal("30岁", Db.GetModelByID<OuHosInfo>(visit.ID).AgeString);
             // 就诊的新病历随方案存下
             Assert.Single(Db.GetList<AdEmr>(t => t.MzRegId == visit.ID));
             // 草药处方的煎药信息挂在存下的处方上（药房发药按处方 ID 找它）
