@@ -10,6 +10,8 @@ namespace AlneDor.Model.Custom
     {
         public int InBatchId { get; set; }
 
+        public string PNo { get; set; }
+
         public string ItemCode { get; set; }
 
         public int ItemId { get; set; }

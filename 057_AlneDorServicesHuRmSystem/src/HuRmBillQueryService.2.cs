@@ -226,6 +226,7 @@ namespace AlneDor.Services.HuRmSystem
         {
             var query = from d in DataRepository.GetQueryable<RmApplbackDtl>()
                         join i in DataRepository.GetQueryable<BsItem>() on d.ItemId equals i.ID
+                        from s in DataRepository.GetQueryable<HuStores>().Where(s => s.ID == d.InBatchId).DefaultIfEmpty()
                         from u in DataRepository.GetQueryable<BsUnit>().Where(u => u.ID == d.UnitId).DefaultIfEmpty()
                         where d.BillId == billId
                         orderby d.ID
@@ -233,6 +234,7 @@ namespace AlneDor.Services.HuRmSystem
                         {
                             ID = d.ID,
                             InBatchId = d.InBatchId,
+                            PNo = s.PNo,
                             ItemCode = i.Code,
                             ItemId = d.ItemId,
                             ItemName = i.Name,

@@ -194,6 +194,7 @@ namespace AlneDor.Tests.HuRm
             int billId = helper.GetMaxBillID<RmApplback>(HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
             List<TKBillInfoQry> rows = query.GetTKBillInfoQry(billId);
             Assert.Equal(batch.ID, rows.Single().InBatchId);
+            Assert.Equal("P01", rows[0].PNo); // 单据审核显示批号，如出库、退货、报损
 
             int audit = helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(rows), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
 
