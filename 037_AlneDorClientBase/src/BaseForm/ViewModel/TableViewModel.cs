@@ -120,6 +120,8 @@ namespace AlneDor.Client.Base.BaseForm.ViewModel
                     item.IsModify = false;
                 }
             }
+            // 其它界面的下拉框取自缓存：重新读取（如诊所维护、项目字典）
+            AlneDor.Config.Common.UtilsLocCache.GetCacheAll<T>(false);
             isSave = true;
             return true;
         }
