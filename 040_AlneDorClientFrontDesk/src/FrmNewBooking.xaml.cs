@@ -35,7 +35,10 @@ namespace AlneDor.Client.FrontDesk
         private void txtCardNo_KeyUp(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return)
+            {
                 this.txtName.Focus();
+                e.Handled = true;
+            }
         }
 
         //卡号设置

@@ -213,6 +213,7 @@ namespace AlneDor.Client.FrontDesk
             if (e.Key == Key.Return)
             {
                 txtName.Focus();
+                e.Handled = true;
             }
         }
         /// <summary>

@@ -228,7 +228,10 @@ namespace AlneDor.Client.OuPatient
         private void txtCardNo_KeyUp(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return)
+            {
                 txtName.Focus();
+                e.Handled = true;
+            }
         }
 
         /// <summary>
