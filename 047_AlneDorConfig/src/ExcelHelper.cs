@@ -19,7 +19,7 @@ namespace AlneDor.Config
         /// </summary>
         public void ExportToExcel(string fileName, object source)
         {
-            SaveFileDialog dialog = new SaveFileDialog { FileName = fileName, DefaultExt = ".xlsx", Filter = "Excel文件|*.xlsx" };
+            SaveFileDialog dialog = new SaveFileDialog { FileName = fileName, DefaultExt = ".xlsx", Filter = "Excel文件|*.xlsx", RestoreDirectory = true };
             if (dialog.ShowDialog() != true)
                 return;
             using (XLWorkbook book = new XLWorkbook())
@@ -41,7 +41,7 @@ namespace AlneDor.Config
         /// </summary>
         public bool ExportToExcelSalary(string title, DataTable table)
         {
-            SaveFileDialog dialog = new SaveFileDialog { FileName = title, DefaultExt = ".xlsx", Filter = "Excel文件|*.xlsx" };
+            SaveFileDialog dialog = new SaveFileDialog { FileName = title, DefaultExt = ".xlsx", Filter = "Excel文件|*.xlsx", RestoreDirectory = true };
             if (dialog.ShowDialog() != true)
                 return false;
             using (XLWorkbook book = new XLWorkbook())

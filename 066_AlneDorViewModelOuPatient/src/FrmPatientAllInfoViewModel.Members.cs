@@ -676,7 +676,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// <summary>导入文件到病人报告目录</summary>
         private void Input()
         {
-            OpenFileDialog dialog = new OpenFileDialog { Filter = "所有文件 (*.*)|*.*" };
+            OpenFileDialog dialog = new OpenFileDialog { Filter = "所有文件 (*.*)|*.*", RestoreDirectory = true };
             if (dialog.ShowDialog() != true)
                 return;
             string directory = _PatientFile + string.Format(@"\{0}\ReportFile", CurrentPatient.PatId);

@@ -72,7 +72,7 @@ namespace AlneDor.Config.Common
         /// </summary>
         public static OpenFileDialog OpenFile(string filter, string title, bool multiselect)
         {
-            return new OpenFileDialog { Filter = filter, Title = title, Multiselect = multiselect };
+            return new OpenFileDialog { Filter = filter, Title = title, Multiselect = multiselect, RestoreDirectory = true };
         }
 
         #endregion

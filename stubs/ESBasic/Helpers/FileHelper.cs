@@ -16,6 +16,7 @@ namespace ESBasic.Helpers
             using (OpenFileDialog dlg = new OpenFileDialog())
             {
                 dlg.Title = title;
+                dlg.RestoreDirectory = true;
                 return dlg.ShowDialog() == DialogResult.OK ? dlg.FileName : null;
             }
         }
