@@ -794,6 +794,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // The scheduler is moved back to today before the bookings are loaded again for
                 // the cleared doctor selection.
                 _currentRadScheduler.View.StartDate = serverTime.Date;
+                SelectRegTime = serverTime.Date;
                 GetSelectDateBookingPatientAndSetRadSchedulerSource(_currentRadScheduler, SelectRegTime, SelectDoctorId);   // 重新加载预约信息
             }
             CurrentVipCard = null;
