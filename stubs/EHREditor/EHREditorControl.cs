@@ -49,6 +49,7 @@ namespace EHREditor
         }
         public bool FileSaveAs(string strFile, short nFileType, short nReserved)
         {
+            if (nFileType != 0 && nFileType != 4) return false; // 图片、PDF 要排版，未执行
             File.WriteAllBytes(strFile, _document);
             _fileName = strFile;
             return true;
