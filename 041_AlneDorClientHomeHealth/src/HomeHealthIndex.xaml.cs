@@ -145,6 +145,7 @@ namespace AlneDor.Client.HomeHealth
 
         private void Sendmessages_Click(object sender, RoutedEventArgs e)
         {
+            _viewmodel.SendShortMessageCommand.Execute((sender as Button).Tag);
         }
 
         private void SendmessagesToWx_OnClick(object sender, RoutedEventArgs e)
