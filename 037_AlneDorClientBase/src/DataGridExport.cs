@@ -492,6 +492,7 @@ namespace AlneDor.Client.Base
                     var sfileSave = new SaveFileDialog
                     {
                         Filter = "Excel (*.XLSX)|*.xlsx",
+                        RestoreDirectory = true,
                         AddExtension = true,
                         OverwritePrompt = true,
                         CheckPathExists = true,

@@ -261,6 +261,7 @@ namespace AlneDor.Client.DataAnalysis
             //导出XLS数据明细表
             SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog();
             dlg.Filter = "Excel|*.xls";
+            dlg.RestoreDirectory = true;
             dlg.AddExtension = true;
             dlg.OverwritePrompt = true;
             dlg.CheckPathExists = true;

@@ -88,6 +88,7 @@ namespace AlneDor.Client.OuPatient
         {
             Microsoft.Win32.OpenFileDialog saveFileDialog = new Microsoft.Win32.OpenFileDialog();
             saveFileDialog.Filter = "所有文件(*.*)|*.*";
+            saveFileDialog.RestoreDirectory = true;
             bool? showDialog = saveFileDialog.ShowDialog();
             if (showDialog == true)
             {

@@ -389,6 +389,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             var imageDlg = new OpenFileDialog();
             imageDlg.Filter = "Image files(*.jpg,*.gif,*.png)|*.jpg;*.gif;*.png|" + "All files|*.*";
+            imageDlg.RestoreDirectory = true;
             if (imageDlg.ShowDialog() == true)
             {
                 // The file is read fully into memory so the image does not hold the file open.

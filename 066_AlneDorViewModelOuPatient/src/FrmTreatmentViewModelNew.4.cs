@@ -219,6 +219,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.Filter = "所有文件 (*.*)|*.*";
+            ofd.RestoreDirectory = true;
             var result = ofd.ShowDialog();
             if (result == true) //打开文件夹 
             {

@@ -1497,6 +1497,7 @@ namespace AlneDor.ViewModel.OuPatient
             #region 原上传照片
             Microsoft.Win32.OpenFileDialog dialog = new Microsoft.Win32.OpenFileDialog();
             dialog.Filter = "图片|*.jpg;*.png;*.jpeg";
+            dialog.RestoreDirectory = true;
             bool? IsPic = dialog.ShowDialog();
             if (IsPic == true)
             {

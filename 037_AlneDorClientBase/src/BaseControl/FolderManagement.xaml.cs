@@ -1139,7 +1139,8 @@ namespace AlneDor.Client.Base.BaseControl
         {
             OpenFileDialog ofd = new OpenFileDialog()
             {
-                Filter = "所有文件 (*.*)|*.*"
+                Filter = "所有文件 (*.*)|*.*",
+                RestoreDirectory = true
             };
 
             if (ofd.ShowDialog() == true)
