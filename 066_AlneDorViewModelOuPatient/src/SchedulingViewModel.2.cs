@@ -34,7 +34,9 @@ namespace AlneDor.ViewModel.OuPatient
                 return t.IsActive && !t.IsRecipe && t.LocationId == CurrentNursesScheduleInfo.LocationId;
             });
             LstCurrentBsNurses = result;
-            
+            // 护士不在所选诊区时清空（同医生排班）
+            if (result.Where(t => t.ID == CurrentNursesScheduleInfo.DoctorId).Count() == 0)
+                CurrentNursesScheduleInfo.DoctorId = 0;
         }
         
         /// <summary>
