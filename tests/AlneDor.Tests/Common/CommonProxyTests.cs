@@ -35,6 +35,9 @@ namespace AlneDor.Tests.Common
             locks.Lock(key, "7");
             Assert.True(locks.CheckIsInLockDict(key));
             Assert.Equal("7", locks.GetLockDictValue(key));
+            // 接手别人锁定的病人（诊疗窗口的 LockPatient）后，锁归接手的人
+            locks.Lock(key, "8");
+            Assert.Equal("8", locks.GetLockDictValue(key));
 
             locks.UnLock(key);
             Assert.False(locks.CheckIsInLockDict(key));
@@ -127,11 +130,19 @@ namespace AlneDor.Tests.Common
             System.IO.Directory.CreateDirectory(stoppedShare);
             System.IO.File.WriteAllText(System.IO.Path.Combine(stoppedShare, "张三-男-心电图.pdf"), "x");
             int stoppedId = db.Add(new BsFileConfig { LinkType = 0, FilePath = stoppedShare, ServerPath = AppDomain.CurrentDomain.BaseDirectory, IsActive = false });
+            // 另一个共享目录存到同一服务器目录：服务器上的文件只列一次
+            int sameServerId = db.Add(new BsFileConfig { LinkType = 0, FilePath = share + "y", ServerPath = AppDomain.CurrentDomain.BaseDirectory, IsActive = true });
             try
             {
                 ReturnValue result = common.GetFileInfoListByPatID(patId);
 
                 Assert.Equal("张三-男-血常规.pdf", ((PMFileReturnValue)result.Returns).FileList.Single().Name);
+                // 共享目录里的报告改过（更新）后再打开，服务器上的副本随之更新
+                string report = System.IO.Path.Combine(share, "张三-男-血常规.pdf");
+                System.IO.File.WriteAllText(report, "y");
+                System.IO.File.SetLastWriteTime(report, DateTime.Now.AddHours(1));
+                common.GetFileInfoListByPatID(patId);
+                Assert.Equal("y", System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PatientFile", patId.ToString(), "ReportFile", "张三-男-血常规.pdf")));
                 // 服务器文件列表同样只列同名同性别病人的文件
                 Assert.EndsWith("张三-男-血常规.pdf", ((List<FileSystemTempate>)common.GetServerFileSystemList(patId, share).Returns).Single().Name);
             }
@@ -139,6 +150,7 @@ namespace AlneDor.Tests.Common
             {
                 db.DeleteModelByID<BsFileConfig>(configId);
                 db.DeleteModelByID<BsFileConfig>(stoppedId);
+                db.DeleteModelByID<BsFileConfig>(sameServerId);
             }
         }
 
@@ -155,6 +167,8 @@ namespace AlneDor.Tests.Common
             {
                 ReturnDownloadResponse chunk = common.DownFileToStream(name, position, 1024);
                 if (chunk.IsComplete) break;
+                // 下载进度按文件总长计算
+                Assert.Equal(content.Length, chunk.TotalBytesToReceive);
                 got.AddRange(chunk.ReadBuffer.Take(chunk.ReadNumber));
                 position = chunk.BytesReceived;
             }
@@ -178,8 +192,11 @@ namespace AlneDor.Tests.Common
         public void TheUnitRatioIsReadEitherWay()
         {
             // 开药总量由用量单位换算为取药单位：1 箱 = 10 盒，反查为 1/10
-            int itemId = -new Random().Next(1000, int.MaxValue), box = 1, piece = 2;
+            var random = new Random();
+            int itemId = -random.Next(1000, int.MaxValue), box = -random.Next(1000, int.MaxValue), piece = box - 1;
             db.Add(new BsUnitRatio { ItemId = itemId, UnitId1 = box, UnitId2 = piece, DrugRatio = 10 });
+            // 别的药品设的 盒→箱 换算不借用
+            db.Add(new BsUnitRatio { ItemId = itemId - 1, UnitId1 = piece, UnitId2 = box, DrugRatio = 4 });
 
             Assert.Equal(10, common.GetRatio(itemId, box, piece));
             Assert.Equal(0.1, common.GetRatio(itemId, piece, box), 6);
@@ -210,7 +227,8 @@ namespace AlneDor.Tests.Common
         public void PatientCacheHoldsTheLocationsPatientsFiledInThePeriod()
         {
             int locationId = db.Add(new BsLocation { Code = "t", Name = "测试科室", IsActive = true });
-            int recent = db.Add(new BsPatient { Name = "阿依古丽·买买提", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddDays(-10), IsHideIllness = true, Phone = "88886666" });
+            string cardNo = "C" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int recent = db.Add(new BsPatient { Name = "阿依古丽·买买提", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddDays(-10), IsHideIllness = true, Phone = "88886666", CardNo = cardNo, IdCardNo = "650102199001011234" });
             db.Add(new BsPatient { Name = "李四", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddYears(-2) });
             db.Add(new BsPatient { Name = "王五", IsActive = true, IsHide = true, LocationId = locationId, OperTime = DateTime.Today });
             db.Add(new BsPatient { Name = "赵六", IsActive = false, LocationId = locationId, OperTime = DateTime.Today.AddDays(-5) });
@@ -227,15 +245,35 @@ namespace AlneDor.Tests.Common
             Assert.Equal("AYGLMM", patient.PyCode);
             Assert.Equal("BWDGNN", patient.WbCode);
             Assert.Equal("88886666", patient.Mobile);
+            // 检索框列出并按档案编号、身份证号检索
+            Assert.Equal(cardNo, patient.CardNo);
+            Assert.Equal("650102199001011234", patient.IdCardNo);
         }
 
         [Fact]
         public void VisitSearchOfTheDayCarriesEachVisitsClinic()
         {
             var s = new OuClinic.OuClinicScene();
-            OuHosInfo booked = s.NewVisit(s.NewPatient(), DateTime.Now);
+            DateTime day = DateTime.Today;
+            OuHosInfo booked = s.NewVisit(s.NewPatient(), day.AddHours(9));
             booked.BookingTel = "0571-1234";
+            // 挂号前两天约的：列的是挂号时间，不是操作时间
+            booked.OperTime = day.AddDays(-2);
             OuClinic.OuClinicScene.Db.Update(booked);
+            // 没留电话、也没有手机的病人，列他的电话
+            BsPatient noMobile = s.NewPatient();
+            noMobile.Name = "王小明";
+            noMobile.Mobile = null;
+            noMobile.Phone = "0571-8888";
+            OuClinic.OuClinicScene.Db.Update(noMobile);
+            OuHosInfo ofNoMobile = s.NewVisit(noMobile, day.AddHours(9));
+            OuHosInfo deleted = s.NewVisit(s.NewPatient(), day.AddHours(9));
+            deleted.IsHide = true;
+            OuClinic.OuClinicScene.Db.Update(deleted);
+            BsPatient stopped = s.NewPatient();
+            stopped.IsActive = false;
+            OuClinic.OuClinicScene.Db.Update(stopped);
+            OuHosInfo ofStopped = s.NewVisit(stopped, day.AddHours(9));
             OuHosInfo cancelled = s.NewVisit(s.NewPatient(), DateTime.Now);
             cancelled.IsCancel = 1;
             OuClinic.OuClinicScene.Db.Update(cancelled);
@@ -245,11 +283,19 @@ namespace AlneDor.Tests.Common
             OuClinic.OuClinicScene.Db.Update(hidden);
             OuHosInfo ofHidden = s.NewVisit(hidden, DateTime.Now);
 
-            List<OuHosInfoCache> visits = common.SearchOuHosInfoByDate(DateTime.Today, DateTime.Today);
+            List<OuHosInfoCache> visits = common.SearchOuHosInfoByDate(day, day);
 
             Assert.Equal(s.Location.ID, visits.Single(t => t.ID == s.Visit.ID).LocationId);
             // 挂号时留的电话优先于病人档案的手机
             Assert.Equal("0571-1234", visits.Single(t => t.ID == booked.ID).BookingTel);
+            Assert.Equal(OuClinic.OuClinicScene.Reload<OuHosInfo>(booked.ID).RegTime, visits.Single(t => t.ID == booked.ID).RegTime);
+            OuHosInfoCache plain = visits.Single(t => t.ID == ofNoMobile.ID);
+            Assert.Equal("0571-8888", plain.BookingTel);
+            // 检索框按流水号、拼音码检索：没有流水号的为空串
+            Assert.Equal("", plain.MzRegNo);
+            Assert.Equal("WXM", plain.PyCode);
+            // 删除的挂号、停用病人的挂号不列
+            Assert.DoesNotContain(visits, t => t.ID == deleted.ID || t.ID == ofStopped.ID);
             // 退号的、前一天的、回收站病人的挂号都不列
             Assert.DoesNotContain(visits, t => t.ID == cancelled.ID || t.ID == yesterday.ID || t.ID == ofHidden.ID);
         }
@@ -285,6 +331,15 @@ namespace AlneDor.Tests.Common
             Assert.Equal(6, db.GetModelByID<HuStores>(elsewhere).StockNum);
             service.UpdateStoreNum(null, itemId, houseId, 20, null, null, ref stockPrice, out station);
             Assert.Equal(-1, station);
+
+            // 有效期相同的批次，先入库的先扣
+            int other = db.Add(new BsItem { Code = "t", Name = "测试药2", IsActive = true });
+            DateTime limit = DateTime.Today.AddDays(60);
+            db.Add(new HuStores { HouseId = houseId, ItemId = other, LimitDate = limit, StockNum = 2, StockPrice = 3 });
+            int newer = db.Add(new HuStores { HouseId = houseId, ItemId = other, LimitDate = limit, StockNum = 2, StockPrice = 6 });
+            service.UpdateStoreNum(null, other, houseId, 1, null, null, ref stockPrice, out station);
+            Assert.Equal(3, stockPrice);
+            Assert.Equal(2, db.GetModelByID<HuStores>(newer).StockNum);
         }
 
         [Fact]
@@ -293,20 +348,26 @@ namespace AlneDor.Tests.Common
             // 本人先后两张发票，取后开的那张的号
             int user = NewUser("己", 1);
             string No(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-            string first = No("T"), latest = No("T");
+            // 换了新一本发票，号码反而小了
+            string first = No("T9"), latest = No("T1");
             db.Add(new OuInvoice { InvoNo = first, OperId = user });
             db.Add(new OuInvoice { InvoNo = latest, OperId = user });
+            // 别人后开的发票不算
+            db.Add(new OuInvoice { InvoNo = No("T"), OperId = NewUser("辛", 1) });
             // 作废隐藏的与 X 开头的（红冲）发票不算
             db.Add(new OuInvoice { InvoNo = No("T"), OperId = user, IsHide = true });
             db.Add(new OuInvoice { InvoNo = No("X"), OperId = user });
 
             Assert.Equal(latest, common.GetPersonMaxInvoNo(EnumGblInvType.inp, EnumGblInvType.reg, user));
+            // 前台发票窗口按收费发票取
+            Assert.Equal(latest, common.GetPersonMaxInvoNo(GblInvTypeEnum.Fee, GblInvTypeEnum.Fee, user));
 
             // 挂号发票取本人挂号发票表里后开的那张，别人的不算
-            string regLatest = No("R");
-            db.Add(new OulInvoiceReg { InvoNo = No("R"), OperId = user });
+            string regLatest = No("R1");
+            db.Add(new OulInvoiceReg { InvoNo = No("R9"), OperId = user });
             db.Add(new OulInvoiceReg { InvoNo = regLatest, OperId = user });
             db.Add(new OulInvoiceReg { InvoNo = No("R"), OperId = NewUser("庚", 1) });
+            db.Add(new OulInvoiceReg { InvoNo = No("X"), OperId = user });
             Assert.Equal(regLatest, common.GetPersonMaxInvoNo(EnumGblInvType.reg, EnumGblInvType.reg, user));
         }
 
@@ -326,6 +387,9 @@ namespace AlneDor.Tests.Common
             Assert.Equal(8, item.StockPriceKc);
             Assert.Equal(10, item.RetailPriceKc);
             Assert.Equal("5", item.UnderLineKc);
+            // 没有厂家、单位与药品信息的项目（如治疗项目）也取得到
+            int plainId = db.Add(new BsItem { Code = "t2", Name = "测试治疗", IsActive = true });
+            Assert.Equal("测试治疗", new ProxyFor_IBaseControlService().GetUspBsItemSelect(plainId).Single().Name);
         }
     }
 }

@@ -50,6 +50,11 @@ namespace AlneDor.Tests.Main
             Assert.Equal(1, head.UserID);
             Assert.Equal("主任医师", head.JobTitile);
             Assert.Equal(hos.Name, head.Department);
+
+            // 报名人员按报名先后列出
+            RtPersonnel early = OuClinicScene.Add(new RtPersonnel { DeptID = hos.ID, PersonID = 4, BirthDate = new DateTime(1990, 1, 1) });
+            RtCoursePerson earlier = OuClinicScene.Add(new RtCoursePerson { CourseID = courseID, PID = early.ID, ApplyTime = applied.ApplyTime.AddMinutes(-5), PayTime = DateTime.Now });
+            Assert.Equal(new[] { earlier.ID, applied.ID }, RemoteTrainService.SearchApplyPerson(courseID).Select(t => t.ID).ToArray());
         }
     }
 }
