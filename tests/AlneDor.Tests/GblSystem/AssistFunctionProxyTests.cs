@@ -59,6 +59,8 @@ namespace AlneDor.Tests.GblSystem
             Assert.True(first.SequenceNo > 0);
             Assert.Equal(first.SequenceNo + 1, second.SequenceNo);
             Assert.Equal(second.SequenceNo, db.DataRepository.GetQueryable<AFDailyExpenses>().Max(t => t.SequenceNo));
+            // 列表按序号，先记的在前
+            Assert.Equal(new[] { "a", "b" }, proxy.GetuspDailyExpensesInfo(Condition(new DateTime(2030, 3, 5), new DateTime(2030, 3, 5))).Select(t => t.ItemName).ToArray());
         }
 
         [Fact]
@@ -76,7 +78,7 @@ namespace AlneDor.Tests.GblSystem
         [Fact]
         public void ApparatusRepairsAreListedAllOrOfTheChosenImportance()
         {
-            proxy.SaveApparatusRepair(new AFApparatusRepair { LocationId = locationId, Title = "椅子", LsImportanceType = 1, RepairTime = new DateTime(2030, 6, 2) });
+            proxy.SaveApparatusRepair(new AFApparatusRepair { LocationId = locationId, Title = "椅子", LsImportanceType = 1, AuthorizeTime = new DateTime(2030, 5, 30), RepairTime = new DateTime(2030, 6, 2) });
             proxy.SaveApparatusRepair(new AFApparatusRepair { LocationId = locationId, Title = "灯", LsImportanceType = 2, RepairTime = new DateTime(2030, 6, 3) });
             proxy.SaveApparatusRepair(new AFApparatusRepair { LocationId = locationId + 1, Title = "别的诊所", LsImportanceType = 1, RepairTime = new DateTime(2030, 6, 2) });
             PMAssistFunction condition = Condition(new DateTime(2030, 6, 1), new DateTime(2030, 6, 30));
@@ -86,6 +88,7 @@ namespace AlneDor.Tests.GblSystem
             List<uspApparatusRepairQry> important = proxy.GetApparatusRepairInfo(condition);
 
             Assert.Equal(new[] { "椅子", "灯" }, all.Select(t => t.Title).ToArray());
+            Assert.Equal(new DateTime(2030, 5, 30), all[0].AuthorizeTime); // 报修时间
             Assert.Equal("灯", Assert.Single(important).Title);
             Assert.Empty(proxy.GetApparatusRepairInfo(Condition(new DateTime(2030, 6, 1), new DateTime(2030, 6, 1))));
         }

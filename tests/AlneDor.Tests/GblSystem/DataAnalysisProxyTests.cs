@@ -134,14 +134,15 @@ namespace AlneDor.Tests.GblSystem
             db.Add(new OuInvoiceDtl { InvoId = b, ItemId = itemId, Amount = 30 });
             db.Add(new OuInvoiceDtl { InvoId = cancelled, ItemId = itemId, Amount = 999 });
             db.Add(new OuRecharge { LocationId = locationId, OperTime = new DateTime(2032, 5, 6, 10, 0, 0), PayWay = 1, Amount = 500 });
-            // 别的诊所当日的与本诊所次日的发票、充值不计
-            foreach (int other in new[] { NewInvoice(new DateTime(2032, 5, 6, 11, 0, 0), false, locationId + 1), NewInvoice(new DateTime(2032, 5, 7, 11, 0, 0)) })
+            // 别的诊所当日的与本诊所前一日、次日的发票、充值不计
+            foreach (int other in new[] { NewInvoice(new DateTime(2032, 5, 6, 11, 0, 0), false, locationId + 1), NewInvoice(new DateTime(2032, 5, 7, 11, 0, 0)), NewInvoice(new DateTime(2032, 5, 5, 23, 0, 0)) })
             {
                 db.Add(new OuInvoicePay { InvoId = other, PayWayName = "现金", Amount = 7 });
                 db.Add(new OuInvoiceDtl { InvoId = other, ItemId = itemId, Amount = 7 });
             }
             db.Add(new OuRecharge { LocationId = locationId + 1, OperTime = new DateTime(2032, 5, 6, 11, 0, 0), PayWay = 1, Amount = 7 });
             db.Add(new OuRecharge { LocationId = locationId, OperTime = new DateTime(2032, 5, 7, 11, 0, 0), PayWay = 1, Amount = 7 });
+            db.Add(new OuRecharge { LocationId = locationId, OperTime = new DateTime(2032, 5, 5, 23, 0, 0), PayWay = 1, Amount = 7 });
 
             PayWayAccountOfDaliyReport payWays = proxy.GetPayWayCountOfDaliyReport(locationId, new DateTime(2032, 5, 6, 23, 0, 0));
             List<InvItemOfDaliyReport> items = proxy.GetInvItemOfDaliyReport(locationId, new DateTime(2032, 5, 6));
@@ -162,6 +163,7 @@ namespace AlneDor.Tests.GblSystem
             NewRegistration(a, new DateTime(2032, 6, 30, 23, 0, 0));
             NewRegistration(b, new DateTime(2032, 6, 2));
             NewRegistration(b, new DateTime(2032, 6, 2), false, 1);
+            NewRegistration(b, new DateTime(2032, 5, 31, 23, 0, 0)); // 期前
             db.Add(new OuHosInfo { DoctorId = a, RegDept = locationId + 1, RegTime = new DateTime(2032, 6, 3), PatTypeId = 1 }); // 别的诊所
 
             List<ReceptionReport> rows = proxy.GetReceptionReport(locationId, new DateTime(2032, 6, 1), new DateTime(2032, 6, 30));
@@ -178,6 +180,7 @@ namespace AlneDor.Tests.GblSystem
             db.Add(new FollowPatient { MzRegID = regId, PatientName = "随访" + tag, FollowTime = new DateTime(2032, 7, 2), IsHideIllness = true });
             db.Add(new FollowPatient { MzRegID = regId, PatientName = "已删" + tag, FollowTime = new DateTime(2032, 7, 2), IsDeleted = true });
             db.Add(new FollowPatient { MzRegID = regId, PatientName = "期外" + tag, FollowTime = new DateTime(2032, 7, 3) });
+            db.Add(new FollowPatient { MzRegID = regId, PatientName = "期前" + tag, FollowTime = new DateTime(2032, 6, 30, 23, 0, 0) });
             int otherClinic = db.Add(new OuHosInfo { DoctorId = doctor, RegDept = locationId + 1, RegTime = new DateTime(2032, 7, 1), PatTypeId = 1 });
             db.Add(new FollowPatient { MzRegID = otherClinic, PatientName = "别所" + tag, FollowTime = new DateTime(2032, 7, 2) });
 
@@ -223,7 +226,9 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(new[] { 15.0, 30.0 }, new[] { storeIn.Quantity, storeIn.Amount });
             Assert.Equal(new[] { 4.0, 8.0 }, new[] { storeOut.Quantity, storeOut.Amount });
             Assert.Equal(new[] { 10.0, 5.0 }, inLines.Select(t => t.Quantity).ToArray());
+            Assert.Equal(new[] { 20.0, 10.0 }, inLines.Select(t => t.Amount).ToArray()); // 进价金额
             Assert.Equal(new[] { 3.0, 1.0 }, outLines.Select(t => t.Quantity).ToArray());
+            Assert.Equal(new[] { 6.0, 2.0 }, outLines.Select(t => t.Amount).ToArray());
             Assert.Equal(new[] { 15.0, 4.0 }, new[] { statist.InQuantity, statist.OutQuantity });
         }
     }

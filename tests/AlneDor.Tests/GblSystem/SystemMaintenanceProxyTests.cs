@@ -57,7 +57,7 @@ namespace AlneDor.Tests.GblSystem
 
             List<LogFieldChanged> log = proxy.SearchChangedLogListByCondition(new uspChangedLogSearchCondition { TableDesc = module, BeginDate = now.AddDays(-1), EndDate = now });
 
-            Assert.Contains(module, proxy.GetTableDescList());
+            Assert.Single(proxy.GetTableDescList(), t => t == module); // 模块下拉框每个模块一项
             Assert.Equal(new[] { fromCharge, fromRights }, log.Select(t => t.ID).ToArray());
             Assert.Equal(now.Date, log[1].OperTime.Date);
             // 未选功能模块时列出全部模块的
@@ -77,7 +77,7 @@ namespace AlneDor.Tests.GblSystem
         {
             int id = db.Add(new BsHospital { Name = "旧名" });
 
-            ReturnValue rv = proxy.SaveCurrentHospital(new uspBsHospitalQry { ID = id, Name = "新名" + tag, Phone = "021-5555", Address = "中山路1号", ClinicLat = "31.2", ClinicLng = "121.5" });
+            ReturnValue rv = proxy.SaveCurrentHospital(new uspBsHospitalQry { ID = id, Name = "新名" + tag, Phone = "021-5555", Address = "中山路1号", Email = "clinic@example.cn", ClinicLat = "31.2", ClinicLng = "121.5" });
 
             BsHospital saved = db.GetModelByID<BsHospital>(id);
             Assert.Equal(0, rv.ErrorCode);
@@ -86,6 +86,7 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal("31.2", saved.ClinicLat);
             Assert.Equal("021-5555", saved.Phone);
             Assert.Equal("中山路1号", saved.Address);
+            Assert.Equal("clinic@example.cn", saved.Email);
         }
 
         [Fact]
@@ -131,6 +132,7 @@ namespace AlneDor.Tests.GblSystem
             db.Add(new BsUnit { Name = "乙" + tag, IsActive = true, OrderBy = 99999 });
             db.Add(new BsUnit { Name = "甲" + tag, IsActive = true, OrderBy = 99998 });
             int stoppedFee = db.Add(new BsMzFeety { Code = tag, Name = "停" + tag, IsActive = false });
+            int stoppedGroup = db.Add(new BsGroup { Name = "停" + tag, IsActive = false });
             int itemId = NewItem("麻药" + tag, 5);
             db.Add(new BsItemDrug { ItemId = itemId, ChemName = "利多卡因", UnitKc = "支" });
 
@@ -140,6 +142,7 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(new[] { "甲" + tag, "乙" + tag }, combos.LstBsUnit.Where(t => t.Name.EndsWith(tag)).Select(t => t.Name).ToArray());
             Assert.Equal("利多卡因", Assert.Single(drug).ChemName);
             Assert.DoesNotContain(combos.LstBsMzFeety, t => t.ID == stoppedFee);
+            Assert.DoesNotContain(combos.LstBsGroup, t => t.ID == stoppedGroup);
         }
 
         [Fact]
@@ -182,6 +185,7 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal("补牙" + tag, line.ItemName);
             Assert.Equal(2, line.Totality);
             Assert.Equal(300, line.Amount);
+            Assert.Equal("先", line.Memo); // 载入的套餐行带用法，再存时不丢
             Assert.Equal("补牙" + tag, Assert.IsType<UspOuRecipeDtl>(line).Name);
         }
 
@@ -235,10 +239,12 @@ namespace AlneDor.Tests.GblSystem
             b.ID = db.Add(b);
             db.Add(new BsTjItem { Code = "C" + tag, Name = "停用项目", IsActive = false, TjLocationID = tjLocation });
             int stoppedLocation = db.Add(new BsTjLocation { Name = "停用" + tag, IsActive = false });
+            db.Add(new TjPackage { Code = "Q" + tag, Name = "别的套餐", ModiOperId = NewUser() });
             var package = new TjPackage { Code = "P" + tag, Name = "入职体检", ModiOperId = NewUser() };
 
             Assert.Equal(0, proxy.SaveBsTjPackage(new List<BsTjItem> { a }, package).ErrorCode);
             package = proxy.GetTjPackageByCode("P" + tag);
+            Assert.Equal("P" + tag, package.Code); // 取的是这个编号的套餐
             package.Name = "入职体检二";
             proxy.SaveBsTjPackage(new List<BsTjItem> { b }, package);
             List<BsTjItem> items = proxy.GetTjpackagedtl(package.ID);
@@ -264,8 +270,9 @@ namespace AlneDor.Tests.GblSystem
             // 修改已存的模板仍是这一行；删除模板节点只删这个模板
             TmpOuEmr template = db.GetList<TmpOuEmr>(t => t.ToothCaseContId == sub).Single();
             template.Name = "改名" + tag;
-            Assert.Equal(0, proxy.SaveTemplateNodes(template, new List<ToothCaseContent>()).ErrorCode);
+            Assert.Equal(0, proxy.SaveTemplateNodes(template, new List<ToothCaseContent> { new ToothCaseContent { Name = "常用语" + tag, ParentId = template.ID, IsModify = true } }).ErrorCode);
             Assert.Equal("改名" + tag, db.GetList<TmpOuEmr>(t => t.ToothCaseContId == sub).Single().Name);
+            Assert.Equal(template.ID, Assert.Single(db.GetList<ToothCaseContent>(t => t.Name == "常用语" + tag)).ParentId); // 常用语随已存的模板保存
             proxy.SaveTemplateNodes(new TmpOuEmr { Name = "模板" + tag, ToothCaseContId = sub, IsActive = true }, new List<ToothCaseContent>());
             uspTemplateNodes added = proxy.GetTemplateNodes().Single().Children.Single(t => t.ID == main.ToString()).Children.Single().Children.Single(t => t.Name == "模板" + tag);
             Assert.Equal(0, proxy.DeleteTmpOuEmrTemplateNodes(added, null).ErrorCode);
@@ -328,6 +335,8 @@ namespace AlneDor.Tests.GblSystem
             Assert.All(rows, t => Assert.True(t.IsHideIllness));
             Assert.Equal("检验科", rows.Single(t => t.IsGroup).Summary);
             Assert.Equal(3, proxy.GetTjItemQuery(time.Date, time.Date.AddDays(1), "G" + tag, "", true).Count(t => t.OperTime == time));
+            // 重置后不选组合、项目：取期间内本诊所病人的全部记录
+            Assert.Equal(2, proxy.GetTjItemQuery(time.Date, time.Date, "", "", true, locationId).Count);
 
             // 选组合时项目框只列这个组合中的项目
             db.Add(new BsTjItem { Code = "I" + tag, Name = "项目", IsActive = true });
@@ -341,11 +350,12 @@ namespace AlneDor.Tests.GblSystem
         public void ExamItemQueryTakesTheChosenDaysWhole()
         {
             int patId = db.Add(new BsPatient { Name = "病人", LocationId = locationId, IsActive = true });
+            int room = db.Add(new BsTjLocation { Name = "口腔科" + tag, IsActive = true });
             var time = new DateTime(2031, 2, 10, 9, 0, 0);
-            db.Add(new TjItemRecord { PatID = patId, MzRegId = 1, TjItemCode = "I" + tag, OperTime = time });
+            db.Add(new TjItemRecord { PatID = patId, MzRegId = 1, TjItemCode = "I" + tag, TjLocationID = room, OperTime = time });
 
-            // 体检项目查询的日期框给当天零点：开始、结束同为这一天
-            Assert.Single(proxy.GetTjItemQuery(time.Date, time.Date, "", "I" + tag, false, locationId));
+            // 体检项目查询的日期框给当天零点：开始、结束同为这一天；行上是做这一项的体检科室
+            Assert.Equal("口腔科" + tag, Assert.Single(proxy.GetTjItemQuery(time.Date, time.Date, "", "I" + tag, false, locationId)).TjLocationName);
             // 选了组合再选项目：只取这个组合中做的
             Assert.Empty(proxy.GetTjItemQuery(time.Date, time.Date, "G" + tag, "I" + tag, false, locationId));
         }
@@ -359,9 +369,12 @@ namespace AlneDor.Tests.GblSystem
             db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 3), DiagRoomID = 9, TimeSpanId = 1, IsActive = true, IsStop = true });
             // 作废的排班也不算
             db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 3), DiagRoomID = 8, TimeSpanId = 0, IsActive = false });
+            // 次日的排班不算
+            db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 4), DiagRoomID = 6, TimeSpanId = 0, IsActive = true });
 
             Assert.Equal(7, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 3, 15, 30, 0)).DiagRoomID);
-            Assert.Equal(0, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 4)).DiagRoomID);
+            Assert.Equal(6, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 4)).DiagRoomID);
+            Assert.Equal(0, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 5)).DiagRoomID);
         }
 
         [Fact]
@@ -391,6 +404,11 @@ namespace AlneDor.Tests.GblSystem
             Assert.Empty(db.GetList<TmpRecipeEmrDtl>(t => t.TmpRecipeEmrId == header.ID));
             Assert.Equal(9, Assert.Single(db.GetList<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == header.ID)).ItemID);
             Assert.Equal(3, Assert.Single(db.GetList<MedicineChineseRecipe>(t => t.TmpRecipeEmrID == header.ID)).DecoctNum);
+            // 中药模板再存：移去的中药明细删除
+            ChineseRecipeDtl herb = db.GetList<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == header.ID).Single();
+            MedicineChineseRecipe decoct = db.GetList<MedicineChineseRecipe>(t => t.TmpRecipeEmrID == header.ID).Single();
+            Assert.Equal(0, proxy.SaveChineseRecipeTemplate(header, decoct, new List<ChineseRecipeDtl> { new ChineseRecipeDtl { ItemID = 10 } }, new List<ChineseRecipeDtl> { herb }).ErrorCode);
+            Assert.Equal(10, Assert.Single(db.GetList<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == header.ID)).ItemID);
             header.Type = "诊";
             Assert.Equal(0, proxy.SaveRecipeTemplate(header, new List<TmpRecipeEmrDtl> { new TmpRecipeEmrDtl { ItemID = 7 } }, new List<TmpRecipeEmrDtl>()).ErrorCode);
             Assert.Empty(db.GetList<ChineseRecipeDtl>(t => t.TmpRecipeEmrId == header.ID));

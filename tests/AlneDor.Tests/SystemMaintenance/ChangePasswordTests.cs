@@ -28,12 +28,15 @@ namespace AlneDor.Tests.Maintenance
                 LocationId = 1
             };
             user.ID = db.Add(user);
+            var colleague = new BsUser { Code = "t" + Guid.NewGuid().ToString("N").Substring(0, 10), Name = "同事", Password = Security.MD5_Encrypt("mine"), IsActive = true, LocationId = 1 };
+            colleague.ID = db.Add(colleague);
 
             new ProxyFor_ISystemMaintenance().UpdateUserPassword(user.ID, Security.MD5_Encrypt("new"));
 
             var login = new ProxyFor_ILoginService();
             Assert.NotNull(login.Login(user.Code, "new", Environment.MachineName, "0"));
             Assert.Null(login.Login(user.Code, "old", Environment.MachineName, "0"));
+            Assert.NotNull(login.Login(colleague.Code, "mine", Environment.MachineName, "0")); // 只改本人的密码
         }
     }
 }
