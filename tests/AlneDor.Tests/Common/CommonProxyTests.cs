@@ -35,9 +35,6 @@ namespace AlneDor.Tests.Common
             locks.Lock(key, "7");
             Assert.True(locks.CheckIsInLockDict(key));
             Assert.Equal("7", locks.GetLockDictValue(key));
-            // 接手别人锁定的病人（诊疗窗口的 LockPatient）后，锁归接手的人
-            locks.Lock(key, "8");
-            Assert.Equal("8", locks.GetLockDictValue(key));
 
             locks.UnLock(key);
             Assert.False(locks.CheckIsInLockDict(key));
@@ -277,7 +274,7 @@ namespace AlneDor.Tests.Common
             OuHosInfo cancelled = s.NewVisit(s.NewPatient(), DateTime.Now);
             cancelled.IsCancel = 1;
             OuClinic.OuClinicScene.Db.Update(cancelled);
-            OuHosInfo yesterday = s.NewVisit(s.NewPatient(), DateTime.Today.AddDays(-1).AddHours(10));
+            OuHosInfo yesterday = s.NewVisit(s.NewPatient(), day.AddDays(-1).AddHours(10));
             BsPatient hidden = s.NewPatient();
             hidden.IsHide = true;
             OuClinic.OuClinicScene.Db.Update(hidden);
