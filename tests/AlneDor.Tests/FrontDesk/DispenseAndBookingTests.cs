@@ -52,6 +52,9 @@ namespace AlneDor.Tests.FrontDesk
             Exec("insert into OulInstInvoice (ID, HouId, IsDistributed, OpRate, RgRtPresTag) values (:ID, :HouId, 0, '0', '0')", "ID", invoice.ID, "HouId", house.ID);
             Exec("insert into OulInstDetails (ID, HouId, ItemId, Quantity) values (:ID, :HouId, 0, 2)", "ID", invoice.ID, "HouId", house.ID);
             OuClinicScene.Add(new OuDrugDistribute { PatID = s.Patient.ID, MzRegId = s.Visit.ID, PatName = s.Patient.Name, RecipeId = recipe.ID, InvoId = invoice.ID, InvoNo = invoice.InvoNo, ExecDeptId = s.Location.ID, ChargeTime = now.Date, IsActive = true });
+            // 同一处方中别的单据收的明细，不在这张单据的发药明细里
+            int otherDtl = OuChargeData.NewRecipeDtl(recipe, OuClinicScene.Add(new BsItem { Code = OuClinicScene.Tag("M"), Name = OuClinicScene.Tag("药"), IsActive = true }), 1);
+            Exec("update OuRecipeDtl set IsCharged = 1, INVONO = :InvoNo where ID = :ID", "InvoNo", OuClinicScene.Tag("I"), "ID", otherDtl);
 
             DrugDistributeAll all = ouPatient.GetDrugDistributeAll(now, now, s.Location.ID);
             OuDrugDistribute waiting = all.NoOuDrugDistribute.Single();
@@ -102,6 +105,19 @@ namespace AlneDor.Tests.FrontDesk
             Assert.Equal(31, doctors.First(t => t.ID == s.Doctor.ID).DepartmentID);
             Assert.True(doctors.Single(t => t.TimeSpanId == timeSpanId + 1 && t.ID == s.Doctor.ID).IsCancel); // 停诊的班次由患者建档、简易挂号滤去
             Assert.DoesNotContain(doctors, t => t.TimeSpanId == timeSpanId + 2 && t.ID == s.Doctor.ID);
+            // 停用了的医生（离职）的排班不给预约
+            BsUser gone = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = OuClinicScene.Tag("医生"), IsActive = false });
+            OuClinicScene.Add(new OuDaySchedule { DoctorId = gone.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId, RegTypeId = 1, IsActive = true, OperTime = now });
+            Assert.DoesNotContain(ouPatient.GetOuDoctorList(0, found.PRERegTime, 0), t => t.ID == gone.ID);
+            // 挂号按所选时段取医生时只给这个时段的班
+            Assert.Equal(new[] { timeSpanId }, ouPatient.GetOuDoctorList(0, found.PRERegTime, timeSpanId).Where(t => t.ID == s.Doctor.ID).Select(t => t.TimeSpanId));
+            // 新预约窗口的医生：本诊室今天起排了班的，别的诊室的班不在
+            BsLocation other = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true });
+            OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = other.ID, ScheduleDate = now.Date.AddDays(1), TimeSpanId = timeSpanId, RegTypeId = 1, IsActive = true, OperTime = now });
+            List<uspOuDoctorQry> roster = ouPatient.GetBsUserWitnGroup(s.Location.ID);
+            Assert.All(roster, t => Assert.Equal(s.Location.ID, t.LocationId));
+            if (DBClientService.GetServerTime().Date == now.Date) // 过了午夜，今天的班已成昨天的
+                Assert.Contains(roster, t => t.ID == s.Doctor.ID && t.TimeSpanId == timeSpanId);
 
             List<uspOuHosInfoEx> day = business.GetLstOuHosInfoEx(found.RegDept, found.DoctorId, found.PRERegTime.Date, found.PRERegTime.Date);
             Assert.Contains(day, t => t.MzRegID == booking.ID);

@@ -21,13 +21,14 @@ namespace AlneDor.Tests.FrontDesk
             int dtlId = NewRecipeDtl(NewRecipe(visit, 1), item, 2);
             int usage = Db.Add(new BsUsage { Name = "静滴" });
             Db.Update<OuRecipeDtl>(new { UsageId = usage }, t => t.ID == dtlId);
+            int nextDay = Db.Add(new OuExecute { MzRegId = visit.ID, RecipeDtlId = dtlId, ItemId = item.ID, NDay = 2, NTime = 1 });
             int second = Db.Add(new OuExecute { MzRegId = visit.ID, RecipeDtlId = dtlId, ItemId = item.ID, NDay = 1, NTime = 2 });
             int first = Db.Add(new OuExecute { MzRegId = visit.ID, RecipeDtlId = dtlId, ItemId = item.ID, NDay = 1, NTime = 1 });
             Db.Add(new OuExecute { MzRegId = NewVisit(NewPatient(), 1).ID, RecipeDtlId = dtlId, ItemId = item.ID, NDay = 1, NTime = 1 });
 
             List<UspOuExecute> rows = AlneDor.Config.Service.OuPatient.GetExecuteDtlList(visit.ID);
 
-            Assert.Equal(new[] { first, second }, rows.Select(t => t.ID));
+            Assert.Equal(new[] { first, second, nextDay }, rows.Select(t => t.ID));
             Assert.All(rows, t => Assert.Equal(item.Name, t.ItemName));
             Assert.All(rows, t => Assert.Equal("静滴", t.UsageName));
         }

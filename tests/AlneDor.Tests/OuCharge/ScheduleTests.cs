@@ -148,6 +148,8 @@ namespace AlneDor.Tests.OuCharge
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
             int tuesday = Db.Add(new BsDocRegType { DoctorId = doctor, LocationId = locationId, WeekDay = 2, TimeSpanId = 1, RegTypeId = 1, LimitNum = 8, IsActive = true });
             Db.Add(new BsDocRegType { DoctorId = doctor, LocationId = locationId, WeekDay = 7, TimeSpanId = 1, RegTypeId = 1, LimitNum = 5, IsActive = true });
+            // 删去的（IsActive 为 false）周一排班不列
+            Db.Add(new BsDocRegType { DoctorId = doctor, LocationId = locationId, WeekDay = 1, TimeSpanId = 1, RegTypeId = 1, LimitNum = 3, IsActive = false });
 
             // 周排班界面：未选星期时 WeekDay 为 -1
             uspGetDocRegTypeQry row = AlneDor.Config.Service.OuPatient.GetUspGetDocRegType(locationId, 0, doctor, 0, -1, true).Single();
@@ -160,6 +162,9 @@ namespace AlneDor.Tests.OuCharge
             // 选了星期时只列这天排了的：周二有，周一没有
             Assert.Equal(tuesday, AlneDor.Config.Service.OuPatient.GetUspGetDocRegType(locationId, 0, doctor, 0, 2, true).Single().ID);
             Assert.Empty(AlneDor.Config.Service.OuPatient.GetUspGetDocRegType(locationId, 0, doctor, 0, 1, true));
+            // 选了时段时只列这个时段的排班
+            Db.Add(new BsDocRegType { DoctorId = doctor, LocationId = locationId, WeekDay = 3, TimeSpanId = 2, RegTypeId = 1, LimitNum = 4, IsActive = true });
+            Assert.Equal(tuesday, AlneDor.Config.Service.OuPatient.GetUspGetDocRegType(locationId, 1, doctor, 0, -1, true).Single().ID);
         }
 
         [Fact]

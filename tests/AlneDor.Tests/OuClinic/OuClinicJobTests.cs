@@ -135,6 +135,8 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(booking.ID, patient.CheckPatientRepeatBooking(s.Patient.ID, 3, s.Doctor.ID, tomorrow));
             // 同一医生同一天的别的时段不算重复
             Assert.Equal(0, patient.CheckPatientRepeatBooking(s.Patient.ID, 4, s.Doctor.ID, tomorrow));
+            // 前一天同一时段的预约也不算重复
+            Assert.Equal(0, patient.CheckPatientRepeatBooking(s.Patient.ID, 3, s.Doctor.ID, tomorrow.AddDays(-1)));
             // 到了的预约在日历上标为已到
             OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Now }, t => t.ID == booking.ID);
             Assert.True(clinic.GetPreRegInfoByDoctorIDTime(s.Doctor.ID, tomorrow.Date, tomorrow.Date.AddDays(1)).Single().IsReg);
@@ -186,7 +188,7 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(0, result.ErrorCode);
             OuMedicalRecord saved = OuClinicScene.Db.Get<OuMedicalRecord>(t => t.MzRegId == s.Visit.ID);
             List<DiagnosisTempate> list = patient.GetDiagnosisList(saved.ID);
-            Assert.Equal(2, list.Count);
+            Assert.Equal(new[] { 1, 2 }, list.Select(t => t.Index));
             Assert.Equal("定期复查", list[0].Opinion);
             Assert.Equal(template.ID, list[0].Id);
             Assert.Equal("牙龈炎", list[1].Name);
@@ -697,8 +699,11 @@ namespace AlneDor.Tests.OuClinic
             // 不可修改时执行安排（诊疗室）不写
             Assert.Equal(0, saved.ClinicNo);
             row.ClinicNo = 5;
+            DateTime planned = new DateTime(2030, 5, 6, 15, 0, 0);
+            row.PlanExecuteTime = planned;
             Assert.Equal("保存成功！", patient.SaveOuRecipeDtl(new List<OuRecipeDtl> { row }, s.Doctor.ID));
             Assert.Equal(5, OuClinicScene.Reload<OuRecipeDtl>(dtl.ID).ClinicNo);
+            Assert.Equal(planned, OuClinicScene.Reload<OuRecipeDtl>(dtl.ID).PlanExecuteTime);
             // 理疗执行只列理疗
             Assert.Equal(dtl.ID, clinic.GetLLOuRecipeDtl(s.Visit.ID, s.Doctor.ID).Single().ID);
             // 按诊疗室查只列该室的
@@ -721,6 +726,10 @@ namespace AlneDor.Tests.OuClinic
             VipReckoningCharge charge = patient.GetVipReckoningChargeListByVccID(config.ID).Single();
             Assert.Equal(item.Name, charge.ItemName);
             Assert.Equal(150, charge.DiscountPrice);
+            // 再存一次：原有的优惠项目换成新的
+            items[0].DiscountPrice = 120;
+            Assert.Equal(0, patient.SaveVipChargeConfig(config, items).ErrorCode);
+            Assert.Equal(120, patient.GetVipReckoningChargeListByVccID(config.ID).Single().DiscountPrice);
 
             // 余额为 100 − 64.4（存为 35.599999999999994），按分付清
             OuClinicScene.Add(new OuRecharge { PatID = s.Patient.ID, Amount = 100, Balance = 100 - 64.4, OperTime = DateTime.Now });

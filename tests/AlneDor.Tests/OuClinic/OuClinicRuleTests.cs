@@ -425,12 +425,25 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(0, patient.DelectBsPatient(s.Patient.ID, s.Doctor.ID).ErrorCode);
             Assert.True(OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).IsHide);
             Assert.True(OuClinicScene.Reload<OuInvoice>(invoice.ID).IsHide);
+            // 他的就诊随他列在“基本信息”下，不另列在“就诊信息”里
+            Assert.Empty(patient.GetUspRecycleItem(DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), s.Patient.Name, 0, "病人就诊信息"));
             UspRecycleItem item = patient.GetUspRecycleItem(DateTime.Today, DateTime.Now.AddMinutes(1), s.Patient.Name, 0, "病人基本信息").Single();
 
             Assert.Equal(0, patient.DelectRecycle(new List<UspRecycleItem> { item }).ErrorCode);
 
             Assert.Null(OuClinicScene.Reload<BsPatient>(s.Patient.ID));
             Assert.Null(OuClinicScene.Reload<OuHosInfo>(s.Visit.ID));
+
+            // 还原删去的病人：他的就诊一并还原
+            BsPatient other = s.NewPatient();
+            OuHosInfo otherVisit = s.NewVisit(other, DateTime.Now);
+            Assert.Equal(0, patient.DelectBsPatient(other.ID, s.Doctor.ID).ErrorCode);
+            UspRecycleItem otherItem = patient.GetUspRecycleItem(DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), other.Name, 0, "病人基本信息").Single();
+            Assert.Equal(0, patient.ReductionRecycle(new List<UspRecycleItem> { otherItem }).ErrorCode);
+            Assert.False(OuClinicScene.Reload<OuHosInfo>(otherVisit.ID).IsHide);
+            // 十天前删的病人不在最近一天的回收站里
+            OuClinicScene.Db.Update<BsPatient>(new { IsHide = true, HideOperTime = DateTime.Now.AddDays(-10) }, t => t.ID == other.ID);
+            Assert.Empty(patient.GetUspRecycleItem(DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), other.Name, 0, "病人基本信息"));
         }
     }
 }
