@@ -97,6 +97,11 @@ namespace AlneDor.Tests.OuCharge
             OuHosInfo visit = NewVisit(NewPatient(), locationId);
             SavedInvoice(visit, locationId, 40, 0);
             SavedInvoice(visit, 1, 0, 0);
+            // 另一病人在查询日之前的欠费不列出
+            OuInvoice earlier = NewInvoice(NewVisit(NewPatient(), locationId), locationId);
+            earlier.CurrentArrears = 20;
+            earlier.OperTime = DateTime.Today.AddDays(-3);
+            Db.Add(earlier);
 
             Assert.Equal(40, proxy.GetChargeInvoiceOfArrearage(Today(locationId)).Single().CurrentArrears);
             // 按病人姓名查询
@@ -127,6 +132,8 @@ namespace AlneDor.Tests.OuCharge
             Db.Update<OuInvoice>(new { IsCancel = true }, t => t.ID == voided.ID);
             Assert.False(proxy.UpdateOuInvoice(voided.ID, 1));
             Assert.Equal(0, Db.GetModelByID<OuInvoice>(voided.ID).TallyCancelOperId);
+            // 作废的记账单不在未结账列表中
+            Assert.Empty(proxy.GetChargeInvoiceOftally(Today(locationId), false));
         }
     }
 }

@@ -59,6 +59,14 @@ namespace AlneDor.Tests.OuCharge
             Assert.False(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
             Assert.False(Db.GetModelByID<TjItemRecord>(tjId).IsCharge);
             Assert.Empty(new ProxyFor_IServicesOuPatient().GetLstVipIntegralListByCardID(cardId));
+            // 今天收费的病人不列出以前各天的单据
+            OuInvoice earlier = NewInvoice(NewVisit(NewPatient(), 1), 1);
+            earlier.OperTime = System.DateTime.Today.AddDays(-2);
+            earlier.ID = Db.Add(earlier);
+            Assert.DoesNotContain(earlier.ID, proxy.LoadChargePatientInvoce().Select(t => t.InvoceID));
+            // 病人在别的诊所的单据不是本诊所最新的单据
+            Db.Add(NewInvoice(visit, 2));
+            Assert.Null(proxy.GetOuInvoiceMax(visit.PatId, visit.RegDept));
         }
 
         [Fact]
@@ -135,6 +143,9 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(0, proxy.CancelChargeNew(Cancel(older)).ErrorCode);
             Assert.True(Db.GetModelByID<OuInvoice>(older.ID).IsCancel);
             Assert.Equal(newer.ID, proxy.GetOuInvoiceMax(visit.PatId, locationId).ID);
+            // 删除就诊时隐藏的单据不再算作最新的单据
+            Db.Update<OuInvoice>(new { IsHide = true }, t => t.ID == newer.ID);
+            Assert.Null(proxy.GetOuInvoiceMax(visit.PatId, locationId));
         }
     }
 }

@@ -214,6 +214,11 @@ namespace AlneDor.Tests.OuCharge
             Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == cancelled.ID);
             OuHosInfo tomorrow = NewVisit(NewPatient(), locationId);
             Db.Update<OuHosInfo>(new { RegTime = today.AddDays(1).AddHours(9) }, t => t.ID == tomorrow.ID);
+            // 删除的就诊与时段之前挂号的就诊也不列出
+            OuHosInfo deleted = NewVisit(NewPatient(), locationId);
+            Db.Update<OuHosInfo>(new { IsHide = true }, t => t.ID == deleted.ID);
+            OuHosInfo yesterday = NewVisit(NewPatient(), locationId);
+            Db.Update<OuHosInfo>(new { RegTime = today.AddDays(-1).AddHours(9) }, t => t.ID == yesterday.ID);
 
             List<uspHisOuPatientQry> uncharged = proxy.LoadAllChargePatient(locationId, false, today, today.AddDays(1));
             List<uspHisOuPatientQry> charged = proxy.LoadAllChargePatient(locationId, true, today, today.AddDays(1));
@@ -221,6 +226,10 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(new[] { open.ID }, uncharged.Select(t => t.ID));
             Assert.Equal(new[] { done.ID }, charged.Select(t => t.ID));
             Assert.Equal(open.Name, uncharged[0].PatientName);
+            // 按拼音码查找病人的就诊
+            string pyCode = NewNo();
+            Db.Update<BsPatient>(new { PyCode = pyCode }, t => t.ID == open.PatId);
+            Assert.Equal(new[] { open.ID }, proxy.GetPatientByName(pyCode).Select(t => t.ID));
         }
     }
 }

@@ -33,6 +33,9 @@ namespace AlneDor.Tests.OuCharge
             Db.Add(new BsTjItem { Code = maleCode, Name = NewNo(), Sex = "M", IsActive = true });
             BsItem maleOnly = NewItem(5540, 5);
             Db.Update<BsItem>(new { DefaultTjItemCode = maleCode }, t => t.ID == maleOnly.ID);
+            BsItem tjElsewhere = NewItem(5540, 5);
+            int otherLocation = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            Db.Update<BsItem>(new { LocationId = otherLocation }, t => t.ID == tjElsewhere.ID);
 
             List<int> charge = proxy.GetChargeItems(2, locationId).Select(t => t.ID).ToList();
             List<int> treatment = proxy.GetTreatmentItems(0, locationId).Select(t => t.ID).ToList();
@@ -46,6 +49,7 @@ namespace AlneDor.Tests.OuCharge
             Assert.Contains(tj.ID, proxy.GetTJItems("F", locationId).Select(t => t.ID));
             Assert.DoesNotContain(maleOnly.ID, proxy.GetTJItems("M", locationId).Select(t => t.ID));
             Assert.Contains(maleOnly.ID, proxy.GetTJItems("F", locationId).Select(t => t.ID));
+            Assert.DoesNotContain(tjElsewhere.ID, proxy.GetTJItems("F", locationId).Select(t => t.ID));
         }
 
         [Fact]
@@ -61,6 +65,15 @@ namespace AlneDor.Tests.OuCharge
             Db.Update<BsItem>(new { LocationId = 9999 }, t => t.ID == elsewhere.ID);
             Db.Add(new TjPackageDtl { TjPackageID = packageId, TjItemCode = elsewhere.Code });
             int privateXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = true, LsOpenType = 2, LocationId = 9999 });
+            // 停用的组合、套餐与项目，隐藏的组合不列出
+            int stoppedXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = false, LsOpenType = 3 });
+            Db.Add(new BsXdRpDtl { XdRpId = stoppedXdRp, ItemId = item.ID, Dosage = 1 });
+            int stoppedPackage = Db.Add(new TjPackage { Name = NewNo(), IsActive = false });
+            Db.Add(new TjPackageDtl { TjPackageID = stoppedPackage, TjItemCode = item.Code });
+            BsItem stoppedItem = NewItem(1, 9);
+            Db.Update<BsItem>(new { IsActive = false }, t => t.ID == stoppedItem.ID);
+            Db.Add(new TjPackageDtl { TjPackageID = packageId, TjItemCode = stoppedItem.Code });
+            int hiddenXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = true, IsHide = true, LsOpenType = 3 });
 
             BsItem xdRpLine = proxy.GetXdRpDtlToBsItem().Single(t => t.XdRpID == xdRpId);
             BsItem packageLine = proxy.GetTjPackageDtlToBsItem(1).Single(t => t.TpId == packageId);
@@ -74,6 +87,9 @@ namespace AlneDor.Tests.OuCharge
             Assert.Contains(xdRpId, proxy.GetlstBsXdRpItems(1).Select(t => t.ID));
             Assert.DoesNotContain(privateXdRp, proxy.GetlstBsXdRpItems(1).Select(t => t.ID));
             Assert.Contains(privateXdRp, proxy.GetlstBsXdRpItems(9999).Select(t => t.ID));
+            Assert.DoesNotContain(stoppedXdRp, proxy.GetXdRpDtlToBsItem().Select(t => t.XdRpID));
+            Assert.DoesNotContain(stoppedPackage, proxy.GetTjPackageDtlToBsItem().Select(t => t.TpId));
+            Assert.DoesNotContain(hiddenXdRp, proxy.GetlstBsXdRpItems(1).Select(t => t.ID));
         }
 
         [Fact]
@@ -87,6 +103,10 @@ namespace AlneDor.Tests.OuCharge
             // 作废的明细不打印
             int voided = NewRecipeDtl(recipe, NewItem(1, 3), 1);
             Db.Update<OuRecipeDtl>(new { IsVoid = true }, t => t.ID == voided);
+            // 作废的处方不打印
+            OuRecipe voidedRecipe = NewRecipe(visit, 1);
+            NewRecipeDtl(voidedRecipe, NewItem(1, 3), 1);
+            Db.Update<OuRecipe>(new { IsVoid = true }, t => t.ID == voidedRecipe.ID);
 
             uspOuInvoiceDtlQry line = proxy.GetRecipe(visit.ID, 1).Single();
 
@@ -119,6 +139,7 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal("第二次", saved.TjResult);
             Assert.Equal(code, saved.TjCode);
             Assert.Single(Db.GetList<ToothImage>(t => t.MzRegId == earlierVisit.ID));
+            Assert.Single(proxy.GetLstTjItemRecordByMzRegId(earlierVisit.ID));
             Assert.Single(Db.GetList<ToothImage>(t => t.MzRegId == visit.ID));
         }
 
@@ -138,6 +159,12 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(new[] { both }, male.Select(t => t.TjItemCode));
             Assert.Equal(group, male[0].ZuHeCode);
             Assert.Equal(2, proxy.GetLstTjItemRecordByZuHeId(group, "F").Count);
+            // 组合项目的记录再次保存时替换该就诊原有的记录
+            int groupItemId = Db.Add(new BsTjItem { Code = group, Name = NewNo(), IsActive = true, IsGroup = true });
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            Assert.Equal(0, proxy.SaveLstTjItemRecord(male, null, visit.ID, groupItemId).ErrorCode);
+            Assert.Equal(0, proxy.SaveLstTjItemRecord(male, null, visit.ID, groupItemId).ErrorCode);
+            Assert.Single(proxy.GetLstTjItemRecordByMzRegId(visit.ID));
         }
     }
 }

@@ -28,7 +28,8 @@ namespace AlneDor.Tests.OuCharge
             PMSaveBalanceInfo info = NewBalance(invoice, proxy.GetHisOuPatientByMzRegID(visit.ID), proxy.GetSaveLstOuInvoiceDtl(visit.ID), cash, 15);
             info.lstOuInvoicePay.Add(new OuInvoicePay { PaywayId = card.ID, Amount = 5 });
             info.lstAssortmentSum[0].InvItemId = invItemId;
-            info.lstAssortmentSum[0].Amount = 20;
+            // 项目汇总：原价 25，优惠后实收 20
+            info.lstAssortmentSum[0].Amount = 25;
             info.lstAssortmentSum[0].AmountPay = 20;
             ReturnValue rv = proxy.SaveCharge(info);
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
@@ -44,10 +45,14 @@ namespace AlneDor.Tests.OuCharge
             int invItemId = Db.Add(new BsInvMzItem { Name = NewNo(), IsActive = true });
             OuInvoice invoice = Charge(visit, item, NewPayWay(), NewPayWay(), invItemId);
 
+            // 补打发票按收费时的单价，不随项目调价
+            Db.Update<BsItem>(new { PriceDiag = 99.0 }, t => t.ID == item.ID);
+
             PMFindInvoiceByInvoNo found = proxy.FindInvoiceByInvoNo(invoice.InvoNo);
 
             uspOuInvoiceDtlQry line = found.LstUspOuInvoiceDtl.Single();
             Assert.Equal(item.Name, line.Name);
+            Assert.Equal(10, line.Price);
             Assert.Equal(2, line.Totality);
             Assert.Equal(20, line.AmountPay);
             uspOuInvoiceInvItemGoupSumQry sum = found.LstInvItemGoupSum.Single();
@@ -65,6 +70,8 @@ namespace AlneDor.Tests.OuCharge
             BsPayWay cash = NewPayWay();
             BsPayWay card = NewPayWay();
             OuInvoice invoice = Charge(visit, NewItem(1, 10), cash, card, 1);
+            // 同一支付方式的另一张单不计入本单的现金
+            Charge(visit, NewItem(1, 10), cash, card, 1);
 
             List<uspSettlementBill> bill = proxy.GetSettlementBill(invoice.ID);
 
@@ -96,15 +103,26 @@ namespace AlneDor.Tests.OuCharge
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
             OuHosInfo visit = NewVisit(NewPatient(), locationId);
             OuInvoice live = NewInvoice(visit, locationId);
+            live.AmountPay = 50;
+            live.FactGet = 100;
             live.ID = Db.Add(live);
             OuInvoice cancelled = NewInvoice(visit, locationId);
             cancelled.IsCancel = true;
             cancelled.ID = Db.Add(cancelled);
+            // 查询时段之前的单据不列出
+            OuInvoice earlier = NewInvoice(visit, locationId);
+            earlier.OperTime = DateTime.Today.AddDays(-3);
+            Db.Add(earlier);
             var query = new PMDocumentQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationID = locationId, InvoNo = "", PatName = "" };
 
             Assert.Equal(live.ID, proxy.GetOuInvoiceList(query, true, false, false, false).Single().ID);
             Assert.Equal(cancelled.ID, proxy.GetOuInvoiceList(query, true, true, false, false).Single().ID);
             Assert.Equal(visit.Name, proxy.GetOuInvoiceList(query, true, false, false, false).Single().PatientName);
+            // 单据金额为应收金额，不是病人递来的钱
+            Assert.Equal(50, proxy.GetOuInvoiceList(query, true, false, false, false).Single().AmountPay);
+            // 单据明细带出所属单据已作废（界面按作废与否筛选明细）
+            Db.Add(new OuInvoiceDtl { InvoId = cancelled.ID, ItemId = NewItem(1, 5).ID, Totality = 1 });
+            Assert.True(proxy.LoadOuInvoiceDtl(query).Single().IsCancel);
 
             BsPatient hidden = NewPatient();
             Db.Update<BsPatient>(new { IsHideIllness = true }, t => t.ID == hidden.ID);
@@ -127,6 +145,9 @@ namespace AlneDor.Tests.OuCharge
             query.PayWay = NewPayWay().ID;
             Assert.Empty(proxy.GetOuInvoiceList(query, true, false, false, false));
             query.PayWay = 0;
+            query.InvoNo = live.InvoNo;
+            Assert.Equal(live.ID, proxy.GetOuInvoiceList(query, true, false, false, false).Single().ID);
+            query.InvoNo = "";
             Db.Update<OuInvoice>(new { IsVerify = true }, t => t.ID == live.ID);
             Assert.Equal(new[] { live.ID }, proxy.GetOuInvoiceList(query, true, false, true, false).Select(t => t.ID));
             Assert.DoesNotContain(live.ID, proxy.GetOuInvoiceList(query, true, false, false, true).Select(t => t.ID));
