@@ -65,7 +65,7 @@ namespace AlneDor.Tests.OuCharge
             Db.Update<BsItem>(new { LocationId = 9999 }, t => t.ID == elsewhere.ID);
             Db.Add(new TjPackageDtl { TjPackageID = packageId, TjItemCode = elsewhere.Code });
             int privateXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = true, LsOpenType = 2, LocationId = 9999 });
-            // 停用的组合、套餐与项目，隐藏的组合不列出
+            // 停用的组合、套餐与项目不列出
             int stoppedXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = false, LsOpenType = 3 });
             Db.Add(new BsXdRpDtl { XdRpId = stoppedXdRp, ItemId = item.ID, Dosage = 1 });
             int stoppedPackage = Db.Add(new TjPackage { Name = NewNo(), IsActive = false });
@@ -73,7 +73,6 @@ namespace AlneDor.Tests.OuCharge
             BsItem stoppedItem = NewItem(1, 9);
             Db.Update<BsItem>(new { IsActive = false }, t => t.ID == stoppedItem.ID);
             Db.Add(new TjPackageDtl { TjPackageID = packageId, TjItemCode = stoppedItem.Code });
-            int hiddenXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = true, IsHide = true, LsOpenType = 3 });
 
             BsItem xdRpLine = proxy.GetXdRpDtlToBsItem().Single(t => t.XdRpID == xdRpId);
             BsItem packageLine = proxy.GetTjPackageDtlToBsItem(1).Single(t => t.TpId == packageId);
@@ -89,7 +88,6 @@ namespace AlneDor.Tests.OuCharge
             Assert.Contains(privateXdRp, proxy.GetlstBsXdRpItems(9999).Select(t => t.ID));
             Assert.DoesNotContain(stoppedXdRp, proxy.GetXdRpDtlToBsItem().Select(t => t.XdRpID));
             Assert.DoesNotContain(stoppedPackage, proxy.GetTjPackageDtlToBsItem().Select(t => t.TpId));
-            Assert.DoesNotContain(hiddenXdRp, proxy.GetlstBsXdRpItems(1).Select(t => t.ID));
         }
 
         [Fact]

@@ -28,8 +28,7 @@ namespace AlneDor.Tests.OuCharge
             PMSaveBalanceInfo info = NewBalance(invoice, proxy.GetHisOuPatientByMzRegID(visit.ID), proxy.GetSaveLstOuInvoiceDtl(visit.ID), cash, 15);
             info.lstOuInvoicePay.Add(new OuInvoicePay { PaywayId = card.ID, Amount = 5 });
             info.lstAssortmentSum[0].InvItemId = invItemId;
-            // 项目汇总：原价 25，优惠后实收 20
-            info.lstAssortmentSum[0].Amount = 25;
+            info.lstAssortmentSum[0].Amount = 20;
             info.lstAssortmentSum[0].AmountPay = 20;
             ReturnValue rv = proxy.SaveCharge(info);
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);

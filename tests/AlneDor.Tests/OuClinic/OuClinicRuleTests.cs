@@ -442,7 +442,8 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(0, patient.ReductionRecycle(new List<UspRecycleItem> { otherItem }).ErrorCode);
             Assert.False(OuClinicScene.Reload<OuHosInfo>(otherVisit.ID).IsHide);
             // 十天前删的病人不在最近一天的回收站里
-            OuClinicScene.Db.Update<BsPatient>(new { IsHide = true, HideOperTime = DateTime.Now.AddDays(-10) }, t => t.ID == other.ID);
+            Assert.Equal(0, patient.DelectBsPatient(other.ID, s.Doctor.ID).ErrorCode);
+            OuClinicScene.Db.Update<BsPatient>(new { HideOperTime = DateTime.Now.AddDays(-10) }, t => t.ID == other.ID);
             Assert.Empty(patient.GetUspRecycleItem(DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), other.Name, 0, "病人基本信息"));
         }
     }
