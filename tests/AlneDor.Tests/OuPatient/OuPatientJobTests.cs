@@ -48,10 +48,20 @@ namespace AlneDor.Tests.OuPatient
 
             saved.SpecialistCheck = "36 叩痛（+）";
             saved.IsModify = true;
-            Assert.Equal(0, charge.SaveToothCase(false, saved, new List<ToothImage>(), null, false, null).ErrorCode);
+            // 修改时（视图模型所送）：新加的影像挂到这份病历下，本次就诊换上这次的护士，返回的仍是这份病历
+            BsUser nurse2 = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("N"), Name = OuClinicScene.Tag("护士"), IsActive = true });
+            OuHosInfo visit2 = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
+            visit2.NurseID = nurse2.ID;
+            visit2.IsModify = true;
+            var images2 = new List<ToothImage> { new ToothImage { ImgName = "b.jpg", ImageTypePath = "b.jpg", BitmapImageSource = new byte[] { 4, 5, 6 }, PatId = s.Patient.ID, ImageDate = DateTime.Now, IsNew = true } };
+            ReturnValue rv2 = charge.SaveToothCase(false, saved, images2, null, false, visit2);
+            Assert.Equal(0, rv2.ErrorCode);
+            Assert.Equal(id, Convert.ToInt32(rv2.Returns));
             ToothCaseHistory edited = charge.GetBeforePatHistory(s.Patient.ID).Single();
             Assert.Equal("36 叩痛（+）", edited.SpecialistCheck);
             Assert.Equal("左下后牙疼痛三天", edited.MedicalHistory);
+            Assert.Equal(id, OuClinicScene.Db.GetList<ToothImage>(t => t.PatId == s.Patient.ID && t.ImgName == "b.jpg").Single().CaseID);
+            Assert.Equal(nurse2.ID, OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).NurseID);
         }
 
         /// <summary>
