@@ -40,6 +40,8 @@ namespace AlneDor.Client.OuPatient
             _ViewModel = ViewModelManager.Instance.BkViewModel;
             this.DataContext = _ViewModel;
             _ViewModel.CloseFrmEditBooking = CloseThis;
+            // 别的日历的编辑窗共用此视图模型：显示着的这一个取回关闭回调，保存后关的是它
+            IsVisibleChanged += (s, e) => { if (IsVisible) _ViewModel.CloseFrmEditBooking = CloseThis; };
             // Save the old delegate before replacing it; UserControl_Unloaded restores it, and
             // reversing these two lines would save this form's own handler instead.
             _TmpSetBabyClickAction = _ViewModel.SetBabyClick;
@@ -79,6 +81,8 @@ namespace AlneDor.Client.OuPatient
             _ViewModel = ViewModelManager.Instance.BkViewModel;
             this.DataContext = _ViewModel;
             _ViewModel.CloseFrmEditBooking = CloseThis;
+            // 别的日历的编辑窗共用此视图模型：显示着的这一个取回关闭回调，保存后关的是它
+            IsVisibleChanged += (s, e) => { if (IsVisible) _ViewModel.CloseFrmEditBooking = CloseThis; };
             _TmpSetBabyClickAction = _ViewModel.SetBabyClick;
             _ViewModel.SetBabyClick = SetBabyClick;
 
