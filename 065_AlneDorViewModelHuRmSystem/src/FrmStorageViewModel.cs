@@ -345,7 +345,10 @@ namespace AlneDor.ViewModel.HuRmSystem
             {
                 _qsBillInfoQryList = qSBillInfoQryList.Value;
                 if (HuStock != null && HuStock.CompId == 0)
+                {
                     HuStock.CompId = qSBillInfoQryList.Key;
+                    RaisePropertyChanged("HuStock"); // 供应商框重读
+                }
                 GetHuStockreqList();
             });
             EventAggregatorInstance.Subscribe<KeyValuePair<int, List<CKBillInfoQry>>>(this, "导入到入库", cKBillInfoQryList =>
