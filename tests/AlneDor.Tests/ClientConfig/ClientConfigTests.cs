@@ -55,6 +55,8 @@ namespace AlneDor.Tests.ClientConfig
             int roleId = NewRole();
             db.Add(new GblRoleModule { RoleId = roleId, ModuleId = 1 });
             db.Add(new GblRoleModule { RoleId = roleId, ModuleId = 100 });
+            int otherRoleId = NewRole();
+            db.Add(new GblRoleModule { RoleId = otherRoleId, ModuleId = 100 });
             GblRole role = db.GetModelByID<GblRole>(roleId);
             Collection<TreeClass<uspRoleModuleQry>> tree = LoginServices.GetTreeClassList(roleId);
             // 权限设置界面：取消“门诊就诊”，勾选“诊疗业务”下的“QC质控”
@@ -76,6 +78,8 @@ namespace AlneDor.Tests.ClientConfig
             Assert.Equal(new[] { "角色【测试角色】删除模块【门诊就诊】", "角色【测试角色】增加模块【QC质控】" }, log.ToArray());
             Assert.Equal(log, db.GetList<LogFieldChanged>(t => t.Remark == mark).OrderBy(t => t.ID).Select(t => t.OperContent));
             Assert.Equal(new[] { 1, 134 }, db.GetList<GblRoleModule>(t => t.RoleId == roleId).Select(t => t.ModuleId).OrderBy(t => t).ToArray());
+            // 只改本角色的权限：别的角色的“门诊就诊”仍在
+            Assert.Equal(new[] { 100 }, db.GetList<GblRoleModule>(t => t.RoleId == otherRoleId).Select(t => t.ModuleId).ToArray());
             Assert.True(tree.Single(t => t.Key.ID == 6).Key.IsChecked);
         }
 

@@ -42,6 +42,7 @@ namespace AlneDor.Tests.Login
         [Fact]
         public void LoginWithTheRightPasswordHandsBackUserLocationAndRole()
         {
+            NewUser("secret", true, 2); // 先建的同密码同事：登录按编码取本人，不取同密码的别人
             BsUser user = NewUser("secret", true, 1);
 
             BsUser login = proxy.Login(user.Code, "secret", Environment.MachineName, "0");
@@ -74,6 +75,9 @@ namespace AlneDor.Tests.Login
             List<ViewName> views = proxy.GetLocHouseRoomName(user.ID);
 
             Assert.Equal(new[] { 1 }, views.Select(v => v.ID).ToArray());
+            // 登录窗口列出科室名称，按编码取到的用户（编号、所属科室）决定列表与默认选中的科室
+            BsUser info = proxy.GetUserInfo(user.Code);
+            Assert.Equal(new object[] { db.GetModelByID<BsLocation>(1).Name, user.ID, 1 }, new object[] { views[0].Name, info.ID, info.LocationId });
         }
 
         [Fact]
