@@ -87,6 +87,8 @@ namespace AlneDor.Tests.FrontDesk
             DateTime now = DBClientService.GetServerTime();
             const int timeSpanId = 2;
             OuHosInfo booking = s.NewBooking(s.Patient, now.Date.AddHours(9), timeSpanId);
+            // 他今天取消了的预约不再找出
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.NewBooking(s.Patient, now.Date.AddHours(8), timeSpanId).ID);
             OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId, RegTypeId = 1, IsActive = true, OperTime = now });
             OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId + 1, RegTypeId = 1, IsActive = true, IsStop = true, OperTime = now });
             // 删去的排班（IsActive 为 false）不给预约

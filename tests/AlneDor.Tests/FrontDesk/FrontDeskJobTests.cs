@@ -102,12 +102,16 @@ namespace AlneDor.Tests.FrontDesk
             Assert.Equal(woman.Name, bySexAndAge.Single(t => t.ID == woman.ID).Name);
             Assert.DoesNotContain(bySexAndAge, t => t.ID == man.ID);
             Assert.DoesNotContain(bySexAndAge, t => t.ID == elsewhere.ID);
+            Assert.DoesNotContain(business.GetPatientList(new PMPatientQuery { StartAge = 25, EndAge = 35, LocationId = s.Location.ID }), t => t.ID == man.ID);
             // 只给起始年龄：该岁数及以上
             var fromForty = business.GetPatientList(new PMPatientQuery { StartAge = 40, LocationId = s.Location.ID });
             Assert.Contains(fromForty, t => t.ID == man.ID);
             Assert.DoesNotContain(fromForty, t => t.ID == woman.ID);
             // 按时间查：建档在时段外、又没有就诊的不列
             Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, StartTime = woman.OperTime.Date.AddDays(-10), EndTime = woman.OperTime.Date.AddDays(-1) }));
+            // 建档在时段外、在时段内到过诊的列出
+            OuClinicScene.Db.Update<BsPatient>(new { OperTime = DateTime.Today.AddDays(-20) }, t => t.ID == s.Patient.ID);
+            Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, StartTime = DateTime.Today, EndTime = DateTime.Today }).Select(t => t.ID).ToArray());
             // 按医生查：只列在他那里到过诊的
             Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, DoctorId = s.Doctor.ID }).Select(t => t.ID).ToArray());
             Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, DoctorId = s.Doctor.ID }));
@@ -115,6 +119,13 @@ namespace AlneDor.Tests.FrontDesk
             string landline = "0571" + new Random().Next(10000000, 99999999);
             OuClinicScene.Db.Update<BsPatient>(new { Phone = landline }, t => t.ID == man.ID);
             Assert.Equal(new[] { man.ID }, business.GetPatientList(new PMPatientQuery { Phone = landline, LocationId = s.Location.ID }).Select(t => t.ID).ToArray());
+            // 姓名框也按卡号、按手机查
+            Assert.Equal(new[] { man.ID }, business.GetPatientList(new PMPatientQuery { Name = man.CardNo, LocationId = s.Location.ID }).Select(t => t.ID).ToArray());
+            string mobile = "139" + new Random().Next(10000000, 99999999);
+            OuClinicScene.Db.Update<BsPatient>(new { Mobile = mobile }, t => t.ID == man.ID);
+            Assert.Equal(new[] { man.ID }, business.GetPatientList(new PMPatientQuery { Name = mobile, LocationId = s.Location.ID }).Select(t => t.ID).ToArray());
+            // 最近建档的在前
+            Assert.Equal(new[] { man.ID, woman.ID }, business.GetPatientList(new PMPatientQuery { LocationId = s.Location.ID }).Select(t => t.ID).ToArray());
             // 删进回收站的客人不列
             OuClinicScene.Db.Update<BsPatient>(new { IsHide = true }, t => t.ID == woman.ID);
             Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID }));

@@ -34,6 +34,8 @@ namespace AlneDor.Tests.OuCharge
             // 同一医生同一天在别的诊所的班
             int other = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
             Db.Add(new OuDaySchedule { DoctorId = doctor, LocationId = other, ScheduleDate = day, TimeSpanId = span, IsActive = true, OperTime = DateTime.Now });
+            // 他次日的班不在这一天里
+            Db.Add(new OuDaySchedule { DoctorId = doctor, LocationId = 1, ScheduleDate = day.AddDays(1), TimeSpanId = span, IsActive = true, OperTime = DateTime.Now });
 
             ReturnValue rv = proxy.SaveOuDayScheduleAndDtl(schedule, lines);
 
@@ -94,6 +96,9 @@ namespace AlneDor.Tests.OuCharge
 
             Assert.True(proxy.CheckBookedOfDoctor(day, 1, doctor, 2));
             Assert.False(proxy.CheckBookedOfDoctor(day.AddDays(1), 1, doctor, 2));
+            // 他别的班次、别的医生同一班次都不算已约
+            Assert.False(proxy.CheckBookedOfDoctor(day, 1, doctor, 3));
+            Assert.False(proxy.CheckBookedOfDoctor(day, 1, NewUser(true), 2));
             // 他在别的诊所的班次不算已约
             int other = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
             Assert.False(proxy.CheckBookedOfDoctor(day, other, doctor, 2));
@@ -132,6 +137,8 @@ namespace AlneDor.Tests.OuCharge
             week.ID = id;
             Assert.Equal(0, proxy.SaveNewSchedule(week, new List<OuDocSpanSub> { new OuDocSpanSub { TimeSPANSubID = 2, SPANLimitNum = 6, SubLimitNum = 3 } }).ErrorCode);
             Assert.Equal(6, Db.GetList<OuDocSpanSub>(t => t.WEEKPlanID == id).Single().SPANLimitNum);
+            // 他在别的诊所同一星期几的排班不列在这个诊所
+            Db.Add(new BsDocRegType { DoctorId = doctor, LocationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true }), WeekDay = 0, TimeSpanId = 1, LimitNum = 4, IsActive = true });
             Assert.Equal(id, proxy.SearchBsDocRegTypeQry(locationId, 0, 0).Single().ID);
             Assert.Empty(proxy.SearchBsDocRegTypeQry(locationId, 0, 1));
             // 按别的医生查不到
@@ -174,7 +181,9 @@ namespace AlneDor.Tests.OuCharge
             var booked = new OuAdviserSchedule { AdviserId = adviser, ScheduleDate = day, SortNO = 1, BookTotal = 2 };
             var free = new OuAdviserSchedule { AdviserId = adviser, ScheduleDate = day, SortNO = 2 };
             var spare = new OuAdviserSchedule { AdviserId = adviser, ScheduleDate = day, SortNO = 3 };
-            Assert.Equal(0, proxy.SaveAdviserSchedule(new List<OuAdviserSchedule> { booked, free, spare }, new List<int>()).ErrorCode);
+            // 次日的排班不在这一天里
+            var nextDay = new OuAdviserSchedule { AdviserId = adviser, ScheduleDate = day.AddDays(1), SortNO = 1 };
+            Assert.Equal(0, proxy.SaveAdviserSchedule(new List<OuAdviserSchedule> { booked, free, spare, nextDay }, new List<int>()).ErrorCode);
             // 保存时删去删除列表中的排班（界面只删无预约的）
             Assert.Equal(0, proxy.SaveAdviserSchedule(new List<OuAdviserSchedule>(), new List<int> { spare.ID }).ErrorCode);
             Assert.Equal(2, proxy.SearchAdviserScheduleQry(day, day, adviser).Count);

@@ -162,6 +162,16 @@ namespace AlneDor.Tests.OuClinic
             BsLocation other = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true });
             OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, Name = s.Patient.Name, RegDept = other.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Now, OperTime = DateTime.Now });
             Assert.Equal(s.Visit.ID, business.GetOuHosInfoByID(s.Patient.ID, s.Location.ID).ID);
+            // 取的是最近的一次
+            BsPatient twice = s.NewPatient();
+            OuHosInfo earliest = s.NewVisit(twice, DateTime.Today.AddDays(-10));
+            OuHosInfo latest = s.NewVisit(twice, DateTime.Today.AddDays(-2));
+            Assert.Equal(latest.ID, business.GetOuHosInfoByID(twice.ID, s.Location.ID).ID);
+            // 到诊记录不列未到的预约
+            s.NewBooking(twice, DateTime.Today.AddDays(2).AddHours(9), 1);
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true }, t => t.ID == s.NewVisit(twice, DateTime.Today.AddDays(-5)).ID); // 回收站里的也不列
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.NewVisit(twice, DateTime.Today.AddDays(-4)).ID); // 作废的也不列
+            Assert.Equal(new[] { latest.ID, earliest.ID }, business.GetLstVistRecordByPatID(twice.ID).Select(t => t.ID));
             // 作废了的就诊不在今日病人里
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.Visit.ID);
             Assert.Empty(clinic.GetAllRegisterList(s.Location.ID, 0, true, ""));
@@ -507,6 +517,8 @@ namespace AlneDor.Tests.OuClinic
 
             Assert.Equal(0, saved.ErrorCode);
             Assert.NotNull(OuClinicScene.Db.Get<TjResultImage>(t => t.MzRegId == s.Visit.ID));
+            // 别的科室后存的小结不算这条结果的
+            OuClinicScene.Add(new TjSummary { MzRegId = s.Visit.ID, PatID = s.Patient.ID, TjLocationID = tjLocation.ID + 1, Summary = "别科小结", DoctorId = s.Doctor.ID });
             uspTjItemRecordResult result = business.GetTjItemRecordResult(s.Visit.ID).Single();
             Assert.Equal("150/95", result.TjResult);
             Assert.Equal("血压偏高", result.Summary);
@@ -516,7 +528,11 @@ namespace AlneDor.Tests.OuClinic
             OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             visit.IsTjOver = true;
             visit.ZjSummary = "注意血压";
+            // 科室的疾病不随总检的疾病删去
+            TjSuggestion roomFinding = OuClinicScene.Add(new TjSuggestion { Name = "脂肪肝", Suggestion = "少油", IsActive = true });
+            TjDisease roomDisease = OuClinicScene.Add(new TjDisease { MzRegId = s.Visit.ID, PatID = s.Patient.ID, SID = roomFinding.ID, TjLocationID = tjLocation.ID });
             Assert.Equal(0, business.SaveTjTotalResult(visit, new List<TjDisease> { new TjDisease { SID = disease.ID } }).ErrorCode);
+            Assert.NotNull(OuClinicScene.Reload<TjDisease>(roomDisease.ID));
             uspTjTotalSummary total = business.GetTjTotalSummary(s.Visit.ID);
             Assert.True(total.IsTjOver);
             Assert.Equal("高血压", total.TotalDiagnosis);
@@ -532,7 +548,7 @@ namespace AlneDor.Tests.OuClinic
             BsTjLocation tjLocation = OuClinicScene.Add(new BsTjLocation { Name = OuClinicScene.Tag("内科"), IsActive = true });
             TjItemRecord record = OuClinicScene.Add(new TjItemRecord { MzRegId = s.Visit.ID, PatID = s.Patient.ID, TjLocationID = tjLocation.ID, OuRecipeDtlID = 7, IsCharge = true, OperTime = DateTime.Now });
             uspTjItemRecord shown = business.GetTjItemRecordByLocationIDAndMzRegID(tjLocation.ID, s.Visit.ID, 30, "F").Single();
-            var edited = new TjItemRecord { ID = shown.ID, TjItemCode = shown.ItemCode, TjResult = "120/80", OperTime = shown.OperTime };
+            var edited = new TjItemRecord { ID = shown.ID, TjItemCode = shown.ItemCode, TjResult = "120/80", OperTime = shown.OperTime, IsOver = true };
 
             Assert.Equal(0, business.SaveTjItemResult(s.Visit.ID, tjLocation.ID, s.Patient.ID, new List<TjDisease>(), new List<TjItemRecord> { edited }, new TjSummary(), new List<TjResultImage>()).ErrorCode);
 
@@ -541,6 +557,8 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(tjLocation.ID, stored.TjLocationID);
             Assert.Equal(7, stored.OuRecipeDtlID);
             Assert.True(stored.IsCharge);
+            // 完成的标记随结果存下
+            Assert.True(stored.IsOver);
         }
 
         /// <summary>
@@ -552,6 +570,8 @@ namespace AlneDor.Tests.OuClinic
             BsTjLocation tjLocation = OuClinicScene.Add(new BsTjLocation { Name = OuClinicScene.Tag("内科"), IsActive = true });
             BsTjItem item = OuClinicScene.Add(new BsTjItem { Code = OuClinicScene.Tag("T"), Name = "血压", IsActive = true, TjLocationID = tjLocation.ID });
             OuClinicScene.Add(new TjItemRecord { MzRegId = s.Visit.ID, PatID = s.Patient.ID, TjLocationID = tjLocation.ID, TjItemCode = item.Code, OperTime = DateTime.Now });
+            // 别的科室的记录不列
+            OuClinicScene.Add(new TjItemRecord { MzRegId = s.Visit.ID, PatID = s.Patient.ID, TjLocationID = tjLocation.ID + 1, ItemName = "尿常规", OperTime = DateTime.Now });
 
             uspTjItemRecord shown = business.GetTjItemRecordByLocationIDAndMzRegID(tjLocation.ID, s.Visit.ID, 30, "F").Single();
 
@@ -607,6 +627,8 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(0, result.ErrorCode);
             int id = Convert.ToInt32(result.Returns);
             Assert.Equal("饮食咨询", business.GetHealthCounselorById(id).Content);
+            // 别的顾问同一时间的预约不列
+            OuClinicScene.Add(new OuHealthCounselor { CardNo = s.Patient.CardNo, Content = "别的顾问", AdviserId = s.Doctor.ID + 100000, LocationId = s.Location.ID, AboutTime = about, AboutStartTime = about, AboutEndTime = about.AddMinutes(30) });
             uspOuHosInfoEx shown = business.GetLstOuHosInfoExOfHealth(s.Location.ID, s.Doctor.ID, about, about).Single();
             Assert.Equal(s.Patient.Name, shown.PatientName);
             Assert.Equal("10:00", shown.TimeBegin);
@@ -638,6 +660,12 @@ namespace AlneDor.Tests.OuClinic
             // 患者全部信息的回访记录也不列已删除的
             Assert.DoesNotContain(clinic.GetFollowPatientQry(s.Patient.ID), t => t.ID == deleted.ID);
             Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, "", s.Location.ID), t => t.ID == elsewhere.ID);
+            Assert.DoesNotContain(business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, 0, "", s.Location.ID), t => t.ID == elsewhere.ID);
+            // 按状态查：他没有已回访的回访
+            Assert.Empty(business.SearchFollowPatientList(DateTime.Today, DateTime.Today, (int)EnumFollowStatus.Backfeed, 2, s.Patient.ID, "", s.Location.ID));
+            // 按病人查：本诊所别的病人的回访不列
+            BsPatient another = s.NewPatient();
+            OuClinicScene.Add(new FollowPatient { PatID = another.ID, MzRegID = s.NewVisit(another, DateTime.Now).ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Backfeed, FollowType = (int)EnumFollowType.Other });
             Assert.Equal(s.Patient.Name, business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID).Single().PatientName);
 
             OuClinicScene.Db.Update<FollowPatient>(new { FollowStatus = (int)EnumFollowStatus.Backfeed }, t => t.ID == follow.ID);
@@ -659,12 +687,16 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCharge = true }, t => t.ID == paid.ID);
             OuHosInfo seen = s.NewVisit(s.NewPatient(), DateTime.Now);
             OuClinicScene.Db.Update<OuHosInfo>(new { DiagnDept = s.Location.ID }, t => t.ID == seen.ID);
+            // 别的医生的候诊病人不列给本医生
+            OuClinicScene.Add(new OuHosInfo { PatId = s.NewPatient().ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, RegTime = DateTime.Now, OperTime = DateTime.Now });
             Assert.Equal(s.Visit.ID, business.GetLstQueueSystem(s.Location.ID, DateTime.Today, DateTime.Today, s.Doctor.ID).Single().MzRegID);
             OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             visit.IsVoice = true;
             visit.ZjOperTime = DateTime.Now.AddSeconds(60);
             var call = new QuerySystem { MzregId = visit.ID, Name = s.Patient.Name, DoctorId = s.Doctor.ID, DoctorName = s.Doctor.Name };
 
+            // 已播报（停用）的叫号不再列出
+            OuClinicScene.Add(new QuerySystem { MzregId = visit.ID, Name = s.Patient.Name, DoctorId = s.Doctor.ID, IsActive = false, OperTime = DateTime.Now });
             Assert.Equal(0, business.VoiceQueueSystem(visit, call).ErrorCode);
             QuerySystem saved = business.GetLstQueueSystemx(0, s.Doctor.ID).Single();
             Assert.False(business.GetIsCanAddQuerySystem());
@@ -672,6 +704,9 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(0, business.DeleteQueueSystem(saved).ErrorCode);
             Assert.Empty(business.GetLstQueueSystemx(0, s.Doctor.ID));
             Assert.False(OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).IsVoice);
+            // 叫号时间已过的就诊不挡下一次叫号
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsVoice = true, ZjOperTime = DateTime.Now.AddMinutes(-1) }, t => t.ID == s.Visit.ID);
+            Assert.True(business.GetIsCanAddQuerySystem());
         }
 
         [Fact]
@@ -732,11 +767,14 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(120, patient.GetVipReckoningChargeListByVccID(config.ID).Single().DiscountPrice);
 
             // 余额为 100 − 64.4（存为 35.599999999999994），按分付清
-            OuClinicScene.Add(new OuRecharge { PatID = s.Patient.ID, Amount = 100, Balance = 100 - 64.4, OperTime = DateTime.Now });
+            int vipCard = OuClinicScene.Add(new VipCard { CardNo = OuClinicScene.Tag("V") }).ID;
+            OuClinicScene.Add(new OuRecharge { PatID = s.Patient.ID, VipCardID = vipCard, Amount = 100, Balance = 100 - 64.4, OperTime = DateTime.Now });
             Assert.Equal(100 - 64.4, business.GetRechargeBalance(s.Patient.ID));
             Assert.Equal(0, business.PayByRecharge(s.Patient.ID, s.Patient.CardNo, 35.6, s.Doctor.ID).ErrorCode);
             Assert.Equal(0, business.GetRechargeBalance(s.Patient.ID));
             Assert.Equal(-35.6, patient.GetOuRechargeListByPatID(s.Patient.ID).First().Amount);
+            // 会员卡的余额也随之付清
+            Assert.Equal(0, business.GetRechargeBalanceByVipCardID(vipCard));
         }
 
         [Fact]

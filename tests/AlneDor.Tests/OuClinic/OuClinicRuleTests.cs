@@ -122,10 +122,13 @@ namespace AlneDor.Tests.OuClinic
             // 手里的是到诊前读的预约：昨天到诊了，改到今天再存也不变回未到
             OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddHours(15), 1);
             OuHosInfo held = OuClinicScene.Reload<OuHosInfo>(booking.ID);
-            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today.AddDays(-1) }, t => t.ID == booking.ID);
+            OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today.AddDays(-1), AdviserStatus = (int)AdviserStatus.Registerd }, t => t.ID == booking.ID);
             held.PRERegTime = DateTime.Today.AddHours(9);
+            held.AdviserStatus = (int)AdviserStatus.Prebooking;
             business.SaveRegPatient(OuClinicScene.Reload<BsPatient>(s.Patient.ID), held);
             Assert.Equal(DateTime.Today.AddDays(-1), OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
+            // 顾问状态也不变回已预约
+            Assert.Equal((int)AdviserStatus.Registerd, OuClinicScene.Reload<OuHosInfo>(booking.ID).AdviserStatus);
         }
 
         [Fact]
@@ -137,6 +140,10 @@ namespace AlneDor.Tests.OuClinic
             var query = new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID };
 
             Assert.Equal(patient.Name, business.GetVisitRecordList(query, true).Single(t => t.ID == visit.ID).PatName);
+            // 最近到诊的在前
+            OuHosInfo midnight = s.NewVisit(patient, DateTime.Today);
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.NewVisit(patient, DateTime.Today.AddSeconds(1)).ID); // 作废的不列
+            Assert.Equal(new[] { visit.ID, midnight.ID }, business.GetVisitRecordList(new PMPatientQuery { CardNo = patient.CardNo, StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID }, true).Select(t => t.ID));
             // 按别的医生查不到本医生的就诊
             Assert.DoesNotContain(business.GetVisitRecordList(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID, DoctorId = s.Doctor.ID + 100000 }, true), t => t.ID == visit.ID);
             // 别的诊室也查不到
@@ -299,6 +306,10 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene.Add(new BsDocRegType { DoctorId = s.Doctor.ID, TimeSpanId = 4, WeekDay = 2, LimitNum = 10, IsActive = true });
             // 停用的限号设置不算
             OuClinicScene.Add(new BsDocRegType { DoctorId = s.Doctor.ID, TimeSpanId = 4, WeekDay = 3, LimitNum = 6, IsActive = false });
+            // 同一天别的时段的限号不算这个时段的
+            OuClinicScene.Add(new BsDocRegType { DoctorId = s.Doctor.ID, TimeSpanId = 5, WeekDay = 2, LimitNum = 4, IsActive = true });
+            // 别的医生同一时段的限号不算他的
+            OuClinicScene.Add(new BsDocRegType { DoctorId = s.Doctor.ID + 100000, TimeSpanId = 4, WeekDay = 2, LimitNum = 7, IsActive = true });
             OuHosInfo first = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             first.TimeSpanId = 4;
             OuClinicScene.Db.Update(first);
@@ -306,8 +317,9 @@ namespace AlneDor.Tests.OuClinic
             cancelled.TimeSpanId = 4;
             cancelled.IsCancel = 1;
             OuClinicScene.Db.Update(cancelled);
-            // 今天未到的预约占号
+            // 今天未到的预约占号；回收站里的就诊不占
             OuHosInfo booking = s.NewBooking(s.Patient, DateTime.Today.AddHours(15), 4);
+            OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID, TimeSpanId = 4, RegTime = DateTime.Now, OperTime = DateTime.Now, IsHide = true });
 
             Assert.Equal(10, business.GetDocLimitNum(s.Doctor.ID, 4, 2).Single().LimitNum);
             Assert.Empty(business.GetDocLimitNum(s.Doctor.ID, 4, 3));

@@ -103,6 +103,8 @@ namespace AlneDor.Tests.OuPatient
             // 别人记下、提醒本人的事务也列给本人
             BsUser other = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = OuClinicScene.Tag("医生"), IsActive = true });
             MyAffairs affair = OuClinicScene.Add(new MyAffairs { OperID = other.ID, RemindUserID = s.Doctor.ID, AffairTime = DateTime.Today.AddHours(9), LastUpdateTime = DateTime.Now });
+            // 次日零点的事务不在今天里
+            OuClinicScene.Add(new MyAffairs { OperID = s.Doctor.ID, AffairTime = DateTime.Today.AddDays(1), LastUpdateTime = DateTime.Now });
 
             Assert.Equal(affair.ID, business.GetLstMyAffairsByDateAndOperID(s.Doctor.ID, DateTime.Today, DateTime.Today).Single().ID);
         }
