@@ -53,11 +53,19 @@ namespace AlneDor.Tests.WebService
             int locationId = (int)result.Returns;
             Assert.Equal(name, Db.GetModelByID<BsLocation>(locationId).Name);
             Assert.Equal("clinic@example.com", Db.GetModelByID<BsLocation>(locationId).EMail);
+            BsLocation location = Db.GetModelByID<BsLocation>(locationId);
+            Assert.Equal(new object[] { phone, 1, 2, 3 }, new object[] { location.Phone, location.ProvinceId, location.RegionId, location.AreaId });
             BsUser admin = Db.Get<BsUser>(t => t.Mobile == phone);
             Assert.Equal(phone, admin.Code);
             Assert.Equal(locationId, admin.LocationId);
             Assert.Equal(locationId.ToString(), admin.LocationIDs);
             Assert.Equal((int)EnumRole.ClinicAdmin, admin.RoleId);
+            Assert.Equal("张医生", admin.Name);
+            Assert.Equal(clinic.GetDoctorLevelId(), admin.DocLevId);
+            // 管理员能登录，登录时可选这个诊所
+            AlneDor.Services.Login.LoginService login = new AlneDor.Services.Login.LoginService();
+            Assert.Equal(admin.ID, login.GetUserInfo(phone).ID);
+            Assert.Equal(new[] { locationId }, login.GetLocHouseRoomName(admin.ID).Select(v => v.ID));
             Assert.Single(Db.GetList<BsUserRole>(t => t.OperId == admin.ID && t.RoleId == admin.RoleId));
             Assert.Single(Db.GetList<BsUserLocation>(t => t.OperId == admin.ID && t.LocationId == locationId));
             BsHouse house = Db.Get<BsHouse>(t => t.LocationID == locationId);
@@ -92,6 +100,14 @@ namespace AlneDor.Tests.WebService
             Assert.Null(samePhone.Returns);
             Assert.Single(Db.GetList<BsLocation>(t => t.Name == name));
             Assert.Single(Db.GetList<BsUser>(t => t.Mobile == phone));
+            // 手机号已是某个员工的（员工编码不是手机号）也不行；停用的诊所的名称也算已有
+            string staffPhone = NewPhone();
+            Db.Add(new BsUser { Code = Tag("U"), Name = "员工", Mobile = staffPhone, IsActive = true });
+            Assert.Equal("诊所管理员手机号码已经存在", Request(Tag("诊所"), staffPhone).ErrorMsg);
+            Db.Update<BsLocation>(new { IsActive = false }, t => t.Name == name);
+            Assert.Equal("诊所名称已存在", Request(name, NewPhone()).ErrorMsg);
+            // 名称只是已有名称的一部分的可以申请
+            Assert.Equal("已发送诊所申请", Request(name.Substring(0, name.Length - 1), NewPhone()).ErrorMsg);
         }
 
         [Fact]
@@ -106,15 +122,29 @@ namespace AlneDor.Tests.WebService
             Db.Add(new BsLocation { Name = Tag("诊所"), IsActive = true, ProvinceId = 1, RegionId = 2, AreaId = area, BsHospitalUnionID = stopped });
             Db.Add(new BsLocation { Name = Tag("诊所"), IsActive = true, ProvinceId = 1, RegionId = 2, AreaId = area + 1, BsHospitalUnionID = elsewhere });
             Assert.Equal(new[] { active }, ((List<BsHospitalUnion>)clinic.GetHospitalUnionList(1, 2, area).Returns).Select(u => u.ID));
+            // 选了省才列它的市县，选了市县才列它的区域
+            int province = 1000 + Math.Abs(Guid.NewGuid().GetHashCode()) % 1000000000;
+            int region = Db.Add(new BsAreaRegion { Name = Tag("市"), IsActive = true, ProvId = province });
+            Db.Add(new BsAreaRegion { Name = Tag("市"), IsActive = true, ProvId = province + 1 });
+            int district = Db.Add(new BsArea { Name = Tag("区"), IsActive = true, RegionId = region });
+            Db.Add(new BsArea { Name = Tag("区"), IsActive = true, RegionId = region + 1 });
+            Assert.Equal(new[] { region }, ((List<BsAreaRegion>)clinic.GetAreaRegionListByProvinceId(province).Returns).Select(r => r.ID));
+            Assert.Equal(new[] { district }, ((List<BsArea>)clinic.GetAreaListByRegionId(region).Returns).Select(a => a.ID));
 
             string name = Tag("专家");
             byte[] paper = Encoding.Unicode.GetBytes("证");
             Func<ReturnValue> request = () => clinic.AddExpertRequest(Tag("E"), name, "M", 1, 2, area, "中山路1号", 0, "", 0, NewPhone(), "expert@example.com", paper, new DateTime(1970, 1, 1), active, paper, paper, 0);
-            Assert.Equal("已发送专家申请", request().ErrorMsg);
+            ReturnValue sent = request();
+            Assert.Equal("已发送专家申请", sent.ErrorMsg);
+            // 申请的专家是有效的，“选择专家”中列出，带着所选的医院联盟
+            Assert.Equal(active, new AlneDor.Services.GblSystem.SystemMaintenance().GetSpecialist(((int)sent.Returns).ToString()).Single().HospitalUnionId);
             ReturnValue again = request();
             Assert.Equal("专家名称已存在", again.ErrorMsg);
             Assert.Null(again.Returns);
             Assert.Single(Db.GetList<BsSpecialist>(t => t.Name == name));
+            // 姓名只是已有专家姓名的一部分的可以申请
+            name = name.Substring(0, name.Length - 1);
+            Assert.Equal("已发送专家申请", request().ErrorMsg);
         }
     }
 }
