@@ -71,6 +71,15 @@ namespace AlneDor.Tests.FrontDesk
 
             Assert.Equal("0001", CommonServices.GenernateSequenceNo(name, ""));
             Assert.Equal("0002", CommonServices.GenernateSequenceNo(name, ""));
+            // 按月重置的（发票号、卡号的默认规则）上次取号在本年的另一个月时同样从 1 开始
+            string monthly = OuChargeData.NewNo();
+            OuChargeData.Db.Add(new SysSequenceConfig { SequenceName = monthly, LocationId = 0, CurrentValue = 41, ResetType = 2, SequenceLen = 4, LastTime = DateTime.Now.AddMonths(DateTime.Today.Month == 1 ? 1 : -1) });
+            Assert.Equal("0001", CommonServices.GenernateSequenceNo(monthly, ""));
+            Assert.Equal("0002", CommonServices.GenernateSequenceNo(monthly, ""));
+            // 按年重置的在本年的另一个月接着编
+            string yearly = OuChargeData.NewNo();
+            OuChargeData.Db.Add(new SysSequenceConfig { SequenceName = yearly, LocationId = 0, CurrentValue = 41, ResetType = 1, SequenceLen = 4, LastTime = DateTime.Now.AddMonths(DateTime.Today.Month == 1 ? 1 : -1) });
+            Assert.Equal("0042", CommonServices.GenernateSequenceNo(yearly, ""));
         }
     }
 }

@@ -43,17 +43,22 @@ namespace AlneDor.Tests.GblSystem
         {
             int feeId = db.Add(new BsMzFeety { Code = tag, Name = "治疗" + tag, IsActive = true });
             int itemId = db.Add(new BsItem { Code = tag, Name = "洁牙", FeeMzId = feeId, IsActive = true });
-            foreach (int invoId in new[] { NewInvoice(new DateTime(2032, 1, 1, 9, 0, 0)), NewInvoice(new DateTime(2032, 1, 31, 20, 0, 0)),
+            int first = NewInvoice(new DateTime(2032, 1, 1, 9, 0, 0));
+            foreach (int invoId in new[] { first, NewInvoice(new DateTime(2032, 1, 31, 20, 0, 0)),
                                            NewInvoice(new DateTime(2032, 2, 1)), NewInvoice(new DateTime(2032, 1, 5), true), NewInvoice(new DateTime(2032, 1, 5), false, locationId + 1) })
                 db.Add(new OuInvoiceDtl { InvoId = invoId, ItemId = itemId, Amount = 100, AmountPay = 90 });
+            db.Add(new OuInvoiceDtl { InvoId = first, ItemId = itemId, Amount = 100, AmountPay = 90 }); // 同一张发票的两行同类明细：发票只算一张
+            // 排序号相同的另一收费大类另列一行
+            int examId = db.Add(new BsMzFeety { Code = tag, Name = "检查" + tag, IsActive = true });
+            db.Add(new OuInvoiceDtl { InvoId = first, ItemId = db.Add(new BsItem { Code = tag, Name = "拍片", FeeMzId = examId, IsActive = true }), Amount = 40, AmountPay = 40 });
             var condition = new Hashtable { { "LocationId", locationId.ToString() }, { "EndTime", new DateTime(2032, 1, 31).ToString() }, { "BeginTime", new DateTime(2032, 1, 1).ToString() } };
 
             DataTable table = proxy.GetDataAnalysisInfoByProc("uspChargeStatistics", condition);
 
-            DataRow row = Assert.Single(table.Rows.Cast<DataRow>());
-            Assert.Equal("治疗" + tag, row["FeeName"]);
+            Assert.Equal(new object[] { "治疗" + tag, "检查" + tag }, table.Rows.Cast<DataRow>().Select(r => r["FeeName"]).ToArray());
+            DataRow row = table.Rows[0];
             Assert.Equal(2L, Convert.ToInt64(row["InvoiceCount"]));
-            Assert.Equal(new[] { 200.0, 180.0 }, new[] { Convert.ToDouble(row["Amount"]), Convert.ToDouble(row["AmountPay"]) });
+            Assert.Equal(new[] { 300.0, 270.0 }, new[] { Convert.ToDouble(row["Amount"]), Convert.ToDouble(row["AmountPay"]) });
         }
 
         [Fact]

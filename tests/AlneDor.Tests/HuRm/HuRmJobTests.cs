@@ -467,7 +467,9 @@ namespace AlneDor.Tests.HuRm
         {
             HuStores batch = s.Store(s.House.ID, s.Item.ID, 10, new DateTime(DateTime.Today.Year + 1, 12, 16));
             HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == s.Store(7).ID); // 已结清的批次不计入库存
-            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 10, LsActType = 3, HappenTime = DateTime.Now });
+            // 已用完、未结清的另一进价批次与之同归物品的一行汇总
+            HuRmScene.Add(new HuStores { HouseId = s.House.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StockNum = 0, StockPrice = 5, RetailPrice = 6, ProduceDate = DateTime.Today.AddDays(-30), LimitDate = DateTime.Today.AddYears(3) });
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, UnitId = s.Unit.ID, HappenNum = 10, LsActType = 3, HappenTime = DateTime.Now });
             var find = new ProxyFor_ICommonServices();
             string house = string.Format("HouseId = {0} AND IsOnlyForSys = 1", s.House.ID);
             // 有效期条件里的日期按界面的区域文字拼成（中文区域为 yyyy/M/d H:mm:ss）
@@ -478,6 +480,10 @@ namespace AlneDor.Tests.HuRm
             uspHustoresTotalQry total = find.Find<uspHustoresTotalQry>("uspHustoresTotal", house, "").Single();
             uspHustoresDtailQry detail = find.Find<uspHustoresDtailQry>("uspHustoresDtail", house + " and ItemId=" + s.Item.ID + " and StockNum>0", "ID").Single();
             Assert.Equal(batch.ID, find.Find<uspHustoresDtailQry>("uspHustoresDtail", house + limit, "").Single().ID);
+            // 英文区域的客户端拼成 M/d/yyyy h:mm:ss tt
+            string usLimit = string.Format(new System.Globalization.CultureInfo("en-US"), " AND LIMITDATE >= to_date('{0}','YYYY-MM-DD HH24:MI:SS') AND LIMITDATE < to_date('{1}','YYYY-MM-DD HH24:MI:SS')",
+                                           batch.LimitDate, batch.LimitDate.AddDays(1));
+            Assert.Equal(batch.ID, find.Find<uspHustoresDtailQry>("uspHustoresDtail", house + usLimit, "").Single().ID);
             // 入库日期止于今天：条件为 < 今天 23:59:59，今天生产的批次在内
             string produced = string.Format(" AND ProduceDate >= to_date('{0:yyyy-MM-dd}','YYYY-MM-DD HH24:MI:SS') AND ProduceDate <  to_date('{0:yyyy-MM-dd} 23:59:59','YYYY-MM-DD HH24:MI:SS')", batch.ProduceDate);
             Assert.Equal(batch.ID, find.Find<uspHustoresDtailQry>("uspHustoresDtail", house + produced, "").Single().ID);
@@ -490,11 +496,13 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(new[] { 10d, 20d, 30d }, new[] { total.StockNumSum, total.TotalPrice, total.TotalRetail });
             Assert.Equal(new[] { 20d, 30d }, new[] { detail.PriceTotal, detail.RetailTotal });
             Assert.Equal("P01", detail.PNo);
+            Assert.Equal(s.Unit.Name, detail.UnitName); // 明细表的单位列
             Assert.Equal(batch.LimitDate, detail.LimitDate);
             Assert.Equal(10, detail.StockNum);
             Assert.True(log.HappenTime > DateTime.Today);
             Assert.Equal(s.Item.Code, log.ItemCode);
             Assert.Equal(10, log.HappenNum);
+            Assert.Equal(s.Unit.Name, log.UnitName); // 日志表的单位列
         }
 
         [Fact]

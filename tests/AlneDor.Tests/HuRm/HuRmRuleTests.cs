@@ -328,6 +328,7 @@ namespace AlneDor.Tests.HuRm
             AuditOutbound(bill);
             uspSelectHuNotAuthorizeQry pending = query.GetUspSelectHuNotAuthorize(s.Location.ID, receiver.ID).Single();
             Assert.Equal((int)HuActTypeEnum.调拨入库, pending.LsActType);
+            Assert.Equal(new[] { 10d, 15d }, new[] { pending.StockTotle, pending.RetailTotle }); // 收方列出调拨单的进价、零售合计
 
             int result = helper.HuAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.调拨单, HuActTypeEnum.调拨入库, false, "调拨入库", false);
 

@@ -109,9 +109,11 @@ namespace AlneDor.Tests.Login
         public void ExpiryWarningListsStockRunningOutOfDateOnly()
         {
             int houseId = db.Add(new BsHouse { Code = "t", Name = "测试药房", IsActive = true });
-            int itemId = db.Add(new BsItem { Code = "t", Name = "测试药", IsActive = true });
+            string name = "测试药" + Guid.NewGuid().ToString("N").Substring(0, 8); // 名称各次不同：列的是批次所属物品的名称
+            int itemId = db.Add(new BsItem { Code = "t", Name = name, IsActive = true });
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "soon", LimitDate = DateTime.Today.AddDays(10), StockNum = 5 });
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "late", LimitDate = DateTime.Today.AddDays(200), StockNum = 5 });
+            db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "next month", LimitDate = DateTime.Today.AddDays(40), StockNum = 5 }); // 30 天后到期的不报警
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "empty", LimitDate = DateTime.Today.AddDays(10), StockNum = 0 });
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "settled", LimitDate = DateTime.Today.AddDays(10), StockNum = 5, IsBalance = true });
             db.Add(new HuStores { HouseId = houseId, ItemId = itemId, InBatchNo = "undated", LimitDate = new DateTime(1900, 1, 1), StockNum = 5 }); // 没有有效期的批次不报警
@@ -122,7 +124,7 @@ namespace AlneDor.Tests.Login
             List<uspHuStoreExpireDateWarningQry> warnings = proxy.GetHuStoreExpireDateWarning(houseId);
 
             Assert.Equal(new[] { "expired", "soon" }, warnings.Select(w => w.InBatchNo).ToArray());
-            Assert.Equal("测试药", warnings[0].Name);
+            Assert.Equal(new[] { name, name }, warnings.Select(w => w.Name).ToArray());
         }
     }
 }

@@ -44,11 +44,15 @@ namespace AlneDor.Tests.WebService
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
             Db.Add(new SysSequenceConfig { SequenceName = "11", LocationId = locationId, CurrentValue = 0, ResetType = 1, SequenceLen = 8, DateFormat = "YY" });
+            int otherClinic = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            Db.Add(new SysSequenceConfig { SequenceName = "11", LocationId = otherClinic, CurrentValue = 0, ResetType = 1, SequenceLen = 8, DateFormat = "YY" });
             string mobile = ClinicServiceTests.NewPhone();
 
             PMTransmit added = AddPatient(mobile, locationId);
 
             Assert.Equal(DateTime.Today.ToString("yy") + "00000001", added.CardNo);
+            // 别的诊所的卡号按它自己的规则接着编，不因本诊所取号而跳号
+            Assert.Equal(DateTime.Today.ToString("yy") + "00000001", AddPatient(ClinicServiceTests.NewPhone(), otherClinic).CardNo);
             Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).BookingTel);
             Assert.Equal("M", Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).Sex);
             Assert.Equal(true, diag.IsExistMobile(mobile, locationId).Returns);
