@@ -44,6 +44,7 @@ namespace AlneDor.Tests.HuRm
             List<RKBillInfoQry> rows = query.GetRKBillInfoQry(billId);
             Assert.Equal(s.Item.Name, rows.Single().ItemName);
             Assert.Equal(20, rows[0].TotalPrice);
+            Assert.Equal(30, rows[0].TotalRetail); // 单据审核的零售金额按零售价 3 算
 
             int audit = helper.HuAuthorizeBill(saved, emit.ConvertTo<RKBillInfoQry, HuStockDtl>(rows), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
 
@@ -105,6 +106,8 @@ namespace AlneDor.Tests.HuRm
             List<CKBillInfoQry> rows = query.GetCKBillInfoQry(billId);
             Assert.Equal(batch.InBatchNo, rows.Single().InBatchNo);
             Assert.Equal(20, rows[0].StockNum);
+            Assert.Equal(batch.LimitDate, rows[0].LimitDate); // 物品出库的有效期取自批次
+            Assert.Equal(new[] { 3d, 16d, 24d }, new[] { rows[0].RetailPrice, rows[0].TotalPrice, rows[0].TotalRetail }); // 单据审核的零售价 3，进价金额、零售金额：8 × 2、8 × 3
 
             int audit = helper.HuAuthorizeBill(saved, emit.ConvertTo<CKBillInfoQry, HuOutDtl>(rows), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false);
 
@@ -137,6 +140,7 @@ namespace AlneDor.Tests.HuRm
             List<BSBillInfoQry> rows = query.GetBSBillInfoQry(billId);
             Assert.Equal("破损", rows.Single().Reason);
             Assert.Equal("P01", rows[0].PNo);
+            Assert.Equal(new[] { 3d, 4d, 6d }, new[] { rows[0].RetailPrice, rows[0].TotalPrice, rows[0].TotalRetail }); // 单据审核的零售价 3，进价金额、零售金额：2 × 2、2 × 3
 
             int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuLose>(billId), emit.ConvertTo<BSBillInfoQry, HuLoseDtl>(rows), HuRmBillTypeCodeEnum.报损报溢单, HuActTypeEnum.报损报溢, true, string.Empty, false);
 
@@ -167,11 +171,13 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal("V01", rows.Single().VoucherNo);
             Assert.Equal(9, rows[0].StockNum);
             Assert.Equal("P01", rows[0].PNo);
+            Assert.Equal(new[] { 3d, 6d, 9d }, new[] { rows[0].RetailPrice, rows[0].TotalPrice, rows[0].TotalRetail }); // 单据审核的零售价 3，进价金额、零售金额：3 × 2、3 × 3
 
             int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuBack>(billId), emit.ConvertTo<THBillInfoQry, HuBackDtl>(rows), HuRmBillTypeCodeEnum.退库单, HuActTypeEnum.退库单, true, string.Empty, false);
 
             Assert.Equal(1, audit);
             Assert.Equal(6, HuRmScene.Reload<HuStores>(chosen.ID).StockNum);
+            Assert.Equal(6, query.GetHuOUTStoresInfoQry(s.House.ID, s.Item.ID).Single().StockNum); // 批次表显示批次现存 6，不是入库数 9
             Assert.Equal(s.Company.Name + "：退回厂商", HuRmScene.Logs(HuRmScene.Reload<HuBack>(billId).BillNo).Single().Memo); // 日志备注写退回的供应商
             Assert.Single(query.GetRptTHBillInfoQry(billId));
             // 退货单列表只列本库房的退货单，并显示审核状态
@@ -195,6 +201,7 @@ namespace AlneDor.Tests.HuRm
             List<TKBillInfoQry> rows = query.GetTKBillInfoQry(billId);
             Assert.Equal(batch.ID, rows.Single().InBatchId);
             Assert.Equal("P01", rows[0].PNo); // 单据审核显示批号，如出库、退货、报损
+            Assert.Equal(new[] { 6d, 9d }, new[] { rows[0].TotalPrice, rows[0].TotalRetail }); // 单据审核的进价金额、零售金额：3 × 2、3 × 3
 
             int audit = helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(rows), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
 
@@ -277,6 +284,8 @@ namespace AlneDor.Tests.HuRm
             int billId = HuRmScene.Add(new RmAppDrug { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Today, BillNo = HuRmScene.OldBillNo() }).ID;
             HuRmScene.Add(new RmAppDrugDtl { BillId = billId, ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 2.5, RetailPrice = 3 });
             HuRmScene.Add(new BsItemDrug { ItemId = s.Item.ID, StockPriceKc = 2 });
+            HuRmScene.Add(new RmAppDrugDtl { BillId = HuRmScene.Add(new RmAppDrug { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Today.AddDays(-2), BillNo = HuRmScene.OldBillNo() }).ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 1, RetailPrice = 3 }); // 开始日之前的领用不列出
+            HuRmScene.Add(new RmAppDrugDtl { BillId = HuRmScene.Add(new RmAppDrug { HouseId = s.NewHouse(s.Location.ID).ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Today, BillNo = HuRmScene.OldBillNo() }).ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 1, RetailPrice = 3 }); // 别的库房的领用不列出
 
             uspApplyRecord row = query.GetApplyRecord(DateTime.Now, DateTime.Today, 0, s.House.ID, 0, 0).Single();
 
@@ -327,6 +336,12 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(new[] { 21d, 14d }, new[] { row.RetailPriceCheck, row.StockPriceCheck }); // 实盘金额按实盘数 7 计
             Assert.True(row.IsOnlyForSys);
             Assert.Single(query.GetRptHuInventoriesDeatil(checkId));
+            HuRmScene.Add(new HuCheckDtl { BillId = checkId, InBatchId = s.Store(5).ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StcokNum = 5, CheckNum = 5, StockPrice = 2, RetailPrice = 3 });
+            BsItem grouped = HuRmScene.Add(new BsItem { Code = HuRmScene.Tag("I"), Name = HuRmScene.Tag("分组物品"), IsActive = true, IsOnlyForSys = true, GroupMainId = HuRmScene.Add(new BsGroup { Name = HuRmScene.Tag("分组"), IsActive = true }).ID });
+            HuRmScene.Add(new HuCheckDtl { BillId = checkId, InBatchId = s.Store(s.House.ID, grouped.ID, 5, DateTime.Today.AddYears(1)).ID, ItemId = grouped.ID, UnitId = s.Unit.ID, StcokNum = 5, CheckNum = 6, StockPrice = 2, RetailPrice = 3 });
+            List<uspHuInventoriesDeatilQry> lines = query.GetuspHuInventoriesDeatil(checkId);
+            Assert.Equal(new[] { "盘亏", "正常", "盘盈" }, lines.Select(t => t.State).ToArray()); // 实盘数等于账面数的行显示正常，多于账面数的显示盘盈
+            Assert.Equal(grouped.GroupMainId, lines[2].GroupId); // 库存盘点的分组筛选按物品的分组
 
             dataBusiness.DeleteHuCheck(checkId);
 
@@ -354,7 +369,13 @@ namespace AlneDor.Tests.HuRm
             Assert.True(loss.IsSign && gain.IsSign);
             Assert.Equal(3, HuRmScene.Db.GetList<HuPkDtl>(t => t.BillId == loss.ID).Single().DrugNum);
             Assert.Equal(2, HuRmScene.Db.GetList<HuPydtl>(t => t.BillId == gain.ID).Single().DrugNum);
-            Assert.Equal(-3, HuRmScene.Logs(loss.BillNo).Single().HappenNum); // 盘亏在日志中记为出（负数）
+            HuStoreLog lossLog = HuRmScene.Logs(loss.BillNo).Single();
+            Assert.Equal(-3, lossLog.HappenNum); // 盘亏在日志中记为出（负数）
+            // 库存日志：批次 10 → 7，物品总库存 14 → 11，进价 2、零售价 3，备注盘亏出库
+            Assert.Equal(new object[] { 10d, 7d, 14d, 11d, 2d, 3d, "盘亏出库" }, new object[] { lossLog.BeforeStockNum, lossLog.AfterStockNum, lossLog.BeforeTotalStockNum, lossLog.AfterTotalStockNum, lossLog.StockPrice, lossLog.RetailPrice, lossLog.Memo });
+            HuStoreLog gainLog = HuRmScene.Logs(gain.BillNo).Single();
+            // 盘盈记为入（正数 2）：批次 4 → 6，物品总库存在盘亏之后 11 → 13，进价 2、零售价 3
+            Assert.Equal(new object[] { 2d, 4d, 6d, 11d, 13d, 2d, 3d, "盘盈入库" }, new object[] { gainLog.HappenNum, gainLog.BeforeStockNum, gainLog.AfterStockNum, gainLog.BeforeTotalStockNum, gainLog.AfterTotalStockNum, gainLog.StockPrice, gainLog.RetailPrice, gainLog.Memo });
         }
 
         [Fact]
@@ -437,13 +458,16 @@ namespace AlneDor.Tests.HuRm
         {
             HuStores batch = s.Store(10);
             HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 10, StockPrice = 2, RetailPrice = 3, HappenTime = DateTime.Now, BillNo = HuRmScene.OldBillNo() });
-            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = -4, StockPrice = 2, RetailPrice = 3, HappenTime = DateTime.Now, BillNo = HuRmScene.OldBillNo() });
+            HuStoreLog outLog = HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = -4, StockPrice = 2, RetailPrice = 3, HappenTime = DateTime.Now, BillNo = HuRmScene.OldBillNo() });
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 5, StockPrice = 2, RetailPrice = 3, HappenTime = DateTime.Today.AddDays(-1), BillNo = HuRmScene.OldBillNo() }); // 开始日之前的入库不列出
 
             uspInOutDtl inRow = query.GetInDtlQry(s.House.ID, DateTime.Today, DateTime.Today.AddDays(1)).Single();
             uspInOutDtl outRow = query.GetOutDtlQry(s.House.ID, DateTime.Today, DateTime.Today.AddDays(1), s.Company.ID).Single();
 
             Assert.Equal(20, inRow.TotalPrice);
             Assert.Equal(12, outRow.TotalRetail);
+            Assert.Equal(8, outRow.TotalPrice); // 出库的进价金额按数量的绝对值算，为正
+            Assert.Equal(outLog.BillNo, outRow.BillNo); // 出入库明细显示日志的单号
             Assert.Equal(new object[] { s.Item.Name, "10只", "P01", 4d }, new object[] { outRow.ItemName, outRow.Spec, outRow.PNo, outRow.HappenNum });
             Assert.Empty(query.GetOutDtlQry(s.House.ID, DateTime.Today, DateTime.Today.AddDays(1), s.Company.ID + 1));
         }
@@ -525,15 +549,20 @@ namespace AlneDor.Tests.HuRm
             HuStores empty = s.Store(0);
             HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == s.Store(4).ID); // 已结清的批次不列出
             HuStores sooner = s.Store(s.House.ID, s.Item.ID, 1, DateTime.Today.AddMonths(6)); // 有效期早的批次排在前面（导入出库按此次序取批次）
+            BsItem grouped = HuRmScene.Add(new BsItem { Code = HuRmScene.Tag("I"), Name = HuRmScene.Tag("分组物品"), IsActive = true, IsOnlyForSys = true, GroupMainId = HuRmScene.Add(new BsGroup { Name = HuRmScene.Tag("分组"), IsActive = true }).ID });
+            HuStores groupedBatch = s.Store(s.House.ID, grouped.ID, 3, DateTime.Today.AddYears(1));
 
             List<uspHouseItemInfo> rows = query.GetHouseItemStockInfo(s.House.ID);
-            Assert.Equal(new[] { sooner.ID, held.ID }, rows.Select(t => t.InBatchId).ToArray());
+            Assert.Equal(new[] { sooner.ID, held.ID, groupedBatch.ID }, rows.Select(t => t.InBatchId).ToArray());
+            // 出库单的物品树把库存物品挂在它的分组下，只列库存物品
+            Assert.Equal(new object[] { grouped.GroupMainId, true }, new object[] { rows[2].GroupId, rows[2].IsOnlyForSys });
             uspHouseItemInfo row = rows[1];
 
             Assert.Equal(held.ID, row.InBatchId);
             Assert.Equal(2.5, row.StockNum);
             Assert.Equal(held.LimitDate, row.Date);
             Assert.Equal(s.Unit.Name, row.UnitName);
+            Assert.Equal(new[] { 2d, 3d }, new[] { row.StockPrice, row.RetailPrice }); // 出库单物品树带批次的进价与零售价
         }
     }
 }

@@ -408,15 +408,20 @@ namespace AlneDor.Tests.HuRm
         public void StockCheckSettlesABatchCountedToZero()
         {
             HuStores batch = s.Store(3);
-            HuCheck check = NewCheck(new HuCheckDtl { InBatchId = batch.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StcokNum = 3, CheckNum = 0, StockPrice = 2, RetailPrice = 3 });
+            HuStores empty = s.Store(0);
+            HuStores right = s.Store(4);
+            HuCheck check = NewCheck(new HuCheckDtl { InBatchId = batch.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StcokNum = 3, CheckNum = 0, StockPrice = 2, RetailPrice = 3 },
+                                     new HuCheckDtl { InBatchId = empty.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StcokNum = 0, CheckNum = 0, StockPrice = 2, RetailPrice = 3 },
+                                     new HuCheckDtl { InBatchId = right.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StcokNum = 4, CheckNum = 4, StockPrice = 2, RetailPrice = 3 });
 
             storeCheck.HuAccountInventory(query.GetuspHuInventoriesDeatil(check.ID), check, 1, s.House.ID);
 
             HuStores settled = HuRmScene.Reload<HuStores>(batch.ID);
             Assert.Equal(0, settled.StockNum);
             Assert.True(settled.IsBalance);
-            Assert.Empty(query.GetHouseItemStockInfo(s.House.ID));
-            HuCheckDtl line = HuRmScene.Db.GetList<HuCheckDtl>(t => t.BillId == check.ID).Single();
+            Assert.Equal(new[] { right.ID }, query.GetHouseItemStockInfo(s.House.ID).Select(t => t.InBatchId).ToArray()); // 实盘数等于账面数（4）的批次不结清，仍有库存可出
+            Assert.True(HuRmScene.Reload<HuStores>(empty.ID).IsBalance); // 账面与实盘都为 0 的批次也结清，下次盘点不再列出
+            HuCheckDtl line = HuRmScene.Db.GetList<HuCheckDtl>(t => t.BillId == check.ID && t.InBatchId == batch.ID).Single();
             Assert.Equal(new object[] { true, 3d, 0d }, new object[] { line.IsBalance, line.StcokNum, line.CheckNum }); // 盘点行标为结清，账面数 3、实盘数 0 不变
         }
 
@@ -436,6 +441,8 @@ namespace AlneDor.Tests.HuRm
             HuRmScene.Db.Update(settled);
 
             Assert.Equal(new[] { sooner.ID, later.ID }, query.GetHuOUTStoresInfoQry(s.House.ID, s.Item.ID).Select(t => t.ID).ToArray());
+            HuOUTStoresInfoQry first = query.GetHuOUTStoresInfoQry(s.House.ID, s.Item.ID)[0];
+            Assert.Equal(new[] { 10d, 15d }, new[] { first.TotalPrice, first.TotalRetail }); // 报损的批次表：进价金额 5 × 2、零售金额 5 × 3
         }
 
         [Fact]
