@@ -110,8 +110,8 @@ namespace AlneDor.Tests.FrontDesk
             // 按时间查：建档在时段外、又没有就诊的不列
             Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, StartTime = woman.OperTime.Date.AddDays(-10), EndTime = woman.OperTime.Date.AddDays(-1) }));
             // 建档在时段外、在时段内到过诊的列出
-            OuClinicScene.Db.Update<BsPatient>(new { OperTime = DateTime.Today.AddDays(-20) }, t => t.ID == s.Patient.ID);
-            Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, StartTime = DateTime.Today, EndTime = DateTime.Today }).Select(t => t.ID).ToArray());
+            OuClinicScene.Db.Update<BsPatient>(new { OperTime = s.Visit.RegTime.Date.AddDays(-20) }, t => t.ID == s.Patient.ID);
+            Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, StartTime = s.Visit.RegTime.Date, EndTime = s.Visit.RegTime.Date }).Select(t => t.ID).ToArray());
             // 按医生查：只列在他那里到过诊的
             Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, DoctorId = s.Doctor.ID }).Select(t => t.ID).ToArray());
             Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, DoctorId = s.Doctor.ID }));

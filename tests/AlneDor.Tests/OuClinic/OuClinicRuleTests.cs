@@ -141,9 +141,9 @@ namespace AlneDor.Tests.OuClinic
 
             Assert.Equal(patient.Name, business.GetVisitRecordList(query, true).Single(t => t.ID == visit.ID).PatName);
             // 最近到诊的在前
-            OuHosInfo midnight = s.NewVisit(patient, DateTime.Today);
-            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.NewVisit(patient, DateTime.Today.AddSeconds(1)).ID); // 作废的不列
-            Assert.Equal(new[] { visit.ID, midnight.ID }, business.GetVisitRecordList(new PMPatientQuery { CardNo = patient.CardNo, StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID }, true).Select(t => t.ID));
+            OuHosInfo midnight = s.NewVisit(patient, query.StartTime);
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.NewVisit(patient, query.StartTime.AddSeconds(1)).ID); // 作废的不列
+            Assert.Equal(new[] { visit.ID, midnight.ID }, business.GetVisitRecordList(new PMPatientQuery { CardNo = patient.CardNo, StartTime = query.StartTime, EndTime = query.EndTime, LocationId = s.Location.ID }, true).Select(t => t.ID));
             // 按别的医生查不到本医生的就诊
             Assert.DoesNotContain(business.GetVisitRecordList(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID, DoctorId = s.Doctor.ID + 100000 }, true), t => t.ID == visit.ID);
             // 别的诊室也查不到
@@ -309,7 +309,7 @@ namespace AlneDor.Tests.OuClinic
             // 同一天别的时段的限号不算这个时段的
             OuClinicScene.Add(new BsDocRegType { DoctorId = s.Doctor.ID, TimeSpanId = 5, WeekDay = 2, LimitNum = 4, IsActive = true });
             // 别的医生同一时段的限号不算他的
-            OuClinicScene.Add(new BsDocRegType { DoctorId = s.Doctor.ID + 100000, TimeSpanId = 4, WeekDay = 2, LimitNum = 7, IsActive = true });
+            OuClinicScene.Add(new BsDocRegType { DoctorId = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = OuClinicScene.Tag("医生"), IsActive = true }).ID, TimeSpanId = 4, WeekDay = 2, LimitNum = 7, IsActive = true });
             OuHosInfo first = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             first.TimeSpanId = 4;
             OuClinicScene.Db.Update(first);

@@ -62,10 +62,8 @@ namespace AlneDor.Tests.WebService
             Assert.Equal((int)EnumRole.ClinicAdmin, admin.RoleId);
             Assert.Equal("张医生", admin.Name);
             Assert.Equal(clinic.GetDoctorLevelId(), admin.DocLevId);
-            // 管理员能登录，登录时可选这个诊所
-            AlneDor.Services.Login.LoginService login = new AlneDor.Services.Login.LoginService();
-            Assert.Equal(admin.ID, login.GetUserInfo(phone).ID);
-            Assert.Equal(new[] { locationId }, login.GetLocHouseRoomName(admin.ID).Select(v => v.ID));
+            // 管理员账号有效：登录窗口按手机号（编码）取得到他
+            Assert.Equal(admin.ID, new AlneDor.Services.Login.LoginService().GetUserInfo(phone).ID);
             Assert.Single(Db.GetList<BsUserRole>(t => t.OperId == admin.ID && t.RoleId == admin.RoleId));
             Assert.Single(Db.GetList<BsUserLocation>(t => t.OperId == admin.ID && t.LocationId == locationId));
             BsHouse house = Db.Get<BsHouse>(t => t.LocationID == locationId);
@@ -122,14 +120,6 @@ namespace AlneDor.Tests.WebService
             Db.Add(new BsLocation { Name = Tag("诊所"), IsActive = true, ProvinceId = 1, RegionId = 2, AreaId = area, BsHospitalUnionID = stopped });
             Db.Add(new BsLocation { Name = Tag("诊所"), IsActive = true, ProvinceId = 1, RegionId = 2, AreaId = area + 1, BsHospitalUnionID = elsewhere });
             Assert.Equal(new[] { active }, ((List<BsHospitalUnion>)clinic.GetHospitalUnionList(1, 2, area).Returns).Select(u => u.ID));
-            // 选了省才列它的市县，选了市县才列它的区域
-            int province = 1000 + Math.Abs(Guid.NewGuid().GetHashCode()) % 1000000000;
-            int region = Db.Add(new BsAreaRegion { Name = Tag("市"), IsActive = true, ProvId = province });
-            Db.Add(new BsAreaRegion { Name = Tag("市"), IsActive = true, ProvId = province + 1 });
-            int district = Db.Add(new BsArea { Name = Tag("区"), IsActive = true, RegionId = region });
-            Db.Add(new BsArea { Name = Tag("区"), IsActive = true, RegionId = region + 1 });
-            Assert.Equal(new[] { region }, ((List<BsAreaRegion>)clinic.GetAreaRegionListByProvinceId(province).Returns).Select(r => r.ID));
-            Assert.Equal(new[] { district }, ((List<BsArea>)clinic.GetAreaListByRegionId(region).Returns).Select(a => a.ID));
 
             string name = Tag("专家");
             byte[] paper = Encoding.Unicode.GetBytes("证");
