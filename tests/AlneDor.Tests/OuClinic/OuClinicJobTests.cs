@@ -123,6 +123,9 @@ namespace AlneDor.Tests.OuClinic
         {
             DateTime tomorrow = DateTime.Today.AddDays(1).AddHours(9);
             OuHosInfo booking = s.NewBooking(s.Patient, tomorrow, 3);
+            // 所查日子之后的预约、放入回收站的预约不列
+            s.NewBooking(s.Patient, tomorrow.AddDays(2), 3);
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperTime = DateTime.Now }, t => t.ID == s.NewBooking(s.Patient, tomorrow.AddHours(1), 5).ID);
 
             UspPreRegInfoQry info = clinic.GetPreRegInfoByDoctorIDTime(s.Doctor.ID, tomorrow.Date, tomorrow.Date.AddDays(1)).Single();
 
@@ -177,6 +180,8 @@ namespace AlneDor.Tests.OuClinic
             Assert.Empty(clinic.GetAllRegisterList(s.Location.ID, 0, true, ""));
             // 医生参与的别的医生的就诊也在他的今日病人里
             OuHosInfo joined = OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, Participants = s.Doctor.Name, RegTime = DateTime.Now });
+            // 别的医生的（他没参与的）就诊不在他的今日病人里
+            OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, RegTime = DateTime.Now });
             Assert.Equal(joined.ID, clinic.GetAllRegisterList(s.Location.ID, s.Doctor.ID, true, s.Doctor.Name).Single().ID);
         }
 
@@ -659,6 +664,8 @@ namespace AlneDor.Tests.OuClinic
             Assert.DoesNotContain(business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID), t => t.ID == deleted.ID);
             // 患者全部信息的回访记录也不列已删除的
             Assert.DoesNotContain(clinic.GetFollowPatientQry(s.Patient.ID), t => t.ID == deleted.ID);
+            // 也不列别的病人的
+            Assert.DoesNotContain(clinic.GetFollowPatientQry(s.Patient.ID), t => t.ID == elsewhere.ID);
             Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, "", s.Location.ID), t => t.ID == elsewhere.ID);
             Assert.DoesNotContain(business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, 0, "", s.Location.ID), t => t.ID == elsewhere.ID);
             // 按状态查：他没有已回访的回访
@@ -677,6 +684,9 @@ namespace AlneDor.Tests.OuClinic
             // 隐私病人的回访带着标记（界面按它对没有查看隐私病情权限的人隐去）
             OuClinicScene.Db.Update<BsPatient>(new { IsHideIllness = true }, t => t.ID == s.Patient.ID);
             Assert.True(clinic.GetNoFollowPatientList(s.Doctor.ID).Single().IsHideIllness);
+            // 他为别的医生的就诊建的回访也列给他
+            FollowPatient forOther = OuClinicScene.Add(new FollowPatient { PatID = other.Patient.ID, MzRegID = other.Visit.ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
+            Assert.Contains(clinic.GetNoFollowPatientList(s.Doctor.ID), t => t.ID == forOther.ID);
         }
 
         [Fact]
@@ -720,6 +730,12 @@ namespace AlneDor.Tests.OuClinic
             // 西药不是要执行的医嘱
             OuRecipe western = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = (int)EnumOuPatType.WesternMedicine, RecipeTime = DateTime.Now });
             OuClinicScene.Add(new OuRecipeDtl { RecipeId = western.ID, ItemName = "阿莫西林", LsRepType = western.LsRepType, Totality = 1, InputTime = DateTime.Now, IsCharged = true });
+            // 中药、中成药也不是
+            foreach (int drugType in new[] { (int)EnumOuPatType.ChineseMedicine, (int)EnumOuPatType.ChinesePatentMedicine })
+            {
+                OuRecipe drugs = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = drugType, RecipeTime = DateTime.Now });
+                OuClinicScene.Add(new OuRecipeDtl { RecipeId = drugs.ID, ItemName = "药" + drugType, LsRepType = drugType, Totality = 1, InputTime = DateTime.Now, IsCharged = true });
+            }
 
             OuRecipeDtl row = clinic.GetAllRecipeDtl(s.Location.ID, s.Visit.ID, true).Single();
 

@@ -45,6 +45,13 @@ namespace AlneDor.Tests.OuClinic
             Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = s.Doctor.ID, SelectedAttachType = 2 }), t => t.ID == line);
             Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 1 }), t => t.ID == line);
             Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2, ItemName = "不符" }), t => t.ID == line);
+            // 按别的日子、按别的姓名也查不到
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today.AddDays(-2), EndTime = DateTime.Today.AddDays(-1), DoctorId = 1, SelectedAttachType = 2 }), t => t.ID == line);
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2, Name = "不符" }), t => t.ID == line);
+            // 完成了的不在“未完成”里
+            OuClinicScene.Db.Update<OuRecipeDtl>(new { IsAttach = true }, t => t.ID == line);
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 0 }), t => t.ID == line);
+            OuClinicScene.Db.Update<OuRecipeDtl>(new { IsAttach = false }, t => t.ID == line);
 
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.Visit.ID);
 
@@ -351,8 +358,13 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperID = s.Doctor.ID, HideOperTime = DateTime.Now }, t => t.ID == mine.ID);
             OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperID = s.Doctor.ID + 100000, HideOperTime = DateTime.Now }, t => t.ID == others.ID);
             Assert.Equal(2, clinic.GetOutPreRegInfoByDoctorIDTime(s.Doctor.ID, DateTime.MinValue, DateTime.Today).Count);
+            // 回收站还原的预约不再隐藏，但还记着放入人
+            OuHosInfo restored = s.NewBooking(s.Patient, DateTime.Today.AddDays(2).AddHours(9), 1);
+            OuClinicScene.Db.Update<OuHosInfo>(new { HideOperID = s.Doctor.ID }, t => t.ID == restored.ID);
 
             Assert.True(clinic.ClearOutPreRegInfo(s.Doctor.ID));
+
+            Assert.Equal(0, OuClinicScene.Reload<OuHosInfo>(restored.ID).IsCancel);
 
             Assert.Equal(others.ID, clinic.GetOutPreRegInfoByDoctorIDTime(s.Doctor.ID, DateTime.MinValue, DateTime.Today).Single().ID);
             Assert.Equal(1, OuClinicScene.Reload<OuHosInfo>(mine.ID).IsCancel);

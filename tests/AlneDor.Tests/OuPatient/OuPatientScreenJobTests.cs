@@ -63,7 +63,13 @@ namespace AlneDor.Tests.OuPatient
             // 别的诊室、别的体检科室查不到；放入回收站的就诊不列
             Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID + 100000 }));
             Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID, TjLocationId = tjLocation.ID + 100000 }));
-            OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true }, t => t.ID == checkVisit.ID);
+            // 别的医生、别的日子、别的姓名查不到；作废的就诊不列
+            Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID, DoctorId = s.Doctor.ID + 100000 }));
+            Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID, StartTime = DateTime.Today.AddDays(-2), EndTime = DateTime.Today.AddDays(-1) }));
+            Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID, Name = "不符" }));
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == checkVisit.ID);
+            Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID }));
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 0, IsHide = true }, t => t.ID == checkVisit.ID);
             Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID }));
         }
 

@@ -41,6 +41,8 @@ namespace AlneDor.Tests.Treatment
             Assert.All(list, t => Assert.Equal(2, t.SD, 6));
             Assert.All(list, t => Assert.Equal(16, t.QCstandardadd2, 6));
             Assert.All(list, t => Assert.Equal(8, t.QCstandardremove2, 6));
+            // 变异系数为标准差占均值的百分数（质控界面的靶值 CV 取它）
+            Assert.All(list, t => Assert.Equal(2.0 / 12 * 100, t.CV, 6));
         }
 
         [Fact]
@@ -50,6 +52,8 @@ namespace AlneDor.Tests.Treatment
             QcResult(itemId, "10", DateTime.Now);
             QcResult(itemId, "11", DateTime.Now.AddDays(-5));
             QcResult(itemId + 1, "12", DateTime.Now);
+            // 别的病人（非质控病人）同一项目的结果不算
+            OuClinicScene.Add(new TjItemRecord { PatID = s.Patient.ID + 100000, MzRegId = s.Visit.ID, ItemId = itemId, ItemName = "质控项目", TjResult = "13", OperTime = DateTime.Now });
 
             List<uspQCDetection> list = clinic.SearchQualityControl(DateTime.Today, DateTime.Today, s.Patient.ID, itemId, 0, 0, "");
 

@@ -30,6 +30,8 @@ namespace AlneDor.Tests.Treatment
             // 别的医生的、本医生在别的诊所的就诊不列
             OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, RegTime = DateTime.Today.AddDays(-3) });
             OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊所"), IsActive = true }).ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Today.AddDays(-3) });
+            // 作废了的就诊不列
+            OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Today.AddDays(-4), IsCancel = 1 });
             // 本医生参与的别的医生的就诊列着
             OuHosInfo joined = OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, Participants = s.Doctor.Name, RegTime = DateTime.Today.AddDays(-3) });
             OuRecipe recipe = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID });
