@@ -69,6 +69,8 @@ namespace AlneDor.Tests.Interfaces
             // 病人全部信息把整条链接做成二维码，患者建档扫到的也是整条链接
             Assert.Equal("李四", users.GetUserInfoByQR(qr.Returns.ToString()).UserInfo.Name);
             Assert.Equal(-1, users.GetUserInfoByQR("unknown").ErrorCode);
+            // 挂号扫码失败时提示平台所答的原因
+            Assert.Equal("二维码无效或已过期", users.GetUserInfoByQR("unknown").ErrorMsg);
         }
 
         [Fact]
@@ -80,11 +82,16 @@ namespace AlneDor.Tests.Interfaces
             Assert.Equal(api.BookingDay.AddHours(9), booking.RegTime);
             // 预约日历按日期段查
             Assert.Contains(users.GetRegInfoByCondition(api.BookingDay.AddDays(-1).ToShortDateString(), api.BookingDay.AddDays(1).ToShortDateString(), "D001", ""), b => b.Id == 501);
+            // 预约日历按病人查时只列该病人的预约
+            Assert.DoesNotContain(users.GetRegInfoByCondition(day, day, "D001", "P999"), b => b.Id == 501);
             var slots = (List<OuHosInfo>)users.GetOuRegHosInfo("P001", day).Returns;
             Assert.Equal(3, slots.Single().TimeSpanId);
 
             Assert.Equal(0, users.CancelReservation(501).ErrorCode);
-            Assert.Equal(-1, users.CancelReservation(501).ErrorCode);
+            // 取消失败时提示平台所答的原因
+            ReturnValue again = users.CancelReservation(501);
+            Assert.Equal(-1, again.ErrorCode);
+            Assert.Equal("预约不存在", again.ErrorMsg);
         }
 
         [Fact]
@@ -93,8 +100,14 @@ namespace AlneDor.Tests.Interfaces
             var blogs = new BlogInterface();
             Assert.Equal(0, blogs.SaveBlogContent("D002", "拔牙后注意", "24小时内不要漱口").ErrorCode);
             BlogInfo blog = ((List<BlogInfo>)blogs.GetBlogList("D002", "1", "20").Returns).Single();
+            Assert.Equal("拔牙后注意", blog.Title);
             Assert.Equal(0, blogs.ModifyBlog(blog.ID, "24小时内不要刷牙漱口", "拔牙后须知").ErrorCode);
             Assert.Equal("拔牙后须知", ((List<BlogInfo>)blogs.GetBlogList("D002", "1", "20").Returns).Single().Title);
+            // 我的博客按一页 20 篇列出医生的博客
+            Assert.Equal(0, blogs.SaveBlogContent("D002", "补牙后注意", "两小时内不要进食").ErrorCode);
+            List<BlogInfo> page = (List<BlogInfo>)blogs.GetBlogList("D002", "1", "20").Returns;
+            Assert.Equal(2, page.Count);
+            Assert.Equal(0, blogs.DelBlog(page.Single(b => b.ID != blog.ID).ID).ErrorCode);
 
             Assert.Equal(0, blogs.ReplyComments(0, blog.ID, "P001", "谢谢医生").ErrorCode);
             BlogThread first = ((List<BlogThread>)blogs.GetBlogThread(blog.ID.ToString()).Returns).Single();
@@ -117,6 +130,7 @@ namespace AlneDor.Tests.Interfaces
             WebFollow plan = Stored().Follows.Single(f => f.WPFId == 9001);
             Assert.Equal(planTime, plan.PlanTime);
             Assert.Equal(1, plan.Type);
+            Assert.Equal(0, plan.Isfeedback);
             Assert.Equal(-1, cases.AddFollow("D001", DateTime.Today, "复查", 1, "nobody", 0, 9002, 1).ErrorCode);
 
             Assert.Equal(0, cases.DeleteFollow(9001).ErrorCode);
@@ -137,6 +151,7 @@ namespace AlneDor.Tests.Interfaces
             Assert.Equal(0, rv.ErrorCode);
             Assert.Contains("\"img1\"", File.ReadAllText(api.DataFile));
             Assert.Equal(patient, Stored().Emrs.Single(e => e.Emrcode == "E1").PatCode);
+            Assert.Equal("2024-05-06", Stored().Emrs.Single(e => e.Emrcode == "E1").Emrtime);
         }
 
         [Fact]
@@ -182,6 +197,8 @@ namespace AlneDor.Tests.Interfaces
             Assert.Equal("5", users.EnableSmgNum().Returns);
             Assert.Equal("0", users.WxIsBinding("P001").Returns);
             Assert.Equal(0, users.NoticeToWx("P001", "李四，您已预约").ErrorCode);
+            // 未绑定微信的病人推送失败，群发时记为失败
+            Assert.Equal(-1, users.NoticeToWx(NewPatient("通知甲"), "您已预约").ErrorCode);
             Assert.EndsWith("/" + Utils.GetSystemSetting("WebIntfHCode"), users.PermanentQRcode("0").Returns.ToString());
         }
     }
