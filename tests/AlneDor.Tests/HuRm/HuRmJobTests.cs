@@ -186,6 +186,8 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(new[] { HuRmScene.Reload<HuBack>(billId).BillNo, "已审核" }, new[] { listed.BillId, listed.Stauts });
             Assert.Equal(billId, helper.GetNextBillID<HuBack>(HuRmBillTypeCodeEnum.退库单, new KeyValuePair<int, int>(0, s.House.ID), billId)); // 下一单、上一单不翻到别的库房之后、之前的退货单
             Assert.Equal(billId, helper.GetPreviousBillID<HuBack>(HuRmBillTypeCodeEnum.退库单, new KeyValuePair<int, int>(0, s.House.ID), billId));
+            HuRmScene.Add(new HuBack { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now.AddDays(-2) });
+            Assert.Single(query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), 3)); // 本库房开始日之前的退货单不列出
         }
 
         [Fact]
@@ -276,6 +278,8 @@ namespace AlneDor.Tests.HuRm
             HuRmScene.Add(new RmAppDrug { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
             Assert.Equal(saved.ID, helper.GetNextBillID<RmAppDrug>(HuRmBillTypeCodeEnum.申请单, new KeyValuePair<int, int>(0, s.House.ID), saved.ID)); // 下一单、上一单不翻到别的库房的申领单
             Assert.Equal(saved.ID, helper.GetPreviousBillID<RmAppDrug>(HuRmBillTypeCodeEnum.申请单, new KeyValuePair<int, int>(0, s.House.ID), saved.ID));
+            HuRmScene.Add(new RmAppDrug { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now.AddDays(-10) });
+            Assert.Single(query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-7), DateTime.Now.AddMinutes(1), 5)); // 近 7 天之前的申领单不列出
         }
 
         [Fact]
@@ -319,6 +323,8 @@ namespace AlneDor.Tests.HuRm
             HuRmScene.Add(new HuStockReq { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
             Assert.Equal(saved.ID, helper.GetNextBillID<HuStockReq>(HuRmBillTypeCodeEnum.BuyP, new KeyValuePair<int, int>(0, s.House.ID), saved.ID)); // 下一单、上一单不翻到别的库房的采购计划
             Assert.Equal(saved.ID, helper.GetPreviousBillID<HuStockReq>(HuRmBillTypeCodeEnum.BuyP, new KeyValuePair<int, int>(0, s.House.ID), saved.ID));
+            HuRmScene.Add(new HuStockReq { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now.AddDays(-10) });
+            Assert.Single(query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-7), DateTime.Now.AddMinutes(1), 4)); // 近 7 天之前的采购计划不列出
         }
 
         [Fact]
@@ -386,6 +392,8 @@ namespace AlneDor.Tests.HuRm
             HuRmScene.Add(new BsItemDrug { ItemId = plenty.ID, UnderlineKc = 5, UperlineKc = "50" }); // 库存正好等于下限：不算低于下限
             BsItem elsewhere = HuRmScene.Add(new BsItem { Code = plenty.Code + "X", Name = plenty.Name, IsActive = true, LocationId = s.Location.ID + 1 });
             HuRmScene.Add(new BsItemDrug { ItemId = elsewhere.ID, UnderlineKc = 2, UperlineKc = "50" });
+            BsItem stopped = HuRmScene.Add(new BsItem { Code = HuRmScene.Tag("I"), Name = HuRmScene.Tag("停用物品"), IsActive = false, IsOnlyForSys = true, UnitDiagId = s.Unit.ID });
+            HuRmScene.Add(new BsItemDrug { ItemId = stopped.ID, UnderlineKc = 2, UperlineKc = "50" }); // 停用的物品没有库存也不报警
             s.Store(4.5);
             HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == s.Store(20).ID); // 已结清的批次不计入库存
             s.Store(s.House.ID, plenty.ID, 5, DateTime.Today.AddYears(1));
@@ -397,8 +405,11 @@ namespace AlneDor.Tests.HuRm
             uspHuStoreUnderLineWarningQry low = alarmed.Single(t => t.ItemId == s.Item.ID);
             Assert.Equal(4.5, low.StockNum);
             Assert.Equal(50, low.UperLineKc);
-            Assert.DoesNotContain(alarmed, t => t.ItemId == plenty.ID || t.ItemId == elsewhere.ID); // 别的诊所的物品不在本库房报警
+            // 库存下限列与导入采购计划的物品、数量（下限）、单位、规格取自此行
+            Assert.Equal(new object[] { 10d, s.Item.Name, "10只", s.Unit.ID, "盒", true }, new object[] { low.UnderLineKc, low.ItemName, low.Spec, low.UnitId, low.UnitName, low.IsOnlyForSys });
+            Assert.DoesNotContain(alarmed, t => t.ItemId == plenty.ID || t.ItemId == elsewhere.ID || t.ItemId == stopped.ID); // 别的诊所的、停用的物品不在本库房报警
             Assert.Equal(0, all.Single(t => t.ItemId == plenty.ID).Status);
+            Assert.False(all.Single(t => t.ItemId == plenty.ID).Selected); // 正好在下限的物品不预先勾选
             Assert.Equal(1, all.Single(t => t.ItemId == s.Item.ID).Status);
         }
 
@@ -443,14 +454,21 @@ namespace AlneDor.Tests.HuRm
         [Fact]
         public void BillSearchListsTheHouseBillsWithTheirAuditState()
         {
-            HuStock signed = HuRmScene.Add(new HuStock { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now, IsSign = true });
-            HuStock open = HuRmScene.Add(new HuStock { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now });
+            string head = HuRmScene.Tag("0");
+            HuStock signed = HuRmScene.Add(new HuStock { HouseId = s.House.ID, BillNo = head + "190000001", OperTime = DateTime.Now, IsSign = true });
+            HuStock open = HuRmScene.Add(new HuStock { HouseId = s.House.ID, BillNo = head + "190000002", OperTime = DateTime.Now });
 
             List<BillInfoBase> bills = query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1), 1);
 
             Assert.Equal(2, bills.Count);
             Assert.Equal("已审核", bills.Single(t => t.BillId == signed.BillNo).Stauts);
             Assert.Equal("未审核", bills.Single(t => t.BillId == open.BillNo).Stauts);
+            Assert.Equal(new[] { open.BillNo, signed.BillNo }, bills.Select(t => t.BillId).ToArray()); // 单号大的（新的）在前
+            Assert.Equal(HuRmScene.Reload<HuStock>(open.ID).OperTime, bills[0].OperTime); // 日期列为单据日期
+            // 列表只列日期内的入库单：十天前的单不在近 7 天内，上周的日期也不列今天的单
+            HuRmScene.Add(new HuStock { HouseId = s.House.ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now.AddDays(-10) });
+            Assert.Equal(2, query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-7), DateTime.Now.AddMinutes(1), 1).Count);
+            Assert.Empty(query.SearchBillList(new KeyValuePair<int, int>(0, s.House.ID), DateTime.Now.AddDays(-9), DateTime.Now.AddDays(-2), 1));
         }
 
         [Fact]
@@ -478,8 +496,12 @@ namespace AlneDor.Tests.HuRm
             HuStores batch = s.Store(10);
             HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 2, RetailPrice = 3, LsActType = 3, HappenTime = DateTime.Now });
             HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 4, RetailPrice = 3, LsActType = 3, HappenTime = DateTime.Now });
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 5, RetailPrice = 3, LsActType = 3, HappenTime = DateTime.Now.AddDays(-2) }); // 上次盘点之前的不计
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = -1, RetailPrice = 3, LsActType = 4, HappenTime = DateTime.Now });
 
-            uspHuStoreLogBatchActtypeSumQry sum = query.GetuspHuStoreLogBatchActtypeSum(s.House.ID, DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1)).Single();
+            List<uspHuStoreLogBatchActtypeSumQry> sums = query.GetuspHuStoreLogBatchActtypeSum(s.House.ID, DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1));
+            Assert.Equal(-3, sums.Single(t => t.lsacttype == 4).TotalRetail); // 同一批次的出库另成一行
+            uspHuStoreLogBatchActtypeSumQry sum = sums.Single(t => t.lsacttype == 3);
 
             Assert.Equal(batch.ID, sum.ID);
             Assert.Equal(3, sum.lsacttype);

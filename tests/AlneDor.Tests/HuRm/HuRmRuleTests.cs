@@ -454,6 +454,7 @@ namespace AlneDor.Tests.HuRm
 
             Assert.Empty(query.SearchBillList(house, DateTime.Today, at, 2));
             Assert.Single(query.SearchBillList(house, at, at.AddSeconds(1), 2));
+            Assert.Empty(query.SearchBillList(house, at.AddSeconds(1), at.AddHours(1), 2)); // 开始时间之前的单也不列出
             Assert.Null(query.SearchBillList(house, DateTime.Today, at.AddSeconds(1), 9));
         }
 
