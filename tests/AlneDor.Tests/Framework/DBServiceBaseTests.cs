@@ -64,7 +64,9 @@ namespace AlneDor.Tests.Framework
             var kept = new FwItem { Code = NewCode(), Name = "kept" };
             kept.ID = db.Add(kept);
             string listCode = NewCode();
-            Assert.ThrowsAny<Exception>(() => db.Add(new[] { new FwItem { Code = listCode, Name = "a" }, new FwItem { ID = kept.ID, Code = listCode, Name = "b" } }, true));
+            Exception taken = Assert.ThrowsAny<Exception>(() => db.Add(new[] { new FwItem { Code = listCode, Name = "a" }, new FwItem { ID = kept.ID, Code = listCode, Name = "b" } }, true));
+            // 抛出的是数据库自己的错误（桥把它的文字交给客户端），不是反射调用的外包异常
+            Assert.Contains("Duplicate entry", taken.Message);
             Assert.Empty(db.GetList<FwItem>(t => t.Code == listCode));
         }
 
@@ -79,6 +81,8 @@ namespace AlneDor.Tests.Framework
 
             // 别处已删去的行：修改不成功（界面据此提示保存失败）
             Assert.Equal(0, db.Update(item));
+            // 客户端修改一行（DBClientService.Update(entity)）：行已删去时得到 false
+            Assert.False(((IDBClientBase)db).Update(item));
 
             // 客户端按列表修改（DBClientService.Update(list, isTran)）：其中一行已删去时不算成功
             var still = new FwItem { Code = NewCode(), Name = "y" };
