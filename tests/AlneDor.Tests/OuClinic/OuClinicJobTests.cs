@@ -209,6 +209,8 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal("牙龈炎", list[1].Name);
             Assert.Equal("牙痛三天", OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).MainInform);
             Assert.Equal("忌甜食", OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).TreatmentAdvise);
+            // 就诊的身高取自体征
+            Assert.Equal(170, OuClinicScene.Reload<OuHosInfo>(s.Visit.ID).Height);
 
             // 再次保存：删去一条诊断，改体重
             OuVitalSigns savedVitals = OuClinicScene.Db.Get<OuVitalSigns>(t => t.MzRegId == s.Visit.ID);
@@ -248,6 +250,8 @@ namespace AlneDor.Tests.OuClinic
             uspHisOuPatientQry current = clinic.GetOuPatientQry(s.Visit.ID);
             current.MainInform = "腰痛一周";
             current.Weight = 60;
+            current.Height = 1.7;
+            current.TreatmentAdvise = "热敷";
             // 个人史留空：存着的个人史不被清空
             OuClinicScene.Db.Update<BsPatient>(new { PersonHistory = "吸烟" }, t => t.ID == s.Patient.ID);
             current.PersonHistory = "";
@@ -275,6 +279,8 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(s.Location.ID, visit.DiagnDept);
             Assert.Equal("腰痛一周", visit.MainInform);
             Assert.Equal(60, visit.Weight);
+            Assert.Equal(1.7, visit.Height);
+            Assert.Equal("热敷", visit.TreatmentAdvise);
             // 咨询师界面的“已诊”
             Assert.Equal(3, visit.AdviserStatus);
             Assert.False(visit.IsCharge);

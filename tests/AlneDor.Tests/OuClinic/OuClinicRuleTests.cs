@@ -225,10 +225,13 @@ namespace AlneDor.Tests.OuClinic
             OuCharge.OuChargeData.NewRecipeDtl(OuCharge.OuChargeData.NewRecipe(s.Visit, 3), OuCharge.OuChargeData.NewItem(1, 5), 1);
             UspOuRecipeDtl kept = clinic.GetTreatmentPlanByHosID(s.Visit.ID).Single(t => t.ItemName == "补牙");
             var left = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "补牙", ItemID = 1, Amount = 1, RecipeId = kept.RecipeId, RecipeDtlId = kept.ID } };
+            // 同一病人另一次就诊的未收费明细不在这张单上，不删
+            int elsewhere = OuCharge.OuChargeData.NewRecipeDtl(OuCharge.OuChargeData.NewRecipe(s.NewVisit(s.Patient, DateTime.Now.AddDays(-1)), 3), OuCharge.OuChargeData.NewItem(1, 5), 1);
 
             Assert.Equal(0, clinic.SaveOuClinicDiagnosis(left, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
 
             Assert.Equal(new[] { "补牙" }, clinic.GetTreatmentPlanByHosID(s.Visit.ID).Select(t => t.ItemName));
+            Assert.NotNull(OuClinicScene.Reload<OuRecipeDtl>(elsewhere));
         }
 
         [Fact]
@@ -249,9 +252,13 @@ namespace AlneDor.Tests.OuClinic
             // 已执行完成（未收费）的明细不在列表里也不删
             OuClinicScene.Db.Update<OuRecipeDtl>(new { IsCharged = false, IsAttach = true }, t => t.ID == dtl.ID);
             OuClinicScene.Add(new BsExecutiveorder { Ourecipedtlid = dtl.ID, IsExecutive = true });
+            // 疗程（IsDisposal）明细不在列表里也不删（收费信息删除时也留着它的处方）
+            int course = OuCharge.OuChargeData.NewRecipeDtl(OuClinicScene.Reload<OuRecipe>(dtl.RecipeId), OuCharge.OuChargeData.NewItem(1, 5), 1);
+            OuClinicScene.Db.Update<OuRecipeDtl>(new { IsDisposal = true }, t => t.ID == course);
             var other = new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "拍片", ItemID = 3, Amount = 1, RecipeId = dtl.RecipeId } };
             Assert.Equal(0, clinic.SaveOuClinicDiagnosis(other, clinic.GetOuPatientQry(s.Visit.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
             Assert.Contains(OuClinicScene.Db.GetList<OuRecipeDtl>(t => t.RecipeId == dtl.RecipeId), t => t.ID == dtl.ID);
+            Assert.NotNull(OuClinicScene.Reload<OuRecipeDtl>(course));
         }
 
         [Fact]

@@ -90,10 +90,12 @@ namespace AlneDor.Tests.Treatment
         {
             string lot = OuClinicScene.Tag("LOT");
             var batch = new QCReagentBatches { QCReagentlot = lot, QCReagentName = "试剂", QCstandId = 7, QCNum = 20, DueTime = DateTime.Today.AddMonths(6) };
+            QCReagentBatches old = OuClinicScene.Add(new QCReagentBatches { QCReagentlot = OuClinicScene.Tag("LOT"), QCReagentName = "旧试剂", QCstandId = 7 });
 
-            var result = clinic.SaveQCReagentBatches(new List<QCReagentBatches>(), new List<QCReagentBatches> { batch });
+            var result = clinic.SaveQCReagentBatches(new List<QCReagentBatches> { old }, new List<QCReagentBatches> { batch });
 
             Assert.Equal(0, result.ErrorCode);
+            Assert.Null(OuClinicScene.Reload<QCReagentBatches>(old.ID));
             QCReagentBatches saved = OuClinicScene.Db.GetAllList<QCReagentBatches>().Single(t => t.QCReagentlot == lot);
             Assert.Equal(7, saved.QCstandId);
             Assert.Equal(20, saved.QCNum);
@@ -103,10 +105,12 @@ namespace AlneDor.Tests.Treatment
         public void DetectionItemsAreSavedAndListed()
         {
             string code = OuClinicScene.Tag("T");
+            QCDetection old = OuClinicScene.Add(new QCDetection { TjItemCode = OuClinicScene.Tag("T"), QCstandId = 5, CkmId = 2 });
 
-            var result = clinic.SaveQCDetection(new List<QCDetection>(), new List<QCDetection> { new QCDetection { TjItemCode = code, QCstandId = 5, CkmId = 2 } });
+            var result = clinic.SaveQCDetection(new List<QCDetection> { old }, new List<QCDetection> { new QCDetection { TjItemCode = code, QCstandId = 5, CkmId = 2 } });
 
             Assert.Equal(0, result.ErrorCode);
+            Assert.Null(OuClinicScene.Reload<QCDetection>(old.ID));
             QCDetection saved = clinic.GetQCDetection().Single(t => t.TjItemCode == code);
             Assert.Equal(5, saved.QCstandId);
         }
