@@ -706,8 +706,8 @@ namespace AlneDor.Tests.OuClinic
             // 别的医生的候诊病人不列给本医生
             OuClinicScene.Add(new OuHosInfo { PatId = s.NewPatient().ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, RegTime = DateTime.Now, OperTime = DateTime.Now });
             // 后到的病人排在先到的后面（医生端候诊列表照此顺序显示）
-            OuHosInfo later = s.NewVisit(s.NewPatient(), s.Visit.RegTime.AddSeconds(2));
-            Assert.Equal(new[] { s.Visit.ID, later.ID }, business.GetLstQueueSystem(s.Location.ID, DateTime.Today, DateTime.Today, s.Doctor.ID).Select(t => t.MzRegID));
+            OuHosInfo earlier = s.NewVisit(s.NewPatient(), s.Visit.RegTime.Date);
+            Assert.Equal(new[] { earlier.ID, s.Visit.ID }, business.GetLstQueueSystem(s.Location.ID, DateTime.Today, DateTime.Today, s.Doctor.ID).Select(t => t.MzRegID));
             OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             visit.IsVoice = true;
             visit.ZjOperTime = DateTime.Now.AddSeconds(60);

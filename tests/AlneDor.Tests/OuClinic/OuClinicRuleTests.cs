@@ -46,7 +46,7 @@ namespace AlneDor.Tests.OuClinic
             Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 1 }), t => t.ID == line);
             Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2, ItemName = "不符" }), t => t.ID == line);
             // 按别的日子、按别的姓名也查不到
-            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today.AddDays(-2), EndTime = DateTime.Today.AddDays(-1), DoctorId = 1, SelectedAttachType = 2 }), t => t.ID == line);
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today.AddDays(-3), EndTime = DateTime.Today.AddDays(-2), DoctorId = 1, SelectedAttachType = 2 }), t => t.ID == line);
             Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2, Name = "不符" }), t => t.ID == line);
             // 完成了的不在“未完成”里
             OuClinicScene.Db.Update<OuRecipeDtl>(new { IsAttach = true }, t => t.ID == line);

@@ -65,7 +65,7 @@ namespace AlneDor.Tests.OuPatient
             Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID, TjLocationId = tjLocation.ID + 100000 }));
             // 别的医生、别的日子、别的姓名查不到；作废的就诊不列
             Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID, DoctorId = s.Doctor.ID + 100000 }));
-            Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID, StartTime = DateTime.Today.AddDays(-2), EndTime = DateTime.Today.AddDays(-1) }));
+            Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID, StartTime = DateTime.Today.AddDays(-3), EndTime = DateTime.Today.AddDays(-2) }));
             Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID, Name = "不符" }));
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == checkVisit.ID);
             Assert.Empty(clinic.SearchPhysicalTestQuery(new PMPatientQuery { LocationId = s.Location.ID }));

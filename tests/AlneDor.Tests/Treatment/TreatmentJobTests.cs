@@ -53,7 +53,7 @@ namespace AlneDor.Tests.Treatment
             QcResult(itemId, "11", DateTime.Now.AddDays(-5));
             QcResult(itemId + 1, "12", DateTime.Now);
             // 别的病人（非质控病人）同一项目的结果不算
-            OuClinicScene.Add(new TjItemRecord { PatID = s.Patient.ID + 100000, MzRegId = s.Visit.ID, ItemId = itemId, ItemName = "质控项目", TjResult = "13", OperTime = DateTime.Now });
+            OuClinicScene.Add(new TjItemRecord { PatID = s.NewPatient().ID, MzRegId = s.Visit.ID, ItemId = itemId, ItemName = "质控项目", TjResult = "13", OperTime = DateTime.Now });
 
             List<uspQCDetection> list = clinic.SearchQualityControl(DateTime.Today, DateTime.Today, s.Patient.ID, itemId, 0, 0, "");
 
