@@ -258,6 +258,8 @@ namespace AlneDor.Tests.OuClinic
             current.Sensitive = "青霉素";
             // 已收费的就诊又加了未收费的明细：回到收费处
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCharge = true }, t => t.ID == s.Visit.ID);
+            // 未指定医生的就诊：门诊就诊保存时记作当前医生的（界面把 CurrentPatient.DoctorId 填成登录医生）
+            OuClinicScene.Db.Update<OuHosInfo>(new { DoctorId = 0 }, t => t.ID == s.Visit.ID);
             PMTreatmentPlan plan = NewPlan(current);
             plan.ademr = new AdEmr { MzRegId = s.Visit.ID, PatID = s.Patient.ID, Diagnosis = "腰肌劳损" };
             plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.BCTreatment, MzRegId = s.Visit.ID, PatId = s.Patient.ID, DoctorId = s.Doctor.ID });
@@ -281,6 +283,7 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(60, visit.Weight);
             Assert.Equal(1.7, visit.Height);
             Assert.Equal("热敷", visit.TreatmentAdvise);
+            Assert.Equal(s.Doctor.ID, visit.DoctorId);
             // 咨询师界面的“已诊”
             Assert.Equal(3, visit.AdviserStatus);
             Assert.False(visit.IsCharge);
