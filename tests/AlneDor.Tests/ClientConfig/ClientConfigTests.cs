@@ -81,6 +81,8 @@ namespace AlneDor.Tests.ClientConfig
             // 只改本角色的权限：别的角色的“门诊就诊”仍在
             Assert.Equal(new[] { 100 }, db.GetList<GblRoleModule>(t => t.RoleId == otherRoleId).Select(t => t.ModuleId).ToArray());
             Assert.True(tree.Single(t => t.Key.ID == 6).Key.IsChecked);
+            // 树有三层：界面下列出其功能（登录时按功能层判断权限）
+            Assert.Equal(new[] { "编辑", "删除/作废", "允许修改其他医生的门诊就诊" }, clinic.Value.Select(t => t.Key.Name).ToArray());
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace AlneDor.Tests.Main
             int customerId = db.Add(new Customer { Code = "t", Name = "测试诊所", CustomerGuid = guid, VersionId = versionId, IsUpdate = true });
             int[] ids = Enumerable.Range(1, 12).Select(n => db.Add(new UpVersion { VersionId = versionId, VersionNum = n, OperTime = DateTime.Now })).ToArray();
             db.Add(new VersionFile { UpVersionId = ids[10], DownLoadLocation = "a.dll", FileContent = new byte[] { 1 } });
-            db.Add(new VersionFile { UpVersionId = ids[11], DownLoadLocation = "a.dll", FileContent = new byte[] { 2 } });
+            db.Add(new VersionFile { UpVersionId = ids[11], DownLoadLocation = "a.dll", FileContent = new byte[] { 2 }, IsZip = true }); // 压缩上传：客户端下载后解压
             // 别的版本线（产品）的版本及其文件不给
             int otherLine = db.Add(new UpVersion { VersionId = versionId - 1, VersionNum = 20, OperTime = DateTime.Now });
             db.Add(new VersionFile { UpVersionId = otherLine, DownLoadLocation = "a.dll", FileContent = new byte[] { 9 } });
@@ -40,6 +40,7 @@ namespace AlneDor.Tests.Main
             List<VersionFile> files = server.GetUpdateVersionFileIds(versions.Select(t => t.ID).ToArray());
             Assert.Equal("a.dll", files.Single().DownLoadLocation);
             Assert.Equal(new byte[] { 2 }, files.Single().FileContent);
+            Assert.True(files.Single().IsZip);
             server.AddCustomClient(new CustomClient { CustomId = customer.ID, LastVersionNum = versions.Max(t => t.VersionNum), DownLoadHostName = "pc-main", DownLoadIp = "10.0.0.9", DownLoadTime = DateTime.Now });
 
             Assert.Empty(server.GetUpdateVersion("pc-main", "10.0.0.9", customer.ID));
