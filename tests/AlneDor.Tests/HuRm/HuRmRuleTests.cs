@@ -78,6 +78,9 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(20, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             Assert.False(helper.IsAudit<HuOut>(bill.ID));
             Assert.Empty(HuRmScene.Logs(bill.BillNo));
+            // 检查按批次的现存数，不按入库数：入 20、已出 15 的批次再出 8 被拒
+            AuditOutbound(SaveOutbound(batch, 15, 0));
+            Assert.Equal(-1000, AuditOutbound(SaveOutbound(batch, 8, 0)));
         }
 
         [Fact]
@@ -326,6 +329,7 @@ namespace AlneDor.Tests.HuRm
             HuOut bill = SaveOutbound(batch, 5, receiver.ID);
             Assert.Empty(query.GetUspSelectHuNotAuthorize(s.Location.ID, receiver.ID)); // 发出方未审核的调拨单，收方还不能接收
             AuditOutbound(bill);
+            HuOut shownBeforeReceipt = HuRmScene.Reload<HuOut>(bill.ID); // 物品出库界面在收方接收前读到的本单
             uspSelectHuNotAuthorizeQry pending = query.GetUspSelectHuNotAuthorize(s.Location.ID, receiver.ID).Single();
             Assert.Equal((int)HuActTypeEnum.调拨入库, pending.LsActType);
             Assert.Equal(new[] { 10d, 15d }, new[] { pending.StockTotle, pending.RetailTotle }); // 收方列出调拨单的进价、零售合计
@@ -336,9 +340,11 @@ namespace AlneDor.Tests.HuRm
             HuStores received = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == receiver.ID).Single();
             Assert.Equal(5, received.StockNum);
             Assert.StartsWith("DB", received.InBatchNo);
+            Assert.Equal(new object[] { batch.ItemId, batch.UnitId, 2d, 3d }, new object[] { received.ItemId, received.UnitId, received.StockPrice, received.RetailPrice }); // 收方批次带调拨行的物品、单位、进价与零售价（库存查询按此显示）
             Assert.Equal(15, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             HuStoreLog receivedLog = HuRmScene.Logs(bill.BillNo).Single(t => t.HouseId == receiver.ID);
             Assert.Equal(new[] { 0d, 5d }, new[] { receivedLog.BeforeTotalStockNum, receivedLog.AfterTotalStockNum }); // 调入日志记收方库房的物品总库存（调入前 0、后 5）
+            Assert.Equal("调拨入库", receivedLog.Memo); // 调入日志的备注是单据审核传来的说明，不换成按单据类型拼的空备注
             Assert.True(HuRmScene.Reload<HuOut>(bill.ID).YFSign);
             Assert.Empty(query.GetUspSelectHuNotAuthorize(s.Location.ID, receiver.ID));
 
@@ -346,6 +352,8 @@ namespace AlneDor.Tests.HuRm
             AuditOutbound(SaveOutbound(received, 3, 0));
             Assert.Equal(-1000, helper.HuCancelAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false));
             Assert.Equal(15, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
+            Assert.Equal(2, HuRmScene.Reload<HuStores>(received.ID).StockNum);
+            Assert.Equal(-1000, helper.HuCancelAuthorizeBill(shownBeforeReceipt, OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false)); // 界面上的本单读于接收之前，同样被拒（按库里的单据判断）
             Assert.Equal(2, HuRmScene.Reload<HuStores>(received.ID).StockNum);
         }
 
