@@ -86,6 +86,37 @@ namespace AlneDor.Tests.WebService
                     Assert.Equal("true", idCardKnown(patient.IdCardNo, 1));
                     Assert.Equal("false", idCardKnown(patient.IdCardNo, 2));
                     Assert.Equal("false", idCardKnown(voided.IdCardNo, 1));
+                    // 按病人ID与诊所取病人档案：本诊所的取得到，答的是这个病人
+                    XElement found = XDocument.Parse(Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "GetBsPatientById", "<patientId>" + patient.ID + "</patientId><locationId>1</locationId>"))
+                        .Descendants().Single(e => e.Name.LocalName == "GetBsPatientByIdResult").Elements().Single(e => e.Name.LocalName == "Returns");
+                    Assert.Equal(mobile, found.Elements().Single(e => e.Name.LocalName == "Mobile").Value);
+                    // 病人详细信息答的是所问病人
+                    XElement details = XDocument.Parse(Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "GetPatientDetails", "<patID>" + patient.ID + "</patID><locationID>1</locationID>"))
+                        .Descendants().Single(e => e.Name.LocalName == "GetPatientDetailsResult").Elements().Single(e => e.Name.LocalName == "Returns");
+                    Assert.Equal(patient.ID.ToString(), details.Elements().Single().Elements().Single(e => e.Name.LocalName == "ID").Value);
+                    // 请求错了（诊所不是数字），答的是 SOAP 错误（HTTP 500），不是成功
+                    WebException fault = Assert.Throws<WebException>(() => Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "IsExistMobile", "<Mobile>" + mobile + "</Mobile><LocationID>x</LocationID>"));
+                    Assert.Equal(HttpStatusCode.InternalServerError, ((HttpWebResponse)fault.Response).StatusCode);
+                    Assert.StartsWith("text/xml", ((HttpWebResponse)fault.Response).ContentType);
+                    // 诊所入驻申请（GarriVikWebService）：诊所名与管理员手机号各归其位
+                    string clinicName = "网络诊所" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                    string adminPhone = ClinicServiceTests.NewPhone();
+                    XElement request = XDocument.Parse(Soap(new Uri(url, "GarriVikWebService.asmx").ToString(), "AddClinicRequest", "<certificate>证书</certificate><email>clinic@example.com</email><license>执照</license><userName>张医生</userName>"
+                        + "<name>" + clinicName + "</name><provinceId>1</provinceId><regionId>2</regionId><areaId>3</areaId><address>中山路1号</address><phone>" + adminPhone + "</phone>"))
+                        .Descendants().Single(e => e.Name.LocalName == "AddClinicRequestResult");
+                    BsLocation clinic = Db.GetModelByID<BsLocation>(int.Parse(request.Elements().Single(e => e.Name.LocalName == "Returns").Value));
+                    Assert.Equal(new[] { clinicName, adminPhone }, new[] { clinic.Name, clinic.Phone });
+                    // 证书、执照的文字按 UTF-16 存成诊所的图片字节（诊所维护窗口显示它们）
+                    Assert.Equal(new[] { Encoding.Unicode.GetBytes("证书"), Encoding.Unicode.GetBytes("执照") }, new[] { clinic.Certificate, clinic.License });
+                    // 专家入驻申请：电话、邮箱、头像与两份证书各归其位
+                    string expertPhone = ClinicServiceTests.NewPhone();
+                    XElement expert = XDocument.Parse(Soap(new Uri(url, "GarriVikWebService.asmx").ToString(), "AddExpertRequest", "<code>E" + expertPhone + "</code><name>网络专家" + expertPhone + "</name><sex>M</sex><provinceId>1</provinceId><regionId>2</regionId><areaId>3</areaId><address>中山路1号</address>"
+                        + "<hospitalId>" + clinic.ID + "</hospitalId><hospitalName>" + clinicName + "</hospitalName><departMentId>0</departMentId><phone>" + expertPhone + "</phone><email>expert@example.com</email><manphoto>头像</manphoto>"
+                        + "<birthDate>1970-01-01T00:00:00</birthDate><hospitalUnionId>0</hospitalUnionId><occupationCertificate>执业</occupationCertificate><hireCertificate>聘书</hireCertificate><docLevelId>0</docLevelId>"))
+                        .Descendants().Single(e => e.Name.LocalName == "AddExpertRequestResult");
+                    BsSpecialist specialist = Db.GetModelByID<BsSpecialist>(int.Parse(expert.Elements().Single(e => e.Name.LocalName == "Returns").Value));
+                    Assert.Equal(new object[] { expertPhone, "expert@example.com", clinic.ID, Encoding.Unicode.GetBytes("头像"), Encoding.Unicode.GetBytes("执业"), Encoding.Unicode.GetBytes("聘书") },
+                        new object[] { specialist.Phone, specialist.Email, specialist.HospitalId, specialist.ManPhoto, specialist.OccupationCertificate, specialist.HireCertificate });
                 }
                 finally
                 {
