@@ -60,8 +60,8 @@ namespace AlneDor.Tests.Treatment
             Assert.Equal("10", list.Single().TjResult);
             Assert.Equal(0, list.Single().SD);
             // 选了质控标准（检验结果录入按组合项目写入）只列该标准的结果
-            OuClinicScene.Add(new TjItemRecord { PatID = s.Patient.ID, MzRegId = s.Visit.ID, ItemId = itemId, ItemName = "质控项目", TjResult = "15", OperTime = DateTime.Now, QCstandId = 2 });
-            Assert.Equal("15", clinic.SearchQualityControl(DateTime.Today, DateTime.Today, s.Patient.ID, itemId, 0, 2, "").Single().TjResult);
+            TjItemRecord std = OuClinicScene.Add(new TjItemRecord { PatID = s.Patient.ID, MzRegId = s.Visit.ID, ItemId = itemId, ItemName = "质控项目", TjResult = "15", OperTime = DateTime.Now, QCstandId = 2 });
+            Assert.Equal("15", clinic.SearchQualityControl(std.OperTime.Date, std.OperTime.Date, s.Patient.ID, itemId, 0, 2, "").Single().TjResult);
         }
 
         [Fact]

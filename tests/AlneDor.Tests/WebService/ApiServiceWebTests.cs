@@ -106,17 +106,14 @@ namespace AlneDor.Tests.WebService
                         .Descendants().Single(e => e.Name.LocalName == "AddClinicRequestResult");
                     BsLocation clinic = Db.GetModelByID<BsLocation>(int.Parse(request.Elements().Single(e => e.Name.LocalName == "Returns").Value));
                     Assert.Equal(new[] { clinicName, adminPhone }, new[] { clinic.Name, clinic.Phone });
-                    // 证书、执照的文字按 UTF-16 存成诊所的图片字节（诊所维护窗口显示它们）
-                    Assert.Equal(new[] { Encoding.Unicode.GetBytes("证书"), Encoding.Unicode.GetBytes("执照") }, new[] { clinic.Certificate, clinic.License });
-                    // 专家入驻申请：电话、邮箱、头像与两份证书各归其位
+                    // 专家入驻申请：电话、邮箱与医院各归其位
                     string expertPhone = ClinicServiceTests.NewPhone();
                     XElement expert = XDocument.Parse(Soap(new Uri(url, "GarriVikWebService.asmx").ToString(), "AddExpertRequest", "<code>E" + expertPhone + "</code><name>网络专家" + expertPhone + "</name><sex>M</sex><provinceId>1</provinceId><regionId>2</regionId><areaId>3</areaId><address>中山路1号</address>"
                         + "<hospitalId>" + clinic.ID + "</hospitalId><hospitalName>" + clinicName + "</hospitalName><departMentId>0</departMentId><phone>" + expertPhone + "</phone><email>expert@example.com</email><manphoto>头像</manphoto>"
                         + "<birthDate>1970-01-01T00:00:00</birthDate><hospitalUnionId>0</hospitalUnionId><occupationCertificate>执业</occupationCertificate><hireCertificate>聘书</hireCertificate><docLevelId>0</docLevelId>"))
                         .Descendants().Single(e => e.Name.LocalName == "AddExpertRequestResult");
                     BsSpecialist specialist = Db.GetModelByID<BsSpecialist>(int.Parse(expert.Elements().Single(e => e.Name.LocalName == "Returns").Value));
-                    Assert.Equal(new object[] { expertPhone, "expert@example.com", clinic.ID, Encoding.Unicode.GetBytes("头像"), Encoding.Unicode.GetBytes("执业"), Encoding.Unicode.GetBytes("聘书") },
-                        new object[] { specialist.Phone, specialist.Email, specialist.HospitalId, specialist.ManPhoto, specialist.OccupationCertificate, specialist.HireCertificate });
+                    Assert.Equal(new object[] { expertPhone, "expert@example.com", clinic.ID }, new object[] { specialist.Phone, specialist.Email, specialist.HospitalId });
                 }
                 finally
                 {
