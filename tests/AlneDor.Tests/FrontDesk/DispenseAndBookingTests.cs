@@ -52,12 +52,15 @@ namespace AlneDor.Tests.FrontDesk
             Exec("insert into OulInstInvoice (ID, HouId, IsDistributed, OpRate, RgRtPresTag) values (:ID, :HouId, 0, '0', '0')", "ID", invoice.ID, "HouId", house.ID);
             Exec("insert into OulInstDetails (ID, HouId, ItemId, Quantity) values (:ID, :HouId, 0, 2)", "ID", invoice.ID, "HouId", house.ID);
             OuClinicScene.Add(new OuDrugDistribute { PatID = s.Patient.ID, MzRegId = s.Visit.ID, PatName = s.Patient.Name, RecipeId = recipe.ID, InvoId = invoice.ID, InvoNo = invoice.InvoNo, ExecDeptId = s.Location.ID, ChargeTime = now.Date, IsActive = true });
+            // 同一张单据收了两张处方：收费为每张处方各排一行发药，发药与取消发药都按单据号带上全部行
+            OuRecipe recipe2 = OuClinicScene.Add(new OuRecipe { MzRegId = s.Visit.ID, PatId = s.Patient.ID, LsRepType = (int)EnumOuPatType.WesternMedicine, LocationId = s.Location.ID, DoctorId = s.Doctor.ID, RecipeTime = DateTime.Now });
+            OuClinicScene.Add(new OuDrugDistribute { PatID = s.Patient.ID, MzRegId = s.Visit.ID, PatName = s.Patient.Name, RecipeId = recipe2.ID, InvoId = invoice.ID, InvoNo = invoice.InvoNo, ExecDeptId = s.Location.ID, ChargeTime = now.Date, IsActive = true });
             // 同一处方中别的单据收的明细，不在这张单据的发药明细里
             int otherDtl = OuChargeData.NewRecipeDtl(recipe, OuClinicScene.Add(new BsItem { Code = OuClinicScene.Tag("M"), Name = OuClinicScene.Tag("药"), IsActive = true }), 1);
             Exec("update OuRecipeDtl set IsCharged = 1, INVONO = :InvoNo where ID = :ID", "InvoNo", OuClinicScene.Tag("I"), "ID", otherDtl);
 
             DrugDistributeAll all = ouPatient.GetDrugDistributeAll(now, now, s.Location.ID);
-            OuDrugDistribute waiting = all.NoOuDrugDistribute.Single();
+            OuDrugDistribute waiting = all.NoOuDrugDistribute.Single(t => t.RecipeId == recipe.ID);
             Assert.Empty(all.OuDrugDistribute);
             // 西药处方没有煎法，不在中药处方列表中；其明细由 GetByRecipeId 给出
             Assert.Empty(ouPatient.GetMedicineDetailsByRecipeIdlist(waiting.MzRegId, waiting.InvoId));
@@ -71,14 +74,16 @@ namespace AlneDor.Tests.FrontDesk
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
             all = ouPatient.GetDrugDistributeAll(now, now, s.Location.ID);
             Assert.Empty(all.NoOuDrugDistribute);
-            OuDrugDistribute done = all.OuDrugDistribute.Single();
+            Assert.Equal(2, all.OuDrugDistribute.Count);
+            OuDrugDistribute done = all.OuDrugDistribute.Single(t => t.RecipeId == recipe.ID);
             Assert.Equal(waiting.ID, done.ID);
             Assert.Equal(s.Doctor.ID, done.DistributetOpId);
             Assert.Equal(now.Date, OuClinicScene.Reload<OuDrugDistribute>(done.ID).DistributetTime.Date);
 
             // 取消发药：记为未发
-            Assert.Equal(0, ouPatient.DealOuDrugDistribute(false, new List<OuDrugDistribute> { done }, s.Doctor.ID, s.Location.ID).ErrorCode);
+            Assert.Equal(0, ouPatient.DealOuDrugDistribute(false, all.OuDrugDistribute.Where(t => t.InvoNo == done.InvoNo).ToList(), s.Doctor.ID, s.Location.ID).ErrorCode);
             Assert.False(OuClinicScene.Reload<OuDrugDistribute>(done.ID).IsDistributed);
+            Assert.All(all.OuDrugDistribute, t => Assert.False(OuClinicScene.Reload<OuDrugDistribute>(t.ID).IsDistributed));
         }
 
         [Fact]

@@ -25,6 +25,7 @@ namespace AlneDor.Tests.FrontDesk
                 new OuExecute { ID = id, MzRegId = visit.ID, RecipeDtlId = dtlId, ItemId = item.ID, NDay = 1, NTime = 1, Status = 3, Result = "阴性", OperId = 1 }, "执行结果：阴性");
 
             Assert.Equal(0, result.ErrorCode);
+            Assert.Equal("保存成功！", result.ErrorMsg); // 执行单界面把它显示给用户
             UspOuExecuteCheck(visit.ID, id, "阴性");
         }
 

@@ -792,6 +792,10 @@ namespace AlneDor.Tests.OuClinic
             items[0].DiscountPrice = 120;
             Assert.Equal(0, patient.SaveVipChargeConfig(config, items).ErrorCode);
             Assert.Equal(120, patient.GetVipReckoningChargeListByVccID(config.ID).Single().DiscountPrice);
+            // 新增的方案（ID 为 0）与其项目一起存下，项目记在新方案下
+            VipChargeConfig fresh = new VipChargeConfig { VipLevelID = 1 };
+            Assert.Equal(0, patient.SaveVipChargeConfig(fresh, new List<VipChargeItem> { new VipChargeItem { ItemId = item.ID, TotalCount = 1, IsDiscount = true, DiscountPrice = 180 } }).ErrorCode);
+            Assert.Equal(180, patient.GetVipReckoningChargeListByVccID(fresh.ID).Single().DiscountPrice);
 
             // 余额为 100 − 64.4（存为 35.599999999999994），按分付清
             int vipCard = OuClinicScene.Add(new VipCard { CardNo = OuClinicScene.Tag("V") }).ID;
