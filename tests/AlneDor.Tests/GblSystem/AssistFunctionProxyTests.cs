@@ -66,19 +66,22 @@ namespace AlneDor.Tests.GblSystem
         [Fact]
         public void DisinfectRecordsAreListedWhenTheDayLiesWithinTheSearchDatesBothEndsIncluded()
         {
+            int operId = NewUser("消毒员");
             foreach (DateTime day in new[] { new DateTime(2030, 4, 30, 23, 0, 0), new DateTime(2030, 5, 1, 8, 0, 0), new DateTime(2030, 5, 3, 23, 59, 0), new DateTime(2030, 5, 4) })
-                Assert.Equal(0, proxy.SaveDisinfectRecord(new AFDisinfectRecord { LocationId = locationId, DisinfectTime = day, DisinfectContent = day.ToString("dd HH") }).ErrorCode);
+                Assert.Equal(0, proxy.SaveDisinfectRecord(new AFDisinfectRecord { LocationId = locationId, DisinfectTime = day, DisinfectContent = day.ToString("dd HH"), OperId = operId }).ErrorCode);
             proxy.SaveDisinfectRecord(new AFDisinfectRecord { LocationId = locationId + 1, DisinfectTime = new DateTime(2030, 5, 2), DisinfectContent = "别的诊所" });
 
             List<uspDisinfectRecordQry> list = proxy.GetDisinfectRecordInfo(Condition(new DateTime(2030, 5, 1), new DateTime(2030, 5, 3, 9, 0, 0)));
 
             Assert.Equal(new[] { "01 08", "03 23" }, list.Select(t => t.DisinfectContent).ToArray());
+            Assert.All(list, t => Assert.Equal("消毒员", t.OperName)); // 操作员
         }
 
         [Fact]
         public void ApparatusRepairsAreListedAllOrOfTheChosenImportance()
         {
-            proxy.SaveApparatusRepair(new AFApparatusRepair { LocationId = locationId, Title = "椅子", LsImportanceType = 1, AuthorizeTime = new DateTime(2030, 5, 30), RepairTime = new DateTime(2030, 6, 2) });
+            int operId = NewUser("报修员");
+            proxy.SaveApparatusRepair(new AFApparatusRepair { LocationId = locationId, Title = "椅子", Description = "腿断", OperId = operId, LsImportanceType = 1, AuthorizeTime = new DateTime(2030, 5, 30), RepairTime = new DateTime(2030, 6, 2) });
             proxy.SaveApparatusRepair(new AFApparatusRepair { LocationId = locationId, Title = "灯", LsImportanceType = 2, RepairTime = new DateTime(2030, 6, 3) });
             proxy.SaveApparatusRepair(new AFApparatusRepair { LocationId = locationId + 1, Title = "别的诊所", LsImportanceType = 1, RepairTime = new DateTime(2030, 6, 2) });
             PMAssistFunction condition = Condition(new DateTime(2030, 6, 1), new DateTime(2030, 6, 30));
@@ -89,8 +92,12 @@ namespace AlneDor.Tests.GblSystem
 
             Assert.Equal(new[] { "椅子", "灯" }, all.Select(t => t.Title).ToArray());
             Assert.Equal(new DateTime(2030, 5, 30), all[0].AuthorizeTime); // 报修时间
+            Assert.Equal("腿断", all[0].Description); // 详细描述
+            Assert.Equal("报修员", all[0].OperName); // 操作员
             Assert.Equal("灯", Assert.Single(important).Title);
             Assert.Empty(proxy.GetApparatusRepairInfo(Condition(new DateTime(2030, 6, 1), new DateTime(2030, 6, 1))));
+            // 开始日之前维修的不在
+            Assert.Equal("灯", Assert.Single(proxy.GetApparatusRepairInfo(Condition(new DateTime(2030, 6, 3), new DateTime(2030, 6, 30)))).Title);
         }
 
         [Fact]

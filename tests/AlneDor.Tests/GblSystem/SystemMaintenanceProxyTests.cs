@@ -164,10 +164,12 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(2, package.NodeLv);
 
             // 科室套餐只取本人科室（BsUser.LocationId）的
-            int ours = db.Add(new BsXdRp { Name = "本科室的" + tag, FeeMzId = feeId, LsOpenType = 2, LocationId = locationId });
+            int ours = db.Add(new BsXdRp { Name = "本科室的" + tag, FeeMzId = feeId, LsOpenType = 2, LocationId = locationId, UserID = me });
             db.Add(new BsXdRp { Name = "别科室的" + tag, FeeMzId = feeId, LsOpenType = 2, LocationId = locationId - 1 });
             TreeNodeTempate deptNode = proxy.SetTreeViewNode(2, me, 0).Single(t => t.ID == feeId);
             Assert.Equal(ours, Assert.Single(deptNode.Children).ID);
+            // 本人建的科室套餐（界面保存时记 UserID）不进个人套餐
+            Assert.Equal(mine, Assert.Single(proxy.SetTreeViewNode(1, me, 0).Single(t => t.ID == feeId).Children).ID);
         }
 
         [Fact]
@@ -185,6 +187,7 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal("补牙" + tag, line.ItemName);
             Assert.Equal(2, line.Totality);
             Assert.Equal(300, line.Amount);
+            Assert.Equal(150, line.PriceDiag); // 单价
             Assert.Equal("先", line.Memo); // 载入的套餐行带用法，再存时不丢
             Assert.Equal("补牙" + tag, Assert.IsType<UspOuRecipeDtl>(line).Name);
         }
@@ -225,6 +228,7 @@ namespace AlneDor.Tests.GblSystem
             UspToothChargeRecipeDtl line = Assert.Single(lines);
             Assert.Equal(3, line.Amount);
             Assert.Equal(60.5, line.PriceDiag);
+            Assert.Equal("拔牙" + tag, line.Name);
             Assert.Equal("用法", line.Usage);
             Assert.Equal("改组" + tag, db.GetModelByID<BsXdRp>(xdRpId).Name);
         }
@@ -371,6 +375,8 @@ namespace AlneDor.Tests.GblSystem
             db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 3), DiagRoomID = 8, TimeSpanId = 0, IsActive = false });
             // 次日的排班不算
             db.Add(new OuDaySchedule { DoctorId = doctor, ScheduleDate = new DateTime(2031, 2, 4), DiagRoomID = 6, TimeSpanId = 0, IsActive = true });
+            // 别的医生的排班不算
+            db.Add(new OuDaySchedule { DoctorId = NewUser(), ScheduleDate = new DateTime(2031, 2, 5), DiagRoomID = 5, TimeSpanId = 0, IsActive = true });
 
             Assert.Equal(7, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 3, 15, 30, 0)).DiagRoomID);
             Assert.Equal(6, proxy.GetTimeSpanIdByOuDaySchedule(doctor, new DateTime(2031, 2, 4)).DiagRoomID);
