@@ -53,21 +53,35 @@ namespace AlneDor.Tests.WebService
             Assert.Equal(DateTime.Today.ToString("yy") + "00000001", added.CardNo);
             // 别的诊所的卡号按它自己的规则接着编，不因本诊所取号而跳号
             Assert.Equal(DateTime.Today.ToString("yy") + "00000001", AddPatient(ClinicServiceTests.NewPhone(), otherClinic).CardNo);
+            // 没有卡号规则的诊所（网上新入驻的）也给病人编卡号
+            Assert.NotEmpty(AddPatient(ClinicServiceTests.NewPhone(), Db.Add(new BsLocation { Name = NewNo(), IsActive = true })).CardNo);
             Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).BookingTel);
             Assert.Equal("M", Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).Sex);
+            // 新病人的第一次就诊是初诊（门诊，非体检），就诊上带他的年龄
+            Assert.False(Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).IsReturnVisit);
+            Assert.Equal("30岁", Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).AgeString);
+            Assert.False(Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).IsTj, "网络挂号不是体检");
             Assert.Equal(true, diag.IsExistMobile(mobile, locationId).Returns);
             Assert.Equal(false, diag.IsExistMobile(mobile, 1).Returns);
             // 网络建档缺姓名则不建
             string nameless = ClinicServiceTests.NewPhone();
             Assert.Equal("存在空值", diag.AddPatient(new PMAddPatient { Name = " ", Sex = "M", Mobile = nameless, Locationid = locationId, UserID = 1, HostName = "web", Ip = "10.0.0.1" }).WarningMsg);
             Assert.Equal(false, diag.IsExistMobile(nameless, locationId).Returns);
+            // 缺性别也不建
+            string sexless = ClinicServiceTests.NewPhone();
+            Assert.Equal("存在空值", diag.AddPatient(new PMAddPatient { Name = NewNo(), Sex = " ", Mobile = sexless, Locationid = locationId, UserID = 1, HostName = "web", Ip = "10.0.0.1" }).WarningMsg);
             // 病人检索只查本科室未隐藏的有效病人
             Db.Add(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = locationId, IsActive = true, IsHide = true });
             Db.Add(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = locationId, IsActive = false });
             BsPatientCache found = ((List<BsPatientCache>)diag.GetPatient(locationId, mobile).Returns).Single();
             Assert.Equal(added.PatID, found.ID);
             Assert.Equal(added.CardNo, found.CardNo);
+            Assert.Equal("M", found.Sex);
             Assert.Empty((List<BsPatientCache>)diag.GetPatient(1, mobile).Returns);
+            // 作废（无效）的档案不算已建档：网页可用其手机号再建
+            string voided = ClinicServiceTests.NewPhone();
+            Db.Add(new BsPatient { Name = NewNo(), Mobile = voided, LocationId = locationId, IsActive = false });
+            Assert.Equal(false, diag.IsExistMobile(voided, locationId).Returns);
         }
 
         [Fact]
@@ -88,11 +102,13 @@ namespace AlneDor.Tests.WebService
         {
             string mobile = ClinicServiceTests.NewPhone();
 
-            ReturnValue result = diag.SavePatientEx(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = 1 }, new List<BsPatDisease>());
+            ReturnValue result = diag.SavePatientEx(new BsPatient { Name = NewNo(), Mobile = mobile, LocationId = 1 }, new List<BsPatDisease> { new BsPatDisease { DhName = "高血压", DhType = 1, DhDate = DateTime.Today } });
 
             Assert.True(result.ErrorCode == 0, result.ErrorMsg);
             Assert.Equal(true, diag.IsExistMobile(mobile, 1).Returns);
             Assert.Equal(DateTime.Today, Db.GetModelByID<BsPatient>((int)result.Returns).OperTime.Date);
+            // 建档时填的既往病史归这个病人
+            Assert.Equal(new[] { "高血压" }, ((diag.GetBsPatDisease((int)result.Returns).Returns as List<BsPatDisease>) ?? new List<BsPatDisease>()).Select(t => t.DhName));
             // 改名也带到他的就诊
             BsPatient filed = Db.GetModelByID<BsPatient>((int)result.Returns);
             OuHosInfo visit = NewVisit(filed, 1);
@@ -125,6 +141,7 @@ namespace AlneDor.Tests.WebService
             patient.Mobile = "";
             patient.Name = "张思";
             patient.Sex = "F";
+            patient.Age = 31;
 
             PMTransmit again = (PMTransmit)diag.SavePatAndHos(patient).Returns;
 
@@ -134,6 +151,7 @@ namespace AlneDor.Tests.WebService
             // 改过的姓名也带到他以前的就诊（前台的就诊列表列就诊上的姓名）
             Assert.Equal("张思", Db.GetModelByID<OuHosInfo>(first.OuHosinfoID).Name);
             Assert.Equal("F", Db.GetModelByID<OuHosInfo>(first.OuHosinfoID).Sex);
+            Assert.Equal("31岁", Db.GetModelByID<BsPatient>(again.PatID).AgeString);
             Assert.Equal("前台填的住址", Db.GetModelByID<BsPatient>(again.PatID).AddressHome);
             Assert.Equal("110101198503021234", Db.GetModelByID<BsPatient>(again.PatID).IdCardNo);
             Assert.Equal(new DateTime(1985, 3, 2), Db.GetModelByID<BsPatient>(again.PatID).BirthDate);
