@@ -229,7 +229,7 @@ namespace AlneDor.Tests.Common
             db.Add(new BsPatient { Name = "李四", IsActive = true, LocationId = locationId, OperTime = DateTime.Today.AddYears(-2) });
             db.Add(new BsPatient { Name = "王五", IsActive = true, IsHide = true, LocationId = locationId, OperTime = DateTime.Today });
             db.Add(new BsPatient { Name = "赵六", IsActive = false, LocationId = locationId, OperTime = DateTime.Today.AddDays(-5) });
-            int today = db.Add(new BsPatient { Name = "钱七", IsActive = true, LocationId = locationId, OperTime = DateTime.Now });
+            int today = db.Add(new BsPatient { Name = "钱七", IsActive = true, LocationId = locationId, OperTime = DateTime.Now, Mobile = "13900001111", Phone = "0571-2222" });
 
             List<BsPatientCache> cache = common.GetAllPatientListCache(0, DateTime.Today.AddMonths(-3), DateTime.Today, locationId);
 
@@ -245,6 +245,8 @@ namespace AlneDor.Tests.Common
             // 检索框列出并按档案编号、身份证号检索
             Assert.Equal(cardNo, patient.CardNo);
             Assert.Equal("650102199001011234", patient.IdCardNo);
+            // 有手机的病人列他的手机，不列电话
+            Assert.Equal("13900001111", cache.Single(p => p.ID == today).Mobile);
         }
 
         [Fact]
@@ -288,9 +290,11 @@ namespace AlneDor.Tests.Common
             Assert.Equal(OuClinic.OuClinicScene.Reload<OuHosInfo>(booked.ID).RegTime, visits.Single(t => t.ID == booked.ID).RegTime);
             OuHosInfoCache plain = visits.Single(t => t.ID == ofNoMobile.ID);
             Assert.Equal("0571-8888", plain.BookingTel);
-            // 检索框按流水号、拼音码检索：没有流水号的为空串
+            // 检索框按流水号、拼音码、五笔码、档案编号检索：没有流水号的为空串
             Assert.Equal("", plain.MzRegNo);
             Assert.Equal("WXM", plain.PyCode);
+            Assert.Equal("GIJ", plain.WbCode);
+            Assert.Equal(noMobile.CardNo, plain.CardNo);
             // 删除的挂号、停用病人的挂号不列
             Assert.DoesNotContain(visits, t => t.ID == deleted.ID || t.ID == ofStopped.ID);
             // 退号的、前一天的、回收站病人的挂号都不列
@@ -379,6 +383,8 @@ namespace AlneDor.Tests.Common
             uspBsItemSelectQry item = new ProxyFor_IBaseControlService().GetUspBsItemSelect(itemId).Single();
 
             Assert.Equal("测试项目", item.Name);
+            // 库存单据的项目框（IsCode）显示编码
+            Assert.Equal("t1", item.Code);
             Assert.Equal("测试厂家", item.ManufacturerName);
             Assert.Equal("盒", item.UnitDiagName);
             Assert.Equal(8, item.StockPriceKc);
