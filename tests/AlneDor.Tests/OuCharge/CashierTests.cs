@@ -171,6 +171,7 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(5, dtl.InvoiceClass);
             Assert.Equal(6, member.Price);
             Assert.Equal(18, member.AmountPay);
+            Assert.Equal(18, member.Amount);
         }
 
         [Fact]
@@ -230,6 +231,8 @@ namespace AlneDor.Tests.OuCharge
             string pyCode = NewNo();
             Db.Update<BsPatient>(new { PyCode = pyCode }, t => t.ID == open.PatId);
             Assert.Equal(new[] { open.ID }, proxy.GetPatientByName(pyCode).Select(t => t.ID));
+            // 按姓名查找病人的就诊
+            Assert.Contains(open.ID, proxy.GetPatientByName(open.Name).Select(t => t.ID));
         }
     }
 }
