@@ -49,6 +49,17 @@ namespace AlneDor.Tests.WebService
             }
         }
 
+        /// <summary>答复中方法的结果元素（&lt;方法名Result&gt;）</summary>
+        static XElement SoapResult(string url, string method, string arguments)
+        {
+            return XDocument.Parse(Soap(url, method, arguments)).Descendants().Single(e => e.Name.LocalName == method + "Result");
+        }
+
+        static XElement Child(XElement parent, string name)
+        {
+            return parent.Elements().Single(e => e.Name.LocalName == name);
+        }
+
         [Fact]
         public void MobileCheckWebMethodFindsTheClinicsPatientOverHttp()
         {
@@ -75,44 +86,40 @@ namespace AlneDor.Tests.WebService
                         Thread.Sleep(300);
                     }
 
-                    string answer = Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "IsExistMobile", "<Mobile>" + mobile + "</Mobile><LocationID>1</LocationID>");
+                    string patients = new Uri(url, "OneKeyForTreatService.asmx").ToString();
+                    string signUps = new Uri(url, "GarriVikWebService.asmx").ToString();
 
-                    XElement result = XDocument.Parse(answer).Descendants().Single(e => e.Name.LocalName == "IsExistMobileResult");
-                    Assert.Equal("0", result.Elements().Single(e => e.Name.LocalName == "ErrorCode").Value);
-                    Assert.Equal("true", result.Elements().Single(e => e.Name.LocalName == "Returns").Value);
+                    XElement result = SoapResult(patients, "IsExistMobile", "<Mobile>" + mobile + "</Mobile><LocationID>1</LocationID>");
+                    Assert.Equal("0", Child(result, "ErrorCode").Value);
+                    Assert.Equal("true", Child(result, "Returns").Value);
                     // 身份证号查的是本诊所有效档案的身份证号
-                    Func<string, int, string> idCardKnown = (idCard, clinic) => XDocument.Parse(Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "IsExistIdCard", "<IdCardNo>" + idCard + "</IdCardNo><LocationID>" + clinic + "</LocationID>"))
-                        .Descendants().Single(e => e.Name.LocalName == "IsExistIdCardResult").Elements().Single(e => e.Name.LocalName == "Returns").Value;
+                    Func<string, int, string> idCardKnown = (idCard, clinic) => Child(SoapResult(patients, "IsExistIdCard", "<IdCardNo>" + idCard + "</IdCardNo><LocationID>" + clinic + "</LocationID>"), "Returns").Value;
                     Assert.Equal("true", idCardKnown(patient.IdCardNo, 1));
                     Assert.Equal("false", idCardKnown(patient.IdCardNo, 2));
                     Assert.Equal("false", idCardKnown(voided.IdCardNo, 1));
                     // 按病人ID与诊所取病人档案：本诊所的取得到，答的是这个病人
-                    XElement found = XDocument.Parse(Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "GetBsPatientById", "<patientId>" + patient.ID + "</patientId><locationId>1</locationId>"))
-                        .Descendants().Single(e => e.Name.LocalName == "GetBsPatientByIdResult").Elements().Single(e => e.Name.LocalName == "Returns");
-                    Assert.Equal(mobile, found.Elements().Single(e => e.Name.LocalName == "Mobile").Value);
+                    XElement found = Child(SoapResult(patients, "GetBsPatientById", "<patientId>" + patient.ID + "</patientId><locationId>1</locationId>"), "Returns");
+                    Assert.Equal(mobile, Child(found, "Mobile").Value);
                     // 病人详细信息答的是所问病人
-                    XElement details = XDocument.Parse(Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "GetPatientDetails", "<patID>" + patient.ID + "</patID><locationID>1</locationID>"))
-                        .Descendants().Single(e => e.Name.LocalName == "GetPatientDetailsResult").Elements().Single(e => e.Name.LocalName == "Returns");
-                    Assert.Equal(patient.ID.ToString(), details.Elements().Single().Elements().Single(e => e.Name.LocalName == "ID").Value);
+                    XElement details = Child(SoapResult(patients, "GetPatientDetails", "<patID>" + patient.ID + "</patID><locationID>1</locationID>"), "Returns");
+                    Assert.Equal(patient.ID.ToString(), Child(details.Elements().Single(), "ID").Value);
                     // 请求错了（诊所不是数字），答的是 SOAP 错误（HTTP 500），不是成功
-                    WebException fault = Assert.Throws<WebException>(() => Soap(new Uri(url, "OneKeyForTreatService.asmx").ToString(), "IsExistMobile", "<Mobile>" + mobile + "</Mobile><LocationID>x</LocationID>"));
+                    WebException fault = Assert.Throws<WebException>(() => Soap(patients, "IsExistMobile", "<Mobile>" + mobile + "</Mobile><LocationID>x</LocationID>"));
                     Assert.Equal(HttpStatusCode.InternalServerError, ((HttpWebResponse)fault.Response).StatusCode);
                     Assert.StartsWith("text/xml", ((HttpWebResponse)fault.Response).ContentType);
                     // 诊所入驻申请（GarriVikWebService）：诊所名与管理员手机号各归其位
                     string clinicName = "网络诊所" + Guid.NewGuid().ToString("N").Substring(0, 8);
                     string adminPhone = ClinicServiceTests.NewPhone();
-                    XElement request = XDocument.Parse(Soap(new Uri(url, "GarriVikWebService.asmx").ToString(), "AddClinicRequest", "<certificate>证书</certificate><email>clinic@example.com</email><license>执照</license><userName>张医生</userName>"
-                        + "<name>" + clinicName + "</name><provinceId>1</provinceId><regionId>2</regionId><areaId>3</areaId><address>中山路1号</address><phone>" + adminPhone + "</phone>"))
-                        .Descendants().Single(e => e.Name.LocalName == "AddClinicRequestResult");
-                    BsLocation clinic = Db.GetModelByID<BsLocation>(int.Parse(request.Elements().Single(e => e.Name.LocalName == "Returns").Value));
+                    XElement request = SoapResult(signUps, "AddClinicRequest", "<certificate>证书</certificate><email>clinic@example.com</email><license>执照</license><userName>张医生</userName>"
+                        + "<name>" + clinicName + "</name><provinceId>1</provinceId><regionId>2</regionId><areaId>3</areaId><address>中山路1号</address><phone>" + adminPhone + "</phone>");
+                    BsLocation clinic = Db.GetModelByID<BsLocation>(int.Parse(Child(request, "Returns").Value));
                     Assert.Equal(new[] { clinicName, adminPhone }, new[] { clinic.Name, clinic.Phone });
                     // 专家入驻申请：电话、邮箱与医院各归其位
                     string expertPhone = ClinicServiceTests.NewPhone();
-                    XElement expert = XDocument.Parse(Soap(new Uri(url, "GarriVikWebService.asmx").ToString(), "AddExpertRequest", "<code>E" + expertPhone + "</code><name>网络专家" + expertPhone + "</name><sex>M</sex><provinceId>1</provinceId><regionId>2</regionId><areaId>3</areaId><address>中山路1号</address>"
+                    XElement expert = SoapResult(signUps, "AddExpertRequest", "<code>E" + expertPhone + "</code><name>网络专家" + expertPhone + "</name><sex>M</sex><provinceId>1</provinceId><regionId>2</regionId><areaId>3</areaId><address>中山路1号</address>"
                         + "<hospitalId>" + clinic.ID + "</hospitalId><hospitalName>" + clinicName + "</hospitalName><departMentId>0</departMentId><phone>" + expertPhone + "</phone><email>expert@example.com</email><manphoto>头像</manphoto>"
-                        + "<birthDate>1970-01-01T00:00:00</birthDate><hospitalUnionId>0</hospitalUnionId><occupationCertificate>执业</occupationCertificate><hireCertificate>聘书</hireCertificate><docLevelId>0</docLevelId>"))
-                        .Descendants().Single(e => e.Name.LocalName == "AddExpertRequestResult");
-                    BsSpecialist specialist = Db.GetModelByID<BsSpecialist>(int.Parse(expert.Elements().Single(e => e.Name.LocalName == "Returns").Value));
+                        + "<birthDate>1970-01-01T00:00:00</birthDate><hospitalUnionId>0</hospitalUnionId><occupationCertificate>执业</occupationCertificate><hireCertificate>聘书</hireCertificate><docLevelId>0</docLevelId>");
+                    BsSpecialist specialist = Db.GetModelByID<BsSpecialist>(int.Parse(Child(expert, "Returns").Value));
                     Assert.Equal(new object[] { expertPhone, "expert@example.com", clinic.ID }, new object[] { specialist.Phone, specialist.Email, specialist.HospitalId });
                 }
                 finally

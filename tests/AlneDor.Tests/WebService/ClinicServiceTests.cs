@@ -51,9 +51,9 @@ namespace AlneDor.Tests.WebService
             Assert.Equal(0, result.ErrorCode);
             Assert.Equal("已发送诊所申请", result.ErrorMsg);
             int locationId = (int)result.Returns;
-            Assert.Equal(name, Db.GetModelByID<BsLocation>(locationId).Name);
-            Assert.Equal("clinic@example.com", Db.GetModelByID<BsLocation>(locationId).EMail);
             BsLocation location = Db.GetModelByID<BsLocation>(locationId);
+            Assert.Equal(name, location.Name);
+            Assert.Equal("clinic@example.com", location.EMail);
             Assert.Equal(new object[] { phone, 1, 2, 3 }, new object[] { location.Phone, location.ProvinceId, location.RegionId, location.AreaId });
             BsUser admin = Db.Get<BsUser>(t => t.Mobile == phone);
             Assert.Equal(phone, admin.Code);

@@ -55,12 +55,13 @@ namespace AlneDor.Tests.WebService
             Assert.Equal(DateTime.Today.ToString("yy") + "00000001", AddPatient(ClinicServiceTests.NewPhone(), otherClinic).CardNo);
             // 没有卡号规则的诊所（网上新入驻的）也给病人编卡号
             Assert.NotEmpty(AddPatient(ClinicServiceTests.NewPhone(), Db.Add(new BsLocation { Name = NewNo(), IsActive = true })).CardNo);
-            Assert.Equal(mobile, Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).BookingTel);
-            Assert.Equal("M", Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).Sex);
+            OuHosInfo firstVisit = Db.GetModelByID<OuHosInfo>(added.OuHosinfoID);
+            Assert.Equal(mobile, firstVisit.BookingTel);
+            Assert.Equal("M", firstVisit.Sex);
             // 新病人的第一次就诊是初诊（门诊，非体检），就诊上带他的年龄
-            Assert.False(Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).IsReturnVisit);
-            Assert.Equal("30岁", Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).AgeString);
-            Assert.False(Db.GetModelByID<OuHosInfo>(added.OuHosinfoID).IsTj, "网络挂号不是体检");
+            Assert.False(firstVisit.IsReturnVisit);
+            Assert.Equal("30岁", firstVisit.AgeString);
+            Assert.False(firstVisit.IsTj, "网络挂号不是体检");
             Assert.Equal(true, diag.IsExistMobile(mobile, locationId).Returns);
             Assert.Equal(false, diag.IsExistMobile(mobile, 1).Returns);
             // 网络建档缺姓名则不建
