@@ -115,6 +115,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 PatTypeId = patient.PatTypeId,
                 Beprice = ReceivableAmount,
                 PaySelf = ReceivableAmount,
+                CurrentPay = ReceivableAmount,
                 AmountPay = payList.Sum(t => t.Amount),
                 FactGet = payList.Sum(t => t.Amount),
                 AccountAmount = accountAmount,
