@@ -91,7 +91,7 @@ namespace AlneDor.Tests.ClientConfig
             HuOut saved = SavedOutBill(out HuStores batch, out List<HuOutDtl> detail);
 
             // 单据审核界面（EnumHuRmBillTypeCode.CK、EnumHuActType.HuOut）
-            int audit = HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(saved, detail, EnumHuRmBillTypeCode.CK, EnumHuActType.HuOut, true, "", false);
+            int audit = HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(saved, detail, EnumHuRmBillTypeCode.CK, EnumHuActType.HuOut, true, "", true);
 
             Assert.Equal(1, audit);
             Assert.Equal(12, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
@@ -108,7 +108,7 @@ namespace AlneDor.Tests.ClientConfig
             HuOut saved = SavedOutBill(out HuStores batch, out List<HuOutDtl> detail);
 
             // 出库单窗口（CKViewModel：EnumHuRmBillTypeCode.CK、EnumHuActType.Out）审核后取消审核
-            HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(saved, detail, EnumHuRmBillTypeCode.CK, EnumHuActType.Out, true, "", false);
+            HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(saved, detail, EnumHuRmBillTypeCode.CK, EnumHuActType.Out, true, "", true);
             int cancel = HuRmBillHelper.HuCancelAuthorizeBill<HuOut, HuOutDtl>(HuRmScene.Reload<HuOut>(saved.ID), detail, EnumHuRmBillTypeCode.CK, EnumHuActType.Out, true, "", false);
 
             Assert.Equal(1, cancel);

@@ -29,12 +29,13 @@ namespace AlneDor.Tests.HuRm
         public void StorageInIsSavedAuditedAndPutIntoStock()
         {
             HuStores older = s.Store(5); // 入库前已有的批次：物品总库存入库前 5、入库后 15
+            BsManufacturer maker = HuRmScene.Add(new BsManufacturer { Name = HuRmScene.Tag("测试厂家"), IsActive = true });
             HuRmScene.Add(new HuStock { HouseId = s.NewHouse(s.Location.ID).ID, BillNo = HuRmScene.OldBillNo(), OperTime = DateTime.Now }); // 别的库房更早的入库单
             var stock = new HuStock { HouseId = s.House.ID, CompId = s.Company.ID, OperId = 1, OperTime = DateTime.Now, BillMan = "测试员" };
             var lines = new List<HuStockDtl>
             {
                 new HuStockDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 10, StockPrice = 2, RetailPrice = 3, BarCode = "6901",
-                                 ProduceDate = DateTime.Today, LimitDate = DateTime.Today.AddYears(2), PNo = "P02" }
+                                 ProduceDate = DateTime.Today, LimitDate = DateTime.Today.AddYears(2), PNo = "P02", ManuId = maker.ID }
             };
 
             Assert.Equal(1, helper.SaveBill(stock, lines, HuRmBillTypeCodeEnum.指定库房入库, s.House.ID));
@@ -46,7 +47,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(20, rows[0].TotalPrice);
             Assert.Equal(30, rows[0].TotalRetail); // 单据审核的零售金额按零售价 3 算
 
-            int audit = helper.HuAuthorizeBill(saved, emit.ConvertTo<RKBillInfoQry, HuStockDtl>(rows), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
+            int audit = helper.HuAuthorizeBill(saved, emit.ConvertTo<RKBillInfoQry, HuStockDtl>(rows), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, true);
 
             Assert.Equal(1, audit);
             Assert.True(helper.IsAudit<HuStock>(billId));
@@ -56,6 +57,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal("P02", batch.PNo);
             Assert.Equal(lines[0].ProduceDate, batch.ProduceDate);
             Assert.Equal(s.Company.ID, batch.CompId);
+            Assert.Equal(maker.ID, batch.MANUID); // 批次带入库行的生产厂家（库存查询、退货等按批次显示）
             Assert.Equal(3, batch.RetailPrice);
             HuStoreLog log = HuRmScene.Logs(saved.BillNo).Single();
             Assert.Equal(10, log.HappenNum);
@@ -109,7 +111,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(batch.LimitDate, rows[0].LimitDate); // 物品出库的有效期取自批次
             Assert.Equal(new[] { 3d, 16d, 24d }, new[] { rows[0].RetailPrice, rows[0].TotalPrice, rows[0].TotalRetail }); // 单据审核的零售价 3，进价金额、零售金额：8 × 2、8 × 3
 
-            int audit = helper.HuAuthorizeBill(saved, emit.ConvertTo<CKBillInfoQry, HuOutDtl>(rows), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false);
+            int audit = helper.HuAuthorizeBill(saved, emit.ConvertTo<CKBillInfoQry, HuOutDtl>(rows), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, true);
 
             Assert.Equal(1, audit);
             Assert.Equal(12, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
@@ -142,7 +144,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal("P01", rows[0].PNo);
             Assert.Equal(new[] { 3d, 4d, 6d }, new[] { rows[0].RetailPrice, rows[0].TotalPrice, rows[0].TotalRetail }); // 单据审核的零售价 3，进价金额、零售金额：2 × 2、2 × 3
 
-            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuLose>(billId), emit.ConvertTo<BSBillInfoQry, HuLoseDtl>(rows), HuRmBillTypeCodeEnum.报损报溢单, HuActTypeEnum.报损报溢, true, string.Empty, false);
+            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuLose>(billId), emit.ConvertTo<BSBillInfoQry, HuLoseDtl>(rows), HuRmBillTypeCodeEnum.报损报溢单, HuActTypeEnum.报损报溢, true, string.Empty, true);
 
             Assert.Equal(1, audit);
             Assert.Equal(4, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
@@ -173,7 +175,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal("P01", rows[0].PNo);
             Assert.Equal(new[] { 3d, 6d, 9d }, new[] { rows[0].RetailPrice, rows[0].TotalPrice, rows[0].TotalRetail }); // 单据审核的零售价 3，进价金额、零售金额：3 × 2、3 × 3
 
-            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuBack>(billId), emit.ConvertTo<THBillInfoQry, HuBackDtl>(rows), HuRmBillTypeCodeEnum.退库单, HuActTypeEnum.退库单, true, string.Empty, false);
+            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuBack>(billId), emit.ConvertTo<THBillInfoQry, HuBackDtl>(rows), HuRmBillTypeCodeEnum.退库单, HuActTypeEnum.退库单, true, string.Empty, true);
 
             Assert.Equal(1, audit);
             Assert.Equal(6, HuRmScene.Reload<HuStores>(chosen.ID).StockNum);
@@ -205,7 +207,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal("P01", rows[0].PNo); // 单据审核显示批号，如出库、退货、报损
             Assert.Equal(new[] { 6d, 9d }, new[] { rows[0].TotalPrice, rows[0].TotalRetail }); // 单据审核的进价金额、零售金额：3 × 2、3 × 3
 
-            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(rows), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
+            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(rows), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, true);
 
             Assert.Equal(1, audit);
             Assert.Equal(8, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
@@ -239,7 +241,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(saved.ID, helper.GetPreviousBillID<HuOtherIn>(HuRmBillTypeCodeEnum.HuQt, new KeyValuePair<int, int>(0, s.House.ID), next));
             List<HuOtherInDtl> stored = HuRmScene.Db.GetList<HuOtherInDtl>(t => t.BillId == saved.ID);
 
-            int audit = helper.HuAuthorizeBill(saved, stored, HuRmBillTypeCodeEnum.HuQt, HuActTypeEnum.入库单, false, string.Empty, false);
+            int audit = helper.HuAuthorizeBill(saved, stored, HuRmBillTypeCodeEnum.HuQt, HuActTypeEnum.入库单, false, string.Empty, true);
 
             Assert.Equal(1, audit);
             Assert.True(helper.IsAudit<HuOtherIn>(saved.ID));
@@ -348,11 +350,14 @@ namespace AlneDor.Tests.HuRm
             List<uspHuInventoriesDeatilQry> lines = query.GetuspHuInventoriesDeatil(checkId);
             Assert.Equal(new[] { "盘亏", "正常", "盘盈" }, lines.Select(t => t.State).ToArray()); // 实盘数等于账面数的行显示正常，多于账面数的显示盘盈
             Assert.Equal(grouped.GroupMainId, lines[2].GroupId); // 库存盘点的分组筛选按物品的分组
+            int laterId = HuRmScene.Add(new HuCheck { HouseId = s.House.ID, OperId = 1, OperTime = DateTime.Now, BillNo = HuRmScene.OldBillNo() }).ID;
+            HuRmScene.Add(new HuCheckDtl { BillId = laterId, InBatchId = batch.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StcokNum = 10, CheckNum = 10, StockPrice = 2, RetailPrice = 3 });
 
             dataBusiness.DeleteHuCheck(checkId);
 
             Assert.Null(HuRmScene.Reload<HuCheck>(checkId));
             Assert.Empty(query.GetuspHuInventoriesDeatil(checkId));
+            Assert.Single(query.GetuspHuInventoriesDeatil(laterId)); // 之后的另一张盘点单的明细不删
         }
 
         [Fact]
@@ -443,7 +448,7 @@ namespace AlneDor.Tests.HuRm
             uspSelectHuNotAuthorizeQry pendingIn = list.Single(t => t.LsActType == (int)HuActTypeEnum.入库单);
             List<AuditBillDetailInfo> inDetail = emit.ConvertTo<RKBillInfoQry, AuditBillDetailInfo>(query.GetRKBillInfoQry(pendingIn.ID));
 
-            int auditIn = helper.HuAuthorizeBill(HuRmScene.Reload<HuStock>(pendingIn.ID), emit.ConvertTo<AuditBillDetailInfo, HuStockDtl>(inDetail), HuRmBillTypeCodeEnum.购入入库单, HuActTypeEnum.入库单, false, string.Empty, false);
+            int auditIn = helper.HuAuthorizeBill(HuRmScene.Reload<HuStock>(pendingIn.ID), emit.ConvertTo<AuditBillDetailInfo, HuStockDtl>(inDetail), HuRmBillTypeCodeEnum.购入入库单, HuActTypeEnum.入库单, false, string.Empty, true);
 
             Assert.Equal(1, auditIn);
             HuStores received = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID && t.ID != batch.ID).Single();

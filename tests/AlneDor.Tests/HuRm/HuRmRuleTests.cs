@@ -39,7 +39,7 @@ namespace AlneDor.Tests.HuRm
 
         int AuditOutbound(HuOut bill)
         {
-            return helper.HuAuthorizeBill(bill, OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false);
+            return helper.HuAuthorizeBill(bill, OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, true);
         }
 
         HuStock SaveStockIn(params double[] drugNums)
@@ -122,7 +122,7 @@ namespace AlneDor.Tests.HuRm
             HuStock stock = SaveStockIn(10, 5.5);
             s.Store(s.NewHouse(s.Location.ID).ID, s.Item.ID, 7, DateTime.Today.AddYears(1)); // 别的库房的库存不计入本库房的总数
             HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == s.Store(4).ID); // 已结清的批次也不计入
-            helper.HuAuthorizeBill(stock, StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
+            helper.HuAuthorizeBill(stock, StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, true);
 
             Assert.Equal(new[] { 10, 15.5 }, HuRmScene.Logs(stock.BillNo).Select(t => t.AfterTotalStockNum).ToArray());
         }
@@ -267,7 +267,7 @@ namespace AlneDor.Tests.HuRm
         public void CancellingAStockInRemovesItsBatchAndLogs()
         {
             HuStock stock = SaveStockIn(10);
-            helper.HuAuthorizeBill(stock, StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
+            helper.HuAuthorizeBill(stock, StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, true);
 
             int result = helper.HuCancelAuthorizeBill(HuRmScene.Reload<HuStock>(stock.ID), StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
 
@@ -281,7 +281,7 @@ namespace AlneDor.Tests.HuRm
         public void CancellingAStockInIsRefusedOnceItsBatchIsDrawn()
         {
             HuStock stock = SaveStockIn(10);
-            helper.HuAuthorizeBill(stock, StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, false);
+            helper.HuAuthorizeBill(stock, StockInLines(stock.ID), HuRmBillTypeCodeEnum.指定库房入库, HuActTypeEnum.收入单据, false, string.Empty, true);
             HuStores batch = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID).Single();
             AuditOutbound(SaveOutbound(batch, 4, 0));
 
@@ -334,13 +334,14 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal((int)HuActTypeEnum.调拨入库, pending.LsActType);
             Assert.Equal(new[] { 10d, 15d }, new[] { pending.StockTotle, pending.RetailTotle }); // 收方列出调拨单的进价、零售合计
 
-            int result = helper.HuAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.调拨单, HuActTypeEnum.调拨入库, false, "调拨入库", false);
+            int result = helper.HuAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.调拨单, HuActTypeEnum.调拨入库, false, "调拨入库", true);
 
             Assert.Equal(1, result);
             HuStores received = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == receiver.ID).Single();
             Assert.Equal(5, received.StockNum);
             Assert.StartsWith("DB", received.InBatchNo);
             Assert.Equal(new object[] { batch.ItemId, batch.UnitId, 2d, 3d }, new object[] { received.ItemId, received.UnitId, received.StockPrice, received.RetailPrice }); // 收方批次带调拨行的物品、单位、进价与零售价（库存查询按此显示）
+            Assert.Equal(new object[] { batch.LimitDate, "P01", batch.CompId }, new object[] { received.LimitDate, received.PNo, received.CompId }); // 界面按物资库房审核：收方批次带发出批次的有效期、批号与供应商（库存报警按有效期）
             Assert.Equal(15, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             HuStoreLog receivedLog = HuRmScene.Logs(bill.BillNo).Single(t => t.HouseId == receiver.ID);
             Assert.Equal(new[] { 0d, 5d }, new[] { receivedLog.BeforeTotalStockNum, receivedLog.AfterTotalStockNum }); // 调入日志记收方库房的物品总库存（调入前 0、后 5）
@@ -365,7 +366,7 @@ namespace AlneDor.Tests.HuRm
             HuOut bill = SaveOutbound(batch, 5, receiver.ID);
             AuditOutbound(bill);
             HuOut shown = HuRmScene.Reload<HuOut>(bill.ID);
-            helper.HuAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.调拨单, HuActTypeEnum.调拨入库, false, "调拨入库", false);
+            helper.HuAuthorizeBill(HuRmScene.Reload<HuOut>(bill.ID), OutLines(bill.ID), HuRmBillTypeCodeEnum.调拨单, HuActTypeEnum.调拨入库, false, "调拨入库", true);
 
             Assert.Equal(1, helper.HuCancelAuthorizeBill(shown, OutLines(bill.ID), HuRmBillTypeCodeEnum.物品出库单, HuActTypeEnum.管理性支出, true, string.Empty, false));
 
@@ -385,7 +386,7 @@ namespace AlneDor.Tests.HuRm
             helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
             int billId = helper.GetMaxBillID<RmApplback>(HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
 
-            helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(billId)), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
+            helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(billId)), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, true);
 
             Assert.Equal(25, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             Assert.Equal(20, HuRmScene.Logs(HuRmScene.Reload<RmApplback>(billId).BillNo).Single().HappenNum); // 日志按批次的单位记 2 箱 = 20 盒
@@ -395,7 +396,7 @@ namespace AlneDor.Tests.HuRm
             HuRmScene.Db.Update<HuStores>(new { UnitId = box.ID }, t => t.ID == boxBatch.ID);
             helper.SaveBill(new RmApplback { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now }, new List<RmApplbackDtl> { new RmApplbackDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = boxBatch.ID, DrugNum = 20 } }, HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
             int boxBillId = helper.GetMaxBillID<RmApplback>(HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
-            helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(boxBillId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(boxBillId)), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
+            helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(boxBillId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(boxBillId)), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, true);
             Assert.Equal(5, HuRmScene.Reload<HuStores>(boxBatch.ID).StockNum);
         }
 
