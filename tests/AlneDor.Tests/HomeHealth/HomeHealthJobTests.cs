@@ -43,6 +43,8 @@ namespace AlneDor.Tests.HomeHealth
         public void NewOrderIsSavedAndListed()
         {
             OuOrderInfo order = HomeHealthScene.NewOrder();
+            // 补录上月的订单：列表仍要给出它，按服务日期查得到
+            order.ServiceTime = DateTime.Today.AddDays(-40);
 
             ReturnValue result = homeHealth.SaveOrderInfo(order);
 
@@ -50,6 +52,7 @@ namespace AlneDor.Tests.HomeHealth
             OuOrderInfo listed = homeHealth.GetOrderInfoList().Single(t => t.BillNo == order.BillNo);
             Assert.Equal((int)result.Returns, listed.ID);
             Assert.Equal(order.PatName, listed.PatName);
+            Assert.Equal(order.ServiceTime, listed.ServiceTime);
         }
     }
 }

@@ -22,8 +22,13 @@ namespace AlneDor.Tests.HomeHealth
             order.ID = (int)homeHealth.SaveOrderInfo(order).Returns;
 
             order.PatName = HomeHealthScene.Tag("改名");
+            order.ServiceTime = DateTime.Today.AddDays(3);
+            order.OrderStart = 2;
             Assert.Equal(1, homeHealth.SaveOrderInfo(order).ErrorCode);
-            Assert.Equal(order.PatName, homeHealth.GetOrderInfoList().Single(t => t.BillNo == order.BillNo).PatName);
+            OuOrderInfo edited = homeHealth.GetOrderInfoList().Single(t => t.BillNo == order.BillNo);
+            Assert.Equal(order.PatName, edited.PatName);
+            Assert.Equal(order.ServiceTime, edited.ServiceTime);
+            Assert.Equal(2, edited.OrderStart);
 
             order.IsActive = false;
             Assert.Equal(1, homeHealth.SaveOrderInfo(order).ErrorCode);
@@ -48,8 +53,10 @@ namespace AlneDor.Tests.HomeHealth
             YlReferralRecord older = HomeHealthScene.Add(new YlReferralRecord { PatId = s.Patient.ID, OperatorTime = DateTime.Now.AddDays(-2) });
             YlReferralRecord newer = HomeHealthScene.Add(new YlReferralRecord { PatId = s.Patient.ID, OperatorTime = DateTime.Now });
             HomeHealthScene.Add(new YlReferralRecord { PatId = other.Patient.ID, OperatorTime = DateTime.Now });
+            // 最后录入、操作时间在两者之间、转诊开始日期最晚：排在中间（按操作时间，不按录入顺序或转诊日期）
+            YlReferralRecord between = HomeHealthScene.Add(new YlReferralRecord { PatId = s.Patient.ID, OperatorTime = DateTime.Now.AddDays(-1), ReferralTimeBegin = DateTime.Today.AddDays(7) });
 
-            Assert.Equal(new[] { newer.ID, older.ID }, homeHealth.GetpReferralHistory(s.Current).Select(t => t.ID));
+            Assert.Equal(new[] { newer.ID, between.ID, older.ID }, homeHealth.GetpReferralHistory(s.Current).Select(t => t.ID));
         }
     }
 }
