@@ -144,7 +144,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal("P01", rows[0].PNo);
             Assert.Equal(new[] { 3d, 4d, 6d }, new[] { rows[0].RetailPrice, rows[0].TotalPrice, rows[0].TotalRetail }); // 单据审核的零售价 3，进价金额、零售金额：2 × 2、2 × 3
 
-            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuLose>(billId), emit.ConvertTo<BSBillInfoQry, HuLoseDtl>(rows), HuRmBillTypeCodeEnum.报损报溢单, HuActTypeEnum.报损报溢, true, string.Empty, true);
+            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuLose>(billId), emit.ConvertTo<BSBillInfoQry, HuLoseDtl>(rows), HuRmBillTypeCodeEnum.报损报溢单, HuActTypeEnum.报损报溢, true, string.Empty, false);
 
             Assert.Equal(1, audit);
             Assert.Equal(4, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
@@ -175,7 +175,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal("P01", rows[0].PNo);
             Assert.Equal(new[] { 3d, 6d, 9d }, new[] { rows[0].RetailPrice, rows[0].TotalPrice, rows[0].TotalRetail }); // 单据审核的零售价 3，进价金额、零售金额：3 × 2、3 × 3
 
-            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuBack>(billId), emit.ConvertTo<THBillInfoQry, HuBackDtl>(rows), HuRmBillTypeCodeEnum.退库单, HuActTypeEnum.退库单, true, string.Empty, true);
+            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<HuBack>(billId), emit.ConvertTo<THBillInfoQry, HuBackDtl>(rows), HuRmBillTypeCodeEnum.退库单, HuActTypeEnum.退库单, true, string.Empty, false);
 
             Assert.Equal(1, audit);
             Assert.Equal(6, HuRmScene.Reload<HuStores>(chosen.ID).StockNum);
@@ -207,7 +207,7 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal("P01", rows[0].PNo); // 单据审核显示批号，如出库、退货、报损
             Assert.Equal(new[] { 6d, 9d }, new[] { rows[0].TotalPrice, rows[0].TotalRetail }); // 单据审核的进价金额、零售金额：3 × 2、3 × 3
 
-            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(rows), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, true);
+            int audit = helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(rows), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
 
             Assert.Equal(1, audit);
             Assert.Equal(8, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
@@ -226,8 +226,8 @@ namespace AlneDor.Tests.HuRm
             var bill = new HuOtherIn { HouseId = s.House.ID, Reason = "赠送" };
             var lines = new List<HuOtherInDtl>
             {
-                new HuOtherInDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 5, StockPrice = 2, RetailPrice = 3, CompId = s.Company.ID,
-                                   ProduceDate = DateTime.Today, LimitDate = DateTime.Today.AddYears(1), PNo = "P01" }
+                new HuOtherInDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, DrugNum = 5, StockPrice = 2, RetailPrice = 3,
+                                   ProduceDate = DateTime.Today, LimitDate = DateTime.Today.AddYears(1) } // 其它入库界面的行只有物品、数量、价格与日期
             };
 
             Assert.Equal(1, helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.HuQt, s.House.ID));
@@ -241,14 +241,14 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(saved.ID, helper.GetPreviousBillID<HuOtherIn>(HuRmBillTypeCodeEnum.HuQt, new KeyValuePair<int, int>(0, s.House.ID), next));
             List<HuOtherInDtl> stored = HuRmScene.Db.GetList<HuOtherInDtl>(t => t.BillId == saved.ID);
 
-            int audit = helper.HuAuthorizeBill(saved, stored, HuRmBillTypeCodeEnum.HuQt, HuActTypeEnum.入库单, false, string.Empty, true);
+            int audit = helper.HuAuthorizeBill(saved, stored, HuRmBillTypeCodeEnum.HuQt, HuActTypeEnum.入库单, false, string.Empty, false);
 
             Assert.Equal(1, audit);
             Assert.True(helper.IsAudit<HuOtherIn>(saved.ID));
             HuStores batch = HuRmScene.Db.GetList<HuStores>(t => t.HouseId == s.House.ID).Single();
             Assert.Equal(5, batch.StockNum);
             Assert.Equal(saved.BillNo + "01", batch.InBatchNo);
-            Assert.Equal(s.Company.ID, batch.CompId);
+            Assert.Equal(lines[0].LimitDate, batch.LimitDate);
             Assert.Equal("赠送：其它入库", HuRmScene.Logs(saved.BillNo).Single().Memo);
         }
 

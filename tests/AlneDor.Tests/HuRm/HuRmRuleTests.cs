@@ -386,7 +386,7 @@ namespace AlneDor.Tests.HuRm
             helper.SaveBill(bill, lines, HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
             int billId = helper.GetMaxBillID<RmApplback>(HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
 
-            helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(billId)), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, true);
+            helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(billId)), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
 
             Assert.Equal(25, HuRmScene.Reload<HuStores>(batch.ID).StockNum);
             Assert.Equal(20, HuRmScene.Logs(HuRmScene.Reload<RmApplback>(billId).BillNo).Single().HappenNum); // 日志按批次的单位记 2 箱 = 20 盒
@@ -396,7 +396,7 @@ namespace AlneDor.Tests.HuRm
             HuRmScene.Db.Update<HuStores>(new { UnitId = box.ID }, t => t.ID == boxBatch.ID);
             helper.SaveBill(new RmApplback { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now }, new List<RmApplbackDtl> { new RmApplbackDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = boxBatch.ID, DrugNum = 20 } }, HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
             int boxBillId = helper.GetMaxBillID<RmApplback>(HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
-            helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(boxBillId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(boxBillId)), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, true);
+            helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(boxBillId), emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(boxBillId)), HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false);
             Assert.Equal(5, HuRmScene.Reload<HuStores>(boxBatch.ID).StockNum);
         }
 
