@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using AlneDor.Config.Business;
 using AlneDor.Config.Service;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
@@ -81,13 +80,16 @@ namespace AlneDor.Tests.Assist
             {
                 new AFAttendanceRecord { EmployeeId = 1, LocationId = locationId, AttendanceMonth = month },
                 new AFAttendanceRecord { EmployeeId = 2, LocationId = locationId, AttendanceMonth = month },
-                new AFAttendanceRecord { EmployeeId = 1, LocationId = locationId, AttendanceMonth = otherMonth }
+                new AFAttendanceRecord { EmployeeId = 1, LocationId = locationId, AttendanceMonth = otherMonth },
+                new AFAttendanceRecord { EmployeeId = 1, LocationId = locationId + 1, AttendanceMonth = month }
             });
 
-            HuDataBusiness.DeleteAFAttendanceRecord(month);
+            // 考勤记录的删除：删去界面所列的本诊所本月考勤
+            DBClientService.Delete(Config.Service.EmitService.ConvertTo<uspAttendanceRecordQry, AFAttendanceRecord>(AssistFunction.GetAttendanceRecordInfo(month, locationId)), true);
 
-            Assert.Empty(DBClientService.GetList<AFAttendanceRecord>("AttendanceMonth=@0", month));
+            Assert.Empty(DBClientService.GetList<AFAttendanceRecord>("AttendanceMonth=@0 and LocationId=@1", month, locationId));
             Assert.Single(DBClientService.GetList<AFAttendanceRecord>("AttendanceMonth=@0", otherMonth));
+            Assert.Single(DBClientService.GetList<AFAttendanceRecord>("AttendanceMonth=@0 and LocationId=@1", month, locationId + 1)); // 别的诊所同月的考勤不删
         }
 
         [Fact]
