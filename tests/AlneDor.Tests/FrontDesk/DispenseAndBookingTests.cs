@@ -94,6 +94,9 @@ namespace AlneDor.Tests.FrontDesk
             OuHosInfo booking = s.NewBooking(s.Patient, now.Date.AddHours(9), timeSpanId);
             // 他今天取消了的预约不再找出
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.NewBooking(s.Patient, now.Date.AddHours(8), timeSpanId).ID);
+            // 他明天的预约不是今天的；放入回收站的预约也不找出
+            OuHosInfo tomorrows = s.NewBooking(s.Patient, now.Date.AddDays(1).AddHours(9), timeSpanId);
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsHide = true, HideOperTime = now }, t => t.ID == s.NewBooking(s.Patient, now.Date.AddHours(7), timeSpanId).ID);
             OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId, RegTypeId = 1, IsActive = true, OperTime = now });
             OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = s.Location.ID, ScheduleDate = now.Date, TimeSpanId = timeSpanId + 1, RegTypeId = 1, IsActive = true, IsStop = true, OperTime = now });
             // 删去的排班（IsActive 为 false）不给预约
@@ -128,6 +131,11 @@ namespace AlneDor.Tests.FrontDesk
 
             List<uspOuHosInfoEx> day = business.GetLstOuHosInfoEx(found.RegDept, found.DoctorId, found.PRERegTime.Date, found.PRERegTime.Date);
             Assert.Contains(day, t => t.MzRegID == booking.ID);
+            // 明天的预约不在今天的日历里
+            Assert.DoesNotContain(day, t => t.MzRegID == tomorrows.ID);
+            // 前一天的列表里没有今天到诊的病人
+            OuHosInfo arrived = s.NewVisit(s.Patient, now);
+            Assert.DoesNotContain(business.GetLstOuHosInfoEx(found.RegDept, found.DoctorId, now.Date.AddDays(-1), now.Date.AddDays(-1)), t => t.MzRegID == arrived.ID);
         }
 
         [Fact]
@@ -151,12 +159,15 @@ namespace AlneDor.Tests.FrontDesk
             OuHosInfo booking = s.NewBooking(s.Patient, now.Date.AddHours(10), 1);
             s.Patient.CardNo = OuClinicScene.Tag("N");
             s.Patient.Name = OuClinicScene.Tag("改名");
+            s.Patient.Sex = s.Patient.Sex == "M" ? "F" : "M";
             Assert.Equal(0, business.SaveBsPatient(s.Patient).ErrorCode);
 
             OuHosInfo found = business.GetPreOuHosInfoList(now.Date, s.Patient.CardNo).Single();
             Assert.Equal(booking.ID, found.ID);
             // 改了的姓名也带到他的预约
             Assert.Equal(s.Patient.Name, found.Name);
+            // 改了的性别也带到（短信的【客人性别】取就诊的）
+            Assert.Equal(s.Patient.Sex, OuClinicScene.Reload<OuHosInfo>(booking.ID).Sex);
         }
     }
 }

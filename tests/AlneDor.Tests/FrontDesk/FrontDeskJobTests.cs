@@ -103,12 +103,16 @@ namespace AlneDor.Tests.FrontDesk
             Assert.DoesNotContain(bySexAndAge, t => t.ID == man.ID);
             Assert.DoesNotContain(bySexAndAge, t => t.ID == elsewhere.ID);
             Assert.DoesNotContain(business.GetPatientList(new PMPatientQuery { StartAge = 25, EndAge = 35, LocationId = s.Location.ID }), t => t.ID == man.ID);
+            // 只按性别查：男客人里没有她
+            Assert.DoesNotContain(business.GetPatientList(new PMPatientQuery { Sex = "M", LocationId = s.Location.ID }), t => t.ID == woman.ID);
             // 只给起始年龄：该岁数及以上
             var fromForty = business.GetPatientList(new PMPatientQuery { StartAge = 40, LocationId = s.Location.ID });
             Assert.Contains(fromForty, t => t.ID == man.ID);
             Assert.DoesNotContain(fromForty, t => t.ID == woman.ID);
             // 按时间查：建档在时段外、又没有就诊的不列
             Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, StartTime = woman.OperTime.Date.AddDays(-10), EndTime = woman.OperTime.Date.AddDays(-1) }));
+            // 时段从她建档的次日起：也不列
+            Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, StartTime = woman.OperTime.Date.AddDays(1), EndTime = woman.OperTime.Date.AddDays(1) }));
             // 建档在时段外、在时段内到过诊的列出
             OuClinicScene.Db.Update<BsPatient>(new { OperTime = s.Visit.RegTime.Date.AddDays(-20) }, t => t.ID == s.Patient.ID);
             Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, StartTime = s.Visit.RegTime.Date, EndTime = s.Visit.RegTime.Date }).Select(t => t.ID).ToArray());

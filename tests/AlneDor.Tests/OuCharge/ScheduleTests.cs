@@ -61,11 +61,14 @@ namespace AlneDor.Tests.OuCharge
             var schedule = new OuDaySchedule { DoctorId = doctor, LocationId = 1, ScheduleDate = day, TimeSpanId = 1 };
             var lines = new List<OuDayScheduleDtl> { new OuDayScheduleDtl { TimeSpanSubID = 1, TotalNum = 4 }, new OuDayScheduleDtl { TimeSpanSubID = 2, TotalNum = 4 } };
             UspSchedule first = (UspSchedule)proxy.SaveOuDayScheduleAndDtl(schedule, lines).Returns;
+            // 别的班（他次日的）的号源明细不因此班的保存删去
+            UspSchedule nextDay = (UspSchedule)proxy.SaveOuDayScheduleAndDtl(new OuDaySchedule { DoctorId = doctor, LocationId = 1, ScheduleDate = day.AddDays(1), TimeSpanId = 1 }, new List<OuDayScheduleDtl> { new OuDayScheduleDtl { TimeSpanSubID = 1, TotalNum = 4 } }).Returns;
 
             UspSchedule second = (UspSchedule)proxy.SaveOuDayScheduleAndDtl(first.Schedule, first.ScheduleDtl.Take(1).ToList()).Returns;
 
             Assert.Equal(first.Schedule.ID, second.Schedule.ID);
             Assert.Equal(new[] { first.ScheduleDtl[0].ID }, Db.GetList<OuDayScheduleDtl>(t => t.ScheduleID == first.Schedule.ID).Select(t => t.ID));
+            Assert.Equal(new[] { nextDay.ScheduleDtl[0].ID }, Db.GetList<OuDayScheduleDtl>(t => t.ScheduleID == nextDay.Schedule.ID).Select(t => t.ID));
         }
 
         [Fact]
@@ -96,6 +99,8 @@ namespace AlneDor.Tests.OuCharge
 
             Assert.True(proxy.CheckBookedOfDoctor(day, 1, doctor, 2));
             Assert.False(proxy.CheckBookedOfDoctor(day.AddDays(1), 1, doctor, 2));
+            // 前一天的同一班次也不算已约
+            Assert.False(proxy.CheckBookedOfDoctor(day.AddDays(-1), 1, doctor, 2));
             // 他别的班次、别的医生同一班次都不算已约
             Assert.False(proxy.CheckBookedOfDoctor(day, 1, doctor, 3));
             Assert.False(proxy.CheckBookedOfDoctor(day, 1, NewUser(true), 2));

@@ -93,11 +93,14 @@ namespace AlneDor.Tests.OuClinic
         [Fact]
         public void RegistrationSavesPatientAndVisitForTheDoctorsList()
         {
-            BsPatient newPatient = new BsPatient { Name = OuClinicScene.Tag("挂号"), Sex = "F", PatTypeId = 2 };
-            // 挂号类别的费用标准：未给挂号费时按它与病人的类别取（别的病人类别的不取）
+            int patType = OuClinicScene.Add(new BsPatType { Name = OuClinicScene.Tag("类"), IsActive = true }).ID;
+            BsPatient newPatient = new BsPatient { Name = OuClinicScene.Tag("挂号"), Sex = "F", PatTypeId = patType };
+            // 挂号类别的费用标准：未给挂号费时按它与病人的类别取（别的病人类别、别的挂号类别的不取）
             int regType = OuClinicScene.Add(new BsRegType { Name = OuClinicScene.Tag("号"), IsActive = true }).ID;
+            int otherRegType = OuClinicScene.Add(new BsRegType { Name = OuClinicScene.Tag("号"), IsActive = true }).ID;
+            OuClinicScene.Add(new BsRegPatAmount { RegTypeID = otherRegType, PatTypeID = patType, RegFee = 30, DiagnoFee = 9 });
             OuClinicScene.Add(new BsRegPatAmount { RegTypeID = regType, PatTypeID = 0, RegFee = 20, DiagnoFee = 5 });
-            BsRegPatAmount fee = OuClinicScene.Add(new BsRegPatAmount { RegTypeID = regType, PatTypeID = 2, RegFee = 8, DiagnoFee = 2 });
+            BsRegPatAmount fee = OuClinicScene.Add(new BsRegPatAmount { RegTypeID = regType, PatTypeID = patType, RegFee = 8, DiagnoFee = 2 });
             OuHosInfo visit = new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTypeId = regType, RegTime = DateTime.Now };
 
             var result = business.SaveRegPatient(newPatient, visit);
@@ -116,6 +119,9 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(2, qry.PatientStatus);
             Assert.False(string.IsNullOrEmpty(OuClinicScene.Reload<OuHosInfo>(qry.ID).MzRegNo));
             Assert.Equal(fee.RegFee, OuClinicScene.Reload<OuHosInfo>(qry.ID).RegFee);
+            Assert.Equal(fee.DiagnoFee, OuClinicScene.Reload<OuHosInfo>(qry.ID).DiagnoFee);
+            // 就诊记下病人的性别（短信的【客人性别】取它）
+            Assert.Equal("F", OuClinicScene.Reload<OuHosInfo>(qry.ID).Sex);
         }
 
         [Fact]
@@ -500,8 +506,21 @@ namespace AlneDor.Tests.OuClinic
             PMTreatmentPlan plan = NewPlan(clinic.GetOuPatientQry(booking.ID));
             plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.TeJin, DoctorId = s.Doctor.ID });
             plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.TeJin, ItemName = "项目3", ItemId = 2, Totality = 1 });
+            // 西药的明细进西药处方（各类明细进各自的处方）；体检项目的记录对上它的明细；科室小结记在这次就诊
+            plan.RecipeList.Add(new OuRecipe { LsRepType = (int)EnumOuPatType.WesternMedicine, DoctorId = s.Doctor.ID });
+            plan.RecipeDtlList.Add(new OuRecipeDtl { LsRepType = (int)EnumOuPatType.WesternMedicine, ItemName = "阿莫西林", ItemId = 3, Totality = 1 });
+            plan.TjRecordList.Add(new TjItemRecord { ItemId = 2, ItemName = "项目3", OperTime = DateTime.Now });
+            plan.TjSummaryList.Add(new TjSummary { TjLocationID = 1, Summary = OuClinicScene.Tag("预约小结"), OperTime = DateTime.Now });
 
             Assert.Equal(0, business.SavePatAndHos(OuClinicScene.Reload<BsPatient>(s.Patient.ID), charged, plan, "h", "ip").ErrorCode);
+
+            List<OuRecipe> recipes = OuClinicScene.Db.GetList<OuRecipe>(t => t.MzRegId == booking.ID);
+            Assert.Equal(2, recipes.Count);
+            foreach (OuRecipe recipe in recipes)
+                Assert.Equal(new[] { recipe.LsRepType }, OuClinicScene.Db.GetList<OuRecipeDtl>(t => t.RecipeId == recipe.ID).Select(t => t.LsRepType));
+            int tjRecipe = recipes.Single(t => t.LsRepType == (int)EnumOuPatType.TeJin).ID;
+            Assert.Equal(OuClinicScene.Db.Get<OuRecipeDtl>(t => t.RecipeId == tjRecipe).ID, OuClinicScene.Db.Get<TjItemRecord>(t => t.MzRegId == booking.ID).OuRecipeDtlID);
+            Assert.Contains(OuClinicScene.Db.GetList<TjSummary>(t => t.MzRegId == booking.ID), t => t.Summary == plan.TjSummaryList[0].Summary);
 
             Assert.NotEqual("0", clinic.GetAllRecipeDtl(s.Location.ID, booking.ID, true).Single().TypeTokenCode);
             Assert.False(OuClinicScene.Reload<OuHosInfo>(booking.ID).IsCharge);
@@ -551,6 +570,10 @@ namespace AlneDor.Tests.OuClinic
             Assert.True(total.IsTjOver);
             Assert.Equal("高血压", total.TotalDiagnosis);
             Assert.Equal("低盐饮食", total.PreventingSuggestion);
+            // 患者全部信息的体检记录只列有体检的就诊
+            OuClinicScene.Db.Update<OuHosInfo>(new { IsTj = true }, t => t.ID == s.Visit.ID);
+            s.NewVisit(s.Patient, DateTime.Now);
+            Assert.Equal(new[] { s.Visit.ID }, business.GetTJRecordsByPatID(s.Patient.ID).Select(t => t.MZRegID));
         }
 
         /// <summary>
@@ -601,10 +624,13 @@ namespace AlneDor.Tests.OuClinic
             BsTjLocation tjLocation = OuClinicScene.Add(new BsTjLocation { Name = OuClinicScene.Tag("内科"), IsActive = true });
             OuClinicScene.Add(new TjDisease { MzRegId = s.Visit.ID, PatID = s.Patient.ID, SID = 1, TjLocationID = 0 });
 
-            Assert.Equal(0, business.SaveTjItemResult(s.Visit.ID, 0, s.Patient.ID, new List<TjDisease>(), new List<TjItemRecord>(), new TjSummary { TjLocationID = tjLocation.ID, Summary = "未见异常" }, new List<TjResultImage>()).ErrorCode);
+            // 界面按用户的科室（0）记下所加的疾病
+            Assert.Equal(0, business.SaveTjItemResult(s.Visit.ID, 0, s.Patient.ID, new List<TjDisease> { new TjDisease { SID = 2, TjLocationID = 0 } }, new List<TjItemRecord>(), new TjSummary { TjLocationID = tjLocation.ID, Summary = "未见异常" }, new List<TjResultImage>()).ErrorCode);
 
             Assert.Equal(tjLocation.ID, business.GetTjSummaryByMzRegID(s.Visit.ID).Single().TjLocationID);
             Assert.NotNull(OuClinicScene.Db.Get<TjDisease>(t => t.MzRegId == s.Visit.ID && t.TjLocationID == 0));
+            // 所加的疾病也记在选中的科室下，不成总检的疾病
+            Assert.Equal(tjLocation.ID, OuClinicScene.Db.Get<TjDisease>(t => t.MzRegId == s.Visit.ID && t.SID == 2).TjLocationID);
         }
 
         [Fact]
@@ -643,6 +669,10 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal("饮食咨询", business.GetHealthCounselorById(id).Content);
             // 别的顾问同一时间的预约不列
             OuClinicScene.Add(new OuHealthCounselor { CardNo = s.Patient.CardNo, Content = "别的顾问", AdviserId = s.Doctor.ID + 100000, LocationId = s.Location.ID, AboutTime = about, AboutStartTime = about, AboutEndTime = about.AddMinutes(30) });
+            // 他明天的预约不列在今天
+            OuClinicScene.Add(new OuHealthCounselor { CardNo = s.Patient.CardNo, Content = "明天", AdviserId = s.Doctor.ID, LocationId = s.Location.ID, AboutTime = about.AddDays(1), AboutStartTime = about.AddDays(1), AboutEndTime = about.AddDays(1).AddMinutes(30) });
+            // 他在别的诊室同一时间的预约不列在本诊室
+            OuClinicScene.Add(new OuHealthCounselor { CardNo = s.Patient.CardNo, Content = "别的诊室", AdviserId = s.Doctor.ID, LocationId = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true }).ID, AboutTime = about, AboutStartTime = about, AboutEndTime = about.AddMinutes(30) });
             uspOuHosInfoEx shown = business.GetLstOuHosInfoExOfHealth(s.Location.ID, s.Doctor.ID, about, about).Single();
             Assert.Equal(s.Patient.Name, shown.PatientName);
             Assert.Equal("10:00", shown.TimeBegin);
@@ -671,6 +701,9 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene other = new OuClinicScene();
             FollowPatient elsewhere = OuClinicScene.Add(new FollowPatient { PatID = other.Patient.ID, MzRegID = other.Visit.ID, OperID = other.Doctor.ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
             Assert.DoesNotContain(business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID), t => t.ID == deleted.ID);
+            Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, "", s.Location.ID), t => t.ID == deleted.ID);
+            // 按别的姓名查不到他的回访
+            Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, OuClinicScene.Tag("无此人"), s.Location.ID), t => t.ID == follow.ID);
             // 患者全部信息的回访记录也不列已删除的
             Assert.DoesNotContain(clinic.GetFollowPatientQry(s.Patient.ID), t => t.ID == deleted.ID);
             // 也不列别的病人的
@@ -688,7 +721,10 @@ namespace AlneDor.Tests.OuClinic
             Assert.Empty(clinic.GetNoFollowPatientList(s.Doctor.ID));
             // 别人为本医生的就诊建的回访也列给他；明天才到期的还不列
             FollowPatient byOther = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("D"), Name = OuClinicScene.Tag("别的医生"), IsActive = true }).ID, FollowTime = DateTime.Today, FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
-            OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today.AddDays(1), FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
+            FollowPatient tomorrow = OuClinicScene.Add(new FollowPatient { PatID = s.Patient.ID, MzRegID = s.Visit.ID, OperID = s.Doctor.ID, FollowTime = DateTime.Today.AddDays(1), FollowStatus = (int)EnumFollowStatus.Appointment, FollowType = (int)EnumFollowType.Other });
+            // 回访管理按今天查也不列明天的
+            Assert.DoesNotContain(business.GetFollowPatientList(DateTime.Today, DateTime.Today, -1, 0, "", s.Location.ID), t => t.ID == tomorrow.ID);
+            Assert.DoesNotContain(business.SearchFollowPatientList(DateTime.Today, DateTime.Today, 3, 2, s.Patient.ID, "", s.Location.ID), t => t.ID == tomorrow.ID);
             Assert.Equal(byOther.ID, clinic.GetNoFollowPatientList(s.Doctor.ID).Single().ID);
             // 隐私病人的回访带着标记（界面按它对没有查看隐私病情权限的人隐去）
             OuClinicScene.Db.Update<BsPatient>(new { IsHideIllness = true }, t => t.ID == s.Patient.ID);
@@ -708,6 +744,8 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene.Db.Update<OuHosInfo>(new { DiagnDept = s.Location.ID }, t => t.ID == seen.ID);
             // 别的医生的候诊病人不列给本医生
             OuClinicScene.Add(new OuHosInfo { PatId = s.NewPatient().ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, RegTime = DateTime.Now, OperTime = DateTime.Now });
+            // 本医生在别的诊室的候诊病人不列在本诊室
+            OuClinicScene.Add(new OuHosInfo { PatId = s.NewPatient().ID, RegDept = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true }).ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Now, OperTime = DateTime.Now });
             // 后到的病人排在先到的后面（医生端候诊列表照此顺序显示）
             OuHosInfo earlier = s.NewVisit(s.NewPatient(), s.Visit.RegTime.Date);
             Assert.Equal(new[] { earlier.ID, s.Visit.ID }, business.GetLstQueueSystem(s.Location.ID, DateTime.Today, DateTime.Today, s.Doctor.ID).Select(t => t.MzRegID));
@@ -720,6 +758,9 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene.Add(new QuerySystem { MzregId = visit.ID, Name = s.Patient.Name, DoctorId = s.Doctor.ID, IsActive = false, OperTime = DateTime.Now });
             Assert.Equal(0, business.VoiceQueueSystem(visit, call).ErrorCode);
             QuerySystem saved = business.GetLstQueueSystemx(0, s.Doctor.ID).Single();
+            // 按所选诊室（楼层）查：别的诊室的叫号记录不列
+            Assert.Equal(saved.ID, business.GetLstQueueSystemx(saved.Floor, s.Doctor.ID).Single().ID);
+            Assert.Empty(business.GetLstQueueSystemx(saved.Floor + 100000, s.Doctor.ID));
             Assert.False(business.GetIsCanAddQuerySystem());
 
             Assert.Equal(0, business.DeleteQueueSystem(saved).ErrorCode);

@@ -136,6 +136,12 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(DateTime.Today.AddDays(-1), OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
             // 顾问状态也不变回已预约
             Assert.Equal((int)AdviserStatus.Registerd, OuClinicScene.Reload<OuHosInfo>(booking.ID).AdviserStatus);
+            // 改到今天以后的日期再存：是那天的预约，未到
+            held.RegTime = DateTime.MinValue;
+            held.AdviserStatus = (int)AdviserStatus.Prebooking;
+            held.PRERegTime = DateTime.Today.AddDays(1).AddHours(9);
+            business.SaveRegPatient(OuClinicScene.Reload<BsPatient>(s.Patient.ID), held);
+            Assert.Equal(DateTime.MinValue, OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
         }
 
         [Fact]
@@ -150,6 +156,7 @@ namespace AlneDor.Tests.OuClinic
             // 最近到诊的在前
             OuHosInfo midnight = s.NewVisit(patient, query.StartTime);
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.NewVisit(patient, query.StartTime.AddSeconds(1)).ID); // 作废的不列
+            s.NewVisit(patient, query.StartTime.AddDays(-1).AddHours(10)); // 昨天的就诊不在今天的时段里
             Assert.Equal(new[] { visit.ID, midnight.ID }, business.GetVisitRecordList(new PMPatientQuery { CardNo = patient.CardNo, StartTime = query.StartTime, EndTime = query.EndTime, LocationId = s.Location.ID }, true).Select(t => t.ID));
             // 按别的医生查不到本医生的就诊
             Assert.DoesNotContain(business.GetVisitRecordList(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, LocationId = s.Location.ID, DoctorId = s.Doctor.ID + 100000 }, true), t => t.ID == visit.ID);

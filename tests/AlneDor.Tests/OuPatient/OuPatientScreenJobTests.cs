@@ -83,6 +83,8 @@ namespace AlneDor.Tests.OuPatient
             OuHosInfo second = OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, Name = s.Patient.Name, RegDept = s.Location.ID, AdviserID = s.Doctor.ID, AdviserStatus = 2, RegTime = DateTime.Now, OperTime = DateTime.Now });
             // 他在别的诊室的就诊不列
             OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, Name = s.Patient.Name, RegDept = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true }).ID, AdviserID = s.Doctor.ID, AdviserStatus = 1, RegTime = DateTime.Now, OperTime = DateTime.Now });
+            // 放入回收站的就诊不列
+            OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, Name = s.Patient.Name, RegDept = s.Location.ID, AdviserID = s.Doctor.ID, AdviserStatus = 1, IsHide = true, RegTime = DateTime.Now, OperTime = DateTime.Now });
 
             Assert.Equal(new[] { second.ID, first.ID }, business.GetAdviserList(s.Doctor.ID, s.Location.ID, 0).Select(t => t.ID));
             Assert.Equal(first.ID, business.GetAdviserList(s.Doctor.ID, s.Location.ID, 1).Single().ID);
