@@ -5,6 +5,7 @@ using AlneDor.Model;
 using AlneDor.Model.Parameter;
 using AlneDor.Tests.OuClinic;
 using Proxy_AlneDor.IBusiness.OuSystem;
+using Proxy_AlneDor.IServices.OuSystem;
 using Xunit;
 
 namespace AlneDor.Tests.FrontDesk
@@ -74,6 +75,8 @@ namespace AlneDor.Tests.FrontDesk
             Assert.Equal(log.Comments, saved.Comments);
             Assert.Equal(s.Patient.ID, saved.PatID);
             Assert.True(Math.Abs((saved.OperTime - DBClientService.GetServerTime()).TotalMinutes) < 5);
+            // 病人的沟通记录（客人详情、回访）只列他本人的
+            Assert.Equal(new[] { saved.ID }, new ProxyFor_IOuChargeService().GetPatientCommunicateLog(s.Patient.ID).Select(t => t.ID));
         }
 
         [Fact]

@@ -22,7 +22,10 @@ namespace AlneDor.Tests.OuCharge
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
             BsItem mine = NewItem(2, 5);
-            Db.Update<BsItem>(new { LocationId = locationId }, t => t.ID == mine.ID);
+            Db.Update<BsItem>(new { LocationId = locationId, OrderBy = 2 }, t => t.ID == mine.ID);
+            // 按项目的排序号列出，不按新增先后
+            BsItem sortedFirst = NewItem(2, 5);
+            Db.Update<BsItem>(new { LocationId = locationId, OrderBy = 1 }, t => t.ID == sortedFirst.ID);
             BsItem elsewhere = NewItem(2, 5);
             Db.Update<BsItem>(new { LocationId = locationId + 1000 }, t => t.ID == elsewhere.ID);
             BsItem inactive = NewItem(2, 5);
@@ -33,6 +36,8 @@ namespace AlneDor.Tests.OuCharge
             Db.Add(new BsTjItem { Code = maleCode, Name = NewNo(), Sex = "M", IsActive = true });
             BsItem maleOnly = NewItem(5540, 5);
             Db.Update<BsItem>(new { DefaultTjItemCode = maleCode }, t => t.ID == maleOnly.ID);
+            BsItem tjStopped = NewItem(5540, 5);
+            Db.Update<BsItem>(new { IsActive = false }, t => t.ID == tjStopped.ID);
             BsItem tjElsewhere = NewItem(5540, 5);
             int otherLocation = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
             Db.Update<BsItem>(new { LocationId = otherLocation }, t => t.ID == tjElsewhere.ID);
@@ -41,6 +46,7 @@ namespace AlneDor.Tests.OuCharge
             List<int> treatment = proxy.GetTreatmentItems(0, locationId).Select(t => t.ID).ToList();
 
             Assert.Contains(mine.ID, charge);
+            Assert.True(charge.IndexOf(sortedFirst.ID) < charge.IndexOf(mine.ID));
             Assert.DoesNotContain(elsewhere.ID, charge);
             Assert.DoesNotContain(inactive.ID, charge);
             Assert.DoesNotContain(tj.ID, charge);
@@ -50,6 +56,9 @@ namespace AlneDor.Tests.OuCharge
             Assert.DoesNotContain(maleOnly.ID, proxy.GetTJItems("M", locationId).Select(t => t.ID));
             Assert.Contains(maleOnly.ID, proxy.GetTJItems("F", locationId).Select(t => t.ID));
             Assert.DoesNotContain(tjElsewhere.ID, proxy.GetTJItems("F", locationId).Select(t => t.ID));
+            // 体检页只列体检类别的、在用的项目
+            Assert.DoesNotContain(tjStopped.ID, proxy.GetTJItems("F", locationId).Select(t => t.ID));
+            Assert.DoesNotContain(mine.ID, proxy.GetTJItems("F", locationId).Select(t => t.ID));
         }
 
         [Fact]
@@ -64,6 +73,11 @@ namespace AlneDor.Tests.OuCharge
             BsItem elsewhere = NewItem(1, 9);
             Db.Update<BsItem>(new { LocationId = 9999 }, t => t.ID == elsewhere.ID);
             Db.Add(new TjPackageDtl { TjPackageID = packageId, TjItemCode = elsewhere.Code });
+            // 本科室的项目列出
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            BsItem local = NewItem(1, 9);
+            Db.Update<BsItem>(new { LocationId = locationId }, t => t.ID == local.ID);
+            Db.Add(new TjPackageDtl { TjPackageID = packageId, TjItemCode = local.Code });
             int privateXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = true, LsOpenType = 2, LocationId = 9999 });
             // 停用的组合、套餐与项目不列出
             int stoppedXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = false, LsOpenType = 3 });
@@ -82,11 +96,13 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(xdRpId, xdRpLine.BsXdRpID);
             Assert.Equal(item.ID, packageLine.ID);
             Assert.Equal(packageId, proxy.GetTjPackageDtlToBsItem().First(t => t.TpId == packageId).BsXdRpID);
-            Assert.Equal(2, proxy.GetTjPackageDtlToBsItem().Count(t => t.TpId == packageId));
+            Assert.Equal(3, proxy.GetTjPackageDtlToBsItem().Count(t => t.TpId == packageId));
+            Assert.Contains(local.ID, proxy.GetTjPackageDtlToBsItem(locationId).Where(t => t.TpId == packageId).Select(t => t.ID));
             Assert.Contains(xdRpId, proxy.GetlstBsXdRpItems(1).Select(t => t.ID));
             Assert.DoesNotContain(privateXdRp, proxy.GetlstBsXdRpItems(1).Select(t => t.ID));
             Assert.Contains(privateXdRp, proxy.GetlstBsXdRpItems(9999).Select(t => t.ID));
             Assert.DoesNotContain(stoppedXdRp, proxy.GetXdRpDtlToBsItem().Select(t => t.XdRpID));
+            Assert.DoesNotContain(stoppedXdRp, proxy.GetlstBsXdRpItems(1).Select(t => t.ID));
             Assert.DoesNotContain(stoppedPackage, proxy.GetTjPackageDtlToBsItem().Select(t => t.TpId));
         }
 
@@ -127,6 +143,9 @@ namespace AlneDor.Tests.OuCharge
             blank[0].PatID = visit.PatId;
             List<ToothImage> earlierImage = new List<ToothImage> { new ToothImage { PatId = patient.ID, TjCode = tjItemId.ToString() } };
             Assert.Equal(0, proxy.SaveLstTjItemRecord(blank, earlierImage, earlierVisit.ID, tjItemId).ErrorCode);
+            // 本次就诊另一体检项目的影像不受影响
+            int otherTjItemId = Db.Add(new BsTjItem { Code = NewNo(), Name = NewNo(), IsActive = true });
+            Db.Add(new ToothImage { PatId = patient.ID, MzRegId = visit.ID, TjCode = otherTjItemId.ToString() });
             blank[0].TjResult = "第一次";
             Assert.Equal(0, proxy.SaveLstTjItemRecord(blank, new List<ToothImage> { new ToothImage { PatId = patient.ID, TjCode = tjItemId.ToString() } }, visit.ID, tjItemId).ErrorCode);
             blank[0].TjResult = "第二次";
@@ -138,7 +157,8 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(code, saved.TjCode);
             Assert.Single(Db.GetList<ToothImage>(t => t.MzRegId == earlierVisit.ID));
             Assert.Single(proxy.GetLstTjItemRecordByMzRegId(earlierVisit.ID));
-            Assert.Single(Db.GetList<ToothImage>(t => t.MzRegId == visit.ID));
+            Assert.Equal(2, Db.GetList<ToothImage>(t => t.MzRegId == visit.ID).Count);
+            Assert.Single(Db.GetList<ToothImage>(t => t.MzRegId == visit.ID && t.TjCode == otherTjItemId.ToString()));
         }
 
         [Fact]
@@ -147,7 +167,7 @@ namespace AlneDor.Tests.OuCharge
             string group = NewNo();
             string both = NewNo();
             string female = NewNo();
-            Db.Add(new BsTjItem { Code = both, Name = NewNo(), IsActive = true });
+            Db.Add(new BsTjItem { Code = both, Name = NewNo(), IsActive = true, DefaultResult = "阴性", ReferLowerLimit = "3.5", ReferTopLimit = "5.5" });
             Db.Add(new BsTjItem { Code = female, Name = NewNo(), IsActive = true });
             Db.Add(new BsTjGroup { GroupItemCode = group, TjItemCode = both, sex = "" });
             Db.Add(new BsTjGroup { GroupItemCode = group, TjItemCode = female, sex = "F" });
@@ -156,7 +176,15 @@ namespace AlneDor.Tests.OuCharge
 
             Assert.Equal(new[] { both }, male.Select(t => t.TjItemCode));
             Assert.Equal(group, male[0].ZuHeCode);
+            // 空白记录带上项目的默认结果与参考范围
+            Assert.Equal("阴性", male[0].TjResult);
+            Assert.Equal("3.5", male[0].ReferLowT);
+            Assert.Equal("5.5", male[0].ReferTopT);
             Assert.Equal(2, proxy.GetLstTjItemRecordByZuHeId(group, "F").Count);
+            // 没填性别的组合明细男女都适用
+            string unsetGroup = NewNo();
+            Db.Add(new BsTjGroup { GroupItemCode = unsetGroup, TjItemCode = both });
+            Assert.Equal(new[] { both }, proxy.GetLstTjItemRecordByZuHeId(unsetGroup, "M").Select(t => t.TjItemCode));
             // 组合项目的记录再次保存时替换该就诊原有的记录
             int groupItemId = Db.Add(new BsTjItem { Code = group, Name = NewNo(), IsActive = true, IsGroup = true });
             OuHosInfo visit = NewVisit(NewPatient(), 1);

@@ -58,7 +58,12 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(invItemId, sum.InvItemId);
             Assert.Equal(20, sum.AmountPay);
             Assert.Equal(visit.ID, proxy.LoaduspHisOuPatientByInvoice(invoice.InvoNo).ID);
-            Assert.Equal(item.ID, proxy.LoadRecipeChargeInfo2(invoice.ID).Single().ItemId);
+            uspOuInvoiceDtlQry charged = proxy.LoadRecipeChargeInfo2(invoice.ID).Single();
+            Assert.Equal(item.ID, charged.ItemId);
+            // 客人详情按计价大类汇总单据明细
+            Assert.Equal(Db.GetModelByID<BsInvMzItem>(charged.FeeHsId).Name, charged.FeeName);
+            // 套打只列本单收取的处方明细，同一就诊后开的未收费明细不在其中
+            NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 10), 1);
             Assert.Equal(item.ID, proxy.LoadRecipeByInvoceId(invoice.ID).Single().ItemId);
         }
 
@@ -122,6 +127,8 @@ namespace AlneDor.Tests.OuCharge
             // 单据明细带出所属单据已作废（界面按作废与否筛选明细）
             Db.Add(new OuInvoiceDtl { InvoId = cancelled.ID, ItemId = NewItem(1, 5).ID, Totality = 1 });
             Assert.True(proxy.LoadOuInvoiceDtl(query).Single().IsCancel);
+            // 客人详情里点作废的单据仍看得到它的明细
+            Assert.True(proxy.LoadRecipeChargeInfo2(cancelled.ID).Single().IsCancel);
 
             BsPatient hidden = NewPatient();
             Db.Update<BsPatient>(new { IsHideIllness = true }, t => t.ID == hidden.ID);
