@@ -64,7 +64,7 @@ namespace AlneDor.Tests.FrontDesk
             Assert.Empty(all.OuDrugDistribute);
             // 西药处方没有煎法，不在中药处方列表中；其明细由 GetByRecipeId 给出
             Assert.Empty(ouPatient.GetMedicineDetailsByRecipeIdlist(waiting.MzRegId, waiting.InvoId));
-            OuRecipeDtl line = ouPatient.GetByRecipeId(waiting.MzRegId, waiting.InvoId).Single();
+            OuRecipeDtl line = ouPatient.GetByRecipeId(waiting.MzRegId).FindAll(t => t.INVONO == waiting.InvoNo).Single();
             Assert.Equal(dtlId, line.ID);
             Assert.Equal(usage.Name, line.UsageName);
 

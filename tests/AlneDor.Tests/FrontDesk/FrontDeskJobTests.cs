@@ -117,10 +117,10 @@ namespace AlneDor.Tests.FrontDesk
             // 时段从她建档的次日起：也不列
             Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, StartTime = woman.OperTime.Date.AddDays(1), EndTime = woman.OperTime.Date.AddDays(1) }));
             // 建档在时段外、在时段内到过诊的列出
-            OuClinicScene.Db.Update<BsPatient>(new { OperTime = s.Visit.RegTime.Date.AddDays(-20) }, t => t.ID == s.Patient.ID);
-            Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, StartTime = s.Visit.RegTime.Date, EndTime = s.Visit.RegTime.Date }).Select(t => t.ID).ToArray());
+            OuClinicScene.Db.Update<BsPatient>(new { OperTime = s.Visit.RegTime.Date.AddDays(-20), LocationId = s.Location.ID }, t => t.ID == s.Patient.ID);
+            Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, LocationId = s.Location.ID, StartTime = s.Visit.RegTime.Date, EndTime = s.Visit.RegTime.Date }).Select(t => t.ID).ToArray());
             // 按医生查：只列在他那里到过诊的
-            Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, DoctorId = s.Doctor.ID }).Select(t => t.ID).ToArray());
+            Assert.Equal(new[] { s.Patient.ID }, business.GetPatientList(new PMPatientQuery { CardNo = s.Patient.CardNo, LocationId = s.Location.ID, DoctorId = s.Doctor.ID }).Select(t => t.ID).ToArray());
             Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID, DoctorId = s.Doctor.ID }));
             // 电话框也按固话查
             string landline = "0571" + new Random().Next(10000000, 99999999);
@@ -132,7 +132,7 @@ namespace AlneDor.Tests.FrontDesk
             OuClinicScene.Db.Update<BsPatient>(new { Mobile = mobile }, t => t.ID == man.ID);
             Assert.Equal(new[] { man.ID }, business.GetPatientList(new PMPatientQuery { Name = mobile, LocationId = s.Location.ID }).Select(t => t.ID).ToArray());
             // 最近建档的在前
-            Assert.Equal(new[] { man.ID, woman.ID }, business.GetPatientList(new PMPatientQuery { LocationId = s.Location.ID }).Select(t => t.ID).ToArray());
+            Assert.Equal(new[] { man.ID, woman.ID, s.Patient.ID }, business.GetPatientList(new PMPatientQuery { LocationId = s.Location.ID }).Select(t => t.ID).ToArray());
             // 删进回收站的客人不列
             OuClinicScene.Db.Update<BsPatient>(new { IsHide = true }, t => t.ID == woman.ID);
             Assert.Empty(business.GetPatientList(new PMPatientQuery { CardNo = woman.CardNo, LocationId = s.Location.ID }));

@@ -92,7 +92,8 @@ namespace AlneDor.Tests.OuCharge
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
             Db.Add(new OuRecharge { PatID = visit.PatId, Balance = 100, OperTime = System.DateTime.Now });
-            PMSaveBalanceInfo balance = NewBalance(NewInvoice(visit, 1), proxy.GetHisOuPatientByMzRegID(visit.ID), new System.Collections.Generic.List<OuInvoiceDtl>(), NewPayWay(), 30);
+            NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 30), 1);
+            PMSaveBalanceInfo balance = NewBalance(NewInvoice(visit, 1), proxy.GetHisOuPatientByMzRegID(visit.ID), proxy.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 30);
             balance.lstOuInvoicePay[0].PaywayId = 411;
             balance.lstOuInvoicePay[0].Code = "F";
             ReturnValue rv = proxy.SaveCharge(balance);

@@ -116,7 +116,8 @@ namespace AlneDor.Tests.OuCharge
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
             Db.Add(new OuRecharge { PatID = visit.PatId, Balance = 100, OperTime = System.DateTime.Now });
-            PMSaveBalanceInfo balance = NewBalance(NewInvoice(visit, 1), proxy.GetHisOuPatientByMzRegID(visit.ID), new List<OuInvoiceDtl>(), NewPayWay(), 30);
+            NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 30), 1);
+            PMSaveBalanceInfo balance = NewBalance(NewInvoice(visit, 1), proxy.GetHisOuPatientByMzRegID(visit.ID), proxy.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 30);
             balance.lstOuInvoicePay[0].Code = "F";
 
             ReturnValue rv = proxy.SaveCharge(balance);
@@ -129,13 +130,16 @@ namespace AlneDor.Tests.OuCharge
         public void AnInvoiceNumberAlreadyUsedIsRefused()
         {
             OuHosInfo visit = NewVisit(NewPatient(), 1);
+            OuRecipe recipe = NewRecipe(visit, 1);
+            NewRecipeDtl(recipe, NewItem(1, 10), 1);
+            NewRecipeDtl(recipe, NewItem(1, 10), 1);
             uspHisOuPatientQry patient = proxy.GetHisOuPatientByMzRegID(visit.ID);
             OuInvoice first = NewInvoice(visit, 1);
-            Assert.Equal(0, proxy.SaveCharge(NewBalance(first, patient, new List<OuInvoiceDtl>(), NewPayWay(), 10)).ErrorCode);
+            Assert.Equal(0, proxy.SaveCharge(NewBalance(first, patient, proxy.GetSaveLstOuInvoiceDtl(visit.ID).Take(1).ToList(), NewPayWay(), 10)).ErrorCode);
 
             OuInvoice second = NewInvoice(visit, 1);
             second.InvoNo = first.InvoNo;
-            ReturnValue rv = proxy.SaveCharge(NewBalance(second, patient, new List<OuInvoiceDtl>(), NewPayWay(), 10));
+            ReturnValue rv = proxy.SaveCharge(NewBalance(second, patient, proxy.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 10));
 
             Assert.Equal(-1, rv.ErrorCode);
             Assert.Equal("发票号已经存在！", rv.ErrorMsg);

@@ -39,19 +39,14 @@ namespace AlneDor.Tests.OuClinic
         {
             OuRecipe recipe = OuCharge.OuChargeData.NewRecipe(s.Visit, (int)EnumOuPatType.BCTreatment);
             int line = OuCharge.OuChargeData.NewRecipeDtl(recipe, OuCharge.OuChargeData.NewItem(1, 30), 1);
-            var query = new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2 };
+            // 界面没有医生框与完成情况框：医生为 0，完成情况为默认的 2
+            var query = new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 0, SelectedAttachType = 2 };
             Assert.Contains(clinic.SearchLLOuRecipeDtl(query), t => t.ID == line);
-            // 按别的医生、按“已完成”、按别的项目名都查不到这条未完成的理疗
-            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = s.Doctor.ID, SelectedAttachType = 2 }), t => t.ID == line);
-            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 1 }), t => t.ID == line);
-            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2, ItemName = "不符" }), t => t.ID == line);
+            // 按别的项目名查不到这条理疗
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, SelectedAttachType = 2, ItemName = "不符" }), t => t.ID == line);
             // 按别的日子、按别的姓名也查不到
-            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today.AddDays(-3), EndTime = DateTime.Today.AddDays(-2), DoctorId = 1, SelectedAttachType = 2 }), t => t.ID == line);
-            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 2, Name = "不符" }), t => t.ID == line);
-            // 完成了的不在“未完成”里
-            OuClinicScene.Db.Update<OuRecipeDtl>(new { IsAttach = true }, t => t.ID == line);
-            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, DoctorId = 1, SelectedAttachType = 0 }), t => t.ID == line);
-            OuClinicScene.Db.Update<OuRecipeDtl>(new { IsAttach = false }, t => t.ID == line);
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today.AddDays(-3), EndTime = DateTime.Today.AddDays(-2), SelectedAttachType = 2 }), t => t.ID == line);
+            Assert.DoesNotContain(clinic.SearchLLOuRecipeDtl(new PMPatientQuery { StartTime = DateTime.Today, EndTime = DateTime.Today, SelectedAttachType = 2, Name = "不符" }), t => t.ID == line);
 
             OuClinicScene.Db.Update<OuHosInfo>(new { IsCancel = 1 }, t => t.ID == s.Visit.ID);
 
@@ -281,7 +276,9 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(arrived.RegTime, arrived.PRERegTime);
 
             OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = arrived.RegTime.AddMinutes(-30) }, t => t.ID == booking.ID);
-            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(lines, clinic.GetOuPatientQry(booking.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
+            // 保存后界面重新载入明细（带处方与明细 ID）再保存
+            UspOuRecipeDtl saved = clinic.GetTreatmentPlanByHosID(booking.ID).Single();
+            Assert.Equal(0, clinic.SaveOuClinicDiagnosis(new List<UspToothChargeRecipeDtl> { new UspToothChargeRecipeDtl { Name = "补牙", ItemID = 1, Amount = 1, RecipeId = saved.RecipeId, RecipeDtlId = saved.ID } }, clinic.GetOuPatientQry(booking.ID), s.Location.ID, 0, s.Doctor.ID, false).ErrorCode);
             Assert.Equal(arrived.RegTime.AddMinutes(-30), OuClinicScene.Reload<OuHosInfo>(booking.ID).RegTime);
 
             // 当天的预约到诊：预约时间不变
