@@ -36,10 +36,27 @@ namespace AlneDor.Tests.WebService
             throw new DirectoryNotFoundException("022_AlneDorApiServiceWeb");
         }
 
-        static string Soap(string url, string method, string arguments)
+        static string Soap(string url, string method, string arguments, bool chunked = false)
         {
             string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
                 + "<" + method + " xmlns=\"http://his-service.example/\">" + arguments + "</" + method + "></soap:Body></soap:Envelope>";
+            if (chunked)
+            {
+                // 有的客户端（如 Java 的 SOAP 库）分块传送请求体
+                HttpWebRequest post = (HttpWebRequest)WebRequest.Create(url);
+                post.Method = "POST";
+                post.SendChunked = true;
+                post.ContentType = "text/xml; charset=utf-8";
+                post.Headers["SOAPAction"] = "\"http://his-service.example/" + method + "\"";
+                using (Stream body = post.GetRequestStream())
+                {
+                    byte[] bytes = Encoding.UTF8.GetBytes(envelope);
+                    body.Write(bytes, 0, bytes.Length);
+                }
+                using (WebResponse answer = post.GetResponse())
+                using (StreamReader reader = new StreamReader(answer.GetResponseStream(), Encoding.UTF8))
+                    return reader.ReadToEnd();
+            }
             using (WebClient client = new WebClient())
             {
                 client.Encoding = Encoding.UTF8;
@@ -50,9 +67,9 @@ namespace AlneDor.Tests.WebService
         }
 
         /// <summary>答复中方法的结果元素（&lt;方法名Result&gt;）</summary>
-        static XElement SoapResult(string url, string method, string arguments)
+        static XElement SoapResult(string url, string method, string arguments, bool chunked = false)
         {
-            return XDocument.Parse(Soap(url, method, arguments)).Descendants().Single(e => e.Name.LocalName == method + "Result");
+            return XDocument.Parse(Soap(url, method, arguments, chunked)).Descendants().Single(e => e.Name.LocalName == method + "Result");
         }
 
         static XElement Child(XElement parent, string name)
@@ -92,6 +109,8 @@ namespace AlneDor.Tests.WebService
                     XElement result = SoapResult(patients, "IsExistMobile", "<Mobile>" + mobile + "</Mobile><LocationID>1</LocationID>");
                     Assert.Equal("0", Child(result, "ErrorCode").Value);
                     Assert.Equal("true", Child(result, "Returns").Value);
+                    // 分块传送的请求（不带 Content-Length）同样答得上
+                    Assert.Equal("true", Child(SoapResult(patients, "IsExistMobile", "<Mobile>" + mobile + "</Mobile><LocationID>1</LocationID>", true), "Returns").Value);
                     // 身份证号查的是本诊所有效档案的身份证号
                     Func<string, int, string> idCardKnown = (idCard, clinic) => Child(SoapResult(patients, "IsExistIdCard", "<IdCardNo>" + idCard + "</IdCardNo><LocationID>" + clinic + "</LocationID>"), "Returns").Value;
                     Assert.Equal("true", idCardKnown(patient.IdCardNo, 1));
@@ -114,13 +133,48 @@ namespace AlneDor.Tests.WebService
                         + "<name>" + clinicName + "</name><provinceId>1</provinceId><regionId>2</regionId><areaId>3</areaId><address>中山路1号</address><phone>" + adminPhone + "</phone>");
                     BsLocation clinic = Db.GetModelByID<BsLocation>(int.Parse(Child(request, "Returns").Value));
                     Assert.Equal(new[] { clinicName, adminPhone }, new[] { clinic.Name, clinic.Phone });
+                    Assert.Equal(new object[] { "clinic@example.com", 1, 2, 3, "中山路1号" }, new object[] { clinic.EMail, clinic.ProvinceId, clinic.RegionId, clinic.AreaId, clinic.Address });
+                    // 专家入驻页按省、市县、区域列出有诊所在该处的医院联盟
+                    int union = Db.Add(new BsHospitalUnion { IsActive = true });
+                    clinic.BsHospitalUnionID = union;
+                    Db.Update(clinic);
+                    XElement unions = Child(SoapResult(signUps, "GetHospitalUnionList", "<provinceId>1</provinceId><regionId>2</regionId><areaId>3</areaId>"), "Returns");
+                    Assert.Contains(union.ToString(), unions.Elements().Select(u => Child(u, "ID").Value));
+                    // 网络诊疗查库存：所问诊所物资仓库中所问项目的数量
+                    BsHouse house = Db.Get<BsHouse>(t => t.LocationID == clinic.ID);
+                    Db.Add(new HuStores { ItemId = 1, HouseId = house.ID, LocationId = clinic.ID, StockNum = 4 });
+                    Assert.Equal("4", Child(SoapResult(patients, "GetHuStores", "<ItemID>1</ItemID><LocationID>" + clinic.ID + "</LocationID>"), "Returns").Value);
                     // 专家入驻申请：电话、邮箱与医院各归其位
                     string expertPhone = ClinicServiceTests.NewPhone();
                     XElement expert = SoapResult(signUps, "AddExpertRequest", "<code>E" + expertPhone + "</code><name>网络专家" + expertPhone + "</name><sex>M</sex><provinceId>1</provinceId><regionId>2</regionId><areaId>3</areaId><address>中山路1号</address>"
-                        + "<hospitalId>" + clinic.ID + "</hospitalId><hospitalName>" + clinicName + "</hospitalName><departMentId>0</departMentId><phone>" + expertPhone + "</phone><email>expert@example.com</email><manphoto>头像</manphoto>"
-                        + "<birthDate>1970-01-01T00:00:00</birthDate><hospitalUnionId>0</hospitalUnionId><occupationCertificate>执业</occupationCertificate><hireCertificate>聘书</hireCertificate><docLevelId>0</docLevelId>");
+                        + "<hospitalId>" + clinic.ID + "</hospitalId><hospitalName>" + clinicName + "</hospitalName><departMentId>5</departMentId><phone>" + expertPhone + "</phone><email>expert@example.com</email><manphoto>头像</manphoto>"
+                        + "<birthDate>1970-01-01T00:00:00</birthDate><hospitalUnionId>" + union + "</hospitalUnionId><occupationCertificate>执业</occupationCertificate><hireCertificate>聘书</hireCertificate><docLevelId>6</docLevelId>");
                     BsSpecialist specialist = Db.GetModelByID<BsSpecialist>(int.Parse(Child(expert, "Returns").Value));
                     Assert.Equal(new object[] { expertPhone, "expert@example.com", clinic.ID }, new object[] { specialist.Phone, specialist.Email, specialist.HospitalId });
+                    Assert.Equal(new object[] { "E" + expertPhone, "网络专家" + expertPhone, "M", 1, 2, 3, "中山路1号", 5, 6, union, new DateTime(1970, 1, 1) },
+                        new object[] { specialist.Code, specialist.Name, specialist.Sex, specialist.ProvinceId, specialist.RegionId, specialist.AreaId, specialist.Address, specialist.DepartmentId, specialist.DocLevId, specialist.HospitalUnionId, specialist.BirthDate });
+                    // 病人检索：按手机号找到本诊所的这个病人
+                    XElement search = Child(SoapResult(patients, "GetPatient", "<LocationId>1</LocationId><Condition>" + mobile + "</Condition>"), "Returns");
+                    Assert.Equal(new[] { patient.ID.ToString() }, search.Elements().Select(p => Child(p, "ID").Value));
+                    // 网络建档：病人与其病史一并存下，按病人取得到病史
+                    XElement filed = SoapResult(patients, "SavePatientEx", "<infoBsPatient><Name>网络建档" + mobile + "</Name><Mobile>" + mobile + "</Mobile><LocationId>1</LocationId></infoBsPatient>"
+                        + "<infoBsFamily><BsPatDisease><DhName>高血压</DhName><DhType>1</DhType><DhDate>2020-01-01T00:00:00</DhDate></BsPatDisease></infoBsFamily>");
+                    string filedId = Child(filed, "Returns").Value;
+                    XElement history = Child(SoapResult(patients, "GetBsPatDisease", "<patientId>" + filedId + "</patientId>"), "Returns");
+                    Assert.Equal(new[] { "高血压" }, history.Elements().Select(d => Child(d, "DhName").Value));
+                    // 头像：更新时换下旧头像，病人只留新的一张
+                    SoapResult(patients, "SavePhoto", "<patientId>" + filedId + "</patientId><photo>" + Convert.ToBase64String(new byte[] { 1, 2 }) + "</photo><isUpdate>false</isUpdate>");
+                    SoapResult(patients, "SavePhoto", "<patientId>" + filedId + "</patientId><photo>" + Convert.ToBase64String(new byte[] { 3, 4 }) + "</photo><isUpdate>true</isUpdate>");
+                    Assert.Equal(new[] { Convert.ToBase64String(new byte[] { 3, 4 }) }, Db.GetList<BsPatientPhoto>(t => t.PatientId == int.Parse(filedId)).Select(t => Convert.ToBase64String(t.Photo)));
+                    Assert.Equal(Convert.ToBase64String(new byte[] { 3, 4 }), Child(SoapResult(patients, "GetPatientPhoto", "<patID>" + filedId + "</patID>"), "Returns").Value);
+                    // 治法：按病症与病患类型取
+                    int ill = Db.Add(new BsIll { Name = "网络病症" + mobile, PatientGroup = "网络病患" + mobile, Treatment = "清热" });
+                    XElement treatments = Child(SoapResult(patients, "GetTreatMent", "<Disease>网络病症" + mobile + "</Disease><PatientGroup>网络病患" + mobile + "</PatientGroup>"), "Returns");
+                    Assert.Equal(new[] { ill.ToString() }, treatments.Elements().Select(t => Child(t, "ID").Value));
+                    // 就诊记录：答的是这个病人的就诊
+                    int visit = Db.Add(new OuHosInfo { PatId = int.Parse(filedId), Name = "网络建档" + mobile, RegDept = 1, RegTime = DateTime.Now, PatTypeId = 1 });
+                    XElement visits = Child(SoapResult(patients, "GetLstVistRecordByPatID", "<patID>" + filedId + "</patID>"), "Returns");
+                    Assert.Equal(new[] { visit.ToString() }, visits.Elements().Select(v => Child(v, "ID").Value));
                 }
                 finally
                 {
