@@ -46,6 +46,7 @@ namespace AlneDor.Tests.OuCharge
             List<int> treatment = proxy.GetTreatmentItems(0, locationId).Select(t => t.ID).ToList();
 
             Assert.Contains(mine.ID, charge);
+            Assert.Contains(sortedFirst.ID, charge);
             Assert.True(charge.IndexOf(sortedFirst.ID) < charge.IndexOf(mine.ID));
             Assert.DoesNotContain(elsewhere.ID, charge);
             Assert.DoesNotContain(inactive.ID, charge);

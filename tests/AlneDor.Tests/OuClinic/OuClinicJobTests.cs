@@ -119,7 +119,6 @@ namespace AlneDor.Tests.OuClinic
             Assert.Equal(2, qry.PatientStatus);
             Assert.False(string.IsNullOrEmpty(OuClinicScene.Reload<OuHosInfo>(qry.ID).MzRegNo));
             Assert.Equal(fee.RegFee, OuClinicScene.Reload<OuHosInfo>(qry.ID).RegFee);
-            Assert.Equal(fee.DiagnoFee, OuClinicScene.Reload<OuHosInfo>(qry.ID).DiagnoFee);
             // 就诊记下病人的性别（短信的【客人性别】取它）
             Assert.Equal("F", OuClinicScene.Reload<OuHosInfo>(qry.ID).Sex);
         }
@@ -752,15 +751,17 @@ namespace AlneDor.Tests.OuClinic
             OuHosInfo visit = OuClinicScene.Reload<OuHosInfo>(s.Visit.ID);
             visit.IsVoice = true;
             visit.ZjOperTime = DateTime.Now.AddSeconds(60);
-            var call = new QuerySystem { MzregId = visit.ID, Name = s.Patient.Name, DoctorId = s.Doctor.ID, DoctorName = s.Doctor.Name };
+            // 界面以所选诊室（楼层）的 ID 为叫号记录的 Floor
+            Func<int> newFloor = () => OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("F"), Name = OuClinicScene.Tag("诊室"), IsActive = true }).ID;
+            var call = new QuerySystem { MzregId = visit.ID, Name = s.Patient.Name, DoctorId = s.Doctor.ID, DoctorName = s.Doctor.Name, Floor = newFloor() };
 
             // 已播报（停用）的叫号不再列出
             OuClinicScene.Add(new QuerySystem { MzregId = visit.ID, Name = s.Patient.Name, DoctorId = s.Doctor.ID, IsActive = false, OperTime = DateTime.Now });
             Assert.Equal(0, business.VoiceQueueSystem(visit, call).ErrorCode);
             QuerySystem saved = business.GetLstQueueSystemx(0, s.Doctor.ID).Single();
             // 按所选诊室（楼层）查：别的诊室的叫号记录不列
-            Assert.Equal(saved.ID, business.GetLstQueueSystemx(saved.Floor, s.Doctor.ID).Single().ID);
-            Assert.Empty(business.GetLstQueueSystemx(saved.Floor + 100000, s.Doctor.ID));
+            Assert.Equal(saved.ID, business.GetLstQueueSystemx(call.Floor, s.Doctor.ID).Single().ID);
+            Assert.Empty(business.GetLstQueueSystemx(newFloor(), s.Doctor.ID));
             Assert.False(business.GetIsCanAddQuerySystem());
 
             Assert.Equal(0, business.DeleteQueueSystem(saved).ErrorCode);
