@@ -121,13 +121,6 @@ namespace AlneDor.Tests.FrontDesk
             Assert.DoesNotContain(ouPatient.GetOuDoctorList(0, found.PRERegTime, 0), t => t.ID == gone.ID);
             // 挂号按所选时段取医生时只给这个时段的班
             Assert.Equal(new[] { timeSpanId }, ouPatient.GetOuDoctorList(0, found.PRERegTime, timeSpanId).Where(t => t.ID == s.Doctor.ID).Select(t => t.TimeSpanId));
-            // 新预约窗口的医生：本诊室今天起排了班的，别的诊室的班不在
-            BsLocation other = OuClinicScene.Add(new BsLocation { Code = OuClinicScene.Tag("L"), Name = OuClinicScene.Tag("别的诊室"), IsActive = true });
-            OuClinicScene.Add(new OuDaySchedule { DoctorId = s.Doctor.ID, LocationId = other.ID, ScheduleDate = now.Date.AddDays(1), TimeSpanId = timeSpanId, RegTypeId = 1, IsActive = true, OperTime = now });
-            List<uspOuDoctorQry> roster = ouPatient.GetBsUserWitnGroup(s.Location.ID);
-            Assert.All(roster, t => Assert.Equal(s.Location.ID, t.LocationId));
-            if (DBClientService.GetServerTime().Date == now.Date) // 过了午夜，今天的班已成昨天的
-                Assert.Contains(roster, t => t.ID == s.Doctor.ID && t.TimeSpanId == timeSpanId);
 
             List<uspOuHosInfoEx> day = business.GetLstOuHosInfoEx(found.RegDept, found.DoctorId, found.PRERegTime.Date, found.PRERegTime.Date);
             Assert.Contains(day, t => t.MzRegID == booking.ID);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
-using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using Proxy_AlneDor.IServices.OuSystem;
 using Xunit;
@@ -45,7 +44,7 @@ namespace AlneDor.Tests.OuCharge
             SavedInvoice(visit, locationId, 80, 0);
             uspHisOuPatientQry debtor = proxy.GetChargeInvoiceOfArrearage(Today(locationId)).Single();
             Assert.Equal(80, debtor.CurrentArrears);
-            Assert.Equal(80, proxy.GetOuInvoiceAccount(visit.PatId, EnumGetArrearsType.AccountBalanceAmounts));
+            Assert.Equal(80, proxy.GetOuInvoiceMax(visit.PatId, locationId).CurrentArrears);
 
             OuInvoice repay = NewInvoice(visit, locationId);
             repay.PreviousArrears = 80;
@@ -60,7 +59,7 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(80, Db.GetList<OuInvoicePay>(t => t.InvoId == repayId).Single().Amount);
             Assert.Equal(80, Db.GetList<OuInvoiceInvItemSum>(t => t.InvoId == repayId).Single().AmountPay);
             Assert.Empty(proxy.GetChargeInvoiceOfArrearage(Today(locationId)));
-            Assert.Equal(0, proxy.GetOuInvoiceAccount(visit.PatId, EnumGetArrearsType.AccountBalanceAmounts));
+            Assert.Equal(0, proxy.GetOuInvoiceMax(visit.PatId, locationId).CurrentArrears);
         }
 
         [Fact]
@@ -87,7 +86,7 @@ namespace AlneDor.Tests.OuCharge
             Db.Update<OuInvoice>(new { IsCancel = true }, t => t.ID == later.ID);
 
             Assert.Equal(30, proxy.GetChargeInvoiceOfArrearage(Today(locationId)).Single().CurrentArrears);
-            Assert.Equal(30, proxy.GetOuInvoiceAccount(visit.PatId, EnumGetArrearsType.AccountBalanceAmounts));
+            Assert.Equal(30, proxy.GetOuInvoiceMax(visit.PatId, locationId).CurrentArrears);
         }
 
         [Fact]
@@ -104,6 +103,9 @@ namespace AlneDor.Tests.OuCharge
             Db.Add(earlier);
 
             Assert.Equal(40, proxy.GetChargeInvoiceOfArrearage(Today(locationId)).Single().CurrentArrears);
+            // 收费窗口带下的欠费按诊所：本诊所 40，另一诊所的收费单无欠费
+            Assert.Equal(40, proxy.GetOuInvoiceMax(visit.PatId, locationId).CurrentArrears);
+            Assert.Equal(0, proxy.GetOuInvoiceMax(visit.PatId, 1).CurrentArrears);
             // 按病人姓名查询
             PMArrearageInvoice byName = Today(locationId);
             byName.PatientName = NewNo();

@@ -124,6 +124,19 @@ namespace AlneDor.Tests.OuCharge
 
             Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
             Assert.Equal(70, new Proxy_AlneDor.IBusiness.OuSystem.ProxyFor_IOuPatientBusiness().GetRechargeBalance(visit.PatId));
+            // 余额不足时收费被拒，收费单、明细与药房发药行都不留下，余额不扣
+            int medicine = NewRecipeDtl(NewRecipe(visit, 4), NewItem(1, 80), 1);
+            OuInvoice refused = NewInvoice(visit, 1);
+            balance = NewBalance(refused, proxy.GetHisOuPatientByMzRegID(visit.ID), proxy.GetSaveLstOuInvoiceDtl(visit.ID), NewPayWay(), 80);
+            balance.lstOuInvoicePay[0].Code = "F";
+            rv = proxy.SaveCharge(balance);
+            Assert.Equal(-1, rv.ErrorCode);
+            Assert.Contains("充值余额不足", rv.ErrorMsg);
+            Assert.Empty(Db.GetList<OuInvoice>(t => t.InvoNo == refused.InvoNo));
+            Assert.Empty(Db.GetList<OuInvoiceDtl>(t => t.RecipeItemId == medicine));
+            Assert.False(Db.GetModelByID<OuRecipeDtl>(medicine).IsCharged);
+            Assert.Empty(Db.GetList<OuDrugDistribute>(t => t.MzRegId == visit.ID));
+            Assert.Equal(70, new Proxy_AlneDor.IBusiness.OuSystem.ProxyFor_IOuPatientBusiness().GetRechargeBalance(visit.PatId));
         }
 
         [Fact]

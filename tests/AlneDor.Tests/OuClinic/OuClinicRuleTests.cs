@@ -100,6 +100,8 @@ namespace AlneDor.Tests.OuClinic
             OuClinicScene.Db.Update<OuHosInfo>(new { RegTime = DateTime.Today }, t => t.ID == s.Visit.ID);
             var result = business.SaveRegPatient(new BsPatient { Name = OuClinicScene.Tag("建档"), Sex = "F" }, new OuHosInfo { RegDept = s.Location.ID, DoctorId = s.Doctor.ID, RegTime = DateTime.Today });
             int id = int.Parse(((string[])result.Returns)[2]);
+            // 保存后窗口的今日挂号列表列出新挂号，按到诊时刻先到的在前
+            Assert.Equal(new[] { s.Visit.ID, id }, business.GetOuHosInfo(DateTime.Today).Select(t => t.ID).Where(t => t == s.Visit.ID || t == id));
 
             Assert.Equal(new[] { s.Visit.ID, id }, clinic.GetRegisterList(s.Location.ID, s.Doctor.ID, false, false, DateTime.Today, DateTime.Today.AddDays(1)).Select(t => t.ID).ToArray());
             // 到诊时刻起的半小时为其时段（有起有止）
