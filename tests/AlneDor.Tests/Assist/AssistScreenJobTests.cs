@@ -75,13 +75,14 @@ namespace AlneDor.Tests.Assist
         [Fact]
         public void DeletingTheAttendanceOfAMonthKeepsTheOtherMonths()
         {
-            int month = NewMonth(), otherMonth = month + 1;
+            int month = NewMonth(), otherMonth = month + 1, otherLocation = new Random(Guid.NewGuid().GetHashCode()).Next(100000, int.MaxValue);
+            int employee = DBClientService.Add(new BsUser { Code = "t", Name = "考勤", IsActive = true, LocationId = locationId });
             AssistFunction.SaveAttendanceRecord(new List<AFAttendanceRecord>
             {
                 new AFAttendanceRecord { EmployeeId = 1, LocationId = locationId, AttendanceMonth = month },
-                new AFAttendanceRecord { EmployeeId = 2, LocationId = locationId, AttendanceMonth = month },
+                new AFAttendanceRecord { EmployeeId = employee, LocationId = locationId, AttendanceMonth = month },
                 new AFAttendanceRecord { EmployeeId = 1, LocationId = locationId, AttendanceMonth = otherMonth },
-                new AFAttendanceRecord { EmployeeId = 1, LocationId = locationId + 1, AttendanceMonth = month }
+                new AFAttendanceRecord { EmployeeId = 1, LocationId = otherLocation, AttendanceMonth = month }
             });
 
             // 考勤记录的删除：删去界面所列的本诊所本月考勤
@@ -89,7 +90,7 @@ namespace AlneDor.Tests.Assist
 
             Assert.Empty(DBClientService.GetList<AFAttendanceRecord>("AttendanceMonth=@0 and LocationId=@1", month, locationId));
             Assert.Single(DBClientService.GetList<AFAttendanceRecord>("AttendanceMonth=@0", otherMonth));
-            Assert.Single(DBClientService.GetList<AFAttendanceRecord>("AttendanceMonth=@0 and LocationId=@1", month, locationId + 1)); // 别的诊所同月的考勤不删
+            Assert.Single(DBClientService.GetList<AFAttendanceRecord>("AttendanceMonth=@0 and LocationId=@1", month, otherLocation)); // 别的诊所同月的考勤不删
         }
 
         [Fact]

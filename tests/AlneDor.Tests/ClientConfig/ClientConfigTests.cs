@@ -108,7 +108,7 @@ namespace AlneDor.Tests.ClientConfig
             HuOut saved = SavedOutBill(out HuStores batch, out List<HuOutDtl> detail);
 
             // 出库单窗口（CKViewModel：EnumHuRmBillTypeCode.CK、EnumHuActType.Out）审核后取消审核
-            HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(saved, detail, EnumHuRmBillTypeCode.CK, EnumHuActType.Out, true, "", true);
+            HuRmBillHelper.HuAuthorizeBill<HuOut, HuOutDtl>(saved, detail, EnumHuRmBillTypeCode.CK, EnumHuActType.Out, true, "", false);
             int cancel = HuRmBillHelper.HuCancelAuthorizeBill<HuOut, HuOutDtl>(HuRmScene.Reload<HuOut>(saved.ID), detail, EnumHuRmBillTypeCode.CK, EnumHuActType.Out, true, "", false);
 
             Assert.Equal(1, cancel);
