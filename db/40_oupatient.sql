@@ -37,6 +37,7 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   (463, 'B463', '西药分类查询', 1, 'AlneDor.Client.OuPatient.WesternSortSearch', 463),
   (464, 'B464', '收费信息功能指导', 1, 'AlneDor.Client.OuPatient.FrmSimplifiedChargeInfo_shade', 464),
   (467, 'B467', '简易挂号功能指导', 1, 'AlneDor.Client.OuPatient.FrmSimplifiedRegPatient_shade', 467),
+  (468, 'B468', '患者全息视图', 1, 'AlneDor.Client.OuPatient.FrmPatientAllInfo', 468),
   -- 门诊工作首页（Dcindex）与 TreatmentIndex 一样显示“门诊就诊”的模块，作为主窗口的一级模块；
   -- 窗口类的模块只能由主窗口打开（主窗口单独显示窗口，门诊首页只放界面元素）
   (430, 'A430', '门诊工作首页', 0, 'AlneDor.Client.OuPatient.Dcindex', 430),
@@ -48,7 +49,7 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   ON DUPLICATE KEY UPDATE Code = VALUES(Code), Name = VALUES(Name), ParentId = VALUES(ParentId), EntityName = VALUES(EntityName);
 INSERT INTO GblRoleModule (RoleId, ModuleId)
   SELECT 1, m.ID FROM GblModule m
-   WHERE m.ID BETWEEN 430 AND 467
+   WHERE m.ID BETWEEN 430 AND 468
      AND NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = m.ID);
 -- 门诊首页（TreatmentIndex）的“客人详情”按启用的菜单的 Code（门诊医生程序集中的窗口类名）打开患者的全部信息；
 -- 其他版本的窗口留作可切换的菜单（不启用）。
