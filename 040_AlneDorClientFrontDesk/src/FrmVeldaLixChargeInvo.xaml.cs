@@ -4,6 +4,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using AlneDor.ViewModel.FrontDesk;
+using AlneDor.ViewModel.OuPatient;
 using AlneDor.Model.Custom;
 using AlneDor.Model;
 using System.Collections.Generic;
@@ -21,7 +22,7 @@ namespace AlneDor.Client.FrontDesk
         /// <summary>
         /// 收费
         /// </summary>
-        private FrmVeldaLixChargeInvoViewModel vm;
+        private FrmChargeInvoViewModel vm;
 
         public FrmVeldaLixChargeInvo()
         {
@@ -34,7 +35,8 @@ namespace AlneDor.Client.FrontDesk
             this.Height = Application.Current.MainWindow.ActualHeight;
 
             //数据上下文初始化
-            this.DataContext = vm = new FrmVeldaLixChargeInvoViewModel();
+            // 欠款管理的结算：共用的收费弹窗视图模型已收到结算发布的收费信息
+            this.DataContext = vm = OuChargeInvoiceManager.Instance.FrmChargeInvoViewModel;
             // Opened without a query, the dialog never sends a subscription, and the arrears type
             // stays locked to the view model's value.
             vm.IsSendSubscribe = false;

@@ -198,8 +198,10 @@ namespace AlneDor.ViewModel.OuPatient
                 // The whole outstanding debt is carried into the payment dialog as the earlier
                 // debt, with no discount.
                 info.PrevArrears = CurrArrearagePatient.CurrentArrears;////上次欠费金额=当次欠费金额
-                // Only the shared invoice view model answers, so it is created first (as 收费 does).
+                // Only the shared invoice view model answers, so it is created first (as 收费 does);
+                // so is the shared payment dialog view model, which takes the payment info below.
                 FrmInvoiceViewModel invoiceViewModel = OuChargeInvoiceManager.Instance.FrmInvoiceViewModel;
+                FrmChargeInvoViewModel chargeInvoViewModel = OuChargeInvoiceManager.Instance.FrmChargeInvoViewModel;
                 // Asks the invoice view model for a new invoice number through the callback before
                 // the payment info is published.
                 SelfEventAggregator.Publish<EnumGblInvType, string>(EnumGblInvType.AddLs, typeof(FrmInvoiceViewModel), (s) => { info.InvoNo = s; });

@@ -23,6 +23,13 @@ namespace AlneDor.ViewModel.OuPatient
             get { return _frmNewistallyViewModel ?? (_frmNewistallyViewModel = Create(new FrmNewistallyViewModel())); }
         }
 
+        private FrmChargeInvoViewModel _frmChargeInvoViewModel;
+        /// <summary>收费弹窗（欠款管理的结算在打开前把收费信息发给它）</summary>
+        public FrmChargeInvoViewModel FrmChargeInvoViewModel
+        {
+            get { return _frmChargeInvoViewModel ?? (_frmChargeInvoViewModel = Create(new FrmChargeInvoViewModel())); }
+        }
+
         private Nursestationes.FrmChangeRefundViewModel _frmChangeRefundViewModel;
         /// <summary>改费退费</summary>
         public Nursestationes.FrmChangeRefundViewModel FrmChangeRefundViewModel
