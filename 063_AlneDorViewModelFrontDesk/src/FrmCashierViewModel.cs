@@ -1,30 +1,18 @@
-using AlneDor.MvvmFrame.Auxiliary;
-
 namespace AlneDor.ViewModel.FrontDesk
 {
     /// <summary>
-    /// 收银台
+    /// 收银台（诊疗视图模型的收银台方式）
     /// </summary>
-    public class FrmCashierViewModel : RedPacketViewModel
+    public class FrmCashierViewModel : AlneDor.ViewModel.OuPatient.FrmTreatmentViewModelNew
     {
-        private int _itemsGenre;
         private bool _isShowBsPatInfo;
 
         /// <summary>
         /// 构造函数
         /// </summary>
         /// <param name="openType">打开方式（收银台为0）</param>
-        public FrmCashierViewModel(int openType)
+        public FrmCashierViewModel(int openType) : base(openType)
         {
-        }
-
-        /// <summary>
-        /// 查询的项目类别：1项目，3药品和项目
-        /// </summary>
-        public int ItemsGenre
-        {
-            get { return _itemsGenre; }
-            set { SetProperty(ref _itemsGenre, value); }
         }
 
         /// <summary>
@@ -37,11 +25,11 @@ namespace AlneDor.ViewModel.FrontDesk
         }
 
         /// <summary>
-        /// 卸载收费界面时处理：取消本界面的订阅
+        /// 卸载收费界面时处理：清空明细、取消本界面的订阅并解锁病人
         /// </summary>
         public void FrmCashierUnLoadedExecute()
         {
-            Cleanup();
+            UserControlUnLoadedExecute();
         }
     }
 }
