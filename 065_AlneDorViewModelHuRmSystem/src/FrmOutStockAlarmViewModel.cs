@@ -46,7 +46,13 @@ namespace AlneDor.ViewModel.HuRmSystem
         private List<BsGroup> _bsGroupList = new List<BsGroup>();
         private DataGridSummary _dataGridSummary = new DataGridSummary();
         #endregion
-        private IEventAggregator _SelfEventAggregator = AggregateMediator.Instance.GetEventAggregator(typeof(FrmOutStockAlarmViewModel));
+        /// <summary>
+        /// 本类型的事件聚合器（子类StockAlarmViewModel发到自己的类型上）
+        /// </summary>
+        private IEventAggregator _SelfEventAggregator
+        {
+            get { return AggregateMediator.Instance.GetEventAggregator(this.GetType()); }
+        }
 
         public FrmOutStockAlarmViewModel()
         {
