@@ -27,7 +27,7 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   (602, 'B92', '疾病健康建议', 5, 'AlneDor.Client.SystemMaintenance.FrmDiagnoseAdvise_GalveTra', 92),
   (603, 'B93', '收费项目维护', 5, 'AlneDor.Client.SystemMaintenance.FrmChargeProjectMaintain', 93),
   (604, 'B94', '调整收费价格', 5, 'AlneDor.Client.SystemMaintenance.FrmPriceMaintain', 94),
-  (605, 'B95', '病历模板维护', 5, 'AlneDor.Client.SystemMaintenance.FrmRecordTemplate', 95),
+  (605, 'B95', '病历模板维护', 5, 'AlneDor.Client.SystemMaintenance.FrmRecordSphrase', 95),
   (606, 'B96', '科室设置', 5, 'AlneDor.Client.SystemMaintenance.FrmLocationSetting', 96),
   (607, 'B97', '本机参数设置', 5, 'AlneDor.Client.SystemMaintenance.FrmLocalParSetting', 97),
   (608, 'B98', '体检项目配置', 5, 'AlneDor.ViewModel.SystemMaintenance.FrmTjChannel', 98),
