@@ -13,6 +13,8 @@ namespace AlneDor.Client.FrontDesk
         /// </summary>
         private void uControl_LoadedJoin(object sender, RoutedEventArgs e)
         {
+            // 共用的视图模型：上次打开时留下的提示标记不带到这次
+            vm.IsPrompt = false;
             vm.UserControlLoadedCommand.Execute(this);
             uControl_Loaded(sender, e);
         }

@@ -212,6 +212,8 @@ namespace AlneDor.ViewModel.OuPatient
                 info.PatId = CurrArrearagePatient.PatId;
                 info.ArrearsTypeId = CurrArrearagePatient.ArrearsTypeId;
                 SelfEventAggregator.Publish<uspPayWayQry>(info);
+                // 弹窗只在确定、返回时发回结果：用关闭按钮关掉时没有收费，不沿用上一次的结果
+                uspPayWayInfo = new uspPayWayQry();
                 // Opens the payment dialog; the view supplies this delegate, and without it no
                 // payment info is prepared.
                 OpenFrmChargeInvo();
