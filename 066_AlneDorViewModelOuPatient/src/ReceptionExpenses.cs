@@ -27,13 +27,13 @@ namespace AlneDor.ViewModel.OuPatient
         }
 
         /// <summary>
-        /// 就诊病人会员卡的可抵扣项目，cardID 返回会员卡ID（无卡为0）
+        /// 就诊病人会员卡的可抵扣项目（停用的除外），cardID 返回会员卡ID（无卡为0）
         /// </summary>
         public static List<VipReckoningCharge> GetVipReckoningCharge(int mzRegID, ref int cardID)
         {
             uspHisOuPatientQry patient = OuClinicDiagnosis.GetOuPatientQry(mzRegID);
             cardID = patient == null ? 0 : patient.VipCardID;
-            return cardID > 0 ? AlneDor.Config.Service.OuPatient.GetVipReckoningChargeListByCardId(cardID) : new List<VipReckoningCharge>();
+            return cardID > 0 ? AlneDor.Config.Service.OuPatient.GetVipReckoningChargeListByCardId(cardID).FindAll(t => t.IsActive) : new List<VipReckoningCharge>();
         }
     }
 }
