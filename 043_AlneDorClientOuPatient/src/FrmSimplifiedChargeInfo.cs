@@ -1,6 +1,3 @@
-using AlneDor.MvvmFrame.Auxiliary;
-using AlneDor.ViewModel.Treatment;
-
 namespace AlneDor.Client.OuPatient
 {
     /// <summary>
@@ -14,13 +11,6 @@ namespace AlneDor.Client.OuPatient
         /// <param name="sender">打开方式（"OpenNewCharge"）</param>
         public FrmSimplifiedChargeInfo(string sender)
         {
-            // 客人详情在建好本界面后送来病人ID（只收一次）
-            EventAggregator.Default.Subscribe<int>(this, "FrmSimplifiedChargeViewModel-OpenNewCharge-PatID", patID =>
-            {
-                EventAggregator.Default.Unsubscribe(this);
-                ((FrmChargeinfoViewModel)DataContext).LoadPatientByPatID(patID);
-            });
-            Unloaded += (s, e) => EventAggregator.Default.Unsubscribe(this);
         }
     }
 }

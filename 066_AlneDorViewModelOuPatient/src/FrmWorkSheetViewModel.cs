@@ -1,9 +1,5 @@
 using System.Windows.Controls;
 using System.Windows.Input;
-using AlneDor.Config;
-using AlneDor.Config.Business;
-using AlneDor.Config.Service;
-using AlneDor.Model;
 using AlneDor.Model.Custom;
 using AlneDor.MvvmFrame.Auxiliary;
 
@@ -23,13 +19,6 @@ namespace AlneDor.ViewModel.OuPatient
         {
             ToothCanvasLoadedCommand = new ViewModelCommand(p => ToothCanvas = p as Canvas);
             EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(this, "FrmWorkSheetViewModel-当前病人", patient => CurrentPatient = patient);
-            // 客人详情新建加工单：界面建好后送来病人ID，取其在本诊所最近的就诊
-            EventAggregatorInstance.Subscribe<int>(this, "FrmWorkSheetViewModel-OpenNewAssembly-PatID", patID =>
-            {
-                OuHosInfo visit = OuPatientBusiness.GetOuHosInfoByID(patID, UserProfiles.LocationID);
-                CurrentPatient = visit == null ? null : OuClinicDiagnosis.GetOuPatientQry(visit.ID);
-                IsPatientAllInfoOpenThis = true;
-            });
         }
 
         /// <summary>当前病人；换人时编辑中的加工单重新开始</summary>

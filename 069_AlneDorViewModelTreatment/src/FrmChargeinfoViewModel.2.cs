@@ -20,15 +20,5 @@ namespace AlneDor.ViewModel.Treatment
         /// 收费界面是否已打开
         /// </summary>
         public bool IsOpened { get; set; }
-
-        /// <summary>
-        /// 客人详情新建收费送来的病人ID：取其在本诊所最近的就诊，如收到当前病人般载入
-        /// </summary>
-        public void LoadPatientByPatID(int patID)
-        {
-            AlneDor.Model.OuHosInfo visit = AlneDor.Config.Business.OuPatientBusiness.GetOuHosInfoByID(patID, AlneDor.Config.UserProfiles.LocationID);
-            if (visit != null)
-                CurrentPatientAmount()(new AlneDor.Model.Custom.uspHisOuPatientQry { ID = visit.ID });
-        }
     }
 }
