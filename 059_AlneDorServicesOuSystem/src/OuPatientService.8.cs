@@ -30,18 +30,17 @@ namespace AlneDor.Services.OuSystem
         }
 
         /// <summary>
-        /// 病人详情：ID 为病人 ID，带网站用户编码；没有此病人时为 null
+        /// 病人详情：病人档案（带网站用户编码）与照片；没有此病人时为 null
         /// </summary>
         public uspBsPatient GetUspBsPatient(int patID, int locationID)
         {
             BsPatient patient = db.GetModelByID<BsPatient>(patID);
             if (patient == null)
                 return null;
-            return new uspBsPatient
-            {
-                ID = patient.ID,
-                WebUserCode = patient.WebUserCode
-            };
+            uspBsPatient result = new EmitService.EmitService().ConvertTo<BsPatient, uspBsPatient>(patient);
+            BsPatientPhoto photo = db.Get<BsPatientPhoto>(t => t.PatientId == patID);
+            result.PatientPhoto = photo == null ? null : photo.Photo;
+            return result;
         }
 
         /// <summary>

@@ -3,12 +3,11 @@ using System;
 namespace AlneDor.Model.Custom
 {
     /// <summary>
-    /// 病人基础信息查询结果
+    /// 病人基础信息查询结果：病人档案与照片
     /// </summary>
     [Serializable]
-    public class uspBsPatient : BaseModel
+    public class uspBsPatient : BsPatient
     {
         public byte[] PatientPhoto { get; set; }
-        public string WebUserCode { get; set; }
     }
 }

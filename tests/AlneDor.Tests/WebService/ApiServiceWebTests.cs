@@ -121,7 +121,7 @@ namespace AlneDor.Tests.WebService
                     Assert.Equal(mobile, Child(found, "Mobile").Value);
                     // 病人详细信息答的是所问病人
                     XElement details = Child(SoapResult(patients, "GetPatientDetails", "<patID>" + patient.ID + "</patID><locationID>1</locationID>"), "Returns");
-                    Assert.Equal(patient.ID.ToString(), Child(details.Elements().Single(), "ID").Value);
+                    Assert.Equal(new[] { patient.ID.ToString(), mobile }, new[] { Child(details.Elements().Single(), "ID").Value, Child(details.Elements().Single(), "Mobile").Value });
                     // 请求错了（诊所不是数字），答的是 SOAP 错误（HTTP 500），不是成功
                     WebException fault = Assert.Throws<WebException>(() => Soap(patients, "IsExistMobile", "<Mobile>" + mobile + "</Mobile><LocationID>x</LocationID>"));
                     Assert.Equal(HttpStatusCode.InternalServerError, ((HttpWebResponse)fault.Response).StatusCode);
