@@ -51,6 +51,9 @@ namespace Obmetra.DataMigration.Core.Receiver
                     updates.Append("[" + fieldMap.ReceiverField.FieldName + "]=" + value + ",");
             }
             StringBuilder sql = new StringBuilder();
+            // 加密字段用的对称密钥须在本批中先打开（未打开时 EncryptByKey 得 NULL），同数据引擎的写法
+            if (tableMap.FieldMappings.Exists(t => !IsSkipped(t) && t.IsReceiverEncrypt))
+                sql.Append("OPEN SYMMETRIC KEY mbskey_cusdata DECRYPTION BY CERTIFICATE cert_mbs ");
             sql.Append("UPDATE [" + tableMap.ReceiverTable.Name + "] SET ");
             sql.Append(updates.ToString().TrimEnd(','));
             sql.Append(" WHERE [" + tableMap.ReceiverTable.SinglePrimaryKey + "] = " + pkValue);
