@@ -98,6 +98,20 @@ namespace AlneDor.Tests.Migration
         }
 
         [Fact]
+        public void LastRowThatCannotBeConvertedLeavesNoTransactionForTheNextRun()
+        {
+            MigrationDb.Execute("DmSource", "alter table Patient modify BIRTH varchar(20) null", "insert into Patient values (3, '王五', 'abc')");
+            Save("PLAN7", NewMigration("OBJ7", false));
+
+            // 第 3 行的 BIRTH 转不成日期，在其语句执行前失败；它之前的行照存，下次迁移的行也都提交
+            Assert.Equal("迁移项OBJ7迁移成功", new MigrationEngine().Run("PLAN7"));
+            Assert.Equal(new[] { 1, 2 }, MigrationDb.Rows("DmTarget", "select PID from HIS_PATIENT order by PID").Select(r => (int)r[0]));
+            MigrationDb.Execute("DmSource", "update Patient set BIRTH = null where ID = 3");
+            Assert.Equal("迁移项OBJ7迁移成功", new MigrationEngine().Run("PLAN7"));
+            Assert.Equal(new[] { 1, 2, 3 }, MigrationDb.Rows("DmTarget", "select PID from HIS_PATIENT order by PID").Select(r => (int)r[0]));
+        }
+
+        [Fact]
         public void FailingItemIsLoggedAndThePlanResultPointsToTheLog()
         {
             MigrationObject failing = NewMigration("OBJ_B", false);

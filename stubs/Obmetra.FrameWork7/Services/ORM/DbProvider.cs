@@ -1,6 +1,7 @@
 // 代替外部框架 Obmetra.FrameWork7 的数据库访问入口：实体存取交给 linq2db（MariaDB，MySqlConnector）。
 // 事务在本线程内按连接串共用：一个入口开始事务后，同一连接串的其它入口（包括再次开始事务的）都在这个事务里执行，
-// 最外层提交时才提交；任一层回滚即回滚整个事务。
+// 最外层提交时才提交；任一层回滚即回滚整个事务。入口结束过一个事务后再开始的事务（如逐行提交），到它的第一条语句才开始或加入，
+// 没执行语句就被丢下的（如该行在执行前失败）不留下事务给其它入口加入。
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -29,6 +30,8 @@ namespace Obmetra.FrameWork7.Services.ORM
         readonly string providerName;
         readonly string connectionString;
         Scope joined;
+        bool deferred;
+        bool ended;
 
         public DbProvider(string providerName, string connectionString)
         {
@@ -57,7 +60,7 @@ namespace Obmetra.FrameWork7.Services.ORM
         /// </summary>
         internal DbConnection Connection
         {
-            get { return Current == null ? null : Current.Connection; }
+            get { return Use() == null ? null : Current.Connection; }
         }
 
         internal DbTransaction Transaction
@@ -67,7 +70,7 @@ namespace Obmetra.FrameWork7.Services.ORM
 
         public IQuery<T> GetQuery<T>() where T : class
         {
-            Scope scope = Current;
+            Scope scope = Use();
             IDataContext db = scope != null ? scope.Data() : new DataContext(Options());
             return new Query<T>(db.GetTable<T>());
         }
@@ -83,12 +86,21 @@ namespace Obmetra.FrameWork7.Services.ORM
         }
 
         /// <summary>
-        /// 开始事务：本线程在此连接串上已有事务时加入它；本入口上一个事务未结束时先回滚
+        /// 开始事务：本线程在此连接串上已有事务时加入它；本入口上一个事务未结束时先回滚；
+        /// 本入口结束过事务时，到第一条语句才开始或加入
         /// </summary>
         public void Begin()
         {
-            if (joined != null)
+            if (joined != null || deferred)
                 Rollback();
+            deferred = ended;
+            if (!deferred)
+                Join();
+        }
+
+        void Join()
+        {
+            deferred = false;
             Scope scope = Current;
             if (scope == null)
             {
@@ -108,8 +120,7 @@ namespace Obmetra.FrameWork7.Services.ORM
         /// </summary>
         public void Commit()
         {
-            Scope scope = joined;
-            joined = null;
+            Scope scope = Leave();
             if (scope == null)
                 return;
             if (Current != scope)
@@ -131,8 +142,7 @@ namespace Obmetra.FrameWork7.Services.ORM
         /// </summary>
         public void Rollback()
         {
-            Scope scope = joined;
-            joined = null;
+            Scope scope = Leave();
             if (scope == null || Current != scope)
                 return;
             try
@@ -155,11 +165,33 @@ namespace Obmetra.FrameWork7.Services.ORM
         /// </summary>
         internal TResult Run<TResult>(Func<IDataContext, TResult> action)
         {
-            Scope scope = Current;
+            Scope scope = Use();
             if (scope != null)
                 return action(scope.Data());
             using (DataContext db = new DataContext(Options()))
                 return action(db);
+        }
+
+        /// <summary>
+        /// 结束本入口的事务，返回它加入的事务
+        /// </summary>
+        Scope Leave()
+        {
+            Scope scope = joined;
+            ended |= scope != null || deferred;
+            joined = null;
+            deferred = false;
+            return scope;
+        }
+
+        /// <summary>
+        /// 执行语句前：推迟的事务此时开始或加入；返回本线程在此连接串上的事务
+        /// </summary>
+        Scope Use()
+        {
+            if (deferred)
+                Join();
+            return Current;
         }
 
         Scope Current
