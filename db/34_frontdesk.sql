@@ -37,11 +37,7 @@ SELECT k, v, d FROM (
   SELECT 'SchedulerEndTime', '18:00', '预约结束时间' UNION ALL
   SELECT 'SchedulerMinScale', '15', '预约时间刻度（分钟）'
 ) s WHERE NOT EXISTS (SELECT 1 FROM GblSetting g WHERE g.KeyNum = s.k);
--- 药房发药（110）打开发药界面；它原先指向的治疗执行单另立模块 209，仍可从前台首页打开
+-- 药房发药（110）打开发药界面；它原先指向的执行单界面 FrmExecute（视图模型按“前台咨询/护士执行单”的权限打开与执行）
+-- 由护士执行单（116）打开（pit 是另一界面，视图模型为空）
 UPDATE GblModule SET EntityName = 'AlneDor.Client.FrontDesk.DistributeMedicine' WHERE ID = 110;
-INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
-  (209, 'B209', '治疗执行', 2, 'AlneDor.Client.FrontDesk.FrmExecute', 209)
-  ON DUPLICATE KEY UPDATE Name = VALUES(Name), ParentId = VALUES(ParentId), EntityName = VALUES(EntityName);
-INSERT INTO GblRoleModule (RoleId, ModuleId)
-  SELECT 1, 209 FROM DUAL
-   WHERE NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = 209);
+UPDATE GblModule SET EntityName = 'AlneDor.Client.FrontDesk.FrmExecute' WHERE ID = 116;

@@ -3,7 +3,7 @@ using AlneDor.MvvmFrame.Auxiliary;
 namespace AlneDor.ViewModel.FrontDesk
 {
     /// <summary>
-    /// 护士执行单
+    /// pit 界面的视图模型（首个提交没有说明它的业务）
     /// </summary>
     public class PitViewModel : ViewModelBase
     {
