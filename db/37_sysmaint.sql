@@ -23,7 +23,7 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
   (598, 'B88', '项目字典(Galvetra)', 5, 'AlneDor.Client.SystemMaintenance.FrmGalvetraDictionary', 88),
   (599, 'B89', '项目字典(VeldaLix)', 5, 'AlneDor.Client.SystemMaintenance.FrmVeldaLixDictionaryMaintain', 89),
   (600, 'B90', '项目字典(TorriNix)', 5, 'AlneDor.Client.SystemMaintenance.FrmTorriNixDictionaryMaintain', 90),
-  (601, 'B91', '诊断建议', 5, 'AlneDor.Client.SystemMaintenance.FrmDiagnoseAdvise', 91),
+  (601, 'B91', '诊断建议', 5, 'AlneDor.Client.SystemMaintenance.FrmDiagnoseAdvise_GalveTra', 91),
   (602, 'B92', '疾病健康建议', 5, 'AlneDor.Client.SystemMaintenance.FrmDiagnoseAdvise_GalveTra', 92),
   (603, 'B93', '收费项目维护', 5, 'AlneDor.Client.SystemMaintenance.FrmChargeProjectMaintain', 93),
   (604, 'B94', '调整收费价格', 5, 'AlneDor.Client.SystemMaintenance.FrmPriceMaintain', 94),
