@@ -121,7 +121,8 @@ namespace AlneDor.ViewModel.FrontDesk
                 AccountAmount = accountAmount,
                 IsTally = accountAmount > 0,
                 PreviousArrears = arrears,
-                CurrentArrears = arrears
+                // 少收的部分记为本次欠费（同门诊收费的收费窗口：上次欠费 + 应收 - 实收），欠款管理中列出并可结算
+                CurrentArrears = arrears + Math.Round(ReceivableAmount - payList.Sum(t => t.Amount), 2)
             };
             _balanceInfo.currentPatient = patient;
             _balanceInfo.lstAssortmentSum = _balanceInfo.lstAssortmentSum ?? _balanceInfo.AssortmentSumList ?? new List<uspOuInvoiceInvItemGoupSumQry>();

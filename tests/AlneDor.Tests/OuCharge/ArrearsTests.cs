@@ -62,6 +62,34 @@ namespace AlneDor.Tests.OuCharge
             Assert.Equal(0, proxy.GetOuInvoiceMax(visit.PatId, locationId).CurrentArrears);
         }
 
+        /// <summary>
+        /// 收银台的收费窗口（FrmChargeInvoiceViewModel.ChargeExecute）少收：少收的部分连同原有欠费记为本次欠费，病人列入欠款管理
+        /// </summary>
+        [Fact]
+        public void AChargePaidShortLeavesTheRestAsDebt()
+        {
+            int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
+            OuHosInfo visit = NewVisit(NewPatient(), locationId);
+            SavedInvoice(visit, locationId, 30, 0);
+            NewRecipeDtl(NewRecipe(visit, 1), NewItem(1, 50), 1);
+            List<OuInvoiceDtl> lstDtl = proxy.GetSaveLstOuInvoiceDtl(visit.ID);
+            uspHisOuPatientQry patient = proxy.GetHisOuPatientByMzRegID(visit.ID);
+            double receivable = lstDtl.Sum(t => t.AmountPay);
+            double arrears = proxy.GetOuInvoiceMax(patient.PatId, patient.RegDept).CurrentArrears;
+            // 应收 50，现金改为 10
+            OuInvoice invoice = NewInvoice(visit, locationId);
+            invoice.Beprice = receivable;
+            invoice.PaySelf = receivable;
+            invoice.CurrentPay = receivable;
+            invoice.PreviousArrears = arrears;
+            invoice.CurrentArrears = arrears + Math.Round(receivable - 10, 2);
+
+            ReturnValue rv = proxy.SaveCharge(NewBalance(invoice, patient, lstDtl, NewPayWay(), 10));
+
+            Assert.True(rv.ErrorCode == 0, rv.ErrorMsg);
+            Assert.Equal(70, proxy.GetChargeInvoiceOfArrearage(Today(locationId)).Single().CurrentArrears);
+        }
+
         [Fact]
         public void ARepaymentWithAnInvoiceNumberAlreadyUsedIsRefused()
         {
