@@ -321,11 +321,13 @@ CREATE TABLE IF NOT EXISTS `BsDiseaseHistory` (
 CREATE TABLE IF NOT EXISTS `BsDisinfectMethod` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
+  `Name` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsDisinfectType` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
+  `Name` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsDocLevel` (
@@ -390,6 +392,7 @@ CREATE TABLE IF NOT EXISTS `BsExecutiveorder` (
 CREATE TABLE IF NOT EXISTS `BsExpensesType` (
   `ID` int NOT NULL AUTO_INCREMENT,
   `IsActive` tinyint(1) NOT NULL DEFAULT 0,
+  `Name` mediumtext NULL,
   PRIMARY KEY (`ID`)
 );
 CREATE TABLE IF NOT EXISTS `BsFamily` (

@@ -23,3 +23,9 @@ INSERT INTO GblModule (ID, Code, Name, ParentId, EntityName, MenuId) VALUES
 INSERT INTO GblRoleModule (RoleId, ModuleId)
   SELECT 1, 1065 FROM DUAL
    WHERE NOT EXISTS (SELECT 1 FROM GblRoleModule r WHERE r.RoleId = 1 AND r.ModuleId = 1065);
+-- 知情同意（FrmConsent）以上级编号为 0 的模板为类别（双击类别打开其下的模板），没有新增类别的界面，起始数据给两个类别
+INSERT INTO EmrTemplate (FileName, ParentId, IsActive)
+SELECT f, 0, 1 FROM (
+  SELECT '治疗知情同意书' AS f UNION ALL
+  SELECT '手术知情同意书'
+) s WHERE NOT EXISTS (SELECT 1 FROM EmrTemplate t WHERE t.ParentId = 0 AND t.FileName = s.f);

@@ -12,5 +12,10 @@ namespace AlneDor.Model
         /// 是否有效
         /// </summary>
         public bool IsActive { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace AlneDor.Tests.Assist
 {
     /// <summary>
     /// 辅助功能与数据分析界面的工作中服务端测试尚未覆盖的部分：医疗废物登记、工资保存、按月删除考勤、
-    /// 数据分析菜单运行其过程；都按视图模型的调用方式经客户端服务、代理与桥（本机 MariaDB）
+    /// 日常开支与消毒记录的下拉框、数据分析菜单运行其过程；都按视图模型的调用方式经客户端服务、代理与桥（本机 MariaDB）
     /// </summary>
     [Collection("Bridge")]
     public class AssistScreenJobTests
@@ -91,6 +91,15 @@ namespace AlneDor.Tests.Assist
             Assert.Empty(DBClientService.GetList<AFAttendanceRecord>("AttendanceMonth=@0 and LocationId=@1", month, locationId));
             Assert.Single(DBClientService.GetList<AFAttendanceRecord>("AttendanceMonth=@0", otherMonth));
             Assert.Single(DBClientService.GetList<AFAttendanceRecord>("AttendanceMonth=@0 and LocationId=@1", month, otherLocation)); // 别的诊所同月的考勤不删
+        }
+
+        [Fact]
+        public void ExpenseAndDisinfectionPickersListTheirTypesByName()
+        {
+            // 同日常开支、消毒记录的视图模型（AssistFunctionViewModelBase）：下拉框显示 Name
+            Assert.Contains(DBClientService.GetList<BsExpensesType>("IsActive"), t => t.Name == "办公用品");
+            Assert.Contains(DBClientService.GetList<BsDisinfectType>("IsActive"), t => t.Name == "空气消毒");
+            Assert.Contains(DBClientService.GetList<BsDisinfectMethod>("IsActive"), t => t.Name == "紫外线照射");
         }
 
         [Fact]

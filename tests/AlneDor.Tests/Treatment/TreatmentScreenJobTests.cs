@@ -102,6 +102,28 @@ namespace AlneDor.Tests.Treatment
         }
 
         [Fact]
+        public void ConsentOnAFreshDatabaseListsACategoryToHoldTemplatesAndAPatientsFormIsReadBack()
+        {
+            // 知情同意列出的类别（起始数据），另存的模板在其下列出
+            EmrTemplate category = DBClientService.GetList<EmrTemplate>("ParentId =@0", 0).First(t => t.FileName == "治疗知情同意书");
+            string fileName = OuClinicScene.Tag("拔牙同意书");
+            CommonServices.SaveFileStream(fileName + ".emt", new byte[] { 1, 2 });
+            EmrTemplate template = new EmrTemplate { FileName = fileName, ParentId = category.ID, IsActive = true, Code = DateTime.Now.ToString("yyyyMMddHHmmss") };
+            template.ID = DBClientService.Add(template);
+            Assert.Contains(DBClientService.GetList<EmrTemplate>("ParentId =@0", category.ID).FindAll(t => t.IsActive), t => t.FileName == fileName);
+
+            // 病人填好的同意书（保存病历）读回
+            string record = @"MedicalRecord\" + s.Patient.ID + "_" + DateTime.Now.ToString("yyyy年MM月dd日_HH时mm分ss秒") + ".emt";
+            CommonServices.SaveFileStream(record, new byte[] { 3, 4 });
+            Assert.Equal(new byte[] { 3, 4 }, CommonServices.GetFileStream(record));
+
+            // 同删除：类别下不留测试的模板
+            template.IsModify = true;
+            template.IsActive = false;
+            DBClientService.Update(template);
+        }
+
+        [Fact]
         public void RecordPhrasesAreListedPerContentTypeAndDeletedWithTheirNode()
         {
             string typeName = OuClinicScene.Tag("短语");
