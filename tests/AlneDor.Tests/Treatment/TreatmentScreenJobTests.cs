@@ -106,6 +106,8 @@ namespace AlneDor.Tests.Treatment
         {
             // 知情同意列出的类别（起始数据），另存的模板在其下列出
             EmrTemplate category = DBClientService.GetList<EmrTemplate>("ParentId =@0", 0).First(t => t.FileName == "治疗知情同意书");
+            // 同 FrmConsentDisplay.FileInfo：读得到类别的表单，另存的模板才记在该类别下
+            Assert.NotNull(CommonServices.GetFileStream(category.FileName + ".emt"));
             string fileName = OuClinicScene.Tag("拔牙同意书");
             CommonServices.SaveFileStream(fileName + ".emt", new byte[] { 1, 2 });
             EmrTemplate template = new EmrTemplate { FileName = fileName, ParentId = category.ID, IsActive = true, Code = DateTime.Now.ToString("yyyyMMddHHmmss") };
