@@ -92,6 +92,7 @@ namespace AlneDor.ViewModel.FrontDesk
             List<OuInvoicePay> payList = OuInvoicePayList.Where(t => t.Amount > 0).ToList();
             // 记账的金额记为收费单的记账金额，结账前收费单在记账管理中列为未结账
             double accountAmount = payList.Where(t => t.PayWayName == "记账").Sum(t => t.Amount);
+            double paid = payList.Sum(t => t.Amount);
             string invoNo = null;
             // 发票号由门诊收费的发票号视图模型按收银台的请求给出（手动发票号或系统序号）
             OuPatient.FrmInvoiceViewModel invoiceViewModel = OuPatient.OuChargeInvoiceManager.Instance.FrmInvoiceViewModel;
@@ -116,13 +117,13 @@ namespace AlneDor.ViewModel.FrontDesk
                 Beprice = ReceivableAmount,
                 PaySelf = ReceivableAmount,
                 CurrentPay = ReceivableAmount,
-                AmountPay = payList.Sum(t => t.Amount),
-                FactGet = payList.Sum(t => t.Amount),
+                AmountPay = paid,
+                FactGet = paid,
                 AccountAmount = accountAmount,
                 IsTally = accountAmount > 0,
                 PreviousArrears = arrears,
                 // 少收的部分记为本次欠费（同门诊收费的收费窗口：上次欠费 + 应收 - 实收），欠款管理中列出并可结算
-                CurrentArrears = arrears + Math.Round(ReceivableAmount - payList.Sum(t => t.Amount), 2)
+                CurrentArrears = arrears + Math.Round(ReceivableAmount - paid, 2)
             };
             _balanceInfo.currentPatient = patient;
             _balanceInfo.lstAssortmentSum = _balanceInfo.lstAssortmentSum ?? _balanceInfo.AssortmentSumList ?? new List<uspOuInvoiceInvItemGoupSumQry>();
