@@ -7,32 +7,23 @@ INSERT INTO BsDepartment (ID, LocationID, Name, OrderBy)
 SELECT 1, 1, '全科', 1 FROM DUAL
  WHERE NOT EXISTS (SELECT 1 FROM BsDepartment);
 INSERT INTO BsExpensesType (ID, Name, IsActive)
-SELECT 1, '办公用品', 1 FROM DUAL
- WHERE NOT EXISTS (SELECT 1 FROM BsExpensesType)
-UNION ALL
-SELECT 2, '水电费', 1 FROM DUAL
- WHERE NOT EXISTS (SELECT 1 FROM BsExpensesType)
-UNION ALL
-SELECT 3, '其他', 1 FROM DUAL
- WHERE NOT EXISTS (SELECT 1 FROM BsExpensesType);
+SELECT ID, Name, 1 FROM (
+  SELECT 1 AS ID, '办公用品' AS Name UNION ALL
+  SELECT 2, '水电费' UNION ALL
+  SELECT 3, '其他'
+) s WHERE NOT EXISTS (SELECT 1 FROM BsExpensesType);
 INSERT INTO BsDisinfectType (ID, Name, IsActive)
-SELECT 1, '空气消毒', 1 FROM DUAL
- WHERE NOT EXISTS (SELECT 1 FROM BsDisinfectType)
-UNION ALL
-SELECT 2, '物体表面消毒', 1 FROM DUAL
- WHERE NOT EXISTS (SELECT 1 FROM BsDisinfectType)
-UNION ALL
-SELECT 3, '器械消毒', 1 FROM DUAL
- WHERE NOT EXISTS (SELECT 1 FROM BsDisinfectType);
+SELECT ID, Name, 1 FROM (
+  SELECT 1 AS ID, '空气消毒' AS Name UNION ALL
+  SELECT 2, '物体表面消毒' UNION ALL
+  SELECT 3, '器械消毒'
+) s WHERE NOT EXISTS (SELECT 1 FROM BsDisinfectType);
 INSERT INTO BsDisinfectMethod (ID, Name, IsActive)
-SELECT 1, '紫外线照射', 1 FROM DUAL
- WHERE NOT EXISTS (SELECT 1 FROM BsDisinfectMethod)
-UNION ALL
-SELECT 2, '消毒液擦拭', 1 FROM DUAL
- WHERE NOT EXISTS (SELECT 1 FROM BsDisinfectMethod)
-UNION ALL
-SELECT 3, '高压蒸汽灭菌', 1 FROM DUAL
- WHERE NOT EXISTS (SELECT 1 FROM BsDisinfectMethod);
+SELECT ID, Name, 1 FROM (
+  SELECT 1 AS ID, '紫外线照射' AS Name UNION ALL
+  SELECT 2, '消毒液擦拭' UNION ALL
+  SELECT 3, '高压蒸汽灭菌'
+) s WHERE NOT EXISTS (SELECT 1 FROM BsDisinfectMethod);
 INSERT INTO BSWageDetailType (ID, Name, IsDeduct, IsActive)
 SELECT 1, '基本工资', 0, 1 FROM DUAL
  WHERE NOT EXISTS (SELECT 1 FROM BSWageDetailType)
