@@ -98,6 +98,8 @@ namespace JALBEREX.BPOffline.ParaComponents.Client
 			catch (Exception e)
 			{
 				Console.WriteLine(e);
+				// A partly built tree is not returned as if it were complete.
+				paraTransferData = null;
 			}
 			finally
 			{
