@@ -473,7 +473,7 @@ namespace JALBEREX.BPOffline.ParaComponents.Client.ParaStructure
 			if(null != component)
 			{
 				// 相等的
-				if(component.GetType().IsAssignableFrom(typeof(ParaListItemComposite))) {
+				if(typeof(ParaListItemComposite).IsAssignableFrom(component.GetType())) {
 					// Null input, or a component that is not a ParaListItemComposite or a subtype,
 					// gives null.
 					return (ParaListItemComposite)(Object)component;
