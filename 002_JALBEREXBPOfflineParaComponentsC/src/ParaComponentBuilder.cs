@@ -130,7 +130,7 @@ namespace JALBEREX.BPOffline.ParaComponents.Client
 					// getLastParaDetail.
 					if(ComponentType.List == paraComponent.ParaType)
 					{
-						// ValueOf returns null unless the requested type is the runtime type or
+						// ValueOf returns null unless the runtime type is the requested type or
 						// derives from it. A child whose ParaType is List but which is not a
 						// ParaListComposite is skipped silently.
 						ParaListComposite tempPara = paraComponent.ValueOf<ParaListComposite>();

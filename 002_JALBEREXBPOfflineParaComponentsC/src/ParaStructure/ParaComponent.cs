@@ -45,9 +45,9 @@ namespace JALBEREX.BPOffline.ParaComponents.Client.ParaStructure
 		public T ValueOf<T>() where T : ParaComponent
 		{
 			// 相等的
-			if(this.GetType().IsAssignableFrom(typeof(T))) {
-				// Succeeds only when T is the runtime type or derives from it. Asking for a base
-				// class, such as ParaComponent itself on a leaf, returns null.
+			if(typeof(T).IsAssignableFrom(this.GetType())) {
+				// Succeeds when the runtime type is T or derives from it. Asking for a base
+				// class, such as ParaComponent itself on a leaf, returns this instance.
 				return (T)(Object)this;
 			}
 				
