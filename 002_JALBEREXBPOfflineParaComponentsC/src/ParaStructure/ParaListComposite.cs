@@ -60,7 +60,7 @@ namespace JALBEREX.BPOffline.ParaComponents.Client.ParaStructure
         protected static readonly string EVIDENCE_B_EN = @"Randomized controlled trials (RCTs) of < 200 participants, methodologically flawed RCTs of > 200 participants, methodologically flawed systematic reviews (SRs) or good quality observational (cohort) studies.";
         protected static readonly string EVIDENCE_C_EN = @"Poor quality observational (cohort) studies or methodologically flawed randomized controlled trials (RCTs) of < 200 participants.";
         protected static readonly string EVIDENCE_A_ZHCN = @"系统回顾（SR）或随机对照试验（RCT）包括大于200名受试者。";
-        protected static readonly string EVIDENCE_B_ZHCN = @"随机对照实验（RCT）包含小于200名受试者、随机对照实验包含大于200名受试者但方法存在缺陷、方法论上有缺陷的系统性回顾（SR）或者告知了的观察性（队列）研究。";
+        protected static readonly string EVIDENCE_B_ZHCN = @"随机对照实验（RCT）包含小于200名受试者、随机对照实验包含大于200名受试者但方法存在缺陷、方法论上有缺陷的系统性回顾（SR）或者高质量的观察性（队列）研究。";
         protected static readonly string EVIDENCE_C_ZHCN = @"低质量的观察性（队列）研究或者对<方法存在缺陷的随机对照实验（RCT）且受试者小于200名。";
         #endregion
     }
