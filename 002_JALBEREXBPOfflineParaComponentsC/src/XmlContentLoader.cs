@@ -36,8 +36,8 @@ namespace JALBEREX.BPOffline.ParaComponents.Client
         }
 
         /// <summary>
-        /// Returns null when the document is null, empty, or its first child node is not an
-        /// element. Otherwise it returns the tree built from that first element.
+        /// Returns null when the document is null, empty, or has no root element. Otherwise it
+        /// returns the tree built from the root element.
         /// </summary>
         public ParaListComposite LoaderParaComponent()
         {
@@ -61,9 +61,8 @@ namespace JALBEREX.BPOffline.ParaComponents.Client
         }
 
         /// <summary>
-        /// Only the first child node of the document is used. If the XML declaration, a comment or
-        /// a processing instruction comes before the root, it fills slot 0 and this method returns
-        /// null.
+        /// The document's root element is used. An XML declaration, comment or processing
+        /// instruction before the root is skipped.
         /// </summary>
         protected XmlElement getRootXmlElement()
         {
@@ -75,8 +74,8 @@ namespace JALBEREX.BPOffline.ParaComponents.Client
                 {
                     if (document.ChildNodes.Count > 0)
                     {
-                        var theNode = document.ChildNodes[0];
-                        if (XmlNodeType.Element == theNode.NodeType)
+                        var theNode = document.DocumentElement;
+                        if (null != theNode && XmlNodeType.Element == theNode.NodeType)
                         {
                             paraTopLayerElement = (XmlElement)theNode;
                         }
@@ -331,7 +330,9 @@ namespace JALBEREX.BPOffline.ParaComponents.Client
                                 // always has exactly one child.
                                 var liComponent = new ParaListItemComposite();
                                 var liCnElement = (XmlElement)paraCnElement1;
-                                liComponent.Style = paraElement.Style;
+                                liComponent.Style = LIST.Equals(paraTopLayerElement.Name)
+                                    ? paraTopLayerElement.GetAttribute("style").Trim()
+                                    : paraElement.Style;
                                 liComponent.Type = "li";
                                 var paraChildComposite = ResolveParaXmlNode(liCnElement);
                                 liComponent.Add(paraChildComposite);

@@ -21,6 +21,16 @@ namespace AlneDor.Tests.Parts
         }
 
         [Fact]
+        public void XmlDeclarationBeforeRootIsLoaded()
+        {
+            var data = new ParaComponentBuilder().BuilderParaTransferData(
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><section><para>first</para></section>");
+
+            Assert.NotNull(data);
+            Assert.Equal("first", data.ParaDetails[0].Content.Text);
+        }
+
+        [Fact]
         public void BadOrEmptyXmlGivesNull()
         {
             var builder = new ParaComponentBuilder();
