@@ -59,12 +59,12 @@ namespace Cache.Format
                 byte[] bt = ms.ToArray();
                 gz.Write(bt, 0, bt.Length);
                 gz.Close();
-                content.value = msc.GetBuffer();
+                content.value = msc.ToArray();
             }
             else
             {
                 content.isCompress = false;
-                content.value = ms.GetBuffer();
+                content.value = ms.ToArray();
             }
             if (content.value.Length > 1000000)
             {

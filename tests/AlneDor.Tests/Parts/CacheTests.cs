@@ -31,6 +31,19 @@ namespace AlneDor.Tests.Parts
         }
 
         [Fact]
+        public void LargeValueIsStoredWhole()
+        {
+            var cache = new CachedProxy();
+            string key = "test-" + Guid.NewGuid().ToString("N");
+            var photo = new byte[600000];
+            new Random(1).NextBytes(photo);
+
+            Assert.True(cache.Set(key, photo));
+            Assert.Equal(photo, cache.Get<byte[]>(key));
+            cache.Delete(key);
+        }
+
+        [Fact]
         public void EmptyKeyIsRefused()
         {
             Assert.Throws<Exception>(() => new CachedProxy().Delete(" "));
