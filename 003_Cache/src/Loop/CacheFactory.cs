@@ -31,6 +31,8 @@ namespace Cache.Loop
         static readonly object Cachelocker = new object();
         static Thread MaintainTD;
         static DateTime LastMaintain = DateTime.MinValue;
+        static readonly object MaintainLocker = new object();
+        static DateTime MaintainStarted = DateTime.MinValue;
 
         public static MemcachedLoop GetKadCache()
         {
@@ -42,19 +44,27 @@ namespace Cache.Loop
 
             if ((DateTime.Now - LastMaintain).TotalSeconds > 120)
             {
-                if (MaintainTD != null)
+                lock (MaintainLocker)
                 {
-                    try
+                    if ((DateTime.Now - LastMaintain).TotalSeconds > 120 && (MaintainTD == null || !MaintainTD.IsAlive || (DateTime.Now - MaintainStarted).TotalSeconds > 120))
                     {
-                        MaintainTD.Abort();
+                        if (MaintainTD != null)
+                        {
+                            try
+                            {
+                                MaintainTD.Abort();
+                            }
+                            catch { }
+                        }
+                        MaintainTD = new Thread(() =>
+                        {
+                            maintainCache();
+                        });
+                        MaintainTD.IsBackground = true;
+                        MaintainStarted = DateTime.Now;
+                        MaintainTD.Start();
                     }
-                    catch { }
                 }
-                MaintainTD = new Thread(() =>
-                {
-                    maintainCache();
-                });
-                MaintainTD.Start();
             }
             return CacheLoop;
         }
@@ -65,8 +75,12 @@ namespace Cache.Loop
             {
                 if ((DateTime.Now - LastMaintain).TotalSeconds > 100)
                 {
-                    buildCache();
-                    LastMaintain = DateTime.Now;
+                    try
+                    {
+                        buildCache();
+                        LastMaintain = DateTime.Now;
+                    }
+                    catch (Exception) { }
                 }
                 Thread.Sleep(1000 * 10);
             }
