@@ -70,8 +70,19 @@ namespace Cache.Loop
 
         SingleServer getSingleClient(string key)
         {
-            int ServierIno = Math.Abs(key.GetHashCode()) % _LoopSet.ServiceContent;
+            int ServierIno = StableHash(key) % _LoopSet.ServiceContent;
             return _ServiceHt[ServierIno] as SingleServer;
+        }
+
+        private static int StableHash(string key)
+        {
+            unchecked
+            {
+                int h = 23;
+                foreach (char c in key)
+                    h = h * 31 + c;
+                return h & 0x7FFFFFFF;
+            }
         }
 
         #region 细节功能
@@ -84,8 +95,7 @@ namespace Cache.Loop
         {
             //发生请求的集群中，每个值在一个服务器存在
             SingleServer client = getSingleClient(key);
-            client.Delete(key);
-            return true;
+            return client.Delete(key);
         }
 
 
