@@ -39,7 +39,7 @@ namespace Cache.Single
                 sock.Write(Encoding.UTF8.GetBytes(cmd.ToString()));
                 sock.Flush();
                 string line = sock.ReadLine();
-                rt = !string.IsNullOrWhiteSpace(line);
+                rt = line == "DELETED";
                 return rt;
             }
             catch (Exception ex)
@@ -208,6 +208,7 @@ namespace Cache.Single
             }
             catch (Exception)
             {
+                throw;
             }
             return rt;
         }
