@@ -103,10 +103,8 @@ namespace Cache.Single.SocketFolder
 
         public void Close()
         {
-            _networkStream = GetStream();
-            if (_networkStream == null)
-                return;
-            _networkStream.Close();
+            if (_networkStream != null)
+                _networkStream.Close();
             _socket.Close();
         }
 
@@ -123,7 +121,7 @@ namespace Cache.Single.SocketFolder
             {
                 int read = _networkStream.Read(bytes, total, bytes.Length - total);
                 if (read <= 0)
-                    break;
+                    throw new IOException("closing dead stream");
                 total += read;
             }
         }
@@ -164,7 +162,8 @@ namespace Cache.Single.SocketFolder
             }
             else
             {
-                threadToKill.Abort();
+                if (threadToKill != null)
+                    threadToKill.Abort();
                 throw new TimeoutException();
             }
         }
@@ -175,16 +174,19 @@ namespace Cache.Single.SocketFolder
         /// <returns></returns>
         public Stream GetStream()
         {
-            if (_networkStream == null)
-                return null;
-
-            if (_networkStream.CanRead && _networkStream.CanWrite)
+            if (_networkStream != null && _networkStream.CanRead && _networkStream.CanWrite)
             {
                 return _networkStream;
             }
             else
             {
                 var endpoit = _EndPoint.Split(':');
+                if (_networkStream != null)
+                {
+                    try { _networkStream.Close(); }
+                    catch { }
+                }
+                _socket.Close();
                 _socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 //不要用内置超时,他并不好用
                 _socket.ReceiveTimeout = 500;
@@ -201,6 +203,7 @@ namespace Cache.Single.SocketFolder
                 }
                 catch
                 {
+                    _socket.Close();
                     return null;
                 }
             }
