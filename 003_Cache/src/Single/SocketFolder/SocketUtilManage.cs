@@ -13,16 +13,20 @@ namespace Cache.Single.SocketFolder
 
         public static SocketUtil GetSocketUtil(string endPoint)
         {
-            SocketUtilPool pool =
-                _SocketUtilPools.Where(ww => ww._EndPoint == endPoint).FirstOrDefault();
-            if (pool == null)
+            SocketUtilPool pool;
+            lock (_SocketUtilPools)
             {
-                try
+                pool =
+                    _SocketUtilPools.Where(ww => ww._EndPoint == endPoint).FirstOrDefault();
+                if (pool == null)
                 {
-                    pool = new SocketUtilPool(endPoint);
-                    _SocketUtilPools.Add(pool);
+                    try
+                    {
+                        pool = new SocketUtilPool(endPoint);
+                        _SocketUtilPools.Add(pool);
+                    }
+                    catch (Exception) { return null; }
                 }
-                catch (Exception) { return null; }
             }
             return pool.GetSocketUtil();
         }
@@ -31,8 +35,9 @@ namespace Cache.Single.SocketFolder
         {
             if (socketUtil == null)
                 return;
-            SocketUtilPool pool =
-                _SocketUtilPools.Where(ww => ww._EndPoint == socketUtil._EndPoint).FirstOrDefault();
+            SocketUtilPool pool;
+            lock (_SocketUtilPools)
+                pool = _SocketUtilPools.Where(ww => ww._EndPoint == socketUtil._EndPoint).FirstOrDefault();
             if (pool != null)
             {
                 pool.ReclaimSocketUtil(socketUtil);
