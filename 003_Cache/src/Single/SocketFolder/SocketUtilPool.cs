@@ -32,9 +32,13 @@ namespace Cache.Single.SocketFolder
             ItemCount = 1;
             keeper = new System.Threading.Thread(() =>
             {
-                DestroyRedundantSocketUtil();
-                System.Threading.Thread.Sleep(1000 * 100);
+                while (true)
+                {
+                    DestroyRedundantSocketUtil();
+                    System.Threading.Thread.Sleep(1000 * 100);
+                }
             });
+            keeper.IsBackground = true;
             keeper.Start();
         }
 
