@@ -85,7 +85,7 @@ namespace DevExpress.Xpo.DB.Helpers {
             // Only a single-column primary key is handled. A table with none or a composite key
             // gives null.
             if(table.PrimaryKey == null || table.PrimaryKey.Length != 1) return null;
-            return (IList)criteria.Accept(this);
+            return (IList)Process(criteria);
         }
         object IClientCriteriaVisitor.Visit(OperandProperty theOperand) {
             if(table.PrimaryKey[0].ColumnName == theOperand.PropertyName) return key;
