@@ -54,9 +54,8 @@ namespace DevExpress.Xpo.Generators {
 				}
 				return parent.GetPropertyNode(new OperandProperty(propertyName), type);
 			} else {
-				// Properties local to the subquery always join inner, whatever join type the
-				// caller asked for.
-				return base.GetPropertyNode(property, JoinType.Inner);
+				// Properties local to the subquery join with the join type the caller asked for.
+				return base.GetPropertyNode(property, type);
 			}
 		}
 		public SubSelectQueryGenerator(BaseQueryGenerator parent, BatchWideDataHolder batchWideData, string propertyName, XPClassInfo objectInfo, CriteriaOperator aggregateProperty, Aggregate aggregate, CollectionCriteriaPatcher collectionCriteriaPatcher) : base(objectInfo, batchWideData, collectionCriteriaPatcher) {
