@@ -38,14 +38,14 @@ namespace DevExpress.Xpo.Helpers {
 			return (int)i;
 		}
 		/// <summary>
-		/// List.IndexOf uses Equals; the reference check rejects an equal but distinct object, so
+		/// The scan compares by reference, so an equal but distinct object is skipped and
 		/// only the exact instance counts.
 		/// </summary>
 		int GetIndexOfByList(object value) {
-			int i = List.IndexOf(value);
-			if(i < 0) return i;
-			if(object.ReferenceEquals(List[i], value))
-				return i;
+			for(int i = 0; i < List.Count; i++) {
+				if(object.ReferenceEquals(List[i], value))
+					return i;
+			}
 			return -1;
 		}
 		/// <summary>
