@@ -96,8 +96,9 @@ namespace DevExpress.Xpo.Helpers {
 				if (c.RequiresPostProcessing) {
 					cause = c.PostProcessingCause;
 					// Outside Not an uncertain list item could add matches, so the whole In is
-					// Indeterminate; under Not the item is kept and the cause carried.
+					// Indeterminate; under Not the item is left out and the cause carried.
 					if (!this.underNot) return ExpandedCriteriaHolder.Indeterminate(cause);
+					continue;
 				}
 				resultOp.Operands.Add(c.ExpandedCriteria);
 			}
