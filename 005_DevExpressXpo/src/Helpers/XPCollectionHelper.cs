@@ -112,9 +112,8 @@ namespace DevExpress.Xpo.Helpers {
 			if(Sorting != null && Sorting.Count > 0) return null;
 			CriteriaOperator criteria = Criteria;
 			if(!SelectDeleted && InternalObjectClassInfo.IsGCRecordObject) {
-				// And with one operand discards the existing criteria, so only the deleted-record
-				// filter remains.
-				criteria = CriteriaOperator.And(new OperandProperty(GCRecordField.StaticName).IsNull());
+				// The existing criteria are combined with the deleted-record filter.
+				criteria = CriteriaOperator.And(criteria, new OperandProperty(GCRecordField.StaticName).IsNull());
 			}
 			return new XPCollection(this.Session, InternalObjectClassInfo, HintCollection, criteria);
 		}
