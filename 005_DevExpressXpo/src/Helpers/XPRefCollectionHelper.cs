@@ -268,7 +268,7 @@ namespace DevExpress.Xpo.Helpers {
 			IntermediateObject io = GetIntermediateObject(theObject);
 			if(added != null && added.IndexOf(io) >= 0) {
 				added.Remove(io);
-				Hash.Remove(io);
+				Hash.Remove(theObject);
 			}
 			if(removed == null) removed = new ArrayList(4);
 			removed.Add(io);
