@@ -33,6 +33,7 @@ namespace DevExpress.Xpo.Metadata {
 			isDelayedCached = false;
 			isAliasedCached = false;
 			collectionElementType = null;
+			isReferenceTypeCached = false;
 			base.DropCache();
 			Owner.DoDrop();
 		}
