@@ -454,6 +454,7 @@ namespace DevExpress.Xpo.Helpers {
         Session managedSession;
         Hashtable loadedTypes;
         Hashtable loadedTypesId;
+        volatile bool typesLoaded;
         public XPObjectTypesManager(Session session) {
             managedSession = session;
         }
@@ -462,7 +463,7 @@ namespace DevExpress.Xpo.Helpers {
         /// inside stops two threads from both filling the tables.
         /// </summary>
         private Hashtable GetAllTypes() {
-            if (loadedTypes != null)
+            if (typesLoaded)
                 return loadedTypes;
             lock (this) {
                 if (loadedTypes == null) {
@@ -478,6 +479,7 @@ namespace DevExpress.Xpo.Helpers {
                         FillLoadedTypes(objectTypesList);
                     } catch (SchemaCorrectionNeededException) {
                     }
+                    typesLoaded = true;
                 }
             }
             return loadedTypes;
@@ -558,9 +560,9 @@ namespace DevExpress.Xpo.Helpers {
                         }
                         managedSession.Cache.loadedObjects.Add(ti, ti.Oid);
                     }
-                    // Add throws if the key already exists, which would only happen if another
-                    // path filled this class info between the unlocked read and this lock.
-                    loadedTypes.Add(objectType, ti);
+                    // Another path may have filled this class info between the unlocked read and
+                    // this lock; the entry is then overwritten with the same record.
+                    loadedTypes[objectType] = ti;
                 }
             }
             return ti;
