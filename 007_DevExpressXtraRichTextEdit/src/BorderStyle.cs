@@ -48,6 +48,7 @@ namespace DevExpress.XtraRichTextEdit {
 				if (!changed) {
 					changed = true;
 					RaiseOnChanging();
+					return;
 				}
 				else
 					return;
