@@ -69,7 +69,7 @@ namespace DevExpress.XtraRichTextEdit {
 		}
 		public void CopyFrom(CharacterFormattingInfo info) {
 			this.FontName = info.FontName;
-			this.FontSize = info.FontSize;
+			this.fontSize = info.fontSize;
 			this.FontBold = info.FontBold;
 			this.FontItalic = info.FontItalic;
 			this.FontStrikeoutType = info.FontStrikeoutType;
