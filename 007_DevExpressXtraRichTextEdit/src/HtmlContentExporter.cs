@@ -171,7 +171,7 @@ namespace DevExpress.XtraRichTextEdit {
 			return CreateBitmapFromSourceImage(range.Image, width, height);
 		}
 		Bitmap CreateBitmapFromSourceImage(System.Drawing.Image image, int width, int height) {
-			Bitmap bitmap = new Bitmap(width - 1, height);
+			Bitmap bitmap = new Bitmap(width, height);
 			using (Graphics gr = Graphics.FromImage(bitmap)) {
 				gr.Clear(Color.Transparent);
 				// The source image is stretched to the computed width and height.
