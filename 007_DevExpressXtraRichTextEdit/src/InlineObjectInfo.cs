@@ -94,10 +94,10 @@ namespace DevExpress.XtraRichTextEdit {
 		#endregion
 		#region Add
 		public int Add(InlinePictureInfo item) {
-			// When equal scales are already cached, their index is returned. Otherwise the given
-			// instance itself is stored, not a clone.
+			// When equal scales are already cached, their index is returned. Otherwise a clone of
+			// the given instance is stored.
 			int itemIndex = Items.IndexOf(item);
-			return itemIndex >= 0 ? itemIndex : Items.Add(item);
+			return itemIndex >= 0 ? itemIndex : Items.Add(item.Clone());
 		}
 		#endregion
 	}
