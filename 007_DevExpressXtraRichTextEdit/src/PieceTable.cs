@@ -80,7 +80,7 @@ namespace DevExpress.XtraRichTextEdit {
 			StringBuilder result = new StringBuilder();
 			// Length - 1 is taken as the inclusive end offset of the start range, which matches
 			// GetText being called with inclusive offsets elsewhere.
-			result.Append(startRange.GetText(growBuffer, startPos.Offset, startRange.Length - 1));
+			result.Append(startRange.GetPlainText(growBuffer, startPos.Offset, startRange.Length - 1));
 			for (int i = endPos.RangeIndex, j = startPos.RangeIndex + 1; j < i; j++)
 				result.Append(GetRangePlainText(j));
 			TextRangeBase endRange = Ranges[endPos.RangeIndex];
