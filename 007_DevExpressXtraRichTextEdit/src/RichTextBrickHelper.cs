@@ -101,7 +101,7 @@ namespace DevExpress.XtraRichTextEdit {
 			// The div size is written in points (72 per inch). Invariant culture keeps the decimal
 			// separator a dot whatever the server locale.
 			SizeF size = GraphicsUnitConverter.Convert(clipBounds.Size, GraphicsDpi.Pixel, 72);
-			string style = String.Format(CultureInfo.InvariantCulture, "position:absolute;overflow=hidden;height = {0}pt;width={1}pt", size.Height, size.Width);
+			string style = String.Format(CultureInfo.InvariantCulture, "position:absolute;overflow:hidden;height:{0}pt;width:{1}pt", size.Height, size.Width);
 			control.Attributes.Add("class", scriptContainer.RegisterCssClass(style));
 			printer.CreateHtmlContent(scriptContainer, controlLogicalBounds, control, locationInInches, scaleFactor);
 			return control;
