@@ -50,7 +50,7 @@ namespace DevExpress.XtraRichTextEdit {
 			return rpi.Name == Name;
 		}
 		public override int GetHashCode() {
-			return base.GetHashCode ();
+			return Name != null ? Name.GetHashCode() : 0;
 		}
 	}
 	#endregion
