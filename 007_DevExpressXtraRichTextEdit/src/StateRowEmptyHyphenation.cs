@@ -47,7 +47,7 @@ namespace DevExpress.XtraRichTextEdit {
 				if (!Formatter.Iterator.IsEnd) {
 					// Once the word is done, the row ends unless a line break follows and overfull
 					// was not suppressed; that line break then closes the row itself.
-					if (Iterator.CurrentChar != ParagraphFormatter.LineBreakChar || result == SplitBoxResult.SuccessSuppressedHorizontalOverfull) {
+					if (Formatter.Iterator.CurrentChar != ParagraphFormatter.LineBreakChar || result == SplitBoxResult.SuccessSuppressedHorizontalOverfull) {
 						EndRow();
 						this.switchToRowEmpty = true;
 					}
