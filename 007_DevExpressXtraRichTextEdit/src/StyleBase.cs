@@ -90,8 +90,7 @@ namespace DevExpress.XtraRichTextEdit {
 					changed = true;
 					RaiseOnChanging();
 				}
-				else
-					return;
+				return;
 			}
 			RaiseOnChanging();
 		}
