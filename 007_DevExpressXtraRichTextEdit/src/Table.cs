@@ -119,8 +119,8 @@ namespace DevExpress.XtraRichTextEdit {
 		internal TableCellCore DeleteCellShiftCellsLeft(int rowIndex, int cellIndex) {
 			ValidateRowIndex(rowIndex);
 			TableRowCore row = TableCore.Rows[rowIndex];
-			this.DocumentManager.History.BeginTransaction();
 			TableCellCore result = row.Cells[row.ValidateExistingCellIndex(cellIndex)];
+			this.DocumentManager.History.BeginTransaction();
 			try {
 				BreakMerge(row, cellIndex);
 				TableRow tableRow = new TableRow(this.DocumentManager, row);
