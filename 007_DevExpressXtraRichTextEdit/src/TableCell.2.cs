@@ -259,6 +259,8 @@ namespace DevExpress.XtraRichTextEdit {
 		protected override TableCellCoreCollection FindAdjacentCells() {
 			TableRowCore row = CellCore.Row;
 			TableCore table = row.Table;
+			for (TableCellCore lastCell = CellCore.NextCellInMergeGroup; lastCell != null; lastCell = lastCell.NextCellInMergeGroup)
+				row = lastCell.Row;
 			int index = table.Rows.IndexOf(row) + 1;
 			// The bottom row has no row below it, so nothing is changed there.
 			if (index >= table.Rows.Count)
