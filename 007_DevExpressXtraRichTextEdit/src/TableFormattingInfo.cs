@@ -50,11 +50,11 @@ namespace DevExpress.XtraRichTextEdit {
 				this.Color == ft.Color;
 		}
 		/// <summary>
-		/// The hash code is per instance, so equal values don't produce equal hashes. Hash-based
-		/// collections won't find equal items.
+		/// The hash code is built from the same values that Equals compares, so equal values
+		/// produce equal hashes.
 		/// </summary>
 		public override int GetHashCode() {
- 			return base.GetHashCode();
+ 			return LineWidth ^ ((int)LineStyle << 8) ^ Color.GetHashCode();
 		}
 		public void CopyFrom(BorderSideFormattingInfo info) {
 			LineWidth = info.LineWidth;
