@@ -193,10 +193,10 @@ namespace AlneDor.ViewModel.AssistFunction
             if (!CheckList())
                 return;
 
-            // Only an explicit "no" cancels; a null result (dialog closed) goes on to delete.
+            // Only an explicit "yes" goes on to delete; "no" or a null result (dialog closed) cancels.
             bool? b = FrmMessageBox.ShowDialog("您确定要删除本月记录？", "系统提示");
 
-            if (b == false)
+            if (b != true)
                 return;
 
             // Deletes every row in the list for this month and location, then searches again,
