@@ -29,9 +29,17 @@ namespace DevExpress.XtraCharts.Design {
 			IEnumerator enumerator = collection.GetEnumerator();
 			enumerator.MoveNext();
 			CodeArrayCreateExpression arrayExpr = new CodeArrayCreateExpression();
-			// The array type is the first element's runtime type. Every other element must be
-			// assignable to it.
-			arrayExpr.CreateType = new CodeTypeReference(enumerator.Current.GetType());
+			// The array type is the nearest common base class of the elements' runtime types,
+			// so every element is assignable to it.
+			Type elementType = enumerator.Current.GetType();
+			while (enumerator.MoveNext()) {
+				if (enumerator.Current == null)
+					continue;
+				Type currentType = enumerator.Current.GetType();
+				while (!elementType.IsAssignableFrom(currentType))
+					elementType = elementType.BaseType;
+			}
+			arrayExpr.CreateType = new CodeTypeReference(elementType);
 
 			foreach (object expr in exprArray) {
 				CodeExpression elementExpr = (CodeExpression)expr;
