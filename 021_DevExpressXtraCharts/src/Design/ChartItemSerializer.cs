@@ -35,11 +35,12 @@ namespace DevExpress.XtraCharts.Design {
 			if(statements == null)
 				return null;
 
-			// With no CodeValueExpression on the context, the value is serialized on its own and
-			// its statements target its component expression. Otherwise it is a content property
-			// of a parent, and the parent's property reference is used and returned.
+			// With no CodeValueExpression for this value on the context, the value is serialized
+			// on its own and its statements target its component expression. Otherwise it is a
+			// content property of a parent, and the parent's property reference is used and
+			// returned.
 			CodeValueExpression valueExpression = (CodeValueExpression)manager.Context[typeof(CodeValueExpression)];
-			if(valueExpression == null) {
+			if(valueExpression == null || valueExpression.Value != value) {
 				CodeExpression ownerExpression =  CreateComponentPropertyReferenceExpression(manager, value);;
 				if(ownerExpression == null)
 					return null;
