@@ -332,7 +332,7 @@ namespace DevExpress.XtraCharts.Design {
 			}
 		}
 		private void listViewPoints_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e) {
-			if(e.KeyData == Keys.Return) {
+			if(e.KeyData == Keys.Return && listViewPoints.SelectedItems.Count > 0) {
 				DialogResult = DialogResult.OK;
 				Close();
 			}
