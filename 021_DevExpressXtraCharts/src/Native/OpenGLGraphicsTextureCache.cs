@@ -6,18 +6,11 @@ namespace DevExpress.XtraCharts.Native
 	public class OpenGLGraphicsTextureCache
 	{
 		/// <summary>
-		/// Raw textures are keyed by the image itself; texture sets are keyed only by the combined
-		/// hash of image and maximum texture size.
+		/// Raw textures are keyed by the image itself; texture sets are keyed by the image and then
+		/// by maximum texture size.
 		/// </summary>
 		private Hashtable cache = new Hashtable();
 		private Hashtable cache1= new Hashtable(); 
-
-		private int CalcHash(Image image, int maxTexSize)
-		{
-			// Mixes the size into the key so one image can hold separate entries per maximum
-			// texture size.
-			return image.GetHashCode()^maxTexSize;
-		}
 
 		public byte[] GetTexture(Image image)
 		{
@@ -26,8 +19,8 @@ namespace DevExpress.XtraCharts.Native
 		
 		public TextureInfo[] GetTexture(Image image, int maxTexSize)
 		{
-			int hash = CalcHash(image, maxTexSize);
-			return (TextureInfo[])cache1[hash];
+			Hashtable sizes = (Hashtable)cache1[image];
+			return sizes == null ? null : (TextureInfo[])sizes[maxTexSize];
 		}
 		
 		public void Add(Image image, byte[] texture)
@@ -37,8 +30,13 @@ namespace DevExpress.XtraCharts.Native
 
 		public void Add(Image image, int maxTexSize, TextureInfo[] texInfos)
 		{
-			int hash = CalcHash(image, maxTexSize);
-			cache1[hash] = texInfos;
+			Hashtable sizes = (Hashtable)cache1[image];
+			if (sizes == null)
+			{
+				sizes = new Hashtable();
+				cache1[image] = sizes;
+			}
+			sizes[maxTexSize] = texInfos;
 		}
 
 		/// <summary>
