@@ -284,8 +284,8 @@ namespace DevExpress.XtraCharts.Native {
 		}
 		protected override void DrawTexture(TextureInfo[] infos) {
 			// Scale is in rect units per image pixel. For example, Width 200 over TexWidth 100
-			// gives 2, so a tile at X 50 with Width 50 spans 100..200. An empty infos array throws
-			// here.
+			// gives 2, so a tile at X 50 with Width 50 spans 100..200 past Location.X. An empty
+			// infos array throws here.
 			double xStep = Rect.Width / infos[0].TexWidth;
 			double yStep = Rect.Height / infos[0].TexHeight;
 			DiagramPoint[] points = Rect.GetPoints();
@@ -298,12 +298,12 @@ namespace DevExpress.XtraCharts.Native {
 				GLGraphics.GL.Begin(GLGraphics.GL.GL_QUADS);
 				DiagramPoint normal = Rect.Normal;
 				GLGraphics.GL.Normal3f((float)normal.X, (float)normal.Y, (float)normal.Z);
-				double x0 = info.X * xStep;
-				double x1 = (info.X + info.Width) * xStep;
+				double x0 = Rect.Location.X + info.X * xStep;
+				double x1 = Rect.Location.X + (info.X + info.Width) * xStep;
 				// ReverseY flips the image vertically. For example, Location.Y 10, Height 100,
 				// yStep 1 and a tile at Y 0 with height 50 give y0 110 and y1 60.
-				double y0 = ReverseY ? Rect.Location.Y + Rect.Height - info.Y * yStep : info.Y * yStep;
-				double y1 = ReverseY ? Rect.Location.Y + Rect.Height - (info.Y + info.Height) * yStep : (info.Y + info.Height) * yStep;
+				double y0 = ReverseY ? Rect.Location.Y + Rect.Height - info.Y * yStep : Rect.Location.Y + info.Y * yStep;
+				double y1 = ReverseY ? Rect.Location.Y + Rect.Height - (info.Y + info.Height) * yStep : Rect.Location.Y + (info.Y + info.Height) * yStep;
 				// Each tile is uploaded as its own texture, so coordinates 0..1 cover the whole
 				// tile. All vertices take the Z of the first corner.
 				GLGraphics.GL.TexCoord2d(0, 0);
