@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 namespace DevExpress.XtraCharts.Native {
 	/// <summary>
 	/// Value is the top of a point's stacked segment and ZeroValue is its base, which is the
@@ -143,18 +144,13 @@ namespace DevExpress.XtraCharts.Native {
 		}
 	}
 	class AccumulatorRepository {
-		Hashtable hash = new Hashtable();
+		ConditionalWeakTable<Chart, AccumulatorHashtable> hash = new ConditionalWeakTable<Chart, AccumulatorHashtable>();
 		public AccumulatorHashtable this[Chart chart] {
 			get {
 				if (chart == null)
 					return null;
-				else if (!hash.Contains(chart)) {
-					AccumulatorHashtable acc = new AccumulatorHashtable();
-					hash.Add(chart, acc);
-					return acc;
-				}
 				else
-					return (AccumulatorHashtable)hash[chart];
+					return hash.GetOrCreateValue(chart);
 			}
 		}
 		public void ClearAccumulatorHashTable(Chart chart) {
