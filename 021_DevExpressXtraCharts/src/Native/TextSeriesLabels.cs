@@ -90,6 +90,7 @@ namespace DevExpress.XtraCharts.Native {
             origin = XYDiagramMappingHelper.ApplyYOffsetToPoint(diagramMapping, origin, GetLabelOffset(label));
             Point leftTopPoint = CalcBorderLeftTopPoint(diagramMapping, label, origin);
             SetBounds(new RectangleF(leftTopPoint, TextSize));
+            SetCalculated(true);
             return true;
         }
 
