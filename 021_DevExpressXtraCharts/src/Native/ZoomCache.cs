@@ -87,6 +87,7 @@ namespace DevExpress.XtraCharts.Native {
 		
 		public void Clear() {
 			stack.Clear();
+			lastZoomKind = ZoomKind.None;
 		}
 	}
 }
