@@ -21,7 +21,8 @@ namespace DrameTix.Tool
             des.Key = System.Text.Encoding.ASCII.GetBytes(sKey);
             des.IV = System.Text.Encoding.ASCII.GetBytes(sKey);
             System.IO.MemoryStream ms = new System.IO.MemoryStream();
-            CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write);
+            ICryptoTransform encryptor = des.CreateEncryptor();
+            CryptoStream cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write);
             cs.Write(inputByteArray, 0, inputByteArray.Length);
             cs.FlushFinalBlock();
             StringBuilder ret = new StringBuilder();
@@ -29,6 +30,9 @@ namespace DrameTix.Tool
             {
                 ret.AppendFormat("{0:X2}", b);
             }
+            cs.Close();
+            encryptor.Dispose();
+            des.Clear();
             return ret.ToString();
         }
         /// <summary>
