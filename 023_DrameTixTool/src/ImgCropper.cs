@@ -25,21 +25,20 @@ namespace DrameTix.Tool
             int cropheigth = Convert.ToInt32(context.Request["h"]);
             int picwidth = Convert.ToInt32(context.Request["pw"]);
             int picheigth = Convert.ToInt32(context.Request["ph"]);
-            context.Response.ContentType = "image/jpeg";
+            context.Response.ContentType = "image/png";
             ResetImg(HttpContext.Current.Server.MapPath(path), picwidth, picheigth, x, y, cropwidth, cropheigth).WriteTo(context.Response.OutputStream);
         }
         public MemoryStream ResetImg(string ImgFile, int PicWidth, int PicHeight, int PointX, int PointY, int CutWidth, int CutHeight)
         {
-            System.Drawing.Image bitmap = System.Drawing.Image.FromFile(ImgFile);
-            Bitmap outputBitmap = new Bitmap(100, 100, PixelFormat.Format24bppRgb);
-            Graphics tmpgraphics = Graphics.FromImage(outputBitmap);
-            tmpgraphics.DrawImage(bitmap, new Rectangle(0, 0, 100, 100), PointX * bitmap.Width / PicWidth, PointY * bitmap.Height / PicHeight, CutWidth * bitmap.Width / PicWidth, CutHeight * bitmap.Height / PicHeight, GraphicsUnit.Pixel);
-            MemoryStream sourceMs = new MemoryStream();
-            outputBitmap.Save(sourceMs, ImageFormat.Png);
-            bitmap.Dispose();
-            tmpgraphics.Dispose();
-            outputBitmap.Dispose();
-            return sourceMs;
+            using (System.Drawing.Image bitmap = System.Drawing.Image.FromFile(ImgFile))
+            using (Bitmap outputBitmap = new Bitmap(100, 100, PixelFormat.Format24bppRgb))
+            using (Graphics tmpgraphics = Graphics.FromImage(outputBitmap))
+            {
+                tmpgraphics.DrawImage(bitmap, new Rectangle(0, 0, 100, 100), PointX * bitmap.Width / PicWidth, PointY * bitmap.Height / PicHeight, CutWidth * bitmap.Width / PicWidth, CutHeight * bitmap.Height / PicHeight, GraphicsUnit.Pixel);
+                MemoryStream sourceMs = new MemoryStream();
+                outputBitmap.Save(sourceMs, ImageFormat.Png);
+                return sourceMs;
+            }
         }
     }
 }
