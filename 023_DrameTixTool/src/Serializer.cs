@@ -28,10 +28,12 @@ namespace DrameTix.Tool
         public void XmlToFile(object data, string filePath)
         {
             XmlSerializer xmlser = new XmlSerializer(data.GetType());
-            Stream ob = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite);//设置写入的形式
-            xmlser.Serialize(ob, data);
-            ob.Flush();
-            ob.Close();
+            using (Stream ob = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite))//设置写入的形式
+            {
+                xmlser.Serialize(ob, data);
+                ob.Flush();
+                ob.Close();
+            }
         }
 
     }
