@@ -30,14 +30,18 @@ namespace DrameTix.Tool
         /// <returns></returns>
         public T XmlFromFile<T>(string filePath)
         {
-            FileStream ob = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-            XmlSerializer xmlser = new XmlSerializer(typeof(T));
-            XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
-            XmlReader reader = XmlReader.Create(ob, settings);
-            T t = (T)xmlser.Deserialize(reader);
-            reader.Close();
-            ob.Close();
-            return t;
+            using (FileStream ob = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+            {
+                XmlSerializer xmlser = new XmlSerializer(typeof(T));
+                XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
+                using (XmlReader reader = XmlReader.Create(ob, settings))
+                {
+                    T t = (T)xmlser.Deserialize(reader);
+                    reader.Close();
+                    ob.Close();
+                    return t;
+                }
+            }
         }
         /// <summary>
         /// 把一个匿名类型对象转成带KEY值的对象
