@@ -282,7 +282,7 @@ return (AlneDor.Model.Parameter.ReturnValue)TheReQuseter.RequseteWeb(ApiTypeMap.
 var parameters = new List<object>();
 parameters.Add(pmTreatmentPlan);
 string[] typeParameterNames = null;
-return (AlneDor.Model.Parameter.ReturnValue)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.OuSystem.IOuClinicDiagnosisService", "SaveTreatmentPlan", parameters, typeParameterNames, GetOneUrl());
+return (AlneDor.Model.Parameter.ReturnValue)TheReQuseter.RequseteWeb(ApiTypeMap.MapConfigKey, "AlneDor.IServices.OuSystem.IOuClinicDiagnosisService", "SaveRecipePlan", parameters, typeParameterNames, GetOneUrl());
 		}
 
 
