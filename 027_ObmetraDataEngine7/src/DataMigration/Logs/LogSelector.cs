@@ -34,6 +34,7 @@ namespace Obmetra.DataEngine7.DataMigration.Logs
                 if (begin != null)
                 {
                     var source = query.Where(a => a.OpTime > begin.Value);
+                    if (end != null) source = source.Where(a => a.OpTime <= end.Value);
                     return source.ToList();
                 }
                 return null;
@@ -53,7 +54,7 @@ namespace Obmetra.DataEngine7.DataMigration.Logs
                 var query = LogDb.GetLogDbProvider().GetQuery<LogMessageEntity>();
                 // The comparison is strict, so a message whose OpTime equals the watermark is not
                 // returned again on the next poll.
-                var source = query.Where(a => a.OpTime > _lastMessageOptime.Value);
+                var source = query.Where(a => a.OpTime > _lastMessageOptime.Value).OrderBy(a => a.OpTime);
                 var logs = source.ToList();
 
                 // The watermark moves to the OpTime of the last row in the list. On an empty
@@ -102,6 +103,8 @@ namespace Obmetra.DataEngine7.DataMigration.Logs
                         Status = (PlanStatus)Convert.ToInt32(dr["Status"])
                     });
                 }
+                if (res.Count > 0)
+                    _lastPlanOptime = res[res.Count - 1].OpTime;
                 return res;
             }
         }
