@@ -226,7 +226,7 @@ namespace Obmetra.DataEngine7.DataMigration.OraclePolicy
                 }
                 else
                 {
-                    var v = dr[oracleFieldMappingEntity.MappingField];
+                    var v = string.IsNullOrWhiteSpace(oracleFieldMappingEntity.MappingField) ? (object)"" : dr[oracleFieldMappingEntity.MappingField];
                     if (!oracleFieldMappingEntity.CanNull && string.IsNullOrEmpty(v.ToString()))
                     {
                         param.Value = "NonValue";
@@ -345,7 +345,7 @@ namespace Obmetra.DataEngine7.DataMigration.OraclePolicy
                 }
                 else
                 {
-                    var v = dr[oracleFieldMappingEntity.MappingField];
+                    var v = string.IsNullOrWhiteSpace(oracleFieldMappingEntity.MappingField) ? (object)"" : dr[oracleFieldMappingEntity.MappingField];
                     // Non-nullable fields with an empty value bind the literal "NonValue" instead
                     // of null.
                     if (!oracleFieldMappingEntity.CanNull && string.IsNullOrEmpty(v.ToString()))
