@@ -125,9 +125,9 @@ namespace Obmetra.DataEngine7.DataMigration.OraclePolicy
                 updateStr.Append(OracleCharacterHelper.TypeDispose(":" + field.FieldName, field.DataType));
                 updateStr.Append(",");
 
-                // Unlike the constructor, this compares FieldName rather than MappingField with
-                // MappingKey. If nothing matches, keyField keeps its new, empty DataType.
-                if (field.FieldName.ToUpper() == OpEntity.MappingKey.ToUpper())
+                // This matches the key column found by the constructor. If nothing matches,
+                // keyField keeps its new, empty DataType.
+                if (field.FieldName.ToUpper() == _keyField.ToUpper())
                 {
                     keyField = field;
                 }
@@ -178,17 +178,17 @@ namespace Obmetra.DataEngine7.DataMigration.OraclePolicy
             sql.Append(" a USING (select count(*) co from ");
             sql.Append(OpEntity.TableName);
             sql.Append(" where ");
-            sql.Append(OpEntity.MappingKey);
+            sql.Append(_keyField);
             sql.Append(" = ");
-            sql.Append(OracleCharacterHelper.TypeDispose(":" + OpEntity.MappingKey, keyField.DataType));
+            sql.Append(OracleCharacterHelper.TypeDispose(":" + _keyField, keyField.DataType));
             sql.Append(" ) b  ON (b.co>0) WHEN MATCHED THEN UPDATE SET ");
             // The last character is cut off to drop the trailing comma. If no field qualified, the
             // builder is empty and Remove throws.
             sql.Append(updateStr.ToString().Remove(updateStr.ToString().Length - 1, 1));
             sql.Append(" where ");
-            sql.Append(OpEntity.MappingKey);
+            sql.Append(_keyField);
             sql.Append(" = ");
-            sql.Append(OracleCharacterHelper.TypeDispose(":" + OpEntity.MappingKey, keyField.DataType));
+            sql.Append(OracleCharacterHelper.TypeDispose(":" + _keyField, keyField.DataType));
             sql.Append(" WHEN NOT MATCHED THEN INSERT ( ");
             sql.Append(fieldsStr.ToString().Remove(fieldsStr.ToString().Length - 1, 1));
             sql.Append(" ) ");
