@@ -49,6 +49,8 @@ namespace Obmetra.DataEngine7.DataMigration.SqlServerMigration
         {
             this.CheckInit();
             var entity = MigrationCommon.GetDal<SqlProviderEntity>().Get(where => where.Code == _providerContext.ProviderCode);
+            if (entity == null)
+                return null;
             // The connection string is looked up by the stored DbKey; an empty or null result
             // makes GetData return null without running any policy.
             var connStr = MigrationCommon.GetConnString(entity.DbKey);
