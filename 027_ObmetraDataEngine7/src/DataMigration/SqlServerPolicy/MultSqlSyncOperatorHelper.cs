@@ -82,8 +82,8 @@ namespace Obmetra.DataEngine7.DataMigration.SqlServerPolicy
                        where=>where.MappingTable==tableName&&where.OperatorCode==_context.OperatorCode);
                     foreach(SqlFieldMappingEntity field in entity.Fields)
                     {
-                        // A field with null MappingField would throw here.
-                        if(field.MappingField.ToLower().Trim().Equals(item.ForeignKey.ToLower().Trim()))
+                        // A field with null MappingField is skipped here.
+                        if(field.MappingField != null && field.MappingField.ToLower().Trim().Equals(item.ForeignKey.ToLower().Trim()))
                         return field.FieldName;
                     }
                 }
@@ -133,7 +133,7 @@ namespace Obmetra.DataEngine7.DataMigration.SqlServerPolicy
             {
                 if (!IsField(field)) continue;
 
-                if (entity.MappingKey.ToLower().Trim().Equals(field.MappingField.ToLower().Trim())) continue;
+                if (field.MappingField != null && entity.MappingKey.ToLower().Trim().Equals(field.MappingField.ToLower().Trim())) continue;
                 sql.Append(" [");
                 sql.Append(field.FieldName);
                 sql.Append("] = ");
@@ -276,13 +276,13 @@ namespace Obmetra.DataEngine7.DataMigration.SqlServerPolicy
                 {
                     if (dt.TableName != MasterTable.TableName)
                     {
-                        // A detail table with no built SQL aborts the whole save, leaving earlier
-                        // rows stored and later ones not.
+                        // A detail table with no built SQL is logged and skipped; the remaining
+                        // rows are still stored.
                         if(!_paramsInfoList.ContainsKey(dt.TableName))
                         {
                             _context.Log.Write(_context.RunId,_context.ContextId,
                                 "编写为："+_context.OperatorCode+"的主从表数据迁移项全部数据迁移失败！请检查源数据是否与目标表匹配",LogType.Error,_context.OperatorCode);
-                            return ;
+                            continue;
                         }
                         SaveCompensateTable(_context.OperatorCode, dt, _paramsInfoList[dt.TableName].Sql, parentId);
                     }
