@@ -78,8 +78,7 @@ namespace Obmetra.DataEngine7.DataMigration.SqlServerPolicy
         internal void SaveCompensateData()
         {
             var sb = new StringBuilder();
-            // The writer is not flushed or closed before ToString, so the captured XML may be
-            // incomplete.
+            // The writer is flushed before ToString so the captured XML is complete.
             var xw = XmlWriter.Create(sb);
             var ce = new SqlCommpensateEntity
                          {
@@ -90,6 +89,7 @@ namespace Obmetra.DataEngine7.DataMigration.SqlServerPolicy
                              RunId = _context.RunId
                          };
             CompensateData.WriteXml(xw);
+            xw.Flush();
             ce.Xml = sb.ToString();
             var sbs = new StringBuilder();
             var xws = XmlWriter.Create(sbs);
@@ -127,9 +127,9 @@ namespace Obmetra.DataEngine7.DataMigration.SqlServerPolicy
             {
                 if (!IsField(field)) continue;
 
-                // The key column is skipped in SET because it is used in WHERE; a null
-                // MappingField here would throw.
-                if (OpEntity.MappingKey.ToLower().Trim().Equals(field.MappingField.ToLower().Trim()))
+                // The key column is skipped in SET because it is used in WHERE; an unmapped
+                // column cannot be the key.
+                if (field.MappingField != null && OpEntity.MappingKey.ToLower().Trim().Equals(field.MappingField.ToLower().Trim()))
                 {
                     continue;
                 }
