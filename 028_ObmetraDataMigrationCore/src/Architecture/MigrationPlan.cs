@@ -89,12 +89,12 @@ namespace Obmetra.DataMigration.Core.Architecture
                         // end.
                         res += mo.Execute() + " ";
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        // The exception is swallowed. The log hint is added only if earlier text
-                        // exists, so a failure on the first item adds nothing to the result.
-                        if (!string.IsNullOrWhiteSpace(res))
-                            res += ",详细信息请看数据迁移日志";
+                        // The failure and its message are added to the result, followed by the log
+                        // hint.
+                        res += "迁移项" + migrObject.MigrObjCode + "执行失败:" + ex.Message;
+                        res += ",详细信息请看数据迁移日志 ";
                     }
                 }
             }

@@ -126,6 +126,7 @@ namespace AlneDor.Tests.Migration
 
             Assert.Contains("迁移项OBJ_0不存在", result);
             Assert.Contains("迁移项OBJ_A迁移成功", result);
+            Assert.Contains("迁移项OBJ_B执行失败:", result);
             Assert.Equal(new[] { "FAIL", "FAIL" }, MigrationDb.Rows("DmTarget", "select ORIGIN from HIS_PATIENT").Select(r => (string)r[0]));
             object[] error = MigrationDb.Rows("Obmetra.DataMigration", "select MigrPlanCode, Message from DM_Log where MigrObjCode = 'OBJ_B'").Single();
             Assert.Equal("PLAN3", error[0]);
