@@ -47,5 +47,13 @@ namespace Obmetra.DataMigration.Core.DatabaseAccess
         {
             dbProvider.Commit();
         }
+
+        /// <summary>
+        /// 回滚事务
+        /// </summary>
+        public void Rollback()
+        {
+            dbProvider.Rollback();
+        }
     }
 }

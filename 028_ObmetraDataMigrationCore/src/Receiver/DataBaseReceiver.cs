@@ -124,6 +124,7 @@ namespace Obmetra.DataMigration.Core.Receiver
                     }
                     catch (Exception ex)
                     {
+                        try { dbProvider.Rollback(); } catch { }
                         LogInfo li = new LogInfo();
                         li.MigrObjCode = migrObj.MigrObjCode;
                         // A missing owner plan is logged with an empty plan code rather than
@@ -151,6 +152,7 @@ namespace Obmetra.DataMigration.Core.Receiver
                     }
                     catch (Exception ex)
                     {
+                        try { dbProvider.Rollback(); } catch { }
                         LogInfo li = new LogInfo();
                         li.MigrObjCode = migrObj.MigrObjCode;
                         li.MigrPlanCode = migrObj.OwnerPlan == null ? "" : migrObj.OwnerPlan.migrPlanCode;

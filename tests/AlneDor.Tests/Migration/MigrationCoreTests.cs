@@ -112,6 +112,22 @@ namespace AlneDor.Tests.Migration
         }
 
         [Fact]
+        public void RowWhoseChildCannotBeWrittenIsUndoneAndTheNextRunIsStored()
+        {
+            MigrationDb.Execute("DmSource", "alter table PatientTel modify ID varchar(10) not null", "insert into PatientTel values ('2x', 2, '13900000002')");
+            Save("PLAN8", NewMigration("OBJ8", false));
+
+            // 第 2 行的主表与第一个电话已写入，第二个电话的 ID 转不成数：这一行整个撤回，下次迁移的行照常提交
+            Assert.Equal("迁移项OBJ8迁移成功", new MigrationEngine().Run("PLAN8"));
+            Assert.Equal(new[] { 1 }, MigrationDb.Rows("DmTarget", "select PID from HIS_PATIENT order by PID").Select(r => (int)r[0]));
+            MigrationDb.Execute("DmSource", "update PatientTel set ID = '22' where ID = '2x'");
+            Assert.Equal("迁移项OBJ8迁移成功", new MigrationEngine().Run("PLAN8"));
+            Assert.Equal(new[] { 1, 2 }, MigrationDb.Rows("DmTarget", "select PID from HIS_PATIENT order by PID").Select(r => (int)r[0]));
+            Assert.Equal(new[] { "11:1", "12:1", "21:2", "22:2" },
+                MigrationDb.Rows("DmTarget", "select TID, PID from HIS_TEL order by TID").Select(r => r[0] + ":" + r[1]));
+        }
+
+        [Fact]
         public void FailingItemIsLoggedAndThePlanResultPointsToTheLog()
         {
             MigrationObject failing = NewMigration("OBJ_B", false);
