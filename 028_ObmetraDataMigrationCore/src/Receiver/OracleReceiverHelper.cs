@@ -194,6 +194,12 @@ namespace Obmetra.DataMigration.Core.Receiver
                     {
                         continue;
                     }
+                    if (!hafieldmap)
+                    {
+                        addParameter.Value = DBNull.Value;
+                        paras.Add(addParameter);
+                        continue;
+                    }
 
                     object obj = dr[fieldMap.ProviderField.FieldName];
                     //发送端不可为空但值为空时用?占位
@@ -222,9 +228,9 @@ namespace Obmetra.DataMigration.Core.Receiver
         /// <returns></returns>
         public string GetDeleteCmd_StrSql(DataMigration.Core.Architecture.TableMapping tableMap, string strFKey)
         {
-            // Table and key names are not quoted here, so Oracle folds them to upper case, unlike
-            // the upsert. The placeholder must match the name built in GetDeleteCmd_Parameter.
-            return "delete from " + tableMap.ReceiverTable.Name + " where  " + strFKey + " = :" + strFKey + "#";
+            // Table and key names are double-quoted, as in the upsert, so Oracle matches them
+            // case-sensitively. The placeholder must match the name built in GetDeleteCmd_Parameter.
+            return "delete from \"" + tableMap.ReceiverTable.Name + "\" where  \"" + strFKey + "\" = :" + strFKey + "#";
         }
         public DbParameterCollection GetDeleteCmd_Parameter
            (System.Data.DataRow MainTableRow, string strKeyCode, string strValueCode)
