@@ -94,9 +94,12 @@ namespace Obmetra.DataMigration.Core.Util
                 throw new ArgumentNullException();
             }
 
-            // GetMigrationPlan returns null for an unknown code, and plan is then used without a
-            // check.
+            // GetMigrationPlan returns null for an unknown code, and nothing is deleted then.
             MigrationPlan plan = GetMigrationPlan(pMigrPlanCode);
+            if (plan == null)
+            {
+                return;
+            }
             using (IDbProvider idp = MigrationCommon.GetDbProvider())
             {
                 try
@@ -132,9 +135,9 @@ namespace Obmetra.DataMigration.Core.Util
                 try
                 {
                     dbProvider.Begin();
-                    // Throws NullReferenceException when no plan exists for oldPlanCode, because
-                    // GetMigrationPlan returns null in that case.
-                    DeleteMigrationPlan(oldPlan.migrPlanCode);
+                    // When no plan exists for oldPlanCode, GetMigrationPlan returns null and only
+                    // newPlan is saved.
+                    if (oldPlan != null) DeleteMigrationPlan(oldPlan.migrPlanCode);
                     SaveMigrationPlan(newPlan);
                     dbProvider.Commit();
                 }
