@@ -19,6 +19,7 @@ namespace OMCS.WPF
 
         private VideoFileMaker maker;
         private System.Threading.Timer videoTimer;
+        private readonly object makerLock = new object();
         private string _VideoPath;
 
         public string MemberID { get; set; }
@@ -66,8 +67,6 @@ namespace OMCS.WPF
         {
             _VideoPath = videopath;
             this.MemberID = unit.MemberID;
-
-            this.microphoneConnector1.BeginConnect(unit.MemberID);
 
             this.cameraConnector1.BeginConnect(unit.MemberID);
             this.microphoneConnector1.BeginConnect(unit.MemberID);
@@ -205,6 +204,20 @@ namespace OMCS.WPF
                     // overwritten.
                     string sFile = System.IO.Path.Combine(_VideoPath, Guid.NewGuid().ToString() + ".mp4");
 
+                    if (videoTimer != null)
+                    {
+                        videoTimer.Dispose();
+                        videoTimer = null;
+                    }
+                    lock (makerLock)
+                    {
+                        if (maker != null)
+                        {
+                            maker.Close(true);
+                            maker = null;
+                        }
+                    }
+
                     maker = new VideoFileMaker();
                     maker.AutoDisposeVideoFrame = true;
                     // The frame size is read from the camera once, here. A later change in camera
@@ -234,7 +247,11 @@ namespace OMCS.WPF
                     callBackCount++;
                     if (this.recordMode == RecordMode.AudioAndVideo)
                     {
-                        maker.AddVideoFrame(b);
+                        lock (makerLock)
+                        {
+                            if (maker != null)
+                                maker.AddVideoFrame(b);
+                        }
                     }
                 }
             }
@@ -279,8 +296,11 @@ namespace OMCS.WPF
                     videoTimer = null;
                 }
 
-                maker.Close(true);
-                maker = null;
+                lock (makerLock)
+                {
+                    maker.Close(true);
+                    maker = null;
+                }
 
                 MessageBox.Show("生成视频文件成功！");
             }
