@@ -26,9 +26,9 @@ namespace SharedMemoryCache
         public event EventHandler<CacheChangedEventArgs> CacheChanged;
 
         /// <summary>
-        /// 从4个字节处开始分配内存,前4个字节用于存储映射文件的大小
+        /// 从8个字节处开始分配内存,前8个字节(long)用于存储映射文件的大小
         /// </summary>
-        protected int _position = 4;
+        protected int _position = 8;
 
         /// <summary>
         /// 指示当前缓存是服务端还是客户端, 主要解决了在调用caches的remove方法时, server端已经移除映射文件,而client端没有移除,
@@ -75,10 +75,11 @@ namespace SharedMemoryCache
             stream.Seek(0, SeekOrigin.Begin);
 
             string mapName = GetMappingName(key);
-            Mutex mutex = new Mutex(true, GetMutexHandleName(key), out createNew);
+            Mutex mutex = new Mutex(false, GetMutexHandleName(key), out createNew);
             mutex.WaitOne();
             //CheckExists方法，用于在map容器中已存在相同key的项时进行移除
             MemoryMappedFile map = null;
+            try {
             CheckExists(map, stream.Length, mapName, key);
             map = MemoryMappedFile.CreateNew(mapName, stream.Length + _position);// 开辟一块内存
 
@@ -96,8 +97,10 @@ namespace SharedMemoryCache
                 buffViewStream.Close();
             }
 
+            } finally {
             mutex.ReleaseMutex();
             mutex.Close();
+            }
             if(CacheChanged != null) {
                 CacheChanged(this, new CacheChangedEventArgs(map, mapName));
             }
@@ -130,7 +133,7 @@ namespace SharedMemoryCache
             byte[] buffer = new byte[9192];
             string mapName = GetMappingName(key);
             object retVal = null;
-            Mutex mutex = new Mutex(true, GetMutexHandleName(key), out createNew);
+            Mutex mutex = new Mutex(false, GetMutexHandleName(key), out createNew);
             mutex.WaitOne();
             try {
                 using (var map = MemoryMappedFile.OpenExisting(mapName)) {
@@ -154,7 +157,7 @@ namespace SharedMemoryCache
                 mutex.ReleaseMutex();
                 mutex.Close();
             }
-            return (T)retVal;
+            return retVal == null ? default(T) : (T)retVal;
                  
         }
 
@@ -204,6 +207,7 @@ namespace SharedMemoryCache
         /// 执行与释放或重置非托管资源相关的应用程序定义的任务。
         /// </summary>
         public void Dispose() {
+            Dispose(true);
             GC.SuppressFinalize(this);
         }
 
@@ -216,10 +220,10 @@ namespace SharedMemoryCache
                 if(disposing) {
                     //释放所有对象
                     if(_caches.Count > 0) {
-                        string[] keys = new string[_caches.Count - 1];
+                        string[] keys = new string[_caches.Count];
                         _caches.Keys.CopyTo(keys, 0);
-                        for(int i = 0; i < keys.GetUpperBound(0); i ++) {
-                            Remove(keys[i]);//通过key移除某一项
+                        for(int i = 0; i < keys.Length; i ++) {
+                            Remove(keys[i].Substring((_cacheKey + "_mmf_").Length));//通过key移除某一项
                         }
                     }
                 }
