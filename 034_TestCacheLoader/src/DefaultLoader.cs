@@ -70,8 +70,8 @@ namespace TestCacheLoader
         {
             //从通知目录获取缓存类型，读取后删除通知文件
             string[] lstFiles = Directory.GetFiles(CacheHelper.NotifyPath, "*.txt");
-            // Holds one type name per successfully read file; if no .txt files exist in the
-            // notification directory it stays empty.
+            // Holds one type name per successfully read file that is not empty; if no .txt files
+            // exist in the notification directory it stays empty.
             System.Collections.Generic.List<string> lstRefresh = new System.Collections.Generic.List<string>();
             // Files are processed in the order Directory.GetFiles returns them, and a failure on
             // one file does not stop the rest from being read.
@@ -85,9 +85,9 @@ namespace TestCacheLoader
                     {
                         string typeRefresh = sr.ReadLine();
                         sr.Close();
-                        lstRefresh.Add(typeRefresh);
+                        if (typeRefresh != null) lstRefresh.Add(typeRefresh);
                     }
-                    // The file is deleted only after its line was read and added, so a file that
+                    // The file is deleted only after its first line was read, so a file that
                     // could not be opened or read is left in place and is seen again on the next
                     // refresh.
                     File.Delete(file);
