@@ -170,8 +170,9 @@ namespace AlneDor.Client.AssistFunction
         private void GridWage_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
             // Editing the name or a total column does not recalculate. Any other column edit
-            // recomputes both totals for the row.
-            if (e.Column.Header.ToString() != "应发金额" && e.Column.Header.ToString() != "姓名"
+            // recomputes both totals for the row, unless the edit was cancelled.
+            if (e.EditAction == DataGridEditAction.Commit
+                    && e.Column.Header.ToString() != "应发金额" && e.Column.Header.ToString() != "姓名"
                     && e.Column.Header.ToString() != "应发金额" && e.Column.Header.ToString() != "实发金额")
             {
                 double wageAmount = 0;
@@ -213,12 +214,13 @@ namespace AlneDor.Client.AssistFunction
                 var content = GridWage.Columns[index + deductBeyondBegin].GetCellContent(e.Row);
 
                 // For the cell being edited, GetCellContent returns the editing TextBox, so the
-                // new value is read. An empty cell counts as zero. double.Parse uses the current
-                // culture and throws on non-numeric text.
+                // new value is read. An empty or non-numeric cell counts as zero. Parsing uses the
+                // current culture.
                 string strWageAmount = GetControlText(content);
-                if (!string.IsNullOrEmpty(strWageAmount))
+                double amountValue;
+                if (double.TryParse(strWageAmount, out amountValue))
                 {
-                    wageTotal += double.Parse(strWageAmount);
+                    wageTotal += amountValue;
                 }
             }
 
@@ -234,9 +236,10 @@ namespace AlneDor.Client.AssistFunction
                 var content = GridWage.Columns[index + deductAmountIndex].GetCellContent(e.Row);
 
                 string strWageAmount = GetControlText(content);
-                if (!string.IsNullOrEmpty(strWageAmount))
+                double amountValue;
+                if (double.TryParse(strWageAmount, out amountValue))
                 {
-                    deductTotal += double.Parse(strWageAmount);
+                    deductTotal += amountValue;
                 }
             }
 
