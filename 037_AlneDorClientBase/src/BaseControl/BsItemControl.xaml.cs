@@ -71,9 +71,10 @@ namespace AlneDor.Client.Base.BaseControl
             {
                 _popupCanOpen = false;
                 // Assigning Text raises txtBsItem_TextChanged. Clearing _popupCanOpen first keeps
-                // a value set from outside from opening the drop-down. The flag is consumed by
-                // that one TextChanged call.
+                // a value set from outside from opening the drop-down. The flag is restored once
+                // that assignment returns.
                 this.txtBsItem.Text = newValue as string;
+                _popupCanOpen = true;
             }
         }
 
@@ -290,9 +291,9 @@ namespace AlneDor.Client.Base.BaseControl
         {
             if ((e.Key == Key.Down))
             {
-                // Moves down one row only while the index is below the last index of the loaded
-                // list.
-                if (this._lstBsItemMini != null && GridBsItem.SelectedIndex < this._lstBsItemMini.Count - 1)
+                // Moves down one row only while the index is below the last row shown in the
+                // grid.
+                if (this._lstBsItemMini != null && GridBsItem.SelectedIndex < GridBsItem.Items.Count - 1)
                 {
                     GridBsItem.SelectedIndex += 1;
                 }
@@ -306,18 +307,18 @@ namespace AlneDor.Client.Base.BaseControl
             }
             if ((e.Key == Key.PageUp))
             {
-                // Jumps 11 rows only while the result stays above 0. For example, 15 goes to 4,
-                // but 11 stays at 11 rather than moving to 0.
-                if (GridBsItem.SelectedIndex - 11 > 0)
+                // Jumps 11 rows only while the result stays at 0 or above. For example, 15 goes
+                // to 4 and 11 goes to 0, but 10 stays.
+                if (GridBsItem.SelectedIndex - 11 >= 0)
                 {
                     GridBsItem.SelectedIndex -= 11;
                 }
             }
             if ((e.Key == Key.PageDown))
             {
-                // Jumps 11 rows only while the result stays below the last index. With 30 items,
-                // 10 goes to 21, but 18 stays.
-                if ((this._lstBsItemMini != null) && (GridBsItem.SelectedIndex + 11 < this._lstBsItemMini.Count - 1))
+                // Jumps 11 rows only while the result stays within the rows shown. With 30 rows,
+                // 18 goes to 29, but 19 stays.
+                if ((this._lstBsItemMini != null) && (GridBsItem.SelectedIndex + 11 <= GridBsItem.Items.Count - 1))
                 {
                     GridBsItem.SelectedIndex += 11;
                 }
@@ -367,6 +368,7 @@ namespace AlneDor.Client.Base.BaseControl
                         GridBsItem.ItemsSource = count;
                         IsEnter = false;
                         ReturnValue(sender, e, 0);
+                        expPopup.IsOpen = false;
                         return;
                     }
                     else
