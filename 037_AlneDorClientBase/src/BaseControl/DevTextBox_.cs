@@ -21,12 +21,15 @@ namespace AlneDor.Client.Base.BaseControl
         void DevTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             EnumTextBoxType textBoxType = TextBoxType;
-            // Despite the mode's name, the decimal point is blocked as well; only top-row and
-            // keypad digits pass, and Back, Delete, Tab and arrows are swallowed too.
+            // Top-row and keypad digits, the decimal point, Back, Delete, Tab and arrows pass;
+            // other keys are swallowed.
             if (textBoxType == EnumTextBoxType.NumberAndPoint)
             {
                 if (!((e.Key >= Key.D0 && e.Key <= Key.D9)
-                || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)))
+                || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)
+                || e.Key == Key.Decimal || e.Key == Key.OemPeriod
+                || e.Key == Key.Back || e.Key == Key.Delete || e.Key == Key.Tab
+                || e.Key == Key.Left || e.Key == Key.Right || e.Key == Key.Up || e.Key == Key.Down))
                     e.Handled = true;
             }
         }
