@@ -296,8 +296,8 @@ namespace AlneDor.Client.Base.BaseControl
         /// <param name="SubTitle"></param>
         public void InitData(uspBsPatientDynamicQry hisInPatientQry, string SubTitle)
         {
-            // Every exception is swallowed, so a missing patient or nation record can leave the
-            // fields partly filled with no message.
+            // Any exception, such as a missing patient or nation record, is shown to the user as
+            // an error.
             try
             {
                 //循环对字段进行赋值
@@ -331,8 +331,9 @@ namespace AlneDor.Client.Base.BaseControl
                 UpdateMicroField(true);
                 FillDocumentOutlineTree();
             }
-            catch
+            catch (Exception ex)
             {
+                FrmShowError.Show("系统更新出现异常", ex, "系统信息");
             }
         }
         #endregion //初始化住院病人数据
@@ -610,9 +611,9 @@ namespace AlneDor.Client.Base.BaseControl
         /// <returns>True:成功 False:失败</returns>
         public bool SetFieldObjectValue(string elementName, string contentValue)
         {
-            // Relies on FindField moving the cursor into the named field; if the search fails the
-            // text is written wherever the cursor is, and true is still returned.
-            this.FindField(elementName);
+            // Relies on FindField moving the cursor into the named field; if the search fails
+            // nothing is written and false is returned.
+            if (!this.FindField(elementName)) return false;
             this.SetFieldText(-1, -1, -1, -1, contentValue);
 
             return true;
@@ -624,9 +625,9 @@ namespace AlneDor.Client.Base.BaseControl
         /// <returns></returns>
         public string GetFieldObjectValue(string elementName)
         {
-            this.FindField(elementName);
-            // Reads the text of whatever field the cursor is in after the search, so a failed
-            // search returns the text of another field.
+            // Reads the text of the field the search moved the cursor into; if the search fails
+            // an empty string is returned.
+            if (!this.FindField(elementName)) return string.Empty;
             return this.GetFieldText(-1, -1, -1, -1, false);
         }
         #endregion
