@@ -56,6 +56,9 @@ namespace AlneDor.Client.Base.BaseControl
                 };
                 PrintPreviewDialog dialog = new PrintPreviewDialog() { Document = pd };
                 dialog.ShowDialog();
+                dialog.Dispose();
+                pd.Dispose();
+                imgtemp.Dispose();
             }
             catch (Exception ex)
             {
