@@ -110,7 +110,7 @@ namespace AlneDor.Client.Base.BaseControl
             // same way as typed input.
             if (e.NewValue != e.OldValue)
             {
-                (d as ENA13CodeControl).tb12Num.Text = e.NewValue.ToString();
+                (d as ENA13CodeControl).tb12Num.Text = e.NewValue == null ? "" : e.NewValue.ToString();
             }
         }
 
@@ -124,9 +124,10 @@ namespace AlneDor.Client.Base.BaseControl
             {
                 var Width = 160;
                 var Height = 50;
-                Bitmap imgtemp = AlneDor.Config.ENA13Code.CreateBarCode(code, Width, Height);
-
-                PrintDocument p = new PrintDocument();
+                using (Bitmap imgtemp = AlneDor.Config.ENA13Code.CreateBarCode(code, Width, Height))
+                using (PrintDocument p = new PrintDocument())
+                using (PrintPreviewDialog preViewDialog = new PrintPreviewDialog())
+                {
                 p.PrintPage += (s, args) =>
                 {
                     args.Graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
@@ -138,9 +139,9 @@ namespace AlneDor.Client.Base.BaseControl
                         new System.Drawing.Rectangle(0, 0, imgtemp.Width, imgtemp.Height), GraphicsUnit.Pixel);
                 };
 
-                PrintPreviewDialog preViewDialog = new PrintPreviewDialog();
                 preViewDialog.Document = p;
                 preViewDialog.ShowDialog();
+                }
             }
             catch (Exception ex)
             {
