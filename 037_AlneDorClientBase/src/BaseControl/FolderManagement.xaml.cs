@@ -37,6 +37,8 @@ namespace AlneDor.Client.Base.BaseControl
         // 绝对路径
         private static string LocalPath = AppDomain.CurrentDomain.BaseDirectory;
 
+        private static readonly object _recordsXmlLock = new object();
+
         private System.Action _copyFileCancelAction = null;
 
         public FolderManagement()
@@ -476,6 +478,8 @@ namespace AlneDor.Client.Base.BaseControl
             // directory. Records are nested DownloadRecords / <local folder name> / Doctor<user
             // code> / Patient<id>, each with ServerPath and LocalPath attributes.
             string xmlPath = AppDomain.CurrentDomain.BaseDirectory + @"ConfigFiles\PatientDownloadRecords.xml";
+            lock (_recordsXmlLock)
+            {
             XDocument xml = GetXml(xmlPath);
             if (xml != null && xml.Root != null)
             {
@@ -499,6 +503,7 @@ namespace AlneDor.Client.Base.BaseControl
                     }
                 }
             }
+            }
 
             return result;
         }
@@ -518,6 +523,7 @@ namespace AlneDor.Client.Base.BaseControl
                 // Only positive patient ids are recorded; any other id returns false without
                 // touching the file.
                 if (patID > 0)
+                lock (_recordsXmlLock)
                 {
                     XDocument xml = null;
                     string DirPath = AppDomain.CurrentDomain.BaseDirectory + "ConfigFiles";
@@ -540,14 +546,14 @@ namespace AlneDor.Client.Base.BaseControl
                         {
                             xml = GetXml(DirPath + @"\PatientDownloadRecords.xml");
 
-                            result = true;
+                            result = xml != null;
                         }
                     }
 
-                    // result is still false only when the file exists but GetXml returned null; in
-                    // that case GetXml has deleted an unreadable file, so the recursive call
-                    // creates a new one. If the file stays locked, every call repeats the check
-                    // and the prompt.
+                    // result is still false only when the file exists but GetXml returned null. If
+                    // GetXml has deleted an unreadable file, the recursive call creates a new one;
+                    // a file that stays locked after the prompt is not retried, so false is
+                    // returned.
                     if (result)
                     {
                         result = false;
@@ -621,7 +627,7 @@ namespace AlneDor.Client.Base.BaseControl
                             }
                         }
                     }
-                    else result = WriteRecordsIntoXml(patID, serverPath, localPath);
+                    else if (!File.Exists(DirPath + @"\PatientDownloadRecords.xml")) result = WriteRecordsIntoXml(patID, serverPath, localPath);
                 }
             }
             catch (Exception ex)
@@ -681,8 +687,8 @@ namespace AlneDor.Client.Base.BaseControl
                         p.StartInfo.UseShellExecute = false;
                         p.StartInfo.RedirectStandardOutput = true;
                         p.Start();
-                        p.WaitForExit();
                         string str = p.StandardOutput.ReadToEnd();
+                        p.WaitForExit();
                         // Takes each number that follows "pid:" in handle.exe's output as a
                         // process id.
                         string parttern = @"(?<=\s+pid:\s+)\b(\d+)\b(?=\s+)";
@@ -781,9 +787,9 @@ namespace AlneDor.Client.Base.BaseControl
             if (!string.IsNullOrWhiteSpace(serverPath) && !string.IsNullOrWhiteSpace(localPath))
             {
                 FileInfo fi = new FileInfo(localPath);
-                // Because && binds tighter than ||, this matches a completed item with this URL or
-                // any canceled item. SingleOrDefault throws if more than one item matches.
-                var info = DownloadItems.SingleOrDefault(t => t.URL == serverPath + "\\" + fi.Name && t.IsComplete || t.IsCanceled);//下载项已经存在
+                // This matches a completed or canceled item with this URL. SingleOrDefault throws
+                // if more than one item matches.
+                var info = DownloadItems.SingleOrDefault(t => t.URL == serverPath + "\\" + fi.Name && (t.IsComplete || t.IsCanceled));//下载项已经存在
                 if (info != null)
                 {
                     // The cache entry is found by the current Path and PatientKey together with
@@ -1330,11 +1336,11 @@ namespace AlneDor.Client.Base.BaseControl
                     if (Collection.Count > 0)
                         Collection = Collection.OrderByDescending(t => t.CreationTime).ToObservableCollection();
 
-                    // CurrentFileList is replaced as a whole collection on the UI thread, not
-                    // updated item by item from the worker thread.
+                    // CurrentFileList is refilled on the UI thread, not from the worker thread.
                     DispatcherHelper.CheckBeginInvokeOnUI(new System.Action<ObservableCollection<FileTempate>>((TempList1) =>
                     {
-                        CurrentFileList = TempList1;
+                        CurrentFileList.Clear();
+                        foreach (var f in TempList1) CurrentFileList.Add(f);
 
                     }), Collection);
 
@@ -1786,10 +1792,8 @@ namespace AlneDor.Client.Base.BaseControl
 
                     if (action != null)
                     {
-                        // Progress is reported as the full buffer size even for a short final
-                        // read, so copyBytes can end up slightly above the real total; e.g. a 150
-                        // KB file counts as 200 KB.
-                        action(buffer.Length, fileInfo.Name, 0);
+                        // Progress is reported as the number of bytes actually read in this chunk.
+                        action(a, fileInfo.Name, 0);
                         Thread.Sleep(1);
                     }
                 }
