@@ -10,7 +10,7 @@ namespace AlneDor.Client.Base.BaseControl
             InitializeComponent();
         }
        public static readonly DependencyProperty ICTextProperty =
-           DependencyProperty.Register("ICText", typeof(string), typeof(ICcardTextBox), new FrameworkPropertyMetadata(null, OnTextChanged));
+           DependencyProperty.Register("ICText", typeof(string), typeof(ICcardTextBox), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnTextChanged));
 
         public string ICText
         {
