@@ -455,6 +455,8 @@ namespace AlneDor.Client.Base.BaseControl
         /// </summary>
         private void dpDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (!dpDate.SelectedDate.HasValue)
+                return;
             //选择的日期晚于当前时间时，日期重置为4天前的日期
             if (dpDate.SelectedDate.Value > DateTime.Now)
             {
@@ -523,6 +525,8 @@ namespace AlneDor.Client.Base.BaseControl
         /// </summary>
         private void dpStart_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (!dpStart.SelectedDate.HasValue || !dpEnd.SelectedDate.HasValue)
+                return;
             //开始日期晚于今天时，开始日期设为结束日期的前7天
             if (dpStart.SelectedDate.Value.Date > DateTime.Now.Date)
             {
@@ -573,6 +577,8 @@ namespace AlneDor.Client.Base.BaseControl
         /// </summary>
         private void dpEnd_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (!dpEnd.SelectedDate.HasValue || !dpStart.SelectedDate.HasValue)
+                return;
             //结束日期晚于今天时，结束日期设为今天
             if (dpEnd.SelectedDate.Value.Date > DateTime.Now.Date)
             {
