@@ -201,7 +201,7 @@ namespace AlneDor.Client.Base.BaseControl
         {
             if(e.Key == Key.Down)
             {
-                if (ItemsSource != null && GridBsItem.SelectedIndex < ItemsSource.Count - 1)
+                if (ItemsSource != null && GridBsItem.SelectedIndex < GridBsItem.Items.Count - 1)
                 {
                     GridBsItem.SelectedIndex++;
                 }
@@ -215,14 +215,14 @@ namespace AlneDor.Client.Base.BaseControl
             }
             if (e.Key == Key.PageUp)
             {
-                if (GridBsItem.SelectedIndex - 11 > 0)
+                if (GridBsItem.SelectedIndex - 11 >= 0)
                 {
                     GridBsItem.SelectedIndex = GridBsItem.SelectedIndex - 11;
                 }
             }
             if (e.Key == Key.PageDown)
             {
-                if ((ItemsSource != null) && (GridBsItem.SelectedIndex + 11 < ItemsSource.Count - 1))
+                if ((ItemsSource != null) && (GridBsItem.SelectedIndex + 11 <= GridBsItem.Items.Count - 1))
                 {
                     GridBsItem.SelectedIndex = GridBsItem.SelectedIndex + 11;
                 }
@@ -320,6 +320,7 @@ namespace AlneDor.Client.Base.BaseControl
                     if (results.Count == 1 && e.Changes.FirstOrDefault().RemovedLength==0)
                     {
                         GridBsItem.ItemsSource = results;
+                        GridBsItem.SelectedIndex = 0;
                         IsChangeText = true;
                         IsEnter = true;
                         IsChangeText = false;
@@ -335,7 +336,7 @@ namespace AlneDor.Client.Base.BaseControl
                             GridBsItem.SelectedIndex = 0;
                         }
 
-                        if (_popupCanOpen)
+                        if (_popupCanOpen && !IsChangeText)
                         {
                             expPopup.IsOpen = true;
                         }
@@ -364,6 +365,10 @@ namespace AlneDor.Client.Base.BaseControl
             List<Assessment> wbResults = new List<Assessment>();
             List<Assessment> idResults = new List<Assessment>();
             List<Assessment> nameResults = new List<Assessment>();
+            if (ItemsSource == null)
+            {
+                return nameResults;
+            }
 
            
             if (UserProfiles.IsUserInputWB)
@@ -425,8 +430,8 @@ namespace AlneDor.Client.Base.BaseControl
                 return;
             }
             Assessment curBsItemInfo = results[row];
-                txtBsItem.Text = curBsItemInfo.Name;
                 IsChangeText = true;
+                txtBsItem.Text = curBsItemInfo.Name;
                 SelectBsItemInfo = curBsItemInfo;
                 IsChangeText = false;
 
