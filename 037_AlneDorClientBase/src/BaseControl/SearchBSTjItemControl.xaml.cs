@@ -190,7 +190,7 @@ namespace AlneDor.Client.Base.BaseControl
             {
                 // Arrow keys are handled on key-up in the text box, so the grid selection moves
                 // while focus stays in the text box.
-                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex < this.ItemsSource.Count - 1)
+                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex < this.GridBsItem.Items.Count - 1)
                 {
                     this.GridBsItem.SelectedIndex++;
                 }
@@ -205,16 +205,15 @@ namespace AlneDor.Client.Base.BaseControl
             if (e.Key == Key.PageUp)
             {
                 // Paging moves by 11 rows. It only moves when the whole step stays inside the
-                // list. For example, from row 5 PageUp does nothing, because 5 - 11 is not greater
-                // than 0.
-                if (this.GridBsItem.SelectedIndex - 11 > 0)
+                // list. For example, from row 5 PageUp does nothing, because 5 - 11 is below 0.
+                if (this.GridBsItem.SelectedIndex - 11 >= 0)
                     this.GridBsItem.SelectedIndex = this.GridBsItem.SelectedIndex - 11;
             }
             if (e.Key == Key.PageDown)
             {
-                // PageDown from row 10 of 25 items moves to 21, since 21 < 24. From row 13 it does
+                // PageDown from row 13 of 25 rows moves to 24, the last row. From row 14 it does
                 // nothing.
-                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex + 11 < this.ItemsSource.Count - 1)
+                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex + 11 <= this.GridBsItem.Items.Count - 1)
                     this.GridBsItem.SelectedIndex = this.GridBsItem.SelectedIndex + 11;
             }
         }
@@ -258,6 +257,7 @@ namespace AlneDor.Client.Base.BaseControl
                         this.GridBsItem.ItemsSource = filteredList;
                         IsEnter = false;
                         ReturnValue(sender, e, 0);
+                        this.expPopup.IsOpen = false;
                         return;
                     }
                     this.GridBsItem.ItemsSource = filteredList;
@@ -293,7 +293,7 @@ namespace AlneDor.Client.Base.BaseControl
                 // A single match only opens the popup and marks IsEnter when the edit added
                 // characters. A deletion falls through to the normal listing, so backspacing does
                 // not keep re-marking the same item.
-                if (filteredList.Count() == 1 && e.Changes.FirstOrDefault().RemovedLength == 0)
+                if (filteredList.Count() == 1 && (e.Changes.Count == 0 || e.Changes.First().RemovedLength == 0))
                 {
                     this.GridBsItem.ItemsSource = filteredList;
                     IsChangeText = true;
@@ -332,6 +332,7 @@ namespace AlneDor.Client.Base.BaseControl
             ObservableCollection<BsTjItem> PyFilted = new ObservableCollection<BsTjItem>();
             ObservableCollection<BsTjItem> CodeFilted = new ObservableCollection<BsTjItem>();
             ObservableCollection<BsTjItem> NameFilted = new ObservableCollection<BsTjItem>();
+            if (this.ItemsSource == null) return Filted;
             if (UserProfiles.IsUserInputWB)
             {
                 // Each enabled input mode adds its own matches. Five-stroke code, pinyin code and
