@@ -201,7 +201,7 @@ namespace AlneDor.Client.Base.BaseControl
         {
             if(e.Key == Key.Down)
             {
-                if (ItemsSource != null && GridBsItem.SelectedIndex < ItemsSource.Count - 1)
+                if (ItemsSource != null && GridBsItem.SelectedIndex < GridBsItem.Items.Count - 1)
                 {
                     GridBsItem.SelectedIndex++;
                 }
@@ -215,14 +215,14 @@ namespace AlneDor.Client.Base.BaseControl
             }
             if (e.Key == Key.PageUp)
             {
-                if (GridBsItem.SelectedIndex - 11 > 0)
+                if (GridBsItem.SelectedIndex - 11 >= 0)
                 {
                     GridBsItem.SelectedIndex = GridBsItem.SelectedIndex - 11;
                 }
             }
             if (e.Key == Key.PageDown)
             {
-                if ((ItemsSource != null) && (GridBsItem.SelectedIndex + 11 < ItemsSource.Count - 1))
+                if ((ItemsSource != null) && (GridBsItem.SelectedIndex + 11 <= GridBsItem.Items.Count - 1))
                 {
                     GridBsItem.SelectedIndex = GridBsItem.SelectedIndex + 11;
                 }
@@ -278,6 +278,7 @@ namespace AlneDor.Client.Base.BaseControl
 
                         IsEnter = false;
                         ReturnValue(sender, e, 0);
+                        expPopup.IsOpen = false;
                     }
                     else
                     {
@@ -360,7 +361,7 @@ namespace AlneDor.Client.Base.BaseControl
             List<BsCommonName> idResults = new List<BsCommonName>();
             List<BsCommonName> nameResults = new List<BsCommonName>();
 
-            if (UserProfiles.IsUserInputName)
+            if (UserProfiles.IsUserInputName && ItemsSource != null)
             {
                 nameResults = ItemsSource.Where(t => t.CommonName.Contains(input)).ToList();
             }
