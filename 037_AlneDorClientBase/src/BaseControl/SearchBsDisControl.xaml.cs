@@ -172,9 +172,9 @@ namespace AlneDor.Client.Base.BaseControl {
         private void txtBsItem_KeyUp(object sender, System.Windows.Input.KeyEventArgs e) {
             if (e.Key == System.Windows.Input.Key.Down) {
                 if (this.ItemsSource != null) {
-                    // The lower bound is taken from ItemsSource.Count, not from the grid's
-                    // filtered rows.
-                    if (this.GridBsItem.SelectedIndex < this.ItemsSource.Count - 1)
+                    // The bound is taken from the grid's filtered rows, not from
+                    // ItemsSource.Count.
+                    if (this.GridBsItem.SelectedIndex < this.GridBsItem.Items.Count - 1)
                     {
                         this.GridBsItem.SelectedIndex = this.GridBsItem.SelectedIndex + 1;
                     }
@@ -190,9 +190,9 @@ namespace AlneDor.Client.Base.BaseControl {
             }
             if (e.Key == System.Windows.Input.Key.Prior)
             {
-                // Page Up moves 11 rows only if the result stays above 0. From 15 it goes to 4;
-                // from 11 it stays.
-                if (this.GridBsItem.SelectedIndex - 11 > 0)
+                // Page Up moves 11 rows only if the result stays at 0 or above. From 15 it goes
+                // to 4 and from 11 to 0; from 10 it stays.
+                if (this.GridBsItem.SelectedIndex - 11 >= 0)
                 {
                     this.GridBsItem.SelectedIndex = this.GridBsItem.SelectedIndex - 11;
                 }
@@ -202,9 +202,9 @@ namespace AlneDor.Client.Base.BaseControl {
             {
                 if (this.ItemsSource != null)
                 {
-                    // Page Down moves 11 rows only if it lands before the last row. With 20 items,
-                    // 7 goes to 18 but 8 stays.
-                    if (this.GridBsItem.SelectedIndex + 11< this.ItemsSource.Count - 1)
+                    // Page Down moves 11 rows only if it lands on a row shown. With 20 rows, 8
+                    // goes to 19 but 9 stays.
+                    if (this.GridBsItem.SelectedIndex + 11 <= this.GridBsItem.Items.Count - 1)
                     {
                         this.GridBsItem.SelectedIndex = this.GridBsItem.SelectedIndex + 11;
                     }
@@ -336,6 +336,7 @@ namespace AlneDor.Client.Base.BaseControl {
             System.Collections.Generic.List<AlneDor.Model.BsDis> listPYNmae = new System.Collections.Generic.List<AlneDor.Model.BsDis>();
             System.Collections.Generic.List<AlneDor.Model.BsDis> listCOdeName = new System.Collections.Generic.List<AlneDor.Model.BsDis>();
             System.Collections.Generic.List<AlneDor.Model.BsDis> listDebasename = new System.Collections.Generic.List<AlneDor.Model.BsDis>();
+            if (this.ItemsSource == null) return listWBName;
             if (AlneDor.Config.UserProfiles.IsUserInputWB) {
                 // ItemsSource and each item's WbCode, PyCode and Name must be non-null here. Code
                 // matching ignores case, so "gm" finds "GM".
