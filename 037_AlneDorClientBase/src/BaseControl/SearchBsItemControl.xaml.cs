@@ -225,7 +225,7 @@ namespace AlneDor.Client.Base.BaseControl
             if (e.Key == Key.Down)
             {
                 // Starting from no selection (-1), the first Down selects row 0.
-                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex < this.ItemsSource.Count - 1)
+                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex < this.GridBsItem.Items.Count - 1)
                 {
                     this.GridBsItem.SelectedIndex += 1;
                 }
@@ -241,9 +241,9 @@ namespace AlneDor.Client.Base.BaseControl
 
             if (e.Key == Key.PageUp)
             {
-                // Moves 11 rows only if the result stays above 0. From index 12 it goes to 1; at
-                // 11 or below it stays put.
-                if (this.GridBsItem.SelectedIndex - 11 > 0)
+                // Moves 11 rows only if the result stays at 0 or above. From index 11 it goes to
+                // 0; below 11 it stays put.
+                if (this.GridBsItem.SelectedIndex - 11 >= 0)
                 {
                     this.GridBsItem.SelectedIndex -= 11;
                 }
@@ -251,9 +251,9 @@ namespace AlneDor.Client.Base.BaseControl
 
             if (e.Key == Key.PageDown)
             {
-                // Bounded by the full ItemsSource count. With 20 items, index 7 jumps to 18 and
-                // index 8 stays.
-                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex + 11 < this.ItemsSource.Count - 1)
+                // Bounded by the rows shown in the grid. With 20 rows, index 8 jumps to 19 and
+                // index 9 stays.
+                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex + 11 <= this.GridBsItem.Items.Count - 1)
                 {
                     this.GridBsItem.SelectedIndex += 11;
                 }
@@ -331,6 +331,7 @@ namespace AlneDor.Client.Base.BaseControl
                         GridBsItem.ItemsSource = dt;
                         this.IsEnter = false;
                         ReturnValue(sender, e, 0);
+                        this.expPopup.IsOpen = false;
                         return;
                     }
                     GridBsItem.ItemsSource = dt;
@@ -359,6 +360,7 @@ namespace AlneDor.Client.Base.BaseControl
             if (this.txtBsItem.Text.Trim() == "")
             {
                 this.SelectBsItemInfo = null;
+                this.TextContent = this.txtBsItem.Text;
                 this.expPopup.IsOpen = false;
                 if (this.TextChanged != null)
                 {
@@ -381,6 +383,7 @@ namespace AlneDor.Client.Base.BaseControl
                         this.IsChangeText = true;
                         this.IsEnter = true;
                         this.IsChangeText = false;
+                        TextContent = key;
                         this.expPopup.IsOpen = true;
                         return;
                     }
@@ -421,6 +424,7 @@ namespace AlneDor.Client.Base.BaseControl
             List<BsItem> dtw = new List<BsItem>();
             List<BsItem> dti = new List<BsItem>();
             List<BsItem> dtn = new List<BsItem>();
+            if (ItemsSource == null) return dtn;
             if (UserProfiles.IsUserInputWB)
             {
                 dtw = ItemsSource.Where(t => t.WbCode.ToUpper().Contains(input.ToUpper())).ToList();
