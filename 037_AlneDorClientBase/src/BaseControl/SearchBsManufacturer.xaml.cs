@@ -200,7 +200,7 @@ namespace AlneDor.Client.Base.BaseControl
 
             if (e.Key == Key.Down)
             {
-                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex < this.ItemsSource.Count - 1)
+                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex < this.GridBsItem.Items.Count - 1)
                 {
                     this.GridBsItem.SelectedIndex += 1;
                 }
@@ -215,7 +215,7 @@ namespace AlneDor.Client.Base.BaseControl
 
             if (e.Key == Key.PageUp)
             {
-                if (this.GridBsItem.SelectedIndex - 11 > 0)
+                if (this.GridBsItem.SelectedIndex - 11 >= 0)
                 {
                     this.GridBsItem.SelectedIndex -= 11;
                 }
@@ -223,7 +223,7 @@ namespace AlneDor.Client.Base.BaseControl
 
             if (e.Key == Key.PageDown)
             {
-                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex + 11 < this.ItemsSource.Count - 1)
+                if (this.ItemsSource != null && this.GridBsItem.SelectedIndex + 11 <= this.GridBsItem.Items.Count - 1)
                 {
                     this.GridBsItem.SelectedIndex += 11;
                 }
@@ -294,6 +294,7 @@ namespace AlneDor.Client.Base.BaseControl
                         this.GridBsItem.ItemsSource = result;
                         this.IsEnter = false;
                         ReturnValue(sender, e, 0);
+                        this.expPopup.IsOpen = false;
                     }
                     else
                     {
@@ -399,6 +400,7 @@ namespace AlneDor.Client.Base.BaseControl
             List<AlneDor.Model.BsManufacturer> listFilter2 = new List<AlneDor.Model.BsManufacturer>();
             List<AlneDor.Model.BsManufacturer> listFilter3 = new List<AlneDor.Model.BsManufacturer>();
             List<AlneDor.Model.BsManufacturer> listFilter4 = new List<AlneDor.Model.BsManufacturer>();
+            if (this.ItemsSource == null) return listFilter1;
             // Each enabled setting adds its own matches, and with none enabled the result is
             // empty. Codes match without regard to case, while names match case-sensitively.
             if (AlneDor.Config.UserProfiles.IsUserInputWB)
