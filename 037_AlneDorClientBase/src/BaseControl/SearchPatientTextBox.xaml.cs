@@ -555,6 +555,10 @@ namespace AlneDor.Client.Base.BaseControl
             {
                 LstBsPatient = CommonServices.GetAllPatientListCache(0, dtTmp, dtNow, UserProfiles.LocationID).Where(t => t.IsHideIllness != true).ToList();
             }
+            lvBsPatients.ItemsSource = LstBsPatient;
+            var view = (CollectionView)CollectionViewSource.GetDefaultView(lvBsPatients.ItemsSource);
+            view.Filter = BsPatientFilter;
+            tbCount.Text = string.Format("病人总数：{0}", view.Count);
         }
     }
 }
