@@ -40,25 +40,26 @@ namespace AlneDor.Client.Base.BaseControl
             }
 
             string text = e.NewValue.ToString();
-            // A piece with no '-' leaves text2 with one element, so a key of "1" to "4" would
-            // throw on text2[1]. Any other key is ignored.
+            // A piece with no '-' is skipped. Any other key is ignored.
             string[] text1s = text.Split('|');
             foreach (string text1 in text1s)
             {
-                string[] text2 = text1.Split('-');
+                string[] text2 = text1.Split(new char[] { '-' }, 2);
+                if (text2.Length < 2)
+                    continue;
                 switch (text2[0])
                 {
                     case "1":
-                        c.txt1.Text = text2[1];
+                        if (c.txt1.Text.Trim() != text2[1]) c.txt1.Text = text2[1];
                         break;
                     case "2":
-                        c.txt2.Text = text2[1];
+                        if (c.txt2.Text.Trim() != text2[1]) c.txt2.Text = text2[1];
                         break;
                     case "3":
-                        c.txt3.Text = text2[1];
+                        if (c.txt3.Text.Trim() != text2[1]) c.txt3.Text = text2[1];
                         break;
                     case "4":
-                        c.txt4.Text = text2[1];
+                        if (c.txt4.Text.Trim() != text2[1]) c.txt4.Text = text2[1];
                         break;
                 }
             }
@@ -66,7 +67,7 @@ namespace AlneDor.Client.Base.BaseControl
 
         /// <summary>
         /// All four boxes share this handler, so every keystroke rebuilds Text, which runs
-        /// OnTextChanged and writes the boxes again.
+        /// OnTextChanged; a box is written again only when its trimmed text differs.
         /// </summary>
         private void txt_TextChanged(object sender, TextChangedEventArgs e)
         {
