@@ -65,9 +65,8 @@ namespace AlneDor.Client.Base.BaseControl
 
                 textBox.GotFocus += (sender, eventArgs) =>
                 {
-                    // The open is skipped only when the element is disabled and the box has
-                    // non-blank text; a disabled element still pops up over an empty box.
-                    if (!zoomTextTooltip.IsEnabled && textBox.Text.Trim() != "")
+                    // The open is skipped whenever the element is disabled.
+                    if (!zoomTextTooltip.IsEnabled)
                         return;
 
                     // The popup is anchored to the box only when it opens, placed directly above
