@@ -54,6 +54,7 @@ namespace AlneDor.Client.Base.BaseControl
                 // back to true.
                 _popupCanOpen = false;
                 txtBsItem.Text = newValue as string;
+                _popupCanOpen = true;
             }
         }
 
@@ -334,7 +335,7 @@ namespace AlneDor.Client.Base.BaseControl
                 {
                     // Down stops at the last row. From no selection (-1) it moves to the first
                     // row.
-                    if (GridBsItem.SelectedIndex < _lstBsItemMini.Count - 1)
+                    if (GridBsItem.SelectedIndex < GridBsItem.Items.Count - 1)
                     {
                         GridBsItem.SelectedIndex = GridBsItem.SelectedIndex + 1;
                     }
@@ -351,9 +352,9 @@ namespace AlneDor.Client.Base.BaseControl
             // 向上翻页
             if (e.Key == Key.Prior)
             {
-                // Page Up moves 11 rows only when the target row would be above 0. For example,
-                // row 15 goes to 4, and row 11 stays where it is.
-                if (GridBsItem.SelectedIndex-11 > 0)
+                // Page Up moves 11 rows only when the target row would be 0 or above. For
+                // example, row 15 goes to 4, row 11 to 0, and row 10 stays where it is.
+                if (GridBsItem.SelectedIndex-11 >= 0)
                 {
                     GridBsItem.SelectedIndex = GridBsItem.SelectedIndex - 11;
                 } 
@@ -363,10 +364,10 @@ namespace AlneDor.Client.Base.BaseControl
             {
                 if (_lstBsItemMini != null)
                 {
-                    // Page Down moves 11 rows only when the target row stays before the last one.
-                    // For example, with 30 items, row 3 goes to 14, but row 20 stays where it is
-                    // because 31 is not below 29.
-                    if (GridBsItem.SelectedIndex + 11 < _lstBsItemMini.Count - 1)
+                    // Page Down moves 11 rows only when the target row is still shown. For
+                    // example, with 30 rows, row 3 goes to 14 and row 18 to 29, but row 20 stays
+                    // where it is because 31 is past 29.
+                    if (GridBsItem.SelectedIndex + 11 <= GridBsItem.Items.Count - 1)
                     {
                         GridBsItem.SelectedIndex = GridBsItem.SelectedIndex + 11;
                     }
@@ -412,6 +413,7 @@ namespace AlneDor.Client.Base.BaseControl
                         GridBsItem.ItemsSource = lstBsItem;
                         IsEnter = false;
                         ReturnValue(sender, e, 0);
+                        expPopup.IsOpen = false;
                         return;
                     }
                     else
