@@ -377,7 +377,7 @@ namespace AlneDor.Client.Base.BaseForm
                 if (lstVipCard != null && lstVipCard.Count > 0)
                 {
                     //扣除积分判断
-                    if (Reward > lstVipCard.FirstOrDefault().IntroducerReward)
+                    if (Reward > ((lstVipCard.Count > 1 && VipCardInfo != null && VipCardInfo.ID > 0) ? VipCardInfo.IntroducerReward : lstVipCard.FirstOrDefault().IntroducerReward))
                     { FrmMessageRemind.Show("推荐奖励不足!"); return; }
                     if (Integral > 0)
                     {
@@ -425,6 +425,8 @@ namespace AlneDor.Client.Base.BaseForm
             {
                 if (VipCardInfo != null)
                 {
+                    if (ConvertReward < 0 || ConvertReward > VipCardInfo.IntroducerReward)
+                    { FrmMessageRemind.Show("推荐奖励不足!"); return; }
                     OuRecharge ourecharge = new OuRecharge();
                     ourecharge.PatID = VipCardInfo.PatID;
                     ourecharge.CardNo = VipCardInfo.CardNo;
@@ -442,11 +444,11 @@ namespace AlneDor.Client.Base.BaseForm
                     ourecharge.PayWay = 0;
                     ourecharge.VipCardID = VipCardInfo.ID;
                     int r = DBClientService.Add(ourecharge);
-                    VipCardInfo.IntroducerReward = VipCardInfo.IntroducerReward - ConvertReward;
-                    if (VipCardInfo.ID > 0)
-                        DBClientService.Update(VipCardInfo);
                     if (r > 0)
                     {
+                        VipCardInfo.IntroducerReward = VipCardInfo.IntroducerReward - ConvertReward;
+                        if (VipCardInfo.ID > 0)
+                            DBClientService.Update(VipCardInfo);
                         Balance = ourecharge.Balance;
                         IndividualPaycou = ourecharge.IndividualPay;
                         FrmMessageRemind.Show("兑换成功！");
