@@ -137,9 +137,9 @@ namespace AlneDor.Client.Base.BaseForm
         private string[] GetIDNameDBidByItem(string item)
         {
             // Items are expected as "[n] -- name   ||dbid": group 1 is the number, group 2 the
-            // name (no whitespace), group 3 the database ID. On no match all three come back as
-            // empty strings.
-            Regex r = new Regex("^\\[(.*?)\\] -- ([^\\s]*?)\\s+\\|\\|([^\\s]*?)$");
+            // name (it may hold spaces), group 3 the database ID, empty for an item added here
+            // without one. On no match all three come back as empty strings.
+            Regex r = new Regex("^\\[(.*?)\\] -- (.*?)(?:\\s+\\|\\|([^\\s]*?))?$");
             System.Text.RegularExpressions.Match m = r.Match(item);
             string[] ss = new string[] { m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value };
             return ss;
@@ -173,12 +173,13 @@ namespace AlneDor.Client.Base.BaseForm
             if (this.listBox.SelectedItem == null) return;
             string sitem = listBox.SelectedItem.ToString();
             string[] ss = GetIDNameDBidByItem(sitem);
+            if (ss[2] == string.Empty) return;
             string sAdd= FormOperater.InputString("请输入修改内容","修改内容：",ss[1]);
             if (sAdd != string.Empty)
             {
-                // Replace swaps every occurrence of the old name in the item text, so a name that
-                // also appears in the number or ID part changes those too.
-                string nitem = sitem.Replace(ss[1], sAdd);
+                // Only the name part after "] -- " is swapped; the number and ID part stay as they are.
+                int p = sitem.IndexOf("] -- ") + 5;
+                string nitem = sitem.Substring(0, p) + sAdd + sitem.Substring(p + ss[1].Length);
                 int idx = listBox.Items.IndexOf(listBox.SelectedItem);
                 listBox.Items.RemoveAt(idx);
                 listBox.Items.Insert(idx, nitem);
@@ -265,15 +266,15 @@ namespace AlneDor.Client.Base.BaseForm
         {
             if (listBox.SelectedItem == null) return;
             string item = listBox.SelectedItem.ToString();
-            // DialogResult is set before parsing, so the dialog closes as confirmed even when the
-            // item number is not an integer and the selection stays unchanged.
-            DialogResult = true;
+            // DialogResult is set only after a successful parse, so the dialog closes as confirmed
+            // only when the selection has been updated.
             string[] ss = GetIDNameDBidByItem(item);
             int id;
             if (int.TryParse(ss[0], out id))
             {
                 SelectedIndex = id;
                 SelectedName = ss[1];
+                DialogResult = true;
             }
         }
 
