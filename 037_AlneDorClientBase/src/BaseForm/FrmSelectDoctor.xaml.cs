@@ -292,7 +292,7 @@ namespace AlneDor.Client.Base.BaseForm
                             cbxNurse.SelectedItem = ad;
                         else
                         {
-                            var allowList = list.Where(t => !t.IsStop).ToList();
+                            var allowList = list.Where(t => !t.IsStop && t.ID > 0).ToList();
                             // If the requested adviser is not found, preselect the one with the
                             // fewest bookings, and among those the lowest sort number. Stopped
                             // advisers are never chosen.
@@ -312,9 +312,8 @@ namespace AlneDor.Client.Base.BaseForm
             if (this.cbxNurse.ItemsSource is List<uspAdviserQry>)
             {
                 var items = this.cbxNurse.ItemsSource as List<uspAdviserQry>;
-                // This compares against the NurseId property, not the adviser just picked in the
-                // combo box.
-                var cad = items.FirstOrDefault(t => t.AdviserId == NurseId);
+                // This checks the adviser just picked in the combo box.
+                var cad = this.cbxNurse.SelectedItem as uspAdviserQry;
                 // ID > 0 skips the blank first row, whose ID is always 0.
                 if (cad != null && cad.ID > 0)
                 {
@@ -327,7 +326,7 @@ namespace AlneDor.Client.Base.BaseForm
                         SelectionAdviserChangedCommand = null;
                         try
                         {
-                            var allowList = items.Where(t => !t.IsStop).ToList();
+                            var allowList = items.Where(t => !t.IsStop && t.ID > 0).ToList();
                             this.cbxNurse.SelectedItem = allowList.Count > 0 ? allowList.OrderBy(t => t.BookTotal).ThenBy(t => t.SortNO).FirstOrDefault() : null;
                         }
                         finally
