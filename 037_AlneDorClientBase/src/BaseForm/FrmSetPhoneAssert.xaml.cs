@@ -88,7 +88,7 @@ namespace AlneDor.Client.Base.BaseForm
                 Utils.UpdateAppConfig("DTMFLevel", this.txtDTMFLevel.Text.Trim());
                 Utils.UpdateAppConfig("AMLinein", this.txtAMLinein.Text.Trim());
                 //更新商务电话配置实体
-                global::AlneDor.Config.TelBox.PreCallNumber = strNumber;
+                global::AlneDor.Config.TelBox.PreCallNumber = this.cbNumber.IsChecked == true ? strNumber : "";
 
                 // The in-memory TelBox value is updated alongside the config file, so the change
                 // is visible to callers without a reload.
