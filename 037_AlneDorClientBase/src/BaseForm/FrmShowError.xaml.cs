@@ -169,7 +169,7 @@ namespace AlneDor.Client.Base.BaseForm
                     {
                         // The message is reset and rebuilt only from network failures among the
                         // inner exceptions. If none of them is a connect or DNS failure, the
-                        // message ends up empty. If several are, the network text is repeated once
+                        // exception message is kept. If several are, the network text is repeated once
                         // per failure.
                         if ((paramEx as AggregateException).InnerExceptions != null && (paramEx as AggregateException).InnerExceptions.Count > 0)
                         {
@@ -185,6 +185,8 @@ namespace AlneDor.Client.Base.BaseForm
 
                                 }
                             }
+                            if (messageStr == "")
+                                messageStr = paramEx.Message;
                         }
                     }
                     
