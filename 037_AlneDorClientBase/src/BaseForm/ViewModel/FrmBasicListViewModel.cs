@@ -295,7 +295,7 @@ namespace AlneDor.Client.Base.BaseForm.ViewModel
                 }
                 else if (ex.Message.Contains("ORA-20002"))
                 {
-                    FrmMessageRemind.Show(ex.Message.Substring(20, 28), "提示");
+                    FrmMessageRemind.Show(ex.Message.Length >= 48 ? ex.Message.Substring(20, 28) : ex.Message, "提示");
                 }
                 else
                     FrmShowError.Show(ex);   //更为通用简洁的方式，显示报异常信息框
@@ -365,11 +365,19 @@ namespace AlneDor.Client.Base.BaseForm.ViewModel
         /// <param name="parameter"></param>
         private void DeleteClickExecute(object parameter)
         {
-            if (parameter != null && parameter is BaseModel)
+            if (parameter != null && parameter is BaseModel && table != null)
             {
                 BaseModel model = parameter as BaseModel;
                 int count = 0;
-                count += table.Delete(model.ID);
+                try
+                {
+                    count += table.Delete(model.ID);
+                }
+                catch (Exception ex)
+                {
+                    FrmShowError.Show(ex);
+                    return;
+                }
                 FrmMessageRemind.Show("删除成功！");
                 // The active filter is switched back on before the grid is rebuilt with the stored
                 // model name, filter and grid.
@@ -619,7 +627,7 @@ namespace AlneDor.Client.Base.BaseForm.ViewModel
         {
             if (this.dataGridTable != null)
             {
-                MakeAndFillTableByFactory(ModelName, where, whereArgs, dataGridTable);
+                MakeAndFillTableByReflection(ModelName, where, whereArgs, dataGridTable);
             }
         }
 
