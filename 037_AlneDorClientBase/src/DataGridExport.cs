@@ -43,10 +43,9 @@ namespace AlneDor.Client.Base
                 Cells cells = worksheet.Cells;
                 try
                 {
-                    // Rows are exported only inside this branch. When the grid hides column
-                    // headers, no headers and no data are written, and the workbook is still
-                    // offered for saving.
-                    if (dgrid.HeadersVisibility == DataGridHeadersVisibility.Column || dgrid.HeadersVisibility == DataGridHeadersVisibility.All) //标题
+                    // Header cells are written only when the grid shows column headers. Rows are
+                    // exported either way.
+                    bool bShowHeader = dgrid.HeadersVisibility == DataGridHeadersVisibility.Column || dgrid.HeadersVisibility == DataGridHeadersVisibility.All; //标题
                     {
                         #region DataGrid头名称处理
 
@@ -75,8 +74,11 @@ namespace AlneDor.Client.Base
                             // The header is written even when it is null, which leaves an empty
                             // cell. That keeps the column positions matching lstCols, so lstHeader
                             // can be shorter than the number of columns.
-                            cells[iLineIdx, iCellIdx].PutValue(dataGridColumnTemp.Header);
-                            cells[iLineIdx, iCellIdx].SetStyle(style);
+                            if (bShowHeader)
+                            {
+                                cells[iLineIdx, iCellIdx].PutValue(dataGridColumnTemp.Header);
+                                cells[iLineIdx, iCellIdx].SetStyle(style);
+                            }
                             iCellIdx++;
                         }
 
@@ -85,8 +87,8 @@ namespace AlneDor.Client.Base
 
                         // Each item in ItemsSource becomes one row, and values are read by
                         // reflection on the item's runtime type. With an empty source only the
-                        // header row is saved. A null ItemsSource would throw here.
-                        foreach (var dataSource in dgrid.ItemsSource)
+                        // header row is saved. Without an ItemsSource, the grid's Items are used.
+                        foreach (var dataSource in dgrid.ItemsSource ?? dgrid.Items)
                         {
                             lstColText.Clear();
                             // Column indices restart at 1 and the row moves down one for each
@@ -166,7 +168,7 @@ namespace AlneDor.Client.Base
                                             // The text is parsed back with Convert.ToDateTime, so
                                             // it must still be a date string after any converter
                                             // has run.
-                                            if (!string.IsNullOrEmpty(boundValue) && prop.PropertyType.FullName == "System.DateTime")
+                                            if (!string.IsNullOrEmpty(boundValue) && prop != null && prop.PropertyType.FullName == "System.DateTime")
                                             {
                                                 boundValue = string.Format(boundBinding.StringFormat, Convert.ToDateTime(boundValue));
                                             }
@@ -263,7 +265,7 @@ namespace AlneDor.Client.Base
                                                                 // Same rule as for text columns: the date format
                                                                 // needs a resolved property, because prop is null
                                                                 // when the path is empty.
-                                                                if (!string.IsNullOrEmpty(boundValue) && prop.PropertyType.FullName == "System.DateTime")
+                                                                if (!string.IsNullOrEmpty(boundValue) && prop != null && prop.PropertyType.FullName == "System.DateTime")
                                                                 {
                                                                     boundValue = string.Format(boundBinding.StringFormat, Convert.ToDateTime(boundValue));
                                                                 }
@@ -308,24 +310,24 @@ namespace AlneDor.Client.Base
                                                         {
                                                             // The first item whose SelectedValuePath property
                                                             // equals the bound value is used. An item whose key
-                                                            // property is null would throw when Equals is
-                                                            // called, and a value with no match leaves the cell
+                                                            // property is null does not match, and a value with
+                                                            // no match leaves the cell
                                                             // empty.
                                                             object temp = cmbColumn.ItemsSource.Cast<object>().Select(oo => new
                                                             {
                                                                 oo,
                                                                 prop = oo.GetType().GetProperty(cmbColumn.SelectedValuePath)
-                                                            }).Where(a => a.prop != null && a.prop.GetValue(a.oo, null).Equals(boundProperyValue)).Select(a => a.oo).FirstOrDefault();
+                                                            }).Where(a => a.prop != null && object.Equals(a.prop.GetValue(a.oo, null), boundProperyValue)).Select(a => a.oo).FirstOrDefault();
                                                             // When DisplayMemberPath is empty, the cell gets the
-                                                            // matched item's type name instead of any of its
+                                                            // matched item's own text instead of any of its
                                                             // properties.
                                                             if (temp != null)
                                                             {
                                                                 if (string.IsNullOrEmpty(cmbColumn.DisplayMemberPath))
                                                                 {
-                                                                    // This exports the type name, not a value from the
-                                                                    // item.
-                                                                    boundValue = temp.GetType().ToString();
+                                                                    // This exports the item's own text, as the combo
+                                                                    // box shows it.
+                                                                    boundValue = temp.ToString();
                                                                 }
                                                                 else
                                                                 {
@@ -355,8 +357,8 @@ namespace AlneDor.Client.Base
                                                         else
                                                         {
                                                             // When there is no DisplayMemberPath here, the cell
-                                                            // gets the row's type name.
-                                                            boundValue = dataSource.GetType().ToString();
+                                                            // gets the selected value's own text.
+                                                            boundValue = boundProperyValue.ToString();
                                                         }
                                                     }
                                                 }
@@ -467,7 +469,7 @@ namespace AlneDor.Client.Base
 
                                         if (boundBinding.StringFormat != null)
                                         {
-                                            if (!string.IsNullOrEmpty(boundValue) && prop.PropertyType.FullName == "System.DateTime")
+                                            if (!string.IsNullOrEmpty(boundValue) && prop != null && prop.PropertyType.FullName == "System.DateTime")
                                             {
                                                 boundValue = string.Format(boundBinding.StringFormat, Convert.ToDateTime(boundValue));
                                             }
