@@ -56,9 +56,9 @@ namespace AlneDor.Client.Base
 
         private void OnItemsSourceChanged(object oldValue, object newValue)
         {
-            // A null new value leaves the list box showing the previous collection; only a
-            // non-null IEnumerable replaces it.
-            if (null != newValue && newValue is IEnumerable)
+            // A null new value clears the list box; a non-null IEnumerable replaces its
+            // collection.
+            if (null == newValue || newValue is IEnumerable)
             {
                 _listBox.ItemsSource = newValue as IEnumerable;
             }
