@@ -161,6 +161,7 @@ namespace AlneDor.Client.Base
                     frmMessageRemind.Left = mainWindowLeft + mainWindowActualWidth - frmMessageRemind.Width - 5;
                     frmMessageRemind.Top = mainWindowTop + mainWindowActualHeight - frmMessageRemind.Height - 5;
                 }
+                frmMessageRemind.Closed += (s, e) => System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
                 frmMessageRemind.Show();
                 // This runs the message loop for this thread. Without it, the window would get no
                 // input or timer ticks.
