@@ -97,6 +97,7 @@ namespace AlneDor.Client.Base
             if (txtMobile.Text.Trim().Length != 11)
             {
                 FrmMessageRemind.Show("手机号码格式不正确！");
+                return;
             }
             DialogResult = true;
         }
