@@ -81,8 +81,8 @@ namespace AlneDor.Client.Base
                         st = IC.hex_asc(rbuff, cardno, 16);
                         str = System.Text.Encoding.ASCII.GetString(cardno);
                         st = IC.dv_beep(icdev, 10);
-                        IC.ic_exit(icdev);
                     }
+                    IC.ic_exit(icdev);
                 }
                 catch (Exception ex)
                 {
@@ -113,6 +113,7 @@ namespace AlneDor.Client.Base
                 if (s.Length != 32)
                 {
                     var str = "请正确输入数据，数据长度必须为16字节！";
+                    IC.ic_exit(icdev);
                        
                     return false;
                 }
@@ -132,6 +133,7 @@ namespace AlneDor.Client.Base
                 // i stops early at the first character that is not a hex digit.
                 if (i != temp.Length)
                 {
+                    IC.ic_exit(icdev);
                     return false;
 
                 }
@@ -146,6 +148,7 @@ namespace AlneDor.Client.Base
                     IC.dv_beep(icdev, 10);
                 }
                 IC.ic_exit(icdev);
+                return st == 0;
 
 
             }
