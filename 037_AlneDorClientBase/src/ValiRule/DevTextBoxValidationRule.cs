@@ -39,7 +39,7 @@ namespace AlneDor.Client.Base.ValiRule
                     RuleList.Add(new RuleData()
                     {
                         //   \d+.\d+||\d+
-                        RegPat = "^(-|)(\\d+.\\d+|\\d+)$",
+                        RegPat = "^(-|)(\\d+\\.\\d+|\\d+)$",
                         ErrorMsg = string.Format("金额正确格式例子：[{0}]", "18.8"),
                         MatchIsPass = true
                     });
@@ -55,7 +55,7 @@ namespace AlneDor.Client.Base.ValiRule
                 case EnumTextBoxType.实数:
                     RuleList.Add(new RuleData()
                     {
-                        RegPat = "^(-|)(\\d+.\\d+|\\d+)$",
+                        RegPat = "^(-|)(\\d+\\.\\d+|\\d+)$",
                         ErrorMsg = "整数格式错误",
                         MatchIsPass = true
                     });
@@ -63,7 +63,7 @@ namespace AlneDor.Client.Base.ValiRule
                 case EnumTextBoxType.价格:
                     RuleList.Add(new RuleData()
                     {
-                        RegPat = "^(-|)(\\d+.\\d+|\\d+)$",
+                        RegPat = "^(-|)(\\d+\\.\\d+|\\d+)$",
                         ErrorMsg = "价格格式错误",
                         MatchIsPass = true
                     });
@@ -90,7 +90,7 @@ namespace AlneDor.Client.Base.ValiRule
                 case EnumTextBoxType.数量:
                     RuleList.Add(new RuleData()
                     {
-                        RegPat = "^(\\d+.\\d+|\\d+)$",
+                        RegPat = "^(\\d+\\.\\d+|\\d+)$",
                         ErrorMsg = "数量格式错误",
                         MatchIsPass = true
                     });
