@@ -34,6 +34,7 @@ namespace AlneDor.Client.Base.ValiRule
             {
                 IsPass = false;
                 ErrorMsg = "异常错误：" + ex.Message;
+                return new ValidationResult(IsPass, ErrorMsg);
             }
             if (d < Min || d > Max)
             {
