@@ -29,14 +29,14 @@ namespace AlneDor.Client.Base.ValiRule
             });
             this.RuleList.Add(new RuleData()
             {
-                RegPat = "^1[3|5|7|8|]",
+                RegPat = "^1[3578]",
                 ErrorMsg = "手机号必须13/15/17/18开头",
                 MatchIsPass = true
             });
             this.RuleList.Add(new RuleData()
             {
                 //长度11
-                RegPat = "^1[3|5|7|8|][0-9]{9}$",
+                RegPat = "^1[3578][0-9]{9}$",
                 ErrorMsg = "手机号长度必须11位",
                 MatchIsPass = true
             });
