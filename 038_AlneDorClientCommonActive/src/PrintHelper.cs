@@ -704,9 +704,9 @@ namespace AlneDor.Client.CommonActive
                     if (UserProfiles.DoctorID != 9)
                         ouInvoiceDtlQryList = ouInvoiceDtlQryList.FindAll(
                             t => t.DoctorId == UserProfiles.DoctorID);
-                // This filter runs only when the selected herbal recipe has no number, keeping the
+                // This filter runs only when the selected herbal recipe has a number, keeping the
                 // rows whose number equals it.
-                if (string.IsNullOrWhiteSpace(chineseList.HerbOuRecipe.RecipeNum))
+                if (!string.IsNullOrWhiteSpace(chineseList.HerbOuRecipe.RecipeNum))
                     ouInvoiceDtlQryList = ouInvoiceDtlQryList.Where(
                     t => t.RecipeNum == chineseList.HerbOuRecipe.RecipeNum).ToList();
                 
@@ -1899,9 +1899,9 @@ namespace AlneDor.Client.CommonActive
                     // Substring throws.
                     string ReportFileNameCN = "CashierNewEMP" + reportFileName.Substring(10, reportFileName.Length - 10);
                     string ReportFileNameFilePathCN = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ReportFiles\\" + ReportFileNameCN + ".rdlc");
-                    // When the companion file exists, only "CashierNewA4" prints anything in this
-                    // method. Any other report name with an EMP companion falls through both
-                    // branches and shows no preview.
+                    // When the companion file exists, "CashierNewA4" passes both data sources as
+                    // the main set. Other layouts pass the pair rows as main data and the detail
+                    // lines under the EMP file name as the second set.
                     if (File.Exists(ReportFileNameFilePathCN))
                     {
                         if (reportFileName == "CashierNewA4")
@@ -1910,6 +1910,12 @@ namespace AlneDor.Client.CommonActive
                             dses.Add(new ReportDataSource("tjseef", LstUspOuInvoiceDtl));
                             dses.Add(new ReportDataSource("CashierNewA4", lstuspOuInvoiceInvItemGoupSumQryTwoPoints));
                             ReportHelper.PrintPreview("CashierNewA4", dses, null, reportParameterList);
+                        }
+                        else
+                        {
+                            List<ReportDataSource> dses = new List<ReportDataSource>();
+                            dses.Add(new ReportDataSource(ReportFileNameCN, LstUspOuInvoiceDtl));
+                            ReportHelper.PrintPreview(reportFileName, lstuspOuInvoiceInvItemGoupSumQryTwoPoints, dses, reportParameterList);
                         }
                     }
                     else
