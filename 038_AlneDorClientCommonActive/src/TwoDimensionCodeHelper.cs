@@ -83,6 +83,7 @@ namespace AlneDor.Client.CommonActive
                    System.Convert.ToBase64String(
                    ImageDatabytes(bp));
                 BitmapImage bim = AlneDor.Config.Common.FileHelper.BitmapToBitmapImage(bp);
+                bp.Dispose();
                 this.PhotoQRcode = bim;
             }
             else
@@ -108,8 +109,9 @@ namespace AlneDor.Client.CommonActive
         public string GetIsPrintCode()
         {
             // Returns the stored text of the IsPrintCode global setting unchanged; callers
-            // interpret the value.
-            return DBClientService.GetList<GblSetting>("KeyNum = @0", new object[] { "IsPrintCode" }).FirstOrDefault().SetValue;
+            // interpret the value. Without that row it reads as "False", the seeded default.
+            GblSetting setting = DBClientService.GetList<GblSetting>("KeyNum = @0", new object[] { "IsPrintCode" }).FirstOrDefault();
+            return setting == null ? "False" : setting.SetValue;
         }
 
         /// <summary>
