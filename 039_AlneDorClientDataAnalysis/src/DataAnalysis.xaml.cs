@@ -68,12 +68,13 @@ namespace AlneDor.Client.DataAnalysis
             {
                 try
                 {
-                    // Parameters that the report does not accept are silently ignored here, and
-                    // the report still renders with its defaults.
+                    // Parameters that the report does not accept raise an error that propagates
+                    // to the caller.
                     reportViewer.LocalReport.SetParameters(reportParameters);
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
             if (detailDataSource != null)
@@ -133,6 +134,7 @@ namespace AlneDor.Client.DataAnalysis
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
             if (detailDataSource != null)
@@ -176,7 +178,7 @@ namespace AlneDor.Client.DataAnalysis
                 }
                 catch (Exception ex)
                 {
-                    // Unlike the other overloads, a parameter error propagates to the caller here
+                    // As in the other overloads, a parameter error propagates to the caller here
                     // instead of being swallowed.
                     throw ex;
                 }
