@@ -211,6 +211,11 @@ namespace AlneDor.Client.FrontDesk
             bool? rll = FrmMessageBox.ShowDialog("确定将卡号生成规则设置为："+Environment.NewLine+configContent, "系统提示");
             if (rll == true)
             {
+                if (this.CardNoConfig == null)
+                {
+                    FrmMessageRemind.Show("保存失败");
+                    return;
+                }
                 this.CardNoConfig.ResetType = resetType;
                 this.CardNoConfig.SequenceLen = sequenceLen;
                 this.CardNoConfig.Prefix = prefix;
