@@ -100,7 +100,7 @@ namespace AlneDor.Client.FrontDesk
                     {
                         ListBoxItem ListItem =
                             (ListBoxItem)lbsender.ItemContainerGenerator.ContainerFromItem(itemsource);
-                        AmountTextBox sktbSymbol = FindVisualChild<AmountTextBox>(ListItem);
+                        AmountTextBox sktbSymbol = ListItem == null ? null : FindVisualChild<AmountTextBox>(ListItem);
                         if (sktbSymbol != null)
                         {
                             TextBoxList.Add(sktbSymbol);
