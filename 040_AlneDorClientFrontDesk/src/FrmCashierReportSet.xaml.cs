@@ -53,8 +53,8 @@ namespace AlneDor.Client.FrontDesk
             // Starts from the viewer's current settings so that only margins, paper size and
             // orientation are replaced.
             PageSettings ps = reportViewer.GetPageSettings();
-            // The device values are taken as millimetres and turned into hundredths of an inch,
-            // e.g. 10 mm × 39.37 = 393.7, rounded to 394.
+            // The device values are centimetres (DeviceInfo) and are turned into hundredths of an
+            // inch, e.g. 1 cm × 39.37 = 39.37, rounded to 39.
             Margins ma = new Margins()
             {
                 Top = Convert.ToInt32(device.MarginTop * 39.37m),
@@ -126,8 +126,8 @@ namespace AlneDor.Client.FrontDesk
             reportViewer.LocalReport.ReportPath = ReportHelper.GetReportFilePath(reportDataSource.Name);
             if (reportDataSourceList != null)
             {
-                // Each call with sub-report data adds one more handler, so on later previews the
-                // same sources are added several times.
+                // The handler is detached before attaching, so only one handler is ever registered.
+                reportViewer.LocalReport.SubreportProcessing -= new SubreportProcessingEventHandler(LocalReport_SubreportProcessing);
                 reportViewer.LocalReport.SubreportProcessing += new SubreportProcessingEventHandler(LocalReport_SubreportProcessing);
             }
             reportViewer.LocalReport.SetParameters(reportParameterList);
