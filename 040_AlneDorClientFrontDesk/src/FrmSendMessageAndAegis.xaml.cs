@@ -32,6 +32,7 @@ namespace AlneDor.Client.FrontDesk
             _vm.IsBatchSendMsm = IsSendMs;
             // The view model calls this to resize the window when the selected tab changes.
             _vm.ChangeFormSize = new Action(ChangeFormSizeMethod);
+            this.Closed += (s, e) => Application.Current.MainWindow.PreviewMouseDown -= MainWindow_PreviewMouseDown;
             if (IsSendMs==true)
             {
                 // Hidden, not Collapsed, so the rows keep their space and the layout does not
@@ -175,7 +176,6 @@ namespace AlneDor.Client.FrontDesk
             this.Hide();
             FrmMessageAegis f = new FrmMessageAegis();
             f.ShowDialog();
-            this.Visibility = Visibility.Visible;
             // Reloads templates after the editor closes so edits made there are listed.
             _vm.GetInformationTmpList();
             this.ShowDialog();
