@@ -163,12 +163,12 @@ namespace AlneDor.Client.FrontDesk
                             {
                                 // Editing the row with OrderNO "1" clears every row. That row
                                 // keeps its value and row "2" gets the rest. Example: charge 100,
-                                // entry 30, so row "2" gets 70. If there is no row "2", all rows
-                                // stay at zero.
-                                vm.PaymentWay.ForEach(t => t.Amount = 0);
+                                // entry 30, so row "2" gets 70. If there is no row "2", no row
+                                // is changed.
                                 var orderNo2Item = vm.PaymentWay.Find(t => t.OrderNO == "2");
                                 if(orderNo2Item!=null)
                                 {
+                                    vm.PaymentWay.ForEach(t => t.Amount = 0);
                                     orderNo2Item.Amount = ActualCharge - value1;
                                     selectedItem.Amount = value1;
                                 }
@@ -233,7 +233,7 @@ namespace AlneDor.Client.FrontDesk
                     {
                         changeItem.Amount = changeItem.Amount - apartAmount;
                     }
-                    else
+                    else if (changeItem.Amount > 0)
                     {
                         var remainder = apartAmount - changeItem.Amount;
                         changeItem.Amount = 0;
@@ -242,9 +242,11 @@ namespace AlneDor.Client.FrontDesk
                 }
                 else
                 {
-                    // A decrease is always added back to the row named "现金"; this assumes such a
-                    // row exists.
+                    // A decrease is added back to the row named "现金", or to another plain row when
+                    // that row is the one edited; this assumes such a row exists.
                     var preferItem = vm.PaymentWay.Find(t => t.PayWayName == "现金");
+                    if (preferItem == selectedItem)
+                        preferItem = vm.PaymentWay.Find(t => t != selectedItem && t.Code != "G" && t.Code != "F") ?? preferItem;
                     preferItem.Amount = preferItem.Amount - apartAmount;
                 }
             }
