@@ -211,6 +211,11 @@ namespace AlneDor.Client.FrontDesk.SimplifiedVersion
             {
                 #region
 
+                if (CardNoConfig == null)
+                {
+                    FrmMessageRemind.Show("保存失败");
+                    return;
+                }
                 CardNoConfig.ResetType = resetType;
                 CardNoConfig.SequenceLen = sequenceLen;
                 // Prefix is only set for tag 4, so any other rule saves a null prefix and clears a
