@@ -70,8 +70,11 @@ namespace AlneDor.Client.FrontDesk
         private void uControl_Loaded(object sender, RoutedEventArgs e)
         {
             // MinValue as the start date means no lower bound while the time filter is off.
-            this.dpSendTime.SelectedDate = DateTime.MinValue;
-            this.dpEndSendTime.SelectedDate = DateTime.Now;
+            if (ckByTime.IsChecked != true)
+            {
+                this.dpSendTime.SelectedDate = DateTime.MinValue;
+                this.dpEndSendTime.SelectedDate = DateTime.Now;
+            }
         }
         /// <summary>
         /// 按时间搜索
