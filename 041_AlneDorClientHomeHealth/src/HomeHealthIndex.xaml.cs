@@ -50,7 +50,7 @@ namespace AlneDor.Client.HomeHealth
             {
                 // Opening a page collapses the patient panel once and remembers to restore it when
                 // the content area empties.
-                if (LayoutRootContent.Visibility != Visibility.Visible)
+                if (LayoutRootContent.Visibility == Visibility.Visible && !IsCanExpanded)
                 {
                     expander.IsExpanded = false;
                     IsCanExpanded = true;
