@@ -32,8 +32,8 @@ namespace AlneDor.Client.HuRmSystem
             frmInventoryQueryViewModel.InitItemControl(ubsItemId);
             frmInventoryQueryViewModel.ReSetubsItem = ReSetItem;
             this.DataContext = frmInventoryQueryViewModel;
-            // Focus is requested during construction, before the control is shown.
-            ubsItemId.TextFocus();
+            // Focus is requested once the control has loaded.
+            this.Loaded += (s, e) => ubsItemId.TextFocus();
             // Neither date picker can show dates after today, as set at construction time.
             StoreBeginTime.DisplayDateEnd = DateTime.Now;
             StoreEndTime.DisplayDateEnd = DateTime.Now;
