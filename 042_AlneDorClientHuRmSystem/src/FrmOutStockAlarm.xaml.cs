@@ -60,6 +60,7 @@ namespace AlneDor.Client.HuRmSystem
             if (this.Parent is Panel)
             {
                 (this.Parent as Panel).Children.Remove(this);
+                frmOutStockViewModel._isOpen = false;
             }
         }
 
