@@ -64,6 +64,7 @@ namespace AlneDor.Client.HuRmSystem
             if (this.Parent is Panel)
             {
                 (this.Parent as Panel).Children.Remove(this);
+                ViewModelManager.Instance.StockAlarmViewModel.IsOpen = false;
             }
         }
 
