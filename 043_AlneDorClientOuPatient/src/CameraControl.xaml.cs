@@ -69,7 +69,8 @@ namespace AlneDor.Client.OuPatient
             }
             catch (Exception)
             {
-                
+                IsRunning = false;
+                FrmMessageRemind.Show("摄像头初始化异常，请拔掉摄像头数据线重新插入！");
             }
         }
 
