@@ -132,6 +132,10 @@ namespace AlneDor.Client.OuPatient
                 mylist.ItemsSource = this.LstMyFiles;
                 list.ItemsSource = this.LstShareFiles;
             }
+            else if (e.Error != null)
+            {
+                AlneDor.Client.Base.FrmMessageBox.ShowDialog(e.Error.Message, "系统提示");
+            }
         }
                 /// <summary>
         /// 获取"我的信息"，即对于登录人员的详细信息
@@ -543,7 +547,8 @@ namespace AlneDor.Client.OuPatient
                     
                     TeacherWhiteBoardConnector.WatchingOnly = true;
                     TeacherWhiteBoardConnector.BeginConnect(unit.MemberID);
-                    grdWhiteBoard.Children.Add(TeacherWhiteBoardConnector);
+                    if (!grdWhiteBoard.Children.Contains(TeacherWhiteBoardConnector))
+                        grdWhiteBoard.Children.Add(TeacherWhiteBoardConnector);
                 }
                 else if (MyDetailInfo.IsTeacher) //如果"远程人员"是老师,"我意外离开后 又回来的情况"
                 {
@@ -645,11 +650,13 @@ namespace AlneDor.Client.OuPatient
                     grdDesktop.Children.Add(TeacherDesktop);
                 }
             }
-            else if (broadcastType == 998)//关闭老师的监控窗口
+            else if (broadcastType == 999)//关闭老师的监控窗口
             {
-                TeacherPanel.Disconnect();
-                TeacherDesktop.Disconnect();
-                TeacherDesktop.Dispose();
+                if (TeacherDesktop != null)
+                {
+                    TeacherDesktop.Disconnect();
+                    TeacherDesktop.Dispose();
+                }
                 grdDesktop.Children.Clear();
             }
         }
@@ -712,6 +719,15 @@ namespace AlneDor.Client.OuPatient
             if (TeacherWhiteBoardConnector != null)
             {
                 TeacherWhiteBoardConnector.Disconnect();
+            }
+            if (this.timer != null)
+            {
+                DisposeTimer();
+                this.AudioCapturer.Stop();
+                this.AudioCapturer.Dispose();
+                this.VideoCapturer.Stop();
+                this.VideoCapturer.Dispose();
+                this.VideoFileMaker.Close(true);
             }
 
 
@@ -823,6 +839,7 @@ namespace AlneDor.Client.OuPatient
                     DisposeTimer();
 
                     this.AudioCapturer.Stop();
+                    this.AudioCapturer.Dispose();
                     this.VideoCapturer.Stop();
                     this.VideoCapturer.Dispose();
                     this.VideoFileMaker.Close(true);
