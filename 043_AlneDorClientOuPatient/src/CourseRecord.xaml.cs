@@ -111,6 +111,10 @@ namespace AlneDor.Client.OuPatient
                 list.ItemsSource = LstShareFiles;
                 lstApplyPerson.ItemsSource = LstRtApplyPerson;
             }
+            else if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, "系统提示");
+            }
         }
         /// <summary>
         /// 获取课程共享文件
@@ -251,7 +255,8 @@ namespace AlneDor.Client.OuPatient
                 this.Dispatcher.Invoke(new CbReadyToAcceptFileAsyn(this.fileOutter_FileRequestReceived), projectID, senderID, fileName, totalSize, resumedFileItem, comment);
                 return;
             }
-            string targetSavePath = _MyFilePath + "\\" + fileName;
+            string safeName = Path.GetFileName(fileName);
+            string targetSavePath = (String.IsNullOrEmpty(safeName) || safeName == "..") ? null : _MyFilePath + "\\" + safeName;
 
             if (String.IsNullOrEmpty(targetSavePath))
             {
