@@ -183,7 +183,7 @@ namespace AlneDor.Client.OuPatient
             {
                 TimeSpan duration = new TimeSpan(0, 0, 0, 0, 600);
                 ScaleTransform MyTransform = new ScaleTransform();
-                stackpanelIcon.LayoutTransform = MyTransform;
+                stackpanelIcon.RenderTransform = MyTransform;
                 stackpanelIcon.RenderTransformOrigin = new Point(0.5, 1);
                 DoubleAnimation myDoubleTransformAnim1 = new DoubleAnimation
                 {
