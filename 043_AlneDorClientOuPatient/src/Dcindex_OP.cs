@@ -64,9 +64,9 @@ namespace AlneDor.Client.OuPatient
             else
             {
                 // LayoutUpdated fires on every layout pass. With this guard and the flag, the
-                // expander is collapsed only while content is present and the area is not Visible.
+                // expander is collapsed once, while content is present and the area is Visible.
                 // Otherwise the user could never reopen it by hand.
-                if (this.LayoutRootContent.Visibility != Visibility.Visible)
+                if (this.LayoutRootContent.Visibility == Visibility.Visible && !IsCanExpanded)
                 {
                     expander.IsExpanded = false;
                     IsCanExpanded = true;
