@@ -71,8 +71,9 @@ namespace AlneDor.Client.OuPatient.ElereCordes
             ReportDataSource dataSource = new ReportDataSource(strFile, lstHistory);
             reportViewer.ZoomMode = ZoomMode.FullPage;
             reportViewer.LocalReport.ReportPath = ReportHelper.GetReportFilePath(strFile);
-            // The handler is added on every call, so repeated previews attach it again and each
-            // subreport run adds the data source once per attachment.
+            // The handler is detached before it is added, so repeated previews keep a single
+            // attachment and each subreport run adds the data source once.
+            reportViewer.LocalReport.SubreportProcessing -= LocalReport_SubreportProcessing;
             reportViewer.LocalReport.SubreportProcessing += LocalReport_SubreportProcessing;
 
             // Parameters are set after ReportPath because they must match the report definition
