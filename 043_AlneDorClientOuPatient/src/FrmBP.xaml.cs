@@ -65,6 +65,7 @@ namespace AlneDor.Client.OuPatient
             // re-navigation.
             if (!e.Url.AbsoluteUri.Contains("javascript:void"))
             {
+                _webBrowser1.Navigating -= _webBrowser1_Navigating;
                 _webBrowser1.Navigating += _webBrowser1_Navigating;
             }
             _webBrowser1.Document.Encoding = "gb2312"; 
