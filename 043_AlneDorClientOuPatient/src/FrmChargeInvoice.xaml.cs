@@ -90,6 +90,9 @@ namespace AlneDor.Client.OuPatient
                     {
                         if (e.Row.Item is OuInvoicePay)
                         {
+                            var preVipAmount = vm.VipConsumptionAmount;
+                            var preAccountAmount = vm.AccountAmount;
+                            var preActualAmount = vm.ActualAmount;
                             selectedItem = e.Row.Item as OuInvoicePay;
                             selectedItem.Amount = newValue;
                             if (selectedItem.Code == "G")//积分兑换
@@ -145,6 +148,9 @@ namespace AlneDor.Client.OuPatient
                             {
                                 FrmMessageRemind.Show("输入金额总和大于应收金额！");
                                 (e.EditingElement as TextBox).Text = preValue;
+                                vm.VipConsumptionAmount = preVipAmount;
+                                vm.AccountAmount = preAccountAmount;
+                                vm.ActualAmount = preActualAmount;
                             }
                         }
 
