@@ -64,12 +64,16 @@ namespace AlneDor.Client.OuPatient
                  bw.RunWorkerCompleted += (s1, e1) =>
                  {
 
-                     // On error or cancel the list just stays empty and nothing is shown to the
+                     // On error or cancel the list stays empty; on error a message is shown to the
                      // user.
                      if ((e1.Error == null) && (!e1.Cancelled))
                      {
                          CollectionViewSource viewSource = this.FindResource("DocRecordViewSource") as CollectionViewSource;
                          viewSource.Source = e1.Result;
+                     }
+                     else if (e1.Error != null)
+                     {
+                         FrmMessageRemind.Show("模板加载失败：" + e1.Error.Message, "系统提示");
                      }
                  };
                  bw.RunWorkerAsync();
