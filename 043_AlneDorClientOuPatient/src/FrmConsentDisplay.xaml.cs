@@ -17,6 +17,7 @@ namespace AlneDor.Client.OuPatient
     {
         private string FileName;
         private int ParentId = 0;
+        private bool loadFailed = false;
         public AlneDor.Model.Custom.uspHisOuPatientQry CurrentPatient = null;
         private IEventAggregator SelfEventAggregator = AggregateMediator.Instance.GetEventAggregator("AlneDor.Client.OuPatient.FrmConsentDisplay");
         public FrmConsentDisplay()
@@ -61,7 +62,8 @@ namespace AlneDor.Client.OuPatient
             // object initializer, assignments run in the order written.
             set
             {
-                // Any failure while loading leaves a blank new document, and no error is shown.
+                // Any failure while loading shows the error, and the document cannot then be saved.
+                loadFailed = false;
                 try
                 {
                     //设置文书编辑器为可编辑状态
@@ -92,8 +94,10 @@ namespace AlneDor.Client.OuPatient
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    loadFailed = true;
+                    System.Windows.MessageBox.Show(ex.Message);
                 }
             }
         }
@@ -161,6 +165,10 @@ namespace AlneDor.Client.OuPatient
         {
             // The dialog is seeded with the current template name. Only an explicit true result
             // saves.
+            if (loadFailed)
+            {
+                return;
+            }
             KeyValuePair<bool?, string> reg = ConsentFileNameWindow.ShowDialog(FileName);
             if (reg.Key == true)
             {
