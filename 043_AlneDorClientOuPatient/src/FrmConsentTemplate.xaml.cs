@@ -23,6 +23,7 @@ namespace AlneDor.Client.OuPatient
         BackgroundWorker bw;
         private int _patId;
         private int _temp;
+        private bool _handlersAttached;
         public FrmConsentTemplate(int parentId)
         {
             CurrentPatient = null;
@@ -33,9 +34,14 @@ namespace AlneDor.Client.OuPatient
             PatId = parentId;//就诊id
             this.Loaded += (s2, e2) =>
             {
-                // Handlers are attached inside Loaded, so every further Loaded event (for example,
-                // re-adding the control to a panel) attaches another DoWork and RunWorkerCompleted
-                // pair and each query runs that many times.
+                // Handlers are attached on the first Loaded event only; a further Loaded event (for
+                // example, re-adding the control to a panel) just runs the query again when idle.
+                if (_handlersAttached)
+                {
+                    if (!bw.IsBusy) bw.RunWorkerAsync();
+                    return;
+                }
+                _handlersAttached = true;
                 bw.DoWork += (s1, e1) =>
                 {
                     List<EmrTemplate> lstFileInfo = new List<EmrTemplate>();
@@ -104,6 +110,7 @@ namespace AlneDor.Client.OuPatient
                 {
                     if (w is FrmConsentDisplay)
                     {
+                        (w as FrmConsentDisplay).CurrentPatient = CurrentPatient;
                         (w as FrmConsentDisplay).FileInfo = fInfo;
                         // Setting Topmost true then false brings the window to the front without
                         // leaving it pinned above other windows.
