@@ -162,7 +162,7 @@ namespace AlneDor.Client.OuPatient
                 if (!string.IsNullOrEmpty(patient.WebUserCode))
                     _PatientCode = patient.WebUserCode;
                 else
-                    _PatientCode = patient.Mobile == string.Empty ? patient.Phone : patient.Mobile;
+                    _PatientCode = string.IsNullOrEmpty(patient.Mobile) ? patient.Phone : patient.Mobile;
 
                 if (_GroupTools == null)
                     _GroupTools = new GroupTools(ChatEngine.RapidPassiveEngine);
@@ -215,7 +215,11 @@ namespace AlneDor.Client.OuPatient
                         ((this.Parent) as Panel).Children.Remove(this);
                     }
                 }
-
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (this.Parent is Panel)
+                        ((this.Parent) as Panel).Children.Remove(this);
+                }));
             }
         }
         #region 聊天控件事件处理
@@ -317,11 +321,13 @@ namespace AlneDor.Client.OuPatient
                     cview.DataContext = _consultVM;
                     pnlHistoryConsultation.Children.Add(cview);
                 }
+                if (_consultVM.SelectedOuConsultation == null)
+                    return;
                 cview._GroupID = _consultVM.SelectedOuConsultation.GroupId;
                 cview._PatientID = _consultVM.SelectedOuConsultation.PatientId.ToString();
                 cview.GetAttachedFileList();
             }
-            catch (Exception ee) { }
+            catch (Exception ee) { FrmMessageRemind.Show("加载历史会诊附件出错！错误信息：" + ee.Message); }
         }
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
