@@ -66,6 +66,8 @@ namespace AlneDor.Client.OuPatient
                     // The filter is set on Loaded rather than in the constructor because the
                     // phrase control is configured after it is laid out; @0 is bound to the
                     // WhereArgs entry.
+                    this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
+                    this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
                     this.FollowContentControl.Where = "UseType = @0 ";
                     this.FollowContentControl.WhereArgs = new object[] { "回访内容" };
                 };
@@ -93,6 +95,8 @@ namespace AlneDor.Client.OuPatient
 
             this.Loaded += (sender, e) => 
                 {
+                    this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
+                    this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
                     this.FollowContentControl.Where = "UseType = @0 ";
                     this.FollowContentControl.WhereArgs = new object[] { "回访内容" };
                 };
@@ -100,8 +104,8 @@ namespace AlneDor.Client.OuPatient
        
         void FrmElectRecords_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Only the ValueChanged handler is detached here; it was attached in XAML, so a
-            // reloaded control gets it again from InitializeComponent.
+            // Only the ValueChanged handler is detached here; it was attached in XAML, and a
+            // reloaded control gets it again in the Loaded handler.
             this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
         }
 
