@@ -83,7 +83,7 @@ namespace AlneDor.Client.OuPatient
 
             // The follow-up panel expands only when the main window is maximized and taller than
             // 768. Otherwise it collapses to save room.
-            if (mw.WindowState == WindowState.Maximized && mw.Height > 768)
+            if (mw.WindowState == WindowState.Maximized && mw.ActualHeight > 768)
             {
                 this.expTab.IsExpanded = true;
             }
