@@ -56,6 +56,10 @@ namespace AlneDor.Client.OuPatient
             {
                 AlneDor.Config.Common.RegEmrOcx.DllRegisterServer();
             }
+            else
+            {
+                rKey.Close();
+            }
             InitializeComponent();
             CurrentPatient = _currentPatient;
 
@@ -253,6 +257,7 @@ namespace AlneDor.Client.OuPatient
                 document.LoadXml(xml.Trim());
             }
             Dictionary<string, string> resultsDic = new Dictionary<string, string>();
+            lstXmlNode = resultsDic;
             if (document.ChildNodes.Count > 0)
                 XmlHasChildNodes(document.ChildNodes);
             return resultsDic;
@@ -288,14 +293,20 @@ namespace AlneDor.Client.OuPatient
             Dictionary<string, int> lstIsixistNodes = new Dictionary<string, int>();
             string nodeName = string.Empty;
             bool IsNodeValue = false;
+            bool IsNodeAttr = false;
             for (int i = 0; i < xmlString.Length; i++)
             {
                 char cha = xmlString[i];
                 if (cha.ToString().Trim() == string.Empty)
+                {
+                    if (IsNodeValue && nodeName != string.Empty)
+                        IsNodeAttr = true;
                     continue;
+                }
                 else if (xmlString[i] == '>')
                 {
                     IsNodeValue = false;
+                    IsNodeAttr = false;
                     if (ContainsKey(lstIsixistNodes, nodeName))
                     {
                         lstIsixistNodes.Remove(nodeName);
@@ -307,7 +318,8 @@ namespace AlneDor.Client.OuPatient
                 else if ((i > 0 && xmlString[i - 1] == '<') || IsNodeValue)
                 {
                     IsNodeValue = true;
-                    nodeName = nodeName + cha;
+                    if (!IsNodeAttr)
+                        nodeName = nodeName + cha;
                 }
             }
             if (IsNodeValue)
@@ -315,7 +327,7 @@ namespace AlneDor.Client.OuPatient
                 int Position = 0;
                 foreach (string key in lstIsixistNodes.Keys)
                 {
-                    Position = lstIsixistNodes[key];
+                    Position = Math.Max(Position, lstIsixistNodes[key]);
                 }
                 xmlPerfect = xmlString.Substring(0, Position + 1);
             }
