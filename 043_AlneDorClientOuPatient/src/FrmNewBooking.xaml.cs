@@ -95,7 +95,7 @@ namespace AlneDor.Client.OuPatient
             TreeView tv = sender as TreeView;
             // Level 1 nodes fall through for the TreeView to handle; any other level is sent to
             // DataGridDoubleClickCommand and the event is marked handled.
-            if (tv.SelectedValue.GetType().GetProperty("NodeLv").GetValue(tv.SelectedValue, null).ToString().Trim() != "1")
+            if (tv.SelectedValue != null && tv.SelectedValue.GetType().GetProperty("NodeLv").GetValue(tv.SelectedValue, null).ToString().Trim() != "1")
             {
                 e.Handled = true;
                 if (DataContext is FrmNewBookingViewModel)
