@@ -40,8 +40,8 @@ namespace AlneDor.Client.OuPatient
         [DllImport("wininet.dll", CharSet = CharSet.Auto, SetLastError = true)]
         public static extern bool InternetSetCookie(string lpszUrlName, string lbszCookieName, string lpszCookieData);
         /// <summary>
-        /// One browser instance serves the control's whole lifetime; each time tab 5 is selected it
-        /// is placed into a new host.
+        /// One browser instance serves the control's whole lifetime; it is placed into a host the
+        /// first time tab 5 is selected.
         /// </summary>
         private System.Windows.Forms.WebBrowser _webBrowser1 = new System.Windows.Forms.WebBrowser();
         string _currentUrl = "";
@@ -227,10 +227,6 @@ namespace AlneDor.Client.OuPatient
             foreach (var item in _listItem.BsChangTjitem)
             {
                 strinfo = strinfo + item.Name + ", ";
-                for (int i = 0; i < 10; i++)      //加入数据
-                {
-                    strinfo = strinfo + item.Name + ", ";
-                }
             }
             if (strinfo.Trim() != "")
             {
@@ -273,13 +269,13 @@ namespace AlneDor.Client.OuPatient
                 xrec.Visibility = Visibility.Collapsed;
                 xrec2.Visibility = Visibility.Collapsed;
             }
-            if (tabControl.SelectedIndex == 5)
+            if (tabControl.SelectedIndex == 5 && _webBrowser1.Parent == null)
             {
 
 
 
-                // Every selection of tab 5 adds another host to grid1 and subscribes the handlers
-                // again, so repeat visits stack both.
+                // Only the first selection of tab 5, while the browser has no parent yet, adds a
+                // host to grid1 and subscribes the handlers.
                 System.Windows.Forms.Integration.WindowsFormsHost host = new System.Windows.Forms.Integration.WindowsFormsHost();
                 host.Child = _webBrowser1;
                 grid1.Children.Add(host);
@@ -307,10 +303,11 @@ namespace AlneDor.Client.OuPatient
 
         void _webBrowser1_DocumentCompleted(object sender, System.Windows.Forms.WebBrowserDocumentCompletedEventArgs e)
         {
-            // Navigating is subscribed again after every completed page, so the handler count
-            // grows with each load.
+            // Navigating is subscribed again after every completed page; removing it first keeps
+            // at most one handler.
             if (!e.Url.AbsoluteUri.Contains("javascript:viod"))
             {
+                _webBrowser1.Navigating -= new System.Windows.Forms.WebBrowserNavigatingEventHandler(_webBrowser1_Navigating);
                 _webBrowser1.Navigating += new System.Windows.Forms.WebBrowserNavigatingEventHandler(_webBrowser1_Navigating);
 
             }
@@ -376,8 +373,8 @@ namespace AlneDor.Client.OuPatient
         private void Button_Click_2(object sender, RoutedEventArgs e)
         {
           // This local variable shadows the _currentUrl field, so the field is not updated here.
-          // The diagnosis text goes into the query unescaped.
-          string _currentUrl= string.Format(Utils.GetSystemSettingEx("BpWeb") + "/EmrService?mode=search&keyword={0}&depname={1}&doctorid={2}", vm.CurrentAdEmr.Diagnosis, "", "");
+          // The diagnosis text is escaped before it goes into the query.
+          string _currentUrl= string.Format(Utils.GetSystemSettingEx("BpWeb") + "/EmrService?mode=search&keyword={0}&depname={1}&doctorid={2}", Uri.EscapeDataString(vm.CurrentAdEmr.Diagnosis ?? ""), "", "");
             FrmBP frm = new FrmBP(_currentUrl);
             frm.ShowDialog();
            
