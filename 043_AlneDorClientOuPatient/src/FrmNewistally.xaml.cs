@@ -84,10 +84,18 @@ namespace AlneDor.Client.OuPatient
         /// </summary>
         private void uControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // On load the start date is set to the earliest possible value and the end to now, so
-            // the range covers every record.
-            dpSendTime.SelectedDate = DateTime.MinValue;
-            dpEndSendTime.SelectedDate = DateTime.Now;
+            // On load, unless the by-time filter is on, the start date is set to the earliest possible
+            // value and the end to now, so the range covers every record; with the filter on, its own
+            // range is set again, as unloading replaced the conditions.
+            if (ckByTime.IsChecked != true)
+            {
+                dpSendTime.SelectedDate = DateTime.MinValue;
+                dpEndSendTime.SelectedDate = DateTime.Now;
+            }
+            else
+            {
+                ckByTime_Click(null, null);
+            }
             vm.SearchCommand.Execute(null);
         }
 
