@@ -136,6 +136,7 @@ namespace AlneDor.Client.OuPatient
                     if (item is Newarchives) return;
                     LayoutRootContent.Children.Clear();
                     LayoutRootContent.Children.Add(new Newarchives(false));
+                    break;
                 }
 
 
