@@ -126,6 +126,7 @@ namespace AlneDor.Client.OuPatient
             MouseWheelEventArgs arg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
             arg.RoutedEvent = UIElement.MouseWheelEvent;
             arg.Source = sender;
+            e.Handled = true;
             vsp.RaiseEvent(arg);
         }
     }
