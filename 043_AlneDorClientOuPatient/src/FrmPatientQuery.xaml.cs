@@ -93,6 +93,11 @@ namespace AlneDor.Client.OuPatient
                 // The sender is always tabSearch, so SelectedIndex here is the outer tab even when
                 // the nested recharge TabControl raised the event.
                 TabControl tab = sender as TabControl;
+                btnPatientAllInfo.IsEnabled = true;
+                tbkCardNo.Visibility = Visibility.Visible;
+                tbxCardNo.Visibility = Visibility.Visible;
+                tbkTel.Visibility = Visibility.Visible;
+                tbxTel.Visibility = Visibility.Visible;
 
 
                 
@@ -148,6 +153,8 @@ namespace AlneDor.Client.OuPatient
                     cbcDoctor.Visibility = Visibility.Collapsed;
                     tbkVisitType.Visibility = Visibility.Collapsed;
                     lstTbkVisitType.Visibility = Visibility.Collapsed;
+                    tbkVisitStatus.Visibility = Visibility.Collapsed;
+                    cbxVisitStatus.Visibility = Visibility.Collapsed;
                     // Checks the box before calling its handler, so the patient file tab always
                     // opens with the date range, sex and age filters shown.
                     ckByTime1.IsChecked = true;
@@ -413,6 +420,7 @@ namespace AlneDor.Client.OuPatient
             arg.RoutedEvent = MouseWheelEvent;
             arg.Source = sender;
             scrollViewer.RaiseEvent(arg);
+            e.Handled = true;
         }
         #endregion
     }
