@@ -126,5 +126,17 @@ namespace AlneDor.Client.OuPatient
             }
         }
 
+        protected override void OnClosed(EventArgs e)
+        {
+            if (timer != null)
+            {
+                timer.Enabled = false;
+                timer.Tick -= timer_Tick;
+                timer.Dispose();
+                timer = null;
+            }
+            base.OnClosed(e);
+        }
+
     }
 }
