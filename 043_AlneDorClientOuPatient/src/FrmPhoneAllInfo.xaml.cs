@@ -99,9 +99,11 @@ namespace AlneDor.Client.OuPatient
                 // If several active patients share the number, the first returned one is used.
                 BsPatient bsPatient = results.FirstOrDefault();
 
-                // Age is a plain year difference that ignores whether the birthday has passed yet.
-                // For example, born 1980-12-31 and checked in 2024-01-01 gives 44.
+                // Age is the year difference, less one when the birthday has not yet come this year.
+                // For example, born 1980-12-31 and checked in 2024-01-01 gives 43.
                 int newage = System.DateTime.Now.Year - bsPatient.BirthDate.Year;
+                if (System.DateTime.Now.Date < bsPatient.BirthDate.Date.AddYears(newage))
+                    newage--;
 
                 patHis = new uspHisOuPatientQry() { PatId = bsPatient.ID, CardNo = bsPatient.CardNo, Sex = bsPatient.Sex, PatientName = bsPatient.Name, Age = newage, AgeString = newage.ToString() + "岁", PatTypeName = "自费病人", Comments = "", CnBookingPurpose = "", Mobile = phone };
 
@@ -115,8 +117,8 @@ namespace AlneDor.Client.OuPatient
 
 
         /// <summary>
-        /// ContentRendered also calls this. The Unloaded and Loaded handlers are attached on each
-        /// call, and each call creates a new view model that replaces the one the timer writes to.
+        /// ContentRendered calls this only when the constructor has not, so it runs once per window:
+        /// the Unloaded and Loaded handlers are attached once and the timer writes to this view model.
         /// </summary>
         private void Init()
         {
@@ -143,6 +145,8 @@ namespace AlneDor.Client.OuPatient
         }
         private void FrmPatientAllInfo_Unloaded(object sender, RoutedEventArgs e)
         {
+            if (timer != null)
+                timer.Stop();
         }
         private void btnBack_Click(object sender, RoutedEventArgs e)
         {
@@ -347,7 +351,8 @@ namespace AlneDor.Client.OuPatient
 
         private void uControl_ContentRendered(object sender, EventArgs e)
         {
-            Init();
+            if (vmFrmPhoneAllInfo == null)
+                Init();
         }
 
         private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
