@@ -72,7 +72,7 @@ namespace AlneDor.Client.OuPatient
         private void ShowQCDetection()
         {
             // The first call, and any call after the chart was cleared (IsShow true), takes the
-            // else branch and redraws from scratch through NewCurve.
+            // last branch and, when the query returned rows, redraws from scratch through NewCurve.
             if (linelist != null && !IsShow)
             {
                 // Both the last drawn list and the new query result must be non-empty, because
@@ -183,7 +183,7 @@ namespace AlneDor.Client.OuPatient
                             StrdateTime = vm.SearchSendTime;
                             EnddateTime = vm.SearchEndSendTime;
                         }
-                        else if (StrdateTime.Date == vm.SearchSendTime.Date || EnddateTime.Date == vm.SearchEndSendTime.Date)
+                        else
                         {
                             if (linelist.Count > 0)
                             {
@@ -265,7 +265,7 @@ namespace AlneDor.Client.OuPatient
                 }
 
             }
-            else
+            else if (vm.ListuspQCDetection.Count > 0)
             {
                 NewCurve();
             }
@@ -303,24 +303,23 @@ namespace AlneDor.Client.OuPatient
             var yDataSource1 = new EnumerableDataSource<int>(y1);
             yDataSource1.SetYMapping(y => y);
 
-            // The double arrays are passed through the non-generic IEnumerable and read by the y
-            // mapping, so every line shares xDataSource1 and spans the same x range as the
-            // results.
-            var zDataSource1 = new EnumerableDataSource<int>((IEnumerable)z1);
+            // The double arrays are read by the y mapping, so every line shares xDataSource1 and
+            // spans the same x range as the results.
+            var zDataSource1 = new EnumerableDataSource<double>(z1);
             zDataSource1.SetYMapping(y => y);
-            var zDataSource2 = new EnumerableDataSource<int>((IEnumerable)z2);
+            var zDataSource2 = new EnumerableDataSource<double>(z2);
             zDataSource2.SetYMapping(y => y);
-            var zDataSource3 = new EnumerableDataSource<int>((IEnumerable)z3);
+            var zDataSource3 = new EnumerableDataSource<double>(z3);
             zDataSource3.SetYMapping(y => y);
 
-            var eDataSource1 = new EnumerableDataSource<int>((IEnumerable)e1);
+            var eDataSource1 = new EnumerableDataSource<double>(e1);
             eDataSource1.SetYMapping(y => y);
-            var eDataSource2 = new EnumerableDataSource<int>((IEnumerable)e2);
+            var eDataSource2 = new EnumerableDataSource<double>(e2);
             eDataSource2.SetYMapping(y => y);
-            var eDataSource3 = new EnumerableDataSource<int>((IEnumerable)e3);
+            var eDataSource3 = new EnumerableDataSource<double>(e3);
             eDataSource3.SetYMapping(y => y);
 
-            var avgDataSource1 = new EnumerableDataSource<int>((IEnumerable)avg);
+            var avgDataSource1 = new EnumerableDataSource<double>(avg);
             avgDataSource1.SetYMapping(y => y);
 
             DataSource dataSource = new DataSource(xDataSource1, yDataSource1);
