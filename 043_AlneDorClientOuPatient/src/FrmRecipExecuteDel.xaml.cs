@@ -25,13 +25,13 @@ namespace AlneDor.Client.OuPatient
 
 
         /// <summary>
-        /// The window has no title bar (WindowStyle None), so a mouse press anywhere on it drags
+        /// The window has no title bar (WindowStyle None), so a left-button press anywhere on it drags
         /// the window.
         /// </summary>
         private void wAddAbout_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            // DragMove throws unless a mouse button is held down, so it runs only on a press.
-            if (e.ButtonState == MouseButtonState.Pressed)
+            // DragMove throws unless the left mouse button is held down, so it runs only on a left press.
+            if (e.ChangedButton == MouseButton.Left && e.ButtonState == MouseButtonState.Pressed)
             {
                 this.DragMove();
             }
