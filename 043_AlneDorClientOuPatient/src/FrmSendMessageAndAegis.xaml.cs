@@ -34,6 +34,7 @@ namespace AlneDor.Client.OuPatient
             // The view model calls back through this to resize and recentre the window;
             // ChangeFormSizeMethod reads NewSelectTabItemTrunk from it.
             this._vm.ChangeFormSize = new Action(ChangeFormSizeMethod);
+            this.Closed += (s, e) => Application.Current.MainWindow.PreviewMouseDown -= MainWindow_PreviewMouseDown;
             if (IsSendMs)
             {
                 spSendWxNumber.Visibility = Visibility.Collapsed;
@@ -200,7 +201,6 @@ namespace AlneDor.Client.OuPatient
             this.Hide();
             FrmMessageAegis frmMessageAegis = new FrmMessageAegis();
             frmMessageAegis.ShowDialog();
-            this.Visibility = Visibility.Visible;
 
             this._vm.GetInformationTmpList();
             this.ShowDialog();
