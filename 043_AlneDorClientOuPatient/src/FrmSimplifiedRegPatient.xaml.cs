@@ -240,11 +240,11 @@ namespace AlneDor.Client.OuPatient
             // the second pass matches and stops without another rewrite.
             TextBox tb = sender as TextBox;
             System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("^[0-9]*$");
-            // The text is trimmed before the check, so any space counts as illegal. For example, "
+            // The untrimmed text is checked, so any space counts as illegal. For example, "
             // 13 8a0" becomes "1380".
             string strValue = tb.Text.Trim();
             StringBuilder sbText = new StringBuilder();                               //存储合法字符的数组
-            if (!r.IsMatch(strValue))
+            if (!r.IsMatch(tb.Text))
             {
                 for (int i = 0; i < strValue.Length; i++)
                 {
