@@ -94,7 +94,7 @@ namespace AlneDor.Client.OuPatient.Nursestationes
                     // round either way.
                     newValue = Math.Round(newValue, 2);
                     // A positive difference means this row grew and another row must shrink by
-                    // that much; a negative one is given back to cash.
+                    // that much; a negative one is given back to cash (another row when cash is edited).
                     var apartAmount = newValue - preValue2;
                     double totalValue = double.Parse(vm.UspPayWayQryInfo.ActualCharge);
                     // A row may hold at most the actual charge minus what has already been
@@ -152,12 +152,10 @@ namespace AlneDor.Client.OuPatient.Nursestationes
                                 // An on-account row clears every row, then splits the whole charge
                                 // between this row and the row with OrderNO "2". For example, 100
                                 // charged with 40 on account leaves 60 there.
-                                vm.PaymentWay.ForEach(t => t.Amount = 0);
-
-
                                 OuInvoicePay amount = vm.PaymentWay.Find(t => t.OrderNO == "2");
                                 if (amount != null)
                                 {
+                                    vm.PaymentWay.ForEach(t => t.Amount = 0);
                                     amount.Amount = totalValue - newValue;
                                     selectedItem.Amount = newValue;
                                 }
@@ -228,13 +226,17 @@ namespace AlneDor.Client.OuPatient.Nursestationes
                         // Only the remainder is pushed to the next row. For example, 30 taken from
                         // a row holding 10 zeroes it and passes 20 on.
                         var s = apartAmount - changeItem.Amount;
+                        bool moved = changeItem.Amount > 0;
                         changeItem.Amount = 0;
-                        ChangeAmount(FindChangeAmountItem(), s);
+                        if (moved)
+                            ChangeAmount(FindChangeAmountItem(), s);
                     }
                 }
                 else
                 {
                     OuInvoicePay item = vm.PaymentWay.Find(t => t.PayWayName == "现金");
+                    if (item == selectedItem)
+                        item = vm.PaymentWay.Find(t => t != selectedItem && t.Code != "G" && t.Code != "F") ?? item;
                     item.Amount = item.Amount - apartAmount;
                 }
             }
