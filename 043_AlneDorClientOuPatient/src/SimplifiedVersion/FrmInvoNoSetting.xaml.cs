@@ -213,6 +213,11 @@ namespace AlneDor.Client.OuPatient.SimplifiedVersion
             // Cancelling leaves the stored rule untouched and the window open.
             if (FrmMessageBox.ShowDialog("确定将单据号生成规则设置为：" + Environment.NewLine + content, "系统提示") == true)
             {
+                if (this.CardNoConfig == null)
+                {
+                    FrmMessageRemind.Show("保存失败");
+                    return;
+                }
                 this.CardNoConfig.ResetType = resetType;
                 this.CardNoConfig.SequenceLen = sequenceLen;
                 this.CardNoConfig.Prefix = prefix;
