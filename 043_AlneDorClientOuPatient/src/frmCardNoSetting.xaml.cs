@@ -33,6 +33,9 @@ namespace AlneDor.Client.OuPatient
         {
             if (CardNoConfig == null) return;
             List<RadioButton> rblist = ControlHelper.GetChildObjects<RadioButton>(pnlConfig, typeof(RadioButton));
+            // The serial is zero-padded to the configured length. For example, CurrentValue 7
+            // with SequenceLen 4 shows "0007".
+            tbCurrentNo.Text = string.Format("(当前流水号：{0})",CardNoConfig.CurrentValue.ToString().PadLeft(CardNoConfig.SequenceLen, '0'));
             foreach (var item in rblist)
             {
                 // These ResetType/SequenceLen pairs must match the ones GetConfig writes. A stored
@@ -86,9 +89,6 @@ namespace AlneDor.Client.OuPatient
                         return;
                     }
                 }
-                // The serial is zero-padded to the configured length. For example, CurrentValue 7
-                // with SequenceLen 4 shows "0007".
-                tbCurrentNo.Text = string.Format("(当前流水号：{0})",CardNoConfig.CurrentValue.ToString().PadLeft(CardNoConfig.SequenceLen, '0'));
             }
         }
 
@@ -203,6 +203,11 @@ namespace AlneDor.Client.OuPatient
             // Nothing is changed or saved unless the user confirms.
             if (FrmMessageBox.ShowDialog("确定将卡号生成规则设置为：" + Environment.NewLine + configContent, "系统提示") == true)
             {
+                if (CardNoConfig == null)
+                {
+                    FrmMessageRemind.Show("保存失败");
+                    return;
+                }
                 CardNoConfig.ResetType = resetType;
                 CardNoConfig.SequenceLen = sequenceLen;
                 CardNoConfig.Prefix = prefix;
