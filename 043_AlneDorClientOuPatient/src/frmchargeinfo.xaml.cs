@@ -124,7 +124,7 @@ namespace AlneDor.Client.OuPatient
                 TreeView treeView = sender as TreeView;
                 // The selected item must expose a NodeLv property; level "1" nodes are not sent to
                 // the command and keep the default double-click.
-                if (treeView.SelectedValue.GetType().GetProperty("NodeLv").GetValue(treeView.SelectedValue, null).ToString().Trim() != "1")
+                if (treeView.SelectedValue != null && treeView.SelectedValue.GetType().GetProperty("NodeLv").GetValue(treeView.SelectedValue, null).ToString().Trim() != "1")
                 {
                     e.Handled = true;
                     ((FrmChargeinfoViewModel)DataContext).DataGridDoubleClickCommand.Execute(treeView.SelectedValue);
