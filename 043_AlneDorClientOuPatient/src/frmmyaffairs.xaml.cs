@@ -109,6 +109,8 @@ namespace AlneDor.Client.OuPatient
                 }
                 if (bReady)
                     FalshAffDayButtonColor(content, displayDate, dayColor);
+                else if (content.TemplatedParent is CalendarDayButton)
+                    ((CalendarDayButton)content.TemplatedParent).Background = Brushes.White;
             }
         }
 
