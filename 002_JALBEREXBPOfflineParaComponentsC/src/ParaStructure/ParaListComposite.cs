@@ -26,23 +26,23 @@ namespace JALBEREX.BPOffline.ParaComponents.Client.ParaStructure
             ParaType = ComponentType.List;
         }
         /// <summary>
-        /// When the runtime type is not assignable from T, this returns default(T), which is null
+        /// When the runtime type is not T or derived from it, this returns default(T), which is null
         /// for these reference types.
         /// </summary>
         public T ValueOf<T>() where T : ParaListComposite
         {
-            if (this.GetType().IsAssignableFrom(typeof(T)))
+            if (typeof(T).IsAssignableFrom(this.GetType()))
                 return (T)(object)this;
             else
                 return default(T);
         }
         /// <summary>
-        /// Gives null for a null component and for any component whose runtime type cannot be
-        /// assigned from ParaListComposite, subclass instances included.
+        /// Gives null for a null component and for any component that is not a ParaListComposite
+        /// or a subtype.
         /// </summary>
         public static ParaListComposite ValueOf(ParaComponent component)
         {
-            if (null != component && component.GetType().IsAssignableFrom(typeof(ParaListComposite)))
+            if (null != component && typeof(ParaListComposite).IsAssignableFrom(component.GetType()))
             {
                 return (ParaListComposite)(object)component;
             }
