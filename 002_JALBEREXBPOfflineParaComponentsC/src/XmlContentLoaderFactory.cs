@@ -8,8 +8,8 @@ namespace JALBEREX.BPOffline.ParaComponents.Client
     internal class XmlContentLoaderFactory
     {
         /// <summary>
-        /// Returns null when the text is null, is not well-formed XML, or does not have an element
-        /// as its first node. The parse error is only printed.
+        /// Returns null when the text is null, is not well-formed XML, or has no root element. The
+        /// parse error is only printed.
         /// </summary>
         public static XmlContentLoader GetXmlContentLoader(String xmlContent)
         {
@@ -32,8 +32,8 @@ namespace JALBEREX.BPOffline.ParaComponents.Client
                     {
                         String rootElmntName = String.Empty;
 
-                        var rootElmntNode = xmlDocument.ChildNodes[0];
-                        if (XmlNodeType.Element == rootElmntNode.NodeType)
+                        var rootElmntNode = xmlDocument.DocumentElement;
+                        if (null != rootElmntNode && XmlNodeType.Element == rootElmntNode.NodeType)
                         {
                             var elmnt = (XmlElement)rootElmntNode;
                             rootElmntName = elmnt.Name;
