@@ -142,7 +142,7 @@ namespace Cache.Single
                     System.Runtime.Serialization.Formatters.Binary.BinaryFormatter b = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                     b.Serialize(ms, value);
                 }
-                byte[] messageBytes = ms.GetBuffer();
+                byte[] messageBytes = ms.ToArray();
                 //执行网络操作
                 string message = cmdname + " " + key + " " + "8" + " " + (expiry * 60) + " " + messageBytes.Length + "\r\n";
 
