@@ -48,6 +48,8 @@ namespace AlneDor.SharedMemoryCache
             Mutex mutex = new Mutex(false, GetMutexHandleName(key), out createdNew);
             mutex.WaitOne();
             MemoryMappedFile map = null;
+            try
+            {
             CheckExists(map, stream.Length, mappingfile, key);
             map = MemoryMappedFile.CreateNew(mappingfile,
                  stream.Length + _position);
@@ -65,8 +67,12 @@ namespace AlneDor.SharedMemoryCache
                 stream.Close();
                 mappingView.Close();
             }
+            }
+            finally
+            {
             mutex.ReleaseMutex();//释放互斥锁。
             mutex.Close();//释放内存资源并从系统内核对象表中将其移除。
+            }
             if (CacheChanged != null)
             {
                 CacheChanged(this, new CacheChangedEventArgs(map, mappingfile));//触发自定义的缓存改变事件。
@@ -81,7 +87,7 @@ namespace AlneDor.SharedMemoryCache
         {
             object obj = Get(key);
 
-            return (T)obj;
+            return obj == null ? default(T) : (T)obj;
         }
 
         public T GetById<T>(int ID)
@@ -90,7 +96,7 @@ namespace AlneDor.SharedMemoryCache
             string key = tablename.Substring(tablename.LastIndexOf('.') + 1) + "_" + ID;
             object obj = Get(key);
 
-            return (T)obj;
+            return obj == null ? default(T) : (T)obj;
         }
 
         public object Get(string key)
@@ -171,6 +177,7 @@ namespace AlneDor.SharedMemoryCache
         /// </summary>
         public void Dispose()
         {
+            Dispose(true);
             GC.SuppressFinalize(this);
         }
 
@@ -182,11 +189,11 @@ namespace AlneDor.SharedMemoryCache
                 {
                     if (_caches.Count > 0)
                     {
-                        string[] collections = new string[_caches.Count - 1];
+                        string[] collections = new string[_caches.Count];
                         _caches.Keys.CopyTo(collections, 0);
-                        for (int i = 0; i < collections.GetUpperBound(0); i++)
+                        for (int i = 0; i < collections.Length; i++)
                         {
-                            Remove(collections[i]);
+                            Remove(collections[i].Substring(GetMappingName(string.Empty).Length));
                         }
                     }
                 }

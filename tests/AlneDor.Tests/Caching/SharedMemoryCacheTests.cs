@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using AlneDor.Framework.Services;
 using AlneDor.Framework.Services.SharedMemory;
 using AlneDor.Model;
@@ -83,6 +84,17 @@ namespace AlneDor.Tests.Caching
 
             Assert.Contains(new CacheClient().Get<List<BsUnit>>("model_bsunit"), u => u.Name == unit.Name);
             Assert.Null(new CacheClient().Get("model_nosuch"));
+        }
+
+        [Fact]
+        public void KeyStaysUsableAfterAFailedSet()
+        {
+            string key = "twice_" + Guid.NewGuid().ToString("N");
+            CacheServer.Instance.Set(key, 1);
+            Assert.ThrowsAny<Exception>(() => new CacheClient().Set(key, 2));
+
+            Assert.True(Task.Run(() => new CacheClient().Get(key)).Wait(5000));
+            CacheServer.Instance.Remove(key);
         }
 
         [Fact]
