@@ -35,17 +35,16 @@ namespace DevExpress.XtraRichTextEdit {
 		public event EventHandler Changed { add { onChanged += value; } remove { onChanged -= value; } }
 
 		/// <summary>
-		/// While locked, only the first change in a batch raises Changing, and it raises it once
-		/// more after leaving this block. Later changes in the same batch return early and raise
-		/// nothing.
+		/// While locked, only the first change in a batch raises Changing, and only once. Later
+		/// changes in the same batch raise nothing.
 		/// </summary>
 		internal void OnChanging() {
 			if (IsUpdateLocked) {
 				if (!changed) {
 					changed = true;
 					RaiseOnChanging();
-				} else
-					return;
+				}
+				return;
 			}
 			RaiseOnChanging();
 		}
