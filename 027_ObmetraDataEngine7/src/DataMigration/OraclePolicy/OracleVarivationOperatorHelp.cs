@@ -157,10 +157,10 @@ namespace Obmetra.DataEngine7.DataMigration.OraclePolicy
                 }
                 else
                 {
-                    // A non-nullable column with an empty source value is sent the literal
-                    // "NonValue".
-                    if (!field.CanNull &&
-                        string.IsNullOrEmpty(dr[field.MappingField].ToString()))
+                    // A non-nullable column with no source column or an empty source value is
+                    // sent the literal "NonValue".
+                    if (!field.CanNull && (string.IsNullOrWhiteSpace(field.MappingField) ||
+                        string.IsNullOrEmpty(dr[field.MappingField].ToString())))
                     {
                         value.Value = "NonValue";
                     }
