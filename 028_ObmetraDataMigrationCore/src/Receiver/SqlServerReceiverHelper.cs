@@ -86,6 +86,8 @@ namespace Obmetra.DataMigration.Core.Receiver
                     else
                         parameter.Value = DataBaseCharacterHelper.ParameterValueTyped(fieldMap.ReceiverField.DataType, dr[fieldMap.ProviderField.FieldName]);
                 }
+                else if (!mapped)
+                    parameter.Value = DBNull.Value;
                 else
                 {
                     object value = dr[fieldMap.ProviderField.FieldName];
