@@ -161,7 +161,7 @@ namespace AlneDor.ViewModel.AssistFunction
                     FrmMessageRemind.Show("请选择要删除的记录！", "系统提示");
                     return;
                 }
-            if (FrmMessageBox.ShowDialog("您确定要删除该条记录？", "系统提示") == false)
+            if (FrmMessageBox.ShowDialog("您确定要删除该条记录？", "系统提示") != true)
             {
                 return;
             }
