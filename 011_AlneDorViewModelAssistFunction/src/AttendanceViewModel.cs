@@ -234,7 +234,7 @@ namespace AlneDor.ViewModel.AssistFunction
         protected override void Delete()
         {
             //按月统计的前提下，删除只能按月全部删除
-            if (FrmMessageBox.ShowDialog("您确定要删除本月考勤？", "系统提示") == false)
+            if (FrmMessageBox.ShowDialog("您确定要删除本月考勤？", "系统提示") != true)
             {
                 return;
             }
