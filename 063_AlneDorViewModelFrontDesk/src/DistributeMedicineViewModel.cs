@@ -331,7 +331,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 str = string.Format("{0}【{1}】", str, drug.PatName);
             }
 
-            if (FrmMessageBox.ShowDialog(string.Format("是否确认{0}发药？", str), "系统提示") == false)
+            if (FrmMessageBox.ShowDialog(string.Format("是否确认{0}发药？", str), "系统提示") != true)
             {
                 return;
             }
