@@ -128,9 +128,8 @@ namespace AlneDor.ViewModel.OuPatient
                     outStream.Flush();
                     if (action != null)
                     {
-                        // Reports the full buffer size and not readLength, so on the last partial
-                        // chunk the progress runs past the file's real length.
-                        action(buffer.Length, fileInfo.Name, 0);
+                        // Reports the number of bytes actually read in this chunk.
+                        action(readLength, fileInfo.Name, 0);
                         Thread.Sleep(1);
                     }
                 }
@@ -1086,10 +1085,10 @@ namespace AlneDor.ViewModel.OuPatient
                         p.StartInfo.UseShellExecute = false;
                         p.StartInfo.RedirectStandardOutput = true;
                         p.Start();
-                        // WaitForExit is called before the output is read. If the tool writes more
-                        // than the pipe buffer holds, it blocks and this call never returns.
-                        p.WaitForExit();
+                        // The output is read before WaitForExit, so a tool that writes more than
+                        // the pipe buffer holds cannot block.
                         string outPut = p.StandardOutput.ReadToEnd();
+                        p.WaitForExit();
                         // Pulls each PID out of the tool's output: a run of digits preceded by
                         // "pid:" and whitespace and followed by whitespace. Every matching process
                         // is killed, so several holders of the file are all ended.
