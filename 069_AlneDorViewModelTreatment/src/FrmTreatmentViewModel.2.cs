@@ -540,9 +540,10 @@ namespace AlneDor.ViewModel.Treatment
             {
                 isUse = false;
                 Process process = SetProcess(addressPath);
-                // The output is read fully only after WaitForExit in SetProcess. A very large
-                // output could fill the pipe before the process exits.
+                // The output is read before WaitForExit, so a very large output cannot fill the
+                // pipe and block the process.
                 var searchResult = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
                 try
                 {
 
@@ -580,7 +581,6 @@ namespace AlneDor.ViewModel.Treatment
             processCmd.StartInfo.UseShellExecute = false;
             processCmd.StartInfo.RedirectStandardOutput = true;
             processCmd.Start();
-            processCmd.WaitForExit();
             return processCmd;
         }
 
