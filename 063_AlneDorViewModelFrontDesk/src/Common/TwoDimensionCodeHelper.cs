@@ -72,6 +72,7 @@ namespace AlneDor.ViewModel.FrontDesk.Common
                 // same code.
                 ImgCodeString = System.Convert.ToBase64String(ImageDatabytes(img));
                 System.Windows.Media.Imaging.BitmapImage bt = FileHelper.BitmapToBitmapImage(img);
+                img.Dispose();
                 PhotoQRcode = bt;
             }
             else
@@ -88,9 +89,10 @@ namespace AlneDor.ViewModel.FrontDesk.Common
         /// <returns></returns>
         public string GetIsPrintCode()
         {
-            // FirstOrDefault gives null when no IsPrintCode row exists, so reading SetValue then
-            // throws.
-            string result = Config.Service.DBClientService.GetList<AlneDor.Model.GblSetting>("KeyNum = @0", "IsPrintCode").FirstOrDefault().SetValue;
+            // FirstOrDefault gives null when no IsPrintCode row exists; that reads as "False", the
+            // seeded default.
+            AlneDor.Model.GblSetting setting = Config.Service.DBClientService.GetList<AlneDor.Model.GblSetting>("KeyNum = @0", "IsPrintCode").FirstOrDefault();
+            string result = setting == null ? "False" : setting.SetValue;
             return result;
         }
         /// <summary>
