@@ -81,6 +81,7 @@ namespace AlneDor.ViewModel.OuPatient.Common
                 ImgCodeString = Convert.ToBase64String(ImageDatabytes(bm));
                 //设置病人的二维码
                 BitmapImage _PhotoQRcode = FileHelper.BitmapToBitmapImage(bm);
+                bm.Dispose();
                 PhotoQRcode = _PhotoQRcode;
             }
             else
@@ -100,8 +101,10 @@ namespace AlneDor.ViewModel.OuPatient.Common
         }
         public string GetIsPrintCode()
         {
-            // Returns the stored value of the global "IsPrintCode" setting.
-            return Service.DBClientService.GetList<GblSetting>("KeyNum = @0", new object[] { "IsPrintCode" }).FirstOrDefault().SetValue;
+            // Returns the stored value of the global "IsPrintCode" setting; without that row it
+            // reads as "False", the seeded default.
+            GblSetting setting = Service.DBClientService.GetList<GblSetting>("KeyNum = @0", new object[] { "IsPrintCode" }).FirstOrDefault();
+            return setting == null ? "False" : setting.SetValue;
         }
 
         #region 扫描的二维码保存图片
