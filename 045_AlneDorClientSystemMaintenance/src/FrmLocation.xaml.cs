@@ -272,7 +272,7 @@ namespace AlneDor.Client.SystemMaintenance
 			: base()
 		{
 			// Eleven characters in all: a 1, one character from the class, then nine digits.
-			RegPat = "1[3|4|5|6|7|8|][0-9]{9}";
+			RegPat = "1[345678][0-9]{9}";
 			ErrorMsg = "输入手机号格式不对！";
 		}
 	}
