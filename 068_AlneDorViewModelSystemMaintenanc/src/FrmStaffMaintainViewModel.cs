@@ -813,7 +813,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 }
                 else
                 {
-                    Regex reg = new Regex(@"1[3|4|5|6|7|8|][0-9]{9}");
+                    Regex reg = new Regex(@"1[345678][0-9]{9}");
                     bool isRegular = reg.IsMatch(SelectedUser.Mobile.ToString());
                     if (isRegular==false)
                     {
