@@ -45,7 +45,10 @@ namespace AlneDor.Client.OuPatient
 
             string http_10_authorization = "demouser:PASSWORD_PLACEHOLDER";
             byte[] post1Bytes = ue.GetBytes(http_10_authorization);
-            string url = System.Uri.EscapeUriString(obj.ToString());
+            // An absolute address keeps the escapes it already has, so a query value the caller
+            // escaped (a keyword holding & or #) stays one value; other text is escaped here.
+            Uri given;
+            string url = Uri.TryCreate(obj.ToString(), UriKind.Absolute, out given) ? given.AbsoluteUri : System.Uri.EscapeUriString(obj.ToString());
             // Records the starting site; if the URL is not absolute _siteUri stays null and
             // IsSameSite is always false.
             Uri.TryCreate(url, UriKind.Absolute, out _siteUri);
