@@ -48,7 +48,7 @@ namespace AlneDor.Client.Treatment
                     worker.RunWorkerCompleted += (s1, e1) =>
                     {
                         // On error or cancel the list keeps its previous content (empty on first
-                        // load) and no message is shown.
+                        // load); on error a message is shown to the user.
                         if (e1.Error == null && !e1.Cancelled)
                         {
                             //获取资源绑定数据
@@ -56,6 +56,10 @@ namespace AlneDor.Client.Treatment
                             // RunWorkerCompleted is raised on the UI thread that started the
                             // worker, so the view source is set here rather than in DoWork.
                             ConsentViewSource.Source = e1.Result;
+                        }
+                        else if (e1.Error != null)
+                        {
+                            FrmMessageRemind.Show("模板加载失败：" + e1.Error.Message, "系统提示");
                         }
                     };
                     worker.RunWorkerAsync();
