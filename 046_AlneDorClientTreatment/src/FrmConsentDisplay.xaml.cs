@@ -24,6 +24,7 @@ namespace AlneDor.Client.Treatment
     {
         #region 变量
         int ParentId = 0;
+        bool loadFailed = false;
         public uspHisOuPatientQry CurrentPatient = null;
         string FileName;
         //创建事件聚合器
@@ -74,11 +75,12 @@ namespace AlneDor.Client.Treatment
         {
             set
             {
+                loadFailed = false;
                 try
                 {
                     // The setter starts a new document and loads patient data before opening the
-                    // template, so CurrentPatient must be set first. Any exception is ignored and
-                    // the editor keeps the blank document.
+                    // template, so CurrentPatient must be set first. Any exception is shown, and the
+                    // blank document then cannot be saved as a template.
                     emrEditor.SetDocumentStatus(1);
                     this.emrEditor.FileNew();
                     byte[] fileStream;
@@ -107,8 +109,10 @@ namespace AlneDor.Client.Treatment
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    loadFailed = true;
+                    System.Windows.MessageBox.Show(ex.Message);
                 }
 
             }
@@ -159,6 +163,10 @@ namespace AlneDor.Client.Treatment
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
+            if (loadFailed)
+            {
+                return;
+            }
             KeyValuePair<bool?, string> newbtn = ConsentFileNameWindow.ShowDialog(FileName);
             if (newbtn.Key == true)
             {
