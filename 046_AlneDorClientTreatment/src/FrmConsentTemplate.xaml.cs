@@ -33,6 +33,7 @@ namespace AlneDor.Client.Treatment
         /// </summary>
         BackgroundWorker bw = new BackgroundWorker { WorkerReportsProgress = false, WorkerSupportsCancellation = true };
         private int _PatId;
+        private bool _handlersAttached;
 
         /// <summary>
         /// parentId selects which templates are listed; it is also kept in PatId so a delete can
@@ -45,10 +46,16 @@ namespace AlneDor.Client.Treatment
             SubscribeInit();
             InitializeComponent();
             PatId = parentId;
-            // The work and completion handlers are attached inside Loaded, so loading the control
-            // a second time attaches them again and each run does the work once per attachment.
+            // The work and completion handlers are attached on the first Loaded only; loading the
+            // control again just runs the query again when the worker is idle.
             this.Loaded += (s, e) =>
                 {
+                    if (_handlersAttached)
+                    {
+                        if (!bw.IsBusy) bw.RunWorkerAsync();
+                        return;
+                    }
+                    _handlersAttached = true;
                     bw.DoWork += (s1, e1) =>
                     {
                         List<EmrTemplate> iEmrTemplateList = new List<EmrTemplate>();
