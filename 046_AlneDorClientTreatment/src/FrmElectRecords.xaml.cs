@@ -72,7 +72,10 @@ namespace AlneDor.Client.Treatment
             this.Loaded += (sender, e) => 
             {
                 // The follow-up phrase filter is set on Loaded, not in the constructor, so it is
-                // applied again each time the control is loaded.
+                // applied again each time the control is loaded; so is the date handler that
+                // Unloaded removes.
+                this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
+                this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
                 FollowContentControl.Where = "UseType = @0 ";
                 FollowContentControl.WhereArgs = new object[] { "回访内容" };
             };
@@ -107,6 +110,8 @@ namespace AlneDor.Client.Treatment
             this.Unloaded += new RoutedEventHandler(FrmElectRecords_Unloaded);
             this.Loaded += (sender, e) => 
             {
+                this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
+                this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
                 FollowContentControl.Where = "UseType = @0 ";
                 FollowContentControl.WhereArgs = new object[] { "回访内容" };
             };
