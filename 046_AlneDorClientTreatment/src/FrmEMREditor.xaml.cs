@@ -46,6 +46,10 @@ namespace AlneDor.Client.Treatment
                 //注册电子病历编辑控件DLL
                 AlneDor.Config.Common.RegEmrOcx.DllRegisterServer();
             }
+            else
+            {
+                RKSoft.Close();
+            }
 
             InitializeComponent();
             CurrentPatient = _currentPatient;
@@ -246,6 +250,7 @@ namespace AlneDor.Client.Treatment
             //遍历获取字段
 
             Dictionary<string, string> Dic = new Dictionary<string, string>();
+            lstXmlNode = Dic;
             if (doc.ChildNodes.Count > 0)
                 XmlHasChildNodes(doc.ChildNodes);
             return Dic;
@@ -281,15 +286,21 @@ namespace AlneDor.Client.Treatment
             Dictionary<string, int> Node = new Dictionary<string, int>();
             string sw = string.Empty;
             bool hasLeft = false;
+            bool inAttr = false;
 
 
             for (int i = 0; i < result.Length; i++)
             {
                 if (result[i].ToString().Trim() == string.Empty)
-                { continue; }
+                {
+                    if (hasLeft && sw != string.Empty)
+                        inAttr = true;
+                    continue;
+                }
                 if (result[i] == '>')
                 {
                     hasLeft = false;
+                    inAttr = false;
                     if (ContainsKey(Node, sw))
                     {
                         Node.Remove(sw);
@@ -301,7 +312,8 @@ namespace AlneDor.Client.Treatment
                 else if ((i > 0 && result[i - 1] == '<') || hasLeft)
                 {
                     hasLeft = true;
-                    sw = sw + result[i].ToString();
+                    if (!inAttr)
+                        sw = sw + result[i].ToString();
                 }
             }
             if (hasLeft)
@@ -309,7 +321,7 @@ namespace AlneDor.Client.Treatment
                 int iRe = 0;
                 foreach (string key in Node.Keys)
                 {
-                    iRe = Node[key];
+                    iRe = Math.Max(iRe, Node[key]);
                 }
                 old = result.Substring(0, iRe + 1);
             }
