@@ -171,10 +171,11 @@ namespace AlneDor.Client.OuPatient
         {
             VirtualizingStackPanel vsp = sender as VirtualizingStackPanel;
             // Raising a fresh MouseWheel event from the panel lets it bubble to the panel's
-            // ancestors. The original event is not marked handled.
+            // ancestors. The original event is marked handled, so the list scrolls once a notch.
             MouseWheelEventArgs newe = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
             newe.RoutedEvent = MouseWheelEvent;
             newe.Source = sender;
+            e.Handled = true;
             vsp.RaiseEvent(newe);
         }
     }
