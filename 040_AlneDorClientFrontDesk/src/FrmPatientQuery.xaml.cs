@@ -138,6 +138,7 @@ namespace AlneDor.Client.FrontDesk
             args.RoutedEvent = UIElement.MouseWheelEvent;
             args.Source = sender;
             vStackPanel.RaiseEvent(args);
+            e.Handled = true;
         }
     }
 }
