@@ -240,7 +240,7 @@ namespace AlneDor.Client.Treatment
                             Num.Add(vm.QCstandId);
                             StrdateTime = vm.SearchSendTime;
                             EnddateTime = vm.SearchEndSendTime;
-                        }else if(StrdateTime.Date == vm.SearchSendTime.Date || EnddateTime.Date == vm.SearchEndSendTime.Date)
+                        }else
                         {
                             if (linelist.Count > 0)
                             {
@@ -316,7 +316,7 @@ namespace AlneDor.Client.Treatment
                     IsShow = true;
                 }
             }
-            else
+            else if (vm.ListuspQCDetection.Count > 0)
             {
                 // First search after construction, or the one after a clear: draw a fresh base
                 // chart.
