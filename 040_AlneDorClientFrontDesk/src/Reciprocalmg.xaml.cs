@@ -152,7 +152,7 @@ namespace AlneDor.Client.FrontDesk
 
         /// <summary>
         /// Raises the wheel event again from the panel as a bubbling MouseWheel so that its
-        /// ancestors also receive the scroll. The original event is left unhandled.
+        /// ancestors also receive the scroll. The original event is marked handled, so it scrolls once.
         /// </summary>
         private void VirtualizingStackPanel_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
@@ -162,6 +162,7 @@ namespace AlneDor.Client.FrontDesk
             mwargs.RoutedEvent = UIElement.MouseWheelEvent;
             mwargs.Source = sender;
 
+            e.Handled = true;
             vsp.RaiseEvent(mwargs);
         }
     }
