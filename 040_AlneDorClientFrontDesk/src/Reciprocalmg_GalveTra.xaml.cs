@@ -128,6 +128,7 @@ namespace AlneDor.Client.FrontDesk
             mwargs.RoutedEvent = UIElement.MouseWheelEvent;
             mwargs.Source = sender;
 
+            e.Handled = true;
             vsp.RaiseEvent(mwargs);
         }
     }
