@@ -99,6 +99,7 @@ namespace AlneDor.Client.FrontDesk
             mwargs.RoutedEvent = UIElement.MouseWheelEvent;
             mwargs.Source = sender;
 
+            e.Handled = true;
             vsp.RaiseEvent(mwargs);
         }
     }
