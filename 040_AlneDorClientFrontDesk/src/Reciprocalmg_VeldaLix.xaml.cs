@@ -124,6 +124,7 @@ namespace AlneDor.Client.FrontDesk
             MouseWheelEventArgs eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
             eventArg.RoutedEvent = UIElement.MouseWheelEvent;
             eventArg.Source = sender;
+            e.Handled = true;
             vsp.RaiseEvent(eventArg);
         }
 
