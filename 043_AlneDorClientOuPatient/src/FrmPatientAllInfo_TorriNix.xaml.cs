@@ -124,6 +124,7 @@ namespace AlneDor.Client.OuPatient
             MouseWheelEventArgs eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
             eventArg.RoutedEvent = UIElement.MouseWheelEvent;
             eventArg.Source = sender;
+            e.Handled = true;
             virtualizingStackPanel.RaiseEvent(eventArg);
         }
     }
