@@ -106,6 +106,7 @@ namespace AlneDor.Client.OuPatient
             MouseWheelEventArgs wheel = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
             wheel.RoutedEvent = MouseWheelEvent;
             wheel.Source = sender;
+            e.Handled = true;
             panel.RaiseEvent(wheel);
         }
     }
