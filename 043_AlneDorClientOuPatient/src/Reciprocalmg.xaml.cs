@@ -151,6 +151,7 @@ namespace AlneDor.Client.OuPatient
             MouseWheelEventArgs newEv = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
             newEv.RoutedEvent = MouseWheelEvent;
             newEv.Source = sender;
+            e.Handled = true;
             stackPanel.RaiseEvent(newEv);
         }
     }
