@@ -253,9 +253,11 @@ namespace AlneDor.Client.OuPatient
             else if (button.Tag is BsPatient)
             {
                 BsPatient patient = button.Tag as BsPatient;
-                // Age counts calendar years only. Someone born in December 2000 shows as 24 in
-                // January 2024.
+                // Age is the year difference, less one when the birthday has not yet come this year.
+                // Someone born in December 2000 shows as 23 in January 2024.
                 Int32 nowYear = DateTime.Now.Year - patient.BirthDate.Year;
+                if (DateTime.Now.Date < patient.BirthDate.Date.AddYears(nowYear))
+                    nowYear--;
 
                 // Mobile falls back to Phone only when Mobile is exactly an empty string.
                 m = new uspHisOuPatientQry
