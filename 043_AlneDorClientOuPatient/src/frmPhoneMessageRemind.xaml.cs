@@ -51,9 +51,10 @@ namespace AlneDor.Client.OuPatient
             {
                 // When several records share the number, only the first one returned is used.
                 BsPatient patient = patients.FirstOrDefault();
-                // Age is the difference in calendar years only, so someone whose birthday is still
-                // ahead this year is counted one year older.
+                // Age is the year difference, less one when the birthday has not yet come this year.
                 int age = DateTime.Now.Year - patient.BirthDate.Year;
+                if (DateTime.Now.Date < patient.BirthDate.Date.AddYears(age))
+                    age--;
                 // Patient type and comments are fixed values here, and Mobile takes the incoming
                 // number, not the stored one.
                 CurrentPatient = new uspHisOuPatientQry
