@@ -59,9 +59,9 @@ namespace AlneDor.Client.OuPatient
             }
             else
             {
-                // Folds only while the content grid is not visible, so a module already on screen
-                // does not keep forcing the menu closed on every layout pass.
-                if (LayoutRootContent.Visibility != Visibility.Visible)
+                // Folds once while the content grid is visible; the flag keeps later layout passes
+                // from forcing the menu closed again.
+                if (LayoutRootContent.Visibility == Visibility.Visible && !IsCanExpanded)
                 {
                     this.expander.IsExpanded = false; //自动展开为假
                     IsCanExpanded = true;             //赋允许展开标志
