@@ -61,9 +61,9 @@ namespace AlneDor.Client.Treatment
                     IsCanExpanded = false;
                 }
             }
-            else if (this.LayoutRootContent.Visibility != Visibility.Visible)
+            else if (this.LayoutRootContent.Visibility == Visibility.Visible && !IsCanExpanded)
             {
-                // A page is showing, so the patient list collapses and remembers to reopen once
+                // A page is showing, so the patient list collapses once and remembers to reopen once
                 // the content area empties again.
                 this.expander.IsExpanded = false;
                 IsCanExpanded = true;
