@@ -25,7 +25,8 @@ namespace AlneDor.Client.HuRmSystem
             huStockSearchViewModel.ReSetubsItem = this.ReSetItem;
             huStockSearchViewModel.ReturnPrewWindow = this.ReturnParentWindow;
             this.DataContext = huStockSearchViewModel;
-            this.ubsItemId.TextFocus();
+            // Focus is requested once the control has loaded.
+            this.Loaded += (s, e) => this.ubsItemId.TextFocus();
             // Both calendars stop at the moment of construction, so later dates are not shown; the
             // limit does not move forward while the screen stays open.
             StoreBeginTime.DisplayDateEnd = DateTime.Now;
