@@ -722,12 +722,7 @@ namespace AlneDor.Client.OuPatient
             }
             if (this.timer != null)
             {
-                DisposeTimer();
-                this.AudioCapturer.Stop();
-                this.AudioCapturer.Dispose();
-                this.VideoCapturer.Stop();
-                this.VideoCapturer.Dispose();
-                this.VideoFileMaker.Close(true);
+                StopRecording();
             }
 
 
@@ -777,6 +772,21 @@ namespace AlneDor.Client.OuPatient
             _RecordTime = System.DateTime.Now;
             timer.Start();
         }
+        /// <summary>
+        /// 停止录制：停止计时器，释放音视频采集并关闭录制文件
+        /// </summary>
+        private void StopRecording()
+        {
+            //停止计时器
+            DisposeTimer();
+
+            this.AudioCapturer.Stop();
+            this.AudioCapturer.Dispose();
+            this.VideoCapturer.Stop();
+            this.VideoCapturer.Dispose();
+            this.VideoFileMaker.Close(true);
+        }
+
         private void DisposeTimer()
         {
             if (timer != null)
@@ -835,14 +845,7 @@ namespace AlneDor.Client.OuPatient
 
                     this.btnBeginRecord.Content = "开始录制课程";
 
-                    //停止计时器
-                    DisposeTimer();
-
-                    this.AudioCapturer.Stop();
-                    this.AudioCapturer.Dispose();
-                    this.VideoCapturer.Stop();
-                    this.VideoCapturer.Dispose();
-                    this.VideoFileMaker.Close(true);
+                    StopRecording();
 
                     //让image释放掉已分配的资源
                     ESBasic.CbGeneric after = new CbGeneric(AfterStop);
