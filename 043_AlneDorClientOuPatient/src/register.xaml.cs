@@ -16,6 +16,7 @@ namespace AlneDor.Client.OuPatient
     public partial class Register : UserControl
     {
         RegisterViewModel _regViewModel;
+        bool _returnMovedOnKeyDown;
         public Register()
         {
             InitializeComponent();
@@ -117,10 +118,11 @@ namespace AlneDor.Client.OuPatient
                 TraversalRequest tRequest = new TraversalRequest(
                             FocusNavigationDirection.Next);
                 UIElement keyboardFocus = Keyboard.FocusedElement as UIElement;
-                if (keyboardFocus != null)
+                if (keyboardFocus != null && !_returnMovedOnKeyDown)
                 {
                     keyboardFocus.MoveFocus(tRequest);
                 }
+                _returnMovedOnKeyDown = false;
                 e.Handled = true;
             }
             base.OnKeyUp(e);
@@ -130,8 +132,7 @@ namespace AlneDor.Client.OuPatient
         {
             if (e.Key == Key.Return)
             {
-                // Enter is handled on key down as well as key up, so a single press can move focus
-                // here and then again in OnKeyUp, skipping a field.
+                // Enter moves focus here on key down; OnKeyUp then leaves focus where it is.
                 TraversalRequest tRequest = new TraversalRequest(
                             FocusNavigationDirection.Next);
                 UIElement keyboardFocus = Keyboard.FocusedElement as UIElement;
@@ -139,6 +140,7 @@ namespace AlneDor.Client.OuPatient
                 {
                     keyboardFocus.MoveFocus(tRequest);
                 }
+                _returnMovedOnKeyDown = true;
                 e.Handled = true;
             }
             base.OnKeyDown(e);
@@ -215,6 +217,8 @@ namespace AlneDor.Client.OuPatient
                 // this call throws.
                 objUI.MoveFocus(
                     new TraversalRequest(FocusNavigationDirection.Next));
+                // Handled here, the key down never reaches OnKeyDown, so OnKeyUp is told here.
+                _returnMovedOnKeyDown = true;
                 e.Handled = true;
             }
         }
