@@ -35,8 +35,8 @@ namespace AlneDor.Client.Resources.Converters
         }
         public ImageSource GetIcon(string sourcePath)
         {
-            Icon sysicon = System.Drawing.Icon.ExtractAssociatedIcon(sourcePath);
-            return Imaging.CreateBitmapSourceFromHIcon(sysicon.Handle, new Int32Rect(0, 0, sysicon.Width, sysicon.Height), BitmapSizeOptions.FromEmptyOptions());
+            using (Icon sysicon = System.Drawing.Icon.ExtractAssociatedIcon(sourcePath))
+                return Imaging.CreateBitmapSourceFromHIcon(sysicon.Handle, new Int32Rect(0, 0, sysicon.Width, sysicon.Height), BitmapSizeOptions.FromEmptyOptions());
 
         }
 
@@ -47,8 +47,9 @@ namespace AlneDor.Client.Resources.Converters
 
 
                 // Image.FromFile keeps the file locked until Dispose. Any exception returns null,
-                // and the file is not disposed on that path.
-                Image img = Image.FromFile(sourcePath);
+                // and the file is still disposed on that path.
+                using (Image img = Image.FromFile(sourcePath))
+                {
                 int imgwidth = 0, imgheight = 0;
                 InitializeImageSize(img, out imgwidth, out imgheight);
                 Bitmap sysimg = new Bitmap(img, imgwidth, imgheight);
@@ -60,6 +61,7 @@ namespace AlneDor.Client.Resources.Converters
                 img.Dispose();
                 sysimg.Dispose();
                 return bitmapSource;
+                }
             }
             catch (Exception)
             {
