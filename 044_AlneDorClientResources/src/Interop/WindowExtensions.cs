@@ -120,9 +120,9 @@ namespace AlneDor.Client.Resources.Interop
             }
             catch (DllNotFoundException)
             {
-                // When DwmApi.dll is not present, the main window falls back to a plain white
+                // When DwmApi.dll is not present, the window falls back to a plain white
                 // background instead of glass.
-                Application.Current.MainWindow.Background = System.Windows.Media.Brushes.White;
+                window.Background = System.Windows.Media.Brushes.White;
             }
         }
 
