@@ -24,7 +24,7 @@ namespace AlneDor.Client.SystemMaintenance
            VmModel = vmModel;
            // Without a current hospital the URL stays empty, and Navigate gets an empty string.
            if (vmModel.CurrentHospital != null)
-               str = "http://map.example/map/Tagging?address=" + vmModel.CurrentHospital.Address + "&lng=" + vmModel.CurrentHospital.ClinicLng + "&lat=" + vmModel.CurrentHospital.ClinicLat;
+               str = "http://map.example/map/Tagging?address=" + Uri.EscapeDataString(vmModel.CurrentHospital.Address ?? "") + "&lng=" + vmModel.CurrentHospital.ClinicLng + "&lat=" + vmModel.CurrentHospital.ClinicLat;
        }
 
        private void MapBrowser_OnLoaded(object sender, RoutedEventArgs e)
