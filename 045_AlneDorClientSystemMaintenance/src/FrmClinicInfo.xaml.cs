@@ -154,8 +154,8 @@ namespace AlneDor.Client.SystemMaintenance
         {
             var dataGrid = (sender as DataGrid);
             // The new-row placeholder in an editable DataGrid shows as "NewItemPlaceholder"
-            // through ToString. CurrentItem can be null, so ToString would throw then.
-            if (dataGrid != null && dataGrid.CurrentItem.ToString() == "NewItemPlaceholder")
+            // through ToString. CurrentItem can be null, so it is checked before ToString.
+            if (dataGrid != null && dataGrid.CurrentItem != null && dataGrid.CurrentItem.ToString() == "NewItemPlaceholder")
             {
             }
         }
