@@ -42,8 +42,9 @@ namespace AlneDor.Client.SystemMaintenance
             InitializeComponent();
             vm = new FrmRecordSphraseViewModel();
             this.DataContext = vm;
-            if (temp != null)
-                tempEmr = new Model.TmpOuEmr();
+            if (temp == null)
+                return;
+            tempEmr = new Model.TmpOuEmr();
 
             // Each section becomes a numbered list with one line per child row, e.g. plans "A" and
             // "B" give "1、A\r\n2、B\r\n". Plans go to Analys, checks to CheckCT, X-rays to CheckUp,
