@@ -104,8 +104,9 @@ namespace AlneDor.Client.SystemMaintenance
                 vm = new FrmRecordTemplateViewModel();
                 this.DataContext = vm;
                 svEmr.Loaded += svEmr_Loaded2;
-                if (temp != null)
-                    tempEmr = new Model.TmpOuEmr();
+                if (temp == null)
+                    return;
+                tempEmr = new Model.TmpOuEmr();
 
                 // Same numbering as the phrase screen: each child row becomes "n、text\r\n", e.g.
                 // "1、A\r\n2、B\r\n".
