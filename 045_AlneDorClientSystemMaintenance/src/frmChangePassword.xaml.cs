@@ -100,7 +100,7 @@ namespace AlneDor.Client.SystemMaintenance
             {
                 // When caps lock is off, the tooltip is closed on the caps lock key and then
                 // dropped from all three boxes, so the next caps-on key press builds a new one.
-                if (e.Key == Key.Capital)
+                if (e.Key == Key.Capital && txtOldPwd.ToolTip != null)
                 {
                     (txtOldPwd.ToolTip as ToolTip).IsOpen = false;
                     (txtNewPwd.ToolTip as ToolTip).IsOpen = false;
