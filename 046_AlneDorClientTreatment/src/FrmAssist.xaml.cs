@@ -73,7 +73,8 @@ namespace AlneDor.Client.Treatment
 
         private void FrmAssist_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
-            DragMove();
+            if (e.ChangedButton == MouseButton.Left && e.LeftButton == MouseButtonState.Pressed)
+                DragMove();
         }
 
         private void Ok_OnClick(object sender, RoutedEventArgs e)
@@ -144,8 +145,8 @@ namespace AlneDor.Client.Treatment
 
             string strShowMsg = bsCheckTestList.ItemDesc;
 
-            // Unlike detail_Click, a null ItemDesc here throws.
-            FrmDetailShow frmDetailShow = new FrmDetailShow((bsCheckTestList.ItemDesc).Replace("\\r\\n", "\r\n"));
+            // As in detail_Click, a null ItemDesc shows an empty text.
+            FrmDetailShow frmDetailShow = new FrmDetailShow(bsCheckTestList.ItemDesc == null ? "" : (bsCheckTestList.ItemDesc).Replace("\\r\\n", "\r\n"));
           
             frmDetailShow.ShowDialog();
         }
@@ -242,6 +243,8 @@ namespace AlneDor.Client.Treatment
                             if (medicine.Item == null)
                             {
                                 var item = DBClientService.Get<BsItem>("Name = @0 and Spec = @1 and ManuId = @2 and locationid = @3", medicine.ItemName, medicine.Spec, medicine.BsManufacturerID, 5037);
+                                if (item == null)
+                                    continue;
                                 var unitRatio = DBClientService.Get<BsUnitRatio>("ItemID = @0", item.ID);
                              
                                 unitRatio.ID = 0;
@@ -264,7 +267,7 @@ namespace AlneDor.Client.Treatment
                             }
                         }
                         vm.IsWestern = true;
-                        listItems.AddRange(choosedMedicines.Select(t => t.Item).ToList());
+                        listItems.AddRange(choosedMedicines.Where(t => t.Item != null).Select(t => t.Item).ToList());
                     }
                 }
                
