@@ -33,7 +33,7 @@ namespace AlneDor.Client.Treatment
             vm.ItemControlRefresh = new Action(BsItemControlRefresh);
             ubsItemId.IsFiltOnlyForSys = true;
             // The other 收费信息 screen shares the view model, so the screen shown takes the callbacks back.
-            IsVisibleChanged += (s, e) => { if (IsVisible) { vm.ShowGroupSelect = ShowGroupSelect; vm.PriceVisibility = IsVisibility; } };
+            IsVisibleChanged += (s, e) => { if (IsVisible) { vm.ShowGroupSelect = ShowGroupSelect; vm.ItemControlRefresh = BsItemControlRefresh; vm.PriceVisibility = IsVisibility; } };
         }
         #endregion
 
@@ -56,6 +56,10 @@ namespace AlneDor.Client.Treatment
                 vm.ActualAmount = null;
                 vm.BeforeAmount = null;
                 vm.PatientArrearsAmount = null;
+                if (vm.ShowGroupSelect != null && vm.ShowGroupSelect.Target == this)
+                    vm.ShowGroupSelect = () => { };
+                if (vm.ItemControlRefresh != null && vm.ItemControlRefresh.Target == this)
+                    vm.ItemControlRefresh = () => { };
                 (this.Parent as Panel).Children.Remove(this);
             }
         }

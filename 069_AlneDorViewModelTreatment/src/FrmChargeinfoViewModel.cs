@@ -246,7 +246,7 @@ namespace AlneDor.ViewModel.Treatment
         /// </summary>
         public ICommand ButtonPrintCommand { get; private set; }
         //加载收费项目界面
-        public Action ItemControlRefresh { private get; set; }
+        public Action ItemControlRefresh { get; set; }
         /// <summary>
         /// 收费组合点击确定按钮
         /// </summary>
