@@ -258,11 +258,11 @@ namespace AlneDor.Client.Treatment
                 // The key codes are the control characters for Ctrl+C (3), Ctrl+V (22) and Ctrl+Z
                 // (26). Errors are shown to the user and not passed on.
                 if (e.keyCode == 3)          //ctrl+C
-                    emrEditor.EditCanCopy();
+                    emrEditor.EditCopy();
                 if (e.keyCode == 22)         //ctrl+v
                     emrEditor.EditPaste();
                 if (e.keyCode == 26)         //ctrl+Z
-                    emrEditor.EditCanUnDo();
+                    emrEditor.EditUnDo();
             }
             catch (Exception ex)
             {
