@@ -36,9 +36,10 @@ namespace AlneDor.Client.Treatment
 
         private void uControl_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            // With WindowStyle None there is no title bar, so a mouse press anywhere drags the
+            // With WindowStyle None there is no title bar, so a left-button press anywhere drags the
             // window; DragMove throws if the left button is not the one held down.
-            this.DragMove();
+            if (e.ChangedButton == MouseButton.Left && e.LeftButton == MouseButtonState.Pressed)
+                this.DragMove();
         }
          
     }
