@@ -174,14 +174,10 @@ namespace AlneDor.Client.Treatment
             foreach (BsTjItem it in itemname.BsChangTjitem)
             {
                 item += it.Name + ", ";
-                for (int i = 0; i < 10; i++)
-                {
-                item += it.Name + ", ";								
-                }
             }
             if (item.Trim() != "")
             {
-                item = item.Substring(0, item.Length - 1);
+                item = item.Substring(0, item.Length - 2);
                 MessageBox.Show(item, "详细信息");
                 Window Gjie = RoleModuleTreeHelper.SelectWindow("FrmShowDetail");
                 Gjie.DataContext = itemname.BsChangTjitem;
