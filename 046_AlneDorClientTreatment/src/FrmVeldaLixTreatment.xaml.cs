@@ -63,10 +63,12 @@ namespace AlneDor.Client.Treatment
                 if (i == 1)
                 {
                     tjLocName.Visibility = Visibility.Visible;
+                    abc.Visibility = Visibility.Collapsed;
                 }
                 else if (i == 2)
                 {
                     abc.Visibility = Visibility.Visible;
+                    tjLocName.Visibility = Visibility.Collapsed;
                 }
                 else
                 {
@@ -146,10 +148,6 @@ namespace AlneDor.Client.Treatment
             foreach (BsTjItem ent in item.BsChangTjitem)
             {
                 str = str + ent.Name + ", ";
-                for (int i = 0; i < 10; i++)
-                {
-                    str = str + ent.Name + ", ";
-                }
             }
             if (str.Trim() != "")
             {
