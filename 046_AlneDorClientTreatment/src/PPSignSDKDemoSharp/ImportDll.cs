@@ -162,7 +162,7 @@ namespace PPSignSDKDemoSharp
         /// </summary>
         /// <param name="deviceID">关闭初始化的设备类型</param>
         /// <returns>成功返回0;失败返回</returns>
-        [System.Runtime.InteropServices.DllImport("PPSignToolSDK.dll", EntryPoint = "PPNature_UnInitialDevice")]
+        [System.Runtime.InteropServices.DllImport("PPSignToolSDK.dll", EntryPoint = "PPNature_UnInitialDevice", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
         public static extern long PPNature_UnInitialDevice(DEVICE_TYPE_ID deviceID);
         /// <summary>
         /// 设置签名认证时的画布大小
@@ -399,7 +399,7 @@ namespace PPSignSDKDemoSharp
         /// <param name="ulCanvasWidth"> PPSign签名违规宽度</param>
         /// <param name="ulCanvasHeight">PPSign签名违规高度</param>
         /// <returns>成功返回true;失败false</returns>
-        [System.Runtime.InteropServices.DllImport("PPSignToolSDK.dll", EntryPoint = "PPL398_InitialDevice")]
+        [System.Runtime.InteropServices.DllImport("PPSignToolSDK.dll", EntryPoint = "PPL398_InitialDevice", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
         public static extern bool PPL398_InitialDevice(DEVICE_TYPE_ID deviceID, IntPtr hWnd, int x,
                                                                                                         int y, int ulCanvasWidth, int ulCanvasHeight);
         /// <summary>
@@ -407,7 +407,7 @@ namespace PPSignSDKDemoSharp
         /// </summary>
         /// <param name="deviceID">设备类型标识</param>
         /// <returns>成功返回0;失败非0</returns>
-        [System.Runtime.InteropServices.DllImport("PPSignToolSDK.dll", EntryPoint = "PPL398_UnInitialDevice")]
+        [System.Runtime.InteropServices.DllImport("PPSignToolSDK.dll", EntryPoint = "PPL398_UnInitialDevice", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
         public static extern IntPtr PPL398_UnInitialDevice(DEVICE_TYPE_ID deviceID);
         /// <summary>
         /// 设置签名违规时画布的大小
@@ -754,14 +754,14 @@ namespace PPSignSDKDemoSharp
         /// <param name="deviceID">获取设备初始化的设备类型</param>
         /// <param name="hWnd">PP设备所对应的应用程序窗口句柄</param>
         /// <returns>成功返回0;失败</returns>
-        [System.Runtime.InteropServices.DllImport("PPSignToolSDK.dll", EntryPoint = "PPL10B_InitialDevice")]
+        [System.Runtime.InteropServices.DllImport("PPSignToolSDK.dll", EntryPoint = "PPL10B_InitialDevice", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
         public static extern IntPtr PPL10B_InitialDevice(DEVICE_TYPE_ID deviceID, IntPtr hWnd);
         /// <summary>
         /// 关闭设备
         /// </summary>
         /// <param name="deviceID">关闭初始化的设备类型</param>
         /// <returns>成功返回0;失败</returns>
-        [System.Runtime.InteropServices.DllImport("PPSignToolSDK.dll", EntryPoint = "PPL10B_UnInitialDevice")]
+        [System.Runtime.InteropServices.DllImport("PPSignToolSDK.dll", EntryPoint = "PPL10B_UnInitialDevice", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
         public static extern IntPtr PPL10B_UnInitialDevice(DEVICE_TYPE_ID deviceID);
         /// <summary>
         /// 设置违规后显示中画布大小
