@@ -11,6 +11,8 @@ namespace AlneDor.EmitService
 {
     internal class EmitHelper
     {
+        private static readonly Dictionary<string, Type> _createdTypes = new Dictionary<string, Type>();
+
         #region 构造函数
         private EmitHelper()
         { 
@@ -31,8 +33,17 @@ namespace AlneDor.EmitService
         /// </summary>
         public static object CreateInstance(string className, List<EmitPropertyInfo> properties)
         {
-            Type type = BuildType(className);
-            type = AddProperty(type, properties);
+            string key = className + "|" + string.Join(",", properties.Select(p => p.Type + " " + p.PropertyName));
+            Type type;
+            lock (_createdTypes)
+            {
+                if (!_createdTypes.TryGetValue(key, out type))
+                {
+                    type = BuildType(className);
+                    type = AddProperty(type, properties);
+                    _createdTypes.Add(key, type);
+                }
+            }
             return Activator.CreateInstance(type);
         } 
         #endregion
@@ -341,8 +352,8 @@ namespace AlneDor.EmitService
         { 
             //把原来的属性加入到集合中，一起共同创建新的类
             MergeProperty(classType, properties);  
-            // MergeProperty appends the class's own properties to the caller's list, after the
-            // added ones, and the combined list defines the new type.
+            // MergeProperty appends the class's own properties not already named in the caller's
+            // list, after the added ones, and the combined list defines the new type.
             return AddPropertyToType(classType, properties);
         } 
 
@@ -368,6 +379,8 @@ namespace AlneDor.EmitService
             for (int i = 0; i < originalProperties.Length; i++)
             {
                 PropertyInfo originalProperty = originalProperties[i];
+                if (properties.Any(p => p.PropertyName == originalProperty.Name))
+                    continue;
                 // The type is stored as an assembly-qualified name so that Type.GetType in
                 // AddPropertyToTypeBuilder can turn it back into a Type.
                 EmitPropertyInfo property = new EmitPropertyInfo(originalProperty.PropertyType.AssemblyQualifiedName, originalProperty.Name);
@@ -449,9 +462,11 @@ namespace AlneDor.EmitService
         /// </summary>
         private static Type GetNewType(Type type, string[] dataNeed, Type dataType,string[] alias)
         {
-            // The cache key is the full type name, compared case-insensitively, plus the set of
-            // dataNeed names in any order. dataType and alias are not part of the key.
-            TextTypeMap textMap = TypeMap.Instance().GetNewType(type.FullName, dataNeed, null);
+            // The cache key is the full type name, data type, dataNeed order and aliases, compared
+            // case-insensitively, plus the set of dataNeed names in any order.
+            string cacheName = type.FullName + "|" + dataType.AssemblyQualifiedName + "|" + string.Join(",", dataNeed)
+                + (alias == null ? "" : "|" + string.Join(",", alias));
+            TextTypeMap textMap = TypeMap.Instance().GetNewType(cacheName, dataNeed, null);
             List<EmitPropertyInfo> forAdd = new List<EmitPropertyInfo>();
             if (textMap != null)
             {
@@ -478,7 +493,7 @@ namespace AlneDor.EmitService
                 Type newType = AddProperty(type, forAdd);
                 // It is stored with null query fields, which only a null-query lookup like the one
                 // above matches.
-                TypeMap.Instance().SetNewType(type.FullName, dataNeed, newType,null,null);
+                TypeMap.Instance().SetNewType(cacheName, dataNeed, newType,null,null);
                 return newType;
             }
         }
@@ -677,9 +692,9 @@ namespace AlneDor.EmitService
         internal List<EmitPropertyInfo> GetProperties(Type type)
         {
             string assemblyName = (type.Assembly.FullName);
-            // The key is the assembly full name plus the lowercased simple type name. The first
-            // list built for a key is returned from then on.
-            string key = assemblyName + "_" + type.Name.ToLower();
+            // The key is the assembly full name plus the full type name and its runtime handle. The
+            // first list built for a key is returned from then on.
+            string key = assemblyName + "_" + type.FullName + "_" + type.TypeHandle.Value;
             if (_dictOrignal.ContainsKey(key))
                 return _dictOrignal[key];
             PropertyInfo[] properties = type.GetProperties();
