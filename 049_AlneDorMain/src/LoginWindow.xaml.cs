@@ -86,8 +86,8 @@ namespace AlneDor.Main
                     MessageBox.Show(string.Format("连接服务器失败。{0}",ex.Message));
                     return;
                 }
-                if (lr == LogonResult.Failed) MessageBox.Show("用户名或密码错误！");
-                if (lr == LogonResult.HadLoggedOn) MessageBox.Show("已经在其它地方登陆！");
+                if (lr == LogonResult.Failed) { MessageBox.Show("用户名或密码错误！"); return; }
+                if (lr == LogonResult.HadLoggedOn) { MessageBox.Show("已经在其它地方登陆！"); return; }
             }
             else
             {
