@@ -69,7 +69,9 @@ namespace AlneDor.Main
         {
             if (countSecond == 0) {
                 countSecond = 60;
-                btnSendValidateCode_Click(null, null);
+                disTimer.Stop();
+                btnSendValidateCode.IsEnabled = true;
+                btnSendValidateCode.Content = "重新发送";
                 return;
             }
             if (btnSendValidateCode.Dispatcher.CheckAccess())
