@@ -455,12 +455,12 @@ namespace AlneDor.MainWindow
             }
         }
         /// <summary>
-        /// This handler checks txtCardNo4 rather than txtCardNo5 and resets the card with a new
+        /// This handler checks txtCardNo5 and resets the card with a new
         /// VipCard.
         /// </summary>
         private void txtCardNo5_KeyUp(object sender, KeyEventArgs e)
         {
-            if (txtCardNo4.IsTextEmpty()
+            if (txtCardNo5.IsTextEmpty()
                 && (e.Key == Key.Back || e.Key == Key.Delete))
             {
                 _viewModel.VipCardExe = new VipCard();
