@@ -95,6 +95,8 @@ namespace AlneDor.MainWindow
                 return;
             }
 
+            _validateCode = "";
+            CanNext = false;
             if (_validateCode.Trim() == string.Empty)
             {
                 // 如果验证码没有创建，则创建验证码
