@@ -73,8 +73,8 @@ namespace AlneDor.Model.EnumDefine
     public enum EnumIllnessC
     {
         /// <summary>
-        /// Values are given by hand; 10 and 11 each occur twice, so two names can share one stored
-        /// code.
+        /// Values are given by hand; the three names that together form one disease share code 10,
+        /// so they read back as the same stored code.
         /// </summary>
         流行性感冒=1,
         流行性腮腺炎=2,
@@ -86,7 +86,7 @@ namespace AlneDor.Model.EnumDefine
         包虫病=8,
         丝虫病=9,
         除霍乱=10,
-        细菌性和阿米巴性痢疾=11,
+        细菌性和阿米巴性痢疾=10,
         伤寒和副伤寒以外的感染性腹泻病=10,
         手足口病=11,
     }
