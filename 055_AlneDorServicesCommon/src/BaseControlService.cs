@@ -163,10 +163,10 @@ namespace AlneDor.Services.Common
                                                       locationID,
                                                       isOut ? 1 : 2);
 
-            // With no search parameters, only the orderbyKey sort is applied.
+            // With no search parameters, only the access predicate and the orderbyKey sort are applied.
             if (lstParam == null || lstParam.Count == 0)
             {
-                return DataRepository.GetQueryable<AlneDor.Model.BsXdRp>().OrderBy(orderbyKey).ToArray();
+                return DataRepository.GetQueryable<AlneDor.Model.BsXdRp>().Where(strNormalSql).OrderBy(orderbyKey).ToArray();
             }
             else
             {
@@ -206,7 +206,7 @@ namespace AlneDor.Services.Common
                     return iQueryLsRpType.SelectMany(a => iQueryBsXdRp,
                         (id, bsXdRp) => new { id, bsXdRp })
                         .Where(b => b.bsXdRp.ID == b.id)
-                        .Select(a => a.bsXdRp).ToArray();
+                        .Select(a => a.bsXdRp).OrderBy(orderbyKey).ToArray();
                 }
 
                 return iQueryBsXdRp.OrderBy(orderbyKey).ToArray();
