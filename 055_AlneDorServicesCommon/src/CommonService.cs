@@ -45,9 +45,10 @@ namespace AlneDor.Services.Common
 
                 return 1;
             }
-            catch
+            catch (Exception ex)
             {
-                return 1;
+                AppLogger.Log(ex.Message);
+                throw;
             }
         }
         #endregion
@@ -171,8 +172,10 @@ namespace AlneDor.Services.Common
                 DataTable dt = sqlHelper.ExecuteDataTable(sql, sqlHelper.Parameters);
                 Result = dt.TableToList<T>();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                AppLogger.Log(ex.Message);
+                throw;
             }
             return Result;
         }
@@ -387,9 +390,11 @@ namespace AlneDor.Services.Common
             if (!System.IO.Directory.Exists(dir)) System.IO.Directory.CreateDirectory(dir);
             try
             {
-                System.IO.FileStream newFile = new System.IO.FileStream(fullName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
-                newFile.Write(fillBitmap, 0, fillBitmap.Length);
-                newFile.Close();
+                using (System.IO.FileStream newFile = new System.IO.FileStream(fullName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite))
+                {
+                    newFile.Write(fillBitmap, 0, fillBitmap.Length);
+                    newFile.Close();
+                }
                 return path;
             }
             catch
@@ -409,9 +414,11 @@ namespace AlneDor.Services.Common
             try
             {
                 byte[] fillBitmap = Decompress(imgBitmap);
-                System.IO.FileStream newFile = new System.IO.FileStream(fullName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
-                newFile.Write(fillBitmap, 0, fillBitmap.Length);
-                newFile.Close();
+                using (System.IO.FileStream newFile = new System.IO.FileStream(fullName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite))
+                {
+                    newFile.Write(fillBitmap, 0, fillBitmap.Length);
+                    newFile.Close();
+                }
                 return path;
             }
             catch
@@ -567,6 +574,26 @@ namespace AlneDor.Services.Common
         }
 
         /// <summary>
+        /// 下载文件的完整路径：须在程序目录或启用的文件配置的服务器保存路径之内
+        /// </summary>
+        private string GetDownloadPath(string url)
+        {
+            try
+            {
+                return GetPathInFolder("", url);
+            }
+            catch (ArgumentException)
+            {
+                foreach (string root in GetList<BsFileConfig>(t => t.IsActive).Select(t => t.ServerPath).Where(t => !string.IsNullOrWhiteSpace(t)))
+                {
+                    try { return GetPathInFolder(root, url); }
+                    catch (ArgumentException) { }
+                }
+                throw;
+            }
+        }
+
+        /// <summary>
         /// 批量删除服务端文件
         /// </summary>
         /// <param name="lst"></param>
@@ -579,9 +606,10 @@ namespace AlneDor.Services.Common
                 {
                     if (lst[n].ToString() != "")
                     {
-                        if (File.Exists(lst[n].ToString()))
+                        string fileName = GetPathInFolder("", lst[n].ToString());
+                        if (File.Exists(fileName))
                         {
-                            File.Delete(lst[n].ToString());
+                            File.Delete(fileName);
                         }
                     }
                 }
@@ -605,7 +633,7 @@ namespace AlneDor.Services.Common
             bool isComplete=false;
             try
             {
-                using (FileStream fileStream = System.IO.File.Open(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Url),
+                using (FileStream fileStream = System.IO.File.Open(GetDownloadPath(Url),
                                        FileMode.Open,
                                        FileAccess.Read,
                                        FileShare.Read))
@@ -650,7 +678,7 @@ namespace AlneDor.Services.Common
         {
             try
             {
-                using (FileStream fileStream = System.IO.File.Open(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Url),
+                using (FileStream fileStream = System.IO.File.Open(GetDownloadPath(Url),
                                        FileMode.Open,
                                        FileAccess.Read,
                                        FileShare.Read))
@@ -730,7 +758,8 @@ namespace AlneDor.Services.Common
             string[] files = System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory + dirPath);
             for (int i = 0; i < files.Length; i++)
             {
-                if (files[i].Split('\\')[files[i].Split('\\').Length - 1].StartsWith(EmrId.ToString()))
+                string fileName = files[i].Split('\\')[files[i].Split('\\').Length - 1];
+                if (fileName.StartsWith(EmrId.ToString()) && (fileName.Length == EmrId.Length || !char.IsDigit(fileName[EmrId.Length])))
                 {
                     lst.Add(files[i]);
                 }
