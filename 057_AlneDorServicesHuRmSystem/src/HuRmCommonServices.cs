@@ -5,6 +5,7 @@ namespace AlneDor.Services.HuRmSystem
     using System.Collections.Generic;
     using System.Data;
     using System.Data.SqlClient;
+    using System.Globalization;
     using System.Linq;
 
     using AlneDor.Framework.Services;
@@ -48,11 +49,11 @@ namespace AlneDor.Services.HuRmSystem
 
         public string HuInAndOutQryByStartDTimeAndEndTime(DateTime StartTime, DateTime EndTime,int HouseId)
         {
-            // The dates are formatted with the current culture's default DateTime text, which must
-            // match the 'YYYY-MM-DD HH24:MI:SS' mask for to_date to parse them. Both bounds are
+            // The dates are formatted as invariant 'yyyy-MM-dd HH:mm:ss' text, matching the
+            // 'YYYY-MM-DD HH24:MI:SS' mask for to_date to parse them. Both bounds are
             // exclusive, so records signed exactly at StartTime or EndTime are left out.
             return string.Format("SignTime > to_date('{0}','YYYY-MM-DD HH24:MI:SS') And SignTime < to_date('{1}','YYYY-MM-DD HH24:MI:SS')  And HouseId={2}",
-                StartTime, EndTime, HouseId);
+                StartTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), EndTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), HouseId);
         }
         public string RmInAndOutQryByStartDTimeAndEndTime(DateTime StartTime, DateTime EndTime, int RoomId)
         {
@@ -88,10 +89,10 @@ namespace AlneDor.Services.HuRmSystem
                             Spec = bsitem.Spec,
                         };
 
-            // A zero feeMzId means no category filter; any other value keeps only items whose
-            // FeeMzId equals it, so the caller picks the registration-fee category to narrow to.
+            // A zero feeMzId means no category filter; any other value drops items whose
+            // FeeMzId equals it, so the caller passes the registration-fee category to leave it out.
             if (feeMzId != 0)
-                return query.Where(t => t.FeeMzId == feeMzId).ToList();
+                return query.Where(t => t.FeeMzId != feeMzId).ToList();
             else
                 return query.ToList();
         }
