@@ -13,7 +13,7 @@ namespace AlneDor.Services.Login
     public partial class LoginService : DBServiceBase, ILoginService
     {
         #region CONSTRUCTOR CONTEXT
-        private static DBServiceBase _dbService;
+        private DBServiceBase _dbService;
         public LoginService()
         {
             _dbService = new DBServiceBase(AppSettings.ConfigDB_Key);
@@ -121,7 +121,7 @@ namespace AlneDor.Services.Login
                 {
                     foreach (var item in deleteLst)
                     {
-                        LoginService._dbService.Delete<GblRoleModule>(t => t.RoleId == item.RoleId && t.ModuleId == item.ModuleId, false);
+                        this._dbService.Delete<GblRoleModule>(t => t.RoleId == item.RoleId && t.ModuleId == item.ModuleId, false);
                     }
                     foreach (var item in addLst)
                     {
@@ -136,8 +136,9 @@ namespace AlneDor.Services.Login
                 Commit(act);
                 return true;
             }
-            catch
+            catch (Exception ex)
             {
+                AppLogger.Log(ex);
                 return false;
             }
 		}
