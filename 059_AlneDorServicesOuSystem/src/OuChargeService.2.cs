@@ -475,7 +475,7 @@ namespace AlneDor.Services.OuSystem
                                       from B_OU_INVOICE where InvoNo = {1}   and BalanceState != 1 and rownum=1) ";
                                                      
                     
-                    string reinvoino = base.CreateSqlQuery("select InvoNo from B_OU_INVOICE where LsState = 2 and PatID = " + ouhos.ID + " and rownum = 1 ")
+                    string reinvoino = base.CreateSqlQuery("select InvoNo from B_OU_INVOICE where LsState = 2 and PatID = " + BalanceInfo.ouinvoice.PatId + " and rownum = 1 ")
                         .UniqueResult<string>();
 
 
