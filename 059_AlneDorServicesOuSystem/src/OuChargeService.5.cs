@@ -146,6 +146,12 @@ namespace AlneDor.Services.OuSystem
                     lstOuRecipeDtl.ForEach(t => Save<OuRecipeDtl>(t, "PhaPrice,IsCharged"));
                     lstOuInvoiceDtl.ForEach(t => Save<OuInvoiceDtl>(t, "SupplyResult,SupplyTime,Doctor,PhaPrice,RecipeDtlId"));
                     lstOuInvoiceDtl.ForEach(t => SaveChild(ouInvoiceInfo, t, "OuInvoId", false));
+                    if (lstOuInvoiceDtl.Count == 0)
+                    {
+                        ouInvoiceInfo.IsModify = true;
+                        Save<OuInvoice>(ouInvoiceInfo);
+                    }
+                    Save<OuHosInfo>(ouhos);
                     tjitemlist.ForEach(t => Save<TjItemRecord>(t, "IsCharge"));
                     if (vipCard != null)
                     {
@@ -153,7 +159,7 @@ namespace AlneDor.Services.OuSystem
                     }
                     if (vipCharge.Count > 0)
                         vipCharge.ForEach(t => { t.IsModify = true; Save<OuInvoicePay>(t); });              // 会员余额
-                    if (ouRecharge != null)
+                    if (vipCharge.Count > 0)
                         SaveChild(ouRecharge, "CardNo");
                     if (vipCard != null)
                     {
@@ -278,7 +284,7 @@ namespace AlneDor.Services.OuSystem
             {
                 List<HuStoreLog> lstHuStoreLog = new List<HuStoreLog>();
                 var model = new HuStoreLog();
-                var storeModel = this.Get<HuStores>(t => t.ItemId == itemModify.ItemId && t.HouseId == itemModify.HouseId);
+                var storeModel = this.Get<HuStores>(t => t.ItemId == itemModify.ItemId && t.HouseId == itemModify.HouseId && t.ID == itemModify.InBatchId);
                 model.HappenTime = this.GetServerTime();
                 model.ItemId = itemModify.ItemId;
                 model.HouseId = itemModify.HouseId;
