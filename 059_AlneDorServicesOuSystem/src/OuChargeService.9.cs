@@ -288,6 +288,7 @@ namespace AlneDor.Services.OuSystem
                 t.InvoId = BalanceInfo.ouinvoice.InvoId;
             });
             this.SaveChild<OuInvoice, OuInvoiceDtl>(BalanceInfo.ouinvoice, BalanceInfo.lstOuInvoiceDtl, "InvoId", false);
+            this.Save(tmp, false);
 
             #region 预交款续交
 
@@ -426,9 +427,9 @@ namespace AlneDor.Services.OuSystem
                 // dividing by zero.
                 t.AllPackQty = t.PackSize > 0 ? Math.Floor(itemsum / t.PackSize) : 0;
                 t.AllMinQty = t.PackSize > 0 ? itemsum - Math.Floor(itemsum / t.PackSize) * t.PackSize : 0;
-                // Qty divides by MinUnitPrice with no guard, so a zero MinUnitPrice gives infinity
-                // or an error depending on the numeric type.
-                t.Qty = t.PackUnitPrice > 0 ? Math.Round(itemsum * t.PackSize / t.MinUnitPrice, 6) : Math.Round(itemsum / t.MinUnitPrice, 6);
+                // Qty divides by MinUnitPrice only when it is positive; otherwise the remaining
+                // quantity is used as it is.
+                t.Qty = t.MinUnitPrice > 0 ? (t.PackUnitPrice > 0 ? Math.Round(itemsum * t.PackSize / t.MinUnitPrice, 6) : Math.Round(itemsum / t.MinUnitPrice, 6)) : itemsum;
                 // The inner Math.Round rounds the marked-up unit price to a whole number before
                 // multiplying. Example: MinUnitPrice 2.4, PriceRate 0.25 gives 3.0, times 20 units
                 // is 60.
@@ -505,7 +506,7 @@ namespace AlneDor.Services.OuSystem
                     var ope = new BusinessInvoiceSummaries();
                     ope.PayWay = new NoteCount();
                     ope.PayWay.Note = new List<PropertyNote>();
-                    ope.PayWay.Note.Add(new PropertyNote { PropName = id.ItemCatId.ToString(), PropValue = id.ItemCatId.ToString() });
+                    ope.PayWay.Note.Add(new PropertyNote { PropName = id.ItemCatId.ToString(), PropValue = id.ItemCatCnt.ToString() });
                     ope.Count = paywayList;
                     returndata.Add(ope);
                 }
@@ -803,15 +804,10 @@ namespace AlneDor.Services.OuSystem
                 newitem.IsModify = true;
                 // The stopped batch's quantity is recalculated as the sum of its logs in the
                 // listed statuses. This sum includes the zero-quantity log added just above.
-                newitem.StoreQty = _db.ExSqlScalar<double?>(
-                    @"select sum(StoreQty) from HuStoreLog where InBatchId=@id and ActionStatus=@type ",
-                 new
-                 {
-                     id = newitem.ID,
-                     type = new[] { (int)EmBillStatus.Request, (int)EmBillStatus.SubmitStorage, (int)EmBillStatus.Storage, (int)EmBillStatus.CancellationOfEntry, (int)EmBillStatus.Cancellation, (int)EmBillStatus.WriteOff, (int)EmBillStatus.CheckIn },
-
-                 }
-                 );
+                var type = new[] { (int)EmBillStatus.Request, (int)EmBillStatus.SubmitStorage, (int)EmBillStatus.Storage, (int)EmBillStatus.CancellationOfEntry, (int)EmBillStatus.Cancellation, (int)EmBillStatus.WriteOff, (int)EmBillStatus.CheckIn };
+                newitem.StoreQty = this.CreateQuery<HuStoreLog>()
+                    .Where(t => t.InBatchId == newitem.ID && type.Contains(t.ActionStatus))
+                    .Sum(t => (double?)t.StoreQty);
                 this.Update(newitem);
             }
             return lststoreid;
