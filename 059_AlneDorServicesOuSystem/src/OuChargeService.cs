@@ -170,10 +170,8 @@ namespace AlneDor.Services.OuSystem
                     {
                         plan.DelRecipeIDs.Add(recipe.ID);
                         recipeList.Remove(recipe);
-                        // Every non-check-up line is deleted on each pass over a prescription, so
-                        // with two such prescriptions the same line ID is added to DelRecipeDtlIDs
-                        // twice.
-                        foreach (OuRecipeDtl recipeDtl in recipeDtlUpdate)
+                        // Each pass over a prescription deletes only the lines that belong to it.
+                        foreach (OuRecipeDtl recipeDtl in recipeDtlUpdate.FindAll(t => t.RecipeId == recipe.ID))
                         {
                             OuRecipeDtl recipeDtO = recipeDtl;
                             plan.DelRecipeDtlIDs.Add(recipeDtO.ID);
@@ -209,7 +207,7 @@ namespace AlneDor.Services.OuSystem
                         #endregion
                     }
                     List<OuRecipeDtl> recipeDtlSave = new List<OuRecipeDtl>();
-                    GetOuRecipeDtl(currentPatient, 1, lstInvoiceDtl.FindAll(t => t.ChargeType == 1), ref recipeDtlSave);
+                    GetOuRecipeDtl(currentPatient, 1, lstInvoiceDtl.FindAll(t => t.ChargeType == 1 && (t.ID == 0 || !recipeUpdateList.Any(r => r.LsRepType == 1))), ref recipeDtlSave);
                     recipeDtlList.AddRange(recipeDtlSave);
                 }
                 else
@@ -249,14 +247,13 @@ namespace AlneDor.Services.OuSystem
                             RecipeTime = DateTime.Now,
                             Memo = "收费员录入"
                         });
-                        // For type 2 the new lines are built only when the type 2 prescription is
-                        // created, whereas type 1 builds lines from every type 1 charge even when
-                        // the prescription already exists.
-                        List<OuRecipeDtl> recipeDtlSave = new List<OuRecipeDtl>();
-                        GetOuRecipeDtl(currentPatient, 2, lstInvoiceDtl.FindAll(t => t.ChargeType == 2), ref recipeDtlSave);
-                        recipeDtlList.AddRange(recipeDtlSave);
                         #endregion
                     }
+                    // As for type 1, lines are built from every type 2 charge when the prescription
+                    // is created, and only from unsaved charges (ID 0) when it already exists.
+                    List<OuRecipeDtl> recipeDtlSave = new List<OuRecipeDtl>();
+                    GetOuRecipeDtl(currentPatient, 2, lstInvoiceDtl.FindAll(t => t.ChargeType == 2 && (t.ID == 0 || !recipeUpdateList.Any(r => r.LsRepType == 2))), ref recipeDtlSave);
+                    recipeDtlList.AddRange(recipeDtlSave);
                 }
                 else
                 {
