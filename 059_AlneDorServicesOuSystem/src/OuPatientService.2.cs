@@ -37,6 +37,7 @@ namespace AlneDor.Services.OuSystem
                     vipitem = vipitem,
                     item = item
                 }).Where(h => h.item.IsActive && h.vipitem.VccID == vccId)
+                 .OrderByDescending(h => h.vipitem.ID)
                  .Select(h => new VipReckoningCharge
                  {
                      ItemId = h.item.ID,
@@ -50,12 +51,12 @@ namespace AlneDor.Services.OuSystem
                  });
 
 
-                // The query runs against the repository here. The ordering below happens in
-                // memory.
+                // The query, newest card item first, runs against the repository here. The
+                // items keep ID 0, as they are not yet reckoning rows of a card.
                 var vipChargeItemList = vipChargeItemsIQueryable.ToList();
                 if (vipChargeItemList.Count > 0)
                 {
-                   return vipChargeItemList.OrderByDescending(t => t.ID).ToList();
+                   return vipChargeItemList;
                 }
                 else
                 {
@@ -65,9 +66,9 @@ namespace AlneDor.Services.OuSystem
             }
             catch (Exception)
             {
-                // Any failure also yields an empty list, so callers cannot tell an error from a
+                // Any failure is passed on to the caller, so an error is not mistaken for a
                 // card without items.
-                return new List<VipReckoningCharge>();
+                throw;
             }
         }
         #endregion
