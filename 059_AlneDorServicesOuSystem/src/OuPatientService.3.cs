@@ -25,6 +25,10 @@ namespace AlneDor.Services.OuSystem
         public VipCard GetLstVipCardInfo(int cardId)
         {
             VipCard cardinfo = db.GetModelByID<VipCard>(cardId);
+            if (cardinfo == null)
+            {
+                return new VipCard();
+            }
             var lst = db.DataRepository.GetQueryable<VipCard>().Join(db.DataRepository.GetQueryable<BsPatient>(), vip => vip.PatID, bsp => bsp.ID, (vip, bsp) => new { vip, bsp })
                             .Where(temp => temp.bsp.ID == cardinfo.IntroducerID)
                             .Select(temp => new VipCard
