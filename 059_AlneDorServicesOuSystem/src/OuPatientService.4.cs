@@ -316,14 +316,13 @@ namespace AlneDor.Services.OuSystem
 
                         //单据明细
                         var instDetails = db.GetByKey<OulInstDetails>(invoID);
-                        // The invoice is flagged as distributed and saved before the details null
-                        // check. Because of that order, the flag is kept even when no detail row
-                        // exists.
+                        // The details null check runs before the invoice is flagged as distributed
+                        // and saved, so nothing is saved when no detail row exists.
+                        if (instDetails == null) return;
+
                         var instInvoDt = db.Get<OulInstInvoice>(t => t.ID == invoID);
                         instInvoDt.IsDistributed = true;
                         db.Save(instInvoDt);
-
-                        if (instDetails == null) return;
 
                         foreach (var item in lstOuDrugDistribute)
                         {
@@ -565,9 +564,9 @@ namespace AlneDor.Services.OuSystem
                 entity.BillNo = invoNo + "TY";
                 entity.LsActType = 98;
                 entity.BeforeTotalStockNum = dicHuStores[itemModify.ItemId];
-                // The after-total subtracts the sum of every matching row in the list, not just
-                // this item's rows, so it depends on the action type of each row in the list.
-                entity.AfterTotalStockNum = dicHuStores[itemModify.ItemId] - lstHuStoreLog.FindAll(t => t.LsActType == (int)EnumBillFlag.门住药房发药随机实时扣减).Sum(t => t.HappenNum);
+                // The after-total subtracts the sum of this item's matching rows in the list, so
+                // it depends on the action type of each of those rows.
+                entity.AfterTotalStockNum = dicHuStores[itemModify.ItemId] - lstHuStoreLog.FindAll(t => t.ItemId == itemModify.ItemId && t.LsActType == (int)EnumBillFlag.门住药房发药随机实时扣减).Sum(t => t.HappenNum);
                 lstHuStoreLogNew.Add(entity);
 
                 hustore.StockNum = hustore.StockNum - itemModify.HappenNum;
@@ -584,10 +583,10 @@ namespace AlneDor.Services.OuSystem
         private string ReduceStore(int itemID, string itemName, int houseID, double totality, List<HuStores> lstHuStores, string invoNo)
         {
             var info = "";
-            // Only lots with positive stock take part. If none have any, the method returns an
-            // empty string at once and reports no shortage, even when the demand is above zero.
+            // Only lots with positive stock take part. If none have any and the demand is not
+            // above zero, the method returns an empty string at once.
             lstHuStores = lstHuStores.FindAll(t => t.StockNum > 0);
-            if (lstHuStores.Count == 0) return info;
+            if (lstHuStores.Count == 0 && totality <= 0) return info;
             var sumStockNum = lstHuStores.Sum(t => t.StockNum);
             // The shortfall is worked out once, ahead of the loop. Every log row stores this same
             // total-after value, floored at zero, so a shortage writes 0 and not a negative
