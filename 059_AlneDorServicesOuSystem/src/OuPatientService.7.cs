@@ -167,13 +167,12 @@ namespace AlneDor.Services.OuSystem
             foreach (TimingMessage item in lstTimingMessage)
             {
                 item.IsModify = true;
-                // Length is checked before trimming, so a number with spaces around it fails the
-                // check and is left unsent. Its SendState is not changed, but it is still saved
-                // below.
-                if (item.Mobile.Length == 11 && item.Mobile.Trim().Substring(0, 1) == "1")
+                // Length is checked after trimming. A number that fails the check is left unsent.
+                // Its SendState is not changed, but it is still saved below.
+                if (item.Mobile.Trim().Length == 11 && item.Mobile.Trim().Substring(0, 1) == "1")
                 {
                     string sendContent = this.GetSendTaskContent(item, timingSendTask);
-                    ReturnValue ret = this.SendMessage(item.Mobile, sendContent, location.Name);
+                    ReturnValue ret = this.SendMessage(item.Mobile.Trim(), sendContent, location.Name);
                     if (ret.ErrorCode == 0)
                     {
 
