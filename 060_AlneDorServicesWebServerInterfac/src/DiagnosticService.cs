@@ -299,22 +299,14 @@ namespace AlneDor.Services.WebServerInterface
                     Update(ouhos);
                     
                     //这里保存患者现病史
-                    if (!string.IsNullOrEmpty(pmTreatmentPlan.CurrentPatient.PersonHistory) && !string.IsNullOrEmpty(pmTreatmentPlan.CurrentPatient.Sensitive))
+                    if (!string.IsNullOrEmpty(pmTreatmentPlan.CurrentPatient.PersonHistory))
+                        Update<BsPatient>(new { PersonHistory = pmTreatmentPlan.CurrentPatient.PersonHistory }, t => t.ID == pmTreatmentPlan.CurrentPatient.PatId);
+                    if (!string.IsNullOrEmpty(pmTreatmentPlan.CurrentPatient.Sensitive))
+                        Update<BsPatient>(new { Sensitive = pmTreatmentPlan.CurrentPatient.Sensitive }, t => t.ID == pmTreatmentPlan.CurrentPatient.PatId);
+                    Update<BsPatient>(new
                     {
-                        Update<BsPatient>(new
-                        {
-                            PersonHistory = pmTreatmentPlan.CurrentPatient.PersonHistory,
-                            Sensitive = pmTreatmentPlan.CurrentPatient.Sensitive,
-                            AgeString = pmTreatmentPlan.CurrentPatient.AgeString
-                        }, t => t.ID == pmTreatmentPlan.CurrentPatient.PatId);
-                    }
-                    else
-                    {
-                        Update<BsPatient>(new
-                        {
-                            AgeString = pmTreatmentPlan.CurrentPatient.AgeString
-                        }, t => t.ID == pmTreatmentPlan.CurrentPatient.PatId);
-                    }
+                        AgeString = pmTreatmentPlan.CurrentPatient.AgeString
+                    }, t => t.ID == pmTreatmentPlan.CurrentPatient.PatId);
 
                     #region //保存电子病历
                     if (pmTreatmentPlan.ademr.ID != 0 || pmTreatmentPlan.ademr.MzRegId!=0)//修改电子病历
@@ -1191,6 +1183,12 @@ namespace AlneDor.Services.WebServerInterface
             {
                 //发票号
                 string InvoiceNo = GenernateBillSequenceNo(((int)EnumBillSequenceName.ZY_INVOICENO).ToString(), "").ToString();
+                if (string.IsNullOrWhiteSpace(InvoiceNo))
+                {
+                    bgv.ErrorCode = -1;
+                    bgv.ErrorMsg = "获取发票号失败！";
+                    return bgv;
+                }
                 bgv.Returns = InvoiceNo;
                 bgv.ErrorCode = 0;
             }
