@@ -260,7 +260,9 @@ namespace AlneDor.ViewModel.DataAnalysis
             WebBrowser wbbro = new WebBrowser();
             SuppressScriptErrors(wbbro, true);
             wbbro.Navigate(url);
+            WebBrowser oldBrowser = _wbBrower;
             WbBrower = wbbro;
+            oldBrowser?.Dispose();
         }
 
         private void InitGlobalVariables()
@@ -427,6 +429,7 @@ namespace AlneDor.ViewModel.DataAnalysis
                 DataAnalysisQuery.index = MedicalSearch.SelectedIndex;
 
                 var lst = GetGblAnalysisQuerySetting();
+                if (lst == null) return;
                 string parmName = "";
                 foreach (var item in lst)
                 {
@@ -535,7 +538,7 @@ namespace AlneDor.ViewModel.DataAnalysis
             if (MenuSelectItem != null)
             {
                 var fileName = MenuSelectItem.FileName;
-                if (fileName == null)
+                if (string.IsNullOrWhiteSpace(fileName))
                 {
                     var temp = GetSelectedAnalysisSetting(MedicalSearch.SelectedIndex);
                     fileName = temp != null ? temp.FileName : null;
