@@ -235,8 +235,10 @@ namespace AlneDor.ViewModel.FrontDesk
             }
             OuDrugDistribute ouDrugDistribute = parameter as OuDrugDistribute;
             // FirstOrDefault returns null if no pending row has this InvoNo, for example when a
-            // handed-out row is clicked. The chained IsSelected call then throws.
-            this.NoOuDrugDistributeObservableCollection.Where(t => t.InvoNo == ouDrugDistribute.InvoNo).FirstOrDefault().IsSelected = true;
+            // handed-out row is clicked. No pending row is then selected.
+            OuDrugDistribute selectedRow = this.NoOuDrugDistributeObservableCollection.Where(t => t.InvoNo == ouDrugDistribute.InvoNo).FirstOrDefault();
+            if (selectedRow != null)
+                selectedRow.IsSelected = true;
             // Assigning a deep clone gives the property a new instance, so the change is raised
             // and the list is rebound with the new selection flags.
             this.NoOuDrugDistributeObservableCollection = this.NoOuDrugDistributeObservableCollection.DeepClone() as ObservableCollection<OuDrugDistribute>;
