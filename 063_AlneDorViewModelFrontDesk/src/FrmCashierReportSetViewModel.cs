@@ -81,17 +81,19 @@ namespace AlneDor.ViewModel.FrontDesk
             InitSubscribe();
 
             // Wait one second for the subscription message to choose the template type. If nothing
-            // has set the type by then, initialise in the default "" mode. This runs on a
-            // thread-pool thread, so Init and everything it calls run off the UI thread in this
-            // path.
+            // has set the type by then, initialise in the default "" mode. The wait runs on a
+            // thread-pool thread; the check and Init are run on the UI thread.
             Task task = new Task(() =>
             {
                 Thread.Sleep(SLEEPTIME);
-                if (_printTemplateType == null)
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    _printTemplateType = string.Empty;
-                    Init();
-                }
+                    if (_printTemplateType == null)
+                    {
+                        _printTemplateType = string.Empty;
+                        Init();
+                    }
+                }));
             });
             task.Start();
         }
@@ -204,9 +206,12 @@ namespace AlneDor.ViewModel.FrontDesk
                 // Setting the type before Init makes the delayed constructor task see a non-null
                 // value and skip its own default initialisation. If the message comes later than
                 // SLEEPTIME, Init runs once from each path.
-                _printTemplateType = receipt;
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    _printTemplateType = receipt;
 
-                Init();
+                    Init();
+                }));
             });
         }
 
@@ -262,9 +267,10 @@ namespace AlneDor.ViewModel.FrontDesk
         {
             try
             {
+                PrinterList.Clear();
                 foreach (var printer in PrinterSettings.InstalledPrinters)
                 {
-                    // Printers are appended, so every Init adds the installed printers again.
+                    // The list is cleared first, so each Init lists the installed printers once.
                     PrinterList.Add(printer.ToString());
                 }
             }
@@ -412,7 +418,7 @@ namespace AlneDor.ViewModel.FrontDesk
             if (ReportFileName != null && ReportFileName.Length > 0)
             {
                 //若选择模版没有保存，返回父窗体前，询问是否保存
-                if (_bsLocation.CashierReport != ReportFileName)
+                if (_bsLocation != null && _bsLocation.CashierReport != ReportFileName)
                 {
                     // Returns false when the user chose to save and true otherwise, including when
                     // they decline or nothing changed.
@@ -460,7 +466,7 @@ namespace AlneDor.ViewModel.FrontDesk
 
             else if (ReportFileName == "CashierNew186x102")
             {
-                ReportHelper.Print(ReportFileName, _ouInvoiceDtTwoPointsList);
+                ReportHelper.Print(ReportFileName, SetPrintData());
             }
 
             else if (ReportFileName == "CashierNew130x100")
@@ -620,6 +626,11 @@ namespace AlneDor.ViewModel.FrontDesk
             {
                 return;
             }
+            else if (_bsLocation == null)
+            {
+                // No saved location record to write the template name to.
+                FrmMessageRemind.Show("选择模板失败！");
+            }
             else
             {
                 // Only the location's template name and modifier fields change. The tree and saved
@@ -639,6 +650,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 }
                 else
                 {
+                    _bsLocation.CashierReport = _chargeReportName;
                     FrmMessageRemind.Show("选择模板失败！");
                 }
 
@@ -1003,6 +1015,10 @@ namespace AlneDor.ViewModel.FrontDesk
         /// </summary>
         private void InitReportData()
         {
+            _uspOuInvoiceDtlList.Clear();
+            _parameterList.Clear();
+            _ouInvoiceDtTwoPointsList.Clear();
+            _allPrintTwoPointsList.Clear();
             InitMainReportData();
 
             uspOuInvoiceDtlQry xx = new uspOuInvoiceDtlQry();
@@ -1021,8 +1037,7 @@ namespace AlneDor.ViewModel.FrontDesk
             xx.Price = 100;
             _uspOuInvoiceDtlList.Add(xx);
 
-            // Parameters and sample rows are appended and never cleared. Each call to
-            // InitReportData adds another set.
+            // The lists are cleared at the start of InitReportData, so each call builds one set.
             _parameterList.Add(new ReportParameter("ClinicName", UserProfiles.LocationName));
             _parameterList.Add(new ReportParameter("Memo", String.Empty));
             _parameterList.Add(new ReportParameter("RegTime", DBClientService.GetServerTime().ToString()));
@@ -1307,7 +1322,7 @@ namespace AlneDor.ViewModel.FrontDesk
             else
             {
                 _reportDataSource = new ReportDataSource(ReportFileName, _ouInvoiceDtTwoPointsList);
-                if (UserProfiles.HospitalLogo != null && (_reportFileName == "CashierNewA4" || _reportFileName.Contains("CashierNew241x")))
+                if (UserProfiles.HospitalLogo != null && (_reportFileName == "CashierNewA4" || (_reportFileName != null && _reportFileName.Contains("CashierNew241x"))))
                 {
                     var tempParameterList = _parameterList.DeepClone() as List<ReportParameter>;
                     tempParameterList.Add(new ReportParameter("Logo", Convert.ToBase64String(UserProfiles.HospitalLogo)));
