@@ -415,7 +415,7 @@ namespace AlneDor.ViewModel.FrontDesk
         {
             // This reads the held number rather than the argument. Every caller passes that same
             // number.
-            if (_currentInvoInfo.CurrInvoNo.Length <= 2)
+            if (_currentInvoInfo.CurrInvoNo == null || _currentInvoInfo.CurrInvoNo.Length <= 2)
             {
                 MsgError = "发票号码输入有误（必须是大于两位），请重新输入！";
                 return false;
@@ -429,7 +429,7 @@ namespace AlneDor.ViewModel.FrontDesk
         /// </summary>
         private void SaveInvoNo()
         {
-            if (InvoiceType == GblInvTypeEnum.UnKnown)
+            if (InvoiceType == GblInvTypeEnum.UnKnown || _currentInvoInfo.CurrInvoNo == null)
                 return;//无需计算发票号的类型
 
             // Substring(2, 1) needs at least three characters. A number starting with "X" whose
@@ -439,6 +439,8 @@ namespace AlneDor.ViewModel.FrontDesk
 
             //发票号配置文件中取得发票号
             ConfigurationList<CurrInvoInfo> currInvoList = ConfigManager<CurrInvoInfo>.GetList("GLOBAL.CurrInvoInfo");
+            if (currInvoList == null || currInvoList[InvoiceType.ToString()] == null)
+                return;
 
             // Only the entry for the current receipt type is replaced. The entries for other types
             // are saved back unchanged.
