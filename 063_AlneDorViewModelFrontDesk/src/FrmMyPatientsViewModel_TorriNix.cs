@@ -273,6 +273,8 @@ namespace AlneDor.ViewModel.FrontDesk
             // hold the new result.
             if (e.Error == null && !e.Cancelled)
                 this.LstOldOuHosPatient = _LstOldHisOuPatientQry;
+            else if (e.Error != null)
+                FrmMessageRemind.Show(e.Error.Message);
         }
 
         #endregion
