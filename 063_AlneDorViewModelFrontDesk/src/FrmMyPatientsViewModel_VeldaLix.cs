@@ -137,20 +137,20 @@ namespace AlneDor.ViewModel.FrontDesk
 
             // This runs right after the worker starts, so it dedupes the previous result, not the
             // one being fetched.
-            LstOldOuHosPatient = new List<uspHisOuPatientQry>();
+            var loadedList = new List<uspHisOuPatientQry>();
             foreach (uspHisOuPatientQry item in _LstOldHisOuPatientQry)
             {
                 // Keeps the first row per CardNo, in list order. Each step scans the whole output,
                 // so n rows cost about n*n comparisons.
-                if (LstOldOuHosPatient.Select(t => t.CardNo).Contains(item.CardNo))
+                if (loadedList.Select(t => t.CardNo).Contains(item.CardNo))
                 {
                     continue;
                 }
-                else LstOldOuHosPatient.Add(item);
+                else loadedList.Add(item);
             }
             // ToList hands SetProperty a new instance, so the binding sees a changed reference
             // after the Add calls.
-            LstOldOuHosPatient = LstOldOuHosPatient.ToList();
+            LstOldOuHosPatient = loadedList.ToList();
 
         }
         private void SearchOldRegisterPatientList(object obj)
@@ -176,10 +176,11 @@ namespace AlneDor.ViewModel.FrontDesk
             }
             else
             {
-                // Filters the cached full list, not the deduplicated one, so one CardNo can show
-                // up more than once. PyCode and WbCode are matched against lower case, CardNo and
+                // Filters the cached full list and keeps the first row per CardNo. PyCode and
+                // WbCode are matched against lower case, CardNo and
                 // Mobile by prefix, and the name anywhere in it.
-                LstOldOuHosPatient = _LstOldHisOuPatientQry.FindAll(hos => hos.PyCode.StartsWith(condition.ToLower()) || hos.WbCode.StartsWith(condition.ToLower()) || hos.CardNo.StartsWith(condition) || hos.PatientName.Contains(condition) || hos.Mobile.StartsWith(condition));
+                LstOldOuHosPatient = _LstOldHisOuPatientQry.FindAll(hos => (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) || (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) || (hos.CardNo != null && hos.CardNo.StartsWith(condition)) || hos.PatientName.Contains(condition) || (hos.Mobile != null && hos.Mobile.StartsWith(condition)))
+                    .GroupBy(hos => hos.CardNo).Select(g => g.First()).ToList();
 
             }
         }
@@ -274,23 +275,28 @@ namespace AlneDor.ViewModel.FrontDesk
             }
 
             // This assigns a bound property from the worker thread.
-            LstOldOuHosPatient = new List<uspHisOuPatientQry>();
+            var workerList = new List<uspHisOuPatientQry>();
             foreach (uspHisOuPatientQry item in _LstOldHisOuPatientQry)
             {
-                if (LstOldOuHosPatient.Select(t => t.CardNo).Contains(item.CardNo))
+                if (workerList.Select(t => t.CardNo).Contains(item.CardNo))
                 {
                     continue;
                 }
-                else LstOldOuHosPatient.Add(item);
+                else workerList.Add(item);
             }
-            LstOldOuHosPatient = LstOldOuHosPatient.ToList();
+            LstOldOuHosPatient = workerList.ToList();
         }
         private void bwGetOldPatientList_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                FrmMessageRemind.Show("获取患者列表失败：" + e.Error.Message);
+                return;
+            }
             if (e.Error == null && !e.Cancelled)
             {
                 // This assignment is replaced at once by the dedupe below, which also runs after
-                // an error or a cancel, using whatever the cache then holds.
+                // a cancel, using whatever the cache then holds.
                 this.LstOldOuHosPatient = _LstOldHisOuPatientQry;
             }
 
