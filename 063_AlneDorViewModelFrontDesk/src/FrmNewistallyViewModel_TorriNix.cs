@@ -165,10 +165,21 @@ namespace AlneDor.ViewModel.FrontDesk
             }
             else{
                    // Runs the query on a thread-pool delegate so the UI stays responsive.
-                   // Exceptions from the service are not observed, because EndInvoke is never
-                   // called.
+                   // Exceptions from the service are observed through EndInvoke in the callback.
                    Action async = GetChargeInvoiceOfTally;
-                async.BeginInvoke(null, async);
+                async.BeginInvoke(ar =>
+                {
+                    try
+                    {
+                        async.EndInvoke(ar);
+                    }
+                    catch (Exception Error)
+                    {
+                        IsLoading = Visibility.Collapsed;
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            AlneDor.Client.Base.BaseForm.FrmShowError.Show(Error.Message)));
+                    }
+                }, async);
             }
         }
         private void GetChargeInvoiceOfTally()
