@@ -204,6 +204,7 @@ namespace AlneDor.ViewModel.FrontDesk
                         // This deletes from the database every item currently shown, which are the
                         // items loaded for the selected level.
                         DBClientService.Delete(LstVipChargeItem);
+                        LstVipChargeItemAll.RemoveAll(t => t.VccID == config.ID);
                         LstVipChargeItem.Clear();
                         LstVipChargeConfig.Remove(config);
                         LstVipChargeConfig = LstVipChargeConfig.DeepClone() as List<VipChargeConfig>;
@@ -269,7 +270,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 vipItem.ItemName = bsItem.Name;
                 vipItem.VIPPrice = bsItem.VIPPrice;
                 LstVipChargeItem.Add(vipItem);
-                if (LstVipChargeItemAll.Where(t => t.VccID == CurrentVipChargeConfig.ID).ToList().Count <= 0)
+                if (LstVipChargeItemAll.Where(t => t.ID == vipItem.ID).ToList().Count <= 0)
                     LstVipChargeItemAll.Add(vipItem);
             }
             // Unsaved items (ID 0) exist only in LstVipChargeItemAll. They are put back into the
@@ -297,10 +298,10 @@ namespace AlneDor.ViewModel.FrontDesk
             if (vcitem != null)
             {
                 vcitem.TotalCount += 1;
-                // This expects LstVipChargeItemAll to hold an entry with the same ItemId whenever
-                // the visible list does. Both counts are raised so the saved list matches the
-                // screen.
-                VipChargeItem vcitemAll = LstVipChargeItemAll.Find(t => t.ItemId == bsitem.ID);
+                // This expects LstVipChargeItemAll to hold an entry with the same ItemId,
+                // configuration and level whenever the visible list does. Both counts are raised
+                // so the saved list matches the screen.
+                VipChargeItem vcitemAll = LstVipChargeItemAll.Find(t => t.ItemId == bsitem.ID && t.VccID == vcitem.VccID && t.VipLevelID == vcitem.VipLevelID);
                 vcitemAll.TotalCount += 1;
             }
             else
