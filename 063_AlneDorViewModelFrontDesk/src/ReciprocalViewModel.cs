@@ -93,6 +93,12 @@ namespace AlneDor.ViewModel.FrontDesk
         /// </summary>
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                IsModifyCanStatus = false;
+                Client.Base.BaseForm.FrmShowError.Show(e.Error);
+                return;
+            }
             if (LstFollowPatient.Count > 0)
             {
                 IsModifyCanStatus = true;
@@ -737,8 +743,8 @@ namespace AlneDor.ViewModel.FrontDesk
 
                 // The selected record is passed in as the task state, so the loads use the record
                 // that was selected when the task started, even if the selection changes
-                // meanwhile. Results are applied on the UI thread, and the task that finishes last
-                // sets the panes.
+                // meanwhile. Results are applied on the UI thread, and only the task for the record
+                // still selected sets the panes.
                 Task task = Task.Factory.StartNew((obj) =>
                 {
                     try
@@ -777,6 +783,7 @@ namespace AlneDor.ViewModel.FrontDesk
                         //访问UI线程
                         DispatcherHelper.CheckBeginInvokeOnUI<BsPatient, OuHosInfo, List<UspFollowPatientQry>>((PatInfo, OuhosInfo, RecordList) =>
                         {
+                            if (!ReferenceEquals(SelectFollowPatient, followPatient)) return;
                             RecipBsPatient = PatInfo;
                             SelectOuHosInfo = OuhosInfo;
                             LstRecipPatient = RecordList;
@@ -904,14 +911,17 @@ namespace AlneDor.ViewModel.FrontDesk
         protected override bool Save()
         {
             if (!SaveCheck()) return false;
-            // ID 0 marks a record that has not been saved yet. Its patient, registration and
-            // operator fields are copied from SelectOuHosInfo just before the insert, so
-            // SelectOuHosInfo must not be null.
+            // ID 0 marks a record that has not been saved yet. Its patient and registration
+            // fields are copied from SelectOuHosInfo just before the insert; while that is still
+            // null (loading or not found) the record keeps the values it was created with.
             if (SelectFollowPatient.ID == 0)//新增
             {
-                SelectFollowPatient.PatID = SelectOuHosInfo.PatId;
-                SelectFollowPatient.PatientName = SelectOuHosInfo.Name;
-                SelectFollowPatient.MzRegID = SelectOuHosInfo.ID;
+                if (SelectOuHosInfo != null)
+                {
+                    SelectFollowPatient.PatID = SelectOuHosInfo.PatId;
+                    SelectFollowPatient.PatientName = SelectOuHosInfo.Name;
+                    SelectFollowPatient.MzRegID = SelectOuHosInfo.ID;
+                }
                 SelectFollowPatient.OperID = UserProfiles.UserID;
                 SelectFollowPatient.OperTime = DBClientService.GetServerTime();
 
@@ -996,7 +1006,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 // Picking a patient resets the filters to "all" statuses and types so every record
                 // for that patient is listed.
                 FollowStatus = SearchFollowStatus = 3;
-                FollowType = 0;
+                FollowType = SearchFollowType = 0;
                 Refresh();
             }
         }
