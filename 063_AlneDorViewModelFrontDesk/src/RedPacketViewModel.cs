@@ -24,6 +24,7 @@ using YBInterface;
 using YbProvider = YBInterface.YbProvider;
 using System.IO;
 using System.Collections;
+using System.Globalization;
 
 namespace AlneDor.ViewModel.FrontDesk
 {
@@ -206,7 +207,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 {
                     return;
                 }
-                if (OuRecipelist.Count > 3)
+                if (OuRecipelist.Count >= 3)
                 {
                     foreach (OuRecipeDtl item2 in OuRecipelist)
                     {
@@ -240,9 +241,10 @@ namespace AlneDor.ViewModel.FrontDesk
 
         private void GetTheDayHistoryMoney()
         {
+            _serverNowTime = AlneDor.Config.Service.DBClientService.GetServerTime();
             TimeSpan span1 = _serverNowTime - UserProfiles.OperTime;
             double day = span1.TotalDays;
-            double drmoney = OuClinicDiagnosis.GetMoneywx(_serverNowTime.Date, UserProfiles.UserID);
+            double drmoney = OuClinicDiagnosis.GetMoneywx(_serverNowTime.Date, CurrentPatient.DoctorId);
             if (day < 50)
             {
                 if (drmoney < UserProfiles.BsWeChatMoney1)//判断医生今日获得红包金额是否小于红包限额
@@ -280,7 +282,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 double money = 1 + r.NextDouble();
                 money = Math.Round(money, 2);
                 IDictionary<string, string> parameters = new Dictionary<string, string>();
-                parameters.Add("Money", money.ToString());
+                parameters.Add("Money", money.ToString(CultureInfo.InvariantCulture));
                 parameters.Add("WDocId", usertxt[0]);
                 parameters.Add("Redpackkey", "REDPACK_KEY_PLACEHOLDER");
                 string[] txt = GetRedEnvelope("http://oaapi.redpackets.example/RedPackets/RedPackets/SendRedPack", parameters);
@@ -289,7 +291,7 @@ namespace AlneDor.ViewModel.FrontDesk
                     BsWeChatMoney dt = new BsWeChatMoney();
                     dt.Opertime = _serverNowTime;
                     dt.Loctionid = UserProfiles.LocationID;
-                    dt.DoctorId = UserProfiles.DoctorID;
+                    dt.DoctorId = CurrentPatient.DoctorId;
                     dt.Money = money;
                     DBClientService.Add<BsWeChatMoney>(dt);
                 }
@@ -299,10 +301,13 @@ namespace AlneDor.ViewModel.FrontDesk
         protected string[] GetRedEnvelope(string url, IDictionary<string, string> parameters)
         {
             Encoding encoding = Encoding.GetEncoding("utf-8");
-            HttpWebResponse response = CreatePostHttpResponse(url, parameters, encoding);
-            Stream s = response.GetResponseStream();
-            StreamReader reader = new StreamReader(s);
-            string str = reader.ReadToEnd();
+            string str;
+            using (HttpWebResponse response = CreatePostHttpResponse(url, parameters, encoding))
+            using (Stream s = response.GetResponseStream())
+            using (StreamReader reader = new StreamReader(s))
+            {
+                str = reader.ReadToEnd();
+            }
             JObject o = JObject.Parse(str);
             string[] strr = o.Properties().Select(t => t.Value.ToString()).ToArray();
             return strr;
@@ -333,11 +338,11 @@ namespace AlneDor.ViewModel.FrontDesk
                 {
                     if (i > 0)
                     {
-                        buffer.AppendFormat("&{0}={1}", key, parameters[key]);
+                        buffer.AppendFormat("&{0}={1}", WebUtility.UrlEncode(key), WebUtility.UrlEncode(parameters[key]));
                     }
                     else
                     {
-                        buffer.AppendFormat("{0}={1}", key, parameters[key]);
+                        buffer.AppendFormat("{0}={1}", WebUtility.UrlEncode(key), WebUtility.UrlEncode(parameters[key]));
                     }
                     i++;
                 }
