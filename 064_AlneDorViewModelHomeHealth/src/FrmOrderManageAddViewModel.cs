@@ -100,9 +100,8 @@ namespace AlneDor.ViewModel.HomeHealth
         {
             //查询就诊人是否有效
             var pat = Service.DBClientService.GetModelByID<BsPatient>(CurrentOrderInfo.PatId);
-            // A patient who is inactive or hidden is refused and no fields are copied. A null
-            // result from GetModelByID would throw here.
-            if (!pat.IsActive || pat.IsHide)
+            // A patient who is missing, inactive or hidden is refused and no fields are copied.
+            if (pat == null || !pat.IsActive || pat.IsHide)
             {
                 FrmMessageRemind.Show("该客人已被删除，无法调阅");
                 return;
