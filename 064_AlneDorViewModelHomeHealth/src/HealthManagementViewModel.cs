@@ -152,10 +152,16 @@ namespace AlneDor.ViewModel.HomeHealth
             }
         }
 
+        private WebBrowser _wbBrower;
+
         /// <summary>
         /// 描述：浏览器控件.
         /// </summary>
-        public WebBrowser WbBrower { get; private set; }
+        public WebBrowser WbBrower
+        {
+            get { return _wbBrower; }
+            private set { SetProperty(ref _wbBrower, value); }
+        }
 
         /// <summary>
         /// 描述：当前标签页索引.
@@ -182,27 +188,28 @@ namespace AlneDor.ViewModel.HomeHealth
             {
                 case 0:
                     {
-                        // Any failure while building the URL or navigating is swallowed, including
-                        // a null currentPatient, and WbBrower keeps its previous page.
+                        // Any failure while building the URL or navigating, including a null
+                        // currentPatient, is shown as a reminder, and WbBrower keeps its previous page.
                         try
                         {
-                            // The patient values are formatted into the query string without
-                            // URL-encoding, so a name or mobile containing & or # would break the
-                            // parameters.
+                            // The patient name and mobile are URL-encoded before being formatted
+                            // into the query string.
                             string url = string.Format("http://clouddev.yun.example/html/evaluate.html?name={0}&sex={1}&age={2}&uid={3}&mobile={4}",
-                            currentPatient.PatientName, currentPatient.Sex, currentPatient.Age, currentPatient.ID, currentPatient.Mobile);
+                            Uri.EscapeDataString(Convert.ToString(currentPatient.PatientName) ?? string.Empty), currentPatient.Sex, currentPatient.Age, currentPatient.ID, Uri.EscapeDataString(Convert.ToString(currentPatient.Mobile) ?? string.Empty));
                             // A new WebBrowser is created on each switch, and the view presumably
-                            // binds to WbBrower to pick it up. WbBrower's setter raises no change
-                            // notification, though.
+                            // binds to WbBrower to pick it up.
                             WebBrowser wb = new WebBrowser();
-                            SuppressScriptErrors(wb, true);
                             wb.Navigate(url);
+                            SuppressScriptErrors(wb, true);
+                            WebBrowser oldWb = WbBrower;
                             WbBrower = wb;
+                            if (oldWb != null)
+                                oldWb.Dispose();
                             WbBrower.Refresh();
                         }
-                        catch (System.Exception)
+                        catch (System.Exception ex)
                         {
-
+                            FrmMessageRemind.Show(currentPatient == null ? "您尚未选择病人！" : ex.Message, new TimeSpan(0, 0, 5));
                         }
                     }
                     break;
@@ -221,9 +228,9 @@ namespace AlneDor.ViewModel.HomeHealth
                             wb.Navigate(url);
                             WbBrower = wb;
                         }
-                        catch (System.Exception)
+                        catch (System.Exception ex)
                         {
-
+                            FrmMessageRemind.Show(currentPatient == null || CurrentPatient == null ? "您尚未选择病人！" : ex.Message, new TimeSpan(0, 0, 5));
                         }
                     }
                     break;
