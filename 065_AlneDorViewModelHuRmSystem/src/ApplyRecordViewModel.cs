@@ -194,15 +194,14 @@ namespace AlneDor.ViewModel.HuRmSystem
             // An empty BsUser is added as a blank choice, so no operator needs to be picked. It
             // matches the default OperId of 0.
             LstBsUser.Add(new BsUser());
-            // OrderBy returns a new sequence and its result is not kept, so the list stays in the
-            // order it was loaded, with the blank entry last.
-            LstBsUser.OrderBy(t => t.Name);
+            // The list is sorted by name, so the blank entry, which has no name, comes first.
+            LstBsUser = LstBsUser.OrderBy(t => t.Name).ToList();
             LstBsLocation = GetBsLocation();
             LstBsLocation.Add(new BsLocation());
-            LstBsLocation.OrderBy(t => t.Name);
+            LstBsLocation = LstBsLocation.OrderBy(t => t.Name).ToList();
             LstBsHouse=GetBsHouse();
             LstBsHouse.Add(new BsHouse());
-            LstBsHouse.OrderBy(t => t.Name);
+            LstBsHouse = LstBsHouse.OrderBy(t => t.Name).ToList();
         }
         /// <summary>
         /// 查询操作
