@@ -336,7 +336,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                     var item = lstTemp.FirstOrDefault();
 
                     //批次存在相同的物品则继续累加
-                    if (CheckRepeat(item.ItemId, item.InBatchId, 0))
+                    if (!temp.Exists(m => m.ItemId == item.ItemId && m.InBatchId == item.InBatchId))
                     {
                         BillQueryInfo = new CKBillInfoQry();
 
@@ -424,7 +424,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             double Num = apply.DrugNum;//处方的物品数量
             double value = 0;//库存中每个批次的数量
             double OutNum = 0;//单据中该物品的总量
-            var currentOut = LstBillInfoQuery.Where(m => m.ItemId == apply.ItemId).ToList();
+            var currentOut = temp.Where(m => m.ItemId == apply.ItemId).ToList();
             if (currentOut != null && currentOut.Count > 0)
             {
                 OutNum = currentOut.Sum(m => m.DrugNum);
