@@ -571,6 +571,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 itemnumber += dItem[0].DrugNum;
                 TBillQueryList[TBillQueryList.IndexOf(dItem[0])].DrugNum = itemnumber;
                 TBillQueryList = TBillQueryList.DeepClone() as List<QSBillInfoQry>;
+                GetDataGridSummary();
                 SetFocusOn();
                 return false;
             }
