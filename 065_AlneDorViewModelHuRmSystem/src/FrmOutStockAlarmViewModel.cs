@@ -296,7 +296,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 {
                     tempCompID = m.CompId;
                 }
-                else if (tempCompID > INT_0 && tempCompID != m.CompId)
+                else if (tempCompID != m.CompId)
                 {
                     return false;
                 }
