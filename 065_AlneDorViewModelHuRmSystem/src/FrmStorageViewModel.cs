@@ -677,6 +677,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 // The list row's BillId holds the bill number, and the bill is looked up by
                 // BillNo.
                 HuStock = DBClientService.GetList<HuStock>("BillNo =@0", model.BillId.Trim()).FirstOrDefault();
+                if (HuStock == null) return;
                 BillID = HuStock.ID;
                 BillInfoQueryList = HuRmBillQuery.GetRKBillInfoQry(HuStock.ID);
 
@@ -695,8 +696,8 @@ namespace AlneDor.ViewModel.HuRmSystem
 
         public void SearchBillListExecute()
         {
-            // The list query runs on a worker task. The lines after it don't wait for it, so they
-            // still see the previous BillInfoBaseList.
+            // The list query runs on a worker task. The lines after it wait for it, so they see
+            // the refreshed BillInfoBaseList.
             Task.Factory.StartNew(() =>
             {
                 DateTime time = AlneDor.Config.Service.DBClientService.GetServerTime();
@@ -708,9 +709,9 @@ namespace AlneDor.ViewModel.HuRmSystem
                 {
                     BillInfoBaseList = HuRmBillQuery.SearchBillList(new KeyValuePair<int, int>(0, HoueseID), time.AddMonths(-1), time, 1);
                 }
-            });
+            }).Wait();
             ReFreshTreeView();
-            SelectedRkBillExecute(BillInfoBaseList.FirstOrDefault());
+            SelectedRkBillExecute(BillInfoBaseList?.FirstOrDefault());
         }
 
         #region 命令方法元素验证
@@ -754,9 +755,8 @@ namespace AlneDor.ViewModel.HuRmSystem
                     FrmMessageRemind.Show("失效期不能小于生产日期！", "系统提示");
                     return false;
                 }
-                // BarCode is trimmed without a null check, so every line must carry a non-null
-                // BarCode to get past this rule.
-                if (rkBillInfoQry.BarCode.Trim().Length > 13)
+                // Lines without a BarCode pass this rule.
+                if (rkBillInfoQry.BarCode != null && rkBillInfoQry.BarCode.Trim().Length > 13)
                 {
                     FrmMessageRemind.Show(string.Format("【{0}】条形码不能超过13位！", rkBillInfoQry.ItemName), "系统提示");
                     return false;
@@ -1132,7 +1132,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         {
             // For stocktake receipts the key is (QSType, PatId or warehouse) so paging stays
             // within the same patient or warehouse. All other types page by warehouse with key 0.
-            BillID = AlneDor.Config.Business.HuRmBillHelper.GetPreviousBillID<RKBillInfoQry>(HuRmBillTypeCodeEnum,
+            BillID = AlneDor.Config.Business.HuRmBillHelper.GetPreviousBillID<HuStock>(HuRmBillTypeCodeEnum,
                                        new KeyValuePair<int, int>(
                                            HuRmBillTypeCodeEnum == HuRmBillTypeCodeEnum.盘点入库 ? QSType : 0,
                                            QSType == 1 ? this.PatId : HoueseID), BillID);
