@@ -132,11 +132,10 @@ namespace AlneDor.ViewModel.HuRmSystem
                 if (model == "BsHouse")
                 {
 
-                    List<BsHouse> lst = DBClientService.GetList<BsHouse>("LocationId =@0 and IsActive", UserProfiles.LocationID);
-                    // After a storeroom change the default is picked differently from the
-                    // constructor. It is the active storeroom with the earliest ModiTime, with no
-                    // ISWZGL filter.
-                    List<BsHouse> listHouse = lst.OrderBy(m => m.ModiTime).ToList();
+                    List<BsHouse> lst = GetBsHouse();
+                    // After a storeroom change the default is picked the same way as in the
+                    // constructor. It is the first storeroom from GetBsHouse with ISWZGL set.
+                    List<BsHouse> listHouse = lst.Where(m => m.ISWZGL).ToList();
                     if (listHouse == null || listHouse.Count == 0)
                     {
                         UserProfiles.HouseID = 0;
