@@ -449,6 +449,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             catch (Exception ex)
             {
                 FrmShowError.Show(ex);
+                return false;
             }
             return true;
         }
@@ -496,6 +497,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             catch (Exception ex)
             {
                 FrmShowError.Show(ex);
+                return false;
             }
             return true;
         }
@@ -523,6 +525,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             catch (Exception ex)
             {
                 FrmShowError.Show(ex);
+                return false;
             }
             return true;
         }
