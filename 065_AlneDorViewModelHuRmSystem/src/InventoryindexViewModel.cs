@@ -38,11 +38,13 @@ namespace AlneDor.ViewModel.HuRmSystem
         {
             EventAggregatorInstance.Subscribe(this, "P2P有新的物品申领单生成", (string tips) =>
                 {
-                    _p2pNetwork.SendText("ALL", "NewTips|" + tips);
+                    if (_p2pNetwork != null)
+                        _p2pNetwork.SendText("ALL", "NewTips|" + tips);
                 });
         }
 
         private P2PNetwork _p2pNetwork = null;
+        private readonly HashSet<string> _linkedHosts = new HashSet<string>();
         /// <summary>
         /// 初始化
         /// </summary>
@@ -73,16 +75,20 @@ namespace AlneDor.ViewModel.HuRmSystem
                 //计算机离开时
                 _p2pNetwork.PeerRemoved += delegate(string hostName)
                 {
+                    _linkedHosts.Remove(hostName);
                 };
 
                 //收到消息时
                 _p2pNetwork.TextMessageArrived += delegate(string hostName, string message)
                 {
                     //验证Key，如果对方的Key与本机相同则建立联系
-                    if (message == "Key")
+                    if (message.StartsWith("Key|"))
                     {
-                        string messageSend = "Key|" + ConfigurationManager.AppSettings["FRAMEWORK_LINK_KEY"];
-                        _p2pNetwork.SendText(hostName, messageSend);
+                        if (message.Substring(4) == ConfigurationManager.AppSettings["FRAMEWORK_LINK_KEY"] && _linkedHosts.Add(hostName))
+                        {
+                            string messageSend = "Key|" + ConfigurationManager.AppSettings["FRAMEWORK_LINK_KEY"];
+                            _p2pNetwork.SendText(hostName, messageSend);
+                        }
                     }
                     else
                     {
