@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -202,9 +203,6 @@ namespace AlneDor.ViewModel.HuRmSystem
             //得到查询条件
             var sqlCondition = GetSqlCondition();
 
-            // Saved so SetStoresDetail can reuse the same filter and add the item id to it; the
-            // detail query therefore always matches the current main list's conditions.
-            _whereCondition = sqlCondition;
             //验证入库时间和有效期查询条件
             if (_searchConditionInfo.IsSearchStoreDate)
             {
@@ -226,6 +224,9 @@ namespace AlneDor.ViewModel.HuRmSystem
                     return;
                 }
             }
+            // Saved so SetStoresDetail can reuse the same filter and add the item id to it; the
+            // detail query therefore always matches the current main list's conditions.
+            _whereCondition = sqlCondition;
             //查询
             LstStoresTotal = null;            
 
@@ -356,10 +357,10 @@ namespace AlneDor.ViewModel.HuRmSystem
             //有效期
             if (_searchConditionInfo.IsSearchLimitDate)
             {
-                // Here the DateTime is formatted with the current culture rather than an explicit
-                // pattern, so the text must match the to_date mask.
-                condition = string.Format("{0} AND {2} to_date('{1}','YYYY-MM-DD HH24:MI:SS')", condition, _searchConditionInfo.LimitDateBegin.Date, "LIMITDATE >=");
-                condition = string.Format("{0} AND {2} to_date('{1}','YYYY-MM-DD HH24:MI:SS')", condition, _searchConditionInfo.LimitDateEnd.Date, "LIMITDATE < ");
+                // Here the DateTime is formatted with an explicit pattern so the text matches the
+                // to_date mask; the end day is included as for the store date.
+                condition = string.Format("{0} AND {2} to_date('{1}','YYYY-MM-DD HH24:MI:SS')", condition, _searchConditionInfo.LimitDateBegin.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), "LIMITDATE >=");
+                condition = string.Format("{0} AND {2} to_date('{1}','YYYY-MM-DD HH24:MI:SS')", condition, _searchConditionInfo.LimitDateEnd.Date.ToString("yyyy-MM-dd 23:59:59", CultureInfo.InvariantCulture), "LIMITDATE < ");
             }
 
             return condition;
