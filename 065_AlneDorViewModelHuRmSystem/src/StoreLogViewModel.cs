@@ -1,6 +1,7 @@
 using Microsoft.Reporting.WinForms;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using AlneDor.Client.Base;
@@ -314,12 +315,12 @@ namespace AlneDor.ViewModel.HuRmSystem
 
             sqlCodition = string.Format("{0} AND {2} to_date('{1}','YYYY-MM-DD HH24:MI:SS')",
                  sqlCodition,
-                 this._searchConditionInfo.HappenTimeBegin.Date,
+                 this._searchConditionInfo.HappenTimeBegin.Date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
                  "HappenTime >=");
 
             sqlCodition = string.Format("{0} AND {2} to_date('{1}','YYYY-MM-DD HH24:MI:SS')",
                  sqlCodition,
-                 this._searchConditionInfo.HappenTimeEnd.AddDays(1).Date,
+                 this._searchConditionInfo.HappenTimeEnd.AddDays(1).Date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
                  "HappenTime <");
             if (this._searchConditionInfo.PNo != null && this._searchConditionInfo.PNo.Trim() != "")
                 sqlCodition = string.Format("{0} AND PNo = '{1}' ",
