@@ -713,10 +713,6 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         protected override void SetBillQueryInfo(AlneDor.Client.Base.BaseControl.BsItemControl sender)
         {
-            // Passing 0 means a repeat only lifts a zero quantity to 1 and never increments an
-            // existing one. This first check pairs the item ID with UnitInId, which is compared
-            // against InBatchId.
-            if (CheckRepeat(sender.SelectBsItemInfo.ID, sender.SelectBsItemInfo.UnitInId, 0) == false) return;
             if (LstHouseItemStockInfo == null)
             {
                 return;
@@ -734,7 +730,8 @@ namespace AlneDor.ViewModel.HuRmSystem
                     uspHouseItemInfo info = item.FirstOrDefault();
                     // With exactly one stocked batch the line is filled straight from it; with
                     // several, the tree is refreshed and expanded on the item so the user picks
-                    // the batch.
+                    // the batch. The repeat check pairs the item ID with that batch's InBatchId;
+                    // passing 0 means a repeat only lifts a zero quantity to 1.
                     if (CheckRepeat(info.ItemId, info.InBatchId, 0) == false) return;
                     //清除BillQueryInfo数据源
                     BillQueryInfo = new THBillInfoQry();
