@@ -162,8 +162,7 @@ namespace AlneDor.ViewModel.HuRmSystem
         }
         /// <summary>
         /// Cleans up the held view models and drops the instance so the next Instance call builds
-        /// new ones. _CKViewModel is not cleaned up or cleared here, and instance is cleared
-        /// outside the lock.
+        /// new ones. The instance is cleared outside the lock.
         /// </summary>
         public void Dispose()
         {
@@ -172,6 +171,9 @@ namespace AlneDor.ViewModel.HuRmSystem
 
             if (_QSViewModel != null) _QSViewModel.Cleanup();
             _QSViewModel = null;
+
+            if (_CKViewModel != null) _CKViewModel.Cleanup();
+            _CKViewModel = null;
 
             if (_StockAlarmViewModel != null) _StockAlarmViewModel.Cleanup();
             _StockAlarmViewModel = null;
