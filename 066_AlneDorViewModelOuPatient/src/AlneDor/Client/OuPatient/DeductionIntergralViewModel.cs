@@ -102,6 +102,12 @@ namespace AlneDor.Client.OuPatient
                           {
                               VipCardInfo = vipCard;
                           }
+                          else
+                          {
+                              Balance = 0;
+                              VipCardInfo = new VipCard();
+                              return;
+                          }
                         }
                         else
                         {
