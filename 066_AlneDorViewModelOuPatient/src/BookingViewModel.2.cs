@@ -190,9 +190,8 @@ namespace AlneDor.ViewModel.OuPatient
             // patient costs a call to the web interface.
             if (!patient.IsWebBinding)
             {
-                // WebUserCode is trimmed before the empty check, so a null value throws here
-                // rather than being reported as a missing phone number.
-                if (string.IsNullOrEmpty(patient.WebUserCode.Trim()))
+                // A null, empty or blank WebUserCode is reported as a missing phone number.
+                if (string.IsNullOrWhiteSpace(patient.WebUserCode))
                 {
                     FrmMessageRemind.Show("请先正确填写该病人基本信息的手机号码！");
                     isTrue = false;
@@ -284,7 +283,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 FollowPatient followPatient = parameter as FollowPatient;
                 //相等于用这的复诊删除
-                OuHosInfo hosInfo = DBClientService.GetModelByID<OuHosInfo>(followPatient.ID);
+                OuHosInfo hosInfo = DBClientService.GetModelByID<OuHosInfo>(followPatient.MzRegID);
                 if (FrmMessageBox.ShowDialog(string.Format("您确定要删除病人【{0}】" + Environment.NewLine + "【{1}】的当前回访记录？" + Environment.NewLine
                     + "删除后无法恢复", followPatient.PatientName, followPatient.FollowTime.ToString("yyyy-MM-dd")), "系统提示") == true)
                 {
@@ -416,9 +415,10 @@ namespace AlneDor.ViewModel.OuPatient
             if (newPatientQry == null) return;
 
             // The edit event is published before ShowDialog so the edit window's view model knows
-            // which registration to load. If the window cannot be found, win is null and
-            // ShowDialog throws after the event has already gone out.
+            // which registration to load. If the window cannot be found, nothing is published
+            // or shown.
             Window win = AlneDor.Config.RoleModuleTreeHelper.SelectWindow("AlneDor.Client.OuPatient.FrmNewEditBooking", (object)false);
+            if (win == null) return;
             //将选中的对象，发送过去
             EventAggregatorInstance.Publish<int>(newPatientQry.ID, "FrmNewBookingViewModel-编辑预约挂号");
             win.ShowDialog();
