@@ -275,8 +275,8 @@ namespace AlneDor.ViewModel.OuPatient
 
         private void bwTodayPatient_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // On error or cancel, and also when the query returns nothing, the shown list,
-            // _TempHisOuPatientQry and the published overdue list are left as they were.
+            // On error or cancel, the shown list, _TempHisOuPatientQry and the published
+            // overdue list are left as they were.
             if (e.Error == null && !e.Cancelled)
             {
                 if (_LstHisOuPatientQry != null && _LstHisOuPatientQry.Count > 0)
@@ -300,6 +300,13 @@ namespace AlneDor.ViewModel.OuPatient
                     List<uspHisOuPatientQry> LstOverTimeOuHosPatientQry = _LstHisOuPatientQry.FindAll(t => t.BookedPatientStatus == (int)BookedPatientStatusEnum.OutOfTime);
                     EventAggregatorInstance.Publish<List<uspHisOuPatientQry>>(LstOverTimeOuHosPatientQry, "TodayPatient-OutOfTime");
                 }
+                else
+                {
+                    _LstHisOuPatientQry = new List<uspHisOuPatientQry>();
+                    LstOuHosPatientQry = new ObservableCollection<uspHisOuPatientQry>(_LstHisOuPatientQry);
+                    _TempHisOuPatientQry = _LstHisOuPatientQry;
+                    EventAggregatorInstance.Publish<List<uspHisOuPatientQry>>(new List<uspHisOuPatientQry>(), "TodayPatient-OutOfTime");
+                }
             }
 
         }
@@ -321,10 +328,10 @@ namespace AlneDor.ViewModel.OuPatient
                 // Only this case and case 2 fetch data and keep a result list. They are also the
                 // only ones the completed handler shows.
                 case 1: // 近一周
-                    // The begin date comes from the client clock, and the end date from the server
-                    // date at midnight. For example, on the 10th the range runs from the 3rd 00:00
+                    // The begin and end dates both come from the server date at midnight.
+                    // For example, on the 10th the range runs from the 3rd 00:00
                     // to the 10th 00:00.
-                    BeginDate = DateTime.Now.AddDays(-7).Date;
+                    BeginDate = now.AddDays(-7).Date;
                     if (Global.CanSeeIllness)
                     {
                         _LstOneWeekOldHisOuPatientQry = OuClinicDiagnosis.SearchOuPatientQryByDate(BeginDate, EndDate, 0, UserProfiles.LocationID, UserProfiles.UserName);
@@ -339,7 +346,7 @@ namespace AlneDor.ViewModel.OuPatient
                 case 2: // 近一月
                     // A 31 day window, so on the 10th the begin date is the 10th of the month
                     // before when that month has 31 days.
-                    BeginDate = DateTime.Now.AddDays(-31).Date;
+                    BeginDate = now.AddDays(-31).Date;
                     if (Global.CanSeeIllness)
                     {
                         _LstOneMonthOldHisOuPatientQry = OuClinicDiagnosis.SearchOuPatientQryByDate(BeginDate, EndDate, 0, UserProfiles.LocationID, UserProfiles.UserName);
