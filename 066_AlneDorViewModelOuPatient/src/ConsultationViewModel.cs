@@ -440,7 +440,8 @@ namespace AlneDor.ViewModel.OuPatient
 
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-
+            if (e.Error != null)
+                FrmMessageRemind.Show("加载失败：" + e.Error.Message);
         }
 
         #region 方法
@@ -650,8 +651,9 @@ namespace AlneDor.ViewModel.OuPatient
                 else
                     FrmMessageRemind.Show("保存失败!"); 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                FrmMessageRemind.Show("操作失败：" + ex.Message);
             }
         }
 
