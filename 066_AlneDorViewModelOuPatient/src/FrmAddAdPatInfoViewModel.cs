@@ -83,6 +83,11 @@ namespace AlneDor.ViewModel.OuPatient
             }).ContinueWith(task1 =>
             {
                 IsProcessBusy = false;
+                if (task1.IsFaulted)
+                {
+                    string message = task1.Exception.GetBaseException().Message;
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => FrmMessageRemind.Show(message)));
+                }
             });
         }
 
@@ -100,6 +105,8 @@ namespace AlneDor.ViewModel.OuPatient
 
         protected override bool CheckValidate()
         {
+            // HmAdPatInfo holds only the keys and the operator, which Save fills in and the form
+            // does not edit, so a new record is saved as it is.
             if (PatInfo != new HmAdPatInfo())
             {
                 return true;
