@@ -72,6 +72,7 @@ namespace AlneDor.ViewModel.OuPatient
                 _currentRadScheduler = obj as RadScheduler;
                 // The view date is set before loading, so the data and the view show the same day.
                 _currentRadScheduler.View.StartDate = SelectRegTime.Date;
+                _currentRadScheduler.AppointmentEdited -= _currentRadScheduler_AppointmentEdited;
                 _currentRadScheduler.AppointmentEdited += _currentRadScheduler_AppointmentEdited;
                 SetRadSchedulerSource(_currentRadScheduler, SelectRegTime);
             }
@@ -278,6 +279,8 @@ namespace AlneDor.ViewModel.OuPatient
                 // Tells listeners the schedule may have changed, then drops subscriptions. Id is
                 // reset so the next open saves a new record.
                 EventAggregatorInstance.Publish("", "FrmAddNewAboutViewModel-日程已变更");
+                if (_currentRadScheduler != null)
+                    _currentRadScheduler.AppointmentEdited -= _currentRadScheduler_AppointmentEdited;
                 Cleanup();
                 // Makes the next OnLoad subscribe again.
                 IsCleanupSubscribeInit = true;
