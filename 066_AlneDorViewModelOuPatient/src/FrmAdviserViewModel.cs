@@ -71,7 +71,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             // TreatmentPlanInfo is set in the field initializer, so the loading branch runs on
             // every Loaded event while it is non-null. Each run refills the patient list, and bw
-            // throws if the previous run is still busy.
+            // is started only while it is idle and the status list is still empty.
             if (this.TreatmentPlanInfo == null && parameter is FrameworkElement)
             {
                 this.TreatmentPlanInfo = new PMTreatmentPlan();
@@ -81,7 +81,8 @@ namespace AlneDor.ViewModel.OuPatient
                 // The status list is filled on the worker thread, and the other commands are only
                 // created once it completes. Until then their properties stay null and the bound
                 // buttons do nothing.
-                this.bw.RunWorkerAsync();
+                if (!this.bw.IsBusy && this.LstPatStatus.Count == 0)
+                    this.bw.RunWorkerAsync();
                 this.GetAdviserInfo();
             }
         }
