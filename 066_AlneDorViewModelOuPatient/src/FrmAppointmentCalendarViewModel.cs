@@ -207,11 +207,11 @@ namespace AlneDor.ViewModel.OuPatient
         {
             // Runs on the background worker. Active prescribing users are listed by name, with an
             // "all" entry at ID 0 put first so it shows at the top of the doctor picker.
-            LstBsDoctor = UtilsLocCache.GetCache<BsUser>(t => t.IsActive && t.IsRecipe, true).OrderBy(t => t.Name).ToList();
-            LstBsDoctor.Insert(0, new BsUser { ID = 0, Name = "全部" });
-            // The list is set again as a deep copy so the screen does not hold the list objects
+            var lstDoctor = UtilsLocCache.GetCache<BsUser>(t => t.IsActive && t.IsRecipe, true).OrderBy(t => t.Name).ToList();
+            lstDoctor.Insert(0, new BsUser { ID = 0, Name = "全部" });
+            // The list is set as a deep copy so the screen does not hold the list objects
             // that came from the cache.
-            LstBsDoctor = LstBsDoctor.DeepClone() as List<BsUser>;
+            LstBsDoctor = lstDoctor.DeepClone() as List<BsUser>;
 
         }
 
@@ -797,9 +797,19 @@ namespace AlneDor.ViewModel.OuPatient
             if (searchSendTime > DateTime.MinValue && endSearchSendTime > DateTime.MinValue)
             {
                 // Loads the list on a thread-pool thread through the delegate's BeginInvoke, so
-                // the screen stays responsive. LstPreRegInfo is then set from that thread, and no
-                // completion callback is given.
-                preRegInfoLoader.BeginInvoke(searchSendTime, endSearchSendTime, searchWord, null,preRegInfoLoader);
+                // the screen stays responsive. LstPreRegInfo is then set from that thread, and the
+                // completion callback ends the call and reports any error.
+                preRegInfoLoader.BeginInvoke(searchSendTime, endSearchSendTime, searchWord, ar =>
+                {
+                    try
+                    {
+                        ((Action<DateTime, DateTime, string>)ar.AsyncState).EndInvoke(ar);
+                    }
+                    catch (Exception ex)
+                    {
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => FrmMessageRemind.Show(ex.Message, "系统提示")));
+                    }
+                }, preRegInfoLoader);
             }
             else
             {
