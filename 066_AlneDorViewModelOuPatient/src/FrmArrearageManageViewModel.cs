@@ -125,7 +125,18 @@ namespace AlneDor.ViewModel.OuPatient
             }
             //异步调用防止查询界面失去响应
             Action task = new Action(this.DoSearch);
-            task.BeginInvoke(null, task);
+            task.BeginInvoke(ar =>
+            {
+                try
+                {
+                    task.EndInvoke(ar);
+                }
+                catch (Exception ex)
+                {
+                    IsLoading = Visibility.Collapsed;
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => FrmShowError.Show(ex.Message)));
+                }
+            }, task);
         }
 
         private void DoSearch()
@@ -459,7 +470,7 @@ namespace AlneDor.ViewModel.OuPatient
                                         tdata1.Doctor = doc;
                                         tdata1.CapitalAmout = Utilities.Common.ConvertToCn(amountPay);
                                         tdata1.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(listInvoice[0].OperId).Name;
-                                        tdata1.Nurse = UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name;
+                                        tdata1.Nurse = currentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name : "";
                                         tdata1.PreviousArrears = listInvoice[0].PreviousArrears;//上次欠费
                                         // The stored discount is divided by 100 for the report.
                                         tdata1.DiscountNum = listInvoice[0].DiscountNum/100;//本次折扣
@@ -517,7 +528,7 @@ namespace AlneDor.ViewModel.OuPatient
                                     tdata1.Doctor = doc;
                                     tdata1.CapitalAmout = Utilities.Common.ConvertToCn(amountPay);
                                     tdata1.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(listInvoice[0].OperId).Name;
-                                    tdata1.Nurse = UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name;
+                                    tdata1.Nurse = currentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name : "";
                                     tdata1.PreviousArrears = listInvoice[0].PreviousArrears;//上次欠费
                                     tdata1.DiscountNum = listInvoice[0].DiscountNum / 100;//本次折扣
                                     var backamount = tdata1.AmountPay - tdata1.SumAmount - tdata1.PreviousArrears;
@@ -570,7 +581,7 @@ namespace AlneDor.ViewModel.OuPatient
                                 tdata1.Doctor = doc;
                                 tdata1.CapitalAmout = Utilities.Common.ConvertToCn(amountPay);
                                 tdata1.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(listInvoice[0].OperId).Name;
-                                tdata1.Nurse = UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name;
+                                tdata1.Nurse = currentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name : "";
                                 tdata1.PreviousArrears = listInvoice[0].PreviousArrears;//上次欠费
                                 tdata1.DiscountNum = listInvoice[0].DiscountNum / 100;//本次折扣
                                 var backamount = tdata1.AmountPay - tdata1.SumAmount - tdata1.PreviousArrears;
@@ -667,8 +678,8 @@ namespace AlneDor.ViewModel.OuPatient
             }
             if (reportFileName == "CashierNew241x120" || reportFileName == "CashierNew241x139")
             {
-                // The QR code is built from the selected patient, not from the invoice passed in.
-                TwoDimensionCodeHelper two = new TwoDimensionCodeHelper(CurrArrearagePatient.PatId);//二维码
+                // The QR code is built from the patient of the invoice passed in.
+                TwoDimensionCodeHelper two = new TwoDimensionCodeHelper(invoice.PatId);//二维码
                 parameters.Add(new ReportParameter("PhotoQRcode", two.GetCodeString()));
                 parameters.Add(new ReportParameter("IsPut", two.GetIsPrintCode().ToString()));
             }
