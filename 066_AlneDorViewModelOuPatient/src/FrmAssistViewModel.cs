@@ -192,9 +192,13 @@ namespace AlneDor.ViewModel.OuPatient
                 SetProperty(ref _selectMethodGroup, value);
                 // The list is cleared and filled in place rather than replaced, because
                 // CollectionView wraps this same instance and would stop tracking a new one. This
-                // reads SelectBsill.LstItemList, so a selected row must exist and have had its
-                // item list filled in the constructor.
+                // reads SelectBsill.LstItemList, and leaves the list empty when no row is selected
+                // or the row has no item list.
                 SelectLstItemList.Clear();
+                if (SelectBsill == null || SelectBsill.LstItemList == null)
+                {
+                    return;
+                }
                 foreach (BsItemList t in SelectBsill.LstItemList)
                 {
                     if (t.WayCode==_selectMethodGroup)
