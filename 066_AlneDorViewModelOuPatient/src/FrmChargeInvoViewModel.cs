@@ -472,14 +472,14 @@ namespace AlneDor.ViewModel.OuPatient
                                         if (tempCashPayWay != null)
                                         {
                                             ///计算差额
-                                            var ttt = ss - vipCardTotal;
+                                            var ttt = ss - (VipCard != null ? VipCard.Amount : 0);
                                             if (ttt >= 0)
                                                 tempCashPayWay.Amount = ttt;
                                             else
                                                 tempCashPayWay.Amount = 0;
                                         }
                                         else
-                                            paymentWay[0].Amount = this.UspPayWayQryInfo.DiscountCharge + this.UspPayWayQryInfo.PrevArrears - vipScoreToMoneyOut - vipCardTotal;
+                                            paymentWay[0].Amount = this.UspPayWayQryInfo.DiscountCharge + this.UspPayWayQryInfo.PrevArrears - vipScoreToMoneyOut - (VipCard != null ? VipCard.Amount : 0);
                                     }
                                     else
                                     {
@@ -529,8 +529,10 @@ namespace AlneDor.ViewModel.OuPatient
 
                                 if (totalCharge < this.UspPayWayQryInfo.DiscountCharge + this.UspPayWayQryInfo.PrevArrears)
                                 {
-                                    paymentWay.Where(t => t.PayWayName == "现金").FirstOrDefault().Amount
-                                        = totalCharge - vipBalanceOut - vipScoreTotal;
+                                    var tempCashPayWay = paymentWay.Where(t => t.PayWayName == "现金").FirstOrDefault()
+                                        ?? paymentWay.FirstOrDefault(t => t.Code != "F" && t.Code != "G");
+                                    if (tempCashPayWay != null)
+                                        tempCashPayWay.Amount = totalCharge - vipBalanceOut - vipScoreTotal;
 
                                     var ParkCard = paymentWay.Where(t => t.Code == "G").FirstOrDefault();
 
@@ -539,8 +541,10 @@ namespace AlneDor.ViewModel.OuPatient
                                 }
                                 else
                                 {
-                                    paymentWay.Where(t => t.PayWayName == "现金").FirstOrDefault().Amount
-                                        = this.UspPayWayQryInfo.DiscountCharge + this.UspPayWayQryInfo.PrevArrears - vipBalanceOut - vipScoreTotal;
+                                    var tempCashPayWay = paymentWay.Where(t => t.PayWayName == "现金").FirstOrDefault()
+                                        ?? paymentWay.FirstOrDefault(t => t.Code != "F" && t.Code != "G");
+                                    if (tempCashPayWay != null)
+                                        tempCashPayWay.Amount = this.UspPayWayQryInfo.DiscountCharge + this.UspPayWayQryInfo.PrevArrears - vipBalanceOut - vipScoreTotal;
                                     var ParkCard = paymentWay.Where(t => t.Code == "G").FirstOrDefault();
 
                                     if (ParkCard != null)
@@ -729,7 +733,10 @@ namespace AlneDor.ViewModel.OuPatient
 
                 if (this.UspPayWayQryInfo.DiscountCharge <= this.UspPayWayQryInfo.CurrentCharge)
                 {
-                    discountNum = ((double)(this.UspPayWayQryInfo.DiscountCharge / this.UspPayWayQryInfo.CurrentCharge)*100).ToString("f2");
+                    // With no current charge (arrears only) the rate stays "0", as set on opening.
+                    discountNum = this.UspPayWayQryInfo.CurrentCharge > 0
+                        ? ((double)(this.UspPayWayQryInfo.DiscountCharge / this.UspPayWayQryInfo.CurrentCharge)*100).ToString("f2")
+                        : "0";
                 }
                 else
                 {
