@@ -44,6 +44,8 @@ namespace AlneDor.ViewModel.OuPatient
 
         private List<UspOuRecipeDtl> _nurseExecuteList = new List<UspOuRecipeDtl>();
 
+        private int _loadVersion = 0;
+
 
         /// <summary>
         /// ViewModel 构造函数
@@ -335,6 +337,11 @@ namespace AlneDor.ViewModel.OuPatient
                         // The lock check runs only when the patient changes, so reselecting the
                         // same patient keeps the existing IsInModify state and lock.
                         string lockValue;
+                        // Releases the lock held on the previously selected patient before
+                        // checking or locking the new one, so one user holds at most one lock
+                        // from this screen.
+                        Unloaded();
+
                         //判断此病人是否已经加锁
                         if (KeyLockSetting.CheckIsInLockDict(args.NewValue.PatId.ToString()))
                         {
@@ -358,11 +365,6 @@ namespace AlneDor.ViewModel.OuPatient
                         }
                         else
                         {
-                            // Releases the lock held on the previously selected patient before
-                            // locking the new one, so one user holds at most one lock from this
-                            // screen.
-                            Unloaded();
-
                             KeyLockSetting.Lock(args.NewValue.PatId.ToString(), UserProfiles.UserID.ToString());
 
                             this.IsInModify = true;
@@ -389,6 +391,8 @@ namespace AlneDor.ViewModel.OuPatient
             // The busy indicator stays on until the finally block posts the result back to the UI
             // thread, including after an error.
             BusyIndicatorPair = new KeyValuePair<bool, string>(true, "正在加载数据中...");
+
+            int version = Interlocked.Increment(ref _loadVersion);
 
             DispatcherHelper.Initialize();
 
@@ -444,6 +448,9 @@ namespace AlneDor.ViewModel.OuPatient
                     DispatcherHelper.CheckBeginInvokeOnUI<ObservableCollection<UspOuExecuteQry>>(
                         (list) =>
                         {
+                            if (version != Volatile.Read(ref _loadVersion))
+                                return;
+
                             this.UspOuExecuteQryList = list;
 
                             BusyIndicatorPair = new KeyValuePair<bool, string>(false, string.Empty);
@@ -669,11 +676,11 @@ namespace AlneDor.ViewModel.OuPatient
                     if (model.Result != temp.OldResult)
                     {
                         // When the memo already has " 执行结果：A", only the result text is swapped.
-                        // This replaces every occurrence of the old result in the memo, not just
-                        // the one after the label.
+                        // Only the labelled result text is replaced, not other occurrences of the
+                        // old result in the memo.
                         if (!string.IsNullOrEmpty(temp.OldResult) && memo.Contains(string.Format(" 执行结果：{0}", temp.OldResult)))
                         {
-                            memo = memo.Replace(temp.OldResult, model.Result);
+                            memo = memo.Replace(string.Format(" 执行结果：{0}", temp.OldResult), string.Format(" 执行结果：{0}", model.Result));
                         }
                         else if (memo.Contains(string.Format("执行结果：{0}", temp.OldResult)))
                         {
