@@ -161,10 +161,13 @@ namespace AlneDor.ViewModel.OuPatient
                 List<RptToothPosition> lstToothFromMzReg = new List<RptToothPosition>();
                 if (blJudge == true)
                 {
-                    // Tooth positions are looked up with the last entry's ID. When some are found,
+                    // For a new-format record, tooth positions are looked up with the last entry's ID. When some are found,
                     // the advice is appended as an extra row with IsClearTooths set. When none are
                     // found, the positions are built from the history list instead.
-                    lstToothFromMzReg = OuClinicDiagnosis.GetToothCaseHistoryFromToothEmr(ToothCaseHistory.ID);
+                    if (DBClientService.GetList<ToothEmr>("MzRegId = @0", new object[] { _SelectMzRegID }).Count > 0)
+                    {
+                        lstToothFromMzReg = OuClinicDiagnosis.GetToothCaseHistoryFromToothEmr(ToothCaseHistory.ID);
+                    }
 
                     if (lstToothFromMzReg.Count > 0)
                     {
