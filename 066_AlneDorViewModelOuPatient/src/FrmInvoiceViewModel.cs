@@ -280,7 +280,7 @@ namespace AlneDor.ViewModel.OuPatient
         /// <returns></returns>
         private bool CheckInvoNoLength(string invoNo)
         {
-            if (_currentInvoInfo.CurrInvoNo.Length <= 2)
+            if (_currentInvoInfo.CurrInvoNo == null || _currentInvoInfo.CurrInvoNo.Length <= 2)
             {
                 MsgError = "发票号码输入有误（必须是大于两位），请重新输入！";
                 return false;
