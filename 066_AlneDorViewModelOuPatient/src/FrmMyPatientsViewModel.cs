@@ -159,8 +159,10 @@ namespace AlneDor.ViewModel.OuPatient
         /// <param name="parameter"></param>
         private void UserControlLoadedExecute(object parameter)
         {
-            // The handlers are attached each time the screen loads, so a second load makes each
-            // run fetch and complete more than once.
+            // The handlers are detached before being attached, so each load leaves a single
+            // handler for each event.
+            bwGetOldPatientList.DoWork -= new DoWorkEventHandler(bwGetOldPatientList_DoWork);
+            bwGetOldPatientList.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(bwGetOldPatientList_RunWorkerCompleted);
             bwGetOldPatientList.DoWork += new DoWorkEventHandler(bwGetOldPatientList_DoWork);
             bwGetOldPatientList.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bwGetOldPatientList_RunWorkerCompleted);
             if (!bwGetOldPatientList.IsBusy) bwGetOldPatientList.RunWorkerAsync();
@@ -195,12 +197,12 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 // The pinyin and wubi codes are compared against the lower-cased term, while the
                 // card number, name and mobile are compared against the term exactly as typed. A
-                // null field throws.
-                LstOldOuHosPatient = _LstOldHisOuPatientQry.FindAll(hos => hos.PyCode.StartsWith(condition.ToLower()) ||
-                    hos.WbCode.StartsWith(condition.ToLower()) ||
-                    hos.CardNo.StartsWith(condition) ||
+                // null code, card number or mobile does not match.
+                LstOldOuHosPatient = _LstOldHisOuPatientQry.FindAll(hos => (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) ||
+                    (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) ||
+                    (hos.CardNo != null && hos.CardNo.StartsWith(condition)) ||
                     hos.PatientName.StartsWith(condition) ||
-                    hos.Mobile.StartsWith(condition));
+                    (hos.Mobile != null && hos.Mobile.StartsWith(condition)));
             }
         }
         //查询今日患者
@@ -349,11 +351,15 @@ namespace AlneDor.ViewModel.OuPatient
         /// <param name="e"></param>
         private void bwGetOldPatientList_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // On an error or a cancel, the list on screen stays as it was, and the error is not
-            // shown.
+            // On an error or a cancel, the list on screen stays as it was, and an error is
+            // shown as a message.
             if (e.Error == null && !e.Cancelled)
             {
                 LstOldOuHosPatient = _LstOldHisOuPatientQry;
+            }
+            else if (e.Error != null)
+            {
+                FrmMessageRemind.Show(e.Error.Message);
             }
         }
         #endregion
