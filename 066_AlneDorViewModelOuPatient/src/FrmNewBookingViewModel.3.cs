@@ -542,10 +542,11 @@ namespace AlneDor.ViewModel.OuPatient
 
             if (docLimitNums.Count > 0)
             {
-                // The limit is reached only when visits exceed it: with a limit of 20 and 20
-                // visits the count is 0 and the save is still allowed.
-                count = docLimitNums[0].LimitNum - regOuHosInfos.Count;
-                if (count < 0)
+                // The limit is reached when visits equal it: with a limit of 20 and 20 other
+                // visits the count is 0 and the save is refused. The visit being saved is not
+                // counted against itself.
+                count = docLimitNums[0].LimitNum - regOuHosInfos.Count(t => t.ID != Ouhosinfo.ID);
+                if (count <= 0)
                     isPermit = false;
             }
             return isPermit;
@@ -661,14 +662,15 @@ namespace AlneDor.ViewModel.OuPatient
                 string doctorName = UtilsLocCache.GetCacheByID<BsDoctor>(hosInfo.DoctorId).Name;
 
 
-                // The time shown in the text covers two hours from RegTime, e.g. 9:00 gives 9:00
+                // The time shown in the text covers two hours from the visit time, e.g. 9:00 gives 9:00
                 // to 11:00.
                 TimeSpan sapTimeSpan = new TimeSpan(2, 0, 0);
 
                 // Booked visits hold MinValue in RegTime, so the texted date and time come from
-                // that field, not from the booking time.
-                string classesTime = string.Format("{0}-{1}{2}", hosInfo.RegTime.ToString("yyyy年MM月dd日"),
-                    hosInfo.RegTime.ToString("H:mm"), hosInfo.RegTime.Add(sapTimeSpan).ToString("H:mm"));
+                // the booking time for them.
+                DateTime visitTime = hosInfo.IsPreReg ? hosInfo.PRERegTime : hosInfo.RegTime;
+                string classesTime = string.Format("{0}-{1}{2}", visitTime.ToString("yyyy年MM月dd日"),
+                    visitTime.ToString("H:mm"), visitTime.Add(sapTimeSpan).ToString("H:mm"));
 
                 if (msgContent.Contains("[到达截止时间前往就诊]"))
                     msgContent = msgContent.Replace("[到达截止时间前往就诊]", Utils.GetSystemSetting("BookingEndTime"));
