@@ -140,13 +140,14 @@ namespace AlneDor.ViewModel.OuPatient
                             BsUser _BsUserTemp = UtilsLocCache.GetCacheByID<BsUser>(BsPatientInfo.DoctorId);
                             BsUserLocation _BsUserLocationTemp = Config.Service.DBClientService.Get<BsUserLocation>("OperId =@0 and LocationId = @1", BsPatientInfo.DoctorId, UserProfiles.LocationID);
                             // With no history, the patient's own doctor is used only if linked to
-                            // this location. _BsUserTemp comes from the cache and is dereferenced
-                            // without a null check.
+                            // this location. _BsUserTemp comes from the cache, and its RegTypeId
+                            // is copied only when the user is found there.
                             if (_BsUserLocationTemp != null)
                             {
                                 Ouhosinfo.RegDept = UserProfiles.LocationID;
                                 SelectDoctorId = BsPatientInfo.DoctorId;
-                                Ouhosinfo.RegTypeId = _BsUserTemp.RegTypeId;
+                                if (_BsUserTemp != null)
+                                    Ouhosinfo.RegTypeId = _BsUserTemp.RegTypeId;
                             }
                         }
                     }
