@@ -180,6 +180,7 @@ namespace AlneDor.ViewModel.OuPatient
                 uspordtl.DiscDiag = 100;
                 uspordtl.AmountPay = uspordtl.Totality * uspordtl.PriceDiag;
                 uspordtl.AmountDiscount = 0;
+                uspordtl.Amount = uspordtl.Totality * uspordtl.PriceDiag;
             }
             else
             {
@@ -535,7 +536,7 @@ namespace AlneDor.ViewModel.OuPatient
                         else
                         {
                             //添加新项目
-                            UspOuRecipeDtlList.Add(SetUspOuRecipeDtl(info, lsRepType, info.ID));//执行单类别不为-1时说明是执行单调用需要做特殊处理
+                            UspOuRecipeDtlList.Add(SetUspOuRecipeDtl(UtilsLocCache.GetCacheByID<BsItem>(bsXdRpDtlItem.ItemId), lsRepType, info.ID));//执行单类别不为-1时说明是执行单调用需要做特殊处理
                         }
                     }
                     #endregion
@@ -548,7 +549,7 @@ namespace AlneDor.ViewModel.OuPatient
                     foreach (BsXdRpDtl bsXdRpDtlItem in DevicesTypeList)
                     {
                         //若当前处方明细为空时
-                        UspOuRecipeDtlList.Add(SetUspOuRecipeDtl(info, lsRepType, info.ID));//执行单类别不为-1时说明是执行单调用需要做特殊处理
+                        UspOuRecipeDtlList.Add(SetUspOuRecipeDtl(UtilsLocCache.GetCacheByID<BsItem>(bsXdRpDtlItem.ItemId), lsRepType, info.ID));//执行单类别不为-1时说明是执行单调用需要做特殊处理
                     }
                 }
             }
