@@ -107,9 +107,8 @@ namespace AlneDor.ViewModel.OuPatient
                         // The label is rebuilt from the view start date plus the blank slot's
                         // short start and end times, e.g. "2024-05-06 09:00-09:30", and assigned
                         // only when it differs so change notification is not raised for an equal
-                        // value. EmptyClinicAppointment is read here without the null check used
-                        // just above.
-                        if (SelectedFullDate != _currentRadScheduler.View.StartDate.ToString("yyyy-MM-dd") + " " + CurrentClinicAppointmentCollection.EmptyClinicAppointment.StartShortTime + "-" + CurrentClinicAppointmentCollection.EmptyClinicAppointment.EndShortTime)
+                        // value. Nothing is assigned when there is no blank slot.
+                        if (CurrentClinicAppointmentCollection.EmptyClinicAppointment != null && SelectedFullDate != _currentRadScheduler.View.StartDate.ToString("yyyy-MM-dd") + " " + CurrentClinicAppointmentCollection.EmptyClinicAppointment.StartShortTime + "-" + CurrentClinicAppointmentCollection.EmptyClinicAppointment.EndShortTime)
                         {
                             SelectedFullDate = _currentRadScheduler.View.StartDate.ToString("yyyy-MM-dd") + " " + CurrentClinicAppointmentCollection.EmptyClinicAppointment.StartShortTime + "-" + CurrentClinicAppointmentCollection.EmptyClinicAppointment.EndShortTime;
                         }
@@ -434,11 +433,13 @@ namespace AlneDor.ViewModel.OuPatient
             // 会诊作用证明
             if (!string.IsNullOrWhiteSpace(OuhosinfoParam.Purpose))
             {
-                // A plain substring test, so ID 1 is also marked when Purpose contains "12".
+                // Purpose is split at every non-digit character and IDs are matched as whole
+                // entries, so ID 1 is not marked when Purpose contains only "12".
                 string str = OuhosinfoParam.Purpose;
+                string[] purposeIds = str.Split(str.Where(c => !char.IsDigit(c)).Distinct().ToArray());
                 LstConsultationObjective.ForEach(t =>
                 {
-                    if (str.Contains(t.ID.ToString()))
+                    if (purposeIds.Contains(t.ID.ToString()))
                     {
                         t.IsConfirm = true;
                     }
@@ -706,9 +707,9 @@ namespace AlneDor.ViewModel.OuPatient
                                        from temp12 in join12.DefaultIfEmpty()
                                        select new UspOuRecipeDtl
                                        {
-                                           // BatchNo, TAX, ChargeRatio and ProdCategoryCode read
-                                           // temp1 without a null check, so a line whose item is
-                                           // missing throws here when enumerated.
+                                           // BatchNo, TAX, ChargeRatio and ProdCategoryCode fall
+                                           // back to a blank item's values when the line's item
+                                           // is missing.
                                            CanModify = true,
                                            ItemID = dtl.ItemId,
                                            Quantity = dtl.Qty,
@@ -738,10 +739,10 @@ namespace AlneDor.ViewModel.OuPatient
                                            SpecialUsage = dtl.SpecialUsage,
                                            PackWay = dtl.PackWay,
                                            NumberOfDays = dtl.NumberOfDays,
-                                           BatchNo = temp1.BatchNo,
-                                           TAX = Convert.ToDecimal(temp1.TAX),
-                                           ChargeRatio = temp1.ChargeRatio,
-                                           ProdCategoryCode = temp1.ProdCategoryCode,
+                                           BatchNo = (temp1 ?? new BsItem()).BatchNo,
+                                           TAX = Convert.ToDecimal((temp1 ?? new BsItem()).TAX),
+                                           ChargeRatio = (temp1 ?? new BsItem()).ChargeRatio,
+                                           ProdCategoryCode = (temp1 ?? new BsItem()).ProdCategoryCode,
                                            IsAssist=dtl.IsAssist,
                                        };
                 // ToList runs the query now, against the lists loaded above.
@@ -789,10 +790,10 @@ namespace AlneDor.ViewModel.OuPatient
                                            SpecialUsage = dtl.SpecialUsage,
                                            PackWay = dtl.PackWay,
                                            NumberOfDays = dtl.NumberOfDays,
-                                           BatchNo = temp1.BatchNo,
-                                           TAX = Convert.ToDecimal(temp1.TAX),
-                                           ChargeRatio = temp1.ChargeRatio,
-                                           ProdCategoryCode = temp1.ProdCategoryCode,
+                                           BatchNo = (temp1 ?? new BsItem()).BatchNo,
+                                           TAX = Convert.ToDecimal((temp1 ?? new BsItem()).TAX),
+                                           ChargeRatio = (temp1 ?? new BsItem()).ChargeRatio,
+                                           ProdCategoryCode = (temp1 ?? new BsItem()).ProdCategoryCode,
                                        };
                 lstUspOuRecipeDtl = joinResultValues.ToList();
             }
@@ -872,7 +873,7 @@ namespace AlneDor.ViewModel.OuPatient
                     else
                     {
                         //处理未成人套餐价格
-                        List<BsTjGroup> TjGroupInfo = DBClientService.GetList<BsTjGroup>("TitleItemCode == '0' && GroupItemGender == sex");
+                        List<BsTjGroup> TjGroupInfo = DBClientService.GetList<BsTjGroup>("TitleItemCode == '0' && GroupItemGender == @0", sex);
                         if (TjGroupInfo.Count > 0)
                         {
                             BsItemInfo.ForEach(item =>
