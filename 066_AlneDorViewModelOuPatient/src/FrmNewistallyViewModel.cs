@@ -167,9 +167,21 @@ namespace AlneDor.ViewModel.OuPatient
             else
             {
                 Action DoSearchConsume = DoSearch;
-                // The search runs on a thread-pool thread through the delegate's BeginInvoke. No
-                // callback is given, and EndInvoke is never called.
-                DoSearchConsume.BeginInvoke(null, DoSearchConsume);
+                // The search runs on a thread-pool thread through the delegate's BeginInvoke. The
+                // callback calls EndInvoke; on an error it hides the loading indicator and shows
+                // the message.
+                DoSearchConsume.BeginInvoke(ar =>
+                {
+                    try
+                    {
+                        DoSearchConsume.EndInvoke(ar);
+                    }
+                    catch (Exception ex)
+                    {
+                        IsLoading = Visibility.Collapsed;
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() => BaseForm.FrmShowError.Show(ex.Message)));
+                    }
+                }, DoSearchConsume);
             }
         }
 
