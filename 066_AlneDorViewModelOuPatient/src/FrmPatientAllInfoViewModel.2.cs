@@ -489,6 +489,11 @@ namespace AlneDor.ViewModel.OuPatient
             if (CurrentPatient != null)
             {
                 var currentModel = parameter as uspPatVisitRecord;
+                if (currentModel == null)
+                {
+                    FrmMessageRemind.Show("请选择一项就诊病历！");
+                    return;
+                }
                 AdEmr currentAdEmr = new AdEmr();
                 // The record is loaded by the row's visit ID and patient ID. When it comes back
                 // null, nothing prints and no message is shown.
