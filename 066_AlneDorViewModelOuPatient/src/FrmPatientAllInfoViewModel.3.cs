@@ -336,7 +336,7 @@ namespace AlneDor.ViewModel.OuPatient
                         // Files already marked as existing are not queued again.
                         if (item.Exist) continue;
                         string localPath = _PatientFile + @"\" + PatId + @"\ReportFile\" + item.Name;
-                        serverPathTolocalPath.Add(new KeyValuePair<string, string>(serverPath, localPath));
+                        if (!serverPathTolocalPath.Contains(new KeyValuePair<string, string>(serverPath, localPath))) serverPathTolocalPath.Add(new KeyValuePair<string, string>(serverPath, localPath));
                     }
                     Task.Factory.StartNew(() =>
                     {
@@ -357,11 +357,11 @@ namespace AlneDor.ViewModel.OuPatient
                                         //下载完成后从下载列表移除
                                         if (DownloadItems.SingleOrDefault(d => d == downloadItem) != null)
                                         {
-                                            Global.CacheDownloadItems.Remove(Global.CacheDownloadItems.Find(t => t.Key == CurrentPatient.PatId && t.Value == downloadItem));
+                                            Global.CacheDownloadItems.Remove(Global.CacheDownloadItems.Find(t => t.Key == PatId && t.Value == downloadItem));
                                             DownloadItems.Remove(DownloadItems.SingleOrDefault(d => d == downloadItem));
                                         }
 
-                                        ClearRecordsForXml(CurrentPatient.PatId, item.Key, item.Value);
+                                        ClearRecordsForXml(PatId, item.Key, item.Value);
                                     };
                                     downloadItem = new DownloadItem(item.Key, item.Value, AsyncTaskDownFileToStream, action);
                                     DispatcherHelper.CheckBeginInvokeOnUI<DownloadItem, KeyValuePair<string, string>>((DownLoadItem, Item) =>
@@ -371,7 +371,7 @@ namespace AlneDor.ViewModel.OuPatient
                                         // only resumed if it is not downloading.
                                         if (DownloadItems.Any(t => t == DownLoadItem) == false)
                                         {
-                                            Global.CacheDownloadItems.Add(new KeyValuePair<int, DownloadItem>(CurrentPatient.PatId, DownLoadItem));
+                                            Global.CacheDownloadItems.Add(new KeyValuePair<int, DownloadItem>(PatId, DownLoadItem));
                                             DownloadItems.Add(DownLoadItem);
                                             DownLoadItem.Start();
                                         }
@@ -454,7 +454,12 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     // Cancellation is checked before every chunk, so a cancel takes effect within
                     // one buffer.
-                    if (canCancelAction != null && canCancelAction()) return;
+                    if (canCancelAction != null && canCancelAction())
+                    {
+                        toStream.Close();
+                        File.Delete(destPath);
+                        return;
+                    }
                     int count = fromStream.Read(buff, 0, buff.Length);
                     if (count == 0) break;
                     toStream.Write(buff, 0, count);
@@ -546,9 +551,9 @@ namespace AlneDor.ViewModel.OuPatient
             CancelTokenSourceCopy = cancelTokenSource;
             //获取文件列表一共的大小
             long totalBytes = pathArray.Sum(item => File.Exists(item) ? new FileInfo(item).Length : GetDirectoryLength(item));
-            // count is the number of comma-separated parts in the first path and is passed along
+            // count is the number of source paths and is passed along
             // with each progress update.
-            int count = pathArray[0].Split(',').Length;
+            int count = pathArray.Length;
             //已经复制的大小
             long copyBytes = 0;
             long recordBytes = 0;
@@ -570,6 +575,7 @@ namespace AlneDor.ViewModel.OuPatient
                     // This runs on the UI thread, so the additions to copyBytes from the copy task
                     // are applied one at a time and in order.
                     copyBytes += bytes;
+                    totalBytes -= subtractBytes;
                     if (interval > 0 && Convert.ToInt32(watch.ElapsedMilliseconds) >= interval)
                     {
                         // 优先使用窗体毫秒计算
@@ -583,10 +589,9 @@ namespace AlneDor.ViewModel.OuPatient
 
                         watch.Restart();
 
-                        // totalBytes is reduced by the length of a skipped destination file only
-                        // when an update is actually published. A skip reported between refresh
-                        // ticks does not change the published total.
-                        EventAggregatorInstance.Publish(new object[] { totalBytes -= subtractBytes, copyBytes, speed, fileName, count }, "CopyProcessDisplayWindow-CopyDynamic");
+                        // totalBytes has already been reduced by the length of every skipped
+                        // destination file, including skips reported between refresh ticks.
+                        EventAggregatorInstance.Publish(new object[] { totalBytes, copyBytes, speed, fileName, count }, "CopyProcessDisplayWindow-CopyDynamic");
                     }
                 });
             });
