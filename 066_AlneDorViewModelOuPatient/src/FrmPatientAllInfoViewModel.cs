@@ -268,7 +268,11 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 catch (Exception ex)
                 {
-                    AlneDor.Client.Base.BaseForm.FrmShowError.Show(ex);
+                    DispatcherHelper.CheckBeginInvokeOnUI(() =>
+                    {
+                        ProgressIsBusy = false;
+                        AlneDor.Client.Base.BaseForm.FrmShowError.Show(ex);
+                    });
                 }
             });
         }
@@ -321,8 +325,14 @@ namespace AlneDor.ViewModel.OuPatient
                                     ProgressQRcodeIsBusy = false;
                                 }, result);
                             }
+                            else
+                                DispatcherHelper.CheckBeginInvokeOnUI(() => ProgressQRcodeIsBusy = false);
                         }
+                        else
+                            DispatcherHelper.CheckBeginInvokeOnUI(() => ProgressQRcodeIsBusy = false);
                     }
+                    else
+                        DispatcherHelper.CheckBeginInvokeOnUI(() => ProgressQRcodeIsBusy = false);
                 }
                 catch (Exception ex)
                 {
@@ -523,8 +533,10 @@ namespace AlneDor.ViewModel.OuPatient
                     OuHosInfo hosInfo = AlneDor.Config.Service.DBClientService.GetModelByID<OuHosInfo>(mzRegId);
                     // The nurse and doctor names are kept in fields for later use with this
                     // visit's record.
-                    _nurseName = AlneDor.Config.Service.DBClientService.GetModelByID<AlneDor.Model.BsUser>(hosInfo.NurseID).Name;
-                    _doctorName = AlneDor.Config.Service.DBClientService.GetModelByID<AlneDor.Model.BsUser>(hosInfo.DoctorId).Name;
+                    AlneDor.Model.BsUser nurse = AlneDor.Config.Service.DBClientService.GetModelByID<AlneDor.Model.BsUser>(hosInfo.NurseID);
+                    AlneDor.Model.BsUser doctor = AlneDor.Config.Service.DBClientService.GetModelByID<AlneDor.Model.BsUser>(hosInfo.DoctorId);
+                    _nurseName = nurse != null ? nurse.Name : null;
+                    _doctorName = doctor != null ? doctor.Name : null;
                     // The message appears when the list is null, or when it is empty and there is
                     // no EMR.
                     if (LstToothCaseHistory == null || (LstToothCaseHistory.Count == 0 && _currentEmr == null))
