@@ -338,7 +338,7 @@ namespace AlneDor.ViewModel.OuPatient
             }
 
             //从配置文件获取菜单绑定的窗体
-            if (uspHisOuPatientQry != null)
+            if (parameter is UspOuRecipeDtl || parameter is uspPhysicalTestQuery)
             {
                 // The record window is resolved by its type name through the role module tree. The
                 // query object is passed as the only constructor argument.
@@ -347,7 +347,8 @@ namespace AlneDor.ViewModel.OuPatient
 
                 var window = frameworkElement as Window;
                 // ShowDialog blocks until the record window is closed.
-                window.ShowDialog();
+                if (window != null)
+                    window.ShowDialog();
             }
             else
             {
@@ -463,27 +464,24 @@ namespace AlneDor.ViewModel.OuPatient
 
         #region 结束时间发生变化时
         /// <summary>
-        /// Any change to the end date resets the start date to the server time. If the chosen end
-        /// is already in the past, the end date is also moved forward to the server time.
+        /// If the chosen end is already in the past, the end date is moved forward to the server
+        /// time.
         /// </summary>
         private void EndDateChangedExecute()
         {
             DateTime serverTime = DBClientService.GetServerTime();
             if (SearchEndTime < serverTime)
             {
-                SearchStartTime = serverTime;
                 SearchEndTime = serverTime;
             }
-            else
-                SearchStartTime = serverTime;
 
         }
         #endregion
 
         #region 起始时间发生变化时
         /// <summary>
-        /// Any change to the start date sets it back to the server time. A start later than the
-        /// server time also pulls the end date back to the server time.
+        /// A start later than the server time is set back to the server time and also pulls the
+        /// end date back to the server time.
         /// </summary>
         private void StartDateChangedExecute()
         {
@@ -493,8 +491,6 @@ namespace AlneDor.ViewModel.OuPatient
                 SearchStartTime = serverTime;
                 SearchEndTime = serverTime;
             }
-            else
-                SearchStartTime = serverTime;
         }
         #endregion
 
