@@ -79,8 +79,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// <param name="parameter"></param>
         void ButtonPrintInvoiceClickExecute(object parameter)
         {
-            // Assumes the list was loaded; if it is still null, this throws.
-            if (LstCurrentPatientChargepatient.Count > 0)
+            // Does nothing while the list has not been loaded.
+            if (LstCurrentPatientChargepatient != null && LstCurrentPatientChargepatient.Count > 0)
             {
                 List<OuInvoice> lsttemp = new List<OuInvoice>();
                 foreach (AlneDor.Model.OuInvoice model in LstCurrentPatientChargepatient)
@@ -97,8 +97,10 @@ namespace AlneDor.ViewModel.OuPatient
                 // reloads.
                 if (lsttemp.Count > 0)
                 {
-                    AlneDor.Config.Service.DBClientService.Save(lsttemp, true);
-                    FrmMessageRemind.Show("打印成功");
+                    if (AlneDor.Config.Service.DBClientService.Save(lsttemp, true))
+                    {
+                        FrmMessageRemind.Show("打印成功");
+                    }
                 }
 
                 // Reloading replaces the list through SetProperty so the view rebinds and shows
