@@ -317,13 +317,15 @@ namespace AlneDor.ViewModel.OuPatient
         /// <param name="parameter"></param>
         private void SaveRowExecute(object parameter)
         {
-            // Every row shown is flagged as modified and given the current TjItemCode. In flg 1
-            // mode this overwrites each row's own code, and with a filter applied only the
-            // filtered rows are saved.
+            // Every row shown is flagged as modified; outside flg 1 mode it is also given the
+            // current TjItemCode. With a filter applied only the filtered rows are saved.
             this.LstQCDetection.ToList().ForEach(t => {
 
                 t.IsModify = true;
-                t.TjItemCode = TjItemCode;
+                if (flg != 1)
+                {
+                    t.TjItemCode = TjItemCode;
+                }
 
             });
 
