@@ -703,6 +703,7 @@ namespace AlneDor.ViewModel.OuPatient
             // count is a ci field that rises for every result. When both counts are equal, every
             // result since the last reset was a hit, which means the hits were consecutive. The ci
             // fields are instance fields and keep their values from one search to the next.
+            AlneDor.Model.Custom.uspQCDetection prevQC = null;
             foreach (var item in ListuspQCDetection)
             {
                 ci41s++;
@@ -754,8 +755,9 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     if (!risk) qCRunaway.TjResult += item.TjResult + ",";
                     risk = true;
-                    // Once QC22s reaches 2 it stays at 2 and is no longer counted or reset. The
-                    // rule is named only when the two hits fall on consecutive results.
+                    // QC22s is not counted past 2. A pair that is not consecutive, or any later
+                    // hit, restarts the count at 1. The rule is named only when the two hits fall
+                    // on consecutive results.
                     if (qCOutofcon.QC22s != 2)
                     {
                         qCOutofcon.QC22s++;
@@ -764,18 +766,19 @@ namespace AlneDor.ViewModel.OuPatient
                             if (!qCRunaway.QCcombination.Contains("2_2s,")) qCRunaway.QCcombination += "2_2s,";
                         }
                     }
-                    if (qCOutofcon.QC22s != ci22s && qCOutofcon.QC22s != 2)
+                    if (qCOutofcon.QC22s != ci22s)
                     {
                         qCOutofcon.QC22s = 1;
                         ci22s = 1;
                     }
                 }
-                if (double.Parse(item.TjResult) < item.QCstandardremove2 && double.Parse(item.TjResult) > item.QCstandardadd2 && QCR4s)
+                // R_4s: this result and the one before it lie beyond the 2SD limits on opposite sides.
+                if (prevQC != null && ((double.Parse(item.TjResult) < item.QCstandardremove2 && double.Parse(prevQC.TjResult) > prevQC.QCstandardadd2) || (double.Parse(item.TjResult) > item.QCstandardadd2 && double.Parse(prevQC.TjResult) < prevQC.QCstandardremove2)) && QCR4s)
                 {
                     if (!risk) qCRunaway.TjResult += item.TjResult + ",";
                     risk = true;
                     qCOutofcon.QCR4s = true;
-                    qCRunaway.QCcombination += "R_4s,";
+                    if (!qCRunaway.QCcombination.Contains("R_4s,")) qCRunaway.QCcombination += "R_4s,";
                 }
                 // Take 4_1s as an example. Hits on results 1 to 4 bring QC41s and ci41s both to 4,
                 // and the rule is flagged. Hits on 1 and 2, a miss on 3 and a hit on 4 give QC41s
@@ -796,7 +799,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (!qCRunaway.QCcombination.Contains("4_1s,")) qCRunaway.QCcombination += "4_1s,";
                         }
                     }
-                    if (qCOutofcon.QC41s != ci41s && qCOutofcon.QC41s != 4)
+                    if (qCOutofcon.QC41s != ci41s)
                     {
                         qCOutofcon.QC41s = 1;
                         ci41s = 1;
@@ -807,7 +810,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     if (!risk) qCRunaway.TjResult += item.TjResult + ",";
                     risk = true;
-                    if (qCOutofcon.QC41s != 4)
+                    if (qCOutofcon.QC41sadd != 4)
                     {
                         qCOutofcon.QC41sadd++;
                         if (qCOutofcon.QC41sadd == 4 && qCOutofcon.QC41sadd == ci41sadd && qc4_1s)
@@ -815,7 +818,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (!qCRunaway.QCcombination.Contains("4_1s,")) qCRunaway.QCcombination += "4_1s,";
                         }
                     }
-                    if (qCOutofcon.QC41sadd != ci41sadd && qCOutofcon.QC41sadd != 4)
+                    if (qCOutofcon.QC41sadd != ci41sadd)
                     {
                         qCOutofcon.QC41sadd = 1;
                         ci41sadd = 1;
@@ -868,13 +871,14 @@ namespace AlneDor.ViewModel.OuPatient
                     if (!risk) qCRunaway.TjResult += item.TjResult + ",";
                     risk = true;
 
-                    // For 2/3_2s, the first hit sets ci32s to 0. ci32s == 3 then marks the third
-                    // result counted after that hit. The rule is named if a second hit has been
-                    // seen by then. If not, the hit count is cleared.
+                    // For 2/3_2s, the first hit sets ci32s to 0. The rule is named if a second
+                    // hit comes while ci32s is at most 2, so both hits lie within three results.
+                    // A later hit starts a new count.
                     if (qCOutofcon.QC32S != 2 || qCOutofcon.QC32S == 0)
                     {
+                        if (qCOutofcon.QC32S == 1 && ci32s > 2) qCOutofcon.QC32S = 0;
                         qCOutofcon.QC32S++;
-                        if (ci32s == 3 && qCOutofcon.QC32S == 2)
+                        if (ci32s <= 2 && qCOutofcon.QC32S == 2)
                         {
                             if (!qCRunaway.QCcombination.Contains("2/3_2S,")) qCRunaway.QCcombination += "2/3_2S,";
                         }
@@ -895,8 +899,9 @@ namespace AlneDor.ViewModel.OuPatient
                     risk = true;
                     if (qCOutofcon.QC32Sadd != 2 || qCOutofcon.QC32Sadd == 0)
                     {
+                        if (qCOutofcon.QC32Sadd == 1 && ci32sadd > 2) qCOutofcon.QC32Sadd = 0;
                         qCOutofcon.QC32Sadd++;
-                        if (ci32sadd == 3 && qCOutofcon.QC32Sadd == 2)
+                        if (ci32sadd <= 2 && qCOutofcon.QC32Sadd == 2)
                         {
                             if (!qCRunaway.QCcombination.Contains("2/3_2S,")) qCRunaway.QCcombination += "2/3_2S,";
                         }
@@ -926,7 +931,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (!qCRunaway.QCcombination.Contains("3_1s,")) qCRunaway.QCcombination += "3_1s,";
                         }
                     }
-                    if (qCOutofcon.QC31S != ci31s && qCOutofcon.QC31S != 3)
+                    if (qCOutofcon.QC31S != ci31s)
                     {
                         qCOutofcon.QC31S = 1;
                         ci31s = 1;
@@ -947,7 +952,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (!qCRunaway.QCcombination.Contains("3_1s,")) qCRunaway.QCcombination += "3_1s,";
                         }
                     }
-                    if (qCOutofcon.QC31Sadd != ci31sadd && qCOutofcon.QC31Sadd != 3)
+                    if (qCOutofcon.QC31Sadd != ci31sadd)
                     {
                         qCOutofcon.QC31Sadd = 1;
                         ci31sadd = 1;
@@ -979,7 +984,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     if (!risk) qCRunaway.TjResult += item.TjResult + ",";
                     risk = true;
-                    if (qCOutofcon.QC9 != 9)
+                    if (qCOutofcon.QC9add != 9)
                     {
                         qCOutofcon.QC9add++;
                         if (qCOutofcon.QC9add == ci9add && qCOutofcon.QC9add == 9 && qc9_x)
@@ -994,6 +999,7 @@ namespace AlneDor.ViewModel.OuPatient
                         qc9_x = false;
                     }
                 }
+                prevQC = item;
             }
             // A record is made only when at least one rule name was added. Results that tripped a
             // rule without completing its pattern are therefore not recorded.
