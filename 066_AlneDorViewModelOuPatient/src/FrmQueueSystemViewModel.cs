@@ -394,16 +394,16 @@ namespace AlneDor.ViewModel.OuPatient
             if (LstOuHosInfoEx != null)
                 LstOuHosInfoEx = GetBsDiogRoom(LstOuHosInfoEx);
 
-            var lstDiagRoom = UtilsLocCache.GetCache<BsDiagRoom>(x => x.IsActive == true);
-            // The room list is assigned on the UI thread, while the placeholder room is added and
-            // the loop runs right after on this thread.
-            DispatcherHelper.CheckBeginInvokeOnUI(() => { LstDiagRoom1 = lstDiagRoom; });
+            var lstDiagRoom = UtilsLocCache.GetCache<BsDiagRoom>(x => x.IsActive == true).ToList();
 
             // Bucket with ID 0 gathers registrations without a room, since GetBsDiogRoom sets
             // DiagRoomId to 0 when there is no doctor.
-            this.LstDiagRoom1.Add(new BsDiagRoom() { ID = 0, Name = "未选择诊室" });
+            lstDiagRoom.Add(new BsDiagRoom() { ID = 0, Name = "未选择诊室" });
+            // The room list is assigned on the UI thread, while the loop runs on this thread over
+            // the same local list.
+            DispatcherHelper.CheckBeginInvokeOnUI(() => { LstDiagRoom1 = lstDiagRoom; });
 
-            foreach (var lst in LstDiagRoom1)
+            foreach (var lst in lstDiagRoom)
             {
                 var uspquque = new uspQueueSystem();
                 uspquque.DiagRoomInfo = lst;
@@ -445,7 +445,7 @@ namespace AlneDor.ViewModel.OuPatient
                 try
                 {
                     // The speech script is deleted before every call. If another process still
-                    // holds it, the exception is caught below and only that case shows a message.
+                    // holds it, the exception is caught below and that case gets its own message.
                     File.Delete(AppDomain.CurrentDomain.BaseDirectory + "系统语音.vbs");
                     uspOuHosInfoEx temp = parameter as uspOuHosInfoEx;
                     var strSpeek = "";
@@ -531,11 +531,15 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 catch (Exception ex)
                 {
-                    // Only the "file in use" failure is reported to staff; any other exception
-                    // ends the call without a message.
+                    // The "file in use" failure gets its own message; any other exception shows
+                    // its message to staff.
                     if (ex.Message.Contains("因此该进程无法访问此文件"))
                     {
                         FrmMessageRemind.Show("系统反应不了，请慢点");
+                    }
+                    else
+                    {
+                        FrmMessageRemind.Show(ex.Message);
                     }
 
                 }
