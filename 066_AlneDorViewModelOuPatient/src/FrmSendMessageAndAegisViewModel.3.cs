@@ -346,13 +346,14 @@ namespace AlneDor.ViewModel.OuPatient
                 var tempObj = parameter as TimingSendTask;
                 if (tempObj != null && FrmMessageBox.ShowDialog(string.Format("您确定要删除任务【{0}】？", tempObj.Name), "系统提示") == true)
                 {
-                    // The task is removed from the list before the database call and is not put
-                    // back when ErrorCode is non-zero, so after a failed delete the list no longer
-                    // matches the stored data.
-                    LstTimingSendTask.Remove(tempObj);
+                    // The task is removed from the list only when the database delete succeeds,
+                    // so the list keeps matching the stored data.
                     var returnValue = DBService.CommonServices.DelectTask(tempObj);
                     if (returnValue.ErrorCode == 0)
+                    {
+                        LstTimingSendTask.Remove(tempObj);
                         FrmMessageRemind.Show("删除成功！");
+                    }
                     else
                         FrmMessageRemind.Show("删除失败！");
                     // The list is reassigned as a sorted deep copy so that the binding sees a new
@@ -375,8 +376,7 @@ namespace AlneDor.ViewModel.OuPatient
                     if (FrmMessageBox.ShowDialog("您确定要删除本条信息？", "系统提示") == true)
                     {
                         DBService.DBClientService.DeleteModelByID<TimingMessage>(timingMessage.ID);
-                        // Matches by ID, so for unsaved rows (ID 0) the first unsaved row is
-                        // removed, which need not be the one that was clicked.
+                        // Matches by ID, which is unique for stored rows.
                         var temp = LstTempTimingMessage.FindAll(w => w.TimingMessage.ID == timingMessage.ID).FirstOrDefault();
                         if (temp != null)
                         {
@@ -389,7 +389,7 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 else
                 {
-                    var temp = LstTempTimingMessage.FindAll(w => w.TimingMessage.ID == timingMessage.ID).FirstOrDefault();
+                    var temp = LstTempTimingMessage.FindAll(w => ReferenceEquals(w.TimingMessage, timingMessage)).FirstOrDefault();
                     if (temp != null)
                     {
                         LstTempTimingMessage.Remove(temp);
@@ -427,8 +427,8 @@ namespace AlneDor.ViewModel.OuPatient
                         // Only an 11-character BookingTel counts as a usable phone; anything else
                         // leaves Phone and QueryPhone empty. PatientPhone below still receives the
                         // raw value, whatever its length.
-                        result.Phone = curOuHosInfo.BookingTel.Length == 11 ? curOuHosInfo.BookingTel : "";
-                        QueryPhone = curOuHosInfo.BookingTel.Length == 11 ? curOuHosInfo.BookingTel : "";
+                        result.Phone = (curOuHosInfo.BookingTel ?? "").Length == 11 ? curOuHosInfo.BookingTel : "";
+                        QueryPhone = (curOuHosInfo.BookingTel ?? "").Length == 11 ? curOuHosInfo.BookingTel : "";
                         // GetModelByID is dereferenced directly, so a PatId with no BsPatient
                         // record throws here. The finally block still restores the command.
                         PhoneWX = DBService.DBClientService.GetModelByID<BsPatient>(curOuHosInfo.PatId).WebUserCode ?? "";
@@ -545,10 +545,10 @@ namespace AlneDor.ViewModel.OuPatient
                             PatientName = patient.Name;
                             OuCommunicateLog result = new OuCommunicateLog();
                             result.Name = patient.Name;
-                            // Mobile.Length throws when Mobile is null. The search-result path in
-                            // SetCurrentOuCommunicateLog substitutes a placeholder for null first.
-                            result.Phone = patient.Mobile.Length == 11 ? patient.Mobile : "";
-                            QueryPhone = patient.Mobile.Length == 11 ? patient.Mobile : "";
+                            // A null Mobile counts as no phone, like the search-result path in
+                            // SetCurrentOuCommunicateLog, which substitutes a placeholder for null.
+                            result.Phone = (patient.Mobile ?? "").Length == 11 ? patient.Mobile : "";
+                            QueryPhone = (patient.Mobile ?? "").Length == 11 ? patient.Mobile : "";
                             // PhoneWX is re-read from the database by ID instead of taken from the
                             // published object, so it reflects the stored record.
                             PhoneWX = DBService.DBClientService.GetModelByID<BsPatient>(patient.ID).WebUserCode ?? "";
@@ -671,8 +671,8 @@ namespace AlneDor.ViewModel.OuPatient
                             PatientName = patient.PatName;
                             OuCommunicateLog result = new OuCommunicateLog();
                             result.Name = PatientName;
-                            result.Phone = patient.Mobile.Length == 11 ? patient.Mobile : "";
-                            QueryPhone = patient.Mobile.Length == 11 ? patient.Mobile : "";
+                            result.Phone = (patient.Mobile ?? "").Length == 11 ? patient.Mobile : "";
+                            QueryPhone = (patient.Mobile ?? "").Length == 11 ? patient.Mobile : "";
                             PhoneWX = DBService.DBClientService.GetModelByID<BsPatient>(patient.PatID).WebUserCode ?? "";
                             PatientPhone = patient.Mobile;
                             PatientAgeString = patient.AgeString;
@@ -709,7 +709,7 @@ namespace AlneDor.ViewModel.OuPatient
                     PatientName = currentBsPatientInfo.Name;
                     OuCommunicateLog result = new OuCommunicateLog();
                     result.Name = currentBsPatientInfo.Name;
-                    result.Phone = currentBsPatientInfo.Mobile.Length == 11 ? currentBsPatientInfo.Mobile : "";
+                    result.Phone = (currentBsPatientInfo.Mobile ?? "").Length == 11 ? currentBsPatientInfo.Mobile : "";
                     // QueryPhone takes Mobile unchecked here, even though Phone is filtered to 11
                     // characters, so the two can differ.
                     QueryPhone = currentBsPatientInfo.Mobile;
@@ -737,7 +737,7 @@ namespace AlneDor.ViewModel.OuPatient
                     PatientName = currentBsPatientInfo.PatientName;
                     OuCommunicateLog result = new OuCommunicateLog();
                     result.Name = currentBsPatientInfo.PatientName;
-                    result.Phone = currentBsPatientInfo.Mobile.Length == 11 ? currentBsPatientInfo.Mobile : "";
+                    result.Phone = (currentBsPatientInfo.Mobile ?? "").Length == 11 ? currentBsPatientInfo.Mobile : "";
                     QueryPhone = currentBsPatientInfo.Mobile;
                     PatientAgeString = currentBsPatientInfo.AgeString;
                     PatientSex = currentBsPatientInfo.Sex;
