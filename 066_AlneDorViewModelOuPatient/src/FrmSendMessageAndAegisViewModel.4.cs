@@ -1252,8 +1252,8 @@ namespace AlneDor.ViewModel.OuPatient
             // parameter is never read. The clinic name from the user profile goes along as the
             // message signature, the same value GetSmsSurplus shows as ClinicSign.
             var returnValue = CommonServices.SendMessage(CurrentOuCommunicateLog.Phone, CurrentOuCommunicateLog.Comments, UserProfiles.LocationName);
-            // Only a zero error code counts as sent. On any other code nothing is shown to the
-            // user and the background worker is not started.
+            // Only a zero error code counts as sent. On any other code the user is told the send
+            // failed and the background worker is not started.
             if (returnValue.ErrorCode == 0)
             {
                 // The IsBusy check keeps RunWorkerAsync from throwing when a send finishes while
@@ -1262,6 +1262,8 @@ namespace AlneDor.ViewModel.OuPatient
                 if (!_bwSendSms.IsBusy)
                     _bwSendSms.RunWorkerAsync();
             }
+            else
+                FrmMessageRemind.Show("短信发送失败！\n" + "详细信息：错误代码 " + returnValue.ErrorCode, "提示");
         }
         /// <summary>
         /// 获取短信余量
