@@ -976,9 +976,9 @@ namespace AlneDor.ViewModel.OuPatient
                     UtilsLocCache.RemoveCacheEntityByID<BsPatientCache>(bsPatient.ID);
                     SelfEventAggregator.Publish<int>(bsPatient.ID, Type.GetType("AlneDor.ViewModel.FrontDesk.SimplifedStreamLineIndexViewModel, AlneDor.ViewModel.FrontDesk"));
                 }
-                // In the visit branch result stays false, so success there depends on
-                // _ReturnValue.
-                if (result || _ReturnValue.ErrorCode == 0)
+                // Each branch is judged by its own outcome: result for the patient-only update,
+                // _ReturnValue for the visit branch.
+                if (Ouhosinfo.ID == 0 ? result : (_ReturnValue != null && _ReturnValue.ErrorCode == 0))
                 {
                     FrmMessageRemind.Show("作废成功！");
                 }
@@ -1287,11 +1287,11 @@ namespace AlneDor.ViewModel.OuPatient
             if (lstDocREgType.Count > 0)
             {
                 // LimitNum is compared with the visits already counted for the same date, shift,
-                // clinic and doctor. For example, with a limit of 20 and 20 visits, result is 0
-                // and saving is still allowed; only 21 or more gives a negative result and blocks
-                // it. If no limit row is returned, saving is allowed.
-                result = lstDocREgType[0].LimitNum - lsthosRegInfo.Count;
-                if (result < 0)
+                // clinic and doctor, not counting the visit being saved. For example, with a limit
+                // of 20 and 20 other visits, result is 0 and saving is blocked; only fewer visits
+                // give a positive result and allow it. If no limit row is returned, saving is allowed.
+                result = lstDocREgType[0].LimitNum - lsthosRegInfo.Count(t => t.ID != Ouhosinfo.ID);
+                if (result <= 0)
                     isCanSave = false;
             }
             return isCanSave;
@@ -1579,6 +1579,7 @@ namespace AlneDor.ViewModel.OuPatient
                 catch (Exception ex)
                 {
                     FrmMessageRemind.Show(ex.Message);
+                    return;
                 }
 
             }
