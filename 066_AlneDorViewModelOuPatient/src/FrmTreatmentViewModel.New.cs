@@ -615,9 +615,8 @@ namespace AlneDor.ViewModel.OuPatient
 
         private static bool CheckRecipeRepType(AlneDor.Model.OuRecipe t)
         {
-            // With |, this is false only when LsRepType is both 4 and 5, which cannot happen, so
-            // it returns true for every recipe.
-            return !(t.LsRepType == 4) | !(t.LsRepType == 5);
+            // Returns false for a recipe whose LsRepType is 4 or 5, and true for every other one.
+            return !(t.LsRepType == 4) && !(t.LsRepType == 5);
         }
 
         private static void ClearRecipeDtlOper(AlneDor.Model.OuRecipeDtl t)
@@ -885,12 +884,11 @@ namespace AlneDor.ViewModel.OuPatient
             IsLoading = true;
             if (LstSymptomQry == null)
             {
-                // The symptom list is loaded, but the dispatched callback is empty, so
-                // LstSymptomQry stays null and this query runs again on every call.
+                // The symptom list is loaded and handed to LstSymptomQry on the UI thread.
                 List<BsSymptom> symptom = DBClientService.GetList<BsSymptom>("IsActive");
                 DispatcherHelper.CheckBeginInvokeOnUI(() =>
                 {
-
+                    LstSymptomQry = new ObservableCollection<BsSymptom>(symptom);
                 });
             }
             //列出所有的科室
@@ -966,8 +964,8 @@ namespace AlneDor.ViewModel.OuPatient
             long recordBytes = 0;   //记录的字节数量
             double speed = 0;       //传输速度
 
-            // The stopwatch is never started in this method. ElapsedMilliseconds stays 0 until
-            // something starts it, so no progress is published until then.
+            // The stopwatch is started just before the copy task starts and is restarted each
+            // time progress is published.
             Stopwatch watch = new Stopwatch();  //计时器
             #endregion
 
@@ -1001,8 +999,8 @@ namespace AlneDor.ViewModel.OuPatient
 
                             // totalBytes is reduced by subtractBytes only when a report is
                             // published, so a subtractBytes passed with a throttled chunk is
-                            // dropped. totalBytes and count start at 0 and are never filled here,
-                            // so subscribers receive them as given. The array order (remaining
+                            // dropped. totalBytes and count are filled by the task before copying
+                            // starts. The array order (remaining
                             // total, copied bytes, speed, current name, count) must match what the
                             // subscriber of this channel expects.
                             EventAggregatorInstance.Publish(new object[] { totalBytes -= subtractBytes, copyBytes, speed, fileName, count },
@@ -1057,6 +1055,23 @@ namespace AlneDor.ViewModel.OuPatient
                 if (!Directory.Exists(destDirectory))
                     Directory.CreateDirectory(destDirectory);
 
+                foreach (var item in pathArray)
+                {
+                    if (File.Exists(item))
+                    {
+                        totalBytes += new FileInfo(item).Length;
+                        count++;
+                    }
+                    else if (Directory.Exists(item))
+                    {
+                        foreach (var file in Directory.GetFiles(item, "*", SearchOption.AllDirectories))
+                        {
+                            totalBytes += new FileInfo(file).Length;
+                            count++;
+                        }
+                    }
+                }
+
                 string path;
 
                 foreach (var item in pathArray)
@@ -1082,6 +1097,7 @@ namespace AlneDor.ViewModel.OuPatient
                     }
                 }
             }, cancelTokenSource.Token);
+            watch.Start();
             task.Start();
             #endregion
             #endregion
