@@ -118,7 +118,8 @@ namespace AlneDor.ViewModel.OuPatient
                         {
                             if (Service.KeyLockSetting.GetLockDictValue(value.PatId.ToString()) != UserProfiles.UserID.ToString())
                             {
-                                LockPatient(false);
+                                if (IsInModify)
+                                    LockPatient(false);
                                 // Both answers leave IsInModify false: the dialog only informs,
                                 // and the patient stays read-only while another user holds the
                                 // lock.
@@ -133,7 +134,8 @@ namespace AlneDor.ViewModel.OuPatient
                             }
                             else
                             {
-                                LockPatient(false);
+                                if (IsInModify)
+                                    LockPatient(false);
                                 IsInModify = true;
                             }
                         }
@@ -146,11 +148,12 @@ namespace AlneDor.ViewModel.OuPatient
                     }
                     else
                     {
-                        // The new patient is free. The old patient is unlocked first, and then the
-                        // new one is locked for this user.
+                        // The new patient is free. The old patient is unlocked first if this view
+                        // held its lock, and then the new one is locked for this user.
                         if (IsOpened)//页面是否已经打开
                         {
-                            LockPatient(false);
+                            if (IsInModify)
+                                LockPatient(false);
                             Service.KeyLockSetting.Lock(value.PatId.ToString(), UserProfiles.UserID.ToString());
                             IsInModify = true;
                         }
@@ -464,6 +467,8 @@ namespace AlneDor.ViewModel.OuPatient
             RadioDictClickCommand = new ViewModelCommand((parameter) => RadioDictClickExecute());
             ButtonDeleteClickCommand = new ViewModelCommand((parameter) => ButtonDeleteClickExecute(parameter));
             DataGridCellEditEndingCommand = new ViewModelCommand((parameter) => DataGridCellEditEndingExecute(parameter));
+            DataGridDoubleClickCommand = new ViewModelCommand((parameter) => DataGridDoubleClickExecute(parameter));
+            ButtonSaveModifyCommand = new ViewModelCommand((parameter) => ButtonSaveModifyExecute(parameter));
 
             SearchCommand = new ViewModelCommand((parameter) => SearchExecute(parameter));
             TabControlChange = TabChange;
@@ -979,7 +984,8 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     foreach (BsXdRpDtl item in lst)
                     {
-                        for (int i = 0; i < uspOuRecipeDtlList.Count; i++)
+                        int count = uspOuRecipeDtlList.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (uspOuRecipeDtlList[i].CanModify && uspOuRecipeDtlList[i].ItemID == item.ID && uspOuRecipeDtlList[i].ComboName == info.Name)
                             {
@@ -996,7 +1002,7 @@ namespace AlneDor.ViewModel.OuPatient
 
                             // When the last row has been checked without a match, a new row is
                             // added under the package ID as GroupNum.
-                            if (i + 1 == uspOuRecipeDtlList.Count)
+                            if (i + 1 == count)
                             {
                                 var model = SetUspOuRecipeDtl(info, info.ID);
                                 uspOuRecipeDtlList.Add(model);
@@ -1093,6 +1099,7 @@ namespace AlneDor.ViewModel.OuPatient
             UspOuRecipeDtl tempUspOuRecipeDtl = new UspOuRecipeDtl();
             tempUspOuRecipeDtl.Name = bsItem.Name;
             tempUspOuRecipeDtl.ItemID = bsItem.ID;
+            tempUspOuRecipeDtl.Code = bsItem.Code;
             tempUspOuRecipeDtl.PriceDiag = bsItem.PriceDiag;
             tempUspOuRecipeDtl.UnitDiag = bsItem.UnitDiag;
             tempUspOuRecipeDtl.UnitTakeId = bsItem.UnitTakeId;
@@ -1349,7 +1356,10 @@ namespace AlneDor.ViewModel.OuPatient
                         }
                         uspOuRecipeDtlList.Remove(uspOuRecipeDtlList[i]);
                         uspOuRecipeDtlList.Insert(i, info);
-                        AddOuRecipeDtl(info, lsRepType);
+                        var oldDtl = TreatmentPlanInfo.RecipeDtlList.FirstOrDefault(t => t.ItemId == info.ItemID && t.ID == info.RecipeDtlId);
+                        if (oldDtl != null)
+                            TreatmentPlanInfo.RecipeDtlList.Remove(oldDtl);
+                        TreatmentPlanInfo.RecipeDtlList.Add(SetOuRecipeDtl(info, lsRepType));
                         Collect();
                         return;
                     }
