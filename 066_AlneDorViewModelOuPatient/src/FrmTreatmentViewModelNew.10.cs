@@ -530,7 +530,7 @@ namespace AlneDor.ViewModel.OuPatient
                     }
                     foreach (var item in OuDiagnosisList)
                     {
-                        if (!DiagnosisList.Any(t => t.Id == item.ID))
+                        if (!DiagnosisList.Any(t => t.Code == item.DiseaseCode && t.Name == item.DiseaseName))
                             needDelete.Add(item.ID);
                     }
                 }
