@@ -73,10 +73,12 @@ namespace AlneDor.ViewModel.OuPatient
                 Directory.CreateDirectory(directoryPath);
             }
             //将图片流转成文件
-            FileStream stream = new FileStream(filepath, FileMode.Create, FileAccess.ReadWrite);
-            JpegBitmapEncoder encoder = new JpegBitmapEncoder() { Frames = { BitmapFrame.Create(imgBitmap) } };
-            encoder.Save(stream);
-            stream.Close();
+            using (FileStream stream = new FileStream(filepath, FileMode.Create, FileAccess.ReadWrite))
+            {
+                JpegBitmapEncoder encoder = new JpegBitmapEncoder() { Frames = { BitmapFrame.Create(imgBitmap) } };
+                encoder.Save(stream);
+                stream.Close();
+            }
 
             return fileName;
         }
