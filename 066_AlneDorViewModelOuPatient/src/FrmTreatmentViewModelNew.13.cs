@@ -73,7 +73,7 @@ namespace AlneDor.ViewModel.OuPatient
                             // Checkup items and tooth images are re-queried on every visit to this
                             // tab, and only for a patient with a positive ID.
                             LstTjItemRecordAll = Service.OuCharge.GetLstTjItemRecordByMzRegId(CurrentPatient.ID);
-                            LstToothImageAll = Service.DBClientService.GetList<ToothImage>("@MzRegId=@0", CurrentPatient.ID);
+                            LstToothImageAll = Service.DBClientService.GetList<ToothImage>("MzRegId=@0", CurrentPatient.ID);
                         }
                         break;
                     case 3:
@@ -763,7 +763,6 @@ namespace AlneDor.ViewModel.OuPatient
             set
             {
                 SetProperty<double>(ref _txtHeight, value);
-                _txtHeight = CurrentPatient.Height;
             }
         }
         public double TxtWeight
@@ -846,11 +845,11 @@ namespace AlneDor.ViewModel.OuPatient
         {
             get
             {
-                return _itemsType;
+                return _docLevel;
             }
             set
             {
-                SetProperty<int>(ref _itemsType, value);
+                SetProperty<int>(ref _docLevel, value);
             }
         }
         /// <summary>
@@ -1168,10 +1167,9 @@ namespace AlneDor.ViewModel.OuPatient
                     }
                     else
                     {
-                        // Editing part 1 rebuilds Cervical from parts 1 and 2 only, with a
-                        // trailing ';'. For example, "a;b;c" becomes "x;b;" after part 1 is set to
-                        // x.
-                        CurrentAdEmr.Cervical = _strCervical1 + ';' + _strCervical2 + ';';
+                        // Editing part 1 rebuilds Cervical from all three parts. For example,
+                        // "a;b;c" becomes "x;b;c" after part 1 is set to x.
+                        CurrentAdEmr.Cervical = _strCervical1 + ';' + _strCervical2 + ';' + _strCervical3;
                     }
                 }
             }
@@ -1200,9 +1198,8 @@ namespace AlneDor.ViewModel.OuPatient
                     }
                     else
                     {
-                        // Editing part 2 rebuilds Cervical from parts 1 and 2 only, with a
-                        // trailing ';'.
-                        CurrentAdEmr.Cervical = _strCervical1 + ';' + _strCervical2 + ';';
+                        // Editing part 2 rebuilds Cervical from all three parts.
+                        CurrentAdEmr.Cervical = _strCervical1 + ';' + _strCervical2 + ';' + _strCervical3;
                     }
                 }
             }
