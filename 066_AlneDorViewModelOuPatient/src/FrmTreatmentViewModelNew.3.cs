@@ -518,7 +518,7 @@ namespace AlneDor.ViewModel.OuPatient
                                 if (tjItemRecordWindow != null && tjItemRecordWindow.DataType == "N")
                                 {
                                     //如果是 N 的话 就判断结果是否 是数值型
-                                    if (Regex.IsMatch(tjItemRecordWindow.TjResult.Trim(), @"^[+-]?\d*[.]?\d*$"))
+                                    if (Regex.IsMatch(tjItemRecordWindow.TjResult.Trim(), @"^[+-]?(\d+[.]?\d*|[.]\d+)$"))
                                     {
                                         double resultData = double.Parse(tjItemRecordWindow.TjResult.Trim());
                                         // For "X-Y" both bounds are inclusive. For example, with
@@ -731,6 +731,11 @@ namespace AlneDor.ViewModel.OuPatient
 
                 // The destination folder is the patient's ReportFile folder under _PatientFile,
                 // keyed by PatId.
+                if (CurrentPatient == null)
+                {
+                    return;
+                }
+
                 string destDirectory = _PatientFile + "\\" + CurrentPatient.PatId.ToString() + "\\ReportFile";
 
                 string[] pathArray = (string[])dragEventArgs.Data.GetData(DataFormats.FileDrop);
@@ -835,11 +840,11 @@ namespace AlneDor.ViewModel.OuPatient
 
                          // With recordBytes at 512000 and 200 ms elapsed, the speed is 500 / 0.2 =
                          // 2500 KB per second. The division by 1024 is an integer division, so the
-                         // sub-KB part is dropped. recordBytes keeps growing across refreshes and
-                         // is never reset.
+                         // sub-KB part is dropped. recordBytes is reset after each refresh.
                          speed = (recordBytes / 1024) / (watch.ElapsedMilliseconds / (double)1000);
 
                          watch.Restart();
+                         recordBytes = 0;
                      };
 
                      // Progress text is posted to the UI thread because the callback is invoked
@@ -850,7 +855,7 @@ namespace AlneDor.ViewModel.OuPatient
 
                          // The percentage is copied bytes over the precomputed total. For example,
                          // 30 MB of 120 MB gives 25%.
-                         BusyMessagePair = m != null ? new KeyValuePair<string, bool>("正在复制文件,当前文件:" + currentFileName + ",进度:" + (int)(copyBytes * 100 / (double)totalBytes) + "%...", true) : new KeyValuePair<string, bool>(string.Empty, false);
+                         BusyMessagePair = m != null ? new KeyValuePair<string, bool>("正在复制文件,当前文件:" + currentFileName + ",进度:" + (totalBytes > 0 ? (int)(copyBytes * 100 / (double)totalBytes) : 100) + "%...", true) : new KeyValuePair<string, bool>(string.Empty, false);
 
                          if (SearchExistsWindowEvent != null)
                          {
@@ -865,6 +870,11 @@ namespace AlneDor.ViewModel.OuPatient
             //判断是否覆盖Func  参数:文件名称  返回值:true 覆盖, false, 不覆盖
             Func<string, bool> canCoverAction = (fileName) =>
             {
+                if (isCover)
+                {
+                    return true;
+                }
+
                 MessageBoxResult messageBoxResult = AlneDor.Toolkit.MessageBox.Show(fileName + "已存在,是否覆盖?", "提示");
 
                 if (messageBoxResult == MessageBoxResult.Yes)
