@@ -88,7 +88,7 @@ namespace AlneDor.ViewModel.OuPatient
                 if (item.VipDeductionCount != 0)
                 {
                     item.IsVipDeduction = true;
-                    item.VipLeftCount = item.VipLeftCount + item.VipLeftCount;
+                    item.VipLeftCount = item.VipLeftCount + item.VipDeductionCount;
                 }
 
                 list.Add(item);
@@ -428,7 +428,7 @@ namespace AlneDor.ViewModel.OuPatient
                                 // 2 already chosen give 4 free.
                                 int totalCount = consume.TotalCount - consume.ConsumeCount;
                                 int selectCount = Convert.ToInt32(uspOuRecipeDtlList.Where(t => t.ItemID == info.ID && t.Price == info.PriceOut).Sum(t => t.Totality) - temp.Totality);
-                                freeConut = Math.Abs(totalCount - selectCount);
+                                freeConut = Math.Max(totalCount - selectCount, 0);
                                 #endregion
                             }
 
@@ -449,7 +449,7 @@ namespace AlneDor.ViewModel.OuPatient
 
                                 temp.AmountPay = temp.Totality * info.PriceDiag;
 
-                                temp.AmountDiscount = temp.Totality * info.PriceDiag;
+                                temp.AmountDiscount = 0;
                             }
                             temp.Amount = temp.Totality * temp.PriceDiag;
                             temp.LsRepType = lsRepType;
@@ -514,7 +514,7 @@ namespace AlneDor.ViewModel.OuPatient
                                 // hold 2 (the sum minus this row's own count), freeConut is 4.
                                 int totalCount = consume.TotalCount - consume.ConsumeCount;
                                 int selectCount = Convert.ToInt32(uspOuRecipeDtlList.Where(t => t.ItemID == info.ID && t.Price == info.PriceOut).Sum(t => t.Totality) - temp.Totality);
-                                freeConut = Math.Abs(totalCount - selectCount);
+                                freeConut = Math.Max(totalCount - selectCount, 0);
                                 #endregion
                             }
 
@@ -536,7 +536,7 @@ namespace AlneDor.ViewModel.OuPatient
                             else
                             {
                                 temp.AmountPay = temp.Totality * info.PriceDiag;
-                                temp.AmountDiscount = temp.Totality * info.PriceDiag;
+                                temp.AmountDiscount = 0;
                             }
                             temp.Amount = temp.Totality * temp.PriceDiag;
                             temp.LsRepType = lsRepType;
