@@ -56,7 +56,7 @@ namespace AlneDor.ViewModel.OuPatient
                     TjResult = UtilsLocCache.GetCacheEntity<BsTjItem>(a => a.Code == item.TjItemCode).DefaultResult,
                     TjLocationID = bsItem.TjLocationID,
                     ItemId = bsItem.ID,
-                    SourceId = UtilsLocCache.GetCacheEntity<BsTjItem>(a => a.Code == bsItem.Code).SourceId
+                    SourceId = UtilsLocCache.GetCacheEntity<BsTjItem>(a => a.Code == item.TjItemCode).SourceId
                 };
                 TreatmentPlanInfo.TjRecordList.Add(_TjItemRecordTmp);
             }
@@ -431,20 +431,23 @@ namespace AlneDor.ViewModel.OuPatient
                             {
                                 // Only a row whose ItemId matches a lab source item has its
                                 // Totality lowered by that item's Totality; for example 3 less 1
-                                // leaves 2. The row's ID is added to DelRecipeDtlIDs on every pass
-                                // of the inner loop whether or not it matched, so one ID can be
-                                // added several times.
+                                // leaves 2. Only such a matching row has its ID added to
+                                // DelRecipeDtlIDs.
                                 if (item.ItemId == label.ItemId)
+                                {
                                     item.Totality = item.Totality - label.Totality;
-                                TreatmentPlanInfo.DelRecipeDtlIDs.Add(item.ID);
+                                    TreatmentPlanInfo.DelRecipeDtlIDs.Add(item.ID);
+                                }
                             }
 
                         }
                         else
                         {
                             if (item.ItemId == label.ItemId)
+                            {
                                 item.Totality = item.Totality - label.Totality;
-                            TreatmentPlanInfo.DelRecipeDtlIDs.Add(item.ID);
+                                TreatmentPlanInfo.DelRecipeDtlIDs.Add(item.ID);
+                            }
                         }
 
                     }
