@@ -37,6 +37,12 @@ namespace AlneDor.ViewModel.OuPatient
             }
             if (TreatmentPlanInfo == null)
                 return;
+            // A blank uterus field blocks a doctor save before anything is written into the plan.
+            if (Flag == 1 && string.IsNullOrEmpty(TxtUterus))
+            {
+                FrmMessageRemind.Show("【子宫】项未填写完整！");
+                return;
+            }
             // The item grids are written back into the plan before the permission check. The
             // numbers are the recipe types that the load step uses for each list.
             SetOuRecipe(TreatmentDtl, 1);
@@ -123,13 +129,6 @@ namespace AlneDor.ViewModel.OuPatient
                 CurrentPatient.DoctorId = UserProfiles.DoctorID;
             }
 
-            // This check runs after the plan has been filled in but before anything is sent. A
-            // blank uterus field blocks the save in both modes.
-            if (string.IsNullOrEmpty(TxtUterus))
-            {
-                FrmMessageRemind.Show("【子宫】项未填写完整！");
-                return;
-            }
             DealExecuteDtl();
             if (TreatmentPlanInfo.TjRecordList.Count > 0)
             {
@@ -401,11 +400,11 @@ namespace AlneDor.ViewModel.OuPatient
                         isCanSet = false;
                     }
 
-                    // The nullable HasChangedPrice and Nfreebie are cast straight to bool, so a
-                    // null in either throws when this clause is evaluated.
+                    // The nullable HasChangedPrice and Nfreebie are compared with true, so a
+                    // null in either counts as false.
                     if (startser.IsExec == 1 || startser.IsCheck == 1 || startser.IsCharge ==true
                         ||( startser.Used != null && (bool)startser.Used ==false  ) || ( startser.Freezed != null &&( bool)startser.Freezed == false)||
-                        ((bool)(startser as StartSer).HasChangedPrice&&(bool)(startser as StartSer).Nfreebie))
+                        ((startser as StartSer).HasChangedPrice == true && (startser as StartSer).Nfreebie == true))
                     {
                             editItemChage(startser);
                     }
