@@ -240,10 +240,11 @@ namespace AlneDor.ViewModel.OuPatient
 
                 if (FrmMessageBox.ShowDialog("是否确定删除？", "系统提示") == true)
                 {
-                    // The plan row is deleted first, then the rows now held in LstVipChargeItem,
+                    // The plan row is deleted first, then the item rows stored under that plan,
                     // then the plan is dropped from the list.
                     DBClientService.DeleteModelByID<VipChargeConfig>(vipChargeConfig.ID);
-                    DBClientService.Delete<VipChargeItem>(LstVipChargeItem, true);
+                    DBClientService.Delete<VipChargeItem>(DBClientService.GetList<VipChargeItem>
+                        ("VccID= @0", new object[] { vipChargeConfig.ID }), true);
                     LstVipChargeConfig.Remove(vipChargeConfig);
                     LstVipChargeConfig = LstVipChargeConfig.DeepClone() as List<VipChargeConfig>;
                 }
