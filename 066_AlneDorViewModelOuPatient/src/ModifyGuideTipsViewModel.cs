@@ -185,15 +185,22 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 if (item.TjStatus == (int)TjStatus.已采集)
                 {
+                    // The collection time is set to the local time when the row becomes
+                    // "collected".
+                    if (item.IsAcquisition != true)
+                    {
+                        item.AcquisitionTime = DateTime.Now;
+                    }
                     item.IsAcquisition = true;
-                    // The collection time is overwritten with the local time on every save while
-                    // the row is "collected".
-                    item.AcquisitionTime = DateTime.Now;
                     item.IsReceive = false;
                 }
                 if (item.TjStatus == (int)TjStatus.已接收)
                 {
-                    item.IsAcquisition = true; item.ReceiveTime = DateTime.Now;
+                    if (item.IsReceive != true)
+                    {
+                        item.ReceiveTime = DateTime.Now;
+                    }
+                    item.IsAcquisition = true;
                     // A received row that was never collected gets the same time for collection
                     // and receipt, so the collection time is never left at the minimum value.
                     if (item.AcquisitionTime == DateTime.MinValue)
