@@ -158,12 +158,13 @@ namespace AlneDor.ViewModel.OuPatient.Nursestationes
             if (UspPayWayQryInfo != null)
             {
                 uspPayWayQry urp = UspPayWayQryInfo;
-                if (urp.ActualCharge != null && urp.ActualCharge != string.Empty)
+                double enteredCharge = 0;
+                if (urp.ActualCharge != null && urp.ActualCharge != string.Empty && double.TryParse(urp.ActualCharge, out enteredCharge))
                 {
                     // The refund cannot be more than the discounted charge. Larger input is cut
                     // back to the discount charge before the cash amount is recalculated. Empty
-                    // input is skipped, but text that is not a number will throw here.
-                    if (double.Parse(urp.ActualCharge) > urp.DiscountCharge)
+                    // input and text that is not a number are skipped.
+                    if (enteredCharge > urp.DiscountCharge)
                     {
                         FrmMessageRemind.Show("退费金额不能大于实收金额！");
                         urp.ActualCharge = urp.DiscountCharge.ToString();
