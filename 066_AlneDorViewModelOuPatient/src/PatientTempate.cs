@@ -48,8 +48,8 @@ namespace AlneDor.ViewModel.OuPatient
                     return false;
                 }
                 // This is the same 11-character, leading-"1" rule as the other row types. Length
-                // counts any spaces, but the first-digit test is applied after trimming.
-                if (PatientQry.Mobile.Length == 11 && PatientQry.Mobile.Trim().Substring(0, 1) == "1")
+                // counts any spaces, and the first-digit test reads the untrimmed first character.
+                if (PatientQry.Mobile.Length == 11 && PatientQry.Mobile.Substring(0, 1) == "1")
                 {
                     return true;
                 }
