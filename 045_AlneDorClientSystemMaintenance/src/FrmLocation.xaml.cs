@@ -37,6 +37,11 @@ namespace AlneDor.Client.SystemMaintenance
 
 		private void check_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
+			if (vm.SelectBsLocation == null)
+			{
+				AlneDor.Client.Base.FrmMessageRemind.Show("请选择诊所！");
+				return;
+			}
 			vm.SelectBsLocation.IsAudit = true;
 			DBClientService.Update(vm.SelectBsLocation);
 			// Assigning a new collection holding the same items makes the grid rebind, so the
@@ -47,6 +52,11 @@ namespace AlneDor.Client.SystemMaintenance
 
 		private void CancelCheck_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
+			if (vm.SelectBsLocation == null)
+			{
+				AlneDor.Client.Base.FrmMessageRemind.Show("请选择诊所！");
+				return;
+			}
 			vm.SelectBsLocation.IsAudit = false;
 			DBClientService.Update(vm.SelectBsLocation);
 			vm.BsLocationObservableCollection = new System.Collections.ObjectModel.ObservableCollection<BsLocation>(vm.BsLocationObservableCollection);
@@ -239,8 +249,8 @@ namespace AlneDor.Client.SystemMaintenance
 			if (value != null)
 			{
 				string inputString = value.ToString();
-				// IsMatch finds the pattern anywhere in the text, so extra characters around a
-				// match still pass.
+				// IsMatch finds the pattern anywhere in the text, so a pattern that must cover
+				// the whole text is anchored with ^ and $.
 				System.Text.RegularExpressions.Regex reg1 = new System.Text.RegularExpressions.Regex(RegPat);
 				if (reg1.IsMatch(inputString))
 				{
@@ -272,7 +282,7 @@ namespace AlneDor.Client.SystemMaintenance
 			: base()
 		{
 			// Eleven characters in all: a 1, one character from the class, then nine digits.
-			RegPat = "1[345678][0-9]{9}";
+			RegPat = "^1[345678][0-9]{9}$";
 			ErrorMsg = "输入手机号格式不对！";
 		}
 	}
