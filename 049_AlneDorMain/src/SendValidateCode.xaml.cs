@@ -42,6 +42,8 @@ namespace AlneDor.Main
                 return;
             }
             //产生验证码
+            _validateCode = "";
+            CanNext = false;
             if (_validateCode.Trim() == string.Empty)
             {
                 byte[] bytes = new byte[4];
