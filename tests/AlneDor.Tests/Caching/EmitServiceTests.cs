@@ -53,5 +53,17 @@ namespace AlneDor.Tests.Caching
             Assert.True(emit.HasProperty(merged[1], "UnitPrice"));
             Assert.IsNotType<EmitRow>(merged[0]);
         }
+
+        [Fact]
+        public void MergeAgainWithAnotherAliasAddsThatAlias()
+        {
+            var rows = new List<EmitRow> { new EmitRow { Name = "甲" } };
+            var prices = new List<EmitData> { new EmitData { Name = "甲", Price = 2.5 } };
+
+            emit.Merge(rows, prices, new[] { "Price" }, new[] { "CostA" }, r => r.Name, p => p.Name, true);
+            List<object> merged = emit.Merge(rows, prices, new[] { "Price" }, new[] { "CostB" }, r => r.Name, p => p.Name, true);
+
+            Assert.Equal(2.5, emit.GetPropertyValue(merged[0], "CostB"));
+        }
     }
 }
