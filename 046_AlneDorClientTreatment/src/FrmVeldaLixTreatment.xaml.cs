@@ -151,7 +151,7 @@ namespace AlneDor.Client.Treatment
             }
             if (str.Trim() != "")
             {
-                str = str.Substring(0, str.Length - 1);
+                str = str.Substring(0, str.Length - 2);
                 MessageBox.Show(str, "详细信息");
 
                 Window win = Config.RoleModuleTreeHelper.SelectWindow("FrmShowDetail");
