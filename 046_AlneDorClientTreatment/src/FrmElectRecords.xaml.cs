@@ -56,17 +56,9 @@ namespace AlneDor.Client.Treatment
 
             this._isShowBox = true;
   
-            // CloseFrm is subscribed on the shared view model and never unsubscribed, so each new
-            // FrmElectRecords adds another handler.
-            frmElectRecordsViewModel.CloseFrm +=
-                () =>
-                {
-                    if (this.Parent is Panel)
-                    {
-                        (this.Parent as Panel).Children.Remove(this);
-                    }
-                    
-                };
+            // CloseFrm is subscribed on the shared view model while this control is loaded and
+            // removed again on Unloaded.
+            frmElectRecordsViewModel.CloseFrm += FrmElectRecordsViewModel_CloseFrm;
 
             this.Unloaded += new RoutedEventHandler(FrmElectRecords_Unloaded);
             this.Loaded += (sender, e) => 
@@ -76,6 +68,8 @@ namespace AlneDor.Client.Treatment
                 // Unloaded removes.
                 this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
                 this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
+                frmElectRecordsViewModel.CloseFrm -= FrmElectRecordsViewModel_CloseFrm;
+                frmElectRecordsViewModel.CloseFrm += FrmElectRecordsViewModel_CloseFrm;
                 FollowContentControl.Where = "UseType = @0 ";
                 FollowContentControl.WhereArgs = new object[] { "回访内容" };
             };
@@ -97,21 +91,15 @@ namespace AlneDor.Client.Treatment
             this.btnBack.Visibility = Visibility.Visible;
             DateTime now = DBClientService.GetServerTime();
 
-            frmElectRecordsViewModel.CloseFrm +=
-                () =>
-                {
-                    if (this.Parent is Panel)
-                    {
-                        (this.Parent as Panel).Children.Remove(this);
-                    }
-                    
-                };
+            frmElectRecordsViewModel.CloseFrm += FrmElectRecordsViewModel_CloseFrm;
 
             this.Unloaded += new RoutedEventHandler(FrmElectRecords_Unloaded);
             this.Loaded += (sender, e) => 
             {
                 this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
                 this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
+                frmElectRecordsViewModel.CloseFrm -= FrmElectRecordsViewModel_CloseFrm;
+                frmElectRecordsViewModel.CloseFrm += FrmElectRecordsViewModel_CloseFrm;
                 FollowContentControl.Where = "UseType = @0 ";
                 FollowContentControl.WhereArgs = new object[] { "回访内容" };
             };
@@ -122,6 +110,15 @@ namespace AlneDor.Client.Treatment
             // The date handler is removed on unload so that later changes to JZ_Date while
             // detached do not run the server-time check.
             this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
+            frmElectRecordsViewModel.CloseFrm -= FrmElectRecordsViewModel_CloseFrm;
+        }
+
+        private void FrmElectRecordsViewModel_CloseFrm()
+        {
+            if (this.Parent is Panel)
+            {
+                (this.Parent as Panel).Children.Remove(this);
+            }
         }
        
        
