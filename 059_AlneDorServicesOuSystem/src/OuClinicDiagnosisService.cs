@@ -652,26 +652,17 @@ namespace AlneDor.Services.OuSystem
 
                     Update(ouhos);
 
-                    // Personal history and allergies are overwritten only when both arrive
-                    // non-empty. Otherwise only AgeString is updated, so a blank field here does
-                    // not erase stored history.
-                    if (!string.IsNullOrEmpty(pmTreatmentPlan.CurrentPatient.PersonHistory)
-                         && !string.IsNullOrEmpty(pmTreatmentPlan.CurrentPatient.Sensitive))
+                    // Personal history and allergies are each overwritten only when they arrive
+                    // non-empty, so a blank field here does not erase stored history. AgeString
+                    // is always updated.
+                    if (!string.IsNullOrEmpty(pmTreatmentPlan.CurrentPatient.PersonHistory))
+                        this.Update<BsPatient>(new { PersonHistory = pmTreatmentPlan.CurrentPatient.PersonHistory }, t => t.ID == pmTreatmentPlan.CurrentPatient.PatId);
+                    if (!string.IsNullOrEmpty(pmTreatmentPlan.CurrentPatient.Sensitive))
+                        this.Update<BsPatient>(new { Sensitive = pmTreatmentPlan.CurrentPatient.Sensitive }, t => t.ID == pmTreatmentPlan.CurrentPatient.PatId);
+                    this.Update<BsPatient>(new
                     {
-                        this.Update<BsPatient>(new
-                        {
-                            PersonHistory = pmTreatmentPlan.CurrentPatient.PersonHistory,
-                            Sensitive = pmTreatmentPlan.CurrentPatient.Sensitive,
-                            AgeString = pmTreatmentPlan.CurrentPatient.AgeString
-                        }, t => t.ID == pmTreatmentPlan.CurrentPatient.PatId);
-                    }
-                    else
-                    {
-                        this.Update<BsPatient>(new
-                        {
-                            AgeString = pmTreatmentPlan.CurrentPatient.AgeString
-                        }, t => t.ID == pmTreatmentPlan.CurrentPatient.PatId);
-                    }
+                        AgeString = pmTreatmentPlan.CurrentPatient.AgeString
+                    }, t => t.ID == pmTreatmentPlan.CurrentPatient.PatId);
 
                     // When both ID and MzRegId are 0, the medical record was never filled in and
                     // is left alone. ID 0 with a visit id means a new record to add.
