@@ -484,9 +484,11 @@ namespace AlneDor.Services.Common
             if (!System.IO.Directory.Exists(dir)) System.IO.Directory.CreateDirectory(dir);
             try
             {
-                System.IO.FileStream newFile = new System.IO.FileStream(fullName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
-                newFile.Write(imgBitmap, 0, imgBitmap.Length);
-                newFile.Close();
+                using (System.IO.FileStream newFile = new System.IO.FileStream(fullName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite))
+                {
+                    newFile.Write(imgBitmap, 0, imgBitmap.Length);
+                    newFile.Close();
+                }
                 return path;
             }
             catch
@@ -513,9 +515,11 @@ namespace AlneDor.Services.Common
             if (!System.IO.Directory.Exists(dir)) System.IO.Directory.CreateDirectory(dir);
             try
             {
-                System.IO.FileStream newFile = new System.IO.FileStream(fullName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
-                newFile.Write(imgBitmap, 0, imgBitmap.Length);
-                newFile.Close();
+                using (System.IO.FileStream newFile = new System.IO.FileStream(fullName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite))
+                {
+                    newFile.Write(imgBitmap, 0, imgBitmap.Length);
+                    newFile.Close();
+                }
                 return path;
             }
             catch
@@ -792,7 +796,8 @@ namespace AlneDor.Services.Common
             string[] files = System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory + dirPath);
             for (int i = 0; i < files.Length; i++)
             {
-                if (files[i].Split('\\')[files[i].Split('\\').Length - 1].StartsWith(EmrId.ToString()))
+                string fileName = files[i].Split('\\')[files[i].Split('\\').Length - 1];
+                if (fileName.StartsWith(EmrId.ToString()) && (fileName.Length == EmrId.Length || !char.IsDigit(fileName[EmrId.Length])))
                 {
                     lst.Add(files[i]);
                 }
