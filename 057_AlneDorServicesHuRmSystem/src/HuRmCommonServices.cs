@@ -57,10 +57,10 @@ namespace AlneDor.Services.HuRmSystem
         }
         public string RmInAndOutQryByStartDTimeAndEndTime(DateTime StartTime, DateTime EndTime, int RoomId)
         {
-            // Same filter as the store version but keyed on RoomId; the same culture and
+            // Same filter as the store version but keyed on RoomId; the same date text and
             // exclusive-bound rules apply.
             return string.Format("SignTime > to_date('{0}','YYYY-MM-DD HH24:MI:SS') And SignTime < to_date('{1}','YYYY-MM-DD HH24:MI:SS')  And RoomId={2}",
-                StartTime, EndTime, RoomId);
+                StartTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), EndTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), RoomId);
         }
         /// <summary>
         /// 获取所有收费项目
