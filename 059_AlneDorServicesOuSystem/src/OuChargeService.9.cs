@@ -437,7 +437,7 @@ namespace AlneDor.Services.OuSystem
                 // DefTotPrice follows the same three branches as Qty: pack priced, unit priced, or
                 // neither, in which case the remaining quantity is multiplied by DefPrice
                 // directly.
-                t.DefTotPrice = t.PackUnitPrice > 0 ? Math.Round(Math.Round(itemsum * t.PackSize / t.MinUnitPrice, 6) * t.DefPrice, 6)
+                t.DefTotPrice = t.PackUnitPrice > 0 && t.MinUnitPrice > 0 ? Math.Round(Math.Round(itemsum * t.PackSize / t.MinUnitPrice, 6) * t.DefPrice, 6)
                     : (t.MinUnitPrice > 0 ? Math.Round(Math.Round(itemsum / t.MinUnitPrice, 6) * t.DefPrice, 6) : Math.Round(itemsum * t.DefPrice, 6));
                 // Each discount is applied as a multiplicative factor of (1 + rate), so a rate of
                 // -0.1 takes off ten percent. The admin charge is added after all discounts.
