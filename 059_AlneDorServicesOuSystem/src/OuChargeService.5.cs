@@ -194,7 +194,7 @@ namespace AlneDor.Services.OuSystem
             // Only batches with positive stock take part in the deduction.
             lstHuStores = lstHuStores.FindAll(t => t.StockNum > 0);
             double temp = totality;
-            if (lstHuStores.Count == 0)
+            if (lstHuStores.Count == 0 && totality <= 0)
                 return strReturn;
 
             // These totals across all batches are written to every log row. For example, batches
