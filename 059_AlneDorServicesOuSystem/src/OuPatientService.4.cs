@@ -547,7 +547,7 @@ namespace AlneDor.Services.OuSystem
             {
                 var lstHuStoreLogNew = new List<HuStoreLog>();
                 var entity = new HuStoreLog();
-                var hustore = db.Get<HuStores>(t => t.ItemId == itemModify.ItemId && t.HouseId == itemModify.HouseId);
+                var hustore = db.Get<HuStores>(t => t.ItemId == itemModify.ItemId && t.HouseId == itemModify.HouseId && t.ID == itemModify.InBatchId);
                 entity.HappenTime = db.GetServerTime();
                 entity.ItemId = itemModify.ItemId;
                 entity.HouseId = itemModify.HouseId;
