@@ -114,8 +114,7 @@ namespace AlneDor.Services.OuSystem
 
                 //会员卡接口业务
                 List<OuInvoicePay> vipCharge = GetList<OuInvoicePay>(t => t.InvoId == pMCancelCharge.OuInvoiceInfo.ID && t.PaywayId == 411);
-                // A blank recharge object is always created because the commit action below adds
-                // it whether or not a member-card payment exists.
+                // The recharge record is filled and added only when a member-card payment exists.
                 OuRecharge ouRecharge = new OuRecharge();
                 if (vipCharge.Count > 0)
                 {
@@ -225,7 +224,8 @@ namespace AlneDor.Services.OuSystem
                     Save(lstVipReckoningCharge, false);
                     Save(logList, false);
                     Save(lstDeleteVipIntegral, false);
-                    Add(ouRecharge);
+                    if (vipCharge.Count > 0)
+                        Add(ouRecharge);
                 };
                 this.Commit(action);
 
