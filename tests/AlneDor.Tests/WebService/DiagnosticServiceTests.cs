@@ -369,5 +369,22 @@ namespace AlneDor.Tests.WebService
 
             Assert.True(Db.GetModelByID<OuHosInfo>(visit.ID).IsCharge);
         }
+
+        [Fact]
+        public void AnEnteredHistoryIsSavedWithoutAllergiesAndABlankOneKeepsIt()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            foreach (string[] entered in new[] { new[] { "吸烟", "" }, new[] { "", "青霉素" } })
+            {
+                ReturnValue result = diag.SaveTreatmentPlan(new PMTreatmentPlan
+                {
+                    CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁", PersonHistory = entered[0], Sensitive = entered[1] },
+                    ademr = new AdEmr()
+                });
+
+                Assert.True(result.ErrorCode == 0, result.ErrorMsg);
+                Assert.Equal("吸烟", Db.GetModelByID<BsPatient>(visit.PatId).PersonHistory);
+            }
+        }
     }
 }
