@@ -148,5 +148,15 @@ namespace AlneDor.Tests.OuCharge
             Db.Update<OuInvoice>(new { IsHide = true }, t => t.ID == newer.ID);
             Assert.Null(proxy.GetOuInvoiceMax(visit.PatId, locationId));
         }
+
+        [Fact]
+        public void CancellingWithoutAMemberCardPaymentAddsNoRefundRecord()
+        {
+            OuInvoice invoice = Charge(NewVisit(NewPatient(), 1));
+
+            Assert.Equal(0, proxy.CancelChargeNew(Cancel(invoice)).ErrorCode);
+
+            Assert.Empty(Db.GetList<OuRecharge>(t => t.InvoID == invoice.ID));
+        }
     }
 }
