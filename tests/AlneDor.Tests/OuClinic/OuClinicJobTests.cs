@@ -883,5 +883,11 @@ namespace AlneDor.Tests.OuClinic
             // 不开处方的（非医生）没有医生主页
             Assert.Null(clinic.GetMyBlogDoctorInfo(OuClinicScene.Add(new BsUser { Code = OuClinicScene.Tag("N"), Name = "护士", IsActive = true }).ID));
         }
+
+        [Fact]
+        public void AMissingVipCardGivesAnEmptyCard()
+        {
+            Assert.Equal(0, patient.GetLstVipCardInfo(-1).ID);
+        }
     }
 }
