@@ -222,11 +222,14 @@ namespace AlneDor.ViewModel.HomeHealth
                             // same object only when called from ConTabIndex.
                             var hos = Service.DBClientService.GetModelByID<OuHosInfo>(CurrentPatient.ID);
                             string url = string.Format("http://clouddev.yun.example/html/report.html?name={0}&sex={1}&age={2}&user_id={3}&reportid={4}&mobile={5}&company=示例健康科技有限公司&unum=YOUR_UNUM&date={6}",
-                                currentPatient.PatientName, currentPatient.Sex, currentPatient.Age, currentPatient.ID, 1, currentPatient.Mobile, Service.DBClientService.GetServerTime().ToString("yyyy-MM-dd"));
+                                Uri.EscapeDataString(Convert.ToString(currentPatient.PatientName) ?? string.Empty), currentPatient.Sex, currentPatient.Age, currentPatient.ID, 1, Uri.EscapeDataString(Convert.ToString(currentPatient.Mobile) ?? string.Empty), Service.DBClientService.GetServerTime().ToString("yyyy-MM-dd"));
                             WebBrowser wb = new WebBrowser();
-                            SuppressScriptErrors(wb, true);
                             wb.Navigate(url);
+                            SuppressScriptErrors(wb, true);
+                            WebBrowser oldWb = WbBrower;
                             WbBrower = wb;
+                            if (oldWb != null)
+                                oldWb.Dispose();
                         }
                         catch (System.Exception ex)
                         {
