@@ -141,7 +141,7 @@ namespace AlneDor.ViewModel.FrontDesk
             }
             // Pinyin and Wubi codes are compared against the lower-cased input, card number, name
             // and mobile against the input as typed; each match is by prefix.
-            this.LstOldOuHosPatient = _LstOldHisOuPatientQry.FindAll(hos => hos.PyCode.StartsWith(condition.ToLower()) || hos.WbCode.StartsWith(condition.ToLower()) || hos.CardNo.StartsWith(condition) || hos.PatientName.StartsWith(condition) || hos.Mobile.StartsWith(condition));
+            this.LstOldOuHosPatient = _LstOldHisOuPatientQry.FindAll(hos => (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) || (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) || (hos.CardNo != null && hos.CardNo.StartsWith(condition)) || hos.PatientName.StartsWith(condition) || (hos.Mobile != null && hos.Mobile.StartsWith(condition)));
         }
         /// <summary>
         /// 当日患者查询+筛选
@@ -160,7 +160,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 return;
             }
             // Filters the cached list and then orders it with TodayPatientSort.
-            this.LstOuHosPatient = _LstHisOuPatientQry.FindAll(hos => hos.PyCode.StartsWith(condition.ToLower()) || hos.WbCode.StartsWith(condition.ToLower()) || hos.CardNo.StartsWith(condition) || hos.PatientName.StartsWith(condition) || hos.Mobile.StartsWith(condition));
+            this.LstOuHosPatient = _LstHisOuPatientQry.FindAll(hos => (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) || (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) || (hos.CardNo != null && hos.CardNo.StartsWith(condition)) || hos.PatientName.StartsWith(condition) || (hos.Mobile != null && hos.Mobile.StartsWith(condition)));
             this.LstOuHosPatient = TodayPatientSort(this.LstOuHosPatient);
         }
 
