@@ -161,8 +161,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         protected void SearchAllBillList()
         {
-            // The list query runs on a worker thread, while the tree build and the detail load
-            // below run right away. The first bill read here may still be from the earlier list.
+            // The list query runs on a worker thread; the tree build and the detail load below
+            // wait for it, so they read the refreshed list.
             Task.Factory.StartNew(() =>
             {
                 DateTime dateTime = DBClientService.GetServerTime();
@@ -177,12 +177,12 @@ namespace AlneDor.ViewModel.HuRmSystem
                 {
                     BillInfoBaseList = HuRmBillQuery.SearchBillList(new KeyValuePair<int, int>(0, HoueseID), dateTime.AddMonths(-1), dateTime, 2);
                 }
-            });
+            }).Wait();
 
             BuildTreeView(); //绑定物品树形结构图
             // With an empty list FirstOrDefault gives null, and GetDetailsBySelectedBillId then
             // loads the newest bill.
-            GetDetailsBySelectedBillId(BillInfoBaseList.FirstOrDefault());
+            GetDetailsBySelectedBillId(BillInfoBaseList?.FirstOrDefault());
 
         }
 
@@ -309,6 +309,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 // The bill is looked up by number from the list row. BillId holds the bill number
                 // here, so it is trimmed before the match.
                 BillMainInfo = DBClientService.GetList<HuOut>("BillNo =@0", new object[] { billInfoBase.BillId.Trim() }).FirstOrDefault();
+                if (BillMainInfo == null) return;
                 _billID = BillMainInfo.ID;
                 GetApplyNo();//加载请领单号
 
