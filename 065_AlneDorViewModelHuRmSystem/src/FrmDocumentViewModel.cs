@@ -437,9 +437,9 @@ namespace AlneDor.ViewModel.HuRmSystem
             }
             catch (Exception ex)
             {
-                // An exception is shown to the user but still falls through to return true, so the
-                // caller refreshes the grid as if the approval had worked.
+                // An exception is shown to the user and the approval counts as failed.
                 FrmShowError.Show(ex);
+                return false;
             }
             return true;
         }
@@ -488,6 +488,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             catch (Exception ex)
             {
                 FrmShowError.Show(ex);
+                return false;
             }
             return true;
         }
@@ -514,6 +515,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             catch (Exception ex)
             {
                 FrmShowError.Show(ex);
+                return false;
             }
             return true;
         }
