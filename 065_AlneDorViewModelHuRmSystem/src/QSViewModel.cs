@@ -482,6 +482,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 // quantity.
                 LstBillInfoQuery = null;
                 LstBillInfoQuery = lst;
+                GetDataGridSummary();
                 SetFocusOn();
                 return false;
             }
