@@ -210,6 +210,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 // the instance is unchanged.
                 LstBillInfoQuery = null;
                 LstBillInfoQuery = list;
+                GetDataGridSummary();
                 SetFocusOn();
                 return false;
             }
