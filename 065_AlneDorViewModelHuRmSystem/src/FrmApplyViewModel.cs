@@ -194,6 +194,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 // The list is rebuilt as a deep copy so the grid sees a new reference and
                 // refreshes; editing the row in place alone would not redraw it.
                 TBillQueryList = TBillQueryList.DeepClone() as List<FQBillInfoQry>;
+                GetDataGridSummary();
                 SetFocusOn();
                 return false;
             }
