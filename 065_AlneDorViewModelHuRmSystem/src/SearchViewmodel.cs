@@ -350,8 +350,8 @@ namespace AlneDor.ViewModel.HuRmSystem
             {
                 // Dates are sent as text for to_date; the end uses 23:59:59 of the end day so the
                 // whole day is included, e.g. end 2 June gives "< 2 June 23:59:59".
-                condition = string.Format("{0} AND {2} to_date('{1}','YYYY-MM-DD HH24:MI:SS')", condition, _searchConditionInfo.StoreDateBegin.Date.ToString("yyyy-MM-dd"), "ProduceDate >=");
-                condition = string.Format("{0} AND {2} to_date('{1}','YYYY-MM-DD HH24:MI:SS')", condition, _searchConditionInfo.StoreDateEnd.Date.ToString("yyyy-MM-dd 23:59:59"), "ProduceDate < ");
+                condition = string.Format("{0} AND {2} to_date('{1}','YYYY-MM-DD HH24:MI:SS')", condition, _searchConditionInfo.StoreDateBegin.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), "ProduceDate >=");
+                condition = string.Format("{0} AND {2} to_date('{1}','YYYY-MM-DD HH24:MI:SS')", condition, _searchConditionInfo.StoreDateEnd.Date.ToString("yyyy-MM-dd 23:59:59", CultureInfo.InvariantCulture), "ProduceDate < ");
             }
 
             //有效期
