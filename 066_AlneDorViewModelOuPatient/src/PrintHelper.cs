@@ -181,7 +181,7 @@ namespace AlneDor.ViewModel.OuPatient
                                         _uspOuInvoiceInvItemGoupSumQry.Doctor = CurrentPatient.DoctorName;
                                         _uspOuInvoiceInvItemGoupSumQry.CapitalAmout = AlneDor.Utilities.Common.ConvertToCn(dcDecPayment);
                                         _uspOuInvoiceInvItemGoupSumQry.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstinvoice[0].OperId).Name;
-                                        _uspOuInvoiceInvItemGoupSumQry.Nurse = UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name;
+                                        _uspOuInvoiceInvItemGoupSumQry.Nurse = CurrentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name : "";
                                         _uspOuInvoiceInvItemGoupSumQry.PreviousArrears = lstinvoice[0].PreviousArrears;
                                         // The stored discount is divided by 100 before it is
                                         // printed. For example, a stored 90 becomes 0.9 when the
@@ -250,7 +250,7 @@ namespace AlneDor.ViewModel.OuPatient
                                     _uspOuInvoiceInvItemGoupSumQry.AmountPay = Convert.ToDouble(dcDecPayment);
                                     _uspOuInvoiceInvItemGoupSumQry.Doctor = CurrentPatient.DoctorName;
                                     _uspOuInvoiceInvItemGoupSumQry.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstinvoice[0].OperId).Name;
-                                    _uspOuInvoiceInvItemGoupSumQry.Nurse = UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name;
+                                    _uspOuInvoiceInvItemGoupSumQry.Nurse = CurrentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name : "";
                                     _uspOuInvoiceInvItemGoupSumQry.PreviousArrears = lstinvoice[0].PreviousArrears;
                                     _uspOuInvoiceInvItemGoupSumQry.DiscountNum = lstinvoice[0].DiscountNum / 100;
 
@@ -311,7 +311,7 @@ namespace AlneDor.ViewModel.OuPatient
                                 _uspOuInvoiceInvItemGoupSumQry.Doctor = CurrentPatient.DoctorName;
                                 _uspOuInvoiceInvItemGoupSumQry.CapitalAmout = AlneDor.Utilities.Common.ConvertToCn(dcDecPayment);
                                 _uspOuInvoiceInvItemGoupSumQry.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstinvoice[0].OperId).Name;
-                                _uspOuInvoiceInvItemGoupSumQry.Nurse = UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name;
+                                _uspOuInvoiceInvItemGoupSumQry.Nurse = CurrentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name : "";
                                 _uspOuInvoiceInvItemGoupSumQry.PreviousArrears = lstinvoice[0].PreviousArrears;
                                 _uspOuInvoiceInvItemGoupSumQry.DiscountNum = lstinvoice[0].DiscountNum / 100;
                                 _uspOuInvoiceInvItemGoupSumQry.IsVip = lstinvoice[0].VipCardID > 0;
