@@ -221,11 +221,11 @@ namespace AlneDor.ViewModel.OuPatient
             }
             else
             {
-                LstOuHosPatient = _LstHisOuPatientQry.FindAll(hos => hos.PyCode.StartsWith(condition.ToLower()) ||
-                    hos.WbCode.StartsWith(condition.ToLower()) ||
-                    hos.CardNo.StartsWith(condition) ||
+                LstOuHosPatient = _LstHisOuPatientQry.FindAll(hos => (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) ||
+                    (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) ||
+                    (hos.CardNo != null && hos.CardNo.StartsWith(condition)) ||
                     hos.PatientName.StartsWith(condition) ||
-                    hos.Mobile.StartsWith(condition));
+                    (hos.Mobile != null && hos.Mobile.StartsWith(condition)));
                 // The filtered result is sorted the same way as the full today list.
                 LstOuHosPatient = TodayPatientSort(LstOuHosPatient);
             }
