@@ -1043,8 +1043,8 @@ namespace AlneDor.ViewModel.OuPatient
 
         /// <summary>
         /// The slot is full when the count already registered for this doctor, date, slot and
-        /// clinic goes above the day's limit. Example: limit 20 with 20 saved gives 0, which is
-        /// still allowed, so a 21st is accepted. The weekday uses Sunday=0. An empty limit list
+        /// clinic reaches the day's limit. Example: limit 20 with 20 saved gives 0, which is
+        /// refused, so no 21st is accepted. The weekday uses Sunday=0. An empty limit list
         /// throws at the index.
         /// </summary>
         bool CheckCanOuhosinfo()
@@ -1057,7 +1057,7 @@ namespace AlneDor.ViewModel.OuPatient
             // 到诊的预约（或改存的挂号）不算占了自己的号
             int iLastNum = bsDocRegType[0].LimitNum - lstOuHosInfo.Count(t => t.ID != Ouhosinfo.ID);
             
-            if (iLastNum < 0) iscanouhosinfo = false;
+            if (iLastNum <= 0) iscanouhosinfo = false;
             return iscanouhosinfo;
         }
 
