@@ -234,7 +234,8 @@ namespace AlneDor.ViewModel.OuPatient
                             {
                                 Ouhosinfo.RegDept = UserProfiles.LocationID;
                                 SelectDoctorId = BsPatientInfo.DoctorId;
-                                Ouhosinfo.RegTypeId = tempUser.RegTypeId;
+                                if (tempUser != null)
+                                    Ouhosinfo.RegTypeId = tempUser.RegTypeId;
                             }
                         }
                     }
@@ -342,7 +343,8 @@ namespace AlneDor.ViewModel.OuPatient
                         {
                             Ouhosinfo.RegDept = UserProfiles.LocationID;
                             SelectDoctorId = BsPatientInfo.DoctorId;
-                            Ouhosinfo.RegTypeId = tempUser.RegTypeId;
+                            if (tempUser != null)
+                                Ouhosinfo.RegTypeId = tempUser.RegTypeId;
                         }
                     }
                 }
@@ -625,7 +627,8 @@ namespace AlneDor.ViewModel.OuPatient
                             {
                                 Ouhosinfo.RegDept = UserProfiles.LocationID;
                                 SelectDoctorId = BsPatientInfo.DoctorId;
-                                Ouhosinfo.RegTypeId = tempUser.RegTypeId;
+                                if (tempUser != null)
+                                    Ouhosinfo.RegTypeId = tempUser.RegTypeId;
                             }
                         }
                     }
