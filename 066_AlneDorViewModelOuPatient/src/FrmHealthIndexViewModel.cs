@@ -692,15 +692,15 @@ namespace AlneDor.ViewModel.OuPatient
             DateTime starDate = serverDate.AddDays(-1).Date;
             DateTime endDate = serverDate.Date;
             // Index 0 widens the range to 7 days back and index 1 to 31 days back. For example, on
-            // the 10th, index 0 starts on the 3rd. The start is taken from the local clock, while
-            // the end comes from server time.
+            // the 10th, index 0 starts on the 3rd. Both the start and the end come from server
+            // time.
             switch (SearchSelectedIndex)
             {
                 case 0://7天内
-                    starDate = DateTime.Now.AddDays(-7).Date;
+                    starDate = serverDate.AddDays(-7).Date;
                     break;
                 case 1://一个月内
-                    starDate = DateTime.Now.AddDays(-31).Date;
+                    starDate = serverDate.AddDays(-31).Date;
                     break;
             }
             GetOldPatByDate(starDate, endDate);
