@@ -840,7 +840,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (!qCRunaway.QCcombination.Contains("10_X,")) qCRunaway.QCcombination += "10_X,";
                         }
                     }
-                    if (qCOutofcon.QC10 != ci10 && qCOutofcon.QC10 != 10)
+                    if (qCOutofcon.QC10 != ci10)
                     {
                         qCOutofcon.QC10 = 1;
                         ci10 = 1;
@@ -859,7 +859,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (!qCRunaway.QCcombination.Contains("10_X,")) qCRunaway.QCcombination += "10_X,";
                         }
                     }
-                    if (qCOutofcon.QC10add != ci10add && qCOutofcon.QC10add != 10)
+                    if (qCOutofcon.QC10add != ci10add)
                     {
                         qCOutofcon.QC10add = 1;
                         ci10add = 1;
@@ -973,7 +973,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (!qCRunaway.QCcombination.Contains("9_X,")) qCRunaway.QCcombination += "9_X,";
                         }
                     }
-                    if (qCOutofcon.QC9 != ci9 && qCOutofcon.QC9 != 9)
+                    if (qCOutofcon.QC9 != ci9)
                     {
                         qCOutofcon.QC9 = 1;
                         ci9 = 1;
@@ -992,7 +992,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (!qCRunaway.QCcombination.Contains("9_X,")) qCRunaway.QCcombination += "9_X,";
                         }
                     }
-                    if (qCOutofcon.QC9add != ci9add && qCOutofcon.QC9add != 9)
+                    if (qCOutofcon.QC9add != ci9add)
                     {
                         qCOutofcon.QC9add = 1;
                         ci9add = 1;
