@@ -336,7 +336,11 @@ namespace AlneDor.ViewModel.OuPatient
                 }
                 catch (Exception ex)
                 {
-                    AlneDor.Client.Base.BaseForm.FrmShowError.Show(ex);
+                    DispatcherHelper.CheckBeginInvokeOnUI(() =>
+                    {
+                        ProgressQRcodeIsBusy = false;
+                        AlneDor.Client.Base.BaseForm.FrmShowError.Show(ex);
+                    });
                 }
             });
         }
