@@ -346,7 +346,7 @@ namespace AlneDor.ViewModel.OuPatient
                             {
                                 // A download is started only for a pair that has no pending record
                                 // in the XML list.
-                                if (WriteRecordsIntoXml(CurrentPatient.PatId, item.Key, item.Value))
+                                if (WriteRecordsIntoXml(PatId, item.Key, item.Value))
                                 {
                                     DownloadItem downloadItem = null;
                                     // The completion action reads downloadItem when it runs. By
