@@ -979,6 +979,7 @@ namespace AlneDor.ViewModel.OuPatient
                     // speed are only touched there even though CopyFile calls this from the
                     // background task.
                     copyBytes += bytes;
+                    totalBytes -= subtractBytes;
                     #region 数据记录
                     // interval is fixed at 100, so this guard always passes; setting it to 0 or
                     // below would stop every progress report, not make them continuous.
@@ -997,13 +998,12 @@ namespace AlneDor.ViewModel.OuPatient
                             recordBytes = copyBytes;
                             watch.Restart();
 
-                            // totalBytes is reduced by subtractBytes only when a report is
-                            // published, so a subtractBytes passed with a throttled chunk is
-                            // dropped. totalBytes and count are filled by the task before copying
-                            // starts. The array order (remaining
+                            // totalBytes has already been reduced by every subtractBytes, including
+                            // those passed with throttled chunks. totalBytes and count are filled
+                            // by the task before copying starts. The array order (remaining
                             // total, copied bytes, speed, current name, count) must match what the
                             // subscriber of this channel expects.
-                            EventAggregatorInstance.Publish(new object[] { totalBytes -= subtractBytes, copyBytes, speed, fileName, count },
+                            EventAggregatorInstance.Publish(new object[] { totalBytes, copyBytes, speed, fileName, count },
                                 "CopyProcessDisplayWindow-CopyDynamic");
                         }
                     }
