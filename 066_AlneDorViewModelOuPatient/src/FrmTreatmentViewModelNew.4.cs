@@ -83,7 +83,7 @@ namespace AlneDor.ViewModel.OuPatient
                 fileInfo = new FileInfo(sourcePath);
                 // Skips files whose attributes are exactly Hidden and Temporary. Any other
                 // combination, such as Hidden alone, is still copied.
-                if (fileInfo.Attributes.ToString().Equals("Hidden,Temporary"))
+                if (fileInfo.Attributes.ToString().Equals("Hidden, Temporary"))
                 {
                     return;
                 }
@@ -178,7 +178,7 @@ namespace AlneDor.ViewModel.OuPatient
                 FileInfo directory = new FileInfo(sourcePath);
                 // Hidden and Temporary files are left out only when the path is a single file.
                 // Inside folders every file length is counted.
-                if (!directory.Attributes.ToString().Equals("Hidden,Temporary"))
+                if (!directory.Attributes.ToString().Equals("Hidden, Temporary"))
                 {
                     totalSize += directory.Length;
                 }
@@ -232,7 +232,7 @@ namespace AlneDor.ViewModel.OuPatient
                 string copySourcePath = ofd.FileName; string copyDestPath = fileDirectory + "\\" + ofd.SafeFileName;
                 bool isOverWrite = true;
                 //ObservableCollection不是power list 所有不能用findall
-                if (FileList.Any(p => p.Name == ofd.SafeFileName))
+                if (FileList != null && FileList.Any(p => p.Name == ofd.SafeFileName))
                 {
                     //询问是否覆盖 
                     if (MessageBox.Show(string.Format("文件{0}已存在，是否覆盖该文件？", ofd.SafeFileName), "系统友情提示", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
@@ -243,8 +243,9 @@ namespace AlneDor.ViewModel.OuPatient
 
                 // Checked again after the copy. A new name gets a list entry, while an overwritten
                 // name keeps its existing entry unchanged.
-                if (!FileList.Any(p => p.Name == ofd.SafeFileName))
+                if (FileList == null || !FileList.Any(p => p.Name == ofd.SafeFileName))
                 {
+                    if (FileList == null) FileList = new ObservableCollection<FileTempate>();
                     FileInfo fileInfo = new FileInfo(copyDestPath);
                     FileTempate resultFile = SetFileInfo(fileInfo, 1, true, "", fileInfo.DirectoryName);//FileStatus 1 表示已下载 
                     FileList.Add(resultFile);
@@ -319,9 +320,9 @@ namespace AlneDor.ViewModel.OuPatient
                 // created and then read.
                 while (true) //若本地文件夹不存在就等待（服务器拉取文件） 
                 {
-                    // Reads CurrentPatient again rather than using patID, so switching patients
-                    // while this runs would list another patient's folder.
-                    DirectoryInfo fileTemplateDirectory = new DirectoryInfo(_PatientFile + string.Format("\\{0}\\ReportFile", CurrentPatient.PatId.ToString()));
+                    // Uses patID, so switching patients while this runs still lists the folder of
+                    // the patient this task was started for.
+                    DirectoryInfo fileTemplateDirectory = new DirectoryInfo(_PatientFile + string.Format("\\{0}\\ReportFile", patID.ToString()));
                     if (fileTemplateDirectory.Exists)
                     {
                         localFilelist = fileTemplateDirectory.GetFiles().ToList();
@@ -963,14 +964,14 @@ namespace AlneDor.ViewModel.OuPatient
                                             ("Patient" + patID.ToString())
                                         select item;
 
-                        // With exactly one record for this patient nothing is written, so the new
-                        // serverPath/localPath pair is not stored and only the first queued file
-                        // per patient is kept for resuming.
-                        if (resultSet.Count() == 1)
+                        // A server path already recorded once for this patient is not written
+                        // again; a new server path is appended as its own record.
+                        int samePathCount = resultSet.Count(p => (string)p.Attribute("ServerPath") == serverPath);
+                        if (samePathCount == 1)
                         {
                             result = true;
                         }
-                        else if (!(resultSet.Count() > 0))
+                        else if (samePathCount == 0)
                         {
                             //如果本机未存储此路径则新增
                             xmlResult.Element("ReportFile").Element("Doctor" + UserProfiles.UserCode).Add(new XElement("Patient" + patID.ToString()
