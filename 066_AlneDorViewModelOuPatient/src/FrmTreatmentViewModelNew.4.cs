@@ -106,6 +106,7 @@ namespace AlneDor.ViewModel.OuPatient
             }
             Stream inputStream = null;
             Stream outStream = null;
+            bool cancelled = false;
             try
             {
                 inputStream = fileInfo.OpenRead();//将文件打开
@@ -118,7 +119,8 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     if (canCancelAction != null && canCancelAction() == true)
                     {
-                        // Cancelling mid-copy leaves a partly written destination file.
+                        // Cancelling mid-copy deletes the partly written destination file below.
+                        cancelled = true;
                         break;
                     }
                     readLength = inputStream.Read(buffer, 0, buffer.Length);
@@ -142,6 +144,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 if (inputStream != null) inputStream.Close();
                 if (outStream != null) outStream.Close(); //关闭管道
+                if (cancelled) File.Delete(destPath);
             }
         }
 
