@@ -230,8 +230,7 @@ namespace AlneDor.Client.OuPatient
             }
             if (strinfo.Trim() != "")
             {
-                // This cuts only the final space, so the text still ends with a comma.
-                strinfo = strinfo.Substring(0, strinfo.Length - 1);
+                strinfo = strinfo.Substring(0, strinfo.Length - 2);
                 MessageBox.Show(strinfo, "详细信息");
                 System.Windows.Window pr_frm;
                 // The detail window is looked up by name and receives the child item list as its
