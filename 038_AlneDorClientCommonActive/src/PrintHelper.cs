@@ -266,7 +266,7 @@ namespace AlneDor.Client.CommonActive
                                         uspOuInvoiceInvItemGoupSum.Doctor = currentPatient.DoctorName;
                                         uspOuInvoiceInvItemGoupSum.CapitalAmout = Utilities.Common.ConvertToCn(AmountPay);
                                         uspOuInvoiceInvItemGoupSum.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstInvoice[0].OperId).Name;//收费员
-                                        uspOuInvoiceInvItemGoupSum.Nurse = UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name;
+                                        uspOuInvoiceInvItemGoupSum.Nurse = currentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name : "";
                                         uspOuInvoiceInvItemGoupSum.PreviousArrears = lstInvoice[0].PreviousArrears;
                                         // The stored DiscountNum is divided by 100 before it
                                         // reaches the report. The result depends on the numeric
@@ -331,7 +331,7 @@ namespace AlneDor.Client.CommonActive
                                     uspOuInvoiceInvItemGoupSum.AmountPay = Convert.ToDouble(AmountPay);
                                     uspOuInvoiceInvItemGoupSum.Doctor = currentPatient.DoctorName;
                                     uspOuInvoiceInvItemGoupSum.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstInvoice[0].OperId).Name;//收费员
-                                    uspOuInvoiceInvItemGoupSum.Nurse = UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name;
+                                    uspOuInvoiceInvItemGoupSum.Nurse = currentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name : "";
                                     uspOuInvoiceInvItemGoupSum.PreviousArrears = lstInvoice[0].PreviousArrears;
                                     uspOuInvoiceInvItemGoupSum.DiscountNum = lstInvoice[0].DiscountNum / 100;
                                     //找零
@@ -389,7 +389,7 @@ namespace AlneDor.Client.CommonActive
                                 uspOuInvoiceInvItemGoupSum.Doctor = currentPatient.DoctorName;
                                 uspOuInvoiceInvItemGoupSum.CapitalAmout = Utilities.Common.ConvertToCn(AmountPay);
                                 uspOuInvoiceInvItemGoupSum.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstInvoice[0].OperId).Name;//收费员
-                                uspOuInvoiceInvItemGoupSum.Nurse = UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name;
+                                uspOuInvoiceInvItemGoupSum.Nurse = currentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name : "";
                                 uspOuInvoiceInvItemGoupSum.PreviousArrears = lstInvoice[0].PreviousArrears;
                                 uspOuInvoiceInvItemGoupSum.DiscountNum = lstInvoice[0].DiscountNum / 100;
                                 uspOuInvoiceInvItemGoupSum.IsVip = lstInvoice[0].VipCardID > 0;
@@ -1695,7 +1695,7 @@ namespace AlneDor.Client.CommonActive
                                         uspOuInvoiceInvItemGoupSum.Doctor = CurrentPatient.DoctorName;
                                         uspOuInvoiceInvItemGoupSum.CapitalAmout = Utilities.Common.ConvertToCn(AmountPay);
                                         uspOuInvoiceInvItemGoupSum.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstInvoice[0].OperId).Name;//收费员
-                                        uspOuInvoiceInvItemGoupSum.Nurse = UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name;
+                                        uspOuInvoiceInvItemGoupSum.Nurse = CurrentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name : "";
                                         uspOuInvoiceInvItemGoupSum.PreviousArrears = lstInvoice[0].PreviousArrears;
                                         uspOuInvoiceInvItemGoupSum.DiscountNum = lstInvoice[0].DiscountNum / 100;
                                         //找零
@@ -1747,7 +1747,7 @@ namespace AlneDor.Client.CommonActive
                                     uspOuInvoiceInvItemGoupSum.AmountPay = Convert.ToDouble(AmountPay);
                                     uspOuInvoiceInvItemGoupSum.Doctor = CurrentPatient.DoctorName;
                                     uspOuInvoiceInvItemGoupSum.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstInvoice[0].OperId).Name;//收费员
-                                    uspOuInvoiceInvItemGoupSum.Nurse = UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name;
+                                    uspOuInvoiceInvItemGoupSum.Nurse = CurrentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name : "";
                                     uspOuInvoiceInvItemGoupSum.PreviousArrears = lstInvoice[0].PreviousArrears;
                                     uspOuInvoiceInvItemGoupSum.DiscountNum = lstInvoice[0].DiscountNum / 100;
                                     //找零
@@ -1803,7 +1803,7 @@ namespace AlneDor.Client.CommonActive
                                 uspOuInvoiceInvItemGoupSum.AmountPay = Convert.ToDouble(AmountPay);
                                 uspOuInvoiceInvItemGoupSum.Doctor = CurrentPatient.DoctorName;
                                 uspOuInvoiceInvItemGoupSum.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstInvoice[0].OperId).Name;//收费员
-                                uspOuInvoiceInvItemGoupSum.Nurse = UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name;
+                                uspOuInvoiceInvItemGoupSum.Nurse = CurrentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name : "";
                                 uspOuInvoiceInvItemGoupSum.PreviousArrears = lstInvoice[0].PreviousArrears;
                                 uspOuInvoiceInvItemGoupSum.DiscountNum = lstInvoice[0].DiscountNum / 100;
                                 uspOuInvoiceInvItemGoupSum.IsVip = lstInvoice[0].VipCardID > 0;
