@@ -768,7 +768,7 @@ namespace AlneDor.Client.Base.BaseControl
                 FileInfo file = new FileInfo(sourcePath);
                 // The check compares against the enum's string form, so it only matches when those
                 // two flags are set and no others.
-                if (!file.Attributes.ToString().Equals("Hidden,Temporary"))
+                if (!file.Attributes.ToString().Equals("Hidden, Temporary"))
                 {
                     totalBytes += file.Length;
                 }
@@ -1738,7 +1738,7 @@ namespace AlneDor.Client.Base.BaseControl
             {
                 fileInfo = new FileInfo(sourcePath);
 
-                if (fileInfo.Attributes.ToString().Equals("Hidden,Temporary"))
+                if (fileInfo.Attributes.ToString().Equals("Hidden, Temporary"))
                 {
                     return;
                 }
@@ -1879,6 +1879,7 @@ namespace AlneDor.Client.Base.BaseControl
                 DispatcherHelper.CheckBeginInvokeOnUI(new Action(() =>
                 {
                     copyBytes += bytes;
+                    totalBytes -= subtractBytes;
 
                     // Publishes at most once every 200 ms. Speed is in bytes per second, e.g.
                     // 512000 bytes in 250 ms gives 1000 * 512000 / 250 = 2048000.
@@ -1889,9 +1890,7 @@ namespace AlneDor.Client.Base.BaseControl
                         recordBytes = copyBytes;
                         watch.Restart();
 
-                        // totalBytes is reduced only when a publish happens, so a skipped file's
-                        // length that arrives between publishes is never subtracted.
-                        EventAggregator.Default.Publish(new object[] { totalBytes -= subtractBytes, copyBytes, speed, fileName, count }, "CopyProcessDisplayWindow-CopyDynamic");
+                        EventAggregator.Default.Publish(new object[] { totalBytes, copyBytes, speed, fileName, count }, "CopyProcessDisplayWindow-CopyDynamic");
                     }
                 }));
             });
