@@ -688,7 +688,10 @@ namespace AlneDor.ViewModel.Treatment
                 {
                     FrmMessageRemind.Show("系统反应不了，请慢点");
                 }
-              
+                else
+                {
+                    FrmMessageRemind.Show(ex.Message);
+                }
             }
             finally
             {
