@@ -558,7 +558,7 @@ namespace AlneDor.ViewModel.Treatment
                 if (dataRow["MajorName"].ToString() != tjItemRecordEx.ItemInterfaceChannel && dataRow["MachineID"].ToString() != tjItemRecordEx.CKMId.ToString() && dataRow["SampleNum"].ToString() != tjItemRecordEx.SampleNum.ToString()) continue;
                 // A result that passes this pattern is rounded to the item's DecimalDigits.
                 // Anything else, such as text or ranges, is copied as it stands.
-                bool b = Regex.IsMatch(dataRow["result"].ToString(), @"^[+-]?\d*[.]?\d*$");
+                bool b = Regex.IsMatch(dataRow["result"].ToString(), @"^[+-]?(\d+[.]?\d*|[.]\d+)$");
 
                 if (b)
                 {
