@@ -305,15 +305,14 @@ namespace AlneDor.ViewModel.Treatment
                 DateTime endDate = serverDateTime.Date;
 
                 // 0 looks back 7 days, 1 looks back 31 days; any other index keeps the default
-                // start of yesterday. These use the local clock while endDate uses the server
-                // clock.
+                // start of yesterday. All dates come from the server clock.
                 switch (SearchSelectedIndex)
                 {
                     case 0:
-                        startDate = DateTime.Now.AddDays(-7).Date;
+                        startDate = serverDateTime.AddDays(-7).Date;
                         break;
                     case 1:
-                        startDate = DateTime.Now.AddDays(-31).Date;
+                        startDate = serverDateTime.AddDays(-31).Date;
                         break;
                 }
                 //查询病人:当前时间段+只显示自己的+科室医生
@@ -475,10 +474,14 @@ namespace AlneDor.ViewModel.Treatment
             }
             catch (Exception e)
             {
-                // Only a file-in-use error is shown to the user; every other failure is swallowed.
+                // A file-in-use error gets its own message; any other failure shows its message.
                 if (e.Message.Contains("因此该进程无法访问此文件"))
                 {
                     FrmMessageRemind.Show("系统反应不了，请慢点");
+                }
+                else
+                {
+                    FrmMessageRemind.Show(e.Message);
                 }
             }
         }
