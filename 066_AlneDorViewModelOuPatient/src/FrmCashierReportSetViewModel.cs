@@ -1866,7 +1866,7 @@ namespace AlneDor.ViewModel.OuPatient
             else
             {
                 _data1 = new ReportDataSource(ReportFileName, _lstOuInvoiceDtTwoPoints);
-                if (UserProfiles.HospitalLogo != null && (_reportFileName == "CashierNewA4" || _reportFileName.Contains("CashierNew241x")))//A4及24.1宽的收据需要带LOGO打印
+                if (UserProfiles.HospitalLogo != null && (_reportFileName == "CashierNewA4" || (_reportFileName != null && _reportFileName.Contains("CashierNew241x"))))//A4及24.1宽的收据需要带LOGO打印
                 {
                     var list = _parameterList.DeepClone() as List<ReportParameter>;
                     list.Add(new ReportParameter("Logo", Convert.ToBase64String(UserProfiles.HospitalLogo)));
