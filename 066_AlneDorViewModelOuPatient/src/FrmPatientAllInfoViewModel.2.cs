@@ -518,6 +518,7 @@ namespace AlneDor.ViewModel.OuPatient
             if (UspBsPatient!=null)
             {
                 var window = RoleModuleTreeHelper.SelectWindow("AlneDor.Client.OuPatient.FrmNewEditBooking", true);
+                if (window == null) return;
                 // The patient ID is published before ShowDialog, because ShowDialog blocks until
                 // the editor closes. The editor's view model therefore has to receive the ID
                 // before the window appears.
