@@ -1262,7 +1262,8 @@ namespace AlneDor.ViewModel.OuPatient
                             {
                                 Ouhosinfo.RegDept = UserProfiles.LocationID;
                                 Ouhosinfo.DoctorId = BsPatientInfo.DoctorId;
-                                Ouhosinfo.RegTypeId = tempDoctor.RegTypeId;
+                                if (tempDoctor != null)
+                                    Ouhosinfo.RegTypeId = tempDoctor.RegTypeId;
                             }
                         }
                     }
@@ -1871,7 +1872,8 @@ namespace AlneDor.ViewModel.OuPatient
                             {
                                 Ouhosinfo.RegDept = UserProfiles.LocationID;
                                 Ouhosinfo.DoctorId = BsPatientInfo.DoctorId;
-                                Ouhosinfo.RegTypeId = tempDoctor.RegTypeId;
+                                if (tempDoctor != null)
+                                    Ouhosinfo.RegTypeId = tempDoctor.RegTypeId;
                             }
                         }
                     }
@@ -1964,7 +1966,8 @@ namespace AlneDor.ViewModel.OuPatient
                             {
                                 Ouhosinfo.RegDept = UserProfiles.LocationID;
                                 Ouhosinfo.DoctorId = BsPatientInfo.DoctorId;
-                                Ouhosinfo.RegTypeId = tempDoctor.RegTypeId;
+                                if (tempDoctor != null)
+                                    Ouhosinfo.RegTypeId = tempDoctor.RegTypeId;
                             }
                         }
                     }
