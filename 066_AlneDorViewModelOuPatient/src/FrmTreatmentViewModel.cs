@@ -1004,7 +1004,7 @@ namespace AlneDor.ViewModel.OuPatient
                             // added under the package ID as GroupNum.
                             if (i + 1 == count)
                             {
-                                var model = SetUspOuRecipeDtl(info, info.ID);
+                                var model = SetUspOuRecipeDtl(UtilsLocCache.GetCacheByID<BsItem>(item.ItemId), info.ID);
                                 uspOuRecipeDtlList.Add(model);
                                 AddOuRecipeDtl(model, lsRepType);
                             }
@@ -1015,7 +1015,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     foreach (BsXdRpDtl item in lst)
                     {
-                        var model = SetUspOuRecipeDtl(info, info.ID);
+                        var model = SetUspOuRecipeDtl(UtilsLocCache.GetCacheByID<BsItem>(item.ItemId), info.ID);
                         uspOuRecipeDtlList.Add(model);
                         AddOuRecipeDtl(model, lsRepType);
                     }
