@@ -124,8 +124,10 @@ namespace AlneDor.ViewModel.FrontDesk
         /// <param name="parameter"></param>
         private void UserControlLoadedExecute(object parameter)
         {
-            // These handlers are attached on every Loaded, so a second load makes each run call
-            // DoWork and RunWorkerCompleted twice.
+            // The handlers are detached before being attached, so each load leaves a single
+            // handler for each event.
+            bwGetOldPatientList.DoWork -= new DoWorkEventHandler(bwGetOldPatientList_DoWork);
+            bwGetOldPatientList.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(bwGetOldPatientList_RunWorkerCompleted);
             bwGetOldPatientList.DoWork += new DoWorkEventHandler(bwGetOldPatientList_DoWork);
             bwGetOldPatientList.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bwGetOldPatientList_RunWorkerCompleted);
             // RunWorkerAsync throws while the worker is busy, so a load during a running query
