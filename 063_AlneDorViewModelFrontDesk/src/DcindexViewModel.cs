@@ -1491,9 +1491,8 @@ namespace AlneDor.ViewModel.FrontDesk
                     dtStart = DateTime.MinValue;
                     break;
                 case 1://7天
-                    // The start uses the local clock while dtEnd uses the server date. A clock
-                    // skew across midnight shifts the window by a day.
-                    dtStart = DateTime.Now.AddDays(-7).Date;
+                    // The start and dtEnd both use the server date.
+                    dtStart = serverDateNow.AddDays(-7).Date;
                     if (Global.CanSeeIllness)//查看敏感信息
                     {
                         _LstOneWeekOldHisOuPatientQry = OuClinicDiagnosis.SearchOuPatientQryByDate(dtStart, dtEnd, UserProfiles.DoctorID, UserProfiles.LocationID, UserProfiles.UserName);
@@ -1506,7 +1505,7 @@ namespace AlneDor.ViewModel.FrontDesk
                     break;
 
                 case 2://31天-1个月
-                    dtStart = DateTime.Now.AddDays(-31).Date;
+                    dtStart = serverDateNow.AddDays(-31).Date;
                     if (Global.CanSeeIllness)//查看敏感信息
                     {
                         _LstOneMonthOldHisOuPatientQry = OuClinicDiagnosis.SearchOuPatientQryByDate(dtStart, dtEnd, UserProfiles.DoctorID, UserProfiles.LocationID, UserProfiles.UserName);
