@@ -420,13 +420,13 @@ namespace AlneDor.ViewModel.OuPatient
             OuCommunicateLog log;
             foreach (TempTimingMessage item in lstSelectedSendTimingMessage)
             {
-                // Only numbers exactly 11 characters long whose first non-blank character is "1"
-                // are sent to. Any other number goes straight to the failure list without a send
-                // attempt, and its SendState is left unchanged.
-                if (item.TimingMessage.Mobile.Length == 11 && item.TimingMessage.Mobile.Trim().Substring(0, 1) == "1")
+                // Only numbers exactly 11 characters long after trimming and starting with "1"
+                // are sent to, without the spaces. Any other number goes straight to the failure
+                // list without a send attempt, and its SendState is left unchanged.
+                if (item.TimingMessage.Mobile.Trim().Length == 11 && item.TimingMessage.Mobile.Trim().Substring(0, 1) == "1")
                 {
                     sendMsg = GetSendTaskContent(item.TimingMessage);
-                    rv = CommonServices.SendMessage(item.TimingMessage.Mobile, sendMsg, UserProfiles.LocationName);
+                    rv = CommonServices.SendMessage(item.TimingMessage.Mobile.Trim(), sendMsg, UserProfiles.LocationName);
                     if (rv.ErrorCode == 0)
                     {
                         log = SaveSendedInfo(item.TimingMessage, sendMsg);
