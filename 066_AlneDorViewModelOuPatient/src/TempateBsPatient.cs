@@ -46,9 +46,9 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     return false;
                 }
-                // Length is taken before trimming but the first digit after it, so " 1381234567"
-                // (11 chars with a leading space) passes as valid.
-                if (BsInfoPatient.Phone.Length == 11 && BsInfoPatient.Phone.Trim().Substring(0, 1) == "1")
+                // Length counts any spaces, and the first-digit test reads the untrimmed first
+                // character, so " 1381234567" (11 chars with a leading space) is not valid.
+                if (BsInfoPatient.Phone.Length == 11 && BsInfoPatient.Phone.Substring(0, 1) == "1")
                 {
                     return true;
                 }
