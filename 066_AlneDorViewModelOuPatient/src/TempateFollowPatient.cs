@@ -54,10 +54,10 @@ namespace AlneDor.ViewModel.OuPatient
                 }
 
                 // A valid number has exactly 11 characters and starts with "1", e.g.
-                // "13812345678". A 12-character value with a trailing space fails because Length
-                // is measured before Trim.
+                // "13812345678". Spaces count toward the length and the first character is read
+                // untrimmed, so a value with a leading space fails.
                 if (OuHosInfoPatient.BookingTel.Length == 11 
-                    && OuHosInfoPatient.BookingTel.Trim().Substring(0, 1) == "1")
+                    && OuHosInfoPatient.BookingTel.Substring(0, 1) == "1")
                 {
                     return true;
                 }
