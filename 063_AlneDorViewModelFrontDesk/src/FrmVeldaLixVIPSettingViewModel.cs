@@ -221,7 +221,10 @@ namespace AlneDor.ViewModel.FrontDesk
         {
             VipChargeItem item = parameter as VipChargeItem;
             LstVipChargeItem.Remove(item);
-            LstVipChargeItemAll.Remove(item);
+            // The full list holds its own copies, so the entry is matched by ID once saved, and by
+            // item, configuration and level while unsaved.
+            if (item != null)
+                LstVipChargeItemAll.RemoveAll(t => item.ID != 0 ? t.ID == item.ID : t.ID == 0 && t.ItemId == item.ItemId && t.VccID == item.VccID && t.VipLevelID == item.VipLevelID);
 
             LstVipChargeItem = LstVipChargeItem.DeepClone() as List<VipChargeItem>;
         }
