@@ -39,6 +39,8 @@ namespace AlneDor.ViewModel.OuPatient
 
         void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+                FrmMessageRemind.Show("加载失败：" + e.Error.Message);
         }
 
         private void SubscribeInit()
