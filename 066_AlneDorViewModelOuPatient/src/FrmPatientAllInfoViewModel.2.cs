@@ -328,11 +328,13 @@ namespace AlneDor.ViewModel.OuPatient
                             IsSimple = true;
                         }
                     }
-                    // The nurse and doctor names come from the visit's OuHosInfo. Each lookup
-                    // assumes the record and both users exist.
+                    // The nurse and doctor names come from the visit's OuHosInfo. A visit with no
+                    // nurse or doctor assigned leaves that name null.
                     var currentMzForDoDtl = AlneDor.Config.Service.DBClientService.GetModelByID<OuHosInfo>(mzregID);
-                    _nurseName = AlneDor.Config.Service.DBClientService.GetModelByID<BsUser>(currentMzForDoDtl.NurseID).Name;
-                    _doctorName = AlneDor.Config.Service.DBClientService.GetModelByID<BsUser>(currentMzForDoDtl.DoctorId).Name;
+                    BsUser nurse = AlneDor.Config.Service.DBClientService.GetModelByID<BsUser>(currentMzForDoDtl.NurseID);
+                    BsUser doctor = AlneDor.Config.Service.DBClientService.GetModelByID<BsUser>(currentMzForDoDtl.DoctorId);
+                    _nurseName = nurse != null ? nurse.Name : null;
+                    _doctorName = doctor != null ? doctor.Name : null;
                     if (LstToothCaseHistory == null || LstToothCaseHistory.Count == 0 && toothEmr == null)
                         FrmMessageRemind.Show("该次就诊没有病历！");
                 }
