@@ -474,8 +474,8 @@ namespace AlneDor.ViewModel.OuPatient
                             PatientID = curOuHosInfo.PatId;
                             OuCommunicateLog result = new OuCommunicateLog();
                             result.Name = curOuHosInfo.Name;
-                            result.Phone = curOuHosInfo.BookingTel.Length == 11 ? curOuHosInfo.BookingTel : "";
-                            QueryPhone = curOuHosInfo.BookingTel.Length == 11 ? curOuHosInfo.BookingTel : "";
+                            result.Phone = (curOuHosInfo.BookingTel ?? "").Length == 11 ? curOuHosInfo.BookingTel : "";
+                            QueryPhone = (curOuHosInfo.BookingTel ?? "").Length == 11 ? curOuHosInfo.BookingTel : "";
                             PhoneWX = DBService.DBClientService.GetModelByID<BsPatient>(curOuHosInfo.PatId).WebUserCode ?? "";
                             PatientPhone = curOuHosInfo.BookingTel;
                             PatientAgeString = curOuHosInfo.AgeString;
@@ -520,8 +520,8 @@ namespace AlneDor.ViewModel.OuPatient
                             PatientID = curOuHosInfo.PatId;
                             OuCommunicateLog result = new OuCommunicateLog();
                             result.Name = curOuHosInfo.Name;
-                            result.Phone = curOuHosInfo.BookingTel.Length == 11 ? curOuHosInfo.BookingTel : "";
-                            QueryPhone = curOuHosInfo.BookingTel.Length == 11 ? curOuHosInfo.BookingTel : "";
+                            result.Phone = (curOuHosInfo.BookingTel ?? "").Length == 11 ? curOuHosInfo.BookingTel : "";
+                            QueryPhone = (curOuHosInfo.BookingTel ?? "").Length == 11 ? curOuHosInfo.BookingTel : "";
                             PhoneWX = DBService.DBClientService.GetModelByID<BsPatient>(curOuHosInfo.PatId).WebUserCode ?? "";
                             PatientPhone = curOuHosInfo.BookingTel;
                             PatientAgeString = curOuHosInfo.AgeString;
@@ -783,14 +783,14 @@ namespace AlneDor.ViewModel.OuPatient
         }
         /// <summary>
         /// Same as SetCurrentOuCommunicateLog but for booking rows. It still writes Type 0 and an
-        /// empty note, and a null Mobile throws at the length test.
+        /// empty note; a null Mobile counts as no phone.
         /// </summary>
         private void SetCurrentOuCommunicateLog2(AlneDor.Model.Custom.UspPreRegInfoQry uspPreRegInfoQry)
         {
             OuCommunicateLog result = new OuCommunicateLog();
             result.Name = uspPreRegInfoQry.PatName;
-            result.Phone = uspPreRegInfoQry.Mobile.Length == 11 ? uspPreRegInfoQry.Mobile : "";
-            QueryPhone = uspPreRegInfoQry.Mobile.Length == 11 ? uspPreRegInfoQry.Mobile : "";
+            result.Phone = (uspPreRegInfoQry.Mobile ?? "").Length == 11 ? uspPreRegInfoQry.Mobile : "";
+            QueryPhone = (uspPreRegInfoQry.Mobile ?? "").Length == 11 ? uspPreRegInfoQry.Mobile : "";
             PhoneWX = DBService.DBClientService.GetModelByID<BsPatient>(uspPreRegInfoQry.PatID).WebUserCode ?? "";
             PatientPhone = uspPreRegInfoQry.Mobile;
             PatientAgeString = uspPreRegInfoQry.AgeString;
