@@ -92,7 +92,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 LstTjItemRecordAll = Service.OuCharge.GetLstTjItemRecordByMzRegId(CurrentPatient.ID);
 
-                LstToothImageAll = Service.DBClientService.GetList<ToothImage>("@MzRegId=@0", CurrentPatient.ID);
+                LstToothImageAll = Service.DBClientService.GetList<ToothImage>("MzRegId=@0", CurrentPatient.ID);
 
                 // After the caches are refreshed, the current selection is applied again so the
                 // shown records and images come from the new data.
