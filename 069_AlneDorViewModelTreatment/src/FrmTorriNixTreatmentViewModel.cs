@@ -715,9 +715,6 @@ namespace AlneDor.ViewModel.Treatment
             set
             {
                 SetProperty(ref _txtHeight, value);
-                // After change notification, the stored height is replaced with the patient's
-                // height, so the value returned is the patient's.
-                _txtHeight = CurrentPatient.Height;
             }
         }
 
