@@ -2543,9 +2543,8 @@ namespace AlneDor.ViewModel.Treatment
                 AlneDor.Config.Global.AllLabSourceItemList = AlneDor.Config.Service.DBClientService.GetList<BsLabSourceItem>("IsActive");
             }
             // Every queued line is checked against the lab source items of the removed exam's
-            // tube. Where the item matches, the line's totality is reduced by the add-on amount.
-            // Inside this loop, the queued line's ID is added to DelRecipeDtlIDs once for each
-            // matching source item, whether or not the item matched.
+            // tube. Where the item matches, the line's totality is reduced by the add-on amount
+            // and the line's ID is added to DelRecipeDtlIDs.
             foreach (var ouRecipeDtl in _treatmentPlanInfo.RecipeDtlList)
             {
                 //删除辅助项目去除要求：去除数量，如果辅助和检查项目没有收费，就去除辅助项目
@@ -2560,8 +2559,8 @@ namespace AlneDor.ViewModel.Treatment
                     if (ouRecipeDtl.ItemID == item.ItemId)
                     {
                         ouRecipeDtl.Totality = ouRecipeDtl.Totality - item.Totality;
+                        _treatmentPlanInfo.DelRecipeDtlIDs.Add(ouRecipeDtl.ID);
                     }
-                    _treatmentPlanInfo.DelRecipeDtlIDs.Add(ouRecipeDtl.ID);
                 }
             }
         }
