@@ -199,13 +199,13 @@ namespace AlneDor.ViewModel.OuPatient
                             // empty. A tab that already holds data is not re-queried when the user
                             // switches back to it.
                             if (LstIdToothCaseHistory == null || LstIdToothCaseHistory.Count <= 0)
-                                hostotyCordLoader.BeginInvoke(null, hostotyCordLoader);
+                                hostotyCordLoader.BeginInvoke(LoaderDone, hostotyCordLoader);
                             break;
                         case "预约情况":
                             CanPrint = true;
                             ModifyIsEnabled = false;
                             if (LstUspPatBookDtlQry == null || LstUspPatBookDtlQry.Count <= 0)
-                                patBookDtlLoader.BeginInvoke(null, patBookDtlLoader);
+                                patBookDtlLoader.BeginInvoke(LoaderDone, patBookDtlLoader);
                             break;
                         case "收费情况":
                             CanPrint = true;
@@ -213,13 +213,13 @@ namespace AlneDor.ViewModel.OuPatient
                             // MenuId is set only when the charges tab is selected.
                             MenuId = 17;
                             if (LstUspPatInvoiceInfo == null || LstUspPatInvoiceInfo.Count <= 0)
-                                patInvInfoLoader.BeginInvoke(null, patInvInfoLoader);
+                                patInvInfoLoader.BeginInvoke(LoaderDone, patInvInfoLoader);
                             break;
                         case "加工单":
                             CanPrint = true;
                             ModifyIsEnabled = false;
                             if (LstRptWorkSheet == null || LstRptWorkSheet.Count <= 0)
-                                workSheetLoader.BeginInvoke(null,workSheetLoader);
+                                workSheetLoader.BeginInvoke(LoaderDone, workSheetLoader);
                             break;
                         case "治疗图片":
                             CanPrint = true;
@@ -266,7 +266,7 @@ namespace AlneDor.ViewModel.OuPatient
                             CanPrint = true;
                             ModifyIsEnabled = false;
                             if (LstFollowPatient == null || LstFollowPatient.Count <= 0)
-                                followLoader.BeginInvoke(null, followLoader);
+                                followLoader.BeginInvoke(LoaderDone, followLoader);
                             break;
                         case "历史病历":
 
@@ -353,7 +353,7 @@ namespace AlneDor.ViewModel.OuPatient
             LstUspOuInvoiceInvItemGoupSumQry = null;
             LstUspOuInvoiceDtl = null;
             AllAmount = 0.00;
-            invItemLoader.BeginInvoke(null, invItemLoader);
+            invItemLoader.BeginInvoke(LoaderDone, invItemLoader);
         }
 
         /// <summary>
@@ -430,7 +430,22 @@ namespace AlneDor.ViewModel.OuPatient
                 FrmMessageRemind.Show("开始时间不能大于结束时间！");
                 return;
             }
-            searchPatInvInfoLoader.BeginInvoke(null, searchPatInvInfoLoader);
+            searchPatInvInfoLoader.BeginInvoke(LoaderDone, searchPatInvInfoLoader);
+        }
+
+        /// <summary>
+        /// 后台加载结束：加载出错时提示错误
+        /// </summary>
+        private void LoaderDone(IAsyncResult ar)
+        {
+            try
+            {
+                ((Action)ar.AsyncState).EndInvoke(ar);
+            }
+            catch (Exception ex)
+            {
+                DispatcherHelper.CheckBeginInvokeOnUI(() => AlneDor.Client.Base.BaseForm.FrmShowError.Show(ex));
+            }
         }
 
         /// <summary>
