@@ -446,7 +446,7 @@ namespace AlneDor.ViewModel.OuPatient
                     this.MenuId = 17;
                     // This loader runs on a thread-pool thread through the delegate's BeginInvoke,
                     // so selecting the tab does not block the UI.
-                    patInvInfoLoader.BeginInvoke(null, patInvInfoLoader);
+                    patInvInfoLoader.BeginInvoke(LoaderDone, patInvInfoLoader);
                     break;
                 case "5":
                     CanSeeIllness = base.IsCanAccessThisModule("前台咨询", "居民健康档案", "报告文件")
@@ -467,7 +467,7 @@ namespace AlneDor.ViewModel.OuPatient
                     : "Collapsed";
                     
                     // Call logs load in the background the same way as charges.
-                    phoneCallLoader.BeginInvoke(null, phoneCallLoader);
+                    phoneCallLoader.BeginInvoke(LoaderDone, phoneCallLoader);
 
                     break;
                 // Tab 8 has no data to load and no access check here.
