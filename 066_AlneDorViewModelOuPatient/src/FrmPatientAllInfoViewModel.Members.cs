@@ -466,7 +466,7 @@ namespace AlneDor.ViewModel.OuPatient
                 FrmMessageRemind.Show("作废成功");
                 TempUspPatInvoiceInfo = null;
                 CurrentPatInvoice = null;
-                patInvInfoLoader.BeginInvoke(null, patInvInfoLoader);
+                patInvInfoLoader.BeginInvoke(LoaderDone, patInvInfoLoader);
             }
             else
                 FrmMessageRemind.Show("作废失败" + result.ErrorMsg);
