@@ -48,10 +48,8 @@ namespace DevExpress.XtraRichTextEdit {
 				if (!changed) {
 					changed = true;
 					RaiseOnChanging();
-					return;
 				}
-				else
-					return;
+				return;
 			}
 			RaiseOnChanging();
 		}
