@@ -72,14 +72,8 @@ namespace JALBEREX.BPOffline.ParaComponents.Client
             {
                 if (null != document)
                 {
-                    if (document.ChildNodes.Count > 0)
-                    {
-                        var theNode = document.DocumentElement;
-                        if (null != theNode && XmlNodeType.Element == theNode.NodeType)
-                        {
-                            paraTopLayerElement = (XmlElement)theNode;
-                        }
-                    }
+                    // Null when the document has no root element.
+                    paraTopLayerElement = document.DocumentElement;
                 }
             }
             catch (Exception exception0)

@@ -28,18 +28,10 @@ namespace JALBEREX.BPOffline.ParaComponents.Client
 
                 if (null != xmlDocument)
                 {
-                    if (xmlDocument.ChildNodes.Count > 0)
+                    XmlElement rootElmnt = xmlDocument.DocumentElement;
+                    if (null != rootElmnt)
                     {
-                        String rootElmntName = String.Empty;
-
-                        var rootElmntNode = xmlDocument.DocumentElement;
-                        if (null != rootElmntNode && XmlNodeType.Element == rootElmntNode.NodeType)
-                        {
-                            var elmnt = (XmlElement)rootElmntNode;
-                            rootElmntName = elmnt.Name;
-
-                            xmlContentLdr = new XmlContentLoader(rootElmntName, xmlDocument);
-                        }
+                        xmlContentLdr = new XmlContentLoader(rootElmnt.Name, xmlDocument);
                     }
                 }
             }
