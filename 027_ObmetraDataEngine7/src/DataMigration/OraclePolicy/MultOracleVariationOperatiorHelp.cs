@@ -226,8 +226,8 @@ namespace Obmetra.DataEngine7.DataMigration.OraclePolicy
                 }
                 else
                 {
-                    var v = string.IsNullOrWhiteSpace(oracleFieldMappingEntity.MappingField) ? (object)"" : dr[oracleFieldMappingEntity.MappingField];
-                    if (!oracleFieldMappingEntity.CanNull && string.IsNullOrEmpty(v.ToString()))
+                    if (!oracleFieldMappingEntity.CanNull && (string.IsNullOrWhiteSpace(oracleFieldMappingEntity.MappingField) ||
+                        string.IsNullOrEmpty(dr[oracleFieldMappingEntity.MappingField].ToString())))
                     {
                         param.Value = "NonValue";
                     }
@@ -345,10 +345,10 @@ namespace Obmetra.DataEngine7.DataMigration.OraclePolicy
                 }
                 else
                 {
-                    var v = string.IsNullOrWhiteSpace(oracleFieldMappingEntity.MappingField) ? (object)"" : dr[oracleFieldMappingEntity.MappingField];
-                    // Non-nullable fields with an empty value bind the literal "NonValue" instead
-                    // of null.
-                    if (!oracleFieldMappingEntity.CanNull && string.IsNullOrEmpty(v.ToString()))
+                    // Non-nullable fields with no source column or an empty value bind the literal
+                    // "NonValue" instead of null.
+                    if (!oracleFieldMappingEntity.CanNull && (string.IsNullOrWhiteSpace(oracleFieldMappingEntity.MappingField) ||
+                        string.IsNullOrEmpty(dr[oracleFieldMappingEntity.MappingField].ToString())))
                     {
                         param.Value = "NonValue";
                     }
