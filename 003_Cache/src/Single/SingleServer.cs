@@ -182,33 +182,26 @@ namespace Cache.Single
         private CachedContent LoadItem(SocketUtil sock)
         {
             CachedContent rt = null;
-            try
+            while (true)
             {
-                while (true)
-                {
-                    string line = sock.ReadLine();
+                string line = sock.ReadLine();
 
-                    if (line.StartsWith(CacheKeyword.Value))
-                    {   //VALUE ksi_user:admin 0 3
-                        string[] info = line.Split(' ');
-                        var name = info[1];
-                        int Flags = int.Parse(info[3], new NumberFormatInfo()); //得到长度位
-                        byte[] msg = new byte[Flags];
-                        sock.Read(msg);
-                        sock.ClearEndOfLine();
+                if (line.StartsWith(CacheKeyword.Value))
+                {   //VALUE ksi_user:admin 0 3
+                    string[] info = line.Split(' ');
+                    var name = info[1];
+                    int Flags = int.Parse(info[3], new NumberFormatInfo()); //得到长度位
+                    byte[] msg = new byte[Flags];
+                    sock.Read(msg);
+                    sock.ClearEndOfLine();
 
-                        rt = new CachedContent();
-                        rt = (CachedContent)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(new MemoryStream(msg));
-                    }
-                    else if (CacheKeyword.End == line)
-                    {
-                        break;
-                    }
+                    rt = new CachedContent();
+                    rt = (CachedContent)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(new MemoryStream(msg));
                 }
-            }
-            catch (Exception)
-            {
-                throw;
+                else if (CacheKeyword.End == line)
+                {
+                    break;
+                }
             }
             return rt;
         }
