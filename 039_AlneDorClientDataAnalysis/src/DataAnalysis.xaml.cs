@@ -66,16 +66,9 @@ namespace AlneDor.Client.DataAnalysis
             reportViewer.LocalReport.DataSources.Add(dataSourse);
             if (reportParameters != null)
             {
-                try
-                {
-                    // Parameters that the report does not accept raise an error that propagates
-                    // to the caller.
-                    reportViewer.LocalReport.SetParameters(reportParameters);
-                }
-                catch (Exception)
-                {
-                    throw;
-                }
+                // Parameters that the report does not accept raise an error that propagates to
+                // the caller.
+                reportViewer.LocalReport.SetParameters(reportParameters);
             }
             if (detailDataSource != null)
             {
@@ -128,14 +121,7 @@ namespace AlneDor.Client.DataAnalysis
             }
             if (reportParameters != null)
             {
-                try
-                {
-                    reportViewer.LocalReport.SetParameters(reportParameters);
-                }
-                catch (Exception)
-                {
-                    throw;
-                }
+                reportViewer.LocalReport.SetParameters(reportParameters);
             }
             if (detailDataSource != null)
             {
