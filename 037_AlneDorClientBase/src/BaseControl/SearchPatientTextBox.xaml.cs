@@ -358,13 +358,7 @@ namespace AlneDor.Client.Base.BaseControl
         {
             if (e.Error == null && !e.Cancelled)
             {
-                // Each load produces a new list, so the default view is new too. The filter must
-                // be attached again every time, or the list shows unfiltered.
-                lvBsPatients.ItemsSource = LstBsPatient;
-                var view = (CollectionView)CollectionViewSource.GetDefaultView(lvBsPatients.ItemsSource);
-                view.Filter = BsPatientFilter;
-                // view.Count counts only the items that pass the current filter.
-                tbCount.Text = string.Format("病人总数：{0}", view.Count);
+                ShowPatientList();
             }
             else if (e.Error != null)
             {
@@ -555,9 +549,20 @@ namespace AlneDor.Client.Base.BaseControl
             {
                 LstBsPatient = CommonServices.GetAllPatientListCache(0, dtTmp, dtNow, UserProfiles.LocationID).Where(t => t.IsHideIllness != true).ToList();
             }
+            ShowPatientList();
+        }
+
+        /// <summary>
+        /// Binds LstBsPatient to the list with the search filter and shows the filtered count.
+        /// </summary>
+        private void ShowPatientList()
+        {
+            // Each load produces a new list, so the default view is new too. The filter must be
+            // attached again every time, or the list shows unfiltered.
             lvBsPatients.ItemsSource = LstBsPatient;
             var view = (CollectionView)CollectionViewSource.GetDefaultView(lvBsPatients.ItemsSource);
             view.Filter = BsPatientFilter;
+            // view.Count counts only the items that pass the current filter.
             tbCount.Text = string.Format("病人总数：{0}", view.Count);
         }
     }
