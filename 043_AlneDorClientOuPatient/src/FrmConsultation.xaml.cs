@@ -202,19 +202,13 @@ namespace AlneDor.Client.OuPatient
                 if (ex.Message.Contains("Network connection is disconnected!"))
                 {
                     FrmMessageRemind.Show("网络出现异常导致远程会诊登陆失败，请您退出系统重新登陆！");
-                    if (this.Parent is Panel)
-                    {
-                        ((this.Parent) as Panel).Children.Remove(this);
-                    }
                 }
                 else
                 {
                     FrmMessageRemind.Show("远程会诊启动出错，请重新启动！错误信息：" + ex.Message + ex.Source + ex.StackTrace);
-                    if (this.Parent is Panel)
-                    {
-                        ((this.Parent) as Panel).Children.Remove(this);
-                    }
                 }
+                // The constructor runs before the caller adds the control to a panel, so Parent is
+                // still null here; the removal is deferred until the control has been added.
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     if (this.Parent is Panel)
