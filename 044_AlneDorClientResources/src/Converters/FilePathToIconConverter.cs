@@ -58,7 +58,6 @@ namespace AlneDor.Client.Resources.Converters
                 // GetHbitmap creates a GDI object that the GC never frees. Deleting it after the
                 // WPF copy is made stops GDI handles from leaking.
                 DeleteObject(intPtr);
-                img.Dispose();
                 sysimg.Dispose();
                 return bitmapSource;
                 }
