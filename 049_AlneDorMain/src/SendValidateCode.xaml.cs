@@ -42,14 +42,10 @@ namespace AlneDor.Main
                 return;
             }
             //产生验证码
-            _validateCode = "";
             CanNext = false;
-            if (_validateCode.Trim() == string.Empty)
-            {
-                byte[] bytes = new byte[4];
-                new RNGCryptoServiceProvider().GetBytes(bytes);
-                _validateCode = (BitConverter.ToUInt32(bytes, 0) % 1000000).ToString();
-            }
+            byte[] bytes = new byte[4];
+            new RNGCryptoServiceProvider().GetBytes(bytes);
+            _validateCode = (BitConverter.ToUInt32(bytes, 0) % 1000000).ToString();
             string msgContent = string.Format("验证码：【{0}】", _validateCode);
             UserInterface ui = new UserInterface();
             if (ui.SendSms(Telephone, msgContent))

@@ -95,18 +95,14 @@ namespace AlneDor.MainWindow
                 return;
             }
 
-            _validateCode = "";
+            // 每次发送都创建新的验证码
             CanNext = false;
-            if (_validateCode.Trim() == string.Empty)
+            byte[] randomBytes = new byte[4];
+            using (System.Security.Cryptography.RNGCryptoServiceProvider rng = new System.Security.Cryptography.RNGCryptoServiceProvider())
             {
-                // 如果验证码没有创建，则创建验证码
-                byte[] randomBytes = new byte[4];
-                using (System.Security.Cryptography.RNGCryptoServiceProvider rng = new System.Security.Cryptography.RNGCryptoServiceProvider())
-                {
-                    rng.GetBytes(randomBytes);
-                }
-                _validateCode = (100000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 900000)).ToString();
+                rng.GetBytes(randomBytes);
             }
+            _validateCode = (100000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 900000)).ToString();
             string strMessageBody = string.Format("验证码：【{0}】", _validateCode);
 
             AlneDor.Model.Parameter.ReturnValue rtn = CommonServices.SendMessage(Telephone, _validateCode, "全科信息系统");
