@@ -138,21 +138,8 @@ namespace AlneDor.ViewModel.FrontDesk
             }
 
             // This runs right after the worker starts, so it dedupes the previous result, not the
-            // one being fetched.
-            var loadedList = new List<uspHisOuPatientQry>();
-            foreach (uspHisOuPatientQry item in _LstOldHisOuPatientQry)
-            {
-                // Keeps the first row per CardNo, in list order. Each step scans the whole output,
-                // so n rows cost about n*n comparisons.
-                if (loadedList.Select(t => t.CardNo).Contains(item.CardNo))
-                {
-                    continue;
-                }
-                else loadedList.Add(item);
-            }
-            // ToList hands SetProperty a new instance, so the binding sees a changed reference
-            // after the Add calls.
-            LstOldOuHosPatient = loadedList.ToList();
+            // one being fetched. FirstPerCardNo hands SetProperty a new list instance.
+            LstOldOuHosPatient = FirstPerCardNo(_LstOldHisOuPatientQry);
 
         }
         private void SearchOldRegisterPatientList(object obj)
@@ -181,8 +168,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 // Filters the cached full list and keeps the first row per CardNo. PyCode and
                 // WbCode are matched against lower case, CardNo and
                 // Mobile by prefix, and the name anywhere in it.
-                LstOldOuHosPatient = _LstOldHisOuPatientQry.FindAll(hos => (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) || (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) || (hos.CardNo != null && hos.CardNo.StartsWith(condition)) || hos.PatientName.Contains(condition) || (hos.Mobile != null && hos.Mobile.StartsWith(condition)))
-                    .GroupBy(hos => hos.CardNo).Select(g => g.First()).ToList();
+                LstOldOuHosPatient = FirstPerCardNo(_LstOldHisOuPatientQry.FindAll(hos => (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) || (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) || (hos.CardNo != null && hos.CardNo.StartsWith(condition)) || hos.PatientName.Contains(condition) || (hos.Mobile != null && hos.Mobile.StartsWith(condition))));
 
             }
         }
@@ -277,16 +263,22 @@ namespace AlneDor.ViewModel.FrontDesk
             }
 
             // This assigns a bound property from the worker thread.
-            var workerList = new List<uspHisOuPatientQry>();
-            foreach (uspHisOuPatientQry item in _LstOldHisOuPatientQry)
+            LstOldOuHosPatient = FirstPerCardNo(_LstOldHisOuPatientQry);
+        }
+
+        /// <summary>
+        /// 每个卡号只留第一行，保持列表顺序（返回新的列表）
+        /// </summary>
+        private static List<uspHisOuPatientQry> FirstPerCardNo(IEnumerable<uspHisOuPatientQry> rows)
+        {
+            var cardNos = new HashSet<string>();
+            var result = new List<uspHisOuPatientQry>();
+            foreach (uspHisOuPatientQry item in rows)
             {
-                if (workerList.Select(t => t.CardNo).Contains(item.CardNo))
-                {
-                    continue;
-                }
-                else workerList.Add(item);
+                if (cardNos.Add(item.CardNo))
+                    result.Add(item);
             }
-            LstOldOuHosPatient = workerList.ToList();
+            return result;
         }
         private void bwGetOldPatientList_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
