@@ -135,22 +135,14 @@ namespace AlneDor.ViewModel.HuRmSystem
                     List<BsHouse> lst = GetBsHouse();
                     // After a storeroom change the default is picked the same way as in the
                     // constructor. It is the first storeroom from GetBsHouse with ISWZGL set.
-                    List<BsHouse> listHouse = lst.Where(m => m.ISWZGL).ToList();
-                    if (listHouse == null || listHouse.Count == 0)
-                    {
-                        UserProfiles.HouseID = 0;
-                    }
-                    else
-                    {
-                        UserProfiles.HouseID = listHouse.FirstOrDefault().ID;
-                    }
+                    UserProfiles.HouseID = GetDefaultHouseId(lst);
                     // The shared profile is updated first and then copied here, so both hold the
                     // same storeroom ID.
                     HoueseID = UserProfiles.HouseID;
                     // The lists are reloaded after the default is reset, so bindings get fresh
-                    // data for the same site.
+                    // data for the same site; the storerooms are the ones just read.
                     LstBsUser = GetAllBsUser();
-                    LstBsHouse = GetBsHouse();
+                    LstBsHouse = lst;
                 }
             });
         }
@@ -170,18 +162,9 @@ namespace AlneDor.ViewModel.HuRmSystem
 
         private void InitProperty()
         {
-            if (LstBsHouse != null && LstBsHouse.Count != 0)
-            {
-                var bshouse = LstBsHouse.Where(t => t.ISWZGL).FirstOrDefault();
-                // The default storeroom is the first one by name with ISWZGL set, and 0 when none
-                // has it. The value is written into the shared UserProfiles, so other screens see
-                // it too.
-                UserProfiles.HouseID = bshouse == null ? 0 : bshouse.ID;
-            }
-            else
-            {
-                UserProfiles.HouseID = 0;
-            }
+            // The default storeroom is written into the shared UserProfiles, so other screens see
+            // it too.
+            UserProfiles.HouseID = GetDefaultHouseId(LstBsHouse);
             HoueseID = UserProfiles.HouseID;
             // This is always true here. Subclasses cannot change it because the setter is private.
             IsWzHouse = true;
@@ -190,6 +173,15 @@ namespace AlneDor.ViewModel.HuRmSystem
             UserName = UserProfiles.UserName;
             _locationID = UserProfiles.LocationID;
             ServerTime = DBClientService.GetServerTime();
+        }
+
+        /// <summary>
+        /// 默认库房：列表中第一个（按名称）ISWZGL 的库房，没有则为 0
+        /// </summary>
+        private static int GetDefaultHouseId(List<BsHouse> houses)
+        {
+            BsHouse bshouse = houses == null ? null : houses.Where(t => t.ISWZGL).FirstOrDefault();
+            return bshouse == null ? 0 : bshouse.ID;
         }
 
         /// <summary>
