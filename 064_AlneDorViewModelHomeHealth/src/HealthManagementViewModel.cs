@@ -195,16 +195,10 @@ namespace AlneDor.ViewModel.HomeHealth
                             // The patient name and mobile are URL-encoded before being formatted
                             // into the query string.
                             string url = string.Format("http://clouddev.yun.example/html/evaluate.html?name={0}&sex={1}&age={2}&uid={3}&mobile={4}",
-                            Uri.EscapeDataString(Convert.ToString(currentPatient.PatientName) ?? string.Empty), currentPatient.Sex, currentPatient.Age, currentPatient.ID, Uri.EscapeDataString(Convert.ToString(currentPatient.Mobile) ?? string.Empty));
+                            UrlText(currentPatient.PatientName), currentPatient.Sex, currentPatient.Age, currentPatient.ID, UrlText(currentPatient.Mobile));
                             // A new WebBrowser is created on each switch, and the view presumably
                             // binds to WbBrower to pick it up.
-                            WebBrowser wb = new WebBrowser();
-                            wb.Navigate(url);
-                            SuppressScriptErrors(wb, true);
-                            WebBrowser oldWb = WbBrower;
-                            WbBrower = wb;
-                            if (oldWb != null)
-                                oldWb.Dispose();
+                            ShowInNewBrowser(url);
                             WbBrower.Refresh();
                         }
                         catch (System.Exception ex)
@@ -222,14 +216,8 @@ namespace AlneDor.ViewModel.HomeHealth
                             // same object only when called from ConTabIndex.
                             var hos = Service.DBClientService.GetModelByID<OuHosInfo>(CurrentPatient.ID);
                             string url = string.Format("http://clouddev.yun.example/html/report.html?name={0}&sex={1}&age={2}&user_id={3}&reportid={4}&mobile={5}&company=示例健康科技有限公司&unum=YOUR_UNUM&date={6}",
-                                Uri.EscapeDataString(Convert.ToString(currentPatient.PatientName) ?? string.Empty), currentPatient.Sex, currentPatient.Age, currentPatient.ID, 1, Uri.EscapeDataString(Convert.ToString(currentPatient.Mobile) ?? string.Empty), Service.DBClientService.GetServerTime().ToString("yyyy-MM-dd"));
-                            WebBrowser wb = new WebBrowser();
-                            wb.Navigate(url);
-                            SuppressScriptErrors(wb, true);
-                            WebBrowser oldWb = WbBrower;
-                            WbBrower = wb;
-                            if (oldWb != null)
-                                oldWb.Dispose();
+                                UrlText(currentPatient.PatientName), currentPatient.Sex, currentPatient.Age, currentPatient.ID, 1, UrlText(currentPatient.Mobile), Service.DBClientService.GetServerTime().ToString("yyyy-MM-dd"));
+                            ShowInNewBrowser(url);
                         }
                         catch (System.Exception ex)
                         {
@@ -241,6 +229,28 @@ namespace AlneDor.ViewModel.HomeHealth
                     break;
             }
 
+        }
+
+        /// <summary>
+        /// 新建浏览器打开 url，替换并释放原来的浏览器
+        /// </summary>
+        private void ShowInNewBrowser(string url)
+        {
+            WebBrowser wb = new WebBrowser();
+            wb.Navigate(url);
+            SuppressScriptErrors(wb, true);
+            WebBrowser oldWb = WbBrower;
+            WbBrower = wb;
+            if (oldWb != null)
+                oldWb.Dispose();
+        }
+
+        /// <summary>
+        /// 地址参数：转义后的文本，null 作空串
+        /// </summary>
+        private static string UrlText(string value)
+        {
+            return Uri.EscapeDataString(value ?? string.Empty);
         }
 
         /// <summary>
