@@ -762,8 +762,7 @@ namespace AlneDor.Services.Common
             string[] files = System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory + dirPath);
             for (int i = 0; i < files.Length; i++)
             {
-                string fileName = files[i].Split('\\')[files[i].Split('\\').Length - 1];
-                if (fileName.StartsWith(EmrId.ToString()) && (fileName.Length == EmrId.Length || !char.IsDigit(fileName[EmrId.Length])))
+                if (IsFileOfEmr(files[i].Split('\\')[files[i].Split('\\').Length - 1], EmrId))
                 {
                     lst.Add(files[i]);
                 }
@@ -776,6 +775,14 @@ namespace AlneDor.Services.Common
             }
         }
         #endregion
+
+        /// <summary>
+        /// 文件名是否属于该病历：以病历号开头，且其后不再紧跟数字（病历 12 不含 123 的文件）
+        /// </summary>
+        private static bool IsFileOfEmr(string fileName, string EmrId)
+        {
+            return fileName.StartsWith(EmrId.ToString()) && (fileName.Length == EmrId.Length || !char.IsDigit(fileName[EmrId.Length]));
+        }
 
         #region 视频文件路径(7.病历录像存储-->)
         /// <summary>
@@ -796,8 +803,7 @@ namespace AlneDor.Services.Common
             string[] files = System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory + dirPath);
             for (int i = 0; i < files.Length; i++)
             {
-                string fileName = files[i].Split('\\')[files[i].Split('\\').Length - 1];
-                if (fileName.StartsWith(EmrId.ToString()) && (fileName.Length == EmrId.Length || !char.IsDigit(fileName[EmrId.Length])))
+                if (IsFileOfEmr(files[i].Split('\\')[files[i].Split('\\').Length - 1], EmrId))
                 {
                     lst.Add(files[i]);
                 }
