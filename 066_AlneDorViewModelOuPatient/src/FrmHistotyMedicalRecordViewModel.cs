@@ -100,12 +100,13 @@ namespace AlneDor.ViewModel.OuPatient
             if (_SelectMzRegID > 0)
             {
                 bool isNewEmr = true;//是否新电子病历
+                ToothEmr toothEmr = null;
                 if (isNewEmr)
                 {
                     List<ToothCaseHistory> list = new List<ToothCaseHistory>();
                     // A new-format record yields a single history entry. Otherwise the visit's
                     // ToothCaseHistory rows are loaded.
-                    ToothEmr toothEmr = DBClientService.GetList<ToothEmr>("MzRegId = @0", new object[] { _SelectMzRegID }).FirstOrDefault();
+                    toothEmr = DBClientService.GetList<ToothEmr>("MzRegId = @0", new object[] { _SelectMzRegID }).FirstOrDefault();
                     if (toothEmr != null)
                     {
                         ToothCaseHistory toothCaseHistory = new ToothCaseHistory()
@@ -130,7 +131,7 @@ namespace AlneDor.ViewModel.OuPatient
                     // both the patient and at least one history entry are present.
                     if (CurrentPatient != null && LstToothCaseHistory != null && LstToothCaseHistory.Count > 0)
                     {
-                        PrintHistory();
+                        PrintHistory(toothEmr != null);
                     }
                 }
             }
@@ -139,7 +140,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// <summary>
         /// 打印病历
         /// </summary>
-        private void PrintHistory()
+        /// <param name="hasToothEmr">the visit has a new-format ToothEmr record</param>
+        private void PrintHistory(bool hasToothEmr)
         {
             if (LstToothCaseHistory != null && LstToothCaseHistory.Count > 0)
             {
@@ -164,7 +166,7 @@ namespace AlneDor.ViewModel.OuPatient
                     // For a new-format record, tooth positions are looked up with the last entry's ID. When some are found,
                     // the advice is appended as an extra row with IsClearTooths set. When none are
                     // found, the positions are built from the history list instead.
-                    if (DBClientService.GetList<ToothEmr>("MzRegId = @0", new object[] { _SelectMzRegID }).Count > 0)
+                    if (hasToothEmr)
                     {
                         lstToothFromMzReg = OuClinicDiagnosis.GetToothCaseHistoryFromToothEmr(ToothCaseHistory.ID);
                     }
