@@ -118,8 +118,7 @@ namespace AlneDor.ViewModel.OuPatient
                         {
                             if (Service.KeyLockSetting.GetLockDictValue(value.PatId.ToString()) != UserProfiles.UserID.ToString())
                             {
-                                if (IsInModify)
-                                    LockPatient(false);
+                                LockPatient(false);
                                 // Both answers leave IsInModify false: the dialog only informs,
                                 // and the patient stays read-only while another user holds the
                                 // lock.
@@ -134,8 +133,7 @@ namespace AlneDor.ViewModel.OuPatient
                             }
                             else
                             {
-                                if (IsInModify)
-                                    LockPatient(false);
+                                LockPatient(false);
                                 IsInModify = true;
                             }
                         }
@@ -152,8 +150,7 @@ namespace AlneDor.ViewModel.OuPatient
                         // held its lock, and then the new one is locked for this user.
                         if (IsOpened)//页面是否已经打开
                         {
-                            if (IsInModify)
-                                LockPatient(false);
+                            LockPatient(false);
                             Service.KeyLockSetting.Lock(value.PatId.ToString(), UserProfiles.UserID.ToString());
                             IsInModify = true;
                         }
@@ -1423,12 +1420,14 @@ namespace AlneDor.ViewModel.OuPatient
         public void LockPatient(bool loc)
         {
             // PatId 0, or no patient, leaves the locks untouched. The lock key is the patient ID
-            // text, and its value is the user ID text.
+            // text, and its value is the user ID text. Unlocking releases only a lock this view
+            // holds (IsInModify), so another user's lock is never cleared.
             if (CurrentPatient != null && CurrentPatient.PatId != 0)
             {
                 if (!loc)
                 {
-                    Service.KeyLockSetting.UnLock(CurrentPatient.PatId.ToString());
+                    if (IsInModify)
+                        Service.KeyLockSetting.UnLock(CurrentPatient.PatId.ToString());
                 }
                 else
                     Service.KeyLockSetting.Lock(CurrentPatient.PatId.ToString(), UserProfiles.UserID.ToString());
