@@ -279,34 +279,29 @@ namespace AlneDor.ViewModel.OuPatient
             // overdue list are left as they were.
             if (e.Error == null && !e.Cancelled)
             {
-                if (_LstHisOuPatientQry != null && _LstHisOuPatientQry.Count > 0)
-                {
-                    // Index 1 keeps only uncharged patients and drops those with the 停诊 status.
-                    // "IsCharge != true" keeps rows where IsCharge is null as well as false.
-                    if (PatShowTypeIndex == 1)
-                    {
-                        _LstHisOuPatientQry = _LstHisOuPatientQry.FindAll(t => t.PatientStatus != (int)PatientFlowStatusEnum.停诊
-                        && t.IsCharge != true);
-                    }
-                    // The list is sorted before the ObservableCollection is built, so the view and
-                    // _TempHisOuPatientQry share one order.
-                    _LstHisOuPatientQry = TodayPatientSort(_LstHisOuPatientQry);
-                    LstOuHosPatientQry = new ObservableCollection<uspHisOuPatientQry>(_LstHisOuPatientQry);
-                    // This holds the same list instance as _LstHisOuPatientQry, not a copy.
-                    _TempHisOuPatientQry = _LstHisOuPatientQry;
-
-                    // This is computed after the filter above. With index 1, charged or 停诊
-                    // bookings that are out of time are not published.
-                    List<uspHisOuPatientQry> LstOverTimeOuHosPatientQry = _LstHisOuPatientQry.FindAll(t => t.BookedPatientStatus == (int)BookedPatientStatusEnum.OutOfTime);
-                    EventAggregatorInstance.Publish<List<uspHisOuPatientQry>>(LstOverTimeOuHosPatientQry, "TodayPatient-OutOfTime");
-                }
-                else
-                {
+                // A query that returns nothing goes through the same steps as an empty list, so
+                // the shown list, _TempHisOuPatientQry and the published overdue list all become
+                // empty.
+                if (_LstHisOuPatientQry == null)
                     _LstHisOuPatientQry = new List<uspHisOuPatientQry>();
-                    LstOuHosPatientQry = new ObservableCollection<uspHisOuPatientQry>(_LstHisOuPatientQry);
-                    _TempHisOuPatientQry = _LstHisOuPatientQry;
-                    EventAggregatorInstance.Publish<List<uspHisOuPatientQry>>(new List<uspHisOuPatientQry>(), "TodayPatient-OutOfTime");
+                // Index 1 keeps only uncharged patients and drops those with the 停诊 status.
+                // "IsCharge != true" keeps rows where IsCharge is null as well as false.
+                if (PatShowTypeIndex == 1)
+                {
+                    _LstHisOuPatientQry = _LstHisOuPatientQry.FindAll(t => t.PatientStatus != (int)PatientFlowStatusEnum.停诊
+                    && t.IsCharge != true);
                 }
+                // The list is sorted before the ObservableCollection is built, so the view and
+                // _TempHisOuPatientQry share one order.
+                _LstHisOuPatientQry = TodayPatientSort(_LstHisOuPatientQry);
+                LstOuHosPatientQry = new ObservableCollection<uspHisOuPatientQry>(_LstHisOuPatientQry);
+                // This holds the same list instance as _LstHisOuPatientQry, not a copy.
+                _TempHisOuPatientQry = _LstHisOuPatientQry;
+
+                // This is computed after the filter above. With index 1, charged or 停诊
+                // bookings that are out of time are not published.
+                List<uspHisOuPatientQry> LstOverTimeOuHosPatientQry = _LstHisOuPatientQry.FindAll(t => t.BookedPatientStatus == (int)BookedPatientStatusEnum.OutOfTime);
+                EventAggregatorInstance.Publish<List<uspHisOuPatientQry>>(LstOverTimeOuHosPatientQry, "TodayPatient-OutOfTime");
             }
 
         }
