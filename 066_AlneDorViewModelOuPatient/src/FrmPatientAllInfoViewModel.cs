@@ -324,15 +324,12 @@ namespace AlneDor.ViewModel.OuPatient
                                     }
                                     ProgressQRcodeIsBusy = false;
                                 }, result);
+                                return;
                             }
-                            else
-                                DispatcherHelper.CheckBeginInvokeOnUI(() => ProgressQRcodeIsBusy = false);
                         }
-                        else
-                            DispatcherHelper.CheckBeginInvokeOnUI(() => ProgressQRcodeIsBusy = false);
                     }
-                    else
-                        DispatcherHelper.CheckBeginInvokeOnUI(() => ProgressQRcodeIsBusy = false);
+                    // No code was requested, so nothing else clears the busy indicator.
+                    DispatcherHelper.CheckBeginInvokeOnUI(() => ProgressQRcodeIsBusy = false);
                 }
                 catch (Exception ex)
                 {
