@@ -68,7 +68,7 @@ namespace SharedMemoryCache
             Validate(key);
             bool createNew = false;
             string mapName = GetMappingName(key);
-            Mutex mutex = new Mutex(true, GetMutexHandleName(key), out createNew);
+            Mutex mutex = new Mutex(false, GetMutexHandleName(key), out createNew);
             mutex.WaitOne();
             if(_caches.ContainsKey(mapName)) {
                 _caches[mapName].Dispose();               
