@@ -249,6 +249,7 @@ namespace AlneDor.ViewModel.OuPatient
                                     _uspOuInvoiceInvItemGoupSumQry.AmountTally = Convert.ToDouble(dcDecReceivable);
                                     _uspOuInvoiceInvItemGoupSumQry.AmountPay = Convert.ToDouble(dcDecPayment);
                                     _uspOuInvoiceInvItemGoupSumQry.Doctor = CurrentPatient.DoctorName;
+                                    _uspOuInvoiceInvItemGoupSumQry.CapitalAmout = AlneDor.Utilities.Common.ConvertToCn(dcDecPayment);
                                     _uspOuInvoiceInvItemGoupSumQry.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstinvoice[0].OperId).Name;
                                     _uspOuInvoiceInvItemGoupSumQry.Nurse = CurrentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name : "";
                                     _uspOuInvoiceInvItemGoupSumQry.PreviousArrears = lstinvoice[0].PreviousArrears;
@@ -1001,9 +1002,10 @@ namespace AlneDor.ViewModel.OuPatient
                 if (sampleAlertList.Count > 0)
                 {
                     List<ReportParameter> reportParatemter = new List<ReportParameter>();
-                    // The hospital logo must be set, because converting a null array to Base64
-                    // throws.
-                    reportParatemter.Add(new ReportParameter("Logo", Convert.ToBase64String(UserProfiles.HospitalLogo)));
+                    // The hospital logo is optional; the parameter is added only when a logo is
+                    // set.
+                    if (UserProfiles.HospitalLogo != null)
+                        reportParatemter.Add(new ReportParameter("Logo", Convert.ToBase64String(UserProfiles.HospitalLogo)));
                     ReportHelper.PrintPreview("SampleAlertReport", sampleAlertList, null, reportParatemter);
                 }
             }
