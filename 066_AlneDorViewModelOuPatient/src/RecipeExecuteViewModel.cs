@@ -33,8 +33,8 @@ namespace AlneDor.ViewModel.OuPatient
         private List<BsMzFeety> _lstMzFeety;
 
         /// <summary>
-        /// Loads the BsMzFeety cache off the UI thread. Its completion runs Init, so every command
-        /// except UserControlLoadedCommand stays null until the first load has finished.
+        /// Loads the BsMzFeety cache off the UI thread. Its completion runs Init, which recreates
+        /// every command except UserControlLoadedCommand.
         /// </summary>
         public BackgroundWorker bw = new BackgroundWorker()
         {
@@ -237,6 +237,7 @@ namespace AlneDor.ViewModel.OuPatient
                         {
                             BsUser bs = DBClientService.GetModelByID<BsUser>(int.Parse(lockDictValue));
                             FrmMessageBox.ShowDialog(string.Format("【{0}】用户在操作此病人的收费信息，是否继续？", bs.Name), "系统提示");
+                            LockPatient(false);
                             IsInModify = false;
                         }
                         else
@@ -332,12 +333,13 @@ namespace AlneDor.ViewModel.OuPatient
 
 
         /// <summary>
-        /// Only the load command is created here. The rest are created by Init once bw finishes.
+        /// All commands are created here. Init recreates the rest each time bw finishes.
         /// </summary>
         public RecipeExecuteViewModel()
         {
             IsInModify = false;
             UserControlLoadedCommand = new ViewModelCommand(parameter => UserControlLoadedExecute(parameter));
+            Init();
             bw.DoWork += new DoWorkEventHandler(bw_DoWork);
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bw_RunWorkerCompleted);
             SubscribeInit();
@@ -568,13 +570,15 @@ namespace AlneDor.ViewModel.OuPatient
             }
             if (parameter != null && parameter is List<UspOuRecipeDtl>)
             {
-                UspOuRecipeDtl uspOuRecipeDtl = parameter as UspOuRecipeDtl;
-                uspOuRecipeDtl.PatName = CurrentPatient.PatientName;
-                uspOuRecipeDtl.CardNo = CurrentPatient.CardNo;
-                uspOuRecipeDtl.BirthDate = DBClientService.GetModelByID<BsPatient>(CurrentPatient.PatId).BirthDate;
-                uspOuRecipeDtl.Sex = CurrentPatient.Sex;
-                uspOuRecipeDtl.Age = CurrentPatient.Age.ToString();
-                PrintHelper.PrintBottleLable(uspOuRecipeDtl);
+                foreach (UspOuRecipeDtl uspOuRecipeDtl in parameter as List<UspOuRecipeDtl>)
+                {
+                    uspOuRecipeDtl.PatName = CurrentPatient.PatientName;
+                    uspOuRecipeDtl.CardNo = CurrentPatient.CardNo;
+                    uspOuRecipeDtl.BirthDate = DBClientService.GetModelByID<BsPatient>(CurrentPatient.PatId).BirthDate;
+                    uspOuRecipeDtl.Sex = CurrentPatient.Sex;
+                    uspOuRecipeDtl.Age = CurrentPatient.Age.ToString();
+                    PrintHelper.PrintBottleLable(uspOuRecipeDtl);
+                }
             }
         }
 
@@ -676,7 +680,7 @@ namespace AlneDor.ViewModel.OuPatient
                             {
                                 // Grid rows are matched to the executive order by comparing
                                 // TypeTokenCode with its ID as text.
-                                if (RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bseexord.ID.ToString()) != null)
+                                if (bseexord != null && RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bseexord.ID.ToString()) != null)
                                 {
                                     RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bseexord.ID.ToString()).OverTime = ouRecipeDtl.CompleteTime;
                                     RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bseexord.ID.ToString()).IsAttach = ouRecipeDtl.IsAttach;
@@ -924,7 +928,7 @@ namespace AlneDor.ViewModel.OuPatient
                         }
                         if (DBClientService.Update(ouRecipeDtl))
                         {
-                            if (RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bseexord.ID.ToString()) != null)
+                            if (bseexord != null && RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bseexord.ID.ToString()) != null)
                             {
                                 RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bseexord.ID.ToString()).OverTime = ouRecipeDtl.CompleteTime;
                                 RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bseexord.ID.ToString()).IsAttach = ouRecipeDtl.IsAttach;
@@ -1084,6 +1088,7 @@ namespace AlneDor.ViewModel.OuPatient
                 lstUspOuRecipeDtl = RecipeExecuteDtl.Where(t => !string.IsNullOrWhiteSpace(t.Memo)).ToList();
                 if (lstUspOuRecipeDtl.Count > 0)
                 {
+                    RecipeExecuteSave.Clear();
                     OuRecipeDtl ordredtl = new OuRecipeDtl();
                     foreach (UspOuRecipeDtl item in lstUspOuRecipeDtl)
                     {
@@ -1125,9 +1130,8 @@ namespace AlneDor.ViewModel.OuPatient
             if (parameter != null)
             {
                 UspOuRecipeDtl uspOuRecipeDtl = parameter as UspOuRecipeDtl;
-                // The stored row is looked up by TjItemCodeID, unlike the other handlers that use
-                // RecipeDtlId.
-                OuRecipeDtl ouRecipeDtl = DBClientService.GetModelByID<OuRecipeDtl>(uspOuRecipeDtl.TjItemCodeID);
+                // The stored row is looked up by RecipeDtlId, as in the other handlers.
+                OuRecipeDtl ouRecipeDtl = DBClientService.GetModelByID<OuRecipeDtl>(uspOuRecipeDtl.RecipeDtlId);
                 if (ouRecipeDtl != null)
                 {
                     ouRecipeDtl.Memo = uspOuRecipeDtl.Memo;
@@ -1260,9 +1264,10 @@ namespace AlneDor.ViewModel.OuPatient
             }
             else
             {
-                // RunWorkerAsync throws InvalidOperationException while bw is still busy. This
-                // must not run again before the previous cache load has completed.
-                bw.RunWorkerAsync();
+                // RunWorkerAsync throws InvalidOperationException while bw is still busy, so it
+                // is started only when no previous cache load is running.
+                if (!bw.IsBusy)
+                    bw.RunWorkerAsync();
                 GetPatientChargeInfo(clinicNo, patName, patPhone, checkNoAttach);
             }
 
