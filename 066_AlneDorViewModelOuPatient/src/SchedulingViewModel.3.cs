@@ -34,6 +34,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             if (param == null) return;
             ReturnValue returnValue = new ReturnValue();
+            ReturnValue failedValue = null;
             // Server time is used both for the past-date checks and for OperTime, so the client
             // machine's clock plays no part.
             DateTime now = DBClientService.GetServerTime();
@@ -106,9 +107,10 @@ namespace AlneDor.ViewModel.OuPatient
                                         LstDoctorsScheduleDtl.Add(dtlModel);
                                     } 
                                 }
-                                // Only the last save's result is kept in returnValue, so the final
-                                // success or failure message reflects the last schedule pasted.
+                                // Any failed save is kept in failedValue, so the final message
+                                // reports a failure if any schedule failed to paste.
                                 returnValue = OuScheduleBusiness.SaveOuDayScheduleAndDtl(ouDaySchedule, LstDoctorsScheduleDtl);
+                                if (returnValue.ErrorCode != 0) failedValue = returnValue;
                                 #endregion 门诊排班
                                 // LstDoctorsScheduleDtl is a shared field. It is cleared after
                                 // each save so the details of one copied schedule are not saved
@@ -201,6 +203,7 @@ namespace AlneDor.ViewModel.OuPatient
                                     }
                                 }
                                 returnValue = OuScheduleBusiness.SaveNewSchedule(bsDocRegType, LstWeekDayScheduleDtl);
+                                if (returnValue.ErrorCode != 0) failedValue = returnValue;
                                 #endregion 周排班
                                 // The shared detail list is cleared after each plan so details do
                                 // not build up across iterations.
@@ -252,6 +255,7 @@ namespace AlneDor.ViewModel.OuPatient
                                     // Each nurse schedule is saved on its own through a one-item
                                     // list, which is then cleared for the next iteration.
                                     returnValue = OuScheduleBusiness.SaveNursesSchedule(LstNursesSchedule);
+                                    if (returnValue.ErrorCode != 0) failedValue = returnValue;
                                     LstNursesSchedule.Clear();
                                 }
                             }
@@ -268,6 +272,7 @@ namespace AlneDor.ViewModel.OuPatient
             }
             // If the tab index matched no branch, or param had an unexpected type, returnValue is
             // still the default instance. The message then depends on that default ErrorCode.
+            if (failedValue != null) returnValue = failedValue;
             if (returnValue.ErrorCode == 0)
                 FrmMessageRemind.Show("复制成功！");
             else
