@@ -134,8 +134,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private void SaveAdviserSchedule()
         {
-            //有专家排班  才能保存
-            if (AdviserDayScheduleList != null && AdviserDayScheduleList.Count > 0)
+            //有专家排班或待删除的排班  才能保存
+            if (AdviserDayScheduleList != null && (AdviserDayScheduleList.Count > 0 || (DelAdviserDayScheduleIDs != null && DelAdviserDayScheduleIDs.Count > 0)))
             {
                 List<OuAdviserSchedule> newSource = AdviserDayScheduleList.ToList();
 
