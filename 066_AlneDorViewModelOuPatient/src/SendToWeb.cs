@@ -110,7 +110,7 @@ namespace AlneDor.ViewModel.OuPatient
                             strPatientCaseHistoryID += _ToothEmr.ID.ToString() + ",";
                         }
                         lst.Add(_ToothCase);
-                        strarry[j] = objSerializer.Serialize(lst);
+                        strarry[j] = objSerializer.Serialize(new List<uspToothNewMedicalRecordQry> { _ToothCase });
                     }
                     string strPatientCaseHistoryArray = objSerializer.Serialize(strarry);
                     string strEmrFileList = objSerializer.Serialize(lstTemp);
