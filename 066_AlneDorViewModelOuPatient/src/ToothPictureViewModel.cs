@@ -171,10 +171,13 @@ namespace AlneDor.ViewModel.OuPatient
                     // order. Further images are ignored. The paths are relative to the application
                     // base directory.
                     List<ToothImage> lstToothImage = DBClientService.GetList<ToothImage>("ToothCaseHistoryId = @0", tchInfo.ID);
+                    bool imgLoadFailed = false;
                     try
                     {
                         foreach (var img in lstToothImage)
                         {
+                            try
+                            {
                             if (ImgBitmap == null)
                             {
                                 MemoryStream stream = null;
@@ -212,9 +215,13 @@ namespace AlneDor.ViewModel.OuPatient
                             {
 
                             }
+                            }
+                            catch { imgLoadFailed = true; }
                         }
                     }
                     catch { }
+                    if (imgLoadFailed)
+                        AlneDor.Toolkit.MessageBox.Show("该病历部分图片加载失败！", "系统提示");
                     #endregion
 
                     ToothCaseHistoryInfo = tchInfo;
