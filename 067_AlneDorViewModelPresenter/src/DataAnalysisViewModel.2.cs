@@ -40,10 +40,10 @@ namespace AlneDor.ViewModel.Presenter
             string strParameter = parameter as string;
             if (strParameter == "1" && this.IsChecedone == true)
             {
-                // Each sort also filters again by the selected LocationId, so rows from other
+                // Each sort also filters again by the selected LocationId (0 keeps all), so rows from other
                 // locations are dropped from the list for good. The other two sort checkboxes are
                 // cleared so only one order shows as active.
-                this._lstSChargeSummary = this._lstSChargeSummary.Where(m => m.LocationId == this._chargeSummarySC.LocationId).OrderByDescending(z => z.Totality).ToList();
+                this._lstSChargeSummary = this._lstSChargeSummary.Where(m => this._chargeSummarySC.LocationId == 0 || m.LocationId == this._chargeSummarySC.LocationId).OrderByDescending(z => z.Totality).ToList();
                 IsChecedtwo = false;
                 IsChecedthree = false;
                 this.PrintChargeSummary();
@@ -52,14 +52,14 @@ namespace AlneDor.ViewModel.Presenter
             {
                 // Orders by name in ascending order, while the total and price options sort in
                 // descending order.
-                this._lstSChargeSummary = this._lstSChargeSummary.Where(m => m.LocationId == this._chargeSummarySC.LocationId).OrderBy(z => z.Name).ToList();
+                this._lstSChargeSummary = this._lstSChargeSummary.Where(m => this._chargeSummarySC.LocationId == 0 || m.LocationId == this._chargeSummarySC.LocationId).OrderBy(z => z.Name).ToList();
                 IsChecedone = false;
                 IsChecedthree = false;
                 this.PrintChargeSummary();
             }
             if (strParameter == "3")
             {
-                this._lstSChargeSummary = this._lstSChargeSummary.Where(m => m.LocationId == this._chargeSummarySC.LocationId).OrderByDescending(z => z.Price).ToList();
+                this._lstSChargeSummary = this._lstSChargeSummary.Where(m => this._chargeSummarySC.LocationId == 0 || m.LocationId == this._chargeSummarySC.LocationId).OrderByDescending(z => z.Price).ToList();
                 IsChecedone = false;
                 IsChecedtwo = false;
                 this.PrintChargeSummary();
@@ -209,10 +209,8 @@ namespace AlneDor.ViewModel.Presenter
             else
             {
                
-                // In this branch the full list is loaded again with location -1 and replaces
-                // _lstAllFollowPatient before the doctor filter is applied.
-                this._lstAllFollowPatient = DataAnalysis.GetFollowPatient(this._followPatientSC.BeginTime,
-                         this._followPatientSC.EndTime.AddDays(1), -1);
+                // In this branch the working list is the full clone of _lstAllFollowPatient
+                // before the doctor filter is applied.
                 _lstSCFollowPatient = _lstAllFollowPatient.DeepClone() as List<uspFollowPatient>;
             }
             // A DoctorId of 0 or less means all doctors.
