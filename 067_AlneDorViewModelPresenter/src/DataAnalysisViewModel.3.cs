@@ -450,7 +450,7 @@ namespace AlneDor.ViewModel.Presenter
             }
             catch (Exception)
             {
-
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => FrmMessageRemind.Show("请求失败，请稍后重试！", "系统提示")));
             }
 
         }
