@@ -50,19 +50,19 @@ namespace AlneDor.ViewModel.Presenter
             //删除
             this.DeleteCommand = new ViewModelCommand(parameter =>
             {
-                DeleteExecute();
-            }, parameter =>
-            {
-                return DeleteCanExecute();
+                if (DeleteCanExecute())
+                {
+                    DeleteExecute();
+                }
             });
 
             //还原
             this.ReductionPatientCommand = new ViewModelCommand(parameter =>
             {
-                this.ReductionPatientExecute();
-            }, parameter =>
-            {
-                return this.ReductionPatientCanExecute();
+                if (this.ReductionPatientCanExecute())
+                {
+                    this.ReductionPatientExecute();
+                }
             });
 
             //查询
@@ -408,6 +408,10 @@ namespace AlneDor.ViewModel.Presenter
                         UtilsLocCache.RefreshCache(resultCache);
                     }
                 });
+                t.ContinueWith(task =>
+                {
+                    FrmMessageRemind.Show("病人缓存刷新失败！" + task.Exception.GetBaseException().Message);
+                }, System.Threading.CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.FromCurrentSynchronizationContext());
                 FrmMessageRemind.Show("还原成功！");
                 // Replaces the selection only after a successful restore. The failure branch keeps
                 // it for a retry.
