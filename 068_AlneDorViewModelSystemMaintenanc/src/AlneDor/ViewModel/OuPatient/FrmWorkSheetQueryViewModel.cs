@@ -156,18 +156,33 @@ namespace AlneDor.ViewModel.OuPatient
         {
             if (CheckDateTime(SearchSendTime, SearchEndSendTime))
             {
-                FrmMessageRemind.Show("开始时间不能大于结束时间！");
+                ShowMessageOnUi("开始时间不能大于结束时间！");
                 return;
             }
 
             // Shows the loading indicator only for the length of the query.
             IsLoading = Visibility.Visible;
-            var mList = OuClinicDiagnosis.GetStrWhereRptWorkSheet(SearchSendTime, SearchEndSendTime, SearchPatID, SearchBillNo, SearchOrderType, SearchEmergencyType, SearchBsCompany, DoctorID, WorkSheetTypeId);
-            // Goes through the setter, so the derived tooth and amount fields are filled before
-            // the totals are worked out.
-            WorkSheetList = mList;
-            GetTotalGoodsAndPrice();
-            IsLoading = Visibility.Collapsed;
+            try
+            {
+                var mList = OuClinicDiagnosis.GetStrWhereRptWorkSheet(SearchSendTime, SearchEndSendTime, SearchPatID, SearchBillNo, SearchOrderType, SearchEmergencyType, SearchBsCompany, DoctorID, WorkSheetTypeId);
+                // Goes through the setter, so the derived tooth and amount fields are filled before
+                // the totals are worked out.
+                WorkSheetList = mList;
+                GetTotalGoodsAndPrice();
+            }
+            catch (Exception ex)
+            {
+                ShowMessageOnUi(ex.Message);
+            }
+            finally
+            {
+                IsLoading = Visibility.Collapsed;
+            }
+        }
+
+        private void ShowMessageOnUi(string message)
+        {
+            Application.Current.Dispatcher.Invoke(new Action(() => FrmMessageRemind.Show(message)));
         }
 
         #region 判断日期
