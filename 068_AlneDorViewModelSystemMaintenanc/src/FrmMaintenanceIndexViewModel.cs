@@ -29,15 +29,17 @@ namespace AlneDor.ViewModel.SystemMaintenance
         /// </summary>
         internal FrmMaintenanceIndexViewModel()
         {
-            // Any failure while loading is swallowed, so the view model is still created and
+            // Any failure while loading is shown; the view model is still created and
             // LstDisplayModule stays null.
             try
             {
                 //加载数据
                 this.Init();
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                AlneDor.Client.Base.BaseForm.FrmShowError.Show(ex);
+            }
         }
 
         #endregion
