@@ -83,7 +83,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             this.EventAggregatorInstance.Subscribe<string>(this, "FrmQCDetection-qc", tjitemid =>
             {
                 // TjItemCode is set only by this event. It filters the load when flg is not 1, and
-                // it is stamped on every row when saving.
+                // it is stamped on rows when saving.
                 TjItemCode = tjitemid;
             });
 
@@ -142,12 +142,13 @@ namespace AlneDor.ViewModel.SystemMaintenance
         /// <param name="parameter"></param>
         private void SaveRowExecute(object parameter)
         {
-           // In both modes, every shown row is flagged modified and given the current TjItemCode
-           // before saving.
+           // Every shown row is flagged modified before saving. When flg is 1, only rows without an
+           // item code are given the current TjItemCode; otherwise every row is.
            LstQCDetection.ToList().ForEach(t =>
            {
                t.IsModify = true;
-               t.TjItemCode = TjItemCode;
+               if (flg != 1 || string.IsNullOrEmpty(t.TjItemCode))
+                   t.TjItemCode = TjItemCode;
            });
             var rv=  OuClinicDiagnosis.SaveQCDetection(DelQCDetection.ToList(),LstQCDetection.ToList());
             // The message comes from the result whether or not the save succeeded.
