@@ -713,6 +713,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             else
             {
                 FrmMessageRemind.Show("保存失败！");
+                return;
             }
 
             // Only template saves rebuild the tree and reselect its first sub group; afterwards
