@@ -121,6 +121,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
         {
             // Region choice narrows the streets to that region's active ones and the departments
             // to that region.
+            if (_bsAreaRegion == null)
+                return;
             BsAreaObservableCollection = BsAreaList.Where(t => t.RegionId == _bsAreaRegion.ID && t.IsActive).ToObservableCollection();
             BsLocationList = AllBsLocationList.Where(t => t.RegionId == _bsAreaRegion.ID).ToList();
         }
@@ -209,7 +211,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             get { return _bsArea; }
             // Picking a street keeps only departments with that AreaId, discarding any earlier
             // filter.
-            set { SetProperty(ref _bsArea, value, true); BsLocationList = AllBsLocationList.Where(t => t.AreaId == _bsArea.ID).ToList(); }
+            set { SetProperty(ref _bsArea, value, true); if (_bsArea != null) BsLocationList = AllBsLocationList.Where(t => t.AreaId == _bsArea.ID).ToList(); }
         }
         List<BsAreaProvince> _bsAreaProvinceList;
 
