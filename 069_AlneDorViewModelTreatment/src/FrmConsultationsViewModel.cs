@@ -176,14 +176,19 @@ namespace AlneDor.ViewModel.Treatment
             // Runs on a worker thread so the screen stays responsive. The property setters below
             // are therefore called off the UI thread, and errors are shown from the catch block
             // because nothing awaits the task.
+            var patient = CurrentPatient;
             var task = Task.Factory.StartNew(() =>
             {
                 try
                 {
-                    var objList = Service.OuClinicDiagnosis.LoadAllDocPatient(CurrentPatient.ID, CurrentPatient.PatId, false);
+                    var objList = Service.OuClinicDiagnosis.LoadAllDocPatient(patient.ID, patient.PatId, false);
                     // Only records for this visit at the current location are loaded, so another
                     // location's records are neither shown nor overwritten.
-                    var lstTreatment = Service.DBClientService.GetList<OuTreatmentRecord>("MzRegId=@0 && LocationId=@1", CurrentPatient.ID, UserProfiles.LocationID);
+                    var lstTreatment = Service.DBClientService.GetList<OuTreatmentRecord>("MzRegId=@0 && LocationId=@1", patient.ID, UserProfiles.LocationID);
+                    if (!ReferenceEquals(patient, CurrentPatient))
+                    {
+                        return;
+                    }
                     // Must run before TreatmentRecordList is set, because GetUserRole then
                     // replaces the current user's own role record using that list.
                     GetSource(lstTreatment);
@@ -203,13 +208,13 @@ namespace AlneDor.ViewModel.Treatment
         /// <summary>
         /// Fills each role slot with the first record of its type, whoever wrote it, so other
         /// specialists' entries can be read. A missing type gets an empty record so the bindings
-        /// never see null. An empty list leaves every slot as it was.
+        /// never see null. An empty list gives every slot an empty record.
         /// </summary>
         private void GetSource(List<OuTreatmentRecord> lstTreatment)
         {
             if (lstTreatment == null || lstTreatment.Count <= 0)
             {
-                return;
+                lstTreatment = new List<OuTreatmentRecord>();
             }
 
             DietitianRecord = lstTreatment.Where(t => t.DocLevType == INT_ONE).FirstOrDefault();
@@ -353,7 +358,7 @@ namespace AlneDor.ViewModel.Treatment
                 return;
             }
             //在参与医生中
-            if (mzreg.Participants.Contains(UserProfiles.UserName) && Index == INT_0)
+            if (mzreg.Participants.Split(',').Any(p => p.Trim() == UserProfiles.UserName) && Index == INT_0)
             {
                 Index = INT_FIVE;
                 IsOtherDoc = false;
@@ -642,7 +647,7 @@ namespace AlneDor.ViewModel.Treatment
                             {
                                 // The unlock applies to the patient being replaced, because
                                 // _currentPatient is still the old value here.
-                                LockPatient(false);
+                                if (this.IsInModify == true) LockPatient(false);
                                 bool? result = FrmMessageBox.ShowDialog("有其他用户在操作此客人的收费信息，是否继续？", "系统提示");
                                 if (result == false)
                                 {
@@ -655,7 +660,7 @@ namespace AlneDor.ViewModel.Treatment
                             }
                             else
                             {
-                                LockPatient(false);
+                                if (this.IsInModify == true) LockPatient(false);
                                 base.IsInModify = true;
                             }
                         }
@@ -668,7 +673,7 @@ namespace AlneDor.ViewModel.Treatment
                     {
                         if (IsOpened)
                         {
-                            LockPatient(false);
+                            if (this.IsInModify == true) LockPatient(false);
                             // Moves the lock from the previous patient to the new one while the
                             // screen is open.
                             Service.KeyLockSetting.Lock(value.PatId.ToString(), UserProfiles.UserID.ToString());
@@ -687,9 +692,9 @@ namespace AlneDor.ViewModel.Treatment
                     (_currentPatient.NurseName == null || _currentPatient.NurseName.Trim() == ""))
                 {
                     // Fills in a missing nurse name from the user table; a NurseId with no
-                    // matching user would throw here.
+                    // matching user leaves the name as it was.
                     BsUser bsUser = Service.DBClientService.GetModelByID<BsUser>(CurrentPatient.NurseId);
-                    _currentPatient.NurseName = bsUser.Name;
+                    if (bsUser != null) _currentPatient.NurseName = bsUser.Name;
                 }
             }
         }
