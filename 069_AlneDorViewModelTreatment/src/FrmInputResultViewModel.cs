@@ -412,8 +412,9 @@ namespace AlneDor.ViewModel.Treatment
             });
             EventAggregatorInstance.Subscribe<string>(this, "FrmTotalInspectionViewModel-今日病人", str =>
             {
-                // The current patient is reloaded by ID to pick up changes made elsewhere. This
-                // needs a patient to be selected.
+                // The current patient is reloaded by ID to pick up changes made elsewhere. Without
+                // a selected patient nothing is reloaded.
+                if (CurrentPatient == null) return;
                 CurrentPatient = OuClinicDiagnosis.GetOuPatientQry(CurrentPatient.ID);
             });
             EventAggregatorInstance.Subscribe<uspHisOuPatientQry>(this, "FrmInputResultViewModel-当前病人", selectPatient);
@@ -772,7 +773,7 @@ namespace AlneDor.ViewModel.Treatment
         /// <param name="stringArr"></param>
         private void FileStringSplit(string[] stringArr)
         {
-            if (stringArr[0] != "R" && stringArr[1] != "2")
+            if (stringArr[0] != "R" || stringArr[1] != "2")
             {
                 return;
             }
@@ -1528,7 +1529,7 @@ namespace AlneDor.ViewModel.Treatment
             tjItemRecord.CKMId = tjItemRecordCollection.GroupItem.CKMId;
             tjItemRecord.QCReagentlot = tjItemRecordCollection.GroupItem.QCReagentlot;
             tjItemRecord.TjResultCopy = tjItemRecordCollection.GroupItem.TjResultCopy;
-            tjItemRecord.IsApproval = tjItemRecordCollection.GroupItem.IsAbnormal;
+            tjItemRecord.IsApproval = tjItemRecordCollection.GroupItem.IsApproval;
             tjItemRecordList.Add(tjItemRecord);
 
             return tjItemRecord;
@@ -1651,7 +1652,7 @@ namespace AlneDor.ViewModel.Treatment
             {
                 currentTjSummary.MzRegId = mzRegID;
             }
-            if (this.currentTjSummary.ItemID != 0)
+            if (CurrentTjSummary.ItemID != 0)
             {
                 currentTjSummary.ItemID = CurrentTjSummary.ItemID;
             }
