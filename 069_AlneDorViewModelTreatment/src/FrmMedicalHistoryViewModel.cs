@@ -29,9 +29,10 @@ namespace AlneDor.ViewModel.Treatment
         private void SubscribeInit()
         {
             // Loads the history for the patient sent with the event and remembers that ID for
-            // save. The pending deletion list is not cleared when the patient changes.
+            // save. The pending deletion list is cleared when the patient changes.
             EventAggregatorInstance.Subscribe<int>(this, "FrmMedicalHistoryViewModel-病史", (PatId) =>
             {
+                DelMedicalHistory.Clear();
                 LstMedicalHistory = Service.DBClientService.GetList<MedicalHistory>("PatId = @0", PatId).ToObservableCollection();
                 Patid = PatId;
             });
@@ -80,8 +81,9 @@ namespace AlneDor.ViewModel.Treatment
             LstMedicalHistory.ToList().ForEach(t => { t.PatId = Patid; t.IsModify = true; });
             ReturnValue rv = Service.OuClinicDiagnosis.SaveMedicalHistory(DelMedicalHistory.ToList(), LstMedicalHistory.ToList());
             FrmMessageRemind.Show(rv.ErrorMsg);
-            // Reloads from the database so new rows get their IDs. DelMedicalHistory is not
-            // cleared, so the same deletions are sent again on the next save.
+            // Reloads from the database so new rows get their IDs. DelMedicalHistory is
+            // cleared, so the same deletions are not sent again on the next save.
+            DelMedicalHistory.Clear();
             LstMedicalHistory = Service.DBClientService.GetList<MedicalHistory>("PatId = @0", Patid).ToObservableCollection();
         }
 
