@@ -235,8 +235,9 @@ namespace AlneDor.ViewModel.Treatment
                 FrmMessageRemind.Show("有科室未完成小结，不允许完成总检！");
                 return;
             }
-            // The flag is set on the bound object before saving. If the save fails, it stays true
-            // in memory.
+            // The flag is set on the bound object before saving. If the save fails, it is set back
+            // to its previous value.
+            bool isTjOver = CurrentOuHosInfo.IsTjOver;
             CurrentOuHosInfo.IsTjOver = true;
             ReturnValue retVal = OuPatientBusiness.SaveTjTotalResult(CurrentOuHosInfo, TjDiseaseList);
             if (retVal.ErrorCode == 0)
@@ -249,6 +250,7 @@ namespace AlneDor.ViewModel.Treatment
             }
             else
             {
+                CurrentOuHosInfo.IsTjOver = isTjOver;
                 FrmMessageRemind.Show(retVal.ErrorMsg);
             }
         }
@@ -349,8 +351,9 @@ namespace AlneDor.ViewModel.Treatment
             TjDiseaseList = DBClientService.GetList<TjDisease>("MzRegID= @0", new object[] { tjSummaryByMzRegID });
             OuHosInfo ouHosInfo = DBClientService.GetModelByID<OuHosInfo>(tjSummaryByMzRegID);
 
-            // Only the first department's summary is used. Once ZjSummary is set, later items are
-            // skipped. For example, departments A and B give "A:" + newline + A's summary.
+            // Every department's summary is used. Once ZjSummary is set, later items are appended
+            // on a new line. For example, departments A and B give "A:" + newline + A's summary,
+            // then a newline and "B:" + newline + B's summary.
             if (string.IsNullOrWhiteSpace(ouHosInfo.ZjSummary))
             {
                 foreach (var item in DepartmentSummaryList)
@@ -358,6 +361,10 @@ namespace AlneDor.ViewModel.Treatment
                     if (string.IsNullOrWhiteSpace(ouHosInfo.ZjSummary))
                     {
                         ouHosInfo.ZjSummary = GetTjSummary(item);
+                    }
+                    else
+                    {
+                        ouHosInfo.ZjSummary += Environment.NewLine + GetTjSummary(item);
                     }
                 }
             }
