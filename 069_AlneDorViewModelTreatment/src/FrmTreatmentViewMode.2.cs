@@ -231,7 +231,7 @@ namespace AlneDor.ViewModel.Treatment
             switch (enumConTabIndex)
             {
                 case EnumConTabIndex.WesternAndHerbsTab:
-                    if (CurrentPatient != null && WesternHerbList is null || WesternHerbList.Count == 0)
+                    if (CurrentPatient != null && (WesternHerbList is null || WesternHerbList.Count == 0))
                     {
                         AddWestHerbExecute();
                     }
@@ -618,14 +618,14 @@ namespace AlneDor.ViewModel.Treatment
             }
             //获取中药模板
             MedicineChineseRecipe medicineChineseRecipe = Service.DBClientService.Get<MedicineChineseRecipe>("TmpRecipeEmrID=@0", int.Parse(propertyNodeItem2.ID));
+            if (HerbIndex == -1)
+            {
+                HerbIndex = 0;
+            }
             // The herbal header is applied only when the template has one. The detail lines are
             // still loaded even when it does not.
             if (medicineChineseRecipe != null)
             {
-                if (HerbIndex == -1)
-                {
-                    HerbIndex = 0;
-                }
                 //追加头部信息
                 SetMedicineChineseRecipe(medicineChineseRecipe);
             }
@@ -657,8 +657,8 @@ namespace AlneDor.ViewModel.Treatment
                         var tempHerbDtl = ChineseHerbList[HerbIndex].ChineseHerbDtl[i];
                         ChineseHerbList[HerbIndex].ChineseHerbDtl.Remove(ChineseHerbList[HerbIndex].ChineseHerbDtl[i]);
                         tempHerbDtl.Totality += ouRecipeDtl.Totality;
-                        tempHerbDtl.AmountPay = tempHerbDtl.Totality * ouRecipeDtl.PriceDiag;
-                        tempHerbDtl.AmountDiscount = tempHerbDtl.Totality * ouRecipeDtl.PriceDiag;
+                        tempHerbDtl.AmountPay = tempHerbDtl.Totality * tempHerbDtl.PriceDiag;
+                        tempHerbDtl.AmountDiscount = tempHerbDtl.Totality * tempHerbDtl.PriceDiag;
                         tempHerbDtl.Amount = tempHerbDtl.Totality * tempHerbDtl.PriceDiag;
                         ChineseHerbList[HerbIndex].ChineseHerbDtl.Insert(i, tempHerbDtl);
                         AddOuRecipeDtl(tempHerbDtl, tempHerbDtl.LsRepType);
