@@ -411,8 +411,10 @@ namespace AlneDor.ViewModel.Treatment
 
         private void AlterWestRecipe(ObservableCollection<AlneDor.Model.OuRecipeDtl> OuRecipeDtlObservableCollection, OuRecipeDtl OuRecipeDtl, int lsRepType, int i)
         {
-            // Finds another line in the same group to compare against.
-            var firstInfo = OuRecipeDtlObservableCollection.FirstOrDefault(t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID);
+            // Finds the first line in the same group to compare against, when the group holds
+            // another item.
+            var firstInfo = OuRecipeDtlObservableCollection.Any(t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID)
+                ? OuRecipeDtlObservableCollection.FirstOrDefault(t => t.GroupNum == OuRecipeDtl.GroupNum) : null;
             // GroupNum 0 means ungrouped, so no group consistency is enforced.
             if (firstInfo != null && firstInfo.GroupNum > 0)
             {
@@ -506,10 +508,11 @@ namespace AlneDor.ViewModel.Treatment
                         }
                     });
 
-                    // Every western herb tab receives a deep copy of this collection.
+                    // The western herb tab holding this collection receives a deep copy of it.
                     WesternHerbList.Foreach((item, index) =>
                     {
-                        item.WestHerbDtl = OuRecipeDtlObservableCollection.DeepClone() as ObservableCollection<AlneDor.Model.OuRecipeDtl>;
+                        if (item.WestHerbDtl == OuRecipeDtlObservableCollection)
+                            item.WestHerbDtl = OuRecipeDtlObservableCollection.DeepClone() as ObservableCollection<AlneDor.Model.OuRecipeDtl>;
                     });
 
                     // Setting ChangeIndex to -1 makes group numbers be recalculated.
