@@ -465,21 +465,20 @@ namespace AlneDor.ViewModel.Treatment
                         PropertyNodeItem2 item3 = new PropertyNodeItem2();
                         { item3.ID = "E" + (arrGroupMainEmr.tmpRecipeEmrTempName.Count + i + 1); item3.ParentId = "Y" + (i + 1); item3.Name = arrGroupMainEmr.tmpRecipeEmrTempName[k]; item3.DisplayName = arrGroupMainEmr.tmpRecipeEmrTempName[k]; if (isEx) { item3.IsExpanded = true; } };
                         List<TmpRecipeEmr> lstTmpOuEmrItems = lstTmpOuEmr.FindAll(t => t.TMPName == arrGroupMainEmr.tmpRecipeEmrTempName[k]);
-                        // Loops over distinct sub-group names but reads ID and LsOpenType from
-                        // lstTmpOuEmrItems at the same index j, so each third-level node takes
-                        // those values from the j-th template in its name group.
+                        // Loops over distinct sub-group names and reads ID and LsOpenType from
+                        // the first template of each sub-group.
                         for (int j = 0; j < arrGroupMainEmrItems.lstXdRpGroupSubName.Count; j++)
                         {
-                            PropertyNodeItem2 item4 = new PropertyNodeItem2();
-                            { item4.ID = lstTmpOuEmrItems[j].ID.ToString(); item4.ParentId = "E" + (lstTmpOuEmr.Count + i + 1); item4.Name = arrGroupMainEmrItems.lstXdRpGroupSubName[j]; item4.LsOpenType = lstTmpOuEmrItems[j].LsOpenType; if (isEx) { item4.IsExpanded = true; } };
-                            List<PropertyNodeItem2> item6 = new List<PropertyNodeItem2>();
                             List<TmpRecipeEmr> lstTmpOuEmrItemss = lstTmpOuEmrItems.FindAll(t => t.XdRpGroupSubName == arrGroupMainEmrItems.lstXdRpGroupSubName[j]);
+                            PropertyNodeItem2 item4 = new PropertyNodeItem2();
+                            { item4.ID = lstTmpOuEmrItemss[0].ID.ToString(); item4.ParentId = "E" + (arrGroupMainEmr.tmpRecipeEmrTempName.Count + i + 1); item4.Name = arrGroupMainEmrItems.lstXdRpGroupSubName[j]; item4.LsOpenType = lstTmpOuEmrItemss[0].LsOpenType; if (isEx) { item4.IsExpanded = true; } };
+                            List<PropertyNodeItem2> item6 = new List<PropertyNodeItem2>();
                             // Leaf nodes carry the full TmpRecipeEmr in ItemInfo and use the
                             // third-level node's ID as their parent.
                             for (int j2 = 0; j2 < lstTmpOuEmrItemss.Count; j2++)
                             {
                                 PropertyNodeItem2 item7 = new PropertyNodeItem2();
-                                { item7.ID = lstTmpOuEmrItemss[j2].ID.ToString(); item7.Name = lstTmpOuEmrItemss[j2].RecipeName; item7.ParentId = lstTmpOuEmrItems[j].ID.ToString(); item7.ItemInfo = lstTmpOuEmrItemss[j2]; };
+                                { item7.ID = lstTmpOuEmrItemss[j2].ID.ToString(); item7.Name = lstTmpOuEmrItemss[j2].RecipeName; item7.ParentId = item4.ID; item7.ItemInfo = lstTmpOuEmrItemss[j2]; };
                                 item6.Add(item7);
 
                             }
