@@ -327,16 +327,17 @@ namespace AlneDor.ViewModel.Treatment
                 return;
             }
             TjItemRecord tjItemRecord = parameter as TjItemRecord;
-            // An empty result on the edited row ends the check before any tip is cleared. Only
-            // matching rows whose own result is empty get their tips reset below.
-            if (tjItemRecord == null || string.IsNullOrEmpty(tjItemRecord.TjResult))
+            // An empty result on the edited row goes through the loop too, so its tip is cleared.
+            // Only matching rows whose own result is empty get their tips reset below.
+            if (tjItemRecord == null)
             {
                 return;
             }
             // Every row with the edited item's code is re-evaluated, not just the edited row, so
             // duplicate codes all get their tips refreshed.
-            foreach (TjItemRecord item in TjItemRecordCollection)
+            for (int i = 0; i < TjItemRecordCollection.Count; i++)
             {
+                TjItemRecord item = TjItemRecordCollection[i];
                 if (tjItemRecord.TjItemCode != item.TjItemCode)
                 {
                     continue;
@@ -344,9 +345,9 @@ namespace AlneDor.ViewModel.Treatment
                 if (string.IsNullOrEmpty(item.TjResult))
                 {
                     item.AbnormalTips = string.Empty;
-                    // The collection is replaced with a deep copy while the foreach is still
-                    // walking the old instance. The loop keeps running over the old rows, so later
-                    // rows are changed in a list that is no longer bound.
+                    // The collection is replaced with a deep copy while the loop is still running.
+                    // Each row is read by index from the current instance, so later rows are
+                    // changed in the bound list.
                     TjItemRecordCollection = TjItemRecordCollection.DeepClone() as ObservableCollection<TjItemRecord>;
                     continue;
                 }
@@ -752,9 +753,8 @@ namespace AlneDor.ViewModel.Treatment
                         else
                         {
                             // The item is added only when the last limit does not match and no
-                            // earlier limit prompt has set _isRun. So a matching warn limit that
-                            // was declined (which does not set _isRun), or a matching limit that
-                            // is not last, can leave the item unadded.
+                            // earlier limit prompt has set _isRun. So a matching limit that is not
+                            // last, whether confirmed, declined or blocked, stops this add.
                             if (i == bsRecipeLimitList.Count - 1 && !_isRun)
                             {
                                 AddBsItemByFeeMzId(bsItem);
@@ -809,13 +809,17 @@ namespace AlneDor.ViewModel.Treatment
         /// <param name="i">索引值</param>
         void SetPersonHistoryOrLimitNameItem(List<BsRecipeLimit> bsRecipeLimitList, AlneDor.Model.BsItem bsItem, int i)
         {
-            // For a warn limit, the item is added and _isRun is set only when the user confirms.
-            // Declining leaves _isRun unchanged. The prompt wording mentions past history even
+            // For a warn limit, the item is added only when the user confirms, and _isRun is set
+            // either way, so declining stops the add. The prompt wording mentions past history even
             // when the matching rule is the allergy one.
             if (bsRecipeLimitList[i].LimitType == (int)RecipeLimit.warn && FrmMessageBox.ShowDialog(string.Format("该病人既往史中包含【{0}】,是否继续开该项药物?",
                 bsRecipeLimitList[i].LimitContent), "系统提示") == true)
             {//警报类型的处方
                 AddBsItemByFeeMzId(bsItem);
+                _isRun = true;
+            }
+            else if (bsRecipeLimitList[i].LimitType == (int)RecipeLimit.warn)
+            {
                 _isRun = true;
             }
             else if (bsRecipeLimitList[i].LimitType == (int)RecipeLimit.err)
@@ -947,6 +951,10 @@ namespace AlneDor.ViewModel.Treatment
                 }
                 else
                 {
+                    if (CurrentPatient == null)
+                    {
+                        return;
+                    }
                     var model = new OuPatientGroup
                     {
                         IllName = bsDis.Name,
