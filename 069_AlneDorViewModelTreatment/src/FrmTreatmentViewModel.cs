@@ -285,8 +285,8 @@ namespace AlneDor.ViewModel.Treatment
             _oldHealthCheckUse = HealthCheckUse.DeepClone() as OuHealthCheckUse;
             _oldHospitalizationCourtyard = HospitalizationCourtyard.DeepClone<List<OuHospitalization>>();
             _oldHospitalizationBed = HospitalizationBed.DeepClone<List<OuHospitalization>>();
-            _oldUseDrugQry = UseDrugQryCollection.DeepClone() as List<OuUseDrug>;
-            _oldAntiHistories = AntiHistoriesCollection.DeepClone() as List<OuAntiHistory>;
+            _oldUseDrugQry = UseDrugQryCollection.DeepClone<List<OuUseDrug>>();
+            _oldAntiHistories = AntiHistoriesCollection.DeepClone<List<OuAntiHistory>>();
         }
 
         /// <summary>
@@ -477,10 +477,10 @@ namespace AlneDor.ViewModel.Treatment
             _oldAuxiliaryCheck = AuxiliaryCheck.DeepClone() as OuAuxiliaryCheck;
             _oldHealthCheckHit = HealthCheckHit.DeepClone() as OuHealthCheckHit;
             _oldHealthCheckUse = HealthCheckUse.DeepClone() as OuHealthCheckUse;
-            _oldHospitalizationCourtyard = HospitalizationCourtyard.DeepClone() as List<OuHospitalization>;
-            _oldHospitalizationBed = HospitalizationBed.DeepClone() as List<OuHospitalization>;
-            _oldUseDrugQry = UseDrugQryCollection.DeepClone() as List<OuUseDrug>;
-            _oldAntiHistories = AntiHistoriesCollection.DeepClone() as List<OuAntiHistory>;
+            _oldHospitalizationCourtyard = HospitalizationCourtyard.DeepClone<List<OuHospitalization>>();
+            _oldHospitalizationBed = HospitalizationBed.DeepClone<List<OuHospitalization>>();
+            _oldUseDrugQry = UseDrugQryCollection.DeepClone<List<OuUseDrug>>();
+            _oldAntiHistories = AntiHistoriesCollection.DeepClone<List<OuAntiHistory>>();
         }
 
         /// <summary>
@@ -674,6 +674,8 @@ namespace AlneDor.ViewModel.Treatment
                 // the same string, as the existing comment requires.
                 _webBrowser1.Navigate(url, "_self", postData, "Authorization:" + postDataStr);
                 _currentUrl = url;
+                _webBrowser1.Navigating -= new WebBrowserNavigatingEventHandler(_webBrowser1_Navigating);
+                _webBrowser1.DocumentCompleted -= new WebBrowserDocumentCompletedEventHandler(_webBrowser1_DocumentCompleted);
                 _webBrowser1.Navigating += new WebBrowserNavigatingEventHandler(_webBrowser1_Navigating);
                 _webBrowser1.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(_webBrowser1_DocumentCompleted);
 
@@ -707,7 +709,7 @@ namespace AlneDor.ViewModel.Treatment
                 // The handler is unhooked before calling Navigate again, so the re-issued request
                 // does not come back into this handler and loop.
                 _webBrowser1.Navigating -= new WebBrowserNavigatingEventHandler(_webBrowser1_Navigating);
-                string url = Uri.EscapeUriString(e.Url.AbsoluteUri);
+                string url = e.Url.AbsoluteUri;
                 InternetSetCookie(url, "USER_PLACEHOLDER", "PASSWORD_PLACEHOLDER");
                 _webBrowser1.Navigate(url, "_self", postData, "Authorization:" + postDataStr);
                 _webBrowser1.Navigating -= new WebBrowserNavigatingEventHandler(_webBrowser1_Navigating);
