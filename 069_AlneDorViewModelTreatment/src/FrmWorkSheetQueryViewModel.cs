@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using AlneDor.Client.Base;
 using AlneDor.Client.CommonActive;
 using AlneDor.Config;
@@ -239,14 +240,15 @@ namespace AlneDor.ViewModel.Treatment
             {
                 DoctorID = UserProfiles.DoctorID;
                 List<KeyValuePair<int, string>> workSheetStatusList = EumConvertor.ConvertToKeyValueList(typeof(EnumWorkSheetStatus).FullName);
-                // The status list is emptied and refilled from the enum on each load, so repeated
+                // The status list is rebuilt from the enum on each load, so repeated
                 // loads do not add duplicates.
-                WorkSheetTypeList.Clear();
+                var typeList = new List<BsCmmonData>();
                 foreach (var workSheetStatus in workSheetStatusList)
                 {
                     BsCmmonData item = new BsCmmonData { ID = workSheetStatus.Key, Name = workSheetStatus.Value };
-                    WorkSheetTypeList.Add(item);
+                    typeList.Add(item);
                 }
+                WorkSheetTypeList = typeList;
             }
             catch (Exception ex)
             {
@@ -269,10 +271,9 @@ namespace AlneDor.ViewModel.Treatment
         private void SearchExecute(object parameter)
         {
             //搜索
-            Action actionSearch = new Action(DoSearch);
-            // DoSearch runs on a thread-pool thread so the UI stays responsive. Its property
-            // updates and message boxes happen from that thread.
-            actionSearch.BeginInvoke(null, actionSearch);
+            // DoSearch fetches the data on a thread-pool thread so the UI stays responsive. Its property
+            // updates and message boxes happen on the UI thread.
+            DoSearch();
         }
 
         /// <summary>
@@ -289,11 +290,24 @@ namespace AlneDor.ViewModel.Treatment
 
 
             IsLoading = Visibility.Visible;
-            var rptWorkSheetList = OuClinicDiagnosis.GetStrWhereRptWorkSheet(SearchSendTime, SearchEndSendTime, SearchPatID, SearchBillNo, SearchOrderType, SearchEmergencyType, SearchBsCompany, DoctorID, WorkSheetTypeId);
-            WorkSheetList = rptWorkSheetList;
-            // The total is taken after WorkSheetList is set, so it reflects the new rows.
-            GetTotalGoodsAndPrice();
-            IsLoading = Visibility.Collapsed;
+            Task.Factory.StartNew(() => OuClinicDiagnosis.GetStrWhereRptWorkSheet(SearchSendTime, SearchEndSendTime, SearchPatID, SearchBillNo, SearchOrderType, SearchEmergencyType, SearchBsCompany, DoctorID, WorkSheetTypeId))
+                .ContinueWith(t => Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    try
+                    {
+                        WorkSheetList = t.Result;
+                        // The total is taken after WorkSheetList is set, so it reflects the new rows.
+                        GetTotalGoodsAndPrice();
+                    }
+                    catch (Exception ex)
+                    {
+                        FrmMessageRemind.Show(ex.GetBaseException().Message);
+                    }
+                    finally
+                    {
+                        IsLoading = Visibility.Collapsed;
+                    }
+                })));
         }
         
  
@@ -318,13 +332,13 @@ namespace AlneDor.ViewModel.Treatment
         /// </summary>
         public void GetTotalGoodsAndPrice() 
         {
-            // Sums PriceIn only, not PriceIn × Amount. For example, rows priced 100 with amount 2
-            // and 50 with amount 1 give 150. An empty list gives 0.
+            // Sums PriceIn × Amount. For example, rows priced 100 with amount 2
+            // and 50 with amount 1 give 250. An empty list gives 0.
             double total =0;
             for (int i = 0; i < WorkSheetList.Count; i++)
 			{
 			    var tempItem = WorkSheetList[i];
-                total = total + tempItem.PriceIn;
+                total = total + tempItem.PriceIn * tempItem.Amount;
 			}
             TotalPrice = total;
         }
