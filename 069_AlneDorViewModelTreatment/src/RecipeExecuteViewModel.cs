@@ -533,12 +533,16 @@ namespace AlneDor.ViewModel.Treatment
             }
             var ouRecipeDtl = (parameter as OuRecipeDtl);
             var msgResult = FrmMessageBox.ShowDialog(string.Format("确定完成项目:{0}？", ouRecipeDtl.ItemName));
-            // Non-check items are confirmed by the dialog. For check items (type 1) the execute
-            // order is stamped without that confirmation, and the detail row is saved only once
-            // none of its execute orders remain unexecuted.
+            // Every item is confirmed by the dialog. For check items (type 1) the detail row is
+            // saved only once none of its execute orders remain unexecuted.
             if (msgResult == true && ouRecipeDtl.LsRepType != 1)
             {
                 var result = UpdateBsExecutiveorder(ouRecipeDtl);
+                if (result == null)
+                {
+                    return;
+                }
+                DBClientService.Update(result);
                 //药品检查项目状态
                 if (ouRecipeDtl.LsRepType == 3)
                 {
@@ -552,9 +556,13 @@ namespace AlneDor.ViewModel.Treatment
                     }
                 }
             }
-            else if (ouRecipeDtl.LsRepType == 1)
+            else if (msgResult == true && ouRecipeDtl.LsRepType == 1)
             {
                 OuRecipeDtl medicalCheckExec = UpdateBsExecutiveorder(ouRecipeDtl);
+                if (medicalCheckExec == null)
+                {
+                    return;
+                }
                 List<BsExecutiveorder> executive = DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid =@0 and !IsExecutive", medicalCheckExec.ID);
                 if (executive.Count == 0)
                 {
@@ -574,6 +582,10 @@ namespace AlneDor.ViewModel.Treatment
         private OuRecipeDtl GetOuRecipeDtl(int recipeDtlId, DateTime completeTime, int execOperID, bool isAttach)
         {
             OuRecipeDtl recipeDtl = DBClientService.GetModelByID<OuRecipeDtl>(recipeDtlId);
+            if (recipeDtl == null)
+            {
+                return null;
+            }
             recipeDtl.CompleteTime = completeTime;
             recipeDtl.ExecOperID = execOperID;
             recipeDtl.IsAttach = isAttach;
@@ -586,14 +598,14 @@ namespace AlneDor.ViewModel.Treatment
         {
             //获取执行表
             BsExecutiveorder bsExecutiveorder = DBClientService.GetModelByID<BsExecutiveorder>(int.Parse(OuRecipeDtl.TypeTokenCode));
-            // An id of 0 means the execute order or detail was not found; null is returned, and
-            // callers then read .ID from it.
-            if (bsExecutiveorder.ID == 0)
+            // A missing execute order or detail (null or id 0) returns null, and callers then
+            // stop.
+            if (bsExecutiveorder == null || bsExecutiveorder.ID == 0)
             {
                 return null;
             }
             OuRecipeDtl recipeDtl = GetOuRecipeDtl(OuRecipeDtl.RecipeDtlId, System.DateTime.Now, UserProfiles.UserID, true);
-            if (recipeDtl.ID == 0)
+            if (recipeDtl == null || recipeDtl.ID == 0)
             {
                 return null;
             }
@@ -900,9 +912,9 @@ namespace AlneDor.ViewModel.Treatment
                         }
                         ouRecipeDtlList = OuClinicDiagnosis.GetExecuteOuRecipeDtl(patientQry == null ? 0 : patientQry.ID).ToList<OuRecipeDtl>();
                     }
-                    // An empty result leaves the previous list on screen; the collection is
-                    // replaced only when rows were found.
-                    if (ouRecipeDtlList.Count > 0)
+                    // The collection is replaced on every lookup, so an empty result clears the
+                    // previous list.
+                    if (ouRecipeDtlList != null)
                     {
                         if (checkNoAttach)
                         {
