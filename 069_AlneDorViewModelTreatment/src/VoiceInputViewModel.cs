@@ -178,17 +178,10 @@ namespace AlneDor.ViewModel.Treatment
                 }
                 //计时
                 DTTT = System.DateTime.Now;
-                // A new Tick handler is added on every start and never removed, so repeated
-                // recordings stack handlers on this timer.
-                timer.Tick += (s1, e1) =>
-                {
-                    TimeSpan span1 = System.DateTime.Now - DTTT;
-
-                    // Hundredths come from the first two digits of the milliseconds with "0"
-                    // appended: 7 ms gives "70" and 250 ms gives "25", so values under 100 ms are
-                    // not zero-padded.
-                    TxtTimer = string.Format("{0:d2}:{1:d2}:{2:d2}", span1.Minutes, span1.Seconds, (span1.Milliseconds.ToString() + "0").Substring(0, 2));
-                };
+                // The Tick handler is removed before it is added, so repeated recordings keep a
+                // single handler on this timer.
+                timer.Tick -= timer_Tick;
+                timer.Tick += timer_Tick;
 
                 timer.Start();
 
@@ -282,8 +275,12 @@ namespace AlneDor.ViewModel.Treatment
             if (IsChecked)
             {
                 timer2.Tick += timer2_Tick;
-                // A new player is made on each play. The previous one is not closed here, only in
-                // the retry path.
+                // A new player is made on each play. The previous one is closed first.
+                if (mediaPlayer != null)
+                {
+                    mediaPlayer.Close();
+                    mediaPlayer.MediaOpened -= mediaPlayer_MediaOpened;
+                }
                 mediaPlayer = null;
                 mediaPlayer = new MediaPlayer();
                 mediaPlayer.MediaOpened += mediaPlayer_MediaOpened;
@@ -324,6 +321,14 @@ namespace AlneDor.ViewModel.Treatment
             }
             timer2.Start();
 
+        }
+
+        private void timer_Tick(object sender, EventArgs e)
+        {
+            TimeSpan span1 = System.DateTime.Now - DTTT;
+
+            // Hundredths are the milliseconds divided by ten, zero-padded to two digits.
+            TxtTimer = string.Format("{0:d2}:{1:d2}:{2:d2}", span1.Minutes, span1.Seconds, span1.Milliseconds / 10);
         }
 
         void timer2_Tick(object sender, EventArgs e)
@@ -433,10 +438,12 @@ namespace AlneDor.ViewModel.Treatment
                     Directory.CreateDirectory(waveFilePath);
                 recorder.BeginRecording(waveFileName);
             }
-            catch
+            catch (Exception ex)
             {
-                // On any failure the toggle is cleared and the buttons go back to their initial
-                // state; the timer started by the caller keeps running.
+                // On any failure the error is shown, the toggle is cleared and the buttons go back
+                // to their initial state; the timer started by the caller is stopped.
+                BaseForm.FrmShowError.Show(ex);
+                timer.Stop();
                 IsInputCheck = false;
                 IsBtnsEnabled = new bool[] { false, true, false, false };
             }
