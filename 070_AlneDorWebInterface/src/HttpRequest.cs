@@ -53,6 +53,7 @@ namespace AlneDor.WebInterface
         public Param<byte[]> FileStream;
         public string Method = "post";
         public HttpWebResponse response;
+        private string baseUrl;
         static bool _Success;
         public static bool Success
         {
@@ -169,6 +170,10 @@ namespace AlneDor.WebInterface
                 string boundary = "---------------------------" + DateTime.Now.Ticks.ToString("x");
                 byte[] beginBoundary = Encoding.ASCII.GetBytes("\r\n--" + boundary + "\r\n");
                 byte[] endBoundary = Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
+                if (baseUrl != null && url.StartsWith(baseUrl + "?"))
+                {
+                    url = baseUrl;
+                }
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
                 req.ContentType = "multipart/form-data; boundary=" + boundary;
                 req.Method = "POST";
@@ -214,6 +219,7 @@ namespace AlneDor.WebInterface
                 }
                 if (sb.Length > 0)
                 {
+                    baseUrl = url;
                     url = url + "?" + sb.ToString().Substring(0, sb.ToString().Length - 1);
                 }
                 response = (HttpWebResponse)req.GetResponse();
@@ -230,7 +236,11 @@ namespace AlneDor.WebInterface
 
         public string GetHeadres(string key)
         {
-            string Errorvalue = response.Headers["Error"];
+            string Errorvalue = response == null ? null : response.Headers[key];
+            if (Errorvalue == null)
+            {
+                return null;
+            }
 
             byte[] tempBytes = new byte[Errorvalue.Length];
             for (int i = 0; i < Errorvalue.Length; i++)

@@ -53,6 +53,20 @@ namespace AlneDor.Tests.Interfaces
         }
 
         [Fact]
+        public void ARequestSentTwiceKeepsItsAddressAndGivesTheHeaderAskedFor()
+        {
+            var request = new HttpRequest("User/GetUserinfo");
+            request.Params["userCode"] = "P001";
+            string address = request.url;
+            Assert.Contains("李四", request.Response());
+            Assert.Contains("李四", request.Response());
+            Assert.Equal(address + "?userCode=P001", request.url);
+
+            Assert.Equal("text/plain; charset=utf-8", request.GetHeadres("Content-Type"));
+            Assert.Null(request.GetHeadres("Error"));
+        }
+
+        [Fact]
         public void AnUnknownUserIsAnError()
         {
             ReturnUserIntf info = users.GetUserInfo("nobody");
