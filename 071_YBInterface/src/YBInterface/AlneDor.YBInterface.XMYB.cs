@@ -69,9 +69,10 @@ namespace YBInterface
                 lstPath.Add("cardno =" + InfoOuHosInfo.MedicareNo);
                 lstPath.Add("ghlsh0 =" + InfoOuHosInfo.Ghregno);
                 lstPath.Add("cxlsh0 =" + InfoOuHosInfo.Ghregno);
-                // The cancellation result is not checked, so this step falls through to the
-                // empty-string return even on failure.
-                ReadWriteIMedical("[mzghcx]", lstPath);
+                // A failed cancellation ends the step with false.
+                bool result = ReadWriteIMedical("[mzghcx]", lstPath);
+                if (result == false)
+                    return false;
             }
             else if (RequestStep == ERequestStep.mzsfsk)
             {
@@ -94,8 +95,9 @@ namespace YBInterface
                 // must come before billing.
                 lstPath.Add("mzlsh0=" + InfoOuHosInfo.YBMzRegid);
                 lstPath.Add("bqbm00=");
-                // The count is of every invoice line, including lines whose item is not found in
-                // the cache and so adds no detail.
+                // The count is set after the details are built, so it matches the lines that add
+                // detail.
+                int countIndex = lstPath.Count;
                 lstPath.Add("cfxms0=" + LstOuInvoiceDtl.Count());
                 lstPath.Add("sfyhzc=" + InfoOuInvoice.OperTime);
                 lstPath.Add("Sfrq00=");
@@ -145,8 +147,11 @@ namespace YBInterface
                             var doctor = lstUser.FirstOrDefault(f => f.ID == t.DoctorId);
                         }
                     });
+                lstPath[countIndex] = "cfxms0=" + (lstItemMessage.Count / 9);
                 lstPath.AddRange(lstItemMessage);
-                ReadWriteIMedical("[mzsf]", lstPath);
+                bool result = ReadWriteIMedical("[mzsf]", lstPath);
+                if (result == false)
+                    return false;
             }
             else if (RequestStep == ERequestStep.mzsfcx)
             {
@@ -154,7 +159,9 @@ namespace YBInterface
                 lstPath.Add("request=TRUE");
                 lstPath.Add("cardno=" + InfoOuHosInfo.MedicareNo);
                 lstPath.Add("cxdjh0=" + InfoOuInvoice.DJRegid);
-                ReadWriteIMedical("[mzsfcx]", lstPath);
+                bool result = ReadWriteIMedical("[mzsfcx]", lstPath);
+                if (result == false)
+                    return false;
             }
             // Every path that does not return false returns an empty string, which callers get as
             // the non-false result.
