@@ -61,8 +61,8 @@ namespace YBInterface
                 string value = row[column].ToString();
                 OdbcParameter parameter = odbcCommand.CreateParameter();
                 // A cell whose text is exactly "null" is sent as a database null. A DBNull cell
-                // becomes an empty string instead, because DBNull.ToString() returns "".
-                if (value == "null")
+                // is sent as a database null as well.
+                if (row.IsNull(column) || value == "null")
                     parameter.Value = DBNull.Value;
                 else
                     parameter.Value = value;
