@@ -212,16 +212,15 @@ namespace YBInterface
         }
 
         /// <summary>
-        /// Returns SBZFJE only if the result list has rows. The list is created empty just before
-        /// the check, so as written this always restores the connection and returns 0.
+        /// Returns SBZFJE only if the result list has rows. Otherwise it restores the connection
+        /// and returns 0.
         /// </summary>
         public double CheckInInvoiceResult()
         {
              BeginResultOuYB();
-            List<uspReadInInvoiceResultQry> lstUspReadInInvoiceResult = new List<uspReadInInvoiceResultQry>();
+            List<uspReadInInvoiceResultQry> lstUspReadInInvoiceResult = GetUspReadInInvoiceResultNew(infoUspReadInPatientQry.JYDJH);
             if (lstUspReadInInvoiceResult.Count > 0)
             {
-                lstUspReadInInvoiceResult = GetUspReadInInvoiceResultNew(infoUspReadInPatientQry.JYDJH);
                 EndResultOuYB();
                 return lstUspReadInInvoiceResult[0].SBZFJE;
             }
@@ -285,6 +284,7 @@ namespace YBInterface
                 }
 
             }
+            EndResultOuYB();
             return SBZF;
         }
 
@@ -400,14 +400,14 @@ namespace YBInterface
                             ybCommonDAL1.AddParameter("@JG", _lstUspOuInvoiceDtl[i].Price);
                             ybCommonDAL1.AddParameter("@MCYL", _lstUspOuInvoiceDtl[i].Totality);
                             ybCommonDAL1.AddParameter("@JE", _lstUspOuInvoiceDtl[i].Amount);
-                            // The lowercase hh gives a 12-hour clock with no AM/PM. The inpatient
-                            // path formats with HH.
-                            ybCommonDAL1.AddParameter("@BZ1", currDate.ToString("yyyy-MM-dd hh:mm:ss"));
+                            // HH gives a 24-hour clock, as the inpatient path also uses.
+                            ybCommonDAL1.AddParameter("@BZ1", currDate.ToString("yyyy-MM-dd HH:mm:ss"));
                             ybCommonDAL1.AddParameter("@BZ2", "");
                             ybCommonDAL1.AddParameter("@BZ3", "");
                             ybCommonDAL1.AddParameter("@DRBZ", 0);
                             ybCommonDAL1.AddParameter("@YPLY", "1");
                             ybCommonDAL1.ExecuteNonQuery("uspAddOuOuvoiceDtlNew");
+                            row++;
                         }
 
                         continue;
@@ -415,7 +415,7 @@ namespace YBInterface
                     //下一个上传项目
                 }
 
-                // row starts at 0 and nothing in the loop changes it, so this test decides whether
+                // row counts the lines written in the loop, so this test decides whether
                 // the result fetch and the sequence record happen.
                 if (row > 0)
                 {
@@ -649,6 +649,7 @@ namespace YBInterface
                          new string[] { infoUspReadInPatientQry.JYDJH });
                     }
                 }
+                EndResultOuYB();
             
             return "成功";
         }
@@ -763,7 +764,7 @@ namespace YBInterface
                     {
                         EndResultOuYB();
                         BsItem objBsItem = new BsItem();
-                        objBsItem = DBClientService.GetModelByID<BsItem>(lstzero[i].ID);
+                        objBsItem = DBClientService.GetModelByID<BsItem>(lstzero[i].ItemId);
                         List<InInvoiceDtlInfo> lstT1 = new List<InInvoiceDtlInfo>();
                         lstT1 = lstred.Find("CancelId", lstzero[i].ID.ToString());
                         if (lstT1.Count == 0)
@@ -814,7 +815,7 @@ namespace YBInterface
                         lstInInvoiceDtl1.Add(objInInvoiceDtlInfo);
                         continue;
                     }
-                    List<vIEWMATCHQry> lstvIEWMATCHQry = CommonServices.Find<vIEWMATCHQry>("uspGetInInvoiceDtl", new string[] { "ItemCode" }, new string[] { isUpLoadCode ? lstBsItemYb[lstBsItemYb.Count - 1].YbCode : BsItem.Code });
+                    List<vIEWMATCHQry> lstvIEWMATCHQry = CommonServices.Find<vIEWMATCHQry>("uspGetItemIsMatching", new string[] { "ItemCode" }, new string[] { isUpLoadCode ? lstBsItemYb[lstBsItemYb.Count - 1].YbCode : BsItem.Code });
 
                     // Unmatched items are collected into one message and skipped. They do not stop
                     // the upload.
@@ -875,10 +876,11 @@ namespace YBInterface
             }
             catch (Exception ex)
             {
-                // Errors are shown to the operator rather than thrown, and the method still
-                // returns the success text. message carries the registration fields of the last
+                // Errors are shown to the operator rather than thrown, and the method returns
+                // the failure text. message carries the registration fields of the last
                 // line attempted.
                 FrmMessageRemind.Show("  发生错误 ：" + message + ex.Message + ex.Source);
+                return "上传失败";
             }
             finally
             {
