@@ -283,13 +283,13 @@ namespace YBInterface
                 }
                 else
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
             }
 
             // Reached when Start fails. The message comes from the handle created by
             // CreateExamples.
-            return GetReturnMessage(inter);
+            return GetReturnMessageAndDestory(inter);
         }
 
         /// <summary>
@@ -342,11 +342,13 @@ namespace YBInterface
                 {
                     // On failure an empty list is returned, so callers cannot tell an error from a
                     // trial with no payinfo rows. errorMessage holds the reason.
+                    destoryinterface(inter);
                     return ybFrozenFundsInfo;
                 }
             }
             else
             {
+                destoryinterface(inter);
                 return ybFrozenFundsInfo;
             }
         }
@@ -392,6 +394,7 @@ namespace YBInterface
             }
             else
             {
+                destoryinterface(inter);
                 return ybFrozenFundsInfo;
             }
         }
@@ -434,6 +437,7 @@ namespace YBInterface
             }
             else
             {
+                destoryinterface(inter);
                 return ybSaveInInvoiceDtl;
             }
         }
@@ -476,11 +480,12 @@ namespace YBInterface
                 {
                     // Returns null, not a message, when bizinfo has no rows. Callers must handle
                     // both null and an error text.
+                    destoryinterface(inter);
                     return null;
                 }
             }
             else {
-                return this.GetReturnMessage(inter);
+                return this.GetReturnMessageAndDestory(inter);
             }
         }
         /// <summary>
@@ -509,9 +514,8 @@ namespace YBInterface
 
                 operatorInfo = GetInfoByObject("personinfo", operatorInfo) as YbOperatorInfo;
 
-                // operatorInfo is passed only as a type template. The cast to YbTotalBizinfo
-                // yields null when the runtime type differs.
-                TotalBizinfo = GetInfoByObject("totalbizinfo", operatorInfo) as YbTotalBizinfo;
+                // A new YbTotalBizinfo is passed only as a type template.
+                TotalBizinfo = GetInfoByObject("totalbizinfo", new YbTotalBizinfo()) as YbTotalBizinfo;
 
                 #endregion
                 #region 获取入院诊断信息
@@ -519,7 +523,7 @@ namespace YBInterface
                 // a successful run.
                 if (test < 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
@@ -528,7 +532,7 @@ namespace YBInterface
                 }
                 #endregion
             }
-            return GetReturnMessage(inter);
+            return GetReturnMessageAndDestory(inter);
         }
 
         /// <summary>
@@ -596,7 +600,7 @@ namespace YBInterface
             if (test > 0)
             {
                 #region 获取人员基本信息
-                List<object> info = GetLstInfoByObject("personinfo", new YbOperatorInfo());
+                List<object> info = GetLstInfoByObject("personinfo", new YbOperatorInfo()) ?? new List<object>();
                 if (info.Count > 0)
                 {
                     foreach (object autoClassify in info)
@@ -626,10 +630,11 @@ namespace YBInterface
                     }
                 }
                 // When every freeze row has a non-zero status the lookup fails. For example,
-                // statuses 0, 1, 1 give 2 of 3 and the lookup continues. With no freeze rows both
-                // counts are 0, so that also returns "失败".
-                if (totlef == lstfreeze.Count)
+                // statuses 0, 1, 1 give 2 of 3 and the lookup continues. With no freeze rows the
+                // lookup also continues.
+                if (totlef > 0 && totlef == lstfreeze.Count)
                 {
+                    destoryinterface(inter);
                     return "失败";
                 }
 
@@ -676,7 +681,7 @@ namespace YBInterface
                         return "读取成功";
                 }
             }
-            return GetReturnMessage(inter) + "失败"; ;
+            return GetReturnMessageAndDestory(inter) + "失败"; ;
         }
 
         /// <summary>
@@ -728,7 +733,7 @@ namespace YBInterface
             {
                 string rturnMessage=string.Empty;
                 string resultMesaage=string.Empty;
-                string returnMessage = GetReturnMessage(inter);
+                string returnMessage = GetReturnMessageAndDestory(inter);
                     return returnMessage;
             }
             else
@@ -817,15 +822,15 @@ namespace YBInterface
                     }
                     else
                     {
-                        return GetReturnMessage(inter);
+                        return GetReturnMessageAndDestory(inter);
                     }
                 }
                 else
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
             }
-            return GetReturnMessage(inter);
+            return GetReturnMessageAndDestory(inter);
         }
 
         /// <summary>
@@ -848,7 +853,7 @@ namespace YBInterface
                 test = Start(inter, CancelCheckIn);//业务编码
                 if (test <= 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
@@ -866,14 +871,14 @@ namespace YBInterface
                     // not stop the run.
                     if (test <= 0)
                     {
-                        return GetReturnMessage(inter);
+                        return GetReturnMessageAndDestory(inter);
                     }
                     else
                     {
                         test = Run(inter);
                         if (test <= 0)
                         {
-                            return GetReturnMessage(inter);
+                            return GetReturnMessageAndDestory(inter);
                         }
                         else
                         {
@@ -904,7 +909,7 @@ namespace YBInterface
                 test = Start(inter, CancelInLupLod);//业务编码
                 if (test <= 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
@@ -918,14 +923,14 @@ namespace YBInterface
                     // As above, test here is still the Start result.
                     if (test <= 0)
                     {
-                        return GetReturnMessage(inter);
+                        return GetReturnMessageAndDestory(inter);
                     }
                     else
                     {
                         test = Run(inter);
                         if (test <= 0)
                         {
-                            return GetReturnMessage(inter);
+                            return GetReturnMessageAndDestory(inter);
                         }
                         else
                         {
@@ -963,7 +968,7 @@ namespace YBInterface
                 // put and run.
                 if (test < 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
@@ -977,14 +982,14 @@ namespace YBInterface
 
                     if (test < 0)
                     {
-                        return GetReturnMessage(inter);
+                        return GetReturnMessageAndDestory(inter);
                     }
                     else
                     {
                         test = Run(inter);
                         if (test <= 0)
                         {
-                            return GetReturnMessage(inter);
+                            return GetReturnMessageAndDestory(inter);
                         }
                         else
                         {
@@ -1020,7 +1025,7 @@ namespace YBInterface
                 test = Start(inter, CancelInFee);//业务编码
                 if (test <= 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
@@ -1036,14 +1041,14 @@ namespace YBInterface
                     #endregion
                     if (test <= 0)
                     {
-                        return GetReturnMessage(inter);
+                        return GetReturnMessageAndDestory(inter);
                     }
                     else
                     {
                         test = Run(inter);
                         if (test <= 0)
                         {
-                            return GetReturnMessage(inter);
+                            return GetReturnMessageAndDestory(inter);
                         }
                         else
                         {
@@ -1097,15 +1102,18 @@ namespace YBInterface
                     }
                     else
                     {
+                        destoryinterface(inter);
                         return test;
                     }
                 }
                 else
                 {
+                    destoryinterface(inter);
                     return test;
                 }
                 #endregion
             }
+            destoryinterface(inter);
             return test;
         }
 
@@ -1137,7 +1145,7 @@ namespace YBInterface
                     test = Run(inter);
                     if (test <= 0)
                     {
-                        string mes = GetReturnMessage(inter);
+                        string mes = GetReturnMessageAndDestory(inter);
                         return test;
                     }
                     else
@@ -1149,6 +1157,7 @@ namespace YBInterface
                     }
                 }
             }
+            destoryinterface(inter);
             return test;
         }
 
@@ -1170,19 +1179,19 @@ namespace YBInterface
             test = CreateExamples();
             test = Start(inter, "BIZH131102");//业务编码
             #region 业务输出参数
-            // Step one sends oper_flag 3 to BIZH131102 for this serial and batch 1. Step two below
+            // Step one sends oper_flag 3 to BIZH131102 for this serial and batch. Step two below
             // uploads the detail rows through BIZH131104.
             put(inter, 1, "oper_flag", "3");
             put(inter, 1, "serial_no", serial_no);
-            // The batch is fixed at 1 here. The fee_batch argument is not used.
-            put(inter, 1, "fee_batch", "1");
+            // The batch comes from the fee_batch argument.
+            put(inter, 1, "fee_batch", fee_batch);
             put(inter, 1, "hospital_id", hospital_id);
             put(inter, 1, "treatment_type", treatment_type);
             test = Run(inter);
             string indpat = GetReturnMessage(inter);
             if (test <= 0)
             {
-                return GetReturnMessage(inter);
+                return GetReturnMessageAndDestory(inter);
             }
             else
             {
@@ -1204,7 +1213,7 @@ namespace YBInterface
                 put(inter, 1, "indi_id", indi_id);
 
                 put(inter, 1, "treatment_type", treatment_type);
-                put(inter, 1, "fee_batch", "1");//多次挂号取多
+                put(inter, 1, "fee_batch", fee_batch);//多次挂号取多
                 put(inter, 1, "Reg_staff", Reg_staff);
                 put(inter, 1, "Reg_man", Reg_man);
 
@@ -1227,7 +1236,7 @@ namespace YBInterface
                 // failure of the list put is caught.
                 if (test < 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
@@ -1235,7 +1244,7 @@ namespace YBInterface
                     indpat = GetReturnMessage(inter);
                     if (test <= 0)
                     {
-                        return GetReturnMessage(inter);
+                        return GetReturnMessageAndDestory(inter);
                     }
                     else
                     {
@@ -1262,14 +1271,14 @@ namespace YBInterface
             test = Start(inter, "BIZH131104");
             if (test < 0)
             {
-                return GetReturnMessage(inter);
+                return GetReturnMessageAndDestory(inter);
             }
             else
             {
                 test = this.PutPropertyAndValue(inter, 1, infoInvoiceDtl);
                 if (test < 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
@@ -1285,14 +1294,14 @@ namespace YBInterface
                         test = this.PutLstPropertyAndValue(inter, "feeinfo", lstFeeinfo);
                         if (test < 0)
                         {
-                            return GetReturnMessage(inter);
+                            return GetReturnMessageAndDestory(inter);
                         }
                     }
                     test = Run(inter);
                     // Only a negative run status is treated as failure in this method.
                     if (test < 0)
                     {
-                        return GetReturnMessage(inter);
+                        return GetReturnMessageAndDestory(inter);
                     }
                     else  //获取值
                     {
@@ -1307,7 +1316,7 @@ namespace YBInterface
                         }
 
                         //获取payinfo
-                        List<object> lstPay = GetLstInfoByObject("payinfo", new YbOuPayinfo2());
+                        List<object> lstPay = GetLstInfoByObject("payinfo", new YbOuPayinfo());
                         if (lstPay != null)
                         {
                             foreach (object autoClassify in lstPay)
@@ -1338,14 +1347,14 @@ namespace YBInterface
             test = Start(inter, "BIZH131104");
             if (test < 0)
             {
-                return GetReturnMessage(inter);
+                return GetReturnMessageAndDestory(inter);
             }
             else
             {
                 test = this.PutPropertyAndValue(inter, 1, infoInvoiceDtl);
                 if (test < 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
@@ -1360,13 +1369,13 @@ namespace YBInterface
                         test = this.PutLstPropertyAndValue(inter, "feeinfo", lstFeeinfo);
                         if (test < 0)
                         {
-                            return GetReturnMessage(inter);
+                            return GetReturnMessageAndDestory(inter);
                         }
                     }
                     test = Run(inter);
                     if (test < 0)
                     {
-                        return GetReturnMessage(inter);
+                        return GetReturnMessageAndDestory(inter);
                     }
                     else  //获取值
                     {
@@ -1413,14 +1422,14 @@ namespace YBInterface
             test = Start(inter, "BIZC131104");
             if (test < 0)
             {
-                return GetReturnMessage(inter);
+                return GetReturnMessageAndDestory(inter);
             }
             else
             {
                 test = this.PutPropertyAndValue(inter, 1, infoInvoiceDtl);
                 if (test < 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
@@ -1435,21 +1444,22 @@ namespace YBInterface
                     test = this.PutLstPropertyAndValue(inter, "feeinfo", lstFeeinfo);
                     if (test < 0)
                     {
-                        return GetReturnMessage(inter);
+                        return GetReturnMessageAndDestory(inter);
                     }
                     else
                     {
                         test = Run(inter);
                         if (test < 0)
                         {
-                            return GetReturnMessage(inter);
+                            return GetReturnMessageAndDestory(inter);
                         }
                         else  //获取值
                         {
                             //获取bizinfo
                             List<object> lstBiz = GetLstInfoByObject("bizinfo", new YbOuBizinfo());
-                            // GetLstInfoByObject returns null for an empty set, and this loop does
-                            // not check for it.
+                            // GetLstInfoByObject returns null for an empty set, so this loop checks
+                            // for it.
+                            if (lstBiz != null)
                             foreach (object autoClassify in lstBiz)
                             {
                                 lstBizinfo.Add(autoClassify as YbOuBizinfo);
@@ -1457,6 +1467,7 @@ namespace YBInterface
 
                             //获取payinfo
                             List<object> lstPay = GetLstInfoByObject("payinfo", new YbOuPayinfo());
+                            if (lstPay != null)
                             foreach (object autoClassify in lstPay)
                             {
                                 lstPayinfo.Add(autoClassify as YbOuPayinfo);
@@ -1493,7 +1504,7 @@ namespace YBInterface
             test = Run(inter);
             if (test < 0)
             {
-                return GetReturnMessage(inter);
+                return GetReturnMessageAndDestory(inter);
             }
             else
             {
@@ -1541,16 +1552,19 @@ namespace YBInterface
                     }
                     else
                     {
+                        destoryinterface(inter);
                         return lstBsItemMarry;
                     }
                 }
                 else
                 {
+                    destoryinterface(inter);
                     return lstBsItemMarry;
                 }
             }
             else
             {
+                destoryinterface(inter);
                 return lstBsItemMarry;
             }
         }
@@ -1588,16 +1602,19 @@ namespace YBInterface
                     }
                     else
                     {
+                        destoryinterface(inter);
                         return lstBsItemMarry;
                     }
                 }
                 else
                 {
+                    destoryinterface(inter);
                     return lstBsItemMarry;
                 }
             }
             else
             {
+                destoryinterface(inter);
                 return lstBsItemMarry;
             }
         }
@@ -1636,16 +1653,19 @@ namespace YBInterface
                     }
                     else
                     {
+                        destoryinterface(inter);
                         return ybBsYPItem;
                     }
                 }
                 else
                 {
+                    destoryinterface(inter);
                     return ybBsYPItem;
                 }
             }
             else
             {
+                destoryinterface(inter);
                 return ybBsYPItem;
             }
         }
@@ -1683,16 +1703,19 @@ namespace YBInterface
                     }
                     else
                     {
+                        destoryinterface(inter);
                         return ybBsZLItem;
                     }
                 }
                 else
                 {
+                    destoryinterface(inter);
                     return ybBsZLItem;
                 }
             }
             else
             {
+                destoryinterface(inter);
                 return ybBsZLItem;
             }
         }
@@ -1769,15 +1792,15 @@ namespace YBInterface
                                 {
                                     GetReturnMessage(inter);
                                 }
-                                if (infofield.GetType().ToString().Contains("DateTime"))
+                                if (infofield.PropertyType.ToString().Contains("DateTime"))
                                 {
                                     if (!Microsoft.VisualBasic.Information.IsDate(msgValue.ToString()))
                                     {
-                                        infofield.SetValue(infos, DateTime.MinValue.ToString(), null);
+                                        infofield.SetValue(infos, DateTime.MinValue, null);
                                     }
                                     else
                                     {
-                                        infofield.SetValue(infos, msgValue.ToString(), null);
+                                        infofield.SetValue(infos, DateTime.Parse(msgValue.ToString()), null);
                                     }
                                 }
                                 else
@@ -1823,10 +1846,8 @@ namespace YBInterface
 
                 for (Int16 j = 1; j <= rowCount; j++)
                 {   //得到最靠近当前行的下一行,如果没有
-                    // Unlike GetLstInfoByObject, any failure while filling a property is rethrown
-                    // to the caller.
-                    try
-                    {
+                    // As in GetLstInfoByObject, a date property is parsed, and a property that
+                    // cannot take the value keeps its default.
                         foreach (PropertyInfo infofield in info.GetType().GetProperties())
                         {
 
@@ -1837,19 +1858,22 @@ namespace YBInterface
                             {
                                 continue;
                             }
-                            
+                            try
+                            {
                                 StringBuilder nameValue = new StringBuilder(1024);
                                 StringBuilder msgValue = new StringBuilder(1024);
                                 nameValue.Append(powerName);
                                 getbyname(inter, powerName, msgValue);
 
+                                if (infofield.PropertyType.ToString().Contains("DateTime"))
+                                    infofield.SetValue(infos, Microsoft.VisualBasic.Information.IsDate(msgValue.ToString()) ? DateTime.Parse(msgValue.ToString()) : DateTime.MinValue, null);
+                                else
                                 infofield.SetValue(infos, msgValue.ToString(), null);
+                            }
+                            catch (Exception e)
+                            {
+                            }
                         }
-                    }
-                    catch (Exception e)
-                    {
-                        throw;
-                    }
                 }
                 lstObject.Add(infos);
             } while (nextrow(inter) > 0);
@@ -1987,7 +2011,7 @@ namespace YBInterface
                     // A property whose value is null throws on ToString. The catch swallows it, so
                     // that parameter is simply not sent.
                     string str2 = prop.GetValue(info, null).ToString();  //获取字段的值
-                    if (prop.GetType().ToString().Contains("DateTime"))
+                    if (prop.PropertyType.ToString().Contains("DateTime"))
                         str2 = DateTime.Parse(str2).ToString("yyyy-MM-dd HH:mm:ss");
                     // Names are lower-cased both in this trace string and in the put call. For
                     // example, property Serial_no becomes serial_no.
@@ -2080,6 +2104,17 @@ namespace YBInterface
             return msg.ToString() + (err.ToString().Trim() == string.Empty ? "" : "\r\n 原因：　" + err.ToString()); //最终返回错误信息
         }
 
+        /// <summary>
+        /// 获取调用医保返回信息，并释放接口对象
+        /// </summary>
+        /// <returns></returns>
+        private string GetReturnMessageAndDestory(int inter)
+        {
+            string message = GetReturnMessage(inter);
+            destoryinterface(inter);
+            return message;
+        }
+
         #endregion
 
         /// <summary>
@@ -2114,11 +2149,11 @@ namespace YBInterface
 
                 test = Run(inter);
 
-                // Only a negative run status counts as failure. The early returns skip
-                // destoryinterface below.
+                // Only a negative run status counts as failure. The early returns release the
+                // handle themselves.
                 if (test < 0)
                 {
-                    msg = "Run出错：" + GetReturnMessage(inter);
+                    msg = "Run出错：" + GetReturnMessageAndDestory(inter);
                     return msg;
                 }
 
@@ -2127,6 +2162,7 @@ namespace YBInterface
                 if (icinfo == null || icinfo.Count <= 0)
                 {
                     msg = "读卡失败 获取结果集 icinfo错误 ";
+                    destoryinterface(inter);
                     return msg;
                 }
                 // Only the first icinfo row is used.
@@ -2163,13 +2199,13 @@ namespace YBInterface
             test = Run(inter);
             if (test < 0)
             {
-                return GetReturnMessage(inter);
+                return GetReturnMessageAndDestory(inter);
             }
             else
             {
                 List<object> lstInfo = GetLstInfoByObject("feeinfo", new CancleOuFee());
-                // No null check is made before the loop, so an empty feeinfo set reaches a null
-                // list here.
+                // An empty feeinfo set gives a null list, so it is checked before the loop.
+                if (lstInfo != null)
                 foreach (object p in lstInfo)
                 {
                     lstCancleOuFee.Add(p as CancleOuFee);
@@ -2177,7 +2213,7 @@ namespace YBInterface
 
                 if (test < 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
@@ -2203,7 +2239,7 @@ namespace YBInterface
             test = Run(inter);
             if (test < 0)
             {
-                return GetReturnMessage(inter);
+                return GetReturnMessageAndDestory(inter);
             }
             else
             {
@@ -2213,6 +2249,7 @@ namespace YBInterface
                 // text may be empty.
                 if (lstInfo == null)
                 {
+                    destoryinterface(inter);
                     return errorMessage;
                 }
                 foreach (object p in lstInfo)
@@ -2223,7 +2260,7 @@ namespace YBInterface
 
                 if (test < 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
@@ -2254,12 +2291,13 @@ namespace YBInterface
             test = Run(inter);
             if (test < 0)
             {
-                return GetReturnMessage(inter);
+                return GetReturnMessageAndDestory(inter);
             }
             else
             {
                 //获取bizinfo
                 List<object> lstInfo = GetLstInfoByObject("PersonInfo", new OuPatInfo());
+                if (lstInfo != null)
                 foreach (object p in lstInfo)
                 {
                     lstOperatorInfo.Add(p as OuPatInfo);
@@ -2292,7 +2330,7 @@ namespace YBInterface
             test = PutPropertyAndValue(inter, 1, CancleRecipe);
             if (test < 0)
             {
-                return GetReturnMessage(inter);
+                return GetReturnMessageAndDestory(inter);
             }
             else
             {
@@ -2305,14 +2343,14 @@ namespace YBInterface
                 test = PutLstPropertyAndValue(inter, "feeinfo", lst);
                 if (test < 0)
                 {
-                    return GetReturnMessage(inter);
+                    return GetReturnMessageAndDestory(inter);
                 }
                 else
                 {
                     test = Run(inter);
                     if (test < 0)
                     {
-                        return GetReturnMessage(inter);
+                        return GetReturnMessageAndDestory(inter);
                     }
                     else
                     {
