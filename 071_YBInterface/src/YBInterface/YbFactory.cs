@@ -44,10 +44,11 @@ namespace YBInterface
 
             YbProvider t = null;
             // When this system setting is true, F3 is always used, even for type 2. In that case a
-            // group with a blank F3 is not caught by the checks above and would ask for a class
-            // named only "YBInterface.".
+            // group with a blank F3 has no adapter and gives null.
             if (Convert.ToBoolean(Utils.GetSystemSettingEx("IsChargeUseYbFileIsEqcual")))
             {
+                if (infoTallyGroup.F3.Trim() == string.Empty)
+                    return null;
                 t = (YbProvider)Activator.CreateInstance("YBInterface", "YBInterface." + infoTallyGroup.F3.Trim()).Unwrap();
             }
             else
@@ -72,11 +73,11 @@ namespace YBInterface
         /// <returns>操作类</returns>
         public static YbProvider Create(int locactionID)
         {
-            // A ward with no route row gives null. A route row with a blank YBInterfaceName fails
-            // inside CreateInstance instead.
+            // A ward with no route row gives null. A route row with a blank YBInterfaceName also
+            // gives null.
             BsYBRoute infoYbRoute = DBClientService.Get<BsYBRoute>("LocationID=@0", new object[]{locactionID});
             YbProvider t = null;
-            if (infoYbRoute == null)
+            if (infoYbRoute == null || string.IsNullOrWhiteSpace(infoYbRoute.YBInterfaceName))
                 return t;
             t = (YbProvider)Activator.CreateInstance("YBInterface", "YBInterface." + infoYbRoute.YBInterfaceName.Trim()).Unwrap();
             return t;
