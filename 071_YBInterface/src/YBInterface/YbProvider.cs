@@ -242,8 +242,12 @@ namespace YBInterface
                         }
                         #endregion
 
-                        // Negative reversal rows also reach this line, so they stay in the list
-                        // next to the netted row.
+                        // Negative reversal rows of a cancelled row are already netted into it above.
+                        if (item.Amount < 0 && value.Find("ID", Convert.ToString(item.GetPropertyValue("CancelId"))).Any(t => t.IsCancel && t.LsPerform != 2))
+                        {
+                            continue;
+                        }
+                        // Other rows reach this line and stay in the list.
                         _lstUspInBalanceDtl.Add(item);
                     }
                 }
@@ -471,6 +475,10 @@ namespace YBInterface
             // this request.
             DeleteFile(ReplyPath);
             WruteIMedical(wruteContent);
+            if (!isOk)
+            {
+                return false;
+            }
             // This polls through WhileRead until it succeeds, or until the user declines to keep
             // waiting and _waitRead turns false. WhileRead must be assigned by the subclass or
             // this throws. If it never succeeds and the prompt is never declined, the loop does
@@ -505,7 +513,7 @@ namespace YBInterface
         protected void WruteIMedical(List<string> wruteContent)
         {
             // When the folder is missing, nothing is written and isOk is set to false. The
-            // caller's loop still polls for a reply afterwards.
+            // caller then returns false without polling for a reply.
             if (!System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(RequestPath))))
             {
                 FrmMessageRemind.Show(@"请求文件路径不存在！");
@@ -552,28 +560,29 @@ namespace YBInterface
                     string strValue = objReader.ReadToEnd();
                     string[] txtVlue = System.Text.RegularExpressions.Regex.Split(strValue,"\r\n");
                     int count = txtVlue.Count();
-                    // The second line must be exactly "reply=TRUE". Any other reply falls through
-                    // and returns true without calling ReadedHandle.
+                    // The second line must be exactly "reply=TRUE". Any other reply ends the wait
+                    // and returns false without calling ReadedHandle.
                     if (count > 1 && txtVlue[1] == "reply=TRUE")
                     {
 
                         int i = 0;
-                        // ReadedHandle runs before _strLine is set. The first call therefore sees
-                        // the previous line or an empty string, and the last line of the file is
-                        // never handled. A handler failure sets isok, but the method still returns
-                        // true.
+                        // _strLine is set to each line before ReadedHandle runs. A handler failure
+                        // ends the wait and the method returns false.
                         while (i < count)
                         {
+                            _strLine = txtVlue[i];
                             if (!ReadedHandle(CurrentPatient))
                             {
                                 isok = false;
+                                _waitRead = false;
                                 break;
                             }
-                            _strLine = txtVlue[i];
                             i++;
                         }
-                        return true;
+                        return isok;
                     }
+                    isok = false;
+                    _waitRead = false;
                 }
             }
             return isok;
