@@ -330,6 +330,7 @@ namespace AlneDor.Client.CommonActive
                                     uspOuInvoiceInvItemGoupSum.AmountTally = Convert.ToDouble(TotalAmount);
                                     uspOuInvoiceInvItemGoupSum.AmountPay = Convert.ToDouble(AmountPay);
                                     uspOuInvoiceInvItemGoupSum.Doctor = currentPatient.DoctorName;
+                                    uspOuInvoiceInvItemGoupSum.CapitalAmout = Utilities.Common.ConvertToCn(AmountPay);
                                     uspOuInvoiceInvItemGoupSum.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstInvoice[0].OperId).Name;//收费员
                                     uspOuInvoiceInvItemGoupSum.Nurse = currentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(currentPatient.NurseId).Name : "";
                                     uspOuInvoiceInvItemGoupSum.PreviousArrears = lstInvoice[0].PreviousArrears;
@@ -1746,6 +1747,7 @@ namespace AlneDor.Client.CommonActive
                                     uspOuInvoiceInvItemGoupSum.AmountTally = Convert.ToDouble(TotalAmount);
                                     uspOuInvoiceInvItemGoupSum.AmountPay = Convert.ToDouble(AmountPay);
                                     uspOuInvoiceInvItemGoupSum.Doctor = CurrentPatient.DoctorName;
+                                    uspOuInvoiceInvItemGoupSum.CapitalAmout = Utilities.Common.ConvertToCn(AmountPay);
                                     uspOuInvoiceInvItemGoupSum.Beneficiary = UtilsLocCache.GetCacheByID<BsUser>(lstInvoice[0].OperId).Name;//收费员
                                     uspOuInvoiceInvItemGoupSum.Nurse = CurrentPatient.NurseId > 0 ? UtilsLocCache.GetCacheByID<BsUser>(CurrentPatient.NurseId).Name : "";
                                     uspOuInvoiceInvItemGoupSum.PreviousArrears = lstInvoice[0].PreviousArrears;
