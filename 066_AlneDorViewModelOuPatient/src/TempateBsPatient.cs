@@ -47,8 +47,9 @@ namespace AlneDor.ViewModel.OuPatient
                     return false;
                 }
                 // Length counts any spaces, and the first-digit test reads the untrimmed first
-                // character, so " 1381234567" (11 chars with a leading space) is not valid.
-                if (BsInfoPatient.Phone.Length == 11 && BsInfoPatient.Phone.Substring(0, 1) == "1")
+                // character, so " 1381234567" (11 chars with a leading space) is not valid; the
+                // trimmed length must be 11 too, so "1381234567 " is not valid either.
+                if (BsInfoPatient.Phone.Length == 11 && BsInfoPatient.Phone.Trim().Length == 11 && BsInfoPatient.Phone.Substring(0, 1) == "1")
                 {
                     return true;
                 }
