@@ -33,10 +33,10 @@ namespace AlneDor.ViewModel.FrontDesk
                 // A missing or empty phone number is reported as invalid.
                 if (BsInfoPatient.Phone != string.Empty && BsInfoPatient.Phone != null)
                 {
-                    // Same rule as in TempateFollowPatient. There must be exactly 11 characters,
-                    // and the trimmed text must start with "1". For example, "13800001111" passes.
-                    if (BsInfoPatient.Phone.Length == 11
-                    && BsInfoPatient.Phone.Trim().Substring(0, 1) == "1")
+                    // There must be exactly 11 characters, none of them surrounding whitespace,
+                    // and the text must start with "1". For example, "13800001111" passes.
+                    if (BsInfoPatient.Phone.Length == 11 && BsInfoPatient.Phone.Trim().Length == 11
+                    && BsInfoPatient.Phone.Substring(0, 1) == "1")
                     {
                         return true;
                     }
