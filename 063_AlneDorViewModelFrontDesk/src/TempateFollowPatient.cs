@@ -33,11 +33,11 @@ namespace AlneDor.ViewModel.FrontDesk
                 // Null and empty both count as no phone, so the property gives false.
                 if (OuHosInfoPatient.BookingTel != string.Empty && OuHosInfoPatient.BookingTel != null)
                 {
-                    // The length is counted before trimming and the first character after it. For
-                    // example, "13800001111" has 11 characters and starts with 1, so it is valid.
+                    // There must be exactly 11 characters, none of them surrounding whitespace,
+                    // and the text must start with "1". For example, "13800001111" is valid;
                     // "1380000111" has only 10 and is not.
-                    if (OuHosInfoPatient.BookingTel.Length == 11
-                    && OuHosInfoPatient.BookingTel.Trim().Substring(0, 1) == "1")
+                    if (OuHosInfoPatient.BookingTel.Length == 11 && OuHosInfoPatient.BookingTel.Trim().Length == 11
+                    && OuHosInfoPatient.BookingTel.Substring(0, 1) == "1")
                     {
                         return true;
                     }
