@@ -54,9 +54,9 @@ namespace AlneDor.ViewModel.OuPatient
                 }
 
                 // A valid number has exactly 11 characters and starts with "1", e.g.
-                // "13812345678". Spaces count toward the length and the first character is read
-                // untrimmed, so a value with a leading space fails.
-                if (OuHosInfoPatient.BookingTel.Length == 11 
+                // "13812345678". The first character is read untrimmed and the trimmed length must
+                // be 11 too, so a value with a leading or trailing space fails.
+                if (OuHosInfoPatient.BookingTel.Length == 11 && OuHosInfoPatient.BookingTel.Trim().Length == 11
                     && OuHosInfoPatient.BookingTel.Substring(0, 1) == "1")
                 {
                     return true;
