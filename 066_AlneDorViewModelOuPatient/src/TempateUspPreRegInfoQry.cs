@@ -47,9 +47,9 @@ namespace AlneDor.ViewModel.OuPatient
                     return false;
                 }
                 // Exactly 11 characters starting with "1" counts as valid, e.g. "13912345678".
-                // Leading or trailing spaces still count toward the length, and the first-digit
-                // test reads the untrimmed first character.
-                if (OuHosInfoPatient.Mobile.Length == 11 && OuHosInfoPatient.Mobile.Substring(0, 1) == "1")
+                // The first-digit test reads the untrimmed first character and the trimmed length
+                // must be 11 too, so leading or trailing spaces make the number invalid.
+                if (OuHosInfoPatient.Mobile.Length == 11 && OuHosInfoPatient.Mobile.Trim().Length == 11 && OuHosInfoPatient.Mobile.Substring(0, 1) == "1")
                 {
                     return true;
                 }
