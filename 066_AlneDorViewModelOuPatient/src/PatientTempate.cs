@@ -47,9 +47,10 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     return false;
                 }
-                // This is the same 11-character, leading-"1" rule as the other row types. Length
-                // counts any spaces, and the first-digit test reads the untrimmed first character.
-                if (PatientQry.Mobile.Length == 11 && PatientQry.Mobile.Substring(0, 1) == "1")
+                // This is the same 11-character, leading-"1" rule as the other row types. The
+                // first-digit test reads the untrimmed first character and the trimmed length must
+                // be 11 too, so leading or trailing spaces make the number invalid.
+                if (PatientQry.Mobile.Length == 11 && PatientQry.Mobile.Trim().Length == 11 && PatientQry.Mobile.Substring(0, 1) == "1")
                 {
                     return true;
                 }
