@@ -519,6 +519,7 @@ namespace AlneDor.ViewModel.Treatment
             else
             {
                 FrmMessageRemind.Show("保存失败！");
+                return;
             }
             // After saving in template mode, the tree is reloaded and the form is reset to a fresh
             // text-type, active template.
