@@ -482,14 +482,17 @@ namespace AlneDor.ViewModel.OuPatient
             // UI thread.
             DispatcherHelper.Initialize();
 
+            var patient = CurrentPatient;
             Task.Factory.StartNew(() =>
             {
                 try
                 {
-                    var ademrInfo = OuClinicDiagnosis.LoadAllDocPatient(CurrentPatient.ID, CurrentPatient.PatId);
+                    var ademrInfo = OuClinicDiagnosis.LoadAllDocPatient(patient.ID, patient.PatId);
                     // Only records for this visit and the current user's location are loaded.
                     // Records made at other locations never fill the tabs.
-                    List<OuTreatmentRecord> lstTreatment = DBClientService.GetList<OuTreatmentRecord>("MzRegId=@0 && LocationId=@1", CurrentPatient.ID, UserProfiles.LocationID);
+                    List<OuTreatmentRecord> lstTreatment = DBClientService.GetList<OuTreatmentRecord>("MzRegId=@0 && LocationId=@1", patient.ID, UserProfiles.LocationID);
+                    if (!ReferenceEquals(patient, CurrentPatient))
+                        return;
                     // This runs on the worker thread and sets the record properties off the UI
                     // thread. The later UI-thread callback then sets the current user's slot again
                     // through GetUserRole.
@@ -631,9 +634,8 @@ namespace AlneDor.ViewModel.OuPatient
                     //参与会诊人员
                     if (hosInfo.Participants != null)
                     {
-                        // Participants is matched as a substring of the user name, so a name that
-                        // sits inside a longer name also matches.
-                        if (hosInfo.Participants.Contains(UserProfiles.UserName))
+                        // Participants is a comma-separated list of user names, matched by whole name.
+                        if (hosInfo.Participants.Split(',').Any(p => p.Trim() == UserProfiles.UserName))
                         {
                             //判断当前参与医生为何种角色（具体判断为何种科室），交由主诊医生自动判断，以及取值
                             if (Index == 0)
@@ -756,10 +758,10 @@ namespace AlneDor.ViewModel.OuPatient
                         {
                             if (KeyLockSetting.GetLockDictValue(value.PatId.ToString()) != UserProfiles.UserID.ToString())
                             {
-                                // The old patient's lock is released before the new patient is
-                                // checked. CurrentPatient still points to the old patient at this
-                                // point, because the field is set only below.
-                                LockPatient(false);
+                                // The old patient's lock is released, when this screen holds it,
+                                // before the new patient is checked. CurrentPatient still points to
+                                // the old patient here, because the field is set only below.
+                                if (IsInModify) LockPatient(false);
                                 bool? boo = FrmMessageBox.ShowDialog("有其他用户在操作此病人的收费信息，是否继续？", "系统提示");
                                 if (!boo.GetValueOrDefault() && boo.HasValue)
                                 {
@@ -772,7 +774,7 @@ namespace AlneDor.ViewModel.OuPatient
                             }
                             else
                             {
-                                LockPatient(false);
+                                if (IsInModify) LockPatient(false);
                                 IsInModify = true;
                             }
                         }
@@ -785,7 +787,7 @@ namespace AlneDor.ViewModel.OuPatient
                     {
                         if (IsOpened) 
                         {
-                            LockPatient(false);
+                            if (IsInModify) LockPatient(false);
                             // The new patient is locked directly with its own PatId, because
                             // LockPatient would still use the old patient.
                             KeyLockSetting.Lock(value.PatId.ToString(), UserProfiles.UserID.ToString());
@@ -803,12 +805,12 @@ namespace AlneDor.ViewModel.OuPatient
                 // about the change.
                 _currentPatient = value;
 
-                // A missing nurse name is filled from BsUser when NurseId is set. The lookup
-                // result is used without a null check.
+                // A missing nurse name is filled from BsUser when NurseId is set; a NurseId with
+                // no matching user leaves the name as it was.
                 if (_currentPatient != null && _currentPatient.NurseId !=0 && (_currentPatient.NurseName == null || _currentPatient.NurseName.Trim() == "" ))
                 {
                     var BsUser = DBClientService.GetModelByID<AlneDor.Model.BsUser>(CurrentPatient.NurseId);
-                    _currentPatient.NurseName = BsUser.Name;
+                    if (BsUser != null) _currentPatient.NurseName = BsUser.Name;
                 }
             }
         }
