@@ -33,9 +33,11 @@ namespace AlneDor.ViewModel.OuPatient
         private void SubscribeInit()
         {
             // The event carries a patient id: the list is reloaded from the database for that
-            // patient and Patid is set to match, so later saves and reloads use the same id.
+            // patient and Patid is set to match, so later saves and reloads use the same id. The
+            // pending deletions of the previous patient are dropped.
             EventAggregatorInstance.Subscribe<int>(this, "FrmMedicalHistoryViewModel-病史", (PatId) =>
             {            
+                DelMedicalHistory.Clear();
                 LstMedicalHistory = DBClientService.GetList<MedicalHistory>("PatId = @0",new object[]{PatId}).ToObservableCollection();
                 Patid = PatId;
             });
@@ -140,7 +142,8 @@ namespace AlneDor.ViewModel.OuPatient
             ReturnValue returnValue = OuClinicDiagnosis.SaveMedicalHistory(DelMedicalHistory.ToList(), LstMedicalHistory.ToList());
             FrmMessageRemind.Show(returnValue.ErrorMsg);
             // The grid is reloaded from the database after saving, so rows with no patient id or a
-            // failed write disappear from view.
+            // failed write disappear from view; the pending deletions are cleared with it.
+            DelMedicalHistory.Clear();
             LstMedicalHistory= DBClientService.GetList<MedicalHistory>("PatId = @0", new object[] { Patid }).ToObservableCollection();
         }
         /// <summary>
@@ -154,8 +157,7 @@ namespace AlneDor.ViewModel.OuPatient
         }
         #region 属性
         /// <summary>
-        /// Never cleared after a save, so rows removed earlier are passed to every later save as
-        /// well.
+        /// Cleared after a save and when the patient changes, so each deletion is sent once.
         /// </summary>
         private ObservableCollection<MedicalHistory> _delMedicalHistory = new ObservableCollection<MedicalHistory>();
         /// <summary>
