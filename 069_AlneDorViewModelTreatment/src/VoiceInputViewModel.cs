@@ -233,8 +233,7 @@ namespace AlneDor.ViewModel.Treatment
             {
                 timer2.Stop();
             }
-            // The tick handler is removed here because VoicePlayExcute adds it again on every
-            // play.
+            // The tick handler is removed here; VoicePlayExcute adds it again on the next play.
             timer2.Tick -= timer2_Tick;
             if (mediaPlayer != null)
             {
@@ -274,6 +273,7 @@ namespace AlneDor.ViewModel.Treatment
         {
             if (IsChecked)
             {
+                timer2.Tick -= timer2_Tick;
                 timer2.Tick += timer2_Tick;
                 // A new player is made on each play. The previous one is closed first.
                 if (mediaPlayer != null)
