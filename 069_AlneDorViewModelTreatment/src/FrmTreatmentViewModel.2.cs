@@ -331,9 +331,9 @@ namespace AlneDor.ViewModel.Treatment
         /// <returns>成功则返回true，失败则返回false</returns>
         private bool WriteRecordsIntoXml(int patID, string serverPath, string localPath)
         {
-            // Returns false only when patID is zero or negative. Every other path sets flag to
-            // true before the XML is processed, so the recursive call below is never reached as
-            // the code stands.
+            // Returns false when patID is zero or negative, or when an existing record file
+            // cannot be read. Every other path sets flag to true before the XML is processed, so
+            // the recursive call below is never reached as the code stands.
             bool flag = false;
             if (patID <= 0)
             {
@@ -368,6 +368,10 @@ namespace AlneDor.ViewModel.Treatment
                 {
                     //读取此目录下的xml文件
                     xDocument = GetXml(@"" + filePath.ToString() + "\\PatientReportDownloadRecords.xml");
+                    if (xDocument == null)
+                    {
+                        return false;
+                    }
                     //标记本次下载免除路径占用检测
                     flag = true;
                 }
@@ -544,6 +548,7 @@ namespace AlneDor.ViewModel.Treatment
                 // pipe and block the process.
                 var searchResult = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
+                process.Dispose();
                 try
                 {
 
