@@ -495,8 +495,9 @@ namespace AlneDor.ViewModel.OuPatient
                 TjItemRecord tjItemRecord = parameter as TjItemRecord;
                 if (tjItemRecord != null && tjItemRecord.TjResult != null)
                 {
-                    foreach (TjItemRecord tjItemRecordWindow in TjItemRecordlist)
+                    for (int i = 0; i < TjItemRecordlist.Count; i++)
                     {
+                        TjItemRecord tjItemRecordWindow = TjItemRecordlist[i];
                         // Items are matched by TjItemCode, so every row sharing the edited row's
                         // code is re-evaluated, not only the edited instance.
                         if (tjItemRecord.TjItemCode == tjItemRecordWindow.TjItemCode)
