@@ -999,9 +999,13 @@ namespace AlneDor.ViewModel.OuPatient
                                     xmlResult.Save(physicalPath + @"\PatientReportDownloadRecords.xml");
                                     result = true;
                                 }
+                                else
+                                    result = false;
                             }
                         }
                     }
+                    else
+                        result = false;
                 }
                 else
                     result = WriteRecordsIntoXml(patID, serverPath, localPath);//若已经清除缓存则从新加载本函数
@@ -1093,6 +1097,7 @@ namespace AlneDor.ViewModel.OuPatient
                         // the pipe buffer holds cannot block.
                         string outPut = p.StandardOutput.ReadToEnd();
                         p.WaitForExit();
+                        p.Dispose();
                         // Pulls each PID out of the tool's output: a run of digits preceded by
                         // "pid:" and whitespace and followed by whitespace. Every matching process
                         // is killed, so several holders of the file are all ended.
