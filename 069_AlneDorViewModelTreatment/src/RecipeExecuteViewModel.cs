@@ -267,6 +267,7 @@ namespace AlneDor.ViewModel.Treatment
                         {
                             BsUser bsuser = DBClientService.GetModelByID<BsUser>(int.Parse(valStr));
                             FrmMessageBox.ShowDialog(string.Format("【{0}】用户在操作此病人的收费信息，是否继续？", bsuser.Name));
+                            LockPatient(false);
                             //锁定病人失败
                             IsInModify = false;
                         }
@@ -650,7 +651,7 @@ namespace AlneDor.ViewModel.Treatment
             {
                 //获取执行表
                 BsExecutiveorder bsExecutiveorder = DBClientService.GetModelByID<BsExecutiveorder>(int.Parse(ouRecipeDtl.TypeTokenCode));
-                if (bsExecutiveorder.ID != 0)
+                if (bsExecutiveorder != null && bsExecutiveorder.ID != 0)
                 {
                     // Cancelling puts back the unexecuted state: a minimum time, operator 0 and
                     // the executed flag cleared, on both the execute order and the detail.
@@ -664,7 +665,7 @@ namespace AlneDor.ViewModel.Treatment
                 if (DBClientService.Update(recipeDtl))
                 {
                     //改变UI时间和状态
-                    if (RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode ==
+                    if (bsExecutiveorder != null && RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode ==
                         bsExecutiveorder.ID.ToString()) != null)
                     {
                         RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bsExecutiveorder.ID.ToString()).OverTime = recipeDtl.CompleteTime;
@@ -696,7 +697,7 @@ namespace AlneDor.ViewModel.Treatment
                     recipeDtl.ExecOperID = 0;
                     recipeDtl.IsAttach = false;
                     BsExecutiveorder bseexord = DBClientService.GetModelByID<BsExecutiveorder>(int.Parse(ouRecipeDtl.TypeTokenCode));
-                    if (bseexord.ID != 0)
+                    if (bseexord != null && bseexord.ID != 0)
                     {
                         bseexord.Executivetime = DateTime.MinValue;
                         bseexord.Executiveid = 0;
