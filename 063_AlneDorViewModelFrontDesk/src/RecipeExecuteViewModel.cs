@@ -455,6 +455,8 @@ namespace AlneDor.ViewModel.FrontDesk
             {
                 // The returned row (the detail marked completed) is saved, as 取消完成 saves it.
                 var bsExecutiveorder = UpdateBsExecutiveorder(obj);
+                if (bsExecutiveorder == null)
+                    return;
                 DBClientService.Update(bsExecutiveorder);
                 //囤积的项目包括体检项目表的种单项
                 if (obj.LsRepType == (int)ELsRepType.ExeItem)
@@ -478,7 +480,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 // order remains for the same detail ID.
                 var bsExecutiveorder = UpdateBsExecutiveorder(obj);
                 //判断执行单表中是否有该药品的执行信息，防止发药后还有药品执行单短时间不消失（分散执行状态改变引起的）
-                if (DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid =@0 and !IsExecutive", new object[] { bsExecutiveorder.ID }).Count == 0)
+                if (bsExecutiveorder != null && DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid =@0 and !IsExecutive", new object[] { bsExecutiveorder.ID }).Count == 0)
                 {
                     DBClientService.Update(bsExecutiveorder);
                 }
@@ -492,6 +494,10 @@ namespace AlneDor.ViewModel.FrontDesk
         private OuRecipeDtl GetOuRecipeDtl(int recipeDtlId, DateTime completeTime, int execOperID, bool isAttach)
         {
             var m = DBClientService.GetModelByID<OuRecipeDtl>(recipeDtlId);
+            if (m == null)
+            {
+                return null;
+            }
             m.CompleteTime = completeTime;
             m.ExecOperID = execOperID;
             m.IsAttach = isAttach;
@@ -503,16 +509,16 @@ namespace AlneDor.ViewModel.FrontDesk
             // TypeTokenCode holds the ID of the linked executive order as text. A non-numeric
             // value makes int.Parse throw.
             var bsExecutiveorder = DBClientService.GetModelByID<BsExecutiveorder>(int.Parse(OuRecipeDtl.TypeTokenCode));
-            // A missing executive order comes back with ID 0, and then null is returned with
-            // nothing changed.
-            if (bsExecutiveorder.ID == 0)//医嘱没有对应执行单,医嘱执行时该现象不应该发生
+            // A missing executive order (null or ID 0) makes this return null with nothing
+            // changed.
+            if (bsExecutiveorder == null || bsExecutiveorder.ID == 0)//医嘱没有对应执行单,医嘱执行时该现象不应该发生
             {
                 return null;
             }
             // Completion time and operator come from the current clock and the logged-in user.
             // IsAttach true marks the row as completed.
             OuRecipeDtl ourecipedtl = GetOuRecipeDtl(OuRecipeDtl.RecipeDtlId, DateTime.Now, UserProfiles.UserID, true);
-            if (ourecipedtl.ID == 0)
+            if (ourecipedtl == null || ourecipedtl.ID == 0)
             {
                 return null;
             }
@@ -557,7 +563,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 // Undoing resets the executive order to "not executed": MinValue time, operator 0,
                 // IsExecutive false.
                 var bsExecutiveorder = DBClientService.GetModelByID<BsExecutiveorder>(int.Parse(obj.TypeTokenCode));
-                if (bsExecutiveorder.ID != 0)
+                if (bsExecutiveorder != null && bsExecutiveorder.ID != 0)
                 {
                     bsExecutiveorder.Executivetime = DateTime.MinValue;
                     bsExecutiveorder.Executiveid = 0;
@@ -569,7 +575,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 OuRecipeDtl ourecipedtl = GetOuRecipeDtl(obj.RecipeDtlId, DateTime.MinValue, 0, false);
                 if (DBClientService.Update(ourecipedtl))
                 {
-                    if (RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bsExecutiveorder.ID.ToString()) != null)//界面修改成功
+                    if (bsExecutiveorder != null && RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bsExecutiveorder.ID.ToString()) != null)//界面修改成功
                     {
                         RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bsExecutiveorder.ID.ToString()).OverTime = ourecipedtl.CompleteTime;
                         RecipeExecuteDtl.FirstOrDefault(t => t.TypeTokenCode == bsExecutiveorder.ID.ToString()).IsAttach = ourecipedtl.IsAttach;
@@ -603,7 +609,7 @@ namespace AlneDor.ViewModel.FrontDesk
                     ourecipedtl.ExecOperID = 0;
                     ourecipedtl.IsAttach = false;
                     var bseexord = DBClientService.GetModelByID<BsExecutiveorder>(int.Parse(obj.TypeTokenCode));
-                    if (bseexord.ID != 0)
+                    if (bseexord != null && bseexord.ID != 0)
                     {
                         bseexord.Executivetime = System.DateTime.MinValue;
                         bseexord.Executiveid = 0;
@@ -852,6 +858,7 @@ namespace AlneDor.ViewModel.FrontDesk
                             // throw.
                             BsUser user = DBClientService.GetModelByID<BsUser>(Int32.Parse(lockValue));
                             FrmMessageBox.ShowDialog(string.Format("【{0}】用户在操作此病人的收费信息，是否继续？", user.Name), "系统提示");
+                            this.LockPatient(false);
                             IsInModify = false;
                         }
                         else
