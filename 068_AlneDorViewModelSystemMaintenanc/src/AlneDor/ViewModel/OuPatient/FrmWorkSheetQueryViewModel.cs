@@ -66,9 +66,9 @@ namespace AlneDor.ViewModel.OuPatient
                 //<所在执行科室Id>
                 this.DoctorID = UserProfiles.DoctorID;
                 List<KeyValuePair<int, string>> keyValueList = AlneDor.Model.EnumDefine.EumConvertor.ConvertToKeyValueList(typeof(EnumWorkSheetStatus).FullName);
-                // Cleared first so that loading the control again does not add the statuses twice.
-                // The list is changed in place, so its setter is never called.
-                WorkSheetTypeList.Clear();
+                // Rebuilt as a new list so that loading the control again does not add the statuses
+                // twice, and assigned through the setter so the bound list is notified.
+                var typeList = new List<BsCmmonData>();
                 foreach (KeyValuePair<int, string> kvp in keyValueList)
                 {
                     BsCmmonData bs = new BsCmmonData()
@@ -76,8 +76,9 @@ namespace AlneDor.ViewModel.OuPatient
                         ID = kvp.Key,
                         Name = kvp.Value
                     };
-                    WorkSheetTypeList.Add(bs);
+                    typeList.Add(bs);
                 }
+                WorkSheetTypeList = typeList;
             }
             catch (Exception ex)
             {
@@ -205,9 +206,9 @@ namespace AlneDor.ViewModel.OuPatient
             for (int i = 0; i < WorkSheetList.Count; i++)
             {
                 var info = WorkSheetList[i];
-                // Adds each row's PriceIn once. Amount and TotalAmount do not enter this total.
-                // For example, rows priced 100 (Amount 2) and 50 give 150.
-                totalPrice += info.PriceIn;
+                // Adds each row's PriceIn × Amount. For example, rows priced 100 (Amount 2) and
+                // 50 (Amount 1) give 250.
+                totalPrice += info.PriceIn * info.Amount;
             }
             this.TotalPrice = totalPrice;
         }
