@@ -861,13 +861,18 @@ namespace AlneDor.ViewModel.Treatment
         {
             // LimitType 1 asks the doctor and adds the item on confirmation. LimitType 2 always
             // blocks the item. In both cases the flag is set so the caller does not add it again.
-            // If the prompt is declined, the flag stays unset and the final fallback may still add
+            // If the prompt is declined, the flag is set too, so the final fallback does not add
             // the item.
             if (bsRecipeLimitList[i].LimitType == 1 && FrmMessageBox.ShowDialog(
                 string.Format("该病人既往史中包含【{0}】,是否继续开该项药物?",
                     bsRecipeLimitList[i].LimitContent), "系统提示") == true)
             {
                 AddBsItemByFeeMzId(bsItem);
+                _isRun = true;
+                return;
+            }
+            if (bsRecipeLimitList[i].LimitType == 1)
+            {
                 _isRun = true;
                 return;
             }
@@ -1230,9 +1235,10 @@ namespace AlneDor.ViewModel.Treatment
         /// <param name="lsRepType"></param>
         private void AlterWestRecipe(ObservableCollection<OuRecipeDtl> OuRecipeDtlObservableCollection, OuRecipeDtl OuRecipeDtl, int lsRepType, int i)
         {
-            // This looks for another row in the same group. It only runs for groups numbered above
-            // 0.
-            var firstInfo = OuRecipeDtlObservableCollection.FirstOrDefault(t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID);
+            // This looks for the first row in the same group, when the group holds another item. It
+            // only runs for groups numbered above 0.
+            var firstInfo = OuRecipeDtlObservableCollection.Any(t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID)
+                ? OuRecipeDtlObservableCollection.FirstOrDefault(t => t.GroupNum == OuRecipeDtl.GroupNum) : null;
             if (firstInfo != null && firstInfo.GroupNum > 0)
             {
                 // If that row sits at the edited index, its settings are copied across the group.
@@ -1365,9 +1371,9 @@ namespace AlneDor.ViewModel.Treatment
                 if (OuRecipeDtlObservableCollection[j].GroupNum == OuRecipeDtl.GroupNum && OuRecipeDtlObservableCollection[j].FrequencyId != OuRecipeDtl.FrequencyId)
                 {
                     var dtlTemp = OuRecipeDtlObservableCollection[j];
-                    dtlTemp.FrequencyId = dtlTemp.FrequencyId;
-                    dtlTemp.UsageId = dtlTemp.UsageId;
-                    dtlTemp.Days = dtlTemp.Days;
+                    dtlTemp.FrequencyId = OuRecipeDtl.FrequencyId;
+                    dtlTemp.UsageId = OuRecipeDtl.UsageId;
+                    dtlTemp.Days = OuRecipeDtl.Days;
                     OuRecipeDtlObservableCollection.Remove(OuRecipeDtlObservableCollection[j]);
                     OuRecipeDtlObservableCollection.Insert(j, dtlTemp);
                     AddOuRecipeDtl(dtlTemp, lsRepType);
@@ -1417,10 +1423,11 @@ namespace AlneDor.ViewModel.Treatment
                             }
                         });
 
-                    // Every western prescription gets a deep copy of this list as its detail list.
+                    // The western prescription holding this list gets a deep copy of it.
                     WesternHerbList.Foreach((item, index) =>
                         {
-                            item.WestHerbDtl = OuRecipeDtlObservableCollection.DeepClone() as ObservableCollection<OuRecipeDtl>;
+                            if (item.WestHerbDtl == OuRecipeDtlObservableCollection)
+                                item.WestHerbDtl = OuRecipeDtlObservableCollection.DeepClone() as ObservableCollection<OuRecipeDtl>;
                         });
                     ChangeIndex = -1;
                 }
