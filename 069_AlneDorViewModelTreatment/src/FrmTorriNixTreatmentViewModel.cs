@@ -2016,11 +2016,11 @@ namespace AlneDor.ViewModel.Treatment
         private void WestHerbRecipeType(ObservableCollection<OuRecipeDtl> OuRecipeDtlList,
            OuRecipeDtl OuRecipeDtl, EnumRecipeType recipeType, int i)
         {
-            // The first other item in the same group is the reference for shared frequency, usage
-            // and days. Group 0 is treated as having no group.
-            OuRecipeDtl temRecipeDtl =
+            // When the group holds another item, its first item is the reference for shared
+            // frequency, usage and days. Group 0 is treated as having no group.
+            OuRecipeDtl temRecipeDtl = !OuRecipeDtlList.Any(t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID) ? null :
                                 OuRecipeDtlList.FirstOrDefault(
-                                t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID);
+                                t => t.GroupNum == OuRecipeDtl.GroupNum);
             //西药对组内不同项目的医嘱修改
             if (temRecipeDtl != null && temRecipeDtl.GroupNum > 0)
             {
