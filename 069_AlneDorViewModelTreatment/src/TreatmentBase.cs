@@ -2936,11 +2936,12 @@ namespace AlneDor.ViewModel.Treatment
         private void WestHerbRecipeType(ObservableCollection<OuRecipeDtl> OuRecipeDtlList, OuRecipeDtl OuRecipeDtl, EnumRecipeType recipeType, int i)
         {
             //当西药的组号一样时，将它们的频次、用药、用药天数统一
-            var ourecipedtl = OuRecipeDtlList.FirstOrDefault(t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID);
-            // Lines in the same group (GroupNum > 0) must share frequency, usage and days. The
-            // first other line in the group is found. If it sits at the edited index, the edit is
-            // pushed to the rest of the group. Otherwise the user either moves the edited line to
-            // a new group (largest group number + 1) or takes on the group's values.
+            var ourecipedtl = OuRecipeDtlList.Any(t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID)
+                ? OuRecipeDtlList.FirstOrDefault(t => t.GroupNum == OuRecipeDtl.GroupNum) : null;
+            // Lines in the same group (GroupNum > 0) must share frequency, usage and days. When the
+            // group holds another item, its first line is found. If it sits at the edited index,
+            // the edit is pushed to the rest of the group. Otherwise the user either moves the
+            // edited line to a new group (largest group number + 1) or takes on the group's values.
             if (ourecipedtl != null && ourecipedtl.GroupNum > 0)
             {
                 if (OuRecipeDtlList.IndexOf(ourecipedtl) == i)
