@@ -96,7 +96,7 @@ namespace AlneDor.Client.OuPatient
                 // Detached before re-navigating so the reissued request does not come back here
                 // and loop; DocumentCompleted attaches it again.
                 _webBrowser1.Navigating -= _webBrowser1_Navigating;
-                string url = System.Uri.EscapeUriString(e.Url.AbsoluteUri);
+                string url = e.Url.AbsoluteUri;
                 InternetSetCookie(url, "demouser", "PASSWORD_PLACEHOLDER");
                 _webBrowser1.Navigate(url, "_self", post1Bytes, "Authorization:demouser:PASSWORD_PLACEHOLDER");
                 _webBrowser1.Navigating -= _webBrowser1_Navigating;
