@@ -346,9 +346,9 @@ namespace AlneDor.Client.OuPatient
                 _webBrowser1.Navigating -= new System.Windows.Forms.WebBrowserNavigatingEventHandler(_webBrowser1_Navigating);
 
 
-                // The URL is escaped before it is used both as the cookie URL and as the
+                // The URL, already escaped by Uri, is used both as the cookie URL and as the
                 // navigation target.
-                string Str = Uri.EscapeUriString(e.Url.AbsoluteUri);
+                string Str = e.Url.AbsoluteUri;
 
                 InternetSetCookie(Str, "zjh", "123");
                 _webBrowser1.Navigate(Str, "_self", byteToken, "Authorization:zjh:123");
