@@ -689,6 +689,7 @@ namespace AlneDor.Client.Base.BaseControl
                         p.Start();
                         string str = p.StandardOutput.ReadToEnd();
                         p.WaitForExit();
+                        p.Dispose();
                         // Takes each number that follows "pid:" in handle.exe's output as a
                         // process id.
                         string parttern = @"(?<=\s+pid:\s+)\b(\d+)\b(?=\s+)";
