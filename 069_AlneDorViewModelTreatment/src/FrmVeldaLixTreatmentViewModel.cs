@@ -213,7 +213,7 @@ namespace AlneDor.ViewModel.Treatment
                 OuHosInfo info = Service.DBClientService.GetModelByID<OuHosInfo>(CurrentPatient.ID);
                 // A user listed as a participant of the visit gets view 6 only if that user may
                 // also prescribe. Otherwise Index keeps its earlier value.
-                if (info != null && info.Participants != null && info.Participants.Contains(UserProfiles.UserName))
+                if (info != null && info.Participants != null && info.Participants.Split(',').Any(p => p.Trim() == UserProfiles.UserName))
                 {
                     BsUser user = Service.DBClientService.GetModelByID<BsUser>(UserProfiles.UserID);
                     if (user != null && user.IsRecipe)
