@@ -2675,7 +2675,7 @@ namespace AlneDor.ViewModel.Treatment
                 // A user gets role 6 only when named in the visit's participants and allowed to
                 // prescribe. Otherwise Index keeps its value.
                 if (ouHosInfo.ID != 0 && !string.IsNullOrWhiteSpace(ouHosInfo.Participants)
-                    && ouHosInfo.Participants.Contains(UserProfiles.UserName) && user.ID != 0
+                    && ouHosInfo.Participants.Split(',').Any(p => p.Trim() == UserProfiles.UserName) && user.ID != 0
                     && user.IsRecipe)
                 {
                     Index = 6;
