@@ -442,10 +442,9 @@ namespace AlneDor.ViewModel.OuPatient
                     {
                         if (p.Participants != null)
                         {
-                            // Participants is matched by substring on the user name, so a name
-                            // that is part of another listed name also matches; index 6 further
-                            // needs IsRecipe on the user record.
-                            if (p.Participants.Contains(UserProfiles.UserName))
+                            // Participants is a comma-separated list of user names, matched by
+                            // whole name; index 6 further needs IsRecipe on the user record.
+                            if (p.Participants.Split(',').Any(n => n.Trim() == UserProfiles.UserName))
                             {
                                 var user = Service.DBClientService.GetModelByID<BsUser>(UserProfiles.UserID);
                                 if (user != null)
