@@ -168,7 +168,7 @@ namespace AlneDor.Services.OuSystem
             bool hasPart = doctorId != 0 && !string.IsNullOrEmpty(partName);
             List<uspHisOuPatientQry> list = QueryHisOuPatient(t => (locationId == 0 || t.RegDept == locationId) && t.IsCancel == 0
                 && ((t.RegTime >= today && t.RegTime < tomorrow) || (t.IsPreReg && t.PRERegTime >= today && t.PRERegTime < tomorrow))
-                && (doctorId == 0 || t.DoctorId == doctorId || (hasPart && t.Participants.Contains(partName))));
+                && (doctorId == 0 || t.DoctorId == doctorId || (hasPart && ("," + t.Participants.Replace(", ", ",") + ",").Contains("," + partName + ","))));
             if (!CanSeeIllness)
                 list = list.Where(t => !t.IsHideIllness).ToList();
             return list.OrderBy(t => t.RegTime == DateTime.MinValue ? t.PreRegTime : t.RegTime).ToList();
@@ -202,7 +202,7 @@ namespace AlneDor.Services.OuSystem
             DateTime today = GetServerTime().Date;
             return QueryHisOuPatient(t => (locationID == 0 || t.RegDept == locationID) && t.IsCancel == 0
                 && ((t.RegTime >= startTime && t.RegTime < endTime) || (t.IsPreReg && t.RegTime == DateTime.MinValue && t.PRERegTime >= startTime && t.PRERegTime >= today && t.PRERegTime < endTime))
-                && (doctorID == 0 || t.DoctorId == doctorID || (hasPart && t.Participants.Contains(partName))))
+                && (doctorID == 0 || t.DoctorId == doctorID || (hasPart && ("," + t.Participants.Replace(", ", ",") + ",").Contains("," + partName + ","))))
                 .OrderByDescending(t => t.RegTime == DateTime.MinValue ? t.PreRegTime : t.RegTime).ToList();
         }
 

@@ -191,6 +191,16 @@ namespace AlneDor.Tests.OuClinic
         }
 
         [Fact]
+        public void AVisitWhoseParticipantOnlyContainsTheDoctorsNameIsNotInHisList()
+        {
+            // 参与人是逗号分隔的人名，按整名比：名字里含着医生名字的别人不算他参与
+            OuHosInfo joined = OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, Participants = "张三," + s.Doctor.Name, RegTime = DateTime.Now });
+            OuClinicScene.Add(new OuHosInfo { PatId = s.Patient.ID, RegDept = s.Location.ID, DoctorId = s.Doctor.ID + 100000, Participants = s.Doctor.Name + "丰", RegTime = DateTime.Now });
+            Assert.Equal(new[] { s.Visit.ID, joined.ID }, clinic.GetAllRegisterList(s.Location.ID, s.Doctor.ID, true, s.Doctor.Name).Select(t => t.ID).OrderBy(t => t));
+            Assert.Equal(new[] { s.Visit.ID, joined.ID }, clinic.SearchOuPatientQryByDate(DateTime.Today, DateTime.Today.AddDays(1), s.Doctor.ID, s.Location.ID, s.Doctor.Name).Select(t => t.ID).OrderBy(t => t));
+        }
+
+        [Fact]
         public void MedicalRecordIsSavedWithItsDiagnosesAndTemplateAdvice()
         {
             TjSuggestion template = OuClinicScene.Add(new TjSuggestion { Name = "龋齿", DiseaseCode = "K02", Suggestion = "定期复查", IsActive = true });
