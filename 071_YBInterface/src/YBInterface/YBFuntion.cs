@@ -739,7 +739,7 @@ namespace YBInterface
             else
             {
                 #region 获取人员基本信息
-                List<object> info = GetLstInfoByObject("personinfo", new YbOperatorInfo());
+                List<object> info = GetLstInfoByObject("personinfo", new YbOperatorInfo()) ?? new List<object>();
                 if (info.Count > 0)
                 {
                     foreach (object autoClassify in info)
