@@ -889,7 +889,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 if (_currentPatient != null && _currentPatient.NurseId != 0 && (_currentPatient.NurseName == null || _currentPatient.NurseName.Trim() == ""))
                 {
                     BsUser u = DBClientService.GetModelByID<BsUser>(CurrentPatient.NurseId);
-                    _currentPatient.NurseName = u.Name;
+                    if (u != null) _currentPatient.NurseName = u.Name;
                 }
 
             }
