@@ -272,7 +272,7 @@ namespace AlneDor.ViewModel.OuPatient
                     if (_currentPatient.NurseName == null || _currentPatient.NurseName.Trim() == "")
                     {
                         BsUser bsUser = DBClientService.GetModelByID<BsUser>(CurrentPatient.NurseId);
-                        _currentPatient.NurseName = bsUser.Name;
+                        if (bsUser != null) _currentPatient.NurseName = bsUser.Name;
                     }
                 }
 
