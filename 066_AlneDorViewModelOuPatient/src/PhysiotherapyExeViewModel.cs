@@ -637,7 +637,7 @@ namespace AlneDor.ViewModel.OuPatient
                     && (_currentPatient.NurseName == null || _currentPatient.NurseName.Trim() == ""))
                 {
                     BsUser user = AlneDor.Config.Service.DBClientService.GetModelByID<BsUser>(CurrentPatient.NurseId);
-                    _currentPatient.NurseName = user.Name;
+                    if (user != null) _currentPatient.NurseName = user.Name;
                 }
                 #endregion
             }
