@@ -224,7 +224,7 @@ namespace AlneDor.ViewModel.OuPatient
                 if (_currentPatient != null && _currentPatient.NurseId != 0 && (_currentPatient.NurseName == null || _currentPatient.NurseName.Trim() == ""))
                 {
                     BsUser userModel = DBClientService.GetModelByID<BsUser>(CurrentPatient.NurseId);
-                    _currentPatient.NurseName = userModel.Name;
+                    if (userModel != null) _currentPatient.NurseName = userModel.Name;
                 }
             }
         }
