@@ -547,7 +547,7 @@ namespace AlneDor.ViewModel.OuPatient
                     if (_currentPatient.NurseName == null || _currentPatient.NurseName.Trim() == "")
                     {
                         BsUser user = DBClientService.GetModelByID<BsUser>(CurrentPatient.NurseId);
-                        _currentPatient.NurseName = user.Name;
+                        if (user != null) _currentPatient.NurseName = user.Name;
                     }
                 }
             }
