@@ -169,7 +169,7 @@ namespace AlneDor.ViewModel.OuPatient
                     && (_currentPatient.NurseName == null || _currentPatient.NurseName.Trim() == ""))
                 {
                     BsUser user = Service.DBClientService.GetModelByID<BsUser>(CurrentPatient.NurseId);
-                    _currentPatient.NurseName = user.Name;
+                    if (user != null) _currentPatient.NurseName = user.Name;
                 }
             }
         }
