@@ -38,7 +38,7 @@ namespace AlneDor.ViewModel.Treatment
                 {
                     //当条数据的NurseName为空时更新当条数据
                     var user = AlneDor.Config.Service.DBClientService.GetModelByID<BsUser>(CurrentPatient.NurseId);
-                    _currentPatient.NurseName = user.Name;
+                    if (user != null) _currentPatient.NurseName = user.Name;
                 }
             }
         }
