@@ -47,7 +47,7 @@ namespace AlneDor.Client.Base.BaseForm
             List<BsPatient> lstAllPatient = DBClientService.GetAllList<BsPatient>();
             foreach (var item in lstAllPatient)
             {
-                if (item.Mobile != null && item.Mobile.Length==11 && item.Mobile.Substring(0,1)=="1")
+                if (item.Mobile != null && item.Mobile.Length==11 && item.Mobile.Trim().Length==11 && item.Mobile.Substring(0,1)=="1")
                 {
                     // Matching is by PatID. If the passed list holds several entries for one
                     // patient, only the first is used. The list must not be null.
