@@ -1424,7 +1424,7 @@ namespace AlneDor.ViewModel.OuPatient
             // An 11-character value whose first character is "1" is stored as the mobile;
             // anything else goes to the landline. Only the field chosen here is overwritten, so
             // the other one keeps its loaded value.
-            if (this.TemMobileOrPhone.Length == 11 && this.TemMobileOrPhone.Substring(0, 1) == "1")
+            if (this.TemMobileOrPhone.Length == 11 && this.TemMobileOrPhone.Trim().Length == 11 && this.TemMobileOrPhone.Substring(0, 1) == "1")
                 BsPatientInfo.Mobile = this.TemMobileOrPhone;
             else
                 BsPatientInfo.Phone = this.TemMobileOrPhone;
