@@ -323,7 +323,7 @@ namespace AlneDor.ViewModel.OuPatient
 
 
             // 处理手机号和固定电话的位置
-            if (TemMobileOrPhone.Length == 11 && TemMobileOrPhone.Substring(0, 1) == "1")
+            if (TemMobileOrPhone.Length == 11 && TemMobileOrPhone.Trim().Length == 11 && TemMobileOrPhone.Substring(0, 1) == "1")
                 BsPatientInfo.Mobile = TemMobileOrPhone;
             else
                 BsPatientInfo.Phone = TemMobileOrPhone;
