@@ -572,12 +572,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 foreach (UspOuRecipeDtl uspOuRecipeDtl in parameter as List<UspOuRecipeDtl>)
                 {
-                    uspOuRecipeDtl.PatName = CurrentPatient.PatientName;
-                    uspOuRecipeDtl.CardNo = CurrentPatient.CardNo;
-                    uspOuRecipeDtl.BirthDate = DBClientService.GetModelByID<BsPatient>(CurrentPatient.PatId).BirthDate;
-                    uspOuRecipeDtl.Sex = CurrentPatient.Sex;
-                    uspOuRecipeDtl.Age = CurrentPatient.Age.ToString();
-                    PrintHelper.PrintBottleLable(uspOuRecipeDtl);
+                    PrintItemLabelCommandExecute(uspOuRecipeDtl);
                 }
             }
         }
