@@ -35,7 +35,7 @@ namespace AlneDor.Tests.Interfaces
         {
             GblSetting setting = db.Get<GblSetting>("KeyNum = @0", "IsChargeUseYbFileIsEqcual");
             string before = setting == null ? null : setting.SetValue;
-            SetSetting(setting, "true");
+            YbInterfaceTests.SetSetting(db, "IsChargeUseYbFileIsEqcual", "true");
             int group = DBClientService.Add(new BsTallyGroup { F2 = "XMYB", F3 = "", F4 = "012", IsActive = true });
             int type = DBClientService.Add(new BsTallyType { TallyGroupId = group, IsActive = true });
             try
@@ -46,19 +46,7 @@ namespace AlneDor.Tests.Interfaces
             {
                 DBClientService.DeleteModelByID<BsTallyType>(type);
                 DBClientService.DeleteModelByID<BsTallyGroup>(group);
-                SetSetting(db.Get<GblSetting>("KeyNum = @0", "IsChargeUseYbFileIsEqcual"), before);
-            }
-        }
-
-        void SetSetting(GblSetting setting, string value)
-        {
-            if (setting == null)
-                db.Add(new GblSetting { KeyNum = "IsChargeUseYbFileIsEqcual", SetValue = value });
-            else
-            {
-                setting.SetValue = value;
-                setting.IsModify = true;
-                db.Update(setting);
+                YbInterfaceTests.SetSetting(db, "IsChargeUseYbFileIsEqcual", before);
             }
         }
     }

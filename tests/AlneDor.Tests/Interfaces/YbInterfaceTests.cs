@@ -28,9 +28,9 @@ namespace AlneDor.Tests.Interfaces
             if (!File.Exists(lib))
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libHG_Interface.so"), lib);
             Directory.CreateDirectory(centre);
-            SetSetting("Ybhospitalserver", centre);
-            SetSetting("YbCenterCode", "430100");
-            SetSetting("YbHosptailCode", "H0001");
+            SetSetting(db, "Ybhospitalserver", centre);
+            SetSetting(db, "YbCenterCode", "430100");
+            SetSetting(db, "YbHosptailCode", "H0001");
         }
 
         public void Dispose()
@@ -39,7 +39,7 @@ namespace AlneDor.Tests.Interfaces
                 Directory.Delete(centre, true);
         }
 
-        void SetSetting(string key, string value)
+        internal static void SetSetting(DBServiceBase db, string key, string value)
         {
             GblSetting setting = db.Get<GblSetting>("KeyNum = @0", key);
             if (setting == null)
@@ -182,7 +182,7 @@ namespace AlneDor.Tests.Interfaces
         [Fact]
         public void APatientWithoutFreezeRowsIsLookedUp()
         {
-            SetSetting("IsUseInsr_codeUploadYb", "False");
+            SetSetting(db, "IsUseInsr_codeUploadYb", "False");
             Answer("BIZH131001", "[personinfo]", "indi_id=880012|name=李四");
             List<YbOperatorInfo> persons;
             List<YbOuSpinfo> special;
