@@ -58,7 +58,6 @@ namespace AlneDor.ViewModel.OuPatient
                 // With no case records for this visit, no case upload call is made.
                 if (lstOuTeethHistory.Count > 0)
                 {
-                    List<uspToothNewMedicalRecordQry> lst = new List<uspToothNewMedicalRecordQry>();
                     string[] strarry = new string[lstOuTeethHistory.Count];
                     List<string> lstTemp = new List<string>();
                     Dictionary<string, string> dicUploadImg = new Dictionary<string, string>();
@@ -109,7 +108,6 @@ namespace AlneDor.ViewModel.OuPatient
                             strPatientCaseHistoryDate += _ToothEmr.OperTime.ToString("yyyy-MM-dd HH:mm:ss") + ",";
                             strPatientCaseHistoryID += _ToothEmr.ID.ToString() + ",";
                         }
-                        lst.Add(_ToothCase);
                         strarry[j] = objSerializer.Serialize(new List<uspToothNewMedicalRecordQry> { _ToothCase });
                     }
                     string strPatientCaseHistoryArray = objSerializer.Serialize(strarry);
