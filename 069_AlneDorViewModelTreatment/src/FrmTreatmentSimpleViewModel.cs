@@ -863,16 +863,14 @@ namespace AlneDor.ViewModel.Treatment
             // blocks the item. In both cases the flag is set so the caller does not add it again.
             // If the prompt is declined, the flag is set too, so the final fallback does not add
             // the item.
-            if (bsRecipeLimitList[i].LimitType == 1 && FrmMessageBox.ShowDialog(
-                string.Format("该病人既往史中包含【{0}】,是否继续开该项药物?",
-                    bsRecipeLimitList[i].LimitContent), "系统提示") == true)
-            {
-                AddBsItemByFeeMzId(bsItem);
-                _isRun = true;
-                return;
-            }
             if (bsRecipeLimitList[i].LimitType == 1)
             {
+                if (FrmMessageBox.ShowDialog(
+                    string.Format("该病人既往史中包含【{0}】,是否继续开该项药物?",
+                        bsRecipeLimitList[i].LimitContent), "系统提示") == true)
+                {
+                    AddBsItemByFeeMzId(bsItem);
+                }
                 _isRun = true;
                 return;
             }
