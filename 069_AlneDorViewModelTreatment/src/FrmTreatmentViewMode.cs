@@ -812,14 +812,13 @@ namespace AlneDor.ViewModel.Treatment
             // For a warn limit, the item is added only when the user confirms, and _isRun is set
             // either way, so declining stops the add. The prompt wording mentions past history even
             // when the matching rule is the allergy one.
-            if (bsRecipeLimitList[i].LimitType == (int)RecipeLimit.warn && FrmMessageBox.ShowDialog(string.Format("该病人既往史中包含【{0}】,是否继续开该项药物?",
-                bsRecipeLimitList[i].LimitContent), "系统提示") == true)
+            if (bsRecipeLimitList[i].LimitType == (int)RecipeLimit.warn)
             {//警报类型的处方
-                AddBsItemByFeeMzId(bsItem);
-                _isRun = true;
-            }
-            else if (bsRecipeLimitList[i].LimitType == (int)RecipeLimit.warn)
-            {
+                if (FrmMessageBox.ShowDialog(string.Format("该病人既往史中包含【{0}】,是否继续开该项药物?",
+                    bsRecipeLimitList[i].LimitContent), "系统提示") == true)
+                {
+                    AddBsItemByFeeMzId(bsItem);
+                }
                 _isRun = true;
             }
             else if (bsRecipeLimitList[i].LimitType == (int)RecipeLimit.err)
