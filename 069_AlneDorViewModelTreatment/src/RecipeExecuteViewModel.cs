@@ -536,13 +536,17 @@ namespace AlneDor.ViewModel.Treatment
             var msgResult = FrmMessageBox.ShowDialog(string.Format("确定完成项目:{0}？", ouRecipeDtl.ItemName));
             // Every item is confirmed by the dialog. For check items (type 1) the detail row is
             // saved only once none of its execute orders remain unexecuted.
-            if (msgResult == true && ouRecipeDtl.LsRepType != 1)
+            if (msgResult != true)
             {
-                var result = UpdateBsExecutiveorder(ouRecipeDtl);
-                if (result == null)
-                {
-                    return;
-                }
+                return;
+            }
+            var result = UpdateBsExecutiveorder(ouRecipeDtl);
+            if (result == null)
+            {
+                return;
+            }
+            if (ouRecipeDtl.LsRepType != 1)
+            {
                 DBClientService.Update(result);
                 //药品检查项目状态
                 if (ouRecipeDtl.LsRepType == 3)
@@ -557,17 +561,12 @@ namespace AlneDor.ViewModel.Treatment
                     }
                 }
             }
-            else if (msgResult == true && ouRecipeDtl.LsRepType == 1)
+            else
             {
-                OuRecipeDtl medicalCheckExec = UpdateBsExecutiveorder(ouRecipeDtl);
-                if (medicalCheckExec == null)
-                {
-                    return;
-                }
-                List<BsExecutiveorder> executive = DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid =@0 and !IsExecutive", medicalCheckExec.ID);
+                List<BsExecutiveorder> executive = DBClientService.GetList<BsExecutiveorder>("Ourecipedtlid =@0 and !IsExecutive", result.ID);
                 if (executive.Count == 0)
                 {
-                    DBClientService.Update(medicalCheckExec);
+                    DBClientService.Update(result);
                 }
             }
         }
