@@ -2018,9 +2018,7 @@ namespace AlneDor.ViewModel.Treatment
         {
             // When the group holds another item, its first item is the reference for shared
             // frequency, usage and days. Group 0 is treated as having no group.
-            OuRecipeDtl temRecipeDtl = !OuRecipeDtlList.Any(t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID) ? null :
-                                OuRecipeDtlList.FirstOrDefault(
-                                t => t.GroupNum == OuRecipeDtl.GroupNum);
+            OuRecipeDtl temRecipeDtl = FirstOfGroupWithOtherItem(OuRecipeDtlList, OuRecipeDtl);
             //西药对组内不同项目的医嘱修改
             if (temRecipeDtl != null && temRecipeDtl.GroupNum > 0)
             {

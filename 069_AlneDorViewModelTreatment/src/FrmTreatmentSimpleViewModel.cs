@@ -1235,8 +1235,7 @@ namespace AlneDor.ViewModel.Treatment
         {
             // This looks for the first row in the same group, when the group holds another item. It
             // only runs for groups numbered above 0.
-            var firstInfo = OuRecipeDtlObservableCollection.Any(t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID)
-                ? OuRecipeDtlObservableCollection.FirstOrDefault(t => t.GroupNum == OuRecipeDtl.GroupNum) : null;
+            var firstInfo = FirstOfGroupWithOtherItem(OuRecipeDtlObservableCollection, OuRecipeDtl);
             if (firstInfo != null && firstInfo.GroupNum > 0)
             {
                 // If that row sits at the edited index, its settings are copied across the group.

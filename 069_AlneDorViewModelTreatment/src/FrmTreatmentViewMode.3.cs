@@ -413,8 +413,7 @@ namespace AlneDor.ViewModel.Treatment
         {
             // Finds the first line in the same group to compare against, when the group holds
             // another item.
-            var firstInfo = OuRecipeDtlObservableCollection.Any(t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID)
-                ? OuRecipeDtlObservableCollection.FirstOrDefault(t => t.GroupNum == OuRecipeDtl.GroupNum) : null;
+            var firstInfo = FirstOfGroupWithOtherItem(OuRecipeDtlObservableCollection, OuRecipeDtl);
             // GroupNum 0 means ungrouped, so no group consistency is enforced.
             if (firstInfo != null && firstInfo.GroupNum > 0)
             {

@@ -800,6 +800,16 @@ namespace AlneDor.ViewModel.Treatment
         }
 
         /// <summary>
+        /// The first line of recipeDtl's group when that group holds a line with another item;
+        /// otherwise null.
+        /// </summary>
+        protected static OuRecipeDtl FirstOfGroupWithOtherItem(IEnumerable<OuRecipeDtl> recipeDtls, OuRecipeDtl recipeDtl)
+        {
+            return recipeDtls.Any(t => t.GroupNum == recipeDtl.GroupNum && t.ItemID != recipeDtl.ItemID)
+                ? recipeDtls.FirstOrDefault(t => t.GroupNum == recipeDtl.GroupNum) : null;
+        }
+
+        /// <summary>
         /// 检查是否可以移除
         /// </summary>
         protected virtual bool CheckRemoveRecipeDtl(OuRecipeDtl recipeDtl)
@@ -2936,8 +2946,7 @@ namespace AlneDor.ViewModel.Treatment
         private void WestHerbRecipeType(ObservableCollection<OuRecipeDtl> OuRecipeDtlList, OuRecipeDtl OuRecipeDtl, EnumRecipeType recipeType, int i)
         {
             //当西药的组号一样时，将它们的频次、用药、用药天数统一
-            var ourecipedtl = OuRecipeDtlList.Any(t => t.GroupNum == OuRecipeDtl.GroupNum && t.ItemID != OuRecipeDtl.ItemID)
-                ? OuRecipeDtlList.FirstOrDefault(t => t.GroupNum == OuRecipeDtl.GroupNum) : null;
+            var ourecipedtl = FirstOfGroupWithOtherItem(OuRecipeDtlList, OuRecipeDtl);
             // Lines in the same group (GroupNum > 0) must share frequency, usage and days. When the
             // group holds another item, its first line is found. If it sits at the edited index,
             // the edit is pushed to the rest of the group. Otherwise the user either moves the
