@@ -351,22 +351,12 @@ namespace AlneDor.ViewModel.Treatment
             TjDiseaseList = DBClientService.GetList<TjDisease>("MzRegID= @0", new object[] { tjSummaryByMzRegID });
             OuHosInfo ouHosInfo = DBClientService.GetModelByID<OuHosInfo>(tjSummaryByMzRegID);
 
-            // Every department's summary is used. Once ZjSummary is set, later items are appended
-            // on a new line. For example, departments A and B give "A:" + newline + A's summary,
-            // then a newline and "B:" + newline + B's summary.
-            if (string.IsNullOrWhiteSpace(ouHosInfo.ZjSummary))
+            // Every department's summary is used, joined by new lines. For example, departments
+            // A and B give "A:" + newline + A's summary, then a newline and "B:" + newline + B's
+            // summary. With no departments ZjSummary is left as it was.
+            if (string.IsNullOrWhiteSpace(ouHosInfo.ZjSummary) && DepartmentSummaryList.Count > 0)
             {
-                foreach (var item in DepartmentSummaryList)
-                {
-                    if (string.IsNullOrWhiteSpace(ouHosInfo.ZjSummary))
-                    {
-                        ouHosInfo.ZjSummary = GetTjSummary(item);
-                    }
-                    else
-                    {
-                        ouHosInfo.ZjSummary += Environment.NewLine + GetTjSummary(item);
-                    }
-                }
+                ouHosInfo.ZjSummary = string.Join(Environment.NewLine, DepartmentSummaryList.Select(GetTjSummary));
             }
             // DateTime.MinValue here marks a time that was never set, so the server time is used
             // instead of the local clock.
