@@ -206,13 +206,6 @@ namespace AlneDor.ViewModel.Presenter
                 
                 this._lstSCFollowPatient = this._lstSCFollowPatient.Where(m => m.LocationID == this._followPatientSC.LocationId).ToList();
             }
-            else
-            {
-               
-                // In this branch the working list is the full clone of _lstAllFollowPatient
-                // before the doctor filter is applied.
-                _lstSCFollowPatient = _lstAllFollowPatient.DeepClone() as List<uspFollowPatient>;
-            }
             // A DoctorId of 0 or less means all doctors.
             if (this._followPatientSC.DoctorId > 0)
             {
