@@ -157,7 +157,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             if (CheckDateTime(SearchSendTime, SearchEndSendTime))
             {
-                ShowMessageOnUi("开始时间不能大于结束时间！");
+                FrmMessageRemind.Show("开始时间不能大于结束时间！");
                 return;
             }
 
@@ -173,17 +173,12 @@ namespace AlneDor.ViewModel.OuPatient
             }
             catch (Exception ex)
             {
-                ShowMessageOnUi(ex.Message);
+                FrmMessageRemind.Show(ex.Message);
             }
             finally
             {
                 IsLoading = Visibility.Collapsed;
             }
-        }
-
-        private void ShowMessageOnUi(string message)
-        {
-            Application.Current.Dispatcher.Invoke(new Action(() => FrmMessageRemind.Show(message)));
         }
 
         #region 判断日期
