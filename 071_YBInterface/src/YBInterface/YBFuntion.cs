@@ -1792,24 +1792,9 @@ namespace YBInterface
                                 {
                                     GetReturnMessage(inter);
                                 }
-                                if (infofield.PropertyType.ToString().Contains("DateTime"))
-                                {
-                                    if (!Microsoft.VisualBasic.Information.IsDate(msgValue.ToString()))
-                                    {
-                                        infofield.SetValue(infos, DateTime.MinValue, null);
-                                    }
-                                    else
-                                    {
-                                        infofield.SetValue(infos, DateTime.Parse(msgValue.ToString()), null);
-                                    }
-                                }
-                                else
-                                {
-                                    // Every value is assigned as a string. A property of another
-                                    // type throws here, and the catch below leaves it at its
-                                    // default.
-                                    infofield.SetValue(infos, msgValue.ToString(), null);
-                                }
+                                // A property of a type other than string or DateTime throws
+                                // here, and the catch below leaves it at its default.
+                                SetFieldValue(infos, infofield, msgValue.ToString());
                             }
                             catch (Exception ex)
                             {
@@ -1865,10 +1850,7 @@ namespace YBInterface
                                 nameValue.Append(powerName);
                                 getbyname(inter, powerName, msgValue);
 
-                                if (infofield.PropertyType.ToString().Contains("DateTime"))
-                                    infofield.SetValue(infos, Microsoft.VisualBasic.Information.IsDate(msgValue.ToString()) ? DateTime.Parse(msgValue.ToString()) : DateTime.MinValue, null);
-                                else
-                                infofield.SetValue(infos, msgValue.ToString(), null);
+                                SetFieldValue(infos, infofield, msgValue.ToString());
                             }
                             catch (Exception e)
                             {
@@ -1879,6 +1861,18 @@ namespace YBInterface
             } while (nextrow(inter) > 0);
             // Only the first row is returned, even when the result set holds several.
             return lstObject[0];
+        }
+
+        /// <summary>
+        /// Sets one property from a result field: a date property gets the parsed date, or
+        /// DateTime.MinValue when the text is not a date; any other property gets the text.
+        /// </summary>
+        private static void SetFieldValue(object infos, PropertyInfo infofield, string value)
+        {
+            if (infofield.PropertyType.ToString().Contains("DateTime"))
+                infofield.SetValue(infos, Microsoft.VisualBasic.Information.IsDate(value) ? DateTime.Parse(value) : DateTime.MinValue, null);
+            else
+                infofield.SetValue(infos, value, null);
         }
 
         public int Start(int inter, string functionalCode)
