@@ -334,23 +334,12 @@ namespace YBInterface
                         foreach (object autoClassify in lstYbFrozenFundsInfo)
                             ybFrozenFundsInfo.Add(autoClassify as YbFrozenFundsInfo);
                     }
-
-                    destoryinterface(inter);
-                    return ybFrozenFundsInfo;
-                }
-                else
-                {
-                    // On failure an empty list is returned, so callers cannot tell an error from a
-                    // trial with no payinfo rows. errorMessage holds the reason.
-                    destoryinterface(inter);
-                    return ybFrozenFundsInfo;
                 }
             }
-            else
-            {
-                destoryinterface(inter);
-                return ybFrozenFundsInfo;
-            }
+            // On failure an empty list is returned, so callers cannot tell an error from a
+            // trial with no payinfo rows. errorMessage holds the reason.
+            destoryinterface(inter);
+            return ybFrozenFundsInfo;
         }
 
         /// <summary>
@@ -389,14 +378,9 @@ namespace YBInterface
                         }
                     }
                 }
-                destoryinterface(inter);
-                return ybFrozenFundsInfo;
             }
-            else
-            {
-                destoryinterface(inter);
-                return ybFrozenFundsInfo;
-            }
+            destoryinterface(inter);
+            return ybFrozenFundsInfo;
         }
 
         /// <summary>
@@ -432,14 +416,9 @@ namespace YBInterface
                             ybSaveInInvoiceDtl.Add(autoClassify as YbSaveInInvoiceDtl);
                     }
                 }
-                destoryinterface(inter);
-                return ybSaveInInvoiceDtl;
             }
-            else
-            {
-                destoryinterface(inter);
-                return ybSaveInInvoiceDtl;
-            }
+            destoryinterface(inter);
+            return ybSaveInInvoiceDtl;
         }
 
         /// <summary>
@@ -1095,25 +1074,13 @@ namespace YBInterface
                             foreach (object autoClassify in item)
                                 lst.Add(autoClassify as YbBsItemIsMarryInfo);
                         }
-                        destoryinterface(inter);
-                        // Returns the raw run status, which is positive on success. Callers read
-                        // the matches from lst.
-                        return test;
                     }
-                    else
-                    {
-                        destoryinterface(inter);
-                        return test;
-                    }
-                }
-                else
-                {
-                    destoryinterface(inter);
-                    return test;
                 }
                 #endregion
             }
             destoryinterface(inter);
+            // Returns the raw run status, which is positive on success. Callers read the matches
+            // from lst.
             return test;
         }
 
@@ -1546,27 +1513,11 @@ namespace YBInterface
                             foreach (object autoClassify in lstinfopageinfo)
                                 lstBsItemMarry.Add(autoClassify as YbBsItemMarryInfo);
                         }
-
-                        destoryinterface(inter);
-                        return lstBsItemMarry;
-                    }
-                    else
-                    {
-                        destoryinterface(inter);
-                        return lstBsItemMarry;
                     }
                 }
-                else
-                {
-                    destoryinterface(inter);
-                    return lstBsItemMarry;
-                }
             }
-            else
-            {
-                destoryinterface(inter);
-                return lstBsItemMarry;
-            }
+            destoryinterface(inter);
+            return lstBsItemMarry;
         }
 
         /// <summary>
@@ -1596,27 +1547,11 @@ namespace YBInterface
                             foreach (object autoClassify in lstinfopageinfo)
                                 lstBsItemMarry.Add(autoClassify as YbBsItemMarryInfo);
                         }
-
-                        destoryinterface(inter);
-                        return lstBsItemMarry;
-                    }
-                    else
-                    {
-                        destoryinterface(inter);
-                        return lstBsItemMarry;
                     }
                 }
-                else
-                {
-                    destoryinterface(inter);
-                    return lstBsItemMarry;
-                }
             }
-            else
-            {
-                destoryinterface(inter);
-                return lstBsItemMarry;
-            }
+            destoryinterface(inter);
+            return lstBsItemMarry;
         }
 
         /// <summary>
@@ -1647,27 +1582,11 @@ namespace YBInterface
                             foreach (object autoClassify in lstinfo11)
                                 ybBsYPItem.Add(autoClassify as YbBsYPItem);
                         }
-
-                        destoryinterface(inter);
-                        return ybBsYPItem;
-                    }
-                    else
-                    {
-                        destoryinterface(inter);
-                        return ybBsYPItem;
                     }
                 }
-                else
-                {
-                    destoryinterface(inter);
-                    return ybBsYPItem;
-                }
             }
-            else
-            {
-                destoryinterface(inter);
-                return ybBsYPItem;
-            }
+            destoryinterface(inter);
+            return ybBsYPItem;
         }
 
         /// <summary>
@@ -1697,27 +1616,11 @@ namespace YBInterface
                             foreach (object autoClassify in lstinfo12)
                                 ybBsZLItem.Add(autoClassify as YbBsZLItem);
                         }
-
-                        destoryinterface(inter);
-                        return ybBsZLItem;
-                    }
-                    else
-                    {
-                        destoryinterface(inter);
-                        return ybBsZLItem;
                     }
                 }
-                else
-                {
-                    destoryinterface(inter);
-                    return ybBsZLItem;
-                }
             }
-            else
-            {
-                destoryinterface(inter);
-                return ybBsZLItem;
-            }
+            destoryinterface(inter);
+            return ybBsZLItem;
         }
 
         /// <summary>
