@@ -257,7 +257,6 @@ namespace YBInterface
                     ReturnF4 = SBZF; 
                     ReturnF6 = lstUspReadInInvoiceResult[0].ZYZJE;
                     ReturnF7 = lstUspReadInInvoiceResult[0].SBZFJE;
-                    EndResultOuYB();
                     break;                    
                 }
                 else
@@ -275,7 +274,6 @@ namespace YBInterface
                                 ReturnF6 = lstUspReadInInvoiceResult1[0].ZYZJE;
                                 ReturnF7 = lstUspReadInInvoiceResult1[0].SBZFJE;
                             }
-                            EndResultOuYB();
                             break;
                         }
                     }
@@ -628,7 +626,6 @@ namespace YBInterface
                 {
                     if (lstUspReadInInvoiceResult.Count > 0)
                     {
-                        EndResultOuYB();
                         ReturnF1 = lstUspReadInInvoiceResult[0].SBZFJE;
                         break;
                     }
@@ -640,7 +637,6 @@ namespace YBInterface
                             if (FrmMessageBox.ShowDialog("医保服务器还没有返回计算结果，是否继续等待?", "系统提示") == false)
                             {
                                 ReturnF1 = 0d;
-                                EndResultOuYB();
                                 break;
                             }
                         }
