@@ -287,8 +287,8 @@ namespace AlneDor.ViewModel.OuPatient
         public int Flag
         {
             // Plain field with no change notification. Bindings do not update when Flag changes.
-            get { return ajl; }
-            set { ajl = value; }
+            get { return _flag; }
+            set { _flag = value; }
         }
 
         /// <summary>

@@ -160,7 +160,7 @@ namespace AlneDor.ViewModel.OuPatient
         #region 字段属性
 
         /// <summary>标记（0病历复诊 1问诊登记）</summary>
-        private int ajl;
+        private int _flag;
         /// <summary>复诊等待线程</summary>
         private BackgroundWorker bw = new BackgroundWorker { WorkerReportsProgress = false, WorkerSupportsCancellation = true };
         /// <summary>忙碌提示信息</summary>
