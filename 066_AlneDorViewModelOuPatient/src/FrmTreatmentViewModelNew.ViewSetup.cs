@@ -91,24 +91,24 @@ namespace AlneDor.ViewModel.OuPatient
             if (old!=null && last!=null)
             {
                 //循环对比
-                foreach (var item3 in old.GetType().GetProperties())
+                foreach (var oldProperty in old.GetType().GetProperties())
                 {
                     // Every property pair is compared by name, so cost grows with the product of
                     // the two property counts; the first differing value ends the scan with true.
-                    foreach (var item in last.GetType().GetProperties())
+                    foreach (var lastProperty in last.GetType().GetProperties())
                     {
-                        if (item3.Name == item.Name)
+                        if (oldProperty.Name == lastProperty.Name)
                         {
                             // The property found on old's type is read from last, and the one
                             // found on last's type is read from old; this works only while both
                             // arguments share one runtime type, since PropertyInfo.GetValue throws
                             // on an object of an unrelated type.
-                            var v1 = item3.GetValue(last, null);
-                            var v2 = item.GetValue(old, null);
+                            var lastValue = oldProperty.GetValue(last, null);
+                            var oldValue = lastProperty.GetValue(old, null);
                             // object.Equals compares reference types by reference unless they
                             // override Equals, so a nested object or list that is not the same
                             // instance counts as changed even when its content matches.
-                            if (!Equals(v1, v2))
+                            if (!Equals(lastValue, oldValue))
                             {
                                 return true;
                             }
