@@ -183,9 +183,8 @@ namespace AlneDor.ViewModel.OuPatient
                 if (activeXInstance == null) return;
                 Type activeXType = activeXInstance.GetType();
                 // Last, set the property's SupressScriptErrors property to true
-                var boxedHide = (object)hide;
                 activeXType.InvokeMember("Silent", BindingFlags.SetProperty,
-                                         null, activeXInstance, new[] { boxedHide });
+                                         null, activeXInstance, new[] { (object)hide });
 
             };
         }
