@@ -54,8 +54,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private void RadioGropClickExecute()
         {
-            _lstUspWindowOperFunction = Service.CommonServices.GetUspWindowOperFunction((int)WindowOperFunction.项目组包窗口.GetHashCode(), UserProfiles.UserID);
-            if (_lstUspWindowOperFunction.Where(t => t.FunctionId == (int)OperFunction.查看.GetHashCode()).ToArray().Length > 0)
+            _lstUspWindowOperFunction = Service.CommonServices.GetUspWindowOperFunction(WindowOperFunction.项目组包窗口.GetHashCode(), UserProfiles.UserID);
+            if (_lstUspWindowOperFunction.Where(t => t.FunctionId == OperFunction.查看.GetHashCode()).ToArray().Length > 0)
             {
                 LayoutDisplayContent = RoleModuleTreeHelper.SelectFrameworkElement("AlneDor.Client.SystemMaintenance.FrmGroupPackage");
             }
