@@ -852,7 +852,7 @@ namespace AlneDor.ViewModel.OuPatient
                      // from the copy task.
                      AlneDor.MvvmFrame.Auxiliary.DispatcherHelper.CheckBeginInvokeOnUI(() =>
                      {
-                         ((System.Windows.Window)Application.Current.MainWindow).Title = "正在复制文件,当前传输速度:" + ((int)speed).ToString() + "KB/秒...";
+                         Application.Current.MainWindow.Title = "正在复制文件,当前传输速度:" + ((int)speed).ToString() + "KB/秒...";
 
                          // The percentage is copied bytes over the precomputed total. For example,
                          // 30 MB of 120 MB gives 25%.
