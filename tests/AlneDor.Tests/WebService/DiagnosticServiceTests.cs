@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using AlneDor.Services.WebServerInterface;
 using Proxy_AlneDor.IServices.OuSystem;
@@ -264,8 +265,8 @@ namespace AlneDor.Tests.WebService
             {
                 CurrentPatient = new uspHisOuPatientQry { ID = visit.ID, PatId = visit.PatId, AgeString = "30岁" },
                 ademr = new AdEmr { MzRegId = visit.ID, PatID = visit.PatId },
-                RecipeList = new List<OuRecipe> { new OuRecipe { MzRegId = visit.ID, LsRepType = 3 }, new OuRecipe { MzRegId = visit.ID, PatId = visit.PatId, LsRepType = 4, RecipeNum = herbNum } },
-                RecipeDtlList = new List<OuRecipeDtl> { new OuRecipeDtl { LsRepType = 4, RecipeNum = herbNum, ItemId = NewItem(1, 5).ID, Totality = 1 } },
+                RecipeList = new List<OuRecipe> { new OuRecipe { MzRegId = visit.ID, LsRepType = (int)EnumOuPatType.TeJin }, new OuRecipe { MzRegId = visit.ID, PatId = visit.PatId, LsRepType = (int)EnumOuPatType.ChineseMedicine, RecipeNum = herbNum } },
+                RecipeDtlList = new List<OuRecipeDtl> { new OuRecipeDtl { LsRepType = (int)EnumOuPatType.ChineseMedicine, RecipeNum = herbNum, ItemId = NewItem(1, 5).ID, Totality = 1 } },
                 RecipeChinList = new List<OuRecipeChin> { new OuRecipeChin { RecipeNum = herbNum } },
                 TjSummaryList = new List<TjSummary> { new TjSummary { MzRegId = visit.ID, PatID = visit.PatId, TjLocationID = 2 } }
             });
