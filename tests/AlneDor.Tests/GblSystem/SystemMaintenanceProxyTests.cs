@@ -4,6 +4,7 @@ using System.Linq;
 using AlneDor.Framework.Services;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using Proxy_AlneDor.IServices.GblSystem;
 using Xunit;
@@ -151,9 +152,9 @@ namespace AlneDor.Tests.GblSystem
             int feeId = db.Add(new BsMzFeety { Code = tag, Name = "治疗" + tag, IsActive = true });
             int stoppedFee = db.Add(new BsMzFeety { Code = tag, Name = "停用" + tag, IsActive = false });
             int me = NewUser(), other = NewUser();
-            int mine = db.Add(new BsXdRp { Name = "我的" + tag, FeeMzId = feeId, LsOpenType = 1, UserID = me });
-            db.Add(new BsXdRp { Name = "别人的" + tag, FeeMzId = feeId, LsOpenType = 1, UserID = other });
-            db.Add(new BsXdRp { Name = "全院的" + tag, FeeMzId = feeId, LsOpenType = 3 });
+            int mine = db.Add(new BsXdRp { Name = "我的" + tag, FeeMzId = feeId, LsOpenType = (int)LsOpenType.Self, UserID = me });
+            db.Add(new BsXdRp { Name = "别人的" + tag, FeeMzId = feeId, LsOpenType = (int)LsOpenType.Self, UserID = other });
+            db.Add(new BsXdRp { Name = "全院的" + tag, FeeMzId = feeId, LsOpenType = (int)LsOpenType.ProjectADMIN });
 
             TreeNodeTempate node = proxy.SetTreeViewNode(1, me, 0).Single(t => t.ID == feeId);
 
@@ -164,8 +165,8 @@ namespace AlneDor.Tests.GblSystem
             Assert.Equal(2, package.NodeLv);
 
             // 科室套餐只取本人科室（BsUser.LocationId）的
-            int ours = db.Add(new BsXdRp { Name = "本科室的" + tag, FeeMzId = feeId, LsOpenType = 2, LocationId = locationId, UserID = me });
-            db.Add(new BsXdRp { Name = "别科室的" + tag, FeeMzId = feeId, LsOpenType = 2, LocationId = locationId - 1 });
+            int ours = db.Add(new BsXdRp { Name = "本科室的" + tag, FeeMzId = feeId, LsOpenType = (int)LsOpenType.ClinicalADMIN, LocationId = locationId, UserID = me });
+            db.Add(new BsXdRp { Name = "别科室的" + tag, FeeMzId = feeId, LsOpenType = (int)LsOpenType.ClinicalADMIN, LocationId = locationId - 1 });
             TreeNodeTempate deptNode = proxy.SetTreeViewNode(2, me, 0).Single(t => t.ID == feeId);
             Assert.Equal(ours, Assert.Single(deptNode.Children).ID);
             // 本人建的科室套餐（界面保存时记 UserID）不进个人套餐
@@ -176,7 +177,7 @@ namespace AlneDor.Tests.GblSystem
         public void ComboIsSavedWithItsItemsAndReadBackPricedAsRecipeLines()
         {
             int itemId = NewItem("补牙" + tag, 150);
-            var xdRp = new BsXdRp { Name = "套餐" + tag, LsOpenType = 3 };
+            var xdRp = new BsXdRp { Name = "套餐" + tag, LsOpenType = (int)LsOpenType.ProjectADMIN };
 
             ReturnValue saved = proxy.SaveXdRpAndXdRpDtl(xdRp, new List<BsXdRpDtl> { new BsXdRpDtl { ItemId = itemId, Dosage = 2, Memo = "先" } });
             int xdRpId = db.GetList<BsXdRp>(t => t.Name == "套餐" + tag).Single().ID;
@@ -196,7 +197,7 @@ namespace AlneDor.Tests.GblSystem
         public void EditingASavedComboKeepsItsLoadedItemsAndSavesTheNewNameAndDeletingRemovesItWhole()
         {
             int a = NewItem("甲" + tag, 10), b = NewItem("乙" + tag, 20);
-            proxy.SaveXdRpAndXdRpDtl(new BsXdRp { Name = "套餐" + tag, LsOpenType = 3 }, new List<BsXdRpDtl> { new BsXdRpDtl { ItemId = a, Dosage = 1 } });
+            proxy.SaveXdRpAndXdRpDtl(new BsXdRp { Name = "套餐" + tag, LsOpenType = (int)LsOpenType.ProjectADMIN }, new List<BsXdRpDtl> { new BsXdRpDtl { ItemId = a, Dosage = 1 } });
             BsXdRp xdRp = db.GetList<BsXdRp>(t => t.Name == "套餐" + tag).Single();
             // 组合套餐维护：载入的明细带原 ID，再加一项、改名后保存
             BsXdRpDtl loaded = db.GetList<BsXdRpDtl>(t => t.XdRpId == xdRp.ID).Single();
@@ -216,7 +217,7 @@ namespace AlneDor.Tests.GblSystem
         public void GroupPackageChangesReplaceItsItemsWhichComeBackWithTheQuantityAsAmount()
         {
             int itemId = NewItem("拔牙" + tag, 60.5);
-            int xdRpId = db.Add(new BsXdRp { Name = "组" + tag, LsOpenType = 3 });
+            int xdRpId = db.Add(new BsXdRp { Name = "组" + tag, LsOpenType = (int)LsOpenType.ProjectADMIN });
             db.Add(new BsXdRpDtl { XdRpId = xdRpId, ItemId = itemId, Dosage = 9 });
             BsXdRp xdRp = db.GetModelByID<BsXdRp>(xdRpId);
             xdRp.Name = "改组" + tag;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AlneDor.Model;
 using AlneDor.Model.Custom;
+using AlneDor.Model.EnumDefine;
 using AlneDor.Model.Parameter;
 using Proxy_AlneDor.IServices.OuSystem;
 using Xunit;
@@ -66,7 +67,7 @@ namespace AlneDor.Tests.OuCharge
         public void PackageLinesComeBackAsItemsOfTheirPackage()
         {
             BsItem item = NewItem(1, 9);
-            int xdRpId = Db.Add(new BsXdRp { Name = NewNo(), IsActive = true, LsOpenType = 3 });
+            int xdRpId = Db.Add(new BsXdRp { Name = NewNo(), IsActive = true, LsOpenType = (int)LsOpenType.ProjectADMIN });
             Db.Add(new BsXdRpDtl { XdRpId = xdRpId, ItemId = item.ID, Dosage = 2 });
             int packageId = Db.Add(new TjPackage { Name = NewNo(), IsActive = true });
             Db.Add(new TjPackageDtl { TjPackageID = packageId, TjItemCode = item.Code });
@@ -79,9 +80,9 @@ namespace AlneDor.Tests.OuCharge
             BsItem local = NewItem(1, 9);
             Db.Update<BsItem>(new { LocationId = locationId }, t => t.ID == local.ID);
             Db.Add(new TjPackageDtl { TjPackageID = packageId, TjItemCode = local.Code });
-            int privateXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = true, LsOpenType = 2, LocationId = 9999 });
+            int privateXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = true, LsOpenType = (int)LsOpenType.ClinicalADMIN, LocationId = 9999 });
             // 停用的组合、套餐与项目不列出
-            int stoppedXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = false, LsOpenType = 3 });
+            int stoppedXdRp = Db.Add(new BsXdRp { Name = NewNo(), IsActive = false, LsOpenType = (int)LsOpenType.ProjectADMIN });
             Db.Add(new BsXdRpDtl { XdRpId = stoppedXdRp, ItemId = item.ID, Dosage = 1 });
             int stoppedPackage = Db.Add(new TjPackage { Name = NewNo(), IsActive = false });
             Db.Add(new TjPackageDtl { TjPackageID = stoppedPackage, TjItemCode = item.Code });
