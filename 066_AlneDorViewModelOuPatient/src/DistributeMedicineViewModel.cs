@@ -399,7 +399,7 @@ namespace AlneDor.ViewModel.OuPatient
                         // row is distributed. For example, rows with ID 5 and ID 9 on the same
                         // invoice leave only ID 9 in the list.
                         List<OuDrugDistribute> FindList = DistributedListAll.FindAll(t=>t.InvoNo== item);
-                        //解决bug714否则查出多个处方信息，实际需要最大处方信息
+                        //查出多个处方信息时只取最大处方信息
                         if (FindList.Count > 1)
                         {
                             int id = FindList.Max(t => t.ID);

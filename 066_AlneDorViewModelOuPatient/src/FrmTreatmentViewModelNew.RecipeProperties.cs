@@ -108,7 +108,7 @@ namespace AlneDor.ViewModel.OuPatient
                                 LocationList = Service.DBClientService.GetList<BsLocation>("IsActive");
                             }
 
-                            //[21607]加载诊室列表获取本科室
+                            //加载诊室列表获取本科室
                             if (LocationUsers == null)
                             {
                                 // This loads the users of the logged-in user's own location, and
@@ -118,7 +118,7 @@ namespace AlneDor.ViewModel.OuPatient
 
                             if (CurrentPatient != null)
                             {
-                                //[21607]提醒任务很卡
+                                //提醒任务很卡
                                 DispatcherHelper.CheckBeginInvokeOnUI(() =>
                                 {
                                     GetHealthCheckData();
