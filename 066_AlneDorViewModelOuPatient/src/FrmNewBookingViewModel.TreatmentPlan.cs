@@ -361,10 +361,10 @@ namespace AlneDor.ViewModel.OuPatient
         {
             if (param is uspAdviserQry)
             {
-                var obj = param as uspAdviserQry;
-                if (obj.IsStop)
+                var selectedAdviser = param as uspAdviserQry;
+                if (selectedAdviser.IsStop)
                 {
-                    FrmMessageRemind.Show(string.Format("【{0}】顾问【{1}】停班，请选择其他顾问！", obj.Name, obj.ScheduleDate.ToString("yyyy-MM-dd")), "系统提示");
+                    FrmMessageRemind.Show(string.Format("【{0}】顾问【{1}】停班，请选择其他顾问！", selectedAdviser.Name, selectedAdviser.ScheduleDate.ToString("yyyy-MM-dd")), "系统提示");
                     // The command is set to null while the adviser is replaced, so the change made
                     // here is not handled again as a new selection. The finally block restores the
                     // command even if the replacement throws.
@@ -373,12 +373,12 @@ namespace AlneDor.ViewModel.OuPatient
                     {
 
 
-                        var temp = AdviserList.Where(t => !t.IsStop).ToList();
+                        var workingAdvisers = AdviserList.Where(t => !t.IsStop).ToList();
 
                         // The replacement is the working adviser with the fewest bookings, with
                         // ties settled by SortNO. When every adviser is off duty, the ID becomes
                         // 0.
-                        Ouhosinfo.AdviserID = temp.Count > 0 ? temp.OrderBy(t => t.BookTotal).ThenBy(t => t.SortNO).FirstOrDefault().AdviserId : 0;
+                        Ouhosinfo.AdviserID = workingAdvisers.Count > 0 ? workingAdvisers.OrderBy(t => t.BookTotal).ThenBy(t => t.SortNO).FirstOrDefault().AdviserId : 0;
 
                         // Ouhosinfo is reassigned to a deep clone, giving it a new object
                         // reference.

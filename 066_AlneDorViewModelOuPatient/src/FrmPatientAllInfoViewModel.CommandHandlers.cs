@@ -273,10 +273,10 @@ namespace AlneDor.ViewModel.OuPatient
                             // The history tab inserts its view into the main window's
                             // "LayoutRootContent3" panel. It then publishes the patient ID through
                             // a CollectPat message so that view can load the right records.
-                            object oj = Application.Current.MainWindow.FindName("LayoutRootContent3");
-                            if (oj != null && oj is System.Windows.Controls.Panel)
+                            object layoutRoot = Application.Current.MainWindow.FindName("LayoutRootContent3");
+                            if (layoutRoot != null && layoutRoot is System.Windows.Controls.Panel)
                             {
-                                (oj as System.Windows.Controls.Panel).Children.Add(RoleModuleTreeHelper.SelectFrameworkElement("AlneDor.Client.OuPatient.FrmBeforeHistory"));
+                                (layoutRoot as System.Windows.Controls.Panel).Children.Add(RoleModuleTreeHelper.SelectFrameworkElement("AlneDor.Client.OuPatient.FrmBeforeHistory"));
                             }
                             CollectPat collectPat = new CollectPat();
                             collectPat.PatID = CurrentPatient.PatId;
@@ -300,7 +300,7 @@ namespace AlneDor.ViewModel.OuPatient
                 if (mzregID > 0)
                 {
                     ToothEmr toothEmr = AlneDor.Config.Service.DBClientService.GetList<ToothEmr>("MzRegId = @0", mzregID).FirstOrDefault();
-                    List<ToothCaseHistory> so = AlneDor.Config.Service.DBClientService.GetList<ToothCaseHistory>("MzRegId = @0 ", mzregID);
+                    List<ToothCaseHistory> caseHistories = AlneDor.Config.Service.DBClientService.GetList<ToothCaseHistory>("MzRegId = @0 ", mzregID);
 
                     {
                         List<ToothCaseHistory> liToothCaseHistories = new List<ToothCaseHistory>();
@@ -308,13 +308,13 @@ namespace AlneDor.ViewModel.OuPatient
                         // IsSimple is true only when there are none. When a ToothEmr exists, its
                         // main complaint, history and advice are copied into a single
                         // ToothCaseHistory row instead.
-                        if (toothEmr == null && so.Count >= 0)
+                        if (toothEmr == null && caseHistories.Count >= 0)
                         {
-                            if(so.Count==0)
+                            if(caseHistories.Count==0)
                                 IsSimple = true;
                             else
                                 IsSimple = false;
-                            LstToothCaseHistory = so;
+                            LstToothCaseHistory = caseHistories;
                         }
                         else
                         {
@@ -487,13 +487,13 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 if (UspBsPatient != null)
                 {
-                    List<ReportParameter> p1 = new List<ReportParameter>();
+                    List<ReportParameter> reportParams = new List<ReportParameter>();
                     // The patient card gets only the "age" label parameter, not the clinic name
                     // used by the other reports.
-                    p1.Add(new ReportParameter("age", "Age:"));
+                    reportParams.Add(new ReportParameter("age", "Age:"));
                     List<uspBsPatient> p = new List<uspBsPatient>();
                     p.Add(UspBsPatient);
-                    ReportHelper.PrintPreview("PatientCard", p, p1);
+                    ReportHelper.PrintPreview("PatientCard", p, reportParams);
                 }
                 else
                 {
