@@ -168,7 +168,7 @@ namespace AlneDor.Services.OuSystem
 
 
 
-#if false // 与 OuChargeService.9.cs 的 SaveRecord 重复，留那一个
+#if false // 与 OuChargeService.InvoiceAndStore.cs 的 SaveRecord 重复，留那一个
         /// <summary>
         /// 保存复诊病历记录
         /// </summary>
