@@ -50,7 +50,7 @@ namespace AlneDor.Services.OuSystem
                     }
                     if (hosinfo != null)
                     {
-                        ((BaseModel)hosinfo).IsModify = true;
+                        hosinfo.IsModify = true;
                         UpdateModel(hosinfo);
                     }
                 };
@@ -87,24 +87,24 @@ namespace AlneDor.Services.OuSystem
                         {
                             // A negative client-side ID is reset to 0 before the IsNew check, so a
                             // new image is not inserted with a temporary negative ID.
-                            if (((BaseModel)t).ID < 0)
+                            if (t.ID < 0)
                             {
-                                ((BaseModel)t).ID = 0;
+                                t.ID = 0;
                             }
                             // Only one of add, delete or modify runs per image, checked in that
                             // order. An image with none of these flags is left untouched.
-                            if (((BaseModel)t).IsNew)
+                            if (t.IsNew)
                             {
                                 t.CaseID = (toothCaseHistoryInfo ?? new ToothCaseHistory()).ID;
                                 AddModel(t);
                                 t.IsNew = false;
                                 lstToothImage.Add(t);
                             }
-                            else if (((BaseModel)t).IsDelete)
+                            else if (t.IsDelete)
                             {
                                 DeleteModel(t);
                             }
-                            else if (((BaseModel)t).IsModify)
+                            else if (t.IsModify)
                             {
                                 UpdateModel(t);
                             }
@@ -149,7 +149,7 @@ namespace AlneDor.Services.OuSystem
             // The patient's personal history is taken from the record and saved on the patient in
             // both branches.
             tmppatient.PersonHistory = parameter.RecordInfo.MainToothEmr.PersonHistory;
-            ((BaseModel)tmppatient).IsModify = true;
+            tmppatient.IsModify = true;
             List<FollowPatient> tmp = new List<FollowPatient>();
             // The clone is taken before any flags change. The new-record branch inserts the clone
             // as an auto-created dentistry follow-up with ID 0. The existing-record branch updates
@@ -160,12 +160,12 @@ namespace AlneDor.Services.OuSystem
                 fpPatient.FollowType = (short)FollowPatientType.Dentistry;
                 fpPatient.IsAutoCreate = true;
                 fpPatient.ID = 0;
-                ((BaseModel)parameter.FollowPlan).IsModify = true;
+                parameter.FollowPlan.IsModify = true;
                 tmp.Add(parameter.FollowPlan);
             }
             // A positive main record ID means the record already exists: its children are logged
             // and updated. Otherwise everything is inserted.
-            if (((BaseModel)parameter.RecordInfo.MainToothEmr).ID > 0)
+            if (parameter.RecordInfo.MainToothEmr.ID > 0)
             {
                 try
                 {
@@ -220,15 +220,15 @@ namespace AlneDor.Services.OuSystem
                         // A location row is added only when it is new, has a positive LocationId
                         // and a non-blank description. It is updated only when modified with a
                         // non-blank description, and deleted whenever flagged for deletion.
-                        if (((BaseModel)parameter.lstRecordLocation).IsNew && parameter.lstRecordLocation.LocationId > 0 && !string.IsNullOrWhiteSpace(parameter.lstRecordLocation.LocationDescribe))
+                        if (parameter.lstRecordLocation.IsNew && parameter.lstRecordLocation.LocationId > 0 && !string.IsNullOrWhiteSpace(parameter.lstRecordLocation.LocationDescribe))
                         {
                             AddModel(parameter.lstRecordLocation);
                         }
-                        if (((BaseModel)parameter.lstRecordLocation).IsModify && !string.IsNullOrWhiteSpace(parameter.lstRecordLocation.LocationDescribe))
+                        if (parameter.lstRecordLocation.IsModify && !string.IsNullOrWhiteSpace(parameter.lstRecordLocation.LocationDescribe))
                         {
                             UpdateModel(parameter.lstRecordLocation);
                         }
-                        if (((BaseModel)parameter.lstRecordLocation).IsDelete)
+                        if (parameter.lstRecordLocation.IsDelete)
                         {
                             DeleteModel(parameter.lstRecordLocation);
                         }
@@ -275,7 +275,7 @@ namespace AlneDor.Services.OuSystem
                         {
                             AddModel(fpPatient);
                         }
-                        if (((BaseModel)parameter.lstRecordLocation).IsNew && parameter.lstRecordLocation.LocationId > 0 && !string.IsNullOrWhiteSpace(parameter.lstRecordLocation.LocationDescribe))
+                        if (parameter.lstRecordLocation.IsNew && parameter.lstRecordLocation.LocationId > 0 && !string.IsNullOrWhiteSpace(parameter.lstRecordLocation.LocationDescribe))
                         {
                             AddModel(parameter.lstRecordLocation);
                         }
@@ -361,13 +361,13 @@ namespace AlneDor.Services.OuSystem
                 {
                     //更改处方状态为已收费
                     lstOurecipeQuery = GetList<OuRecipe>(t => t.MzRegId == BalanceInfo.currentPatient.ID);
-                    lstOurecipeQuery.ForEach(t => { t.OuChargeDate = dt; ((BaseModel)t).IsModify = true; });
+                    lstOurecipeQuery.ForEach(t => { t.OuChargeDate = dt; t.IsModify = true; });
 
                     //如果是中药处方
                     foreach (var recipe in lstOurecipeQuery)
                     {
                         recipe.OuChargeDate = dt;
-                        ((BaseModel)recipe).IsModify = true;
+                        recipe.IsModify = true;
                         // Recipes of type 4 and 5 each queue one undispensed dispensing row. Only
                         // the rows of recipes with a line on this invoice are kept (below), and
                         // they are inserted at the end of the commit.
@@ -474,7 +474,7 @@ namespace AlneDor.Services.OuSystem
                             }
                         });
 
-                        ((BaseModel)t).IsModify = true;
+                        t.IsModify = true;
                         // A detail is flagged charged only when its invoice detail count equals
                         // ChrgsNum. Its invoice details are then marked final.
                         if (t.ChrgsNum == t.OuInvoiceDtls.Count())
@@ -486,12 +486,12 @@ namespace AlneDor.Services.OuSystem
                     });
                     ///体检计费
                     lstTjItemRecordQuery = GetList<TjItemRecord>(t => arrRecidtlid.Contains(t.OuRecipeDtlID));
-                    lstTjItemRecordQuery.ForEach(t => { t.IsCharge = true; ((BaseModel)t).IsModify = true; });
+                    lstTjItemRecordQuery.ForEach(t => { t.IsCharge = true; t.IsModify = true; });
                 }
                 //更改挂号表的收费状态
                 var ouhos = GetModelByID<OuHosInfo>(BalanceInfo.currentPatient.ID);
                 ouhos.IsCharge = goOnAdvice;
-                ((BaseModel)ouhos).IsModify = true;
+                ouhos.IsModify = true;
 
                 //更新医生站咨询辩证国医馆就诊状态 
                 ouhos.AdviserStatus = (short)AdviserStatus.AdviserStatus3;
@@ -599,7 +599,7 @@ namespace AlneDor.Services.OuSystem
                         t.InvoId = BalanceInfo.ouinvoice.ID;
                         // New details are collected for the check-apply step below. All other
                         // details are written here.
-                        if (((BaseModel)t).IsNew)
+                        if (t.IsNew)
                         {
                             newCharges.Add(t);
                         }
