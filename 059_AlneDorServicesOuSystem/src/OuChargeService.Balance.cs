@@ -100,7 +100,7 @@ namespace AlneDor.Services.OuSystem
                     //增加收费管理中是否允许改变发票号
                     if (Utils.GetSystemSetting("IsSetInvoiceNum") == "false")
                     {
-                        BalanceInfo.ouinvoice.InvoNo = ServiceTaker.GetService<ICommonServices>().GenernateSequenceNo(14.ToString(), "").ToString();
+                        BalanceInfo.ouinvoice.InvoNo = ServiceTaker.GetService<ICommonServices>().GenernateSequenceNo(((int)AlneDor.Model.SysSequenceEnum.InvoiceId).ToString(), "").ToString();
                     }
                     else
                     {
@@ -291,7 +291,7 @@ namespace AlneDor.Services.OuSystem
                     //增加收费管理中是否允许改变发票号
                     if (Utils.GetSystemSetting("IsSetInvoiceNum") == "false")
                     {
-                        BalanceInfo.ouinvoice.InvoNo = ServiceTaker.GetService<ICommonServices>().GenernateSequenceNo(14.ToString(), "").ToString();
+                        BalanceInfo.ouinvoice.InvoNo = ServiceTaker.GetService<ICommonServices>().GenernateSequenceNo(((int)AlneDor.Model.SysSequenceEnum.InvoiceId).ToString(), "").ToString();
                     }
                     else
                     {
