@@ -523,9 +523,7 @@ namespace AlneDor.Services.OuSystem
         /// <returns>门诊发票数据集合</returns>
         public List<UspOuInvoiceList> GetOuInvoiceView(PMDocumentQuery pMDocumentQuery)
         {
-            var lstUspOuInvoiceList = this.QueryEntity<UspOuInvoiceList>(null, pMDocumentQuery.expressions);
-
-            return lstUspOuInvoiceList;
+            return this.QueryEntity<UspOuInvoiceList>(null, pMDocumentQuery.expressions);
         }
 
         /// <summary>
