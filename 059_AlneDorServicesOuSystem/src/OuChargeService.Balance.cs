@@ -71,16 +71,16 @@ namespace AlneDor.Services.OuSystem
 
                 lstTjItemRecord.Add(tTear);
 
-                foreach (var item1 in lstTjGroup)
+                foreach (var tjGroup in lstTjGroup)
                 {
                     TjItemRecord tjobj = new TjItemRecord();
                     tjobj.PatID = tTear.PatID;
                     tjobj.MzRegId = tTear.MzRegId;
                     tjobj.GroupItemCode = bsItem.Code;
                     tjobj.IsGroup = false;
-                    tjobj.TjItemCode = item1.TjItemCode;
+                    tjobj.TjItemCode = tjGroup.TjItemCode;
                     tjobj.TjLocationID = tTear.TjLocationID;
-                    tjobj.TjResult = lstBsTjItem.Find(t => t.Code == item1.TjItemCode).DefaultResult;
+                    tjobj.TjResult = lstBsTjItem.Find(t => t.Code == tjGroup.TjItemCode).DefaultResult;
                     tjobj.ItemId = tTear.ItemId;
                     lstTjItemRecord.Add(tjobj);
                 }

@@ -113,14 +113,14 @@ namespace AlneDor.Services.OuSystem
 
                 if (bsitem.LsRepType == 3)
                 {
-                    foreach (var item1 in pmTreatmentPlan.TjRecordList)
+                    foreach (var tjRecord in pmTreatmentPlan.TjRecordList)
                     {
-                        var recipeDtlList1 = Recipelist.Find(t => t.ItemId == item1.ItemId);
+                        var recipeDtl = Recipelist.Find(t => t.ItemId == tjRecord.ItemId);
                         // Find returns null when no detail in this recipe's list has the record's
                         // ItemId, so every TjRecordList entry must have a matching item in the
                         // type-3 recipe, or this line throws. Each match takes the ID that
                         // SaveChild has just assigned.
-                        item1.OuRecipeDtlID = recipeDtlList1.ID;
+                        tjRecord.OuRecipeDtlID = recipeDtl.ID;
                     }
                 }
 

@@ -29,28 +29,28 @@ namespace AlneDor.Services.OuSystem
             {
                 return new VipCard();
             }
-            var lst = db.DataRepository.GetQueryable<VipCard>().Join(db.DataRepository.GetQueryable<BsPatient>(), vip => vip.PatID, bsp => bsp.ID, (vip, bsp) => new { vip, bsp })
+            var introducerQuery = db.DataRepository.GetQueryable<VipCard>().Join(db.DataRepository.GetQueryable<BsPatient>(), vip => vip.PatID, bsp => bsp.ID, (vip, bsp) => new { vip, bsp })
                             .Where(temp => temp.bsp.ID == cardinfo.IntroducerID)
                             .Select(temp => new VipCard
                             {
                                 IntroducerName = temp.bsp.Name
                             });
 
-            var lst2 = db.DataRepository.GetQueryable<VipCard>().Join(db.DataRepository.GetQueryable<BsVipLevel>(), vip => vip.VipLevelID, lev => lev.ID, (vip, lev) => new { vip, lev })
+            var vipTypeQuery = db.DataRepository.GetQueryable<VipCard>().Join(db.DataRepository.GetQueryable<BsVipLevel>(), vip => vip.VipLevelID, lev => lev.ID, (vip, lev) => new { vip, lev })
                             .Where(temp => temp.vip.ID == cardId)
                             .Select(temp => new VipCard
                             {
                                 VipTypeID = temp.lev.VipTypeID
                             });
-            List<VipCard>lst3= lst.ToList();
-            List<VipCard> lst4 = lst2.ToList();
-            if (lst3.Count>0)
+            List<VipCard>introducerList= introducerQuery.ToList();
+            List<VipCard> vipTypeList = vipTypeQuery.ToList();
+            if (introducerList.Count>0)
             {
-                cardinfo.IntroducerName = lst3.FirstOrDefault().IntroducerName;
+                cardinfo.IntroducerName = introducerList.FirstOrDefault().IntroducerName;
             }
-            if (lst4.Count > 0)
+            if (vipTypeList.Count > 0)
             {
-                cardinfo.VipTypeID = lst4.FirstOrDefault().VipTypeID;
+                cardinfo.VipTypeID = vipTypeList.FirstOrDefault().VipTypeID;
             }
             if (cardinfo != null)
             {
