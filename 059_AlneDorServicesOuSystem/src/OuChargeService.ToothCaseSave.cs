@@ -46,7 +46,7 @@ namespace AlneDor.Services.OuSystem
                 // IsAutoCreate set. The IsAutoCreate flag is what SaveOrUpdate later uses to find
                 // and replace this copy.
                 var followPlan2 = followPlan.DeepClone() as FollowPatient;
-                followPlan2.FollowType = 7;
+                followPlan2.FollowType = (int)FollowPatientType.Dentistry;
                 followPlan2.IsAutoCreate = true;
                 tmp.Add(followPlan);
                 tmp.Add(followPlan2);
@@ -120,7 +120,7 @@ namespace AlneDor.Services.OuSystem
                 List<FollowPatient> tmp = new List<FollowPatient>();
                 var followPlan2 = followPlan.DeepClone() as FollowPatient;
                 followPlan2.IsAutoCreate = true;
-                followPlan2.FollowType = 7;
+                followPlan2.FollowType = (int)FollowPatientType.Dentistry;
                 followPlan2.ID = 0;
                 tmp.Add(followPlan);
                 tmp.Add(followPlan2);
