@@ -371,7 +371,7 @@ namespace AlneDor.Services.OuSystem
                         // Recipes of type 4 and 5 each queue one undispensed dispensing row. Only
                         // the rows of recipes with a line on this invoice are kept (below), and
                         // they are inserted at the end of the commit.
-                        if (recipe.LsRepType == 4)
+                        if (recipe.LsRepType == (int)EnumLsRepType.ChineseHerb)
                         {
                             //生成药房处方
                             OuDrugDistribute ouDrug = new OuDrugDistribute()
@@ -387,7 +387,7 @@ namespace AlneDor.Services.OuSystem
                             lstOuDrugDistribute.Add(ouDrug);
                         }
 
-                        if (recipe.LsRepType == 5)
+                        if (recipe.LsRepType == (int)EnumLsRepType.WesternHerb)
                         {
                             //生成药房处方
                             OuDrugDistribute ouDrug = new OuDrugDistribute()
