@@ -145,7 +145,7 @@ namespace AlneDor.ViewModel.Treatment
         /// </summary>
         private void CheckAndCorrectUsageItem(int index, int lsRepType, bool isDelete = false)
         {
-            if (lsRepType == 5)
+            if (lsRepType == (int)EnumLsRepType.西药)
                 CheckAndCorrectUsageItem(index);
         }
 

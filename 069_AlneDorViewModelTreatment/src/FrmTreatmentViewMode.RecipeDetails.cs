@@ -88,7 +88,7 @@ namespace AlneDor.ViewModel.Treatment
             // flag, so one drug can sit in several recipes. All other types match on item only.
             foreach (var i in _treatmentPlanInfo.RecipeDtlList)
             {
-                if (i.LsRepType == 4 || i.LsRepType == 5)
+                if (i.LsRepType == (int)EnumLsRepType.中药 || i.LsRepType == (int)EnumLsRepType.西药)
                 {
                     if (i.ItemID == OuRecipeDtl.ItemID && i.RecipeNum == OuRecipeDtl.RecipeNum && i.IsUsageItem == OuRecipeDtl.IsUsageItem)
                     {
@@ -259,17 +259,17 @@ namespace AlneDor.ViewModel.Treatment
             {
                 ModifyOuRecipeDtl(CheckDtl, OuRecipeDtl, 3);
             }
-            else if (OuRecipeDtl.LsRepType == 4)
+            else if (OuRecipeDtl.LsRepType == (int)EnumLsRepType.中药)
             {
                 // The index guard skips the update when no herb tab is selected or the index is
                 // out of range.
                 if (HerbIndex >= 0 && ChineseHerbList.Count > HerbIndex)
-                    ModifyOuRecipeDtl(ChineseHerbList[HerbIndex].ChineseHerbDtl, OuRecipeDtl, 4);
+                    ModifyOuRecipeDtl(ChineseHerbList[HerbIndex].ChineseHerbDtl, OuRecipeDtl, (int)EnumLsRepType.中药);
             }
-            else if (OuRecipeDtl.LsRepType == 5)
+            else if (OuRecipeDtl.LsRepType == (int)EnumLsRepType.西药)
             {
                 if (WesternHerbIndex >= 0 && WesternHerbList.Count > WesternHerbIndex)
-                    ModifyOuRecipeDtl(WesternHerbList[WesternHerbIndex].WestHerbDtl, OuRecipeDtl, 5);
+                    ModifyOuRecipeDtl(WesternHerbList[WesternHerbIndex].WestHerbDtl, OuRecipeDtl, (int)EnumLsRepType.西药);
             }
         }
         /// <summary>
@@ -381,7 +381,7 @@ namespace AlneDor.ViewModel.Treatment
                 {
                     // Western drug lines first reconcile their group's frequency, usage and days,
                     // then the quantity, before the amount is recomputed.
-                    if (lsRepType == 5)
+                    if (lsRepType == (int)EnumLsRepType.西药)
                     {
                         AlterWestRecipe(OuRecipeDtlObservableCollection, OuRecipeDtl, lsRepType, i);
                     }
@@ -401,7 +401,7 @@ namespace AlneDor.ViewModel.Treatment
                     if (lsRepType == 1)
                         CheckAndCorrectUsageItem(OuRecipeDtl.UsageId, lsRepType);
                     else
-                        CheckAndCorrectUsageItem(ChangeIndex, 5);
+                        CheckAndCorrectUsageItem(ChangeIndex, (int)EnumLsRepType.西药);
                     // Totals are recomputed after every accepted edit.
                     Collect();
                     break;

@@ -652,7 +652,7 @@ namespace AlneDor.ViewModel.Treatment
                     return;
                 }
                 ChineseHerb chineseHerb = ChineseHerbList[HerbIndex];
-                AddBsItemIntoOuRecipeDtlList(ChineseHerbList[HerbIndex].ChineseHerbDtl, bsItem, 4, chineseHerb.HerbOuRecipe.RecipeNum, 0);
+                AddBsItemIntoOuRecipeDtlList(ChineseHerbList[HerbIndex].ChineseHerbDtl, bsItem, (int)EnumLsRepType.中药, chineseHerb.HerbOuRecipe.RecipeNum, 0);
                 HuStores(bsItem.ID, ItemsGenre, true);
             }
             else if (bsItem.FeeMzId == 5540)
@@ -815,7 +815,7 @@ namespace AlneDor.ViewModel.Treatment
                 // Only for western prescriptions (type 5): if the requested group is already used,
                 // the new line takes the next group number. The number goes up once, so the result
                 // is not checked against other groups.
-                if (lsRepType == 5)
+                if (lsRepType == (int)EnumLsRepType.西药)
                 {
                     var t = OuRecipeDtlList.FirstOrDefault(t2 => t2.GroupNum == groupNum);
                     if (t != null)
