@@ -8,11 +8,11 @@ namespace AlneDor.ViewModel.Treatment
         /// <summary>
         /// 处方总数
         /// </summary>
-        private double wn;
+        private double _recipeTotal;
 
         /// <summary>
         /// 库存剩余数
         /// </summary>
-        private double wo;
+        private double _stockLeft;
     }
 }

@@ -1868,14 +1868,14 @@ namespace AlneDor.ViewModel.Treatment
             }
             List<HuStores> list = DBClientService.GetList<HuStores>
                 ("ItemId = @0 and HouseId =@1 ", UspHuStoresDtl.ItemID, okh.ID).ToList();
-            wn = ouRecipeDtlHu.Totality;
-            wo = list.Sum(t => t.StockNum);
+            _recipeTotal = ouRecipeDtlHu.Totality;
+            _stockLeft = list.Sum(t => t.StockNum);
 
             // When the planned quantity is more than the stock on hand, the user is warned for ten
             // seconds and the line is deleted from its prescription.
-            if (wn > wo)
+            if (_recipeTotal > _stockLeft)
             {
-                FrmMessageRemind.Show(string.Format("【{0}】处方总数【{1}】库存剩余数【{2}】，该项目库存不足？", ouRecipeDtlHu.ItemName, wn, wo), new TimeSpan(0, 0, 10));
+                FrmMessageRemind.Show(string.Format("【{0}】处方总数【{1}】库存剩余数【{2}】，该项目库存不足？", ouRecipeDtlHu.ItemName, _recipeTotal, _stockLeft), new TimeSpan(0, 0, 10));
                 ButtonDeleteHuStoresExecute(UspHuStoresDtl);
 
             }
@@ -1895,17 +1895,17 @@ namespace AlneDor.ViewModel.Treatment
             }
             List<HuStores> list = DBClientService.GetList<HuStores>
                 ("ItemId = @0 and HouseId =@1 ", itemid, okh.ID).ToList();
-            wn = ouRecipeDtlHu.Totality;
-            wo = list.Sum(t => t.StockNum);
+            _recipeTotal = ouRecipeDtlHu.Totality;
+            _stockLeft = list.Sum(t => t.StockNum);
 
-            if (wn > wo)
+            if (_recipeTotal > _stockLeft)
             {
                 Thread.Sleep(500);
             }
         }
         /// <summary>
         /// Returns the total stock of the item in the location's house. The result is 0 when no
-        /// house matches, and wo is updated only when a house is found.
+        /// house matches, and _stockLeft is updated only when a house is found.
         /// </summary>
         private double HuStores(int itemId)
         {
@@ -1916,8 +1916,8 @@ namespace AlneDor.ViewModel.Treatment
             }
             List<HuStores> list = DBClientService.GetList<HuStores>
                 ("ItemId = @0 and HouseId =@1 ", itemId, okh.ID).ToList();
-            wo = list.Sum(t => t.StockNum);
-            return wo;
+            _stockLeft = list.Sum(t => t.StockNum);
+            return _stockLeft;
         }
 
         /// <summary>
@@ -2136,11 +2136,11 @@ namespace AlneDor.ViewModel.Treatment
         /// <param name="OuRecipeDtl"></param>
         private void UnderstockShow(OuRecipeDtl OuRecipeDtl)
         {
-            // The comparison uses the wo field, which the HuStores call just above sets.
+            // The comparison uses the _stockLeft field, which the HuStores call just above sets.
             HuStores(OuRecipeDtl.ItemID);
-            if (OuRecipeDtl.Totality > wo)
+            if (OuRecipeDtl.Totality > _stockLeft)
             {
-                AlneDor.Toolkit.MessageBox.Show(string.Format("【{0}】处方总数【{1}】库存剩余数【{2}】，该项目库存不足？", OuRecipeDtl.ItemName, OuRecipeDtl.Totality, wo), "系统提示");
+                AlneDor.Toolkit.MessageBox.Show(string.Format("【{0}】处方总数【{1}】库存剩余数【{2}】，该项目库存不足？", OuRecipeDtl.ItemName, OuRecipeDtl.Totality, _stockLeft), "系统提示");
             }
         }
         /// <summary>
