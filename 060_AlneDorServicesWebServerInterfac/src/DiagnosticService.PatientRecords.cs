@@ -20,7 +20,7 @@ namespace AlneDor.Services.WebServerInterface
             try
             {
                 bgv.Returns = query();
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
             }
             catch (Exception e)
             {
