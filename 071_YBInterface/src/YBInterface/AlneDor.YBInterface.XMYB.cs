@@ -123,7 +123,7 @@ namespace YBInterface
                     {
                         // Lines whose item is missing or inactive in the cache are skipped without
                         // notice.
-                        BsItem item = lstItem.FirstOrDefault(f => f.ID == t.ItemId); //track441795
+                        BsItem item = lstItem.FirstOrDefault(f => f.ID == t.ItemId);
                         if (item != null)
                         {
                             lstItemMessage.Add(item.MedicalCode);
