@@ -1092,11 +1092,11 @@ namespace AlneDor.Business.HuRmSystem
             else
             {
                 string str = string.Empty;
-                BsHouse str1 = new BsHouse();
+                BsHouse house = new BsHouse();
                 // houseRoomId must name an existing BsHouse with a non-empty Code. Otherwise the
                 // first-of-year number cannot be built and the save fails inside its transaction.
-                str1 = _db.Get<BsHouse>("ID=@0", houseRoomId);
-                str = str1.Code.ToString().Substring(0,1);
+                house = _db.Get<BsHouse>("ID=@0", houseRoomId);
+                str = house.Code.ToString().Substring(0,1);
 
 
                 strNewBillNo = billTypeCode + str + _db.GetServerTime().Year.ToString() + "00001";
