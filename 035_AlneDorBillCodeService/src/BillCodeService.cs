@@ -353,9 +353,9 @@ namespace AlneDor.BillCodeService
 				throw new ArgumentException();
 			}
 			List<char> list = new List<char>(36);
-			while ((long)v > 0L)
+			while (v > 0L)
 			{
-				long num = (long)v % (long)hex;
+				long num = v % (long)hex;
 				var baseChar = 48;//ascii 字符 0的值
 
 				if (num >= 10)
