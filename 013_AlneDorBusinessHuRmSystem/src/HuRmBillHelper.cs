@@ -193,7 +193,7 @@ namespace AlneDor.Business.HuRmSystem
                 foreach (Tdetail item in detailList)
                 {
                     HuStores huStore = _db.Get<HuStores>("ID=@0", Convert.ToInt32(item.GetPropertyValue("InBatchId")));
-                    double drugNum = Convert.ToDouble((object)item.GetPropertyValue("DrugNum"));
+                    double drugNum = Convert.ToDouble(item.GetPropertyValue("DrugNum"));
                     if (huStore == null || drugNum > huStore.StockNum)
                     {
                         return -1000;
