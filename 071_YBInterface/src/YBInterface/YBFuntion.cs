@@ -569,7 +569,7 @@ namespace YBInterface
             }
             // The business date comes from the database server clock, not the local machine, so
             // every client sends the same time base.
-            DateTime DbDateTime = (DateTime)AlneDor.Config.Service.DBClientService.GetServerTime();
+            DateTime DbDateTime = AlneDor.Config.Service.DBClientService.GetServerTime();
             put(inter, 1, "biz_date", DbDateTime.ToString("yyyy-MM-dd HH:mm:ss"));
             #endregion
             test = Run(inter);
@@ -704,7 +704,7 @@ namespace YBInterface
                 put(inter, 1, "biz_type", biz_type);  //生育、 门诊--增加对门诊统筹的判断(是否可以用)
             }
 
-            DateTime DbDateTime = (DateTime)AlneDor.Config.Service.DBClientService.GetServerTime();
+            DateTime DbDateTime = AlneDor.Config.Service.DBClientService.GetServerTime();
             put(inter, 1, "biz_date", DbDateTime.ToString("yyyy-MM-dd HH:mm:ss"));
             #endregion
             test = Run(inter);
