@@ -51,7 +51,7 @@ namespace AlneDor.WebInterface
                 }
                 // Any reply that is not a failure goes to the deserializer. If it is not valid
                 // UserInfo JSON, the exception lands in the catch and ErrorCode becomes -1.
-                DrameTix.API.Models.UserInfo Ui = (DrameTix.API.Models.UserInfo)new DrameTix.Tool.SerializerReverse().Json<DrameTix.API.Models.UserInfo>(json);
+                DrameTix.API.Models.UserInfo Ui = new DrameTix.Tool.SerializerReverse().Json<DrameTix.API.Models.UserInfo>(json);
                 returnUserIntf.UserInfo = Ui;
                 return returnUserIntf;
             }
@@ -88,7 +88,7 @@ namespace AlneDor.WebInterface
                     returnUserIntf.ErrorMsg = json.Substring(8);
                     return returnUserIntf;
                 }
-                DrameTix.API.Models.UserInfo Ui = (DrameTix.API.Models.UserInfo)new DrameTix.Tool.SerializerReverse().Json<DrameTix.API.Models.UserInfo>(json);
+                DrameTix.API.Models.UserInfo Ui = new DrameTix.Tool.SerializerReverse().Json<DrameTix.API.Models.UserInfo>(json);
                 returnUserIntf.UserInfo = Ui;
                 return returnUserIntf;
             }
@@ -171,7 +171,7 @@ namespace AlneDor.WebInterface
                     returnInfo.ErrorMsg = json.Substring(8);
                 }
                 else
-                    hosInfo = (List<DrameTix.API.Models.OuHosInfo>)new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OuHosInfo>>(json);
+                    hosInfo = new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OuHosInfo>>(json);
                 // Returns is assigned on both paths: the parsed list on success, the empty list on
                 // failure.
                 returnInfo.Returns = hosInfo;
@@ -314,7 +314,7 @@ namespace AlneDor.WebInterface
                 string json = _hr.Response();
                 // Any non-failure reply is deserialized. A parse error rises to the rethrow below.
                 if (json.IndexOf("failure") != 0)
-                    result = (List<DrameTix.API.Models.OfflineMess>)new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OfflineMess>>(json);
+                    result = new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OfflineMess>>(json);
                 return result;
             }
             catch (Exception e)
@@ -346,7 +346,7 @@ namespace AlneDor.WebInterface
                 _hr.Params["PatCode"] = PatCode;
                 string json = _hr.Response();
                 if (json.IndexOf("failure") != 0)
-                    result = (List<DrameTix.API.Models.OuHosAllInfo>)new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OuHosAllInfo>>(json);
+                    result = new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OuHosAllInfo>>(json);
                 return result;
             }
             catch
@@ -450,7 +450,7 @@ namespace AlneDor.WebInterface
                 _hr.Params["Startime"] = Startime;
                 string json = _hr.Response();
                 if (json.IndexOf("failure") != 0)
-                    result = (List<DrameTix.API.Models.OfflineMess>)new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OfflineMess>>(json);
+                    result = new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OfflineMess>>(json);
                 return result;
             }
             catch
@@ -484,7 +484,7 @@ namespace AlneDor.WebInterface
 
                 string json = _hr.Response();
                 if (json.IndexOf("failure") != 0)
-                    result = (List<DrameTix.API.Models.OfflineMess>)new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OfflineMess>>(json);
+                    result = new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OfflineMess>>(json);
                 return result;
             }
             catch
@@ -561,7 +561,7 @@ namespace AlneDor.WebInterface
                 _hr.Params["Type"] = Type;
                 string json = _hr.Response();
                 if (json.IndexOf("failure") != 0)
-                    result = (List<DrameTix.API.Models.OfflineMess>)new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OfflineMess>>(json);
+                    result = new DrameTix.Tool.SerializerReverse().Json<List<DrameTix.API.Models.OfflineMess>>(json);
                 return result;
             }
             catch
