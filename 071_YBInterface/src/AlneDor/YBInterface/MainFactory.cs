@@ -14,7 +14,7 @@ namespace AlneDor.YBInterface
         {
             // Both arguments are ignored, so every booking type gets a JMYBInterFace. The assembly
             // is loaded by name, so it must be resolvable at run time.
-            ObjectHandle o = (ObjectHandle)Activator.CreateInstance("AlneDor.YBInterface", "AlneDor.YBInterface.JMYBInterFace");
+            ObjectHandle o = Activator.CreateInstance("AlneDor.YBInterface", "AlneDor.YBInterface.JMYBInterFace");
             // The cast only holds while JMYBInterFace implements YbProvider.
             return (YbProvider)o.Unwrap();
         }
