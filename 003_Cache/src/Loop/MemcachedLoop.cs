@@ -64,8 +64,7 @@ namespace Cache.Loop
 
         SingleServer BuildServerBySet(ServerSetting TheSet)
         {
-            var Server = new SingleServer(TheSet.EndPoint) { ServerID = TheSet.ServerID };
-            return Server;
+            return new SingleServer(TheSet.EndPoint) { ServerID = TheSet.ServerID };
         }
 
         SingleServer getSingleClient(string key)

@@ -85,8 +85,7 @@ namespace Cache.Single
                 sock.Write(Encoding.UTF8.GetBytes(cmd));
                 sock.Flush();
 
-                CachedContent rt = LoadItem(sock);
-                return rt;
+                return LoadItem(sock);
             }
             catch (Exception)
             {

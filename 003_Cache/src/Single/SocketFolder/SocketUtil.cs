@@ -97,8 +97,7 @@ namespace Cache.Single.SocketFolder
                 throw new IOException("closing dead stream");
             }
             string result = System.Text.Encoding.UTF8.GetString(stream.GetBuffer());
-            var rt = result.TrimEnd(new[] { '\0', '\r', '\n' });
-            return rt;
+            return result.TrimEnd(new[] { '\0', '\r', '\n' });
         }
 
         public void Close()
