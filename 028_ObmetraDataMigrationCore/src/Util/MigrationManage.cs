@@ -44,8 +44,7 @@ namespace Obmetra.DataMigration.Core.Util
             }
             else
             {
-                MigrationPlan migrationPlan = Extension.ToView(migrationPlanEntity);
-                return migrationPlan;
+                return Extension.ToView(migrationPlanEntity);
             }
         }
 
@@ -405,8 +404,7 @@ namespace Obmetra.DataMigration.Core.Util
 
         public List<LockerEntity> GetAllLockedMigrationObjects()
         {
-            List<LockerEntity> lList = MigrationCommon.GetDbProvider().GetQuery<LockerEntity>().ToList();
-            return lList;
+            return MigrationCommon.GetDbProvider().GetQuery<LockerEntity>().ToList();
         }
         #endregion
 
