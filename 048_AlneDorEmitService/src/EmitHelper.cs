@@ -341,8 +341,7 @@ namespace AlneDor.EmitService
             AssemblyBuilder asmBuilder = myDomain.DefineDynamicAssembly(myAsmName, AssemblyBuilderAccess.RunAndSave);
             ModuleBuilder modBuilder = asmBuilder.DefineDynamicModule(myAsmName.Name, myAsmName.Name + ".dll");
             TypeBuilder typeBuilder = modBuilder.DefineType(className, TypeAttributes.Public);
-            Type t = typeBuilder.CreateType();
-            return t;
+            return typeBuilder.CreateType();
         }
 
         /// <summary>
@@ -453,8 +452,7 @@ namespace AlneDor.EmitService
 
             AddPropertyToTypeBuilder(typeBuilder, properties);
 
-            Type t = typeBuilder.CreateType();
-            return t; 
+            return typeBuilder.CreateType();
         }
 
         /// <summary>
