@@ -163,8 +163,7 @@ namespace Obmetra.DataEngine7.DataMigration
         public IList<MappingEntity> GetMappings()
         {
             IQuery<MappingEntity> q = MigrationCommon.GetDbProvider().GetQuery<MappingEntity>();
-            IList<MappingEntity> lst = q.Select(a => a).ToList();
-            return lst;
+            return q.Select(a => a).ToList();
         }
 
         /// <summary>
@@ -215,8 +214,7 @@ namespace Obmetra.DataEngine7.DataMigration
         public IList<LogPlanEntity> GetPlanLog(string code)
         {
             IQuery<LogPlanEntity> q = LogDb.GetLogDbProvider().GetQuery<LogPlanEntity>();
-            List<LogPlanEntity> lst = q.Where(a => a.PlanCode == code).ToList();
-            return lst;
+            return q.Where(a => a.PlanCode == code).ToList();
         }
 
         /// <summary>

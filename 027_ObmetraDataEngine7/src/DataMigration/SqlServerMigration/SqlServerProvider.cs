@@ -209,8 +209,7 @@ namespace Obmetra.DataEngine7.DataMigration.SqlServerMigration
                 var sqlField = new SqlFieldInfo() { CanNull = field.CanNull, Comment = field.Comment, DataType = field.DataType, FieldName = field.FieldName, IsAuto = field.IsAuto, PrimaryKey = field.IsPrimaryKey, Length = field.Length };
                 table.Fields.Add(sqlField);
             }
-            List<TableInfo> tables = new List<TableInfo>() { table };
-            return tables;
+            return new List<TableInfo>() { table };
         }
 
         /// <summary>
