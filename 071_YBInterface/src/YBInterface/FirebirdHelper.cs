@@ -108,8 +108,7 @@ namespace YBInterface
             // Drops the leading comma. An empty column list makes this throw, because there is
             // nothing to remove.
             strBui = strBui.Remove(0, 1);
-            string ColumnStr = string.Format("insert into {0}({1})\n", dataTableName, strBui.ToString());
-            return ColumnStr;
+            return string.Format("insert into {0}({1})\n", dataTableName, strBui.ToString());
         } 
         #endregion
 
@@ -141,8 +140,7 @@ namespace YBInterface
         public static int ExecuteNonQuery(OdbcCommand odbcCommand, string cmd)
         {
             odbcCommand.CommandText = cmd;
-            int result = odbcCommand.ExecuteNonQuery();
-            return result;
+            return odbcCommand.ExecuteNonQuery();
         }
 
         #region RecordLog（string sqlCommand）执行日志

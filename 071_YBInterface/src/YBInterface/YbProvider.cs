@@ -329,8 +329,7 @@ namespace YBInterface
 
         protected List<T> ServiceFind<T>(string procName, string[] paras, string[] values) where T : class, new()
         {
-            List<T> lst = CommonServices.Find<T>(procName, paras, values);
-            return lst;
+            return CommonServices.Find<T>(procName, paras, values);
         }
 
         protected List<uspReadInInvoiceResultQry> GetUspReadInInvoiceResultNew(string param)
@@ -610,8 +609,7 @@ namespace YBInterface
                 string[] txtVlue = _strLine.Split(new char[] { '=' });
                 if (txtVlue.Count() == 2)
                 {
-                    string strNodeValue = txtVlue[1];
-                    return strNodeValue;
+                    return txtVlue[1];
                 }
             }
             return string.Empty;
