@@ -52,8 +52,7 @@ namespace DrameTix.Tool
         {
             System.Web.Script.Serialization.JavaScriptSerializer jss = new System.Web.Script.Serialization.JavaScriptSerializer();
             string str = new Serializer().Json(o);
-            Dictionary<string, object> d = jss.Deserialize<Dictionary<string, object>>(str);
-            return d;
+            return jss.Deserialize<Dictionary<string, object>>(str);
         }
     }
 }
