@@ -195,9 +195,9 @@ namespace Obmetra.DataMigration.Core.Receiver
             }
             catch (Exception ex)
             {
-                string strMarte = ex.Message +" 补偿语句："+rawSQL;
+                string errorMessage = ex.Message +" 补偿语句："+rawSQL;
                
-                var ex2 = new Exception(strMarte);
+                var ex2 = new Exception(errorMessage);
                 // The original exception is dropped; only its message and the fallback statement
                 // reach the caller, which then skips Commit for this row.
                 throw ex2;
@@ -235,8 +235,8 @@ namespace Obmetra.DataMigration.Core.Receiver
                         }
                         catch (Exception ex)
                         {
-                            string strMarte = ex.Message + " 补偿语句：" + wingRawSQL;
-                            var ex2 = new Exception(strMarte);
+                            string errorMessage = ex.Message + " 补偿语句：" + wingRawSQL;
+                            var ex2 = new Exception(errorMessage);
                             throw ex2;
                         } 
                     }
@@ -269,8 +269,8 @@ namespace Obmetra.DataMigration.Core.Receiver
                     }
                     catch (Exception ex)
                     {
-                        string strMarte = ex.Message + " 补偿语句：" + mDeleteSubRawSQL;
-                        var ex2 = new Exception(strMarte);
+                        string errorMessage = ex.Message + " 补偿语句：" + mDeleteSubRawSQL;
+                        var ex2 = new Exception(errorMessage);
                         throw ex2;
                     }
                 }
@@ -286,8 +286,8 @@ namespace Obmetra.DataMigration.Core.Receiver
             }
             catch (Exception ex)
             {
-                string strMarte = ex.Message + " 补偿语句：" + deleteMainTableRawSQL;
-                var ex2 = new Exception(strMarte);
+                string errorMessage = ex.Message + " 补偿语句：" + deleteMainTableRawSQL;
+                var ex2 = new Exception(errorMessage);
                 throw ex2;
             } 
 
