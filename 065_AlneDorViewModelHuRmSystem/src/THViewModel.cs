@@ -543,9 +543,9 @@ namespace AlneDor.ViewModel.HuRmSystem
             {
                 GridSummary.Rows = LstHuOUTStoresInfoQry.Count();
                 //这里第一个是进价总额
-                GridSummary.StockTotal = LstHuOUTStoresInfoQry.Sum(m => (double)m.TotalPrice);
+                GridSummary.StockTotal = LstHuOUTStoresInfoQry.Sum(m => m.TotalPrice);
                 //这第二个是零售总额
-                GridSummary.RetailTotal = LstHuOUTStoresInfoQry.Sum(m => (double)m.TotalRetail);
+                GridSummary.RetailTotal = LstHuOUTStoresInfoQry.Sum(m => m.TotalRetail);
             }
             // Nulling first forces the summary binding to refresh even when the new object
             // compares equal.
@@ -568,9 +568,9 @@ namespace AlneDor.ViewModel.HuRmSystem
             {
                 GridSummary.Rows = LstBillInfoQuery.Count();
                 //这里第一个是进价总额
-                GridSummary.StockTotal = LstBillInfoQuery.Sum(m => (double)m.TotalPrice);
+                GridSummary.StockTotal = LstBillInfoQuery.Sum(m => m.TotalPrice);
                 //这第二个是零售总额
-                GridSummary.RetailTotal = LstBillInfoQuery.Sum(m => (double)m.TotalRetail);
+                GridSummary.RetailTotal = LstBillInfoQuery.Sum(m => m.TotalRetail);
             }
             this.GridSummary = null;
             this.GridSummary = GridSummary;
