@@ -143,8 +143,8 @@ namespace AlneDor.ViewModel.HuRmSystem
             // The bill is looked up by its trimmed number from the selected row, and its id is
             // then used to load the detail lines.
             BillMainInfo = DBClientService.GetList<RmAppDrug>("BillNo =@0", new object[] { model.BillId.Trim() }).FirstOrDefault();
-            BillID = (int)BillMainInfo.ID;
-            TBillQueryList = HuRmBillQuery.GetFQBillInfoQry((int)BillMainInfo.ID);
+            BillID = BillMainInfo.ID;
+            TBillQueryList = HuRmBillQuery.GetFQBillInfoQry(BillMainInfo.ID);
             SetControlStatus(ToolbarStatus.修改);
             GetDataGridSummary();
             SetFocusOn();
