@@ -1470,7 +1470,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                 if (cKBillInfo.DrugNum > _houseItemStockInfo.StockNum)
                 {
                     //出库单的库存数量大于指定的批次库存数量
-                    RefreshTreeView((int)_houseItemStockInfo.GroupId, cKBillInfo.ItemId, cKBillInfo.InBatchId);  //刷新树形图
+                    RefreshTreeView(_houseItemStockInfo.GroupId, cKBillInfo.ItemId, cKBillInfo.InBatchId);  //刷新树形图
                     string tip = string.Format("物品【{0}】的对应批次库存不足！", cKBillInfo.ItemName);
                     FrmMessageBox.ShowDialog(tip, "系统提示");
                     return false;
