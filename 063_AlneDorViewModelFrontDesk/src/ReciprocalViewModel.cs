@@ -1114,7 +1114,7 @@ namespace AlneDor.ViewModel.FrontDesk
                                 {
                                     OpendWin = win1 as Window;
                                     //通过viewmodel的type判断
-                                    if (((Window)OpendWin).DataContext.GetType() == typeof(ReciprocalViewModel))
+                                    if (OpendWin.DataContext.GetType() == typeof(ReciprocalViewModel))
                                     {
                                         break;
                                     }
