@@ -39,7 +39,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 else if (bsSpecialistIDs is int)
                 {
                     AllBsLocationList.ForEach(t => t.IsSelect = false);
-                    BsLocation _model = AllBsLocationList.FirstOrDefault(t => ((BaseModel)t).ID == (int)bsSpecialistIDs);
+                    BsLocation _model = AllBsLocationList.FirstOrDefault(t => t.ID == (int)bsSpecialistIDs);
                     if (_model != null)
                         _model.IsSelect = true;
                 }
@@ -74,7 +74,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             {
                 // An ID counts as selected when it is one of the "|"-joined IDs in
                 // bsSpecialistIDs.
-                if (bsSpecialistIDs.ToString().Split('|').Contains(((BaseModel)item).ID.ToString()))
+                if (bsSpecialistIDs.ToString().Split('|').Contains(item.ID.ToString()))
                 {
                     item.IsSelect = true;
                 }
