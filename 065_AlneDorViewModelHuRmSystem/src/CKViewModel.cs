@@ -185,10 +185,10 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         private void SubscribeInit()
         {
-            IEventAggregator ea1 = AggregateMediator.Instance.GetEventAggregator(typeof(FQViewModel));
+            IEventAggregator fqEventAggregator = AggregateMediator.Instance.GetEventAggregator(typeof(FQViewModel));
             // Receives the apply and its lines from the FQ screen and merges them into the current
             // bill right away.
-            ea1.Subscribe<KeyValuePair<RmAppDrug, List<FQBillInfoQry>>>(this, (keyvaluelstQry) =>
+            fqEventAggregator.Subscribe<KeyValuePair<RmAppDrug, List<FQBillInfoQry>>>(this, (keyvaluelstQry) =>
             {
                 this._lstFQBillInfoQry = keyvaluelstQry.Value;
                 this._rmAppDrug = keyvaluelstQry.Key;

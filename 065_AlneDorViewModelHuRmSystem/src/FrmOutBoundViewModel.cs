@@ -455,9 +455,9 @@ namespace AlneDor.ViewModel.HuRmSystem
         /// </summary>
         private void SubscribeInit()
         {
-            IEventAggregator eventAggregatorFormInstance3 = AggregateMediator.Instance.GetEventAggregator(typeof(FrmApplyViewModel));
+            IEventAggregator applyEventAggregator = AggregateMediator.Instance.GetEventAggregator(typeof(FrmApplyViewModel));
             //消息订阅
-            eventAggregatorFormInstance3.Subscribe<KeyValuePair<RmAppDrug, List<FQBillInfoQry>>>(this, (keyvaluelistQry) =>
+            applyEventAggregator.Subscribe<KeyValuePair<RmAppDrug, List<FQBillInfoQry>>>(this, (keyvaluelistQry) =>
             {
                 _fqBillInfoQryList = keyvaluelistQry.Value;
                 _rmAppDrug = keyvaluelistQry.Key;

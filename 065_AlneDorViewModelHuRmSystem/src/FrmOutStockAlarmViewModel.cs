@@ -93,8 +93,8 @@ namespace AlneDor.ViewModel.HuRmSystem
         {
             // The aggregator is looked up by the bill view model's generic type name as text. Any
             // bill that publishes true triggers a new search here.
-            IEventAggregator uspHuUsageRptViewModel = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.HuRmSystem.HuRmBillViewModel<Tmain, Tdetail, TBillQuery>");
-            uspHuUsageRptViewModel.Subscribe<bool>(this, delegate(bool requireSearch)
+            IEventAggregator billEventAggregator = AggregateMediator.Instance.GetEventAggregator("AlneDor.ViewModel.HuRmSystem.HuRmBillViewModel<Tmain, Tdetail, TBillQuery>");
+            billEventAggregator.Subscribe<bool>(this, delegate(bool requireSearch)
             {
                 if (requireSearch)
                 {
