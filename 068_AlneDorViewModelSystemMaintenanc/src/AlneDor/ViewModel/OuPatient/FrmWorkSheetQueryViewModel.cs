@@ -329,8 +329,8 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     // Splits the comma list into single positions, so "11,12,21" gives three
                     // entries.
-                    List<string> toothPositions1 = regex.Split(_workSheetList[i].ToothPosition).ToList();
-                    Dictionary<string, string> crossTooth = ToothsHelper.ParseCrossTooth(toothPositions1);
+                    List<string> toothPositions = regex.Split(_workSheetList[i].ToothPosition).ToList();
+                    Dictionary<string, string> crossTooth = ToothsHelper.ParseCrossTooth(toothPositions);
                     // The dictionary must hold all four quadrant keys, because a missing key
                     // throws KeyNotFoundException.
                     _workSheetList[i].LeftTopTooth = crossTooth["ToothPositionLT"];
