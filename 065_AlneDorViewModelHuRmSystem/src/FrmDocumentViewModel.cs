@@ -389,15 +389,15 @@ namespace AlneDor.ViewModel.HuRmSystem
                 if (houtBillInfo.DepotId == INT_0)
                 {
                     List<TempBaseModelInfo> depotList = new List<TempBaseModelInfo>();
-                    List<BsHouse> depotList1 = Service.DBClientService.GetList<BsHouse>("LocationId=@0 && IsActive", new object[] { UserProfiles.LocationID }).ToList();
-                    int iCount = depotList1.Count;
+                    List<BsHouse> locationHouses = Service.DBClientService.GetList<BsHouse>("LocationId=@0 && IsActive", new object[] { UserProfiles.LocationID }).ToList();
+                    int iCount = locationHouses.Count;
                     for (int i = 0; i < iCount; i++)
                     {
                         // The document's own store is left out of the choices, so goods are never
                         // transferred back into the store they come from.
-                        if (houtBillInfo.HouseId != depotList1[i].ID)
+                        if (houtBillInfo.HouseId != locationHouses[i].ID)
                         {
-                            depotList.Add(new TempBaseModelInfo() { Id = depotList1[i].ID, Name = depotList1[i].Name });
+                            depotList.Add(new TempBaseModelInfo() { Id = locationHouses[i].ID, Name = locationHouses[i].Name });
                         }
                     }
                     ContentSelectionCommandDialog win = new ContentSelectionCommandDialog("系统提示", "如果需要调拨，请选择如下仓库(调拨后，会产生一个新的调拨单据);不需要调拨则取消！", "仓库:", depotList);
