@@ -209,10 +209,10 @@ namespace AlneDor.ViewModel.FrontDesk
                 }
                 if (OuRecipelist.Count >= 3)
                 {
-                    foreach (OuRecipeDtl item2 in OuRecipelist)
+                    foreach (OuRecipeDtl recipeDtl in OuRecipelist)
                     {
                         //判断处方至少有三行为中药处方
-                        if (item2.PriceDiag > 0 && item2.Amount > 0 && item2.Totality > 0 && item2.Days > 0 && item2.Dosage > 0 && item2.FrequencyId > 0 && item2.UsageId > 0)
+                        if (recipeDtl.PriceDiag > 0 && recipeDtl.Amount > 0 && recipeDtl.Totality > 0 && recipeDtl.Days > 0 && recipeDtl.Dosage > 0 && recipeDtl.FrequencyId > 0 && recipeDtl.UsageId > 0)
                         {
                             i = i + 1;
                         }
