@@ -1426,8 +1426,8 @@ namespace AlneDor.ViewModel.FrontDesk
                         foreach (var item in list)
                         {
                             string str = "病人：";
-                            string str2 = OuClinicDiagnosis.GetNewPatientItemName(item.ID);
-                            str = str + item.PatientName + "\n项目：" + str2;
+                            string itemName = OuClinicDiagnosis.GetNewPatientItemName(item.ID);
+                            str = str + item.PatientName + "\n项目：" + itemName;
                             //提示框
                             Client.Base.BaseForm.FrmRemindShow.PatientRemindShow(str, "您有新的病人！");
                             MediaRemindPlay();
@@ -1452,8 +1452,8 @@ namespace AlneDor.ViewModel.FrontDesk
                                 else if (j + 1 == LstOuHosPatient.Count)
                                 {
                                     string str = "病人：";
-                                    string str2 = OuClinicDiagnosis.GetNewPatientItemName(newLst[i].ID);
-                                    str = str + newLst[i].PatientName + "\n项目：" + str2;
+                                    string itemName = OuClinicDiagnosis.GetNewPatientItemName(newLst[i].ID);
+                                    str = str + newLst[i].PatientName + "\n项目：" + itemName;
                                     //提示框
                                     Client.Base.BaseForm.FrmRemindShow.PatientRemindShow(str, "您有新的病人！");
                                     MediaRemindPlay();
