@@ -450,11 +450,11 @@ namespace AlneDor.ViewModel.DataAnalysis
                                 // SetValue is taken from the DataAnalysisQuery property with the
                                 // same name as ParmName. A null value stays null, and other values
                                 // become their ToString text.
-                                foreach (PropertyInfo item2 in DataAnalysisQuery.GetType().GetProperties())
+                                foreach (PropertyInfo queryProperty in DataAnalysisQuery.GetType().GetProperties())
                                 {
-                                    if (item2.Name == parmName)
+                                    if (queryProperty.Name == parmName)
                                     {
-                                        object obj = item2.GetValue(DataAnalysisQuery, null);
+                                        object obj = queryProperty.GetValue(DataAnalysisQuery, null);
                                         g.SetValue(item, obj?.ToString(), null);
                                     }
 
