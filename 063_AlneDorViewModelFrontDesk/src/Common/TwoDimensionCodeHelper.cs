@@ -92,8 +92,7 @@ namespace AlneDor.ViewModel.FrontDesk.Common
             // FirstOrDefault gives null when no IsPrintCode row exists; that reads as "False", the
             // seeded default.
             AlneDor.Model.GblSetting setting = Config.Service.DBClientService.GetList<AlneDor.Model.GblSetting>("KeyNum = @0", "IsPrintCode").FirstOrDefault();
-            string result = setting == null ? "False" : setting.SetValue;
-            return result;
+            return setting == null ? "False" : setting.SetValue;
         }
         /// <summary>
         /// 获取二维码
@@ -120,8 +119,7 @@ namespace AlneDor.ViewModel.FrontDesk.Common
                 // scannable.
                 imagedata.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
                 ms.Flush();
-                byte[] bt = ms.ToArray();
-                return bt;
+                return ms.ToArray();
             }
         }
     }
