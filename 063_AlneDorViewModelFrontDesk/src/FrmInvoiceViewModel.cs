@@ -164,8 +164,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 {
                     // Re-reads the current number whenever the starting number changes for the
                     // cashier window.
-                    string result = GetInvoiceNoFromConfigFile();                   
-                    return result;                    
+                    return GetInvoiceNoFromConfigFile();                    
                 });
             //订阅打印发票是否成功
             cashierEventAggregator.Subscribe<KeyValuePair<string, GblInvTypeEnum>, string>(this,
@@ -175,8 +174,7 @@ namespace AlneDor.ViewModel.FrontDesk
                     // reloaded. If it matches, the empty string tells the caller nothing changed.
                     if (et.Key.Trim() != _currentInvoInfo.CurrInvoNo.Trim())
                     {
-                        string result = GetInvoiceNoFromConfigFile();                        
-                        return result;
+                        return GetInvoiceNoFromConfigFile();
                     }
                     return string.Empty;
                 });                       
