@@ -309,8 +309,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 str = reader.ReadToEnd();
             }
             JObject o = JObject.Parse(str);
-            string[] strr = o.Properties().Select(t => t.Value.ToString()).ToArray();
-            return strr;
+            return o.Properties().Select(t => t.Value.ToString()).ToArray();
         }
 
         private static bool CheckValidationResult(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors errors)
