@@ -103,8 +103,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             {
                 return false;
             }
-            bool isCheck = HuRmBillHelper.IsAudit<HuStock>(BillID);
-            return isCheck;
+            return HuRmBillHelper.IsAudit<HuStock>(BillID);
         }
         /// <summary>
         /// 出入库记录
@@ -262,8 +261,7 @@ namespace AlneDor.ViewModel.HuRmSystem
 
             if (HuRmBillTypeCodeEnum == HuRmBillTypeCodeEnum.指定库房入库)
             {
-                bool isNeedAutoAudit = CancelAuditDtl();
-                return isNeedAutoAudit;
+                return CancelAuditDtl();
             }
             else
                 return false;
