@@ -161,8 +161,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         {
             // Compares the edited tree for SelectGblRole and fills the given add and delete lists.
             // The returned strings are the audit texts.
-            List<string> deleteList = AlneDor.Config.Service.SystemMaintenance.GetListuspRoleModuleQry(roleModuleList, SelectGblRole, _addGblRoleModuleList,_deleteGblRoleModuleList);
-            return deleteList;
+            return AlneDor.Config.Service.SystemMaintenance.GetListuspRoleModuleQry(roleModuleList, SelectGblRole, _addGblRoleModuleList,_deleteGblRoleModuleList);
         }
         #region 新建/编辑
         #region Methods
