@@ -920,8 +920,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
             }
             // Changes are detected by comparing the current record with the baseline clone; phrase
             // list edits are not part of this check.
-            bool isChange = Utils.InfoIsChange<TmpOuEmr>(CurrentTmpOuEmr, OldCurrentTmpOuEmr);
-            return isChange;
+            return Utils.InfoIsChange<TmpOuEmr>(CurrentTmpOuEmr, OldCurrentTmpOuEmr);
         }
         #endregion
     }
