@@ -418,8 +418,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         /// <returns></returns>
         private List<BsRegType> LoadRegTypeList()
         {
-            var list = UtilsLocCache.GetCacheAll<BsRegType>(true).OrderBy(t => t.OrderBy).ToList();
-            return list;
+            return UtilsLocCache.GetCacheAll<BsRegType>(true).OrderBy(t => t.OrderBy).ToList();
         }
 
         /// <summary>
@@ -428,8 +427,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         /// <returns></returns>
         private List<BsLocation> LoadLocationList()
         {
-            var list = DBClientService.GetAllList<BsLocation>();
-            return list;
+            return DBClientService.GetAllList<BsLocation>();
         }
         #endregion 
 
