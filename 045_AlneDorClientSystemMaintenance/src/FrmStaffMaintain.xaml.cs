@@ -96,7 +96,7 @@ namespace AlneDor.Client.SystemMaintenance
                 BsLocation a = (rt.Tag as List<BsLocation>).FirstOrDefault();
                 if (a != null)
                 {
-                    _FrmStaffMaintainViewModel.SelectedUser.LocationId = (int)a.ID;
+                    _FrmStaffMaintainViewModel.SelectedUser.LocationId = a.ID;
                     // The grid binds to SelectedUser, so assigning a fresh deep clone raises the
                     // change and re-reads LocationId into the bound fields; setting the property
                     // on the same instance alone would not refresh them.
