@@ -47,24 +47,19 @@ namespace AlneDor.Client.SystemMaintenance
             // plans give "1、A\r\n2、B\r\n". Appending to a null property yields just the appended
             // text, so the first entry needs no seeding.
             for (int i = 0; i < pMMedicalRecord.ChildToothTreatmentPlan.Count; i++) {
-                TmpOuEmr tmpOuEmr = this.tempEmr;
-                tmpOuEmr.Analys = tmpOuEmr.Analys + (i + 1) + "、" + pMMedicalRecord.ChildToothTreatmentPlan[i].TreatmentPlan + "\r\n";
+                this.tempEmr.Analys = this.tempEmr.Analys + (i + 1) + "、" + pMMedicalRecord.ChildToothTreatmentPlan[i].TreatmentPlan + "\r\n";
             }
             for (int j = 0; j < pMMedicalRecord.ChildToothCheck.Count; j++) {
-                TmpOuEmr tmpOuEmr2 = this.tempEmr;
-                tmpOuEmr2.CheckCT = tmpOuEmr2.CheckCT + (j + 1) + "、" + pMMedicalRecord.ChildToothCheck[j].CheckCT + "\r\n";
+                this.tempEmr.CheckCT = this.tempEmr.CheckCT + (j + 1) + "、" + pMMedicalRecord.ChildToothCheck[j].CheckCT + "\r\n";
             }
             for (int k = 0; k < pMMedicalRecord.ChildToothXRay.Count; k++) {
-                TmpOuEmr tmpOuEmr3 = this.tempEmr;
-                tmpOuEmr3.CheckUp = tmpOuEmr3.CheckUp + (k + 1) + "、" + pMMedicalRecord.ChildToothXRay[k].CheckCTXRay + "\r\n";
+                this.tempEmr.CheckUp = this.tempEmr.CheckUp + (k + 1) + "、" + pMMedicalRecord.ChildToothXRay[k].CheckCTXRay + "\r\n";
             }
             for (int l = 0; l < pMMedicalRecord.ChildToothCoures.Count; l++) {
-                TmpOuEmr tmpOuEmr4 = this.tempEmr;
-                tmpOuEmr4.Disposal = tmpOuEmr4.Disposal + (l + 1) + "、" + pMMedicalRecord.ChildToothCoures[l].Coures + "\r\n";
+                this.tempEmr.Disposal = this.tempEmr.Disposal + (l + 1) + "、" + pMMedicalRecord.ChildToothCoures[l].Coures + "\r\n";
             }
             for (int m = 0; m < pMMedicalRecord.ChildToothDiagnose.Count; m++) {
-                TmpOuEmr tmpOuEmr5 = this.tempEmr;
-                tmpOuEmr5.Others = tmpOuEmr5.Others + (m + 1) + "、" + pMMedicalRecord.ChildToothDiagnose[m].Diagnose + "\r\n";
+                this.tempEmr.Others = this.tempEmr.Others + (m + 1) + "、" + pMMedicalRecord.ChildToothDiagnose[m].Diagnose + "\r\n";
             }
             // MainToothEmr is read without a null check, so a record with child lists but no main
             // entry throws here.
