@@ -91,8 +91,7 @@ namespace AlneDor.Client.SystemMaintenance
                 // ShowDialog returns a nullable bool; only an explicit true copies the entered
                 // text into the node box, and cancel or close leaves it unchanged.
                 bool? flag = frmInputString.ShowDialog();
-                bool flag2 = true;
-                if (flag.GetValueOrDefault() == flag2 && flag.HasValue)
+                if (flag == true)
                 {
                     this.txtNodes.Text = frmInputString.strMsg;
                     return;
