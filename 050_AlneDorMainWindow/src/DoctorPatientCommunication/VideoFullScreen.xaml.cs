@@ -165,7 +165,7 @@ namespace AlneDor.MainWindow.DoctorPatientCommunication
             if (videoScreenMediaElement.NaturalDuration.HasTimeSpan)
             {
                 //媒体的当前位置
-                TimeSpan ts = (TimeSpan)videoScreenMediaElement.Position;
+                TimeSpan ts = videoScreenMediaElement.Position;
                 string strCurrentPosition = string.Format("{0:00}:{1:00}:{2:00}", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
                 TimeSpan tsAll = videoScreenMediaElement.NaturalDuration.TimeSpan;
                 string strMediaDuration = string.Format("{0:00}:{1:00}:{2:00}", (int)tsAll.TotalHours, tsAll.Minutes, tsAll.Seconds);
