@@ -36,7 +36,7 @@ namespace AlneDor.MainWindow.DoctorPatientCommunication
         DispatcherTimer timer2 = new DispatcherTimer();
         //鼠标静止开始时间
         DateTime start;
-        bool ff = true;
+        bool mouseMoving = true;
         #endregion
         #region 事件/私有方法
         /// <summary>
@@ -305,10 +305,10 @@ namespace AlneDor.MainWindow.DoctorPatientCommunication
             int left = (int)Mouse.GetPosition(this).Y;
 
             //鼠标停止，只记录一次静止开始时间
-            if (x == top && y == left && ff)
+            if (x == top && y == left && mouseMoving)
             {
                 start = DateTime.Now;
-                ff = false;
+                mouseMoving = false;
             }
 
             //鼠标不静止
@@ -317,9 +317,9 @@ namespace AlneDor.MainWindow.DoctorPatientCommunication
                 x = top;
                 y = left;
                 start = DateTime.Now;//鼠标移动后秒数变为0
-                ff = true;
+                mouseMoving = true;
             }
-            if (ff)
+            if (mouseMoving)
             {
                 gridManager.Visibility = Visibility.Visible;
                 gridManager1.Visibility = Visibility.Visible;
