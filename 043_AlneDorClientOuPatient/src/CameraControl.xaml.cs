@@ -13,7 +13,7 @@ namespace AlneDor.Client.OuPatient
         /// Holds the device state read after the last open or close; it is not a live query of the
         /// camera.
         /// </summary>
-        private bool fb = false;
+        private bool _isRunning = false;
 
         public CameraControl()
         {
@@ -24,11 +24,11 @@ namespace AlneDor.Client.OuPatient
         {
             get
             {
-                return fb;
+                return _isRunning;
             }
             set
             {
-                fb = value;
+                _isRunning = value;
             }
         }
 
