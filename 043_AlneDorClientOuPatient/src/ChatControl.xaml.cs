@@ -67,7 +67,7 @@ namespace AlneDor.Client.OuPatient
             var image_path = PATH + fileName;
             if (!Directory.Exists(PATH)) Directory.CreateDirectory(PATH);
 
-            Telemedicine.FileHelper.SaveImage((System.Windows.Media.Imaging.BitmapSource)e.Bmp, image_path);
+            Telemedicine.FileHelper.SaveImage(e.Bmp, image_path);
             PasteImage(image_path);
         }
         private void PasteImage(string fileName)
