@@ -13,8 +13,7 @@ namespace AlneDor.Client.OuPatient
             {
                 // Takes a fixed 115 off the bound size, e.g. 600 gives 485; inputs below 115 give
                 // a negative value.
-                double tempValue = (double)value - 115;
-                return tempValue;
+                return (double)value - 115;
             }
             // Non-double input, including null, passes through unchanged.
             return value;

@@ -13,8 +13,7 @@ namespace AlneDor.Client.OuPatient
             {
                 // Takes a fixed 100 off the bound size, e.g. 800 gives 700; inputs below 100 give
                 // a negative value.
-                double tempValue = (double)value - 100;
-                return tempValue;
+                return (double)value - 100;
             }
             // Non-double input, including null, passes through unchanged.
             return value;
