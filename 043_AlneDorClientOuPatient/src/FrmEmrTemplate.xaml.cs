@@ -372,18 +372,18 @@ namespace AlneDor.Client.OuPatient
 
         private void btnExport_Click(object sender, RoutedEventArgs e)
         {
-            Microsoft.Win32.SaveFileDialog so = new Microsoft.Win32.SaveFileDialog();
-            so.Filter = "图像.JPEG|*.JPEG|pdf格式.pdf|*.pdf";
-            so.RestoreDirectory = true; //保存后还原当前目录
+            Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
+            saveFileDialog.Filter = "图像.JPEG|*.JPEG|pdf格式.pdf|*.pdf";
+            saveFileDialog.RestoreDirectory = true; //保存后还原当前目录
             // Index 2 selects PDF as the default type; the editor is given format code 22 for JPEG
             // and 24 for PDF.
-            so.FilterIndex = 2;  //默认显示类型
-            if (so.ShowDialog() == true)
+            saveFileDialog.FilterIndex = 2;  //默认显示类型
+            if (saveFileDialog.ShowDialog() == true)
             {
-                if (so.FilterIndex == 1)
-                    (this.emrEditor as AxEHREditor).FileSaveAs(so.FileName, 22, 0);
+                if (saveFileDialog.FilterIndex == 1)
+                    (this.emrEditor as AxEHREditor).FileSaveAs(saveFileDialog.FileName, 22, 0);
                 else
-                    (this.emrEditor as AxEHREditor).FileSaveAs(so.FileName, 24, 0);
+                    (this.emrEditor as AxEHREditor).FileSaveAs(saveFileDialog.FileName, 24, 0);
             }
         }
 
