@@ -441,7 +441,7 @@ namespace AlneDor.ViewModel.OuPatient
                         // The result may come back as a typed object or as JSON text, so both are
                         // handled before the form is refreshed with the saved record and its IDs.
                         if (result.Returns is UspSchedule) scheduleData = result.Returns as UspSchedule;
-                        else scheduleData = new SerializerReverse().Json<UspSchedule>(((object)result.Returns).ToString());
+                        else scheduleData = new SerializerReverse().Json<UspSchedule>(result.Returns.ToString());
 
                         CurrentOuDayScheduleInfo = scheduleData.Schedule;
                         LstOuDayScheduleDtl = scheduleData.ScheduleDtl;
