@@ -149,7 +149,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     return;
                 }
-                RoutedPropertyChangedEventArgs<int> mh = (RoutedPropertyChangedEventArgs<int>)(object)eventInformation.EventArgs;
+                RoutedPropertyChangedEventArgs<int> mh = (RoutedPropertyChangedEventArgs<int>)eventInformation.EventArgs;
                 //当前病人id
                 int patid = mh.NewValue;
                 //防止存在注销病人做触发

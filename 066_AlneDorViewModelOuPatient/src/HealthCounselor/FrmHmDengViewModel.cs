@@ -198,7 +198,7 @@ namespace AlneDor.ViewModel.OuPatient.HealthCounselor
             System.Threading.Tasks.Task tsak = System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 IsProcessBusy = true;
-                RoutedPropertyChangedEventArgs<int> mh = (RoutedPropertyChangedEventArgs<int>)(object)eventInformation.EventArgs;
+                RoutedPropertyChangedEventArgs<int> mh = (RoutedPropertyChangedEventArgs<int>)eventInformation.EventArgs;
                 //当前病人id
                 int patid = mh.NewValue;
                 //防止存在注销病人做触发
