@@ -239,9 +239,9 @@ namespace AlneDor.ViewModel.OuPatient
                 qcCount.ActualCV = Math.Round(qcCount.ActualSD / qcCount.ActualX * 100d, 2);
                 // The target mean, SD and CV are read from the first row only, so every row in the
                 // range is taken to share the same standard.
-                qcCount.SetX = Math.Round((double)ListuspQCDetection[0].Theaverage, 2);
-                qcCount.SetSD = Math.Round((double)ListuspQCDetection[0].SD, 2);
-                qcCount.SetCV = Math.Round((double)ListuspQCDetection[0].CV, 2);
+                qcCount.SetX = Math.Round(ListuspQCDetection[0].Theaverage, 2);
+                qcCount.SetSD = Math.Round(ListuspQCDetection[0].SD, 2);
+                qcCount.SetCV = Math.Round(ListuspQCDetection[0].CV, 2);
                 // This is the relative bias as a fraction, not a percent, rounded to two decimals.
                 // An actual mean of 5.20 against a target of 5.00 gives 0.04.
                 qcCount.Constantdeviation = Math.Round((qcCount.ActualX - qcCount.SetX) / qcCount.SetX, 2);
