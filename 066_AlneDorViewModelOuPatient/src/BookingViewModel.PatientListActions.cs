@@ -289,7 +289,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     // Only a positive affected-row count counts as success. On 0 the list is not
                     // refreshed and no event is published.
-                    if (Config.Service.DBClientService.DeleteModelByID<FollowPatient>((int)(followPatient.ID)) > 0)
+                    if (Config.Service.DBClientService.DeleteModelByID<FollowPatient>(followPatient.ID) > 0)
                     {
                         FrmMessageRemind.Show("删除成功");
                         SearchFollowPatient("");    //刷新当前回访病人列表
@@ -434,9 +434,9 @@ namespace AlneDor.ViewModel.OuPatient
                 // PatId. If the row no longer exists, hosInfo.ID throws before anything changes.
                 OuHosInfo hosInfo = DBClientService.GetModelByID<OuHosInfo>(newPatientQry.ID);
                 // This compares against DateTime.Now down to the tick, so it almost never matches
-                // and the dialog usually shows this.RegTime. When it does match, PreRegTime is
-                // cast from a nullable and throws if it is empty.
-                DateTime rTime = newPatientQry.RegTime == DateTime.Now ? (DateTime)newPatientQry.PreRegTime : this.RegTime;
+                // and the dialog usually shows this.RegTime. When it does match, it shows
+                // PreRegTime.
+                DateTime rTime = newPatientQry.RegTime == DateTime.Now ? newPatientQry.PreRegTime : this.RegTime;
                 if (
                     FrmDelectMessage.ShowDialog(
                         string.Format("确定删除病人【{0}】" + Environment.NewLine + "【{1}】此次就诊记录？",
