@@ -304,7 +304,7 @@ namespace AlneDor.ViewModel.OuPatient.Nursestationes
                 }
                 else
                 {
-                    Qry.ArrearsTypeId = (int)item.ID;
+                    Qry.ArrearsTypeId = item.ID;
                 }
                 if (Qry != null)
                 {
