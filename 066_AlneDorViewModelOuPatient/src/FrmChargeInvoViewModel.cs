@@ -735,7 +735,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     // With no current charge (arrears only) the rate stays "0", as set on opening.
                     discountNum = this.UspPayWayQryInfo.CurrentCharge > 0
-                        ? ((double)(this.UspPayWayQryInfo.DiscountCharge / this.UspPayWayQryInfo.CurrentCharge)*100).ToString("f2")
+                        ? ((this.UspPayWayQryInfo.DiscountCharge / this.UspPayWayQryInfo.CurrentCharge)*100).ToString("f2")
                         : "0";
                 }
                 else
