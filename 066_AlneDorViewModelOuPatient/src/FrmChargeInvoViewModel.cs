@@ -456,12 +456,12 @@ namespace AlneDor.ViewModel.OuPatient
                                 {
                                     // The amount still owed after the points, when the full amount
                                     // due is being paid.
-                                    var ss = this.UspPayWayQryInfo.DiscountCharge + this.UspPayWayQryInfo.PrevArrears - vipScoreToMoneyOut;
+                                    var amountOwed = this.UspPayWayQryInfo.DiscountCharge + this.UspPayWayQryInfo.PrevArrears - vipScoreToMoneyOut;
 
                                     // The member balance cannot cover what is left, so it pays its
                                     // whole balance. Cash takes the remainder, never less than
                                     // zero.
-                                    if (this.vipBalance < ss)
+                                    if (this.vipBalance < amountOwed)
                                     {
                                         var VipCard = paymentWay.Where(t => t.Code == "F").FirstOrDefault();
                                         if (VipCard != null)
@@ -472,9 +472,9 @@ namespace AlneDor.ViewModel.OuPatient
                                         if (tempCashPayWay != null)
                                         {
                                             ///计算差额
-                                            var ttt = ss - (VipCard != null ? VipCard.Amount : 0);
-                                            if (ttt >= 0)
-                                                tempCashPayWay.Amount = ttt;
+                                            var cashDue = amountOwed - (VipCard != null ? VipCard.Amount : 0);
+                                            if (cashDue >= 0)
+                                                tempCashPayWay.Amount = cashDue;
                                             else
                                                 tempCashPayWay.Amount = 0;
                                         }
@@ -486,7 +486,7 @@ namespace AlneDor.ViewModel.OuPatient
                                         var VipCard = paymentWay.Where(t => t.Code == "F").FirstOrDefault();
 
                                         if (VipCard != null)
-                                            VipCard.Amount = ss;
+                                            VipCard.Amount = amountOwed;
                                     }
                                 }
 
