@@ -1002,9 +1002,9 @@ namespace AlneDor.ViewModel.OuPatient
         }
         private void RestoreOutPreRegInfoExecute(object param)
         {
-            var info1 = param as UspPreRegInfoQry;
-            if (info1 == null) return;
-            OuHosInfo info = DBClientService.GetModelByID<OuHosInfo>(info1.ID);
+            var preRegInfo = param as UspPreRegInfoQry;
+            if (preRegInfo == null) return;
+            OuHosInfo info = DBClientService.GetModelByID<OuHosInfo>(preRegInfo.ID);
             info.IsHide = false;
             info.HideOperID = 0;
             // Restoring clears the hide fields back to 0 and DateTime.MinValue.
@@ -1022,12 +1022,12 @@ namespace AlneDor.ViewModel.OuPatient
         }
         private void DelectOutPreRegInfoExecute(object param)
         {
-            var info1 = param as UspPreRegInfoQry;
-            if (info1 == null) return;
+            var preRegInfo = param as UspPreRegInfoQry;
+            if (preRegInfo == null) return;
             var isok = FrmMessageBox.ShowDialog("确认要彻底删除吗？", "提示");
             // Stops only on an explicit false; a null result from the dialog still goes ahead.
             if (!isok.GetValueOrDefault() && isok != null) return;
-            OuHosInfo info = DBClientService.GetModelByID<OuHosInfo>(info1.ID);
+            OuHosInfo info = DBClientService.GetModelByID<OuHosInfo>(preRegInfo.ID);
             DateTime currTime = DBClientService.GetServerTime();
             // From the recycle bin, "delete" sets the cancel flag on the row and does not remove
             // it.
