@@ -1261,11 +1261,11 @@ namespace AlneDor.ViewModel.OuPatient
             }
 
             var doc = XDocument.Load(_filePath);
-            var n2 = doc.Element("ReportSettings").Elements(ReportFileName);
+            var reportNodes = doc.Element("ReportSettings").Elements(ReportFileName);
             // CashierNewA4 and CashierNew241x93NDtl are excluded from node creation. When they
             // have no node, they fall through to the last branch and get empty settings that
             // cannot be edited.
-            if (n2.Count() == 0 && ReportFileName != "CashierNewA4" && ReportFileName != "CashierNew241x93NDtl")
+            if (reportNodes.Count() == 0 && ReportFileName != "CashierNewA4" && ReportFileName != "CashierNew241x93NDtl")
             {
                 //将ReportName添加到Xml文件里
                 try
@@ -1579,7 +1579,7 @@ namespace AlneDor.ViewModel.OuPatient
                     CanSet = false;
                 }
             }
-            else if (n2.Count() > 0)
+            else if (reportNodes.Count() > 0)
             {
                 // Every child element must be present and numeric. A missing element or a value
                 // that decimal.Parse or short.Parse rejects throws here, and nothing catches it in
@@ -1710,8 +1710,8 @@ namespace AlneDor.ViewModel.OuPatient
                     res.Nurse = "王五";
                     res.PreviousArrears = 100;
                     res.DiscountNum = 1;
-                    double num1 = res.AmountPay - res.SumAmount - res.PreviousArrears;
-                    res.BackAmout = num1 > 0 ? num1 : 0;
+                    double changeAmount = res.AmountPay - res.SumAmount - res.PreviousArrears;
+                    res.BackAmout = changeAmount > 0 ? changeAmount : 0;
                     // With a single category, that one half-filled row is saved and the method
                     // ends.
                     if (i == _lstBsInvMzItem.Count - 1)//如果是最后一项直接保存
