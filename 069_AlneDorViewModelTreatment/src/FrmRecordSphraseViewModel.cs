@@ -219,10 +219,10 @@ namespace AlneDor.ViewModel.Treatment
                     {
                         // Sub-groups come from the first first-level group whose name matches.
                         // With no match, the sub-group list stays empty.
-                        var t1 = t.Children.FindAll(t2 => t2.Name == this.CurrentTmpOuEmr.GroupMain).FirstOrDefault();
-                        if (t1 != null)
+                        var mainGroupNode = t.Children.FindAll(t2 => t2.Name == this.CurrentTmpOuEmr.GroupMain).FirstOrDefault();
+                        if (mainGroupNode != null)
                         {
-                            this.LstGroupSub = t1.Children.Select(t3 => t3.Name).Distinct().ToList();
+                            this.LstGroupSub = mainGroupNode.Children.Select(t3 => t3.Name).Distinct().ToList();
                         }
                     }
                     else
@@ -498,13 +498,13 @@ namespace AlneDor.ViewModel.Treatment
                 var t = PropertyNodeItems.FirstOrDefault();
                 if (t != null)
                 {
-                    var t1 = t.Children.FindAll(t2 => t2.Name == this.CurrentTmpOuEmr.GroupMain).FirstOrDefault();
-                    if (t1 != null)
+                    var mainGroupNode = t.Children.FindAll(t2 => t2.Name == this.CurrentTmpOuEmr.GroupMain).FirstOrDefault();
+                    if (mainGroupNode != null)
                     {
-                        var t3 = t1.Children.FindAll(t2 => t2.Name == this.CurrentTmpOuEmr.GroupSub).FirstOrDefault();
-                        if (t3 != null)
+                        var subGroupNode = mainGroupNode.Children.FindAll(t2 => t2.Name == this.CurrentTmpOuEmr.GroupSub).FirstOrDefault();
+                        if (subGroupNode != null)
                         {
-                            this.CurrentTmpOuEmr.ToothCaseContId = int.Parse(t3.GroupSubID);
+                            this.CurrentTmpOuEmr.ToothCaseContId = int.Parse(subGroupNode.GroupSubID);
                         }
                     }
                 }
