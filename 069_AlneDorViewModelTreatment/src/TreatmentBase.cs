@@ -2010,12 +2010,12 @@ namespace AlneDor.ViewModel.Treatment
             var lst = uspRecipeDtlList.FindAll(t => t.RecipeId == recipeId);
             // Every line is shown, but only editable lines are queued for saving. Charged or
             // executed lines stay out of the save set.
-            var lst2 = lst.FindAll(t => t.CanModify);
+            var editableDtls = lst.FindAll(t => t.CanModify);
             foreach (var item in lst)
             {
                 list.Add(item);
             }
-            foreach (var dtl in lst2)
+            foreach (var dtl in editableDtls)
             {
                 _treatmentPlanInfo.RecipeDtlList.Add(dtl);
             }
