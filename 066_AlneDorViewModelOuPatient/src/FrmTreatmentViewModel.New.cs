@@ -293,8 +293,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public List<ToothImage> LstToothImageAll
         {
-            get { return ajp; }
-            set { ajp = value; }
+            get { return _lstToothImageAll; }
+            set { _lstToothImageAll = value; }
         }
 
         /// <summary>
@@ -434,8 +434,8 @@ namespace AlneDor.ViewModel.OuPatient
 
         public string SearchString
         {
-            get { return ajq; }
-            set { ajq = value; }
+            get { return _searchString; }
+            set { _searchString = value; }
         }
 
         #endregion

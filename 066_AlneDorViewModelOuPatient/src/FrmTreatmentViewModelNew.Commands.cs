@@ -41,22 +41,22 @@ namespace AlneDor.ViewModel.OuPatient
         #region 联动切换方法绑定
         public ICommand GetDiagnoseCommand
         {
-            get { return aif; }
-            private set { aif = value; }
+            get { return _getDiagnoseCommand; }
+            private set { _getDiagnoseCommand = value; }
         }
 
 
         public ICommand AddDiagnoseCommand
         {
-            get { return aig; }
-            private set { aig = value; }
+            get { return _addDiagnoseCommand; }
+            private set { _addDiagnoseCommand = value; }
         }
 
 
         public ICommand DeleteDiagnoseCommand
         {
-            get { return aih; }
-            private set { aih = value; }
+            get { return _deleteDiagnoseCommand; }
+            private set { _deleteDiagnoseCommand = value; }
         }
 
 
@@ -65,8 +65,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand CountBMICommand
         {
-            get { return aii; }
-            private set { aii = value; }
+            get { return _countBMICommand; }
+            private set { _countBMICommand = value; }
         }
 
         /// <summary>
@@ -74,8 +74,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand SaveClinicCommand
         {
-            get { return aij; }
-            private set { aij = value; }
+            get { return _saveClinicCommand; }
+            private set { _saveClinicCommand = value; }
         }
 
         /// <summary>
@@ -83,14 +83,14 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand PrintWesternHerbCommand
         {
-            get { return aik; }
-            private set { aik = value; }
+            get { return _printWesternHerbCommand; }
+            private set { _printWesternHerbCommand = value; }
         }
 
         private Action ItemsGenreChange
         {
-            get { return ail; }
-            set { ail = value; }
+            get { return _itemsGenreChange; }
+            set { _itemsGenreChange = value; }
         }
 
         /// <summary>
@@ -98,8 +98,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand GetAddMemoListCommand
         {
-            get { return aim; }
-            private set { aim = value; }
+            get { return _getAddMemoListCommand; }
+            private set { _getAddMemoListCommand = value; }
         }
 
         /// <summary>
@@ -107,8 +107,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand UsageItemSelectionChangedCommand
         {
-            get { return ain; }
-            private set { ain = value; }
+            get { return _usageItemSelectionChangedCommand; }
+            private set { _usageItemSelectionChangedCommand = value; }
         }
 
         /// <summary>
@@ -116,8 +116,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand AddMedicalHistoryCommand
         {
-            get { return aio; }
-            private set { aio = value; }
+            get { return _addMedicalHistoryCommand; }
+            private set { _addMedicalHistoryCommand = value; }
         }
 
         /// <summary>
@@ -125,8 +125,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand BsItemIdTextChangedCommand
         {
-            get { return aip; }
-            private set { aip = value; }
+            get { return _bsItemIdTextChangedCommand; }
+            private set { _bsItemIdTextChangedCommand = value; }
         }
 
         /// <summary>
@@ -134,8 +134,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand ButtonSaveVCommand
         {
-            get { return aiq; }
-            private set { aiq = value; }
+            get { return _buttonSaveVCommand; }
+            private set { _buttonSaveVCommand = value; }
         }
 
         /// <summary>
@@ -143,8 +143,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand SeachPatientInfoCommand
         {
-            get { return air; }
-            private set { air = value; }
+            get { return _seachPatientInfoCommand; }
+            private set { _seachPatientInfoCommand = value; }
         }
 
         /// <summary>
@@ -152,16 +152,16 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand VerifyCommand
         {
-            get { return ais; }
-            private set { ais = value; }
+            get { return _verifyCommand; }
+            private set { _verifyCommand = value; }
         }
         /// <summary>
         /// 取消关闭门诊
         /// </summary>
         public ICommand CancelVerifyCommand
         {
-            get { return ait; }
-            private set { ait = value; }
+            get { return _cancelVerifyCommand; }
+            private set { _cancelVerifyCommand = value; }
         }
 
         /// <summary>
@@ -169,8 +169,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand TjLocationSelectionChangedCommand
         {
-            get { return aiu; }
-            private set { aiu = value; }
+            get { return _tjLocationSelectionChangedCommand; }
+            private set { _tjLocationSelectionChangedCommand = value; }
         }
 
         /// <summary>
@@ -178,8 +178,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand SaveOrPrintModifyCommand
         {
-            get { return aiv; }
-            private set { aiv = value; }
+            get { return _saveOrPrintModifyCommand; }
+            private set { _saveOrPrintModifyCommand = value; }
         }
 
         /// <summary>
@@ -187,8 +187,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand RefreshFileListCommand
         {
-            get { return aiw; }
-            private set { aiw = value; }
+            get { return _refreshFileListCommand; }
+            private set { _refreshFileListCommand = value; }
         }
 
         /// <summary>
@@ -196,8 +196,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand DownloadFileCommand
         {
-            get { return aix; }
-            private set { aix = value; }
+            get { return _downloadFileCommand; }
+            private set { _downloadFileCommand = value; }
         }
 
         /// <summary>
@@ -205,8 +205,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand ReDownloadFileCommand
         {
-            get { return aiy; }
-            private set { aiy = value; }
+            get { return _reDownloadFileCommand; }
+            private set { _reDownloadFileCommand = value; }
         }
 
         /// <summary>
@@ -214,8 +214,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand OpenFileCommand
         {
-            get { return aiz; }
-            private set { aiz = value; }
+            get { return _openFileCommand; }
+            private set { _openFileCommand = value; }
         }
 
         /// <summary>
@@ -223,8 +223,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand OpenRootDirectoryCommand
         {
-            get { return aja; }
-            private set { aja = value; }
+            get { return _openRootDirectoryCommand; }
+            private set { _openRootDirectoryCommand = value; }
         }
 
         /// <summary>
@@ -232,8 +232,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand DeleteFileCommand
         {
-            get { return ajb; }
-            private set { ajb = value; }
+            get { return _deleteFileCommand; }
+            private set { _deleteFileCommand = value; }
         }
 
         /// <summary>
@@ -241,8 +241,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand UpLoadFileCommand
         {
-            get { return ajc; }
-            private set { ajc = value; }
+            get { return _upLoadFileCommand; }
+            private set { _upLoadFileCommand = value; }
         }
 
         /// <summary>
@@ -250,8 +250,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand DeleteServerFileCommand
         {
-            get { return ajd; }
-            private set { ajd = value; }
+            get { return _deleteServerFileCommand; }
+            private set { _deleteServerFileCommand = value; }
         }
 
         /// <summary>
@@ -259,8 +259,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand InputCommand
         {
-            get { return aje; }
-            private set { aje = value; }
+            get { return _inputCommand; }
+            private set { _inputCommand = value; }
         }
 
         /// <summary>
@@ -268,8 +268,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand DetermineFileHandleCommand
         {
-            get { return ajf; }
-            private set { ajf = value; }
+            get { return _determineFileHandleCommand; }
+            private set { _determineFileHandleCommand = value; }
         }
 
         /// <summary>
@@ -279,11 +279,11 @@ namespace AlneDor.ViewModel.OuPatient
         {
             get
             {
-                return ajg;
+                return _listBoxDropCommand;
             }
             private set
             {
-                ajg = value;
+                _listBoxDropCommand = value;
             }
         }
 
@@ -295,11 +295,11 @@ namespace AlneDor.ViewModel.OuPatient
         {
             get
             {
-                return ajh;
+                return _imageMouseDoubleClickCommand;
             }
             private set
             {
-                ajh = value;
+                _imageMouseDoubleClickCommand = value;
             }
         }
 
@@ -310,11 +310,11 @@ namespace AlneDor.ViewModel.OuPatient
         {
             get
             {
-                return aji;
+                return _deleteImageCommand;
             }
             private set
             {
-                aji = value;
+                _deleteImageCommand = value;
             }
         }
 
@@ -323,11 +323,11 @@ namespace AlneDor.ViewModel.OuPatient
         {
             get
             {
-                return ajj;
+                return _pictureOpenFileDialogClickCommand;
             }
             private set
             {
-                ajj = value;
+                _pictureOpenFileDialogClickCommand = value;
             }
         }
 
@@ -336,8 +336,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand ButtonSaveHealthCheckCommand
         {
-            get { return ajk; }
-            private set { ajk = value; }
+            get { return _buttonSaveHealthCheckCommand; }
+            private set { _buttonSaveHealthCheckCommand = value; }
         }
 
 

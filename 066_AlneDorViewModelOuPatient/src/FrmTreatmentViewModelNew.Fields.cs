@@ -11,17 +11,17 @@ namespace AlneDor.ViewModel.OuPatient
     /// </summary>
     public partial class FrmTreatmentViewModelNew
     {
-        private ICommand aif, aig, aih, aii, aij, aik, aim, ain, aio, aip, aiq, air, ais, ait, aiu, aiv, aiw, aix, aiy, aiz,
-            aja, ajb, ajc, ajd, aje, ajf, ajg, ajh, aji, ajj, ajk;
+        private ICommand _getDiagnoseCommand, _addDiagnoseCommand, _deleteDiagnoseCommand, _countBMICommand, _saveClinicCommand, _printWesternHerbCommand, _getAddMemoListCommand, _usageItemSelectionChangedCommand, _addMedicalHistoryCommand, _bsItemIdTextChangedCommand, _buttonSaveVCommand, _seachPatientInfoCommand, _verifyCommand, _cancelVerifyCommand, _tjLocationSelectionChangedCommand, _saveOrPrintModifyCommand, _refreshFileListCommand, _downloadFileCommand, _reDownloadFileCommand, _openFileCommand,
+            _openRootDirectoryCommand, _deleteFileCommand, _upLoadFileCommand, _deleteServerFileCommand, _inputCommand, _determineFileHandleCommand, _listBoxDropCommand, _imageMouseDoubleClickCommand, _deleteImageCommand, _pictureOpenFileDialogClickCommand, _buttonSaveHealthCheckCommand;
         /// <summary>检查项目类型改变时的回调</summary>
-        private Action ail;
+        private Action _itemsGenreChange;
         /// <summary>发药记账退款列表</summary>
-        private List<OuInvoiceDtl> ajm;
+        private List<OuInvoiceDtl> _lstOuInvoiceDtl;
         /// <summary>已收费处方明细</summary>
-        private List<UspOuRecipeDtl> ajn;
+        private List<UspOuRecipeDtl> _lstChargedOuRecipeDtl;
         /// <summary>图片所有</summary>
-        private List<ToothImage> ajp;
+        private List<ToothImage> _lstToothImageAll;
         /// <summary>查询字符串</summary>
-        private string ajq;
+        private string _searchString;
     }
 }

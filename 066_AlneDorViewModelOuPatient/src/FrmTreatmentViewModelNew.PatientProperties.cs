@@ -321,8 +321,8 @@ namespace AlneDor.ViewModel.OuPatient
         public List<OuInvoiceDtl> LstOuInvoiceDtl
         {
             // Plain field with no change notification, like Flag.
-            get { return ajm; }
-            set { ajm = value; }
+            get { return _lstOuInvoiceDtl; }
+            set { _lstOuInvoiceDtl = value; }
         }
 
 
@@ -824,8 +824,8 @@ namespace AlneDor.ViewModel.OuPatient
         public List<UspOuRecipeDtl> LstChargedOuRecipeDtl
         {
             // Plain field with no change notification, like Flag.
-            get { return ajn; }
-            set { ajn = value; }
+            get { return _lstChargedOuRecipeDtl; }
+            set { _lstChargedOuRecipeDtl = value; }
         }
         /// <summary>
         /// 收费或退费的项目
