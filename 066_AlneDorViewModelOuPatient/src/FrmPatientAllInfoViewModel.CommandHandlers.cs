@@ -32,50 +32,50 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public ICommand UpLoadFileCommand
         {
-            get { return byt; }
-            private set { byt = value; }
+            get { return _upLoadFileCommand; }
+            private set { _upLoadFileCommand = value; }
         }
 
         public ICommand DeleteServerFileCommand
         {
-            get { return byu; }
-            private set { byu = value; }
+            get { return _deleteServerFileCommand; }
+            private set { _deleteServerFileCommand = value; }
         }
 
         public ICommand RefreshFileListCommand
         {
-            get { return byv; }
-            private set { byv = value; }
+            get { return _refreshFileListCommand; }
+            private set { _refreshFileListCommand = value; }
         }
 
         public ICommand InputCommand
         {
-            get { return byw; }
-            private set { byw = value; }
+            get { return _inputCommand; }
+            private set { _inputCommand = value; }
         }
 
         public ICommand ListBoxDropCommand
         {
-            get { return byx; }
-            private set { byx = value; }
+            get { return _listBoxDropCommand; }
+            private set { _listBoxDropCommand = value; }
         }
 
         public ICommand GetPurchaseOrderDtlCommand
         {
-            get { return byy; }
-            private set { byy = value; }
+            get { return _getPurchaseOrderDtlCommand; }
+            private set { _getPurchaseOrderDtlCommand = value; }
         }
 
         public ICommand SaveOrderStatusCommand
         {
-            get { return byz; }
-            private set { byz = value; }
+            get { return _saveOrderStatusCommand; }
+            private set { _saveOrderStatusCommand = value; }
         }
 
         public ICommand OuIsShowCommand
         {
-            get { return bza; }
-            private set { bza = value; }
+            get { return _ouIsShowCommand; }
+            private set { _ouIsShowCommand = value; }
         }
 
         /// <summary>

@@ -7,6 +7,6 @@ namespace AlneDor.ViewModel.OuPatient
     /// </summary>
     public partial class FrmPatientAllInfoViewModel
     {
-        private ICommand byt, byu, byv, byw, byx, byy, byz, bza;
+        private ICommand _upLoadFileCommand, _deleteServerFileCommand, _refreshFileListCommand, _inputCommand, _listBoxDropCommand, _getPurchaseOrderDtlCommand, _saveOrderStatusCommand, _ouIsShowCommand;
     }
 }
