@@ -8,6 +8,6 @@ namespace AlneDor.ViewModel.OuPatient
     public partial class FrmSendMessageAndAegisViewModel
     {
         /// <summary>随访状态类型、随访实施情况、随访结果集合</summary>
-        private List<KeyValuePair<int, string>> dns, dnt, dnu;
+        private List<KeyValuePair<int, string>> _lstFollowType, _lstFollowStatus, _lstFollowWay;
     }
 }

@@ -778,8 +778,8 @@ namespace AlneDor.ViewModel.OuPatient
         {
             // Unlike the other properties these assign the field directly and raise no change, so
             // replacing a list after the view has bound to it does not refresh the view.
-            get => dns;
-            set => dns = value;
+            get => _lstFollowType;
+            set => _lstFollowType = value;
         }
 
         /// <summary>
@@ -787,8 +787,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public List<KeyValuePair<int, string>> LstFollowStatus
         {
-            get => dnt;
-            set => dnt = value;
+            get => _lstFollowStatus;
+            set => _lstFollowStatus = value;
         }
 
         /// <summary>
@@ -796,8 +796,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         public List<KeyValuePair<int, string>> LstFollowWay
         {
-            get => dnu;
-            set => dnu = value;
+            get => _lstFollowWay;
+            set => _lstFollowWay = value;
         }
 
 
