@@ -218,10 +218,9 @@ namespace AlneDor.ViewModel.OuPatient
         public bool CanCloes()
         {
             //以前信息是空的，而现在有信息了，代表用户填写了信息
-            var mh = Utils.InfoIsChange<HmFoodDeng>(FoodDeng, g_oldFoodDeng);
             // True when the form record differs from the record loaded for this patient, so
             // closing can warn about unsaved input.
-            return mh;
+            return Utils.InfoIsChange<HmFoodDeng>(FoodDeng, g_oldFoodDeng);
         }
         #endregion  Methods
 

@@ -225,10 +225,9 @@ namespace AlneDor.ViewModel.OuPatient.HealthCounselor
         public bool CanCloes()
         {
             //以前信息是空的，而现在有信息了，代表用户填写了信息
-            var mh = Utils.InfoIsChange<HmDeng>(_deng, g_oldDeng);
             // Compares the bound record with the record loaded for the current patient to decide
             // whether the user entered anything before closing.
-            return mh;
+            return Utils.InfoIsChange<HmDeng>(_deng, g_oldDeng);
         }
 
         #endregion Methods
