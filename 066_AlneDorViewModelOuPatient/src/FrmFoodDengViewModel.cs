@@ -149,9 +149,9 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     return;
                 }
-                RoutedPropertyChangedEventArgs<int> mh = (RoutedPropertyChangedEventArgs<int>)eventInformation.EventArgs;
+                RoutedPropertyChangedEventArgs<int> changedArgs = (RoutedPropertyChangedEventArgs<int>)eventInformation.EventArgs;
                 //当前病人id
-                int patid = mh.NewValue;
+                int patid = changedArgs.NewValue;
                 //防止存在注销病人做触发
                 var currentPatt = DBClientService.GetModelByID<BsPatient>(patid);
                 // Same guard as the subscription: deleted or hidden patients are refused and the
@@ -203,11 +203,11 @@ namespace AlneDor.ViewModel.OuPatient
             FoodDeng.OperName = UserProfiles.UserName;
             // Server time is used so the stamp does not depend on the workstation clock.
             FoodDeng.LastOperDate = DBClientService.GetServerTime();
-            ReturnValue mh = OuPatientBusiness.SaveFirstHmFoodDeng(FoodDeng);
+            ReturnValue result = OuPatientBusiness.SaveFirstHmFoodDeng(FoodDeng);
             // The message for the returned code is shown whether the save succeeded or failed.
-            FrmMessageRemind.Show(Errors.GetErrorMessage(mh.ErrorCode));
+            FrmMessageRemind.Show(Errors.GetErrorMessage(result.ErrorCode));
             // A return code of 1 is treated as success; every other code returns false.
-            return mh.ErrorCode == 1;
+            return result.ErrorCode == 1;
             #endregion 保存
         }
         /// <summary>

@@ -173,11 +173,11 @@ namespace AlneDor.ViewModel.OuPatient.HealthCounselor
             Deng.OperName = UserProfiles.UserName;
             // Server time is used so the stamp does not depend on the workstation clock.
             Deng.LastOperDate = DBClientService.GetServerTime();
-            ReturnValue mh = OuPatientBusiness.SaveFirstHmdDeng(Deng);
-            FrmMessageRemind.Show(Errors.GetErrorMessage(mh.ErrorCode));
+            ReturnValue result = OuPatientBusiness.SaveFirstHmdDeng(Deng);
+            FrmMessageRemind.Show(Errors.GetErrorMessage(result.ErrorCode));
             // A return code of 1 is treated as success; the message for the code is shown in every
             // case.
-            return mh.ErrorCode == 1;
+            return result.ErrorCode == 1;
             #endregion 保存
         }
 
@@ -198,9 +198,9 @@ namespace AlneDor.ViewModel.OuPatient.HealthCounselor
             System.Threading.Tasks.Task tsak = System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 IsProcessBusy = true;
-                RoutedPropertyChangedEventArgs<int> mh = (RoutedPropertyChangedEventArgs<int>)eventInformation.EventArgs;
+                RoutedPropertyChangedEventArgs<int> changedArgs = (RoutedPropertyChangedEventArgs<int>)eventInformation.EventArgs;
                 //当前病人id
-                int patid = mh.NewValue;
+                int patid = changedArgs.NewValue;
                 //防止存在注销病人做触发
                 var currentPatt = DBClientService.GetModelByID<BsPatient>(patid);
                 if (currentPatt.IsActive == false || currentPatt.IsHide == true)
