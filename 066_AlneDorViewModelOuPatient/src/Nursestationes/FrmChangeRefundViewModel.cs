@@ -552,7 +552,7 @@ namespace AlneDor.ViewModel.OuPatient.Nursestationes
                 }
                 serialNumber += 1;
                 OuInvoicePay oip = new OuInvoicePay();
-                oip.PaywayId = (int)ListPayWay[i].ID;
+                oip.PaywayId = ListPayWay[i].ID;
                 oip.OrderNO = serialNumber.ToString();
                 oip.PayWayName = ListPayWay[i].Name;
                 oip.Code = ListPayWay[i].Code;
