@@ -281,22 +281,22 @@ namespace AlneDor.ViewModel.OuPatient
         {
             AlneDor.Model.Custom.UspOuRecipeDtl uspOuRecipeDtl = (sender as DispatcherTimer).Tag as AlneDor.Model.Custom.UspOuRecipeDtl;
             DateTime start = DateTime.Now;
-            TimeSpan ts2 = start - uspOuRecipeDtl.StartTime;
-            TimeSpan ts3 = new TimeSpan(0, Convert.ToInt32(uspOuRecipeDtl.Duration), 0);
+            TimeSpan elapsed = start - uspOuRecipeDtl.StartTime;
+            TimeSpan duration = new TimeSpan(0, Convert.ToInt32(uspOuRecipeDtl.Duration), 0);
             // The remaining time is Duration minus elapsed. For example, with Duration 20, a start
             // at 10:00:00 and a tick at 10:05:30, the remaining time is 00:14:30.
-            TimeSpan ts4 = ts3.Add(-ts2);
+            TimeSpan remaining = duration.Add(-elapsed);
 
             if (PhysiotherapyDtl.ToList<AlneDor.Model.Custom.UspOuRecipeDtl>().FindAll(t => t.RecipeDtlId == uspOuRecipeDtl.RecipeDtlId).Count > 0)
             {
                 PhysiotherapyDtl.ToList<AlneDor.Model.Custom.UspOuRecipeDtl>().Find(t => t.RecipeDtlId == uspOuRecipeDtl.RecipeDtlId).IsStart = uspOuRecipeDtl.IsStart;
                 // The first eight characters of the TimeSpan text are the hh:mm:ss part shown to
                 // the user.
-                PhysiotherapyDtl.ToList<AlneDor.Model.Custom.UspOuRecipeDtl>().Find(t => t.RecipeDtlId == uspOuRecipeDtl.RecipeDtlId).RestTime = ts4.ToString().Substring(0, 8);
+                PhysiotherapyDtl.ToList<AlneDor.Model.Custom.UspOuRecipeDtl>().Find(t => t.RecipeDtlId == uspOuRecipeDtl.RecipeDtlId).RestTime = remaining.ToString().Substring(0, 8);
                 PhysiotherapyDtl = PhysiotherapyDtl.DeepClone() as ObservableCollection<AlneDor.Model.Custom.UspOuRecipeDtl>;
             }
             // The timer is stopped once less than one second remains.
-            if (ts4 < TimeSpan.FromSeconds(1))
+            if (remaining < TimeSpan.FromSeconds(1))
             {
                 (sender as DispatcherTimer).Stop();
                  FrmMessageRemind.Show(string.Format("{0}" + Environment.NewLine + "时间到!", uspOuRecipeDtl.Name), TimeSpan.FromSeconds(20));
