@@ -218,7 +218,7 @@ namespace AlneDor.ViewModel.OuPatient
                                 // workstation clock.
                                 log.OperTime = DBClientService.GetServerTime();
                                 log.Comments = strMsg;
-                                log.NotifyType = 1;
+                                log.NotifyType = (int)NotifyType.SMS;
                                 DBClientService.Add(log);
                             }
                             else
@@ -295,7 +295,7 @@ namespace AlneDor.ViewModel.OuPatient
                                                 OuCommunicateLog log = new OuCommunicateLog();
                                                 log.OperId = UserProfiles.UserID;
                                                 log.OperTime = DBClientService.GetServerTime();
-                                                log.NotifyType = 1;
+                                                log.NotifyType = (int)NotifyType.SMS;
                                                 log.Type = 7;
                                                 log.Name = patientInfo.Name;
                                                 log.PatID = patientInfo.ID;

@@ -513,7 +513,7 @@ namespace AlneDor.ViewModel.OuPatient
             log.OperId = UserProfiles.UserID;
             log.OperTime = DBClientService.GetServerTime();
             log.Comments = msgContent;
-            log.NotifyType = 1;//短信
+            log.NotifyType = (int)NotifyType.SMS;//短信
             return log;
         }
 

@@ -1673,7 +1673,7 @@ namespace AlneDor.ViewModel.OuPatient
                                                 var coLog = new OuCommunicateLog();
                                                 coLog.OperId = AlneDor.Config.UserProfiles.UserID;
                                                 coLog.OperTime = DBClientService.GetServerTime();
-                                                coLog.NotifyType = 1;
+                                                coLog.NotifyType = (int)NotifyType.SMS;
                                                 coLog.Type = 7;
                                                 coLog.Name = patientInfo.Name;
                                                 coLog.PatID = patientInfo.ID;
