@@ -616,7 +616,7 @@ namespace AlneDor.ViewModel.OuPatient
         private static bool CheckRecipeRepType(AlneDor.Model.OuRecipe t)
         {
             // Returns false for a recipe whose LsRepType is 4 or 5, and true for every other one.
-            return !(t.LsRepType == 4) && !(t.LsRepType == 5);
+            return !(t.LsRepType == (int)EnumLsRepType.ChineseHerb) && !(t.LsRepType == (int)EnumLsRepType.WesternHerb);
         }
 
         private static void ClearRecipeDtlOper(AlneDor.Model.OuRecipeDtl t)

@@ -609,7 +609,7 @@ namespace AlneDor.ViewModel.OuPatient
                     // Herbal (4) and western (5) lines match on item, recipe number and the usage
                     // flag. The same drug in two recipes, or as a usage item, stays a separate
                     // plan line. Every other type matches on item alone.
-                    if (temp.LsRepType == 4 || temp.LsRepType == 5) //中药处方、西药处方
+                    if (temp.LsRepType == (int)EnumLsRepType.ChineseHerb || temp.LsRepType == (int)EnumLsRepType.WesternHerb) //中药处方、西药处方
                     {
                         if (temp.ItemId == info.ItemID && temp.RecipeNum == info.RecipeNum && temp.IsUsageItem == info.IsUsageItem)
                         {
