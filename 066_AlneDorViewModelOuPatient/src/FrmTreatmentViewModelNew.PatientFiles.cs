@@ -203,11 +203,11 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 var file = param as FileTempate;
                 // Status 1 opens the file and 0 downloads it. Any other value does nothing.
-                if (file.Status == 1)  //打开
+                if (file.Status == (int)FileType.Local)  //打开
                 {
                     OpenFile(file);
                 }
-                else if (file.Status == 0) //下载 
+                else if (file.Status == (int)FileType.Server) //下载 
                 {
                     DownloadFile(file);
                 }
@@ -297,7 +297,7 @@ namespace AlneDor.ViewModel.OuPatient
                                 // stays as not downloaded.
                                 if (flFileInfo.CreationTime == p.CreationTime)
                                 {
-                                    fileInfo.Status = 1;
+                                    fileInfo.Status = (int)FileType.Local;
                                     fileInfo.FilePath = _PatientFile + string.Format("\\{0}\\{1}", patID.ToString(), AlneDor.Config.Global.TemplatePath);
                                 }
                                 else flFileInfo.Delete();
@@ -679,7 +679,7 @@ namespace AlneDor.ViewModel.OuPatient
             if (param is FileTempate)
             {
                 var file = param as FileTempate;
-                if (file.Status == 1)
+                if (file.Status == (int)FileType.Local)
                 {
                     // The local copy is deleted first, which resets Status to 0 and clears
                     // FilePath, and the file is then queued again under the same link.
@@ -775,7 +775,7 @@ namespace AlneDor.ViewModel.OuPatient
                         if (file.IsLocalFile) FileList.Remove(file);
                         else
                         {
-                            file.Status = 0; file.FilePath = ""; file.CommandList = GetCommandList(0, false);
+                            file.Status = (int)FileType.Server; file.FilePath = ""; file.CommandList = GetCommandList(0, false);
                         }
                     }
                 }
@@ -808,7 +808,7 @@ namespace AlneDor.ViewModel.OuPatient
                             if (file.IsLocalFile) FileList.Remove(file);
                             else
                             {
-                                file.Status = 0; file.FilePath = ""; file.CommandList = GetCommandList(0, false);
+                                file.Status = (int)FileType.Server; file.FilePath = ""; file.CommandList = GetCommandList(0, false);
                             }
                             // The folder exists but the file does not, so the folder is opened
                             // without a selection.
@@ -822,7 +822,7 @@ namespace AlneDor.ViewModel.OuPatient
                         if (file.IsLocalFile) FileList.Remove(file);
                         else
                         {
-                            file.Status = 0; file.FilePath = ""; file.CommandList = GetCommandList(0, false);
+                            file.Status = (int)FileType.Server; file.FilePath = ""; file.CommandList = GetCommandList(0, false);
                         }
                         // The folder is created first so that Explorer has something to open.
                         Directory.CreateDirectory(directory);
@@ -859,7 +859,7 @@ namespace AlneDor.ViewModel.OuPatient
                         }
                         else//删除从服务器上下载的文件 
                         {
-                            file.Status = 0; file.FilePath = ""; file.CommandList = GetCommandList(0, false);
+                            file.Status = (int)FileType.Server; file.FilePath = ""; file.CommandList = GetCommandList(0, false);
                         }
                     }
                     else//删除本机不存在文件 
