@@ -632,8 +632,8 @@ namespace AlneDor.Services.Common
             {
                 readBytes = 1024;
             }
-            int num = 0;
-            long num2 = 0L;
+            int bytesRead = 0;
+            long fileLength = 0L;
             bool isComplete=false;
             try
             {
@@ -642,14 +642,14 @@ namespace AlneDor.Services.Common
                                        FileAccess.Read,
                                        FileShare.Read))
                 {
-                    num2 = fileStream.Length;
+                    fileLength = fileStream.Length;
                     Byte[] myByteArray = null;
-                    if (seekBytes < num2)
+                    if (seekBytes < fileLength)
                     {
                         myByteArray = new Byte[readBytes];
                         fileStream.Seek(seekBytes, SeekOrigin.Begin);
-                        num = fileStream.Read(myByteArray, 0, myByteArray.Length);
-                        if (num <= 0) 
+                        bytesRead = fileStream.Read(myByteArray, 0, myByteArray.Length);
+                        if (bytesRead <= 0) 
                         {
                             isComplete = true; 
                         }
@@ -660,14 +660,14 @@ namespace AlneDor.Services.Common
                     }
                     fileStream.Close();
                     fileStream.Dispose();
-                    seekBytes += num;
+                    seekBytes += bytesRead;
                     return new ReturnDownloadResponse
                     {
                         BytesReceived = seekBytes,
                         ReadBuffer = myByteArray,
                         IsComplete = isComplete,
-                        ReadNumber = num,
-                        TotalBytesToReceive = num2
+                        ReadNumber = bytesRead,
+                        TotalBytesToReceive = fileLength
                     };
                 }
             }
