@@ -81,8 +81,7 @@ namespace AlneDor.Services.Common
         /// <returns></returns>
         public long GetSequenceNum(EnumSequenceNumType sequenceNumType)
         {
-            long lNext = ServiceTaker.GetService<ICodeService>().Next(((int)sequenceNumType).ToString());
-            return lNext;
+            return ServiceTaker.GetService<ICodeService>().Next(((int)sequenceNumType).ToString());
         }
         #endregion
 
@@ -1291,7 +1290,7 @@ namespace AlneDor.Services.Common
 
         private FileSystemTempate GetFileSystemInfo(FileInfo fi)
         {
-            var entity = new FileSystemTempate
+            return new FileSystemTempate
             {
                 Name = fi.Name,
                 CreationTime = fi.CreationTime,
@@ -1299,12 +1298,11 @@ namespace AlneDor.Services.Common
                 Length = fi.Length,
                 FilePath = fi.DirectoryName
             };
-            return entity;
         }
 
         private FileSystemTempate GetFileSystemInfo(FileSystemInfo fsi)
         {
-            var entity = new FileSystemTempate
+            return new FileSystemTempate
             {
                 Name = fsi.Name,
                 CreationTime = fsi.CreationTime,
@@ -1312,7 +1310,6 @@ namespace AlneDor.Services.Common
                 IsFolder = true,
                 FilePath = fsi.FullName
             };
-            return entity;
         }
 
 
