@@ -1143,8 +1143,7 @@ namespace AlneDor.Services.WebServerInterface
         /// </summary> 
         public long GetSequenceNum(EnumSequenceNumType sequenceNumType)
         {
-            long sqn = ServiceTaker.GetService<ICodeService>().Next(((int)sequenceNumType).ToString());
-            return sqn;
+            return ServiceTaker.GetService<ICodeService>().Next(((int)sequenceNumType).ToString());
         }
 
 
