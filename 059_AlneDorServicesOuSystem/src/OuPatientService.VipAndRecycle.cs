@@ -74,10 +74,10 @@ namespace AlneDor.Services.OuSystem
                 {
                     VipTypeID = temp.lev.VipTypeID
                 });
-            List<BsVipLevel> lst2 = lst.ToList();
-            if (lst2.Count > 0)
+            List<BsVipLevel> vipLevels = lst.ToList();
+            if (vipLevels.Count > 0)
             {
-                return lst2.FirstOrDefault();
+                return vipLevels.FirstOrDefault();
             }
             else
             {
