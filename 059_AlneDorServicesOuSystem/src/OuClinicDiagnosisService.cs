@@ -385,7 +385,7 @@ namespace AlneDor.Services.OuSystem
             lstUserEnterMemory = q1.ToList();
             if (lstUserEnterMemory != null && lstUserEnterMemory.Count > 0)
             {
-                CommonService this2 = new CommonService();
+                CommonService commonService = new CommonService();
                 // Pinyin initials, full pinyin and Wubi codes are computed in memory and
                 // lowercased for case-insensitive lookup. They are not read from the table.
                 lstUserEnterMemory.ForEach(t =>
