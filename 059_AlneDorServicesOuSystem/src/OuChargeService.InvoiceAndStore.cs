@@ -662,7 +662,7 @@ namespace AlneDor.Services.OuSystem
                             // the returned quantity change together in this transaction.
                             this.Update(itemModify);
                             //**退药数量更改为和上次发药数量一致**
-                            item.ExeQty = item.ExeQty + (int)((double)minusqty / (double)item.PackSize);
+                            item.ExeQty = item.ExeQty + (int)(minusqty / (double)item.PackSize);
                             this.Update(item);
                         }
                     }
@@ -734,7 +734,7 @@ namespace AlneDor.Services.OuSystem
 
                                 this.Update(itemModify);
                                 //**退药数量更改为和上次发药数量一致**
-                                item.ExeQty = item.ExeQty + (int)((double)minusqty / (double)item.PackSize);
+                                item.ExeQty = item.ExeQty + (int)(minusqty / (double)item.PackSize);
                                 item.Status = (int)EmEffective.Ineffective;
                                 this.Update(item);
                             }
