@@ -107,7 +107,7 @@ namespace AlneDor.Services.HuRmSystem
                  case 1:
                     // The status text tests IsSign == true, so a false or null sign flag both read
                     // as unapproved.
-                    var hu = from hus in base.DataRepository.GetQueryable<HuStock>()
+                    var receiptBills = from hus in base.DataRepository.GetQueryable<HuStock>()
                              where hus.HouseId == TypeToId.Value && hus.OperTime >= BeginTime && hus.OperTime < EndTime
                              orderby hus.BillNo descending
                              select new BillInfoBase
@@ -121,10 +121,10 @@ namespace AlneDor.Services.HuRmSystem
                                  Stauts = hus.IsSign == true ? "已审核" : "未审核"
                              };
 
-                    return hu.ToList();
+                    return receiptBills.ToList();
                 //出库
                 case 2:
-                    var hu1 = from huo in base.DataRepository.GetQueryable<HuOut>()
+                    var issueBills = from huo in base.DataRepository.GetQueryable<HuOut>()
                               where huo.HouseId == TypeToId.Value && huo.OperTime >= BeginTime && huo.OperTime < EndTime
                               orderby huo.BillNo descending
                               select new BillInfoBase
@@ -138,10 +138,10 @@ namespace AlneDor.Services.HuRmSystem
                                   Stauts = huo.IsSign == true ? "已审核" : "未审核"
                               };
 
-                    return hu1.ToList();
+                    return issueBills.ToList();
                 //退库
                 case 3:
-                    var hu2 = from hub in base.DataRepository.GetQueryable<HuBack>()
+                    var returnBills = from hub in base.DataRepository.GetQueryable<HuBack>()
                               where hub.HouseId == TypeToId.Value && hub.OperTime >= BeginTime && hub.OperTime < EndTime
                               orderby hub.BillNo descending
                               select new BillInfoBase
@@ -154,7 +154,7 @@ namespace AlneDor.Services.HuRmSystem
                                   Stauts = hub.IsSign == true ? "已审核" : "未审核"
                               };
 
-                    return hu2.ToList();
+                    return returnBills.ToList();
 
                 // Requisitions carry no sign fields, so only the bill number, time and apply
                 // opinion are filled.
@@ -162,7 +162,7 @@ namespace AlneDor.Services.HuRmSystem
                     // Key 1 filters requisitions by PatId and any other Key filters by HouseId. A
                     // Value of 0 means no single id, so every row with a positive id in that
                     // column is kept.
-                    var hu3 = from hus in base.DataRepository.GetQueryable<HuStockReq>()
+                    var requisitionBills = from hus in base.DataRepository.GetQueryable<HuStockReq>()
                               where (TypeToId.Key == 1 ?
                               //未绑定病区情况下
                                       (TypeToId.Value == 0 ? hus.PatId > 0: hus.PatId == TypeToId.Value) :
@@ -175,12 +175,12 @@ namespace AlneDor.Services.HuRmSystem
                                   OperTime = hus.OperTime,
                                   Memo = hus.ApplyIdea,
                               };
-                    return hu3.ToList();
+                    return requisitionBills.ToList();
 
                 //交易
                 case 5:
                     // Transactions fill only the bill number and time.
-                    var hu4 = from rm in base.DataRepository.GetQueryable<RmAppDrug>()
+                    var transactionBills = from rm in base.DataRepository.GetQueryable<RmAppDrug>()
                               where rm.HouseId == TypeToId.Value && rm.OperTime >= BeginTime && rm.OperTime < EndTime
                               orderby rm.BillNo descending
                               select new BillInfoBase
@@ -188,7 +188,7 @@ namespace AlneDor.Services.HuRmSystem
                                   BillId = rm.BillNo,
                                   OperTime = rm.OperTime,
                               };
-                    return hu4.ToList();
+                    return transactionBills.ToList();
                 // An unrecognised TypeId returns null rather than an empty list.
                 default:
                     return null;
