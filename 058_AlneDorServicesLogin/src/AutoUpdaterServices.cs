@@ -49,8 +49,7 @@ namespace AlneDor.Services.Login
             // Take(10) keeps 6 to 15, and they are returned as 6, 7, ..., 15.
             var upVers = this._db.GetList<UpVersion>(m => m.VersionId == custom.VersionId && m.VersionNum > lastUpdateVersionNum).OrderByDescending(m => m.VersionNum).ToList();
             //限制1次获取更新版本数量
-            var lstup = upVers.Take(10).OrderBy(m => m.VersionNum).ToList();
-            return lstup;
+            return upVers.Take(10).OrderBy(m => m.VersionNum).ToList();
         }
 
         /// <summary>
@@ -76,8 +75,7 @@ namespace AlneDor.Services.Login
             }
             var upVers = this._db.GetList<UpVersion>(m => m.VersionId == custom.VersionId && m.VersionNum > lastUpdateVersionNum).OrderByDescending(m => m.VersionNum).ToList();
             //限制1次获取更新版本数量
-            var lstup = upVers.Take(3).OrderBy(m => m.VersionNum).ToList();
-            return lstup;
+            return upVers.Take(3).OrderBy(m => m.VersionNum).ToList();
         }
 
         /// <summary>
@@ -220,8 +218,7 @@ namespace AlneDor.Services.Login
                 // segments that lacks '(' in segment 6 or ';' in segment 10 makes Substring throw.
                 customerCode = arr[6].Substring(1, arr[6].IndexOf('(') - 2) + '_' + arr[10].Substring(0, arr[10].IndexOf(';'));
             }
-            var custom = _db.GetList<Customer>(m => m.Code == customerCode && m.IsUpdate == true).FirstOrDefault();
-            return custom;
+            return _db.GetList<Customer>(m => m.Code == customerCode && m.IsUpdate == true).FirstOrDefault();
         }
 
         /// <summary>
@@ -338,8 +335,7 @@ namespace AlneDor.Services.Login
             var upVers = this._db.GetList<UpVersion>(m => m.VersionId == custom.VersionId && m.VersionNum > versionNum
                 && m.DbVersionNum <= custom.DbVersionNum).OrderByDescending(m => m.VersionNum).ToList();
             //限制1次获取更新版本数量
-            var lstup = upVers.Take(5).OrderBy(m => m.VersionNum).ToList();
-            return lstup;
+            return upVers.Take(5).OrderBy(m => m.VersionNum).ToList();
         }
 
         /// <summary>
@@ -357,8 +353,7 @@ namespace AlneDor.Services.Login
             }
             var upVers = this._db.GetList<UpVersion>(m => m.VersionId == custom.VersionId && m.VersionNum > versionNum).OrderByDescending(m => m.VersionNum).ToList();
             //限制1次获取更新版本数量
-            var lstup = upVers.Take(5).OrderBy(m => m.VersionNum).ToList();
-            return lstup;
+            return upVers.Take(5).OrderBy(m => m.VersionNum).ToList();
         }
 
         /// <summary>
