@@ -98,11 +98,11 @@ namespace AlneDor.Services.GblSystem
         /// </summary>
         private void CreateFileTempFile(string fileName, string content, params string[] strs)
         {
-            using (StreamWriter cout2 = new StreamWriter(fileName, true))
+            using (StreamWriter writer = new StreamWriter(fileName, true))
             {
                 // string.Format throws if content refers to more placeholders than strs provides.
-                cout2.Write(string.Format(content, strs));
-                cout2.Close();
+                writer.Write(string.Format(content, strs));
+                writer.Close();
             }
         }
         /// <summary>
