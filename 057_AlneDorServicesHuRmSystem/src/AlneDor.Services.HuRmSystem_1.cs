@@ -39,9 +39,7 @@ namespace AlneDor.Services.HuRmSystem
 
             // Table columns are mapped onto the query type's members, so a column the procedure
             // does not return leaves the matching member at its default.
-            List<uspSelectHuNotAuthorizeQry> uspSelectHuNotAuthorizeQry = dt.TableToList<uspSelectHuNotAuthorizeQry>();
-
-            return uspSelectHuNotAuthorizeQry;
+            return dt.TableToList<uspSelectHuNotAuthorizeQry>();
 
 
 
