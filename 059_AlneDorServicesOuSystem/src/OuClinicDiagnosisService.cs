@@ -414,8 +414,7 @@ namespace AlneDor.Services.OuSystem
                 && t.hos.PRERegTime >= date.Date && t.hos.PRERegTime <= date.Date && t.hos.DoctorId == doctorID
                 && t.pat.IsActive == true && t.pat.IsHide == false
             ).Select(h => h.hos);
-            List<OuHosInfo> results = ouHosInfo.ToList();
-            return results;
+            return ouHosInfo.ToList();
         }
 
         /// <summary>
