@@ -30,7 +30,7 @@ namespace AlneDor.Services.WebServerInterface
             {
                 bool bl= DataRepository.GetQueryable<BsPatient>().Where(item => item.IdCardNo == IdCardNo && item.IsActive==true && item.LocationId==LocationID).Select(item => 1).Any();
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = bl;
                 
             }
@@ -51,7 +51,7 @@ namespace AlneDor.Services.WebServerInterface
             {
                 bool bl = DataRepository.GetQueryable<BsPatient>().Where(item => item.Mobile == Mobile && item.IsActive == true && item.LocationId == LocationID).Select(item => 1).Any();
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = bl;
 
             }
@@ -73,7 +73,7 @@ namespace AlneDor.Services.WebServerInterface
             {
                 var lstitem = DataRepository.GetQueryable<BsItem>().Where(item =>item.LocationId == LocationId&&(item.Code.Contains(Condition) || item.Name.Contains(Condition))&&item.IsActive==true).ToList();
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = lstitem;
             }
             catch (Exception e)
@@ -128,7 +128,7 @@ namespace AlneDor.Services.WebServerInterface
 
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = BsFrequencyList;
             }
 
@@ -152,7 +152,7 @@ namespace AlneDor.Services.WebServerInterface
                 {
                     bgv.WarningMsg = "没有查询到数据！";
                 }
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = BsUsageList;
             }
             catch (Exception ex)
@@ -179,7 +179,7 @@ namespace AlneDor.Services.WebServerInterface
                 }
 
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = BsUnitList;
             }
             catch (Exception ex)
@@ -203,7 +203,7 @@ namespace AlneDor.Services.WebServerInterface
                     bgv.WarningMsg = "没有查询到数据！";
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = BsMzFeetyList;
             }
             catch (Exception ex)
@@ -224,7 +224,7 @@ namespace AlneDor.Services.WebServerInterface
                     bgv.WarningMsg = "没有查询到数据！";
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = BsTjItemClassList;
             }
             catch (Exception ex)
@@ -247,7 +247,7 @@ namespace AlneDor.Services.WebServerInterface
                 {
                     bgv.WarningMsg = "没有查询到数据！";
                 }
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = BsUsageItemList;
             }
             catch (Exception ex)
@@ -462,13 +462,13 @@ namespace AlneDor.Services.WebServerInterface
                 };
                 Commit(comm);
               
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.ErrorMsg = "保存成功";
                 return bgv;
             }
             catch (Exception e)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = "保存失败" + e.Message;
                 return bgv;
             }
@@ -675,12 +675,12 @@ namespace AlneDor.Services.WebServerInterface
                 transmit.OuHosinfoID = hosInfo.ID;
                 transmit.PatID = hosInfo.PatId;
                 transmit.MzRegNo = hosInfo.MzRegNo;
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = transmit;
             }
             catch (Exception e)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = "建档挂号失败！" + e.Message + "\r\n详细错误信息：" + string.Format("\r\n{0}\r\n{1}", e.Source, e.StackTrace);
             }
             return bgv;
@@ -695,7 +695,7 @@ namespace AlneDor.Services.WebServerInterface
             {
                 int ID = Add(ademr);
                 bgv.Returns = ID;
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
             }
             catch (Exception e)
             {
@@ -718,7 +718,7 @@ namespace AlneDor.Services.WebServerInterface
             {
                 List<BsDis> ltBsIll = DataRepository.GetQueryable<BsDis>().Where(item => item.Name.Contains(Condition)||item.PyCode.Contains(Condition)||item.WbCode.Contains(Condition)).ToList();
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = ltBsIll;
             }
             catch (Exception e)
@@ -743,7 +743,7 @@ namespace AlneDor.Services.WebServerInterface
             {
                 List<Assessment> ltAssessment = DataRepository.GetQueryable<Assessment>().Where(item => item.Name.Contains(Condition) || item.PyCode.Contains(Condition) || item.WbCode.Contains(Condition)).ToList();
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = ltAssessment;
             }
             catch (Exception e)
@@ -768,7 +768,7 @@ namespace AlneDor.Services.WebServerInterface
             {
                 List<string> ltBsIll = DataRepository.GetQueryable<BsIll>().Where(item => item.Name == Disease).Select(item => item.PatientGroup).Distinct().ToList();
                 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = ltBsIll;
             }
             catch (Exception e)
@@ -794,7 +794,7 @@ namespace AlneDor.Services.WebServerInterface
             {
                 List<BsIll> ltBsIll = DataRepository.GetQueryable<BsIll>().Where(item => item.Name == Disease && item.PatientGroup == PatientGroup).ToList();
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = ltBsIll;
             }
             catch (Exception e)
@@ -820,7 +820,7 @@ namespace AlneDor.Services.WebServerInterface
             {
                 List<BsItemList> ltItemList = DataRepository.GetQueryable<BsItemList>().Where(item => item.IllName == Disease && item.PatientGroup == PatientGroup).ToList();
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = ltItemList;
             }
             catch (Exception e)
@@ -854,7 +854,7 @@ namespace AlneDor.Services.WebServerInterface
                 }
                 DictionaryEntry[] dir = new DictionaryEntry[ld.Count];
                 ld.CopyTo(dir, 0);
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = dir;//将结果返回到前台
             }
             catch (Exception ex)
@@ -884,7 +884,7 @@ namespace AlneDor.Services.WebServerInterface
                 }
                 DictionaryEntry[] dir = new DictionaryEntry[ld.Count];
                 ld.CopyTo(dir, 0);
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = dir;//将结果返回到前台
             }
             catch (Exception ex)
@@ -904,7 +904,7 @@ namespace AlneDor.Services.WebServerInterface
             try
             {
                 List<BsMzFeety> info=DataRepository.GetQueryable<BsMzFeety>().Select(item => item).ToList();
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = info;
             }
             catch (Exception e)
@@ -924,7 +924,7 @@ namespace AlneDor.Services.WebServerInterface
             {
                 var lstitem = DataRepository.GetQueryable<BsItem>().Where(item =>item.LocationId == LocationId && item.FeeMzId==FeemzID).ToList();
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 bgv.Returns = lstitem;
             }
             catch (Exception e)
@@ -947,7 +947,7 @@ namespace AlneDor.Services.WebServerInterface
                 List<OuInvoice> lstinvono = GetList<OuInvoice>(t => t.InvoNo == BalanceInfo.ouinvoice.InvoNo);
                 if (lstinvono != null && lstinvono.Count > 0)
                 {
-                    rtn.ErrorCode = -1;
+                    rtn.ErrorCode = (int)ErrorCode.Error;
                     rtn.ErrorMsg = "发票号已经存在！";
                     return rtn;
                 }
@@ -1103,13 +1103,13 @@ namespace AlneDor.Services.WebServerInterface
 
 
 
-                rtn.ErrorCode = 0;
+                rtn.ErrorCode = (int)ErrorCode.Success;
                 rtn.Returns = BalanceInfo.ouinvoice.ID;
                 return rtn;
             }
             catch (Exception ex)
             {
-                rtn.ErrorCode = -1;
+                rtn.ErrorCode = (int)ErrorCode.Error;
                 rtn.ErrorMsg = ex.Message;
                 return rtn;
             }
@@ -1127,11 +1127,11 @@ namespace AlneDor.Services.WebServerInterface
                 //门诊处方号
                 string RecipeNum = GetSequenceNum(EnumSequenceNumType.RecipeNO).ToString();
                 bgv.Returns = RecipeNum;
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1184,16 +1184,16 @@ namespace AlneDor.Services.WebServerInterface
                 string InvoiceNo = GenernateBillSequenceNo(((int)EnumBillSequenceName.ZY_INVOICENO).ToString(), "").ToString();
                 if (string.IsNullOrWhiteSpace(InvoiceNo))
                 {
-                    bgv.ErrorCode = -1;
+                    bgv.ErrorCode = (int)ErrorCode.Error;
                     bgv.ErrorMsg = "获取发票号失败！";
                     return bgv;
                 }
                 bgv.Returns = InvoiceNo;
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1254,12 +1254,12 @@ namespace AlneDor.Services.WebServerInterface
                 {
                     bgv.WarningMsg = "没有数据！！！";
                 }
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
             }
             catch (Exception e)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = e.Message;
                 return bgv;
             }
@@ -1282,13 +1282,13 @@ namespace AlneDor.Services.WebServerInterface
                 {
                     bgv.WarningMsg = "没有数据！！！";
                 }
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
 
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1312,13 +1312,13 @@ namespace AlneDor.Services.WebServerInterface
                 {
                     bgv.WarningMsg = "没有数据！！！";
                 }
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
 
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1348,13 +1348,13 @@ namespace AlneDor.Services.WebServerInterface
                 {
                     bgv.WarningMsg = "该门诊机构没有物质仓库！！！";
                 }
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
 
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1376,13 +1376,13 @@ namespace AlneDor.Services.WebServerInterface
                         bgv.Returns = lstBsPayWay;
                     }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
 
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1403,12 +1403,12 @@ namespace AlneDor.Services.WebServerInterface
                     bgv.Returns = info;
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1431,12 +1431,12 @@ namespace AlneDor.Services.WebServerInterface
                     bgv.Returns = info;
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1459,12 +1459,12 @@ namespace AlneDor.Services.WebServerInterface
                     bgv.Returns = info;
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1486,12 +1486,12 @@ namespace AlneDor.Services.WebServerInterface
                     bgv.Returns = info;
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1513,12 +1513,12 @@ namespace AlneDor.Services.WebServerInterface
                     bgv.Returns = info;
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1540,12 +1540,12 @@ namespace AlneDor.Services.WebServerInterface
                     bgv.Returns = info;
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1567,12 +1567,12 @@ namespace AlneDor.Services.WebServerInterface
                     bgv.Returns = info;
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1594,12 +1594,12 @@ namespace AlneDor.Services.WebServerInterface
                     bgv.Returns = info;
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1620,12 +1620,12 @@ namespace AlneDor.Services.WebServerInterface
                     bgv.Returns = info;
                 }
 
-                bgv.ErrorCode = 0;
+                bgv.ErrorCode = (int)ErrorCode.Success;
                 return bgv;
             }
             catch (Exception ex)
             {
-                bgv.ErrorCode = -1;
+                bgv.ErrorCode = (int)ErrorCode.Error;
                 bgv.ErrorMsg = ex.Message;
                 return bgv;
             }
@@ -1634,7 +1634,7 @@ namespace AlneDor.Services.WebServerInterface
         public ReturnValue SavePatientEx(BsPatient infoBsPatient, List<BsPatDisease> infoBsFamily)
         {
             ReturnValue returnValue=new ReturnValue();
-            returnValue.ErrorCode = 0;
+            returnValue.ErrorCode = (int)ErrorCode.Success;
             try
             {
                 Action comm = () =>
@@ -1671,12 +1671,12 @@ namespace AlneDor.Services.WebServerInterface
 
                 Commit(comm);
 
-                returnValue.ErrorCode = 0;
+                returnValue.ErrorCode = (int)ErrorCode.Success;
                 return returnValue;
             }
             catch (Exception e)
             {
-                returnValue.ErrorCode = -1;
+                returnValue.ErrorCode = (int)ErrorCode.Error;
                 returnValue.ErrorMsg = "建档保存失败！" + e.Message + "\r\n详细错误信息：" + string.Format("\r\n{0}\r\n{1}", e.Source, e.StackTrace);
                 return returnValue;
             }
@@ -1699,12 +1699,12 @@ namespace AlneDor.Services.WebServerInterface
                     bsPatientPhoto.Photo = photo;
                     returnValue.Returns = Add(bsPatientPhoto);
                 }
-                returnValue.ErrorCode = 0;
+                returnValue.ErrorCode = (int)ErrorCode.Success;
                 return returnValue;
             }
             catch (Exception e)
             {
-                returnValue.ErrorCode = -1;
+                returnValue.ErrorCode = (int)ErrorCode.Error;
                 returnValue.ErrorMsg = "保存失败！" + e.Message + "\r\n详细错误信息：" + string.Format("\r\n{0}\r\n{1}", e.Source, e.StackTrace);
                 return returnValue;
             }
