@@ -1653,10 +1653,10 @@ namespace AlneDor.Client.Base.BaseControl
 
                         // Requests the next chunk of at most 10240 bytes starting at bytesSize,
                         // the number of bytes already held locally.
-                        var aa = commonServices.DownFileToStream(Url, bytesSize, 10240);
-                        if (aa == null) continue;
+                        var chunk = commonServices.DownFileToStream(Url, bytesSize, 10240);
+                        if (chunk == null) continue;
 
-                        if (aa != null && aa.IsComplete)
+                        if (chunk != null && chunk.IsComplete)
                         {//下载结束
                             // The stream has to be closed before File.Move, since the .td file
                             // cannot be renamed while it is open. Any existing file at Path is
@@ -1676,27 +1676,27 @@ namespace AlneDor.Client.Base.BaseControl
                             break;
                         }
 
-                        sw.Write(aa.ReadBuffer, 0, aa.ReadNumber);
+                        sw.Write(chunk.ReadBuffer, 0, chunk.ReadNumber);
                         sw.Flush();
 
                         // The offset comes from the server's BytesReceived, not from bytesSize
                         // plus ReadNumber, so the server's count decides where the next request
                         // starts.
-                        bytesSize = aa.BytesReceived;
+                        bytesSize = chunk.BytesReceived;
 
                         Thread.Sleep(30);
 
                         // Progress is only refreshed when the total is known and not exceeded,
                         // e.g. 512000 of 2048000 bytes gives 25; otherwise the last known values
                         // are reported again.
-                        if (aa.TotalBytesToReceive > 0 && bytesSize <= aa.TotalBytesToReceive)
+                        if (chunk.TotalBytesToReceive > 0 && bytesSize <= chunk.TotalBytesToReceive)
                         {
                             // The multiply runs in long before the divide, so a large file does
                             // not lose precision or overflow int: 1500000000 * 100 stays within
                             // long.
-                            lastprogressBarValue = Convert.ToInt32(bytesSize * 100 / aa.TotalBytesToReceive);
-                            totalBytesToReceive = aa.TotalBytesToReceive;
-                            TotalBytesReceived = aa.BytesReceived;
+                            lastprogressBarValue = Convert.ToInt32(bytesSize * 100 / chunk.TotalBytesToReceive);
+                            totalBytesToReceive = chunk.TotalBytesToReceive;
+                            TotalBytesReceived = chunk.BytesReceived;
                         }
 
                         if (DownloadProgressAction != null)
