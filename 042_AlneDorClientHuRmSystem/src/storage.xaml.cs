@@ -146,7 +146,7 @@ namespace AlneDor.Client.HuRmSystem
             }
             else
             {
-                var aa = e.Row.Item as RKBillInfoQry;
+                var detail = e.Row.Item as RKBillInfoQry;
 
                 if (header == "买入价")
                 {
@@ -156,7 +156,7 @@ namespace AlneDor.Client.HuRmSystem
                     {
                         if (d.Header.ToString() == "买入金额")
                         {
-                            (d.GetCellContent(e.Row) as TextBlock).Text = (aa.DrugNum * aa.StockPrice).ToString("f2");
+                            (d.GetCellContent(e.Row) as TextBlock).Text = (detail.DrugNum * detail.StockPrice).ToString("f2");
                             break;
                         }
                     }
@@ -167,7 +167,7 @@ namespace AlneDor.Client.HuRmSystem
                     {
                         if (d.Header.ToString() == "零售金额")
                         {
-                            (d.GetCellContent(e.Row) as TextBlock).Text = (aa.DrugNum * aa.RetailPrice).ToString("f2");
+                            (d.GetCellContent(e.Row) as TextBlock).Text = (detail.DrugNum * detail.RetailPrice).ToString("f2");
                             break;
                         }
                     }
@@ -180,11 +180,11 @@ namespace AlneDor.Client.HuRmSystem
                     {
                         if (d.Header.ToString() == "买入金额")
                         {
-                            (d.GetCellContent(e.Row) as TextBlock).Text = (aa.DrugNum * aa.StockPrice).ToString("f2");
+                            (d.GetCellContent(e.Row) as TextBlock).Text = (detail.DrugNum * detail.StockPrice).ToString("f2");
                         }
                         else if (d.Header.ToString() == "零售金额")
                         {
-                            (d.GetCellContent(e.Row) as TextBlock).Text = (aa.DrugNum * aa.RetailPrice).ToString("f2");
+                            (d.GetCellContent(e.Row) as TextBlock).Text = (detail.DrugNum * detail.RetailPrice).ToString("f2");
                         }
                         else
                         {
@@ -196,13 +196,13 @@ namespace AlneDor.Client.HuRmSystem
                 {
                     // A zero or negative quantity leaves the unit price alone and avoids dividing
                     // by zero; with quantity 12, an amount of 42 shows 3.50.
-                    if (aa.DrugNum > 0)
+                    if (detail.DrugNum > 0)
                     {
                         foreach (DataGridColumn d in gridDetail.Columns)
                         {
                             if (d.Header.ToString() == "买入价")
                             {
-                                (d.GetCellContent(e.Row) as TextBlock).Text = (aa.TotalPrice / aa.DrugNum).ToString("f2");
+                                (d.GetCellContent(e.Row) as TextBlock).Text = (detail.TotalPrice / detail.DrugNum).ToString("f2");
                                 break;
                             }
                         }
