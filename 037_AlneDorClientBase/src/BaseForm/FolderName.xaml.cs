@@ -51,7 +51,7 @@ namespace AlneDor.Client.Base.BaseForm
         /// <summary>
         /// Stays null after cancel or the × button, so callers can tell no name was given.
         /// </summary>
-        string np;
+        string _folderName;
         /// <summary>
         /// 文件夹名称
         /// </summary>
@@ -59,11 +59,11 @@ namespace AlneDor.Client.Base.BaseForm
         {
             get
             {
-                return np;
+                return _folderName;
             }
             set
             {
-                np = value;
+                _folderName = value;
             }
         }
     }
