@@ -101,11 +101,11 @@ namespace AlneDor.Client.Base.BaseForm
         /// <summary>
         /// 下拉列表
         /// </summary>
-        private BsComBoboxControl py;
+        private BsComBoboxControl _bsComboBox;
         public BsComBoboxControl BsComboBox
         {
-            get { return py; }
-            set { py = value; }
+            get { return _bsComboBox; }
+            set { _bsComboBox = value; }
         }
         #endregion
 
