@@ -13,7 +13,7 @@ namespace AlneDor.Client.Base.BaseForm
     public partial class FrmSelectPatient : Window
     {
 
-        private static BsPatient pp;
+        private static BsPatient _selectedItem;
 
         /// <summary>
         /// ç§æœ‰çš„æž„é€ å‡½æ•°
@@ -83,7 +83,7 @@ namespace AlneDor.Client.Base.BaseForm
         /// <summary>
         /// è¿”å›žé€‰ä¸­æ‚£è€…ä¿¡æ¯
         /// </summary>
-        public static BsPatient SelectedItem { get => pp; set => pp = value; }
+        public static BsPatient SelectedItem { get => _selectedItem; set => _selectedItem = value; }
 
         /// <summary>
         /// è¿”å›žæŒ‰é’®äº‹ä»¶
