@@ -347,20 +347,20 @@ namespace AlneDor.Client.Base.BaseControl
                 {
                     #region 输入值
                     string input = this.txtBsItem.Text.Trim();
-                    List<uspBsItemMiniQry> x1 = new List<uspBsItemMiniQry>();
-                    List<uspBsItemMiniQry> x2 = new List<uspBsItemMiniQry>();
-                    List<uspBsItemMiniQry> x3 = new List<uspBsItemMiniQry>();
-                    List<uspBsItemMiniQry> x4 = new List<uspBsItemMiniQry>();
+                    List<uspBsItemMiniQry> wbMatches = new List<uspBsItemMiniQry>();
+                    List<uspBsItemMiniQry> pyMatches = new List<uspBsItemMiniQry>();
+                    List<uspBsItemMiniQry> codeMatches = new List<uspBsItemMiniQry>();
+                    List<uspBsItemMiniQry> nameMatches = new List<uspBsItemMiniQry>();
 
                     if (UserProfiles.IsUserInputWB)
-                        x1 = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.WbCode.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
+                        wbMatches = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.WbCode.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
                     if (UserProfiles.IsUserInputPY)
-                        x2 = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.PyCode.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
+                        pyMatches = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.PyCode.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
                     if (UserProfiles.IsUserInputCode)
-                        x3 = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.Code.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
+                        codeMatches = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.Code.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
                     if (UserProfiles.IsUserInputName)
-                        x4 = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.Name.Contains(input)).ToList<uspBsItemMiniQry>();
-                    var count = x1.Union(x2).Union(x3).Union(x4).Distinct().ToList();
+                        nameMatches = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.Name.Contains(input)).ToList<uspBsItemMiniQry>();
+                    var count = wbMatches.Union(pyMatches).Union(codeMatches).Union(nameMatches).Distinct().ToList();
                     // Exactly one match is returned at once as row 0 of the new ItemsSource,
                     // without opening the drop-down.
                     if (count.Count() == 1)//只匹配到一条记录，直接返回值
@@ -440,24 +440,24 @@ namespace AlneDor.Client.Base.BaseControl
 
             if (input.Length > 0)
             {
-                List<uspBsItemMiniQry> x1 = new List<uspBsItemMiniQry>();
-                List<uspBsItemMiniQry> x2 = new List<uspBsItemMiniQry>();
-                List<uspBsItemMiniQry> x3 = new List<uspBsItemMiniQry>();
-                List<uspBsItemMiniQry> x4 = new List<uspBsItemMiniQry>();
+                List<uspBsItemMiniQry> wbMatches = new List<uspBsItemMiniQry>();
+                List<uspBsItemMiniQry> pyMatches = new List<uspBsItemMiniQry>();
+                List<uspBsItemMiniQry> codeMatches = new List<uspBsItemMiniQry>();
+                List<uspBsItemMiniQry> nameMatches = new List<uspBsItemMiniQry>();
 
                 if (UserProfiles.IsUserInputWB)
-                    x1 = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.WbCode.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
+                    wbMatches = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.WbCode.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
                 if (UserProfiles.IsUserInputPY)
-                    x2 = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.PyCode.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
+                    pyMatches = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.PyCode.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
                 if (UserProfiles.IsUserInputCode)
-                    x3 = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.Code.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
+                    codeMatches = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.Code.ToUpper().Contains(input.ToUpper())).ToList<uspBsItemMiniQry>();
                 if (UserProfiles.IsUserInputName)
-                    x4 = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.Name.Contains(input)).ToList<uspBsItemMiniQry>();
+                    nameMatches = this.LstBsItemMini.Where<uspBsItemMiniQry>(t => t.Name.Contains(input)).ToList<uspBsItemMiniQry>();
                 // Every branch filters the same LstBsItemMini instances. An item matched by
                 // several keys (five-stroke, pinyin, code, name) therefore appears once after
                 // Union. Name matching is case-sensitive; the other keys are compared in upper
                 // case.
-                var count = x1.Union(x2).Union(x3).Union(x4).Distinct().ToList();
+                var count = wbMatches.Union(pyMatches).Union(codeMatches).Union(nameMatches).Distinct().ToList();
                 // No match after a pure insertion (nothing was removed) closes the list and leaves
                 // the typed text as it is. A deletion with no match still sets the empty list, and
                 // the popup opens unless suppressed.
