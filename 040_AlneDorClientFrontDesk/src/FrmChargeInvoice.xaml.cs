@@ -67,46 +67,46 @@ namespace AlneDor.Client.FrontDesk
             string str = (e.EditingElement as TextBox).Text;
             if (preValue != str)
             {
-                double num1 = 0;
-                double num2 = 0;
+                double newAmount = 0;
+                double oldAmount = 0;
                 // Both texts must parse; otherwise the old value is put back.
-                if (double.TryParse(str, out num1) && double.TryParse(preValue, out num2))
+                if (double.TryParse(str, out newAmount) && double.TryParse(preValue, out oldAmount))
                 {
-                    if (num1 < 0)
+                    if (newAmount < 0)
                     {
                         (e.EditingElement as TextBox).Text = "0.00";
                         return;
                     }
                     // Subtracting 0.005 before formatting to two places makes rounding go down,
                     // e.g. 12.346 becomes 12.34 and not 12.35.
-                    if (num1 != 0)
-                        num1 = double.Parse((num1 - 0.005).ToString("0.00"));
+                    if (newAmount != 0)
+                        newAmount = double.Parse((newAmount - 0.005).ToString("0.00"));
                     var tempTotalReceivable = vm.ReceivableAmount;
                     // Cash alone is clamped to the amount due, not checked against the other rows.
                     if (e.Row.Item == vm.OuInvoicePayList[0])//现金
                     {
-                        if (num1 > vm.ReceivableAmount)
+                        if (newAmount > vm.ReceivableAmount)
                         {
                             vm.OuInvoicePayList[0].Amount = vm.ReceivableAmount;
                         }
                         else
-                            vm.OuInvoicePayList[0].Amount = num1;
+                            vm.OuInvoicePayList[0].Amount = newAmount;
                         // A new list instance is assigned so the binding sees a change and the
                         // grid refreshes.
                         vm.OuInvoicePayList = vm.OuInvoicePayList.DeepClone() as List<OuInvoicePay>;
                     }
                     else
                     {
-                        if (num1 <= tempTotalReceivable)
+                        if (newAmount <= tempTotalReceivable)
                         {
                             if (e.Row.Item is Model.OuInvoicePay)
                             {
                                 selectedItem = e.Row.Item as OuInvoicePay;
                                 double cash = vm.OuInvoicePayList[0].Amount;
-                                selectedItem.Amount = num1;
+                                selectedItem.Amount = newAmount;
                                 // The change in a non-cash row is taken off cash, with cash
                                 // floored at 0.
-                                vm.OuInvoicePayList[0].Amount = vm.OuInvoicePayList[0].Amount - (num1 - num2);
+                                vm.OuInvoicePayList[0].Amount = vm.OuInvoicePayList[0].Amount - (newAmount - oldAmount);
                                 if (vm.OuInvoicePayList[0].Amount < 0)
                                 {
                                     vm.OuInvoicePayList[0].Amount = 0;
@@ -117,7 +117,7 @@ namespace AlneDor.Client.FrontDesk
                                     FrmMessageRemind.Show("输入金额总和大于应收金额！");
                                     payRefused = true;
                                     (e.EditingElement as TextBox).Text = preValue;
-                                    selectedItem.Amount = num2;
+                                    selectedItem.Amount = oldAmount;
                                     vm.OuInvoicePayList[0].Amount = cash;
                                 }
                                 //复杂类型赋值，解决实体序列化后相等比较问题
