@@ -102,37 +102,37 @@ namespace AlneDor.Client.FrontDesk
             string nValue = (e.EditingElement as TextBox).Text;
             if (preValue != nValue)
             {
-                double value1 = 0, value2 = 0;
-                if (double.TryParse(nValue, out value1)&&double.TryParse(preValue, out value2))
+                double newAmount = 0, oldAmount = 0;
+                if (double.TryParse(nValue, out newAmount)&&double.TryParse(preValue, out oldAmount))
                 {
                     // A negative entry becomes 0.00 and the edit goes no further.
-                    if (value1 < 0)
+                    if (newAmount < 0)
                     {
                         (e.EditingElement as TextBox).Text = "0.00";
                         return;
                     }
-                    value1 = Math.Round(value1, 2);
+                    newAmount = Math.Round(newAmount, 2);
                     // This is the change the other rows must absorb. Example: 30.00 becomes 50.00,
                     // so 20.00 is taken from another row.
-                    double apartAmount = value1 - value2;
+                    double apartAmount = newAmount - oldAmount;
                     double ActualCharge = double.Parse(vm.UspPayWayQryInfo.ActualCharge);
                     // A single method may not exceed the actual charge minus BackCharge.
-                    if (value1 <= ActualCharge - vm.UspPayWayQryInfo.BackCharge)
+                    if (newAmount <= ActualCharge - vm.UspPayWayQryInfo.BackCharge)
                     {
                         if(e.Row.Item is OuInvoicePay)
                         {
                             selectedItem = e.Row.Item as OuInvoicePay;
-                            selectedItem.Amount = value1;
+                            selectedItem.Amount = newAmount;
                             if(selectedItem.Code == "G")
                             {
                                 // Points ("G") are capped at their cash value. The old amount is
                                 // restored, and prompts are muted while the list is rebuilt.
-                                if (value1 > vm.VipScoreToMoney)
+                                if (newAmount > vm.VipScoreToMoney)
                                 {
                                     vm.IsPrompt = false;
                                     e.Cancel = true;
                                     FrmMessageRemind.Show("积分金额不能大于可兑换金额");
-                                    selectedItem.Amount = value2;
+                                    selectedItem.Amount = oldAmount;
                                     // Assigning a deep copy gives the grid a new list, so it
                                     // redraws with the restored amount.
                                     vm.PaymentWay = AlneDor.Framework.Services.Extension.DeepClone(vm.PaymentWay) as List<OuInvoicePay>;
@@ -146,12 +146,12 @@ namespace AlneDor.Client.FrontDesk
                             {
                                 // Member balance ("F") is capped at the member's balance, handled
                                 // the same way as points.
-                                if (value1 > vm.vipBalance)
+                                if (newAmount > vm.vipBalance)
                                 {
                                     vm.IsPrompt = false;
                                     e.Cancel = true;
                                     FrmMessageRemind.Show("会员收费金额不能大于会员余额");
-                                    selectedItem.Amount = value2;
+                                    selectedItem.Amount = oldAmount;
                                     vm.PaymentWay = AlneDor.Framework.Services.Extension.DeepClone(vm.PaymentWay) as List<OuInvoicePay>;
                                     vm.IsPrompt = true;
                                     return;
@@ -169,8 +169,8 @@ namespace AlneDor.Client.FrontDesk
                                 if(orderNo2Item!=null)
                                 {
                                     vm.PaymentWay.ForEach(t => t.Amount = 0);
-                                    orderNo2Item.Amount = ActualCharge - value1;
-                                    selectedItem.Amount = value1;
+                                    orderNo2Item.Amount = ActualCharge - newAmount;
+                                    selectedItem.Amount = newAmount;
                                 }
                             }
                             else
