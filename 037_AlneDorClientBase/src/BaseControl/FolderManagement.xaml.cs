@@ -1773,7 +1773,7 @@ namespace AlneDor.Client.Base.BaseControl
 
                 int iBufferSize = 100 * 1024;//100k
                 byte[] buffer = new byte[iBufferSize];
-                int a;
+                int bytesRead;
                 while (true)
                 {
                     //检查取消
@@ -1782,19 +1782,19 @@ namespace AlneDor.Client.Base.BaseControl
                         break;
                     }
 
-                    a = Reader.Read(buffer, 0, buffer.Length);
-                    if (a == 0)
+                    bytesRead = Reader.Read(buffer, 0, buffer.Length);
+                    if (bytesRead == 0)
                     {
                         break;
                     }
 
-                    Writer.Write(buffer, 0, a);
+                    Writer.Write(buffer, 0, bytesRead);
                     Writer.Flush();
 
                     if (action != null)
                     {
                         // Progress is reported as the number of bytes actually read in this chunk.
-                        action(a, fileInfo.Name, 0);
+                        action(bytesRead, fileInfo.Name, 0);
                         Thread.Sleep(1);
                     }
                 }
