@@ -1490,9 +1490,7 @@ namespace AlneDor.Client.Base.BaseControl
                                     downloadItems.Remove(d);
                                 }
 
-                                int patID1 = patID;
-
-                                ClearRecordsForXml(patID1, item.Key, item.Value);
+                                ClearRecordsForXml(patID, item.Key, item.Value);
                             };
 
                             downloadItem = new DownloadItem(item.Key, item.Value, DownloadTask, CompleteAction);
