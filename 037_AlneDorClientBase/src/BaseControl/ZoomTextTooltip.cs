@@ -210,7 +210,7 @@ namespace AlneDor.Client.Base.BaseControl
         /// 自定义任意文本框提示分割位数值
         /// </summary>
         public static readonly DependencyProperty BlockCountProperty = DependencyProperty.Register("BlockCount", typeof(int), typeof(ZoomTextTooltip),
-            new UIPropertyMetadata((int)0));
+            new UIPropertyMetadata(0));
 
         /// <summary>
         /// 获取或设置自定义任意文本框提示工具条分割位数值，=0 不分割
