@@ -137,7 +137,7 @@ namespace AlneDor.Client.Base
                 // state stays Normal and all sizes stay 0.
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    Window mainWindow = Application.Current.MainWindow as Window;
+                    Window mainWindow = Application.Current.MainWindow;
                     if (mainWindow != null)
                     {
                         mainWindowLeft = mainWindow.Left;
