@@ -50,7 +50,7 @@ namespace AlneDor.Client.Base
 
         public Object Content
         {
-            get { return (Object)this.GetValue(ContentProperty); }
+            get { return this.GetValue(ContentProperty); }
             set { this.SetValue(ContentProperty, value); }
         }
 
