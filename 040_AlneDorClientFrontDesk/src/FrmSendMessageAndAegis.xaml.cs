@@ -373,7 +373,7 @@ namespace AlneDor.Client.FrontDesk
                     this.Hide();
                     f.ShowDialog();
 
-                    _vm.IsAllSelectSendIsBook = (bool?)false;
+                    _vm.IsAllSelectSendIsBook = false;
                     string IsSelectSendWhatPeople = "预约";
                     _vm.CbAllSelectSendExecute(IsSelectSendWhatPeople);
 
@@ -414,7 +414,7 @@ namespace AlneDor.Client.FrontDesk
 
                     // Clearing the select-all flag and rerunning the select-all command drops the
                     // previous selection, so it is not sent again.
-                    _vm.IsAllSelectSendIsFollow = (bool?)false;
+                    _vm.IsAllSelectSendIsFollow = false;
                     string IsSelectSendWhatPeople = "回访";
                     _vm.CbAllSelectSendExecute(IsSelectSendWhatPeople);
 
@@ -452,7 +452,7 @@ namespace AlneDor.Client.FrontDesk
                     this.Hide();
                     f.ShowDialog();
 
-                    _vm.IsAllSelectSendIsOther = (bool?)false;
+                    _vm.IsAllSelectSendIsOther = false;
                     string IsSelectSendWhatPeople = "其它";
                     _vm.CbAllSelectSendExecute(IsSelectSendWhatPeople);
 
@@ -491,7 +491,7 @@ namespace AlneDor.Client.FrontDesk
                     f.ShowDialog();
 
                     // This category is passed as 病人, but its select-all flag is IsAllSelectSendIsVip.
-                    _vm.IsAllSelectSendIsVip = (bool?)false;
+                    _vm.IsAllSelectSendIsVip = false;
                     string IsSelectSendWhatPeople = "病人";
                     _vm.CbAllSelectSendExecute(IsSelectSendWhatPeople);
 
