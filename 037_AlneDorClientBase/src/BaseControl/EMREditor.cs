@@ -575,8 +575,7 @@ namespace AlneDor.Client.Base.BaseControl
         /// <returns></returns>
         public string GetXmlNodeValue(string strXmlPath)
         {
-            string result = UniversalStringFunction(strXmlPath, string.Empty, string.Empty, string.Empty, string.Empty, "39");
-            return result;
+            return UniversalStringFunction(strXmlPath, string.Empty, string.Empty, string.Empty, string.Empty, "39");
         }
         #endregion
 
