@@ -366,8 +366,7 @@ namespace AlneDor.Client.Base.BaseControl
                 nameResults = ItemsSource.Where(t => t.CommonName.Contains(input)).ToList();
             }
                 
-            var results = wbResults.Union(pyResults).Union(idResults).Union(nameResults).Distinct().ToList();
-            return results;
+            return wbResults.Union(pyResults).Union(idResults).Union(nameResults).Distinct().ToList();
         }
 
         /// <summary>
