@@ -352,8 +352,7 @@ namespace AlneDor.Client.Base.BaseControl {
 
             // Union drops items matched by more than one field, keeping first-seen order: WB hits,
             // then PY, then name. Example: if B matches by WB and A by PY, the result is [B, A].
-            System.Collections.Generic.List<AlneDor.Model.BsDis> joinUnion = listWBName.Union(listPYNmae).Union(listCOdeName).Union(listDebasename).Distinct().ToList();
-            return joinUnion;
+            return listWBName.Union(listPYNmae).Union(listCOdeName).Union(listDebasename).Distinct().ToList();
         }
         /// <summary>
         /// 数据源改变触发布给GridBsItem重置数据源事件
