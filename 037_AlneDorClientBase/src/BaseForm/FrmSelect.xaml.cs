@@ -141,8 +141,7 @@ namespace AlneDor.Client.Base.BaseForm
             // without one. On no match all three come back as empty strings.
             Regex r = new Regex("^\\[(.*?)\\] -- (.*?)(?:\\s+\\|\\|([^\\s]*?))?$");
             System.Text.RegularExpressions.Match m = r.Match(item);
-            string[] ss = new string[] { m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value };
-            return ss;
+            return new string[] { m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value };
         }
 
         /// <summary>
