@@ -55,8 +55,7 @@ namespace AlneDor.Client.Base.BaseForm
             {
                 if (LstOuHosInfo.Count > 0)
                 {
-                    OuHosInfo result = Config.Service.DBClientService.GetModelByID<OuHosInfo>(LstOuHosInfo.FirstOrDefault().ID);
-                    return result;
+                    return Config.Service.DBClientService.GetModelByID<OuHosInfo>(LstOuHosInfo.FirstOrDefault().ID);
                 }
                 else
                 {
