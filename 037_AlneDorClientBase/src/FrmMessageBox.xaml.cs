@@ -42,8 +42,7 @@ namespace AlneDor.Client.Base
             var frmMessageBox = new FrmMessageBox { MessageBoxText = messageBoxText, Caption = caption };
             // This call takes no arguments, so it resolves to the inherited instance
             // Window.ShowDialog and not back to this static method.
-            var dynamic = frmMessageBox.ShowDialog();
-            return dynamic;
+            return frmMessageBox.ShowDialog();
         }
         public static bool? ShowDialog(string messageBoxText, string caption, ref bool isClosed)
         {
