@@ -124,8 +124,7 @@ namespace AlneDor.Client.CommonActive
             {
                 image.Save(ms, ImageFormat.Png);
                 ms.Flush();
-                byte[] buffer = ms.ToArray();
-                return buffer;
+                return ms.ToArray();
             }
         }
     }
