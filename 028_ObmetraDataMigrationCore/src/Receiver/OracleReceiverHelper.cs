@@ -290,7 +290,7 @@ namespace Obmetra.DataMigration.Core.Receiver
             dbAdapter = dbAdapter.Init(TheReceiver.DBAreaID, TheReceiver.DBKey);
             // A failed connection or query surfaces as an exception. The method never returns
             // false.
-            dbAdapter.GetDbHelper().ExcuteQuery(" select   sysdate   from   dual ", (DbParameterCollection)null);
+            dbAdapter.GetDbHelper().ExcuteQuery(" select   sysdate   from   dual ", null);
             return true;
         }
     }
