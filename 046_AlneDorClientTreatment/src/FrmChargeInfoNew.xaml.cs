@@ -27,7 +27,7 @@ namespace AlneDor.Client.Treatment
             InitializeComponent();
             // The view model comes from ViewModelManager and is shared, so its state outlives this
             // control; the delegates set below make it call back into this instance.
-            vm = ViewModelManager.Instance.FrmChargeinfoViewModel as FrmChargeinfoViewModel;
+            vm = ViewModelManager.Instance.FrmChargeinfoViewModel;
             vm.ShowGroupSelect = ShowGroupSelect;
             this.DataContext = vm;
             vm.ItemControlRefresh = new Action(BsItemControlRefresh);
