@@ -1124,7 +1124,7 @@ namespace AlneDor.ViewModel.FrontDesk
         {
             if (eventInfo != null)
             {
-                Object sender = eventInfo.Sender as Object;
+                Object sender = eventInfo.Sender;
                 Grid rootLayout = eventInfo.CommandArgument as Grid;
                 // The sender's ToString() must parse as a date, or DateTime.Parse throws.
                 DateTime dt = DateTime.Parse(sender.ToString());
@@ -1331,7 +1331,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 LstLastContactPersons.Clear();
                 foreach (var t in queryList)
                 {
-                    LstLastContactPersons.Add(t as ChattingPerson);
+                    LstLastContactPersons.Add(t);
                 }
             }
             else
@@ -1800,7 +1800,7 @@ namespace AlneDor.ViewModel.FrontDesk
             if (!SendMessageCheck()) return;
             if (obj != null)
             {
-                Window _frmSendMessageAndAegis = RoleModuleTreeHelper.SelectWindow("FrmSendMessageAndAegis", true) as Window;
+                Window _frmSendMessageAndAegis = RoleModuleTreeHelper.SelectWindow("FrmSendMessageAndAegis", true);
                 if (_frmSendMessageAndAegis != default(Window))
                 {
                     // The message object is published before ShowDialog, so the dialog's view
