@@ -92,7 +92,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                     return;
                 DispatcherHelper.CheckBeginInvokeOnUI(o =>
                 {
-                    var vnList = o as List<uspSelectHuNotAuthorizeQry>;
+                    var vnList = o;
                     LstNotAuditBill = vnList;
                     GetDataGridSummary();
 

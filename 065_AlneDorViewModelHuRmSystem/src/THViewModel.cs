@@ -130,7 +130,7 @@ namespace AlneDor.ViewModel.HuRmSystem
             // The working list is deep-cloned and reassigned whole rather than appended in place,
             // so the binding sees a new list; the edited line is held in BillQueryInfo, which is
             // the same object added here.
-            List<THBillInfoQry> lstInfo = ((object)this.LstBillInfoQuery).DeepClone() as List<THBillInfoQry>;
+            List<THBillInfoQry> lstInfo = this.LstBillInfoQuery.DeepClone() as List<THBillInfoQry>;
             lstInfo.Add(BillQueryInfo);
             //每次添加记录之前先将生成选择的清空，这是值发生了变化的提示
             LstBillInfoQuery = null;
@@ -758,7 +758,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                     BillQueryInfo.ManufactureryName = info.ManuName;
                     BillQueryInfo.StockPrice = info.StockPrice;
                     BillQueryInfo.RetailPrice = info.RetailPrice;
-                    List<THBillInfoQry> lstInfo = ((object)this.LstBillInfoQuery).DeepClone() as List<THBillInfoQry>;
+                    List<THBillInfoQry> lstInfo = this.LstBillInfoQuery.DeepClone() as List<THBillInfoQry>;
                     lstInfo.Add(BillQueryInfo);
                     //每次添加记录之前先将生成选择的清空，这是值发生了变化的提示
                     LstBillInfoQuery = null;
