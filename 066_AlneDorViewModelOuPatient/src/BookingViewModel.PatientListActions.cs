@@ -168,7 +168,7 @@ namespace AlneDor.ViewModel.OuPatient
                 return;
             if (obj != null)
             {
-                Window w = RoleModuleTreeHelper.SelectWindow("FrmSendMessageAndAegis", (object)true);
+                Window w = RoleModuleTreeHelper.SelectWindow("FrmSendMessageAndAegis", true);
                 if (w != null)
                 {
                     // Publishing targets the send window's view model type, so the selected row
@@ -268,7 +268,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // The flag passed to SelectWindow is false here and true for text messages, so the
                 // same window opens in WeChat mode. The row is published before ShowDialog so the
                 // window's view model has it when it loads.
-                Window w = RoleModuleTreeHelper.SelectWindow("FrmSendMessageAndAegis", (object)false);
+                Window w = RoleModuleTreeHelper.SelectWindow("FrmSendMessageAndAegis", false);
                 if (w != null)
                 {
                     SelfEventAggregator.Publish<object>(obj, typeof(FrmSendMessageAndAegisViewModel));
@@ -417,7 +417,7 @@ namespace AlneDor.ViewModel.OuPatient
             // The edit event is published before ShowDialog so the edit window's view model knows
             // which registration to load. If the window cannot be found, nothing is published
             // or shown.
-            Window win = AlneDor.Config.RoleModuleTreeHelper.SelectWindow("AlneDor.Client.OuPatient.FrmNewEditBooking", (object)false);
+            Window win = AlneDor.Config.RoleModuleTreeHelper.SelectWindow("AlneDor.Client.OuPatient.FrmNewEditBooking", false);
             if (win == null) return;
             //将选中的对象，发送过去
             EventAggregatorInstance.Publish<int>(newPatientQry.ID, "FrmNewBookingViewModel-编辑预约挂号");

@@ -522,7 +522,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     if (_followTypeList == null)
                     {
-                        FollowTypeList = AlneDor.Model.EnumDefine.EumConvertor.ConvertToKeyValueList(typeof(EnumFollowType).ToString()) as List<KeyValuePair<int, string>>;
+                        FollowTypeList = AlneDor.Model.EnumDefine.EumConvertor.ConvertToKeyValueList(typeof(EnumFollowType).ToString());
 
                         // The search lists are built from a deep clone, so the "all" entries
                         // inserted here never end up in the edit lists.
@@ -533,7 +533,7 @@ namespace AlneDor.ViewModel.OuPatient
                     }
                     if (_followStatusList == null)
                     {
-                        FollowStatusList = AlneDor.Model.EnumDefine.EumConvertor.ConvertToKeyValueList(typeof(EnumFollowStatus).ToString()) as List<KeyValuePair<int, string>>;
+                        FollowStatusList = AlneDor.Model.EnumDefine.EumConvertor.ConvertToKeyValueList(typeof(EnumFollowStatus).ToString());
 
                         List<KeyValuePair<int, string>> Tlist = FollowStatusList.DeepClone() as List<KeyValuePair<int, string>>;
                         if (Tlist.Count > 0)

@@ -382,7 +382,7 @@ namespace AlneDor.ViewModel.OuPatient
             // A module without an Instance is ignored without any message.
             if (parameter.Instance == null) return;
 
-            DisplayModule item = parameter as DisplayModule;
+            DisplayModule item = parameter;
 
             var ft = RoleModuleTreeHelper.SelectFrameworkElement(item.EntityName);
 
@@ -602,7 +602,7 @@ namespace AlneDor.ViewModel.OuPatient
                     // The message target is published before the window is shown modally, so the
                     // window's view model receives it first.
                     EventAggregatorInstance.Publish<Object>(obj, "FrmSendMessageAndAegisViewModel-发送短信");
-                    ((Window)fram).ShowDialog();
+                    fram.ShowDialog();
                 }
             }
         }

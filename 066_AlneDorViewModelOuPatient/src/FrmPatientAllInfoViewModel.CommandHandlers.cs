@@ -296,7 +296,7 @@ namespace AlneDor.ViewModel.OuPatient
                 IdToothCaseHistory idToothCaseHistory = paramater as IdToothCaseHistory;
                 // The selected row's ToothHistory must be a BaseModel. Its ID is the visit ID, and
                 // only positive IDs are looked up.
-                int mzregID = (idToothCaseHistory.ToothHistory as BaseModel).ID;
+                int mzregID = idToothCaseHistory.ToothHistory.ID;
                 if (mzregID > 0)
                 {
                     ToothEmr toothEmr = AlneDor.Config.Service.DBClientService.GetList<ToothEmr>("MzRegId = @0", mzregID).FirstOrDefault();

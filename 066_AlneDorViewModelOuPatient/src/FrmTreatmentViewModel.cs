@@ -1133,7 +1133,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 foreach (var t in TreatmentPlanInfo.RecipeList)
                 {
-                    item = t as OuRecipe;
+                    item = t;
                     if (item.LsRepType == repType)
                         return;
                 }
@@ -1147,7 +1147,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 foreach (var t in TreatmentPlanInfo.RecipeList)
                 {
-                    item = t as OuRecipe;
+                    item = t;
                     if (item.LsRepType == repType)
                     {
                         // Only recipes already stored (ID > 0) are queued for deletion on the

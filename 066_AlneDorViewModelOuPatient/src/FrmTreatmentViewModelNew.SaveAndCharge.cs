@@ -404,7 +404,7 @@ namespace AlneDor.ViewModel.OuPatient
                     // null in either counts as false.
                     if (startser.IsExec == 1 || startser.IsCheck == 1 || startser.IsCharge ==true
                         ||( startser.Used != null && (bool)startser.Used ==false  ) || ( startser.Freezed != null &&( bool)startser.Freezed == false)||
-                        ((startser as StartSer).HasChangedPrice == true && (startser as StartSer).Nfreebie == true))
+                        (startser.HasChangedPrice == true && startser.Nfreebie == true))
                     {
                             editItemChage(startser);
                     }

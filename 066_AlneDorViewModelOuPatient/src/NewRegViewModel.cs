@@ -1533,8 +1533,8 @@ namespace AlneDor.ViewModel.OuPatient
 
             if (image is Image)
             {
-                (image as Image).SetCurrentValue(Image.SourceProperty, Photo);
-                (image as Image).Stretch = System.Windows.Media.Stretch.Fill;
+                image.SetCurrentValue(Image.SourceProperty, Photo);
+                image.Stretch = System.Windows.Media.Stretch.Fill;
             }
             #endregion
         }
@@ -1565,7 +1565,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     if (CanSeeList.Count > 1)
                     {
-                        BsPatient bsPat = FrmSelectPatient.SelectShow(CanSeeList) as BsPatient;
+                        BsPatient bsPat = FrmSelectPatient.SelectShow(CanSeeList);
                         if (bsPat != null)
                         {
                             // The form is reset before the chosen patient is assigned, so that no
@@ -1682,7 +1682,7 @@ namespace AlneDor.ViewModel.OuPatient
                                     var wd = win as UserControl;
                                     if (win.GetType().FullName == "AlneDor.Client.OuPatient.FrmPatientAllInfo")
                                     {
-                                        (layoutRoot as Panel).Children.Remove(wd as UserControl);
+                                        (layoutRoot as Panel).Children.Remove(wd);
                                         return;
                                     }
                                 }

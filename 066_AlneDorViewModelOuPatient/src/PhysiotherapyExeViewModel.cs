@@ -405,7 +405,7 @@ namespace AlneDor.ViewModel.OuPatient
                {
                    // A null patient or the same ID is ignored, so reselecting the same patient
                    // does not reload the items or re-lock.
-                   if (usp == null || (CurrentPatient != null && ((AlneDor.Model.BaseModel)CurrentPatient).ID == ((AlneDor.Model.BaseModel)usp).ID))
+                   if (usp == null || (CurrentPatient != null && CurrentPatient.ID == usp.ID))
                        return;
                    CurrentPatient = usp;
                    GetPatientChargeInfo();
@@ -496,7 +496,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     // This runs on a worker thread. The result is posted to the UI thread because
                     // PhysiotherapyDtl is bound.
-                    List<AlneDor.Model.Custom.UspOuRecipeDtl> recipeDtls = OuClinicDiagnosis.GetLLOuRecipeDtl(((AlneDor.Model.BaseModel)CurrentPatient).ID, UserProfiles.UserID);
+                    List<AlneDor.Model.Custom.UspOuRecipeDtl> recipeDtls = OuClinicDiagnosis.GetLLOuRecipeDtl(CurrentPatient.ID, UserProfiles.UserID);
                     DispatcherHelper.CheckBeginInvokeOnUI<List<AlneDor.Model.Custom.UspOuRecipeDtl>>((List<AlneDor.Model.Custom.UspOuRecipeDtl> PhyRecipeDtl) =>
                     {
                         PhysiotherapyDtl = PhyRecipeDtl.ToObservableCollection<AlneDor.Model.Custom.UspOuRecipeDtl>();
@@ -687,7 +687,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             try
             {
-                List<AlneDor.Model.Custom.UspOuRecipeDtl> recipeDtls = OuClinicDiagnosis.GetLLOuRecipeDtl(((AlneDor.Model.BaseModel)CurrentPatient).ID, UserProfiles.UserID);
+                List<AlneDor.Model.Custom.UspOuRecipeDtl> recipeDtls = OuClinicDiagnosis.GetLLOuRecipeDtl(CurrentPatient.ID, UserProfiles.UserID);
 
                 DispatcherHelper.CheckBeginInvokeOnUI<List<AlneDor.Model.Custom.UspOuRecipeDtl>>((List<AlneDor.Model.Custom.UspOuRecipeDtl> PhyRecipeDtl) =>
                 {

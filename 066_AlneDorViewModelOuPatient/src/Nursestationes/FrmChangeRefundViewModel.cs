@@ -175,7 +175,7 @@ namespace AlneDor.ViewModel.OuPatient.Nursestationes
                     UspPayWayQryInfo = urp;
                     CalcVipBalance(double.Parse(UspPayWayQryInfo.ActualCharge));
                     //用于激活实收中的所有文本，重绘UI
-                    PaymentWay = (PaymentWay as List<OuInvoicePay>).DeepClone() as List<OuInvoicePay>;
+                    PaymentWay = PaymentWay.DeepClone() as List<OuInvoicePay>;
                 }
             }
         }
