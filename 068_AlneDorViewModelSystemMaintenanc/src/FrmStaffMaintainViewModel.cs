@@ -333,7 +333,7 @@ namespace AlneDor.ViewModel.SystemMaintenance
         /// </summary>
         private void SubscribeInit()
         {
-            base.EventAggregatorInstance.Subscribe<string>((object)this, "FrmStaffMaintainViewModel-刷新角色", (result) =>
+            base.EventAggregatorInstance.Subscribe<string>(this, "FrmStaffMaintainViewModel-刷新角色", (result) =>
             {
                 if (result == "刷新角色")
                 {
