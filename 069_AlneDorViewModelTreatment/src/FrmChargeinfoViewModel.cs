@@ -1005,7 +1005,7 @@ namespace AlneDor.ViewModel.Treatment
                     lstOuRecipeDtl.Add(UspToothChargeRecipeDtl);
                 }
             }
-            LstOuRecipeDtl = lstOuRecipeDtl.OrderBy(t => t.ID).ToObservableCollection() as ObservableCollection<AlneDor.Model.Custom.UspToothChargeRecipeDtl>;
+            LstOuRecipeDtl = lstOuRecipeDtl.OrderBy(t => t.ID).ToObservableCollection();
             // The snapshot taken at load time that CanCloes and CheckOuRecipeDtlList compare
             // against.
             oldLopInfo = LstOuRecipeDtl.DeepClone() as ObservableCollection<AlneDor.Model.Custom.UspToothChargeRecipeDtl>;
