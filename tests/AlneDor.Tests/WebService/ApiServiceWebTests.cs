@@ -15,7 +15,7 @@ using Xunit;
 namespace AlneDor.Tests.WebService
 {
     /// <summary>
-    /// 网络服务（022）经 HTTP：启动网站的宿主进程（022_AlneDorApiServiceWeb/bin/AlneDor.ApiServiceWeb.Host.exe，
+    /// 网络服务（022）经 HTTP：启动网站的宿主进程（AlneDor.ApiServiceWeb/bin/AlneDor.ApiServiceWeb.Host.exe，
     /// 地址取其配置 ApiServiceWebUrl），以 SOAP 调用一个网络方法。
     /// 宿主代替 xsp4：本机 Debian 的 mono-xsp4 4.2 在 Mono 6.8 上启动即失败（缺 Mono.Security.Protocol.Tls 的类型）。
     /// 放在 Bridge 集合中与其它服务测试依次运行（见 ClinicServiceTests）。
@@ -29,11 +29,11 @@ namespace AlneDor.Tests.WebService
         {
             for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                string root = Path.Combine(dir.FullName, "022_AlneDorApiServiceWeb");
+                string root = Path.Combine(dir.FullName, "AlneDor.ApiServiceWeb");
                 if (Directory.Exists(root))
                     return root;
             }
-            throw new DirectoryNotFoundException("022_AlneDorApiServiceWeb");
+            throw new DirectoryNotFoundException("AlneDor.ApiServiceWeb");
         }
 
         static string Soap(string url, string method, string arguments, bool chunked = false)
