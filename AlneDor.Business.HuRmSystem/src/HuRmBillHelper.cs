@@ -698,8 +698,7 @@ namespace AlneDor.Business.HuRmSystem
         {
             BsLocation model = new BsLocation();
             model = _db.Get<BsLocation>("ID=@0", roomId);
-            RoomInOutEnum result = RoomInOutEnum.None;
-            return result;
+            return RoomInOutEnum.None;
         }
         #endregion
         /// <summary>

@@ -470,8 +470,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             // Reads only the newest history entry, because Init sorts newest first. It needs at
             // least one entry, which Init checks before calling this.
-            string str = "病史：" + LstPatHistoryInfo[0].SickHist + "\r\n" + "主诉：" + LstPatHistoryInfo[0].MainInform + "\r\n" + "检查：" + LstPatHistoryInfo[0].CheckCT + "\r\n" + "X光检查：" + LstPatHistoryInfo[0].CheckCTXRay + "\r\n" + "诊断：" + LstPatHistoryInfo[0].Diagnosis + "\r\n" + "治疗方案：" + LstPatHistoryInfo[0].TreatmentPlan; 
-            return str;
+            return "病史：" + LstPatHistoryInfo[0].SickHist + "\r\n" + "主诉：" + LstPatHistoryInfo[0].MainInform + "\r\n" + "检查：" + LstPatHistoryInfo[0].CheckCT + "\r\n" + "X光检查：" + LstPatHistoryInfo[0].CheckCTXRay + "\r\n" + "诊断：" + LstPatHistoryInfo[0].Diagnosis + "\r\n" + "治疗方案：" + LstPatHistoryInfo[0].TreatmentPlan; 
         }
 
         /// <summary>

@@ -96,8 +96,7 @@ namespace AlneDor.ViewModel.OuPatient
             //新增发票时设置当前发票最大号
             chargeEvent.Subscribe<KeyValuePair<int, EnumGblInvType>, string>(this, et =>
              {
-                 string invoNo = GetInvoiceNoFromConfigFile();
-                 return invoNo;
+                 return GetInvoiceNoFromConfigFile();
              });
             //新增保存发票时判断当前发票号是否被修改
             chargeEvent.Subscribe<KeyValuePair<string, EnumGblInvType>, string>(this, et =>
@@ -106,8 +105,7 @@ namespace AlneDor.ViewModel.OuPatient
                 // Otherwise the number is reloaded and returned.
                 if (et.Key.Trim() != _currentInvoInfo.CurrInvoNo.Trim())
                 {
-                    string value = GetInvoiceNoFromConfigFile();
-                    return value;
+                    return GetInvoiceNoFromConfigFile();
                 }
                 else
                 {

@@ -1408,8 +1408,7 @@ namespace AlneDor.ViewModel.OuPatient
         {
             // An unknown certificate ID gives a null entry here, and reading Code from it would
             // then throw.
-            string Code = AlneDor.Config.Common.UtilsLocCache.GetCacheByID<BsCertificate>(Id).Code;
-            return Code;
+            return AlneDor.Config.Common.UtilsLocCache.GetCacheByID<BsCertificate>(Id).Code;
         }
         #endregion
         #region 事件

@@ -1628,8 +1628,7 @@ namespace AlneDor.ViewModel.Treatment
             }
             // Here the ItemId 0 entry is labelled "全部", and choosing it shows every group.
             TjItemObservableCollection.Add(new uspTjItemRecord() { ItemId = 0, ItemName = "全部" });
-            bool isNull = true;
-            return isNull;
+            return true;
 
         }
 

@@ -383,8 +383,7 @@ namespace AlneDor.ViewModel.Treatment
             // Builds "Name:" + newline + the summary. The location must be in the local cache.
             var tjLocation = UtilsLocCache.GetCacheByID<BsTjLocation>(tjSummary.TjLocationID).Name;
             var tjSummaryStr = tjSummary.Summary;
-            string tjSummaryRes = string.Format("{0}{1}{2}{3}", tjLocation, ":", Environment.NewLine, tjSummaryStr);
-            return tjSummaryRes;
+            return string.Format("{0}{1}{2}{3}", tjLocation, ":", Environment.NewLine, tjSummaryStr);
         }
         #endregion
 
