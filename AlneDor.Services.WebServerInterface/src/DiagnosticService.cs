@@ -415,8 +415,8 @@ namespace AlneDor.Services.WebServerInterface
                     #endregion
 
                     #region //保存执行
-                    List<OuRecipeDtl> temp = pmTreatmentPlan.RecipeDtlList.FindAll(t => t.LsRepType != 1);//不是药品
-                    List<OuRecipeDtl> drugDtls = pmTreatmentPlan.RecipeDtlList.FindAll(t => t.LsRepType == 1);//药品
+                    List<OuRecipeDtl> temp = pmTreatmentPlan.RecipeDtlList.FindAll(t => t.LsRepType != 1);//不是治疗
+                    List<OuRecipeDtl> treatmentDtls = pmTreatmentPlan.RecipeDtlList.FindAll(t => t.LsRepType == 1);//治疗
                     List<BsExecutiveorder> addlistbsex = new List<BsExecutiveorder>();
                     foreach (OuRecipeDtl ourcdtl in temp)
                     {
@@ -425,7 +425,7 @@ namespace AlneDor.Services.WebServerInterface
                             addlistbsex.Add(new BsExecutiveorder { IsExecutive=false, Ourecipedtlid = ourcdtl.ID });
                     }
 
-                    foreach (OuRecipeDtl ourcdtl in drugDtls)
+                    foreach (OuRecipeDtl ourcdtl in treatmentDtls)
                     {
                         List<BsExecutiveorder> lstbsex = this.GetList<BsExecutiveorder>(t => t.Ourecipedtlid == ourcdtl.ID);
                         int hasAddNum = ourcdtl.IsAttach && lstbsex.Count == 0 ? 0 : int.Parse(ourcdtl.Totality.ToString()) - lstbsex.Count;
