@@ -499,10 +499,10 @@ namespace AlneDor.Tests.HuRm
         public void StoreLogSumsPerBatchAndActionForTheCount()
         {
             HuStores batch = s.Store(10);
-            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 2, RetailPrice = 3, LsActType = (int)HuActTypeEnum.入库单, HappenTime = DateTime.Now });
-            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 4, RetailPrice = 3, LsActType = (int)HuActTypeEnum.入库单, HappenTime = DateTime.Now });
-            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 5, RetailPrice = 3, LsActType = (int)HuActTypeEnum.入库单, HappenTime = DateTime.Now.AddDays(-2) }); // 上次盘点之前的不计
-            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = -1, RetailPrice = 3, LsActType = (int)HuActTypeEnum.出库单, HappenTime = DateTime.Now });
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 2, RetailPrice = 3, LsActType = 3, HappenTime = DateTime.Now });
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 4, RetailPrice = 3, LsActType = 3, HappenTime = DateTime.Now });
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = 5, RetailPrice = 3, LsActType = 3, HappenTime = DateTime.Now.AddDays(-2) }); // 上次盘点之前的不计
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, HappenNum = -1, RetailPrice = 3, LsActType = 4, HappenTime = DateTime.Now });
 
             List<uspHuStoreLogBatchActtypeSumQry> sums = query.GetuspHuStoreLogBatchActtypeSum(s.House.ID, DateTime.Now.AddDays(-1), DateTime.Now.AddMinutes(1));
             Assert.Equal(-3, sums.Single(t => t.lsacttype == 4).TotalRetail); // 同一批次的出库另成一行
@@ -520,7 +520,7 @@ namespace AlneDor.Tests.HuRm
             HuRmScene.Db.Update<HuStores>(new { IsBalance = true }, t => t.ID == s.Store(7).ID); // 已结清的批次不计入库存
             // 已用完、未结清的另一进价批次与之同归物品的一行汇总
             HuRmScene.Add(new HuStores { HouseId = s.House.ID, ItemId = s.Item.ID, UnitId = s.Unit.ID, StockNum = 0, StockPrice = 5, RetailPrice = 6, ProduceDate = DateTime.Today.AddDays(-30), LimitDate = DateTime.Today.AddYears(3) });
-            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, UnitId = s.Unit.ID, HappenNum = 10, LsActType = (int)HuActTypeEnum.入库单, HappenTime = DateTime.Now });
+            HuRmScene.Add(new HuStoreLog { HouseId = s.House.ID, ItemId = s.Item.ID, InBatchId = batch.ID, UnitId = s.Unit.ID, HappenNum = 10, LsActType = 3, HappenTime = DateTime.Now });
             var find = new ProxyFor_ICommonServices();
             string house = string.Format("HouseId = {0} AND IsOnlyForSys = 1", s.House.ID);
             // 有效期条件里的日期按界面的区域文字拼成（中文区域为 yyyy/M/d H:mm:ss）
