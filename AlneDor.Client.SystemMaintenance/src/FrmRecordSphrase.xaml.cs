@@ -74,7 +74,7 @@ namespace AlneDor.Client.SystemMaintenance
             tempEmr.Impression = temp.MainToothEmr.AdviceNotice;
             tempEmr.IsActive = true;
             tempEmr.LocationId = Config.UserProfiles.LocationID;
-            tempEmr.LsOpenType = (int)Model.EnumDefine.LsOpenType.Self;
+            tempEmr.LsOpenType = 1;
             tempEmr.MainInform = temp.MainToothEmr.MainInform;
             tempEmr.OperId = Config.UserProfiles.UserID;
             tempEmr.OperTime = Config.Service.DBClientService.GetServerTime();

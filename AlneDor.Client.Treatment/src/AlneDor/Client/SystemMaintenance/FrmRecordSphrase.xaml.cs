@@ -66,7 +66,7 @@ namespace AlneDor.Client.SystemMaintenance
             this.tempEmr.Impression = pMMedicalRecord.MainToothEmr.AdviceNotice;
             this.tempEmr.IsActive = true;
             this.tempEmr.LocationId = UserProfiles.LocationID;
-            this.tempEmr.LsOpenType = (int)Model.EnumDefine.LsOpenType.Self;
+            this.tempEmr.LsOpenType = 1;
             this.tempEmr.MainInform = pMMedicalRecord.MainToothEmr.MainInform;
             this.tempEmr.OperId = UserProfiles.UserID;
             // The timestamp comes from the server clock, not the local machine, so operation times
