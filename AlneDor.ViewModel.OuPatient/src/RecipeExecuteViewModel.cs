@@ -33,8 +33,7 @@ namespace AlneDor.ViewModel.OuPatient
         private List<BsMzFeety> _lstMzFeety;
 
         /// <summary>
-        /// Loads the BsMzFeety cache off the UI thread. Its completion runs Init, which recreates
-        /// every command except UserControlLoadedCommand.
+        /// Loads the BsMzFeety cache off the UI thread.
         /// </summary>
         public BackgroundWorker bw = new BackgroundWorker()
         {
@@ -333,7 +332,7 @@ namespace AlneDor.ViewModel.OuPatient
 
 
         /// <summary>
-        /// All commands are created here. Init recreates the rest each time bw finishes.
+        /// All commands are created here, once.
         /// </summary>
         public RecipeExecuteViewModel()
         {
@@ -341,7 +340,6 @@ namespace AlneDor.ViewModel.OuPatient
             UserControlLoadedCommand = new ViewModelCommand(parameter => UserControlLoadedExecute(parameter));
             Init();
             bw.DoWork += new DoWorkEventHandler(bw_DoWork);
-            bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bw_RunWorkerCompleted);
             SubscribeInit();
         }
 
@@ -351,14 +349,8 @@ namespace AlneDor.ViewModel.OuPatient
 
         }
 
-        private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
-        {
-            Init();
-        }
-
         private void Init()
         {
-            // Runs on every completed cache load, so the command objects are recreated each time.
             UserControlUnLoadedCommand = new ViewModelCommand(parameter => UserControlUnLoadedExecute());
             CompleteClickCommand = new ViewModelCommand(parameter => CompleteClickExecute1(parameter));
             CancelCompleteClickCommand = new ViewModelCommand(parameter => CancelCompleteClickExecute1(parameter));
