@@ -527,10 +527,11 @@ namespace AlneDor.ViewModel.OuPatient
                                 var vipBalanceOut = Math.Floor(this.vipBalance);
                                 ouInvoicePay.Amount = vipBalanceOut;
 
+                                var tempCashPayWay = paymentWay.Where(t => t.PayWayName == "现金").FirstOrDefault()
+                                    ?? paymentWay.FirstOrDefault(t => t.Code != "F" && t.Code != "G");
+
                                 if (totalCharge < this.UspPayWayQryInfo.DiscountCharge + this.UspPayWayQryInfo.PrevArrears)
                                 {
-                                    var tempCashPayWay = paymentWay.Where(t => t.PayWayName == "现金").FirstOrDefault()
-                                        ?? paymentWay.FirstOrDefault(t => t.Code != "F" && t.Code != "G");
                                     if (tempCashPayWay != null)
                                         tempCashPayWay.Amount = totalCharge - vipBalanceOut - vipScoreTotal;
 
@@ -541,8 +542,6 @@ namespace AlneDor.ViewModel.OuPatient
                                 }
                                 else
                                 {
-                                    var tempCashPayWay = paymentWay.Where(t => t.PayWayName == "现金").FirstOrDefault()
-                                        ?? paymentWay.FirstOrDefault(t => t.Code != "F" && t.Code != "G");
                                     if (tempCashPayWay != null)
                                         tempCashPayWay.Amount = this.UspPayWayQryInfo.DiscountCharge + this.UspPayWayQryInfo.PrevArrears - vipBalanceOut - vipScoreTotal;
                                     var ParkCard = paymentWay.Where(t => t.Code == "G").FirstOrDefault();
