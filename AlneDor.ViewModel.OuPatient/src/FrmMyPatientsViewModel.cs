@@ -195,15 +195,22 @@ namespace AlneDor.ViewModel.OuPatient
             }
             else
             {
-                // The pinyin and wubi codes are compared against the lower-cased term, while the
-                // card number, name and mobile are compared against the term exactly as typed. A
-                // null code, card number or mobile does not match.
-                LstOldOuHosPatient = _LstOldHisOuPatientQry.FindAll(hos => (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) ||
-                    (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) ||
-                    (hos.CardNo != null && hos.CardNo.StartsWith(condition)) ||
-                    hos.PatientName.StartsWith(condition) ||
-                    (hos.Mobile != null && hos.Mobile.StartsWith(condition)));
+                LstOldOuHosPatient = _LstOldHisOuPatientQry.FindAll(hos => MatchesSearch(hos, condition));
             }
+        }
+
+        /// <summary>
+        /// The pinyin and wubi codes are compared against the lower-cased term, while the card
+        /// number, name and mobile are compared against the term exactly as typed. A null code,
+        /// card number or mobile does not match.
+        /// </summary>
+        private static bool MatchesSearch(uspHisOuPatientQry hos, string condition)
+        {
+            return (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) ||
+                (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) ||
+                (hos.CardNo != null && hos.CardNo.StartsWith(condition)) ||
+                hos.PatientName.StartsWith(condition) ||
+                (hos.Mobile != null && hos.Mobile.StartsWith(condition));
         }
         //查询今日患者
         private void SearchRegisterPatientList(object obj)
@@ -221,11 +228,7 @@ namespace AlneDor.ViewModel.OuPatient
             }
             else
             {
-                LstOuHosPatient = _LstHisOuPatientQry.FindAll(hos => (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) ||
-                    (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) ||
-                    (hos.CardNo != null && hos.CardNo.StartsWith(condition)) ||
-                    hos.PatientName.StartsWith(condition) ||
-                    (hos.Mobile != null && hos.Mobile.StartsWith(condition)));
+                LstOuHosPatient = _LstHisOuPatientQry.FindAll(hos => MatchesSearch(hos, condition));
                 // The filtered result is sorted the same way as the full today list.
                 LstOuHosPatient = TodayPatientSort(LstOuHosPatient);
             }
