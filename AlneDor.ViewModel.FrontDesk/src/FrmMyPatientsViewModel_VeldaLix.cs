@@ -294,16 +294,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 this.LstOldOuHosPatient = _LstOldHisOuPatientQry;
             }
 
-            LstOldOuHosPatient = new List<uspHisOuPatientQry>();
-            foreach (uspHisOuPatientQry item in _LstOldHisOuPatientQry)
-            {
-                if (LstOldOuHosPatient.Select(t => t.CardNo).Contains(item.CardNo))
-                {
-                    continue;
-                }
-                else LstOldOuHosPatient.Add(item);
-            }
-            LstOldOuHosPatient = LstOldOuHosPatient.ToList();
+            LstOldOuHosPatient = FirstPerCardNo(_LstOldHisOuPatientQry);
         }
 
 
