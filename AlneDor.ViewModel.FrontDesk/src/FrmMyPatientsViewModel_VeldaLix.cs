@@ -287,7 +287,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 FrmMessageRemind.Show("获取患者列表失败：" + e.Error.Message);
                 return;
             }
-            if (e.Error == null && !e.Cancelled)
+            if (!e.Cancelled)
             {
                 // This assignment is replaced at once by the dedupe below, which also runs after
                 // a cancel, using whatever the cache then holds.
