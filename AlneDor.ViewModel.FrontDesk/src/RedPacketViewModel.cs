@@ -44,7 +44,7 @@ namespace AlneDor.ViewModel.FrontDesk
         /// <summary>
         /// 当前时间
         /// </summary>
-        private DateTime _serverNowTime = AlneDor.Config.Service.DBClientService.GetServerTime();
+        private DateTime _serverNowTime;
         #endregion
 
         #region 构造函数
