@@ -212,7 +212,7 @@ namespace AlneDor.ViewModel.Treatment
         /// </summary>
         private void GetSource(List<OuTreatmentRecord> lstTreatment)
         {
-            if (lstTreatment == null || lstTreatment.Count <= 0)
+            if (lstTreatment == null)
             {
                 lstTreatment = new List<OuTreatmentRecord>();
             }
