@@ -914,21 +914,18 @@ namespace AlneDor.ViewModel.Treatment
                     }
                     // The collection is replaced on every lookup, so an empty result clears the
                     // previous list.
-                    if (ouRecipeDtlList != null)
+                    if (checkNoAttach)
                     {
-                        if (checkNoAttach)
-                        {
-                            ouRecipeDtlList = ouRecipeDtlList.FindAll(t => !t.IsAttach);
-                        }
-                        if (clinicNo != 0)
-                        {
-                            ouRecipeDtlList = ouRecipeDtlList.FindAll(t => t.ClinicNo == clinicNo);
-                        }
-                        // The list is replaced by a new collection rather than edited in place.
-                        // This runs on a worker task, so the grid rebinds through the property
-                        // change notice.
-                        RecipeExecuteDtl = ouRecipeDtlList.OrderByDescending(t => t.ItemTypeName).ToObservableCollection<OuRecipeDtl>();
+                        ouRecipeDtlList = ouRecipeDtlList.FindAll(t => !t.IsAttach);
                     }
+                    if (clinicNo != 0)
+                    {
+                        ouRecipeDtlList = ouRecipeDtlList.FindAll(t => t.ClinicNo == clinicNo);
+                    }
+                    // The list is replaced by a new collection rather than edited in place.
+                    // This runs on a worker task, so the grid rebinds through the property
+                    // change notice.
+                    RecipeExecuteDtl = ouRecipeDtlList.OrderByDescending(t => t.ItemTypeName).ToObservableCollection<OuRecipeDtl>();
                 }
                 catch (Exception ex)
                 {
