@@ -86,32 +86,6 @@ namespace YBInterface
             }
             else if (RequestStep == ERequestStep.mzsf)
             {
-                List<string> lstPath = new List<string>();
-                lstPath.Add("request=TRUE");
-                lstPath.Add("success=TRUE");
-                lstPath.Add("error=");
-                lstPath.Add("cardno=" + InfoOuHosInfo.MedicareNo);
-                // The serial stored by the [mzsfsk] reply is sent back here, so the billing swipe
-                // must come before billing.
-                lstPath.Add("mzlsh0=" + InfoOuHosInfo.YBMzRegid);
-                lstPath.Add("bqbm00=");
-                // The count is set after the details are built, so it matches the lines that add
-                // detail.
-                int countIndex = lstPath.Count;
-                lstPath.Add("cfxms0=" + LstOuInvoiceDtl.Count());
-                lstPath.Add("sfyhzc=" + InfoOuInvoice.OperTime);
-                lstPath.Add("Sfrq00=");
-                lstPath.Add("Bcsfcs=");
-                lstPath.Add("Yyksbm=" + UserProfiles.LocationCode);//HIS系统的科室编码
-                lstPath.Add("yszjhm=");
-                lstPath.Add("mzlb00=" + InfoOuHosInfo.RegTypeId);
-                lstPath.Add("yszjdj=");//生育证等级
-                // These bracketed headers go out with no keys under them, between the request
-                // fields and the item lines.
-                lstPath.Add("[yb0000]");
-                lstPath.Add("[fyb000]");
-                lstPath.Add("[ybgr00]");
-                lstPath.Add("[mzsfmx]");
                 List<BsUser> lstUser = UtilsLocCache.GetCache<BsUser>(t => t.IsActive, true);
                 //3.传送费用明细
                 List<BsItem> lstItem = UtilsLocCache.GetCache<BsItem>(t=>t.IsActive, true);
@@ -147,7 +121,30 @@ namespace YBInterface
                             var doctor = lstUser.FirstOrDefault(f => f.ID == t.DoctorId);
                         }
                     });
-                lstPath[countIndex] = "cfxms0=" + (lstItemMessage.Count / 9);
+                List<string> lstPath = new List<string>();
+                lstPath.Add("request=TRUE");
+                lstPath.Add("success=TRUE");
+                lstPath.Add("error=");
+                lstPath.Add("cardno=" + InfoOuHosInfo.MedicareNo);
+                // The serial stored by the [mzsfsk] reply is sent back here, so the billing swipe
+                // must come before billing.
+                lstPath.Add("mzlsh0=" + InfoOuHosInfo.YBMzRegid);
+                lstPath.Add("bqbm00=");
+                // The details are built first, so the count matches the lines that add detail.
+                lstPath.Add("cfxms0=" + (lstItemMessage.Count / 9));
+                lstPath.Add("sfyhzc=" + InfoOuInvoice.OperTime);
+                lstPath.Add("Sfrq00=");
+                lstPath.Add("Bcsfcs=");
+                lstPath.Add("Yyksbm=" + UserProfiles.LocationCode);//HIS系统的科室编码
+                lstPath.Add("yszjhm=");
+                lstPath.Add("mzlb00=" + InfoOuHosInfo.RegTypeId);
+                lstPath.Add("yszjdj=");//生育证等级
+                // These bracketed headers go out with no keys under them, between the request
+                // fields and the item lines.
+                lstPath.Add("[yb0000]");
+                lstPath.Add("[fyb000]");
+                lstPath.Add("[ybgr00]");
+                lstPath.Add("[mzsfmx]");
                 lstPath.AddRange(lstItemMessage);
                 bool result = ReadWriteIMedical("[mzsf]", lstPath);
                 if (result == false)
