@@ -158,9 +158,10 @@ namespace AlneDor.Services.OuSystem
                         logList.ForEach(t => { t.IsModify = true; Save<LogFieldChanged>(t); });             // 会员操作日志
                     }
                     if (vipCharge.Count > 0)
+                    {
                         vipCharge.ForEach(t => { t.IsModify = true; Save<OuInvoicePay>(t); });              // 会员余额
-                    if (vipCharge.Count > 0)
                         SaveChild(ouRecharge, "CardNo");
+                    }
                     if (vipCard != null)
                     {
                         lstVipReckoningCharge.ForEach(t => Save<VipReckoningCharge>(t));                    // 会员使用项目
