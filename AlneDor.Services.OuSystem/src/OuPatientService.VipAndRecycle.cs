@@ -52,14 +52,7 @@ namespace AlneDor.Services.OuSystem
             {
                 cardinfo.VipTypeID = vipTypeList.FirstOrDefault().VipTypeID;
             }
-            if (cardinfo != null)
-            {
-                return cardinfo;
-            }
-            else
-            {
-                return new VipCard();
-            }
+            return cardinfo;
         }
 
         /// <summary>
