@@ -26,50 +26,33 @@ namespace AlneDor.Services.OuSystem
         /// </summary>
         public List<VipReckoningCharge> GetVipReckoningChargeListByVccID(int vccId)
         {
-            try
+            var bsItems = db.DataRepository.GetQueryable<BsItem>();
+            var vipChargeItems = db.DataRepository.GetQueryable<VipChargeItem>();
+            // Inner join, so card items whose ItemId has no matching BsItem row are dropped,
+            // as are inactive items and other cards' items.
+            var vipChargeItemsIQueryable = vipChargeItems.Join(bsItems, vipitem => vipitem.ItemId, item => item.ID, (vipitem, item) => new
             {
-                var bsItems = db.DataRepository.GetQueryable<BsItem>();
-                var vipChargeItems = db.DataRepository.GetQueryable<VipChargeItem>();
-                // Inner join, so card items whose ItemId has no matching BsItem row are dropped,
-                // as are inactive items and other cards' items.
-                var vipChargeItemsIQueryable = vipChargeItems.Join(bsItems, vipitem => vipitem.ItemId, item => item.ID, (vipitem, item) => new
-                {
-                    vipitem = vipitem,
-                    item = item
-                }).Where(h => h.item.IsActive && h.vipitem.VccID == vccId)
-                 .OrderByDescending(h => h.vipitem.ID)
-                 .Select(h => new VipReckoningCharge
-                 {
-                     ItemId = h.item.ID,
-                     ItemName = h.item.Name,
-                     Price = h.item.PriceDiag,
-                     TotalCount = h.vipitem.TotalCount,
-                     ConsumeCount = 0,
-                     CurrentAddCount = h.vipitem.TotalCount,
-                     IsDiscount = h.vipitem.IsDiscount,
-                     DiscountPrice = h.vipitem.DiscountPrice
-                 });
+                vipitem = vipitem,
+                item = item
+            }).Where(h => h.item.IsActive && h.vipitem.VccID == vccId)
+             .OrderByDescending(h => h.vipitem.ID)
+             .Select(h => new VipReckoningCharge
+             {
+                 ItemId = h.item.ID,
+                 ItemName = h.item.Name,
+                 Price = h.item.PriceDiag,
+                 TotalCount = h.vipitem.TotalCount,
+                 ConsumeCount = 0,
+                 CurrentAddCount = h.vipitem.TotalCount,
+                 IsDiscount = h.vipitem.IsDiscount,
+                 DiscountPrice = h.vipitem.DiscountPrice
+             });
 
 
-                // The query, newest card item first, runs against the repository here. The
-                // items keep ID 0, as they are not yet reckoning rows of a card.
-                var vipChargeItemList = vipChargeItemsIQueryable.ToList();
-                if (vipChargeItemList.Count > 0)
-                {
-                   return vipChargeItemList;
-                }
-                else
-                {
-                    // Returns an empty list rather than null when the card has no items.
-                    return new List<VipReckoningCharge>();
-                }
-            }
-            catch (Exception)
-            {
-                // Any failure is passed on to the caller, so an error is not mistaken for a
-                // card without items.
-                throw;
-            }
+            // The query, newest card item first, runs against the repository here. It gives an
+            // empty list, never null, when the card has no items, and any failure is passed on
+            // to the caller. The items keep ID 0, as they are not yet reckoning rows of a card.
+            return vipChargeItemsIQueryable.ToList();
         }
         #endregion
     }
