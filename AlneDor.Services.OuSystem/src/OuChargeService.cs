@@ -189,7 +189,8 @@ namespace AlneDor.Services.OuSystem
                 #region 处理类型为 1 的处方
                 if (lstInvoiceDtl.Any(t => t.ChargeType == 1))
                 {
-                    if (!recipeUpdateList.Any(t => t.LsRepType == 1))
+                    bool recipeExists = recipeUpdateList.Any(t => t.LsRepType == 1);
+                    if (!recipeExists)
                     {
                         #region 保存数据
                         recipeList.Add(new OuRecipe
@@ -207,7 +208,7 @@ namespace AlneDor.Services.OuSystem
                         #endregion
                     }
                     List<OuRecipeDtl> recipeDtlSave = new List<OuRecipeDtl>();
-                    GetOuRecipeDtl(currentPatient, 1, lstInvoiceDtl.FindAll(t => t.ChargeType == 1 && (t.ID == 0 || !recipeUpdateList.Any(r => r.LsRepType == 1))), ref recipeDtlSave);
+                    GetOuRecipeDtl(currentPatient, 1, lstInvoiceDtl.FindAll(t => t.ChargeType == 1 && (t.ID == 0 || !recipeExists)), ref recipeDtlSave);
                     recipeDtlList.AddRange(recipeDtlSave);
                 }
                 else
@@ -232,7 +233,8 @@ namespace AlneDor.Services.OuSystem
                 #region 处理类型为 2 的处方
                 if (lstInvoiceDtl.Any(t => t.ChargeType == 2))
                 {
-                    if (!recipeUpdateList.Any(t => t.LsRepType == 2))
+                    bool recipeExists = recipeUpdateList.Any(t => t.LsRepType == 2);
+                    if (!recipeExists)
                     {
                         #region 保存数据
                         recipeList.Add(new OuRecipe
@@ -252,7 +254,7 @@ namespace AlneDor.Services.OuSystem
                     // As for type 1, lines are built from every type 2 charge when the prescription
                     // is created, and only from unsaved charges (ID 0) when it already exists.
                     List<OuRecipeDtl> recipeDtlSave = new List<OuRecipeDtl>();
-                    GetOuRecipeDtl(currentPatient, 2, lstInvoiceDtl.FindAll(t => t.ChargeType == 2 && (t.ID == 0 || !recipeUpdateList.Any(r => r.LsRepType == 2))), ref recipeDtlSave);
+                    GetOuRecipeDtl(currentPatient, 2, lstInvoiceDtl.FindAll(t => t.ChargeType == 2 && (t.ID == 0 || !recipeExists)), ref recipeDtlSave);
                     recipeDtlList.AddRange(recipeDtlSave);
                 }
                 else
