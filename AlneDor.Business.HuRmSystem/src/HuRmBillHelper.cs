@@ -1091,10 +1091,9 @@ namespace AlneDor.Business.HuRmSystem
             else
             {
                 string str = string.Empty;
-                BsHouse house = new BsHouse();
                 // houseRoomId must name an existing BsHouse with a non-empty Code. Otherwise the
                 // first-of-year number cannot be built and the save fails inside its transaction.
-                house = _db.Get<BsHouse>("ID=@0", houseRoomId);
+                BsHouse house = _db.Get<BsHouse>("ID=@0", houseRoomId);
                 str = house.Code.ToString().Substring(0,1);
 
 
