@@ -61,18 +61,7 @@ namespace AlneDor.Client.Treatment
             frmElectRecordsViewModel.CloseFrm += FrmElectRecordsViewModel_CloseFrm;
 
             this.Unloaded += new RoutedEventHandler(FrmElectRecords_Unloaded);
-            this.Loaded += (sender, e) => 
-            {
-                // The follow-up phrase filter is set on Loaded, not in the constructor, so it is
-                // applied again each time the control is loaded; so is the date handler that
-                // Unloaded removes.
-                this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
-                this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
-                frmElectRecordsViewModel.CloseFrm -= FrmElectRecordsViewModel_CloseFrm;
-                frmElectRecordsViewModel.CloseFrm += FrmElectRecordsViewModel_CloseFrm;
-                FollowContentControl.Where = "UseType = @0 ";
-                FollowContentControl.WhereArgs = new object[] { "回访内容" };
-            };
+            this.Loaded += FrmElectRecords_Loaded;
         }
 
 
@@ -94,15 +83,20 @@ namespace AlneDor.Client.Treatment
             frmElectRecordsViewModel.CloseFrm += FrmElectRecordsViewModel_CloseFrm;
 
             this.Unloaded += new RoutedEventHandler(FrmElectRecords_Unloaded);
-            this.Loaded += (sender, e) => 
-            {
-                this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
-                this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
-                frmElectRecordsViewModel.CloseFrm -= FrmElectRecordsViewModel_CloseFrm;
-                frmElectRecordsViewModel.CloseFrm += FrmElectRecordsViewModel_CloseFrm;
-                FollowContentControl.Where = "UseType = @0 ";
-                FollowContentControl.WhereArgs = new object[] { "回访内容" };
-            };
+            this.Loaded += FrmElectRecords_Loaded;
+        }
+
+        void FrmElectRecords_Loaded(object sender, RoutedEventArgs e)
+        {
+            // The follow-up phrase filter is set on Loaded, not in the constructor, so it is
+            // applied again each time the control is loaded; so is the date handler that
+            // Unloaded removes.
+            this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
+            this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
+            frmElectRecordsViewModel.CloseFrm -= FrmElectRecordsViewModel_CloseFrm;
+            frmElectRecordsViewModel.CloseFrm += FrmElectRecordsViewModel_CloseFrm;
+            FollowContentControl.Where = "UseType = @0 ";
+            FollowContentControl.WhereArgs = new object[] { "回访内容" };
         }
 
         void FrmElectRecords_Unloaded(object sender, RoutedEventArgs e)
