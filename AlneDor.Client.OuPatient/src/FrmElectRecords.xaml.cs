@@ -61,16 +61,7 @@ namespace AlneDor.Client.OuPatient
             this.Unloaded += FrmElectRecords_Unloaded;
 
 
-            this.Loaded += (sender, e) => 
-                {
-                    // The filter is set on Loaded rather than in the constructor because the
-                    // phrase control is configured after it is laid out; @0 is bound to the
-                    // WhereArgs entry.
-                    this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
-                    this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
-                    this.FollowContentControl.Where = "UseType = @0 ";
-                    this.FollowContentControl.WhereArgs = new object[] { "回访内容" };
-                };
+            this.Loaded += FrmElectRecords_Loaded;
         }
 
         public FrmElectRecords(int simple)
@@ -93,13 +84,18 @@ namespace AlneDor.Client.OuPatient
             DateTime datetimeNow = DBClientService.GetServerTime();
             this.Unloaded += FrmElectRecords_Unloaded;
 
-            this.Loaded += (sender, e) => 
-                {
-                    this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
-                    this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
-                    this.FollowContentControl.Where = "UseType = @0 ";
-                    this.FollowContentControl.WhereArgs = new object[] { "回访内容" };
-                };
+            this.Loaded += FrmElectRecords_Loaded;
+        }
+
+        void FrmElectRecords_Loaded(object sender, RoutedEventArgs e)
+        {
+            // The filter is set on Loaded rather than in the constructor because the
+            // phrase control is configured after it is laid out; @0 is bound to the
+            // WhereArgs entry.
+            this.JZ_Date.ValueChanged -= JZ_Date_ValueChanged;
+            this.JZ_Date.ValueChanged += JZ_Date_ValueChanged;
+            this.FollowContentControl.Where = "UseType = @0 ";
+            this.FollowContentControl.WhereArgs = new object[] { "回访内容" };
         }
        
         void FrmElectRecords_Unloaded(object sender, RoutedEventArgs e)
