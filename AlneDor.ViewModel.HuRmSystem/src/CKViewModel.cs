@@ -336,7 +336,8 @@ namespace AlneDor.ViewModel.HuRmSystem
                     var item = lstTemp.FirstOrDefault();
 
                     //批次存在相同的物品则继续累加
-                    if (!temp.Exists(m => m.ItemId == item.ItemId && m.InBatchId == item.InBatchId))
+                    CKBillInfoQry sameBatchLine = temp.Find(m => m.ItemId == item.ItemId && m.InBatchId == item.InBatchId);
+                    if (sameBatchLine == null)
                     {
                         BillQueryInfo = new CKBillInfoQry();
 
@@ -359,14 +360,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                     }
                     else
                     {
-                        foreach (CKBillInfoQry m in temp)
-                        {
-                            if (m.ItemId == item.ItemId && m.InBatchId == item.InBatchId)
-                            {
-                                m.DrugNum += apply.DrugNum;
-                                break;
-                            }
-                        }
+                        sameBatchLine.DrugNum += apply.DrugNum;
                     }
 
                 }
