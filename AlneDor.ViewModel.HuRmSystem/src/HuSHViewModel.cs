@@ -92,8 +92,7 @@ namespace AlneDor.ViewModel.HuRmSystem
                     return;
                 DispatcherHelper.CheckBeginInvokeOnUI(o =>
                 {
-                    var vnList = o;
-                    LstNotAuditBill = vnList;
+                    LstNotAuditBill = o;
                     GetDataGridSummary();
 
                     LoadGridDetail();
