@@ -460,8 +460,9 @@ namespace AlneDor.EmitService
         /// </summary>
         private static Type GetNewType(Type type, string[] dataNeed, Type dataType,string[] alias)
         {
-            // The cache key is the full type name, data type, dataNeed order and aliases, compared
-            // case-insensitively, plus the set of dataNeed names in any order.
+            // The cache key holds the full type name, the data type, the dataNeed names in their
+            // order and the aliases. The map compares it case-insensitively and also checks that
+            // the cached type adds the same set of dataNeed names.
             string cacheName = type.FullName + "|" + dataType.AssemblyQualifiedName + "|" + string.Join(",", dataNeed)
                 + (alias == null ? "" : "|" + string.Join(",", alias));
             TextTypeMap textMap = TypeMap.Instance().GetNewType(cacheName, dataNeed, null);

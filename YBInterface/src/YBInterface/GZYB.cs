@@ -212,8 +212,8 @@ namespace YBInterface
         }
 
         /// <summary>
-        /// Returns SBZFJE only if the result list has rows. Otherwise it restores the connection
-        /// and returns 0.
+        /// Returns SBZFJE of the first result row, or 0 when there is none. The connection is
+        /// restored on both paths.
         /// </summary>
         public double CheckInInvoiceResult()
         {
