@@ -168,8 +168,12 @@ namespace Config
 
                 config.CasheKey = configItemTemp.ConfigKey;
                 config.CacheData = configItemTemp;
-                configItemList.RemoveAll(ww => ww.CasheKey == config.CasheKey);
-                configItemList.Add(config);
+                // Same lock as the reload in Get, which may write the shared list at once.
+                lock (locker)
+                {
+                    configItemList.RemoveAll(ww => ww.CasheKey == config.CasheKey);
+                    configItemList.Add(config);
+                }
                 
             }
 
