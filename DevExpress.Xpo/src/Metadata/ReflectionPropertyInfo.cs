@@ -46,9 +46,6 @@ namespace DevExpress.Xpo.Metadata {
 				if (rci != null && rci.DefaultMembersPersistence == DefaultMembersPersistence.OnlyDeclaredAsPersistent) return false;
 				if(HasAttribute(NonPersistentAttribute.AttributeType)) return false;
 				if(IsAliased) return false;
-				// A property whose name also exists on the base type is left out.
-				if(info.DeclaringType.BaseType.GetProperty(Name) != null)
-					return false;
 				if(info.GetGetMethod() == null) return false;
 				if(info.GetSetMethod() == null) return false;
 				if(DevExpress.Xpo.DB.DBColumn.IsStorableType(StorageType)) return true;
