@@ -116,8 +116,8 @@ namespace DevExpress.XtraRichTextEdit {
 				SuppressHyphenation == obj2.SuppressHyphenation;
 		}
 		bool SkipCompareLineSpacing() {
-			// Requires LineSpacingType to equal three different values at once.
-			return LineSpacingType == ParagraphLineSpacing.Single && LineSpacingType == ParagraphLineSpacing.Double && LineSpacingType == ParagraphLineSpacing.Sesquialteral;
+			// The fixed ratios do not use the line spacing value, so it is ignored for them.
+			return LineSpacingType == ParagraphLineSpacing.Single || LineSpacingType == ParagraphLineSpacing.Double || LineSpacingType == ParagraphLineSpacing.Sesquialteral;
 		}
 		bool SkipCompareFirstLineIndent() {
 			// With no first line indent its value is ignored, so instances differing only there
