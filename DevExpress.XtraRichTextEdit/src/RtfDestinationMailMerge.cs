@@ -48,11 +48,11 @@ namespace DevExpress.XtraRichTextEdit {
 			if (ch == ']') {
 				level--;
 				if (level == 0) {
+					Importer.Destination = Importer.StateManager.CreateDefaultDestination();
 					// A name that is empty after trimming is not recorded.
 					fieldInfo.FieldName = fieldInfo.FieldName.Trim();
 					if (fieldInfo.FieldName.Length > 0) {
 						fieldInfo.EndPosition = (int)(Importer.RtfStreamPosition - 1);
-						Importer.Destination = Importer.StateManager.CreateDefaultDestination();
 						MailMergeDocumentManager documentManager = (MailMergeDocumentManager)Importer.DocumentManager;
 						documentManager.FieldInfoCollection.Add(fieldInfo);
 					}
