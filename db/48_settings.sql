@@ -5,6 +5,7 @@
 -- IsPrintCode：收据是否带二维码（模板设置界面返回时与所选比较）
 -- MaxLengthOfUserID、ESFServerIP、ESFPort：App.config 的 IsEnableConversation 为 1 时登录窗口（049 LoginWindow.OpenMainWindow）
 --   连接通讯服务器所用：用户 ID（工号或第三方编码，网站开通的诊所管理员为 11 位手机号）的最大长度（byte），服务器为本机
+-- YbLoginId、YbLoginPassword：医保接口（071 YBFuntion.Login）登录医保平台所用的操作员号与密码
 USE alnedor;
 INSERT INTO GblSetting (KeyNum, SetValue, DescRIBTION)
 SELECT k, v, d FROM (
@@ -13,7 +14,9 @@ SELECT k, v, d FROM (
   SELECT 'IsPrintCode', 'False', '收据带二维码' UNION ALL
   SELECT 'MaxLengthOfUserID', '20', '通讯用户ID最大长度' UNION ALL
   SELECT 'ESFServerIP', '127.0.0.1', '通讯服务器地址' UNION ALL
-  SELECT 'ESFPort', '4530', '通讯服务器端口'
+  SELECT 'ESFPort', '4530', '通讯服务器端口' UNION ALL
+  SELECT 'YbLoginId', 'demo_operator', '医保平台登录操作员号' UNION ALL
+  SELECT 'YbLoginPassword', '<LOGIN_PASSWORD>', '医保平台登录密码'
 ) s WHERE NOT EXISTS (SELECT 1 FROM GblSetting g WHERE g.KeyNum = s.k);
 -- 诊所的收据模板（BsLocation.CashierReport，收据模板设置界面所存，038 PrintHelper 按收费单打印时读取）：未设时取同一模板
 UPDATE BsLocation SET CashierReport = 'CashierNew130x100' WHERE IFNULL(CashierReport, '') = '';

@@ -1820,8 +1820,8 @@ namespace YBInterface
             // start may return 0, and that is still treated as a go-ahead for login.
             if (test >= 0)
             {
-                put(inter, 1, "login_id", "demo_operator");
-                put(inter, 1, "login_password", "<LOGIN_PASSWORD>");
+                put(inter, 1, "login_id", Utils.GetSystemSettingEx("YbLoginId"));
+                put(inter, 1, "login_password", Utils.GetSystemSettingEx("YbLoginPassword"));
             }
             else
             {

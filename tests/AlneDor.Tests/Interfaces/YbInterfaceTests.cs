@@ -76,6 +76,17 @@ namespace AlneDor.Tests.Interfaces
         }
 
         [Fact]
+        public void TheLoginSendsTheConfiguredOperator()
+        {
+            SetSetting(db, "YbLoginId", "op7");
+            Answer("BIZC200900", "[icinfo]", "card_no=A1001");
+
+            ICInfoInformation card;
+            new YBFuntion().ReadCard(out card);
+            Assert.Contains("|1|login_id=op7", Received("0"));
+        }
+
+        [Fact]
         public void ARefusedCardReadGivesTheCentresReason()
         {
             Answer("BIZC200900", "refuse=卡已挂失");
