@@ -46,6 +46,11 @@ namespace AlneDor.Client.OuPatient
         private System.Windows.Forms.WebBrowser _webBrowser1 = new System.Windows.Forms.WebBrowser();
         string _currentUrl = "";
         private static readonly string MedicalSiteUrl = Utils.ReadLocalRegitFile("MedicalSiteUrl");
+        /// <summary>
+        /// The medical site's credential "name:value" (App.config MedicalSiteToken): the POST body
+        /// and Authorization header, and split at the colon into the cookie name and value.
+        /// </summary>
+        private static readonly string MedicalSiteToken = Utils.ReadLocalRegitFile("MedicalSiteToken");
         FrmTreatmentViewModelNew vm;
 
         public FrmNewTreatment()
@@ -280,7 +285,7 @@ namespace AlneDor.Client.OuPatient
                 grid1.Children.Add(host);
 
                 UnicodeEncoding encoding = new UnicodeEncoding();
-                string ls_token = "zjh:123";
+                string ls_token = MedicalSiteToken;
                 //编码Token
                 Byte[] byteToken = encoding.GetBytes(ls_token);
 
@@ -288,9 +293,9 @@ namespace AlneDor.Client.OuPatient
                 // carries it along with the header and post data.
                 string cookieString = MedicalSiteUrl;
 
-                InternetSetCookie(cookieString, "zjh", "123");
+                InternetSetCookie(cookieString, ls_token.Substring(0, ls_token.IndexOf(':')), ls_token.Substring(ls_token.IndexOf(':') + 1));
                 // Passing a non-null byte array makes this a POST with the token as its body.
-                _webBrowser1.Navigate(cookieString, "_self", byteToken, "Authorization:zjh:123");
+                _webBrowser1.Navigate(cookieString, "_self", byteToken, "Authorization:" + ls_token);
                 _currentUrl = cookieString;
 
 
@@ -332,7 +337,7 @@ namespace AlneDor.Client.OuPatient
             }
             e.Cancel = true;
             UnicodeEncoding encoding = new UnicodeEncoding();
-            string ls_token = "zjh:123";
+            string ls_token = MedicalSiteToken;
             //编码Token
             Byte[] byteToken = encoding.GetBytes(ls_token);
 
@@ -350,8 +355,8 @@ namespace AlneDor.Client.OuPatient
                 // navigation target.
                 string Str = e.Url.AbsoluteUri;
 
-                InternetSetCookie(Str, "zjh", "123");
-                _webBrowser1.Navigate(Str, "_self", byteToken, "Authorization:zjh:123");
+                InternetSetCookie(Str, ls_token.Substring(0, ls_token.IndexOf(':')), ls_token.Substring(ls_token.IndexOf(':') + 1));
+                _webBrowser1.Navigate(Str, "_self", byteToken, "Authorization:" + ls_token);
 
                 _webBrowser1.Navigating -= new System.Windows.Forms.WebBrowserNavigatingEventHandler(_webBrowser1_Navigating);
                 _webBrowser1.ScriptErrorsSuppressed = true;

@@ -29,6 +29,10 @@ namespace AlneDor.ViewModel.Treatment
     public partial class FrmTreatmentViewMode : TreatmentBase
     {
         private static readonly string VitalSignsUrl = AlneDor.Config.Common.Utils.ReadLocalRegitFile("MedicalSiteUrl");
+        /// <summary>
+        /// 体征页的凭据“名:值”（App.config 的 VitalSignsToken），冒号前后为 cookie 的名与值
+        /// </summary>
+        private static readonly string VitalSignsToken = AlneDor.Config.Common.Utils.ReadLocalRegitFile("VitalSignsToken");
 
         #region 方法
         /// <summary>
@@ -665,11 +669,11 @@ namespace AlneDor.ViewModel.Treatment
                 ui.Child = _webBrowser1;
                 parentGrid.Children.Add(ui);
                 System.Text.UnicodeEncoding encoding = new UnicodeEncoding();
-                string postDataStr = "USER_PLACEHOLDER:PASSWORD_PLACEHOLDER";     //要与Authorization中的值相同
+                string postDataStr = VitalSignsToken;     //要与Authorization中的值相同
                 byte[] postData = encoding.GetBytes(postDataStr);
 
                 string url = VitalSignsUrl;
-                InternetSetCookie(url, "USER_PLACEHOLDER", "PASSWORD_PLACEHOLDER");
+                InternetSetCookie(url, postDataStr.Substring(0, postDataStr.IndexOf(':')), postDataStr.Substring(postDataStr.IndexOf(':') + 1));
                 // The page is opened with both a POST body and an Authorization header built from
                 // the same string, as the existing comment requires.
                 _webBrowser1.Navigate(url, "_self", postData, "Authorization:" + postDataStr);
@@ -701,7 +705,7 @@ namespace AlneDor.ViewModel.Treatment
             // credentials, not just the first one.
             e.Cancel = true;
             System.Text.UnicodeEncoding encoding = new UnicodeEncoding();
-            string postDataStr = "USER_PLACEHOLDER:PASSWORD_PLACEHOLDER";     //要与Authorization中的值相同
+            string postDataStr = VitalSignsToken;     //要与Authorization中的值相同
             byte[] postData = encoding.GetBytes(postDataStr);
             _currentUrl = e.Url.AbsoluteUri;
             if (!e.Url.AbsoluteUri.Contains("javascript:viod"))
@@ -710,7 +714,7 @@ namespace AlneDor.ViewModel.Treatment
                 // does not come back into this handler and loop.
                 _webBrowser1.Navigating -= new WebBrowserNavigatingEventHandler(_webBrowser1_Navigating);
                 string url = e.Url.AbsoluteUri;
-                InternetSetCookie(url, "USER_PLACEHOLDER", "PASSWORD_PLACEHOLDER");
+                InternetSetCookie(url, postDataStr.Substring(0, postDataStr.IndexOf(':')), postDataStr.Substring(postDataStr.IndexOf(':') + 1));
                 _webBrowser1.Navigate(url, "_self", postData, "Authorization:" + postDataStr);
                 _webBrowser1.Navigating -= new WebBrowserNavigatingEventHandler(_webBrowser1_Navigating);
                 _webBrowser1.ScriptErrorsSuppressed = true;
