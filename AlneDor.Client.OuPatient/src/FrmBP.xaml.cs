@@ -21,6 +21,11 @@ namespace AlneDor.Client.OuPatient
         public extern static bool InternetSetCookie(string lpszUrlName, string lbszCookieName, string lpszCookieData);
 
         private string _currentUrl = "";
+        /// <summary>
+        /// The site's credential "name:value" (App.config BpWebToken): the POST body and
+        /// Authorization header, and split at the colon into the cookie name and value.
+        /// </summary>
+        private static readonly string BpWebToken = AlneDor.Config.Common.Utils.ReadLocalRegitFile("BpWebToken");
         private Uri _siteUri;
         /// <summary>
         /// WinForms browser hosted in WPF through WindowsFormsHost so its Navigate overload with
@@ -43,7 +48,7 @@ namespace AlneDor.Client.OuPatient
 
             System.Text.UnicodeEncoding ue = new UnicodeEncoding();
 
-            string http_10_authorization = "demouser:PASSWORD_PLACEHOLDER";
+            string http_10_authorization = BpWebToken;
             byte[] post1Bytes = ue.GetBytes(http_10_authorization);
             // An absolute address keeps the escapes it already has, so a query value the caller
             // escaped (a keyword holding & or #) stays one value; other text is escaped here.
@@ -52,8 +57,8 @@ namespace AlneDor.Client.OuPatient
             // Records the starting site; if the URL is not absolute _siteUri stays null and
             // IsSameSite is always false.
             Uri.TryCreate(url, UriKind.Absolute, out _siteUri);
-            InternetSetCookie(url, "demouser", "PASSWORD_PLACEHOLDER");
-            _webBrowser1.Navigate(url, "_self", post1Bytes, "Authorization:demouser:PASSWORD_PLACEHOLDER");
+            InternetSetCookie(url, http_10_authorization.Substring(0, http_10_authorization.IndexOf(':')), http_10_authorization.Substring(http_10_authorization.IndexOf(':') + 1));
+            _webBrowser1.Navigate(url, "_self", post1Bytes, "Authorization:" + http_10_authorization);
             _currentUrl = url;
             // Handlers are attached after the first Navigate so the initial request is not
             // intercepted.
@@ -83,7 +88,7 @@ namespace AlneDor.Client.OuPatient
             e.Cancel = true;
             System.Text.UnicodeEncoding ue = new UnicodeEncoding();
 
-            string http_10_authorization = "demouser:PASSWORD_PLACEHOLDER";
+            string http_10_authorization = BpWebToken;
             byte[] post1Bytes = ue.GetBytes(http_10_authorization);
             _currentUrl = e.Url.AbsoluteUri;
             if (!e.Url.AbsoluteUri.Contains("javascript:void"))
@@ -97,8 +102,8 @@ namespace AlneDor.Client.OuPatient
                 // and loop; DocumentCompleted attaches it again.
                 _webBrowser1.Navigating -= _webBrowser1_Navigating;
                 string url = e.Url.AbsoluteUri;
-                InternetSetCookie(url, "demouser", "PASSWORD_PLACEHOLDER");
-                _webBrowser1.Navigate(url, "_self", post1Bytes, "Authorization:demouser:PASSWORD_PLACEHOLDER");
+                InternetSetCookie(url, http_10_authorization.Substring(0, http_10_authorization.IndexOf(':')), http_10_authorization.Substring(http_10_authorization.IndexOf(':') + 1));
+                _webBrowser1.Navigate(url, "_self", post1Bytes, "Authorization:" + http_10_authorization);
                 _webBrowser1.Navigating -= _webBrowser1_Navigating;
                 _webBrowser1.ScriptErrorsSuppressed = true;
                 _webBrowser1.Document.Encoding = "gb2312";
