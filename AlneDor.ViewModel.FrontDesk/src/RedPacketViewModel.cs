@@ -275,7 +275,7 @@ namespace AlneDor.ViewModel.FrontDesk
             usermessage.Add("Name", Doctor.Name);
             usermessage.Add("Mobile", Doctor.Mobile);
             //发送请求，获取此医生的微信的身份标识
-            string[] usertxt = GetRedEnvelope("http://oaapi.redpackets.example/RedPackets/RedPackets/GetDocIdByNameMobile", usermessage);
+            string[] usertxt = GetRedEnvelope("https://oaapi.redpackets.example/RedPackets/RedPackets/GetDocIdByNameMobile", usermessage);
             if (usertxt[1] == "True" && usertxt[0] != "0")
             {
                 Random r = new Random();
@@ -285,7 +285,7 @@ namespace AlneDor.ViewModel.FrontDesk
                 parameters.Add("Money", money.ToString(CultureInfo.InvariantCulture));
                 parameters.Add("WDocId", usertxt[0]);
                 parameters.Add("Redpackkey", "REDPACK_KEY_PLACEHOLDER");
-                string[] txt = GetRedEnvelope("http://oaapi.redpackets.example/RedPackets/RedPackets/SendRedPack", parameters);
+                string[] txt = GetRedEnvelope("https://oaapi.redpackets.example/RedPackets/RedPackets/SendRedPack", parameters);
                 if (txt[1] == "True")
                 {
                     BsWeChatMoney dt = new BsWeChatMoney();
