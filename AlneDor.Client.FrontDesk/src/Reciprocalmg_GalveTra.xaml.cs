@@ -9,6 +9,7 @@ using System.Drawing.Printing;
 using AlneDor.Model;
 using AlneDor.Client.Base;
 using AlneDor.Toolkit;
+using AlneDor.MvvmFrame.Auxiliary;
 
 namespace AlneDor.Client.FrontDesk
 {
@@ -71,11 +72,15 @@ namespace AlneDor.Client.FrontDesk
         }
 
         /// <summary>
-        /// Unlike the other screens, there is no permission check: any user can delete a saved
-        /// follow-up by closing its tab.
+        /// As on the other screens, without delete rights no tab can be closed, saved or not.
         /// </summary>
         private void tabControl_TabItemClosing(object sender, TabItemCancelEventArgs e)
         {
+            if (!ViewModelBase.IsCanAccessThisModule("前台咨询", "回访管理", "删除/作废"))
+            {
+                e.Cancel = true;
+                return;
+            }
             if (e.TabItem.Content is FollowPatientEx)
             {
                 //获取回访记录实体
