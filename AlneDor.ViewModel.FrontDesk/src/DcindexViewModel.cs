@@ -782,8 +782,8 @@ namespace AlneDor.ViewModel.FrontDesk
                                 // Pinyin and Wubi codes are prefix matches on the lower-case text,
                                 // while the name is a substring match.
                                 ListIdWaitPatient = ListIdWaitPatientAll.FindAll(
-                            t => (t.HosInfo.PyCode.StartsWith(SharchWaitPatientName.ToLower())
-                            || t.HosInfo.WbCode.StartsWith(SharchWaitPatientName.ToLower()))
+                            t => ((t.HosInfo.PyCode != null && t.HosInfo.PyCode.StartsWith(SharchWaitPatientName.ToLower()))
+                            || (t.HosInfo.WbCode != null && t.HosInfo.WbCode.StartsWith(SharchWaitPatientName.ToLower())))
                             || t.HosInfo.PatientName.Contains(SharchWaitPatientName));
                             }
                             else
@@ -798,8 +798,8 @@ namespace AlneDor.ViewModel.FrontDesk
                             if (!string.IsNullOrWhiteSpace(SharchCompletePatientName))
                             {
                                 ListIdCompletePatient = ListIdCompletePatientAll.FindAll(
-                            t => (t.HosInfo.PyCode.StartsWith(SharchCompletePatientName.ToLower())
-                            || t.HosInfo.WbCode.StartsWith(SharchCompletePatientName.ToLower()))
+                            t => ((t.HosInfo.PyCode != null && t.HosInfo.PyCode.StartsWith(SharchCompletePatientName.ToLower()))
+                            || (t.HosInfo.WbCode != null && t.HosInfo.WbCode.StartsWith(SharchCompletePatientName.ToLower())))
                             || t.HosInfo.PatientName.Contains(SharchCompletePatientName));
                             }
                             else
@@ -814,8 +814,8 @@ namespace AlneDor.ViewModel.FrontDesk
                             if (!string.IsNullOrWhiteSpace(SharchBookPatientName))
                             {
                                 ListIdBookPatient = ListIdBookPatientAll.FindAll(
-                            t => (t.HosInfo.PyCode.StartsWith(SharchBookPatientName.ToLower())
-                            || t.HosInfo.WbCode.StartsWith(SharchBookPatientName.ToLower()))
+                            t => ((t.HosInfo.PyCode != null && t.HosInfo.PyCode.StartsWith(SharchBookPatientName.ToLower()))
+                            || (t.HosInfo.WbCode != null && t.HosInfo.WbCode.StartsWith(SharchBookPatientName.ToLower())))
                             || t.HosInfo.PatientName.Contains(SharchBookPatientName));
                             }
                             else
@@ -1074,8 +1074,8 @@ namespace AlneDor.ViewModel.FrontDesk
                     {
                         lstCompelete = ListIdCompletePatientAll.FindAll(
                             t => t.HosInfo.PatientName.Contains(txt.Text.Trim())
-                                || t.HosInfo.PyCode.StartsWith(txt.Text.Trim().ToLower())
-                                || t.HosInfo.WbCode.StartsWith(txt.Text.Trim().ToLower()));
+                                || (t.HosInfo.PyCode != null && t.HosInfo.PyCode.StartsWith(txt.Text.Trim().ToLower()))
+                                || (t.HosInfo.WbCode != null && t.HosInfo.WbCode.StartsWith(txt.Text.Trim().ToLower())));
 
                     }
                     ListIdCompletePatient = lstCompelete;
@@ -1083,8 +1083,8 @@ namespace AlneDor.ViewModel.FrontDesk
                     {
                         lstWait = ListIdWaitPatientAll.FindAll(
                             t => t.HosInfo.PatientName.Contains(txt.Text.Trim())
-                                || t.HosInfo.PyCode.StartsWith(txt.Text.Trim().ToLower())
-                                || t.HosInfo.WbCode.StartsWith(txt.Text.Trim().ToLower()));
+                                || (t.HosInfo.PyCode != null && t.HosInfo.PyCode.StartsWith(txt.Text.Trim().ToLower()))
+                                || (t.HosInfo.WbCode != null && t.HosInfo.WbCode.StartsWith(txt.Text.Trim().ToLower())));
 
                     }
                     ListIdWaitPatient = lstWait;

@@ -221,7 +221,7 @@ namespace AlneDor.Client.Base.BaseControl
                     (item as OuHosInfoCache).MzRegNo.IndexOf(_searchValue, StringComparison.OrdinalIgnoreCase) < 0 &&
                     (item as OuHosInfoCache).CardNo.IndexOf(_searchValue, StringComparison.OrdinalIgnoreCase) < 0 &&
                     (item as OuHosInfoCache).PatName.IndexOf(_searchValue, StringComparison.OrdinalIgnoreCase) < 0 &&
-                    (item as OuHosInfoCache).BookingTel.IndexOf(_searchValue, StringComparison.OrdinalIgnoreCase) < 0 &&
+                    ((item as OuHosInfoCache).BookingTel ?? string.Empty).IndexOf(_searchValue, StringComparison.OrdinalIgnoreCase) < 0 &&
                     (item as OuHosInfoCache).PyCode.IndexOf(_searchValue, StringComparison.OrdinalIgnoreCase) < 0 &&
                     (item as OuHosInfoCache).WbCode.IndexOf(_searchValue, StringComparison.OrdinalIgnoreCase) < 0
                     );

@@ -332,11 +332,11 @@ namespace AlneDor.Client.Base.BaseForm
                 // codes are matched in lower case; card number, name and phone are matched as
                 // typed.
                 dgSelectPatient.ItemsSource = _LstOldHisOuPatientQry.FindAll(hos =>
-                        hos.PyCode.StartsWith(condition.ToLower()) ||
-                        hos.WbCode.StartsWith(condition.ToLower()) ||
+                        (hos.PyCode != null && hos.PyCode.StartsWith(condition.ToLower())) ||
+                        (hos.WbCode != null && hos.WbCode.StartsWith(condition.ToLower())) ||
                         hos.CardNo.StartsWith(condition) ||
                         hos.PatientName.StartsWith(condition) ||
-                        hos.Mobile.StartsWith(condition)
+                        (hos.Mobile != null && hos.Mobile.StartsWith(condition))
                         );
             }
         }
