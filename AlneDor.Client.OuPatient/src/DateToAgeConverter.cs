@@ -20,9 +20,11 @@ namespace AlneDor.Client.OuPatient
             {
                 DateTime str = (DateTime)value;
                 DateTime d = DateTime.Now;
-                // Only the years are subtracted, so a birthday later this year still counts: born
-                // 2000-12-31, on 2024-01-01 this gives 24.
+                // The year difference, less one when the birthday has not yet come this year: born
+                // 2000-12-31, on 2024-01-01 this gives 23.
                 age = d.Year - str.Year;
+                if (d.Date < str.Date.AddYears(age))
+                    age--;
             }
             else if (value.GetType() == typeof(string))
             {
@@ -32,6 +34,8 @@ namespace AlneDor.Client.OuPatient
                 if (DateTime.TryParse((string)value, out d))
                 {
                     age = DateTime.Now.Year - d.Year;
+                    if (DateTime.Now.Date < d.Date.AddYears(age))
+                        age--;
                 }
             }
             else if(value.GetType()==typeof(int))
@@ -56,6 +60,8 @@ namespace AlneDor.Client.OuPatient
                 DateTime str = (DateTime)value;
                 DateTime d = DateTime.Now;
                 age = d.Year - str.Year;
+                if (d.Date < str.Date.AddYears(age))
+                    age--;
             }
             else if (value.GetType() == typeof(string))
             {
@@ -63,6 +69,8 @@ namespace AlneDor.Client.OuPatient
                 if(DateTime.TryParse((string)value,out d))
                 {
                     age = DateTime.Now.Year - d.Year;
+                    if (DateTime.Now.Date < d.Date.AddYears(age))
+                        age--;
                 }
             }
             else if (value.GetType() == typeof(int))

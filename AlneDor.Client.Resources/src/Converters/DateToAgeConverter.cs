@@ -44,7 +44,7 @@ namespace AlneDor.Client.Resources.Converters
                             if (date == DateTime.MinValue)
                                 iAge = 0;
                             else
-                                iAge = DateTime.Now.Year - date.Year;
+                                iAge = new CalBirthday(date, DateTime.Now.Date).Age;
                         }
                     }
 
@@ -60,7 +60,7 @@ namespace AlneDor.Client.Resources.Converters
                         DateTimeOffset.TryParse(value.ToString(), out date);
                         if (date.Date != DateTime.MinValue.Date)
                         
-                            iAge = DateTime.Now.Year - date.ToUniversalTime().Year;                       
+                            iAge = new CalBirthday(date.ToUniversalTime().DateTime, DateTime.Now.Date).Age;                       
                         else 
                             iAge = 0;
                     }
@@ -96,7 +96,7 @@ namespace AlneDor.Client.Resources.Converters
                         DateTime date;
                         if (DateTime.TryParse((string)value, out date))
                         {
-                            iAge = DateTime.Now.Year - date.Year;
+                            iAge = new CalBirthday(date, DateTime.Now.Date).Age;
                         }
                     }
 
