@@ -17,7 +17,7 @@ namespace DrameTix.Tool
         public string Dec(string pToEncrypt, string sKey)
         {
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
-            byte[] inputByteArray = Encoding.Default.GetBytes(pToEncrypt);
+            byte[] inputByteArray = Encoding.UTF8.GetBytes(pToEncrypt);
             des.Key = System.Text.Encoding.ASCII.GetBytes(sKey);
             des.IV = System.Text.Encoding.ASCII.GetBytes(sKey);
             System.IO.MemoryStream ms = new System.IO.MemoryStream();
