@@ -383,7 +383,7 @@ namespace AlneDor.Client.Base.BaseForm
                     {
                         VipIntegral vipintegralnew = new VipIntegral();
                         vipintegralnew.PatID = PatID;
-                        vipintegralnew.VipCardID = lstVipCard.FirstOrDefault().ID;
+                        vipintegralnew.VipCardID = (lstVipCard.Count > 1 && VipCardInfo != null && VipCardInfo.ID > 0) ? VipCardInfo.ID : lstVipCard.FirstOrDefault().ID;
                         vipintegralnew.Integral = 0 - Integral;
                         vipintegralnew.OperId = UserProfiles.UserID;
                         vipintegralnew.OperTime = DBClientService.GetServerTime();
