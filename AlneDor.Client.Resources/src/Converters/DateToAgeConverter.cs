@@ -60,7 +60,7 @@ namespace AlneDor.Client.Resources.Converters
                         DateTimeOffset.TryParse(value.ToString(), out date);
                         if (date.Date != DateTime.MinValue.Date)
                         
-                            iAge = new CalBirthday(date.ToUniversalTime().DateTime, DateTime.Now.Date).Age;                       
+                            iAge = new CalBirthday(date.Date, DateTime.Now.Date).Age;                       
                         else 
                             iAge = 0;
                     }
