@@ -141,8 +141,11 @@ namespace AlneDor.ViewModel.OuPatient
             // is, whether it reports success or an error.
             ReturnValue returnValue = OuClinicDiagnosis.SaveMedicalHistory(DelMedicalHistory.ToList(), LstMedicalHistory.ToList());
             FrmMessageRemind.Show(returnValue.ErrorMsg);
-            // The grid is reloaded from the database after saving, so rows with no patient id or a
-            // failed write disappear from view; the pending deletions are cleared with it.
+            // On an error nothing was written, so the grid and the pending deletions stay as
+            // edited and can be saved again.
+            if (returnValue.ErrorCode != 0) return;
+            // After a successful save the grid is reloaded from the database, so rows with no
+            // patient id disappear from view; the pending deletions are cleared with it.
             DelMedicalHistory.Clear();
             LstMedicalHistory= DBClientService.GetList<MedicalHistory>("PatId = @0", new object[] { Patid }).ToObservableCollection();
         }
@@ -157,7 +160,7 @@ namespace AlneDor.ViewModel.OuPatient
         }
         #region 属性
         /// <summary>
-        /// Cleared after a save and when the patient changes, so each deletion is sent once.
+        /// Cleared after a successful save and when the patient changes, so each deletion is sent once.
         /// </summary>
         private ObservableCollection<MedicalHistory> _delMedicalHistory = new ObservableCollection<MedicalHistory>();
         /// <summary>
