@@ -604,9 +604,9 @@ namespace AlneDor.ViewModel.OuPatient
             // checks show their own prompt.
             if (!SendMessageCheck(CurrentPatient)) return;
 
-            // This allows an index equal to Count. With 2 entries, an index of 2 passes the check
-            // and the indexer throws.
-            if (CurrentFollowPatientObservableCollection.Count == 0 || CurrentFollowPatientObservableCollection.Count < DefaultFollowInfoSeletedIndex)
+            // An index at or past Count (with 2 entries, an index of 2) gets the same prompt as an
+            // empty list.
+            if (CurrentFollowPatientObservableCollection.Count == 0 || CurrentFollowPatientObservableCollection.Count <= DefaultFollowInfoSeletedIndex)
             {
                 FrmMessageRemind.Show("请先新增回访记录！");
                 return;
