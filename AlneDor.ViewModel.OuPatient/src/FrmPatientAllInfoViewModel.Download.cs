@@ -107,25 +107,23 @@ namespace AlneDor.ViewModel.OuPatient
 
                     if (ret != null && ret.IsComplete)
                     {
+                        #region 释放资源活正式文件
+                        // The stream must be closed before the move, or the open handle blocks
+                        // File.Move; an existing target is deleted first because Move will not
+                        // overwrite.
+                        if (ps != null)
+                            ps.Close();
+                        if (File.Exists(Path))
+                            File.Delete(Path);
+                        File.Move(tempPath, Path);
                         if (CompleteAction != null)
-                        {
-                            #region 释放资源活正式文件
-                            // The stream must be closed before the move, or the open handle blocks
-                            // File.Move; an existing target is deleted first because Move will not
-                            // overwrite.
-                            if (ps != null)
-                                ps.Close();
-                            if (File.Exists(Path))
-                                File.Delete(Path);
-                            File.Move(tempPath, Path);
                             CompleteAction.Invoke(isCancel, Path);
-                            DispatcherHelper.CheckBeginInvokeOnUI(delegate
-                            {
-                                GetFileList(this.CurrentPatient.PatId, this.CurrentPatient.PatientName);
-                            });
-                            ClearRecordsForXml(this.CurrentPatient.PatId, Url, Path);
-                            #endregion
-                        }
+                        DispatcherHelper.CheckBeginInvokeOnUI(delegate
+                        {
+                            GetFileList(this.CurrentPatient.PatId, this.CurrentPatient.PatientName);
+                        });
+                        ClearRecordsForXml(this.CurrentPatient.PatId, Url, Path);
+                        #endregion
                         break;
                     }
 
