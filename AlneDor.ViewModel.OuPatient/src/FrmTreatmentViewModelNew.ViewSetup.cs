@@ -241,6 +241,10 @@ namespace AlneDor.ViewModel.OuPatient
                     if (CurrentPatient != null)
                     {
                         CurrentAdEmr = Service.OuClinicDiagnosis.LoadAllDocPatient(CurrentPatient.ID, CurrentPatient.PatId);
+                        // As in the selection callback: GetUserRole replaces CurrentAdEmrvisits,
+                        // which UpdateOldInfo clones, so it runs first.
+                        if (Flag == 1)
+                            GetUserRole();
                         UpdateOldInfo();
                         List<OuTreatmentRecord> lstTreatmentRecord = Service.DBClientService.GetList<OuTreatmentRecord>("MzRegId=@0", new object[] { CurrentPatient.ID });
                         LstTreatmentRecord = lstTreatmentRecord.OrderBy(t => t.DocLevType).ToList();
@@ -254,8 +258,6 @@ namespace AlneDor.ViewModel.OuPatient
                         // second switch skips this reload.
                         if (!bw.IsBusy)
                         {
-                            if (Flag == 1)
-                                GetUserRole();
                             bw.RunWorkerAsync();
                             if (IsCanAccessThisModule(FuctionAccess.AccessInvoiceDtl, true))
                                 DgInvoiceDtlIsReadOnly = false;
