@@ -414,7 +414,7 @@ namespace AlneDor.ViewModel.Treatment
         }
         private void SubscribeInit()
         {
-            EventAggregatorInstance.Subscribe<string>(this, "P2P_刷新患者叫号端", qsid =>
+            EventAggregatorInstance.Subscribe<string>(this, "P2P刷新患者叫号端", qsid =>
             {
                 if (IsDocClient || qsid == string.Empty)
                 {
