@@ -86,9 +86,6 @@ namespace AlneDor.Client.OuPatient
                 if (fe.DataContext is KeyValuePair<DisplayModule, ObservableCollection<DisplayImportInfo>>)
                 {
                     DisplayModule dm = ((KeyValuePair<DisplayModule, ObservableCollection<DisplayImportInfo>>)fe.DataContext).Key;
-                    // This overwrites the module's own entity name, so every tile opens the same
-                    // screen whatever module it stands for.
-                    dm.EntityName = @"FrmElectRecords"; //测试
                     FrameworkElement frameEle = RoleModuleTreeHelper.SelectFrameworkElement(dm.EntityName);
                     if (frameEle != null)
                     {
