@@ -231,6 +231,19 @@ namespace AlneDor.ViewModel.FrontDesk
         #region 其他方法
 
         #region BackgroundWorker
+        void bwGetTodayPatientList_DoWork(object sender, DoWorkEventArgs e)
+        {
+            // Today's visits of the signed-in doctor at this location; only the cache field is
+            // written here, the bound list is set in the completed handler.
+            _LstHisOuPatientQry = Service.OuClinicDiagnosis.GetAllRegisterList(UserProfiles.LocationID, UserProfiles.DoctorID, Global.CanSeeIllness, string.Empty);
+        }
+        void bwGetTodayPatientList_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error == null && !e.Cancelled)
+                this.LstOuHosPatient = TodayPatientSort(_LstHisOuPatientQry);
+            else if (e.Error != null)
+                FrmMessageRemind.Show(e.Error.Message);
+        }
         void bwGetOldPatientList_DoWork(object sender, DoWorkEventArgs e)
         {
             // Defaults to yesterday through today, and an index outside 0–4 keeps that range.
@@ -289,6 +302,8 @@ namespace AlneDor.ViewModel.FrontDesk
             this.PrintCommand = new ViewModelCommand(parameter => { PrintExecute(parameter); });
             this.ExportCommand = new ViewModelCommand(parameter => { ExportExecute(parameter); });
             SearchOldRegisterPatientListCommand = new ViewModelCommand(obj => { SearchOldRegisterPatientList(obj); });
+            bwGetTodayPatientList.DoWork += bwGetTodayPatientList_DoWork;
+            bwGetTodayPatientList.RunWorkerCompleted += bwGetTodayPatientList_RunWorkerCompleted;
         }
 
         private void SubscribeInit()
