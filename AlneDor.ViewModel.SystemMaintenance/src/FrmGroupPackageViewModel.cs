@@ -223,8 +223,9 @@ namespace AlneDor.ViewModel.SystemMaintenance
         }
         private void DeleteAllXdRpDtlItemExecute(object parameter)
         {
-            // The grid is replaced only when it has rows.
-            if (LstOuRecipeDtl.Count > 0)
+            // The grid is replaced only when it has rows. A group node leaves it null, with no
+            // rows to delete.
+            if (LstOuRecipeDtl != null && LstOuRecipeDtl.Count > 0)
             {
                 LstOuRecipeDtl = new ObservableCollection<UspToothChargeRecipeDtl>();
             }
