@@ -23,7 +23,8 @@ namespace AlneDor.ViewModel.SystemMaintenance
     {
         private IEventAggregator SelfEventAggregator = AggregateMediator.Instance.GetEventAggregator(typeof(FrmJurisdictionSetViewModel));
         private List<GblRole> _gblRoleList;
-        private GblRole _selectGblRole, _tmpGblRole;
+        // _treeGblRole is the role whose permission tree the worker was last started for.
+        private GblRole _selectGblRole, _tmpGblRole, _treeGblRole;
         private string _gblRoleName;
         /// <summary>
         /// 权限Item列表
@@ -150,7 +151,12 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 else if (e.Result is Collection<TreeClass<uspRoleModuleQry>>)
                 {
                     Collection<TreeClass<uspRoleModuleQry>> result = e.Result as Collection<TreeClass<uspRoleModuleQry>>;
-                    TreeClassList = result;
+                    // A tree loaded for a role that is no longer selected is not shown: the
+                    // selected role's tree is loaded instead.
+                    if (_treeGblRole != SelectGblRole)
+                        RoleModuleSelectionChangedExecute();
+                    else
+                        TreeClassList = result;
                 }
                 IsTreeViewBusy = false;
             }
@@ -449,12 +455,14 @@ namespace AlneDor.ViewModel.SystemMaintenance
         private void RoleModuleSelectionChangedExecute()
         {
             // Clear the tree first so the previous role's permissions are not shown. If the worker
-            // is busy, nothing is loaded and the tree stays empty.
+            // is busy, nothing is loaded here; the running load, on completing, loads this role's
+            // tree in its place.
             TreeClassList = new Collection<TreeClass<uspRoleModuleQry>>();
             // RunWorkerAsync throws InvalidOperationException while the worker is still running,
             // so every start is guarded by IsBusy.
             if (SelectGblRole != null && !BwAcquisition.IsBusy)
             {
+                _treeGblRole = SelectGblRole;
                 BwAcquisition.RunWorkerAsync(new KeyValuePair<Type, object>(typeof(List<uspRoleModuleQry>), SelectGblRole));
                 // Pending add and delete lists belong to the previously selected role, so they are
                 // dropped when the selection changes.
