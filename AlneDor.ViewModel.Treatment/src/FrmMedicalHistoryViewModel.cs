@@ -81,8 +81,11 @@ namespace AlneDor.ViewModel.Treatment
             LstMedicalHistory.ToList().ForEach(t => { t.PatId = Patid; t.IsModify = true; });
             ReturnValue rv = Service.OuClinicDiagnosis.SaveMedicalHistory(DelMedicalHistory.ToList(), LstMedicalHistory.ToList());
             FrmMessageRemind.Show(rv.ErrorMsg);
-            // Reloads from the database so new rows get their IDs. DelMedicalHistory is
-            // cleared, so the same deletions are not sent again on the next save.
+            // On an error nothing was written, so the grid and the pending deletions stay as
+            // edited and can be saved again.
+            if (rv.ErrorCode != 0) return;
+            // After a successful save it reloads from the database so new rows get their IDs.
+            // DelMedicalHistory is cleared, so the same deletions are not sent again on the next save.
             DelMedicalHistory.Clear();
             LstMedicalHistory = Service.DBClientService.GetList<MedicalHistory>("PatId = @0", Patid).ToObservableCollection();
         }
