@@ -219,8 +219,6 @@ namespace AlneDor.ViewModel.OuPatient
             var condition = obj.ToString().Trim();
             if (condition == "")
             {
-                // bwGetTodayPatientList has no DoWork handler attached in this class, so running
-                // it does no work.
                 if (!bwGetTodayPatientList.IsBusy)
                 {
                     bwGetTodayPatientList.RunWorkerAsync();
@@ -303,6 +301,25 @@ namespace AlneDor.ViewModel.OuPatient
             string filename = string.Format("我的病人");
             helper.ExportToExcel(filename, dg);
         }
+        #region bwGetTodayPatientList
+        private void bwGetTodayPatientList_DoWork(object sender, DoWorkEventArgs e)
+        {
+            // Today's visits of the signed-in doctor at this location; only the cache field is
+            // written here, the bound list is set in the completed handler.
+            _LstHisOuPatientQry = AlneDor.Config.Service.OuClinicDiagnosis.GetAllRegisterList(UserProfiles.LocationID, UserProfiles.DoctorID, Global.CanSeeIllness, "");
+        }
+        private void bwGetTodayPatientList_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error == null && !e.Cancelled)
+            {
+                LstOuHosPatient = TodayPatientSort(_LstHisOuPatientQry);
+            }
+            else if (e.Error != null)
+            {
+                FrmMessageRemind.Show(e.Error.Message);
+            }
+        }
+        #endregion
         #region bwGetOldPatientList
         /// <summary>
         /// 根据选择的时间获取病人
@@ -402,6 +419,8 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 SearchOldRegisterPatientList(obj);
             });
+            bwGetTodayPatientList.DoWork += new DoWorkEventHandler(bwGetTodayPatientList_DoWork);
+            bwGetTodayPatientList.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bwGetTodayPatientList_RunWorkerCompleted);
         }
         #endregion
 
