@@ -1659,18 +1659,16 @@ namespace AlneDor.Client.Base.BaseControl
                             // The stream has to be closed before File.Move, since the .td file
                             // cannot be renamed while it is open. Any existing file at Path is
                             // deleted first because File.Move does not overwrite.
-                            if (CompleteAction != null)
-                            {
-                                if (sw != null)
-                                    sw.Close();
-                                if (File.Exists(Path))
-                                    File.Delete(Path);
-                                File.Move(tempPath, Path);
+                            if (sw != null)
+                                sw.Close();
+                            if (File.Exists(Path))
+                                File.Delete(Path);
+                            File.Move(tempPath, Path);
 
+                            if (CompleteAction != null)
                                 CompleteAction(isCancel, Path);
 
-                                ClearRecordsForXml(patientKey, Url, Path);
-                            }
+                            ClearRecordsForXml(patientKey, Url, Path);
                             break;
                         }
 
