@@ -93,25 +93,33 @@ namespace AlneDor.Services.Common
 
         #region 锁定Cache
         /// <summary>
+        /// 各请求共用 LockDict，读写都在此锁内
+        /// </summary>
+        private static readonly object LockDictSync = new object();
+
+        /// <summary>
         /// 锁定项目
         /// </summary>
         /// <param name="key"></param>
         /// <param name="value"></param>
         public void Lock(string key, string value)
         {
-            if (Framework.Common.GlobalDictionary.LockDict == null)
+            lock (LockDictSync)
             {
-                Framework.Common.GlobalDictionary.LockDict = new Dictionary<string, string>();
-            }
+                if (Framework.Common.GlobalDictionary.LockDict == null)
+                {
+                    Framework.Common.GlobalDictionary.LockDict = new Dictionary<string, string>();
+                }
 
-            if (!Framework.Common.GlobalDictionary.LockDict.ContainsKey(key))
-            {
-                Framework.Common.GlobalDictionary.LockDict.Add(key, value);
-            }
-            else
-            {
-                Framework.Common.GlobalDictionary.LockDict.Remove(key);
-                Framework.Common.GlobalDictionary.LockDict.Add(key, value);
+                if (!Framework.Common.GlobalDictionary.LockDict.ContainsKey(key))
+                {
+                    Framework.Common.GlobalDictionary.LockDict.Add(key, value);
+                }
+                else
+                {
+                    Framework.Common.GlobalDictionary.LockDict.Remove(key);
+                    Framework.Common.GlobalDictionary.LockDict.Add(key, value);
+                }
             }
         }
 
@@ -121,11 +129,14 @@ namespace AlneDor.Services.Common
         /// <param name="key"></param>
         public void UnLock(string key)
         {
-            if (Framework.Common.GlobalDictionary.LockDict != null)
+            lock (LockDictSync)
             {
-                if (Framework.Common.GlobalDictionary.LockDict.ContainsKey(key))
+                if (Framework.Common.GlobalDictionary.LockDict != null)
                 {
-                    Framework.Common.GlobalDictionary.LockDict.Remove(key);
+                    if (Framework.Common.GlobalDictionary.LockDict.ContainsKey(key))
+                    {
+                        Framework.Common.GlobalDictionary.LockDict.Remove(key);
+                    }
                 }
             }
         }
@@ -136,13 +147,16 @@ namespace AlneDor.Services.Common
         /// <returns></returns>
         public bool CheckIsInLockDict(string key)
         {
-            if (Framework.Common.GlobalDictionary.LockDict == null)
-                Framework.Common.GlobalDictionary.LockDict = new Dictionary<string, string>();
-            if (Framework.Common.GlobalDictionary.LockDict.ContainsKey(key))
+            lock (LockDictSync)
             {
-                return true;
+                if (Framework.Common.GlobalDictionary.LockDict == null)
+                    Framework.Common.GlobalDictionary.LockDict = new Dictionary<string, string>();
+                if (Framework.Common.GlobalDictionary.LockDict.ContainsKey(key))
+                {
+                    return true;
+                }
+                return false;
             }
-            return false;
         }
 
         /// <summary>
@@ -152,13 +166,16 @@ namespace AlneDor.Services.Common
         /// <returns></returns>
         public string GetLockDictValue(string key)
         {
-            if (CheckIsInLockDict(key))
+            lock (LockDictSync)
             {
-                return Framework.Common.GlobalDictionary.LockDict[key];
-            }
-            else
-            {
-                return "";
+                if (CheckIsInLockDict(key))
+                {
+                    return Framework.Common.GlobalDictionary.LockDict[key];
+                }
+                else
+                {
+                    return "";
+                }
             }
         }
 
@@ -168,12 +185,15 @@ namespace AlneDor.Services.Common
         /// <param name="value"></param>
         public void ClearLockByUserId(string value)
         {
-            if (Framework.Common.GlobalDictionary.LockDict != null)
+            lock (LockDictSync)
             {
-                List<KeyValuePair<string, string>> keyList = Framework.Common.GlobalDictionary.LockDict.Where(t => t.Value == value.Trim()).ToList();
-                foreach (KeyValuePair<string, string> keyItem in keyList)
+                if (Framework.Common.GlobalDictionary.LockDict != null)
                 {
-                    Framework.Common.GlobalDictionary.LockDict.Remove(keyItem.Key);
+                    List<KeyValuePair<string, string>> keyList = Framework.Common.GlobalDictionary.LockDict.Where(t => t.Value == value.Trim()).ToList();
+                    foreach (KeyValuePair<string, string> keyItem in keyList)
+                    {
+                        Framework.Common.GlobalDictionary.LockDict.Remove(keyItem.Key);
+                    }
                 }
             }
         }
