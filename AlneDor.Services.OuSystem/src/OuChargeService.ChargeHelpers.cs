@@ -105,6 +105,10 @@ namespace AlneDor.Services.OuSystem
                     bsitem.RecipeNum = new CommonService().GetSequenceNum(EnumSequenceNumType.LIS).ToString();
                 }
                 Recipelist.Fill("RecipeNum", bsitem.RecipeNum);
+                bsitem.PatId = BalanceInfo.currentPatient.PatId;
+                bsitem.MzRegId = BalanceInfo.currentPatient.ID;
+                bsitem.OuChargeDate = dt;
+                bsitem.IsModify = true;
 
                 // SaveChild runs before the type-3 linking below, because the detail IDs copied
                 // into TjItemRecord.OuRecipeDtlID exist only after this save.
@@ -123,12 +127,6 @@ namespace AlneDor.Services.OuSystem
                         tjRecord.OuRecipeDtlID = recipeDtl.ID;
                     }
                 }
-
-
-                bsitem.PatId = BalanceInfo.currentPatient.PatId;
-                bsitem.MzRegId = BalanceInfo.currentPatient.ID;
-                bsitem.OuChargeDate = dt;
-                bsitem.IsModify = true;
             }
             this.Save(pmTreatmentPlan.TjRecordList);
             this.Save(pmTreatmentPlan.TjSummaryList);
