@@ -205,8 +205,9 @@ namespace AlneDor.Services.OuSystem
             this.Save(parameter.baseModel); ///牙医病历
             if (parameter.lstTimage != null && parameter.lstTimage.Count > 0)
             {
-                // Each image is first saved with the case ID and then passed to Add again in the
-                // second loop, which also writes its bitmap to local storage.
+                // Each image is saved with the case ID in the first loop; the second loop's Save
+                // finds it saved (ID set) and adds no second row, and writes its bitmap to local
+                // storage.
                 foreach (var t in parameter.lstTimage)
                 {
                     t.ToothCaseHistoryId = parameter.baseModel.ID;
@@ -216,7 +217,7 @@ namespace AlneDor.Services.OuSystem
                 //循环保存
                 foreach (var t in parameter.lstTimage)
                 {
-                    this.Add(t);
+                    this.Save(t);
                     if (t.BitmapImageSource != null)
                     {
                         commonService.SaveImageToLoc(t.ImgName, t.BitmapImageSource);
