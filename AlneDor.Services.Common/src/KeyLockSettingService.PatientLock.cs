@@ -10,19 +10,23 @@ namespace AlneDor.Services.Common
         /// </summary>
         public LockInfoReturnResult AutoLockValue(int PatId, int UserId)
         {
-            LockInfoReturnResult result = new LockInfoReturnResult();
-            string lockValue = GetLockDictValue(PatId.ToString());
-            ClearLockByUserId(UserId.ToString());
-            if (lockValue != "" && lockValue != UserId.ToString())
+            // 查看与锁定在同一把锁内，两个用户不会同时锁定同一病人
+            lock (LockDictSync)
             {
-                BsUser user = GetModelByID<BsUser>(int.Parse(lockValue));
-                result.CanModify = false;
-                result.Message = string.Format("该病人正被{0}使用，只能查看！", user == null ? lockValue : user.Name);
+                LockInfoReturnResult result = new LockInfoReturnResult();
+                string lockValue = GetLockDictValue(PatId.ToString());
+                ClearLockByUserId(UserId.ToString());
+                if (lockValue != "" && lockValue != UserId.ToString())
+                {
+                    BsUser user = GetModelByID<BsUser>(int.Parse(lockValue));
+                    result.CanModify = false;
+                    result.Message = string.Format("该病人正被{0}使用，只能查看！", user == null ? lockValue : user.Name);
+                    return result;
+                }
+                Lock(PatId.ToString(), UserId.ToString());
+                result.CanModify = true;
                 return result;
             }
-            Lock(PatId.ToString(), UserId.ToString());
-            result.CanModify = true;
-            return result;
         }
 
         /// <summary>
@@ -30,9 +34,12 @@ namespace AlneDor.Services.Common
         /// </summary>
         public void AutoUnLock(int PatId, int UserId)
         {
-            if (GetLockDictValue(PatId.ToString()) == UserId.ToString())
+            lock (LockDictSync)
             {
-                UnLock(PatId.ToString());
+                if (GetLockDictValue(PatId.ToString()) == UserId.ToString())
+                {
+                    UnLock(PatId.ToString());
+                }
             }
         }
     }
