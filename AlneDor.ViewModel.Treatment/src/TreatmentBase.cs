@@ -2376,10 +2376,10 @@ namespace AlneDor.ViewModel.Treatment
         /// <returns></returns>
         private bool CheckBsRecipeLimit(BsItem bsItem)
         {
-            // In the western medicine genre (5) the limit check is skipped, and the caller goes on
-            // to add the item itself. In every other genre this method adds the item, or refuses
-            // it, and returns true so the caller stops.
-            if (ItemsGenre == 5)
+            // Outside the western medicine genre (5) the limit check is skipped, and the caller goes
+            // on to add the item itself. In the western medicine genre this method adds the item, or
+            // refuses it, and returns true so the caller stops.
+            if (ItemsGenre != 5)
             {
                 return false;
             }
@@ -2395,15 +2395,17 @@ namespace AlneDor.ViewModel.Treatment
                 return true;
             }
             // Each matching limit is handled on its own. LimitType 1 asks for confirmation and
-            // adds the item if confirmed. LimitType 2 shows a refusal. Limits that do not match
-            // add nothing. So an item can be added once for each confirmed limit, or not at all
-            // even when it has no blocking limit.
+            // adds the item if confirmed. LimitType 2 shows a refusal. When no limit matches, the
+            // item is added once after the loop. So an item can be added once for each confirmed
+            // limit.
+            var isLimitMatched = false;
             for (int i = 0; i < bsRecipeLimitList.Count; i++)
             {
                 if (!string.IsNullOrEmpty(CurrentPatient.PersonHistory) &&
                     bsRecipeLimitList[i].LimitName == "既往史" &&
                     CurrentPatient.PersonHistory.Contains(bsRecipeLimitList[i].LimitContent))
                 {
+                    isLimitMatched = true;
                     if (bsRecipeLimitList[i].LimitType == 1 &&
                         FrmMessageBox.ShowDialog(string.Format("该客人既往史中包含【{0}】,是否继续开该项药物?", bsRecipeLimitList[i].LimitContent), "系统提示") == true)
                     {
@@ -2417,6 +2419,7 @@ namespace AlneDor.ViewModel.Treatment
                 }
                 else if (bsRecipeLimitList[i].LimitName == "过敏史" && !string.IsNullOrWhiteSpace(CurrentPatient.Sensitive) && CurrentAdEmr.AllErgy.Contains(bsRecipeLimitList[i].LimitContent))
                 {
+                    isLimitMatched = true;
                     if (bsRecipeLimitList[i].LimitType == 1 &&
                         FrmMessageBox.ShowDialog(string.Format("该客人过敏史中包含【{0}】,是否继续开该项药物?", bsRecipeLimitList[i].LimitContent), "系统提示") == true)
                     {
@@ -2428,6 +2431,10 @@ namespace AlneDor.ViewModel.Treatment
                         FrmMessageRemind.Show(string.Format("该客人过敏史中包含【{0}】,禁止开该项药物。", bsRecipeLimitList[i].LimitContent));
                     }
                 }
+            }
+            if (!isLimitMatched)
+            {
+                AddBsItem(bsItem);
             }
             return true;
         }
