@@ -59,6 +59,12 @@ namespace AlneDor.ViewModel.OuPatient
 
         private uspHisOuPatientQry _currentPatient;
 
+        /// <summary>
+        /// Counts the follow-up card loads started by SetLstFollowPatient; only the latest one
+        /// shows its cards and patient.
+        /// </summary>
+        private int _cfpLoadID;
+
         public ICommand FollowPatientControlUnLoadedCommand { get; private set; }
 
         /// <summary>
@@ -1184,6 +1190,7 @@ namespace AlneDor.ViewModel.OuPatient
             // Clear runs on the calling thread before the task starts. All later card adds happen
             // on the dispatcher.
             IsCFPLoading = Visibility.Visible;
+            int loadID = ++_cfpLoadID;
 
             CurrentFollowPatientObservableCollection.Clear();
 
@@ -1193,7 +1200,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     // The patient is looked up by registration id. A null result makes the calls
                     // that follow throw, and the catch hides the spinner.
-                    CurrentPatient = OuClinicDiagnosis.GetOuPatientQry(mzRegID);
+                    uspHisOuPatientQry patient = CurrentPatient = OuClinicDiagnosis.GetOuPatientQry(mzRegID);
                     CurrentEmrID = 0;
                     // Refreshes whichever history tab is open for the newly loaded patient.
                     GetLstHistoryByTabIndex(LeftTabIndex);
@@ -1203,6 +1210,11 @@ namespace AlneDor.ViewModel.OuPatient
                     DispatcherHelper.CheckBeginInvokeOnUI(
                         new Action<List<FollowPatient>>((followPatientlist) =>
                         {
+                            // A load overtaken by a later selection adds nothing, so two patients'
+                            // cards never mix; the latest load sets its own patient again, since
+                            // an earlier load may have set CurrentPatient after it.
+                            if (loadID != _cfpLoadID) return;
+                            CurrentPatient = patient;
                             if (followPatientlist.Count > 0)
                             {
                                 if (addNew)//adddNew用于云接待“视频回访“新增切换过来的回访情况
