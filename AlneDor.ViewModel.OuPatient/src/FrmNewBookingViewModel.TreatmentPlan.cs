@@ -284,13 +284,14 @@ namespace AlneDor.ViewModel.OuPatient
                             );
                         // One group record is written for the chosen item itself. Then one child
                         // record follows for each item in the matching group at the same location,
-                        // each taking its default result from the cache.
+                        // each taking its default result from the cache (none for an item missing
+                        // from the cache, as the guide print allows).
                         TjItemRecord tr = new TjItemRecord();
                         tr.GroupItemCode = checkItem.Code;
                         tr.IsGroup = true;
                         tr.TjItemCode = checkItem.Code;
                         tr.TjLocationID = checkItem.TjLocationID;
-                        tr.TjResult = UtilsLocCache.GetCacheEntity<BsTjItem>(o => o.Code == checkItem.Code).DefaultResult;
+                        tr.TjResult = UtilsLocCache.GetCacheEntity<BsTjItem>(o => o.Code == checkItem.Code)?.DefaultResult;
                         tr.ItemId = checkItem.ItemID;
                         pm.TjRecordList.Add(tr);
                         foreach (BsTjGroup item in temps)
@@ -300,7 +301,7 @@ namespace AlneDor.ViewModel.OuPatient
                             trTemp.IsGroup = false;
                             trTemp.TjItemCode = item.TjItemCode;
                             trTemp.TjLocationID = checkItem.TjLocationID;
-                            trTemp.TjResult = UtilsLocCache.GetCacheEntity<BsTjItem>(o => o.Code == item.TjItemCode).DefaultResult;
+                            trTemp.TjResult = UtilsLocCache.GetCacheEntity<BsTjItem>(o => o.Code == item.TjItemCode)?.DefaultResult;
                             trTemp.ItemId = checkItem.ItemID;
                             pm.TjRecordList.Add(trTemp);
                         }

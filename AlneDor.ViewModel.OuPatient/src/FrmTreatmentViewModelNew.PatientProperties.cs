@@ -101,10 +101,10 @@ namespace AlneDor.ViewModel.OuPatient
                     GroupItemCode = bsItem.Code,
                     IsGroup = false,
                     TjItemCode = item.TjItemCode,
-                    TjResult = UtilsLocCache.GetCacheEntity<BsTjItem>(t => t.Code == item.TjItemCode).DefaultResult,
+                    TjResult = UtilsLocCache.GetCacheEntity<BsTjItem>(t => t.Code == item.TjItemCode)?.DefaultResult,
                     ItemId = bsItem.ID,
                     TjLocationID = bsItem.TjLocationID,
-                    SourceId = UtilsLocCache.GetCacheEntity<BsTjItem>(t => t.Code == bsItem.Code).SourceId,
+                    SourceId = UtilsLocCache.GetCacheEntity<BsTjItem>(t => t.Code == bsItem.Code)?.SourceId ?? 0,
                 };
 
                 TjItemRecordlist.Add(record);

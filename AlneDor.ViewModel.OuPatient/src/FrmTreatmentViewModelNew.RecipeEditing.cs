@@ -39,10 +39,10 @@ namespace AlneDor.ViewModel.OuPatient
                 GroupItemCode = bsItem.Code,
                 IsGroup = true,
                 TjItemCode = bsItem.Code,
-                TjResult = UtilsLocCache.GetCacheEntity<BsTjItem>(a => a.Code == bsItem.Code).DefaultResult,
+                TjResult = UtilsLocCache.GetCacheEntity<BsTjItem>(a => a.Code == bsItem.Code)?.DefaultResult,
                 TjLocationID = bsItem.TjLocationID,
                 ItemId = bsItem.ID,
-                SourceId = UtilsLocCache.GetCacheEntity<BsTjItem>(a => a.Code == bsItem.Code).SourceId
+                SourceId = UtilsLocCache.GetCacheEntity<BsTjItem>(a => a.Code == bsItem.Code)?.SourceId ?? 0
             };
             TreatmentPlanInfo.TjRecordList.Add(_TjItemRecord);
 
@@ -53,10 +53,10 @@ namespace AlneDor.ViewModel.OuPatient
                     GroupItemCode = bsItem.Code,
                     IsGroup = false,
                     TjItemCode = item.TjItemCode,
-                    TjResult = UtilsLocCache.GetCacheEntity<BsTjItem>(a => a.Code == item.TjItemCode).DefaultResult,
+                    TjResult = UtilsLocCache.GetCacheEntity<BsTjItem>(a => a.Code == item.TjItemCode)?.DefaultResult,
                     TjLocationID = bsItem.TjLocationID,
                     ItemId = bsItem.ID,
-                    SourceId = UtilsLocCache.GetCacheEntity<BsTjItem>(a => a.Code == item.TjItemCode).SourceId
+                    SourceId = UtilsLocCache.GetCacheEntity<BsTjItem>(a => a.Code == item.TjItemCode)?.SourceId ?? 0
                 };
                 TreatmentPlanInfo.TjRecordList.Add(_TjItemRecordTmp);
             }
