@@ -301,8 +301,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// <returns></returns>
         private void SaveExecute()
         {
-            // Fills ExecuteList and DelExecuteIDs before the plan is sent. This class only appends
-            // to these lists.
+            // Fills ExecuteList and DelExecuteIDs afresh before the plan is sent, so a save retried
+            // after a failed one sends each execution row once.
             DealExecuteDtl();
             ReturnValue rv = Service.OuClinicDiagnosis.SaveTreatmentPlan(TreatmentPlanInfo);
             // The returned message is shown in both cases. Only a successful save also asks the
@@ -634,6 +634,8 @@ namespace AlneDor.ViewModel.OuPatient
         /// </summary>
         private void DealExecuteDtl()
         {           
+            TreatmentPlanInfo.ExecuteList.Clear();
+            TreatmentPlanInfo.DelExecuteIDs.Clear();
             // Only details with LsRepType 5 that are not usage items get execution rows.
             TreatmentPlanInfo.RecipeDtlList.FindAll(t => t.LsRepType == 5 && t.IsUsageItem == false).ForEach(item =>
             {
