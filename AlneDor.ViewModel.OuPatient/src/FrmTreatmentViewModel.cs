@@ -975,7 +975,7 @@ namespace AlneDor.ViewModel.OuPatient
             {
                 #region 组合项目
                 // A package is expanded into its detail rows. A row already added from the same
-                // package (same item and ComboName) has its amount raised instead.
+                // package (same item, and the package ID as GroupNum) has its amount raised instead.
                 List<BsXdRpDtl> lst = Service.DBClientService.GetList<BsXdRpDtl>("XdRpId = @0", new object[] { info.ID });
                 if (uspOuRecipeDtlList != null && uspOuRecipeDtlList.Count > 0)
                 {
@@ -984,7 +984,7 @@ namespace AlneDor.ViewModel.OuPatient
                         int count = uspOuRecipeDtlList.Count;
                         for (int i = 0; i < count; i++)
                         {
-                            if (uspOuRecipeDtlList[i].CanModify && uspOuRecipeDtlList[i].ItemID == item.ID && uspOuRecipeDtlList[i].ComboName == info.Name)
+                            if (uspOuRecipeDtlList[i].CanModify && uspOuRecipeDtlList[i].ItemID == item.ItemId && uspOuRecipeDtlList[i].GroupNum == info.ID)
                             {
                                 UspOuRecipeDtl temp = uspOuRecipeDtlList[i];
                                 uspOuRecipeDtlList.Remove(uspOuRecipeDtlList[i]);
