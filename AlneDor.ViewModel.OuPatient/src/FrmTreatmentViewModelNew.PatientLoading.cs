@@ -455,11 +455,17 @@ namespace AlneDor.ViewModel.OuPatient
                     {
                         medicalRecordTemp.OnsetDate = CurrentPatient.RegTime;
                         medicalRecordTemp.MzRegId = CurrentPatient.ID;
+                        // With no stored record there are no stored diagnoses, so the previous
+                        // patient's are not compared (and deleted) on save nor printed.
+                        OuDiagnosisList = new List<OuDiagnosis>();
                     }
 
                     //体征
                     signsTemp = Service.DBClientService.GetList<AlneDor.Model.OuVitalSigns>("MzRegId = @0", CurrentPatient.ID).FirstOrDefault();
                 }
+                MedicalRecord = medicalRecordTemp;
+                DiagnosisList = diagnosisListTemp;
+                VitalSignsRecord = signsTemp;
 
                 // Charged lines are taken before the mode 0 filter below, so they are kept in both
                 // modes.
