@@ -639,7 +639,7 @@ namespace AlneDor.ViewModel.OuPatient
             UserInterface itfWeb = new UserInterface();
             _returnValue = itfWeb.GetOuRegHosInfo(usercode, preregtime.ToShortDateString());
             List<DrameTix.API.Models.OuHosInfo> lstOuHosInfo = _returnValue.Returns as List<DrameTix.API.Models.OuHosInfo>;
-            OuHosInfo ouhosinfo = new OuHosInfo();
+            OuHosInfo ouhosinfo = Ouhosinfo;
             // The Returns value is cast with as, so a null or a different type gives null here,
             // and Count then throws.
             if (lstOuHosInfo.Count > 0)
@@ -650,8 +650,8 @@ namespace AlneDor.ViewModel.OuPatient
                     // GetCacheEntity's result is used without a check.
                     var locationInfo = UtilsLocCache.GetCacheEntity<BsUser>(t => t.ThirdUserCode == lstOuHosInfo[0].DocCode);
                     ouhosinfo.RegTime = preregtime;
-                    // The clinic is written to a local OuHosInfo that is never assigned to
-                    // Ouhosinfo. Only the doctor list, RegTypeID and the fees change on the form.
+                    // The clinic is written to the form's Ouhosinfo, so the registration keeps
+                    // it; the doctor list, RegTypeID and the fees follow it.
                     ouhosinfo.RegDept = locationInfo.LocationId;
                     GetOuDoctorList(ouhosinfo.RegDept, lstOuHosInfo[0].TimeSpanId);
                     RegTypeID = locationInfo.RegTypeId;
