@@ -59,9 +59,9 @@ namespace AlneDor.SharedMemoryCache
         /// <param name="param"></param>
         private void DoRefresh(object param)
         {
-            try
+            while (started)
             {
-                while (started)
+                try
                 {
                     foreach (Framework.Services.SharedMemory.ICacheLoader loader in Loaders)
                     {
@@ -83,10 +83,10 @@ namespace AlneDor.SharedMemoryCache
                         }
                         Thread.Sleep(50);
                     }
-                    Thread.Sleep(30 * 1000);
                 }
+                catch { }
+                Thread.Sleep(30 * 1000);
             }
-            catch { }
         }
 
         public void Refresh(string key)

@@ -73,6 +73,41 @@ namespace AlneDor.Tests.Caching
             Assert.Contains(new CacheClient().Get<List<RefreshEntity>>("SYS_REFRESH"), r => r.Key == "model_bsunit");
         }
 
+        /// <summary>
+        /// 第一次刷新时出错（如数据库断开）的加载器
+        /// </summary>
+        class FailingOnceLoader : ICacheLoader
+        {
+            public int Refreshes;
+            public Dictionary<string, object> Load() { return null; }
+            public Dictionary<string, object> Refresh()
+            {
+                if (Interlocked.Increment(ref Refreshes) == 1) throw new InvalidOperationException("数据库断开");
+                return null;
+            }
+            public bool Has(string key) { return false; }
+            public object RefreshOne(string key) { return null; }
+        }
+
+        [Fact]
+        public void RefreshThreadOutlivesAFailedCycle()
+        {
+            CacheServer server = StartServer();
+            var loader = new FailingOnceLoader();
+            server.Loaders.Add(loader);
+            try
+            {
+                // 刷新线程每进程只启动一次（已启动时 Refresh 不再启动），每 30 秒一轮：出错的一轮之后，下一轮照常刷新
+                server.Refresh();
+                for (int i = 0; i < 900 && loader.Refreshes < 2; i++) Thread.Sleep(100);
+                Assert.True(loader.Refreshes >= 2);
+            }
+            finally
+            {
+                server.Loaders.Remove(loader);
+            }
+        }
+
         [Fact]
         public void OneKeyIsReloadedOnRequest()
         {
