@@ -60,11 +60,15 @@ namespace Config
         {
             ConfigEntity ConfigBody = null;
 
+            // Readers take the same lock as the writers, as a reload thread may change the shared
+            // list at once.
+            CacheObject<ConfigEntity> cached;
+            lock (locker) cached = configItemList.Where(ww => ww.CasheKey == key).FirstOrDefault();
+
             // 判断缓存是否存在
-            if (configItemList.Where(ww => ww.CasheKey == key).Count() > 0
-                && configItemList.Where(ww => ww.CasheKey == key).FirstOrDefault().DeclineTime > DateTime.Now)
+            if (cached != null && cached.DeclineTime > DateTime.Now)
             {
-                ConfigBody = configItemList.Where(ww => ww.CasheKey == key).FirstOrDefault().CacheData;
+                ConfigBody = cached.CacheData;
                 // 使用缓存
             }
             else
@@ -101,9 +105,9 @@ namespace Config
                 // The entry is stale but not expired, so the cached value is returned at once and
                 // reloaded on a separate thread. Once expired, the caller waits for the database
                 // read.
-                if (configItemList.Where(ww => ww.CasheKey == key).Count() > 0 ? configItemList.Where(ww => ww.CasheKey == key).FirstOrDefault().DisabledTime > DateTime.Now : false)
+                if (cached != null ? cached.DisabledTime > DateTime.Now : false)
                 {
-                   ConfigEntity stale = configItemList.Where(ww => ww.CasheKey == key).FirstOrDefault().CacheData;
+                   ConfigEntity stale = cached.CacheData;
 
                     ThreadStart threadStart1 = () => { act(); }; 
                     Thread threadOne = new Thread(threadStart1);
@@ -201,7 +205,7 @@ namespace Config
             var configCache = new CacheObject<ConfigEntity>();
             // A cached entry with this name is used whatever its age or type. Only the database
             // query also filters by the full name of T.
-            configCache = configItemList.Where(ww => ww.CacheData.ConfigName == configName).FirstOrDefault();
+            lock (locker) configCache = configItemList.Where(ww => ww.CacheData.ConfigName == configName).FirstOrDefault();
 
             ConfigEntity configBody = null;
             if (configCache != null)
