@@ -542,9 +542,12 @@ namespace AlneDor.BillCodeService
 				// share it; an empty queue returns "0".
 				try
 				{
-					var v = cache.Queue.Dequeue();
+					var v = cache.Queue.Dequeue().ToString();
 
-					return BillCodeFormatter.Format(v.ToString(), length);
+					// A number longer than the digit count keeps its last digits (10 batches of 10
+					// reach 100 for [SEQ2], given as 00), so numbers repeat only after the whole
+					// digit range.
+					return BillCodeFormatter.Format(v.Substring(Math.Max(0, v.Length - length)), length);
 				}
 				catch
 				{

@@ -54,6 +54,19 @@ namespace AlneDor.Tests.Caching
         }
 
         [Fact]
+        public void TwoDigitSequenceGivesEachOfItsHundredNumbersOnce()
+        {
+            Rule("T-SEQ2", "[SEQ2]", 0);
+            ICodeService codes = ServiceTaker.GetService<ICodeService>();
+            codes.RefreshConfig();
+
+            // 两位序号一轮 100 个，连取 100 个不重
+            var drawn = Enumerable.Range(0, 100).Select(i => codes.NextCode("T-SEQ2")).ToList();
+
+            Assert.Equal(100, drawn.Distinct().Count());
+        }
+
+        [Fact]
         public void CodesWithLettersUnknownOrDisabledCodesAndBadNumbers()
         {
             Rule("T-CUST", "AB[CUST][MID][SEQ3]", 0);
