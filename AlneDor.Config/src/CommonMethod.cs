@@ -60,9 +60,9 @@ namespace AlneDor.Config
         public static bool IsBaby(DateTime dt)
         {
             DateTime time = DateTime.Now;
-            // True for a birth date in the current year, or in the previous year before December;
-            // a later year gives false.
-            if (time.Year - dt.Year == 0 || time.Year - dt.Year == 1 && dt.Month - 12 < 0)
+            // True for a birth date in the current year, or in the previous year in a later month
+            // than the current one (under 12 months by month count); a later year gives false.
+            if (time.Year - dt.Year == 0 || time.Year - dt.Year == 1 && dt.Month - time.Month > 0)
                 return true;
             else
                 return false;

@@ -50,6 +50,14 @@ namespace AlneDor.Tests.ClientConfig
         }
 
         [Fact]
+        public void BabiesAreChildrenUnderTwelveMonths()
+        {
+            // 上月出生的一月龄（一月来诊时生于去年十二月）算新生儿，去年一月出生的已满十二个月，不算
+            Assert.True(AlneDor.Config.CommonMethod.IsBaby(DateTime.Today.AddMonths(-1)));
+            Assert.False(AlneDor.Config.CommonMethod.IsBaby(new DateTime(DateTime.Today.Year - 1, 1, 1)));
+        }
+
+        [Fact]
         public void SavingRolePermissionsStoresTheTickedChanges()
         {
             int roleId = NewRole();
