@@ -186,15 +186,16 @@ namespace AlneDor.Business.HuRmSystem
                 return 1;
 
             // For an outbound approval, every line is checked against its batch's current stock
-            // before anything is written. -1000 means that a batch is missing or that a line asks
-            // for more than the batch holds.
-            if (isOutHu)
+            // before anything is written, and for a ward return every line's batch must exist.
+            // -1000 means that a batch is missing or that an outbound line asks for more than the
+            // batch holds.
+            if (isOutHu || billTypeCode == HuRmBillTypeCodeEnum.RmApplyBackDrug)
             {
                 foreach (Tdetail item in detailList)
                 {
                     HuStores huStore = _db.Get<HuStores>("ID=@0", Convert.ToInt32(item.GetPropertyValue("InBatchId")));
                     double drugNum = Convert.ToDouble(item.GetPropertyValue("DrugNum"));
-                    if (huStore == null || drugNum > huStore.StockNum)
+                    if (huStore == null || (isOutHu && drugNum > huStore.StockNum))
                     {
                         return -1000;
                     }
@@ -338,8 +339,8 @@ namespace AlneDor.Business.HuRmSystem
                                     if (billTypeCode == HuRmBillTypeCodeEnum.RmApplyBackDrug)
                                     {
                                         huStore = _db.Get<HuStores>("ID=@0", Convert.ToInt32(item.GetPropertyValue("InBatchId")));
-                                        // If the batch no longer exists, the empty HuStores
-                                        // created above is saved with only IsBalance set.
+                                        // A missing batch was refused (-1000) before the
+                                        // transaction, so the batch is found here.
                                         if (huStore != null)
                                         {
                                             BeforeHuStockNum = huStore.StockNum;

@@ -400,6 +400,20 @@ namespace AlneDor.Tests.HuRm
             Assert.Equal(5, HuRmScene.Reload<HuStores>(boxBatch.ID).StockNum);
         }
 
+        [Fact]
+        public void RefundAuditRefusesALineWhoseBatchIsGone()
+        {
+            HuStores batch = s.Store(5);
+            helper.SaveBill(new RmApplback { HouseId = s.House.ID, RoomId = s.Location.ID, OperId = 1, OperTime = DateTime.Now }, new List<RmApplbackDtl> { new RmApplbackDtl { ItemId = s.Item.ID, UnitId = s.Unit.ID, InBatchId = batch.ID, DrugNum = 3 } }, HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
+            int billId = helper.GetMaxBillID<RmApplback>(HuRmBillTypeCodeEnum.院内退药单, s.House.ID);
+            List<RmApplbackDtl> lines = emit.ConvertTo<TKBillInfoQry, RmApplbackDtl>(query.GetTKBillInfoQry(billId));
+            HuRmScene.Db.Delete<HuStores>(t => t.ID == batch.ID); // 退回的批次已不在
+
+            Assert.Equal(-1000, helper.HuAuthorizeBill(HuRmScene.Reload<RmApplback>(billId), lines, HuRmBillTypeCodeEnum.院内退药单, HuActTypeEnum.院内退药单, false, string.Empty, false));
+            Assert.False(helper.IsAudit<RmApplback>(billId));
+            Assert.Empty(HuRmScene.Logs(HuRmScene.Reload<RmApplback>(billId).BillNo));
+        }
+
         #endregion
 
         #region 盘点
