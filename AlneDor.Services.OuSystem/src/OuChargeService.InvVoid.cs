@@ -132,19 +132,18 @@ namespace AlneDor.Services.OuSystem
                     OuRecharge preOuRecharge = GetList<OuRecharge>(t => t.VipCardID == pMCancelCharge.OuInvoiceInfo.VipCardID && t.PatID == ouhos.PatId && t.InvoID == pMCancelCharge.OuInvoiceInfo.ID).FirstOrDefault();
                     List<OuRecharge> ouRechar = GetList<OuRecharge>(t => t.VipCardID == pMCancelCharge.OuInvoiceInfo.VipCardID && t.PatID == ouhos.PatId);
                     double ind = 0, give = 0;
+                    if (ouRechar.Count > 0)
+                    {
+                        //最后一条充值记录
+                        ouRechar = ouRechar.OrderBy(t => t.ID).ToList();
+                        // Records are ordered by ID so the last one holds the current balance
+                        // and running totals, also when no record is tied to this invoice.
+                        balance = ouRechar.LastOrDefault().Balance;
+                        PreIndividualPay = ouRechar.LastOrDefault().IndividualPay;
+                        PreGivenamount = ouRechar.LastOrDefault().Givenamount;
+                    }
                     if (preOuRecharge != null)
                     {
-                        if (ouRechar.Count > 0)
-                        {
-                            //最后一条充值记录
-                            ouRechar = ouRechar.OrderBy(t => t.ID).ToList();
-                            // Records are ordered by ID so the last one holds the current balance
-                            // and running totals; these stay 0 when no record is tied to this
-                            // invoice.
-                            balance = ouRechar.LastOrDefault().Balance;
-                            PreIndividualPay = ouRechar.LastOrDefault().IndividualPay;
-                            PreGivenamount = ouRechar.LastOrDefault().Givenamount;
-                        }
                         ind = preOuRecharge.IndividualPayhis;
                         give = preOuRecharge.Givenamounthis;
                     }

@@ -111,6 +111,24 @@ namespace AlneDor.Tests.OuCharge
         }
 
         [Fact]
+        public void CancellingAMemberCardPaymentWithoutItsOwnRechargeRecordKeepsTheCardsBalance()
+        {
+            OuHosInfo visit = NewVisit(NewPatient(), 1);
+            OuInvoice invoice = Charge(visit);
+            // 会员卡付了 6：卡上有充值记录（余额 100），但没有记到本单的扣款记录
+            int cardId = Db.Add(new VipCard { PatID = visit.PatId, Name = visit.Name });
+            Db.Update<OuInvoice>(new { VipCardID = cardId }, t => t.ID == invoice.ID);
+            invoice.VipCardID = cardId;
+            Db.Add(new OuRecharge { PatID = visit.PatId, VipCardID = cardId, Balance = 100, IndividualPay = 100, OperTime = System.DateTime.Now });
+            Db.Add(new OuInvoicePay { InvoId = invoice.ID, PaywayId = 411, Amount = 6 });
+
+            Assert.Equal(0, proxy.CancelChargeNew(Cancel(invoice)).ErrorCode);
+
+            OuRecharge refund = Db.GetList<OuRecharge>(t => t.InvoID == invoice.ID).Single();
+            Assert.Equal(new[] { 106d, 100d }, new[] { refund.Balance, refund.IndividualPay }); // 余额 100 加回 6，个人账户累计照旧
+        }
+
+        [Fact]
         public void AnOlderInvoiceWithATallyIsRefusedWhileANewerOneStands()
         {
             int locationId = Db.Add(new BsLocation { Name = NewNo(), IsActive = true });
