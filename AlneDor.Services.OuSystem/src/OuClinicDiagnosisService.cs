@@ -411,7 +411,7 @@ namespace AlneDor.Services.OuSystem
             var pats = this.DataRepository.GetQueryable<BsPatient>();
             IQueryable<OuHosInfo> ouHosInfo = hospitals.Join(pats, hos => hos.PatId, pat => pat.ID, (hos, pat) => new { hos, pat }).Where(t =>
                 t.hos.IsPreReg == true && t.hos.IsCancel == 0 && t.hos.IsHide == false
-                && t.hos.PRERegTime >= date.Date && t.hos.PRERegTime <= date.Date && t.hos.DoctorId == doctorID
+                && t.hos.PRERegTime >= date.Date && t.hos.PRERegTime < date.Date.AddDays(1) && t.hos.DoctorId == doctorID
                 && t.pat.IsActive == true && t.pat.IsHide == false
             ).Select(h => h.hos);
             return ouHosInfo.ToList();

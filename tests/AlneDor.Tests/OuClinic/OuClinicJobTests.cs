@@ -140,6 +140,8 @@ namespace AlneDor.Tests.OuClinic
             // 预约日历列出病人的手机（也按手机查）
             Assert.Equal(s.Patient.Mobile, info.Mobile);
             Assert.False(info.IsReg);
+            // 医生预约界面列出当天的预约（9 点，不在零点）
+            Assert.Equal(booking.ID, clinic.GetBookingPats(tomorrow, s.Doctor.ID).Single().ID);
             Assert.Equal(booking.ID, patient.CheckPatientRepeatBooking(s.Patient.ID, 3, s.Doctor.ID, tomorrow));
             // 同一医生同一天的别的时段不算重复
             Assert.Equal(0, patient.CheckPatientRepeatBooking(s.Patient.ID, 4, s.Doctor.ID, tomorrow));
