@@ -125,8 +125,9 @@ namespace DevExpress.XtraRichTextEdit {
 			return FirstLineIndentType == ParagraphFirstLineIndent.None;
 		}
 		public override int GetHashCode() {
-			// Uses the base hash, not value fields.
-			return base.GetHashCode();
+			// Built from the fields Equals always compares, so equal settings give equal hashes.
+			return (int)Alignment ^ ((int)LineSpacingType << 4) ^ ((int)FirstLineIndentType << 8) ^ (SuppressHyphenation ? 1 << 12 : 0) ^
+				LeftIndent ^ (RightIndent << 16) ^ (SpacingBefore << 8) ^ (SpacingAfter << 24);
 		}
 	}
 	#endregion
