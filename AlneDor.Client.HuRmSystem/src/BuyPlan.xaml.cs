@@ -225,8 +225,11 @@ namespace AlneDor.Client.HuRmSystem
         private void gridDetail_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
             // Buy amount is DrugNum × StockPrice to two decimals, so 3 × 12.5 shows "37.50". The
-            // value is written straight into the cell's TextBlock.
+            // value is written straight into the cell's TextBlock. The grid writes an edited cell
+            // to the item only after this event, so a committed edit is written first.
             QSBillInfoQry item = e.Row.Item as QSBillInfoQry;
+            if (e.EditAction == DataGridEditAction.Commit && e.EditingElement is TextBox)
+                (e.EditingElement as TextBox).GetBindingExpression(TextBox.TextProperty).UpdateSource();
             foreach (DataGridColumn col in gridDetail.Columns)
             {
                 // The column is found by its header text, so renaming "买入金额" in the XAML stops
