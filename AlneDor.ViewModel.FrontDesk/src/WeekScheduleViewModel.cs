@@ -502,8 +502,13 @@ namespace AlneDor.ViewModel.FrontDesk
                         BackgroundThread.RunWorkerAsync();
                     }
                 }
-                // The method returns true whenever no exception occurs and validation passes,
-                // whatever ErrorCode the save returned.
+                else
+                {
+                    FrmMessageRemind.Show(result.ErrorMsg);
+                    return false;
+                }
+                // The method returns true only when validation passes and the save returned
+                // ErrorCode 0.
                 return true;
             }
             catch (Exception mesg)
