@@ -174,9 +174,9 @@ namespace AlneDor.ViewModel.SystemMaintenance.BasicList
             if (!string.IsNullOrEmpty(name))
             {
                 // KeyNum is compared case-insensitively but DescRIBTION case-sensitively. A null
-                // KeyNum or DescRIBTION throws here, and AllListTemp must already be loaded. The
+                // KeyNum or DescRIBTION does not match, and AllListTemp must already be loaded. The
                 // code and isActive arguments are ignored.
-                AllList = AllListTemp.Where(t => t.KeyNum.ToLower().Contains(name.ToLower()) || t.DescRIBTION.Contains(name)).ToList();
+                AllList = AllListTemp.Where(t => (t.KeyNum != null && t.KeyNum.ToLower().Contains(name.ToLower())) || (t.DescRIBTION != null && t.DescRIBTION.Contains(name))).ToList();
             }
             else
             {
