@@ -882,6 +882,8 @@ namespace AlneDor.ViewModel.FrontDesk
                         IsInModify = true;
                     }
                 }
+                else
+                    this.LockPatient(false);
                 // The patient is assigned even when another user holds the lock, so it can still
                 // be viewed.
                 _currentPatient = value;

@@ -604,10 +604,14 @@ namespace AlneDor.ViewModel.OuPatient
                             {
                                 BsUser user = AlneDor.Config.Service.DBClientService.GetModelByID<BsUser>(int.Parse(operId));
                                 FrmMessageBox.ShowDialog(string.Format("【{0}】用户在操作此病人的收费信息，是否继续？", user.Name), "系统提示");
+                                LockPatient(false);
                                 IsInModify = false;
                             }
                             else
                             {
+                                // The outgoing patient's lock is released unless the same patient is reselected.
+                                if (_currentPatient != null && value.PatId != _currentPatient.PatId)
+                                    LockPatient(false);
                                 IsInModify = true;
 
                             }
@@ -624,8 +628,12 @@ namespace AlneDor.ViewModel.OuPatient
                             IsInModify = true;
                         }
                     }
+                    else
+                        LockPatient(false);
                     #endregion
                 }
+                else
+                    LockPatient(false);
                 // Assignment does not raise a property change, so bindings to CurrentPatient do
                 // not refresh from this setter.
                 _currentPatient = value;

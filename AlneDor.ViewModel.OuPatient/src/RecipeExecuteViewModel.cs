@@ -223,8 +223,8 @@ namespace AlneDor.ViewModel.OuPatient
                 return _currentPatient;
             }
             // Selecting a patient takes its edit lock unless another user holds it. Null or PatId
-            // 0 skips all lock handling. The field is assigned directly, so bindings to
-            // CurrentPatient get no change notification from this setter.
+            // 0 only releases the outgoing patient's lock. The field is assigned directly, so
+            // bindings to CurrentPatient get no change notification from this setter.
             set
             {
                 if (value != null && value.PatId != 0)
@@ -263,6 +263,8 @@ namespace AlneDor.ViewModel.OuPatient
                         IsInModify = true;
                     }
                 }
+                else
+                    LockPatient(false);
                 _currentPatient = value;
                 // A nurse name missing from the query result is filled from BsUser. A NurseId of 0
                 // leaves it as is.
@@ -492,7 +494,7 @@ namespace AlneDor.ViewModel.OuPatient
                 {
                     if (CurrentPatient.PatId == PatId)
                     {
-                        // Clearing goes through the setter with null, which skips lock handling.
+                        // Clearing goes through the setter with null, which releases this user's lock.
                         CurrentPatient = null;
                     }
                 }

@@ -292,6 +292,8 @@ namespace AlneDor.ViewModel.Treatment
                         IsInModify = true;
                     }
                 }
+                else
+                    LockPatient(false);
                 // The field is assigned even when the lock belongs to another user; only
                 // IsInModify records that the lock was not obtained, so callers must check
                 // IsInModify rather than assume the selected patient is locked.
