@@ -1468,15 +1468,17 @@ namespace AlneDor.ViewModel.Treatment
                     // A line is treated as a replacement for a queued line when either rule below
                     // holds. First rule: both are Chinese or western medicine with the same item,
                     // the same prescription number and, if isCheckUsageItem is set, the same
-                    // usage-item flag. Second rule: the item ID alone is the same, whatever the
-                    // type. Only the first queued match is swapped, and the method returns
+                    // usage-item flag. Second rule: for any other type, the item ID alone is the
+                    // same. Only the first queued match is swapped, and the method returns
                     // straight away, so the foreach never continues after the list has changed.
                     if (((ouRecipeDtl.LsRepType == (int)EnumRecipeType.ChineseMedicine ||
                            ouRecipeDtl.LsRepType == (int)EnumRecipeType.WesternMedicine)
                           &&
                           (ouRecipeDtl.ItemID == recipeDtl.ItemID && ouRecipeDtl.RecipeNum == recipeDtl.RecipeNum &&
                            (!isCheckUsageItem || ouRecipeDtl.IsUsageItem == recipeDtl.IsUsageItem)))
-                        || ouRecipeDtl.ItemID == recipeDtl.ItemID)
+                        || (ouRecipeDtl.LsRepType != (int)EnumRecipeType.ChineseMedicine &&
+                            ouRecipeDtl.LsRepType != (int)EnumRecipeType.WesternMedicine &&
+                            ouRecipeDtl.ItemID == recipeDtl.ItemID))
                     {
                         _treatmentPlanInfo.RecipeDtlList.Remove(ouRecipeDtl);
                         _treatmentPlanInfo.RecipeDtlList.Add(recipeDtl);
