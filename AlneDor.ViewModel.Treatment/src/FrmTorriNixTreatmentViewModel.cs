@@ -1431,10 +1431,10 @@ namespace AlneDor.ViewModel.Treatment
                         {
                             return false;
                         }
-                        // A modifiable row that already has the catalogue price is passed over. If
-                        // no other row matches, the loop ends and the item is added below as a new
-                        // row instead of raising the count.
-                        if (recipeDtlList[i].CanModify && recipeDtlList[i].PriceDiag == bsItem.PriceDiag)
+                        // A locked row, or one whose price differs from the catalogue price, is
+                        // passed over. If no other row matches, the loop ends and the item is added
+                        // below as a new row instead of raising the count.
+                        if (!recipeDtlList[i].CanModify || recipeDtlList[i].PriceDiag != bsItem.PriceDiag)
                         {
                             continue;
                         }

@@ -315,8 +315,8 @@ namespace AlneDor.ViewModel.Treatment
                         return false;
                     }
 
-                    if (!recipeDtlList[i].CanModify
-                        || recipeDtlList[i].PriceDiag != bsItem.PriceDiag)
+                    if (recipeDtlList[i].CanModify
+                        && recipeDtlList[i].PriceDiag == bsItem.PriceDiag)
                     {
                         OuRecipeDtl mrecipeDtl = recipeDtlList[i];
 
@@ -326,9 +326,6 @@ namespace AlneDor.ViewModel.Treatment
                         // AmountDiscount below is the other 20.
                         mrecipeDtl.AmountPay = mrecipeDtl.Totality * bsItem.PriceDiag * (mrecipeDtl.DiscDiag / 100);
                         mrecipeDtl.AmountDiscount = mrecipeDtl.Totality * bsItem.PriceDiag * (1.0 - mrecipeDtl.DiscDiag / 100);
-                        // Amount uses the row's own PriceDiag, while the two lines above use the
-                        // catalogue price from bsItem, so the gross amount and the payable amount
-                        // can be based on different prices.
                         mrecipeDtl.Amount = mrecipeDtl.Totality * mrecipeDtl.PriceDiag;
 
                         mrecipeDtl.LsRepType = (int)recipeType;
