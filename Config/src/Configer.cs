@@ -123,7 +123,7 @@ namespace Config
                
             }
 
-            return ConfigBody.ConfigData;
+            return ConfigBody?.ConfigData;
 
         }
 
@@ -220,7 +220,7 @@ namespace Config
             }
 
                // 反序列化
-                T entity = Serializer.Deserialize<T>(configBody.ConfigData);
+                T entity = Serializer.Deserialize<T>(configBody?.ConfigData);
 
                 return entity;
         }

@@ -101,9 +101,9 @@ namespace AlneDor.Tests.Caching
         }
 
         [Fact]
-        public void MissingKeyFails()
+        public void MissingKeyGivesNull()
         {
-            Assert.Throws<NullReferenceException>(() => ServiceTaker.GetService<IConfiger>().Get<PrintSetting>("missing." + Guid.NewGuid().ToString("N")));
+            Assert.Null(ServiceTaker.GetService<IConfiger>().Get<PrintSetting>("missing." + Guid.NewGuid().ToString("N")));
         }
     }
 }
