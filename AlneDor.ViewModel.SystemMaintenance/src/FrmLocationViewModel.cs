@@ -322,13 +322,14 @@ namespace AlneDor.ViewModel.SystemMaintenance
                 AlneDor.Toolkit.MessageBox.Show("你没有相关权限,请与系统管理员联系！", "系统提示");
                 return;
             }
-            this.SetControlStatus(ToolbarStatus.Add);
             BsLocation bsLocation = new BsLocation
             {
                 ModiOperId = UserProfiles.UserID
             };
             // The new location has ID 0. SaveBsLocation uses that to choose the insert branch.
             SelectBsLocation = bsLocation;
+            // Set after the assignment, because the SelectBsLocation setter puts the toolbar back to Query.
+            this.SetControlStatus(ToolbarStatus.Add);
         }
         private void BtnSaveLocationClickExecute()
         {
