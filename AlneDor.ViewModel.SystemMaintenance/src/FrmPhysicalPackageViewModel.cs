@@ -367,6 +367,10 @@ namespace AlneDor.ViewModel.SystemMaintenance
             if (result.ErrorCode == 0)
             {
                 FrmMessageRemind.Show("保存成功!");
+                // A new package is read back for its stored ID, so saving it again updates it instead of
+                // inserting a second package with the same code.
+                if (TjPackage.ID == 0)
+                    TjPackage = AlneDor.Config.Service.SystemMaintenance.GetTjPackageByCode(TjPackage.Code);
             }
             else
             {
