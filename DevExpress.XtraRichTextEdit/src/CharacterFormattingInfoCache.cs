@@ -26,14 +26,14 @@ namespace DevExpress.XtraRichTextEdit {
 				return -1;
 		}
 		/// <summary>
-		/// Returns the index of an equal item if one exists, otherwise appends the item itself,
-		/// whereas AddItemCore appends a clone.
+		/// Returns the index of an equal item if one exists, otherwise appends a clone, as
+		/// AddItemCore does.
 		/// </summary>
 		public int Add(CharacterFormattingInfo item) {
 			int index = Items.IndexOf(item);
 			if (index >= 0)
 				return index;
-			return Items.Add(item);
+			return Items.Add(item.Clone());
 		}
 	}
 	#endregion

@@ -38,7 +38,7 @@ namespace DevExpress.XtraRichTextEdit {
 			int index = Items.IndexOf(item);
 			if (index >= 0)
 				return index;
-			return Items.Add(item);
+			return Items.Add(item.Clone());
 		}
 	}
 }

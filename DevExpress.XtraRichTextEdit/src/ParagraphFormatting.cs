@@ -105,15 +105,15 @@ namespace DevExpress.XtraRichTextEdit {
 				return -1;
 		}
 		/// <summary>
-		/// Returns the index of an equal entry if there is one. Otherwise the given instance itself
-		/// is stored, not a copy.
+		/// Returns the index of an equal entry if there is one. Otherwise a copy of the given
+		/// instance is stored.
 		/// </summary>
 		public int Add(ParagraphFormattingOptions item) {
 			int index = Items.IndexOf(item);
 			if (index >= 0)
 				return index;
 			else
-				return Items.Add(item);
+				return Items.Add(item.Clone());
 		}
 	}
 	#endregion

@@ -151,9 +151,9 @@ namespace DevExpress.XtraRichTextEdit {
 		}
 		public int Add(ParagraphFormattingInfo item) {
 			// IndexOf relies on Equals, so equal settings reuse the existing index; new items are
-			// stored as given, without a copy.
+			// stored as a copy, like in AddItemCore.
 			int index = Items.IndexOf(item);
-			return (index >= 0) ? index : Items.Add(item);
+			return (index >= 0) ? index : Items.Add(item.Clone());
 		}
 	}
 	#endregion

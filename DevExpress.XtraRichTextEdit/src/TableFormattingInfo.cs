@@ -86,9 +86,9 @@ namespace DevExpress.XtraRichTextEdit {
 		}
 		public int Add(BorderSideFormattingInfo item) {
 			int index = Items.IndexOf(item);
-			// The item itself is stored, not a clone, so the caller must not modify it after
-			// adding. IndexOf matches by Equals, which means by value.
-			return (index >= 0) ? index : Items.Add(item);
+			// A clone is stored, so later edits to the caller's object don't change the cached
+			// entry. IndexOf matches by Equals, which means by value.
+			return (index >= 0) ? index : Items.Add(item.Clone());
 		}
 	}
 	#endregion
@@ -169,12 +169,11 @@ namespace DevExpress.XtraRichTextEdit {
 			return Items.Add(options.Clone());
 		}
 		/// <summary>
-		/// This deduplicates by mask value. The stored object is the caller's own instance, not a
-		/// clone.
+		/// This deduplicates by mask value. The stored object is a clone of the caller's instance.
 		/// </summary>
 		public int Add(BorderSideFormattingOptions item) {
 			int index = Items.IndexOf(item);
-			return (index >= 0) ? index : Items.Add(item);
+			return (index >= 0) ? index : Items.Add(item.Clone());
 		}
 	}
 	#endregion
